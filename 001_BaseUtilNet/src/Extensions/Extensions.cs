@@ -1,0 +1,23 @@
+using System;
+
+namespace BaseUtil.Net.Extensions
+{
+    public static class Extensions
+    {
+        #region Methods
+
+        /// <summary>
+        /// Throws ArgumentNullException when the value is null; for a non-nullable value type the
+        /// check never fires.
+        /// </summary>
+        public static void ThrowIfNull<T>(this T sourceObject, string parameterName = null, string message = null)
+        {
+            if (sourceObject == null)
+            {
+                throw new ArgumentNullException(paramName: parameterName, message: message);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,3 @@
+namespace BaseUtil.Net.Unit
+{
+}

@@ -1,0 +1,43 @@
+using System;
+
+namespace BaseUtil.Net.Value
+{
+    /// <summary>
+    /// Snapshots value and read-only state at creation and, on Dispose, raises a notice only for
+    /// those that changed.
+    /// </summary>
+    public class NotifyIfObservableValueChanged<T> : IDisposable where T : IComparable
+    {
+        private readonly T _backupValue;
+        private readonly bool _backupReadonly;
+        private readonly ObservableValue<T> _observableValue;
+
+        public NotifyIfObservableValueChanged(ObservableValue<T> observableValue)
+        {
+            _observableValue = observableValue;
+            // A null observable makes both construction and Dispose do nothing.
+            if (observableValue != null)
+            {
+                _backupValue = observableValue.Value;
+                _backupReadonly = observableValue.IsReadOnly;
+            }
+        }
+
+        public void Dispose()
+        {
+            if (_observableValue != null)
+            {
+                // Equals is called on the snapshot, so a null reference-type snapshot throws here.
+                if (!_backupValue.Equals(_observableValue.Value))
+                {
+                    _observableValue.NotifyValuePropertyChanged();
+                }
+
+                if (_backupReadonly != _observableValue.IsReadOnly)
+                {
+                    _observableValue.NotifyReadOnlyPropertyChanged();
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,5 @@
+namespace Minoza.BusinessCore.Calibration
+{
+    /// <summary>Handler raised when a calibration is left.</summary>
+    public delegate void LeavedEventHandler();
+}

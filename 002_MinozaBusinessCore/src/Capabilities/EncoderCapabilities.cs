@@ -1,0 +1,15 @@
+using HALServiceGatewayBridge;
+
+using Minoza.Model.Inspection.Encoder;
+
+namespace Minoza.BusinessCore.Capabilities
+{
+    public class EncoderCapabilities
+    {
+        public static EncoderType[] GetAvailableEncoderTypes()
+        {
+            // The same two AB encoder types are always offered, whatever the device.
+            return new[] { EncoderType.Encoder_AB, EncoderType.Encoder_AB_BackwardProgrammable };
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Xml.Serialization;
+using BaseUtil.Net.Value;
+using HAL.Proxy.FileSystem;
+
+namespace Minoza.BusinessCore.FullMatrixCapture
+{
+    /// <summary>
+    /// Inspection techniques
+    /// </summary>
+    public enum TfmInspectionTechnique
+    {
+        /// <summary>
+        /// PulseEcho
+        /// </summary>
+        PulseEcho,
+
+        /// <summary>
+        /// Tandem
+        /// </summary>
+        Tandem
+    }
+}

@@ -1,0 +1,29 @@
+using System.Xml.Serialization;
+using Minoza.BusinessCore.Acquisition;
+using Minoza.Hal.BusinessCore.MechanicalHighLevel.Data;
+using HalEncoderSimulationType = Minoza.Hal.BusinessCore.MechanicalHighLevel.Data.EncoderSimulationType;
+
+namespace Minoza.BusinessCore.Mechanical
+{
+    /// <summary>
+    /// Defines type of simulation.
+    /// </summary>
+    /// <remarks>iDOE encoding for this setting is iDOE-2.52.3.1.4.1.15.</remarks>
+    public enum EncoderSimulationType
+    {
+        /// <summary>
+        /// Loop around simulation.
+        /// </summary>
+        LoopAround,
+
+        /// <summary>
+        /// Forward reverse simulation.
+        /// </summary>
+        ForwardReverse,
+
+        /// <summary>
+        /// Manual simulation.
+        /// </summary>
+        Manual
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using BaseUtil.Net.Annotation;
+
+
+namespace Minoza.BusinessCore.PhasedArray.Events
+{
+	/// <summary>
+	/// Carries the probe for probe change events; may be null when the probe is cleared.
+	/// </summary>
+	public class PhasedArrayConnectorProbeEventArgs : EventArgs
+	{
+		public IPhasedArrayProbe Probe;
+
+		public PhasedArrayConnectorProbeEventArgs(IPhasedArrayProbe probe)
+		{
+			Probe = probe;
+		}
+	}
+}

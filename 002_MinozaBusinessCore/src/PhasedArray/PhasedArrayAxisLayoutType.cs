@@ -1,0 +1,12 @@
+namespace Minoza.BusinessCore.PhasedArray
+{
+    /// <summary>
+    /// Serializable, so renaming members affects stored data.
+    /// </summary>
+    [System.Serializable]
+    public enum PhasedArrayAxisLayoutType
+    {
+        Primary,
+        Secondary
+    }
+}

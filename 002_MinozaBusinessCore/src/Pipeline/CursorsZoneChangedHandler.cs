@@ -1,0 +1,7 @@
+namespace Minoza.BusinessCore.Pipeline
+{
+    /// <summary>
+    /// Carries the new zone parameters to listeners.
+    /// </summary>
+    public delegate void CursorsZoneChangedHandler(IndexDepthZoneParameters cursorsZonePositions);
+}

@@ -1,0 +1,7 @@
+namespace Minoza.BusinessCore.Setup
+{
+    public interface ISetupChangedWatcher
+    {
+        event SetupChangedEventHandler SetupChanged;
+    }
+}

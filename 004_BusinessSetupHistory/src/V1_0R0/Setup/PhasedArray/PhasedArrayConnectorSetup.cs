@@ -1,0 +1,45 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R0.Setup.PhasedArray
+{
+    /// <summary>
+    /// Identifier is not part of equality, so connectors that differ only by Identifier compare
+    /// equal.
+    /// </summary>
+    public class PhasedArrayConnectorSetup : IEquatable<PhasedArrayConnectorSetup>
+    {
+        public uint Identifier;
+
+        public PhasedArrayProbeSetup Probe;
+
+        public PhasedArrayAdapterSetup Adapter;
+
+        public bool PulseSafety;
+
+        public double PulserVoltage;
+
+        public uint ElementOffset;
+
+        public bool Equals(PhasedArrayConnectorSetup other)
+        {
+            if (other is null) { return false; }
+            if (ReferenceEquals(this, other)) { return true; }
+            return PulseSafety == other.PulseSafety
+                && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
+                && ElementOffset == other.ElementOffset
+                && Equals(Probe, other.Probe)
+                && Equals(Adapter, other.Adapter);
+        }
+
+        public override bool Equals(object other)
+        {
+            return (other is PhasedArrayConnectorSetup) && Equals((PhasedArrayConnectorSetup)other);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using BusinessSetupHistory.V1_0R0.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R0.Setup
+{
+    /// <summary>
+    /// Velocity for one wave type.
+    /// </summary>
+    public class SoundVelocitySetup : IEquatable<SoundVelocitySetup>
+    {
+        public WaveType WaveType;
+        public double TotalVelocity;
+
+        public bool Equals(SoundVelocitySetup other)
+        {
+            if (other is null)
+                return false;
+            if (ReferenceEquals(this, other))
+                return true;
+            // TotalVelocity is compared exactly with double.Equals, with no tolerance; under it
+            // NaN equals NaN.
+            return WaveType == other.WaveType && TotalVelocity.Equals(other.TotalVelocity);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as SoundVelocitySetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

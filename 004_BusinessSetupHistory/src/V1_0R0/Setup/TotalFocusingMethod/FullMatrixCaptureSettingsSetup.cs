@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R0.Setup.TotalFocusingMethod
+{
+    /// <summary>
+    /// Capture settings of one full matrix acquisition, keyed by Identifier.
+    /// </summary>
+    public class FullMatrixCaptureSettingsSetup : IEquatable<FullMatrixCaptureSettingsSetup>
+    {
+        public int Identifier;
+        public double AnalogGain;
+        public uint ConnectorIdentifier;
+        public double PulseWidth;
+        public double PulserFrequency;
+        /// <summary>
+        /// Pulsers and Receivers start null. SequenceEqual throws ArgumentNullException on a null
+        /// list, so both sides need them set before comparing.
+        /// </summary>
+        public List<int> Pulsers;
+        public List<int> Receivers;
+
+        public bool Equals(FullMatrixCaptureSettingsSetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            return Identifier == other.Identifier
+                   && Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain)
+                   && ConnectorIdentifier == other.ConnectorIdentifier
+                   && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
+                   && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
+                   && Pulsers.SequenceEqual(other.Pulsers)
+                   && Receivers.SequenceEqual(other.Receivers);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj == null)
+                return false;
+            if (ReferenceEquals(this, obj))
+                return true;
+            // Requires the exact runtime type.
+            if (obj.GetType() != GetType())
+                return false;
+            return Equals((FullMatrixCaptureSettingsSetup)obj);
+        }
+
+        /// <summary>
+        /// Equal instances share Identifier, so their hashes match.
+        /// </summary>
+        public override int GetHashCode() => Identifier;
+    }
+}

@@ -1,0 +1,43 @@
+using BaseUtil.Net.Math;
+using System;
+
+namespace BusinessSetupHistory.V1_0R1.Setup.Outputs
+{
+    /// <summary>
+    /// Delay, index and state of one emitter or receiver element.
+    /// </summary>
+    public class ElementOutputSetup : IEquatable<ElementOutputSetup>
+    {
+        public double Delay;
+        public int Index;
+        public int State;
+
+        public bool Equals(ElementOutputSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Delay uses a 1E-14 tolerance. Index and State must be identical.
+            return Comparison.AreApproximatelyEqual(Delay, other.Delay, 1E-14) &&
+                Index == other.Index &&
+                State == other.State;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as ElementOutputSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

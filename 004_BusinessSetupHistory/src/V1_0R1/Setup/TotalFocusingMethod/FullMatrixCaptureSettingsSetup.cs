@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R1.Setup.TotalFocusingMethod
+{
+    public class FullMatrixCaptureSettingsSetup : IEquatable<FullMatrixCaptureSettingsSetup>
+    {
+        public int Identifier;
+
+        public double AnalogGain;
+
+        public uint ConnectorIdentifier;
+
+        public double PulseWidth;
+
+        public double PulserFrequency;
+
+        /// <summary>
+        /// Pulsers and Receivers start null. Both must be set on both sides before Equals runs,
+        /// since SequenceEqual throws on a null list.
+        /// </summary>
+        public List<int> Pulsers;
+
+        public List<int> Receivers;
+
+        public bool Equals(FullMatrixCaptureSettingsSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return Identifier == other.Identifier &&
+                   Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) &&
+                   ConnectorIdentifier == other.ConnectorIdentifier &&
+                   Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
+                   Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
+                   Pulsers.SequenceEqual(other.Pulsers) &&
+                   Receivers.SequenceEqual(other.Receivers);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, obj))
+            {
+                return true;
+            }
+
+            // An exact type match is required here, unlike the setups that use an as cast, so a
+            // derived instance never equals a base one.
+            if (obj.GetType() != GetType())
+            {
+                return false;
+            }
+
+            return Equals((FullMatrixCaptureSettingsSetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            // Identifier is compared exactly in Equals, so equal settings always share this hash.
+            return Identifier;
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace BusinessSetupHistory.V1_0R1.Setup.TotalFocusingMethod
+{
+    public class FullMatrixCaptureTechnologySetup : IEquatable<FullMatrixCaptureTechnologySetup>
+    {
+        public List<FullMatrixCaptureSettingsSetup> SettingsSetups;
+
+        public List<TotalFocusingMethodContextGroupSetups> ContextGroupSetups;
+
+        /// <summary>
+        /// Both lists start empty, so a fresh setup compares without meeting a null list.
+        /// </summary>
+        public FullMatrixCaptureTechnologySetup()
+        {
+            SettingsSetups = new List<FullMatrixCaptureSettingsSetup>();
+            ContextGroupSetups = new List<TotalFocusingMethodContextGroupSetups>();
+        }
+
+        public bool Equals(FullMatrixCaptureTechnologySetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Order matters: the same settings or groups in another order make the setups unequal.
+            // Items use their own Equals, so approximate doubles inside them still match.
+            return SettingsSetups.SequenceEqual(other.SettingsSetups) &&
+                   ContextGroupSetups.SequenceEqual(other.ContextGroupSetups);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, obj))
+            {
+                return true;
+            }
+
+            if (obj.GetType() != GetType())
+            {
+                return false;
+            }
+
+            return Equals((FullMatrixCaptureTechnologySetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

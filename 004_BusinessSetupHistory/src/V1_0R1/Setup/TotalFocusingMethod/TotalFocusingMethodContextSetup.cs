@@ -1,0 +1,85 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R1.Setup.TotalFocusingMethod
+{
+    public class TotalFocusingMethodContextSetup : IEquatable<TotalFocusingMethodContextSetup>
+    {
+        public int Identifier;
+
+        public double ScanOffset;
+
+        public double IndexOffset;
+
+        public double DepthOffsetIntervalMin;
+
+        public double DepthOffsetIntervalMax;
+
+        public double GainOffset;
+
+        public bool Equals(TotalFocusingMethodContextSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Identifier must match exactly. The offsets, depth bounds and gain offset use the
+            // two-argument tolerance overload.
+            return Identifier == other.Identifier &&
+                   Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
+                   Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalMin, other.DepthOffsetIntervalMin) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalMax, other.DepthOffsetIntervalMax) &&
+                   Comparison.AreApproximatelyEqual(GainOffset, other.GainOffset);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, obj))
+            {
+                return true;
+            }
+
+            if (obj.GetType() != GetType())
+            {
+                return false;
+            }
+
+            return Equals((TotalFocusingMethodContextSetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                // The hash starts from Identifier and mixes in each double in the listed order.
+                // unchecked makes the multiply by 397 wrap on overflow.
+                var hashCode = Identifier;
+                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
+                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
+                return hashCode;
+            }
+        }
+
+        public TotalFocusingMethodContextSetup Clone()
+        {
+            // All fields are value types, so this copy shares nothing with the source. The group
+            // Clone relies on that for its per-context copies.
+            return MemberwiseClone() as TotalFocusingMethodContextSetup;
+        }
+    }
+}

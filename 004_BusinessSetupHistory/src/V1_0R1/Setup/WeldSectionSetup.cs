@@ -1,0 +1,40 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R1.Setup
+{
+    /// <summary>
+    /// One weld section with a single Height, compared with a 1e-14 tolerance.
+    /// </summary>
+    public class WeldSectionSetup : IEquatable<WeldSectionSetup>
+    {
+        #region Attributes
+        public double Height;
+
+        public bool Equals(WeldSectionSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return Comparison.AreApproximatelyEqual(Height, other.Height, 1e-14);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as WeldSectionSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+        #endregion
+    }
+}

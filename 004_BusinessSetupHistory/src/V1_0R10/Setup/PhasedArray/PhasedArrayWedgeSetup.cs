@@ -1,0 +1,53 @@
+namespace BusinessSetupHistory.V1_0R10.Setup.PhasedArray
+{
+    using System;
+    using BaseUtil.Net.Math;
+
+    /// <summary>
+    /// Phased-array wedge identification, geometry, velocity and offsets.
+    /// </summary>
+    public class PhasedArrayWedgeSetup : IEquatable<PhasedArrayWedgeSetup>
+    {
+        public string Model;
+        public string Serie;
+        public string SerialNumber;
+        public double Angle;
+        public double Height;
+        public double Length;
+        public double Width;
+        public double PocketDepth;
+        public double Velocity;
+        public PhasedArrayWedgeOffsetSetup Offset;
+
+        /// <summary>
+        /// Strings and Offset go through the static Equals, so a missing serial number or offset on
+        /// both sides still counts as equal. The six doubles must match within 1e-14.
+        /// </summary>
+        public bool Equals(PhasedArrayWedgeSetup other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+
+            return Equals(Model, other.Model) &&
+                   Equals(Serie, other.Serie) &&
+                   Equals(SerialNumber, other.SerialNumber) &&
+                   Comparison.AreApproximatelyEqual(Angle, other.Angle, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Height, other.Height, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Length, other.Length, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Width, other.Width, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(PocketDepth, other.PocketDepth, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Velocity, other.Velocity, 1e-14) &&
+                   Equals(Offset, other.Offset);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as PhasedArrayWedgeSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R10.Setup
+{
+    public class WeldSectionSetup : IEquatable<WeldSectionSetup>
+    {
+        public double Height;
+
+        public bool Equals(WeldSectionSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Height is the only field. It uses the same 1e-14 tolerance as the other geometric
+            // values.
+            return Comparison.AreApproximatelyEqual(Height, other.Height, 1e-14);
+        }
+
+        public override bool Equals(object other) => Equals(other as WeldSectionSetup);
+
+        public override int GetHashCode() => base.GetHashCode();
+    }
+}

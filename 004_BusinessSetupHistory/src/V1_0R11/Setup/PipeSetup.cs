@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R11.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R11.Setup
+{
+    /// <summary>
+    /// Pipe specimen with an optional weld and counterbores.
+    /// </summary>
+    public class PipeSetup : IEquatable<PipeSetup>
+    {
+        public MaterialSetup Material = new MaterialSetup();
+
+        public List<CounterboreSetup> Counterbores = new List<CounterboreSetup>();
+
+        public double InnerRadius;
+
+        public double OuterRadius;
+
+        public double Length;
+
+        public double AngularOpening;
+
+        public ScanOrientation ScanOrientation;
+
+        /// <summary>
+        /// May be null. The static Equals below treats two null welds as equal.
+        /// </summary>
+        public WeldSetup Weld;
+
+        #region Equality and hashing
+
+        public bool Equals(PipeSetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            // Counterbores are compared in list order, unlike the sorted lists in MechanicalSetup,
+            // so reordering them makes pipes unequal.
+            return
+                Equals(Material, other.Material) &&
+                Comparison.AreApproximatelyEqual(InnerRadius, other.InnerRadius, 1e-14) &&
+                Comparison.AreApproximatelyEqual(OuterRadius, other.OuterRadius, 1e-14) &&
+                Comparison.AreApproximatelyEqual(Length, other.Length, 1e-14) &&
+                Comparison.AreApproximatelyEqual(AngularOpening, other.AngularOpening, 1e-14) &&
+                ScanOrientation == other.ScanOrientation && 
+                Equals(Weld, other.Weld) &&
+                Counterbores.SequenceEqual(other.Counterbores);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as PipeSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R11.Setup
+{
+    /// <summary>
+    /// Flat plate specimen with an optional weld and counterbores.
+    /// </summary>
+    public class PlateSetup : IEquatable<PlateSetup>
+    {
+        public MaterialSetup Material = new MaterialSetup();
+
+        public List<CounterboreSetup> Counterbores = new List<CounterboreSetup>();
+
+        public double Thickness;
+
+        public double Length;
+
+        public double Width;
+
+        public WeldSetup Weld;
+
+        #region Equality and hashing
+
+        public bool Equals(PlateSetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            // Static Equals lets Material and Weld be null on both sides. Counterbores must match
+            // in count and in order.
+            return
+                Equals(Material, other.Material) &&
+                Comparison.AreApproximatelyEqual(Thickness, other.Thickness, 1e-14) &&
+                Comparison.AreApproximatelyEqual(Length, other.Length, 1e-14) &&
+                Comparison.AreApproximatelyEqual(Width, other.Width, 1e-14) &&
+                Equals(Weld, other.Weld) &&
+                Counterbores.SequenceEqual(other.Counterbores);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as PlateSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        #endregion
+    }
+}

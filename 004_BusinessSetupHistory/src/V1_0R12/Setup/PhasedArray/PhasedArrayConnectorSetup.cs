@@ -1,0 +1,58 @@
+using BaseUtil.Net.Math;
+using SetupHistoryConverter;
+using System;
+
+namespace BusinessSetupHistory.V1_0R12.Setup.PhasedArray
+{
+    /// <summary>
+    /// Link between a connector slot and the probe and adapter plugged into it.
+    /// </summary>
+    [Setup("BusinessSetupHistory", "CND.PA.CONNECTOR", "PhasedArray")]
+    public class PhasedArrayConnectorSetup : IEquatable<PhasedArrayConnectorSetup>
+    {
+        public uint Identifier;
+
+        public PhasedArrayProbeSetup Probe;
+
+        public PhasedArrayAdapterSetup Adapter;
+
+        public bool PulseSafety;
+
+        public double PulserVoltage;
+
+        public uint ElementOffset;
+
+        public bool Equals(PhasedArrayConnectorSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Identifier is not compared, so connectors that differ only by Identifier are equal.
+            // Probe and Adapter go through static object.Equals: null equals null, and one-sided
+            // null is unequal.
+            return PulseSafety == other.PulseSafety
+                   && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
+                   && ElementOffset == other.ElementOffset
+                   && Equals(Probe, other.Probe)
+                   && Equals(Adapter, other.Adapter);
+        }
+
+        public override bool Equals(object other)
+        {
+            var equator = other as PhasedArrayConnectorSetup;
+            return equator != null && Equals(equator);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+using SetupHistoryConverter;
+
+namespace BusinessSetupHistory.V1_0R12.Setup.PhasedArray
+{
+    /// <summary>
+    /// Transducer of a phased-array probe: identification, programming date, frequency, axis
+    /// layouts and element list.
+    /// </summary>
+    [Setup("BusinessSetupHistory", "CND.PA.TRANSDUCER", "PhasedArray")]
+    public class PhasedArrayTransducerSetup : IEquatable<PhasedArrayTransducerSetup>
+    {
+        public string Model;
+
+        public string Serie;
+
+        public string SerialNumber;
+
+        public DateTime ProgrammationDate;
+
+        public double Frequency;
+
+        public PhasedArrayAxisLayoutSetup PrimaryAxis;
+
+        public PhasedArrayAxisLayoutSetup SecondaryAxis;
+
+        public List<PhasedArrayElementSetup> Elements;
+
+        public double Elevation;
+
+        public string Housing;
+
+        public bool Equals(PhasedArrayTransducerSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Model, Serie and Elements must be non-null on this side. SerialNumber and Housing
+            // may be null. DateTime.Equals compares ticks only, so Kind is ignored. Elements are
+            // compared in order.
+            return Model.Equals(other.Model)
+                   && Serie.Equals(other.Serie)
+                   && Equals(SerialNumber, other.SerialNumber)
+                   && ProgrammationDate.Equals(other.ProgrammationDate)
+                   && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
+                   && Equals(PrimaryAxis, other.PrimaryAxis)
+                   && Equals(SecondaryAxis, other.SecondaryAxis)
+                   && Elements.SequenceEqual(other.Elements)
+                   && Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14)
+                   && string.Equals(Housing, other.Housing);
+        }
+
+        public override bool Equals(object obj)
+        {
+            var transducer = obj as PhasedArrayTransducerSetup;
+            return transducer != null && Equals(transducer);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using BaseUtil.Net.Math;
+namespace BusinessSetupHistory.V1_0R12.Setup
+{
+    public class WeldSectionSetup : System.IEquatable<WeldSectionSetup>
+    {
+        public double Height;
+
+        public bool Equals(WeldSectionSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Height is the only value, so two sections are equal exactly when their heights agree
+            // within 1e-14.
+            return Comparison.AreApproximatelyEqual(Height, other.Height, 1e-14);
+        }
+
+        public override bool Equals(object other)
+        {
+            return this.Equals(other as WeldSectionSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

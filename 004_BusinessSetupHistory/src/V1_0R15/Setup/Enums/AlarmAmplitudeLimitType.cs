@@ -1,0 +1,12 @@
+#nullable disable
+namespace BusinessSetupHistory.V1_0R15.Setup.Enums
+{
+    /// <summary>
+    /// Minimum is 0 and the default; Maximum is 1.
+    /// </summary>
+    public enum AlarmAmplitudeLimitType
+    {
+        Minimum,
+        Maximum
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R16.Setup.PhasedArray {
+    public class PhasedArrayConnectorSetup : IEquatable<PhasedArrayConnectorSetup> {
+        public uint Identifier;
+        public PhasedArrayProbeSetup Probe;
+        public PhasedArrayAdapterSetup Adapter;
+        public bool PulseSafety;
+        public double PulserVoltage;
+        public uint ElementOffset;
+
+        public bool Equals(PhasedArrayConnectorSetup other) {
+            if (other is null) {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other)) {
+                return true;
+            }
+
+            // Identifier takes no part here, so connectors with different identifiers but the same
+            // settings compare equal. Probe and Adapter may both be null.
+            return PulseSafety == other.PulseSafety &&
+                   Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
+                   ElementOffset == other.ElementOffset &&
+                   Equals(Probe, other.Probe) && Equals(Adapter, other.Adapter);
+        }
+
+        public override bool Equals(object other) {
+            return other is PhasedArrayConnectorSetup otherSetup && Equals(otherSetup);
+        }
+
+        public override int GetHashCode() {
+            return base.GetHashCode();
+        }
+    }
+}

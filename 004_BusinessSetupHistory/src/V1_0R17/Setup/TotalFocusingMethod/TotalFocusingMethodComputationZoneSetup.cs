@@ -1,0 +1,91 @@
+using Math = BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R17.Setup.TotalFocusingMethod
+{
+    /// <summary>
+    /// Minimum, step and maximum along the scan, index and depth offsets of the zone to compute.
+    /// </summary>
+    public class TotalFocusingMethodComputationZoneSetup : System.IEquatable<TotalFocusingMethodComputationZoneSetup>
+    {
+        public double ScanOffsetIntervalMin;
+        public double ScanOffsetIntervalStep;
+        public double ScanoffsetIntervalMax;
+        public double IndexOffsetIntervalMin;
+        public double IndexOffsetIntervalStep;
+        public double IndexOffsetIntervalMax;
+        public double DepthOffsetIntervalMin;
+        public double DepthOffsetIntervalStep;
+        public double DepthOffsetIntervalMax;
+
+        public bool Equals(TotalFocusingMethodComputationZoneSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Every bound and step is compared with the default tolerance of Comparison.
+            return Math.Comparison.AreApproximatelyEqual(ScanOffsetIntervalMin, other.ScanOffsetIntervalMin)
+                   && Math.Comparison.AreApproximatelyEqual(ScanOffsetIntervalStep, other.ScanOffsetIntervalStep)
+                   && Math.Comparison.AreApproximatelyEqual(ScanoffsetIntervalMax, other.ScanoffsetIntervalMax)
+                   && Math.Comparison.AreApproximatelyEqual(IndexOffsetIntervalMin, other.IndexOffsetIntervalMin)
+                   && Math.Comparison.AreApproximatelyEqual(IndexOffsetIntervalStep, other.IndexOffsetIntervalStep)
+                   && Math.Comparison.AreApproximatelyEqual(IndexOffsetIntervalMax, other.IndexOffsetIntervalMax)
+                   && Math.Comparison.AreApproximatelyEqual(DepthOffsetIntervalMin, other.DepthOffsetIntervalMin)
+                   && Math.Comparison.AreApproximatelyEqual(DepthOffsetIntervalStep, other.DepthOffsetIntervalStep)
+                   && Math.Comparison.AreApproximatelyEqual(DepthOffsetIntervalMax, other.DepthOffsetIntervalMax);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj is null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, obj))
+            {
+                return true;
+            }
+
+            if (obj.GetType() != GetType())
+            {
+                return false;
+            }
+
+            return Equals((TotalFocusingMethodComputationZoneSetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            // unchecked lets the multiplication by 397 wrap on overflow instead of throwing when
+            // the build checks arithmetic.
+            unchecked
+            {
+                var hashCode = ScanOffsetIntervalMin.GetHashCode();
+                // Each step multiplies the running hash by 397 and XORs the next field, so the
+                // order of fields changes the result.
+                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
+                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
+                return hashCode;
+            }
+        }
+
+        public TotalFocusingMethodComputationZoneSetup Clone()
+        {
+            // All fields are doubles, so the memberwise copy shares nothing with the source.
+            return MemberwiseClone() as TotalFocusingMethodComputationZoneSetup;
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using BusinessSetupHistory.V1_0R17.Setup.Enums;
+using Math = BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R17.Setup
+{
+    /// <summary>
+    /// Weld geometry and material; every sub-setup starts as its own instance rather than null.
+    /// </summary>
+    public class WeldSetup : System.IEquatable<WeldSetup>
+    {
+        public MaterialSetup Material = new MaterialSetup();
+        public WeldType WeldType;
+        public WeldSymmetry WeldSymmetry;
+        public double Offset;
+        public AngularWeldSectionSetup Fill = new AngularWeldSectionSetup();
+        public AngularWeldSectionSetup HotPass = new AngularWeldSectionSetup();
+        public WeldSectionSetup LandForCrossPenetration = new WeldSectionSetup();
+        public AngularWeldSectionSetup Root = new AngularWeldSectionSetup();
+
+        public bool Equals(WeldSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Static Equals makes a sub-setup set to null equal only to null; Offset uses the same
+            // 1e-14 tolerance as the other geometric records.
+            return Equals(Material, other.Material)
+                   && WeldType == other.WeldType
+                   && WeldSymmetry == other.WeldSymmetry
+                   && Math.Comparison.AreApproximatelyEqual(Offset, other.Offset, 1e-14)
+                   && Equals(Fill, other.Fill)
+                   && Equals(HotPass, other.HotPass)
+                   && Equals(LandForCrossPenetration, other.LandForCrossPenetration)
+                   && Equals(Root, other.Root);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as WeldSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using SetupHistoryConverter;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R18.Setup.PhasedArray
+{	
+	/// <summary>
+	/// One connector with its probe, its adapter and the pulser settings.
+	/// </summary>
+	[Serializable]
+	public class PhasedArrayConnectorSetup : IEquatable<PhasedArrayConnectorSetup>
+	{
+		public uint Identifier;
+        [Revision(Version = 2, Descriptions = "Setups/rev2/ProbeSetup/PhasedArray/PhasedArrayConnectorSetup.txt",
+                  enclosingType = typeof(BusinessSetupHistory.V1_0R17.Setup.BaseSetup))]
+        [Revision(Version = 5, Descriptions = "Setups/rev5/ProbeSetup/PhasedArray/PhasedArrayConnectorSetup.txt", expectedDefaultValueCreationType = typeof(PhasedArrayProbeSetup))]
+		public PhasedArrayProbeSetup Probe;
+        public PhasedArrayAdapterSetup Adapter;
+        public bool PulseSafety;
+        public double PulserVoltage;
+        public uint ElementOffset;
+
+        public bool Equals(PhasedArrayConnectorSetup other)
+		{
+			if (other == null) 
+			{
+				return false;
+			}
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Identifier is not part of the comparison, so two connectors with different
+            // identifiers but the same content compare equal. Probe and Adapter use static
+            // object.Equals: two nulls match, and a null never matches a value.
+            return PulseSafety == other.PulseSafety
+                   && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
+                   && ElementOffset == other.ElementOffset
+                   && Equals(Probe, other.Probe) && Equals(Adapter, other.Adapter);
+        }
+
+		public override bool Equals(object other)
+		{
+			var otherSetup = other as PhasedArrayConnectorSetup;
+			return otherSetup != null && Equals(otherSetup);
+		}
+
+		public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+	}
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+using SetupHistoryConverter;
+using BusinessSetupHistory.V1_0R17.Setup;
+
+namespace BusinessSetupHistory.V1_0R18.Setup.PhasedArray
+{
+	/// <summary>
+	/// Transducer description with its two axis layouts and its element list.
+	/// </summary>
+	[Serializable]
+	public class PhasedArrayTransducerSetup : IEquatable<PhasedArrayTransducerSetup>
+	{
+		public string Model;
+		public string Serie;
+        [Revision(Version = 3, Descriptions = "Setups/rev3/ProbeSetup/PhasedArray/PhasedArrayTransducerSetup.txt", enclosingType = typeof(PhasedArrayTransducerSetup))]
+        [Revision(Version = 4, Descriptions = "Setups/rev4/ProbeSetup/PhasedArray/PhasedArrayTransducerSetup.txt", enclosingType = typeof(BaseSetup))]
+        public string SerialNumber;
+		public DateTime ProgrammationDate;
+		public double Frequency;
+		public PhasedArrayAxisLayoutSetup PrimaryAxis;
+		public PhasedArrayAxisLayoutSetup SecondaryAxis;
+		public List<PhasedArrayElementSetup> Elements;
+        [Revision(Version = 4, Descriptions = "Setups/rev4/ProbeSetup/PhasedArray/PhasedArrayTransducerSetup.txt", enclosingType = typeof(BaseSetup))]
+        public double Elevation;
+        [Revision(Version = 4, Descriptions = "Setups/rev4/ProbeSetup/PhasedArray/PhasedArrayTransducerSetup.txt", enclosingType = typeof(BaseSetup))]
+        public string Housing;
+
+        public bool Equals(PhasedArrayTransducerSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Model and Serie must be non-null on this side, because calling Equals on a null one
+            // throws. ProgrammationDate compares by ticks only, so equal ticks with a different
+            // DateTimeKind still match. Elements must be non-null on both sides and compare in
+            // order, field by field. Housing may be null.
+            return Model.Equals(other.Model) &&
+                   Serie.Equals(other.Serie) &&
+                   Equals(SerialNumber, other.SerialNumber) &&
+                   ProgrammationDate.Equals(other.ProgrammationDate) &&
+                   Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
+                   Equals(PrimaryAxis, other.PrimaryAxis) &&
+                   Equals(SecondaryAxis, other.SecondaryAxis) &&
+                   Elements.SequenceEqual(other.Elements) &&
+                   Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) &&
+                   string.Equals(Housing, other.Housing);
+        }
+
+        public override bool Equals(object obj)
+        {
+            var otherSetup = obj as PhasedArrayTransducerSetup;
+            return otherSetup != null && Equals(otherSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R18.Setup.TotalFocusingMethod
+{
+	/// <summary>
+	/// Imaging grid bounds and steps along the scan, index and depth axes.
+	/// </summary>
+	public class TotalFocusingMethodComputationZoneSetup : IEquatable<TotalFocusingMethodComputationZoneSetup>
+	{
+		public double ScanOffsetIntervalMin;
+		public double ScanOffsetIntervalStep;
+		public double ScanoffsetIntervalMax;
+		public double IndexOffsetIntervalMin;
+		public double IndexOffsetIntervalStep;
+		public double IndexOffsetIntervalMax;
+		public double DepthOffsetIntervalMin;
+		public double DepthOffsetIntervalStep;
+		public double DepthOffsetIntervalMax;
+
+		public bool Equals(TotalFocusingMethodComputationZoneSetup other)
+		{
+			if (other == null)
+			{
+				return false;
+			}
+
+			if (ReferenceEquals(this, other))
+			{
+				return true;
+			}
+
+			// All nine values are compared with the library's default tolerance.
+			return Comparison.AreApproximatelyEqual(ScanOffsetIntervalMin, other.ScanOffsetIntervalMin) &&
+				Comparison.AreApproximatelyEqual(ScanOffsetIntervalStep, other.ScanOffsetIntervalStep) &&
+				Comparison.AreApproximatelyEqual(ScanoffsetIntervalMax, other.ScanoffsetIntervalMax) &&
+				Comparison.AreApproximatelyEqual(IndexOffsetIntervalMin, other.IndexOffsetIntervalMin) &&
+				Comparison.AreApproximatelyEqual(IndexOffsetIntervalStep, other.IndexOffsetIntervalStep) &&
+				Comparison.AreApproximatelyEqual(IndexOffsetIntervalMax, other.IndexOffsetIntervalMax) &&
+				Comparison.AreApproximatelyEqual(DepthOffsetIntervalMin, other.DepthOffsetIntervalMin) &&
+				Comparison.AreApproximatelyEqual(DepthOffsetIntervalStep, other.DepthOffsetIntervalStep) &&
+				Comparison.AreApproximatelyEqual(DepthOffsetIntervalMax, other.DepthOffsetIntervalMax);
+		}
+
+		public override bool Equals(object obj)
+		{
+			if (obj == null)
+			{
+				return false;
+			}
+
+			if (ReferenceEquals(this, obj))
+			{
+				return true;
+			}
+
+			// Exact type match, so derived instances never equal this type.
+			if (obj.GetType() != GetType())
+			{
+				return false;
+			}
+
+			return Equals((TotalFocusingMethodComputationZoneSetup)obj);
+		}
+
+		public override int GetHashCode()
+		{
+			// Multiply-by-397 then XOR combines the fields in order. Swapping two values changes
+			// the hash.
+			var hashCode = ScanOffsetIntervalMin.GetHashCode();
+			hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
+			hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
+			hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
+			hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
+			hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
+			hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
+			hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
+			hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
+			return hashCode;
+		}
+		
+		/// <summary>
+		/// MemberwiseClone gives a full independent copy, because every field is a double.
+		/// </summary>
+		public TotalFocusingMethodComputationZoneSetup Clone()
+		{
+			return MemberwiseClone() as TotalFocusingMethodComputationZoneSetup;
+		}
+	}
+}

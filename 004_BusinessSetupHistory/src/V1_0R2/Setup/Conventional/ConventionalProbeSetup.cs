@@ -1,0 +1,36 @@
+using System;
+using BusinessSetupHistory.V1_0R2.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R2.Setup.Conventional
+{
+    public class ConventionalProbeSetup : IEquatable<ConventionalProbeSetup>
+    {
+        public ConventionalTransducerSetup Pulser;
+        public ConventionalWedgeSetup Wedge;
+        public ProbeType ProbeType;
+        public bool IsIntegratedWedge;
+
+        public bool Equals(ConventionalProbeSetup other)
+        {
+            if (other is null) return false;
+            if (ReferenceEquals(this, other)) return true;
+
+            // Pulser and Wedge must not be null on this instance. If only the other side holds
+            // null, the result is false.
+            return Pulser.Equals(other.Pulser) &&
+                   Wedge.Equals(other.Wedge) &&
+                   ProbeType == other.ProbeType &&
+                   IsIntegratedWedge == other.IsIntegratedWedge;
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is ConventionalProbeSetup setup && Equals(setup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R2.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R2.Setup.Conventional
+{
+    public class ConventionalTransducerSetup : IEquatable<ConventionalTransducerSetup>
+    {
+        public string ModelName;
+        public string Serie;
+        public string SerialNumber;
+        public double Frequency;
+        public ConventionalRectangularElementSetup RectangularElement;
+        public ConventionalRoundElementSetup RoundElement;
+
+        public bool Equals(ConventionalTransducerSetup other)
+        {
+            if (other is null) return false;
+            if (ReferenceEquals(this, other)) return true;
+
+            // ModelName and Serie must not be null on this instance. SerialNumber and both element
+            // shapes may be null on either side. Frequency allows a 1e-14 tolerance.
+            return ModelName.Equals(other.ModelName) && 
+                   Serie.Equals(other.Serie) &&
+                   Equals(SerialNumber, other.SerialNumber) &&
+                   Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
+                   Equals(RectangularElement, other.RectangularElement) &&
+                   Equals(RoundElement, other.RoundElement);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is ConventionalTransducerSetup setup && Equals(setup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

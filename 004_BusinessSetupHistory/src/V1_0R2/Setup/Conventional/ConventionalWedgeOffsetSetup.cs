@@ -1,0 +1,34 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R2.Setup.Conventional
+{
+    public class ConventionalWedgeOffsetSetup : IEquatable<ConventionalWedgeOffsetSetup>
+    {
+        public double Primary;
+        public double Secondary;
+        public double Tertiary;
+
+        public bool Equals(ConventionalWedgeOffsetSetup other)
+        {
+            if (other is null) return false;
+            if (ReferenceEquals(this, other)) return true;
+
+            // Each axis uses an explicit 1e-14 tolerance, unlike the phased-array offset, which
+            // relies on the default tolerance.
+            return Comparison.AreApproximatelyEqual(Primary, other.Primary, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Secondary, other.Secondary, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Tertiary, other.Tertiary, 1e-14);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is ConventionalWedgeOffsetSetup setup && Equals(setup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

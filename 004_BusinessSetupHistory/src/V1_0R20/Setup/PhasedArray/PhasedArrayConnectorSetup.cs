@@ -1,0 +1,48 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R20.Setup.PhasedArray
+{
+    public class PhasedArrayConnectorSetup : IEquatable<PhasedArrayConnectorSetup>
+    {
+        public uint Identifier;
+        public PhasedArrayProbeSetup Probe;
+        public PhasedArrayAdapterSetup Adapter;
+        public bool PulseSafety;
+        public double PulserVoltage;
+        public uint ElementOffset;
+
+        public bool Equals(PhasedArrayConnectorSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Identifier takes no part, so connectors that differ only in Identifier are equal.
+            // Probe and Adapter go through object.Equals, so two nulls match and one null does
+            // not.
+            return PulseSafety == other.PulseSafety &&
+                   Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
+                   ElementOffset == other.ElementOffset &&
+                   Equals(Probe, other.Probe) &&
+                   Equals(Adapter, other.Adapter);
+        }
+
+        public override bool Equals(object other)
+        {
+
+            return other is PhasedArrayConnectorSetup setup && Equals(setup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

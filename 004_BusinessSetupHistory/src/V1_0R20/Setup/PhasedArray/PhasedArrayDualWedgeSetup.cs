@@ -1,0 +1,67 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R20.Setup.PhasedArray
+{
+    /// <summary>
+    /// Wedge geometry for a dual-transducer probe. It adds roof angle, squint angle and transducer
+    /// separation to the single-wedge fields.
+    /// </summary>
+    public class PhasedArrayDualWedgeSetup : IEquatable<PhasedArrayDualWedgeSetup>
+    {
+        public string Model;
+        public string Serie;
+        public string SerialNumber;
+        public bool Damping;
+        public double Angle;
+        public double RoofAngle;
+        public double SquintAngle;
+        public double Height;
+        public double Length;
+        public double Width;
+        public double TransducerSeparation;
+        public double Velocity;
+        public PhasedArrayWedgeOffsetSetup Offset;
+
+        public bool Equals(PhasedArrayDualWedgeSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Strings use the static object.Equals, so null fields are allowed and two nulls
+            // match; the text is compared ordinally and is case-sensitive. Every double is passed
+            // a 1e-14 tolerance, and Offset uses its own Equals.
+            return Equals(Model, other.Model) &&
+                   Equals(Serie, other.Serie) &&
+                   Equals(SerialNumber, other.SerialNumber) &&
+                   Damping == other.Damping &&
+                   Comparison.AreApproximatelyEqual(Angle, other.Angle, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(RoofAngle, other.RoofAngle, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(SquintAngle, other.SquintAngle, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Height, other.Height, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Length, other.Length, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Width, other.Width, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(TransducerSeparation, other.TransducerSeparation, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Velocity, other.Velocity, 1e-14) &&
+                   Equals(Offset, other.Offset);
+        }
+
+        public override bool Equals(object obj)
+        {
+
+            return obj is PhasedArrayDualWedgeSetup setup && Equals(setup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

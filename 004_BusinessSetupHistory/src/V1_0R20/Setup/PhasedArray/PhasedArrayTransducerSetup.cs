@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R20.Setup.PhasedArray
+{
+    public class PhasedArrayTransducerSetup : IEquatable<PhasedArrayTransducerSetup>
+    {
+        public string Model;
+        public string Serie;
+        public string SerialNumber;
+        public DateTime ProgrammationDate;
+        public double Frequency;
+        public PhasedArrayAxisLayoutSetup PrimaryAxis;
+        public PhasedArrayAxisLayoutSetup SecondaryAxis;
+        public List<PhasedArrayElementSetup> Elements;
+        public double Elevation;
+        public string Housing;
+
+        public bool Equals(PhasedArrayTransducerSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Model, Serie and Elements must not be null here, since their own members are called;
+            // SerialNumber and Housing may be null. ProgrammationDate compares ticks only, so it
+            // ignores DateTimeKind. Elements must match in the same order.
+            return Model.Equals(other.Model) &&
+                   Serie.Equals(other.Serie) &&
+                   Equals(SerialNumber, other.SerialNumber) &&
+                   ProgrammationDate.Equals(other.ProgrammationDate) &&
+                   Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
+                   Equals(PrimaryAxis, other.PrimaryAxis) &&
+                   Equals(SecondaryAxis, other.SecondaryAxis) &&
+                   Elements.SequenceEqual(other.Elements) &&
+                   Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) &&
+                   string.Equals(Housing, other.Housing);
+        }
+
+        public override bool Equals(object obj)
+        {
+
+            return obj is PhasedArrayTransducerSetup setup && Equals(setup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R20.Setup
+{
+    /// <summary>
+    /// Position and skew of one probe on a connector.
+    /// </summary>
+    public class ProbePositioningSetup: IEquatable<ProbePositioningSetup>
+    {
+        public uint ConnectorIdentifier;
+        public double ScanOffset;
+        public double IndexOffset;
+        public double SkewAngle;
+        public bool IsReceiver;
+
+        public bool Equals(ProbePositioningSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Connector and receiver flag must match exactly. Offsets and skew must agree within
+            // 1e-14. MechanicalSetup sorts on the same two keys.
+            return ConnectorIdentifier == other.ConnectorIdentifier &&
+                   Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, 1e-14) &&
+                   IsReceiver == other.IsReceiver;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as ProbePositioningSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+    }
+}

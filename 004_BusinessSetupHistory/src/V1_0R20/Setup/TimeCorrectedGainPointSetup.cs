@@ -1,0 +1,39 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R20.Setup
+{
+    public class TimeCorrectedGainPointSetup : IEquatable<TimeCorrectedGainPointSetup>
+    {
+        public double Time;
+        public double Gain;
+
+        public bool Equals(TimeCorrectedGainPointSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // No tolerance argument is passed, so the library default applies instead of the 1e-14
+            // used elsewhere.
+            return Comparison.AreApproximatelyEqual(Time, other.Time) &&
+                   Comparison.AreApproximatelyEqual(Gain, other.Gain);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as TimeCorrectedGainPointSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R23.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R23.Setup
+{
+    public class GateSetup : IEquatable<GateSetup>
+    {
+        public uint ID;
+        public bool IsEnabled;
+        public long Start;
+        public long Width;
+        public double Threshold;
+        public GateEventType EventType;
+        public GatePeakType PeakType;
+        public GateSignalPolarity SignalPolarity;
+        public GateConfigurationType ConfigurationType;
+        public uint? SynchronizationSourceGateId;
+
+        /// <summary>
+        /// Start and Width are cast to float first, so longs above 2^24 that differ by less than
+        /// the float spacing match: 16777217 and 16777216 both become 16777216f. A null source gate
+        /// ID matches only another null.
+        /// </summary>
+        public bool Equals(GateSetup other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+            return ID == other.ID &&
+                   IsEnabled == other.IsEnabled &&
+                   Comparison.AreApproximatelyEqual((float)Start, (float)other.Start, 1e-14) &&
+                   Comparison.AreApproximatelyEqual((float)Width, (float)other.Width, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Threshold, other.Threshold, 1e-14) &&
+                   EventType == other.EventType &&
+                   PeakType == other.PeakType &&
+                   SignalPolarity == other.SignalPolarity &&
+                   ConfigurationType == other.ConfigurationType &&
+                   SynchronizationSourceGateId == other.SynchronizationSourceGateId;
+        }
+
+        public override bool Equals(object other) => Equals(other as GateSetup);
+
+        public override int GetHashCode() => base.GetHashCode();
+    }
+}

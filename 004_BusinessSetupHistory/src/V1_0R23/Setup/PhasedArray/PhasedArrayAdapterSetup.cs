@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using BaseUtil.Net.Collections;
+using BusinessSetupHistory.V1_0R23.Setup.Conventional;
+
+namespace BusinessSetupHistory.V1_0R23.Setup.PhasedArray
+{
+    public class PhasedArrayAdapterSetup : IEquatable<PhasedArrayAdapterSetup>
+    {
+        public string Model;
+        public List<PhasedArrayConnectorSetup> PhasedArrayConnectorSetups = new List<PhasedArrayConnectorSetup>();
+        public List<ConventionalConnectorSetup> ConventionalConnectorSetups = new List<ConventionalConnectorSetup>();
+
+        public bool Equals(PhasedArrayAdapterSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Model must be non-null on this side, because Model.Equals is an instance call. A
+            // null Model on other simply gives false.
+            return Model.Equals(other.Model) &&
+                   Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
+                   Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
+        }
+
+        public override bool Equals(object other)
+        {
+            // The is pattern returns false for null and also accepts derived types.
+            return other is PhasedArrayAdapterSetup pinf && Equals(pinf);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

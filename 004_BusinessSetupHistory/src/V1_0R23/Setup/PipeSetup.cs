@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R23.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R23.Setup
+{
+    public class PipeSetup : IEquatable<PipeSetup>
+    {
+        public MaterialSetup Material = new MaterialSetup();
+        public double InnerRadius;
+        public double OuterRadius;
+        public double Length;
+        public double AngularOpening;
+        public ScanOrientation ScanOrientation;
+        public WeldSetup Weld;
+        public List<CounterboreSetup> Counterbores = new List<CounterboreSetup>();
+
+        /// <summary>
+        /// Material and Weld go through object.Equals, so two nulls match and a single null never
+        /// does. Counterbores compare in stored order, so reordering them counts as a change.
+        /// </summary>
+        public bool Equals(PipeSetup other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+
+            return Equals(Material, other.Material) &&
+                   Comparison.AreApproximatelyEqual(InnerRadius, other.InnerRadius, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(OuterRadius, other.OuterRadius, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Length, other.Length, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(AngularOpening, other.AngularOpening, 1e-14) &&
+                   ScanOrientation == other.ScanOrientation &&
+                   Equals(Weld, other.Weld) &&
+                   Counterbores.SequenceEqual(other.Counterbores);
+        }
+
+        public override bool Equals(object other) => Equals(other as PipeSetup);
+
+        public override int GetHashCode() => base.GetHashCode();
+    }
+}

@@ -1,0 +1,100 @@
+using BaseUtil.Net.Math;
+using System;
+
+namespace BusinessSetupHistory.V1_0R23.Setup.TotalFocusingMethod
+{
+    /// <summary>
+    /// Scan, index and depth ranges, each given as min, step and max. Equals compares all nine
+    /// fields with the default tolerance.
+    /// </summary>
+    public class TotalFocusingMethodComputationZoneSetup : IEquatable<TotalFocusingMethodComputationZoneSetup>
+    {
+        public double ScanOffsetIntervalMin;
+        public double ScanOffsetIntervalStep;
+        public double ScanoffsetIntervalMax;
+
+        public double IndexOffsetIntervalMin;
+        public double IndexOffsetIntervalStep;
+        public double IndexOffsetIntervalMax;
+
+        public double DepthOffsetIntervalMin;
+        public double DepthOffsetIntervalStep;
+        public double DepthOffsetIntervalMax;
+
+        #region EqualityMethods
+
+        public bool Equals(TotalFocusingMethodComputationZoneSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return Comparison.AreApproximatelyEqual(ScanOffsetIntervalMin, other.ScanOffsetIntervalMin) && Comparison.AreApproximatelyEqual(ScanOffsetIntervalStep, other.ScanOffsetIntervalStep) &&
+                   Comparison.AreApproximatelyEqual(ScanoffsetIntervalMax, other.ScanoffsetIntervalMax) && Comparison.AreApproximatelyEqual(IndexOffsetIntervalMin, other.IndexOffsetIntervalMin) &&
+                   Comparison.AreApproximatelyEqual(IndexOffsetIntervalStep, other.IndexOffsetIntervalStep) && Comparison.AreApproximatelyEqual(IndexOffsetIntervalMax, other.IndexOffsetIntervalMax) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalMin, other.DepthOffsetIntervalMin) && Comparison.AreApproximatelyEqual(DepthOffsetIntervalStep, other.DepthOffsetIntervalStep) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalMax, other.DepthOffsetIntervalMax);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj is null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, obj))
+            {
+                return true;
+            }
+
+            if (obj.GetType() != GetType())
+            {
+                return false;
+            }
+
+            return Equals((TotalFocusingMethodComputationZoneSetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            // unchecked lets the multiplication by 397 wrap around instead of throwing when
+            // overflow checking is enabled.
+            unchecked
+            {
+                // Each step computes hash * 397 ^ next. Field order matters, so swapping two lines
+                // changes the result.
+                var hashCode = ScanOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
+                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
+                return hashCode;
+            }
+        }
+
+        #endregion
+
+        #region Copy Methods
+
+        /// <summary>
+        /// All fields are doubles, so the memberwise copy shares nothing with the source.
+        /// </summary>
+        public TotalFocusingMethodComputationZoneSetup Clone()
+        {
+            return MemberwiseClone() as TotalFocusingMethodComputationZoneSetup;
+        }
+
+        #endregion
+    }
+}

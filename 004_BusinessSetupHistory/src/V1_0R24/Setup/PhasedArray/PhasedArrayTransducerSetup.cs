@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R24.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R24.Setup.PhasedArray
+{
+    /// <summary>
+    /// Transducer identity plus layout. Frequency and elevation compare within 1E-14.
+    /// </summary>
+    public class PhasedArrayTransducerSetup : IEquatable<PhasedArrayTransducerSetup>
+    {
+        public string Model;
+        public string Serie;
+        public string SerialNumber;
+        public DateTime ProgrammationDate;
+
+        public double Frequency;
+
+        //Layout
+        public PhasedArrayAxisLayoutSetup PrimaryAxis;
+        public PhasedArrayAxisLayoutSetup SecondaryAxis;
+        public List<PhasedArrayElementSetup> Elements;
+
+        public double Elevation;
+        public string Housing;
+
+        public ProbeConfigurationType ProbeConfigurationType;
+
+        public bool Equals(PhasedArrayTransducerSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Model and Serie must be non-null on this instance. Elements must be non-null on both
+            // sides, or SequenceEqual throws ArgumentNullException. SerialNumber and Housing use
+            // null-safe static calls. DateTime.Equals compares ticks only, so Kind is ignored.
+            // Elements compare in order.
+            return Model.Equals(other.Model) &&
+                   Serie.Equals(other.Serie) &&
+                   Equals(SerialNumber, other.SerialNumber) &&
+                   ProgrammationDate.Equals(other.ProgrammationDate) &&
+                   Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1E-14) &&
+                   Equals(PrimaryAxis, other.PrimaryAxis) &&
+                   Equals(SecondaryAxis, other.SecondaryAxis) &&
+                   Elements.SequenceEqual(other.Elements) &&
+                   Comparison.AreApproximatelyEqual(Elevation, other.Elevation,1E-14) &&
+                   ProbeConfigurationType == other.ProbeConfigurationType &&
+                   string.Equals(Housing, other.Housing);
+        }
+
+        public override bool Equals(object obj)
+        {
+            var asPhasedArrayTransducer = obj as PhasedArrayTransducerSetup;
+            return asPhasedArrayTransducer != null && Equals(asPhasedArrayTransducer);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

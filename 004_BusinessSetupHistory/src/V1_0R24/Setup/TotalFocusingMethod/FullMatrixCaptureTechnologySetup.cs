@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace BusinessSetupHistory.V1_0R24.Setup.TotalFocusingMethod
+{
+    public class FullMatrixCaptureTechnologySetup : IEquatable<FullMatrixCaptureTechnologySetup>
+    {
+        public List<FullMatrixCaptureSettingsSetup> SettingsSetups;
+        public List<TotalFocusingMethodContextGroupSetups> ContextGroupSetups;
+
+        /// <summary>
+        /// Both lists start empty, so Equals can compare them unless they are later set to null.
+        /// </summary>
+        public FullMatrixCaptureTechnologySetup()
+        {
+            SettingsSetups = new List<FullMatrixCaptureSettingsSetup>();
+            ContextGroupSetups = new List<TotalFocusingMethodContextGroupSetups>();
+        }
+
+        public bool Equals(FullMatrixCaptureTechnologySetup other)
+        {
+            if (other is null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Settings and context groups must match pairwise in list order. Reordering either
+            // list makes the setups unequal.
+            return SettingsSetups.SequenceEqual(other.SettingsSetups)
+                   && ContextGroupSetups.SequenceEqual(other.ContextGroupSetups);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj is null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, obj))
+            {
+                return true;
+            }
+
+            if (obj.GetType() != GetType())
+            {
+                return false;
+            }
+
+            return Equals((FullMatrixCaptureTechnologySetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R25.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R25.Setup
+{
+    /// <summary>
+    /// Gate settings. Identifiers and enum settings are compared exactly, while start, width and
+    /// threshold are compared within tolerance.
+    /// </summary>
+    public class GateSetup : IEquatable<GateSetup>
+    {
+        public uint ID;
+        public bool IsEnabled;
+        public long Start;
+        public long Width;
+        public double Threshold;
+        public GateEventType EventType;
+        public GatePeakType PeakType;
+        public GateSignalPolarity SignalPolarity;
+        public GateConfigurationType ConfigurationType;
+        public uint? SynchronizationSourceGateId;
+
+        public bool Equals(GateSetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            // SynchronizationSourceGateId uses lifted nullable equality. Two nulls are equal, and
+            // a null never equals a value.
+            return ID == other.ID
+                   && IsEnabled == other.IsEnabled
+                   && Comparison.AreApproximatelyEqual(Start, other.Start)
+                   && Comparison.AreApproximatelyEqual(Width, other.Width)
+                   && Comparison.AreApproximatelyEqual(Threshold, other.Threshold)
+                   && EventType == other.EventType
+                   && PeakType == other.PeakType
+                   && SignalPolarity == other.SignalPolarity
+                   && ConfigurationType == other.ConfigurationType
+                   && SynchronizationSourceGateId == other.SynchronizationSourceGateId;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as GateSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R25.Setup
+{
+    /// <summary>
+    /// Plate specimen geometry with its material, optional weld and counterbores.
+    /// </summary>
+    public class PlateSetup : IEquatable<PlateSetup>
+    {
+        public MaterialSetup Material = new MaterialSetup();
+        public double Thickness;
+        public double Length;
+        public double Width;
+        public WeldSetup Weld;
+        public List<CounterboreSetup> Counterbores = new List<CounterboreSetup>();
+
+        public bool Equals(PlateSetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            // Weld may be null on both sides and still match. Counterbores must have the same
+            // count and the same order to be equal.
+            return Equals(Material, other.Material) &&
+                Comparison.AreApproximatelyEqual(Thickness, other.Thickness) &&
+                Comparison.AreApproximatelyEqual(Length, other.Length) &&
+                Comparison.AreApproximatelyEqual(Width, other.Width) &&
+                Equals(Weld, other.Weld) &&
+                Counterbores.SequenceEqual(other.Counterbores);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as PlateSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

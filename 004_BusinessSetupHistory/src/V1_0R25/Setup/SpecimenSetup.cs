@@ -1,0 +1,39 @@
+using System;
+using BusinessSetupHistory.V1_0R25.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R25.Setup
+{
+    /// <summary>
+    /// Specimen description holding plate, pipe and bar shapes.
+    /// </summary>
+    public class SpecimenSetup : IEquatable<SpecimenSetup>
+    {
+        public PartType PartType;
+        public PlateSetup Plate;
+        public PipeSetup Pipe;
+        public BarSetup Bar;
+
+        public bool Equals(SpecimenSetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            // All three shapes are compared whatever PartType is, so the shapes not in use must
+            // also match. Null on both sides counts as a match.
+            return PartType == other.PartType && Equals(Plate, other.Plate) && Equals(Pipe, other.Pipe) && Equals(Bar, other.Bar);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as SpecimenSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R25.Setup
+{
+    /// <summary>
+    /// One time and gain point of a curve. Both values are compared within tolerance.
+    /// </summary>
+    public class TimeCorrectedGainPointSetup : IEquatable<TimeCorrectedGainPointSetup>
+    {
+        public double Time;
+        public double Gain;
+
+        public bool Equals(TimeCorrectedGainPointSetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            return Comparison.AreApproximatelyEqual(Time, other.Time) && Comparison.AreApproximatelyEqual(Gain, other.Gain);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as TimeCorrectedGainPointSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace BusinessSetupHistory.V1_0R25.Setup.TotalFocusingMethod
+{
+    /// <summary>
+    /// Full matrix capture configuration: the per-connector settings and the TFM context groups.
+    /// </summary>
+    public class FullMatrixCaptureTechnologySetup : IEquatable<FullMatrixCaptureTechnologySetup>
+    {
+        public List<FullMatrixCaptureSettingsSetup> SettingsSetups;
+        public List<TotalFocusingMethodContextGroupSetups> ContextGroupSetups;
+
+        /// <summary>
+        /// Both lists start empty, so Equals on a fresh instance compares two empty sequences and
+        /// returns true.
+        /// </summary>
+        public FullMatrixCaptureTechnologySetup()
+        {
+            SettingsSetups = new List<FullMatrixCaptureSettingsSetup>();
+            ContextGroupSetups = new List<TotalFocusingMethodContextGroupSetups>();
+        }
+
+        public bool Equals(FullMatrixCaptureTechnologySetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            // Both lists are compared pairwise in order. Settings use their own tolerant Equals,
+            // and context groups use the default equality of their type.
+            return SettingsSetups.SequenceEqual(other.SettingsSetups)
+                && ContextGroupSetups.SequenceEqual(other.ContextGroupSetups);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj == null)
+                return false;
+
+            if (ReferenceEquals(this, obj))
+                return true;
+
+            if (obj.GetType() != GetType())
+                return false;
+
+            return Equals((FullMatrixCaptureTechnologySetup) obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,92 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R25.Setup.TotalFocusingMethod
+{
+    /// <summary>
+    /// Region where TFM is computed. Each of the three axes (scan, index and depth) is described by
+    /// a minimum, a step and a maximum.
+    /// </summary>
+    public class TotalFocusingMethodComputationZoneSetup : IEquatable<TotalFocusingMethodComputationZoneSetup>
+    {
+        public double ScanOffsetIntervalMin;
+        public double ScanOffsetIntervalStep;
+        public double ScanoffsetIntervalMax;
+
+        public double IndexOffsetIntervalMin;
+        public double IndexOffsetIntervalStep;
+        public double IndexOffsetIntervalMax;
+
+        public double DepthOffsetIntervalMin;
+        public double DepthOffsetIntervalStep;
+        public double DepthOffsetIntervalMax;
+
+        public bool Equals(TotalFocusingMethodComputationZoneSetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            // All nine values must agree within tolerance. The comparison stops at the first that
+            // does not.
+            return Comparison.AreApproximatelyEqual(ScanOffsetIntervalMin, other.ScanOffsetIntervalMin) &&
+                   Comparison.AreApproximatelyEqual(ScanOffsetIntervalStep, other.ScanOffsetIntervalStep) &&
+                   Comparison.AreApproximatelyEqual(ScanoffsetIntervalMax, other.ScanoffsetIntervalMax) &&
+                   Comparison.AreApproximatelyEqual(IndexOffsetIntervalMin, other.IndexOffsetIntervalMin) &&
+                   Comparison.AreApproximatelyEqual(IndexOffsetIntervalStep, other.IndexOffsetIntervalStep) &&
+                   Comparison.AreApproximatelyEqual(IndexOffsetIntervalMax, other.IndexOffsetIntervalMax) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalMin, other.DepthOffsetIntervalMin) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalStep, other.DepthOffsetIntervalStep) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalMax, other.DepthOffsetIntervalMax);
+        }
+
+        /// <summary>
+        /// The exact type check keeps a derived instance from comparing equal to an instance of
+        /// this type.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            if (obj == null)
+                return false;
+            if (ReferenceEquals(this, obj))
+                return true;
+
+            if (obj.GetType() != GetType())
+                return false;
+
+            return Equals((TotalFocusingMethodComputationZoneSetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            // Unchecked lets the repeated multiply by 397 wrap around instead of throwing
+            // OverflowException.
+            unchecked
+            {
+                // Each step multiplies the running hash by 397 and XORs in the next field.
+                // Swapping two fields in this chain changes the result.
+                var hashCode = ScanOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
+                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
+                return hashCode;
+            }
+        }
+
+        /// <summary>
+        /// MemberwiseClone is a shallow copy. Every field here is a double, so the clone shares no
+        /// state with the original.
+        /// </summary>
+        public TotalFocusingMethodComputationZoneSetup Clone()
+        {
+            return MemberwiseClone() as TotalFocusingMethodComputationZoneSetup;
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R25.Setup
+{
+    /// <summary>
+    /// Height of a weld section, compared within tolerance.
+    /// </summary>
+    public class WeldSectionSetup : IEquatable<WeldSectionSetup>
+    {
+        public double Height;
+
+        public bool Equals(WeldSectionSetup other)
+        {
+            if (other == null)
+                return false;
+            if (ReferenceEquals(this, other))
+                return true;
+
+            return Comparison.AreApproximatelyEqual(Height, other.Height);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as WeldSectionSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,101 @@
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R27.Setup.Enums;
+using System;
+
+namespace BusinessSetupHistory.V1_0R27.Setup.TotalFocusingMethod
+{
+    public class TotalFocusingMethodContextSetup : IEquatable<TotalFocusingMethodContextSetup>
+    {
+        /// <summary>
+        /// Identifier
+        /// </summary>
+        public int Identifier;
+
+        /// <summary>
+        /// Scan offset
+        /// </summary>
+        public double ScanOffset;
+
+        /// <summary>
+        /// Index offset
+        /// </summary>
+        public double IndexOffset;
+
+        /// <summary>
+        /// Depth Offset interval minimum
+        /// </summary>
+        public double DepthOffsetIntervalMin;
+
+        /// <summary>
+        /// Depth Offset interval maximum
+        /// </summary>
+        public double DepthOffsetIntervalMax;
+
+        /// <summary>
+        /// Gain offset
+        /// </summary>
+        public double GainOffset;
+
+
+        public bool Equals(TotalFocusingMethodContextSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                // As the reference is the same, we already know the 2 objects are equal
+                return true;
+            }
+
+            // Identifier is compared exactly, and the five offsets use Comparison's default
+            // tolerance.
+            return Identifier == other.Identifier
+                && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset)
+                && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
+                && Comparison.AreApproximatelyEqual(DepthOffsetIntervalMin, other.DepthOffsetIntervalMin)
+                && Comparison.AreApproximatelyEqual(DepthOffsetIntervalMax, other.DepthOffsetIntervalMax)
+                && Comparison.AreApproximatelyEqual(GainOffset, other.GainOffset);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj is null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, obj))
+            {
+                return true;
+            }
+
+            if (obj.GetType() != GetType())
+            {
+                return false;
+            }
+
+            return Equals((TotalFocusingMethodContextSetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            // Multiplication binds tighter than ^, so the lines written as "* 397 ^" fold the same
+            // way as the parenthesised ones. Each field is mixed in order, starting from
+            // Identifier.
+            return (((((((Identifier * 397) ^ ScanOffset.GetHashCode()) * 397) ^ IndexOffset.GetHashCode())
+                   * 397 ^ DepthOffsetIntervalMin.GetHashCode()) * 397
+                   ^ DepthOffsetIntervalMax.GetHashCode())
+                   * 397) ^ GainOffset.GetHashCode();
+        }
+
+        public TotalFocusingMethodContextSetup Clone()
+        {
+            // All fields are value types, so the memberwise copy is fully independent of the
+            // source.
+            return MemberwiseClone() as TotalFocusingMethodContextSetup;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R28.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R28.Setup
+{
+    /// <summary>
+    /// Acquisition filter settings. The frequencies are compared with Comparison's default
+    /// tolerance, not DoublePrecision.
+    /// </summary>
+    public class FilterSetup : IEquatable<FilterSetup>
+    {
+        public FilterType Type;
+        public double LowerCutoffFrequency;
+        public double UpperCutoffFrequency;
+        public double CenterFreq;
+        public bool HasTofdCustomization;
+
+        public bool Equals(FilterSetup other)
+        {
+            if (other == null) { return false; }
+            if (ReferenceEquals(this, other)) { return true; }
+
+            return
+                Type == other.Type &&
+                Comparison.AreApproximatelyEqual(LowerCutoffFrequency, other.LowerCutoffFrequency) &&
+                Comparison.AreApproximatelyEqual(UpperCutoffFrequency, other.UpperCutoffFrequency) &&
+                Comparison.AreApproximatelyEqual(CenterFreq, other.CenterFreq) &&
+                HasTofdCustomization.Equals(other.HasTofdCustomization);
+        }
+
+        public override bool Equals(object other) => Equals(other as FilterSetup);
+
+        public override int GetHashCode() => base.GetHashCode();
+    }
+}

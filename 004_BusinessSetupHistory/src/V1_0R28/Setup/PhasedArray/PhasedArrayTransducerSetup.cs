@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R28.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R28.Setup.PhasedArray
+{
+    public class PhasedArrayTransducerSetup : IEquatable<PhasedArrayTransducerSetup>
+    {
+        public string Model;
+        public string Serie;
+        public string SerialNumber;
+        public DateTime ProgrammationDate;
+        public double Frequency;
+        public PhasedArrayAxisLayoutSetup PrimaryAxis;
+        public PhasedArrayAxisLayoutSetup SecondaryAxis;
+        public List<PhasedArrayElementSetup> Elements;
+        public double Elevation;
+        public string Housing;
+        public ProbeConfigurationType ProbeConfigurationType;
+
+        public bool Equals(PhasedArrayTransducerSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Model, Serie and Elements are called directly, so a null in any of them throws here.
+            // SerialNumber and Housing tolerate null. DateTime equality compares ticks only, so
+            // Kind is ignored. Elements must match in order.
+            return Model.Equals(other.Model) && Serie.Equals(other.Serie) && Equals(SerialNumber, other.SerialNumber) && ProgrammationDate.Equals(other.ProgrammationDate) && Comparison.AreApproximatelyEqual(Frequency, other.Frequency) && Equals(PrimaryAxis, other.PrimaryAxis) && Equals(SecondaryAxis, other.SecondaryAxis) && Elements.SequenceEqual(other.Elements) && Comparison.AreApproximatelyEqual(Elevation, other.Elevation) && ProbeConfigurationType == other.ProbeConfigurationType && string.Equals(Housing, other.Housing);
+        }
+
+		public override bool Equals(object obj)
+		{
+			var other = obj as PhasedArrayTransducerSetup;
+
+			return other != null && Equals(other);
+		}
+
+		public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+    }
+}

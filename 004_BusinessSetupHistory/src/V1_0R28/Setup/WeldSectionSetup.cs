@@ -1,0 +1,38 @@
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R28.Setup
+{
+    /// <summary>
+    /// A weld section described only by its height.
+    /// </summary>
+    public class WeldSectionSetup : System.IEquatable<WeldSectionSetup>
+    {
+        public double Height;
+
+        public bool Equals(WeldSectionSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Heights match within 1e-14.
+            return Comparison.AreApproximatelyEqual(Height, other.Height, 1e-14);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as WeldSectionSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BusinessSetupHistory.V1_0R29.Setup.Enums;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R29.Setup.PhasedArray
+{
+    public class PhasedArrayTransducerSetup : IEquatable<PhasedArrayTransducerSetup>
+    {
+        public string Model;
+        public string Serie;
+        public string SerialNumber;
+        public DateTime ProgrammationDate;
+        public double Frequency;           // Hz
+        public PhasedArrayAxisLayoutSetup PrimaryAxis;
+        public PhasedArrayAxisLayoutSetup SecondaryAxis;
+        public List<PhasedArrayElementSetup> Elements;
+        public double Elevation;            // m
+        public string Housing;
+        public ProbeConfigurationType ProbeConfigurationType;
+
+        public bool Equals(PhasedArrayTransducerSetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            // Model and Serie must be non-null on this object; SerialNumber and Housing may be
+            // null on either side. DateTime.Equals compares ticks only, so dates that differ just
+            // in Kind match. Elements must be non-null on both sides and in the same order.
+            return Model.Equals(other.Model) &&
+                   Serie.Equals(other.Serie) &&
+                   Equals(SerialNumber, other.SerialNumber) &&
+                   ProgrammationDate.Equals(other.ProgrammationDate) &&
+                   Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
+                   Equals(PrimaryAxis, other.PrimaryAxis) &&
+                   Equals(SecondaryAxis, other.SecondaryAxis) &&
+                   Elements.SequenceEqual(other.Elements) &&
+                   Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) &&
+                   ProbeConfigurationType == other.ProbeConfigurationType &&
+                   string.Equals(Housing, other.Housing);
+        }
+
+        public override bool Equals(object obj)
+        {
+            var otherCompare = obj as PhasedArrayTransducerSetup;
+            return otherCompare != null && Equals(otherCompare);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

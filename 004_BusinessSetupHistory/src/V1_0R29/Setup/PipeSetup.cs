@@ -1,0 +1,53 @@
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R29.Setup.Enums;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace BusinessSetupHistory.V1_0R29.Setup
+{
+    public class PipeSetup : IEquatable<PipeSetup>
+    {
+        public MaterialSetup Material = new MaterialSetup();
+        public double InnerRadius;
+        public double OuterRadius;
+        public double Length;
+        public double AngularOpening;
+        public ScanOrientation ScanOrientation;
+        /// <summary>
+        /// Weld starts null, unlike Material.
+        /// </summary>
+        public WeldSetup Weld;
+        public List<CounterboreSetup> Counterbores = new List<CounterboreSetup>();
+
+        public bool Equals(PipeSetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            // The static Equals calls treat two nulls as equal and a single null as unequal.
+            // Otherwise they defer to the typed Equals.
+            return Equals(Material, other.Material) &&
+                   Comparison.AreApproximatelyEqual(InnerRadius, other.InnerRadius, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(OuterRadius, other.OuterRadius, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Length, other.Length, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(AngularOpening, other.AngularOpening, 1e-14) &&
+                   ScanOrientation == other.ScanOrientation &&
+                   Equals(Weld, other.Weld) &&
+                   Counterbores.SequenceEqual(other.Counterbores);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as PipeSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using BaseUtil.Net.Math;
+using System;
+
+namespace BusinessSetupHistory.V1_0R29.Setup
+{
+    /// <summary>
+    /// Holds a height only. Two sections match when their heights agree within 1e-14.
+    /// Equals(object) rejects null and other types.
+    /// </summary>
+    public class WeldSectionSetup : IEquatable<WeldSectionSetup>
+    {
+        public double Height;
+
+        public bool Equals(WeldSectionSetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            return Comparison.AreApproximatelyEqual(Height, other.Height, 1e-14);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as WeldSectionSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using BaseUtil.Net.Math;
+
+//******************************************************************************
+namespace BusinessSetupHistory.V1_0R3.Setup.Conventional
+{
+    /// <summary>
+    /// One conventional connector: pulser and receiver probes, pulser voltage and their indexes.
+    /// </summary>
+    public class ConventionalConnectorSetup : IEquatable<ConventionalConnectorSetup>
+    {
+        #region Methods
+
+        public bool Equals(ConventionalConnectorSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Identifier is not part of the comparison, so connectors that differ only there
+            // compare equal. The probes may be null on both sides.
+            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage) && Equals(ProbePulser, other.ProbePulser)
+                && Equals(ProbeReceiver, other.ProbeReceiver) && PulserIndex == other.PulserIndex && ReceiverIndex == other.ReceiverIndex;
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is ConventionalConnectorSetup && this.Equals(other as ConventionalConnectorSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+        #endregion
+
+        #region Fields
+
+        public uint Identifier;
+        public ConventionalProbeSetup ProbePulser;
+        public ConventionalProbeSetup ProbeReceiver;
+        public double PulserVoltage;
+        public uint PulserIndex;
+        public uint ReceiverIndex;
+    #endregion
+    }
+}

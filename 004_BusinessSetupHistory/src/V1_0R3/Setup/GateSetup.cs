@@ -1,0 +1,52 @@
+using System;
+using BusinessSetupHistory.V1_0R3.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R3.Setup
+{
+    public class GateSetup : IEquatable<GateSetup>
+    {
+        public uint ID;
+        public bool IsEnabled;
+        public long Start;
+        public long Width;
+        public double Threshold;
+        public GateEventType EventType;
+        public GatePeakType PeakType;
+        public GateSignalPolarity SignalPolarity;
+        public GateConfigurationType ConfigurationType;
+        public uint? SynchronizationSourceGateId;
+
+        /// <summary>
+        /// Compares against other instance
+        /// </summary>
+        /// <param name="other">other gate setup</param>
+        public bool Equals(GateSetup other)
+        {
+            if (other == null)
+                return false;
+            if (ReferenceEquals(this, other))
+                return true;
+
+            return ID == other.ID &&
+                   IsEnabled == other.IsEnabled &&
+                   BaseUtil.Net.Math.Comparison.AreApproximatelyEqual((float)Start, (float)other.Start, BusinessSetup.DoublePrecision) &&
+                   BaseUtil.Net.Math.Comparison.AreApproximatelyEqual((float)Width, (float)other.Width, BusinessSetup.DoublePrecision) &&
+                   BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Threshold, other.Threshold, BusinessSetup.DoublePrecision) &&
+                   EventType == other.EventType &&
+                   PeakType == other.PeakType &&
+                   SignalPolarity == other.SignalPolarity &&
+                   ConfigurationType == other.ConfigurationType &&
+                   SynchronizationSourceGateId == other.SynchronizationSourceGateId;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as GateSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R3.Setup.TotalFocusingMethod
+{
+    /// <summary>
+    /// One context: scan and index position, depth range and gain offset, identified by Identifier.
+    /// </summary>
+    public class TotalFocusingMethodContextSetup : System.IEquatable<TotalFocusingMethodContextSetup>
+    {
+        public int Identifier;
+        public double ScanOffset;
+        public double IndexOffset;
+        public double DepthOffsetIntervalMin;
+        public double DepthOffsetIntervalMax;
+        public double GainOffset;
+
+        public bool Equals(TotalFocusingMethodContextSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+            // Identifier must match exactly. The five measured values use the two-argument
+            // tolerance overload.
+            return Identifier == other.Identifier &&
+                   Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
+                   Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalMin, other.DepthOffsetIntervalMin) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalMax, other.DepthOffsetIntervalMax) &&
+                   Comparison.AreApproximatelyEqual(GainOffset, other.GainOffset);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (ReferenceEquals(null, obj)) return false;
+            if (ReferenceEquals(this, obj)) return true;
+            if (obj.GetType() != GetType()) return false;
+            return Equals((TotalFocusingMethodContextSetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                // Starts from Identifier and folds in the exact double hashes, multiplying by 397
+                // before each XOR. Unchecked lets the product wrap.
+                var hashCode = Identifier;
+                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
+                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
+                return hashCode;
+            }
+        }
+
+        public TotalFocusingMethodContextSetup Clone()
+        { 
+            // A shallow copy is complete because every field is a value type.
+            return MemberwiseClone() as TotalFocusingMethodContextSetup;
+        }
+    }
+}

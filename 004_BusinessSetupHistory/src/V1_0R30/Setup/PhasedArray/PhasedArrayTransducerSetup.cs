@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R30.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R30.Setup.PhasedArray
+{
+    /// <summary>
+    /// Saved settings of one phased-array transducer.
+    /// </summary>
+    public class PhasedArrayTransducerSetup : IEquatable<PhasedArrayTransducerSetup>
+    {
+        public string Model;
+        public string Serie;
+        public string SerialNumber;
+        public DateTime ProgrammationDate;
+        public double Frequency;
+        public PhasedArrayAxisLayoutSetup PrimaryAxis;
+        public PhasedArrayAxisLayoutSetup SecondaryAxis;
+        public List<PhasedArrayElementSetup> Elements;
+        public double Elevation;
+        public string Housing;
+        public ProbeConfigurationType ProbeConfigurationType;
+
+        public bool Equals(PhasedArrayTransducerSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Model, Serie and Elements are dereferenced directly, so they must be non-null here,
+            // and other.Elements must be non-null too. SerialNumber and Housing may be null.
+            // Elements compare in order. The date compares by ticks.
+            return Model.Equals(other.Model) &&
+                   Serie.Equals(other.Serie) &&
+                   Equals(SerialNumber, other.SerialNumber) &&
+                   ProgrammationDate.Equals(other.ProgrammationDate) &&
+                   Comparison.AreApproximatelyEqual(Frequency, other.Frequency) &&
+                   Equals(PrimaryAxis, other.PrimaryAxis) &&
+                   Equals(SecondaryAxis, other.SecondaryAxis) &&
+                   Elements.SequenceEqual(other.Elements) &&
+                   Comparison.AreApproximatelyEqual(Elevation, other.Elevation) &&
+                   ProbeConfigurationType == other.ProbeConfigurationType &&
+                   string.Equals(Housing, other.Housing);
+        }
+
+        public override bool Equals(object obj)
+        {
+            var otherPhasedArrayTransducerSetup = obj as PhasedArrayTransducerSetup;
+            return otherPhasedArrayTransducerSetup != null && Equals(otherPhasedArrayTransducerSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

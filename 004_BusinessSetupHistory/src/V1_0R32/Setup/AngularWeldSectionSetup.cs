@@ -1,0 +1,34 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R32.Setup
+{
+    /// <summary>
+    /// A weld section given by angle and height. Both are compared within
+    /// BusinessSetup.DoublePrecision.
+    /// </summary>
+    public class AngularWeldSectionSetup : IEquatable<AngularWeldSectionSetup>
+    {
+        public double Angle;
+        public double Height;
+
+        public bool Equals(AngularWeldSectionSetup other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+
+            return (Comparison.AreApproximatelyEqual(Height, other.Height, BusinessSetup.DoublePrecision))
+                   && (Comparison.AreApproximatelyEqual(Angle, other.Angle, BusinessSetup.DoublePrecision));
+        }
+
+        public override bool Equals(Object other)
+        {
+            return Equals(other as AngularWeldSectionSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

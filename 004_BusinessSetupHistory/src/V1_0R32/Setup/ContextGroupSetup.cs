@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R32.Setup.Alarm;
+using BusinessSetupHistory.V1_0R32.Setup.Calibration;
+using BusinessSetupHistory.V1_0R32.Setup.Conventional;
+using BusinessSetupHistory.V1_0R32.Setup.Enums;
+using BusinessSetupHistory.V1_0R32.Setup.FocalLaws;
+
+namespace BusinessSetupHistory.V1_0R32.Setup
+{
+    /// <summary>
+    /// A group of beam contexts sharing acquisition, gain and filter settings. Exactly one of the
+    /// four beam setups is expected to be set.
+    /// </summary>
+    public class ContextGroupSetup : IEquatable<ContextGroupSetup>
+    {
+        public uint ID;
+        public FilterSetup Filter = new FilterSetup();
+        public double Gain;
+        public bool HasAReferenceGain;
+        public double ReferenceGain;
+        public double SoftGain;
+        public List<ContextSetup> ContextSetups = new List<ContextSetup>();
+        public List<AlarmSetup> Alarms = new List<AlarmSetup>();
+        public long AScanStart;
+        public long AScanRange;
+        public AscanExtraRangeType AScanExtraRangeType;
+        public double WedgeDelay;
+        public double SoundVelocity;
+        public double PulseWidth;
+        public double RejectionLevel;
+        public double ReferenceAmplitude;
+        public uint AScanPointQuantity;
+        public bool IsVideoFilterEnabled;
+        public uint AveragingFactor;
+        public TransceiverMode TransceiverMode;
+        public RectificationType RectificationType;
+        public WaveType WaveType;
+        public Technology GroupTechnology;
+        public uint ConnectorIdentifier;
+        public Technology ConnectorTechnology;
+        public ConventionalBeamSetup ConventionalBeamSetup;
+        public SectorialBeamFormationSetup SectorialBeamSetup;
+        public LinearBeamFormationSetup LinearBeamSetup;
+        public CompoundBeamFormationSetup CompoundBeamSetup;
+        public BeamFormationType BeamFormationType;
+        public PulseWidthType PulseWidthType;
+        public uint? AScanSynchronization;
+        public CalibrationStateSetup CalibrationState;
+        public bool IsAutoNumberOfPoints;
+        public InspectionTechnique InspectionTechnique;
+        public double SmoothingFilter;
+
+        public bool Equals(ContextGroupSetup other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+            // Contexts are compared first and in list order, so a reordered list makes the groups
+            // unequal.
+            if (!ContextSetups.SequenceEqual(other.ContextSetups)) return false;
+
+            // The two longs are converted to float before the tolerance comparison.
+            var equal = ID == other.ID
+                   && Comparison.AreApproximatelyEqual(Gain, other.Gain, BusinessSetup.DoublePrecision)
+                   && Comparison.AreApproximatelyEqual((float)AScanStart, (float)other.AScanStart, BusinessSetup.DoublePrecision)
+                   && Comparison.AreApproximatelyEqual((float)AScanRange, (float)other.AScanRange, BusinessSetup.DoublePrecision)
+                   && Comparison.AreApproximatelyEqual(WedgeDelay, other.WedgeDelay, BusinessSetup.DoublePrecision)
+                   && Comparison.AreApproximatelyEqual(SoundVelocity, other.SoundVelocity, BusinessSetup.DoublePrecision)
+                   && Comparison.AreApproximatelyEqual(RejectionLevel, other.RejectionLevel, BusinessSetup.DoublePrecision)
+                   && Comparison.AreApproximatelyEqual(ReferenceAmplitude, other.ReferenceAmplitude, BusinessSetup.DoublePrecision)
+                   && HasAReferenceGain == other.HasAReferenceGain
+                   && AScanPointQuantity == other.AScanPointQuantity
+                   && IsVideoFilterEnabled == other.IsVideoFilterEnabled
+                   && AveragingFactor == other.AveragingFactor
+                   && TransceiverMode == other.TransceiverMode
+                   && InspectionTechnique == other.InspectionTechnique
+                   && RectificationType == other.RectificationType
+                   && Filter.Equals(other.Filter)
+                   && WaveType == other.WaveType
+                   && GroupTechnology == other.GroupTechnology
+                   && ConnectorIdentifier == other.ConnectorIdentifier
+                   && BeamFormationType == other.BeamFormationType
+                   && AScanExtraRangeType == other.AScanExtraRangeType
+                   && PulseWidthType == other.PulseWidthType
+                   && (PulseWidthType == PulseWidthType.Auto
+                       || Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, BusinessSetup.DoublePrecision))
+                   && AScanSynchronization == other.AScanSynchronization
+                   && Equals(CalibrationState, other.CalibrationState)
+                   && Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count))
+                   && IsAutoNumberOfPoints == other.IsAutoNumberOfPoints
+                   && Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter, BusinessSetup.DoublePrecision)
+                   && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain, BusinessSetup.DoublePrecision);
+             
+            // ReferenceGain counts only when both groups have a reference gain. HasAReferenceGain
+            // is already required to match above.
+            if (HasAReferenceGain && other.HasAReferenceGain)
+            {
+                equal &= Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain, BusinessSetup.DoublePrecision);
+            }
+
+            // The first non-null beam setup in the order conventional, sectorial, linear, compound
+            // decides what is compared. This group must also leave the other three null. The other
+            // group's extra beam setups are not checked.
+            if (ConventionalBeamSetup != null)
+            {
+                equal &= ConventionalBeamSetup.Equals(other.ConventionalBeamSetup);
+                equal &= (SectorialBeamSetup == null) 
+                         && (LinearBeamSetup == null)
+                         && (CompoundBeamSetup == null);
+            }
+            else if (SectorialBeamSetup != null)
+            {
+                equal &= SectorialBeamSetup.Equals(other.SectorialBeamSetup);
+                equal &= (ConventionalBeamSetup == null)
+                         && (LinearBeamSetup == null)
+                         && (CompoundBeamSetup == null);
+            }
+            else if (LinearBeamSetup != null)
+            {
+                equal &= LinearBeamSetup.Equals(other.LinearBeamSetup);
+                equal &= (ConventionalBeamSetup == null)
+                         && (SectorialBeamSetup == null)
+                         && (CompoundBeamSetup == null);
+            }
+            else if (CompoundBeamSetup != null)
+            {
+                equal &= CompoundBeamSetup.Equals(other.CompoundBeamSetup);
+                equal &= (ConventionalBeamSetup == null)
+                         && (SectorialBeamSetup == null)
+                         && (LinearBeamSetup == null);
+            }
+            else
+            {
+                // A group with no beam setup equals nothing except itself, because of the
+                // ReferenceEquals check above.
+                equal = false;
+            }
+
+            return equal;
+        }
+
+        public override bool Equals(Object other)
+        {
+            return Equals(other as ContextGroupSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

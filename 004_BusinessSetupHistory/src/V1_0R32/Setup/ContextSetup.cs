@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R32.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R32.Setup
+{
+    /// <summary>
+    /// One beam context within a group, with its gain, offsets, angles and gates.
+    /// </summary>
+    public class ContextSetup : IEquatable<ContextSetup>
+    {
+        public uint ID;
+        public double BeamDelay;
+        public double GainOffset;
+        public double SumGain;
+        public SumGainMode SumGainMode;
+        public double SkewAngle;
+        public TimeCorrectedGainCurveSetup TimeCorrectedGainCurve;
+        public double ScanOffset;
+        public double IndexOffset;
+        public double RefractedAngle;
+
+        public List<GateSetup> GateSetups = new List<GateSetup>();
+
+        public bool Equals(ContextSetup other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+
+            // GateSetups take no part in the comparison. SumGain counts only when the mode is not
+            // Auto, and the mode is already required to match.
+            var equal = ID == other.ID
+                   && Comparison.AreApproximatelyEqual(BeamDelay, other.BeamDelay, BusinessSetup.DoublePrecision)
+                   && Comparison.AreApproximatelyEqual(GainOffset, other.GainOffset, BusinessSetup.DoublePrecision)
+                   && SumGainMode == other.SumGainMode
+                   && ((SumGainMode == SumGainMode.Auto) || Comparison.AreApproximatelyEqual(SumGain, other.SumGain, BusinessSetup.DoublePrecision))
+                   && Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, BusinessSetup.DoublePrecision)
+                   && Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve)
+                   && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset)
+                   && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
+                   && Comparison.AreApproximatelyEqual(RefractedAngle, other.RefractedAngle, BusinessSetup.DoublePrecision);
+             
+            return equal;
+        }
+
+        public override bool Equals(Object other)
+        {
+            return Equals(other as ContextSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

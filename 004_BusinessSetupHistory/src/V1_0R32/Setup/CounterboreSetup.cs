@@ -1,0 +1,39 @@
+using System;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R32.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R32.Setup
+{
+    /// <summary>
+    /// Counterbore geometry. The type must match exactly, and the slope dimensions are compared
+    /// within BusinessSetup.DoublePrecision.
+    /// </summary>
+    public class CounterboreSetup : IEquatable<CounterboreSetup>
+    {
+        public CounterboreType Type;
+        public double SlopeOffset;
+        public double SlopeWidth;
+        public double SlopeHeight;
+        
+        public bool Equals(CounterboreSetup other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+
+            return Type == other.Type
+                && (Comparison.AreApproximatelyEqual(SlopeOffset, other.SlopeOffset, BusinessSetup.DoublePrecision))
+                && (Comparison.AreApproximatelyEqual(SlopeWidth, other.SlopeWidth, BusinessSetup.DoublePrecision))
+                && (Comparison.AreApproximatelyEqual(SlopeHeight, other.SlopeHeight, BusinessSetup.DoublePrecision));
+        }
+
+        public override bool Equals(Object other)
+        {
+            return Equals(other as CounterboreSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using BusinessSetupHistory.V1_0R33.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R33.Setup
+{
+    public class SpecimenSetup : IEquatable<SpecimenSetup>
+    {
+        public PartType PartType;
+
+        public PlateSetup Plate;
+
+        public PipeSetup Pipe;
+
+        public BarSetup Bar;
+
+        public bool Equals(SpecimenSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // All three shapes are compared whatever the PartType. Each may be null, and null on
+            // both sides counts as equal through the static object.Equals.
+            return PartType == other.PartType
+                   && Equals(Plate, other.Plate)
+                   && Equals(Pipe, other.Pipe)
+                   && Equals(Bar, other.Bar);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as SpecimenSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

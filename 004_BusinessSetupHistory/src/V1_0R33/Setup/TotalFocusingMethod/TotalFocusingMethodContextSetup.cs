@@ -1,0 +1,76 @@
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R33.Setup.TotalFocusingMethod {
+  /// <summary>
+  /// One context in a group: scan and index offsets, a depth offset interval and a gain offset.
+  /// </summary>
+  public class TotalFocusingMethodContextSetup : System.IEquatable<TotalFocusingMethodContextSetup> {
+    #region Properties
+    public int Identifier;
+    public double ScanOffset;
+    public double IndexOffset;
+    public double DepthOffsetIntervalMin;
+    public double DepthOffsetIntervalMax;
+    public double GainOffset;
+    #endregion
+
+    #region IEquatable
+    public bool Equals(TotalFocusingMethodContextSetup other) {
+      if (other == null) {
+        return false;
+      }
+
+      if (ReferenceEquals(this, other)) {
+        return true;
+      }
+
+      // Identifier must match exactly. Every decimal uses the default tolerance of Comparison.
+      return
+        Identifier == other.Identifier &&
+        Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
+        Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
+        Comparison.AreApproximatelyEqual(DepthOffsetIntervalMin, other.DepthOffsetIntervalMin) &&
+        Comparison.AreApproximatelyEqual(DepthOffsetIntervalMax, other.DepthOffsetIntervalMax) &&
+        Comparison.AreApproximatelyEqual(GainOffset, other.GainOffset);
+    }
+
+    public override bool Equals(object obj) {
+      if (obj == null) {
+        return false;
+      }
+
+      if (ReferenceEquals(this, obj)) {
+        return true;
+      }
+
+      if (obj.GetType() != GetType()) {
+        return false;
+      }
+
+      return Equals((TotalFocusingMethodContextSetup) obj);
+    }
+
+
+    public override int GetHashCode() {
+      // Multiplying by 397 spreads each field over the hash. unchecked lets the product wrap
+      // instead of throwing.
+      unchecked {
+        int hashCode = Identifier;
+        hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
+        hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
+        hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
+        hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
+        hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
+        return  hashCode;
+      }
+    }
+    #endregion
+
+    /// <summary>
+    /// All fields are value types, so a memberwise copy shares nothing with the source.
+    /// </summary>
+    public TotalFocusingMethodContextSetup Clone() {
+      return this.MemberwiseClone() as TotalFocusingMethodContextSetup;
+    }
+  }
+}

@@ -1,0 +1,38 @@
+using BaseUtil.Net.Math;
+using System;
+
+namespace BusinessSetupHistory.V1_0R34.Setup
+{
+    public class SizingPointSetup : IEquatable<SizingPointSetup>
+    {
+        public double Time;
+        public double Value;
+
+        public bool Equals(SizingPointSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Both Time and Value use the overload without an explicit tolerance, unlike the 1e-14
+            // passed in geometry setups.
+            return Comparison.AreApproximatelyEqual(Time, other.Time) && Comparison.AreApproximatelyEqual(Value, other.Value);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as SizingPointSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

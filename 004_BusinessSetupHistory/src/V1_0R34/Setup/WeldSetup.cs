@@ -1,0 +1,62 @@
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R34.Setup.Enums;
+using System;
+
+namespace BusinessSetupHistory.V1_0R34.Setup
+{
+    /// <summary>
+    /// Weld material, type, symmetry, dimensions and four section descriptions. Material and
+    /// sections start non-null but can be replaced with null.
+    /// </summary>
+    public class WeldSetup : IEquatable<WeldSetup>
+    {
+        public MaterialSetup Material = new MaterialSetup();
+        public WeldType WeldType;
+        public WeldSymmetry WeldSymmetry;
+        public double Offset;
+        public double HazWidth;
+        public double CapWidth;
+        public double CapHeight;
+        public AngularWeldSectionSetup Fill = new AngularWeldSectionSetup();
+        public AngularWeldSectionSetup HotPass = new AngularWeldSectionSetup();
+        public WeldSectionSetup LandForCrossPenetration = new WeldSectionSetup();
+        public AngularWeldSectionSetup Root = new AngularWeldSectionSetup();
+
+        public bool Equals(WeldSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Material and sections use static object.Equals, so null on both sides matches and
+            // null on one side does not. Numeric dimensions must agree within 1e-14.
+            return Equals(Material, other.Material) &&
+                WeldType == other.WeldType &&
+                WeldSymmetry == other.WeldSymmetry &&
+                Comparison.AreApproximatelyEqual(Offset, other.Offset, 1e-14) &&
+                Comparison.AreApproximatelyEqual(HazWidth, other.HazWidth, 1e-14) &&
+                Comparison.AreApproximatelyEqual(CapWidth, other.CapWidth, 1e-14) &&
+                Comparison.AreApproximatelyEqual(CapHeight, other.CapHeight, 1e-14) &&
+                Equals(Fill, other.Fill) &&
+                Equals(HotPass, other.HotPass) &&
+                Equals(LandForCrossPenetration, other.LandForCrossPenetration) &&
+                Equals(Root, other.Root);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as WeldSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R35.Setup
+{
+    /// <summary>
+    /// Gate record. Start and Width are integers, while Threshold is a double.
+    /// </summary>
+    public class GateSetup : IEquatable<GateSetup>
+    {
+        public UInt32 ID;
+        public bool IsEnabled;
+        public Int64 Start;
+        public Int64 Width;
+        public double Threshold;
+        public BusinessSetupHistory.V1_0R35.Setup.Enums.GateEventType EventType;
+        public BusinessSetupHistory.V1_0R35.Setup.Enums.GatePeakType PeakType;
+        public BusinessSetupHistory.V1_0R35.Setup.Enums.GateSignalPolarity SignalPolarity;
+        public BusinessSetupHistory.V1_0R35.Setup.Enums.GateConfigurationType ConfigurationType;
+        public uint? SynchronizationSourceGateId;
+
+        public bool Equals(GateSetup other)
+        {
+            if (other == null) { return false; }
+            if (ReferenceEquals(this, other)) { return true; }
+
+            // Start and Width are cast to float before the comparison. A float holds 24 mantissa
+            // bits, so values above 16,777,216 can round together; for example, 16,777,217 becomes
+            // 16,777,216.
+            return ID == other.ID &&
+                   IsEnabled == other.IsEnabled &&
+                   Comparison.AreApproximatelyEqual((float)Start, (float)other.Start, 1e-14) &&
+                   Comparison.AreApproximatelyEqual((float)Width, (float)other.Width, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Threshold, other.Threshold, 1e-14) &&
+                   EventType == other.EventType &&
+                   PeakType == other.PeakType &&
+                   SignalPolarity == other.SignalPolarity &&
+                   ConfigurationType == other.ConfigurationType &&
+                   SynchronizationSourceGateId == other.SynchronizationSourceGateId;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as GateSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using BaseUtil.Net.Math;
+using System;
+
+namespace BusinessSetupHistory.V1_0R35.Setup.PhasedArray
+{
+    /// <summary>
+    /// Single wedge: identity strings, angle, dimensions, pocket depth, velocity and offset.
+    /// </summary>
+    public class PhasedArrayWedgeSetup : IEquatable<PhasedArrayWedgeSetup>
+    {
+        public string Model;
+
+        public string Serie;
+
+        public string SerialNumber;
+
+        public double Angle;
+
+        public double Height;
+
+        public double Length;
+
+        public double Width;
+
+        public double PocketDepth;
+
+        public double Velocity;
+
+        public PhasedArrayWedgeOffsetSetup Offset;
+
+        public bool Equals(PhasedArrayWedgeSetup other)
+        {
+            if (ReferenceEquals(null, other))
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Strings and Offset go through static Equals, so null is accepted. All doubles use a
+            // 1e-14 tolerance.
+            return
+                Equals(Model, other.Model)
+                && Equals(Serie, other.Serie)
+                && Equals(SerialNumber, other.SerialNumber)
+                && Comparison.AreApproximatelyEqual(Angle, other.Angle, 1e-14)
+                && Comparison.AreApproximatelyEqual(Height, other.Height, 1e-14)
+                && Comparison.AreApproximatelyEqual(Length, other.Length, 1e-14)
+                && Comparison.AreApproximatelyEqual(Width, other.Width, 1e-14)
+                && Comparison.AreApproximatelyEqual(PocketDepth, other.PocketDepth, 1e-14)
+                && Comparison.AreApproximatelyEqual(Velocity, other.Velocity, 1e-14)
+                && Equals(Offset, other.Offset);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is PhasedArrayWedgeSetup setup && Equals(setup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R35.Setup
+{
+    /// <summary>
+    /// Plate specimen geometry, with material, counterbores and an optional weld.
+    /// </summary>
+    public class PlateSetup : IEquatable<PlateSetup>
+    {
+        public MaterialSetup Material = new MaterialSetup();
+        public double Thickness;
+        public double Length;
+        public double Width;
+        public List<CounterboreSetup> Counterbores = new List<CounterboreSetup>();
+        public WeldSetup Weld;
+
+        public bool Equals(PlateSetup other)
+        {
+            if (other == null) { return false; }
+            if (ReferenceEquals(this, other)) { return true; }
+
+            // The static Equals lets Material or Weld be null on both sides. The Counterbores
+            // lists must hold the same items in the same order.
+            return Equals(Material, other.Material) &&
+                   Comparison.AreApproximatelyEqual(Thickness, other.Thickness, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Length, other.Length, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(Width, other.Width, 1e-14) &&
+                   Equals(Weld, other.Weld) &&
+                   Counterbores.SequenceEqual(other.Counterbores);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as PlateSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

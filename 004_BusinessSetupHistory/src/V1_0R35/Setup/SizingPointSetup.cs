@@ -1,0 +1,32 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R35.Setup
+{
+    /// <summary>
+    /// One point on a sizing curve.
+    /// </summary>
+    public class SizingPointSetup : IEquatable<SizingPointSetup>
+    {
+        public double Time;
+        public double Value;
+
+        public bool Equals(SizingPointSetup other)
+        {
+            if (other == null) { return false; }
+            if (ReferenceEquals(this, other)) { return true; }
+            // Both values use the two-argument comparison overload.
+            return Comparison.AreApproximatelyEqual(Time, other.Time) && Comparison.AreApproximatelyEqual(Value, other.Value);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as SizingPointSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R36.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R36.Setup
+{
+    /// <summary>
+    /// Filter settings. All three frequencies are compared whatever the Type, so an unused cutoff
+    /// value still counts as a change.
+    /// </summary>
+    public class FilterSetup :  System.IEquatable<FilterSetup>
+    {
+        public FilterType Type;
+        public double LowerCutoffFrequency;
+        public double UpperCutoffFrequency;
+        public double CenterFreq;
+        public bool HasTofdCustomization;
+
+        public bool Equals(FilterSetup other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+            return Type == other.Type
+                && Comparison.AreApproximatelyEqual(LowerCutoffFrequency, other.LowerCutoffFrequency)
+                && Comparison.AreApproximatelyEqual(UpperCutoffFrequency, other.UpperCutoffFrequency)
+                && Comparison.AreApproximatelyEqual(CenterFreq, other.CenterFreq)
+                && HasTofdCustomization.Equals(other.HasTofdCustomization);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as FilterSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Xml.Serialization;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R37.Setup.PhasedArray
+{
+    public class PhasedArrayConnectorSetup : IEquatable<PhasedArrayConnectorSetup>
+    {
+        public uint Identifier;
+        public PhasedArrayProbeSetup Probe;
+        public PhasedArrayAdapterSetup Adapter;
+        public bool PulseSafety;
+        public double PulserVoltage;
+        public uint ElementOffset;
+
+        public bool Equals(PhasedArrayConnectorSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Identifier is left out of the comparison. Probe and Adapter go through the static
+            // Equals, which matches two nulls.
+            var isEqual = PulseSafety.Equals(other.PulseSafety) &&
+                          Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
+                          ElementOffset.Equals(other.ElementOffset) &&
+                          Equals(Probe, other.Probe) &&
+                          Equals(Adapter, other.Adapter);
+
+            return isEqual;
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is PhasedArrayConnectorSetup setup && Equals(setup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

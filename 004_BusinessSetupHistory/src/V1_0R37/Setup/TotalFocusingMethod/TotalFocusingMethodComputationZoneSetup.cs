@@ -1,0 +1,86 @@
+using System;
+using System.Xml.Serialization;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R37.Setup.TotalFocusingMethod
+{
+    /// <summary>
+    /// Scan, index and depth ranges of one computation zone. All nine values are doubles compared
+    /// with the helper's default tolerance.
+    /// </summary>
+    public class TotalFocusingMethodComputationZoneSetup : IEquatable<TotalFocusingMethodComputationZoneSetup>
+    {
+        public double ScanOffsetIntervalMin;
+        public double ScanOffsetIntervalStep;
+        public double ScanoffsetIntervalMax;
+        public double IndexOffsetIntervalMin;
+        public double IndexOffsetIntervalStep;
+        public double IndexOffsetIntervalMax;
+        public double DepthOffsetIntervalMin;
+        public double DepthOffsetIntervalStep;
+        public double DepthOffsetIntervalMax;
+
+        public bool Equals(TotalFocusingMethodComputationZoneSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return Comparison.AreApproximatelyEqual(ScanOffsetIntervalMin, other.ScanOffsetIntervalMin)
+                   && Comparison.AreApproximatelyEqual(ScanOffsetIntervalStep, other.ScanOffsetIntervalStep)
+                   && Comparison.AreApproximatelyEqual(ScanoffsetIntervalMax, other.ScanoffsetIntervalMax)
+                   && Comparison.AreApproximatelyEqual(IndexOffsetIntervalMin, other.IndexOffsetIntervalMin)
+                   && Comparison.AreApproximatelyEqual(IndexOffsetIntervalStep, other.IndexOffsetIntervalStep)
+                   && Comparison.AreApproximatelyEqual(IndexOffsetIntervalMax, other.IndexOffsetIntervalMax)
+                   && Comparison.AreApproximatelyEqual(DepthOffsetIntervalMin, other.DepthOffsetIntervalMin)
+                   && Comparison.AreApproximatelyEqual(DepthOffsetIntervalStep, other.DepthOffsetIntervalStep)
+                   && Comparison.AreApproximatelyEqual(DepthOffsetIntervalMax, other.DepthOffsetIntervalMax);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, obj))
+            {
+                return true;
+            }
+
+            if (obj.GetType() != GetType())
+            {
+                return false;
+            }
+
+            return Equals((TotalFocusingMethodComputationZoneSetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            // Each step multiplies by 397 and XORs in the next field's hash, and overflow wraps
+            // unless checked arithmetic is enabled. Field order matters: swapping two values
+            // changes the hash.
+            return (((((((ScanOffsetIntervalMin.GetHashCode() * 397 ^ ScanOffsetIntervalStep.GetHashCode()) * 397 ^
+                   ScanoffsetIntervalMax.GetHashCode()) * 397 ^ IndexOffsetIntervalMin.GetHashCode()) * 397 ^
+                   IndexOffsetIntervalStep.GetHashCode()) * 397 ^ IndexOffsetIntervalMax.GetHashCode()) * 397 ^
+                   DepthOffsetIntervalMin.GetHashCode()) * 397 ^ DepthOffsetIntervalStep.GetHashCode()) * 397 ^
+                   DepthOffsetIntervalMax.GetHashCode();
+        }
+
+        /// <summary>
+        /// MemberwiseClone gives an independent copy because every field is a double.
+        /// </summary>
+        public TotalFocusingMethodComputationZoneSetup Clone()
+        {
+            return MemberwiseClone() as TotalFocusingMethodComputationZoneSetup;
+        }
+    }
+}

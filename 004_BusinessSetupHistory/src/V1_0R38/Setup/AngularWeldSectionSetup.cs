@@ -1,0 +1,40 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R38.Setup
+{
+    /// <summary>
+    /// Two weld sections are equal when both Height and Angle lie within the shared DoublePrecision
+    /// tolerance.
+    /// </summary>
+    public class AngularWeldSectionSetup : IEquatable<AngularWeldSectionSetup>
+    {
+        /// <summary>
+        /// Angle [°]
+        /// </summary>
+        public double Angle = 0;
+
+        /// <summary>
+        /// Height [mm]
+        /// </summary>
+        public double Height = 0;
+
+        #region IEquatable 
+        public bool Equals(AngularWeldSectionSetup other)
+        {
+            if (other is null)
+                return false;
+            // The cast to object forces a reference comparison, so the field checks are skipped
+            // when both sides are the same instance.
+            if ((object)this == other)
+                return true;
+
+            return BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Height, other.Height, BusinessSetup.DoublePrecision)
+                && BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Angle, other.Angle, BusinessSetup.DoublePrecision);
+        }
+
+        public override bool Equals(object other) => Equals(other as AngularWeldSectionSetup);
+
+        public override int GetHashCode() => base.GetHashCode();
+        #endregion
+    }
+}

@@ -1,0 +1,33 @@
+using BaseUtil.Net.Math;
+using System;
+
+namespace BusinessSetupHistory.V1_0R39.Setup
+{
+    /// <summary>
+    /// Angle and height of one angular weld section. Both values compare within
+    /// BusinessSetup.DoublePrecision, so values closer than that count as equal.
+    /// </summary>
+    public class AngularWeldSectionSetup : IEquatable<AngularWeldSectionSetup>
+    {
+        public double Angle;
+        public double Height;
+
+        public bool Equals(AngularWeldSectionSetup other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+
+            return Comparison.AreApproximatelyEqual(Height, other.Height, BusinessSetup.DoublePrecision) && Comparison.AreApproximatelyEqual(Angle, other.Angle, BusinessSetup.DoublePrecision);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as AngularWeldSectionSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using BaseUtil.Net.Math;
+using System;
+
+namespace BusinessSetupHistory.V1_0R4.Setup.PhasedArray
+{
+    /// <summary>
+    /// Phased-array wedge identity and geometry.
+    /// </summary>
+    public class PhasedArrayWedgeSetup : IEquatable<PhasedArrayWedgeSetup>
+    {
+        public string Model;
+        public string Serie;
+        public string SerialNumber;
+        public double Angle;
+        public double Height;
+        public double Length;
+        public double Width;
+        public double PocketDepth;
+        public double Velocity;
+        public PhasedArrayWedgeOffsetSetup Offset;
+
+        public bool Equals(PhasedArrayWedgeSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Identity strings compare null-safely through static object.Equals. All six doubles,
+            // including Velocity, use a 1e-14 tolerance. Offset may be null on both sides and
+            // still match.
+            return Equals(Model, other.Model) &&
+                    Equals(Serie, other.Serie) &&
+                    Equals(SerialNumber, other.SerialNumber) &&
+                       Comparison.AreApproximatelyEqual(Angle, other.Angle, 1e-14)
+                   && Comparison.AreApproximatelyEqual(Height, other.Height, 1e-14)
+                   && Comparison.AreApproximatelyEqual(Length, other.Length, 1e-14)
+                   && Comparison.AreApproximatelyEqual(Width, other.Width, 1e-14)
+                   && Comparison.AreApproximatelyEqual(PocketDepth, other.PocketDepth, 1e-14)
+                   && Comparison.AreApproximatelyEqual(Velocity, other.Velocity, 1e-14)
+                   && Equals(Offset, other.Offset);
+        }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as PhasedArrayWedgeSetup;
+            return other != null && Equals(other);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

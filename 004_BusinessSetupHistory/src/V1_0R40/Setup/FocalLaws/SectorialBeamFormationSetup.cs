@@ -1,0 +1,61 @@
+using System;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R40.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R40.Setup.FocalLaws
+{
+    /// <summary>
+    /// Sectorial law: one aperture from FirstElement, swept from the first to the last refracted
+    /// angle in steps, with a skew angle.
+    /// </summary>
+    public class SectorialBeamFormationSetup : IEquatable<SectorialBeamFormationSetup>
+    {
+        public double FirstBeamRefractedAngle;
+        public double LastBeamRefractedAngle;
+        public double BeamRefractedAngleStep;
+
+        public int FirstElement;
+        public int ElementAperture;
+
+        public double FocusDepth;
+        public double SkewAngle;
+
+        public FocusingDepthType FocusingDepthType;
+
+        public bool Equals(SectorialBeamFormationSetup other)
+        {
+            bool areEqual = true;
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Angles, skew and depth lie within 1e-14. & evaluates every term, and == binds
+            // tighter, so each term is a whole comparison.
+            return areEqual
+                   & Comparison.AreApproximatelyEqual(FirstBeamRefractedAngle, other.FirstBeamRefractedAngle, 1e-14)
+                   & Comparison.AreApproximatelyEqual(LastBeamRefractedAngle, other.LastBeamRefractedAngle, 1e-14)
+                   & Comparison.AreApproximatelyEqual(BeamRefractedAngleStep, other.BeamRefractedAngleStep, 1e-14)
+                   & Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, 1e-14)
+                   & FirstElement == other.FirstElement
+                   & ElementAperture == other.ElementAperture
+                   & Comparison.AreApproximatelyEqual(FocusDepth, other.FocusDepth, 1e-14)
+                   & FocusingDepthType == other.FocusingDepthType;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as SectorialBeamFormationSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

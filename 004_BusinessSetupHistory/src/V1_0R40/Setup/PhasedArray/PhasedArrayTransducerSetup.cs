@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R40.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R40.Setup.PhasedArray
+{
+    /// <summary>
+    /// Transducer record compared by value, including its element list.
+    /// </summary>
+    public class PhasedArrayTransducerSetup: IEquatable<PhasedArrayTransducerSetup>
+    {
+        public string Model;
+        public string Serie;
+        public string SerialNumber;
+        public DateTime ProgrammationDate;
+        public double Frequency;
+        public PhasedArrayAxisLayoutSetup PrimaryAxis;
+        public PhasedArrayAxisLayoutSetup SecondaryAxis;
+        public List<PhasedArrayElementSetup> Elements;
+        public double Elevation;
+        public string Housing;
+        public ProbeConfigurationType ProbeConfigurationType;
+
+        public bool Equals(PhasedArrayTransducerSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Model and Serie must be non-null on this instance, because their instance Equals
+            // throws otherwise. SerialNumber and Housing use null-safe static calls.
+            // DateTime.Equals compares ticks only, so equal ticks with different Kind still match.
+            // Elements must be non-null on both sides and match in order.
+            return Model.Equals(other.Model)
+                   && Serie.Equals(other.Serie)
+                   && Equals(SerialNumber, other.SerialNumber)
+                   && ProgrammationDate.Equals(other.ProgrammationDate)
+                   && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
+                   && Equals(PrimaryAxis, other.PrimaryAxis)
+                   && Equals(SecondaryAxis, other.SecondaryAxis)
+                   && Elements.SequenceEqual(other.Elements)
+                   && Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14)
+                   && ProbeConfigurationType == other.ProbeConfigurationType
+                   && string.Equals(Housing, other.Housing);
+        }
+
+        public override bool Equals(object obj)
+        {
+            PhasedArrayTransducerSetup other = obj as PhasedArrayTransducerSetup;
+            return other != null && Equals(other);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using BusinessSetupHistory.V1_0R41.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R41.Setup.Conventional
+{
+    /// <summary>
+    /// A conventional probe: transducer, wedge and configuration.
+    /// </summary>
+    public class ConventionalProbeSetup : IEquatable<ConventionalProbeSetup>
+    {
+        public ConventionalTransducerSetup Pulser;
+        public ConventionalWedgeSetup Wedge;
+        public ProbeConfigurationType ProbeConfigurationType;
+        public bool IsIntegratedWedge;
+
+        #region IEquatable<ConventionalProbeSetup>
+
+        public bool Equals(ConventionalProbeSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Pulser and Wedge on this instance must be non-null or this throws. On the other
+            // side, a null simply compares unequal.
+            return Pulser.Equals(other.Pulser)
+                    && Wedge.Equals(other.Wedge)
+                    && ProbeConfigurationType == other.ProbeConfigurationType
+                    && IsIntegratedWedge == other.IsIntegratedWedge;
+        }
+
+        #endregion
+
+        #region Overrides
+
+        public override bool Equals(object other)
+        {
+            return (other is ConventionalProbeSetup configurationSetup) && Equals(configurationSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+        #endregion
+
+    }
+}

@@ -1,0 +1,66 @@
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R41.Setup.Enums;
+using System;
+
+namespace BusinessSetupHistory.V1_0R41.Setup
+{
+    /// <summary>
+    /// A gate in time, with its threshold, detection mode and optional synchronising gate.
+    /// </summary>
+    public class GateSetup : IEquatable<GateSetup>
+    {
+        public uint ID;
+        public bool IsEnabled;
+
+        /// <summary>
+        ///     in picoseconds
+        /// </summary>
+        public long Start;
+
+        /// <summary>
+        ///     in picoseconds
+        /// </summary>
+        public long Width;
+
+        public double Threshold;
+        public GateEventType EventType;
+        public GatePeakType PeakType;
+        public GateConfigurationType ConfigurationType;
+        public uint? SynchronizationSourceGateId;
+
+        public bool Equals(GateSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Start and Width are cast to float before comparing. Above 16,777,216 ps, float
+            // cannot hold every whole picosecond, so nearby values may round to the same number.
+            return ID == other.ID &&
+                   IsEnabled == other.IsEnabled &&
+                   ((float)Start).AreApproximatelyEqual((float)other.Start) &&
+                   ((float)Width).AreApproximatelyEqual((float)other.Width) &&
+                   Threshold.AreApproximatelyEqual(other.Threshold) &&
+                   EventType == other.EventType &&
+                   PeakType == other.PeakType &&
+                   ConfigurationType == other.ConfigurationType &&
+                   SynchronizationSourceGateId == other.SynchronizationSourceGateId;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as GateSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

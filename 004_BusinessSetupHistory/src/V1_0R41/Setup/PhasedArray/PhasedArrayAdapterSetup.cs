@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BusinessSetupHistory.V1_0R41.Setup.Conventional;
+
+namespace BusinessSetupHistory.V1_0R41.Setup.PhasedArray
+{
+    /// <summary>
+    /// An adapter model with the phased-array and conventional connectors it carries.
+    /// </summary>
+    public class PhasedArrayAdapterSetup : IEquatable<PhasedArrayAdapterSetup>
+    {
+        public string Model;
+
+        public List<PhasedArrayConnectorSetup> PhasedArrayConnectorSetups = new List<PhasedArrayConnectorSetup>();
+
+        public List<ConventionalConnectorSetup> ConventionalConnectorSetups = new List<ConventionalConnectorSetup>();
+
+        public bool Equals(PhasedArrayAdapterSetup other)
+        {
+            if (other == null) { return false; }
+            if (this == other) { return true; }
+
+            // Model must be non-null because its instance Equals is called. Both connector lists
+            // compare in order.
+            return (Model.Equals(other.Model) &&
+                    PhasedArrayConnectorSetups.SequenceEqual(other.PhasedArrayConnectorSetups) &&
+                    ConventionalConnectorSetups.SequenceEqual(other.ConventionalConnectorSetups));
+        }
+
+        public override bool Equals(object other)
+        {
+            // The as cast also accepts derived types, unlike the GetType check in the
+            // total-focusing-method setups.
+            var otherTyped = other as PhasedArrayAdapterSetup;
+            return otherTyped != null && Equals(otherTyped);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

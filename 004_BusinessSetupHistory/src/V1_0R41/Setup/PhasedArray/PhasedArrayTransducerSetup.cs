@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R41.Setup.Enums;
+
+
+namespace BusinessSetupHistory.V1_0R41.Setup.PhasedArray
+{
+    /// <summary>
+    /// A phased-array transducer with its identity strings, frequency, axes and elements.
+    /// </summary>
+    public class PhasedArrayTransducerSetup : IEquatable<PhasedArrayTransducerSetup>
+    {
+        public string Model;
+
+        public string Serie;
+
+        public string SerialNumber;
+
+        public DateTime ProgrammationDate;
+
+        public double Frequency;
+
+        public PhasedArrayAxisLayoutSetup PrimaryAxis;
+
+        public PhasedArrayAxisLayoutSetup SecondaryAxis;
+
+        public List<PhasedArrayElementSetup> Elements;
+
+        public double Elevation = 0.0;
+
+        public string Housing;
+
+        public ProbeConfigurationType ProbeConfigurationType;
+
+        public bool Equals(PhasedArrayTransducerSetup other)
+        {
+            if (other == null) { return false; }
+            if (this == other) { return true; }
+
+            // Model, Serie and Elements must be non-null because they are called on directly.
+            // SerialNumber, Housing and both axes may be null. ProgrammationDate must match
+            // exactly.
+            return (Model.Equals(other.Model) &&
+                    Serie.Equals(other.Serie) &&
+                    Equals(SerialNumber, other.SerialNumber) &&
+                    ProgrammationDate.Equals(other.ProgrammationDate) &&
+                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
+                    Equals(PrimaryAxis, other.PrimaryAxis) &&
+                    Equals(SecondaryAxis, other.SecondaryAxis) &&
+                    Elements.SequenceEqual(other.Elements) &&
+                    Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) &&
+                    ProbeConfigurationType == other.ProbeConfigurationType &&
+                    string.Equals(Housing, other.Housing));
+        }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as PhasedArrayTransducerSetup;
+            return other != null && Equals(other);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using BaseUtil.Net.Math;
+using System;
+using System.Xml.Serialization;
+
+namespace BusinessSetupHistory.V1_0R42.Setup
+{
+    /// <summary>
+    /// Weld section given by angle and height. Two sections are equal when both values agree within
+    /// BusinessSetup.DoublePrecision.
+    /// </summary>
+    public class AngularWeldSectionSetup : IEquatable<AngularWeldSectionSetup>
+    {
+        public double Angle;
+        public double Height;
+
+        public bool Equals(AngularWeldSectionSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return Comparison.AreApproximatelyEqual(Height, other.Height, BusinessSetup.DoublePrecision) &&
+                   Comparison.AreApproximatelyEqual(Angle, other.Angle, BusinessSetup.DoublePrecision);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as AngularWeldSectionSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,31 @@
+namespace BusinessSetupHistory.V1_0R42.Setup.Conventional
+{
+    public class ConventionalBeamSetup : System.IEquatable<ConventionalBeamSetup>
+    {
+        public double RefractedAngle;
+        public double PrimaryOffset;
+        public double SecondaryOffset;
+
+        public bool Equals(ConventionalBeamSetup other)
+        {
+            if (other == null) { return false; }
+            if (this == other) { return true; }
+
+            // Exact double comparison, with no tolerance. A difference in the last bit makes the
+            // beams unequal. double.Equals treats NaN as equal to NaN.
+            return RefractedAngle.Equals(other.RefractedAngle) &&
+                   PrimaryOffset.Equals(other.PrimaryOffset) &&
+                   SecondaryOffset.Equals(other.SecondaryOffset);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as ConventionalBeamSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

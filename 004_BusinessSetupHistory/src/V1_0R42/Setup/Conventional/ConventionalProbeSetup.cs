@@ -1,0 +1,36 @@
+using BusinessSetupHistory.V1_0R42.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R42.Setup.Conventional
+{
+    public class ConventionalProbeSetup : System.IEquatable<ConventionalProbeSetup>
+    {
+        public ConventionalTransducerSetup Pulser;
+        public ConventionalWedgeSetup Wedge;
+        public ProbeConfigurationType ProbeConfigurationType;
+        public bool IsIntegratedWedge;
+
+        public bool Equals(ConventionalProbeSetup other)
+        {
+            if (other == null) { return false; }
+            if (this == other) { return true; }
+
+            // Pulser and Wedge must be non-null on this instance, or this line throws. On the
+            // other side a null value simply compares unequal.
+            return Pulser.Equals(other.Pulser) &&
+                   Wedge.Equals(other.Wedge) &&
+                   ProbeConfigurationType == other.ProbeConfigurationType &&
+                   IsIntegratedWedge == other.IsIntegratedWedge;
+        }
+
+        public override bool Equals(object other)
+        {
+            var probe = other as ConventionalProbeSetup;
+            return probe != null && Equals(probe);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

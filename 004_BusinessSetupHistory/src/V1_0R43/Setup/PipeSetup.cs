@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R43.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R43.Setup {
+    /// <summary>
+    /// Pipe geometry with its material, weld and counterbores.
+    /// </summary>
+    public class PipeSetup : IEquatable<PipeSetup> {
+
+        public MaterialSetup Material = new MaterialSetup();
+        public double InnerRadius;
+        public double OuterRadius;
+        public double Length;
+        public double AngularOpening;
+        public ScanOrientation ScanOrientation;
+        public WeldSetup Weld;
+
+        public List<CounterboreSetup> Counterbores = new List<CounterboreSetup>();
+
+        public bool Equals(PipeSetup other) {
+            if (other == null) {
+                return false;
+            }
+            if (ReferenceEquals(this, other)) {
+                return true;
+            }
+            // object.Equals lets a null Material or Weld match only another null. Counterbores are
+            // compared in list order, so the same counterbores in another order make the pipes
+            // differ.
+            return object.Equals(Material, other.Material) &&
+                   Comparison.AreApproximatelyEqual(InnerRadius, other.InnerRadius) &&
+                   Comparison.AreApproximatelyEqual(OuterRadius, other.OuterRadius) &&
+                   Comparison.AreApproximatelyEqual(Length, other.Length) &&
+                   Comparison.AreApproximatelyEqual(AngularOpening, other.AngularOpening) &&
+                   ScanOrientation == other.ScanOrientation &&
+                   object.Equals(Weld, other.Weld) &&
+                   Counterbores.SequenceEqual(other.Counterbores);
+        }
+
+        public override bool Equals(object other) {
+            return Equals(other as PipeSetup);
+        }
+
+        public override int GetHashCode() {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R43.Setup {
+    /// <summary>
+    /// Plate geometry with its material, weld and counterbores.
+    /// </summary>
+    public class PlateSetup : IEquatable<PlateSetup> {
+
+        public MaterialSetup Material = new MaterialSetup();
+        public double Thickness;
+        public double Length;
+        public double Width;
+        public WeldSetup Weld;
+
+        public List<CounterboreSetup> Counterbores = new List<CounterboreSetup>();
+
+        public bool Equals(PlateSetup other) {
+            if (other == null) {
+                return false;
+            }
+            if (ReferenceEquals(this, other)) {
+                return true;
+            }
+            // A null Material or Weld matches only another null. Counterbores must match in the
+            // same list order.
+            return object.Equals(Material, other.Material) &&
+                   Comparison.AreApproximatelyEqual(Thickness, other.Thickness) &&
+                   Comparison.AreApproximatelyEqual(Length, other.Length) &&
+                   Comparison.AreApproximatelyEqual(Width, other.Width) &&
+                   object.Equals(Weld, other.Weld) &&
+                   Counterbores.SequenceEqual(other.Counterbores);
+        }
+
+        public override bool Equals(object other) {
+            return Equals(other as PlateSetup);
+        }
+
+        public override int GetHashCode() {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using BaseUtil.Net.Math;
+using System.Collections.Generic;
+using System.Linq;
+using BusinessSetupHistory.V1_0R45.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R45.Setup.PhasedArray
+{
+    /// <summary>
+    /// Identity, programming date, axes and element list of one transducer. Elements has no
+    /// initializer and must be set on both sides before Equals, because SequenceEqual needs
+    /// non-null lists.
+    /// </summary>
+    public class PhasedArrayTransducerSetup : System.IEquatable<PhasedArrayTransducerSetup>
+    {
+        public string Model;
+        public string Serie;
+        public string SerialNumber;
+        public DateTime ProgrammationDate;
+        public double Frequency;
+        public PhasedArrayAxisLayoutSetup PrimaryAxis;
+        public PhasedArrayAxisLayoutSetup SecondaryAxis;
+        public List<PhasedArrayElementSetup> Elements;
+        public double Elevation;
+        public string Housing;
+        public ProbeConfigurationType ProbeConfigurationType;
+
+        public bool Equals(PhasedArrayTransducerSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+            // Model and Serie call instance Equals, so this side's values must be non-null.
+            // SerialNumber and Housing accept null. DateTime.Equals compares ticks only, so Kind
+            // is ignored.
+            return this.Model.Equals(other.Model)
+                   && this.Serie.Equals(other.Serie)
+                   && Equals(this.SerialNumber, other.SerialNumber)
+                   && this.ProgrammationDate.Equals(other.ProgrammationDate)
+                   && Comparison.AreApproximatelyEqual(this.Frequency, other.Frequency, 1e-14)
+                   && Equals(this.PrimaryAxis, other.PrimaryAxis)
+                   && Equals(this.SecondaryAxis, other.SecondaryAxis)
+                   && this.Elements.SequenceEqual(other.Elements)
+                   && Comparison.AreApproximatelyEqual(this.Elevation, other.Elevation, 1e-14)
+                   && this.ProbeConfigurationType == other.ProbeConfigurationType
+                   && string.Equals(this.Housing, other.Housing);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is PhasedArrayTransducerSetup setup && Equals(setup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,38 @@
+namespace BusinessSetupHistory.V1_0R46.Setup
+{
+    using System;
+
+    using BaseUtil.Net.Math;
+
+    public class WeldSectionSetup : IEquatable<WeldSectionSetup>
+    {
+        public double Height;
+
+        public bool Equals(WeldSectionSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Height is the only field, and two sections match when their heights agree within
+            // 1e-14.
+            return Comparison.AreApproximatelyEqual(Height, other.Height, 1e-14);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as WeldSectionSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

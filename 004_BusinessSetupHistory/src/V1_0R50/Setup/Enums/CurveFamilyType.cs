@@ -1,0 +1,13 @@
+namespace BusinessSetupHistory.V1_0R50.Setup.Enums
+{
+    /// <summary>
+    /// None is 3, not 0, so a default value reads back as ASME.
+    /// </summary>
+    public enum CurveFamilyType
+    {
+        ASME,
+        JIS,
+        Custom,
+        None
+    }
+}

@@ -1,0 +1,11 @@
+namespace BusinessSetupHistory.V1_0R50.Setup.Enums
+{
+    /// <summary>
+    /// SoundPath is 0 and TrueDepth is 1, and stored gates depend on this order.
+    /// </summary>
+    public enum GateConfigurationType
+    {
+        SoundPath,
+        TrueDepth
+    }
+}

@@ -1,0 +1,11 @@
+namespace BusinessSetupHistory.V1_0R50.Setup.Enums
+{
+    /// <summary>
+    /// Crossing is 0, so an unset gate event reads back as Crossing.
+    /// </summary>
+    public enum GateEventType
+    {
+        Crossing,
+        Peak
+    }
+}

@@ -1,0 +1,12 @@
+namespace BusinessSetupHistory.V1_0R50.Setup.Enums
+{
+    /// <summary>
+    /// UnipolarNegative is 0 and so the default, and Bipolar is 2.
+    /// </summary>
+    public enum PulserPolarity
+    {
+        UnipolarNegative,
+        UnipolarPositive,
+        Bipolar
+    }
+}

@@ -1,0 +1,11 @@
+namespace BusinessSetupHistory.V1_0R50.Setup.Enums
+{
+    /// <summary>
+    /// Axial is 0 and Circumferential is 1, so swapping them flips stored scan directions.
+    /// </summary>
+    public enum ScanOrientation
+    {
+        Axial,
+        Circumferential
+    }
+}

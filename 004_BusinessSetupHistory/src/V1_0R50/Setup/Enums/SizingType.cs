@@ -1,0 +1,13 @@
+namespace BusinessSetupHistory.V1_0R50.Setup.Enums
+{
+    /// <summary>
+    /// None is 0, so a default setup carries no sizing method.
+    /// </summary>
+    public enum SizingType
+    {
+        None,
+        TimeCorrectedGain,
+        DistanceAttenuationCorrection,
+        DistanceGainSizing
+    }
+}

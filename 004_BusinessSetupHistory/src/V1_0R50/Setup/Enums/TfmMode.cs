@@ -1,0 +1,11 @@
+namespace BusinessSetupHistory.V1_0R50.Setup.Enums
+{
+    /// <summary>
+    /// DelayAndSum is 0 and so the default, and Pci is 1.
+    /// </summary>
+    public enum TfmMode
+    {
+        DelayAndSum,
+        Pci
+    }
+}

@@ -1,0 +1,44 @@
+using BaseUtil.Net.Math;
+using System;
+
+namespace BusinessSetupHistory.V1_0R6.Setup
+{
+    /// <summary>
+    /// Value type for an angled weld section; two instances are equal when Angle and Height agree
+    /// within BusinessSetup.DoublePrecision.
+    /// </summary>
+    public class AngularWeldSectionSetup : IEquatable<AngularWeldSectionSetup>
+    {
+        public double Angle;
+
+        public double Height;
+
+        public bool Equals(AngularWeldSectionSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Height and Angle use the same tolerance, so a change to DoublePrecision loosens or
+            // tightens both together.
+            return Comparison.AreApproximatelyEqual(Height, other.Height, BusinessSetup.DoublePrecision) &&
+                   Comparison.AreApproximatelyEqual(Angle, other.Angle, BusinessSetup.DoublePrecision);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as AngularWeldSectionSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

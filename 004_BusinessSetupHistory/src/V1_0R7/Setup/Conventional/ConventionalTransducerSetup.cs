@@ -1,0 +1,50 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R7.Setup.Conventional
+{
+    /// <summary>
+    /// Conventional transducer holding both a rectangular and a round element field.
+    /// </summary>
+    public class ConventionalTransducerSetup : IEquatable<ConventionalTransducerSetup>
+    {
+        public string ModelName;
+        public string Serie;
+        public string SerialNumber;
+
+        public double Frequency;
+
+        public ConventionalRectangularElementSetup RectangularElement;
+        public ConventionalRoundElementSetup RoundElement;
+
+        public bool Equals(ConventionalTransducerSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // ModelName and Serie must be non-null on this side, while SerialNumber and both
+            // element fields may be null. A null element matches only another null.
+            return ModelName.Equals(other.ModelName) && Serie.Equals(other.Serie) && Equals(SerialNumber, other.SerialNumber) && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
+                                                     && Equals(RectangularElement, other.RectangularElement) && Equals(RoundElement, other.RoundElement);
+        }
+
+        public override bool Equals(object other)
+        {
+            ConventionalTransducerSetup transducer;
+            transducer = other as ConventionalTransducerSetup;
+            return transducer != null && Equals(transducer);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R7.Setup.PhasedArray
+{
+    /// <summary>
+    /// Phased-array transducer. Identity strings, the date and the axis layout compare exactly;
+    /// frequency and elevation compare within 1e-14.
+    /// </summary>
+    public class PhasedArrayTransducerSetup : IEquatable<PhasedArrayTransducerSetup>
+    {
+        public string Model;
+        public string Serie;
+        public string SerialNumber;
+        public DateTime ProgrammationDate;
+
+        public double Frequency;
+
+        public PhasedArrayAxisLayoutSetup PrimaryAxis;
+        public PhasedArrayAxisLayoutSetup SecondaryAxis;
+        public List<PhasedArrayElementSetup> Elements;
+
+        public double Elevation;
+        public string Housing;
+
+        public bool Equals(PhasedArrayTransducerSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Model and Serie must be non-null on this side, since their Equals is called
+            // directly, while SerialNumber and Housing accept null. Elements must match in count
+            // and order.
+            return Model.Equals(other.Model) && Serie.Equals(other.Serie) && Equals(SerialNumber, other.SerialNumber)
+                                             && ProgrammationDate.Equals(other.ProgrammationDate) && BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) && Equals(PrimaryAxis, other.PrimaryAxis) && Equals(SecondaryAxis, other.SecondaryAxis) && Elements.SequenceEqual(other.Elements) && BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) && string.Equals(Housing, other.Housing);
+        }
+
+        public override bool Equals(object obj)
+        {
+            PhasedArrayTransducerSetup trans;
+            trans = obj as PhasedArrayTransducerSetup;
+            return trans != null && Equals(trans);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using BusinessSetupHistory.V1_0R8.Setup.Enums;
+using SetupHistoryConverter;
+
+namespace BusinessSetupHistory.V1_0R8.Setup.Conventional;
+
+[XmlImplementsMultiInheritance]
+public class ConventionalProbeSetup : IEquatable<ConventionalProbeSetup>
+{
+    public ConventionalTransducerSetup Pulser;
+
+    public ConventionalWedgeSetup Wedge;
+
+    public ProbeType ProbeType;
+
+    public bool IsIntegratedWedge;
+
+    public bool Equals(ConventionalProbeSetup other)
+    {
+        if (other == null)
+        {
+            return false;
+        }
+
+        if (ReferenceEquals(this, other))
+        {
+            return true;
+        }
+
+        // Pulser and Wedge are dereferenced, so both must be set on this instance. A null on the
+        // other side only gives false.
+        return Pulser.Equals(other.Pulser)
+               && Wedge.Equals(other.Wedge)
+               && ProbeType == other.ProbeType
+               && IsIntegratedWedge == other.IsIntegratedWedge;
+    }
+
+    public override bool Equals(object other)
+    {
+        return Equals(other as ConventionalProbeSetup);
+    }
+
+    public override int GetHashCode()
+    {
+        return base.GetHashCode();
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using BaseUtil.Net.Math;
+using SetupHistoryConverter;
+
+namespace BusinessSetupHistory.V1_0R8.Setup.Conventional;
+
+[XmlImplementsMultiInheritance]
+public class ConventionalTransducerSetup : IEquatable<ConventionalTransducerSetup>
+{
+    public string ModelName;
+
+    public string Serie;
+
+    public string SerialNumber;
+
+    public double Frequency;
+
+    public ConventionalRectangularElementSetup RectangularElement;
+
+    public ConventionalRoundElementSetup RoundElement;
+
+    public bool Equals(ConventionalTransducerSetup other)
+    {
+        if (other == null)
+        {
+            return false;
+        }
+
+        if (ReferenceEquals(this, other))
+        {
+            return true;
+        }
+
+        // ModelName and Serie are dereferenced and must be non-null on this instance. SerialNumber
+        // and both element shapes may be null on either side. Frequency uses the 1e-14 tolerance.
+        return ModelName.Equals(other.ModelName)
+               && Serie.Equals(other.Serie)
+               && Equals(SerialNumber, other.SerialNumber)
+               && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
+               && Equals(RectangularElement, other.RectangularElement)
+               && Equals(RoundElement, other.RoundElement);
+    }
+
+    public override bool Equals(object other)
+    {
+        return Equals(other as ConventionalTransducerSetup);
+    }
+
+    public override int GetHashCode()
+    {
+        return base.GetHashCode();
+    }
+}

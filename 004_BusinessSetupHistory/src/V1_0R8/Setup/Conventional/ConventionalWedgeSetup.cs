@@ -1,0 +1,77 @@
+using System;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R8.Setup.Enums;
+using SetupHistoryConverter;
+
+namespace BusinessSetupHistory.V1_0R8.Setup.Conventional;
+
+[XmlImplementsMultiInheritance]
+public class ConventionalWedgeSetup : IEquatable<ConventionalWedgeSetup>
+{
+    public string ModelName;
+
+    public string Serie;
+
+    public string SerialNumber;
+
+    public double Angle;
+
+    public double Delay;
+
+    public double Length;
+
+    public double Width;
+
+    public double Height;
+
+    public WaveType WaveType;
+
+    public double Velocity;
+
+    public ConventionalWedgeOffsetSetup Offset;
+
+    public double WedgeAngle;
+
+    public double Inset;
+
+    public bool Equals(ConventionalWedgeSetup other)
+    {
+        if (other == null)
+        {
+            return false;
+        }
+
+        if (ReferenceEquals(this, other))
+        {
+            return true;
+        }
+
+        // ModelName, Serie and Offset are dereferenced, so they must be set on this instance.
+        // SerialNumber may be null on either side, and a null Offset on the other side gives
+        // false. All dimensions, both angles, inset and velocity use the 1e-14 tolerance, while
+        // WaveType must match exactly.
+        return ModelName.Equals(other.ModelName)
+               && Serie.Equals(other.Serie)
+               && Equals(SerialNumber, other.SerialNumber)
+               && Comparison.AreApproximatelyEqual(Angle, other.Angle, 1e-14)
+               && Comparison.AreApproximatelyEqual(Delay, other.Delay, 1e-14)
+               && Comparison.AreApproximatelyEqual(Length, other.Length, 1e-14)
+               && Comparison.AreApproximatelyEqual(Width, other.Width, 1e-14)
+               && Comparison.AreApproximatelyEqual(Height, other.Height, 1e-14)
+               && Comparison.AreApproximatelyEqual(WedgeAngle, other.WedgeAngle, 1e-14)
+               && Comparison.AreApproximatelyEqual(Inset, other.Inset, 1e-14)
+               && WaveType == other.WaveType
+               && Comparison.AreApproximatelyEqual(Velocity, other.Velocity, 1e-14)
+               && Offset.Equals(other.Offset);
+    }
+
+    public override bool Equals(object other)
+    {
+        return Equals(other as ConventionalWedgeSetup);
+    }
+
+    public override int GetHashCode()
+    {
+        return base.GetHashCode();
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R8.Setup.PhasedArray
+{
+    public class PhasedArrayConnectorSetup : IEquatable<PhasedArrayConnectorSetup>
+    {
+        public uint Identifier;
+        public PhasedArrayProbeSetup Probe;
+        public PhasedArrayAdapterSetup Adapter;
+        public bool PulseSafety;
+        public double PulserVoltage;
+        public uint ElementOffset;
+        public bool Equals(PhasedArrayConnectorSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Identifier is left out, so two connectors that differ only by Identifier compare
+            // equal. Probe and Adapter go through the static Equals, which treats two nulls as
+            // equal.
+            return PulseSafety == other.PulseSafety &&
+                   Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
+                   ElementOffset == other.ElementOffset &&
+                   Equals(Probe, other.Probe) &&
+                   Equals(Adapter, other.Adapter);
+        }
+
+        public override bool Equals(object other)
+        {
+            var setup = other as PhasedArrayConnectorSetup;
+            return setup != null && Equals(setup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R8.Setup
+{
+    /// <summary>
+    /// Value equality over connector, placement and receiver role. ConnectorIdentifier and
+    /// IsReceiver must match exactly; the three measurements go through AreApproximatelyEqual with
+    /// 1e-14.
+    /// </summary>
+    public class ProbePositioningSetup : IEquatable<ProbePositioningSetup>
+    {
+        public uint ConnectorIdentifier;
+        public double ScanOffset;
+        public double IndexOffset;
+        public double SkewAngle;
+        public bool IsReceiver;
+
+        public bool Equals(ProbePositioningSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return ConnectorIdentifier == other.ConnectorIdentifier &&
+                   Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset, 1e-14) &&
+                   Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, 1e-14) &&
+                   IsReceiver == other.IsReceiver;
+        }
+
+        public override bool Equals(object other)
+        {
+            // A null or non-ProbePositioningSetup argument fails the cast and compares unequal.
+            return Equals(other as ProbePositioningSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

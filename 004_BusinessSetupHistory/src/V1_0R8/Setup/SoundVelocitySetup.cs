@@ -1,0 +1,40 @@
+using System;
+using BusinessSetupHistory.V1_0R8.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R8.Setup
+{
+    /// <summary>
+    /// Context groups match these entries to each other by WaveType.
+    /// </summary>
+    public class SoundVelocitySetup : IEquatable<SoundVelocitySetup>
+    {
+        public WaveType WaveType;
+        public double TotalVelocity;
+
+        public bool Equals(SoundVelocitySetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // TotalVelocity uses double.Equals, so it must match exactly, with no tolerance. Two
+            // NaN values count as equal.
+            return WaveType == other.WaveType && TotalVelocity.Equals(other.TotalVelocity);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as SoundVelocitySetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,93 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R8.Setup.TotalFocusingMethod
+{
+    /// <summary>
+    /// Three sampling grids (scan, index and depth), each given as minimum, step and maximum. All
+    /// nine values must match for equality.
+    /// </summary>
+    public class TotalFocusingMethodComputationZoneSetup : IEquatable<TotalFocusingMethodComputationZoneSetup>
+    {
+        public double ScanOffsetIntervalMin;
+        public double ScanOffsetIntervalStep;
+        public double ScanoffsetIntervalMax;
+        public double IndexOffsetIntervalMin;
+        public double IndexOffsetIntervalStep;
+        public double IndexOffsetIntervalMax;
+        public double DepthOffsetIntervalMin;
+        public double DepthOffsetIntervalStep;
+        public double DepthOffsetIntervalMax;
+
+        public bool Equals(TotalFocusingMethodComputationZoneSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // No explicit tolerance is passed, so every value uses the default of
+            // AreApproximatelyEqual.
+            return Comparison.AreApproximatelyEqual(ScanOffsetIntervalMin, other.ScanOffsetIntervalMin) &&
+                   Comparison.AreApproximatelyEqual(ScanOffsetIntervalStep, other.ScanOffsetIntervalStep) &&
+                   Comparison.AreApproximatelyEqual(ScanoffsetIntervalMax, other.ScanoffsetIntervalMax) &&
+                   Comparison.AreApproximatelyEqual(IndexOffsetIntervalMin, other.IndexOffsetIntervalMin) &&
+                   Comparison.AreApproximatelyEqual(IndexOffsetIntervalStep, other.IndexOffsetIntervalStep) &&
+                   Comparison.AreApproximatelyEqual(IndexOffsetIntervalMax, other.IndexOffsetIntervalMax) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalMin, other.DepthOffsetIntervalMin) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalStep, other.DepthOffsetIntervalStep) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalMax, other.DepthOffsetIntervalMax);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, obj))
+            {
+                return true;
+            }
+
+            if (obj.GetType() != GetType())
+            {
+                return false;
+            }
+
+            return Equals((TotalFocusingMethodComputationZoneSetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            // unchecked lets the multiplication wrap on overflow instead of throwing under checked
+            // builds. Each step computes hash * 397 ^ next field hash, so field order changes the
+            // result.
+            unchecked
+            {
+                var hashCode = ScanOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
+                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
+                return hashCode;
+            }
+        }
+
+        public TotalFocusingMethodComputationZoneSetup Clone()
+        {
+            // Every field is a double, so this member-wise copy is fully independent of the
+            // source. ContextGroupSetups.Clone relies on that.
+            return MemberwiseClone() as TotalFocusingMethodComputationZoneSetup;
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using BusinessSetupHistory.V1_0R9.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R9.Setup.Conventional
+{
+    public class ConventionalProbeSetup : IEquatable<ConventionalProbeSetup>
+    {
+        public ConventionalTransducerSetup Pulser;
+        public ConventionalWedgeSetup Wedge;
+        public ProbeType ProbeType;
+        public bool IsIntegratedWedge;
+
+        public bool Equals(ConventionalProbeSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Pulser and Wedge are called through and must be non-null. A null on this side
+            // throws, while a null on the other side just gives false.
+            return Pulser.Equals(other.Pulser) && 
+                    Wedge.Equals(other.Wedge) && 
+                    ProbeType == other.ProbeType &&
+                    IsIntegratedWedge == other.IsIntegratedWedge;
+        }
+
+        public override bool Equals(object other)
+        {
+            var instance = other as ConventionalProbeSetup;
+            return instance != null && Equals(instance);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

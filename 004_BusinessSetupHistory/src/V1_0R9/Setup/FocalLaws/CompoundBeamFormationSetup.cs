@@ -1,0 +1,63 @@
+using System;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R9.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R9.Setup.FocalLaws
+{
+    /// <summary>
+    /// Compound scan over an element range with a refracted-angle sweep. Element indices, aperture
+    /// and FocusingDepthType must match exactly; the angles, the step and the focus depth compare
+    /// approximately.
+    /// </summary>
+    public class CompoundBeamFormationSetup : IEquatable<CompoundBeamFormationSetup>
+    {
+        public int FirstElement;
+
+        public int LastElement;
+
+        public int ElementAperture;
+
+        public double FirstBeamRefractedAngle;
+
+        public double LastBeamRefractedAngle;
+
+        public double BeamRefractedAngleStep;
+
+        public double FocusDepth;
+
+        public FocusingDepthType FocusingDepthType;
+
+        public bool Equals(CompoundBeamFormationSetup other)
+        {
+            var result = true;
+            if (other == null)
+            {
+                return false;
+            }
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return result
+                && Comparison.AreApproximatelyEqual(FirstBeamRefractedAngle, other.FirstBeamRefractedAngle)
+                && Comparison.AreApproximatelyEqual(LastBeamRefractedAngle, other.LastBeamRefractedAngle)
+                && Comparison.AreApproximatelyEqual(BeamRefractedAngleStep, other.BeamRefractedAngleStep)
+                && FirstElement == other.FirstElement
+                && LastElement == other.LastElement
+                && ElementAperture == other.ElementAperture
+                && Comparison.AreApproximatelyEqual(FocusDepth, other.FocusDepth)
+                && FocusingDepthType == other.FocusingDepthType;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as CompoundBeamFormationSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R9.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R9.Setup.FocalLaws
+{
+    /// <summary>
+    /// Linear scan over an element range at one refracted angle. ElementStep is a double and
+    /// compares approximately, while the element indices and aperture are integers and compare
+    /// exactly.
+    /// </summary>
+    public class LinearBeamFormationSetup : IEquatable<LinearBeamFormationSetup>
+    {
+        public int FirstElement;
+
+        public int LastElement;
+
+        public int ElementAperture;
+
+        public double ElementStep;
+
+        public double BeamRefractedAngle;
+
+        public double FocusDepth;
+
+        public FocusingDepthType FocusingDepthType;
+
+        public bool Equals(LinearBeamFormationSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return FirstElement == other.FirstElement
+                   && LastElement == other.LastElement
+                   && ElementAperture == other.ElementAperture
+                   && Comparison.AreApproximatelyEqual(ElementStep, other.ElementStep)
+                   && Comparison.AreApproximatelyEqual(BeamRefractedAngle, other.BeamRefractedAngle)
+                   && Comparison.AreApproximatelyEqual(FocusDepth, other.FocusDepth)
+                   && FocusingDepthType == other.FocusingDepthType;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as LinearBeamFormationSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R9.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R9.Setup
+{
+    public class GateSetup : IEquatable<GateSetup>
+    {
+        public uint ID;
+
+        public bool IsEnabled;
+
+        public long Start;
+
+        public long Width;
+
+        public double Threshold;
+
+        public GateEventType EventType;
+
+        public GatePeakType PeakType;
+
+        public GateSignalPolarity SignalPolarity;
+
+        public GateConfigurationType ConfigurationType;
+
+        public uint? SynchronizationSourceGateId;
+
+        public bool Equals(GateSetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            return ID == other.ID &&
+                   IsEnabled == other.IsEnabled &&
+                   Comparison.AreApproximatelyEqual(Start, other.Start, BusinessSetup.DoublePrecision) &&
+                   Comparison.AreApproximatelyEqual(Width, other.Width, BusinessSetup.DoublePrecision) &&
+                   Comparison.AreApproximatelyEqual(Threshold, other.Threshold, BusinessSetup.DoublePrecision) &&
+                   EventType == other.EventType &&
+                   PeakType == other.PeakType &&
+                   SignalPolarity == other.SignalPolarity &&
+                   ConfigurationType == other.ConfigurationType &&
+                   SynchronizationSourceGateId == other.SynchronizationSourceGateId;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as GateSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R9.Setup.PhasedArray
+{
+    public class PhasedArrayConnectorSetup : IEquatable<PhasedArrayConnectorSetup>
+    {
+        public uint Identifier;
+        public PhasedArrayProbeSetup Probe;
+        public PhasedArrayAdapterSetup Adapter;
+        public bool PulseSafety;
+        public double PulserVoltage;
+        public uint ElementOffset;
+
+        public bool Equals(PhasedArrayConnectorSetup other)
+        {
+            if (other == null)
+                return false;
+            if (ReferenceEquals(this, other))
+                return true;
+            // Identifier is not compared. Two connectors with different identifiers but the same
+            // probe, adapter and pulser settings are equal.
+            return PulseSafety == other.PulseSafety &&
+                   Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
+                   ElementOffset == other.ElementOffset &&
+                   Equals(Probe, other.Probe) &&
+                   Equals(Adapter, other.Adapter);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is PhasedArrayConnectorSetup && Equals((PhasedArrayConnectorSetup) other);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

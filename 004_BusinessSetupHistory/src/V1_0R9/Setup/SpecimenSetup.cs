@@ -1,0 +1,34 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R9.Setup
+{
+    public class SpecimenSetup : IEquatable<SpecimenSetup>
+    {
+        public Enums.PartType PartType;
+        public PlateSetup Plate;
+        public PipeSetup Pipe;
+        public BarSetup Bar;
+
+        public bool Equals(SpecimenSetup other)
+        {
+            if (other == null)
+                return false;
+            if (ReferenceEquals(this, other))
+                return true;
+
+            // All three shape parts are compared whatever PartType is, so an unused Plate, Pipe or
+            // Bar still has to match. Two nulls count as equal.
+            return PartType == other.PartType && Equals(Plate, other.Plate) && Equals(Pipe, other.Pipe) && Equals(Bar, other.Bar);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as SpecimenSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

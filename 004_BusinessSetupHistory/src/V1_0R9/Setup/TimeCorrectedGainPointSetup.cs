@@ -1,0 +1,32 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R9.Setup
+{
+    public class TimeCorrectedGainPointSetup : IEquatable<TimeCorrectedGainPointSetup>
+    {
+        public double Time;
+        public double Gain;
+        
+        public bool Equals(TimeCorrectedGainPointSetup other)
+        {
+            if (other == null)
+                return false;
+            if (ReferenceEquals(this, other))
+                return true;
+            // Uses the default tolerance of AreApproximatelyEqual rather than the 1e-14 given in
+            // other setups, so the allowed difference is whatever that default is.
+            return Comparison.AreApproximatelyEqual(Time, other.Time) && Comparison.AreApproximatelyEqual(Gain, other.Gain);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as TimeCorrectedGainPointSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R9.Setup.TotalFocusingMethod
+{
+    public class FullMatrixCaptureSettingsSetup : IEquatable<FullMatrixCaptureSettingsSetup>
+    {
+        public int Identifier;
+        public double AnalogGain;
+        public uint ConnectorIdentifier;
+        public double PulseWidth;
+        public double PulserFrequency;
+        /// <summary>
+        /// Pulsers and Receivers have no initializer. Equals calls SequenceEqual on both, which
+        /// throws if either side is null.
+        /// </summary>
+        public List<int> Pulsers;
+        public List<int> Receivers;
+
+        public bool Equals(FullMatrixCaptureSettingsSetup other)
+        {
+            if (other == null)
+                return false;
+            if (ReferenceEquals(this, other))
+                return true;
+            return Identifier == other.Identifier &&
+                   Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) &&
+                   ConnectorIdentifier == other.ConnectorIdentifier &&
+                   Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
+                   Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
+                   Pulsers.SequenceEqual(other.Pulsers) &&
+                   Receivers.SequenceEqual(other.Receivers);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj is null) return false;
+            if (ReferenceEquals(this, obj)) return true;
+            if (obj.GetType() != GetType()) return false;
+            return Equals((FullMatrixCaptureSettingsSetup) obj);
+        }
+
+        public override int GetHashCode()
+        {
+            // The hash uses only Identifier. Equals requires the same Identifier, so setups that
+            // compare equal always share a hash.
+            return Identifier;
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R9.Setup.TotalFocusingMethod
+{
+    /// <summary>
+    /// Grid of the computation zone, given as a minimum, step and maximum along the scan, index and
+    /// depth axes.
+    /// </summary>
+    public class TotalFocusingMethodComputationZoneSetup : IEquatable<TotalFocusingMethodComputationZoneSetup>
+    {
+        public double ScanOffsetIntervalMin;
+        public double ScanOffsetIntervalStep;
+        public double ScanoffsetIntervalMax;
+
+        public double IndexOffsetIntervalMin;
+        public double IndexOffsetIntervalStep;
+        public double IndexOffsetIntervalMax;
+
+        public double DepthOffsetIntervalMin;
+        public double DepthOffsetIntervalStep;
+        public double DepthOffsetIntervalMax;
+
+        public bool Equals(TotalFocusingMethodComputationZoneSetup other)
+        {
+            if (other == null)
+                return false;
+            if (ReferenceEquals(this, other))
+                return true;
+            // All nine values are compared with the default AreApproximatelyEqual tolerance.
+            return Comparison.AreApproximatelyEqual(ScanOffsetIntervalMin, other.ScanOffsetIntervalMin) &&
+                   Comparison.AreApproximatelyEqual(ScanOffsetIntervalStep, other.ScanOffsetIntervalStep) &&
+                   Comparison.AreApproximatelyEqual(ScanoffsetIntervalMax, other.ScanoffsetIntervalMax) &&
+                   Comparison.AreApproximatelyEqual(IndexOffsetIntervalMin, other.IndexOffsetIntervalMin) &&
+                   Comparison.AreApproximatelyEqual(IndexOffsetIntervalStep, other.IndexOffsetIntervalStep) &&
+                   Comparison.AreApproximatelyEqual(IndexOffsetIntervalMax, other.IndexOffsetIntervalMax) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalMin, other.DepthOffsetIntervalMin) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalStep, other.DepthOffsetIntervalStep) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalMax, other.DepthOffsetIntervalMax);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj is null) return false;
+            if (ReferenceEquals(this, obj)) return true;
+            if (obj.GetType() != GetType()) return false;
+            return Equals((TotalFocusingMethodComputationZoneSetup) obj);
+        }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                // Each field's hash is combined by multiplying the running value by 397 and XORing
+                // in the next field. For example, a running value of 2 becomes 794 before the next
+                // hash is XORed in. Unchecked lets the product wrap around instead of throwing.
+                int hashCode = ScanOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
+                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
+                return hashCode;
+            }
+        }
+
+        public TotalFocusingMethodComputationZoneSetup Clone()
+        {
+            // A shallow copy is a full copy here. Every field is a double, so the clone shares
+            // nothing with the original.
+            return MemberwiseClone() as TotalFocusingMethodComputationZoneSetup;
+        }
+    }
+}

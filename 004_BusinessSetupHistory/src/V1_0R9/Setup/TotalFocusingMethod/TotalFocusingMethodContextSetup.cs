@@ -1,0 +1,65 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R9.Setup.TotalFocusingMethod
+{
+    /// <summary>
+    /// One context held in the ContextSetups list of a context group.
+    /// </summary>
+    public class TotalFocusingMethodContextSetup : IEquatable<TotalFocusingMethodContextSetup>
+    {
+        public int Identifier;
+        public double ScanOffset;
+        public double IndexOffset;
+        public double DepthOffsetIntervalMin;
+        public double DepthOffsetIntervalMax;
+        public double GainOffset;
+
+        public bool Equals(TotalFocusingMethodContextSetup other)
+        {
+            if (other == null)
+                return false;
+            if (ReferenceEquals(this, other))
+                return true;
+            // Identifier must match exactly. Offsets, depth bounds and gain offset match within
+            // the default AreApproximatelyEqual tolerance.
+            return Identifier == other.Identifier &&
+                   Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
+                   Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalMin, other.DepthOffsetIntervalMin) &&
+                   Comparison.AreApproximatelyEqual(DepthOffsetIntervalMax, other.DepthOffsetIntervalMax) &&
+                   Comparison.AreApproximatelyEqual(GainOffset, other.GainOffset);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj is null) return false;
+            if (ReferenceEquals(this, obj)) return true;
+            if (obj.GetType() != GetType()) return false;
+            return Equals((TotalFocusingMethodContextSetup) obj);
+        }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                // Same multiply-by-397 and XOR scheme as the computation zone, starting from
+                // Identifier. For example, Identifier 1 becomes 397 before ScanOffset's hash is
+                // XORed in.
+                var hashCode = Identifier;
+                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
+                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
+                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
+                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
+                return hashCode;
+            }
+        }
+
+        public TotalFocusingMethodContextSetup Clone()
+        {
+            // A shallow copy is enough because every field is a value type.
+            return MemberwiseClone() as TotalFocusingMethodContextSetup;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Minoza.DataComponent
+{
+   /// <summary>
+   /// Reports the unit and the reason for its failure.
+   /// </summary>
+   public delegate void AcquisitionUnitErrorHandler ( IAcquisitionUnit acquisitionUnit, AcquisitionUnitErrorCode error );
+}

@@ -1,0 +1,10 @@
+namespace Minoza.DataComponent
+{
+   public static class Constants
+   {
+      /// <summary>
+      /// Marks a cycle with no compatibility identifier.
+      /// </summary>
+      public const ulong InvalidCycleCompatibilityId = ulong.MaxValue;
+   }
+}

@@ -1,0 +1,7 @@
+namespace Minoza.DataComponent
+{
+   public interface IAScanCollection : IUltrasoundData, IReadOnlyDataCollection<uint, IAScan>, IAScanFastCopiable
+   {
+      int TotalPointCapacity { get; }
+   }
+}

@@ -1,0 +1,10 @@
+namespace Minoza.DataComponent
+{
+   /// <summary>
+   /// Digital input states, with the mask of inputs present.
+   /// </summary>
+   public interface IDigitalInputCollection : IUltrasoundData, IReadOnlyDataCollection<uint, bool>
+   {
+      ulong InputsMask { get; }
+   }
+}

@@ -1,0 +1,10 @@
+namespace Minoza.DataComponent
+{
+   /// <summary>
+   /// Encoder count for a single axis.
+   /// </summary>
+   public interface IEncoder : IUltrasoundData
+   {
+      int Position { get; }
+   }
+}

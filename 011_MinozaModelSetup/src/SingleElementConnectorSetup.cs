@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Minoza.Model.Setup
+{
+    public class SingleElementConnectorSetup
+    {
+        /// <summary>
+        /// This list has no default, unlike the multi-element connector's list. Both Equals and
+        /// Clone need it to be set.
+        /// </summary>
+        public List<ProbeAssemblySetup> ProbeAssembliesSetup;
+
+        public bool Equals(SingleElementConnectorSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Compared in order, so the same assemblies in another order count as different.
+            return Enumerable.SequenceEqual(ProbeAssembliesSetup, other.ProbeAssembliesSetup);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as SingleElementConnectorSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public SingleElementConnectorSetup Clone()
+        {
+            return new SingleElementConnectorSetup
+            {
+                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+            };
+        }
+    }
+}

@@ -1,0 +1,80 @@
+namespace Minoza.Model
+{
+    using System;
+    using System.Linq;
+
+    using BaseUtil.Net.Utilities;
+    using BaseUtil.Net.Value.Presentation;
+
+    using Minoza.Model.Data;
+    using Minoza.Model.Diagnostic;
+
+    /// <summary>
+    /// Implements ICurrentSelections interface.
+    /// </summary>
+    public class CurrentSelections : ICurrentSelections
+    {
+        /// <summary>
+        /// Gets current cursor usage in OR Browser mode
+        /// </summary>
+        public IChoiceProperty<CursorUsage> CurrentCursorUsage { get; }
+
+        /// <summary>
+        /// Gets a value indicating whether cursor is selected
+        /// </summary>
+        public IValueProperty<bool> IsCursorSelected { get; }
+
+        /// <summary>
+        /// Gets current cursor choice
+        /// </summary>
+        public IChoiceProperty<AxisType> CurrentCursorAxis { get; }
+
+        /// <summary>
+        /// Initialize a new instance of <see cref="CurrentSelections"/>.
+        /// </summary>
+        internal CurrentSelections()
+        {
+            //IsCursorSelected
+            var tempObservableValue = ValueBuilderPool.Instance
+                .GetObservableValueBuilderInstance<bool>(DiagnosticSingleton.HandlePropertyLogging)
+                .Reset()
+                .SetValue(false)
+                .BuildResult("IsCursorSelected_Value");
+
+            // The property wraps the observable value created above; it starts out unselected.
+            IsCursorSelected = PropertyBuilderPool.Instance
+                .GetValuePropertyBuilderInstance<bool>(DiagnosticSingleton.HandlePropertyLogging)
+                .Reset()
+                .SetSourceValue(tempObservableValue)
+                .BuildResult("IsCursorSelected_Property");
+
+            //CurrentCursorAxis
+            var tempChoiceValue1 = ValueBuilderPool.Instance
+                .GetChoiceValueBuilderInstance<AxisType>(DiagnosticSingleton.HandlePropertyLogging)
+                .Reset()
+                .SetValue(AxisType.Unknown)
+                .SetAvailableItemsLocal(Enum.GetValues(typeof(AxisType)).Cast<AxisType>())
+                .BuildResult("CurrentCursorAxis_Value");
+
+            CurrentCursorAxis = PropertyBuilderPool.Instance
+                .GetChoicePropertyBuilderInstance<AxisType>(DiagnosticSingleton.HandlePropertyLogging)
+                .Reset()
+                .SetSourceValue(tempChoiceValue1)
+                .BuildResult("CurrentCursorAxis_Property");
+
+            //CurrentCursorUsage
+            var tempChoiceValue = ValueBuilderPool.Instance
+                .GetChoiceValueBuilderInstance<CursorUsage>(DiagnosticSingleton.HandlePropertyLogging)
+                .Reset()
+                .SetValue(CursorUsage.Defect)
+                .SetAvailableItemsLocal(Enum.GetValues(typeof(CursorUsage)).Cast<CursorUsage>())
+                .BuildResult("CurrentCursorUsage_Value");
+
+            CurrentCursorUsage = PropertyBuilderPool.Instance
+                .GetChoicePropertyBuilderInstance<CursorUsage>(DiagnosticSingleton.HandlePropertyLogging)
+                .Reset()
+                .SetSourceValue(tempChoiceValue)
+                .BuildResult("CurrentCursorUsage_Property");
+        }
+    }
+}

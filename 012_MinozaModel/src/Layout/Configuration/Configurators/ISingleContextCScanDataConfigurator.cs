@@ -1,0 +1,10 @@
+using Minoza.Model.Data;
+
+namespace Minoza.Model.Layout.Configuration.Configurators
+{
+    /// <summary>
+    /// Single-context C-scan configurator; it adds no members.
+    /// </summary>
+    interface ISingleContextCScanDataConfigurator : ICScanDataConfigurator
+    { }
+}

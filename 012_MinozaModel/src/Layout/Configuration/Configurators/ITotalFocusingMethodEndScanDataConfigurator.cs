@@ -1,0 +1,8 @@
+namespace Minoza.Model.Layout.Configuration.Configurators
+{
+    /// <summary>
+    /// End-scan variant; it adds no members.
+    /// </summary>
+    interface ITotalFocusingMethodEndScanDataConfigurator : ITotalFocusingMethodScanDataConfigurator
+    { }
+}

@@ -1,0 +1,14 @@
+using Minoza.DataComponent;
+
+namespace Minoza.Model.Layout.Configuration.Configurators
+{
+    /// <summary>
+    /// Configures the TFM top view; it has no column choice, only a GPU destination.
+    /// </summary>
+    internal interface ITotalFocusingMethodTopScanDataConfigurator
+    {
+        bool IsConfigurationApplied { get; }
+
+        void SetGpuDestination (IGpuDestination gpu);
+    }
+}

@@ -1,0 +1,10 @@
+using Minoza.Model.Data;
+
+namespace Minoza.Model.Layout.Configuration.Configurators
+{
+    /// <summary>
+    /// Top-scan variant; it adds no members.
+    /// </summary>
+    interface ITotalFocusingMethodTopScanDataConfigurator : ITotalFocusingMethodScanDataConfigurator
+    { }
+}

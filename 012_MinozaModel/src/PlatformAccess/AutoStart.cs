@@ -1,0 +1,33 @@
+using System.IO;
+
+namespace Minoza.Model.PlatformAccess;
+
+public class AutoStart : IAutoStart
+{
+    public void EnableAutoStart()
+    {
+        // Only the file's presence marks auto-start; Close releases the handle so the file can be
+        // deleted or checked right away.
+        File.Create(GetAutoStartFilePath()).Close();
+    }
+    
+    public void DisableAutoStart()
+    {
+        // File.Delete does not throw when the file is already absent, so disabling twice is
+        // harmless.
+        File.Delete(GetAutoStartFilePath());
+    }
+
+    public bool IsAutoStartEnabled()
+    {
+        return File.Exists(GetAutoStartFilePath());
+    }
+    
+    private static string GetAutoStartFilePath()
+    {
+        // The flag file sits two directory levels above the working directory, so its location
+        // depends on where the process is started from.
+        return Directory.GetParent(Directory.GetParent(Directory.GetCurrentDirectory()).ToString())
+            ?.ToString() +"\\autostart.txt";
+    }    
+}

@@ -1,0 +1,9 @@
+namespace Minoza.Model.Specimen
+{
+    /// <summary>
+    /// Internal marker for the specimen; it adds no members.
+    /// </summary>
+    interface IInternalSpecimen : ISpecimen
+    {
+    }
+}

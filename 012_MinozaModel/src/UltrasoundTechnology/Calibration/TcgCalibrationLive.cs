@@ -1,0 +1,26 @@
+using BaseUtil.Net.Value.Presentation;
+using Minoza.BusinessCore.Calibration;
+using Minoza.Model.Layout.Configuration;
+using Minoza.Model.UltrasoundTechnology.Sizing;
+
+namespace Minoza.Model.UltrasoundTechnology.Calibration
+{
+    class TcgCalibrationLive : TcgCalibration
+    {
+        public TcgCalibrationLive(IChoiceProperty<IGroup> groupSelector, IBusinessPipelineConfigurator acquisitionBusinessPipelineConfigurator, ITimeCorrectedGain businessTimeCorrectedGain, ICalibrationService businessCalibration, bool isReadonly, bool isTcgSynchro, bool isAScanSynchro) :
+            base(groupSelector, null, acquisitionBusinessPipelineConfigurator, null, businessTimeCorrectedGain, businessCalibration, null, isReadonly: isReadonly, isTcgSynchro: isTcgSynchro, isAScanSynchro: isAScanSynchro)
+        {
+            // A read-only instance keeps whatever context the selector already had; only an
+            // editable one selects the initial context.
+            if (!isReadonly)
+                ContextSelector.SelectedContextID.Value = InitialContextId;
+        }
+
+        /// <summary>
+        /// Left empty on purpose: in live calibration, editing a sizing point does not move a gate.
+        /// </summary>
+        protected override void UpdateGateDisplacement(ISizingPointEditor point)
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Minoza.Model;
+
+namespace Minoza.Model.UltrasoundTechnology
+{
+    /// <summary>
+    /// Sets the device whose formation changes are reported.
+    /// </summary>
+    internal interface IMultiDeviceFormationNotifier
+    {
+        void SetCurrentDevice(IInternalDevice currentDevice);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Minoza.Model.UltrasoundTechnology.Zoom
+{
+    internal interface IZoomAvailabilityUpdater
+    {
+        void UpdateAllZoomsAvailability();
+    }
+}

@@ -1,0 +1,32 @@
+using System.Xml.Serialization;
+
+namespace Minoza.DiagnosticFoundation
+{
+    public class TimerAccumulation : Accumulation
+    {
+        /// <summary>
+        /// Gives the nullable ratio a text form for XmlSerializer. Empty text means null, and
+        /// parsing uses the current culture.
+        /// </summary>
+        [XmlElement("ProcessRatio")]
+        public string ProcessRatioAsText
+        {
+            get { return ProcessRatio == null ? null : ProcessRatio.ToString(); }
+            set { ProcessRatio = string.IsNullOrEmpty(value) ? (double?)null : double.Parse(value); }
+        }
+
+        public TimerAccumulation()
+        {
+            IsTimer = true;
+            // Starts at zero rather than null, so a new instance always serializes a ProcessRatio
+            // element.
+            ProcessRatio = 0;
+        }
+
+        public TimerAccumulation(string name, string unit = "") : base(name, unit)
+        {
+            IsTimer = true;
+            ProcessRatio = 0;
+        }
+    }
+}

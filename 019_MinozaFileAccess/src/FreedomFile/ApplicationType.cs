@@ -1,0 +1,12 @@
+namespace Minoza.FileAccess.FreedomFile
+{
+    /// <summary>
+    /// Application that the file access serves.
+    /// </summary>
+    public enum ApplicationType
+    {
+        OmniPC,
+        ScanPlanPC,
+        MXU
+    }
+}

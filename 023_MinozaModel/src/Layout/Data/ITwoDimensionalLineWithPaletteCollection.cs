@@ -1,0 +1,12 @@
+namespace Minoza.Model.Layout.Data
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// Groups palette lines keyed by integer, one group per formation cycle entry.
+    /// </summary>
+    public interface ITwoDimensionalLineWithPaletteCollection
+    {
+        IReadOnlyDictionary<int, ITwoDimensionalLineWithPalette> Lines { get; }
+    }
+}

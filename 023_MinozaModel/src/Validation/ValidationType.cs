@@ -1,0 +1,73 @@
+namespace Minoza.Model.Validation
+{
+    /// <summary>
+    /// The types of validation that can be performed by the validate method.
+    /// </summary>
+    public enum ValidationType
+    {
+        /// <summary>
+        /// Code that stores these as integers will break if members are inserted or reordered, so
+        /// append new ones at the end.
+        /// </summary>
+        AngleOutOfRange,
+        AngleResolution,
+        AngleStep,
+        AngleWedgeWithLinearAtZeroFormation,
+        AnglesDecreasing,
+        ApplicationVersionNotSupported,
+        BeamFormationContextQuantityMismatch,
+        ConnectorIdentifierDuplication,
+        ConnectorIdentifierNotFound,
+        ContextIdDuplication,
+        ContextQuantity,
+        ConventionalGroupNotSupported,
+        DeprecatedBarSpecimenType,
+        DeviceQuantityMismatch,
+        EmptyBusinessSection,
+        EmptyModelSection,
+        FmcModeNotSupported,
+        GateIdDuplication,
+        GateQuantity,
+        GroupConnectorNotSetToConnectorWithProbe,
+        GroupIdDuplication,
+        GroupQuantity,
+        GroupWithoutContext,
+        HardwareCapabilitiesNotSupported,
+        InvalidAlarmCount,
+        InvalidArguments,
+        InvalidAscanSynchronization,
+        InvalidBeamFormationType,
+        InvalidContextId,
+        InvalidDeviceQuantity,
+        InvalidElementOffset,
+        InvalidGateId,
+        InvalidGroupCount,
+        InvalidGroupId,
+        InvalidLinearAtZeroGroupQuantity,
+        InvalidPaletteMainColorQuantity,
+        InvalidPitchCatchConfiguration,
+        InvalidSpecimen,
+        InvalidSetup,
+        ModuleNotSupported,
+        PlatformNotSupported,
+        ProbeHasNoPulser,
+        ProbeHasNoWedge,
+        ReadOnlyInCurrentState,
+        StartAngleGreaterThanStopAngle,
+        TechnologiesCantCoexist,
+        TransducerInvalidElements,
+        TransducerNoPrimaryAxis,
+        UnsupportedGateMode,
+        UnsupportedElementQuantity,
+        UnsupportedElementStep,
+        UnsupportedProbe,
+        UnsupportedTechnology,
+        WedgeHasNoOffset,
+        InvalidElementDelay,
+        UnsupportedDataSourceType,
+        UnsupportedCouplingCheckFormation,
+        UnsupportedMultiDeviceType,
+        UnsupportedMultiUtVersion,
+        UnsupportedProbeSkewAngle,
+    }
+}

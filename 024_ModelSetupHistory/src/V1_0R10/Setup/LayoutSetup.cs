@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using ModelSetupHistory.V1_0R10.Setup.Layout;
+
+namespace ModelSetupHistory.V1_0R10.Setup
+{
+    /// <summary>
+    /// Container for layout setup.
+    /// Describes the position and size of the views.
+    /// </summary>
+    public class LayoutSetup : IEquatable<LayoutSetup>
+	{
+		public List<LayoutDisposition> Layout;
+		public List<GroupScansConfiguration> GroupScanConfigurations;
+
+        /// <summary>
+        /// A null argument never matches, and the same instance always matches.
+        /// </summary>
+        public bool Equals(LayoutSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return Layout.Equals(other.Layout) && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+        }
+        /// <summary>
+        /// Any object that is not a LayoutSetup becomes null through the as-cast and never matches.
+        /// </summary>
+        public override bool Equals(object other)
+        {
+            return Equals(other as LayoutSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+    }
+}

@@ -1,0 +1,44 @@
+#nullable enable
+
+using System.Collections.Generic;
+
+using ModelSetupHistory.V1_0R13.Setup.Layout;
+
+namespace ModelSetupHistory.V1_0R13.Setup
+{
+    /// <summary>
+    /// Layout and GroupScanConfigurations have no initializer and stay null until assigned. Equals
+    /// dereferences both on this side, so they must be set before comparing.
+    /// </summary>
+    public class LayoutSetup : System.IEquatable<LayoutSetup>
+    {
+        public List<LayoutDisposition> Layout;
+        public List<GroupScansConfiguration> GroupScanConfigurations;
+
+        public bool Equals(LayoutSetup? other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return Layout.Equals(other.Layout) &&
+                   GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+        }
+
+        public override bool Equals(object? other)
+        {
+            return Equals(other as LayoutSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Collections;
+using BaseUtil.Net.Math;
+using ModelSetupHistory.V1_0R14.Setup.Enums;
+
+namespace ModelSetupHistory.V1_0R14.Setup
+{
+    /// <summary>
+    /// One inspection group. Equals reads the nested setups and the C-scan source list without null
+    /// checks, and Clone does the same for CScanSources and FormationSetup, so these must be set
+    /// first.
+    /// </summary>
+    public class GroupSetup : IEquatable<GroupSetup>
+    {
+        public uint ID;
+
+        public UltrasoundCorrectionType UltrasoundCorrectionType;
+
+        public UltrasoundUnitType UltrasoundUnitType;
+
+        public string UserName;
+
+        public string AutoName;
+
+        public bool TimeCorrectedGainIsModificationByContext;
+
+        public DataSourceType DataSource;
+
+        public bool GatesByContext;
+
+        public uint CurrentGateID;
+
+        public ReadingSetup ReadingSetup;
+
+        public ThicknessSettingsSetup ThicknessSettings;
+
+        public List<CScanSourceSetup> CScanSources;
+
+        public GroupPositionSetup GroupPositions;
+
+        public int CurrentContextID;
+
+        public FormationSetup FormationSetup;
+
+        #region IEquatable<GroupSetup> Implementations
+
+        public bool Equals(GroupSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Nested setups compare through their own Equals, and C-scan sources compare in list
+            // order.
+            return ID == other.ID &&
+                   UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
+                   UltrasoundUnitType == other.UltrasoundUnitType &&
+                   UserName == other.UserName &&
+                   AutoName == other.AutoName &&
+                   TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
+                   DataSource == other.DataSource &&
+                   GatesByContext == other.GatesByContext &&
+                   ReadingSetup.Equals(other.ReadingSetup) &&
+                   ThicknessSettings.Equals(other.ThicknessSettings) &&
+                   CScanSources.SequenceEqual(other.CScanSources) &&
+                   GroupPositions.Equals(other.GroupPositions) &&
+                   CurrentContextID == other.CurrentContextID &&
+                   FormationSetup.Equals(other.FormationSetup);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as GroupSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        #endregion
+
+        #region ClonableProperty Implementation
+
+        public GroupSetup Clone()
+        {
+            // Each C-scan source is cloned, so the copy gets its own list and its own entries.
+            var cloneCscanSources = new List<CScanSourceSetup>();
+
+            foreach (var cscanSource in CScanSources)
+            {
+                cloneCscanSources.Add(cscanSource.Clone());
+            }
+
+            // GroupPositions is assigned as is, so the clone and this group share one
+            // GroupPositionSetup. ReadingSetup and ThicknessSettings are assigned the same way.
+            // Only FormationSetup is cloned.
+            return new GroupSetup
+            {
+                ID = ID,
+                UltrasoundCorrectionType = UltrasoundCorrectionType,
+                UltrasoundUnitType = UltrasoundUnitType,
+                UserName = UserName,
+                AutoName = AutoName,
+                TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
+                DataSource = DataSource,
+                GatesByContext = GatesByContext,
+                ReadingSetup = ReadingSetup,
+                ThicknessSettings = ThicknessSettings,
+                CScanSources = cloneCscanSources,
+                GroupPositions = GroupPositions,
+                CurrentContextID = CurrentContextID,
+                FormationSetup = FormationSetup.Clone()
+            };
+        }
+
+        #endregion
+    }
+}

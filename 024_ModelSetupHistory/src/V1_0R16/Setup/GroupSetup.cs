@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Collections;
+using BaseUtil.Net.Math;
+using ModelSetupHistory.V1_0R16.Setup.Enums;
+
+namespace ModelSetupHistory.V1_0R16.Setup
+{
+    /// <summary>
+    /// Settings for one group: identity, names, data source, gates, readings, thickness, C-scan
+    /// sources, positions and formation.
+    /// </summary>
+    public class GroupSetup : IEquatable<GroupSetup>
+    {
+        public uint ID;
+
+        public UltrasoundCorrectionType UltrasoundCorrectionType;
+
+        public UltrasoundUnitType UltrasoundUnitType;
+
+        public string UserName;
+
+        public string AutoName;
+
+        public bool TimeCorrectedGainIsModificationByContext;
+
+        public DataSourceType DataSource;
+
+        public bool GatesByContext;
+
+        public uint CurrentGateID;
+
+        public ReadingSetup ReadingSetup;
+
+        public ThicknessSettingsSetup ThicknessSettings;
+
+        public List<CScanSourceSetup> CScanSources;
+
+        public GroupPositionSetup GroupPositions;
+
+        public int CurrentContextID;
+
+        public FormationSetup FormationSetup;
+
+        public bool Equals(GroupSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // CurrentGateID takes no part in equality, so groups differing only in it compare
+            // equal. ReadingSetup, ThicknessSettings, GroupPositions and FormationSetup must be
+            // non-null on this side. CScanSources must be non-null on both sides and matches in
+            // order.
+            return ID == other.ID
+                && UltrasoundCorrectionType == other.UltrasoundCorrectionType
+                && UltrasoundUnitType == other.UltrasoundUnitType
+                && UserName == other.UserName
+                && AutoName == other.AutoName
+                && TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext
+                && DataSource == other.DataSource
+                && GatesByContext == other.GatesByContext
+                && ReadingSetup.Equals(other.ReadingSetup)
+                && ThicknessSettings.Equals(other.ThicknessSettings)
+                && CScanSources.SequenceEqual(other.CScanSources)
+                && GroupPositions.Equals(other.GroupPositions)
+                && CurrentContextID == other.CurrentContextID
+                && FormationSetup.Equals(other.FormationSetup);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as GroupSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                return base.GetHashCode();
+            }
+        }
+
+        /// <summary>
+        /// CScanSources must be non-null. Each source is cloned into a new list, and FormationSetup
+        /// is cloned as well.
+        /// </summary>
+        public GroupSetup Clone()
+        {
+            List<CScanSourceSetup> cScanSources = new List<CScanSourceSetup>();
+            foreach (CScanSourceSetup item in CScanSources)
+            {
+                cScanSources.Add(item.Clone());
+            }
+
+            return new GroupSetup
+            {
+                ID = ID,
+                UltrasoundCorrectionType = UltrasoundCorrectionType,
+                UltrasoundUnitType = UltrasoundUnitType,
+                UserName = UserName,
+                AutoName = AutoName,
+                TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
+                DataSource = DataSource,
+                GatesByContext = GatesByContext,
+                ReadingSetup = ReadingSetup,
+                ThicknessSettings = ThicknessSettings,
+                CScanSources = cScanSources,
+                GroupPositions = GroupPositions,
+                CurrentContextID = CurrentContextID,
+                FormationSetup = FormationSetup.Clone()
+            };
+        }
+    }
+
+}

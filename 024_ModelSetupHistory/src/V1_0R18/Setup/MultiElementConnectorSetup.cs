@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R18.Setup
+{
+    /// <summary>
+    /// No IEquatable. The Equals(object) override routes to the typed Equals, which is what
+    /// PhasedArrayTechnologySetup reaches through object.Equals.
+    /// </summary>
+    public class MultiElementConnectorSetup
+    {
+        public List<ProbeAssemblySetup> ProbeAssembliesSetup;
+
+        public bool Equals(MultiElementConnectorSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Assemblies compare in order, and a null ProbeAssembliesSetup here throws.
+            return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as MultiElementConnectorSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public MultiElementConnectorSetup Clone()
+        {
+            return new MultiElementConnectorSetup
+            {
+                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+            };
+        }
+    }
+}

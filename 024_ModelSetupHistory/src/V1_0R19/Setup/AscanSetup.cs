@@ -1,0 +1,69 @@
+namespace ModelSetupHistory.V1_0R19.Setup
+{
+	using System;
+	using Enums;
+
+	/// <summary>
+	/// Display options for the A-scan view. Equality compares every field, including both cell
+	/// quantities.
+	/// </summary>
+	public class AscanSetup : IEquatable<AscanSetup>
+	{
+		public AscanAppearanceType Appearance;
+		public bool ShowReadings;
+		public bool ShowEnvelope;
+		public bool ShowSizingCurves;
+		public bool ShowTcgGainCurve;
+		public bool ShowReferenceAmplitude;
+		public bool ShowGrid;
+        public int UltrasoundCellQuantity;
+        public int AmplitudeCellQuantity;
+		public AscanGridColorType GridColor;
+
+        public bool Equals(AscanSetup other)
+		{
+			if (other == null) return false;
+			if (ReferenceEquals(this, other)) return true;
+
+			return Appearance == other.Appearance &&
+			       ShowReadings == other.ShowReadings &&
+			       ShowEnvelope == other.ShowEnvelope &&
+			       ShowSizingCurves == other.ShowSizingCurves &&
+			       ShowTcgGainCurve == other.ShowTcgGainCurve &&
+			       ShowReferenceAmplitude == other.ShowReferenceAmplitude &&
+			       ShowGrid == other.ShowGrid &&
+			       UltrasoundCellQuantity == other.UltrasoundCellQuantity &&
+			       AmplitudeCellQuantity == other.AmplitudeCellQuantity &&
+			       GridColor == other.GridColor;
+		}
+
+        public override bool Equals(object other)
+        {
+            // The 'as' cast turns an object of an unrelated type into null, so this returns false.
+            // A derived instance still passes the cast.
+            return this.Equals(other as AscanSetup);
+        }
+
+        public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+
+        public AscanSetup Clone()
+		{
+			return new AscanSetup
+			{
+				Appearance = Appearance,
+				ShowReadings = ShowReadings,
+				ShowEnvelope = ShowEnvelope,
+				ShowSizingCurves = ShowSizingCurves,
+				ShowTcgGainCurve = ShowTcgGainCurve,
+				ShowReferenceAmplitude = ShowReferenceAmplitude,
+				ShowGrid = ShowGrid,
+				UltrasoundCellQuantity = UltrasoundCellQuantity,
+				AmplitudeCellQuantity = AmplitudeCellQuantity,
+				GridColor = GridColor
+			};
+		}
+	}
+}

@@ -1,0 +1,105 @@
+namespace ModelSetupHistory.V1_0R19.Setup
+{
+	using System;
+	using System.Collections.Generic;
+	using Enums;
+    using System.Linq;
+
+	/// <summary>
+	/// Per-group acquisition and display settings, as produced by SetupConverter.Convert.
+	/// </summary>
+	public class GroupSetup : IEquatable<GroupSetup>
+	{
+        public uint ID;
+        public UltrasoundCorrectionType UltrasoundCorrectionType;
+        public UltrasoundUnitType UltrasoundUnitType;
+        public string UserName;
+        public string AutoName;
+        public bool TimeCorrectedGainIsModificationByContext;
+        public DataSourceType DataSource;
+        public bool GatesByContext;
+        public uint CurrentGateID;
+        public ReadingSetup ReadingSetup;
+        public ThicknessSettingsSetup ThicknessSettings;
+
+        public List<CScanSourceSetup> CScanSources;
+        public GroupPositionSetup GroupPositions;
+        public int CurrentContextID;
+        public FormationSetup FormationSetup;
+        public List<PaletteZoomSetup> PaletteZoomSetups;
+
+		public bool Equals(GroupSetup other)
+		{
+			if (other == null) return false;
+			if (ReferenceEquals(this, other)) return true;
+
+			// ReadingSetup, ThicknessSettings, GroupPositions, FormationSetup and both lists must
+			// be non-null on this instance, or the compare throws. The lists compare in order.
+			return ID == other.ID &&
+			       UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
+			       UltrasoundUnitType == other.UltrasoundUnitType &&
+			       UserName == other.UserName &&
+			       AutoName == other.AutoName &&
+			       TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
+			       DataSource == other.DataSource &&
+			       GatesByContext == other.GatesByContext &&
+			       this.ReadingSetup.Equals(other.ReadingSetup) &&
+			       ThicknessSettings.Equals(other.ThicknessSettings) &&
+			       this.CScanSources.SequenceEqual(other.CScanSources) &&
+			       GroupPositions.Equals(other.GroupPositions) &&
+			       CurrentContextID == other.CurrentContextID &&
+			       this.FormationSetup.Equals(other.FormationSetup) &&
+			       this.PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
+		}
+
+        public override bool Equals(object other)
+        {
+            return this.Equals(other as GroupSetup);
+        }
+
+        public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+
+		/// <summary>
+		/// CScanSources and PaletteZoomSetups are copied item by item. A null list throws
+		/// NullReferenceException in the foreach.
+		/// </summary>
+		public GroupSetup Clone()
+		{
+            List<CScanSourceSetup> cScanSources = new List<CScanSourceSetup>();
+            foreach(CScanSourceSetup item in this.CScanSources)
+            {
+                cScanSources.Add(item.Clone());
+            }
+            
+            List<PaletteZoomSetup> paletteZoomSetups = new List<PaletteZoomSetup>();
+            foreach (PaletteZoomSetup item in this.PaletteZoomSetups)
+            {
+                paletteZoomSetups.Add(item.Clone());
+            }
+
+            // FormationSetup gets its own copy, while ReadingSetup, ThicknessSettings and
+            // GroupPositions are assigned by reference.
+            return new GroupSetup
+			{
+				ID = ID,
+				UltrasoundCorrectionType = UltrasoundCorrectionType,
+				UltrasoundUnitType = UltrasoundUnitType,
+				UserName = UserName,
+				AutoName = AutoName,
+				TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
+				DataSource = DataSource,
+				GatesByContext = GatesByContext,
+				ReadingSetup = this.ReadingSetup,
+				ThicknessSettings = ThicknessSettings,
+				CScanSources = cScanSources,
+				GroupPositions = GroupPositions,
+				CurrentContextID = CurrentContextID,
+				FormationSetup = this.FormationSetup.Clone(),
+				PaletteZoomSetups = paletteZoomSetups
+			};
+		}
+	}
+}

@@ -1,0 +1,56 @@
+using System;
+using ModelSetupHistory.V1_0R20.Setup.Enums;
+
+namespace ModelSetupHistory.V1_0R20.Setup
+{
+    /// <summary>
+    /// How cursors move, and whether the cursor and its values are shown.
+    /// </summary>
+    public class CursorsSetup : IEquatable<CursorsSetup>
+    {
+        public CursorMovingMode MovingMode;
+        public bool ShowCursor;
+        public bool ShowCursorValues;
+
+        public bool Equals(CursorsSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return MovingMode == other.MovingMode && ShowCursor == other.ShowCursor && ShowCursorValues == other.ShowCursorValues;
+        }
+
+        /// <summary>
+        /// Any non-CursorsSetup argument becomes null through `as` and compares unequal.
+        /// </summary>
+        public override bool Equals(object other)
+        {
+            return Equals(other as CursorsSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        /// <summary>
+        /// Only value-type fields exist here, so this copy is independent.
+        /// </summary>
+        public CursorsSetup Clone()
+        {
+            return new CursorsSetup
+            {
+                MovingMode = MovingMode,
+                ShowCursor = ShowCursor,
+                ShowCursorValues = ShowCursorValues
+            };
+        }
+    }
+}

@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using ModelSetupHistory.V1_0R20.Setup.Enums;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R20.Setup
+{
+    /// <summary>
+    /// One group: ID, names, ultrasound units and correction, data source, gate and context
+    /// selection, readings, thickness, C-scan sources, positions, formation and palette zooms.
+    /// </summary>
+    public class GroupSetup : IEquatable<GroupSetup>
+    {
+        public uint ID;
+        public UltrasoundCorrectionType UltrasoundCorrectionType;
+        public UltrasoundUnitType UltrasoundUnitType;
+        public string UserName;
+        public string AutoName;
+        public bool TimeCorrectedGainIsModificationByContext;
+        public DataSourceType DataSource;
+        public bool GatesByContext;
+        public uint CurrentGateID;
+        public ReadingSetup ReadingSetup;
+        public ThicknessSettingsSetup ThicknessSettings;
+        public List<CScanSourceSetup> CScanSources;
+        public GroupPositionSetup GroupPositions;
+        public Int32 CurrentContextID;
+        public FormationSetup FormationSetup;
+        public List<PaletteZoomSetup> PaletteZoomSetups;
+
+        public bool Equals(GroupSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // CScanSources and PaletteZoomSetups must match element by element in the same order.
+            // ReadingSetup, ThicknessSettings, GroupPositions and FormationSetup must be non-null
+            // on this side.
+            return ID == other.ID && UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
+                   UltrasoundUnitType == other.UltrasoundUnitType && UserName == other.UserName &&
+                   AutoName == other.AutoName &&
+                   TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
+                   DataSource == other.DataSource && GatesByContext == other.GatesByContext &&
+                   ReadingSetup.Equals(other.ReadingSetup) && ThicknessSettings.Equals(other.ThicknessSettings) &&
+                   CScanSources.SequenceEqual(other.CScanSources) &&
+                   GroupPositions.Equals(other.GroupPositions) && CurrentContextID == other.CurrentContextID &&
+                   FormationSetup.Equals(other.FormationSetup) && PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as GroupSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public GroupSetup Clone()
+        {
+            // Cloned element by element, keeping the order that the sequence comparison in Equals
+            // relies on. A null list throws here.
+            List<CScanSourceSetup> sources = new List<CScanSourceSetup>();
+            foreach (var source in CScanSources)
+            {
+                sources.Add(source.Clone());
+            }
+
+            // The same per-element cloning applies to palette zooms, and the order is kept.
+            List<PaletteZoomSetup> paletteZooms = new List<PaletteZoomSetup>();
+            foreach (var source in PaletteZoomSetups)
+            {
+                paletteZooms.Add(source.Clone());
+            }
+
+            return new GroupSetup()
+            {
+                ID = this.ID,
+                UltrasoundCorrectionType = UltrasoundCorrectionType,
+                UltrasoundUnitType = UltrasoundUnitType,
+                UserName = UserName,
+                AutoName = AutoName,
+                TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
+                DataSource = DataSource,
+                GatesByContext = GatesByContext,
+                ReadingSetup = ReadingSetup,
+                ThicknessSettings = ThicknessSettings,
+                CScanSources = sources,
+                GroupPositions = GroupPositions,
+                CurrentContextID = CurrentContextID,
+                FormationSetup = FormationSetup.Clone(),
+                PaletteZoomSetups = paletteZooms
+            };
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R20.Setup
+{
+    /// <summary>
+    /// All groups of the setup plus the ID of the current one.
+    /// </summary>
+    public class GroupsSetup : IEquatable<GroupsSetup>
+    {
+        public List<GroupSetup> GroupSetupList = new List<GroupSetup>();
+        public uint CurrentGroupID;
+
+        public bool Equals(GroupsSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Groups must match in the same order. Reordering the list makes two setups unequal.
+            return GroupSetupList.SequenceEqual(other.GroupSetupList) && CurrentGroupID == other.CurrentGroupID;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as GroupsSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        /// <summary>
+        /// Each group goes through GroupSetup.Clone, so the clone owns a new list.
+        /// </summary>
+        public GroupsSetup Clone()
+        {
+            return new GroupsSetup
+            {
+                GroupSetupList = GroupSetupList.Select(item => item.Clone()).ToList(),
+                CurrentGroupID = CurrentGroupID
+            };
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+using ModelSetupHistory.V1_0R20.Setup.Enums;
+
+namespace ModelSetupHistory.V1_0R20.Setup.Layout.NodeDefinitions
+{
+    #region LayoutItemDispositionSplit
+
+    /// <summary>
+    /// Inner node of the layout tree. Its children can be nested splits or scan leaves, and both
+    /// lists start null.
+    /// </summary>
+    public class LayoutItemDispositionSplit
+    {
+        //Splitter Node childs
+        public LayoutItemDimension Width;
+        public LayoutItemDimension Height;
+
+        public OrientationType Orientation;
+
+        public List<LayoutItemDispositionSplit> SplitterChildNodes;
+
+        public List<LayoutItemDispositionScan> ScanChildNodes;
+    }
+    #endregion
+}

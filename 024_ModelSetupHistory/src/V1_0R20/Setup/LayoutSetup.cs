@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using ModelSetupHistory.V1_0R20.Setup.Layout;
+
+namespace ModelSetupHistory.V1_0R20.Setup
+{
+    /// <summary>
+    /// Layout dispositions and the scan configurations of each group.
+    /// </summary>
+    public class LayoutSetup : IEquatable<LayoutSetup>
+    {
+        public List<LayoutDisposition> Layout;
+        public List<GroupScansConfiguration> GroupScanConfigurations;
+        public bool Equals(LayoutSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+            return Layout.Equals(other.Layout) && 
+                   GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+        }
+
+
+        public override bool Equals(object other)
+        {
+            // Other types become null through `as` and compare unequal.
+            return Equals(other as LayoutSetup);
+        }
+
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

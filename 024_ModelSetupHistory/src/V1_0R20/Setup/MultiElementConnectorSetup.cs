@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R20.Setup
+{
+    /// <summary>
+    /// Probe assemblies attached to a multi-element connector.
+    /// </summary>
+    public class MultiElementConnectorSetup
+    {
+        public List<ProbeAssemblySetup> ProbeAssembliesSetup;
+
+        public bool Equals(MultiElementConnectorSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+            // Assemblies must match in the same order. A null list on either side throws
+            // ArgumentNullException.
+            return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as MultiElementConnectorSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+        /// <summary>
+        /// Each assembly is cloned, so the clone owns its list and elements.
+        /// </summary>
+        public MultiElementConnectorSetup Clone()
+        {
+            return new MultiElementConnectorSetup()
+            {
+                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+            };
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace ModelSetupHistory.V1_0R21.Setup.Enums
+{
+    /// <summary>
+    /// And is zero, so an unset operator reads as And.
+    /// </summary>
+    public enum BooleanOperator
+
+    {
+
+        And = 0,
+
+        Or = 1,
+    }
+}

@@ -1,0 +1,22 @@
+namespace ModelSetupHistory.V1_0R21.Setup.Enums
+{
+    /// <summary>
+    /// The encoder presets take 0 and 1, and the other commands start at 2.
+    /// </summary>
+    public enum DigitalInputCommand
+
+    {
+
+        PresetEncoder1 = 0,
+
+        PresetEncoder2 = 1,
+
+        ToggleAcquisitionAnalysisState = 2,
+
+        EnableFiring = 3,
+
+        SaveData = 4,
+
+        ClearData = 5,
+    }
+}

@@ -1,0 +1,111 @@
+using ModelSetupHistory.V1_0R21.Setup.Enums;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R21.Setup
+{
+    /// <summary>
+    /// No reference-type member has an initializer. Equals and Clone dereference ReadingSetup,
+    /// ThicknessSettings, GroupPositions, FormationSetup and both lists, so all of them must be set
+    /// first.
+    /// </summary>
+    public class GroupSetup : IEquatable<GroupSetup>
+    {
+        public uint ID;
+        public UltrasoundCorrectionType UltrasoundCorrectionType;
+        public UltrasoundUnitType UltrasoundUnitType;
+        public string UserName;
+        public string AutoName;
+        public bool TimeCorrectedGainIsModificationByContext;
+        public DataSourceType DataSource;
+        public bool GatesByContext;
+        public uint CurrentGateID;
+        public ReadingSetup ReadingSetup;
+        public ThicknessSettingsSetup ThicknessSettings;
+        public List<CScanSourceSetup> CScanSources;
+        public GroupPositionSetup GroupPositions;
+        public int CurrentContextID;
+        public FormationSetup FormationSetup;
+        public List<PaletteZoomSetup> PaletteZoomSetups;
+
+        public bool Equals(GroupSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Lists compare in order. CScanSources items use their typed Equals, while
+            // PaletteZoomSetups items go through Equals(object), which compares doubles exactly.
+            // The && chain stops at the first mismatch.
+            return ID == other.ID
+                   && UltrasoundCorrectionType == other.UltrasoundCorrectionType
+                   && UltrasoundUnitType == other.UltrasoundUnitType
+                   && UserName == other.UserName
+                   && AutoName == other.AutoName
+                   && TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext
+                   && DataSource == other.DataSource
+                   && GatesByContext == other.GatesByContext
+                   && ReadingSetup.Equals(other.ReadingSetup)
+                   && ThicknessSettings.Equals(other.ThicknessSettings)
+                   && CScanSources.SequenceEqual(other.CScanSources)
+                   && GroupPositions.Equals(other.GroupPositions)
+                   && CurrentContextID == other.CurrentContextID
+                   && FormationSetup.Equals(other.FormationSetup)
+                   && PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups)
+                ;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as GroupSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public GroupSetup Clone()
+        {
+            // Both lists are rebuilt item by item in the same order, so the order-sensitive
+            // comparison in Equals holds between original and copy.
+            List<CScanSourceSetup> cscanSources = new List<CScanSourceSetup>();
+            foreach (CScanSourceSetup setup in CScanSources)
+            {
+                cscanSources.Add(setup.Clone());
+            }
+
+            List<PaletteZoomSetup> paletteZoomSetups = new List<PaletteZoomSetup>();
+            foreach (PaletteZoomSetup setup in PaletteZoomSetups)
+            {
+                paletteZoomSetups.Add(setup.Clone());
+            }
+
+            return new GroupSetup
+            {
+                ID = ID,
+                UltrasoundCorrectionType = UltrasoundCorrectionType,
+                UltrasoundUnitType = UltrasoundUnitType,
+                UserName = UserName,
+                AutoName = AutoName,
+                TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
+                DataSource = DataSource,
+                GatesByContext = GatesByContext,
+                ReadingSetup = ReadingSetup,
+                ThicknessSettings = ThicknessSettings,
+                CScanSources = cscanSources,
+                GroupPositions = GroupPositions,
+                CurrentContextID = CurrentContextID,
+                FormationSetup = FormationSetup.Clone(),
+                PaletteZoomSetups = paletteZoomSetups,
+            };
+        }
+    }
+}

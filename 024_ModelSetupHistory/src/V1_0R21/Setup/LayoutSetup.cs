@@ -1,0 +1,42 @@
+using ModelSetupHistory.V1_0R21.Setup.Layout;
+using System;
+using System.Collections.Generic;
+
+namespace ModelSetupHistory.V1_0R21.Setup
+{
+    /// <summary>
+    /// Layout dispositions and per-group scan configurations. Neither list has an initializer, and
+    /// Equals dereferences both on this side, so they must be set first.
+    /// </summary>
+    public class LayoutSetup : IEquatable<LayoutSetup>
+    {
+        public List<LayoutDisposition> Layout;
+        public List<GroupScansConfiguration> GroupScanConfigurations;
+
+        public bool Equals(LayoutSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return Layout.Equals(other.Layout)
+                   && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as LayoutSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,85 @@
+using System;
+using ModelSetupHistory.V1_0R22.Setup.Enums;
+
+namespace ModelSetupHistory.V1_0R22.Setup
+{
+    /// <summary>
+    /// A-scan display options for the V1_0R22 format; all fields are value types.
+    /// </summary>
+    public class AscanSetup : IEquatable<AscanSetup>
+    {
+        public AscanAppearanceType Appearance;
+
+        public bool ShowReadings;
+
+        public bool ShowEnvelope;
+
+        public bool ShowSizingCurves;
+
+        public bool ShowTcgGainCurve;
+
+        public bool ShowReferenceAmplitude;
+
+        public bool ShowGrid;
+
+        public int UltrasoundCellQuantity;
+
+        public int AmplitudeCellQuantity;
+
+        public AscanGridColorType GridColor;
+
+        public bool Equals(AscanSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // All ten fields take part; a new field must be added both here and in Clone.
+            return Appearance == other.Appearance &&
+                   ShowReadings == other.ShowReadings &&
+                   ShowEnvelope == other.ShowEnvelope &&
+                   ShowSizingCurves == other.ShowSizingCurves &&
+                   ShowTcgGainCurve == other.ShowTcgGainCurve &&
+                   ShowReferenceAmplitude == other.ShowReferenceAmplitude &&
+                   ShowGrid == other.ShowGrid &&
+                   UltrasoundCellQuantity == other.UltrasoundCellQuantity &&
+                   AmplitudeCellQuantity == other.AmplitudeCellQuantity &&
+                   GridColor == other.GridColor;
+        }
+
+        public override bool Equals(object other)
+        {
+            // The as-cast lets a derived instance through, unlike classes that compare GetType().
+            return Equals(other as AscanSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public AscanSetup Clone()
+        {
+            // A plain field copy is a full copy, since no field is a reference type.
+            return new AscanSetup
+            {
+                Appearance = Appearance,
+                ShowReadings = ShowReadings,
+                ShowEnvelope = ShowEnvelope,
+                ShowSizingCurves = ShowSizingCurves,
+                ShowTcgGainCurve = ShowTcgGainCurve,
+                ShowReferenceAmplitude = ShowReferenceAmplitude,
+                ShowGrid = ShowGrid,
+                UltrasoundCellQuantity = UltrasoundCellQuantity,
+                AmplitudeCellQuantity = AmplitudeCellQuantity,
+                GridColor = GridColor,
+            };
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using ModelSetupHistory.V1_0R23.Setup.Layout.Scan.Configuration;
+
+namespace ModelSetupHistory.V1_0R23.Setup.Layout.Scan.Descriptors
+{
+    /// <summary>
+    /// S-scan view; like the A-scan view, it has ShowLegs and ShowEnabledGates flags.
+    /// </summary>
+    public class LayoutSScanDescriptor
+    {
+        public LayoutScanGraphicConfiguration GraphicConfig;
+
+        public LayoutScanDataDescriptor DataDescriptor;
+
+        public int ScanID;
+
+        public string Name;
+
+        public bool ShowLegs;
+
+        public bool ShowEnabledGates;
+
+        public bool ShowPalette;
+
+        public PaletteType PaletteType;
+    }
+}

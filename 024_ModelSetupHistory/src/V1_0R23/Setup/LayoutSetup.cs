@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using ModelSetupHistory.V1_0R23.Setup.Layout;
+
+namespace ModelSetupHistory.V1_0R23.Setup
+{
+    /// <summary>
+    /// Display layout: the layout dispositions and the scan configuration of each group. Neither
+    /// list has an initializer, so both start as null.
+    /// </summary>
+    public class LayoutSetup : IEquatable<LayoutSetup>
+    {
+        public List<LayoutDisposition> Layout;
+        public List<GroupScansConfiguration> GroupScanConfigurations;
+
+        public bool Equals(LayoutSetup other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+
+            return Layout.Equals(other.Layout) &&
+                GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as LayoutSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace ModelSetupHistory.V1_0R24.Setup.Layout
+{
+    /// <summary>
+    /// Size of a layout node as a proportion with pixel bounds.
+    /// </summary>
+    public class LayoutItemDimension
+    {
+        public double LayoutProportion;
+        public int MinimumPixels;
+        public int MaximumPixels;
+        public int RealSizePixels;
+        public bool IsMultiLastNode;
+    }
+}

@@ -1,0 +1,72 @@
+namespace ModelSetupHistory.V1_0R24.Setup
+{
+    using System.Collections.Generic;
+    using System.Linq;
+
+    using ModelSetupHistory.V1_0R24.Setup.Enums;
+
+    public class ReadingSetup : System.IEquatable<ReadingSetup>
+    {
+        /// <summary>
+        /// Outer list order and inner list order both matter for equality.
+        /// </summary>
+        public List<List<ReadingType>> Readings = new List<List<ReadingType>>();
+        public int ReadingListId;
+
+        public bool Equals(ReadingSetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            if (!IsReadingsEquals(Readings, other.Readings))
+                return false;
+
+            return ReadingListId == other.ReadingListId;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as ReadingSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public ReadingSetup Clone()
+        {
+            return new ReadingSetup
+            {
+                Readings =
+                    Readings.Select(readingList => readingList.Select(x => x).ToList()).ToList(),
+                ReadingListId = ReadingListId,
+            };
+        }
+
+        /// <summary>
+        /// Returns false if either argument is null, even when both are null. Example: {{a, b},
+        /// {c}} matches only another {{a, b}, {c}}. {{c}, {a, b}} and {{a, b, c}} do not match.
+        /// </summary>
+        public static bool IsReadingsEquals(List<List<ReadingType>> readings1,
+                                            List<List<ReadingType>> readings2)
+        {
+            if (readings1 == null || readings2 == null)
+                return false;
+
+            if (readings1.Count != readings2.Count)
+                return false;
+
+            for (int i = 0; i < readings1.Count; i++)
+            {
+                if (!readings1[i].SequenceEqual(readings2[i]))
+                    return false;
+            }
+
+            return true;
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+using ModelSetupHistory.V1_0R25.Setup.Enums;
+
+namespace ModelSetupHistory.V1_0R25.Setup
+{
+   /// <summary>
+   /// Plain field-by-field comparison of A-scan display options.
+   /// </summary>
+   public class AscanSetup : IEquatable<AscanSetup>
+   {
+      public bool Equals(AscanSetup other)
+      {
+         if (other == null)
+         {
+            return false;
+         }
+
+         if (ReferenceEquals(this, other))
+         {
+            return true;
+         }
+
+         return Appearance == other.Appearance && 
+                ShowReadings == other.ShowReadings &&
+                ShowEnvelope == other.ShowEnvelope &&
+                ShowReferenceAmplitude == other.ShowReferenceAmplitude &&
+                ShowGrid == other.ShowGrid &&
+                UltrasoundCellQuantity == other.UltrasoundCellQuantity &&
+                AmplitudeCellQuantity == other.AmplitudeCellQuantity &&
+                GridColor == other.GridColor;
+      }
+
+      /// <summary>
+      /// Uses "as" instead of an exact type check, so an instance of a derived class can equal a
+      /// base instance.
+      /// </summary>
+      public override bool Equals(object other)
+      {
+         return Equals(other as AscanSetup);
+      }
+
+      public override int GetHashCode()
+      {
+         return base.GetHashCode();
+      }
+
+      public AscanSetup Clone()
+      {
+         return new AscanSetup
+         {
+            Appearance = Appearance,
+            ShowReadings = ShowReadings,
+            ShowEnvelope = ShowEnvelope,
+            ShowReferenceAmplitude = ShowReferenceAmplitude,
+            ShowGrid = ShowGrid,
+            UltrasoundCellQuantity = UltrasoundCellQuantity,
+            AmplitudeCellQuantity = AmplitudeCellQuantity,
+            GridColor = GridColor
+         };
+      }
+
+      public AscanAppearanceType  Appearance;
+      public bool                 ShowReadings;
+      public bool                 ShowEnvelope;
+      public bool                 ShowReferenceAmplitude;
+      public bool                 ShowGrid;
+      public int                  UltrasoundCellQuantity;
+      public int                  AmplitudeCellQuantity;
+      public AscanGridColorType   GridColor; 
+   }
+}

@@ -1,0 +1,19 @@
+using ModelSetupHistory.V1_0R26.Setup.Enums;
+using ModelSetupHistory.V1_0R26.Setup.Layout.Scan.Configuration;
+
+namespace ModelSetupHistory.V1_0R26.Setup.Layout.Scan.Descriptors
+{
+   /// <summary>
+   /// Same shape as the end-scan descriptor, plus a projection type.
+   /// </summary>
+   public class LayoutTotalFocusingMethodScrollingScanDescriptor
+   {
+      public LayoutScanGraphicConfiguration          GraphicConfig;
+      public LayoutScanDataDescriptor                DataDescriptor;
+      public int                                     ScanID;
+      public string                                  Name;
+      public TotalFocusingMethodProjectionType       ProjectionType;
+      public bool                                    ShowPalette;
+      public PaletteType                             PaletteType;
+   }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R26.Setup
+{
+  /// <summary>
+  /// ProbeAssembliesSetup has no initialiser and starts null; Equals and Clone both need it set.
+  /// </summary>
+  public class SingleElementConnectorSetup
+  {
+    public List<ProbeAssemblySetup> ProbeAssembliesSetup;
+
+    public bool Equals(SingleElementConnectorSetup other)
+    {
+      if (other == null)
+      {
+        return false;
+      }
+
+      if (ReferenceEquals(this, other))
+      {
+        return true;
+      }
+
+      // Assemblies are compared in order, each by ProbeAssemblySetup.Equals.
+      return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+    }
+
+    public override bool Equals(object other) { return Equals(other as SingleElementConnectorSetup); }
+    public override int GetHashCode() { return base.GetHashCode(); }
+
+    public SingleElementConnectorSetup Clone() =>
+      new SingleElementConnectorSetup { ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList() };
+  }
+}

@@ -1,0 +1,49 @@
+using ModelSetupHistory.V1_0R26.Setup.Enums;
+
+namespace ModelSetupHistory.V1_0R26.Setup
+{
+  /// <summary>
+  /// Two gate, event and peak triples; any field may be left unset.
+  /// </summary>
+  public class ThicknessSourceSetup
+  {
+    public GateID? FirstGateId;
+    public GateEventType? FirstEventType;
+    public GatePeakType? FirstPeakType;
+    public GateID? SecondGateId;
+    public GateEventType? SecondEventType;
+    public GatePeakType? SecondPeakType;
+
+    public bool Equals(ThicknessSourceSetup other)
+    {
+      if (other == null)
+      {
+        return false;
+      }
+
+      if (ReferenceEquals(this, other))
+      {
+        return true;
+      }
+
+      // Nullable == is true when both sides are null or both hold the same value, so an unset
+      // field matches only another unset field.
+      return FirstGateId == other.FirstGateId && FirstEventType == other.FirstEventType &&
+             FirstPeakType == other.FirstPeakType && SecondGateId == other.SecondGateId &&
+             SecondPeakType == other.SecondPeakType && SecondEventType == other.SecondEventType;
+    }
+
+    public override bool Equals(object obj) { return Equals(obj as ThicknessSourceSetup); }
+    public override int GetHashCode() { return base.GetHashCode(); }
+
+    /// <summary>
+    /// All fields are nullable value types and are copied by value.
+    /// </summary>
+    public ThicknessSourceSetup Clone() =>
+      new ThicknessSourceSetup
+      {
+        FirstGateId = FirstGateId, FirstEventType = FirstEventType, FirstPeakType = FirstPeakType,
+        SecondGateId = SecondGateId, SecondPeakType = SecondPeakType, SecondEventType = SecondEventType
+      };
+  }
+}

@@ -1,0 +1,12 @@
+namespace ModelSetupHistory.V1_0R27.Setup.Layout.Scan.Descriptors
+{
+    /// <summary>
+    /// Holds only an identifier and a name, with no display settings.
+    /// </summary>
+    public class LayoutEmptyScanDescriptor
+    {
+        public int ScanID;
+
+        public string Name;
+    }
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace ModelSetupHistory.V1_0R27.Setup
+{
+    /// <summary>
+    /// Probe assemblies on the multi-element connector. ProbeAssembliesSetup has no initialiser, so
+    /// both Equals and Clone need it assigned. Assemblies must match in the same order.
+    /// </summary>
+    public class MultiElementConnectorSetup
+    {
+        public List<ProbeAssemblySetup> ProbeAssembliesSetup;
+
+        public bool Equals(MultiElementConnectorSetup other)
+        {
+            if (other == null)
+                return false;
+            if (ReferenceEquals(this, other))
+                return true;
+
+            return this.ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as MultiElementConnectorSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        //There was inconsistent use of cloning data for group create / modified by groupID a unique clone of data was being required in each view subscription
+        public MultiElementConnectorSetup Clone()
+        {
+            // Each assembly is cloned into a new list.
+            return new MultiElementConnectorSetup
+            {
+                ProbeAssembliesSetup = this.ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+            };
+        }
+    }
+};

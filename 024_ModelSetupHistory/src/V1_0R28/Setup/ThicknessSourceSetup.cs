@@ -1,0 +1,76 @@
+using ModelSetupHistory.V1_0R28.Setup.Enums;
+
+namespace ModelSetupHistory.V1_0R28.Setup
+{
+    /// <summary>
+    /// Defines thickness from two gate measurements, each given by gate, event and peak type. Every
+    /// part is nullable, so it can stay unset.
+    /// </summary>
+    public class ThicknessSourceSetup
+    {
+        public GateID? FirstGateId { get; set; }
+
+        public GateEventType? FirstEventType { get; set; }
+
+        public GatePeakType? FirstPeakType { get; set; }
+
+        public GateID? SecondGateId { get; set; }
+
+        public GatePeakType? SecondPeakType { get; set; }
+
+        public GateEventType? SecondEventType { get; set; }
+
+        /// <inheritdoc />
+        public bool Equals(ThicknessSourceSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (this == other)
+            {
+                return true;
+            }
+
+            // Lifted nullable ==: two unset values are equal, and an unset value against a set one
+            // is unequal.
+            return FirstGateId == other.FirstGateId &&
+                   FirstEventType == other.FirstEventType &&
+                   FirstPeakType == other.FirstPeakType &&
+                   SecondGateId == other.SecondGateId &&
+                   SecondPeakType == other.SecondPeakType &&
+                   SecondEventType == other.SecondEventType;
+        }
+
+        /// <inheritdoc />
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as ThicknessSourceSetup);
+        }
+
+        /// <inheritdoc />
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        /// <summary>
+        ///     Clone the <see cref="ThicknessSourceSetup" />
+        /// </summary>
+        /// <returns>The deep clone</returns>
+        public ThicknessSourceSetup Clone()
+        {
+            // Nullable enums are values, so the copy shares nothing with the source.
+            return new ThicknessSourceSetup
+            {
+                FirstGateId = FirstGateId,
+                FirstEventType = FirstEventType,
+                FirstPeakType = FirstPeakType,
+                SecondGateId = SecondGateId,
+                SecondPeakType = SecondPeakType,
+                SecondEventType = SecondEventType
+            };
+        }
+    }
+}

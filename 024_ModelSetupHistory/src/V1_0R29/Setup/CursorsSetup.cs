@@ -1,0 +1,54 @@
+using BaseUtil.Net.PropertyBinding;
+using ModelSetupHistory.V1_0R29.Setup.Enums;
+using System;
+
+namespace ModelSetupHistory.V1_0R29.Setup
+{
+    /// <summary>
+    /// How cursors move and whether they and their values are shown.
+    /// </summary>
+    public class CursorsSetup : IEquatable<CursorsSetup>
+    {
+        public bool Equals(CursorsSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return (MovingMode == other.MovingMode &&
+                    ShowCursor == other.ShowCursor &&
+                    ShowCursorValues == other.ShowCursorValues);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as CursorsSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public CursorsSetup Clone()
+        {
+            // Value-type fields only, so the copy shares nothing with the original.
+            return new CursorsSetup()
+            {
+                MovingMode = MovingMode,
+                ShowCursor = ShowCursor,
+                ShowCursorValues = ShowCursorValues
+            };
+        }
+
+        public CursorMovingMode MovingMode;
+        public bool ShowCursor;
+        public bool ShowCursorValues;
+    }
+}

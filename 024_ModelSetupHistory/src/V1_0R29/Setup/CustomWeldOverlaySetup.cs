@@ -1,0 +1,282 @@
+using System;
+using System.Linq;
+using BaseUtil.Net.Math;
+using BaseUtil.Net.PropertyBinding;
+
+namespace ModelSetupHistory.V1_0R29.Setup
+{
+    /// <summary>
+    /// A 2D point. X and Y are compared with the default tolerance of
+    /// Comparison.AreApproximatelyEqual. A call with a SetupPoint-typed argument binds to this
+    /// overload.
+    /// </summary>
+    public class SetupPoint
+    {
+        public bool Equals(SetupPoint other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // A derived instance never equals a base instance, even with the same coordinates.
+            if (other.GetType() != this.GetType())
+            {
+                return false;
+            }
+            return
+                Comparison.AreApproximatelyEqual(X, other.X) &&
+                Comparison.AreApproximatelyEqual(Y, other.Y);
+        }
+
+        public double X;
+
+        public double Y;
+    }
+
+    /// <summary>
+    /// A 3D vector. Each component is compared with the default approximate tolerance.
+    /// </summary>
+    public class SetupVector : IEquatable<SetupVector>
+    {
+        public bool Equals(SetupVector other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            if (other.GetType() != this.GetType())
+            {
+                return false;
+            }
+            return
+                Comparison.AreApproximatelyEqual(X, other.X) &&
+                Comparison.AreApproximatelyEqual(Y, other.Y) &&
+                Comparison.AreApproximatelyEqual(Z, other.Z);
+        }
+
+        public double X;
+
+        public double Y;
+
+        public double Z;
+    }
+
+    /// <summary>
+    /// One overlay segment made of optional parts: two points, a center, a radius and a circle
+    /// flag.
+    /// </summary>
+    public class SetupSegment : IEquatable<SetupSegment>
+    {
+        public bool Equals(SetupSegment other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            if (other.GetType() != this.GetType())
+            {
+                return false;
+            }
+
+            // Each optional part must be present on both sides or absent on both. The checks below
+            // return false on the first mismatch in presence.
+            if (FirstPoint == null && other.FirstPoint != null)
+            {
+                return false;
+            }
+            if (other.FirstPoint == null && FirstPoint != null)
+            {
+                return false;
+            }
+
+            if (SecondPoint == null && other.SecondPoint != null)
+            {
+                return false;
+            }
+            if (other.SecondPoint == null && SecondPoint != null)
+            {
+                return false;
+            }
+
+            if (Center == null && other.Center != null)
+            {
+                return false;
+            }
+            if (other.Center == null && Center != null)
+            {
+                return false;
+            }
+
+            if (!Radius.HasValue && other.Radius.HasValue)
+            {
+                return false;
+            }
+            if (!other.Radius.HasValue && Radius.HasValue)
+            {
+                return false;
+            }
+
+            if (!IsCircle.HasValue && other.IsCircle.HasValue)
+            {
+                return false;
+            }
+            if (!other.IsCircle.HasValue && IsCircle.HasValue)
+            {
+                return false;
+            }
+            // Reached only when presence matches for every part.
+            if (FirstPoint == null)
+            {
+                if (SecondPoint == null)
+                {
+                    if (Center == null)
+                    {
+                        if (!Radius.HasValue)
+                        {
+                            if (!IsCircle.HasValue)
+                            {
+                                return true;
+                            }
+                            return IsCircle == other.IsCircle;
+                        }
+                        return Radius.AreApproximatelyEqual(other.Radius);
+                    }
+                    return Center.Equals(other.Center);
+                }
+                return SecondPoint.Equals(other.SecondPoint);
+            }
+            return FirstPoint.Equals(other.FirstPoint);
+        }
+
+        public SetupPoint FirstPoint;
+
+        public SetupPoint SecondPoint;
+
+        public SetupPoint Center;
+
+        public double? Radius;
+
+        public bool? IsCircle;
+    }
+
+    /// <summary>
+    /// Weld overlay geometry. It holds the segments, the weld width and thickness, and the local
+    /// and global transform applied to them.
+    /// </summary>
+    public class CustomWeldOverlaySetup : IEquatable<CustomWeldOverlaySetup>
+    {
+        public bool Equals(CustomWeldOverlaySetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Segments is compared element by element in order and must be non-null on both sides.
+            // LocalScale, LocalTranslation and Translation are called as instances, so they must
+            // be non-null on this side.
+            return (Width.AreApproximatelyEqual(other.Width) &&
+                    Thickness.AreApproximatelyEqual(other.Thickness) &&
+                    Segments.SequenceEqual(other.Segments) &&
+                    LocalScale.Equals(other.LocalScale) &&
+                    LocalTranslation.Equals(other.LocalTranslation) &&
+                    Translation.Equals(other.Translation) &&
+                    Scale.AreApproximatelyEqual(other.Scale) &&
+                    Rotation.AreApproximatelyEqual(other.Rotation));
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, obj))
+            {
+                return true;
+            }
+
+            if (obj.GetType() != this.GetType())
+            {
+                return false;
+            }
+
+            return Equals((CustomWeldOverlaySetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                // Members that are null contribute 0 instead of throwing.
+                var hashCode = Width.GetHashCode();
+                hashCode = (hashCode * 397) ^ Thickness.GetHashCode();
+                hashCode = hashCode ^ (Segments != null ? Segments.GetHashCode() : 0);
+                hashCode = hashCode ^ (LocalScale != null ? LocalScale.GetHashCode() : 0);
+                hashCode = hashCode ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
+                hashCode = hashCode ^ (Translation != null ? Translation.GetHashCode() : 0);
+                hashCode = hashCode ^ Scale.GetHashCode();
+                hashCode = hashCode ^ Rotation.GetHashCode();
+                return hashCode;
+            }
+        }
+
+        public CustomWeldOverlaySetup Clone()
+        {
+            // The array is copied, but its SetupSegment elements and the three vectors are the
+            // same objects as in the original. Changing one of them in place changes both setups.
+            // Segments must be non-null here.
+            return new CustomWeldOverlaySetup
+            {
+                Width = Width,
+                Thickness = Thickness,
+                Segments = (SetupSegment[])Segments.Clone(),
+                LocalScale = LocalScale,
+                LocalTranslation = LocalTranslation,
+                Translation = Translation,
+                Rotation = Rotation,
+                Scale = Scale
+            };
+        }
+
+        public SetupSegment[] Segments;
+
+        public double Width;
+
+        public double Thickness;
+
+        public SetupVector LocalScale;
+
+        public SetupVector LocalTranslation;
+
+        public SetupVector Translation;
+
+        public double Scale;
+
+        public double Rotation;
+    }
+}

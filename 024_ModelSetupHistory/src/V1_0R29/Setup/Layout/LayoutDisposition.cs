@@ -1,0 +1,34 @@
+using ModelSetupHistory.V1_0R29.Setup.Layout.NodeDefinitions;
+using System;
+
+namespace ModelSetupHistory.V1_0R29.Setup.Layout
+{
+    /// <summary>
+    /// Equality goes by LayoutID alone; DebugName, Split and Scan never affect it.
+    /// </summary>
+    public class LayoutDisposition: IEquatable<LayoutDisposition>
+    {
+        public int LayoutID;
+        public string DebugName;
+        public LayoutItemDispositionSplit Split;
+        public LayoutItemDispositionScan Scan;
+
+        /// <summary>
+        /// Only this overload compares IDs; Equals(object) and GetHashCode stay reference-based.
+        /// </summary>
+        public bool Equals(LayoutDisposition other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return LayoutID == other.LayoutID;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using ModelSetupHistory.V1_0R29.Setup.Layout.Scan.Configuration;
+
+namespace ModelSetupHistory.V1_0R29.Setup.Layout.Scan.Descriptors
+{
+    /// <summary>
+    /// GraphicConfig and DataDescriptor are null unless set; DataSourceId defaults to zero.
+    /// </summary>
+    public class LayoutCScanDescriptor
+    {
+        public LayoutScanGraphicConfiguration GraphicConfig;
+        public LayoutScanDataDescriptor DataDescriptor;
+        public int ScanID;
+        public string Name;
+        public bool ShowPalette;
+        public PaletteType PaletteType;
+        public int DataSourceId;
+        public bool IsVertical;
+    }
+}

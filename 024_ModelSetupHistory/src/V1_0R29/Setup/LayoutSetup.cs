@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using ModelSetupHistory.V1_0R29.Setup.Layout;
+
+namespace ModelSetupHistory.V1_0R29.Setup
+{
+    /// <summary>
+    /// Screen layout dispositions and per-group scan configurations of one setup version.
+    /// </summary>
+    [SuppressMessage("Microsoft.Design", "CA1034:NestedTypesShouldNotBeVisible")]
+    public class LayoutSetup : IEquatable<LayoutSetup>
+    {
+        public bool Equals(LayoutSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Layout and GroupScanConfigurations are called as instances and must be non-null on
+            // this side.
+            return Layout.Equals(other.Layout) &&
+                   GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as LayoutSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public List<LayoutDisposition> Layout;
+        public List<GroupScansConfiguration> GroupScanConfigurations;
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using ModelSetupHistory.V1_0R3.Setup.Enums;
+
+namespace ModelSetupHistory.V1_0R3.Setup
+{
+    /// <summary>
+    /// A-scan view options. Every member is a value type compared exactly, so a memberwise copy
+    /// always compares equal.
+    /// </summary>
+    public class AscanSetup : IEquatable<AscanSetup>
+    {
+        public AscanAppearanceType Appearance;
+
+        public bool ShowReadings;
+
+        public bool ShowEnvelope;
+
+        public bool ShowSizingCurves;
+
+        public bool ShowTcgGainCurve;
+
+        public bool ShowReferenceAmplitude;
+
+        public bool ShowGrid;
+
+        public int UltrasoundCellQuantity;
+
+        public int AmplitudeCellQuantity;
+
+        public AscanGridColorType GridColor;
+
+        public bool Equals(AscanSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            return ReferenceEquals(this, other) || 
+                Appearance == other.Appearance &&
+                   ShowReadings == other.ShowReadings &&
+                   ShowEnvelope == other.ShowEnvelope &&
+                   ShowSizingCurves == other.ShowSizingCurves &&
+                   ShowTcgGainCurve == other.ShowTcgGainCurve &&
+                   ShowReferenceAmplitude == other.ShowReferenceAmplitude &&
+                   ShowGrid == other.ShowGrid &&
+                   UltrasoundCellQuantity == other.UltrasoundCellQuantity &&
+                   AmplitudeCellQuantity == other.AmplitudeCellQuantity &&
+                   GridColor == other.GridColor;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as AscanSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public AscanSetup Clone()
+        {
+            return new AscanSetup
+            {
+                Appearance = Appearance,
+                ShowReadings = ShowReadings,
+                ShowEnvelope = ShowEnvelope,
+                ShowSizingCurves = ShowSizingCurves,
+                ShowTcgGainCurve = ShowTcgGainCurve,
+                ShowReferenceAmplitude = ShowReferenceAmplitude,
+                ShowGrid = ShowGrid,
+                UltrasoundCellQuantity = UltrasoundCellQuantity,
+                AmplitudeCellQuantity = AmplitudeCellQuantity,
+                GridColor = GridColor
+            };
+        }
+    }
+}

@@ -1,0 +1,92 @@
+using System;
+using ModelSetupHistory.V1_0R3.Setup.Enums;
+
+namespace ModelSetupHistory.V1_0R3.Setup
+{
+    /// <summary>
+    /// Per-group settings, including the reading and thickness sub-objects.
+    /// </summary>
+    public class GroupSetup : IEquatable<GroupSetup>
+    {
+        public uint ID;
+
+        public UltrasoundCorrectionType UltrasoundCorrectionType;
+
+        public UltrasoundUnitType UltrasoundUnitType;
+
+        public string UserName;
+
+        public string AutoName;
+
+        public bool TimeCorrectedGainIsModificationByContext;
+
+        public DataSourceType DataSource;
+
+        public bool EnableReferenceDb;
+
+        public bool GatesByContext;
+
+        public uint CurrentGateID;
+
+        public ReadingSetup ReadingSetup;
+
+        public ThicknessSettingsSetup ThicknessSettings;
+
+        /// <summary>
+        /// ReadingSetup and ThicknessSettings are dereferenced on this instance, so they must be
+        /// non-null.
+        /// </summary>
+        public bool Equals(GroupSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            return ReferenceEquals(this, other) || 
+                ID == other.ID &&
+                UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
+                   UltrasoundUnitType == other.UltrasoundUnitType &&
+                   UserName == other.UserName &&
+                   AutoName == other.AutoName &&
+                   TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
+                   DataSource == other.DataSource &&
+                   EnableReferenceDb == other.EnableReferenceDb &&
+                   GatesByContext == other.GatesByContext &&
+                   this.ReadingSetup.Equals(other.ReadingSetup) &&
+                   this.ThicknessSettings.Equals(other.ThicknessSettings);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as GroupSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        /// <summary>
+        /// ReadingSetup and ThicknessSettings are assigned by reference, so the copy shares those
+        /// instances with the original. A change made through either one is seen by both.
+        /// </summary>
+        public GroupSetup Clone()
+        {
+            return new GroupSetup
+            {
+                ID = ID,
+                UltrasoundCorrectionType = UltrasoundCorrectionType,
+                UltrasoundUnitType = UltrasoundUnitType,
+                UserName = UserName,
+                AutoName = AutoName,
+                TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
+                DataSource = DataSource,
+                EnableReferenceDb = EnableReferenceDb,
+                GatesByContext = GatesByContext,
+                ReadingSetup = ReadingSetup,
+                ThicknessSettings = ThicknessSettings
+            };
+        }
+    }
+}

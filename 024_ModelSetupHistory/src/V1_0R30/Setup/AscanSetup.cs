@@ -1,0 +1,58 @@
+using ModelSetupHistory.V1_0R30.Setup.Enums;
+using System;
+
+namespace ModelSetupHistory.V1_0R30.Setup
+{
+    /// <summary>
+    /// Display options of the Ascan view. Every field is a value type, so the field-by-field Clone
+    /// gives a fully independent copy.
+    /// </summary>
+    public class AscanSetup : IEquatable<AscanSetup>
+    {
+  
+        public AscanAppearanceType Appearance;
+        public bool ShowReadings;
+        public bool ShowEnvelope;
+        public bool ShowReferenceAmplitude;
+        public bool ShowGrid;
+        public int UltrasoundCellQuantity;
+        public int AmplitudeCellQuantity;
+        public AscanGridColorType GridColor;
+
+        public bool Equals(AscanSetup other)
+        {
+            if (other == null)
+                return false;
+
+            // This is a reference check because no == operator is declared. An == overload that
+            // called Equals would make this line recurse.
+            if (this == other)
+                return true;
+
+            return this.Appearance == other.Appearance &&
+                   this.ShowReadings == other.ShowReadings &&
+                   this.ShowEnvelope == other.ShowEnvelope &&
+                   this.ShowReferenceAmplitude == other.ShowReferenceAmplitude &&
+                   this.ShowGrid == other.ShowGrid &&
+                   this.UltrasoundCellQuantity == other.UltrasoundCellQuantity &&
+                   this.AmplitudeCellQuantity == other.AmplitudeCellQuantity &&
+                   this.GridColor == other.GridColor;
+        }
+
+        public override bool Equals(object other) => Equals(other as AscanSetup);
+
+        public override int GetHashCode() => base.GetHashCode();
+
+        public AscanSetup Clone() => new AscanSetup
+        {
+            Appearance = this.Appearance,
+            ShowReadings = this.ShowReadings,
+            ShowEnvelope = this.ShowEnvelope,
+            ShowReferenceAmplitude = this.ShowReferenceAmplitude,
+            ShowGrid = this.ShowGrid,
+            UltrasoundCellQuantity = this.UltrasoundCellQuantity,
+            AmplitudeCellQuantity = this.AmplitudeCellQuantity,
+            GridColor = this.GridColor
+        };
+    }
+}

@@ -1,0 +1,174 @@
+using BaseUtil.Net.Math;
+using System;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R30.Setup
+{
+    /// <summary>
+    /// A 2D point whose coordinates are compared with the default tolerance of
+    /// Comparison.AreApproximatelyEqual.
+    /// </summary>
+    public class SetupPoint
+    {
+        public double X;
+        public double Y;
+
+        public bool Equals(SetupPoint other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+            // The types must match exactly, so a point of a derived type never equals a base
+            // point.
+            if (other.GetType() != this.GetType()) return false;
+            return Comparison.AreApproximatelyEqual(this.X, other.X) &&
+                   Comparison.AreApproximatelyEqual(this.Y, other.Y);
+        }
+    }
+
+    /// <summary>
+    /// A 3D vector whose components are compared with the default tolerance of
+    /// Comparison.AreApproximatelyEqual.
+    /// </summary>
+    public class SetupVector : IEquatable<SetupVector>
+    {
+        public double X;
+        public double Y;
+        public double Z;
+
+        public bool Equals(SetupVector other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+            if (other.GetType() != this.GetType()) return false;
+            return Comparison.AreApproximatelyEqual(this.X, other.X) &&
+                   Comparison.AreApproximatelyEqual(this.Y, other.Y) &&
+                   Comparison.AreApproximatelyEqual(this.Z, other.Z);
+        }
+    }
+
+    public class SetupSegment : IEquatable<SetupSegment>
+    {
+        public SetupPoint FirstPoint;
+        public SetupPoint SecondPoint;
+        public SetupPoint Center;
+        /// <summary>
+        /// Radius and IsCircle are optional. A null on one side and a value on the other makes the
+        /// segments unequal.
+        /// </summary>
+        public double? Radius;
+        public bool? IsCircle;
+        public bool Equals(SetupSegment other)
+        {
+            if(other == null) return false;
+            if(ReferenceEquals(this, other)) return true;
+            if(other.GetType() != this.GetType()) return false;
+
+            // Each of the five fields must be null on both sides or set on both sides. Any
+            // mismatch returns false before any value is compared.
+            if (this.FirstPoint == null && other.FirstPoint != null)
+                return false;
+            if (other.FirstPoint == null && this.FirstPoint != null)
+                return false;
+            if (this.SecondPoint == null && other.SecondPoint != null)
+                return false;
+            if (other.SecondPoint == null && this.SecondPoint != null)
+                return false;
+            if (this.Center == null && other.Center != null)
+                return false;
+            if (other.Center == null && this.Center != null)
+                return false;
+            if (this.Radius == null && other.Radius != null)
+                return false;
+            if (other.Radius == null && this.Radius != null)
+                return false;
+            if (this.IsCircle == null && other.IsCircle != null)
+                return false;
+            if (other.IsCircle == null && this.IsCircle != null)
+                return false;
+
+            if (this.FirstPoint != null) return FirstPoint.Equals(other.FirstPoint);
+            if (this.SecondPoint != null) return SecondPoint.Equals(other.SecondPoint);
+            if (this.Center != null) return Center.Equals(other.Center);
+            if (this.Radius != null) return Comparison.AreApproximatelyEqual(Radius, other.Radius);
+            return IsCircle == other.IsCircle;
+        }
+    }
+
+    /// <summary>
+    /// Weld overlay geometry made of ordered segments plus scale, translation and rotation.
+    /// </summary>
+    public class CustomWeldOverlaySetup : IEquatable<CustomWeldOverlaySetup>
+    {
+        public SetupSegment[] Segments;
+        public double Width;
+        public double Thickness;
+        public SetupVector LocalScale;
+        public SetupVector LocalTranslation;
+        public SetupVector Translation;
+        public double Scale;
+        public double Rotation;
+
+        public bool Equals(CustomWeldOverlaySetup other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+
+            // Doubles use the default tolerance of Comparison.AreApproximatelyEqual. Segments are
+            // compared in order. Segments and the three vectors must be non-null on this side, and
+            // Segments on the other side too.
+            return Comparison.AreApproximatelyEqual(this.Width, other.Width) &&
+                Comparison.AreApproximatelyEqual(this.Thickness, other.Thickness) &&
+                Segments.SequenceEqual(other.Segments) &&
+                this.LocalScale.Equals(other.LocalScale) &&
+                this.LocalTranslation.Equals(other.LocalTranslation) &&
+                this.Translation.Equals(other.Translation) &&
+                Comparison.AreApproximatelyEqual(this.Scale, other.Scale) &&
+                Comparison.AreApproximatelyEqual(this.Rotation, other.Rotation);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj is null) return false;
+            if (ReferenceEquals(this, obj)) return true;
+            if (obj.GetType() != this.GetType()) return false;
+            return Equals((CustomWeldOverlaySetup)obj);
+        }
+
+        /// <summary>
+        /// Unchecked keeps the multiply from throwing on overflow. Null reference fields contribute
+        /// 0.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                var hashCode = Width.GetHashCode() * 397;
+                hashCode = hashCode ^ Thickness.GetHashCode();
+                hashCode = hashCode ^ (Segments != null ? Segments.GetHashCode() : 0);
+                hashCode = hashCode ^ (LocalScale != null ? LocalScale.GetHashCode() : 0);
+                hashCode = hashCode ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
+                hashCode = hashCode ^ (Translation != null ? Translation.GetHashCode() : 0);
+                hashCode = hashCode ^ Scale.GetHashCode();
+                hashCode = hashCode ^ Rotation.GetHashCode();
+                return hashCode;
+            }
+        }
+
+        /// <summary>
+        /// Array.Clone creates a new array that holds the same SetupSegment objects. The three
+        /// vectors are shared with the original as well, so changing any of them through the copy
+        /// changes the original too.
+        /// </summary>
+        public CustomWeldOverlaySetup Clone() => new CustomWeldOverlaySetup
+        {
+            Width = this.Width,
+            Thickness = this.Thickness,
+            Segments = (SetupSegment[])this.Segments.Clone(),
+            LocalScale = this.LocalScale,
+            LocalTranslation = this.LocalTranslation,
+            Translation = this.Translation,
+            Rotation = this.Rotation,
+            Scale = this.Scale
+        };
+    }
+}

@@ -1,0 +1,100 @@
+using ModelSetupHistory.V1_0R30.Setup.Enums;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R30.Setup
+{
+    public class GroupSetup : IEquatable<GroupSetup>
+    {
+        public uint ID;
+        public UltrasoundCorrectionType UltrasoundCorrectionType;
+        public UltrasoundUnitType UltrasoundUnitType;
+        public string UserName;
+        public string AutoName;
+        public bool TimeCorrectedGainIsModificationByContext;
+        public DataSourceType DataSource;
+        public bool GatesByContext;
+        public uint CurrentGateID;
+        public ReadingSetup ReadingSetup;
+        public ThicknessSettingsSetup ThicknessSettings;
+        public List<CScanSourceSetup> CScanSources;
+        public GroupPositionSetup GroupPositions;
+        public List<PaletteZoomSetup> PaletteZoomSetups = new List<PaletteZoomSetup>();
+        public int CurrentContextID;
+
+        public FormationSetup FormationSetup;
+
+        public bool Equals(GroupSetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (this == other)
+                return true;
+
+            // CurrentGateID is not compared, so setups that differ only in current gate are equal.
+            // ReadingSetup, ThicknessSettings, CScanSources and GroupPositions must be non-null on
+            // this side. FormationSetup may be null on either side.
+            return this.ID == other.ID &&
+                   this.UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
+                   this.UltrasoundUnitType == other.UltrasoundUnitType &&
+                   this.UserName == other.UserName &&
+                   this.AutoName == other.AutoName &&
+                   this.TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
+                   this.DataSource == other.DataSource &&
+                   this.GatesByContext == other.GatesByContext &&
+                   this.ReadingSetup.Equals(other.ReadingSetup) &&
+                   this.ThicknessSettings.Equals(other.ThicknessSettings) &&
+                   this.CScanSources.SequenceEqual(other.CScanSources) &&
+                   this.GroupPositions.Equals(other.GroupPositions) &&
+                   this.CurrentContextID == other.CurrentContextID &&
+                   Equals(this.FormationSetup, other.FormationSetup) &&
+                   PaletteZoomSetups.OrderBy(s => s.PaletteType).SequenceEqual(other.PaletteZoomSetups.OrderBy(s => s.PaletteType));
+        }
+
+        public override bool Equals(object other) => Equals(other as GroupSetup);
+
+        public override int GetHashCode() => base.GetHashCode();
+
+        /// <summary>
+        /// CScanSources and PaletteZoomSetups must be non-null or the loops throw. The nested
+        /// setups may be null and stay null in the copy.
+        /// </summary>
+        public GroupSetup Clone()
+        {
+            var sources = new List<CScanSourceSetup>();
+            foreach (var source in this.CScanSources)
+            {
+                sources.Add(source.Clone());
+            }
+
+            var zooms = new List<PaletteZoomSetup>();
+            foreach (var setup in this.PaletteZoomSetups)
+            {
+                zooms.Add(setup.Clone());
+            }
+
+            // CurrentGateID is not copied and stays at 0. The copy still equals the original
+            // because Equals ignores that field.
+            return new GroupSetup
+            {
+                ID = this.ID,
+                UltrasoundCorrectionType = this.UltrasoundCorrectionType,
+                UltrasoundUnitType = this.UltrasoundUnitType,
+                UserName = this.UserName,
+                AutoName = this.AutoName,
+                TimeCorrectedGainIsModificationByContext = this.TimeCorrectedGainIsModificationByContext,
+                DataSource = this.DataSource,
+                GatesByContext = this.GatesByContext,
+                ReadingSetup = this.ReadingSetup?.Clone(),
+                ThicknessSettings = this.ThicknessSettings?.Clone(),
+                CScanSources = sources,
+                GroupPositions = this.GroupPositions?.Clone(),
+                CurrentContextID = this.CurrentContextID,
+                FormationSetup = this.FormationSetup?.Clone(),
+                PaletteZoomSetups = zooms
+            };
+        }
+    }
+}

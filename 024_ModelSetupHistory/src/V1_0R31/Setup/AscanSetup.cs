@@ -1,0 +1,81 @@
+using ModelSetupHistory.V1_0R31.Setup.Enums;
+using System;
+
+#pragma warning disable 660, 661
+namespace ModelSetupHistory.V1_0R31.Setup
+{
+    public class AscanSetup : IEquatable<AscanSetup>
+    {
+        public AscanAppearanceType Appearance;
+
+        public bool ShowReadings;
+
+        public bool ShowEnvelope;
+
+        public bool ShowReferenceAmplitude;
+
+        public bool ShowGrid;
+
+        public int UltrasoundCellQuantity;
+
+        public int AmplitudeCellQuantity;
+
+        public AscanGridColorType GridColor;
+
+        /// <summary>
+        /// Compares every field. A field added later must be added here and in Clone, or both
+        /// ignore it.
+        /// </summary>
+        public bool Equals(AscanSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return
+                Appearance == other.Appearance &&
+                ShowReadings == other.ShowReadings &&
+                ShowEnvelope == other.ShowEnvelope &&
+                ShowReferenceAmplitude == other.ShowReferenceAmplitude &&
+                ShowGrid == other.ShowGrid &&
+                UltrasoundCellQuantity == other.UltrasoundCellQuantity &&
+                AmplitudeCellQuantity == other.AmplitudeCellQuantity &&
+                GridColor == other.GridColor;
+        }
+
+        /// <summary>
+        /// Uses 'as', so an instance of a derived type can still equal a base instance.
+        /// </summary>
+        public override bool Equals(object other)
+        {
+            return Equals(other as AscanSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public AscanSetup Clone()
+        {
+            return new AscanSetup
+            {
+                Appearance = Appearance,
+                ShowReadings = ShowReadings,
+                ShowEnvelope = ShowEnvelope,
+                ShowReferenceAmplitude = ShowReferenceAmplitude,
+                ShowGrid = ShowGrid,
+                UltrasoundCellQuantity = UltrasoundCellQuantity,
+                AmplitudeCellQuantity = AmplitudeCellQuantity,
+                GridColor = GridColor
+            };
+        }
+
+    }
+}

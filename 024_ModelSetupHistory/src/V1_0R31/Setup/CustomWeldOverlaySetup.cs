@@ -1,0 +1,288 @@
+using BaseUtil.Net.Math;
+using System;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R31.Setup
+{
+    /// <summary>
+    /// Only the typed Equals compares coordinates, through Comparison.AreApproximatelyEqual.
+    /// Equals(object) is not overridden, so comparisons made through object are by reference.
+    /// </summary>
+    public class SetupPoint
+    {
+        public double X;
+
+        public double Y;
+
+        public bool Equals(SetupPoint other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // An instance of a derived type never equals a base instance, even with the same
+            // coordinates.
+            if (other.GetType() != this.GetType())
+            {
+                return false;
+            }
+
+            return Comparison.AreApproximatelyEqual(this.X, other.X)
+                && Comparison.AreApproximatelyEqual(this.Y, other.Y);
+        }
+    }
+
+    public class SetupVector : IEquatable<SetupVector>
+    {
+        public double X;
+
+        public double Y;
+
+        public double Z;
+
+        public bool Equals(SetupVector other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            if (other.GetType() != this.GetType())
+            {
+                return false;
+            }
+
+            return Comparison.AreApproximatelyEqual(this.X, other.X)
+                && Comparison.AreApproximatelyEqual(this.Y, other.Y)
+                && Comparison.AreApproximatelyEqual(this.Z, other.Z);
+        }
+    }
+
+    /// <summary>
+    /// Every member may be null. Two segments match only if the same members are null on both sides
+    /// and the non-null ones agree.
+    /// </summary>
+    public class SetupSegment : IEquatable<SetupSegment>
+    {
+        public SetupPoint FirstPoint;
+
+        public SetupPoint SecondPoint;
+
+        public SetupPoint Center;
+
+        public double? Radius;
+
+        public bool? IsCircle;
+
+        public bool Equals(SetupSegment other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            if (other.GetType() != this.GetType())
+            {
+                return false;
+            }
+
+            // These null pairings are checked first, so the value checks below only call Equals
+            // when both sides are non-null.
+            if (this.FirstPoint == null && other.FirstPoint != null)
+            {
+                return false;
+            }
+
+            if(other.FirstPoint == null && this.FirstPoint != null)
+            {
+                return false;
+            }
+
+            if (this.SecondPoint == null && other.SecondPoint != null)
+            {
+                return false;
+            }
+
+            if (other.SecondPoint == null && this.SecondPoint != null)
+            {
+                return false;
+            }
+
+            if (this.Center == null && other.Center != null)
+            {
+                return false;
+            }
+
+            if (other.Center == null && this.Center != null)
+            {
+                return false;
+            }
+
+            if (this.Radius == null && other.Radius != null)
+            {
+                return false;
+            }
+
+            if (other.Radius == null && this.Radius != null)
+            {
+                return false;
+            }
+
+            if (this.IsCircle == null && other.IsCircle != null)
+            {
+                return false;
+            }
+
+            if (other.IsCircle == null && this.IsCircle != null)
+            {
+                return false;
+            }
+
+            if(this.FirstPoint != null && !this.FirstPoint.Equals(other.FirstPoint))
+            {
+                return false;
+            }
+
+            if(this.SecondPoint != null && !this.SecondPoint.Equals(other.SecondPoint))
+            {
+                return false;
+            }
+
+            if(this.Center != null && !this.Center.Equals(other.Center))
+            {
+                return false;
+            }
+
+            // Radius is compared approximately, while IsCircle needs an exact match.
+            if(this.Radius != null && !Comparison.AreApproximatelyEqual(this.Radius, other.Radius))
+            {
+                return false;
+            }
+
+            if(this.IsCircle != null)
+            {
+                return this.IsCircle == other.IsCircle;
+            }
+
+            return true;
+        }
+    }
+
+    public class CustomWeldOverlaySetup : IEquatable<CustomWeldOverlaySetup>
+    {
+        public SetupSegment[] Segments;
+
+        public double Width;
+
+        public double Thickness;
+
+        public SetupVector LocalScale;
+
+        public SetupVector LocalTranslation;
+
+        public SetupVector Translation;
+
+        public double Scale;
+
+        public double Rotation;
+
+        public bool Equals(CustomWeldOverlaySetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // SequenceEqual uses SetupSegment's IEquatable Equals, so segments compare by value
+            // and in order. Segments must be non-null on both sides, and the three vectors on this
+            // side, or this throws.
+            return Comparison.AreApproximatelyEqual(Width, other.Width)
+                && Comparison.AreApproximatelyEqual(Thickness, other.Thickness)
+                && Segments.SequenceEqual(other.Segments)
+                && LocalScale.Equals(other.LocalScale)
+                && LocalTranslation.Equals(other.LocalTranslation)
+                && Translation.Equals(other.Translation)
+                && Comparison.AreApproximatelyEqual(Scale, other.Scale)
+                && Comparison.AreApproximatelyEqual(Rotation, other.Rotation);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, obj))
+            {
+                return true;
+            }
+
+            if (obj.GetType() != this.GetType())
+            {
+                return false;
+            }
+
+            return Equals((CustomWeldOverlaySetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                // Width and Thickness are mixed with 397. The remaining parts are only XORed in.
+                int hashCode = this.Width.GetHashCode();
+
+                hashCode = (hashCode * 397) ^ this.Thickness.GetHashCode();
+                hashCode = hashCode ^ (this.Segments != null ? this.Segments.GetHashCode() : 0);
+                hashCode = hashCode ^ (this.LocalScale != null ? this.LocalScale.GetHashCode() : 0);
+                hashCode = hashCode ^ (this.LocalTranslation != null ? this.LocalTranslation.GetHashCode() : 0);
+                hashCode = hashCode ^ (this.Translation != null ? this.Translation.GetHashCode() : 0);
+                hashCode = hashCode ^ this.Scale.GetHashCode();
+                hashCode = hashCode ^ this.Rotation.GetHashCode();
+
+                return hashCode;
+            }
+        }
+
+        /// <summary>
+        /// Segments becomes a new array holding the same SetupSegment objects. The three vectors
+        /// are shared with this setup, not copied. A null Segments throws.
+        /// </summary>
+        public CustomWeldOverlaySetup Clone()
+        {
+            return new CustomWeldOverlaySetup()
+            {
+                Width = Width,
+                Thickness = Thickness,
+                Segments = (SetupSegment[])Segments.Clone(),
+                LocalScale = LocalScale,
+                LocalTranslation = LocalTranslation,
+                Translation = Translation,
+                Rotation = Rotation,
+                Scale = Scale
+            };
+        }
+    }
+}

@@ -1,0 +1,97 @@
+using OutgoingSetup = ModelSetupHistory.V1_0R32.Setup;
+
+namespace ModelSetupHistory.V1_0R32.Setup
+{
+    /// <summary>
+    /// Holds a single connector part, which both equality and cloning go through.
+    /// </summary>
+    public class ConventionalTechnologySetup
+    {
+        public SingleElementConnectorSetup SingleElementConnectorSetup = new SingleElementConnectorSetup();
+
+        #region Equals
+
+        public bool Equals(ConventionalTechnologySetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // The static object.Equals returns true when both connectors are null and false when
+            // only one is. Otherwise it calls the connector's own Equals.
+            return Equals(SingleElementConnectorSetup, other.SingleElementConnectorSetup);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as ConventionalTechnologySetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        /// <summary>
+        /// This calls SingleElementConnectorSetup.Clone(), so the field must not be null when
+        /// cloning.
+        /// </summary>
+        public ConventionalTechnologySetup Clone()
+        {
+            return new ConventionalTechnologySetup
+            {
+                SingleElementConnectorSetup = SingleElementConnectorSetup.Clone()
+            };
+        }
+
+        #endregion
+    }
+
+    public partial class SingleElementConnectorSetup
+    {
+        #region Equals
+
+        public bool Equals(SingleElementConnectorSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+			return ConnectorType == other.ConnectorType
+				&& SpecialConnectorDescription == other.SpecialConnectorDescription;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as SingleElementConnectorSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public SingleElementConnectorSetup Clone()
+        {
+            return new SingleElementConnectorSetup
+            {
+                ConnectorType = ConnectorType,
+                SpecialConnectorDescription = SpecialConnectorDescription
+            };
+        }
+        #endregion
+    }
+
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+namespace ModelSetupHistory.V1_0R32.Setup
+{
+    public class FileTraceabilitySetup : IEquatable<FileTraceabilitySetup>
+    {
+        public string Checksum;
+        /// <summary>
+        /// Each pair is written as a TraceItem element. The list stays null until it is assigned.
+        /// </summary>
+        [XmlArrayItem("TraceItem")]
+        public List<KeyValuePairWrapper> TraceabilityParams = null;
+
+        public bool Equals(FileTraceabilitySetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            return Checksum == other.Checksum && TraceabilityParams == other.TraceabilityParams;
+        }
+
+    }
+}

@@ -1,0 +1,59 @@
+using ModelSetupHistory.V1_0R32.Setup.Enums;
+
+namespace ModelSetupHistory.V1_0R32.Setup
+{
+    /// <summary>
+    /// Identifies the application and its four-part version.
+    /// </summary>
+    public class SoftwareInformationSetup : System.IEquatable<SoftwareInformationSetup>
+    {
+        public ApplicationType ApplicationId;
+        public string          ApplicationName = "";
+        public int             MajorVersion;
+        public int             MinorVersion;
+        public int             RevisionVersion;
+        public int             BuildVersion;
+
+        public bool Equals(SoftwareInformationSetup other)
+        {
+            if(other == null)
+            {
+                return false;
+            }
+
+            return     ApplicationId     == other.ApplicationId
+                   &&  ApplicationName   == other.ApplicationName
+                   &&  MajorVersion      == other.MajorVersion
+                   &&  MinorVersion      == other.MinorVersion
+                   &&  RevisionVersion   == other.RevisionVersion
+                   &&  BuildVersion      == other.BuildVersion ;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as SoftwareInformationSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        /// <summary>
+        /// Strings are immutable, so sharing ApplicationName with the copy is as good as copying
+        /// it.
+        /// </summary>
+        public SoftwareInformationSetup Clone()
+        {
+            return new SoftwareInformationSetup
+            {
+                ApplicationId     = ApplicationId,
+                ApplicationName   = ApplicationName,
+                MajorVersion      = MajorVersion,
+                MinorVersion      = MinorVersion,
+                RevisionVersion   = RevisionVersion,
+                BuildVersion      = BuildVersion
+            };
+        }
+    }
+}

@@ -1,0 +1,303 @@
+using System.Linq;
+using BaseUtil.Net.Math;
+
+namespace ModelSetupHistory.V1_0R33.Setup
+{
+    /// <summary>
+    /// A 2D point of a weld overlay. It has Equals(SetupPoint) but does not override
+    /// Equals(object), so object.Equals and hash-based collections use reference equality for
+    /// points.
+    /// </summary>
+    public class SetupPoint
+    {
+        public double X;
+        public double Y;
+
+        #region IEquatable Interface
+
+        public bool Equals(SetupPoint other)
+        {
+            if (ReferenceEquals(null, other))
+            {
+                return false;
+            }
+            else if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+            else if (other.GetType() != GetType())
+            {
+                return false;
+            }
+            else
+            {
+                // Coordinates compare with Comparison.AreApproximatelyEqual, so points within its
+                // tolerance count as equal.
+                return Comparison.AreApproximatelyEqual(X, other.X) &&
+                    Comparison.AreApproximatelyEqual(Y, other.Y);
+            }
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// A 3D vector used for overlay scale and translation. Each component is compared
+    /// approximately.
+    /// </summary>
+    public class SetupVector : System.IEquatable<SetupVector>
+    {
+        public double X;
+        public double Y;
+        public double Z;
+
+        #region IEquatable Interface
+
+        public bool Equals(SetupVector other)
+        {
+            if (ReferenceEquals(null, other))
+            {
+                return false;
+            }
+            else if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+            else if (other.GetType() != GetType())
+            {
+                return false;
+            }
+            else
+            {
+                return Comparison.AreApproximatelyEqual(X, other.X) &&
+                    Comparison.AreApproximatelyEqual(Y, other.Y) &&
+                    Comparison.AreApproximatelyEqual(Z, other.Z);
+
+            }
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// One piece of the overlay outline, described by up to three points plus an optional radius
+    /// and circle flag. Any of these may be null.
+    /// </summary>
+    public class SetupSegment : System.IEquatable<SetupSegment>
+    {
+        public SetupPoint FirstPoint;
+        public SetupPoint SecondPoint;
+        public SetupPoint Center;
+        public double? Radius;
+        public bool? IsCircle;
+
+        #region IEquatable Interface
+
+        public bool Equals(SetupSegment other)
+        {
+            if (ReferenceEquals(null, other))
+            {
+                return false;
+            }
+            else if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+            else if (other.GetType() != GetType())
+            {
+                return false;
+            }
+            else
+            {
+                // First rule out a null mismatch in any of the five members. After this chain,
+                // each pair is either both null or both set.
+                if (FirstPoint == null &&
+                    other.FirstPoint != null)
+                {
+                    return false;
+                }
+                else if (other.FirstPoint == null &&
+                         FirstPoint != null)
+                {
+                    return false;
+                }
+                else if (SecondPoint == null &&
+                         other.SecondPoint != null)
+                {
+                    return false;
+                }
+                else if (other.SecondPoint == null &&
+                         SecondPoint != null)
+                {
+                    return false;
+                }
+                else if (Center == null &&
+                         other.Center != null)
+                {
+                    return false;
+                }
+                else if (other.Center == null &&
+                         Center != null)
+                {
+                    return false;
+                }
+                else if (!Radius.HasValue &&
+                         other.Radius.HasValue)
+                {
+                    return false;
+                }
+                else if (!other.Radius.HasValue &&
+                         Radius.HasValue)
+                {
+                    return false;
+                }
+                else if (!IsCircle.HasValue &&
+                         other.IsCircle.HasValue)
+                {
+                    return false;
+                }
+                else if (!other.IsCircle.HasValue &&
+                         IsCircle.HasValue)
+                {
+                    return false;
+                }
+                else if (FirstPoint == null &&
+                         SecondPoint == null &&
+                         Center == null)
+                {
+                    if (!Radius.HasValue)
+                    {
+                        if (!IsCircle.HasValue)
+                        {
+                            return true;
+                        }
+                        else
+                        {
+                            return IsCircle == other.IsCircle;
+                        }
+                    }
+                    else
+                    {
+                        return Comparison.AreApproximatelyEqual(Radius, other.Radius);
+                    }
+                }
+                else if (FirstPoint == null &&
+                         SecondPoint == null)
+                {
+                    return Center.Equals(other.Center);
+                }
+                else if (FirstPoint == null)
+                {
+                    return SecondPoint.Equals(other.SecondPoint);
+                }
+                else
+                {
+                    return FirstPoint.Equals(other.FirstPoint);
+                }
+            }
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// User-defined weld overlay: outline segments, weld width and thickness, and placement through
+    /// local scale, local translation, translation, scale and rotation.
+    /// </summary>
+    public class CustomWeldOverlaySetup : System.IEquatable<CustomWeldOverlaySetup>
+    {
+        public SetupSegment[] Segments;
+        public double Width;
+        public double Thickness;
+        public SetupVector LocalScale;
+        public SetupVector LocalTranslation;
+        public SetupVector Translation;
+        public double Scale;
+        public double Rotation;
+
+        #region IEquatable Interface
+
+        public bool Equals(CustomWeldOverlaySetup other)
+        {
+            if (ReferenceEquals(null, other))
+            {
+                return false;
+            }
+            else if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Doubles compare approximately and vectors by their own Equals. SequenceEqual
+            // compares segments in order and throws if either array is null. A null vector on this
+            // side throws when its Equals is called.
+            return Comparison.AreApproximatelyEqual(Width, other.Width) &&
+                   Comparison.AreApproximatelyEqual(Thickness, other.Thickness) &&
+                   Segments.SequenceEqual(other.Segments) &&
+                   LocalScale.Equals(other.LocalScale) &&
+                   LocalTranslation.Equals(other.LocalTranslation) &&
+                   Translation.Equals(other.Translation) &&
+                   Comparison.AreApproximatelyEqual(Scale, other.Scale) &&
+                   Comparison.AreApproximatelyEqual(Rotation, other.Rotation);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (ReferenceEquals(null, obj))
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, obj))
+            {
+                return true;
+            }
+
+            // Exact type match, so a derived overlay never equals a base one through this method.
+            if (obj.GetType() != GetType())
+            {
+                return false;
+            }
+
+            return Equals((CustomWeldOverlaySetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                // unchecked lets the 397 multiplication wrap on overflow instead of throwing.
+                var hashCode = Width.GetHashCode();
+                hashCode = (hashCode * 397) ^ Thickness.GetHashCode();
+                hashCode = hashCode ^ (Segments != null ? Segments.GetHashCode() : 0);
+                hashCode = hashCode ^ (LocalScale != null ? LocalScale.GetHashCode() : 0);
+                hashCode = hashCode ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
+                hashCode = hashCode ^ (Translation != null ? Translation.GetHashCode() : 0);
+                hashCode = hashCode ^ Scale.GetHashCode();
+                hashCode = hashCode ^ Rotation.GetHashCode();
+                return hashCode;
+            }
+        }
+
+        #endregion
+
+        #region ObjectClone
+        /// <summary>
+        /// Segments gets a new array but holds the same SetupSegment objects, and the three vectors
+        /// are shared with the original. Editing a segment or vector through the clone therefore
+        /// changes the original. A null Segments throws here.
+        /// </summary>
+        public CustomWeldOverlaySetup Clone()
+        {
+            return new CustomWeldOverlaySetup()
+            {
+                Width = Width,
+                Thickness = Thickness,
+                Segments = (SetupSegment[])Segments.Clone(),
+                LocalScale = LocalScale,
+                LocalTranslation = LocalTranslation,
+                Translation = Translation,
+                Rotation = Rotation,
+                Scale = Scale
+            };
+        }
+        #endregion
+    }
+}

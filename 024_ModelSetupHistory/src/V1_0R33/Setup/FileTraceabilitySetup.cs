@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using System.Xml.Serialization;
+
+namespace ModelSetupHistory.V1_0R33.Setup
+{
+    public class FileTraceabilitySetup : System.IEquatable<FileTraceabilitySetup>
+    {
+        public //RW
+        string
+        Checksum;
+
+        /// <summary>
+        /// Each list entry serializes as a TraceItem element inside the TraceabilityParams element.
+        /// </summary>
+        [XmlArrayItem("TraceItem")]
+        public //RW
+        List<KeyValuePairWrapper>
+        TraceabilityParams;
+
+        public bool Equals(FileTraceabilitySetup other)
+		{
+			if (other == null)
+            {
+                return false;
+            }
+
+            return this.Checksum == other.Checksum && ReferenceEquals(this.TraceabilityParams, other.TraceabilityParams);
+		}
+	}
+}

@@ -1,0 +1,38 @@
+using System;
+
+namespace ModelSetupHistory.V1_0R33.Setup.Layout
+{
+    /// <summary>
+    /// Gate id and thickness flag for a group's C-scan. Equality requires both to match exactly.
+    /// </summary>
+    public class GroupCScanConfiguration
+    {
+        public int GateId;
+        public bool IsThickness;
+
+        public bool Equals(GroupCScanConfiguration other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return GateId.Equals(other.GateId) && IsThickness.Equals(other.IsThickness);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as GroupCScanConfiguration);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

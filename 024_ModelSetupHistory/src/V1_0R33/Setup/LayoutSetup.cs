@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+using ModelSetupHistory.V1_0R33.Setup.Layout;
+
+namespace ModelSetupHistory.V1_0R33.Setup
+{
+    /// <summary>
+    /// Screen layout dispositions and per-group scan configurations. Both lists must be non-null
+    /// when Equals compares two distinct instances.
+    /// </summary>
+    public class LayoutSetup : System.IEquatable<LayoutSetup>
+    {
+        public List<LayoutDisposition> Layout;
+
+        public List<GroupScansConfiguration> GroupScanConfigurations;
+
+        public bool Equals(LayoutSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return this.Layout.Equals(other.Layout) && this.GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+        }
+
+        public override bool Equals(object other)
+        {
+            return this.Equals(other as LayoutSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,184 @@
+using BaseUtil.Net.Math;
+using System;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R35.Setup
+{
+    /// <summary>
+    /// 2D point compared within the tolerance of Comparison.AreApproximatelyEqual rather than
+    /// exactly. Only this typed overload compares by value.
+    /// </summary>
+    public class SetupPoint
+    {
+        public double X;
+        public double Y;
+
+        public bool Equals(SetupPoint other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+            // The runtime types must match exactly, so a point of a derived type never equals a
+            // base point.
+            if (other.GetType() != GetType()) return false;
+
+            return Comparison.AreApproximatelyEqual(X, other.X) && Comparison.AreApproximatelyEqual(Y, other.Y);
+        }
+    }
+
+    /// <summary>
+    /// 3D vector compared approximately on each axis. It also requires the exact runtime type to
+    /// match.
+    /// </summary>
+    public class SetupVector : IEquatable<SetupVector>
+    {
+        public double X;
+        public double Y;
+        public double Z;
+
+        public bool Equals(SetupVector other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+            if (other.GetType() != GetType()) return false;
+
+            return Comparison.AreApproximatelyEqual(X, other.X) && Comparison.AreApproximatelyEqual(Y, other.Y) && Comparison.AreApproximatelyEqual(Z, other.Z);
+        }
+    }
+
+    public class SetupSegment : IEquatable<SetupSegment>
+    {
+        public SetupPoint FirstPoint;
+        public SetupPoint SecondPoint;
+        public SetupPoint Center;
+        public double? Radius;
+        public bool? IsCircle;
+
+        /// <summary>
+        /// Two segments are comparable only when each optional member is null on both sides or on
+        /// neither. A one-sided null returns false before any value is compared.
+        /// </summary>
+        public bool Equals(SetupSegment other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+            if (other.GetType() != GetType()) return false;
+            if (FirstPoint == null && other.FirstPoint != null) return false;
+            if (other.FirstPoint == null && FirstPoint != null) return false;
+            if (SecondPoint == null && other.SecondPoint != null) return false;
+            if (other.SecondPoint == null && SecondPoint != null) return false;
+            if (Center == null && other.Center != null) return false;
+            if (other.Center == null && Center != null) return false;
+            if (Radius == null && other.Radius != null) return false;
+            if (other.Radius == null && Radius != null) return false;
+            if (IsCircle == null && other.IsCircle != null) return false;
+            if (other.IsCircle == null && IsCircle != null) return false;
+
+            if (FirstPoint == null)
+            {
+                if (SecondPoint == null)
+                {
+                    if (Center == null)
+                    {
+                        if (Radius == null)
+                        {
+                            if (IsCircle == null)
+                            {
+                                return true;
+                            }
+
+                            return IsCircle == other.IsCircle;
+                        }
+
+                        return Comparison.AreApproximatelyEqual(Radius, other.Radius);
+                    }
+
+                    return Center.Equals(other.Center);
+                }
+
+                return SecondPoint.Equals(other.SecondPoint);
+            }
+
+            return FirstPoint.Equals(other.FirstPoint);
+        }
+    }
+
+
+    /// <summary>
+    /// Custom weld overlay shape: segments and size, plus local and global scale, translation and
+    /// rotation.
+    /// </summary>
+    public class CustomWeldOverlaySetup : IEquatable<CustomWeldOverlaySetup>
+    {
+        public SetupSegment[] Segments;
+        public double Width;
+        public double Thickness;
+
+        public SetupVector LocalScale;
+        public SetupVector LocalTranslation;
+        public SetupVector Translation;
+        public double Scale;
+        public double Rotation;
+
+        public bool Equals(CustomWeldOverlaySetup other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+
+            // Doubles compare approximately. Segments must match element by element in order, and
+            // SequenceEqual picks up SetupSegment's IEquatable implementation. A null array or
+            // vector on this instance throws.
+            return Comparison.AreApproximatelyEqual(Width, other.Width) &&
+                   Comparison.AreApproximatelyEqual(Thickness, other.Thickness) &&
+                   Segments.SequenceEqual(other.Segments) &&
+                   LocalScale.Equals(other.LocalScale) &&
+                   LocalTranslation.Equals(other.LocalTranslation) &&
+                   Translation.Equals(other.Translation) &&
+                   Comparison.AreApproximatelyEqual(Scale, other.Scale) &&
+                   Comparison.AreApproximatelyEqual(Rotation, other.Rotation);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (ReferenceEquals(null, obj)) return false;
+            if (ReferenceEquals(this, obj)) return true;
+            if (obj.GetType() != GetType()) return false;
+            return Equals((CustomWeldOverlaySetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                int hashCode = Width.GetHashCode();
+                hashCode = (hashCode * 397) ^ Thickness.GetHashCode();
+                hashCode = hashCode ^ (Segments != null ? Segments.GetHashCode() : 0);
+                hashCode = hashCode ^ (LocalScale != null ? LocalScale.GetHashCode() : 0);
+                hashCode = hashCode ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
+                hashCode = hashCode ^ (Translation != null ? Translation.GetHashCode() : 0);
+                hashCode = hashCode ^ Scale.GetHashCode();
+                hashCode = hashCode ^ Rotation.GetHashCode();
+                return hashCode;
+            }
+        }
+
+        /// <summary>
+        /// The copy owns a new segment array, but Array.Clone copies only the array. The segments
+        /// and the three vectors are shared with the original. A null Segments array makes this
+        /// throw.
+        /// </summary>
+        public CustomWeldOverlaySetup Clone()
+        {
+            return new CustomWeldOverlaySetup
+            {
+                Width = Width,
+                Thickness = Thickness,
+                Segments = (SetupSegment[])Segments.Clone(),
+                LocalScale = LocalScale,
+                LocalTranslation = LocalTranslation,
+                Translation = Translation,
+                Rotation = Rotation,
+                Scale = Scale
+            };
+        }
+    }
+}

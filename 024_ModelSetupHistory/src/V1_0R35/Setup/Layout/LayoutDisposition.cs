@@ -1,0 +1,36 @@
+using System;
+
+using ModelSetupHistory.V1_0R35.Setup.Layout.NodeDefinitions;
+
+namespace ModelSetupHistory.V1_0R35.Setup.Layout
+{
+    /// <summary>
+    /// Root of a layout tree, with one split node and one scan node.
+    /// </summary>
+    public class LayoutDisposition : IEquatable<LayoutDisposition>
+    {
+        public int LayoutID;
+
+        public string DebugName;
+
+        public LayoutItemDispositionSplit Split;
+
+        public LayoutItemDispositionScan Scan;
+
+        public bool Equals(LayoutDisposition other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Only LayoutID decides equality; name, split and scan are ignored.
+            return LayoutID == other.LayoutID;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace ModelSetupHistory.V1_0R35.Setup.Layout.Scan.Configuration
+{
+    /// <summary>
+    /// Declares no fields in this version.
+    /// </summary>
+    public class LayoutProbeWedgeConfiguration
+    {
+        #region Variables
+        #endregion
+    }
+}

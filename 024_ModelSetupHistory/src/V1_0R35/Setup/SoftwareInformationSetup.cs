@@ -1,0 +1,70 @@
+using System;
+
+using Minoza.SetupHistoryConverter.ReflectionConverter;
+
+using ModelSetupHistory.V1_0R35.Setup.Enums;
+
+namespace ModelSetupHistory.V1_0R35.Setup
+{
+    /// <summary>
+    /// Identity and version of the software that saved the setup, compared field by field and
+    /// copied with Clone.
+    /// </summary>
+    public class SoftwareInformationSetup : IEquatable<SoftwareInformationSetup>
+    {
+        public ApplicationType ApplicationId;
+
+        public int MajorVersion;
+
+        public int MinorVersion;
+
+        public int RevisionVersion;
+
+        public int BuildVersion;
+
+        public string FullSoftwareVersion;
+
+        /// <summary>
+        /// Two instances match only when every field matches, including ApplicationName; strings
+        /// compare by value.
+        /// </summary>
+        public bool Equals(SoftwareInformationSetup other)
+        {
+            return ApplicationId == other.ApplicationId
+                && ApplicationName == other.ApplicationName
+                && MajorVersion == other.MajorVersion
+                && MinorVersion == other.MinorVersion
+                && RevisionVersion == other.RevisionVersion
+                && BuildVersion == other.BuildVersion
+                && FullSoftwareVersion == other.FullSoftwareVersion;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as SoftwareInformationSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public SoftwareInformationSetup Clone()
+        {
+            // Every field is a value type or an immutable string, so this copy shares nothing
+            // mutable with the original.
+            return new SoftwareInformationSetup
+            {
+                ApplicationId = ApplicationId,
+                ApplicationName = ApplicationName,
+                MajorVersion = MajorVersion,
+                MinorVersion = MinorVersion,
+                RevisionVersion = RevisionVersion,
+                BuildVersion = BuildVersion,
+                FullSoftwareVersion = FullSoftwareVersion
+            };
+        }
+
+        public string ApplicationName = "";
+    }
+}

@@ -1,0 +1,88 @@
+using BaseUtil.Net.Math;
+using System;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R36.Setup
+{
+    /// <summary>
+    /// Weld overlay geometry: outline segments plus size, placement, scale and rotation. Doubles
+    /// are compared with a tolerance, not exactly.
+    /// </summary>
+    public class CustomWeldOverlaySetup: IEquatable<CustomWeldOverlaySetup>
+    {
+        public SetupSegment[] Segments;
+        public double Width;
+        public double Thickness;
+        public SetupVector LocalScale;
+        public SetupVector LocalTranslation;
+        public SetupVector Translation;
+        public double Scale;
+        public double Rotation;
+
+        #region Equality
+
+        public bool Equals(CustomWeldOverlaySetup other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+            // Segments are compared one by one in order, so the same segments listed in another
+            // order make the overlays unequal.
+            return
+                Comparison.AreApproximatelyEqual(Width, other.Width) &&
+                Comparison.AreApproximatelyEqual(Thickness, other.Thickness) &&
+                Segments.SequenceEqual(other.Segments) &&
+                LocalScale.Equals(other.LocalScale) &&
+                LocalTranslation.Equals(other.LocalTranslation) &&
+                Translation.Equals(other.Translation) &&
+                Comparison.AreApproximatelyEqual(Scale, other.Scale) &&
+                Comparison.AreApproximatelyEqual(Rotation, other.Rotation);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj == null) return false;
+            if (ReferenceEquals(this, obj)) return true;
+            if (obj.GetType() != GetType()) return false;
+            return Equals((CustomWeldOverlaySetup)obj);
+        }
+
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                // Inside unchecked the multiplication wraps on overflow. The other fields are
+                // XORed in without a multiplier.
+                int hashCode = Width.GetHashCode() * 397;
+                hashCode ^= Thickness.GetHashCode();
+                hashCode ^= (Segments != null ? Segments.GetHashCode() : 0);
+                hashCode ^= (LocalScale != null ? LocalScale.GetHashCode() : 0);
+                hashCode ^= (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
+                hashCode ^= (Translation != null ? Translation.GetHashCode() : 0);
+                hashCode ^= Scale.GetHashCode();
+                hashCode ^= Rotation.GetHashCode();
+                return hashCode;
+            }
+        }
+
+        #endregion
+
+        #region Cloner
+
+        public CustomWeldOverlaySetup Clone()
+        {
+            return new CustomWeldOverlaySetup()
+            {
+                Width = Width,
+                Thickness = Thickness,
+                Segments = (SetupSegment[])(Segments.Clone()),
+                LocalScale = LocalScale,
+                LocalTranslation = LocalTranslation,
+                Translation = Translation,
+                Rotation = Rotation,
+                Scale = Scale,
+            };
+        }
+
+        #endregion
+   }
+}

@@ -1,0 +1,21 @@
+using System;
+using ModelSetupHistory.V1_0R36.Setup.Layout.Scan.Configuration;
+
+namespace ModelSetupHistory.V1_0R36.Setup.Layout.Scan.Descriptors
+{
+    /// <summary>
+    /// C-scan view settings. Unlike the other views, it also carries a DataSourceId and a vertical
+    /// orientation flag.
+    /// </summary>
+    public class LayoutCScanDescriptor
+    {
+        public LayoutScanGraphicConfiguration GraphicConfig;
+        public LayoutScanDataDescriptor DataDescriptor;
+        public int ScanID;
+        public string Name;
+        public Boolean ShowPalette;
+        public PaletteType PaletteType;
+        public int DataSourceId;
+        public bool IsVertical;
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace ModelSetupHistory.V1_0R36.Setup.Layout.Scan.Descriptors
+{
+    /// <summary>
+    /// Custom view entry holding only its identity and a readings toggle.
+    /// </summary>
+    public class LayoutCustomScanDescriptor
+    {
+        public Boolean ShowReadings;
+
+        public int ScanID;
+
+        public string Name;
+    }
+}

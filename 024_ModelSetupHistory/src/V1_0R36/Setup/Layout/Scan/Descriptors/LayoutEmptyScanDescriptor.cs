@@ -1,0 +1,12 @@
+namespace ModelSetupHistory.V1_0R36.Setup.Layout.Scan.Descriptors
+{
+    /// <summary>
+    /// View slot with only an identifier and a name, and no display options.
+    /// </summary>
+    public class LayoutEmptyScanDescriptor
+    {
+        public int ScanID;
+
+        public string Name;
+    }
+}

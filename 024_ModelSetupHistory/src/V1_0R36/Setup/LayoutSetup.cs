@@ -1,0 +1,37 @@
+using ModelSetupHistory.V1_0R36.Setup.Layout;
+using System;
+using System.Collections.Generic;
+
+namespace ModelSetupHistory.V1_0R36.Setup
+{
+    /// <summary>
+    /// Screen layout dispositions and per-group scan configurations. Both lists start null until
+    /// assigned.
+    /// </summary>
+    public class LayoutSetup : IEquatable<LayoutSetup>
+    {
+        public List<LayoutDisposition> Layout;
+        public List<GroupScansConfiguration> GroupScanConfigurations;
+
+        #region Equality
+
+        public bool Equals(LayoutSetup other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+            return Layout.Equals(other.Layout) && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as LayoutSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,64 @@
+using ModelSetupHistory.V1_0R36.Setup.Enums;
+
+namespace ModelSetupHistory.V1_0R36.Setup
+{
+    /// <summary>
+    /// Two gate, event and peak triples. Each part is nullable, so "not set" stays distinct from
+    /// every enum value.
+    /// </summary>
+    public class ThicknessSourceSetup
+    {
+        public GateID? FirstGateId;
+        public GateEventType? FirstEventType;
+        public GatePeakType? FirstPeakType;
+        public GateID? SecondGateId;
+        public GateEventType? SecondEventType;
+        public GatePeakType? SecondPeakType;
+
+        public bool Equals(ThicknessSourceSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Nullable == treats two nulls as equal and a null against a value as unequal. The
+            // check order only decides which mismatch returns first.
+            return
+                FirstGateId == other.FirstGateId
+                && FirstEventType == other.FirstEventType
+                && FirstPeakType == other.FirstPeakType
+                && SecondGateId == other.SecondGateId
+                && SecondPeakType == other.SecondPeakType
+                && SecondEventType == other.SecondEventType;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as ThicknessSourceSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public ThicknessSourceSetup Clone()
+        {
+            return new ThicknessSourceSetup
+            {
+                FirstGateId = FirstGateId,
+                FirstEventType = FirstEventType,
+                FirstPeakType = FirstPeakType,
+                SecondGateId = SecondGateId,
+                SecondPeakType = SecondPeakType,
+                SecondEventType = SecondEventType
+            };
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace ModelSetupHistory.V1_0R4.Setup.Enums
+{
+    /// <summary>
+    /// Zero is ScanArea, so an unset layout item defaults to a scan area.
+    /// </summary>
+    public enum LayoutItemType
+    {
+        ScanArea = 0,
+        Splitter = 1,
+    }
+}

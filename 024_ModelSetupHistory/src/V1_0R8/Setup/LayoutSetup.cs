@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using ModelSetupHistory.V1_0R8.Setup.Layout;
+
+namespace ModelSetupHistory.V1_0R8.Setup
+{
+    /// <summary>
+    /// The list of layout dispositions and the scan configuration of each group. This type has no
+    /// Clone method.
+    /// </summary>
+    public class LayoutSetup : IEquatable<LayoutSetup>
+    {
+        public List<LayoutDisposition> Layout;
+        public List<GroupScansConfiguration> GroupScanConfigurations;
+
+        public bool Equals(LayoutSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return Layout.Equals(other.Layout) && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as LayoutSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R9.Setup
+{
+	public class GroupPositionSetup : IEquatable<GroupPositionSetup>
+	{
+		public List<PositionSetup> Positions = new List<PositionSetup>();
+
+		/// <summary>
+		/// other must not be null, because it is dereferenced without a check. Positions must match
+		/// in the same order.
+		/// </summary>
+		public bool Equals(GroupPositionSetup other)
+		{
+			return Positions.SequenceEqual(other.Positions);
+		}
+
+		public override bool Equals(object other)
+		{
+			return Equals(other as GroupPositionSetup);
+		}
+
+		public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+
+		/// <summary>
+		/// Each position is cloned, so the copy's list holds no PositionSetup shared with the
+		/// source.
+		/// </summary>
+		public GroupPositionSetup Clone()
+		{
+			List<PositionSetup> list = new List<PositionSetup>();
+			foreach (PositionSetup position in Positions)
+			{
+				list.Add(position.Clone());
+			}
+			return new GroupPositionSetup
+			{
+				Positions = list
+			};
+		}
+	}
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R9.Setup
+{
+	public class MultiElementConnectorSetup
+	{
+		public List<ProbeAssemblySetup> ProbeAssembliesSetup;
+
+		public bool Equals(MultiElementConnectorSetup other)
+		{
+			if (other == null)
+			{
+				return false;
+			}
+			if (this == other)
+			{
+				return true;
+			}
+			// Probe assemblies must match in the same order. Both lists must be non-null, or
+			// SequenceEqual throws ArgumentNullException.
+			return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+		}
+
+		public override bool Equals(object other)
+		{
+			return Equals(other as MultiElementConnectorSetup);
+		}
+
+		public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+
+		/// <summary>
+		/// Each assembly is cloned into a new list. A null ProbeAssembliesSetup throws
+		/// ArgumentNullException.
+		/// </summary>
+		public MultiElementConnectorSetup Clone()
+		{
+			return new MultiElementConnectorSetup
+			{
+				ProbeAssembliesSetup = (from item in ProbeAssembliesSetup
+					select item.Clone()).ToList()
+			};
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using Microsoft.VisualBasic.Devices;
+
+namespace Minoza.RAWCycleDataFile.Resources;
+
+public interface IDeviceMemoryFetcher
+{
+    /// <summary>
+    /// Used to size work against the memory currently free on the machine.
+    /// </summary>
+    long GetAvailableMemoryInBytes();
+}

@@ -1,0 +1,11 @@
+namespace UltrasoundFoundation
+{
+    /// <summary>
+    /// Selects half or full sound-path correction.
+    /// </summary>
+    public enum PathCorrectionType
+    {
+        Half,
+        Full
+    }
+}
