@@ -495,15 +495,15 @@ namespace BaseUtil.Net
         /// <summary>
         /// Create a new bidirectional dictionary from the class properties.
         /// </summary>
-        /// <param name="validationForFullMapCompatibility">Validation on the maps. This validation a null-reference exception if at least one enum is not mapped.</param>
+        /// <param name="throwOnEnumMismatch">Validation on the maps. This validation a null-reference exception if at least one enum is not mapped.</param>
         /// <returns></returns>
-        public BidirectionalDictionary<TEnum1, TEnum2> BuildBidirectionalDictionary(bool validationForFullMapCompatibility = false)
+        public BidirectionalDictionary<TEnum1, TEnum2> BuildBidirectionalDictionary(bool throwOnEnumMismatch = false)
         {
             // This runs first, so no validation is attempted while either map is unset.
             if (_sourceMap == null) throw new NullReferenceException($"Source map : \"{nameof(_sourceMap)}\" has to be non null. Please set a source map. This will automatiquely create the target map.");
             if (_targetMap == null) throw new NullReferenceException($"Source map : \"{nameof(_targetMap)}\" has to be non null. Please set a target map. This will automatiquely create the source map.");
 
-            if (validationForFullMapCompatibility)
+            if (throwOnEnumMismatch)
             {
                 // Completeness is measured against every declared member of each enum, not against
                 // the other map.

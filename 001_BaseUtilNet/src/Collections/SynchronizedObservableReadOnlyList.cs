@@ -87,17 +87,31 @@ namespace BaseUtil.Net.Collections
 					}
 					break;
 				case NotifyCollectionChangedAction.Remove:
-					// Only the element at the starting index is removed.
-					base.RemoveItem(e.OldStartingIndex);
-					if (e.OldItems.Count > 1)
+					// Each removed element leaves the same starting index.
+					for (int i = 0; i < e.OldItems.Count; i++)
 					{
-						throw new NotImplementedException();
+						base.RemoveItem(e.OldStartingIndex);
 					}
 					break;
 				case NotifyCollectionChangedAction.Replace:
-					throw new NotImplementedException();
+					for (int i = 0; i < e.NewItems.Count; i++)
+					{
+						base.SetItem(e.NewStartingIndex + i, _converter.ConvertBack((T2)e.NewItems[i]));
+					}
+					break;
 				case NotifyCollectionChangedAction.Move:
-					throw new NotImplementedException();
+					// The converted items already held here move with their source items.
+					var movedItems = new System.Collections.Generic.List<T1>();
+					for (int i = 0; i < e.OldItems.Count; i++)
+					{
+						movedItems.Add(GetItem(e.OldStartingIndex));
+						base.RemoveItem(e.OldStartingIndex);
+					}
+					for (int i = 0; i < movedItems.Count; i++)
+					{
+						base.InsertItem(e.NewStartingIndex + i, movedItems[i]);
+					}
+					break;
 				case NotifyCollectionChangedAction.Reset:
 					InternalUpdateList();
 					break;

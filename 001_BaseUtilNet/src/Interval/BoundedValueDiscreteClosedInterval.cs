@@ -1,5 +1,4 @@
 using System;
-using BaseUtil.Net.Debug;
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
@@ -28,7 +27,7 @@ namespace BaseUtil.Net.Interval
           typeof(T) == typeof(ushort) ||
           typeof(T) == typeof(long) ||
           typeof(T) == typeof(ulong))
-        throw new NotImplementedException("Class does not handle discrete integer intervals");
+        throw new NotSupportedException("Class does not handle discrete integer intervals");
     }
 
     public BoundedValueDiscreteClosedInterval(T minimumValue, T maximumValue, T intervalMinimum, T intervalMaximum,

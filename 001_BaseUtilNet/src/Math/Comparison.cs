@@ -9,6 +9,11 @@ namespace BaseUtil.Net.Math {
     /// </summary>
     public static class Comparison {
         /// <summary>
+        /// Tolerance for comparing stored double values of a setup.
+        /// </summary>
+        public const double DoublePrecision = 1e-14;
+
+        /// <summary>
         /// Returns true if two values are approximately equal within an acceptable epsilon.
         /// </summary>
         /// <param name="firstValue">The first value.</param>
@@ -28,7 +33,7 @@ namespace BaseUtil.Net.Math {
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
         /// <param name="epsilon">The acceptable epsilon. Considered equal if abs(first - second) &lt;= epsilon.</param>
-        public static bool AreApproximatelyEqual(double firstValue, double secondValue, double epsilon) {
+        public static bool AreApproximatelyEqual(this double firstValue, double secondValue, double epsilon) {
             return System.Math.Abs(firstValue - secondValue) <= epsilon;
         }
 
@@ -38,7 +43,7 @@ namespace BaseUtil.Net.Math {
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
         /// <param name="epsilon">The acceptable epsilon. Considered equal if abs(first - second) &lt;= epsilon.</param>
-        public static bool AreApproximatelyEqual(float firstValue, float secondValue, double epsilon) {
+        public static bool AreApproximatelyEqual(this float firstValue, float secondValue, double epsilon) {
             // The float difference is widened to double before it is compared with the double
             // epsilon. The result is the same as computing the distance exactly in double and then
             // checking it against epsilon.
@@ -51,7 +56,7 @@ namespace BaseUtil.Net.Math {
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
         /// <param name="epsilon">The acceptable epsilon. Considered equal if abs(first - second) &lt;= epsilon.</param>
-        public static bool AreApproximatelyEqual(decimal firstValue, decimal secondValue, decimal epsilon) {
+        public static bool AreApproximatelyEqual(this decimal firstValue, decimal secondValue, decimal epsilon) {
             return System.Math.Abs(firstValue - secondValue) <= epsilon;
         }
 
@@ -61,7 +66,7 @@ namespace BaseUtil.Net.Math {
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
         /// <param name="epsilon">The acceptable epsilon. Considered equal if abs(first - second) &lt;= epsilon.</param>
-        public static bool AreApproximatelyEqual(int firstValue, int secondValue, int epsilon) {
+        public static bool AreApproximatelyEqual(this int firstValue, int secondValue, int epsilon) {
             return System.Math.Abs(firstValue - secondValue) <= epsilon;
         }
 
@@ -71,7 +76,7 @@ namespace BaseUtil.Net.Math {
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
         /// <param name="epsilon">The acceptable epsilon. Considered equal if abs(first - second) &lt;= epsilon.</param>
-        public static bool AreApproximatelyEqual(uint firstValue, uint secondValue, uint epsilon) {
+        public static bool AreApproximatelyEqual(this uint firstValue, uint secondValue, uint epsilon) {
             // The larger value is subtracted from the smaller one's partner first, so unsigned
             // subtraction never wraps. For 3 and 10 the difference is 7, not 4294967289.
             uint difference = firstValue > secondValue ? firstValue - secondValue : secondValue - firstValue;
@@ -84,7 +89,7 @@ namespace BaseUtil.Net.Math {
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
         /// <param name="epsilon">The acceptable epsilon. Considered equal if abs(first - second) &lt;= epsilon.</param>
-        public static bool AreApproximatelyEqual(short firstValue, short secondValue, short epsilon) {
+        public static bool AreApproximatelyEqual(this short firstValue, short secondValue, short epsilon) {
             return System.Math.Abs(firstValue - secondValue) <= epsilon;
         }
 
@@ -94,7 +99,7 @@ namespace BaseUtil.Net.Math {
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
         /// <param name="epsilon">The acceptable epsilon. Considered equal if abs(first - second) &lt;= epsilon.</param>
-        public static bool AreApproximatelyEqual(ushort firstValue, ushort secondValue, ushort epsilon) {
+        public static bool AreApproximatelyEqual(this ushort firstValue, ushort secondValue, ushort epsilon) {
             // Ushort operands are promoted to int, so the difference can be negative before Abs
             // and never wraps. For 5 and 65535 the distance is 65530.
             return System.Math.Abs(firstValue - secondValue) <= epsilon;
@@ -106,7 +111,7 @@ namespace BaseUtil.Net.Math {
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
         /// <param name="epsilon">The acceptable epsilon. Considered equal if abs(first - second) &lt;= epsilon.</param>
-        public static bool AreApproximatelyEqual(long firstValue, long secondValue, long epsilon) {
+        public static bool AreApproximatelyEqual(this long firstValue, long secondValue, long epsilon) {
             return System.Math.Abs(firstValue - secondValue) <= epsilon;
         }
 
@@ -116,7 +121,7 @@ namespace BaseUtil.Net.Math {
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
         /// <param name="epsilon">The acceptable epsilon. Considered equal if abs(first - second) &lt;= epsilon.</param>
-        public static bool AreApproximatelyEqual(ulong firstValue, ulong secondValue, ulong epsilon) {
+        public static bool AreApproximatelyEqual(this ulong firstValue, ulong secondValue, ulong epsilon) {
             // The same ordering as the uint overload keeps the ulong subtraction from wrapping
             // below zero.
             ulong difference = firstValue > secondValue ? firstValue - secondValue : secondValue - firstValue;
@@ -129,7 +134,7 @@ namespace BaseUtil.Net.Math {
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
         /// <param name="epsilon">The acceptable epsilon. Considered equal if abs(first - second) &lt;= epsilon.</param>
-        public static bool AreApproximatelyEqual(byte firstValue, byte secondValue, byte epsilon) {
+        public static bool AreApproximatelyEqual(this byte firstValue, byte secondValue, byte epsilon) {
             // Byte operands are promoted to int before subtraction, so 2 - 250 gives -248 and Abs
             // gives 248 with no byte wraparound. The short, ushort and sbyte overloads rely on the
             // same promotion.
@@ -142,7 +147,7 @@ namespace BaseUtil.Net.Math {
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
         /// <param name="epsilon">The acceptable epsilon. Considered equal if abs(first - second) &lt;= epsilon.</param>
-        public static bool AreApproximatelyEqual(sbyte firstValue, sbyte secondValue, sbyte epsilon) {
+        public static bool AreApproximatelyEqual(this sbyte firstValue, sbyte secondValue, sbyte epsilon) {
             return System.Math.Abs(firstValue - secondValue) <= epsilon;
         }
 
@@ -163,7 +168,7 @@ namespace BaseUtil.Net.Math {
         /// </summary>
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
-        public static bool AreApproximatelyEqual(double firstValue, double secondValue) {
+        public static bool AreApproximatelyEqual(this double firstValue, double secondValue) {
             // The default tolerance for doubles is 1e-12 in absolute terms, not relative to
             // magnitude. Near 1.0 it admits rounding noise, but values around 1e6 whose last bits
             // differ already exceed it.
@@ -175,7 +180,7 @@ namespace BaseUtil.Net.Math {
         /// </summary>
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
-        public static bool AreApproximatelyEqual(float firstValue, float secondValue) {
+        public static bool AreApproximatelyEqual(this float firstValue, float secondValue) {
             // The float is widened and checked against 1e-12. Adjacent floats near 1.0 are about
             // 1.19e-7 apart, so in practice this compares floats exactly except very close to
             // zero.
@@ -187,7 +192,7 @@ namespace BaseUtil.Net.Math {
         /// </summary>
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
-        public static bool AreApproximatelyEqual(decimal firstValue, decimal secondValue) {
+        public static bool AreApproximatelyEqual(this decimal firstValue, decimal secondValue) {
             // The decimal default tolerance is 1e-11, one step coarser than the double default.
             return AreApproximatelyEqual(firstValue, secondValue, 1e-11M);
         }
@@ -197,7 +202,7 @@ namespace BaseUtil.Net.Math {
         /// </summary>
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
-        public static bool AreApproximatelyEqual(char firstValue, char secondValue) {
+        public static bool AreApproximatelyEqual(this char firstValue, char secondValue) {
             // Char values have no tolerance and compare by exact code unit.
             return firstValue.Equals(secondValue);
         }
@@ -207,7 +212,7 @@ namespace BaseUtil.Net.Math {
         /// </summary>
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
-        public static bool AreApproximatelyEqual(int firstValue, int secondValue) {
+        public static bool AreApproximatelyEqual(this int firstValue, int secondValue) {
             // The integer default overloads use exact equality, which is the same as an epsilon of
             // zero.
             return firstValue == secondValue;
@@ -218,7 +223,7 @@ namespace BaseUtil.Net.Math {
         /// </summary>
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
-        public static bool AreApproximatelyEqual(uint firstValue, uint secondValue) {
+        public static bool AreApproximatelyEqual(this uint firstValue, uint secondValue) {
             return firstValue == secondValue;
         }
 
@@ -227,7 +232,7 @@ namespace BaseUtil.Net.Math {
         /// </summary>
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
-        public static bool AreApproximatelyEqual(short firstValue, short secondValue) {
+        public static bool AreApproximatelyEqual(this short firstValue, short secondValue) {
             return firstValue == secondValue;
         }
 
@@ -236,7 +241,7 @@ namespace BaseUtil.Net.Math {
         /// </summary>
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
-        public static bool AreApproximatelyEqual(ushort firstValue, ushort secondValue) {
+        public static bool AreApproximatelyEqual(this ushort firstValue, ushort secondValue) {
             return firstValue == secondValue;
         }
 
@@ -245,7 +250,7 @@ namespace BaseUtil.Net.Math {
         /// </summary>
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
-        public static bool AreApproximatelyEqual(long firstValue, long secondValue) {
+        public static bool AreApproximatelyEqual(this long firstValue, long secondValue) {
             return firstValue == secondValue;
         }
 
@@ -254,7 +259,7 @@ namespace BaseUtil.Net.Math {
         /// </summary>
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
-        public static bool AreApproximatelyEqual(ulong firstValue, ulong secondValue) {
+        public static bool AreApproximatelyEqual(this ulong firstValue, ulong secondValue) {
             return firstValue == secondValue;
         }
 
@@ -263,7 +268,7 @@ namespace BaseUtil.Net.Math {
         /// </summary>
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
-        public static bool AreApproximatelyEqual(byte firstValue, byte secondValue) {
+        public static bool AreApproximatelyEqual(this byte firstValue, byte secondValue) {
             return firstValue == secondValue;
         }
 
@@ -272,7 +277,7 @@ namespace BaseUtil.Net.Math {
         /// </summary>
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
-        public static bool AreApproximatelyEqual(sbyte firstValue, sbyte secondValue) {
+        public static bool AreApproximatelyEqual(this sbyte firstValue, sbyte secondValue) {
             return firstValue == secondValue;
         }
 

@@ -310,9 +310,9 @@ namespace BaseUtil.Net.MemoryZone {
         public void Append(int index) {
             // Capacity is not extended here: when the range has capacity, an index past End throws
             // from the Last setter. A negative index throws from the First setter.
-            if (IsInitialized) First = Math.Min(First, index);
+            if (IsInitialized) First = System.Math.Min(First, index);
             else First = index;
-            Last = Math.Max(Last, index);
+            Last = System.Math.Max(Last, index);
         }
 
         /// <summary>
@@ -322,7 +322,7 @@ namespace BaseUtil.Net.MemoryZone {
         public void AppendAdjustCapacity(int index) {
             // End is raised first so the Last check inside Append does not reject an index beyond
             // the old capacity. Math.Max keeps End from dropping below Last.
-            End = Math.Max(End, index);
+            End = System.Math.Max(End, index);
             Append(index);
         }
 
@@ -343,13 +343,13 @@ namespace BaseUtil.Net.MemoryZone {
             // A range without capacity leaves this one unchanged. End is raised first so the later
             // Last assignment passes the capacity check.
             if (!range.HasCapacity) return this;
-            End = Math.Max(End, range.End);
+            End = System.Math.Max(End, range.End);
             if (!IsInitialized) First = range.First;
-            else First = Math.Min(First, range.First);
+            else First = System.Math.Min(First, range.First);
 
             // An empty side has a negative Last, so Math.Max takes the Last of the other side.
             if (!IsEmpty || !range.IsEmpty)
-                Last = Math.Max(Last, range.Last);
+                Last = System.Math.Max(Last, range.Last);
 
             // The merged value is returned as a copy, and this range is changed as well.
             return this;

@@ -50,6 +50,11 @@ namespace BaseUtil.Net.MemoryZone
             Resize(capacity);
         }
 
+        /// <summary>
+        /// Allocates a zone of one item, counted as used.
+        /// </summary>
+        public MemoryZone<T> Allocate() => Allocate(1, 1);
+
         public MemoryZone<T> Allocate(int capacity, int count = 0)
         {
             if (count > capacity)

@@ -172,7 +172,7 @@ namespace BaseUtil.Net.MemoryZone
             if (destination.Capacity < Count)
                 throw new ArgumentOutOfRangeException("Capacity", "Not enough space to copy on destination.");
 
-            var ammountToCopy = Math.Min(Count, destination.Count);
+            var ammountToCopy = System.Math.Min(Count, destination.Count);
             return destination.CopyFrom(_memory, MemoryFirstGlobalIndex, ammountToCopy);
         }
 
@@ -252,7 +252,7 @@ namespace BaseUtil.Net.MemoryZone
 
             // Copies only as many items as both zones hold; the rest of this zone is left as it
             // was.
-            var lengthToCopy = Math.Min(Count, source.Count);
+            var lengthToCopy = System.Math.Min(Count, source.Count);
 
             var sourceSubMemZone = source.CreateReadOnlySubMemoryZone(0, lengthToCopy);
 

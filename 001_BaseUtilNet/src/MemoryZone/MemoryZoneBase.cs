@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using DevToolbox.IL.Attribute;
-using static DevToolbox.IL.ILTools;
 namespace BaseUtil.Net.MemoryZone
 {
     using Unsafe = System.Runtime.CompilerServices.Unsafe;
@@ -290,7 +288,7 @@ namespace BaseUtil.Net.MemoryZone
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         protected static bool IsOverlapping(long x1, long x2, long y1, long y2)
         {
-            return Math.Max(x1, y1) < Math.Min(x2, y2);
+            return System.Math.Max(x1, y1) < System.Math.Min(x2, y2);
         }
 
         protected static bool ContentEquals(T[] a1, int a1_first, int a1_count, T[] a2, int a2_first, int a2_count)

@@ -181,8 +181,8 @@ namespace BaseUtil.Net.MemoryZone
         }
 
         /// <summary>
-        /// Only MemoryZoneBase instances are accepted; any other IMemoryZone implementation throws
-        /// NotImplementedException.
+        /// Any IMemoryZone implementation other than MemoryZoneBase is added as a MemoryZone over the
+        /// same array and range.
         /// </summary>
         public void Add(IMemoryZone<T> subZone)
         {
@@ -193,7 +193,9 @@ namespace BaseUtil.Net.MemoryZone
             }
             else
             {
-                throw new NotImplementedException();
+                if (subZone == null) throw new ArgumentNullException();
+                // Any other implementation is taken as a zone over the same array and range.
+                Add(new MemoryZone<T>(subZone.Memory, subZone.IndexRange));
             }
         }
 
@@ -241,7 +243,7 @@ namespace BaseUtil.Net.MemoryZone
             {
                 UpdateAdjacentsMemoryZones();
             }
-            throw new NotImplementedException();
+            return CopyFromSequentially(source);
         }
 
         public int CopyFrom(T[] source)
@@ -250,7 +252,8 @@ namespace BaseUtil.Net.MemoryZone
             {
                 UpdateAdjacentsMemoryZones();
             }
-            throw new NotImplementedException();
+            if (source == null) throw new ArgumentNullException(nameof(source));
+            return CopyFromSequentially(new MemoryZone<T>(source));
         }
         public int CopyFrom(T[] source, int sourceOffset, int sourceCount)
         {
@@ -258,7 +261,8 @@ namespace BaseUtil.Net.MemoryZone
             {
                 UpdateAdjacentsMemoryZones();
             }
-            throw new NotImplementedException();
+            if (source == null) throw new ArgumentNullException(nameof(source));
+            return CopyFromSequentially(new MemoryZone<T>(source, sourceOffset, sourceCount));
         }
 
         public int CopyFrom(byte[] source)
@@ -267,7 +271,8 @@ namespace BaseUtil.Net.MemoryZone
             {
                 UpdateAdjacentsMemoryZones();
             }
-            throw new NotImplementedException();
+            if (source == null) throw new ArgumentNullException(nameof(source));
+            return CopyFromSequentially(source, 0, source.Length);
         }
         public int CopyFrom(byte[] source, int sourceOffset, int sourceCount)
         {
@@ -275,7 +280,7 @@ namespace BaseUtil.Net.MemoryZone
             {
                 UpdateAdjacentsMemoryZones();
             }
-            throw new NotImplementedException();
+            return CopyFromSequentially(source, sourceOffset, sourceCount);
         }
 
         public int UnsafeCopyFromPinned(T[] pinnedSource)
@@ -284,7 +289,7 @@ namespace BaseUtil.Net.MemoryZone
             {
                 UpdateAdjacentsMemoryZones();
             }
-            throw new NotImplementedException();
+            return CopyFrom(pinnedSource);
         }
         public int UnsafeCopyFromPinned(T[] pinnedSource, int sourceOffset, int sourceCount)
         {
@@ -292,7 +297,7 @@ namespace BaseUtil.Net.MemoryZone
             {
                 UpdateAdjacentsMemoryZones();
             }
-            throw new NotImplementedException();
+            return CopyFrom(pinnedSource, sourceOffset, sourceCount);
         }
         public int UnsafeCopyFromPinned(byte[] pinnedSource)
         {
@@ -300,7 +305,7 @@ namespace BaseUtil.Net.MemoryZone
             {
                 UpdateAdjacentsMemoryZones();
             }
-            throw new NotImplementedException();
+            return CopyFrom(pinnedSource);
         }
         public int UnsafeCopyFromPinned(byte[] pinnedSource, int sourceOffset, int sourceCount)
         {
@@ -308,7 +313,7 @@ namespace BaseUtil.Net.MemoryZone
             {
                 UpdateAdjacentsMemoryZones();
             }
-            throw new NotImplementedException();
+            return CopyFrom(pinnedSource, sourceOffset, sourceCount);
         }
 
         /// <exception cref="ArgumentNullException"> Destination can not be null </exception>
@@ -327,7 +332,7 @@ namespace BaseUtil.Net.MemoryZone
                 throw new ArgumentOutOfRangeException("Not enough space on destination to copy");
 
             if (TotalCount != destination.Count)
-                throw new NotImplementedException("Source and destination count must be equals (We don't play with destination capacity in this implementation)");
+                throw new NotSupportedException("Source and destination count must be equals (We don't play with destination capacity in this implementation)");
             return CopyToOneContiguousZone(destination);
         }
 
@@ -351,7 +356,7 @@ namespace BaseUtil.Net.MemoryZone
             if (TotalCount > destination.TotalCapacity)
                 throw new ArgumentOutOfRangeException("Not enough space on destination to copy");
             if (TotalCount > destination.TotalCount)
-                throw new NotImplementedException("Source and destination count must be equals (We don't play with destination capacity in this implementation)");
+                throw new NotSupportedException("Source and destination count must be equals (We don't play with destination capacity in this implementation)");
             // When the merged layouts differ in size, copying falls back to zone by zone over the
             // discrete zones. This step reads destination.AdjacentsMemoryZones, which maps the
             // destination as a side effect.
@@ -402,7 +407,14 @@ namespace BaseUtil.Net.MemoryZone
             if (destination == null) throw new ArgumentNullException("Destination can not be null");
 
 
-            throw new NotImplementedException();
+            var totalCount = 0;
+            foreach (var thisMemoryZoneBase in _adjacentsMemoryZones)
+            {
+                totalCount        += thisMemoryZoneBase.CopyTo(destination, destinationOffset);
+                destinationOffset += thisMemoryZoneBase.CountInBytes;
+            }
+
+            return totalCount;
         }
 
         public int UnsafeCopyToPinned(byte[] pinnedDestination, int destinationOffset = 0)
@@ -412,7 +424,7 @@ namespace BaseUtil.Net.MemoryZone
                 UpdateAdjacentsMemoryZones();
             }
 
-            throw new NotImplementedException();
+            return CopyTo(pinnedDestination, destinationOffset);
         }
 
         public int UnsafeCopyToPinned(T[] pinnedDestination, int destinationOffset = 0)
@@ -422,7 +434,7 @@ namespace BaseUtil.Net.MemoryZone
                 UpdateAdjacentsMemoryZones();
             }
 
-            throw new NotImplementedException();
+            return CopyTo(pinnedDestination, destinationOffset);
         }
 
         public int CopyTo(byte[] destination)
@@ -432,7 +444,7 @@ namespace BaseUtil.Net.MemoryZone
                 UpdateAdjacentsMemoryZones();
             }
 
-            throw new NotImplementedException();
+            return CopyTo(destination, 0);
         }
 
         public bool Equals(IReadOnlyMemoryZoneCollection<T> other) => Equals(other as MemoryZoneCollection<T>);
@@ -567,7 +579,7 @@ namespace BaseUtil.Net.MemoryZone
             if (destination == null) throw new InvalidOperationException("Destination can not be null and should have been checked before calling this method");
             if (_adjacentsMemoryZones.Count != destination.AdjacentsMemoryZones.Count)
             {
-                throw new NotImplementedException("Source and destination count must be equals in this implementation");
+                throw new NotSupportedException("Source and destination count must be equals in this implementation");
             }
 
             int totalCount = 0;
@@ -578,7 +590,7 @@ namespace BaseUtil.Net.MemoryZone
                 var thatSubZone = destination.AdjacentsMemoryZones[i];
                 if (thisSubZone.Count != thatSubZone.Count)
                 {
-                    throw new NotImplementedException("Source and destination count must be equals in this implementation");
+                    throw new NotSupportedException("Source and destination count must be equals in this implementation");
                 }
 
                 totalCount += thisSubZone.CopyTo(thatSubZone);
@@ -631,5 +643,63 @@ namespace BaseUtil.Net.MemoryZone
             return totalCopied;
         }
 
+
+        /// <summary>
+        /// Fills the merged zones one after the other from source; a source shorter than the
+        /// collection fills the first items only, and a source longer than it copies nothing.
+        /// Returns the count of items copied.
+        /// </summary>
+        private int CopyFromSequentially(IReadOnlyMemoryZone<T> source)
+        {
+            if (!_isMapped)
+            {
+                UpdateAdjacentsMemoryZones();
+            }
+
+            if (source == null) throw new ArgumentNullException(nameof(source));
+            if (source.Count > TotalCount) return 0;
+
+            int copied = 0;
+            foreach (var zone in _adjacentsMemoryZones)
+            {
+                var count = System.Math.Min(zone.Count, source.Count - copied);
+                if (count <= 0) break;
+
+                copied += zone.CreateSubMemoryZone(0, count).CopyFrom(source.CreateReadOnlySubMemoryZone(copied, count));
+            }
+
+            return copied;
+        }
+
+        /// <summary>
+        /// Same as the zone overload for raw bytes: sourceCount bytes are taken as whole items.
+        /// </summary>
+        private int CopyFromSequentially(byte[] source, int sourceOffset, int sourceCount)
+        {
+            if (!_isMapped)
+            {
+                UpdateAdjacentsMemoryZones();
+            }
+
+            if (source == null) throw new ArgumentNullException(nameof(source));
+            if (sourceOffset < 0 || sourceCount < 0 || source.Length - sourceOffset < sourceCount)
+                throw new ArgumentOutOfRangeException(nameof(sourceCount), "Source offset and count are outside the source.");
+            if (sourceCount % SizeOfItem != 0)
+                throw new ArgumentException("Source byte count is not a whole number of items.", nameof(sourceCount));
+            if (sourceCount > TotalCountInBytes) return 0;
+
+            int copied = 0;
+            int sourceItems = sourceCount / SizeOfItem;
+            foreach (var zone in _adjacentsMemoryZones)
+            {
+                var count = System.Math.Min(zone.Count, sourceItems - copied);
+                if (count <= 0) break;
+
+                zone.CreateSubMemoryZone(0, count).CopyFrom(source, sourceOffset + copied * SizeOfItem, count * SizeOfItem);
+                copied += count;
+            }
+
+            return copied;
+        }
     }
 }

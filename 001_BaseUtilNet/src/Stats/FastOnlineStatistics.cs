@@ -62,8 +62,8 @@ namespace BaseUtil.Net.Stats {
 
             // Math.Min and Math.Max return NaN if either argument is NaN, so one NaN value keeps
             // Min() and Max() at NaN until Reset.
-            _min = Math.Min(_min, v);
-            _max = Math.Max(_max, v);
+            _min = System.Math.Min(_min, v);
+            _max = System.Math.Max(_max, v);
             _lastKnown = v;
         }
 
@@ -201,35 +201,35 @@ namespace BaseUtil.Net.Stats {
         /// mean of x[] and <c>my</c> being the mean of y[].
         /// </remarks>
         public double Covariance() {
-            throw new NotImplementedException();
+            throw new NotSupportedException("Covariance needs a second series, which an online statistic over one series does not have.");
         }
 
         /// <summary>
         /// Returns the unbiased population <strong>Skewness</strong>, a measure of asymmetry.
         /// </summary>
         public double Skewness() {
-            throw new NotImplementedException();
+            throw new NotSupportedException("This online statistic keeps only the sum and the sum of squares, which do not give the skewness; use WelfordOnlineStatistics.");
         }
 
         /// <summary>
         /// Returns the unbiased population <strong>Kurtosis</strong>, a measure for 'peakedness', 'tailedness' or outliers.
         /// </summary>
         public double Kurtosis() {
-            throw new NotImplementedException();
+            throw new NotSupportedException("This online statistic keeps only the sum and the sum of squares, which do not give the kurtosis; use WelfordOnlineStatistics.");
         }
 
         /// <summary>
         /// Returns the <strong>Median</strong> of all values added.
         /// </summary>
         public double Median() {
-            throw new NotImplementedException();
+            throw new NotSupportedException("An online statistic keeps no values, so it has no median.");
         }
 
         /// <summary>
         /// Returns the <strong>Mode</strong> of all values added.
         /// </summary>
         public double Mode() {
-            throw new NotImplementedException();
+            throw new NotSupportedException("An online statistic keeps no values, so it has no mode.");
         }
 
         #endregion DescriptiveStatistics
@@ -248,16 +248,16 @@ namespace BaseUtil.Net.Stats {
             return num / denom;
         }
         private double DoStdDev(ulong n) {
-            return Math.Sqrt(DoVariance(n));
+            return System.Math.Sqrt(DoVariance(n));
         }
         private double DoStandardErrorOfMean(ulong n) {
             // For 2 and 4: sqrt(2) / sqrt(2) = 1.
-            return DoStdDev(_n) / Math.Sqrt(n);
+            return DoStdDev(_n) / System.Math.Sqrt(n);
         }
         private double DoRootMeanSquare(ulong n) {
             // Uses the raw sum of squares, not the variance, so it is defined for a single value.
             // For 2 and 4 it is sqrt(20 / 2), about 3.16.
-            return Math.Sqrt(_sum2 / n);
+            return System.Math.Sqrt(_sum2 / n);
         }
         private double DoCoefficientOfVariation(ulong n) {
             // Result is in percent: for 2 and 4 it is 100 * 1.414 / 3, about 47.1. A mean of zero

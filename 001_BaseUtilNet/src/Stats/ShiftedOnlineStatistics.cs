@@ -103,8 +103,8 @@ namespace BaseUtil.Net.Stats {
             _sum2 += r * r;
             _n++;
 
-            _min = Math.Min(_min, v);
-            _max = Math.Max(_max, v);
+            _min = System.Math.Min(_min, v);
+            _max = System.Math.Max(_max, v);
             _lastKnown = v;
         }
         /// <summary>
@@ -223,7 +223,8 @@ namespace BaseUtil.Net.Stats {
         /// Returns the <strong>Root Mean Square</strong>.
         /// </summary>
         public double RootMeanSquare() {
-            throw new NotImplementedException();
+            // The sum of v * v is rebuilt from the shifted sums: sum((r + offset)^2).
+            return _n < 1 ? Double.NaN : System.Math.Sqrt((_sum2 + 2 * _offset * _sum + _n * _offset * _offset) / _n);
         }
         /// <summary>
         /// Returns the unbiased sample <strong>Covariance</strong> of the series and the given other series.
@@ -233,35 +234,35 @@ namespace BaseUtil.Net.Stats {
         /// mean of x[] and <c>my</c> being the mean of y[].
         /// </remarks>
         public double Covariance() {
-            throw new NotImplementedException();
+            throw new NotSupportedException("Covariance needs a second series, which an online statistic over one series does not have.");
         }
 
         /// <summary>
         /// Returns the unbiased population <strong>Skewness</strong>, a measure of asymmetry.
         /// </summary>
         public double Skewness() {
-            throw new NotImplementedException();
+            throw new NotSupportedException("This online statistic keeps only the sum and the sum of squares, which do not give the skewness; use WelfordOnlineStatistics.");
         }
 
         /// <summary>
         /// Returns the unbiased population <strong>Kurtosis</strong>, a measure for 'peakedness', 'tailedness' or outliers.
         /// </summary>
         public double Kurtosis() {
-            throw new NotImplementedException();
+            throw new NotSupportedException("This online statistic keeps only the sum and the sum of squares, which do not give the kurtosis; use WelfordOnlineStatistics.");
         }
 
         /// <summary>
         /// Returns the <strong>Median</strong> of all values added.
         /// </summary>
         public double Median() {
-            throw new NotImplementedException();
+            throw new NotSupportedException("An online statistic keeps no values, so it has no median.");
         }
 
         /// <summary>
         /// Returns the <strong>Mode</strong> of all values added.
         /// </summary>
         public double Mode() {
-            throw new NotImplementedException();
+            throw new NotSupportedException("An online statistic keeps no values, so it has no mode.");
         }
 
         #endregion DescriptiveStatistics
@@ -278,10 +279,10 @@ namespace BaseUtil.Net.Stats {
             return (_sum2 - _sum * _sum / n) / (n - 1);
         }
         private double DoStdDev(ulong n) {
-            return Math.Sqrt(DoVariance(n));
+            return System.Math.Sqrt(DoVariance(n));
         }
         private double DoStandardErrorOfMean(ulong n) {
-            return DoStdDev(_n) / Math.Sqrt(n);
+            return DoStdDev(_n) / System.Math.Sqrt(n);
         }
         private double DoCoefficientOfVariation(ulong n) {
             // Uses the unshifted mean, so the percentage refers to the data, not to the offset. A

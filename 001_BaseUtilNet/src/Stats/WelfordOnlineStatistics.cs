@@ -82,8 +82,8 @@ namespace BaseUtil.Net.Stats {
             // = 2, so _m1 = 3, _m2 = 2 and Variance() = 2 / 1 = 2.
             _m2 += term1;
 
-            _min = Math.Min(_min, x);
-            _max = Math.Max(_max, x);
+            _min = System.Math.Min(_min, x);
+            _max = System.Math.Max(_max, x);
             _lastKnown = x;
             _x += x;
         }
@@ -187,7 +187,8 @@ namespace BaseUtil.Net.Stats {
         /// Returns the <strong>Root Mean Square</strong>.
         /// </summary>
         public double RootMeanSquare() {
-            throw new NotImplementedException();
+            // The mean square is the squared mean plus the population variance _m2 / n.
+            return _n < 1 ? Double.NaN : System.Math.Sqrt(_m1 * _m1 + _m2 / _n);
         }
 
         /// <summary>
@@ -198,21 +199,21 @@ namespace BaseUtil.Net.Stats {
         /// mean of x[] and <c>my</c> being the mean of y[].
         /// </remarks>
         public double Covariance() {
-            throw new NotImplementedException();
+            throw new NotSupportedException("Covariance needs a second series, which an online statistic over one series does not have.");
         }
 
         /// <summary>
         /// Returns the <strong>Median</strong> of all values added.
         /// </summary>
         public double Median() {
-            throw new NotImplementedException();
+            throw new NotSupportedException("An online statistic keeps no values, so it has no median.");
         }
 
         /// <summary>
         /// Returns the <strong>Mode</strong> of all values added.
         /// </summary>
         public double Mode() {
-            throw new NotImplementedException();
+            throw new NotSupportedException("An online statistic keeps no values, so it has no mode.");
         }
 
         /// <summary>
@@ -277,10 +278,10 @@ namespace BaseUtil.Net.Stats {
             return _m2 / (n - 1.0);
         }
         private double DoStdDev(ulong n) {
-            return Math.Sqrt(DoVariance(n));
+            return System.Math.Sqrt(DoVariance(n));
         }
         private double DoStandardErrorOfMean(ulong n) {
-            return DoStdDev(_n) / Math.Sqrt(n);
+            return DoStdDev(_n) / System.Math.Sqrt(n);
         }
         private double DoCoefficientOfVariation(ulong n) {
             // Result is in percent, and _m1 is the mean, so a zero mean gives infinity or NaN.
@@ -292,7 +293,7 @@ namespace BaseUtil.Net.Stats {
             } else {
                 // Equals n * sqrt(n - 1) / (n - 2) * _m3 / _m2^1.5. Constant data leaves _m2 and
                 // _m3 at 0 and gives 0 / 0, which is NaN.
-                return ((n * _m3) * Math.Sqrt(_m2 / (n - 1)) / (_m2 * _m2 * (n - 2)) * (n - 1));
+                return ((n * _m3) * System.Math.Sqrt(_m2 / (n - 1)) / (_m2 * _m2 * (n - 2)) * (n - 1));
             }
         }
         /// <summary>

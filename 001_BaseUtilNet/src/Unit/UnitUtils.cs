@@ -665,14 +665,14 @@ namespace BaseUtil.Net.Unit
 					switch (to)
 					{
 						case UnitType.AmplitudeRatio:
-							return Math.Pow(10, (value / 10 / 20d));
+							return System.Math.Pow(10, (value / 10 / 20d));
 					}
 					break;
 				case UnitType.Decibel:
 					switch (to)
 					{
 						case UnitType.AmplitudeRatio:
-							return Math.Pow(10, (value / 20d));
+							return System.Math.Pow(10, (value / 20d));
 					}
 					break;
 				case UnitType.AmplitudeRatio:
@@ -681,9 +681,9 @@ namespace BaseUtil.Net.Unit
 						case UnitType.Decibel:
 							// Log10 of zero gives negative infinity and of a negative ratio gives
 							// NaN; neither case throws.
-							return (20 * Math.Log10(value));
+							return (20 * System.Math.Log10(value));
 						case UnitType.TenthOfDecibel:
-							return (20 * Math.Log10(value) * 10);
+							return (20 * System.Math.Log10(value) * 10);
 					}
 					break;
 			}

@@ -33,9 +33,9 @@ namespace BaseUtil.Net.Value
         internal static bool IsBoundaryLimitValid<T>(T value, bool throwOnSetUnlimited = false)
         {
             // optimization, because of Garbage
-            if (NumericHelper.GetMinimumValueDynamic(value).Equals(uint.MinValue) || 
-                NumericHelper.GetMinimumValueDynamic(value).Equals(ulong.MinValue) || 
-                NumericHelper.GetMinimumValueDynamic(value).Equals(ushort.MinValue))
+            if (NumericHelper.GetMinimumValueDynamic<T>(value).Equals(uint.MinValue) || 
+                NumericHelper.GetMinimumValueDynamic<T>(value).Equals(ulong.MinValue) || 
+                NumericHelper.GetMinimumValueDynamic<T>(value).Equals(ushort.MinValue))
             {
                 return IsValidForDelagated(value);
             }

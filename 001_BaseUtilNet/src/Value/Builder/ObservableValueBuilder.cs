@@ -2,7 +2,6 @@
 
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using BaseUtil.Net.DiagnosticHooking;
 using BaseUtil.Net.Id;
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Unit;

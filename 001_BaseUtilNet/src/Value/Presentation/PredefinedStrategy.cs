@@ -10,7 +10,7 @@ namespace BaseUtil.Net.Value.Presentation
     /// <summary>
     /// Increment strategy over a fixed list of step values, duplicates removed.
     /// </summary>
-    public class PredefinedStrategy<T> : BaseIncrementerStrategy<T> where T : IComparable
+    public class PredefinedStrategy<T> : BaseIncrementerStrategy<T>, IIncrementer<T>, IDisposable where T : IComparable
     {
         private LocalObservableList<T> _incrementsList;
 

@@ -166,7 +166,7 @@ namespace BaseUtil.Net.Value.Presentation
                 throw new ArgumentException("Factors should not be null or empty");
             // Zero counts as invalid here, so every increment ends up strictly positive whenever
             // the resolution is.
-            if (factors.Any(factor => Comparison.IsSmallerThanOrEqual(factor, 0)))
+            if (factors.Any(factor => Math.Comparison.IsSmallerThanOrEqual(factor, 0)))
                 throw new ArgumentException("All factors must be positive non null.");
         }
         #endregion //Factors

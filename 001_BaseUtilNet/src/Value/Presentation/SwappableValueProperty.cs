@@ -6,7 +6,6 @@ using BaseUtil.Net.Collections;
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Utilities;
-using BaseUtil.Net.Value.AccessorDescription;
 using JetBrains.Annotations;
 
 namespace BaseUtil.Net.Value.Presentation

@@ -1,0 +1,50 @@
+namespace BaseUtil.Net.Unit
+{
+	/// <summary>
+	/// Unit of a value. Each member has a category entry in <see cref="UnitUtils"/>.
+	/// None comes first, since default(UnitType) means no unit.
+	/// </summary>
+	public enum UnitType
+	{
+		None,
+		Percent,
+		EncoderTick,
+		StepPerMillimeter,
+		StepPerInch,
+		StepPerMeter,
+		Decibel,
+		TenthOfDecibel,
+		AmplitudeRatio,
+		DecibelPerSecond,
+		DecibelPerMicrosecond,
+		Micrometer,
+		Millimeter,
+		Meter,
+		Inch,
+		TenthOfNanosecond,
+		Nanosecond,
+		Microsecond,
+		Millisecond,
+		Second,
+		InchPerMicrosecond,
+		InchPerSecond,
+		MillimeterPerMicrosecond,
+		MillimeterPerSecond,
+		MeterPerSecond,
+		Millidegree,
+		Degree,
+		Radian,
+		Millihertz,
+		Hertz,
+		Kilohertz,
+		Megahertz,
+		Celsius,
+		Fahrenheit,
+		Kelvin,
+		Voltage,
+		GramPerCubicCentimeter,
+		DecibelPerCentimeterPerMegahertz,
+		DecibelPerMeter,
+		DecibelPerInch,
+	}
+}

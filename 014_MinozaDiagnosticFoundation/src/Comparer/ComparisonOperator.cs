@@ -1,0 +1,12 @@
+namespace Minoza.DiagnosticFoundation.Comparer
+{
+    public enum ComparisonOperator
+    {
+        Equal,
+        NotEqual,
+        SmallerThan,
+        SmallerOrEqualThan,
+        GreaterThan,
+        GreaterOrEqualThan
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Minoza.DiagnosticFoundation
+{
+    public interface IPerformanceMonitor : IDisposable
+    {
+        void Start();
+        void Stop();
+    }
+}

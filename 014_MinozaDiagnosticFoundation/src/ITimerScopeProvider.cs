@@ -1,0 +1,9 @@
+using System;
+
+namespace Minoza.DiagnosticFoundation
+{
+    public interface ITimerScopeProvider
+    {
+        IDisposable GetScope();
+    }
+}

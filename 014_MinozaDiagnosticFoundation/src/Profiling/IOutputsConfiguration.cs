@@ -1,0 +1,7 @@
+namespace Minoza.DiagnosticFoundation.Profiling
+{
+    public interface IOutputsConfiguration
+    {
+        void Validate();
+    }
+}

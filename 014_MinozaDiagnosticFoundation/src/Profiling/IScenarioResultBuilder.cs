@@ -1,0 +1,7 @@
+namespace Minoza.DiagnosticFoundation.Profiling
+{
+    public interface IScenarioResultBuilder
+    {
+        IScenarioResult CreateScenarioResult(IScenario scenario, IResult result);
+    }
+}
