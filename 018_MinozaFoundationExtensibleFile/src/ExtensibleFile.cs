@@ -12,13 +12,15 @@ namespace Minoza.Foundation.ExtensibleFile
   {
     public enum ResizeOption
     {
-      ClearData = 1
+      ClearData = 1,
+      GrowOnly = 2
     };
 
     public enum ExtensibleFileType
     {
       Original = 0,
-      Heap
+      Heap,
+      UserData
     }
 
     private readonly IExtensibleFileImpl _extensibleFileImpl;
@@ -158,13 +160,14 @@ namespace Minoza.Foundation.ExtensibleFile
     {
     }
 
-    public ExtensibleFile(ExtensibleFileType type, ChecksumType fileChecksumType, bool useBackgroundThread)
+    public ExtensibleFile(ExtensibleFileType type, ChecksumType fileChecksumType, bool useBackgroundThread = false)
     {
       switch (type)
       {
         case ExtensibleFileType.Original:
-          // Only the Original type takes the checksum and background-thread settings; Heap ignores
-          // both.
+        case ExtensibleFileType.UserData:
+          // Only the Original and UserData types take the checksum and background-thread settings;
+          // Heap ignores both.
           _extensibleFileImpl = new ExtensibleFile1(fileChecksumType, useBackgroundThread);
           break;
         case ExtensibleFileType.Heap:
@@ -240,6 +243,16 @@ namespace Minoza.Foundation.ExtensibleFile
     public void ReplaceSection(Guid sectionGuid, Int64 newSectionCapacity, Version newHeaderVersion, ResizeOption options = ResizeOption.ClearData)
     {
       _extensibleFileImpl.ReplaceSection(sectionGuid, newSectionCapacity, newHeaderVersion, options);
+    }
+
+    /// <summary>
+    /// Removes the specified section; its room can be taken by AddSection after the next save
+    /// </summary>
+    /// <param name="sectionGuid"></param>
+    /// <exception cref="ArgumentException">If the section does not exist</exception>
+    public void RemoveSection(Guid sectionGuid)
+    {
+      _extensibleFileImpl.RemoveSection(sectionGuid);
     }
 
     /// <summary>

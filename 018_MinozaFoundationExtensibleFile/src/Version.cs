@@ -83,6 +83,7 @@ namespace Minoza.Foundation.ExtensibleFile
        { VersionQualifier.Alpha, "A" },
        { VersionQualifier.Beta, "B" },
        { VersionQualifier.Release, "R" },
+       { VersionQualifier.UM, "UM" },
      };
 
       _optionalAttributesStrings = new Dictionary<VersionOptionalAttribute, string>
@@ -92,7 +93,7 @@ namespace Minoza.Foundation.ExtensibleFile
      };
 
       // One slot for '.' plus the first letter of each qualifier and optional attribute, e.g. 1 +
-      // 4 + 2 = 7 characters.
+      // 5 + 2 = 8 characters.
       _separators = new char[1 + _qualifierStrings.Count + _optionalAttributesStrings.Count];
       var i = 0;
       _separators[i++] = '.';
@@ -153,7 +154,7 @@ namespace Minoza.Foundation.ExtensibleFile
     {
       // Example: "1.2R3T4" gives major 1, minor 2, Release, revision 3, Test, build 4; "1.2R3"
       // leaves the optional part empty.
-      var regex = new Regex("\\A(\\d+)\\.(\\d+)([DABR])(\\d+)([QT]?)(\\d*)\\z");
+      var regex = new Regex("\\A(\\d+)\\.(\\d+)([DABR]|UM)(\\d+)([QT]?)(\\d*)\\z");
       var match = regex.Match(versionString);
 
       if (!match.Success)
