@@ -11,7 +11,7 @@ namespace BaseUtil.Net.Unit
 	public static class UnitUtils
 	{
 		/// <summary>
-		/// Throws NotImplementedException for a unit type missing from the category table, so every
+		/// Throws NotSupportedException for a unit type missing from the category table, so every
 		/// new UnitType needs an entry there.
 		/// </summary>
 		public static UnitCategory GetUnitTypeCategory(UnitType unitType)
@@ -19,7 +19,7 @@ namespace BaseUtil.Net.Unit
 			UnitCategory result = UnitCategory.None;
 			if (!_unitTypeCategories.TryGetValue(unitType, out result))
 			{
-				throw new NotImplementedException(string.Format("Cannot find unit category for {0}.", unitType.ToString()));
+				throw new NotSupportedException(string.Format("Cannot find unit category for {0}.", unitType.ToString()));
 			}
 
 			return result;
@@ -849,7 +849,7 @@ namespace BaseUtil.Net.Unit
 		}
 
 		/// <summary>
-		/// Throws NotImplementedException for any unit that is not a velocity listed in the
+		/// Throws NotSupportedException for any unit that is not a velocity listed in the
 		/// definition table.
 		/// </summary>
 		public static VelocityDefinition GetVelocityInformation(UnitType velocity)
@@ -858,7 +858,7 @@ namespace BaseUtil.Net.Unit
 
 			if (!_velocityDefinitions.TryGetValue(velocity, out result))
 			{
-				throw new NotImplementedException(string.Format("Cannot get velocity information for {0}.", velocity.ToString()));
+				throw new NotSupportedException(string.Format("Cannot get velocity information for {0}.", velocity.ToString()));
 			}
 
 			return result;

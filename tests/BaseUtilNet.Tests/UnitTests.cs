@@ -1,0 +1,30 @@
+using System;
+using BaseUtil.Net.Unit;
+using Xunit;
+
+namespace BaseUtilNet.Tests
+{
+	public class UnitTests
+	{
+		[Fact]
+		public void ConvertsLengthsGainsAndRejectsImpossiblePairs()
+		{
+			Assert.Equal(1.0, UnitUtils.Convert(25.4, UnitType.Millimeter, UnitType.Inch), 5);
+			Assert.Equal(0.393701, new UnitConverter<double>(UnitType.Inch, UnitType.Millimeter).Convert(10), 6);
+			Assert.Equal(1.9953, UnitUtils.Convert(6.0, UnitType.Decibel, UnitType.AmplitudeRatio), 4);
+			Assert.Equal(6.0206, Decibel.CalculateGain(2.0), 4);
+			Assert.Throws<NotSupportedException>(() => UnitUtils.Convert(1.0, UnitType.Millimeter, UnitType.Second));
+		}
+
+		[Fact]
+		public void EveryUnitTypeHasACategoryAndNoneIsTheDefault()
+		{
+			foreach (UnitType unit in Enum.GetValues(typeof(UnitType)))
+			{
+				UnitUtils.GetUnitTypeCategory(unit);
+			}
+
+			Assert.Equal(UnitType.None, default(UnitType));
+		}
+	}
+}
