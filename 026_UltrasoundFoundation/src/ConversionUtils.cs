@@ -19,7 +19,7 @@ namespace UltrasoundFoundation
         /// <para>
         /// Geometric correction (e.g. <see cref="PathCorrectionType.Full"/>) refers to the correction that must be applied
         /// when the beam is moving between two tissue interfaces. Since the beam that is reflected back must traverse the
-        /// space twice, this correction is typically used to create the image. However, <see cref="PathCorrectionType.Single"/>
+        /// space twice, this correction is typically used to create the image. However, <see cref="PathCorrectionType.Half"/>
         /// reflects the correction that must be applied to the value to account for the true distance between the source and
         /// the interfaces (i.e. no return trip).
         /// </para>
@@ -28,13 +28,13 @@ namespace UltrasoundFoundation
         {
             // The factor stays 1.0 when both sides use the same correction.
             double value = 1.0;
-            if (fromCorrection == PathCorrectionType.Full && toCorrection == PathCorrectionType.Single)
+            if (fromCorrection == PathCorrectionType.Full && toCorrection == PathCorrectionType.Half)
             {
                 // A full path covers the distance twice, so halving gives the one-way value. For
                 // example, a 10 mm full path is 5 mm single.
                 value = 0.5;
             }
-            else if (fromCorrection == PathCorrectionType.Single && toCorrection == PathCorrectionType.Full)
+            else if (fromCorrection == PathCorrectionType.Half && toCorrection == PathCorrectionType.Full)
             {
                 // This is the inverse of the case above, so a 5 mm single path is 10 mm full.
                 value = 2.0;
@@ -155,7 +155,7 @@ namespace UltrasoundFoundation
         private static T GetAngleCorrectionFactor<T>(AngleCorrectionType fromCorrection, AngleCorrectionType toCorrection, T angle, UnitType angleUnit)
         {
             // The angle is normalised to radians because Math.Cos expects radians.
-            double angleAsTrig = (dynamic)UnitUtils.Convert(angle, angleUnit, UnitType.Angle_radian);
+            double angleAsTrig = (dynamic)UnitUtils.Convert(angle, angleUnit, UnitType.Radian);
             double value = 1.0;
             if (fromCorrection == AngleCorrectionType.None && toCorrection == AngleCorrectionType.TrueDepth)
             {

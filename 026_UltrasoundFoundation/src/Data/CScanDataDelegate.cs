@@ -133,13 +133,13 @@ namespace UltrasoundFoundation.Data
             // Only these units are accepted. Any other unit throws before a field is set.
             switch (unitType)
             {
-                case UnitType.mm:
-                case UnitType.m:
-                case UnitType.inch:
-                case UnitType.us:
-                case UnitType.dB:
-                case UnitType.percentScreenHeight:
-                case UnitType.cscanCounts:
+                case UnitType.Millimeter:
+                case UnitType.Meter:
+                case UnitType.Inch:
+                case UnitType.Microsecond:
+                case UnitType.Decibel:
+                case UnitType.Percent:
+                case UnitType.None:
                     break;
 
                 default:

@@ -308,7 +308,7 @@ namespace UltrasoundFoundation.Unit
 
         protected void ValidateAngleUnit(UnitType angleUnit)
         {
-            if (UnitUtils.GetUnitTypeCategory(angleUnit) != UnitCategory.Angle)
+            if (UnitUtils.GetUnitTypeCategory(angleUnit) != UnitCategory.AngularMeasure)
             {
                 throw new NotSupportedException($"The angle type {angleUnit} is not a valid angular measure.");
             }

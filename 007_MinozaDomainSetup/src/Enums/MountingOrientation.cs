@@ -1,0 +1,7 @@
+namespace Minoza.Domain.Setup.Enums
+{
+    public enum MountingOrientation
+    {
+        Normal
+    }
+}

@@ -1,0 +1,6 @@
+namespace Minoza.Domain.Setup.Enums
+{
+    public enum TimeReference
+    {
+    }
+}
