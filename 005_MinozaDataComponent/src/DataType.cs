@@ -7,5 +7,6 @@ namespace Minoza.DataComponent
    {
       Amplitude,
       Position,
+      Signed,
    }
 }

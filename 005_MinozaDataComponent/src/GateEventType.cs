@@ -9,6 +9,8 @@ namespace Minoza.DataComponent
       /// Whether the gate event was a threshold crossing or a peak.
       /// </summary>
       Crossing,
-      Peak
+      Peak,
+      Fwp,
+      Absolute
    }
 }

@@ -1,3 +1,5 @@
+using UltrasoundFoundation.Data;
+
 namespace Minoza.DataComponent
 {
    public interface IAScanCollection : IUltrasoundData, IReadOnlyDataCollection<uint, IAScan>, IAScanFastCopiable

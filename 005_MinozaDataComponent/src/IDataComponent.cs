@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Minoza.DataComponent.DeveloperSettings;
 
 namespace Minoza.DataComponent
 {

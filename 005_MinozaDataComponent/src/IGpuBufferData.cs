@@ -1,6 +1,7 @@
 namespace Minoza.DataComponent
 {
     using System.Collections.Generic;
+    using Minoza.DataComponent.GpuBuffer;
 
     public interface IGpuBufferData
     {
@@ -32,8 +33,11 @@ namespace Minoza.DataComponent
         IReadOnlyList<TfmBuffer> TfmEndBuffer { get; }
         IReadOnlyList<TfmBuffer> TfmTopBuffer { get; }
         IReadOnlyList<TfmBuffer> TfmSideBuffer { get; }
+        IReadOnlyList<IReadOnlyList<TfmBuffer>> TfmTopGateBuffers { get; }
+        IReadOnlyList<IReadOnlyList<TfmBuffer>> TfmSideGateBuffers { get; }
         IReadOnlyList<TfmBuffer> TfmAscanBuffer { get; }
         IReadOnlyList<AscanBuffer> BscanBuffer { get; }
+        IReadOnlyList<AscanBuffer> BscanMerged { get; }
         IReadOnlyList<AscanBuffer> SscanBuffer { get; }
         IReadOnlyList<CscanBuffer> CscanBufferView1 { get; }
         IReadOnlyList<CscanBuffer> CscanBufferView2 { get; }

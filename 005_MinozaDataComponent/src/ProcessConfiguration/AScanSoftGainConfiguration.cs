@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using WinUtil.Net.Serialization;
 using WinUtil.Net.Threading;
 using Minoza.DataComponent.ProcessConfiguration.Shared;
-using Minoza.DataComponent.Shared;
 
 namespace Minoza.DataComponent.ProcessConfiguration
 {

@@ -18,7 +18,7 @@ namespace Minoza.DataComponent.ProcessConfiguration
         /// Backing store for AutoResetRatio; its ValueChanged is what AutoSamplingRatioChanged
         /// subscribers are attached to.
         /// </summary>
-        private readonly Shared.ISharedProperty<double> _autoResetRatio;
+        private readonly ISharedProperty<double> _autoResetRatio;
 
         /// <summary>
         /// Shared so that a MemberwiseClone of a derived config keeps the same action, and a clear

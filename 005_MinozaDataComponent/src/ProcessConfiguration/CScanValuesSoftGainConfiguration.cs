@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Minoza.DataComponent.ProcessConfiguration.Shared;
-using Minoza.DataComponent.Shared;
 using WinUtil.Net.Serialization;
 using WinUtil.Net.Threading;
 

@@ -53,7 +53,7 @@ namespace Minoza.DataComponent.ProcessConfiguration
             return new SerializableDescription(TypeName, properties, null);
          }
 
-         return new SerializableDescription(TypeName, properties: null, null);
+         return new SerializableDescription(TypeName, null, null);
       }
 
       #endregion

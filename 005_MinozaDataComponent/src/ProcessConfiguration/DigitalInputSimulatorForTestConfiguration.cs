@@ -22,7 +22,7 @@ namespace Minoza.DataComponent.ProcessConfiguration
         /// <summary>
         /// Not included in GetDescription, and shared by reference after Clone.
         /// </summary>
-        public IScanDeckEmulator ScanDeckEmulator
+        public IHydraScanDeckEmulator ScanDeckEmulator
         {
             get; set;
         }

@@ -13,7 +13,7 @@ namespace Minoza.DataComponent.ProcessConfiguration
         /// <summary>
         /// Used for testing purpose only.
         /// </summary>
-        public IScanDeckEmulator ScanDeckEmulator { get; set; }
+        public IHydraScanDeckEmulator ScanDeckEmulator { get; set; }
 
         public HydroFormConfiguration()
         {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Minoza.DataComponent.Shared;
 using WinUtil.Net.Serialization;
 using WinUtil.Net.Threading;
 

@@ -248,7 +248,7 @@ namespace Minoza.DataComponent.ProcessConfiguration
                 throw new ArgumentException( $"Position unit must be in {PositionUnitType.PatchIndex}" );
             }
 
-            if ( minimumPosition.Dimension == PositionDimensional.None || maximumPosition.Dimension == PositionDimensional.None )
+            if ( minimumPosition.Dimension == PositionDimension.Empty || maximumPosition.Dimension == PositionDimension.Empty )
             {
                 throw new ArgumentException( $"Position can not be empty" );
             }

@@ -59,13 +59,13 @@ namespace Minoza.DataComponent.ProcessConfiguration
          // below.
          if (DeadEndOutput)
          {
-            return new SerializableDescription(typeName, properties: null, containedObjects: null);
+            return new SerializableDescription(typeName, null, null);
          }
          else
          {
             ISerializableDescription containedObject = DataDestination.GetDescription();
             ISerializableDescription[] containedObjects = new ISerializableDescription[] { containedObject };
-            return new SerializableDescription(typeName, properties: null, containedObjects);
+            return new SerializableDescription(typeName, null, containedObjects);
          }
       }
 

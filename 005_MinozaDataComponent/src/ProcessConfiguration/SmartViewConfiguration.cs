@@ -1,4 +1,3 @@
-using Minoza.DataComponent.Shared;
 using WinUtil.Net.Serialization;
 
 namespace Minoza.DataComponent.ProcessConfiguration

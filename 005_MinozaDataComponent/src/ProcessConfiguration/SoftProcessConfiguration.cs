@@ -1,4 +1,5 @@
 using Minoza.DataComponent.RawData;
+using Minoza.DataComponent.ProcessConfiguration.Shared;
 using System;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using BaseUtil.Net.Log;
 using System;
 using System.Collections.Generic;
 

@@ -141,9 +141,9 @@ namespace Minoza.DataLayerToolbox.GpuBufferAllocator
                            .Add(AllocateOneCscanBuffer(group.AscanCount * cycleCountInBunch));
                 returnedVal.CscanBufferView2
                            .Add(AllocateOneCscanBuffer(group.AscanCount * cycleCountInBunch));
-                // One clear-request slot per group, starting as Empty, kept aligned with the
+                // One clear-request slot per group, starting as None, kept aligned with the
                 // buffer lists.
-                returnedVal.ClearRequest.Add(GpuDataType.Empty);
+                returnedVal.ClearRequest.Add(GpuDataType.None);
             }
 
             return returnedVal;

@@ -115,7 +115,7 @@ namespace Minoza.DataLayerToolbox.GpuBufferAllocator
         /// </summary>
         public void Recycle()
         {
-            DataSourceMode = DataSourceMode.None;
+            DataSourceMode = DataSourceMode.Unknown;
 
             foreach (var tfmBuffer in TfmEndBuffer)
             {
@@ -185,7 +185,7 @@ namespace Minoza.DataLayerToolbox.GpuBufferAllocator
 
             for (int i = 0; i < ClearRequest.Count; i++)
             {
-                ClearRequest[i] = GpuDataType.Empty;
+                ClearRequest[i] = GpuDataType.None;
             }
 
             // The counts are used as fill lengths before they are reset, so this order has to be

@@ -55,7 +55,7 @@ namespace Minoza.DataLayerToolbox.RawCycleData
 			/// Sums only the first descriptor of each zone, so every zone must hold at least one
 			/// entry. An empty list gives 0.
 			/// </summary>
-			public static int TotalPointCapacity(IReadOnlyList<IMemoryZone<AscanDescriptor>> discreteZones)
+			public static int TotalPointCapacity(IReadOnlyList<IMemoryZone<DataComponent.RawData.AscanDescriptor>> discreteZones)
 			{
 				int capacity = 0;
 				for (int i = 0; i < discreteZones.Count; i++)
@@ -69,7 +69,7 @@ namespace Minoza.DataLayerToolbox.RawCycleData
 			/// <summary>
 			/// Same sum over TFM columns; with the fixed 64 points, three zones give 192.
 			/// </summary>
-			public static int TotalPointCapacity(IReadOnlyList<IMemoryZone<TfmColumnDescriptor>> discreteZones)
+			public static int TotalPointCapacity(IReadOnlyList<IMemoryZone<DataComponent.RawData.TfmColumnDescriptor>> discreteZones)
 			{
 				int capacity = 0;
 				for (int i = 0; i < discreteZones.Count; i++)
@@ -129,7 +129,7 @@ namespace Minoza.DataLayerToolbox.RawCycleData
 				public const int AmplitudeSampleMin = -98;
 				public const int AmplitudeSampleMax = 98;
 				public const UInt16 GateReference = 2;
-				public const GateEventType gateEventType = GateEventType.PeakEvent;
+				public const GateEventType gateEventType = GateEventType.Peak;
 
 				public static DataComponent.RawData.CscanDescriptor Value(uint contextId, uint gateId)
 				{

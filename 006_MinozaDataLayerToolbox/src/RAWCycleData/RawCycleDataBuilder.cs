@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BaseUtil.Net.MemoryZone;
-using BaseUtil.Net.RandomGenerator;
 using Minoza.DataComponent;
 using Minoza.DataComponent.RawData;
 using Minoza.DataLayerToolbox.RAWCycleData.File;
@@ -170,7 +169,7 @@ namespace Minoza.DataLayerToolbox.RawCycleData
             int lastEncoderId = firstEncoderId + encoderCount - 1;
             for (int encoderId = firstEncoderId; encoderId <= lastEncoderId; encoderId++)
             {
-                var encoderDescriptor = allocator.EncodersDescriptorAllocator.Allocate(1);
+                var encoderDescriptor = allocator.EncodersDescriptorAllocator.Allocate(1, 1);
                 encoderDescriptor[0] = new EncodersDescriptor
                 {
                     EncoderId = (uint) encoderId
@@ -233,7 +232,7 @@ namespace Minoza.DataLayerToolbox.RawCycleData
                             AmplitudeSampleMin = Int16.MinValue,
                             AmplitudeSampleMax = Int16.MaxValue,
                             GateReference = (ushort) 0xFFFF,
-                            SynchroGateEventType = GateEventType.RisingEdge
+                            SynchroGateEventType = GateEventType.Crossing
                         };
 
                         descriptor.CscanDescriptors.Add(cscanDescriptor);

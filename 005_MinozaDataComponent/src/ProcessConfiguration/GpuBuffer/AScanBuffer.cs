@@ -2,6 +2,7 @@ using System;
 using Minoza.DataComponent.ProcessConfiguration.GpuBuffer;
 using System.Collections.Generic;
 using System.Linq;
+using Minoza.DataComponent.ProcessConfiguration.Shared;
 
 namespace Minoza.DataComponent.ProcessConfiguration.GpuBuffer
 {

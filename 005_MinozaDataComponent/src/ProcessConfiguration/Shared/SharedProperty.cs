@@ -26,12 +26,12 @@ namespace Minoza.DataComponent.ProcessConfiguration.Shared
         /// Initializes a new instance of the <see cref="SharedProperty{TValue}"/>
         /// class.
         /// </summary>
-        /// <param name="v">Value.</param>
-        public SharedProperty(TValue v)
+        /// <param name="defaultValue">Value.</param>
+        public SharedProperty(TValue defaultValue)
             : this()
         {
             // Listeners cannot be attached yet, so this first set raises no event.
-            Value = v;
+            Value = defaultValue;
         }
 
         #region Methods

@@ -1,4 +1,4 @@
-namespace Minoza.DataLayerToolbox.RawCycleData
+namespace Minoza.DataComponent.RawData
 {
     /// <summary>
     /// A processizable group 
