@@ -1,4 +1,3 @@
-using Minoza.Model.Setup.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;

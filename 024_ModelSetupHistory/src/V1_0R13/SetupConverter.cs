@@ -1,5 +1,5 @@
 using System;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 using ModelSetupHistory.V1_0R12.Setup;
 
 namespace ModelSetupHistory.V1_0R13

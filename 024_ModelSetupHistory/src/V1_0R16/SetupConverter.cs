@@ -1,5 +1,5 @@
 using System;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 using ModelSetupHistory.V1_0R15;
 using ModelSetupHistory.V1_0R16;
 using ModelSetupHistory.V1_0R16.Setup;

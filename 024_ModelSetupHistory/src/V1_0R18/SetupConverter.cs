@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using ModelSetupHistory.V1_0R18.Setup;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 namespace ModelSetupHistory.V1_0R18
 {

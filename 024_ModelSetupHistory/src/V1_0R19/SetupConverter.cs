@@ -1,6 +1,6 @@
 namespace ModelSetupHistory.V1_0R19
 {
-	using Minoza.SetupHistoryConverter.ReflectionConverter;
+	using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 	using Setup;
 

@@ -1,5 +1,5 @@
 using System;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 using SetupEnums = ModelSetupHistory.V1_0R22.Setup.Enums;
 using V1_0R21 = ModelSetupHistory.V1_0R21;
 using URLSetup = ModelSetupHistory.V1_0R22.Setup;

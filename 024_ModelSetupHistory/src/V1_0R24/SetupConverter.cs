@@ -1,4 +1,4 @@
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 using GeneralDisplaySetupV1_0R23 = ModelSetupHistory.V1_0R23.Setup.GeneralDisplaySetup;
 using PalettesSetupV1_0R23 = ModelSetupHistory.V1_0R23.Setup.PalettesSetup;
 using GeneralDisplaySetupV1_0R24 = ModelSetupHistory.V1_0R24.Setup.GeneralDisplaySetup;

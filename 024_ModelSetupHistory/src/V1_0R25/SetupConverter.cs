@@ -1,6 +1,6 @@
 using System;
 using ModelSetupHistory.V1_0R25.Setup;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 namespace ModelSetupHistory.V1_0R25
 {

@@ -1,7 +1,7 @@
 using V1_0R26Enums = ModelSetupHistory.V1_0R26.Setup.Enums;
 using ModelSetupHistory.V1_0R27.Setup;
 using ModelSetupHistory.V1_0R27.Setup.Enums;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 using V1_0R25 = ModelSetupHistory.V1_0R26;
 
 namespace ModelSetupHistory.V1_0R27

@@ -1,6 +1,6 @@
 using System;
-using BaseUtil.Aop.Attributes;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using System.Diagnostics.CodeAnalysis;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 namespace ModelSetupHistory.V1_0R30
 {

@@ -1,4 +1,4 @@
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 using System;
 using System.Collections.Generic;
 using ModelSetupHistory.V1_0R31.Setup;

@@ -1,10 +1,7 @@
-using ModelSetupHistory.V1_0R32.Setup.CustomApplications;
 using ModelSetupHistory.V1_0R32.Setup.Layout;
 using ModelSetupHistory.V1_0R32.Setup.Layout.Scan.Configuration;
 using ModelSetupHistory.V1_0R32.Setup.Layout.Scan.Descriptors;
-using ModelSetupHistory.V1_0R32.Setup.Validation;
-using ModelSetupHistory.V1_0R33.Setup.CustomApplications;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 namespace ModelSetupHistory.V1_0R33
 {

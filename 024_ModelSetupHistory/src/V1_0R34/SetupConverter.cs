@@ -1,6 +1,6 @@
 using System.Linq;
 
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 using V33 = ModelSetupHistory.V1_0R33.Setup;
 using V34 = ModelSetupHistory.V1_0R34.Setup;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ModelSetupHistory.V1_0R10.Setup.Version;
+using static ModelSetupHistory.V1_0R10.Setup.Version;
 using System.Xml.Serialization;
 
 namespace ModelSetupHistory.V1_0R10.Setup

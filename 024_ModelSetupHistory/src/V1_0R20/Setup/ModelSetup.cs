@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using ModelSetupHistory.V1_0R20.Setup.Version;
+using static ModelSetupHistory.V1_0R20.Setup.Version;
 
 namespace ModelSetupHistory.V1_0R20.Setup
 {
@@ -16,7 +16,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
         /// <summary>
         /// The setup version this model describes: 1.0, build type R, build 20.
         /// </summary>
-        public static readonly global::ModelSetupHistory.V1_0R20.Setup.Version.Version CurrentVersion = new global::ModelSetupHistory.V1_0R20.Setup.Version.Version()
+        public static readonly global::ModelSetupHistory.V1_0R20.Setup.Version CurrentVersion = new global::ModelSetupHistory.V1_0R20.Setup.Version()
         {
             Major = 1,
             Minor = 0,
@@ -34,11 +34,11 @@ namespace ModelSetupHistory.V1_0R20.Setup
         /// Every new instance points at the same static CurrentVersion object. Assign a new Version
         /// rather than editing this one's fields, or CurrentVersion changes too.
         /// </summary>
-        public global::ModelSetupHistory.V1_0R20.Setup.Version.Version Version = CurrentVersion;
+        public global::ModelSetupHistory.V1_0R20.Setup.Version Version = CurrentVersion;
         public CursorsSetup Cursors = new CursorsSetup();
         public GeneralDisplaySetup GeneralDisplay = new GeneralDisplaySetup();
         public AscanSetup Ascan = new AscanSetup();
-        public global::ModelSetupHistory.V1_0R20.Setup.Version.Version CreationVersion;
+        public global::ModelSetupHistory.V1_0R20.Setup.Version CreationVersion;
         public SoftwareInformationSetup SoftwareInformation = new SoftwareInformationSetup();
         public HardwareInformationSetup HardwareInformation = new HardwareInformationSetup();
         public GroupsSetup GroupSetups = new GroupsSetup();

@@ -10,8 +10,8 @@ namespace ModelSetupHistory.V1_0R28.Setup
     /// </summary>
     public class PaletteSetup : IEquatable<PaletteSetup>
     {
-        public List<string> MainColors { get; set; } = new List<string>();
-        public List<string> SpecialColors { get; set; } = new List<string>();
+        public List<string> MainColors = new List<string>();
+        public List<string> SpecialColors = new List<string>();
 
         /// <inheritdoc />
         public bool Equals(PaletteSetup other)

@@ -8,9 +8,9 @@ namespace ModelSetupHistory.V1_0R28.Setup
     /// </summary>
     public class PaletteZoomSetup
     {
-        public PaletteType PaletteType { get; set; }
-        public double Zoom { get; set; }
-        public double Pan { get; set; }
+        public PaletteType PaletteType;
+        public double Zoom;
+        public double Pan;
 
         /// <summary>
         ///     Clone the <see cref="PaletteZoomSetup" />

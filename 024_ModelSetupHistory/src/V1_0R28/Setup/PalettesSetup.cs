@@ -10,13 +10,13 @@ namespace ModelSetupHistory.V1_0R28.Setup
     /// </summary>
     public class PalettesSetup : IEquatable<PalettesSetup>
     {
-        public List<PaletteSetup> AmplitudePalettes { get; set; } = new List<PaletteSetup>();
-        public List<PaletteSetup> PositionPalettes { get; set; } = new List<PaletteSetup>();
-        public List<PaletteSetup> TofdPalettes { get; set; } = new List<PaletteSetup>();
-        public List<PaletteSetup> TFMZoneOfInfluencePalettes { get; set; } = new List<PaletteSetup>();
-        public List<PaletteSetup> TFMAmplitudePalettes { get; set; } = new List<PaletteSetup>();
-        public List<PaletteSetup> TfmPhaseCoherencePalettes { get; set; } = new List<PaletteSetup>();
-        public List<PaletteSetup> CouplingCheckPalettes { get; set; } = new List<PaletteSetup>();
+        public List<PaletteSetup> AmplitudePalettes = new List<PaletteSetup>();
+        public List<PaletteSetup> PositionPalettes = new List<PaletteSetup>();
+        public List<PaletteSetup> TofdPalettes = new List<PaletteSetup>();
+        public List<PaletteSetup> TFMZoneOfInfluencePalettes = new List<PaletteSetup>();
+        public List<PaletteSetup> TFMAmplitudePalettes = new List<PaletteSetup>();
+        public List<PaletteSetup> TfmPhaseCoherencePalettes = new List<PaletteSetup>();
+        public List<PaletteSetup> CouplingCheckPalettes = new List<PaletteSetup>();
 
         /// <inheritdoc />
         public bool Equals(PalettesSetup other)

@@ -9,9 +9,9 @@ namespace ModelSetupHistory.V1_0R28.Setup
     /// </summary>
     public class PositionSetup : IEquatable<PositionSetup>
     {
-        public double Value { get; set; }
-        public PositionType Type { get; set; }
-        public AxisType ReferenceAxisType { get; set; }
+        public double Value;
+        public PositionType Type;
+        public AxisType ReferenceAxisType;
 
         /// <inheritdoc />
         public bool Equals(PositionSetup other)

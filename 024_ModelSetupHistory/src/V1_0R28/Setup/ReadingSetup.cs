@@ -10,8 +10,8 @@ namespace ModelSetupHistory.V1_0R28.Setup
     /// </summary>
     public class ReadingSetup : IEquatable<ReadingSetup>
     {
-        public List<List<ReadingType>> Readings { get; set; } = new List<List<ReadingType>>();
-        public int ReadingListId { get; set; }
+        public List<List<ReadingType>> Readings = new List<List<ReadingType>>();
+        public int ReadingListId;
 
         /// <inheritdoc />
         public bool Equals(ReadingSetup other)

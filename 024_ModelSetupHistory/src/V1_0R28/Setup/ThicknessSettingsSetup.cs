@@ -8,9 +8,9 @@ namespace ModelSetupHistory.V1_0R28.Setup
     /// </summary>
     public class ThicknessSettingsSetup
     {
-        public double MinimumThickness { get; set; }
-        public double MaximumThickness { get; set; }
-        public ThicknessSourceSetup ThicknessSource { get; set; }
+        public double MinimumThickness;
+        public double MaximumThickness;
+        public ThicknessSourceSetup ThicknessSource;
 
         /// <inheritdoc />
         public bool Equals(ThicknessSettingsSetup other)

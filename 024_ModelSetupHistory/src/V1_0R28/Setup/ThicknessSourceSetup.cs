@@ -8,17 +8,17 @@ namespace ModelSetupHistory.V1_0R28.Setup
     /// </summary>
     public class ThicknessSourceSetup
     {
-        public GateID? FirstGateId { get; set; }
+        public GateID? FirstGateId;
 
-        public GateEventType? FirstEventType { get; set; }
+        public GateEventType? FirstEventType;
 
-        public GatePeakType? FirstPeakType { get; set; }
+        public GatePeakType? FirstPeakType;
 
-        public GateID? SecondGateId { get; set; }
+        public GateID? SecondGateId;
 
-        public GatePeakType? SecondPeakType { get; set; }
+        public GatePeakType? SecondPeakType;
 
-        public GateEventType? SecondEventType { get; set; }
+        public GateEventType? SecondEventType;
 
         /// <inheritdoc />
         public bool Equals(ThicknessSourceSetup other)

@@ -1,12 +1,9 @@
-using BaseUtil.Constants;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using BaseUtil.Net.Collections;
 using ModelSetupHistory.V1_0R29.Setup.Enums;
 using ModelSetupHistory.V1_0R29.Setup.Layout;
-using BaseUtil.Net.Math;
-using BaseUtil.Net.PropertyBinding;
 
 namespace ModelSetupHistory.V1_0R29.Setup
 {

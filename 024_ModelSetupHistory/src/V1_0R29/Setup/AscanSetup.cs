@@ -1,4 +1,3 @@
-using BaseUtil.Net.PropertyBinding;
 using ModelSetupHistory.V1_0R29.Setup.Enums;
 using System;
 

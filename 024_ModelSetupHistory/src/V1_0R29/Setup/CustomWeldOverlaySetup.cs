@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using BaseUtil.Net.Math;
-using BaseUtil.Net.PropertyBinding;
 
 namespace ModelSetupHistory.V1_0R29.Setup
 {
@@ -157,7 +156,7 @@ namespace ModelSetupHistory.V1_0R29.Setup
                             }
                             return IsCircle == other.IsCircle;
                         }
-                        return Radius.AreApproximatelyEqual(other.Radius);
+                        return Comparison.AreApproximatelyEqual(Radius, other.Radius);
                     }
                     return Center.Equals(other.Center);
                 }

@@ -1,6 +1,5 @@
 using BaseUtil.Net.Math;
 using System;
-using BaseUtil.Constants;
 
 namespace ModelSetupHistory.V1_0R29.Setup
 {

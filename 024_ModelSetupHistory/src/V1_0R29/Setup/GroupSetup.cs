@@ -1,6 +1,5 @@
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Math;
-using BaseUtil.Net.PropertyBinding;
 using ModelSetupHistory.V1_0R29.Setup.Enums;
 using System;
 using System.Collections.Generic;

@@ -52,46 +52,4 @@ namespace ModelSetupHistory.V1_0R32.Setup
 
         #endregion
     }
-
-    public partial class SingleElementConnectorSetup
-    {
-        #region Equals
-
-        public bool Equals(SingleElementConnectorSetup other)
-        {
-            if (other == null)
-            {
-                return false;
-            }
-
-            if (ReferenceEquals(this, other))
-            {
-                return true;
-            }
-
-			return ConnectorType == other.ConnectorType
-				&& SpecialConnectorDescription == other.SpecialConnectorDescription;
-        }
-
-        public override bool Equals(object other)
-        {
-            return Equals(other as SingleElementConnectorSetup);
-        }
-
-        public override int GetHashCode()
-        {
-            return base.GetHashCode();
-        }
-
-        public SingleElementConnectorSetup Clone()
-        {
-            return new SingleElementConnectorSetup
-            {
-                ConnectorType = ConnectorType,
-                SpecialConnectorDescription = SpecialConnectorDescription
-            };
-        }
-        #endregion
-    }
-
 }

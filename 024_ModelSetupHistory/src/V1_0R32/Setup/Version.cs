@@ -1,4 +1,3 @@
-using BaseUtil.Net.Messages;
 
 namespace ModelSetupHistory.V1_0R32.Setup
 {

@@ -1,4 +1,3 @@
-using BaseUtil.Net.Logs;
 using BaseUtil.Net.Math;
 using ModelSetupHistory.V1_0R33.Setup.Enums;
 using ModelSetupHistory.V1_0R33.Setup.Layout.Scan.Descriptors;

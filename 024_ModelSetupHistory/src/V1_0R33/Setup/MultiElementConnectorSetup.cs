@@ -1,4 +1,3 @@
-using BaseUtil.Net.Logs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,7 +5,7 @@ using BaseUtil.Net.Math;
 using ModelSetupHistory.V1_0R33.Setup.Enums;
 using ModelSetupHistory.V1_0R33.Setup.Layout;
 using BaseUtil.Net.Value.Presentation;
-using Color = SetupHistoryConverter.Color;
+using Color = BaseUtil.Net.Value.Presentation.Color;
 using LayoutDisposition = ModelSetupHistory.V1_0R33.Setup.Layout.LayoutDisposition;
 
 namespace ModelSetupHistory.V1_0R33.Setup

@@ -1,6 +1,6 @@
 using System;
 
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 namespace ModelSetupHistory.V1_0R35.Setup
 {

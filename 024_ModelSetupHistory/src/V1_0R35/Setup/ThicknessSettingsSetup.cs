@@ -2,7 +2,7 @@ using System;
 
 using BaseUtil.Net.Math;
 
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 namespace ModelSetupHistory.V1_0R35.Setup
 {

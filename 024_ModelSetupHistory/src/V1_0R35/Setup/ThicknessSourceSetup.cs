@@ -1,6 +1,6 @@
 using System;
 
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 using ModelSetupHistory.V1_0R35.Setup.Enums;
 

@@ -1,5 +1,4 @@
 using System;
-using BaseUtil.Net.Value.Generic;
 
 namespace ModelSetupHistory.V1_0R14.Setup.Layout
 {

@@ -1,0 +1,11 @@
+namespace Minoza.Model.Setup.Enums {
+  /// <summary>
+  /// Unknown is 0 and the default value; MXU is 1, ScanPlanApp 3.
+  /// </summary>
+  public enum ApplicationType {
+    Unknown,
+    MXU,
+    OmniPC,
+    ScanPlanApp,
+  }
+}

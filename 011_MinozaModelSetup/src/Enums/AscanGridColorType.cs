@@ -1,0 +1,12 @@
+namespace Minoza.Model.Setup.Enums {
+  /// <summary>
+  /// Blue is 0, so an unset grid colour reads as Blue, not Black.
+  /// </summary>
+  public enum AscanGridColorType {
+    Blue,
+    Green,
+    Red,
+    Yellow,
+    Black
+  }
+}

@@ -1,0 +1,9 @@
+namespace Minoza.Model.Setup.Enums {
+  /// <summary>
+  /// Individual is 0 and the default; Paired is 1.
+  /// </summary>
+  public enum CursorMovingMode {
+    Individual,
+    Paired
+  }
+}

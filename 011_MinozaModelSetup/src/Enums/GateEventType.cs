@@ -1,0 +1,9 @@
+namespace Minoza.Model.Setup.Enums {
+  /// <summary>
+  /// Crossing is 0 and the default; Peak is 1.
+  /// </summary>
+  public enum GateEventType {
+    Crossing,
+    Peak
+  }
+}

@@ -1,0 +1,7 @@
+namespace Minoza.Model.Setup.Enums {
+  public enum GateID {
+    I,
+    A,
+    B
+  }
+}

@@ -1,0 +1,9 @@
+namespace Minoza.Model.Setup.Enums {
+  /// <summary>
+  /// Highest is 0, so an unset peak mode reads as Highest, not First.
+  /// </summary>
+  public enum GatePeakType {
+    Highest,
+    First
+  }
+}

@@ -1,0 +1,9 @@
+namespace Minoza.Model.Setup.Enums {
+  /// <summary>
+  /// NormalScreen is 0, so an unset mode reads as NormalScreen.
+  /// </summary>
+  public enum LayoutScreenMode {
+    NormalScreen,
+    FullScreen
+  }
+}

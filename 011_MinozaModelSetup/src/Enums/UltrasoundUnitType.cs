@@ -1,0 +1,11 @@
+namespace Minoza.Model.Setup.Enums
+{
+    /// <summary>
+    /// Zero is Time, so an unset unit type defaults to time.
+    /// </summary>
+    public enum UltrasoundUnitType
+    {
+        Time = 0,
+        Distance = 1,
+    }
+}

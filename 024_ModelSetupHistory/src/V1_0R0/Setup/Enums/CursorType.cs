@@ -1,0 +1,9 @@
+namespace ModelSetupHistory.V1_0R0.Setup.Enums
+{
+    public enum CursorType
+    {
+        Reference,
+        Measure,
+        Data,
+    }
+}

@@ -1,0 +1,15 @@
+using Minoza.SetupHistoryConverter;
+
+namespace ModelSetupHistory.V1_0R12
+{
+    /// <summary>
+    /// Upgrades a V1_0R11 setup to V1_0R12 by handing it to OldSetupConverter.
+    /// </summary>
+    internal static class SetupConverter
+    {
+        public static Setup.ModelSetup Convert(V1_0R11.Setup.ModelSetup source, ReflectionConverter.AutomaticConvertHandler automaticConvert)
+        {
+            return OldSetupConverter.Convert(source);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ModelSetupHistory.V1_0R16.Setup.Enums
+{
+    public enum UltrasoundUnitType
+    {
+        Time,
+        Distance
+    }
+}

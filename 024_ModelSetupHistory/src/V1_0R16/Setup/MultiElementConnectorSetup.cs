@@ -1,0 +1,43 @@
+namespace ModelSetupHistory.V1_0R16.Setup
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+
+    /// <summary>
+    /// Multi-element probe assemblies of the instrument. Comparison goes through the typed Equals,
+    /// since no IEquatable interface is declared.
+    /// </summary>
+    public class MultiElementConnectorSetup {
+        ///<summary>Multi-element scan and index probes settings of current instrument</summary>
+        public List<ProbeAssemblySetup> ProbeAssembliesSetup;
+
+        public bool Equals(MultiElementConnectorSetup other) {
+            if (other == null) {
+                return false;
+            }
+            if (ReferenceEquals(this, other)) {
+                return true;
+            }
+
+            // Probe assemblies must match in the same order. Both lists must be non-null, or
+            // SequenceEqual throws ArgumentNullException.
+            return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+        }
+
+        public override bool Equals(object other) => Equals(other as MultiElementConnectorSetup);
+
+        public override int GetHashCode() => base.GetHashCode();
+
+        /// <summary>
+        /// Each probe assembly is cloned, so the copy shares no ProbeAssemblySetup with the
+        /// original.
+        /// </summary>
+        public MultiElementConnectorSetup Clone()
+                            => new MultiElementConnectorSetup {
+                                                                  ProbeAssembliesSetup =
+                                                                      ProbeAssembliesSetup.Select(item => item.Clone())
+                                                                                          .ToList()
+                                                              };
+    }
+}

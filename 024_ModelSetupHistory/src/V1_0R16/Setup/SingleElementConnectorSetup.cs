@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R16.Setup
+{
+    /// <summary>
+    /// ProbeAssembliesSetup has no initializer and must be set before Equals or Clone, which both
+    /// enumerate it.
+    /// </summary>
+    public class SingleElementConnectorSetup
+    {
+        public List<ProbeAssemblySetup> ProbeAssembliesSetup;
+
+        public bool Equals(SingleElementConnectorSetup? other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // ProbeAssemblySetup is not IEquatable, so SequenceEqual reaches its typed Equals
+            // through the Equals(object) override. Order matters.
+            return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+        }
+
+        public override bool Equals(object? other)
+        {
+            return Equals(other as SingleElementConnectorSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public SingleElementConnectorSetup Clone()
+        {
+            return new SingleElementConnectorSetup()
+            {
+                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+            };
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ModelSetupHistory.V1_0R17.Setup.Enums
+{
+    public enum LayoutGroupMode
+    {
+        Single,
+        Multiple,
+    }
+}

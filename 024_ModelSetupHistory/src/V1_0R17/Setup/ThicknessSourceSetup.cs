@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ModelSetupHistory.V1_0R17.Setup.Enums;
+using BaseMath = BaseUtil.Net.Math;
+
+namespace ModelSetupHistory.V1_0R17.Setup
+{
+    public class ThicknessSourceSetup
+    {
+        #region Public Fields
+        /// <summary>
+        /// Each field is nullable, and null means that part is not set.
+        /// </summary>
+        public GateID? FirstGateId;
+        public GateEventType? FirstEventType;
+        public GatePeakType? FirstPeakType;
+
+        public GateID? SecondGateId;
+        public GateEventType? SecondEventType;
+        public GatePeakType? SecondPeakType;
+        #endregion
+
+        public bool Equals(ThicknessSourceSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+            
+            // Lifted == on nullables: two nulls are equal, while null against a value is not.
+            return
+                FirstGateId == other.FirstGateId &&
+                FirstEventType == other.FirstEventType &&
+                FirstPeakType == other.FirstPeakType &&
+                SecondGateId == other.SecondGateId &&
+                SecondPeakType == other.SecondPeakType &&
+                SecondEventType == other.SecondEventType;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as ThicknessSourceSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        /// <summary>
+        /// Deep copy this object.
+        /// </summary>
+        /// <returns>Cloned copy.</returns>
+        public ThicknessSourceSetup Clone()
+        {
+            return new ThicknessSourceSetup
+            {
+                FirstGateId = FirstGateId, 
+                FirstEventType = FirstEventType,
+                FirstPeakType = FirstPeakType,
+                SecondGateId = SecondGateId,
+                SecondPeakType = SecondPeakType,
+                SecondEventType = SecondEventType
+            };
+        }
+    }
+}

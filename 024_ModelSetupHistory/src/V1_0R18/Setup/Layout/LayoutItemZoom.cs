@@ -1,0 +1,13 @@
+using ModelSetupHistory.V1_0R18.Setup.Enums;
+using BaseUtil.Net.Value.Presentation;
+
+namespace ModelSetupHistory.V1_0R18.Setup.Layout
+{
+    public class LayoutItemZoom
+    {
+        public bool Show;
+        public bool Enable;
+        public double Start;
+        public double Ratio;
+    }
+}

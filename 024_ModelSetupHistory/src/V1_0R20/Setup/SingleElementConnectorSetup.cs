@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R20.Setup
+{
+    public class SingleElementConnectorSetup
+    {
+        #region Fields
+
+        /// <summary>
+        /// This has no initializer, so it is null until assigned or deserialized. Equals and Clone
+        /// both dereference it.
+        /// </summary>
+        public List<ProbeAssemblySetup> ProbeAssembliesSetup;
+
+        #endregion Fields
+
+        public bool Equals(SingleElementConnectorSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Order-sensitive: the same assemblies in another order compare unequal.
+            return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as SingleElementConnectorSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        /// <summary>
+        /// Deep copy this object.
+        /// </summary>
+        /// <returns>Cloned copy.</returns>
+        public SingleElementConnectorSetup Clone()
+        {
+            return new SingleElementConnectorSetup
+            {
+                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+            };
+        }
+    }
+}

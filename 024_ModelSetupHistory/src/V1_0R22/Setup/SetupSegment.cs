@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Collections;
+using BaseUtil.Net.Math;
+
+namespace ModelSetupHistory.V1_0R22.Setup
+{
+    using ModelSetupHistory.V1_0R22.Setup.Enums;
+
+    public class SetupSegment : IEquatable<SetupSegment>
+    {
+        public SetupPoint FirstPoint;
+        public SetupPoint SecondPoint;
+        public SetupPoint Center;
+        public double? Radius;
+        public bool? IsCircle;
+
+        public bool Equals(SetupSegment other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+            if (other.GetType() != GetType())
+            {
+                return false;
+            }
+
+            // Each optional member must be present on both sides or absent on both. Any mismatch
+            // in presence makes the segments unequal.
+            if (FirstPoint == null && other.FirstPoint != null)
+                return false;
+
+            if (other.FirstPoint == null && FirstPoint != null)
+                return false;
+
+            if (SecondPoint == null && other.SecondPoint != null)
+                return false;
+
+            if (other.SecondPoint == null && SecondPoint != null)
+                return false;
+
+            if (Center == null && other.Center != null)
+                return false;
+
+            if (other.Center == null && Center != null)
+                return false;
+
+            if (!Radius.HasValue && other.Radius != null)
+                return false;
+
+            if (other.Radius == null && Radius.HasValue)
+                return false;
+
+            if (!IsCircle.HasValue && other.IsCircle != null)
+                return false;
+
+            if (other.IsCircle == null && IsCircle.HasValue)
+                return false;
+
+            // A segment with every member absent equals another fully empty segment.
+            if (FirstPoint == null && SecondPoint == null && Center == null && Radius == null && IsCircle == null)
+                return true;
+
+            if (FirstPoint != null)
+                return FirstPoint.Equals(other.FirstPoint);
+
+            if (SecondPoint != null)
+                return SecondPoint.Equals(other.SecondPoint);
+
+            if (Center != null)
+                return Center.Equals(other.Center);
+
+
+            if (Radius != null)
+                return Radius == other.Radius;
+
+
+            if (IsCircle != null)
+                return IsCircle == other.IsCircle;
+
+            return false;
+        }
+    }
+}

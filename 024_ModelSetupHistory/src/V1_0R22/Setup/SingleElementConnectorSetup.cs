@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R22.Setup
+{
+    /// <summary>
+    /// Probe assemblies on the single-element connector.
+    /// </summary>
+    public class SingleElementConnectorSetup
+    {
+        /// <summary>
+        /// This list has no initializer and stays null until assigned. Equals and Clone both
+        /// dereference it.
+        /// </summary>
+        public List<ProbeAssemblySetup> ProbeAssembliesSetup;
+
+        public bool Equals(SingleElementConnectorSetup other)
+        {
+            if (other == null) return false;
+            if (ReferenceEquals(this, other)) return true;
+
+            // Compares in order, using ProbeAssemblySetup.Equals for each element.
+            return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as SingleElementConnectorSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public SingleElementConnectorSetup Clone()
+        {
+            return new SingleElementConnectorSetup
+            {
+                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList(),
+            };
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace ModelSetupHistory.V1_0R24.Setup.Enums
+{
+    /// <summary>
+    /// Indoor is zero and is therefore the default theme.
+    /// </summary>
+    public enum ThemeType
+
+    {
+
+        Indoor = 0,
+
+        Outdoor = 1,
+    }
+}

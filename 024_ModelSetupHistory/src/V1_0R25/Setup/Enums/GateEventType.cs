@@ -1,0 +1,14 @@
+namespace ModelSetupHistory.V1_0R25.Setup.Enums
+{
+    /// <summary>
+    /// Crossing is zero and is therefore the default event type.
+    /// </summary>
+    public enum GateEventType
+
+    {
+
+        Crossing = 0,
+
+        Peak = 1,
+    }
+}

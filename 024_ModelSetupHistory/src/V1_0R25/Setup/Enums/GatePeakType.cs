@@ -1,0 +1,14 @@
+namespace ModelSetupHistory.V1_0R25.Setup.Enums
+{
+    /// <summary>
+    /// Highest is zero, so an unset peak mode reads as Highest.
+    /// </summary>
+    public enum GatePeakType
+
+    {
+
+        Highest = 0,
+
+        First = 1,
+    }
+}

@@ -1,0 +1,14 @@
+namespace ModelSetupHistory.V1_0R26.Setup.Enums
+{
+    /// <summary>
+    /// Maximum is zero, so an unset limit type means the maximum.
+    /// </summary>
+    public enum ThicknessLimitType
+
+    {
+
+        Maximum = 0,
+
+        Minimum = 1,
+    }
+}

@@ -1,0 +1,14 @@
+namespace ModelSetupHistory.V1_0R26.Setup.Enums
+{
+    /// <summary>
+    /// Time is zero, so a default unit is time, not distance.
+    /// </summary>
+    public enum UltrasoundUnitType
+
+    {
+
+        Time = 0,
+
+        Distance = 1,
+    }
+}

@@ -1,0 +1,13 @@
+namespace ModelSetupHistory.V1_0R28.Setup.Enums
+{
+    public enum GateID
+
+    {
+
+        I = 0,
+
+        A = 1,
+
+        B = 2,
+    }
+}

@@ -1,0 +1,14 @@
+namespace ModelSetupHistory.V1_0R28.Setup.Enums
+{
+    /// <summary>
+    /// NormalScreen is zero, so full screen is never the default.
+    /// </summary>
+    public enum LayoutScreenMode
+
+    {
+
+        NormalScreen = 0,
+
+        FullScreen = 1,
+    }
+}

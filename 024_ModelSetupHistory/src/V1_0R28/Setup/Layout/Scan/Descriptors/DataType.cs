@@ -1,0 +1,14 @@
+namespace ModelSetupHistory.V1_0R28.Setup.Layout.Scan.Descriptors
+{
+    /// <summary>
+    /// Amplitude 0 and Position 1 match PaletteType by number.
+    /// </summary>
+    public enum DataType
+
+    {
+
+        Amplitude = 0,
+
+        Position = 1,
+    }
+}

@@ -1,0 +1,11 @@
+namespace ModelSetupHistory.V1_0R3.Setup.Enums
+{
+    public enum AscanGridColorType
+    {
+        Blue,
+        Green,
+        Red,
+        Yellow,
+        Black,
+    }
+}

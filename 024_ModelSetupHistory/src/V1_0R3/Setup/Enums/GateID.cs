@@ -1,0 +1,9 @@
+namespace ModelSetupHistory.V1_0R3.Setup.Enums
+{
+    public enum GateID
+    {
+        I,
+        A,
+        B,
+    }
+}

@@ -1,0 +1,9 @@
+namespace ModelSetupHistory.V1_0R3.Setup.Layout.Scan.Descriptors
+{
+    public enum TotalFocusingMethodProjectionType
+    {
+        End,
+        Top,
+        Side,
+    }
+}

@@ -1,0 +1,15 @@
+using Minoza.SetupHistoryConverter;
+
+namespace ModelSetupHistory.V1_0R3
+{
+    /// <summary>
+    /// Upgrades a V1_0R2 setup to V1_0R3 by handing it to OldSetupConverter.
+    /// </summary>
+    internal static class SetupConverter
+    {
+        public static Setup.ModelSetup Convert(V1_0R2.Setup.ModelSetup source, ReflectionConverter.AutomaticConvertHandler automaticConvert)
+        {
+            return OldSetupConverter.Convert(source);
+        }
+    }
+}

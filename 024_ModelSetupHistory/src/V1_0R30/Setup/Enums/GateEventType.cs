@@ -1,0 +1,10 @@
+namespace ModelSetupHistory.V1_0R30.Setup.Enums
+{
+  /// <summary>
+  /// Crossing is 0 and the default; Peak is 1.
+  /// </summary>
+  public enum GateEventType {
+    Crossing,
+    Peak
+  }
+}

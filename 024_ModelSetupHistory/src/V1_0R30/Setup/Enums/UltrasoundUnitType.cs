@@ -1,0 +1,10 @@
+namespace ModelSetupHistory.V1_0R30.Setup.Enums
+{
+  /// <summary>
+  /// Time is 0 and the default; Distance is 1.
+  /// </summary>
+  public enum UltrasoundUnitType {
+    Time,
+    Distance,
+  }
+}

@@ -1,0 +1,11 @@
+namespace ModelSetupHistory.V1_0R31.Setup.Enums
+{
+  /// <summary>
+  /// Reference is 0 and Measure 1, the reverse of PositionType; a numeric cast swaps them.
+  /// </summary>
+  public enum CursorType {
+    Reference,
+    Measure,
+    Data
+  }
+}

@@ -1,0 +1,15 @@
+namespace ModelSetupHistory.V1_0R32.Setup.Enums
+{
+  /// <summary>
+  /// Normal is 0 and the default; MaximumThickness is 6.
+  /// </summary>
+  public enum DataSourceType {
+    Normal,
+    Highest,
+    Thinnest,
+    AllLaws,
+    APercentMax,
+    MinimumThickness,
+    MaximumThickness
+  }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace ModelSetupHistory.V1_0R32.Setup.Enums
+{
+  /// <summary>
+  /// Single is 0 and the default; Multiple is 1.
+  /// </summary>
+  public enum LayoutGroupMode {
+    Single,
+    Multiple
+  }
+}

@@ -1,0 +1,10 @@
+namespace ModelSetupHistory.V1_0R32.Setup.Enums
+{
+  /// <summary>
+  /// Solid is 0, so an unset LineStyle reads as Solid; reordering swaps the two values.
+  /// </summary>
+  public enum LineStyle {
+    Solid,
+    Dashed,
+  }
+}

@@ -1,0 +1,10 @@
+namespace ModelSetupHistory.V1_0R32.Setup.Layout.Scan.Descriptors
+{
+  /// <summary>
+  /// Amplitude is 0 and the default; Position is 1.
+  /// </summary>
+  public enum DataType {
+    Amplitude,
+    Position
+  }
+}

@@ -1,0 +1,10 @@
+namespace ModelSetupHistory.V1_0R33.Setup.Enums
+{
+  /// <summary>
+  /// Individual is 0 and the default; Paired is 1.
+  /// </summary>
+  public enum CursorMovingMode {
+    Individual,
+    Paired
+  }
+}

@@ -1,0 +1,10 @@
+namespace ModelSetupHistory.V1_0R36
+{
+    /// <summary>
+    /// Upgrades a V1_0R35 setup to V1_0R36. This step only adds or drops fields, so the reflection
+    /// copy does all of it and no conversion method is needed.
+    /// </summary>
+    internal static class SetupConverter
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace ModelSetupHistory.V1_0R7.Setup.Enums
+{
+    /// <summary>
+    /// Zero is Indoor, so an unset theme defaults to indoor.
+    /// </summary>
+    public enum ThemeType
+    {
+        Indoor = 0,
+        Outdoor = 1,
+    }
+}

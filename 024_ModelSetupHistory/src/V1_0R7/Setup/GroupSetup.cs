@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ModelSetupHistory.V1_0R7.Setup.Enums;
+
+namespace ModelSetupHistory.V1_0R7.Setup
+{
+    /// <summary>
+    /// One inspection group: its naming, units, data source, gate and context selection, readings,
+    /// thickness settings, C-scan sources and positions.
+    /// </summary>
+    public class GroupSetup : IEquatable<GroupSetup>
+    {
+        #region Members
+
+        public uint ID;
+
+        public UltrasoundCorrectionType UltrasoundCorrectionType;
+
+        public UltrasoundUnitType UltrasoundUnitType;
+
+        public string UserName;
+
+        public string AutoName;
+
+        public bool TimeCorrectedGainIsModificationByContext;
+
+        public DataSourceType DataSource;
+
+        public bool GatesByContext;
+
+        public uint CurrentGateID;
+
+        public ReadingSetup ReadingSetup;
+
+        public ThicknessSettingsSetup ThicknessSettings;
+
+        public List<CScanSourceSetup> CScanSources;
+
+        public GroupPositionSetup GroupPositions;
+
+        public Int32 CurrentContextID;
+
+        #endregion Members
+
+        #region Operators
+
+        public bool Equals(GroupSetup other)
+        {
+            if (other == null) { return false; }
+            if (ReferenceEquals(this, other)) { return true; }
+            // ReadingSetup, ThicknessSettings, CScanSources and GroupPositions are dereferenced
+            // here, so they must be non-null on this instance. C-scan sources must match in the
+            // same order.
+            return ID == other.ID && UltrasoundCorrectionType == other.UltrasoundCorrectionType
+                && UltrasoundUnitType == other.UltrasoundUnitType && UserName == other.UserName
+                && AutoName == other.AutoName && TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext
+                && DataSource == other.DataSource && GatesByContext == other.GatesByContext && ReadingSetup.Equals(other.ReadingSetup)
+                && ThicknessSettings.Equals(other.ThicknessSettings) && CScanSources.SequenceEqual(other.CScanSources)
+                && GroupPositions.Equals(other.GroupPositions) && CurrentContextID == other.CurrentContextID;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as GroupSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        #endregion Operators
+
+        #region Methods
+
+        /// <summary>
+        /// The C-scan sources are cloned one by one into a new list. CScanSources must be non-null
+        /// for the loop.
+        /// </summary>
+        public GroupSetup Clone()
+        {
+            var cloned = new List<CScanSourceSetup>();
+            foreach (var item in CScanSources)
+            {
+                cloned.Add(item.Clone());
+            }
+            return new GroupSetup
+            {
+                ID = ID,
+                UltrasoundCorrectionType = UltrasoundCorrectionType,
+                UltrasoundUnitType = UltrasoundUnitType,
+                UserName = UserName,
+                AutoName = AutoName,
+                TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
+                DataSource = DataSource,
+                GatesByContext = GatesByContext,
+                ReadingSetup = ReadingSetup,
+                ThicknessSettings = ThicknessSettings,
+                CScanSources = cloned,
+                GroupPositions = GroupPositions,
+                CurrentContextID = CurrentContextID
+            };
+        }
+
+        #endregion Methods
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ModelSetupHistory.V1_0R7.Setup
+{
+    /// <summary>
+    /// Probe assemblies of the multi-element connector. ProbeAssembliesSetup has no initializer, so
+    /// it stays null until set or deserialized, and Equals and Clone both require it.
+    /// </summary>
+    public class MultiElementConnectorSetup
+    {
+        public List<ProbeAssemblySetup> ProbeAssembliesSetup;
+
+        #region Methods
+
+        public bool Equals(MultiElementConnectorSetup other)
+        {
+            if (other == null) { return false; }
+            if (ReferenceEquals(this, other)) { return true; }
+            // Assemblies must match one to one in the same order.
+            return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as MultiElementConnectorSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        /// <summary>
+        /// Each assembly is cloned into a new list.
+        /// </summary>
+        public MultiElementConnectorSetup Clone()
+        {
+            return new MultiElementConnectorSetup
+            {
+                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+            };
+        }
+
+        #endregion Methods
+    }
+}

@@ -1,0 +1,9 @@
+namespace ModelSetupHistory.V1_0R8.Setup.Enums
+{
+    public enum GateID
+    {
+        I = 0,
+        A = 1,
+        B = 2,
+    }
+}

@@ -1,0 +1,11 @@
+namespace ModelSetupHistory.V1_0R8.Setup.Enums
+{
+    /// <summary>
+    /// Zero is Solid, so an unset line style defaults to solid.
+    /// </summary>
+    public enum LineStyle
+    {
+        Solid = 0,
+        Dashed = 1,
+    }
+}

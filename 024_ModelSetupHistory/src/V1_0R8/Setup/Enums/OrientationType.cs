@@ -1,0 +1,11 @@
+namespace ModelSetupHistory.V1_0R8.Setup.Enums
+{
+    /// <summary>
+    /// Zero is Vertical, so an unset orientation defaults to vertical.
+    /// </summary>
+    public enum OrientationType
+    {
+        Vertical = 0,
+        Horizontal = 1,
+    }
+}

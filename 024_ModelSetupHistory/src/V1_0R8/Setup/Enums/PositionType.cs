@@ -1,0 +1,14 @@
+namespace ModelSetupHistory.V1_0R8.Setup.Enums
+{
+    /// <summary>
+    /// Measure is 0 here but 1 in CursorType, so don't cast between them.
+    /// </summary>
+    public enum PositionType
+    {
+        Measure = 0,
+
+        Reference = 1,
+
+        Data = 2,
+    }
+}

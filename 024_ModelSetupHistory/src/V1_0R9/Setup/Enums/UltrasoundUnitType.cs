@@ -1,0 +1,16 @@
+namespace ModelSetupHistory.V1_0R9.Setup.Enums
+{
+	using System.Xml.Serialization;
+
+	/// <summary>Ultrasound unit type.</summary>
+	public enum UltrasoundUnitType
+	{
+		/// <summary>Time.</summary>
+		[XmlEnum(Name = "Time")]
+		Time = 0,
+
+		/// <summary>Distance.</summary>
+		[XmlEnum(Name = "Distance")]
+		Distance = 1,
+	}
+}
