@@ -1,7 +1,5 @@
 using System;
 
-using BaseUtil.Net.Files;
-
 using Minoza.DataLayerToolbox.Tools;
 
 namespace Minoza.Model

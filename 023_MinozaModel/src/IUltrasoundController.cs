@@ -66,7 +66,7 @@ namespace Minoza.Model
         /// <summary>
         /// Emulates a scan deck for use without real scanning hardware.
         /// </summary>
-        IScanDeckEmulator ScanDeckEmulator { get; }
+        IHydraScanDeckEmulator ScanDeckEmulator { get; }
 
         IAcquisitionController AcquisitionController { get; }
 

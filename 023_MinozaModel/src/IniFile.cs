@@ -27,11 +27,11 @@ namespace Minoza.Model
 
     private IniFile(string iniFile)
     {
-      if (!File.Exists(iniFile))
+      if (!System.IO.File.Exists(iniFile))
       {
         // Creates an empty file so later reads and the watcher have a target; Dispose releases the
         // handle at once.
-        File.Create(iniFile).Dispose();
+        System.IO.File.Create(iniFile).Dispose();
       }
       _iniPath = iniFile;
 

@@ -46,5 +46,7 @@ namespace BaseUtil.Net.Unit
 		DecibelPerCentimeterPerMegahertz,
 		DecibelPerMeter,
 		DecibelPerInch,
+		/// <summary>Virtual probe apertures, a count along the index axis (023's exports).</summary>
+		Vpa,
 	}
 }

@@ -8,7 +8,7 @@ using BusinessSetupHistory.V1_0R12.Setup.Calibration;
 using BusinessSetupHistory.V1_0R12.Setup.FocalLaws;
 using BusinessSetupHistory.V1_0R12.Setup.Enums;
 using V1_0R11 = BusinessSetupHistory.V1_0R11.Setup;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 // If you change the namespace here, also change it in the namespaceOfCurrentSetup in the tt (of this component). Just right-click tt > Run custom tool.
 namespace BusinessSetupHistory.V1_0R12

@@ -1,4 +1,4 @@
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 namespace BusinessSetupHistory.V1_0R24
 {

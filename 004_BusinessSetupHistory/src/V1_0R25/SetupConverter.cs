@@ -1,7 +1,7 @@
 using System;
 using BusinessSetupHistory.V1_0R24.Setup.Conventional;
 using BusinessSetupHistory.V1_0R24.Setup.Enums;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 using ConventionalProbeSetup = BusinessSetupHistory.V1_0R24.Setup.Conventional.ConventionalProbeSetup;
 
 namespace BusinessSetupHistory.V1_0R25

@@ -1,5 +1,5 @@
 using Minoza.SetupHistoryConverter;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 namespace BusinessSetupHistory.V1_0R31
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 using BusinessSetupHistory.V1_0R32;
 using BusinessSetupHistory.V1_0R32.Setup;
 using BusinessSetupHistory.V1_0R32.Setup.Enums;

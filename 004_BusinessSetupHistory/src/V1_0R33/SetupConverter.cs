@@ -4,7 +4,7 @@ using System;
 using System.Linq;
 using BusinessSetupHistory;
 using BusinessSetupHistory.V1_0R33.Setup;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 #endregion
 

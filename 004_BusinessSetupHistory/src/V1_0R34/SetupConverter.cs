@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using BusinessSetupHistory.V1_0R34.Setup;
 using BusinessSetupHistory.V1_0R34.Setup.Calibration;
 using BusinessSetupHistory.V1_0R34.Setup.Enums;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 namespace BusinessSetupHistory.V1_0R34
 {

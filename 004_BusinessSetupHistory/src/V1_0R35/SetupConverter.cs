@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using BusinessSetupHistory.V1_0R35.Setup.Alarm;
 using BusinessSetupHistory.V1_0R35.Setup.TotalFocusingMethod;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 using BusinessSetupHistory.V1_0R35.Setup;
 using BusinessSetupHistory.V1_0R35.Setup.Calibration;
 using BusinessSetupHistory.V1_0R35.Setup.Conventional;
-using BusinessSetupHistory.V1_0R35.Setup.Encoding;
 using BusinessSetupHistory.V1_0R35.Setup.Enums;
 using BusinessSetupHistory.V1_0R35.Setup.FocalLaws;
-using SensorType = BusinessSetupHistory.V1_0R35.Setup.Encoding.SensorType;
-using WedgeType = BusinessSetupHistory.V1_0R35.Setup.Encoding.WedgeType;
 
 namespace BusinessSetupHistory.V1_0R35
 {

@@ -8,7 +8,7 @@ using BusinessSetupHistory.V1_0R37.Setup.FocalLaws;
 using BusinessSetupHistory.V1_0R37.Setup.Outputs;
 using BusinessSetupHistory.V1_0R37.Setup.PhasedArray;
 using BusinessSetupHistory.V1_0R37.Setup.TotalFocusingMethod;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 namespace BusinessSetupHistory.V1_0R37
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R38.Setup;
 using BusinessSetupHistory.V1_0R38.Setup.Alarm;

@@ -1,4 +1,4 @@
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -147,9 +147,9 @@ namespace BusinessSetupHistory.V1_0R40
 				return null;
 			}
 
-			// When the envelope flag is true the mode is TFM, and when it is false the mode is
-			// FMC.
-			var fmcMode = (setup.TFMEnvelopeEnabled)? Setup.Enums.FmcMode.TFM : Setup.Enums.FmcMode.FMC;
+			// When the envelope flag is true the mode keeps the imaginary part the envelope needs,
+			// and when it is false the mode is real only.
+			var fmcMode = (setup.TFMEnvelopeEnabled)? Setup.Enums.FmcMode.FMC_Mode_Real_Img : Setup.Enums.FmcMode.FMC_Mode_Real;
 
 			return new Setup.TotalFocusingMethod.FullMatrixCaptureSettingsSetup
 			{
@@ -206,8 +206,8 @@ namespace BusinessSetupHistory.V1_0R40
 			{
 				if (contextGroupOutput.ID == convertedGroup.ID)
 				{
-					convertedGroup.ProgrammedAScanRange = contextGroupOutput.ContextOutputSetups.First().ProgrammedAScanRange;
-					convertedGroup.ProgrammedAScanStart = contextGroupOutput.ContextOutputSetups.First().ProgrammedAScanStart;
+					convertedGroup.ProgrammedAScanRange = (long)contextGroupOutput.ContextOutputSetups.First().ProgrammedAScanRange;
+					convertedGroup.ProgrammedAScanStart = (long)contextGroupOutput.ContextOutputSetups.First().ProgrammedAScanStart;
 				}
 			}
 		}

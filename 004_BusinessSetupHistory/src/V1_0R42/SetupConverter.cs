@@ -1,6 +1,6 @@
 namespace BusinessSetupHistory.V1_0R42
 {
-    using Minoza.SetupHistoryConverter.ReflectionConverter;
+    using static Minoza.SetupHistoryConverter.ReflectionConverter;
     using System;
     using System.Collections.Generic;
     using SetupV1R42 = V1_0R42.Setup;

@@ -3,7 +3,7 @@ using BusinessSetupHistory.V1_0R42.Setup.Calibration;
 using BusinessSetupHistory.V1_0R42.Setup.Conventional;
 using BusinessSetupHistory.V1_0R42.Setup.Enums;
 using BusinessSetupHistory.V1_0R42.Setup.FocalLaws;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 using BusinessSetupHistory.V1_0R42.Setup.Alarm;
 using BusinessSetupHistory.V1_0R42.Setup.TotalFocusingMethod;
 using FilterSetup = BusinessSetupHistory.V1_0R42.Setup.FilterSetup;
@@ -195,7 +195,7 @@ namespace BusinessSetupHistory.V1_0R43
             {
                 AscanTimeResolution = 10e-9, // Using most probable values
                 AscanAmplitudeSampleMax = 32767,
-                AscanAmplitudeSampleMin = contextGroupSetup.RectificationType == V1_0R42.Setup.Enums.RectificationType.Wide ? -32768 : 0
+                AscanAmplitudeSampleMin = contextGroupSetup.RectificationType == V1_0R42.Setup.Enums.RectificationType.NoRectification ? -32768 : 0
             };
 
             // This must run after the initializer. It reads the converted beam setups on res and

@@ -1,4 +1,4 @@
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 using BusinessSetupHistory.V1_0R44.Setup;
 using BusinessSetupHistory.V1_0R44.Setup.PhasedArray;
 using BusinessSetupHistory.V1_0R44.Setup.Calibration;

@@ -6,7 +6,7 @@ using BusinessSetupHistory.V1_0R47.Setup.Enums;
 using BusinessSetupHistory.V1_0R47.Setup.Outputs;
 using BusinessSetupHistory.V1_0R47.Setup.PhasedArray;
 using BusinessSetupHistory.V1_0R47.Setup.TotalFocusingMethod;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 namespace BusinessSetupHistory.V1_0R47
 {

@@ -3,7 +3,7 @@ using BusinessSetupHistory.V1_0R49.Setup.Conventional;
 using BusinessSetupHistory.V1_0R49.Setup.Enums;
 using BusinessSetupHistory.V1_0R49.Setup.FocalLaws;
 using BusinessSetupHistory.V1_0R49.Setup.TotalFocusingMethod;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 using System;
 using System.Collections.Generic;
 using V1_0R48Setup = BusinessSetupHistory.V1_0R48.Setup;

@@ -1,8 +1,6 @@
 using System;
 
-using BaseUtilNet.ExceptionHandling;
-
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 namespace BusinessSetupHistory.V1_0R9
 {

@@ -1,6 +1,13 @@
 namespace Minoza.Model.Probe
 {
     /// <summary>
+    /// Identifies a probe or a wedge in the probe catalogs.
+    /// </summary>
+    public readonly struct ProbeKey
+    {
+    }
+
+    /// <summary>
     /// Distinguishes probe keys from wedge keys in one collection.
     /// </summary>
     public enum ProbeKeyType

@@ -8,16 +8,6 @@ using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 namespace Minoza.Model.Reading
 {
     /// <summary>
-    /// Inactive is kept apart from OutOfRange so no value is not shown as a bad value.
-    /// </summary>
-    public enum ReadingStatus
-    {
-        OutOfRange,
-        InsideRange,
-        Inactive
-    }
-
-    /// <summary>
     /// Numeric reading with type, caption, color and range status for display.
     /// </summary>
     public interface IReading: ISkinnyNumericProperty<double>

@@ -1,5 +1,7 @@
 namespace Minoza.Model.Services
 {
+    using Newtonsoft.Json.Linq;
+
     public class CallResult<T> : CallResult
     {
         /// <summary>
@@ -15,5 +17,10 @@ namespace Minoza.Model.Services
         }
 
         public T Value { get; set; }
+
+        public static CallResult<T> BuildFromJsonWithValue(JObject json, T value)
+        {
+            return new CallResult<T>(BuildFromJson(json), value);
+        }
     }
 }

@@ -1,5 +1,7 @@
 namespace Minoza.Model.Services
 {
+    using Newtonsoft.Json.Linq;
+
     /// <summary>
     /// Carries a numeric result code with a message and a name. All are settable.
     /// </summary>
@@ -17,5 +19,20 @@ namespace Minoza.Model.Services
         public string Message { get; set; }
 
         public string Name { get; set; }
+
+        /// <summary>
+        /// Reads a JSON-RPC style reply: an "error" object gives its code and message; any other
+        /// reply is a success, code 0.
+        /// </summary>
+        public static CallResult BuildFromJson(JObject json)
+        {
+            JToken error = json["error"];
+            if (error == null)
+            {
+                return new CallResult(0, string.Empty, null);
+            }
+
+            return new CallResult((int)error["code"], (string)error["message"], null);
+        }
     }
 }

@@ -70,13 +70,13 @@ namespace Minoza.Model.Services
             {
                 switch (_wifiMenuApi.GetWifiSignalQuality())
                 {
-                    case WiFiMenuApi.eWiFiSignalQuality.WIFI_SIG_WEAK:
+                    case WiFiMenuApi.eWiFiSignalQuality.EWSQ_WEAK:
                         return WifiConnection.WIFI_SIG_WEAK;
-                    case WiFiMenuApi.eWiFiSignalQuality.WIFI_SIG_GOOD:
+                    case WiFiMenuApi.eWiFiSignalQuality.EWSQ_GOOD:
                         return WifiConnection.WIFI_SIG_GOOD;
-                    case WiFiMenuApi.eWiFiSignalQuality.WIFI_SIG_STRONG:
+                    case WiFiMenuApi.eWiFiSignalQuality.EWSQ_STRONG:
                         return WifiConnection.WIFI_SIG_STRONG;
-                    case WiFiMenuApi.eWiFiSignalQuality.WIFI_SIG_NOSIG:
+                    case WiFiMenuApi.eWiFiSignalQuality.EWSQ_NO_CONNECTION:
                         return WifiConnection.WIFI_SIG_NOSIG;
                     // Unrecognised quality values are also treated as no signal.
                     default:

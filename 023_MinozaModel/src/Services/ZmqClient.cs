@@ -23,8 +23,7 @@ namespace Minoza.Model.Services
         private ZSocket _requester;
 
         /// <summary>
-        /// Nothing in this class reads this value; the receive in SendRequest blocks with no
-        /// timeout applied.
+        /// How long SendRequest waits for a reply; it is given to the socket when it connects.
         /// </summary>
         public TimeSpan TimeoutDelay { get; set; }
 
@@ -50,6 +49,7 @@ namespace Minoza.Model.Services
 
         public void Connect()
         {
+            this._requester.ReceiveTimeout = this.TimeoutDelay;
             this._requester.Connect(this.EndPoint);
         }
 
@@ -137,6 +137,7 @@ namespace Minoza.Model.Services
             this._requester.Disconnect(this.EndPoint);
             this._requester.Dispose();
             this._requester = new ZSocket(this._context, ZSocketType.REQ);
+            this._requester.ReceiveTimeout = this.TimeoutDelay;
             this._requester.Connect(this.EndPoint);
         }
 

@@ -1,7 +1,6 @@
 using BaseUtil.Net.Value.Presentation;
 using Minoza.Model.Data;
 using Minoza.Model.Layout;
-using Minoza.Model.Probe.RecordingModel;
 
 namespace Minoza.Model.Specimen
 {

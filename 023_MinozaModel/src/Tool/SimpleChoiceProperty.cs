@@ -5,6 +5,7 @@ using BaseUtil.Net.Lock;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.DataComponent;
+using WinUtil.Net.Linq;
 
 namespace Minoza.Model.Tool
 {
@@ -31,7 +32,7 @@ namespace Minoza.Model.Tool
         /// </summary>
         public bool IsNull => false;
         
-        public SimpleChoiceProperty(System.Func<T> getValue, System.Action<T> setValue, IEnumerable<T> availableValues, System.Func<bool> isReadonly, UnitType unit = UnitType.NoUnit, Color color = default(Color))
+        public SimpleChoiceProperty(System.Func<T> getValue, System.Action<T> setValue, IEnumerable<T> availableValues, System.Func<bool> isReadonly, UnitType unit = UnitType.None, Color color = default(Color))
             : base(getValue, setValue, isReadonly, unit, color)
         {
             // The list is built once here. Later changes go through ChangeAvailableValues so that

@@ -76,7 +76,7 @@ namespace Minoza.Model.Tool
             }
         }
 
-        public SimpleValueProperty(Func<T> getValue, Action<T> setValue, Func<bool> isReadonly, UnitType unit = UnitType.NoUnit, Color color = default(Color), IConverter<T, T> converter = default(IConverter<T, T>))
+        public SimpleValueProperty(Func<T> getValue, Action<T> setValue, Func<bool> isReadonly, UnitType unit = UnitType.None, Color color = default(Color), IConverter<T, T> converter = default(IConverter<T, T>))
         {
             _getValue = getValue;
             _setValue = setValue;

@@ -20,7 +20,7 @@ namespace Minoza.Model.Tool
         /// A null converter is kept as null here. The property replaces it with an identity
         /// converter.
         /// </summary>
-        public UnitParameters(UnitType unit = UnitType.NoUnit, IReadOnlyList<T> increments = null, T defaultIncrement = default(T), int decimalDigits = 0, IConverter<T, T> converter = null)
+        public UnitParameters(UnitType unit = UnitType.None, IReadOnlyList<T> increments = null, T defaultIncrement = default(T), int decimalDigits = 0, IConverter<T, T> converter = null)
         {
             Unit = unit;
             Increments = increments;

@@ -1,5 +1,3 @@
-using GeometryCLI.Data.FormationData;
-using GeometryCLI.Geometry;
 
 
 namespace Minoza.Model.UltrasoundTechnology

@@ -1,6 +1,5 @@
 using System;
 using BaseUtil.Net.Math;
-using BusinessSetupHistory.V1_0R11.Setup.Characterization;
 using BusinessSetupHistory.V1_0R11.Setup.Enums;
 
 namespace BusinessSetupHistory.V1_0R11.Setup

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using System.IO;
-using Minoza.SetupHistoryConverter.ReflectionConverter;
+using static Minoza.SetupHistoryConverter.ReflectionConverter;
 
 namespace BusinessSetupHistory.V1_0R12.Setup
 {

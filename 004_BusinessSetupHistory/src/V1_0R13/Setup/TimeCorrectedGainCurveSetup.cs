@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using BaseUtil.Net.Math;
-using SetupHistoryConverter.V1_0R13;
 
 namespace BusinessSetupHistory.V1_0R13.Setup
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using BusinessSetupHistory.Utils;
 using BusinessSetupHistory.V1_0R18.Setup.Calibration;
 using BusinessSetupHistory.V1_0R18.Setup.Conventional;
 using BusinessSetupHistory.V1_0R18.Setup.Enums;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BusinessSetupHistory.Utils;
 using BusinessSetupHistory.V1_0R18.Setup.Alarm;
 using BusinessSetupHistory.V1_0R18.Setup.Calibration;
 using BusinessSetupHistory.V1_0R18.Setup.Conventional;

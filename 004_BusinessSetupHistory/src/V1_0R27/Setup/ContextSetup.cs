@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using MathHelper = BaseUtil.Net.Math;
+
 namespace BusinessSetupHistory.V1_0R27.Setup
 {
 	/// <summary>

@@ -1,3 +1,4 @@
+using System;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R27.Setup.Enums;
 

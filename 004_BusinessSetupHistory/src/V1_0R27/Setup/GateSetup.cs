@@ -1,3 +1,6 @@
+using System;
+using MathHelper = BaseUtil.Net.Math;
+
 namespace BusinessSetupHistory.V1_0R27.Setup
 {
 	/// <summary>

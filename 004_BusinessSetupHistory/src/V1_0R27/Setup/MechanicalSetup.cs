@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace BusinessSetupHistory.V1_0R27.Setup
 {
 	public class MechanicalSetup : IEquatable<MechanicalSetup>

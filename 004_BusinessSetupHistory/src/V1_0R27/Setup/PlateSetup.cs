@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MathHelper = BaseUtil.Net.Math;
+
 namespace BusinessSetupHistory.V1_0R27.Setup
 {
 	public class PlateSetup : IEquatable<PlateSetup>

@@ -1,3 +1,4 @@
+using System;
 using BusinessSetupHistory.V1_0R27.Setup.Enums;
 
 namespace BusinessSetupHistory.V1_0R27.Setup

@@ -1,3 +1,5 @@
+using System;
+
 namespace BusinessSetupHistory.V1_0R27.Setup
 {
 	public class SpecimenSetup : IEquatable<SpecimenSetup>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Xml.Serialization;
-using BusinessSetupHistory.V1_0R3.Setup.Connectors;
 using BusinessSetupHistory.V1_0R3.Setup.Conventional;
 using BusinessSetupHistory.V1_0R3.Setup.Enums;
 using BusinessSetupHistory.V1_0R3.Setup.Outputs;

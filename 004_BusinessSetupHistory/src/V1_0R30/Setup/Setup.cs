@@ -11,6 +11,7 @@ using BusinessSetupHistory.V1_0R30.Setup.Outputs;
 using BusinessSetupHistory.V1_0R30.Setup.PhasedArray;
 using BusinessSetupHistory.V1_0R30.Setup.TotalFocusingMethod;
 using Math = BaseUtil.Net.Math;
+using static BusinessSetupHistory.V1_0R30.Setup.BusinessSetup;
 
 namespace BusinessSetupHistory.V1_0R30.Setup
 {

@@ -112,8 +112,8 @@ namespace BusinessSetupHistory.V1_0R34.Setup
       // on either side.
       bool equal = ID == other.ID &&
                    Gain.AreApproximatelyEqual(other.Gain, BusinessSetup.DoublePrecision) &&
-                   AScanStart.AreApproximatelyEqual(other.AScanStart, BusinessSetup.DoublePrecision) &&
-                   AScanRange.AreApproximatelyEqual(other.AScanRange, BusinessSetup.DoublePrecision) &&
+                   Comparison.AreApproximatelyEqual(AScanStart, other.AScanStart, BusinessSetup.DoublePrecision) &&
+                   Comparison.AreApproximatelyEqual(AScanRange, other.AScanRange, BusinessSetup.DoublePrecision) &&
                    WedgeDelay.AreApproximatelyEqual(other.WedgeDelay, BusinessSetup.DoublePrecision) &&
                    SoundVelocity.AreApproximatelyEqual(other.SoundVelocity, BusinessSetup.DoublePrecision) &&
                    RejectionLevel.AreApproximatelyEqual(other.RejectionLevel, BusinessSetup.DoublePrecision) &&

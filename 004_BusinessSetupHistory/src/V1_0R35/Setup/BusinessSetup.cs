@@ -24,7 +24,7 @@ namespace BusinessSetupHistory.V1_0R35.Setup
         /// Version stamp of this model. XmlSerializer writes no static fields, so this value never
         /// comes from a file.
         /// </summary>
-        public static readonly Version CurrentVersion = new Version{ Major = 1, Minor = 0, Type = Version.BuildType.R, Build = (uint)35};
+        public static readonly Version CurrentVersion = new Version{ Major = 1, Minor = 0, Type = Version.BuildType.R, Build = 35};
 #pragma warning restore CA2211 // Champs non constants visibles
         public DataStorageType DataStorageType;
         public Version CreationVersion;

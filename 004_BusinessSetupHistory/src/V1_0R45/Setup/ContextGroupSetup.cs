@@ -101,7 +101,6 @@ namespace BusinessSetupHistory.V1_0R45.Setup
         [XmlAttribute]
         public Enums.PulseWidthType PulseWidthType;
 
-        [XmlAttribute]
         public uint? AScanSynchronization;
         public Calibration.CalibrationStateSetup CalibrationState;
 

@@ -35,7 +35,6 @@ namespace BusinessSetupHistory.V1_0R45.Setup
         [XmlAttribute]
         public GateConfigurationType ConfigurationType;
 
-        [XmlAttribute]
         public uint? SynchronizationSourceGateId;
 
         public bool Equals(GateSetup other)

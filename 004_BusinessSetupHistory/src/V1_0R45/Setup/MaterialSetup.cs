@@ -16,7 +16,6 @@ namespace BusinessSetupHistory.V1_0R45.Setup
         [XmlAttribute]
         public double LongitudinalWaveVelocity;
 
-        [XmlAttribute]
         public double? ShearWaveVelocity;
 
         [XmlAttribute]

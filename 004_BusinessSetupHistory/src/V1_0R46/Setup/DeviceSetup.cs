@@ -4,7 +4,6 @@ using System.Linq;
 using BusinessSetupHistory.V1_0R46.Setup.Conventional;
 using BusinessSetupHistory.V1_0R46.Setup.Outputs;
 using BusinessSetupHistory.V1_0R46.Setup.PhasedArray;
-using BusinessSetupHistory.V1_0R46.Setup.Scans;
 using BusinessSetupHistory.V1_0R46.Setup.TotalFocusingMethod;
 
 namespace BusinessSetupHistory.V1_0R46.Setup

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BaseUtil.Net.Math;
-using BaseUtil.Net.Xml;
 using BusinessSetupHistory.V1_0R48.Setup.Calibration;
 using BusinessSetupHistory.V1_0R48.Setup.Enums;
 using BusinessSetupHistory.V1_0R48.Setup.Outputs;

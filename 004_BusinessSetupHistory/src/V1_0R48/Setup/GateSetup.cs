@@ -1,6 +1,5 @@
 using System;
 using BaseUtil.Net.Math;
-using BaseUtil.Net.Xml;
 using BusinessSetupHistory.V1_0R48.Setup.Enums;
 
 namespace BusinessSetupHistory.V1_0R48.Setup

@@ -1,6 +1,5 @@
 using System;
 using BaseUtil.Net.Math;
-using BaseUtil.Net.Xml;
 
 namespace BusinessSetupHistory.V1_0R48.Setup
 {

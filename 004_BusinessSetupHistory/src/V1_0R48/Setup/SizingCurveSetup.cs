@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BaseUtil.Net.Xml;
 
 namespace BusinessSetupHistory.V1_0R48.Setup
 {

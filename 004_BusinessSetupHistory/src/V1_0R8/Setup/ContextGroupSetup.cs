@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R8.Setup.Alarm;
 using BusinessSetupHistory.V1_0R8.Setup.Calibration;
+using BusinessSetupHistory.V1_0R8.Setup.Conventional;
 using BusinessSetupHistory.V1_0R8.Setup.Enums;
 using BusinessSetupHistory.V1_0R8.Setup.FocalLaws;
 

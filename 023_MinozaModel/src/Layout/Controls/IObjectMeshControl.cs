@@ -1,6 +1,5 @@
 using BaseUtil.Net.Value.Presentation;
 using FoundationCLI.Geometry3D;
-using Minoza.Model.Layout.Overlays.Mesh;
 using System;
 
 namespace Minoza.Model.Layout.Controls

@@ -35,7 +35,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
             string peakTypeString = "";
             if (Event == GateEventType.Peak)
             {
-                if (PeakType == GatePeakType.MaxAmplitude)
+                if (PeakType == GatePeakType.Highest)
                 {
                     peakTypeString = "";
                 }

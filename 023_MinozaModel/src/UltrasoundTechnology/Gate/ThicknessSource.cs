@@ -168,7 +168,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
                 return 0;
             }
 
-            if (Measure1 != thicknessSource.Measure1)
+            if (!Measure1.Equals(thicknessSource.Measure1))
             {
                 return Measure1.ToString().CompareTo(thicknessSource.Measure1.ToString());
             }

@@ -4,7 +4,6 @@ using System.Linq;
 
 using BaseUtil.Net.Math;
 using BaseUtil.Net.Math.Interpolation;
-using BaseUtil.Net.Math.Sizing;
 
 
 namespace Minoza.Model.UltrasoundTechnology.Sizing

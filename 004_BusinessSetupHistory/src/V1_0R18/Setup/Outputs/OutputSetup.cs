@@ -14,7 +14,6 @@ namespace BusinessSetupHistory.V1_0R18.Setup.Outputs
     /// reach COM clients.
     /// </summary>
     [ClassInterface(ClassInterfaceType.AutoDual)]
-    [Revision(Version = 2, Descriptions = "Setups/BasicSetup/PathHistoryV1_0R18.txt", enclosingType = typeof(BaseSetup))]
 	public class OutputSetup: IEquatable<OutputSetup>
 	{
         public List<ContextGroupOutputSetup> ContextGroupOutputSetups = new List<ContextGroupOutputSetup>();

@@ -11,9 +11,6 @@ namespace BusinessSetupHistory.V1_0R18.Setup.PhasedArray
 	public class PhasedArrayConnectorSetup : IEquatable<PhasedArrayConnectorSetup>
 	{
 		public uint Identifier;
-        [Revision(Version = 2, Descriptions = "Setups/rev2/ProbeSetup/PhasedArray/PhasedArrayConnectorSetup.txt",
-                  enclosingType = typeof(BusinessSetupHistory.V1_0R17.Setup.BaseSetup))]
-        [Revision(Version = 5, Descriptions = "Setups/rev5/ProbeSetup/PhasedArray/PhasedArrayConnectorSetup.txt", expectedDefaultValueCreationType = typeof(PhasedArrayProbeSetup))]
 		public PhasedArrayProbeSetup Probe;
         public PhasedArrayAdapterSetup Adapter;
         public bool PulseSafety;

@@ -18,9 +18,6 @@ namespace BusinessSetupHistory.V1_0R18.Setup.PhasedArray
         public PhasedArrayTransducerSetup Receiver;
         public PhasedArrayWedgeSetup Wedge;
         public PhasedArrayDualWedgeSetup DualWedge;
-        [Revision(Version = 5, Descriptions = "Setups/rev5/ProbeSetup/PhasedArray/PhasedArrayProbeSetup.txt",
-                  enclosingType = typeof(BaseSetup),
-                  creationMethodName = "SetOrientationForDefault")]
         public ProbeOrientation Orientation;
 
         public bool Equals(PhasedArrayProbeSetup other)

@@ -14,7 +14,6 @@ namespace BusinessSetupHistory.V1_0R18.Setup.PhasedArray
 	/// </summary>
 	[Serializable]
     [ClassInterface(ClassInterfaceType.AutoDual)]
-    [Revision(Version = 2, Descriptions = "Setups/BasicSetup/PathHistoryV1_0R18.txt", enclosingType = typeof(BaseSetup))]
 	public class PhasedArrayTechnologySetup : IEquatable<PhasedArrayTechnologySetup>
 	{
 		public List<PhasedArrayConnectorSetup> Connectors;

@@ -15,17 +15,13 @@ namespace BusinessSetupHistory.V1_0R18.Setup.PhasedArray
 	{
 		public string Model;
 		public string Serie;
-        [Revision(Version = 3, Descriptions = "Setups/rev3/ProbeSetup/PhasedArray/PhasedArrayTransducerSetup.txt", enclosingType = typeof(PhasedArrayTransducerSetup))]
-        [Revision(Version = 4, Descriptions = "Setups/rev4/ProbeSetup/PhasedArray/PhasedArrayTransducerSetup.txt", enclosingType = typeof(BaseSetup))]
         public string SerialNumber;
 		public DateTime ProgrammationDate;
 		public double Frequency;
 		public PhasedArrayAxisLayoutSetup PrimaryAxis;
 		public PhasedArrayAxisLayoutSetup SecondaryAxis;
 		public List<PhasedArrayElementSetup> Elements;
-        [Revision(Version = 4, Descriptions = "Setups/rev4/ProbeSetup/PhasedArray/PhasedArrayTransducerSetup.txt", enclosingType = typeof(BaseSetup))]
         public double Elevation;
-        [Revision(Version = 4, Descriptions = "Setups/rev4/ProbeSetup/PhasedArray/PhasedArrayTransducerSetup.txt", enclosingType = typeof(BaseSetup))]
         public string Housing;
 
         public bool Equals(PhasedArrayTransducerSetup other)

@@ -1,8 +1,7 @@
 namespace BusinessSetupHistory.V1_0R22.Setup.Enums
 {
 	/// <summary>
-	/// This list adds CouplingCheck to BeamFormationType and drops WeldType. A WeldType value from
-	/// R21 has no place to go here.
+	/// This list adds CouplingCheck to BeamFormationType.
 	/// </summary>
 	public enum AlarmAmplitudeLimitType { Minimum, Maximum }
 

@@ -88,7 +88,7 @@ namespace BusinessSetupHistory.V1_0R28.Setup.TotalFocusingMethod
             // above, and when both flags are off, leftover ReferenceGain values are ignored.
             if (HasAReferenceGain && other.HasAReferenceGain)
             {
-                equals &= Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain,tolerance:0.00000000000001);
+                equals &= Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain, epsilon: 0.00000000000001);
             }
 
             return equals;

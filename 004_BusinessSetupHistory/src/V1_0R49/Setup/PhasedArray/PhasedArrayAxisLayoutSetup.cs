@@ -1,7 +1,6 @@
 using System;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R49.Setup.Enums;
-using SetupHistoryConverter.V1_0R49.Setup.PhasedArray;
 
 namespace BusinessSetupHistory.V1_0R49.Setup.PhasedArray
 {

@@ -1,5 +1,4 @@
 using System;
-using SetupHistoryConverter.V1_0R49.Setup.PhasedArray;
 
 namespace BusinessSetupHistory.V1_0R49.Setup.PhasedArray
 {

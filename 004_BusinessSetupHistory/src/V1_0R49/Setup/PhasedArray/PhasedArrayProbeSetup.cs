@@ -1,6 +1,5 @@
 using System;
 using BusinessSetupHistory.V1_0R49.Setup.Enums;
-using SetupHistoryConverter.V1_0R49.Setup.PhasedArray;
 
 namespace BusinessSetupHistory.V1_0R49.Setup.PhasedArray
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R49.Setup.Enums;
-using SetupHistoryConverter.V1_0R49.Setup.PhasedArray;
 
 namespace BusinessSetupHistory.V1_0R49.Setup.PhasedArray
 {

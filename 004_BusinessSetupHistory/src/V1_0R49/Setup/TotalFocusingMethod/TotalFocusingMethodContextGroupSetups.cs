@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R49.Setup.Enums;
 using BusinessSetupHistory.V1_0R49.Setup.Outputs;
-using SetupHistoryConverter.V1_0R49.Setup.TotalFocusingMethod;
 
 namespace BusinessSetupHistory.V1_0R49.Setup.TotalFocusingMethod
 {

@@ -1,5 +1,4 @@
 using System;
-using SetupHistoryConverter.V1_0R47.Setup.TotalFocusingMethod;
 using BaseUtil.Net.Math;
 
 namespace BusinessSetupHistory.V1_0R49.Setup.TotalFocusingMethod

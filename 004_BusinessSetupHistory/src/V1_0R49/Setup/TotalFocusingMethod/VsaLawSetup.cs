@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BusinessSetupHistory.V1_0R49.Setup.Outputs;
-using SetupHistoryConverter.V1_0R47.Setup.TotalFocusingMethod;
 
 namespace BusinessSetupHistory.V1_0R49.Setup.TotalFocusingMethod
 {

@@ -163,14 +163,10 @@ namespace BusinessSetupHistory.V1_0R6.Setup.Enums
         Auto
     }
 
-    /// <summary>
-    /// Tube is 1 here, where the R5 and R46 copies have Bar at 1. The same number therefore names a
-    /// different part shape between releases.
-    /// </summary>
     public enum PartType
     {
         Plate,
-        Tube,
+        Bar,
         Pipe
     }
 

@@ -1,0 +1,34 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R0.Setup.Calibration
+{
+    /// <summary>
+    /// Calibration state of one part of a context group: only whether it was calibrated is kept.
+    /// </summary>
+    public class TofdWedgeDelayCalibrationSetup : IEquatable<TofdWedgeDelayCalibrationSetup>
+    {
+        public bool IsCalibrated;
+
+        public bool Equals(TofdWedgeDelayCalibrationSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            return IsCalibrated == other.IsCalibrated;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as TofdWedgeDelayCalibrationSetup);
+        }
+
+        public override int GetHashCode() => IsCalibrated.GetHashCode();
+    }
+}

@@ -1,0 +1,12 @@
+#nullable disable
+
+namespace BusinessSetupHistory.V1_0R0.Setup.Enums
+{
+    public enum CounterboreType
+    {
+        TopLeft,
+        TopRight,
+        BottomLeft,
+        BottomRight
+    }
+}

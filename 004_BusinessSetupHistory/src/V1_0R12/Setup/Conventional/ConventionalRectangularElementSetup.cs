@@ -1,0 +1,48 @@
+// GENERATED, DO NOT EDIT!
+
+using System;
+using BaseUtil.Net.Math;
+
+
+namespace BusinessSetupHistory.V1_0R12.Setup.Conventional
+{
+  /// <summary>
+  /// This File was created on 07/01/2020 15:07:05<br />
+  /// Contains the description of the Formation laws. <br/>
+  /// The Rectangular Element current setup.
+  /// </summary>
+  public class ConventionalRectangularElementSetup : IEquatable<ConventionalRectangularElementSetup>
+  {
+    public double Length;
+    public double Width;
+
+    public bool Equals(ConventionalRectangularElementSetup other)
+    {
+      if (other == null)
+      {
+        return false;
+      }
+
+      // if they are the same reference
+      if (ReferenceEquals(this, other))
+      {
+        return true;
+      }
+
+      return (
+        Comparison.AreApproximatelyEqual(Length, other.Length, 1e-14)
+        && Comparison.AreApproximatelyEqual(Width, other.Width, 1e-14));
+    }
+
+    public override bool Equals(object other)
+    {
+      return Equals(other as ConventionalRectangularElementSetup);
+    }
+
+    public override int GetHashCode()
+    {
+      return base.GetHashCode();
+    }
+
+  }
+}

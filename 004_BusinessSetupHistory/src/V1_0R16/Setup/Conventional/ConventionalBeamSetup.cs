@@ -1,0 +1,42 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R16.Setup.Conventional
+{
+	/// <summary>
+	/// Refracted angle and offsets of a conventional beam.
+	/// </summary>
+	public class ConventionalBeamSetup : IEquatable<ConventionalBeamSetup>
+	{
+		public double RefractedAngle;
+		public double PrimaryOffset;
+		public double SecondaryOffset;
+
+		public bool Equals(ConventionalBeamSetup other)
+		{
+			if(other == null)
+			{
+				return false;
+			}
+
+			if(ReferenceEquals(this, other))
+			{
+				return true;
+			}
+
+			// double.Equals is exact with no tolerance, unlike the other setups. It also treats
+			// NaN as equal to NaN.
+			return RefractedAngle.Equals(other.RefractedAngle) &&
+			       PrimaryOffset.Equals(other.PrimaryOffset) &&
+			       SecondaryOffset.Equals(other.SecondaryOffset);
+		}
+
+		public override bool Equals(object obj)
+		{
+			return Equals(obj as ConventionalBeamSetup);
+		}
+		public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+	}
+}

@@ -1,0 +1,63 @@
+using BaseUtil.Net.Math;
+using BusinessSetupHistory.V1_0R16.Setup.Enums;
+using System;
+
+namespace BusinessSetupHistory.V1_0R16.Setup
+{
+    /// <summary>
+    /// Gate placement, threshold, detection modes and an optional synchronization source gate.
+    /// </summary>
+    public class GateSetup : IEquatable<GateSetup>
+    {
+        public uint ID;
+        public bool IsEnabled;
+        public long Start;
+        public long Width;
+        public double Threshold;
+        public GateEventType EventType;
+        public GatePeakType PeakType;
+        public GateSignalPolarity SignalPolarity;
+        public GateConfigurationType ConfigurationType;
+        public uint? SynchronizationSourceGateId;
+
+        public bool Equals(GateSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Start and Width are long values cast to float before the tolerance test. The cast is
+            // exact only within ±16,777,216. Beyond that, 16,777,217 and 16,777,216 both become
+            // 16,777,216f and compare equal.
+            return ID == other.ID &&
+                   IsEnabled == other.IsEnabled &&
+                   Comparison.AreApproximatelyEqual((float)Start, (float)other.Start,
+                       1E-14) &&
+                   Comparison.AreApproximatelyEqual((float)Width, (float)other.Width,
+                       1E-14) &&
+                   Comparison.AreApproximatelyEqual(Threshold, other.Threshold,
+                       1E-14) &&
+                   EventType == other.EventType &&
+                   PeakType == other.PeakType &&
+                   SignalPolarity == other.SignalPolarity &&
+                   ConfigurationType == other.ConfigurationType &&
+                   SynchronizationSourceGateId == other.SynchronizationSourceGateId;
+        }
+
+        public override bool Equals(object other)
+        {
+            return Equals(other as GateSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

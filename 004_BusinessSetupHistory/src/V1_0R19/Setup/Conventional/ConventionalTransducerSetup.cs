@@ -1,0 +1,51 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R19.Setup.Conventional
+{
+	/// <summary>
+	/// A conventional transducer. It carries a rectangular element, a round element, or both.
+	/// </summary>
+	public class ConventionalTransducerSetup : IEquatable<ConventionalTransducerSetup>
+	{
+		public string ModelName;
+		public string Serie;
+		public string SerialNumber;
+		public double Frequency;
+
+		public ConventionalRectangularElementSetup RectangularElement;
+		public ConventionalRoundElementSetup RoundElement;
+
+		public bool Equals(ConventionalTransducerSetup other)
+		{
+			if(other is null)
+			{
+				return false;
+			}
+
+			if(ReferenceEquals(this, other))
+			{
+				return true;
+			}
+
+			// ModelName and Serie must be non-null on this side. SerialNumber and the elements
+			// compare null-tolerantly.
+			return ModelName.Equals(other.ModelName) &&
+			       Serie.Equals(other.Serie) &&
+			       Equals(SerialNumber, other.SerialNumber) &&
+			       Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
+			       Equals(RectangularElement, other.RectangularElement) &&
+			       Equals(RoundElement, other.RoundElement);
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is ConventionalTransducerSetup setup && Equals(setup);
+		}
+
+		public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+	}
+}

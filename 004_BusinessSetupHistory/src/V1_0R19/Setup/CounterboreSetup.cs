@@ -1,0 +1,42 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R19.Setup
+{
+	/// <summary>
+	/// A counterbore shape: a type plus the slope's offset, width and height.
+	/// </summary>
+	public class CounterboreSetup : IEquatable<CounterboreSetup>
+	{
+		public Enums.CounterboreType Type;
+		public double SlopeOffset;
+		public double SlopeWidth;
+		public double SlopeHeight;
+
+		public bool Equals(CounterboreSetup other)
+		{
+			if (other == null)
+				return false;
+
+			if (ReferenceEquals(this, other))
+				return true;
+
+			// Type must match exactly. The three slope dimensions only need to agree within
+			// DoublePrecision.
+			return Type == other.Type
+                       && Comparison.AreApproximatelyEqual(SlopeOffset, other.SlopeOffset, BusinessSetup.DoublePrecision)
+                       && Comparison.AreApproximatelyEqual(SlopeWidth, other.SlopeWidth, BusinessSetup.DoublePrecision)
+                       && Comparison.AreApproximatelyEqual(SlopeHeight, other.SlopeHeight, BusinessSetup.DoublePrecision);
+		}
+
+		public override bool Equals(object other)
+		{
+			return Equals(other as CounterboreSetup);
+		}
+
+		public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+	}
+}

@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BusinessSetupHistory.V1_0R20.Setup.Alarm;
+using BusinessSetupHistory.V1_0R20.Setup.Calibration;
+using BusinessSetupHistory.V1_0R20.Setup.Conventional;
+using BusinessSetupHistory.V1_0R20.Setup.Enums;
+using BusinessSetupHistory.V1_0R20.Setup.FocalLaws;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R20.Setup
+{
+    /// <summary>
+    /// A group of contexts with its gains, A-scan range, filter, alarms and exactly one beam
+    /// formation setup.
+    /// </summary>
+    public class ContextGroupSetup : IEquatable<ContextGroupSetup>
+    {
+        public FilterSetup Filter = new FilterSetup();
+        public List<ContextSetup> ContextSetups = new List<ContextSetup>();
+        public List<AlarmSetup> Alarms = new List<AlarmSetup>();
+        public uint ID;
+        public double Gain;
+        public bool HasAReferenceGain;
+        public double ReferenceGain;
+        public double SoftGain;
+        public long AScanStart;
+        public long AScanRange;
+        public AscanExtraRangeType AScanExtraRangeType;
+        public double WedgeDelay;
+        public double SoundVelocity;
+        public double PulseWidth;
+        public double RejectionLevel;
+        public double ReferenceAmplitude;
+        public uint AScanPointQuantity;
+        public bool IsVideoFilterEnabled;
+        public uint AveragingFactor;
+        public TransceiverMode TransceiverMode;
+        public RectificationType RectificationType;
+        public WaveType WaveType;
+        public Technology GroupTechnology;
+        public uint ConnectorIdentifier;
+        public Technology ConnectorTechnology;
+        public ConventionalBeamSetup ConventionalBeamSetup;
+        public SectorialBeamFormationSetup SectorialBeamSetup;
+        public LinearBeamFormationSetup LinearBeamSetup;
+        public CompoundBeamFormationSetup CompoundBeamSetup;
+        public BeamFormationType BeamFormationType;
+        public PulseWidthType PulseWidthType;
+        public uint? AScanSynchronization;
+        public CalibrationStateSetup CalibrationState;
+        public bool IsAutoNumberOfPoints;
+        public InspectionTechnique InspectionTechnique;
+        public double SmoothingFilter;
+
+		public bool Equals(ContextGroupSetup other)
+        {
+            if (other == null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            // This comparison is order-sensitive, so the same contexts in a different order make
+            // the groups unequal. It runs before the field checks.
+            if (!ContextSetups.SequenceEqual(other.ContextSetups))
+                return false;
+
+            // PulseWidth is ignored when both groups use Auto pulse width. Filter must be
+            // non-null, while CalibrationState may be null. Alarms are compared only over their
+            // common prefix: 2 alarms against 3 compares just the first 2, so extra alarms never
+            // make groups unequal.
+            var equal = ID == other.ID
+            && Comparison.AreApproximatelyEqual(Gain, other.Gain, BusinessSetup.DoublePrecision)
+            && Comparison.AreApproximatelyEqual(AScanStart, other.AScanStart, BusinessSetup.DoublePrecision)
+            && Comparison.AreApproximatelyEqual(AScanRange, other.AScanRange, BusinessSetup.DoublePrecision)
+            && Comparison.AreApproximatelyEqual(WedgeDelay, other.WedgeDelay, BusinessSetup.DoublePrecision)
+            && Comparison.AreApproximatelyEqual(SoundVelocity, other.SoundVelocity, BusinessSetup.DoublePrecision)
+            && Comparison.AreApproximatelyEqual(RejectionLevel, other.RejectionLevel, BusinessSetup.DoublePrecision)
+            && Comparison.AreApproximatelyEqual(ReferenceAmplitude, other.ReferenceAmplitude, BusinessSetup.DoublePrecision)
+            && HasAReferenceGain == other.HasAReferenceGain
+            && AScanPointQuantity == other.AScanPointQuantity
+            && IsVideoFilterEnabled == other.IsVideoFilterEnabled
+            && AveragingFactor == other.AveragingFactor
+            && TransceiverMode == other.TransceiverMode
+            && InspectionTechnique == other.InspectionTechnique
+            && RectificationType == other.RectificationType
+            && Filter.Equals(other.Filter)
+            && WaveType == other.WaveType
+            && GroupTechnology == other.GroupTechnology
+            && ConnectorIdentifier == other.ConnectorIdentifier
+            && BeamFormationType == other.BeamFormationType
+			&& AScanExtraRangeType == other.AScanExtraRangeType
+            && PulseWidthType == other.PulseWidthType
+            && ((PulseWidthType == PulseWidthType.Auto) || Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, BusinessSetup.DoublePrecision))
+            && AScanSynchronization == other.AScanSynchronization
+            && Equals(CalibrationState, other.CalibrationState)
+            && Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count))
+            && IsAutoNumberOfPoints == other.IsAutoNumberOfPoints
+			&& Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter, BusinessSetup.DoublePrecision)
+			&& Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain, BusinessSetup.DoublePrecision);
+
+			// HasAReferenceGain must already match, so ReferenceGain counts only when both groups
+			// have one. Otherwise its stored value is ignored.
+			if (HasAReferenceGain && other.HasAReferenceGain)
+                equal &= Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain, BusinessSetup.DoublePrecision);
+
+            // The first non-null beam setup on this group is compared with the other group's setup
+            // of the same kind. The remaining three must then be null on this group.
+            if (ConventionalBeamSetup != null)
+            {
+                equal &= ConventionalBeamSetup.Equals(other.ConventionalBeamSetup);
+                equal &= (SectorialBeamSetup == null && LinearBeamSetup == null && CompoundBeamSetup == null);
+            }
+            else if (SectorialBeamSetup != null)
+            {
+                equal &= SectorialBeamSetup.Equals(other.SectorialBeamSetup);
+                equal &= (ConventionalBeamSetup == null && LinearBeamSetup == null && CompoundBeamSetup == null);
+            }
+            else if (LinearBeamSetup != null)
+            {
+                equal &= LinearBeamSetup.Equals(other.LinearBeamSetup);
+                equal &= (ConventionalBeamSetup == null && SectorialBeamSetup == null && CompoundBeamSetup == null);
+            }
+            else if (CompoundBeamSetup != null)
+            {
+                equal &= CompoundBeamSetup.Equals(other.CompoundBeamSetup);
+                equal &= (ConventionalBeamSetup == null && SectorialBeamSetup == null && LinearBeamSetup == null);
+            }
+            else
+            {
+                // A group with no beam setup never equals another instance. Only the reference
+                // shortcut above makes it equal to itself.
+                equal = false;
+            }
+            return equal;
+        }
+
+		public override bool Equals(object other)
+        {
+            return Equals(other as ContextGroupSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

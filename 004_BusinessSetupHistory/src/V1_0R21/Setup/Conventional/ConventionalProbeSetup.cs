@@ -1,0 +1,43 @@
+using System;
+using BusinessSetupHistory.V1_0R21.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R21.Setup.Conventional
+{
+    public class ConventionalProbeSetup : IEquatable<ConventionalProbeSetup>
+    {
+        public ConventionalTransducerSetup Pulser;
+
+        public ConventionalWedgeSetup Wedge;
+
+        public ProbeType ProbeType;
+
+        public bool IsIntegratedWedge;
+
+        public bool Equals(ConventionalProbeSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Pulser and Wedge must be non-null on this side. A null on the other side yields
+            // false rather than an exception.
+            return Pulser.Equals(other.Pulser)
+                   && Wedge.Equals(other.Wedge)
+                   && ProbeType == other.ProbeType
+                   && IsIntegratedWedge == other.IsIntegratedWedge;
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is ConventionalProbeSetup probe && Equals(probe);
+        }
+
+        public override int GetHashCode() => base.GetHashCode();
+    }
+}

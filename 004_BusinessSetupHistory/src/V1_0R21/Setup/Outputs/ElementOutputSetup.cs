@@ -1,0 +1,41 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R21.Setup.Outputs
+{
+    public class ElementOutputSetup : IEquatable<ElementOutputSetup>
+    {
+        public double Delay;
+        public int Index;
+        public int State;
+
+        public bool Equals(ElementOutputSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Delay must match within 1e-14, while Index and State must match exactly.
+            return Comparison.AreApproximatelyEqual(Delay, other.Delay, 1e-14) &&
+                   Index == other.Index &&
+                   State == other.State;
+        }
+
+        public override bool Equals(object other)
+        {
+            // The as-cast turns a foreign type into null, and null returns false.
+            return Equals(other as ElementOutputSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

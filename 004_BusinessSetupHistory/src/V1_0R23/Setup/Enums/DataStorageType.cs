@@ -1,0 +1,8 @@
+namespace BusinessSetupHistory.V1_0R23.Setup.Enums
+{
+    public enum DataStorageType
+    {
+    	All,
+    	CScan
+    }
+}

@@ -1,0 +1,4 @@
+namespace BusinessSetupHistory.V1_0R23.Setup.Enums
+{
+    public enum ProbeType { Single, Dual }
+}

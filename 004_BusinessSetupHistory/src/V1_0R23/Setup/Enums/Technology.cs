@@ -1,0 +1,9 @@
+namespace BusinessSetupHistory.V1_0R23.Setup.Enums
+{
+    public enum Technology : int
+    {
+    	ConventionalUltrasound,
+    	PhasedArrayUltrasound,
+    	FullMatrixCaptureUltrasound
+    }
+}

@@ -1,0 +1,9 @@
+namespace BusinessSetupHistory.V1_0R23.Setup.Enums
+{
+    public enum TransceiverMode
+    {
+    	PulseEcho,
+    	PitchCatch,
+    	ThroughTransmission
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using BusinessSetupHistory.V1_0R24.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R24.Setup.Conventional
+{
+	public class ConventionalProbeSetup : IEquatable<ConventionalProbeSetup>
+	{
+		public ConventionalTransducerSetup Pulser;
+		public ConventionalWedgeSetup Wedge;
+		public ProbeType ProbeType;
+		public bool IsIntegratedWedge;
+		
+		public bool Equals(ConventionalProbeSetup other)
+		{
+			if (ReferenceEquals(other, null)) return false;
+			if (ReferenceEquals(this, other)) return true;
+			// Pulser and Wedge must not be null on this side or this throws. A null on the other
+			// side compares unequal.
+			return Pulser.Equals(other.Pulser) && 
+			       Wedge.Equals(other.Wedge) &&
+			       ProbeType == other.ProbeType &&
+			       IsIntegratedWedge.Equals(other.IsIntegratedWedge);
+		}
+
+		public override bool Equals(object other)
+		{
+			return Equals(other as ConventionalProbeSetup);
+		}
+
+		public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+	}
+}

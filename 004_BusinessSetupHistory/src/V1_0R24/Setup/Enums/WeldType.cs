@@ -1,0 +1,4 @@
+namespace BusinessSetupHistory.V1_0R24.Setup.Enums
+{
+    public enum WeldType { VShape, UShape }
+}

@@ -1,0 +1,8 @@
+namespace BusinessSetupHistory.V1_0R25.Setup.Enums
+{
+    public enum GateConfigurationType
+    {
+    	SoundPath,
+    	TrueDepth
+    }
+}

@@ -1,0 +1,4 @@
+namespace BusinessSetupHistory.V1_0R25.Setup.Enums
+{
+    public enum ProbeOrientation { Normal, Reverse }
+}

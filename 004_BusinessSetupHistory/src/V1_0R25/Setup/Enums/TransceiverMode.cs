@@ -1,0 +1,9 @@
+namespace BusinessSetupHistory.V1_0R25.Setup.Enums
+{
+    public enum TransceiverMode
+    {
+    	PulseEcho,
+    	PitchCatch,
+    	ThroughTransmission
+    }
+}

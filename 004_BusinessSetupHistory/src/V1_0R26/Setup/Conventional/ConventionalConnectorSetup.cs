@@ -1,0 +1,54 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R26.Setup.Conventional
+{
+    //---------------------------------------------------------------------------------------
+    // ConventionalConnectorSetup
+    /// <summary>
+    /// Description of conventional connector.
+    /// </summary>
+    public class ConventionalConnectorSetup : IEquatable<ConventionalConnectorSetup>
+    {
+        /// <summary>
+        /// Identifier is not compared in Equals, so connectors that differ only here compare equal.
+        /// </summary>
+        public uint Identifier;
+
+        public ConventionalProbeSetup ProbePulser;
+        public ConventionalProbeSetup ProbeReceiver;
+        public double PulserVoltage;
+        public uint PulserIndex;
+        public uint ReceiverIndex;
+        //-----------------------------------------------------------------------------------
+        public bool Equals(ConventionalConnectorSetup other)
+        {
+            if (other is null)
+                return false;
+
+            if (ReferenceEquals(this, other))
+                return true;
+
+            // PulserVoltage may differ by the 1e-14 tolerance. The probes use static equality, so
+            // a null probe matches only another null probe. Both indices must match exactly.
+            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
+                   && Equals(ProbePulser, other.ProbePulser)
+                   && Equals(ProbeReceiver, other.ProbeReceiver)
+                   && PulserIndex == other.PulserIndex
+                   && ReceiverIndex == other.ReceiverIndex;
+        }
+
+        //-----------------------------------------------------------------------------------
+        public override bool Equals(object other)
+        {
+            return Equals(other as ConventionalConnectorSetup);
+        }
+
+        //-----------------------------------------------------------------------------------
+        public override int GetHashCode()
+        {
+            // The hash comes from the object reference, not from the compared fields.
+            return base.GetHashCode();
+        }
+    }
+}

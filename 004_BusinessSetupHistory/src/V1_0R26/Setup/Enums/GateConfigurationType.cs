@@ -1,0 +1,8 @@
+namespace BusinessSetupHistory.V1_0R26.Setup.Enums
+{
+    public enum GateConfigurationType
+    {
+    	SoundPath,
+    	TrueDepth
+    }
+}

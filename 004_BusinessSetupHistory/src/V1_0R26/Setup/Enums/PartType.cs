@@ -1,0 +1,4 @@
+namespace BusinessSetupHistory.V1_0R26.Setup.Enums
+{
+    public enum PartType { Plate, Bar, Pipe }
+}

@@ -1,0 +1,9 @@
+namespace BusinessSetupHistory.V1_0R26.Setup.Enums
+{
+    public enum TransceiverMode
+    {
+    	PulseEcho,
+    	PitchCatch,
+    	ThroughTransmission
+    }
+}

@@ -1,0 +1,8 @@
+namespace BusinessSetupHistory.V1_0R27.Setup.Enums
+{
+    public enum InspectionType
+    {
+    	OneLineScan,
+    	Raster
+    }
+}

@@ -1,0 +1,4 @@
+namespace BusinessSetupHistory.V1_0R27.Setup.Enums
+{
+    public enum ScanOrientation { Axial, Circumferential }
+}

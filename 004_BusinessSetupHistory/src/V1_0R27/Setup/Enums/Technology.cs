@@ -1,0 +1,9 @@
+namespace BusinessSetupHistory.V1_0R27.Setup.Enums
+{
+    public enum Technology
+    {
+        ConventionalUltrasound,
+        PhasedArrayUltrasound,
+        FullMatrixCaptureUltrasound
+    }
+}

@@ -1,0 +1,9 @@
+namespace BusinessSetupHistory.V1_0R28.Setup.Enums
+{
+    public enum DirectionMode
+    {
+        Bidirectional,
+        UnidirectionalContinuous,
+        UnidirectionalFixedPolarity,
+    }
+}

@@ -1,0 +1,8 @@
+namespace BusinessSetupHistory.V1_0R28.Setup.Enums
+{
+    public enum FocusingDepthType
+    {
+    	TrueDepthFocusing,
+    	HalfPathFocusing
+    }
+}

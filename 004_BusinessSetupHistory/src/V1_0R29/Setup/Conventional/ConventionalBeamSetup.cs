@@ -1,0 +1,38 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R29.Setup.Conventional
+{
+    public class ConventionalBeamSetup : IEquatable<ConventionalBeamSetup>
+    {
+        public double RefractedAngle;
+        public double PrimaryOffset;
+        public double SecondaryOffset;
+
+        public bool Equals(ConventionalBeamSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Exact comparison with no tolerance, unlike most setups here. double.Equals treats
+            // NaN as equal to NaN.
+            return RefractedAngle.Equals(other.RefractedAngle) && PrimaryOffset.Equals(other.PrimaryOffset) && SecondaryOffset.Equals(other.SecondaryOffset);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as ConventionalBeamSetup);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

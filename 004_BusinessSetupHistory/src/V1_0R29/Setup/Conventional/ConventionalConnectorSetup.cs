@@ -1,0 +1,50 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R29.Setup.Conventional
+{
+    /// <summary>
+    /// Connector pairing a pulser probe and a receiver probe with their indices and pulser voltage.
+    /// </summary>
+    public class ConventionalConnectorSetup : IEquatable<ConventionalConnectorSetup>
+    {
+        public uint Identifier;
+
+        public ConventionalProbeSetup ProbePulser;
+        public ConventionalProbeSetup ProbeReceiver;
+
+        public double PulserVoltage;
+
+        public uint PulserIndex;
+        public uint ReceiverIndex;
+
+        public bool Equals(ConventionalConnectorSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Identifier is not compared, so connectors that differ only in it are equal. Either
+            // probe may be null, and two nulls are equal.
+            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage) && Equals(ProbePulser, other.ProbePulser) && Equals(ProbeReceiver, other.ProbeReceiver) && PulserIndex == other.PulserIndex && ReceiverIndex == other.ReceiverIndex;
+        }
+
+		public override bool Equals(object other)
+		{
+			var otherObject = other as ConventionalConnectorSetup;
+
+			return otherObject != null && Equals(otherObject);
+		}
+
+		public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+	}
+}

@@ -1,0 +1,42 @@
+using System;
+using BusinessSetupHistory.V1_0R29.Setup.Enums;
+
+namespace BusinessSetupHistory.V1_0R29.Setup.Conventional
+{
+    public class ConventionalProbeSetup : IEquatable<ConventionalProbeSetup>
+	{
+		public ConventionalTransducerSetup Pulser;
+		public ConventionalWedgeSetup Wedge;
+
+		public ProbeConfigurationType ProbeConfigurationType;
+		public bool IsIntegratedWedge;
+
+		public bool Equals(ConventionalProbeSetup other)
+		{
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+
+            // Pulser and Wedge are called directly, so a null in either throws here.
+            return Pulser.Equals(other.Pulser) && Wedge.Equals(other.Wedge) && ProbeConfigurationType == other.ProbeConfigurationType && IsIntegratedWedge == other.IsIntegratedWedge;
+        }
+
+		public override bool Equals(object other)
+		{
+			var otherObject = other as ConventionalProbeSetup;
+
+			return otherObject != null && Equals(otherObject);
+		}
+
+		public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace BusinessSetupHistory.V1_0R29.Setup.Enums
+{
+    public enum DirectionMode
+    {
+        Bidirectional,
+        UnidirectionalContinuous,
+        UnidirectionalFixedPolarity,
+    }
+}

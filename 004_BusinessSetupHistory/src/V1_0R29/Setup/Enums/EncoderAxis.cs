@@ -1,0 +1,8 @@
+namespace BusinessSetupHistory.V1_0R29.Setup.Enums
+{
+    public enum EncoderAxis
+    {
+        Scan,
+        Index
+    }
+}

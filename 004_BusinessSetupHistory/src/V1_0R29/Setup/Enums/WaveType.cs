@@ -1,0 +1,4 @@
+namespace BusinessSetupHistory.V1_0R29.Setup.Enums
+{
+    public enum WaveType { Shear, Longitudinal }
+}

@@ -1,0 +1,49 @@
+using System;
+using BaseUtil.Net.Math;
+
+namespace BusinessSetupHistory.V1_0R38.Setup.Conventional
+{
+    public class ConventionalTransducerSetup : IEquatable<ConventionalTransducerSetup>
+    {
+        public string ModelName;
+        public string Serie;
+        public string SerialNumber;
+        public double Frequency;
+        public ConventionalRectangularElementSetup RectangularElement;
+        public ConventionalRoundElementSetup RoundElement;
+
+        public bool Equals(ConventionalTransducerSetup other)
+        {
+            if (other == null)
+            {
+                return false;
+            }
+
+            if (ReferenceEquals(this, other))
+            {
+                return true;
+            }
+            // ModelName and Serie use instance Equals, so they must be non-null on this side.
+            // SerialNumber and both element footprints are compared null-safely, and two nulls
+            // count as equal. Frequency must agree within 1e-14.
+            return ModelName.Equals(other.ModelName) &&
+                   Serie.Equals(other.Serie) &&
+                   Equals(SerialNumber, other.SerialNumber) &&
+                   Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
+                   Equals(RectangularElement, other.RectangularElement) &&
+                   Equals(RoundElement, other.RoundElement);
+        }
+
+        public override bool Equals(object other)
+        {
+            var otherConventionalTransducerSetup = other as ConventionalTransducerSetup;
+            return otherConventionalTransducerSetup != null && Equals(otherConventionalTransducerSetup);
+        }
+
+        // [Optimization] Comphreensive over-ride GetHashCode not required
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R41.Setup.Enums
+{
+    public enum DirectionMode
+    {
+        Bidirectional,
+        UnidirectionalContinuous,
+        UnidirectionalFixedPolarity
+    }
+}

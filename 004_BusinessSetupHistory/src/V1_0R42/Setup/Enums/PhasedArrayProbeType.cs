@@ -1,0 +1,18 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R42.Setup.Enums
+{
+    public enum PhasedArrayProbeType
+    {
+        Custom,
+        IntegratedWedge,
+        AngleBeam1,
+        AngleBeam2,
+        Contact,
+        Immersion1,
+        Immersion2,
+        Immersion3,
+        Dual,
+        SpotWeld
+    }
+}

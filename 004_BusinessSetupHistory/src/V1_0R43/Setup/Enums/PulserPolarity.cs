@@ -1,0 +1,11 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R43.Setup.Enums
+{
+    public enum PulserPolarity
+    {
+        UnipolarNegative,
+        UnipolarPositive,
+        Bipolar
+    };
+}

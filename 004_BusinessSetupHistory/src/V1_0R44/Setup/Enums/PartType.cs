@@ -1,0 +1,11 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R44.Setup.Enums
+{
+    public enum PartType
+    {
+        Plate,
+        Bar,
+        Pipe
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R44.Setup.Enums
+{
+    public enum RectificationType
+    {
+        NoRectification,
+        PositiveHalfWave,
+        NegativeHalfWave,
+        Absolute
+    }
+}

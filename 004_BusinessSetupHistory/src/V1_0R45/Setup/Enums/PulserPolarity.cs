@@ -1,0 +1,11 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R45.Setup.Enums
+{
+    public enum PulserPolarity
+    {
+        UnipolarNegative,
+        UnipolarPositive,
+        Bipolar
+    };
+}

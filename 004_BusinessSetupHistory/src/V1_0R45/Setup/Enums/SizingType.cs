@@ -1,0 +1,15 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R45.Setup.Enums
+{
+    /// <summary>
+    /// None is 0, so an unset sizing field reads as None.
+    /// </summary>
+    public enum SizingType
+    {
+        None,
+        TimeCorrectedGain,
+        DistanceAttenuationCorrection,
+        DistanceGainSizing
+    }
+}

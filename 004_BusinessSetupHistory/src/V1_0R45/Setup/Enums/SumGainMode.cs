@@ -1,0 +1,10 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R45.Setup.Enums
+{
+    public enum SumGainMode
+    {
+        Custom,
+        Auto
+    }
+}

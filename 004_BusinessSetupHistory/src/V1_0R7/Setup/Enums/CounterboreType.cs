@@ -1,0 +1,12 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R7.Setup.Enums
+{
+    public enum CounterboreType
+    {
+        TopLeft,
+        TopRight,
+        BottomLeft,
+        BottomRight
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R7.Setup.Enums
+{
+    /// <summary>
+    /// Only two members exist here. Later copies add UnfocusedFocusing and Projection.
+    /// </summary>
+    public enum FocusingDepthType
+    {
+        TrueDepthFocusing,
+        HalfPathFocusing
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R7.Setup.Enums
+{
+    public enum PhasedArrayAxisLayoutType
+    {
+        Primary,
+        Secondary
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R7.Setup.Enums
+{
+    /// <summary>
+    /// This copy holds the Normal and Inverse choice under this name. Later copies hold the same
+    /// two members in EncoderPolarity.
+    /// </summary>
+    public enum Polarity
+    {
+        Normal,
+        Inverse
+    }
+}

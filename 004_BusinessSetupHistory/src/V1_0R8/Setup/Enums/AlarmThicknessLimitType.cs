@@ -1,0 +1,10 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R8.Setup.Enums
+{
+    public enum AlarmThicknessLimitType
+    {
+        Minimum,
+        Maximum
+    }
+}

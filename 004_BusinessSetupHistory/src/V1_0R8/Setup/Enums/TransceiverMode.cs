@@ -1,0 +1,11 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R8.Setup.Enums
+{
+    public enum TransceiverMode
+    {
+        PulseEcho,
+        PitchCatch,
+        ThroughTransmission
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R9.Setup.Enums
+{
+    public enum FilterType
+    {
+        None,
+        LowPass,
+        BandPass,
+        HighPass
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace BusinessSetupHistory.V1_0R9.Setup.Enums
+{
+    public enum WeldType
+    {
+        VShape,
+        UShape
+    };
+}

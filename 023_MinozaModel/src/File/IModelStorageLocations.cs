@@ -1,0 +1,9 @@
+namespace Minoza.Model.File
+{
+    /// <summary>
+    /// The places where the model stores its files.
+    /// </summary>
+    public interface IModelStorageLocations
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Minoza.Model.Layout
+{
+    /// <summary>
+    /// The way the values of a display axis run.
+    /// </summary>
+    public enum Direction
+    {
+    }
+}

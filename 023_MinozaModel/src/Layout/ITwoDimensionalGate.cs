@@ -1,0 +1,9 @@
+namespace Minoza.Model.Layout
+{
+    /// <summary>
+    /// A gate drawn over a two-dimensional view.
+    /// </summary>
+    public interface ITwoDimensionalGate
+    {
+    }
+}

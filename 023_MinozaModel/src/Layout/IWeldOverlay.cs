@@ -1,0 +1,9 @@
+namespace Minoza.Model.Layout
+{
+    /// <summary>
+    /// The weld outline drawn over a view.
+    /// </summary>
+    public interface IWeldOverlay
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Minoza.Model.UltrasoundTechnology.Gate
+{
+    /// <summary>
+    /// Read access to a group of gates, by key.
+    /// </summary>
+    public interface IReadOnlyGateCollection<TKey>
+    {
+    }
+}
