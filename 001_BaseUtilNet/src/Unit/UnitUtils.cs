@@ -35,6 +35,7 @@ namespace BaseUtil.Net.Unit
 				{ UnitType.None, UnitCategory.None },
 				{ UnitType.Percent, UnitCategory.None },
 				{ UnitType.EncoderTick, UnitCategory.None },
+				{ UnitType.Vpa, UnitCategory.None },
 
 				//  AmountPerDistanceType
 				{ UnitType.StepPerMillimeter, UnitCategory.StepPerLength },
