@@ -75,6 +75,7 @@ namespace Minoza.DataComponent
     /// </summary>
     public interface IRawCycleDataSourceCallBack
     {
+        void Push(PushParameter parameters, RawData.IRawCycleData rawCycle);
     }
 
     /// <summary>

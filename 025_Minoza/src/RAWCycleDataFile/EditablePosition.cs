@@ -1,5 +1,5 @@
 using Minoza.DataComponent;
-using Minoza.RAWCycleDataFile.Extension;
+using Minoza.DataComponent.Extension;
 using System;
 using System.Collections.Generic;
 
@@ -96,11 +96,11 @@ public class EditablePosition : Position
     {
         if( other == null ) { throw new ArgumentNullException( nameof( other ) ); }
         if( Unit != other.Unit ) { throw new ArgumentException( "Comparison of incompatible positions units" ); }
-        if( other.Dimension == PositionDimension.Unknow ) { throw new ArgumentException( "Other position not initialized" ); }
+        if( other.Dimension == PositionDimension.Empty ) { throw new ArgumentException( "Other position not initialized" ); }
 
         // An uninitialized position takes a copy of the other one, which gives a start value for
         // running min/max merges.
-        if( Dimension == PositionDimension.Unknow )
+        if( Dimension == PositionDimension.Empty )
         {
             _index = new List<long>( other.Index );
             _hashCode = other.GetHashCode();
@@ -134,9 +134,9 @@ public class EditablePosition : Position
     {
         if( other == null ) { throw new ArgumentNullException( nameof( other ) ); }
         if( Unit != other.Unit ) { throw new ArgumentException( "Comparison of incompatible positions units" ); }
-        if( other.Dimension == PositionDimension.Unknow ) { throw new ArgumentException( "Other position not initialized" ); }
+        if( other.Dimension == PositionDimension.Empty ) { throw new ArgumentException( "Other position not initialized" ); }
 
-        if( Dimension == PositionDimension.Unknow )
+        if( Dimension == PositionDimension.Empty )
         {
             _index = new List<long>( other.Index );
             _hashCode = other.GetHashCode();

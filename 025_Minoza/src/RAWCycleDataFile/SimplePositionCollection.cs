@@ -146,7 +146,7 @@ public class SimplePositionCollection : IBidirectionalPositionCollection
         {
             throw new ArgumentException("Position from and to must be have dimension quantity");
         }
-        if (from.Dimension == PositionDimension.Unknow)
+        if (from.Dimension == PositionDimension.Empty)
         {
             throw new ArgumentException("Positions dimension are invalid");
         }
@@ -185,15 +185,15 @@ public class SimplePositionCollection : IBidirectionalPositionCollection
         {
             return EmptyEnumerator.Instance;
         }
-        if (Dimension == PositionDimension.D1)
+        if (Dimension == PositionDimension.OneDimension)
         {
             return Enumerator_1D.Factory.CreateForwardEnumerable(_from, _to);
         }
-        if (Dimension == PositionDimension.D2)
+        if (Dimension == PositionDimension.TwoDimension)
         {
             return Enumerator_2D.Factory.CreateForwardEnumerable(_from, _to, _axisEnumerationOrder);
         }
-        if (Dimension == PositionDimension.D3)
+        if (Dimension == PositionDimension.ThreeDimension)
         {
             return Enumerator_3D.Factory.CreateForwardEnumerable(_from, _to, _axisEnumerationOrder);
         }
@@ -208,15 +208,15 @@ public class SimplePositionCollection : IBidirectionalPositionCollection
         {
             return EmptyEnumerator.Instance;
         }
-        if (Dimension == PositionDimension.D1)
+        if (Dimension == PositionDimension.OneDimension)
         {
             return Enumerator_1D.Factory.CreateBackwardEnumerable(_from, _to);
         }
-        if (Dimension == PositionDimension.D2)
+        if (Dimension == PositionDimension.TwoDimension)
         {
             return Enumerator_2D.Factory.CreateBackwardEnumerable(_from, _to, _axisEnumerationOrder);
         }
-        if (Dimension == PositionDimension.D3)
+        if (Dimension == PositionDimension.ThreeDimension)
         {
             return Enumerator_3D.Factory.CreateBackwardEnumerable(_from, _to, _axisEnumerationOrder);
         }

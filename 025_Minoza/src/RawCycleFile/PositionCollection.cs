@@ -23,7 +23,7 @@ public class PositionCollection : IPositionCollection
     /// <summary>
     /// The dimension is taken from the first position; an empty collection reports Unknow.
     /// </summary>
-    public PositionDimension Dimension => _positions.Count == 0 ? PositionDimension.Unknow : _positions.First().Dimension;
+    public PositionDimension Dimension => _positions.Count == 0 ? PositionDimension.Empty : _positions.First().Dimension;
 
     public bool Contains( Position position )
     {

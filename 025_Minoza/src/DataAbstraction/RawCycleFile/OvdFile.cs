@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using BaseUtil.Net.MemoryZone;
 using Minoza.DataAbstraction.RawCycleFile.Hdf5;
-using Minoza.DataAbstraction.RAWCycleDataFile.Format.V1;
+using Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter.Positioning;
 using Minoza.DataComponent;
 using Minoza.DataComponent.RawCycleStream;
 using Minoza.DataComponent.RawData;
@@ -94,7 +94,7 @@ namespace Minoza.DataAbstraction.RawCycleFile
         {
             Name = fullFilePathName;
             FileMode = fileMode;
-            StreamMode = RawCycleStreamMode.Write;
+            StreamMode = RawCycleStreamMode.ReadWrite;
             _h5DataDescriptorBuilder = Hdf5Ultrasound.GetDataDescriptorBuilder();
             Hdf5Ultrasound.SetConfigCount(_h5DataDescriptorBuilder, GroupCount);
 
@@ -155,7 +155,7 @@ namespace Minoza.DataAbstraction.RawCycleFile
         public IReadOnlyList<IRawCycleDescriptor> GetDescriptors()
         {
             IRawCycleDescriptor result = new RawCycleDescriptorImpl();
-            int ascanDescriptorCount = 0;
+            int ascanDescriptorCount = (int)Hdf5Ultrasound.GetApplicativeElementCount(_h5File, ApplicationName + "/AscanDescriptor");
             int cscanDescriptorCount = 0;
 
             DescriptorMemoryAllocator descriptorMemAllocator = new DescriptorMemoryAllocator();
@@ -178,9 +178,11 @@ namespace Minoza.DataAbstraction.RawCycleFile
 
             unsafe
             {
+                long[] dataOffset = new long[1];
                 fixed(AscanDescriptor* adr = result.AscanDescriptors.AdjacentsMemoryZones[0].Memory)
-                fixed (CscanDescriptor* cdr = result.CscanDescriptors.AdjacentsMemoryZones[0].Memory)
+                fixed (long* dataOffsetPtr = &dataOffset[0])
                 {
+                    Hdf5Ultrasound.ReadApplicative(_h5File, ApplicationName + "/AscanDescriptor", dataOffsetPtr, adr);
                 }
             }
 
@@ -329,7 +331,7 @@ namespace Minoza.DataAbstraction.RawCycleFile
             }
         }
 
-        public void Open(string fullFilePathName, RawCycleStreamMode mode, FileMode fileMode, bool deleteFileOnClose, FileShare fileShare = FileShare.None)
+        public bool Open(string fullFilePathName, RawCycleStreamMode mode, FileMode fileMode, bool deleteFileOnClose, FileShare fileShare = FileShare.None)
         {
             Name = fullFilePathName;
             FileMode = fileMode;
@@ -344,11 +346,12 @@ namespace Minoza.DataAbstraction.RawCycleFile
             _h5File = Hdf5Ultrasound.Open(fullFilePathName, isReadOnly: true);
             _isOpenForReading = true;
             _isOpenForWriting = false;
+            return _h5File != IntPtr.Zero;
         }
         
         public PositionStatus OverwriteRawCscanAt(Position position, IRawCycleData rawCycleData)
         {
-            return PositionStatus.Success;
+            return PositionStatus.PositionInUse;
         }
 
         public PositionStatus ReadAt(Position position, out IRawCycleData rawCycleData)
@@ -369,14 +372,14 @@ namespace Minoza.DataAbstraction.RawCycleFile
             // and the call still returns Success.
             if (!ReadAScans(position.Index[0], indexCell, rawCycleData))
             {
-                return PositionStatus.Failure;
+                return PositionStatus.PositionInsideButUnused;
             }
 
             ReadAscanMetadata(position.Index[0], indexCell, rawCycleData);
 
             ReadCScans(position.Index[0], indexCell, rawCycleData);
 
-            return PositionStatus.Success;
+            return PositionStatus.PositionInUse;
         }
 
         private unsafe bool ReadAscanMetadata(long scanCell, long indexCell, IRawCycleData rawCycleData)
@@ -397,7 +400,7 @@ namespace Minoza.DataAbstraction.RawCycleFile
             return true;
         }
 
-        public void Save()
+        public void Save(string ndeVersion = null)
         {
             if (_h5File != IntPtr.Zero)
             {
@@ -442,7 +445,7 @@ namespace Minoza.DataAbstraction.RawCycleFile
 
             RequireOpenForWriting();
             _writeCycleAtPosition(position, rawCycleData);
-            return PositionStatus.Success;
+            return PositionStatus.PositionInUse;
         }
 
         private void WriteWholeCycleAtPosition(Position position, IRawCycleData rawCycleData)
@@ -514,12 +517,12 @@ namespace Minoza.DataAbstraction.RawCycleFile
             // The wrap check compares the scan index with the total capacity of the patch, not
             // with the scan cell count, so for a raster patch the write position is bounded by the
             // cell total.
-            bool result = WriteAt(GetPositionWithWrapAround(), rawCycleData) == PositionStatus.Success;
+            bool result = WriteAt(GetPositionWithWrapAround(), rawCycleData) == PositionStatus.PositionInUse;
 
             return result;
         }
 
-        public void SaveAndClose()
+        public void SaveAndClose(string ndeVersion = null)
         {
             Save();
             Close();
@@ -565,6 +568,49 @@ namespace Minoza.DataAbstraction.RawCycleFile
         {
             return null;
         }
+
+        #region IRawCycleFile members without an OVD counterpart
+
+        public string FileFormatVersion => Minoza.RAWCycleDataFile.RawCycleFile.RawCycleFileVersion.UnknownVersion;
+
+        public void Create(string fullFilePathName, FileMode fileMode, RawCycleDataPlacementType placementType, Size dataAreaPatchSize, string ndeVersion = null)
+        {
+            Create(fullFilePathName, fileMode, placementType);
+            SetPatchSize(dataAreaPatchSize);
+        }
+
+        // The file is laid out by Initialize(rawCycleData), from the first cycle.
+        public void Initialize()
+        {
+        }
+
+        //Not supported
+        public void WriteDomainSetup(string jsonDomain, string ndeVersion = null) { }
+
+        //Not supported
+        public byte[] ReadLawFile(uint groupId) => null;
+
+        //Not supported
+        public void WriteLawFile(uint groupId, byte[] buffer) { }
+
+        //Not supported
+        public byte[] ReadCustomOverlayFile() => null;
+
+        //Not supported
+        public string ReadCustomOverlayFileName() => null;
+
+        //Not supported
+        public void WriteCustomOverlay(byte[] buffer, string customOverlayFileName) { }
+
+        //Not supported
+        public bool ReadHistoricalHeadTail(out long head, out long tail)
+        {
+            head = 0;
+            tail = 0;
+            return false;
+        }
+
+        #endregion
 
         #region Internal Methods
 

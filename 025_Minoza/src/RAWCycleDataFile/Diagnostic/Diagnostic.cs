@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading;
 using Minoza.DataComponent;
 using Minoza.DataComponent.RawData;
+using RawCycleStream = Minoza.DataComponent.RawCycleStream;
 using Minoza.DataLayerToolbox.Tools;
 using Minoza.RAWCycleDataFile.Resources;
 
@@ -410,7 +411,7 @@ namespace Minoza.RAWCycleDataFile.Diagnostic
     {
       if (!param.IsPlayAt)
       {
-        Statistics.Instance?.AddPlayerBunchStats(param.CycleQuantityInBunch, _watchBunch.Elapsed, _bunchReadTime, _bunchPushTime);
+        Statistics.Instance?.AddPlayerBunchStats((ulong)param.CycleQuantityInBunch, _watchBunch.Elapsed, _bunchReadTime, _bunchPushTime);
       }
       ResetBunchTimings();
       _watchBunch.Restart();

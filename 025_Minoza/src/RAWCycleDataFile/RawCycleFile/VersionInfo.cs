@@ -28,7 +28,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile
             this.VersionString = versionString;
             // Rel is the default when no qualifier word appears; it must be set before Initialize,
             // which may override it.
-            this.Qualifier = VersionQualifier.Rel;
+            this.Qualifier = VersionQualifier.Release;
             Initialize();
         }
 
@@ -126,7 +126,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile
         {
             VersionNumbers = new List<int>();
             VersionString = UnknownVersionString;
-            Qualifier = VersionQualifier.Dev;
+            Qualifier = VersionQualifier.Developement;
         }
 
         void InitializeWithValidVersionString()
@@ -141,13 +141,13 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile
                 if (int.TryParse(word, out num)) {
                     versionNumbers.Add(num);
                 } else if (StrEq(word, "Dev")) {
-                    Qualifier = VersionQualifier.Dev;
+                    Qualifier = VersionQualifier.Developement;
                 } else if (StrEq(word, "Alpha")) {
                     Qualifier = VersionQualifier.Alpha;
                 } else if (StrEq(word, "Beta")) {
                     Qualifier = VersionQualifier.Beta;
                 } else if (StrEq(word, "Rel")) {
-                    Qualifier = VersionQualifier.Rel;
+                    Qualifier = VersionQualifier.Release;
                 }
             }
 

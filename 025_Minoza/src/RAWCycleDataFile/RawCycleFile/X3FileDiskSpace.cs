@@ -4,7 +4,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile
     using DataComponent.RawCycleStream;
     using DataComponent.RawData;
     using OdatFile.Format.V1;
-    using OdatFile.Format.V1.CachedValues;
+    using static OdatFile.Format.V1.CachedValues;
     using RawCycleFile.OdatFile;
     using System;
     using System.Collections.Generic;
@@ -201,7 +201,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile
         {
             DataSectionSizeInBytes = 0;
             TotalFileSizeInBytes = 0;
-            AdjustedPatchSize = (dim == PositionDimension.Dimension1) ? new Size(0) : new Size(0, 0);
+            AdjustedPatchSize = (dim == PositionDimension.OneDimension) ? new Size(0) : new Size(0, 0);
         }
 
         long GetUsableSpaceOnDisk(string filePathName)
@@ -227,7 +227,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile
 
         Size GetRecommendedPatchSizeFor(long totalCycleCount)
         {
-            if (_requestedSize.Dimension == PositionDimension.Dimension1) {
+            if (_requestedSize.Dimension == PositionDimension.OneDimension) {
                 return new Size(totalCycleCount);
             }
 
@@ -269,7 +269,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile
 
         long GetCycleCountForSize(Size size)
         {
-            if (size.Dimension == PositionDimension.Dimension1) {
+            if (size.Dimension == PositionDimension.OneDimension) {
                 return size[0];
             }
             var channelCount = size[1];

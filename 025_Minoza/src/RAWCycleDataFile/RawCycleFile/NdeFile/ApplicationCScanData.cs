@@ -38,7 +38,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             // cscan columns in RawCScan dataset and not overwrite data of the last partial patches.
             // The new rows are added to the end of RawCScan during defragmentation, so we can compare DataSetExtent to original 2-d RawCScan dataset's extents,
             // that are saved in 2d_width and 2d_height application attributes of RawCScan dataset.
-            if (!createDataSet && _getStreamMode() == RawCycleStreamMode.Lazy_1_INTERFACES)
+            if (!createDataSet && _getStreamMode() == RawCycleStreamMode.ReadWrite)
             {
                 // The 2d dataset extents are read in reverse order. In HDF5, its stored that despite that the dataset is 2d, the index axis has only 1 cell.
                 // But because of defragmentation in lazy mode, its stored that the extents of the dataset are X = 64, Y = 96, meaning that the actual dataset is 2-dimensional,
@@ -132,7 +132,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             }
 
             var patchSize = _getPatchSize();
-            if (patchSize.Dimension != PositionDimension.One)
+            if (patchSize.Dimension != PositionDimension.OneDimension)
                 throw new NotSupportedException($"{nameof(WriteCache)} does not support writing with beam scan offsets with dimension {patchSize.Dimension}");
 
             var maxScan = _getMaxScanWrapAround();

@@ -112,7 +112,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             // keeps its current value.
             if (count.DigitalInput != 0L && UnifiedFileAccess.ApplicationDatasetExists(h5File, "MXU/DigitalInputColumnDescriptor"))
             {
-                descriptor.DigitalInputDescriptor = ReadApplicationDataset<DigitalInputDescriptor>(h5File, "MXU/DigitalInputColumnDescriptor");
+                ((RawCycleDescriptorImpl)descriptor).DigitalInputDescriptor = ReadApplicationDataset<DigitalInputDescriptor>(h5File, "MXU/DigitalInputColumnDescriptor");
             }
         }
 

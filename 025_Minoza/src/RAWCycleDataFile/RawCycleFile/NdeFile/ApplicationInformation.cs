@@ -243,8 +243,8 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
                 fixed (long* lengthPtr = dataLength, offsetPtr = offset)
                 {
                     UnifiedFileAccess.CreateApplicationDataset(h5File, "MXU/Preview", "Preview",
-                        lengthPtr: lengthPtr, lengthCount:1, length: datasetLen, data: null);
-                    UnifiedFileAccess.WriteApplicationDataset(h5File, "MXU/Preview", offsetPtr: offsetPtr, lengthPtr: lengthPtr, src: buff);
+                        dimensions: lengthPtr, dimensionCount:1, dataTypeSize: datasetLen, chunkSize: null);
+                    UnifiedFileAccess.WriteApplicationDataset(h5File, "MXU/Preview", dataOffset: offsetPtr, countSizes: lengthPtr, data: buff);
                 }
             }
 
@@ -349,13 +349,13 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             var placement = ReadApplicationInformationNoThrow(h5File, "DataPlacement");
             if (placement == "HistoricalData")
             {
-                return RawCycleDataPlacementType.HistoricalScanPattern;
+                return RawCycleDataPlacementType.Historical;
             }
             if (placement == "PositionalData")
             {
-                return RawCycleDataPlacementType.PositionalScanPattern;
+                return RawCycleDataPlacementType.Positional;
             }
-            return RawCycleDataPlacementType.SensorScanPattern;
+            return RawCycleDataPlacementType.Unknown;
         }
 
         /// <summary>
@@ -379,7 +379,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
                 // Passing overwrite: true lets the string be rewritten when it exists but reads as
                 // empty, since HasApplicationInformation treats a zero length as absent.
                 if (!UnifiedFileAccess.WriteApplicationString(h5File, "MXU/ApplicationInformation",
-                    "Application Information", overwrite: true))
+                    "Application Information", overwritten: true))
                 {
                     throw new InvalidOperationException($"Could not write application information {attributeName}");
                 }

@@ -65,7 +65,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             long[] datasetDims;
             // A 2-D patch uses its own index extent; a 1-D patch uses one index cell per group
             // scan.
-            if (patchSize.Dimension == PositionDimension.Two)
+            if (patchSize.Dimension == PositionDimension.TwoDimension)
                 datasetDims = new long[] { patchSize[0], patchSize[1], _gateCount };
             else
                 datasetDims = new long[] { patchSize[0], _allGroupsScanCount, _gateCount };
@@ -128,7 +128,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
         private long GetCycleCellCount(long indexCell, Size patchSize)
         {
             long cycleCellCount = _allGroupsScanCount;
-            if (patchSize.Dimension == PositionDimension.Two)
+            if (patchSize.Dimension == PositionDimension.TwoDimension)
             {
                 // Message Handling also ensures that next two-dim load patch is complete, so end of scan data in file contains data for the partial patch
                 if (indexCell + cycleCellCount > patchSize[1])

@@ -56,7 +56,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             Size patchSize = _getPatchSize();
             // Beam scan offsets are supported only for one-dimensional patches; other patches
             // throw.
-            if (patchSize.Dimension != PositionDimension.Dimension1)
+            if (patchSize.Dimension != PositionDimension.OneDimension)
             {
                 throw new NotSupportedException($"{nameof(WriteCache)} does not support writing with beam scan offsets with dimension {patchSize.Dimension}");
             }

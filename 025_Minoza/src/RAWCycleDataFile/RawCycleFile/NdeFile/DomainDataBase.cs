@@ -188,7 +188,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             long cycleScanCount = scanCount;
             // In 2D patches the count is cut to the patch index extent. Index 6 with 4 scans in an
             // 8-wide patch gives 2.
-            if (patchSize.Dimension == PositionDimension.Dimension2 && indexCell + scanCount > patchSize[1])
+            if (patchSize.Dimension == PositionDimension.TwoDimension && indexCell + scanCount > patchSize[1])
             {
                 cycleScanCount = (int)(patchSize[1] - indexCell);
             }

@@ -282,7 +282,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             }
             // Only random access trusts the incremental set. Sequential writes keep it dirty so
             // that it is rebuilt, and squashed, from the status.
-            if (placement == RawCycleDataPlacementType.RandomAccess)
+            if (placement == RawCycleDataPlacementType.Positional)
             {
                 PositionsAreDirty = false;
             }
@@ -415,7 +415,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
                 {
                     if (IsPositionFilled(i, j, useCache))
                     {
-                        hashSet.Add(new Position(i, j, PositionUnitType.LinearScan));
+                        hashSet.Add(new Position(i, j, PositionUnitType.PositionIndex));
                     }
                 }
             }
@@ -432,7 +432,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
                     hashSet.Add(new Position(i));
                 }
             }
-            if (placement == RawCycleDataPlacementType.Sequential)
+            if (placement == RawCycleDataPlacementType.Historical)
             {
                 SquashHistoricalPositions(hashSet);
             }

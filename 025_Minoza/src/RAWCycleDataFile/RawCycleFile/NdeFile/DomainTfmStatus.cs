@@ -66,7 +66,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
         {
             for (int context = 0; context < _readWriteBuffer.Length; context++)
             {
-                uint domainStatus = (_readWriteBuffer[context] & (byte)CycleDataStatus.DataPresent) == 0 ? (uint)TFMColumn.StatusFlag.NoData : 0;
+                uint domainStatus = (_readWriteBuffer[context] & (byte)DomainTfmColumnStatusFlag.HasData) == 0 ? (uint)TFMColumn.StatusFlag.NoData : 0;
                 MergeDomainStatusIntoTfmData(rawCycleData, context, domainStatus);
             }
         }
@@ -127,7 +127,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
                 // taken over from the in-memory status.
                 var tfmColumnStatus = (TFMColumn.StatusFlag)tfmColumnDataZone.Memory[i].StatusMask;
                 _readWriteBuffer[i] = (byte) ( 
-                                                ((tfmColumnStatus & TFMColumn.StatusFlag.NoData) != 0 ? 0x00 : (byte)CycleDataStatus.DataPresent)
+                                                ((tfmColumnStatus & TFMColumn.StatusFlag.NoData) != 0 ? 0x00 : (byte)DomainTfmColumnStatusFlag.HasData)
                                                 | (int)(tfmColumnStatus & UnchangedTfmColumnStatusMask)
                                              );
             }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Minoza.DataComponent;
 using Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5;
 using BaseUtil.Net.MemoryZone;
-using BaseUtil.Net.MemoryZone.Memz;
 using Minoza.DataComponent.RawCycleStream;
 using Minoza.DataComponent.RawData;
 
@@ -163,7 +162,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             IReadOnlyList<Group> groups = _getGroups();
             // Requires exactly one group, a 2D patch and A-scans present.
             return groups.Count == 1 && 
-                   _getPatchSize().Dimension == PositionDimension.Two && 
+                   _getPatchSize().Dimension == PositionDimension.TwoDimension && 
                    groups[0].AscanCount > 0;
                 //  Currently only HA data has enabled Firing Contexts
         }

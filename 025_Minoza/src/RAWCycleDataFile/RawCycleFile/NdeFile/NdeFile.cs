@@ -207,7 +207,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
 
             Name = fullFilePathName;
             FileMode = fileMode;
-            StreamMode = RawCycleStreamMode.Write;
+            StreamMode = RawCycleStreamMode.ReadWrite;
             _h5DataDescriptorBuilder = UnifiedFileAccess.GetDomainBuilder();
             // Groups may still be empty at this point. InitializeBuilderGroupInfo sets the count
             // again once the groups are known.
@@ -459,11 +459,11 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             
             switch (mode)
             {
-                case RawCycleStreamMode.Read:
+                case RawCycleStreamMode.ReadOnly:
                     H5File = UnifiedFileAccess.Open(fileName, true);
                     _isOpenForWriting = false;
                     break;
-                case RawCycleStreamMode.Write:
+                case RawCycleStreamMode.ReadWrite:
                     H5File = UnifiedFileAccess.Open(fileName, false);
                     _isOpenForWriting = true;
                     break;
@@ -525,8 +525,8 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
                 // With the cache on, the C-scan is changed only in memory, and Save later flushes
                 // it through SaveCacheToFile. Without the cache it goes straight to the file.
                 _applicationCScanData.Write(H5File, positionForOverwrite.Index[0], indexCell,
-                    _rawCycleData, false, UseCache, overwriteFile: !UseCache);
-                return PositionStatus.Ok;
+                    _rawCycleData, false, UseCache, writeToFile: !UseCache);
+                return PositionStatus.PositionInUse;
             }
             else
             {
@@ -544,7 +544,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             if (!_domainStatus.Positions.Contains(position))
             {
                 rawCycleData = null;
-                return PositionStatus.DoesNotExist;
+                return PositionStatus.PositionInsideButUnused;
             }
 
             if (DataPlacement == RawCycleDataPlacementType.Positional)
@@ -559,7 +559,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             // The returned object is the shared internal buffer, filled in place. Its contents are
             // replaced by the next read.
             rawCycleData = _rawCycleData;
-            return PositionStatus.Ok;
+            return PositionStatus.PositionInUse;
         }
 
         
@@ -590,7 +590,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
         {
             // The next position comes from the tracker with wrap-around applied, so Historical
             // writes loop over the patch.
-            return WriteAt(_domainStatus.GetPositionWithWrapAround(), rawCycleData) == PositionStatus.Ok;
+            return WriteAt(_domainStatus.GetPositionWithWrapAround(), rawCycleData) == PositionStatus.PositionInUse;
         }
 
         public void SaveAndClose(string ndeVersion = null)
@@ -727,7 +727,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             {
                 WriteAcqCycleAtPosition(position, rawCycleData);
 
-                return PositionStatus.Ok;
+                return PositionStatus.PositionInUse;
             }
             else
             {
@@ -860,7 +860,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
         {
             // Only Historical recordings opened for writing have a ring buffer head and tail to
             // persist. In read mode the values already on disk are kept.
-            if (DataPlacement == RawCycleDataPlacementType.Historical && StreamMode != RawCycleStreamMode.Read)
+            if (DataPlacement == RawCycleDataPlacementType.Historical && StreamMode != RawCycleStreamMode.ReadOnly)
             {
                 long cells = _patchSize[0];
                 // Head and tail are stored shifted by the maximum beam-scan offset and wrapped
@@ -1131,7 +1131,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
                 // is pinned only for the duration of the native call.
                 fixed (long* block = &NdeUtilities.GetChunkSize(dataChannels, count, chunks)[0])
                     UnifiedFileAccess.SetChunkSize(_h5DataDescriptorBuilder, iGroup,
-                                                   rank: 3, block); // chunk size of form (block, 64,1) for 1D
+                                                   dimCount: 3, block); // chunk size of form (block, 64,1) for 1D
             }
         }
 
@@ -1160,7 +1160,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             UnifiedFileAccess.SetUtData(_h5DataDescriptorBuilder, iGroup,
                                         containsAscanDescriptors, AscanAmplitudeByteSize,
                                         containsCscanDescriptors, CscanAmplitudeByteSize,
-                                        FmcTfmData: 0,
+                                        cscanPositionDataSize: 0,
                                         amplitudeMinSample, amplitudeMaxSample, containsTwoDataDimension);
         }
 
@@ -1212,7 +1212,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
                     UnifiedFileAccess.SetUtData(_h5DataDescriptorBuilder, iGroup,
                                                 containsAscanDescriptors, AscanAmplitudeByteSize,
                                                 containsCscanDescriptors, CscanAmplitudeByteSize,
-                                                FmcTfmData: 0,
+                                                cscanPositionDataSize: 0,
                                                 amplitudeMinSample, amplitudeMaxSample, containsTwoDataDimension);
                 }
             }
@@ -1337,9 +1337,9 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             _firingContexts.Write(position.Index[0], indexCell, _rawCycleData, UseCache);
 
             _applicationCScanData.Write(H5File, position.Index[0], indexCell, _rawCycleData,
-                overwriteUnit: true,
+                isFromAcquisition: true,
                 UseCache,
-                overwriteFile: true);
+                writeToFile: true);
             // Marks that data exists, so the next Clear actually clears instead of returning
             // early.
             _isCleared = false;
@@ -1367,7 +1367,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
 
             // forceDelete replaces any existing setup dataset, so a write never appends to an
             // older setup.
-            if (!UnifiedFileAccess.WriteApplicationString(H5File, datasetPath, data, forceDelete: true))
+            if (!UnifiedFileAccess.WriteApplicationString(H5File, datasetPath, data, overwritten: true))
                 throw new InvalidOperationException("Could not writed domain setup");
 
             if (!UnifiedFileAccess.WriteApplicationAttribute(H5File, datasetPath, "Version", version.ToString()))
@@ -1426,7 +1426,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
 
         private void ResetToDefault()
         {
-            StreamMode = RawCycleStreamMode.Closed;
+            StreamMode = RawCycleStreamMode.None;
             Name = String.Empty;
             H5File = IntPtr.Zero;
             // new IntPtr() is the zero handle, so a second CloseH5File skips DeleteBuilder.

@@ -16,7 +16,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
 
         public const long MaximumTotalChunkSize = 1048576L;
 
-        internal static bool IsTfmGroup(Group group)
+        internal static bool IsTfmGroup(this Group group)
         {
             if (group == null)
             {
@@ -25,7 +25,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             return group.TfmPointCountPerColumn > 0;
         }
 
-        internal static bool IsPaGroup(Group group)
+        internal static bool IsPaGroup(this Group group)
         {
             if (group == null)
             {

@@ -1,7 +1,5 @@
-using Minoza.Common;
 using Minoza.DataComponent;
 using Minoza.DataLayerToolbox.RAWCycleData.File;
-using Minoza.Diagnostic;
 using Minoza.Foundation.ExtensibleFile;
 using Minoza.Foundation.ExtensibleFile.Headers;
 using Minoza.RAWCycleDataFile.Extension;
@@ -13,6 +11,7 @@ using System.Collections.Generic;
 using System.IO;
 using ExtensibleFile = Minoza.Foundation.ExtensibleFile.ExtensibleFile;
 using Group = Minoza.DataComponent.RawData.Group;
+using RawCycleStream = Minoza.DataComponent.RawCycleStream;
 using IRawCycleData = Minoza.DataComponent.RawData.IRawCycleData;
 using IRawCycleDescriptor = Minoza.DataComponent.RawData.IRawCycleDescriptor;
 using Version = Minoza.Foundation.ExtensibleFile.Version;
@@ -90,7 +89,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile
 		/// A file counts as open only in ReadOnly or Writable mode. NotOpened, and any other mode,
 		/// counts as closed.
 		/// </summary>
-		public bool IsOpen => (StreamMode == RawCycleStreamMode.ReadOnly) || (StreamMode == RawCycleStreamMode.Writable);
+		public bool IsOpen => (StreamMode == RawCycleStreamMode.ReadOnly) || (StreamMode == RawCycleStreamMode.ReadWrite);
 
 		public string FilePath => _path;
 
@@ -115,7 +114,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile
 			_fileMode = fileMode;
 			_file.Open(fullFilePathName, fileMode);
 
-			_streamAllocator.OpenMode = RawCycleStreamMode.Writable;
+			_streamAllocator.OpenMode = RawCycleStreamMode.ReadWrite;
 			_placementTypeForCreatedFile = placementType;
 			_isInitializedForWriting = false;
 
@@ -134,7 +133,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile
 
 			if(mode == RawCycleStreamMode.ReadOnly)
 				_file.Open(fullFilePathName, fileMode, deleteFileOnClose: deleteFileOnClose, fileShare: fileShare);
-			else if(mode == RawCycleStreamMode.Writable)
+			else if(mode == RawCycleStreamMode.ReadWrite)
 				_file.Open(fullFilePathName, fileMode, -1L, false, deleteFileOnClose, fileShare);
 			else
 				throw new Exception($"Invalid mode {mode}");
@@ -419,13 +418,13 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile
 
 			switch(capacity.Dimension)
 			{
-				case PositionDimension.Dim1:
+				case PositionDimension.OneDimension:
 					// Capacity is a count and the extrema are inclusive indices. For example, a
 					// capacity of 100 becomes positions 0 to 99.
 					_dataSection.PatchSize = new PositionExtrema(new Position(0), new Position(capacity[0] - 1));
 					break;
-				case PositionDimension.Dim2:
-					_dataSection.PatchSize = new PositionExtrema(new Position(0, 0, PositionUnitType.Bidx), new Position(capacity[0] - 1, capacity[1] - 1, PositionUnitType.Bidx));
+				case PositionDimension.TwoDimension:
+					_dataSection.PatchSize = new PositionExtrema(new Position(0, 0, PositionUnitType.PositionIndex), new Position(capacity[0] - 1, capacity[1] - 1, PositionUnitType.PositionIndex));
 					break;
 				default:
 					throw new NotSupportedException($"Invalid or unsupported dimension {capacity.Dimension}");
@@ -457,9 +456,9 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile
 
 			switch(minPos.Dimension)
 			{
-				case PositionDimension.Dim1:
+				case PositionDimension.OneDimension:
 					return new RawCycleStream.Size(size1);
-				case PositionDimension.Dim2:
+				case PositionDimension.TwoDimension:
 					long size2 = maxPos.Index[1] - minPos.Index[1] + 1;
 					return new RawCycleStream.Size(size1, size2);
 				default:
@@ -557,10 +556,10 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile
 		{
 			// A null or closed container is reported as NotOpened.
 			if(_file?.IsClosed ?? true)
-				return RawCycleStreamMode.NotOpened;
+				return RawCycleStreamMode.None;
 
 			if(_file.IsWritable)
-				return RawCycleStreamMode.Writable;
+				return RawCycleStreamMode.ReadWrite;
 			else
 				return RawCycleStreamMode.ReadOnly;
 		}
@@ -576,12 +575,12 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile
 			// A file without a data section is NotSet. Otherwise, the presence of a position
 			// section decides between HistoricalWithPosition and Historical.
 			if(!HasDataSection())
-				return RawCycleDataPlacementType.NotSet;
+				return RawCycleDataPlacementType.Unknown;
 
 			// find out placement type
 			bool isPositionSectionExist = HasPositionSection();
 			if(isPositionSectionExist)
-				return RawCycleDataPlacementType.HistoricalWithPosition;
+				return RawCycleDataPlacementType.Positional;
 			else
 				return RawCycleDataPlacementType.Historical;
 		}
@@ -601,7 +600,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile
 
 		private void RequireWritable()
 		{
-			if(StreamMode != RawCycleStreamMode.Writable)
+			if(StreamMode != RawCycleStreamMode.ReadWrite)
 				throw new Exception("File is not writable.");
 		}
 

@@ -1,5 +1,4 @@
 using Minoza.DataComponent;
-using Minoza.Diagnostic;
 
 namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter;
 

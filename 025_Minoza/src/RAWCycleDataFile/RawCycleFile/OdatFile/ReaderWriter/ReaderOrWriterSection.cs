@@ -104,7 +104,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter
             MaxPositionReached = 0;
             // With MoveCurosrToStart the cursor goes just past the custom header, where data
             // starts.
-            if (behavior == ClearPositionBehaviorEnum.MoveCurosrToStart)
+            if (behavior == ClearPositionBehaviorEnum.MoveAfterCustomHeader)
                 MoveCursorTo(CustomHeaderStaticSizeOf);
         }
 

@@ -7,6 +7,7 @@ using Minoza.DataComponent.RawData;
 using Minoza.Foundation.ExtensibleFile;
 using Minoza.RAWCycleDataFile.Extension;
 using Minoza.DataLayerToolbox.RAWCycleData.File;
+using RawCycleData = Minoza.DataLayerToolbox.RAWCycleData.File.RawCycleDataImpl;
 using BaseUtil.Net.MemoryZone;
 
 namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1
@@ -191,7 +192,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1
 
             var positionList = positions.Keys.ToList();
 
-            var dimensions = positionList.Count == 0 ? PositionDimension.None : positionList[0].Dimension;
+            var dimensions = positionList.Count == 0 ? PositionDimension.Empty : positionList[0].Dimension;
             foreach (var position in positionList) 
             {
                 // Every record must have the same index count, since the reader uses one
@@ -228,7 +229,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1
                     indexes.Add(value);
                 }
                 // Read-back positions are index-based whatever unit was used when writing.
-                var position = new Position(indexes, PositionUnitType.Indexes);
+                var position = new Position(indexes, PositionUnitType.PositionIndex);
                 long acqId = section.ReadLong();
                 positions.Add(position, acqId);
             }            

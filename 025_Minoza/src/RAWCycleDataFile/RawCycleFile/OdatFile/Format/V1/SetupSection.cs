@@ -1,4 +1,3 @@
-using Minoza.Diagnostic;
 
 namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1;
 

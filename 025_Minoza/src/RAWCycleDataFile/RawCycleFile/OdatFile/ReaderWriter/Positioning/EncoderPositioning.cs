@@ -4,7 +4,7 @@ using System.Linq;
 using Minoza.DataComponent;
 using Minoza.RAWCycleDataFile.Extension;
 using Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1;
-using Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1.CachedValues;
+using static Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1.CachedValues;
 
 namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter.Positioning
 {
@@ -34,7 +34,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter.Positioning
         private readonly EncoderPositionTracker _nextPosition;
         private readonly Position _currentPosition;
 
-        public override RawCycleDataPlacementType PlacementType => RawCycleDataPlacementType.EncoderPositionalFile;
+        public override RawCycleDataPlacementType PlacementType => RawCycleDataPlacementType.Positional;
 
         public EncoderPositioning(ReaderOrWriterSection<DataSectionCustomHeader> dataSection, StreamAllocator streamAllocator, bool isReadOnly)
         {
@@ -122,7 +122,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter.Positioning
             var positionList = _positions.Keys.ToList();
             // An empty map is written as undefined dimension; otherwise the first position's
             // dimension stands for all.
-            var dimension = positionList.Count == 0 ? PositionDimension.UndefinedPosition : positionList[0].Dimension;
+            var dimension = positionList.Count == 0 ? PositionDimension.Empty : positionList[0].Dimension;
 
             var dataInfoFlags = DataSectionCustomHeaderFlags();
             _readerOrWriter.CustomHeader.DataInfoMask = (uint)(ulong)dataInfoFlags;
@@ -250,13 +250,13 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter.Positioning
         {
             switch (requestedSize.Dimension)
             {
-                case PositionDimension.UndefinedPosition:
+                case PositionDimension.Empty:
                     throw new Exception("Patch Size undefined");
-                case PositionDimension.ScalarPosition:
+                case PositionDimension.OneDimension:
                     GetSuggestedSize_1D(requestedSize, rawCycleMaxCount, out suggestedMin, out suggestedMax);
                     break;
                 // This dimension is sized as a two-axis grid with axis 1 grouped by contexts.
-                case PositionDimension.SelfAdopatingPosition:
+                case PositionDimension.TwoDimension:
 
                     GetSuggestedSize_2D(requestedSize, contextCount, rawCycleMaxCount, out suggestedMin, out suggestedMax);
                     break;
@@ -302,7 +302,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter.Positioning
             // added.
             if (inside == false)
             {
-                return PositionStatus.OutSideOfPatch;
+                return PositionStatus.OutsidePatch;
             }
             var inUse = _positions.TryGetValue(position, out positionInBytes);
             if (inUse == false)

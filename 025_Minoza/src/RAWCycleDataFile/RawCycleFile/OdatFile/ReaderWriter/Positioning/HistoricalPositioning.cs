@@ -4,7 +4,7 @@ using System.Linq;
 using Minoza.DataComponent;
 using Minoza.RAWCycleDataFile.Extension;
 using Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1;
-using Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1.CachedValues;
+using static Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1.CachedValues;
 
 namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter.Positioning
 {
@@ -42,7 +42,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter.Positioning
         private long _writtenCount;
         private long _currentPositionIndex;
 
-        public override RawCycleDataPlacementType PlacementType => RawCycleDataPlacementType.HistoricalFile;
+        public override RawCycleDataPlacementType PlacementType => RawCycleDataPlacementType.Historical;
 
         public HistoricalPositioning(ReaderOrWriterSection<DataSectionCustomHeader> dataSection)
         {
@@ -66,7 +66,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter.Positioning
 
         }
 
-        public override PositionDimension Dimension => PositionDimension.ScalarPosition;
+        public override PositionDimension Dimension => PositionDimension.OneDimension;
 
         public override void Clear()
         {
@@ -136,9 +136,9 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter.Positioning
 
         public override void SetPatchSize(PositionExtrema newPatchSize)
         {
-            if (newPatchSize.Dimension != PositionDimension.ScalarPosition)
+            if (newPatchSize.Dimension != PositionDimension.OneDimension)
             {
-                throw new ArgumentException($"size need to be {PositionDimension.ScalarPosition}");
+                throw new ArgumentException($"size need to be {PositionDimension.OneDimension}");
             }
             // Capacity is the number of positions in the requested range, and the tracker follows
             // it.
@@ -219,7 +219,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter.Positioning
 
         public override PositionStatus TryGetPositon(Position position, DataStreamSizeInfo lastKnownSizeInfo, out long positionInBytes)
         {
-            if (position.Dimension != PositionDimension.ScalarPosition)
+            if (position.Dimension != PositionDimension.OneDimension)
             {
                 throw new ArgumentException("position must only have one dimension");
             }

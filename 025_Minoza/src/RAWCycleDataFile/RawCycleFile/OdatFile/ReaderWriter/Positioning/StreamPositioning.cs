@@ -5,7 +5,7 @@ using Minoza.DiagnosticFoundation;
 using Minoza.RAWCycleDataFile.Diagnostic;
 using Minoza.RAWCycleDataFile.Extension;
 using Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1;
-using Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1.CachedValues;
+using static Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1.CachedValues;
 
 namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter.Positioning
 {

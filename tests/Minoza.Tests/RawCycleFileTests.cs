@@ -1,0 +1,258 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Minoza.DataAbstraction.RawCycleFile;
+using Minoza.DataComponent;
+using Minoza.DataComponent.RawCycleStream;
+using Minoza.DataComponent.RawData;
+using Minoza.DataLayerToolbox.RawCycleData;
+using Minoza.Foundation.ExtensibleFile;
+using Minoza.RAWCycleDataFile.RawCycleFile;
+using Minoza.RAWCycleDataFile.RawCycleFile.NdeFile;
+using Minoza.RAWCycleDataFile.RawCycleFile.OdatFile;
+using Xunit;
+using Version = Minoza.Foundation.ExtensibleFile.Version;
+
+namespace Minoza.Tests
+{
+    public class RawCycleFileTests : IDisposable
+    {
+        private const int CycleCount = 10;
+        private static readonly IReadOnlyList<Group> Groups = new[] { new Group { AscanCount = 64, AscanPointCount = 512, CscanCountPerAscan = 3 } };
+        private static readonly byte[] Setup = Encoding.UTF8.GetBytes("{\"BusinessSetup\":42}");
+        private static readonly Version SetupVersion = new Version(1, 2, VersionQualifier.Release, 3);
+
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "Minoza.Tests", Guid.NewGuid().ToString("N"));
+
+        public RawCycleFileTests()
+        {
+            Directory.CreateDirectory(_folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        private string PathOf(string name) => Path.Combine(_folder, name);
+
+        private static short[] Samples(IRawCycleData cycle)
+        {
+            var samples = new short[cycle.AscanAmplitude16.TotalCount];
+            cycle.AscanAmplitude16.CopyTo(samples);
+            return samples;
+        }
+
+        /// <summary>
+        /// Writes CycleCount cycles, refilling one builder-made cycle as an acquisition does, plus a
+        /// business setup; returns the samples written at each position.
+        /// </summary>
+        private static List<short[]> Record(IRawCycleFile file, string path, Action<IRawCycleData> initialize)
+        {
+            var cycle = new RawCycleDataBuilder(Groups).CreateRawCycle(0);
+            var written = new List<short[]>();
+            file.Create(path, FileMode.Create, RawCycleDataPlacementType.Positional, new Size(CycleCount), NdeVersion.Current);
+            initialize(cycle);
+            for (int i = 0; i < CycleCount; i++)
+            {
+                RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(i + 1));
+                written.Add(Samples(cycle));
+                Assert.Equal(PositionStatus.PositionInUse, file.WriteAt(new Position(i), cycle));
+            }
+            file.WriteBusinessSetup(Setup, SetupVersion);
+            file.SaveAndClose();
+            return written;
+        }
+
+        private static List<short[]> RecordNde(string path)
+        {
+            var nde = NdeFileFactory.Create(true);
+            return Record(nde, path, cycle => nde.Initialize(cycle, Groups, group => null));
+        }
+
+        private static List<short[]> RecordOdat(string path)
+        {
+            var odat = new OdatFile();
+            return Record(odat, path, cycle => odat.Initialize(cycle, Groups, null));
+        }
+
+        private static void AssertReadsBack(IRawCycleFile file, List<short[]> written)
+        {
+            var positions = file.GetAllPositions();
+            Assert.Equal(CycleCount, positions.Count);
+            foreach (var position in positions)
+            {
+                Assert.Equal(PositionStatus.PositionInUse, file.ReadAt(position, out var cycle));
+                Assert.Equal(written[(int)position.Index[0]], Samples(cycle));
+            }
+            var version = new Version();
+            Assert.Equal(Setup, file.ReadBusinessSetup(ref version));
+            Assert.Equal(SetupVersion, version);
+        }
+
+        [Fact]
+        public void NdeFile_RecordsAndReadsBackCyclesAndSetup_AsHdf5()
+        {
+            string path = PathOf("record.nde");
+            var written = RecordNde(path);
+
+            var nde = NdeFileFactory.Create(true);
+            Assert.True(nde.Open(path, RawCycleStreamMode.ReadOnly, FileMode.Open, false));
+            AssertReadsBack(nde, written);
+            nde.Dispose();
+
+            using (var h5dump = Process.Start(new ProcessStartInfo("h5dump", $"-H \"{path}\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                string header = h5dump.StandardOutput.ReadToEnd();
+                h5dump.WaitForExit();
+                Assert.Equal(0, h5dump.ExitCode);
+                Assert.Contains("DATASET \"Amplitude\"", header);
+            }
+        }
+
+        [Fact]
+        public void OdatFile_RecordsAndReadsBackCyclesAndSetup()
+        {
+            string path = PathOf("record.odat");
+            var written = RecordOdat(path);
+
+            var odat = new OdatFile();
+            Assert.True(odat.Open(path, RawCycleStreamMode.ReadOnly, FileMode.Open, false));
+            AssertReadsBack(odat, written);
+            odat.Dispose();
+        }
+
+        [Fact]
+        public void OvdFile_WritesTheCyclesOfAFileAndReadsThemBack()
+        {
+            string source = PathOf("source.odat");
+            var written = RecordOdat(source);
+            string path = PathOf("copy.ovd");
+
+            var odat = new OdatFile();
+            odat.Open(source, RawCycleStreamMode.ReadOnly, FileMode.Open, false);
+            var ovd = new OvdFile();
+            ovd.Create(path, FileMode.Create, RawCycleDataPlacementType.Positional, new Size(CycleCount));
+            foreach (var position in odat.GetAllPositions())
+            {
+                odat.ReadAt(position, out var cycle);
+                ovd.WriteAt(new Position(position.Index[0]), cycle);
+            }
+            ovd.SaveAndClose();
+            odat.Dispose();
+
+            var back = new OvdFile();
+            Assert.True(back.Open(path, RawCycleStreamMode.ReadOnly, FileMode.Open, false));
+            for (int i = 0; i < CycleCount; i++)
+            {
+                back.ReadAt(new Position(i), out var cycle);
+                Assert.Equal(written[i], Samples(cycle));
+            }
+            back.Dispose();
+        }
+
+        [Fact]
+        public void OdatFile_HistoricalRingKeepsTheNewestCyclesOldestFirst()
+        {
+            string path = PathOf("ring.odat");
+            var cycle = new RawCycleDataBuilder(Groups).CreateRawCycle(0);
+            var odat = new OdatFile();
+            // Room for three cycles: the ring wraps on the fourth.
+            odat.DataSectionRequestedSizeInBytes = X3FileDiskSpace.DataSectionSizeInBytesFor(3, Groups, false);
+            odat.Create(path, FileMode.Create, RawCycleDataPlacementType.Historical, new Size(3));
+            var written = new List<short[]>();
+            for (int i = 0; i < 5; i++)
+            {
+                RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(i + 1));
+                written.Add(Samples(cycle));
+                Assert.True(odat.WriteNext(cycle));
+            }
+            odat.SaveAndClose();
+
+            var back = new OdatFile();
+            back.Open(path, RawCycleStreamMode.ReadOnly, FileMode.Open, false);
+            Assert.Equal(3, back.GetAllPositions().Count);
+            for (int i = 0; i < 3; i++)
+            {
+                back.ReadAt(new Position(i), out var read);
+                Assert.Equal(written[i + 2], Samples(read));
+            }
+            back.Dispose();
+        }
+
+        private sealed class Destination : IRawCycleDataSourceCallBack
+        {
+            public readonly List<short> FirstSamples = new List<short>();
+            public Action AfterPush;
+
+            public void Push(PushParameter parameters, IRawCycleData rawCycle)
+            {
+                FirstSamples.Add(Samples(rawCycle)[0]);
+                AfterPush?.Invoke();
+            }
+        }
+
+        private sealed class Progress : IProgress<float>
+        {
+            public readonly List<float> Values = new List<float>();
+
+            public void Report(float value) => Values.Add(value);
+        }
+
+        [Fact]
+        public async Task FilePlayer_ReplaysEveryCycleWithProgress_AndStopsWhenCancelled()
+        {
+            string path = PathOf("replay.odat");
+            RecordOdat(path);
+            var odat = new OdatFile();
+            odat.Open(path, RawCycleStreamMode.ReadOnly, FileMode.Open, false);
+
+            var source = new RawCycleFileDataSource(odat);
+            var destination = new Destination();
+            source.SetCallBack(destination);
+            source.Start();
+            var progress = new Progress();
+            Assert.Equal(CycleCount, await source.FilePlayer.PlayAllAsync(progress, CancellationToken.None));
+            Assert.Equal(CycleCount, destination.FirstSamples.Distinct().Count());
+            Assert.Equal(1f, progress.Values.Last());
+
+            var cancel = new CancellationTokenSource();
+            destination.FirstSamples.Clear();
+            destination.AfterPush = () => { if (destination.FirstSamples.Count == 3) cancel.Cancel(); };
+            Assert.Equal(3, await source.FilePlayer.PlayAllAsync(null, cancel.Token));
+            Assert.Equal(3, destination.FirstSamples.Count);
+            odat.Dispose();
+        }
+
+        [Fact]
+        public void X3FileDiskSpace_SizeForCyclesAndCyclesForSize_Agree()
+        {
+            foreach (bool useNde in new[] { false, true })
+            {
+                long dataSize = X3FileDiskSpace.DataSectionSizeInBytesFor(1000, Groups, useNde);
+                long otherSections = useNde ? X3FileDiskSpace.SizeInBytesForOtherSectionsNde : X3FileDiskSpace.SizeInBytesForOtherSectionsOdat;
+                Assert.True(dataSize > 1000L * 64 * 512 * sizeof(short));
+                Assert.Equal(1000, X3FileDiskSpace.RawCycleCountForTotalFileSizeInBytes(dataSize + otherSections, Groups, useNde));
+            }
+        }
+
+        [Fact]
+        public void Files_RefuseAMissingFileAndOneThatIsNotADataFile()
+        {
+            string missing = PathOf("missing.nde");
+            string text = PathOf("notes.nde");
+            File.WriteAllText(text, "not a data file");
+
+            Assert.Throws<FileNotFoundException>(() => NdeFileFactory.Create(true).Open(missing, RawCycleStreamMode.ReadOnly, FileMode.Open, false));
+            Assert.False(NdeFileFactory.Create(true).Open(text, RawCycleStreamMode.ReadOnly, FileMode.Open, false));
+            Assert.False(PreviewNdeFile.IsValidHdf5(text));
+            Assert.Throws<FileNotFoundException>(() => new OdatFile().Open(PathOf("missing.odat"), RawCycleStreamMode.ReadOnly, FileMode.Open, false));
+            Assert.Throws<InvalidDataException>(() => new OdatFile().Open(text, RawCycleStreamMode.ReadOnly, FileMode.Open, false));
+        }
+    }
+}
