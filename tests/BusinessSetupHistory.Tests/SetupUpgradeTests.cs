@@ -55,5 +55,22 @@ namespace BusinessSetupHistory.Tests
             Assert.Null(group44.MergedBScanWindow);
             Assert.Equal(Current.BusinessSetup.CurrentVersion, fromR44.Version);
         }
+    
+
+        /// <summary>
+        /// No saved revision loses an enum member, and XmlSerializer refuses a value a revision
+        /// lacks, so the mismatch is made in memory: the converter stops with its own error.
+        /// </summary>
+        [Fact]
+        public void EnumValueWithoutCounterpartFailsWithTheConvertersError()
+        {
+            var r44 = new V1_0R44.Setup.BusinessSetup { DataStorageType = (V1_0R44.Setup.Enums.DataStorageType)99 };
+
+            System.Exception inner = Assert.ThrowsAny<System.Exception>(() =>
+                ReflectionConverter.Convert(typeof(V1_0R44.Setup.BusinessSetup), typeof(Current.BusinessSetup), r44, Versions.Converters));
+            while (inner is System.Reflection.TargetInvocationException) inner = inner.InnerException;
+            Assert.IsType<System.NotSupportedException>(inner);
+            Assert.Contains("Destination enum does not contain the value", inner.Message);
+        }
     }
 }
