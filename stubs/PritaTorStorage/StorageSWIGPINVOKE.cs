@@ -1,12 +1,21 @@
 // Stands in for StorageSWIGPINVOKE, the P/Invoke class that SWIG generates over the maker's native
 // storage library "StorageSWIG" (not available). Managed, no native calls: it holds the members that
-// 017's wrappers call. The data-file readers it needs (025) are not in the build yet, so
-// OpenDataFile/SaveDataFile report that through the pending exception; no other member is reached by
-// a job, and each throws NotSupportedException.
+// 017's wrappers call. The data-file job is done with this project's raw cycle files (025):
+// OpenDataFile opens an .nde or .odat (chosen by content) and hands back a GCHandle to it,
+// SaveDataFile__SWIG_2 writes it out as an .ovd, delete_IDataFile closes it; their errors reach the
+// caller through the pending exception. No other member is reached by a job, and each throws
+// NotSupportedException.
 namespace PritaTor.Storage.NET {
 
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
+using Minoza.DataAbstraction.RawCycleFile;
+using Minoza.DataComponent;
+using Minoza.DataComponent.RawData;
+using Minoza.RAWCycleDataFile.RawCycleFile.NdeFile;
+using Minoza.RAWCycleDataFile.RawCycleFile.OdatFile;
+using Version = Minoza.Foundation.ExtensibleFile.Version;
 
 internal class StorageSWIGPINVOKE {
   // Holds an error raised inside a "native" call until the wrapper checks Pending after the call.
@@ -30,15 +39,63 @@ internal class StorageSWIGPINVOKE {
     return new NotSupportedException("The native storage library is not available; its managed stand-in does not provide this call.");
   }
 
-  private static IntPtr ReadersMissing(string action, string path) {
-    SWIGPendingException.Set(new NotSupportedException("The data-file readers are not in the build yet: cannot " + action + " '" + path + "'."));
-    return IntPtr.Zero;
+  // An IDataFile handle is a GCHandle to the opened raw cycle file.
+  private static IRawCycleFile DataFileOf(HandleRef handle) {
+    return (IRawCycleFile)GCHandle.FromIntPtr(handle.Handle).Target;
   }
 
-  public static IntPtr OpenDataFile(string p0) => ReadersMissing("open", p0);
-  public static void SaveDataFile__SWIG_2(string p0, HandleRef p1) => ReadersMissing("write", p0);
-  // OpenDataFile hands out no handle yet, so there is nothing to release.
-  public static void delete_IDataFile(HandleRef p0) { }
+  private static void Close(IRawCycleFile file) {
+    if (file is NdeFile nde)
+      nde.Dispose();
+    else
+      ((OdatFile)file).Dispose();
+  }
+
+  public static IntPtr OpenDataFile(string p0) {
+    IRawCycleFile file = null;
+    try {
+      // An HDF5 file that holds an .nde's layout is read as an .nde; anything else is tried as an
+      // extensible (.odat) file, which refuses a missing path or another content.
+      file = PreviewNdeFile.IsValidHdf5(p0) ? (IRawCycleFile)NdeFileFactory.Create(false) : new OdatFile();
+      if (!file.Open(p0, RawCycleStreamMode.ReadOnly, FileMode.Open, false, FileShare.Read))
+        throw new InvalidDataException(p0 + " is not a data file");
+      return GCHandle.ToIntPtr(GCHandle.Alloc(file));
+    } catch (Exception e) {
+      if (file != null)
+        Close(file);
+      SWIGPendingException.Set(e);
+      return IntPtr.Zero;
+    }
+  }
+
+  // Writes the .ovd: the source's placement and patch size, every position's cycle, then its
+  // business and model setups.
+  public static void SaveDataFile__SWIG_2(string p0, HandleRef p1) {
+    try {
+      IRawCycleFile source = DataFileOf(p1);
+      var ovd = new OvdFile();
+      ovd.Create(p0, FileMode.Create, source.DataPlacement, source.GetPatchSize());
+      foreach (Position position in source.GetAllPositions()) {
+        if (source.ReadAt(position, out IRawCycleData cycle) == PositionStatus.PositionInUse)
+          ovd.WriteAt(position, cycle);
+      }
+      var version = new Version();
+      if (source.HasBusinessSetupSection())
+        ovd.WriteBusinessSetup(source.ReadBusinessSetup(ref version), version);
+      version = new Version();
+      if (source.HasModelSetupSection())
+        ovd.WriteModelSetup(source.ReadModelSetup(ref version), version);
+      ovd.SaveAndClose();
+    } catch (Exception e) {
+      SWIGPendingException.Set(e);
+    }
+  }
+
+  public static void delete_IDataFile(HandleRef p0) {
+    GCHandle handle = GCHandle.FromIntPtr(p0.Handle);
+    Close((IRawCycleFile)handle.Target);
+    handle.Free();
+  }
 
   // global functions
   public static IntPtr CreateAcquisitionData(HandleRef p0) => throw Missing();

@@ -1,7 +1,8 @@
 // Stands in for the SWIG-generated wrapper classes of the maker's native storage library that 017's
 // files name but the tree does not hold. Only what 017 uses: the (IntPtr, bool) constructor,
 // getCPtr where a wrapper is passed to a native call, Dispose, and the base classes 017 relies on.
-// The stand-in library hands out no native objects, so Dispose only drops the handle.
+// The only object the stand-in library hands out is an opened data file: IDataFile's Dispose closes
+// it through delete_IDataFile; the other wrappers' Dispose only drops the handle.
 namespace PritaTor.Storage.NET {
 
 using System;

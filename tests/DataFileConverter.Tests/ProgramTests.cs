@@ -1,12 +1,42 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
+using Minoza.DataAbstraction.RawCycleFile;
+using Minoza.DataComponent;
+using Minoza.DataComponent.RawCycleStream;
+using Minoza.DataComponent.RawData;
+using Minoza.DataLayerToolbox.RawCycleData;
+using Minoza.Foundation.ExtensibleFile;
+using Minoza.RAWCycleDataFile.RawCycleFile;
+using Minoza.RAWCycleDataFile.RawCycleFile.NdeFile;
+using Minoza.RAWCycleDataFile.RawCycleFile.OdatFile;
 using Xunit;
+using Version = Minoza.Foundation.ExtensibleFile.Version;
 
 namespace DataFileConverter.Tests
 {
-    public class ProgramTests
+    public class ProgramTests : IDisposable
     {
+        private const int PositionCount = 3;
+        private static readonly IReadOnlyList<Group> Groups = new[] { new Group { AscanCount = 4, AscanPointCount = 16, CscanCountPerAscan = 1 } };
+        private static readonly byte[] BusinessSetup = Encoding.UTF8.GetBytes("{\"Business\":1}");
+        private static readonly byte[] ModelSetup = Encoding.UTF8.GetBytes("{\"Model\":2}");
+        private static readonly Version SetupVersion = new Version(1, 2, VersionQualifier.Release, 3);
+
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "DataFileConverter.Tests", Guid.NewGuid().ToString("N"));
+
+        public ProgramTests()
+        {
+            Directory.CreateDirectory(_folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
         // Runs DataFileConverter.exe (copied beside the tests by the project reference) with stdin closed.
         private static string Run(string arg)
         {
@@ -22,32 +52,90 @@ namespace DataFileConverter.Tests
             {
                 p.StandardInput.Close();
                 string output = p.StandardOutput.ReadToEnd();
-                Assert.True(p.WaitForExit(30000));
+                Assert.True(p.WaitForExit(60000));
                 return output;
             }
         }
 
-        [Fact]
-        public void Convert_WithoutDataFileReaders_ReportsItAndWritesNoOvd()
+        private static short[] Samples(IRawCycleData cycle)
         {
-            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            try
-            {
-                string source = Path.Combine(dir, "scan.odat");
-                File.WriteAllBytes(source, new byte[16]);
+            var samples = new short[cycle.AscanAmplitude16.TotalCount];
+            cycle.AscanAmplitude16.CopyTo(samples);
+            return samples;
+        }
 
-                string output = Run(source);
-
-                Assert.Contains("Data file format conversion in progress...", output);
-                Assert.Contains("data-file readers are not in the build yet", output);
-                Assert.Contains("Conversion completed.", output);
-                Assert.False(File.Exists(Path.ChangeExtension(source, ".ovd")));
-            }
-            finally
+        // Records one group at PositionCount positions with both setups; returns each position's samples.
+        private static List<short[]> Record(string path)
+        {
+            var cycle = new RawCycleDataBuilder(Groups).CreateRawCycle(0);
+            IRawCycleFile file;
+            if (Path.GetExtension(path) == ".nde")
             {
-                Directory.Delete(dir, true);
+                var nde = NdeFileFactory.Create(true);
+                nde.Create(path, FileMode.Create, RawCycleDataPlacementType.Positional, new Size(PositionCount), NdeVersion.Current);
+                nde.Initialize(cycle, Groups, group => null);
+                file = nde;
             }
+            else
+            {
+                var odat = new OdatFile();
+                odat.DataSectionRequestedSizeInBytes = X3FileDiskSpace.DataSectionSizeInBytesFor(PositionCount, Groups, false);
+                odat.Create(path, FileMode.Create, RawCycleDataPlacementType.Positional, new Size(PositionCount));
+                odat.Initialize(cycle, Groups, null);
+                file = odat;
+            }
+            var written = new List<short[]>();
+            for (int i = 0; i < PositionCount; i++)
+            {
+                RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(i + 1));
+                written.Add(Samples(cycle));
+                file.WriteAt(new Position(i), cycle);
+            }
+            file.WriteBusinessSetup(BusinessSetup, SetupVersion);
+            file.WriteModelSetup(ModelSetup, SetupVersion);
+            file.SaveAndClose();
+            return written;
+        }
+
+        [Theory]
+        [InlineData("scan.nde")]
+        [InlineData("scan.odat")]
+        public void Main_ConvertsADataFileToAnOvdBesideIt(string name)
+        {
+            string source = Path.Combine(_folder, name);
+            var written = Record(source);
+
+            string output = Run(source);
+
+            Assert.Contains("Data file format conversion in progress...", output);
+            Assert.Contains("Conversion completed.", output);
+            var ovd = new OvdFile();
+            Assert.True(ovd.Open(Path.ChangeExtension(source, ".ovd"), RawCycleStreamMode.ReadOnly, FileMode.Open, false));
+            for (int i = 0; i < PositionCount; i++)
+            {
+                Assert.Equal(PositionStatus.PositionInUse, ovd.ReadAt(new Position(i), out var cycle));
+                Assert.Equal(written[i], Samples(cycle));
+            }
+            Assert.NotEqual(PositionStatus.PositionInUse, ovd.ReadAt(new Position(PositionCount), out _));
+            var version = new Version();
+            Assert.Equal(BusinessSetup, ovd.ReadBusinessSetup(ref version));
+            Assert.Equal(SetupVersion, version);
+            version = new Version();
+            Assert.Equal(ModelSetup, ovd.ReadModelSetup(ref version));
+            Assert.Equal(SetupVersion, version);
+            ovd.Dispose();
+        }
+
+        [Fact]
+        public void Main_MissingFile_PrintsTheErrorAndWritesNoOvd()
+        {
+            string source = Path.Combine(_folder, "missing.nde");
+
+            string output = Run(source);
+
+            Assert.Contains("Could not find file", output);
+            Assert.Contains("Conversion completed.", output);
+            Assert.False(File.Exists(Path.ChangeExtension(source, ".ovd")));
         }
     }
 }

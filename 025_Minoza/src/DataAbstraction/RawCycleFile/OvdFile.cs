@@ -544,20 +544,75 @@ namespace Minoza.DataAbstraction.RawCycleFile
 
         public void WriteBusinessSetup(byte[] buffer, Version version)
         {
+            WriteApplicationSetup("BusinessSetup", buffer, version);
         }
 
         public byte[] ReadBusinessSetup(ref Version version)
         {
-            return null;
+            return ReadApplicationSetup("BusinessSetup", ref version);
         }
 
         public void WriteModelSetup(byte[] buffer, Version version)
         {
+            WriteApplicationSetup("ModelSetup", buffer, version);
         }
 
         public byte[] ReadModelSetup(ref Version version)
         {
-            return null;
+            return ReadApplicationSetup("ModelSetup", ref version);
+        }
+
+        // A setup is an applicative dataset of bytes under the application group, with its version
+        // text in a second dataset beside it; the file must be initialized first.
+        private void WriteApplicationSetup(string datasetName, byte[] buffer, Version version)
+        {
+            RequireOpenForWriting();
+            WriteApplicativeBytes(datasetName, buffer);
+            WriteApplicativeBytes(datasetName + "Version", System.Text.Encoding.UTF8.GetBytes(version.ToString()));
+        }
+
+        // A file without the setup gives null and leaves the version untouched.
+        private byte[] ReadApplicationSetup(string datasetName, ref Version version)
+        {
+            byte[] buffer = ReadApplicativeBytes(datasetName);
+            byte[] versionText = ReadApplicativeBytes(datasetName + "Version");
+            if (buffer != null && versionText != null)
+            {
+                version = Version.FromString(System.Text.Encoding.UTF8.GetString(versionText));
+            }
+            return buffer;
+        }
+
+        private unsafe void WriteApplicativeBytes(string datasetName, byte[] bytes)
+        {
+            string datasetPath = ApplicationName + "/" + datasetName;
+            long[] dimensions = new long[] { bytes.Length };
+            long[] dataOffset = new long[1];
+            fixed (byte* data = bytes)
+            fixed (long* dimsPtr = &dimensions[0])
+            fixed (long* dataOffsetPtr = &dataOffset[0])
+            {
+                Hdf5Ultrasound.CreateApplicativeDataset(_h5File, datasetPath, sizeof(byte), datasetName, 1, dimsPtr, null);
+                Hdf5Ultrasound.WriteApplicative(_h5File, datasetPath, dataOffsetPtr, data);
+            }
+        }
+
+        private unsafe byte[] ReadApplicativeBytes(string datasetName)
+        {
+            string datasetPath = ApplicationName + "/" + datasetName;
+            long count = Hdf5Ultrasound.GetApplicativeElementCount(_h5File, datasetPath);
+            if (count == 0)
+            {
+                return null;
+            }
+            byte[] bytes = new byte[count];
+            long[] dataOffset = new long[1];
+            fixed (byte* data = bytes)
+            fixed (long* dataOffsetPtr = &dataOffset[0])
+            {
+                Hdf5Ultrasound.ReadApplicative(_h5File, datasetPath, dataOffsetPtr, data);
+            }
+            return bytes;
         }
 
         private void WriteCommonSetup(string commonSetup, Version version)
