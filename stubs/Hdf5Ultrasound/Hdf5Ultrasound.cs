@@ -5,7 +5,6 @@
 //                       AscanMetadata (RawAScan, scan x index), Cscan (RawCScan, scan x index x gate)
 //   /<applicative path> applicative datasets (opaque elements)
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using Minoza.DataComponent.RawData;
@@ -32,28 +31,14 @@ namespace Minoza.DataAbstraction.RawCycleFile.Hdf5
             public bool HasCscanData;
         }
 
-        private sealed class DataDescriptorBuilder
+        private sealed class DataDescriptorBuilder : ConfigBuilder<ConfigDescription>
         {
-            public readonly List<ConfigDescription> Configs = new List<ConfigDescription>();
-
-            public ConfigDescription Config(long configId)
-            {
-                while (Configs.Count <= configId)
-                    Configs.Add(new ConfigDescription());
-                return Configs[(int)configId];
-            }
         }
 
         private static readonly HandleTable<DataDescriptorBuilder> Builders = new HandleTable<DataDescriptorBuilder>();
-        private static readonly HandleTable<object> Files = new HandleTable<object>();
+        private static readonly FileTable Files = new FileTable("Invalid Hdf5Ultrasound file handle");
 
-        private static long FileId(IntPtr h5file)
-        {
-            var id = Files.Get(h5file);
-            if (id == null)
-                throw new ArgumentException("Invalid Hdf5Ultrasound file handle");
-            return (long)id;
-        }
+        private static long FileId(IntPtr h5file) => Files.FileId(h5file);
 
         private static string ConfigPath(long configId) => $"{DomainPath}/Config{configId}";
 
@@ -91,7 +76,7 @@ namespace Minoza.DataAbstraction.RawCycleFile.Hdf5
         {
             string path = ConfigPath(configId);
             EnsureGroup(file, path);
-            void Attribute(string name, object value) => WriteAttributeText(file, path, name, Convert.ToString(value, CultureInfo.InvariantCulture));
+            void Attribute(string name, object value) => WriteAttributeValue(file, path, name, value);
             Attribute("ScanCellCount", config.ScanCellCount);
             Attribute("IndexCellCount", config.IndexCellCount);
             Attribute("IsScanMajorOrder", config.IsScanMajorOrder);
@@ -125,14 +110,7 @@ namespace Minoza.DataAbstraction.RawCycleFile.Hdf5
 
         internal static void Save(IntPtr h5file) => H5Fflush(FileId(h5file), H5F_SCOPE_GLOBAL);
 
-        internal static void Close(IntPtr h5file)
-        {
-            var id = Files.Get(h5file);
-            if (id == null)
-                return;
-            H5Fclose((long)id);
-            Files.Remove(h5file);
-        }
+        internal static void Close(IntPtr h5file) => Files.Close(h5file);
 
         #endregion
 
@@ -179,8 +157,7 @@ namespace Minoza.DataAbstraction.RawCycleFile.Hdf5
 
         #region Ultrasound data
 
-        private static long ConfigValue(long file, long configId, string name)
-            => long.Parse(ReadAttributeText(file, ConfigPath(configId), name) ?? "0", CultureInfo.InvariantCulture);
+        private static long ConfigValue(long file, long configId, string name) => ReadAttributeLong(file, ConfigPath(configId), name);
 
         /// <summary>
         /// Moves count elements from the first element of cell (scanCell, indexCell) on: whole
@@ -245,47 +222,13 @@ namespace Minoza.DataAbstraction.RawCycleFile.Hdf5
         #region Applicative datasets
 
         internal static unsafe void CreateApplicativeDataset(IntPtr h5File, string datasetPath, long dataTypeSize, string dataTypeName, long dimensionCount, long* dimensions, long* chunkSize)
-        {
-            var dims = new long[dimensionCount];
-            long[] chunk = chunkSize == null ? null : new long[dimensionCount];
-            for (int i = 0; i < dimensionCount; i++)
-            {
-                dims[i] = dimensions[i];
-                if (chunk != null)
-                    chunk[i] = chunkSize[i];
-            }
-            long type = OpaqueType(dataTypeSize, dataTypeName);
-            H5Dclose(CreateDataset(FileId(h5File), datasetPath, type, dims, chunk, 0, 0));
-            H5Tclose(type);
-        }
+            => CreateOpaqueDataset(FileId(h5File), datasetPath, dataTypeSize, dataTypeName, dimensionCount, dimensions, chunkSize, 0, 0);
 
         /// <summary>
         /// Moves the elements of the dataset from the offset to its end.
         /// </summary>
         private static unsafe bool ApplicativeTransfer(IntPtr h5File, string datasetPath, long* dataOffset, void* data, bool write)
-        {
-            long dataset = OpenDataset(FileId(h5File), datasetPath);
-            if (dataset < 0)
-                return false;
-            long type = H5Dget_type(dataset);
-            try
-            {
-                long[] dims = GetDims(dataset);
-                var offset = new long[dims.Length];
-                var count = new long[dims.Length];
-                for (int i = 0; i < dims.Length; i++)
-                {
-                    offset[i] = dataOffset[i];
-                    count[i] = dims[i] - offset[i];
-                }
-                return Transfer(dataset, type, offset, count, data, write);
-            }
-            finally
-            {
-                H5Tclose(type);
-                H5Dclose(dataset);
-            }
-        }
+            => DatasetTransfer(FileId(h5File), datasetPath, dataOffset, null, data, write);
 
         internal static unsafe bool WriteApplicative(IntPtr h5File, string datasetPath, long* dataOffset, void* data)
             => ApplicativeTransfer(h5File, datasetPath, dataOffset, data, true);

@@ -1,8 +1,10 @@
 // Stand-in support for the maker's native UnifiedFileAccess.dll and Hdf5Ultrasound.dll: the small part
 // of the HDF5 C library (Debian's libhdf5-103-1, 1.10 series) that the two stand-ins hand their storage
-// to, with helpers for the groups, datasets, strings and attributes they keep.
+// to, with helpers for the groups, datasets, strings and attributes they keep, and the handle tables and
+// config builders both stand-ins hand out.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Text;
 
@@ -231,6 +233,31 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
             }
         }
 
+        /// <summary>
+        /// Creates a dataset of opaque elements of typeSize bytes tagged typeName, with the caller's
+        /// dimensions and, when given, chunk shape.
+        /// </summary>
+        internal static unsafe void CreateOpaqueDataset(long file, string path, long typeSize, string typeName, long dimensionCount, long* dimensions, long* chunkSize, int compressionLevel, int allocTime)
+        {
+            var dims = new long[dimensionCount];
+            long[] chunk = chunkSize == null ? null : new long[dimensionCount];
+            for (int i = 0; i < dimensionCount; i++)
+            {
+                dims[i] = dimensions[i];
+                if (chunk != null)
+                    chunk[i] = chunkSize[i];
+            }
+            long type = OpaqueType(typeSize, typeName);
+            try
+            {
+                H5Dclose(CreateDataset(file, path, type, dims, chunk, compressionLevel, allocTime));
+            }
+            finally
+            {
+                H5Tclose(type);
+            }
+        }
+
         internal static long OpenDataset(long file, string path)
         {
             return Exists(file, path) ? H5Dopen2(file, "/" + path.Trim('/'), H5P_DEFAULT) : -1;
@@ -286,6 +313,35 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
             {
                 H5Sclose(memSpace);
                 H5Sclose(fileSpace);
+            }
+        }
+
+        /// <summary>
+        /// Reads or writes the elements of a dataset, in its own type, from dataOffset on: counts of
+        /// them along each dimension, or up to the dataset's end when counts is null.
+        /// </summary>
+        internal static unsafe bool DatasetTransfer(long file, string path, long* dataOffset, long* counts, void* data, bool write)
+        {
+            long dataset = OpenDataset(file, path);
+            if (dataset < 0)
+                return false;
+            long type = H5Dget_type(dataset);
+            try
+            {
+                long[] dims = GetDims(dataset);
+                var offset = new long[dims.Length];
+                var count = new long[dims.Length];
+                for (int i = 0; i < dims.Length; i++)
+                {
+                    offset[i] = dataOffset[i];
+                    count[i] = counts == null ? dims[i] - offset[i] : counts[i];
+                }
+                return Transfer(dataset, type, offset, count, data, write);
+            }
+            finally
+            {
+                H5Tclose(type);
+                H5Dclose(dataset);
             }
         }
 
@@ -403,6 +459,18 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
             WriteAttribute(file, objectPath, name, Encoding.UTF8.GetBytes(value ?? ""));
         }
 
+        /// <summary>
+        /// A number or flag kept as an attribute's invariant text.
+        /// </summary>
+        internal static void WriteAttributeValue(long file, string objectPath, string name, object value)
+            => WriteAttributeText(file, objectPath, name, Convert.ToString(value, CultureInfo.InvariantCulture));
+
+        /// <summary>
+        /// A whole number kept as an attribute's invariant text; 0 when there is none.
+        /// </summary>
+        internal static long ReadAttributeLong(long file, string objectPath, string name)
+            => long.Parse(ReadAttributeText(file, objectPath, name) ?? "0", CultureInfo.InvariantCulture);
+
         private static byte[] TrimPadding(byte[] buffer)
         {
             int length = buffer.Length;
@@ -456,6 +524,54 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
             {
                 lock (_items)
                     _items.Remove(handle.ToInt64());
+            }
+        }
+
+        /// <summary>
+        /// The open HDF5 files of a stand-in, under handles; an unknown handle is an error in the stand-in's words.
+        /// </summary>
+        internal sealed class FileTable
+        {
+            private readonly HandleTable<object> _files = new HandleTable<object>();
+            private readonly string _invalidHandleMessage;
+
+            internal FileTable(string invalidHandleMessage) => _invalidHandleMessage = invalidHandleMessage;
+
+            internal IntPtr Add(long file) => _files.Add(file);
+
+            internal long FileId(IntPtr h5file)
+            {
+                var id = _files.Get(h5file);
+                if (id == null)
+                    throw new ArgumentException(_invalidHandleMessage);
+                return (long)id;
+            }
+
+            /// <summary>
+            /// Closes the file behind the handle; an unknown handle is passed over.
+            /// </summary>
+            internal void Close(IntPtr h5file)
+            {
+                var id = _files.Get(h5file);
+                if (id == null)
+                    return;
+                H5Fclose((long)id);
+                _files.Remove(h5file);
+            }
+        }
+
+        /// <summary>
+        /// The configs a builder describes before the file is created, grown as config ids are named.
+        /// </summary>
+        internal class ConfigBuilder<TConfig> where TConfig : new()
+        {
+            public readonly List<TConfig> Configs = new List<TConfig>();
+
+            public TConfig Config(long configId)
+            {
+                while (Configs.Count <= configId)
+                    Configs.Add(new TConfig());
+                return Configs[(int)configId];
             }
         }
     }

@@ -10,7 +10,6 @@
 //                             (uint8 scan x index), FiringSource (int16 scan x index), LawFile
 //   /<application path>       application datasets (opaque elements), strings and attributes
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -60,28 +59,14 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
             public long[] ChunkSize;
         }
 
-        private sealed class DomainBuilder
+        private sealed class DomainBuilder : ConfigBuilder<ConfigDescription>
         {
-            public readonly List<ConfigDescription> Configs = new List<ConfigDescription>();
-
-            public ConfigDescription Config(long configId)
-            {
-                while (Configs.Count <= configId)
-                    Configs.Add(new ConfigDescription());
-                return Configs[(int)configId];
-            }
         }
 
         private static readonly HandleTable<DomainBuilder> Builders = new HandleTable<DomainBuilder>();
-        private static readonly HandleTable<object> Files = new HandleTable<object>();
+        private static readonly FileTable Files = new FileTable("Invalid UnifiedFileAccess file handle");
 
-        private static long FileId(IntPtr h5file)
-        {
-            var id = Files.Get(h5file);
-            if (id == null)
-                throw new ArgumentException("Invalid UnifiedFileAccess file handle");
-            return (long)id;
-        }
+        private static long FileId(IntPtr h5file) => Files.FileId(h5file);
 
         private static string ConfigPath(long configId) => $"{DomainPath}/Config{configId}";
 
@@ -127,7 +112,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
             string path = ConfigPath(configId);
             EnsureGroup(file, path);
             long pointCount = config.HasTfmData ? config.RowCount : config.AscanPointCount;
-            void Attribute(string name, object value) => WriteAttributeText(file, path, name, Convert.ToString(value, CultureInfo.InvariantCulture));
+            void Attribute(string name, object value) => WriteAttributeValue(file, path, name, value);
             Attribute("ScanCellCount", config.ScanCellCount);
             Attribute("IndexCellCount", config.IndexCellCount);
             Attribute("PointCount", pointCount);
@@ -162,12 +147,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
 
         internal static void Close(ref IntPtr h5file)
         {
-            var id = Files.Get(h5file);
-            if (id != null)
-            {
-                H5Fclose((long)id);
-                Files.Remove(h5file);
-            }
+            Files.Close(h5file);
             h5file = IntPtr.Zero;
         }
 
@@ -302,7 +282,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
         internal static unsafe void GetUtDataGrid(IntPtr h5File, long configId, long* scanCellCount, long* indexCellCount, long* utCellCount)
         {
             long file = FileId(h5File);
-            long Read(string name) => long.Parse(ReadAttributeText(file, ConfigPath(configId), name) ?? "0", CultureInfo.InvariantCulture);
+            long Read(string name) => ReadAttributeLong(file, ConfigPath(configId), name);
             *scanCellCount = Read("ScanCellCount");
             *indexCellCount = Read("IndexCellCount");
             *utCellCount = Read("PointCount");
@@ -354,10 +334,19 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
         /// cells whose scan cell falls outside the grid are skipped.
         /// </summary>
         private static unsafe bool DomainWriteWithScanOffsets(IntPtr h5file, long configId, string name, long memType, int elementSize, long* scanOffsets, long indexOffset, long count, byte* buffer)
+            => WriteWithScanOffsets(FileId(h5file), $"{ConfigPath(configId)}/{name}", memType, elementSize, scanOffsets, indexOffset, count, buffer);
+
+        /// <summary>
+        /// Writes cell i of the buffer, elementSize bytes for each element of the dataset's third
+        /// axis, at scan cell scanOffsets[i], index cell indexOffset + i, skipping scan cells outside
+        /// the grid; memType 0 writes in the dataset's own type.
+        /// </summary>
+        private static unsafe bool WriteWithScanOffsets(long file, string datasetPath, long memType, long elementSize, long* scanOffsets, long indexOffset, long count, byte* buffer)
         {
-            long dataset = OpenDataset(FileId(h5file), $"{ConfigPath(configId)}/{name}");
+            long dataset = OpenDataset(file, datasetPath);
             if (dataset < 0)
                 return false;
+            long type = memType == 0 ? H5Dget_type(dataset) : memType;
             try
             {
                 long[] dims = GetDims(dataset);
@@ -369,13 +358,15 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
                         continue;
                     var offset = dims.Length == 3 ? new[] { scan, indexOffset + i, 0L } : new[] { scan, indexOffset + i };
                     var cells = dims.Length == 3 ? new[] { 1L, 1L, cellElements } : new[] { 1L, 1L };
-                    if (!Transfer(dataset, memType, offset, cells, buffer + i * cellElements * elementSize, true))
+                    if (!Transfer(dataset, type, offset, cells, buffer + i * cellElements * elementSize, true))
                         return false;
                 }
                 return true;
             }
             finally
             {
+                if (memType == 0)
+                    H5Tclose(type);
                 H5Dclose(dataset);
             }
         }
@@ -455,51 +446,10 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
         #region Application datasets, strings and attributes
 
         internal static unsafe void CreateApplicationDataset(IntPtr h5File, string datasetPath, string dataTypeName, long dataTypeSize, long dimensionCount, long* dimensions, long* chunkSize = null, byte compressionLevel = 0, AllocationTime allocationTime = AllocationTime.Default)
-        {
-            long file = FileId(h5File);
-            var dims = new long[dimensionCount];
-            long[] chunk = chunkSize == null ? null : new long[dimensionCount];
-            for (int i = 0; i < dimensionCount; i++)
-            {
-                dims[i] = dimensions[i];
-                if (chunk != null)
-                    chunk[i] = chunkSize[i];
-            }
-            long type = OpaqueType(dataTypeSize, dataTypeName);
-            try
-            {
-                H5Dclose(CreateDataset(file, datasetPath, type, dims, chunk, compressionLevel, (int)allocationTime));
-            }
-            finally
-            {
-                H5Tclose(type);
-            }
-        }
+            => CreateOpaqueDataset(FileId(h5File), datasetPath, dataTypeSize, dataTypeName, dimensionCount, dimensions, chunkSize, compressionLevel, (int)allocationTime);
 
         private static unsafe bool ApplicationTransfer(IntPtr h5File, string datasetPath, long* dataOffset, long* counts, void* data, bool write)
-        {
-            long dataset = OpenDataset(FileId(h5File), datasetPath);
-            if (dataset < 0)
-                return false;
-            long type = H5Dget_type(dataset);
-            try
-            {
-                int rank = GetDims(dataset).Length;
-                var offset = new long[rank];
-                var count = new long[rank];
-                for (int i = 0; i < rank; i++)
-                {
-                    offset[i] = dataOffset[i];
-                    count[i] = counts[i];
-                }
-                return Transfer(dataset, type, offset, count, data, write);
-            }
-            finally
-            {
-                H5Tclose(type);
-                H5Dclose(dataset);
-            }
-        }
+            => DatasetTransfer(FileId(h5File), datasetPath, dataOffset, counts, data, write);
 
         internal static unsafe bool WriteApplicationDataset(IntPtr h5File, string datasetPath, long* dataOffset, long* countSizes, void* data)
             => ApplicationTransfer(h5File, datasetPath, dataOffset, countSizes, data, true);
@@ -538,34 +488,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
         /// singleScanSize bytes for each element of the dataset's third axis.
         /// </summary>
         internal static unsafe bool WriteApplicationScanAtWithScanOffsets(IntPtr h5File, string datasetPath, long* scanOffsets_, long indexOffset_, long contextCount_, void* scanData_, long singleScanSize)
-        {
-            long dataset = OpenDataset(FileId(h5File), datasetPath);
-            if (dataset < 0)
-                return false;
-            long type = H5Dget_type(dataset);
-            try
-            {
-                long[] dims = GetDims(dataset);
-                long cellElements = dims.Length == 3 ? dims[2] : 1;
-                byte* data = (byte*)scanData_;
-                for (long i = 0; i < contextCount_; i++)
-                {
-                    long scan = scanOffsets_[i];
-                    if (scan < 0 || scan >= dims[0])
-                        continue;
-                    var offset = dims.Length == 3 ? new[] { scan, indexOffset_ + i, 0L } : new[] { scan, indexOffset_ + i };
-                    var cells = dims.Length == 3 ? new[] { 1L, 1L, cellElements } : new[] { 1L, 1L };
-                    if (!Transfer(dataset, type, offset, cells, data + i * cellElements * singleScanSize, true))
-                        return false;
-                }
-                return true;
-            }
-            finally
-            {
-                H5Tclose(type);
-                H5Dclose(dataset);
-            }
-        }
+            => WriteWithScanOffsets(FileId(h5File), datasetPath, 0, singleScanSize, scanOffsets_, indexOffset_, contextCount_, (byte*)scanData_);
 
         internal static bool ApplicationDatasetExists(IntPtr h5file, string datasetPath) => LibHdf5.Exists(FileId(h5file), datasetPath);
 
