@@ -178,7 +178,7 @@ namespace Minoza.DataAbstraction.RawCycleFile.Hdf5
                 long cells = count / cellElements;
                 var offset = dims.Length == 3 ? new[] { scanCell, indexCell, 0L } : new[] { scanCell, indexCell };
                 var size = dims.Length == 3 ? new[] { 1L, cells, cellElements } : new[] { 1L, cells };
-                return Transfer(dataset, type, offset, size, buffer, write);
+                return Transfer(dataset, dims, type, offset, size, buffer, write);
             }
             finally
             {

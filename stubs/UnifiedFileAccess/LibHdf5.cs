@@ -263,6 +263,15 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
             return Exists(file, path) ? H5Dopen2(file, "/" + path.Trim('/'), H5P_DEFAULT) : -1;
         }
 
+        /// <summary>
+        /// The group or dataset at path, or the root for "/"; -1 when there is none.
+        /// </summary>
+        private static long OpenObject(long file, string path)
+        {
+            return path == "/" ? H5Oopen(file, "/", H5P_DEFAULT)
+                : Exists(file, path) ? H5Oopen(file, "/" + path.Trim('/'), H5P_DEFAULT) : -1;
+        }
+
         internal static long[] GetDims(long dataset)
         {
             long space = H5Dget_space(dataset);
@@ -277,11 +286,11 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
         }
 
         /// <summary>
-        /// Reads or writes the block of count elements at offset; false when it leaves the dataset.
+        /// Reads or writes the block of count elements at offset of a dataset of dimensions dims;
+        /// false when it leaves the dataset.
         /// </summary>
-        internal static unsafe bool Transfer(long dataset, long memType, long[] offset, long[] count, void* buffer, bool write)
+        internal static unsafe bool Transfer(long dataset, long[] dims, long memType, long[] offset, long[] count, void* buffer, bool write)
         {
-            long[] dims = GetDims(dataset);
             int rank = dims.Length;
             var start = new ulong[rank];
             var size = new ulong[rank];
@@ -336,7 +345,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
                     offset[i] = dataOffset[i];
                     count[i] = counts == null ? dims[i] - offset[i] : counts[i];
                 }
-                return Transfer(dataset, type, offset, count, data, write);
+                return Transfer(dataset, dims, type, offset, count, data, write);
             }
             finally
             {
@@ -394,8 +403,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
 
         internal static unsafe bool WriteAttribute(long file, string objectPath, string name, byte[] utf8)
         {
-            long obj = objectPath == "/" ? H5Oopen(file, "/", H5P_DEFAULT)
-                : Exists(file, objectPath) ? H5Oopen(file, "/" + objectPath.Trim('/'), H5P_DEFAULT) : -1;
+            long obj = OpenObject(file, objectPath);
             if (obj < 0)
                 return false;
             long type = StringType(utf8.Length);
@@ -425,8 +433,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
 
         internal static unsafe byte[] ReadAttribute(long file, string objectPath, string name)
         {
-            long obj = objectPath == "/" ? H5Oopen(file, "/", H5P_DEFAULT)
-                : Exists(file, objectPath) ? H5Oopen(file, "/" + objectPath.Trim('/'), H5P_DEFAULT) : -1;
+            long obj = OpenObject(file, objectPath);
             if (obj < 0)
                 return null;
             try

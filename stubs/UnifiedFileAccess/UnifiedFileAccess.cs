@@ -321,7 +321,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
                 long[] dims = GetDims(dataset);
                 var offset = dims.Length == 3 ? new[] { scanCell, indexCell, 0L } : new[] { scanCell, indexCell };
                 var count = dims.Length == 3 ? new[] { scanCellCount, indexCount, dims[2] } : new[] { scanCellCount, indexCount };
-                return Transfer(dataset, memType, offset, count, buffer, write);
+                return Transfer(dataset, dims, memType, offset, count, buffer, write);
             }
             finally
             {
@@ -358,7 +358,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5
                         continue;
                     var offset = dims.Length == 3 ? new[] { scan, indexOffset + i, 0L } : new[] { scan, indexOffset + i };
                     var cells = dims.Length == 3 ? new[] { 1L, 1L, cellElements } : new[] { 1L, 1L };
-                    if (!Transfer(dataset, type, offset, cells, buffer + i * cellElements * elementSize, true))
+                    if (!Transfer(dataset, dims, type, offset, cells, buffer + i * cellElements * elementSize, true))
                         return false;
                 }
                 return true;

@@ -157,7 +157,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter
             var sizeInfo = SizeInfoFor(rawCycleData);
             var status = _positioning.TryGetPositon(position, sizeInfo, out long positionInBytes);
             if (status != PositionStatus.PositionInUse)
-                return status == PositionStatus.PositionInsideButUnused ? PositionStatus.PositionInsideButUnused : status;
+                return status;
 
             _dataSection.MoveCursorTo(positionInBytes);
             BinarySerializer.SerializeOnlyRawCscan(_dataSection.Writer, rawCycleData, sizeInfo.RawCycleSizeInfo, ref _interDataCustomHeader);
@@ -247,7 +247,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter
 
             var status = _positioning.TryGetPositon(position, _lastKnownSizeInfo, out long positionInBytes);
             if (status != PositionStatus.PositionInUse)
-                return status == PositionStatus.PositionInsideButUnused ? PositionStatus.PositionInsideButUnused : status;
+                return status;
 
             // The record's header names the descriptor its layout follows.
             var recordHeader = new InterDataCustomHeader();
