@@ -221,11 +221,7 @@ namespace Minoza.Foundation.ExtensibleFile
         MergeEmptySections();
         foreach (var section in _sections)
         {
-          if (!section.IsEmpty && section.DataChanged && _fileHeader.ChecksumType == ChecksumType.Sha2)
-          {
-            Buffer.BlockCopy(ComputeDigest(section), 0, section.Header.Padding, 0, DigestSize);
-          }
-
+          StoreDigest(section);
           WriteFileAt(section.Offset, section.Header.ToBytes());
         }
 
@@ -262,23 +258,12 @@ namespace Minoza.Foundation.ExtensibleFile
           var fileHeader = new FileHeader(_fileHeader.ChecksumType) { SectionCount = sections.Count };
           target.Write(fileHeader.ToBytes(), 0, HeaderSize);
 
-          var buffer = new byte[CopyChunkSize];
           foreach (var section in sections)
           {
-            if (section.DataChanged && _fileHeader.ChecksumType == ChecksumType.Sha2)
-            {
-              Buffer.BlockCopy(ComputeDigest(section), 0, section.Header.Padding, 0, DigestSize);
-            }
-
+            StoreDigest(section);
             var start = target.Position;
             target.Write(section.Header.ToBytes(), 0, HeaderSize);
-            for (long done = 0; done < section.Header.DataSize;)
-            {
-              var count = (int)Math.Min(buffer.Length, section.Header.DataSize - done);
-              ReadFileAt(section.DataOffset + done, buffer, 0, count);
-              target.Write(buffer, 0, count);
-              done += count;
-            }
+            ReadChunks(section.DataOffset, section.Header.DataSize, (buffer, count) => target.Write(buffer, 0, count));
 
             target.Seek(start + HeaderSize + section.Header.SectionCapacity, SeekOrigin.Begin);
           }
@@ -595,14 +580,12 @@ namespace Minoza.Foundation.ExtensibleFile
         throw;
       }
 
-      var buffer = new byte[(int)Math.Min(CopyChunkSize, Math.Max(1, dataSize))];
-      for (long done = 0; done < dataSize;)
+      var targetOffset = section.DataOffset;
+      ReadChunks(oldOffset + HeaderSize, dataSize, (buffer, count) =>
       {
-        var count = (int)Math.Min(buffer.Length, dataSize - done);
-        ReadFileAt(oldOffset + HeaderSize + done, buffer, 0, count);
-        WriteFileAt(section.DataOffset + done, buffer, count);
-        done += count;
-      }
+        WriteFileAt(targetOffset, buffer, count);
+        targetOffset += count;
+      });
     }
 
     /// <summary>
@@ -792,21 +775,24 @@ namespace Minoza.Foundation.ExtensibleFile
       section.Verified = true;
     }
 
+    /// <summary>
+    /// With ChecksumType.Sha2, keeps the digest of data changed since the last save in the header
+    /// padding.
+    /// </summary>
+    private void StoreDigest(Section section)
+    {
+      if (!section.IsEmpty && section.DataChanged && _fileHeader.ChecksumType == ChecksumType.Sha2)
+      {
+        Buffer.BlockCopy(ComputeDigest(section), 0, section.Header.Padding, 0, DigestSize);
+      }
+    }
+
     private byte[] ComputeDigest(Section section)
     {
       using (var sha = SHA256.Create())
       {
-        var dataSize = section.Header.DataSize;
-        var buffer = new byte[(int)Math.Min(CopyChunkSize, Math.Max(1, dataSize))];
-        for (long done = 0; done < dataSize;)
-        {
-          var count = (int)Math.Min(buffer.Length, dataSize - done);
-          ReadFileAt(section.DataOffset + done, buffer, 0, count);
-          sha.TransformBlock(buffer, 0, count, null, 0);
-          done += count;
-        }
-
-        sha.TransformFinalBlock(buffer, 0, 0);
+        ReadChunks(section.DataOffset, section.Header.DataSize, (buffer, count) => sha.TransformBlock(buffer, 0, count, null, 0));
+        sha.TransformFinalBlock(new byte[0], 0, 0);
         return sha.Hash;
       }
     }
@@ -874,6 +860,21 @@ namespace Minoza.Foundation.ExtensibleFile
 
         index += read;
         count -= read;
+      }
+    }
+
+    /// <summary>
+    /// Reads count bytes from offset in chunks of at most CopyChunkSize, handing each to consume.
+    /// </summary>
+    private void ReadChunks(long offset, long count, Action<byte[], int> consume)
+    {
+      var buffer = new byte[(int)Math.Min(CopyChunkSize, Math.Max(1, count))];
+      for (long done = 0; done < count;)
+      {
+        var chunk = (int)Math.Min(buffer.Length, count - done);
+        ReadFileAt(offset + done, buffer, 0, chunk);
+        consume(buffer, chunk);
+        done += chunk;
       }
     }
 

@@ -14,8 +14,6 @@ namespace WinUtil.Net.Threading
             _ownerThreadId = Thread.CurrentThread.ManagedThreadId;
         }
 
-        public int OwnerThreadId => _ownerThreadId;
-
         public bool IsOwnedByCurrentThread([CallerMemberName] string caller = null)
         {
             return Thread.CurrentThread.ManagedThreadId == _ownerThreadId;
