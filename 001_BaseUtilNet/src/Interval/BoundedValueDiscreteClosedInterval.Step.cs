@@ -3,10 +3,11 @@ namespace BaseUtil.Net.Interval
   public partial class BoundedValueDiscreteClosedInterval<T>
   {
     /// <summary>
-    /// Keeps both ends and fits the step to them: the count is the number of requested steps that
-    /// best fill the range, plus one, and the step becomes range / (count - 1). For example, 0 to 10
-    /// with a step of 2.6 gives 5 points and a step of 2.5. Equal ends give one point; a step that
-    /// is not positive gives no count, which the count bounds then raise.
+    /// Keeps both ends and fits the count to the step: the count is the number of requested steps
+    /// that best fill the range, plus one; the callers then bound the count and derive the step as
+    /// range / (count - 1) (UpdateStep). For example, 0 to 10 with a step of 2.6 gives 5 points and
+    /// a step of 2.5. Equal ends give one point; a step that is not positive gives no count, which
+    /// the count bounds then raise.
     /// </summary>
     private void AdjustStepAndCount()
     {
@@ -27,8 +28,6 @@ namespace BaseUtil.Net.Interval
         double steps = System.Math.Round((double)((max - min) / step));
         _countValue = (int)System.Math.Max(steps, 1d) + 1;
       }
-
-      UpdateStep();
     }
 
     /// <summary>

@@ -647,15 +647,10 @@ namespace BaseUtil.Net.MemoryZone
         /// <summary>
         /// Fills the merged zones one after the other from source; a source shorter than the
         /// collection fills the first items only, and a source longer than it copies nothing.
-        /// Returns the count of items copied.
+        /// Returns the count of items copied. Callers map the collection first.
         /// </summary>
         private int CopyFromSequentially(IReadOnlyMemoryZone<T> source)
         {
-            if (!_isMapped)
-            {
-                UpdateAdjacentsMemoryZones();
-            }
-
             if (source == null) throw new ArgumentNullException(nameof(source));
             if (source.Count > TotalCount) return 0;
 
@@ -676,11 +671,6 @@ namespace BaseUtil.Net.MemoryZone
         /// </summary>
         private int CopyFromSequentially(byte[] source, int sourceOffset, int sourceCount)
         {
-            if (!_isMapped)
-            {
-                UpdateAdjacentsMemoryZones();
-            }
-
             if (source == null) throw new ArgumentNullException(nameof(source));
             if (sourceOffset < 0 || sourceCount < 0 || source.Length - sourceOffset < sourceCount)
                 throw new ArgumentOutOfRangeException(nameof(sourceCount), "Source offset and count are outside the source.");

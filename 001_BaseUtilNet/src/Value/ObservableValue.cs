@@ -154,10 +154,7 @@ namespace BaseUtil.Net.Value
         /// </summary>
         public virtual void SetValue(T value)
         {
-            var currentValue = Value;
-            if (!IsValueChangeNeeded(currentValue, value))
-                return;
-            SetValue(currentValue, value);
+            SetValue(Value, value);
         }
 
         /// <summary>
