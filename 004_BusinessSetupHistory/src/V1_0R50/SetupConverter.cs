@@ -11,12 +11,6 @@ namespace BusinessSetupHistory.V1_0R50
     /// </summary>
     internal static class SetupConverter
     {
-        /// <summary>
-        /// Used when a group carries no sample information, as AscanSampleInformation does by
-        /// default: 10 ns.
-        /// </summary>
-        private const double DefaultAscanTimeResolutionInSeconds = 1e-8;
-
         private const double NanosecondsToSeconds = 1e-9;
 
         /// <summary>
@@ -58,7 +52,8 @@ namespace BusinessSetupHistory.V1_0R50
         /// </summary>
         private static uint GetScaleFactor(V1_0R49.Setup.ContextGroupSetup contextGroupSetup)
         {
-            double resolution = contextGroupSetup.AscanSampleInformation?.AscanTimeResolution ?? DefaultAscanTimeResolutionInSeconds;
+            // A group without sample information has the resolution a new one has.
+            double resolution = (contextGroupSetup.AscanSampleInformation ?? new V1_0R49.Setup.AscanSampleInformation()).AscanTimeResolution;
             if (contextGroupSetup.AScanPointQuantity == 0 || contextGroupSetup.AScanRange <= 0 || resolution <= 0)
             {
                 return 1;

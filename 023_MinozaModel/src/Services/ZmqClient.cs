@@ -137,8 +137,7 @@ namespace Minoza.Model.Services
             this._requester.Disconnect(this.EndPoint);
             this._requester.Dispose();
             this._requester = new ZSocket(this._context, ZSocketType.REQ);
-            this._requester.ReceiveTimeout = this.TimeoutDelay;
-            this._requester.Connect(this.EndPoint);
+            this.Connect();
         }
 
         private void RaiseException(string commandName, CallResult result)
