@@ -13,7 +13,6 @@ using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Setup;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
-using Minoza.BusinessCore.PulserReceiver;
 
 namespace Minoza.BusinessCore
 {

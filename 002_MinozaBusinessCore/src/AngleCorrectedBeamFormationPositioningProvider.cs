@@ -7,7 +7,6 @@ using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 
-using FoundationCLI.Geometry;
 
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.Mechanical;

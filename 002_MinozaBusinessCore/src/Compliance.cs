@@ -1,7 +1,6 @@
 namespace Minoza.BusinessCore
 {
     using BaseUtil.Net.Collections;
-    using BaseUtil.Net.Fcns;
     using BaseUtil.Net.Unit;
     using BaseUtil.Net.Value.Presentation;
     using BaseUtil.Net.Utilities;

@@ -9,13 +9,10 @@ using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.Ressources;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Specimen;
-using Minoza.BusinessCore.Utils.Extensions;
-using Minoza.BusinessCore.Weld;
 using Minoza.Model;
 using Minoza.Model.Inspection;
 using Minoza.Model.Probe;
 using Minoza.Model.UltrasoundTechnology;
-using MinozaSDK.ErrorDatabase;
 using System;
 using ErrorSeverity = DevToolbox.ErrorManager.ErrorSeverity;
 

@@ -9,7 +9,6 @@ namespace Minoza.BusinessCore
     using Minoza.BusinessCore.Setup;
     using Minoza.DataComponent;
     using Minoza.Model;
-    using Minoza.Model.HardwareAcquisitionSystem;
     using Minoza.Model.Inspection;
     using Minoza.Model.Version;
 

@@ -2,15 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Xml.Serialization;
 using BaseUtil.Net;
 using BaseUtil.Net.Value;
-using Minoza.BusinessCore.BusinessSetup.BusinessSetupInterface.DigitalFilter;
-using Minoza.BusinessCore.BusinessSetup.BusinessSetupInterface.EventConfiguration;
-using Minoza.BusinessCore.BusinessSetup.BusinessSetupInterface.Gates;
-using Minoza.BusinessCore.BusinessSetup.BusinessSetupInterface.GateThresholds;
-using Minoza.BusinessCore.BusinessSetup.BusinessSetupInterface.Rectifier;
-using Minoza.BusinessCore.BusinessSetup.BusinessSetupInterface.Version;
-using Minoza.BusinessSetup;
-using Minoza.System;
-using Minoza.Volumetry;
 
 namespace Minoza.BusinessCore
 {

@@ -1,7 +1,6 @@
 using BaseUtil.Net;
 using BaseUtil.Net.Value;
 using Minoza.Model.UltrasoundTechnology.Gate;
-using UltrasoundFoundation.CrossProcess;
 using System;
 using BaseUtil.Net.Unit;
 using System.Linq;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BaseUtil.Net.Property;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 

@@ -1,4 +1,3 @@
-using BaseUtil.Net.Bridge;
 using BaseUtil.Net.Collections;
 
 namespace Minoza.BusinessCore

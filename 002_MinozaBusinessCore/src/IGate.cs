@@ -4,7 +4,6 @@ using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 
 using Minoza.BusinessCore.Specimen;
-using Minoza.BusinessCore.UltrasoundFeature;
 
 using Minoza.Model.UltrasoundTechnology.Gate;
 

@@ -1,4 +1,3 @@
-using BaseUtil.Net.Property;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Specimen;
 

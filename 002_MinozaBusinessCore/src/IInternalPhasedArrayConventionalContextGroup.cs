@@ -8,10 +8,8 @@ using FoundationCLI.PhasedArrays.Laws;
 using Minoza.BusinessCore.RayTracing;
 using Minoza.BusinessCore.Specimen;
 using Minoza.BusinessCore.Calibration.Dac;
-using Minoza.BusinessCore.FocalLaws.Parameters;
 using Minoza.Model.Data;
 using Minoza.Model.UltrasoundTechnology;
-using Minoza.Model.UltrasoundTechnology.FocalLaw;
 using Minoza.Model.UltrasoundTechnology.Sizing.Dac;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 

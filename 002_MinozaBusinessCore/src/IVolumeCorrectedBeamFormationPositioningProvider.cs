@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BaseUtil.Net.Data;
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Data;
-using Minoza.Foundation.Diagnostics;
 using Minoza.Model.Data;
 
 namespace Minoza.BusinessCore

@@ -1,7 +1,6 @@
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value.Presentation;
-using BaseUtil.Net.Value.Presentation.TypeEditor;
 using Minoza.Model.Inspection;
 using Minoza.Model.Playback;
 using Minoza.Model.Tool;

@@ -10,27 +10,21 @@ using MathNet.Numerics.LinearAlgebra;
 using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.Diagnostic;
 using Minoza.BusinessCore.Exceptions;
-using Minoza.BusinessCore.Rectification;
 using Minoza.Model;
 using Minoza.Model.Data;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.Ressources;
-using Minoza.BusinessCore.Communication;
 using Minoza.BusinessCore.Calibration;
 using Minoza.BusinessCore.RayTracing;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.Conventional;
 using Minoza.BusinessCore.Setup.FocalLaws;
 using Minoza.BusinessCore.Specimen;
-using Minoza.BusinessCore.Video;
 using Minoza.BusinessCore.Programming;
-using Minoza.BusinessCore.Translation;
 using Minoza.Model.Filter;
 using Minoza.BusinessCore.Pipeline.Configuration;
-using Minoza.Model.CIVA;
-using Minoza.Model.DiagnosticFoundation;
 
 namespace Minoza.BusinessCore {
 

@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BaseUtil.Net.Collections;
-using BaseUtil.Net.Event;
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Math;
-using BaseUtil.Net.State.Presentation;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;
-using FocalLawCalculatorCLI;
 using FoundationCLI.Geometry3D;
-using GeometryCLI;
 using Minoza.BusinessCore.Calibration;
 using Minoza.BusinessCore.Calibration.Dac;
 using Minoza.BusinessCore.Calibration.Dgs;
@@ -24,20 +20,13 @@ using Minoza.BusinessCore.RayTracing;
 using Minoza.BusinessCore.Ressources;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Specimen;
-using Minoza.BusinessCore.UltrasoundSettings;
-using Minoza.Delays;
 using Minoza.Model;
 using Minoza.Model.Data;
 using Minoza.Model.Filter;
 using Minoza.Model.Inspection;
 using Minoza.Model.UltrasoundTechnology;
-using Minoza.Model.UltrasoundTechnology.Positioning;
-using Minoza.Model.UltrasoundTechnology.RaypathTracing.GateDelays;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
 using Minoza.Model.UltrasoundTechnology.Sizing;
-using Minoza.Modeling.Ultrasound;
-using Minoza.BusinessCore.FocalLaws.TechniqueSupport;
-using Minoza.BusinessCore.RayTracing.Tracing.RayPath;
 
 namespace Minoza.BusinessCore
 {

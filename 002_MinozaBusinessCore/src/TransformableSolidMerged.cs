@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BaseUtil.Net.Exception;
-using BaseUtil.Net.ExceptionManagement;
-using BaseUtil.Net.ExceptionManagement.ExceptionManagementTools;
-using BaseUtil.Net.ExceptionManagement.ExceptionManagementTools.TraceBuilder;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Builder;
 using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Setup;
-using Minoza.BusinessCore.SetUp.Templates;
 using Minoza.BusinessCore.Specimen;
 
 namespace Minoza.BusinessCore

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BaseUtil.Net.Lock;
-using BaseUtil.Net.State;
 using BaseUtil.Net.Value;
 
 namespace Minoza.BusinessCore.Calibration

@@ -1,6 +1,5 @@
 using System;
 using BaseUtil.Net.Value;
-using Minoza.BusinessCore.Data.RFData;
 
 namespace Minoza.BusinessCore.Calibration
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Data;
-using Minoza.BusinessCore.Data.RFData;
 
 namespace Minoza.BusinessCore.Calibration
 {

@@ -1,5 +1,4 @@
 using BaseUtil.Net.Value;
-using FoundationCLI.PhasedArrays.Law;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Data;
-using Minoza.BusinessCore.Data.RFData;
 using System.Collections.Generic;
 
 namespace Minoza.BusinessCore.Calibration

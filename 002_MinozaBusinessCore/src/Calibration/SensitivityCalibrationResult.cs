@@ -1,5 +1,4 @@
 using Minoza.BusinessCore.Data;
-using Minoza.Scenarios.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;

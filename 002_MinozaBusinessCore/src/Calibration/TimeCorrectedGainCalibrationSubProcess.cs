@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BaseUtil.Net.DesignPattern;
-using BaseUtil.Net.Log;
 using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;

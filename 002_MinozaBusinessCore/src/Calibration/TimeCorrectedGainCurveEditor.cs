@@ -5,7 +5,6 @@ using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Builder;
-using UltrasoundFoundation.Units;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 using Minoza.BusinessCore.Capabilities;
 

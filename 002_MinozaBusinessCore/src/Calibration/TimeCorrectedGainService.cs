@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Minoza.Model;
-using Minoza.Model.UltrasoundTechnology.UltrasoundSetup;
 
 namespace Minoza.BusinessCore.Calibration
 {

@@ -1,6 +1,5 @@
 using System;
 using BaseUtil.Net.Math;
-using UltrasoundFoundation.Units;
 
 namespace Minoza.BusinessCore.Calibration
 {

@@ -2,7 +2,6 @@ namespace Minoza.BusinessCore.Conventional
 {
     using Minoza.BusinessCore.Capabilities;
     using Minoza.Model;
-    using Minoza.Model.Conventional;
     using Minoza.Model.Probe;
     using Minoza.Model.UltrasoundTechnology;
 

@@ -9,11 +9,9 @@ using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.Connector;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Programming;
-using Minoza.BusinessCore.Sectorial;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.Conventional;
 using Minoza.BusinessCore.Specimen;
-using Minoza.BusinessCore.Technique;
 using Minoza.Model.Probe;
 using Minoza.Model.UltrasoundTechnology;
 

@@ -8,10 +8,8 @@ namespace Minoza.BusinessCore.Conventional
     using Minoza.Model.Probe;
 
     using FoundationCLI.Geometry3D;
-    using FoundationCLI.UltrasoundFoundation.Extensions;
 
     using BaseUtil.Net.Math;
-    using BaseUtil.Net.Math.Extensions;
     using BaseUtil.Net.Value;
     using BaseUtil.Net.Value.Builder;
 

@@ -1,14 +1,11 @@
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Value;
-using DataModelInterfaceEnum;
-using HFLawCLI;
 using Minoza.BusinessCore.Calibration;
 using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.Connector;
 using Minoza.BusinessCore.DataArea;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.Mechanical;
-using Minoza.BusinessCore.Module;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Ressources;
 using Minoza.BusinessCore.Setup;

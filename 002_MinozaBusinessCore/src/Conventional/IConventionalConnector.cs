@@ -1,7 +1,6 @@
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Connector;
 using Minoza.BusinessCore.Data.Process;
-using Minoza.BusinessCore.Group;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Setup.Conventional;
 using Minoza.Model.Probe;

@@ -1,7 +1,6 @@
 namespace Minoza.BusinessCore.DataArea
 {
     using BaseUtil.Net.Data;
-    using BaseUtil.Net.Diagnostics.Logging.Utilities;
     using BaseUtil.Net.Unit;
     using BaseUtil.Net.Utilities;
     using BaseUtil.Net.Value;

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using Minoza.BusinessSetup.Ultrasound;
-using Minoza.DataComponent.Core;
 using Minoza.BusinessCore.Extensions;
 
 namespace Minoza.BusinessCore.Extensions

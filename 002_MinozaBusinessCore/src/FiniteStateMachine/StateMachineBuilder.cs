@@ -5,7 +5,6 @@ using Minoza.BusinessCore.DataArea;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.Pipeline;
 using Minoza.BusinessCore.Pipeline.Factory;
-using Minoza.BusinessCore.Pipeline.Factory.Calibration;
 using Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis;
 using Minoza.BusinessCore.Setup;
 using Minoza.DataComponent;

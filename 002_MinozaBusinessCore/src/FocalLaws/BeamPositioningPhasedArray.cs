@@ -1,4 +1,3 @@
-using BaseUtil.Net.Event;
 using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;

@@ -4,7 +4,6 @@ namespace Minoza.BusinessCore.FocalLaws
     using BaseUtil.Net.Unit;
     using Minoza.BusinessCore.PhasedArray;
     using Minoza.Model.UltrasoundTechnology;
-    using Minoza.ScanPlan.Business;
     using System.Collections.Generic;
 
     public static class LawFileConverter

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BaseUtil.Net.Math;
-using BaseUtil.Net.Unit.Extensions;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Builder;
 using BaseUtil.Net.Lock;

@@ -1,7 +1,6 @@
 using System;
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Math;
-using BaseUtil.Net.Math.Extension;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Builder;

@@ -25,7 +25,6 @@ using Minoza.BusinessCore.Specimen;
 using Minoza.Model;
 using Minoza.Model.Data;
 using Minoza.Model.Display;
-using Minoza.Model.Ultrasound;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;

@@ -9,7 +9,6 @@ namespace Minoza.BusinessCore.FullMatrixCapture
     using PhasedArray;
     using Specimen;
     using Model.UltrasoundTechnology;
-    using Utility;
     using FullMatrixCaptureCalculator;
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using BaseUtil.Net.Value;
-using HAL.Proxy.FileSystem;
 
 namespace Minoza.BusinessCore.FullMatrixCapture
 {

@@ -3,8 +3,6 @@ using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Diagnostic;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Specimen;
-using Minoza.BusinessCore.Specimen.RayTracing;
-using BaseUtil.Net.Modeling;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 using Geometry3DPoint = FoundationCLI.Geometry3D.Point;
 

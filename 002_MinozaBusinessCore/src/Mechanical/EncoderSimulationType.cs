@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using Minoza.BusinessCore.Acquisition;
 using Minoza.Hal.BusinessCore.MechanicalHighLevel.Data;
 using HalEncoderSimulationType = Minoza.Hal.BusinessCore.MechanicalHighLevel.Data.EncoderSimulationType;
 

@@ -3,7 +3,6 @@ using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value;
-using Minoza.BusinessCore.Probe.Positioning;
 using Minoza.BusinessCore.Specimen;
 using Minoza.BusinessCore.Utils;
 using Minoza.Model.Specimen;

@@ -1,11 +1,6 @@
 using Minoza.BusinessCore.Connector;
-using Minoza.BusinessCore.Law;
-using Minoza.BusinessCore.PhasedArray.Acquisition;
-using Minoza.BusinessCore.Setup.CrossProduct;
 using Minoza.Model.Filter;
 using Minoza.Model.UltrasoundTechnology;
-using Minoza.Model.UltrasoundTechnology.LocalGain;
-using Minoza.ModelInterface.Diagnostics;
 
 namespace Minoza.BusinessCore.PhasedArray
 {

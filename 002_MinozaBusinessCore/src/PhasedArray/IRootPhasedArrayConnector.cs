@@ -7,45 +7,15 @@ namespace Minoza.BusinessCore.PhasedArray
 
     using BusinessCore.Wedge;
 
-    using Minoza.BusinessCore.MultipleBeam;
-    using Minoza.BusinessCore.TOFDArray;
-    using Minoza.Model.Conventional;
-    using Minoza.Model.Equipment;
     using Minoza.Model.Probe;
-    using Minoza.Werk.XwerkPhasedArray;
 
     using BaseUtil.Net.Value;
-    using Minoza.Data.IO;
-    using Minoza.Data.IO.JsonNet;
-    using Minoza.Model.Base.DataAccess;
-    using Minoza.Model.Base.Equipment;
-    using Minoza.Model.Conventional.GlobalChannelGain;
-    using Minoza.Model.Exceptions;
-    using Minoza.Model.PhasedArray;
-    using Minoza.Model.Probe.Properties;
-    using Minoza.Model.Probe.Tools;
-    using Minoza.BusinessCore.BaseTypes.Connector;
     using Minoza.BusinessCore.Connector;
-    using Minoza.BusinessCore.Connector.Factories;
     using Minoza.BusinessCore.Conventional;
-    using Minoza.BusinessCore.PhasedArray.Configuration;
-    using Minoza.BusinessCore.PhasedArray.Description;
-    using Minoza.BusinessCore.PhasedArray.Description.Properties;
-    using Minoza.BusinessCore.PhasedArray.Message;
-    using Minoza.BusinessCore.Wedge;
-    using Minoza.Model.Base;
     using Minoza.BusinessCore.Device;
-    using Setup.Properties;
-    using Werk.Certificate.PhasedArray;
-    using Werk.Xwerk.Multiplexer.Common;
-    using Werk.Xwerk.Multiplexer.PhasedArray;
     using Setup;
-    using Minoza.Model.Conventional.PulserPercent;
-    using Werk.Xwerk.Multiplexer.Common.Message;
-    using Model.Equipment.Message;
 
     using Minoza.BusinessCore.Pipeline.Configuration;
-    using Minoza.BusinessCore.Pipeline.Configuration.Message;
     using Model.UltrasoundTechnology;
 
     #endregion

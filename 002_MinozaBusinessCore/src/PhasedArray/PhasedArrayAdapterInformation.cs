@@ -1,5 +1,4 @@
 using System;
-using BaseUtil.Net.Annotation;
 
 
 namespace Minoza.BusinessCore.PhasedArray

@@ -1,7 +1,6 @@
 namespace Minoza.BusinessCore.PhasedArray
 {
     using System;
-    using BaseUtil.Net.WrapperMathNet;
     using Minoza.BusinessCore.Utils;
 
     /// <summary>

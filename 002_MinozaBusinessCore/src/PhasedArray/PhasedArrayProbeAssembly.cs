@@ -2,23 +2,18 @@ using System;
 using System.Linq;
 using BaseUtil.Net;
 using BaseUtil.Net.Collections;
-using BaseUtil.Net.Collections.Builder;
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Builder;
 using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.Connector;
-using Minoza.BusinessCore.Connector.Parameter;
-using Minoza.BusinessCore.Constants;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.PhasedArray;
 using Minoza.BusinessCore.Specimen;
-using Minoza.InterApplicationMessage;
 using Minoza.Model.Probe;
 using Minoza.Model.UltrasoundTechnology;
-using Minoza.Model.Wedge;
 
 namespace Minoza.BusinessCore.PhasedArray
 {

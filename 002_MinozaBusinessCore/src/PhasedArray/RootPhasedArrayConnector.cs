@@ -4,8 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Lock;
-using BaseUtil.Net.Mapping;
-using BaseUtil.Net.Mapping.Builder;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Builder;
 using HALServiceGatewayBridge;
@@ -14,14 +12,11 @@ using Minoza.BusinessCore.Connector;
 using Minoza.BusinessCore.Conventional;
 using Minoza.BusinessCore.Exceptions;
 using Minoza.BusinessCore.Mechanical;
-using Minoza.BusinessCore.PhasedArray.EquipmentBuilders;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.PhasedArray;
 using Minoza.BusinessCore.Specimen;
 using Minoza.Model.Probe;
 using Minoza.Model.UltrasoundTechnology;
-using DataLayerToolbox.Bridge;
-using Minoza.BusinessCore.Conventional.Objects;
 
 namespace Minoza.BusinessCore.PhasedArray;
 

@@ -1,8 +1,6 @@
 namespace Minoza.BusinessCore.Pipeline
 {
     using System.Threading;
-    using BaseUtil.Net.Threading;
-    using Minoza.Foundation.Threading;
     using BaseUtil.Net.Extensions;
 
     internal class ContextTracker

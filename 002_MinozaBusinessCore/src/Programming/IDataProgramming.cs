@@ -1,17 +1,10 @@
 using BaseUtil.Net.Interval;
 using HALServiceGatewayBridge;
-using Minoza.BusinessCore.Ascan.ProcessingParameters;
-using Minoza.BusinessCore.ColorMap.ColorMapRange;
 using Minoza.BusinessCore.Conventional;
 using Minoza.BusinessCore.PhasedArray;
-using Minoza.BusinessCore.PhasedArray.FreshnessRelations;
 using Minoza.BusinessCore.Programming.Cache;
-using Minoza.BusinessCore.Programming.ElectronicEquipment;
-using Minoza.BusinessCore.Programming.LawSpeedOfSound;
-using Minoza.BusinessCore.Programming.PhysicalConfigurationUpdater;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Utils;
-using Minoza.Model.LawSpeedOfSound.RayTracing;
 using Minoza.Model.UltrasoundTechnology;
 using System.Collections.Generic;
 using Constants = Minoza.BusinessCore.Setup.Constants;

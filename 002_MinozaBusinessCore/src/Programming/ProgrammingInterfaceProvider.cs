@@ -6,7 +6,6 @@ using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.Diagnostic;
 using Minoza.BusinessCore.Utils;
 using Minoza.Model.UltrasoundTechnology;
-using Minoza.BusinessCore.AScanConfiguration;
 
 namespace Minoza.BusinessCore.Programming
 {

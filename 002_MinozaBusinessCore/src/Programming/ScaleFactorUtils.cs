@@ -1,7 +1,5 @@
 using System;
-using DataLayer;
 using Minoza.BusinessCore.Capabilities;
-using Minoza.BusinessCore.Probe;
 
 namespace Minoza.BusinessCore.Programming
 {

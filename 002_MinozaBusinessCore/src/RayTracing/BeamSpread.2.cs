@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BaseUtil.Net.Exceptions;
 using BaseUtil.Net.Value;
 using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Conventional;

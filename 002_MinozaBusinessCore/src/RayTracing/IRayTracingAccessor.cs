@@ -1,12 +1,9 @@
 using System.Collections.Generic;
-using BaseUtil.Net.AntiCorruption;
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Interval;
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Data;
-using Minoza.BusinessCore.Programming.PhysicalConfigurationUpdater;
 using Minoza.BusinessCore.Setup;
-using Minoza.BusinessCore.Setup.Mechanical;
 using Minoza.BusinessCore.Utils;
 using Minoza.Model.Data;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using FoundationCLI.Geometry3D;
-using BaseUtil.Net.Contract;
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;

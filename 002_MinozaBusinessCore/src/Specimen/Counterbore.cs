@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using BaseUtil.Net.Contract;
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;

@@ -1,4 +1,3 @@
-using FoundationCLI.ApiUltrasound.Api.DataStruct;
 
 namespace Minoza.BusinessCore.Specimen
 {

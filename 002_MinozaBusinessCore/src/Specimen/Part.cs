@@ -1,5 +1,4 @@
 using FoundationCLI.Geometry3D;
-using BaseUtil.Net.Contract;
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Builder;

@@ -7,7 +7,6 @@ using Minoza.BusinessCore.Data;
 using Minoza.BusinessCore.Specimen;
 using Minoza.BusinessCore.Utils;
 using VolumetryCLI;
-using VolumetryCLI.GMI_Confinement;
 namespace Minoza.BusinessCore.Volumetry
 {
     /// <summary>

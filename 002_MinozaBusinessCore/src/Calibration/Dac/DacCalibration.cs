@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using BaseUtil.Net.Collections;
-using BaseUtil.Net.IO;
 using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Utilities;

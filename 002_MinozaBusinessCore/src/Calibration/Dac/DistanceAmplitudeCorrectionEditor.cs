@@ -8,7 +8,6 @@ using BaseUtil.Net.Lock;
 using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value.Presentation;
-using Minoza.BusinessCore.AcquisitionControl.Context;
 using Minoza.BusinessCore.Setup;
 using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BaseUtil.Net.Log.Contracts;
 using BaseUtil.Net.Value;
-using DevToolbox;
 using DGSCLI;
-using Minoza.Model.Calibration;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 using UltrasoundFoundation.Unit;
 

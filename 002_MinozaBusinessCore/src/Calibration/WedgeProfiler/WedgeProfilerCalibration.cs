@@ -18,7 +18,6 @@ using Minoza.Model.Layout.Scans;
 using Minoza.Model.Probe;
 using Minoza.Model.Specimen;
 using Minoza.Model.Tool;
-using Minoza.Model.Ultrasound;
 using Minoza.Model.UltrasoundTechnology.Calibration;
 using UltrasoundFoundation;
 using UltrasoundFoundation.Unit;

@@ -1,6 +1,5 @@
 using System;
 using BaseUtil.Net.Unit;
-using Minoza.BusinessCore.Data.Mechanical;
 using Minoza.DataComponent;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Pipeline.Configuration;

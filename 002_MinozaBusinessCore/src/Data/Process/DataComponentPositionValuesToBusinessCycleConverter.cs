@@ -1,6 +1,5 @@
 using System;
 using BaseUtil.Net.Extensions;
-using Minoza.BusinessCore.Data.Mechanical;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.DataComponent;
 

@@ -4,7 +4,6 @@ using BaseUtil.Net.Data;
 using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Math;
 using Minoza.Model.Inspection;
-using Minoza.BusinessCore.Data.Mechanical;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.DataComponent;
 

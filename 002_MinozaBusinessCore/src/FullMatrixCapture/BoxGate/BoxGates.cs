@@ -3,8 +3,6 @@ using Minoza.BusinessCore.FullMatrixCapture.VsaFiringLaw;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.TotalFocusingMethod;
-using Minoza.BusinessCore.UltrasoundTechnology;
-using Minoza.BusinessCore.UltrasoundTechnology.Gate;
 using Minoza.BusinessCore.Utils;
 using Minoza.Model;
 using Minoza.Model.UltrasoundTechnology;

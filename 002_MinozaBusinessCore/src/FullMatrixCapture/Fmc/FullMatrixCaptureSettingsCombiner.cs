@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using BaseUtil.Net.Model;
 
 using Minoza.BusinessCore.Capabilities;
 

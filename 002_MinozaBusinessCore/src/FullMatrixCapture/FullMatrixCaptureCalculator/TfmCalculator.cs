@@ -1,16 +1,9 @@
-using BaseUtil.Io.Xml;
 using DelayCalculatorCLI;
 using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Diagnostic;
-using Minoza.BusinessSetup;
-using Minoza.BusinessSetup.Data;
-using Minoza.BusinessSetup.FullMatrixCapture;
-using Minoza.BusinessSetup.LinearArray;
-using Minoza.BusinessSetup.Probe;
 using Minoza.DataLayerToolbox.Tools;
 using Minoza.Diagnostics;
 using Minoza.Diagnostics.Model;
-using Minoza.Model.Isonic;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

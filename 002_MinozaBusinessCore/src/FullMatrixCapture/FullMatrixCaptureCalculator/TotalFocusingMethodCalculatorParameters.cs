@@ -1,13 +1,5 @@
-using BaseUtil.Io.Xml;
 using BaseUtil.Net.Unit;
 using DelayCalculatorCLI;
-using HAL.Core;
-using Minoza.BusinessSetup;
-using Minoza.BusinessSetup.FullMatrixCapture;
-using Minoza.BusinessSetup.Probe;
-using Minoza.BusinessSetup.Wedge;
-using Minoza.BusinessSetup.Weld;
-using Minoza.Model.Scan;
 using System;
 using System.Linq;
 

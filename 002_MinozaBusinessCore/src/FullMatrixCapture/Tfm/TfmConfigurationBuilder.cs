@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
 using FoundationCLI.Geometry3D;
-using FoundationCLI.OLUltrasound;
-using FoundationCLI.OLUltrasound.TotalFocusingMethod;
 
 using Minoza.BusinessCore.Diagnostic;
 using Minoza.BusinessCore.Pipeline.Configuration;

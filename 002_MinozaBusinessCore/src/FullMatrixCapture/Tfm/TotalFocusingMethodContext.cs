@@ -1,6 +1,5 @@
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Calibration;
-using Minoza.BusinessCore.FullMatrixCapture.Setups;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.TotalFocusingMethod;
 using Minoza.Model.UltrasoundTechnology.Sizing;

@@ -3,12 +3,9 @@ using BaseUtil.Net.Lock;
 using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value.Presentation;
-using BaseUtil.Net.Value.Rule;
 
 using Minoza.BusinessCore.Diagnostic;
-using Minoza.BusinessCore.Name;
 using Minoza.Model;
-using Minoza.Model.Configuration.DataProgramming.Capabilities;
 using Minoza.Model.UltrasoundTechnology;
 
 using MinozaHALServiceGatewayBridge = Minoza.Model.UltrasoundTechnology.HALServiceGatewayBridgeInterface;

@@ -3,7 +3,6 @@ using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value.Builder;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.BusinessCore.Setup.TotalFocusingMethod;
-using Minoza.BusinessCore.UltrasoundTechnology;
 using Minoza.Model;
 using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BaseUtil.Net;
 using BaseUtil.Net.Data;
 using Minoza.BusinessCore.Extensions;
-using Minoza.BusinessCore.Properties;
 using UnitType = BaseUtil.Net.Unit.UnitType;
 using UnitConverter = BaseUtil.Net.Unit.UnitConverter<double>;
 

@@ -1,7 +1,5 @@
 using System;
 using Minoza.DataComponent.ProcessConfiguration;
-using Minoza.Exceptions;
-using Minoza.Exceptions.Contracts;
 using Minoza.Model.Data;
 using Minoza.Model.UltrasoundTechnology.Gate;
 

@@ -1,5 +1,4 @@
 using Minoza.BusinessCore.Extensions;
-using Minoza.BusinessCore.Properties;
 using Minoza.BusinessCore.Specimen;
 
 namespace Minoza.BusinessCore.Pipeline.Configuration

@@ -3,7 +3,6 @@ using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Extensions;
 using Minoza.BusinessCore.FullMatrixCapture;
 using Minoza.BusinessCore.FullMatrixCapture.Tfm;
-using Minoza.BusinessCore.Properties;
 using Minoza.BusinessCore.Specimen;
 using ConversionUtils = Minoza.BusinessCore.Utils.ConversionUtils;
 

@@ -6,7 +6,6 @@ using Minoza.BusinessCore.Diagnostic;
 using Minoza.BusinessCore.Pipeline.Factory.Outputs;
 using Minoza.DataComponent;
 using Minoza.DataComponent.GraphTheory;
-using Minoza.DataConfiguration;
 
 namespace Minoza.BusinessCore.Pipeline.Factory
 {

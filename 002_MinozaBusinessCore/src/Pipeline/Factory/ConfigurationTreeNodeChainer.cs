@@ -11,13 +11,11 @@ using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Utils;
 using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration;
-using Minoza.DataComponent.Towel;
 using Minoza.Model.Data;
 using Minoza.Model.Inspection;
 using Minoza.Model.Reading;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
-using Minoza.Model.UltrasoundTechnology.Scan;
 using Minoza.RAWCycleDataFile;
 using DataType = Minoza.Model.Data.DataType;
 

@@ -1,17 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using BaseUtil.Net.ErrorManagement;
-using BusinessSetup.Attrib;
-using ModelInterface;
-using Minoza.BusinessCore.Details;
 using Minoza.BusinessCore.Extensions;
 using Minoza.BusinessCore.FullMatrixCapture;
-using Minoza.BusinessCore.Pipeline.Factory.PhaseArray;
-using Minoza.BusinessCore.Pipeline.Factory.TFMScan;
 using Minoza.DataComponent.ProcessConfiguration.GpuBufferConfiguration;
 using Minoza.DataComponent.RawData;
-using Minoza.Model.RawData;
-using Minoza.Model.UltrasoundFoundation;
 using Minoza.Model.UltrasoundTechnology;
 
 namespace Minoza.BusinessCore.Pipeline.Factory

@@ -8,9 +8,6 @@ namespace Minoza.BusinessCore.Pipeline.Factory
 
     using Minoza.BusinessCore.Extensions;
     using Minoza.BusinessCore.FullMatrixCapture;
-    using Minoza.BusinessCore.FullMatrixCapture.Correction;
-    using Minoza.BusinessCore.Interfaces;
-    using Minoza.BusinessCore.PhasedArrayConventional;
     using Minoza.DataComponent;
     using Minoza.DataComponent.ProcessConfiguration;
 
@@ -19,8 +16,6 @@ namespace Minoza.BusinessCore.Pipeline.Factory
     using BaseUtil.Net.Value;
     using BaseUtil.Net.Unit;
     using GateEventType = Minoza.DataComponent.GateEventType;
-    using Minoza.BusinessCore.FullMatrixCapture.Enumerator;
-    using Minoza.BusinessCore.PhasedArrayConventional.Enumerator;
 
     internal static class FilterNodeCreator
     {

@@ -5,7 +5,6 @@ using Minoza.BusinessCore.Data.Process;
 using Minoza.BusinessCore.Diagnostic;
 using Minoza.BusinessCore.Extensions;
 using Minoza.BusinessCore.Pipeline.Factory;
-using Minoza.BusinessCore.Properties;
 using Minoza.BusinessCore.Utils;
 using Minoza.DataComponent;
 using Minoza.Model.Data;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 
-using BaseUtil.Net.Diagnostics.Tracing;
 using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 

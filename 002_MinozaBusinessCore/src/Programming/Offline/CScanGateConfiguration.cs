@@ -8,7 +8,6 @@ using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.Outputs;
 using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration;
-using Minoza.Law;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
 

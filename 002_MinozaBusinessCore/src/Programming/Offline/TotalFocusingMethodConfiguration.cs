@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Minoza.Model.UltrasoundTechnology.Connector;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 
 namespace Minoza.BusinessCore.Programming.Offline

@@ -1,14 +1,9 @@
 using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
-using DataComponent;
-using GeometryCLI.Point;
 using LegacyFacadeCLI;
 using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.Diagnostic;
-using Minoza.BusinessCore.Diagnostic.Log;
 using Minoza.BusinessCore.Programming.Cache;
-using Minoza.BusinessCore.Setup.Inputs;
-using Minoza.BusinessCore.Setup.Inputs.Context;
 using Minoza.BusinessCore.Setup.Outputs;
 using Minoza.BusinessCore.Utils;
 using Minoza.DataComponent;

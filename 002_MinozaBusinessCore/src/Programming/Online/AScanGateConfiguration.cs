@@ -7,17 +7,12 @@ namespace Minoza.BusinessCore.Programming.Online
     using HALServiceGatewayBridge;
 
     using Minoza.BusinessCore.Capabilities;
-    using Minoza.BusinessCore.CodeDesign.Annotations;
     using Minoza.BusinessCore.Programming.Cache;
     using Minoza.BusinessCore.Utils;
     using Minoza.DataComponent;
     using Minoza.DataComponent.ProcessConfiguration;
-    using Minoza.FocalLawCalculator;
-    using Minoza.HALServiceGatewayBridgeInterface;
-    using Minoza.LegacyFacadeCLI;
     using Minoza.Model.Filter;
     using Minoza.Model.UltrasoundTechnology;
-    using Minoza.Model.UltrasoundTechnology.Probe;
     using Minoza.Model.UltrasoundTechnology.Sizing;
 
     using BaseUtil.Net.Math;

@@ -3,7 +3,6 @@ using BaseUtil.Net.Math;
 using Minoza.BusinessCore.Capabilities;
 
 using HALServiceGatewayBridge;
-using BaseUtil.Net.Diagnostics.Tracing;
 
 namespace Minoza.BusinessCore.Programming.Online {
     /// <summary>

@@ -5,22 +5,9 @@ using LegacyFacadeCLI;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.Diagnostic;
-using Minoza.BusinessCore.Interfaces;
 using Minoza.BusinessCore.Programming.Cache;
-using Minoza.BusinessCore.PulserReceiver;
-using Minoza.BusinessCore.ReferenceGate.Validation;
-using Minoza.BusinessCore.Settings;
-using Minoza.BusinessCore.TimeCorrectedGain;
-using Minoza.BusinessCore.Units;
 using Minoza.BusinessCore.Utils;
-using Minoza.BusinessCore.Validation;
-using Minoza.Model.Diagnostic;
 using Minoza.Model.Probe;
-using Minoza.Model.Programming;
-using Minoza.Model.Programming.Enums;
-using Minoza.Model.Programming.Universalization;
-using Minoza.Model.PulserReceiver;
-using Minoza.Model.TimeCorrectedGain;
 using Minoza.Model.UltrasoundTechnology;
 
 namespace Minoza.BusinessCore.Programming.Online

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BaseUtil.Net.Math;
-using DataLayerToolbox;
 using HALServiceGatewayBridge;
 using LegacyFacadeCLI;
 using Minoza.BusinessCore.Utils;

@@ -8,13 +8,11 @@ using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 
 using Minoza.DataComponent;
-using Minoza.Model.Devices;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 
 using Minoza.BusinessCore.Calibration;
 using Minoza.BusinessCore.Capabilities;
-using Minoza.BusinessCore.Calibration.AcquisitionModes.Sizing;
 
 /// <summary>
 /// The TCG configuration for PCU connectors.

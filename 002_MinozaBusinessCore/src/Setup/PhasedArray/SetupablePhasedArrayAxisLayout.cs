@@ -1,8 +1,6 @@
 using Minoza.BusinessCore.Setup.PhasedArray;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.Model.Probe;
-using Minoza.BusinessCore.Probe;
-using Minoza.ModelInterface;
 using Minoza.BusinessCore.Setup;
 
 namespace Minoza.BusinessCore.Setup.PhasedArray

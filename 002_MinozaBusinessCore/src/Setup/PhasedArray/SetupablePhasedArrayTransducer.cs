@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Minoza.BusinessCore.Setup.PhasedArray;
 using Minoza.BusinessCore.PhasedArray;
-using Minoza.BusinessCore.Probe;
 using Minoza.Model.Probe;
 using Minoza.BusinessCore.Setup;
 

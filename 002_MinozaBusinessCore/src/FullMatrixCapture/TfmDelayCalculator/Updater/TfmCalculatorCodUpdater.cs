@@ -12,7 +12,6 @@ using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Specimen;
 using Minoza.Model.Inspection;
 using Minoza.Model.UltrasoundTechnology;
-using Minoza.Model.UltrasoundTechnology.PhasedArray;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 using PartType = Minoza.Model.Specimen.PartType;
 

@@ -9,7 +9,6 @@ using BaseUtil.Net.Math;
 using Minoza.BusinessCore.FullMatrixCapture.VsaFiringLaw;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Specimen;
-using Minoza.Model.FullMatrixCapture;
 using Minoza.Model.Probe;
 using Minoza.Model.Specimen;
 using Minoza.Model.Inspection;

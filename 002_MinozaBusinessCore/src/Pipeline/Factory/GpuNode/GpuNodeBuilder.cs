@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Minoza.BusinessCore.Mechanical;
-using Minoza.BusinessCore.Pipeline.Factory.Gpu;
 using Minoza.BusinessCore.Utils;
 using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Pipeline.Configuration;
-using Minoza.BusinessCore.Pipeline.Factory.HelperClasses;
-using Minoza.BusinessCore.Pipeline.FlowControl;
 using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.Model.UltrasoundTechnology;

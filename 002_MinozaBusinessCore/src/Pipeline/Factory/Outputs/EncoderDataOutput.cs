@@ -7,14 +7,9 @@ using BaseUtil.Net.Unit;
 using Minoza.BusinessCore.Data;
 using Minoza.BusinessCore.Data.Process;
 using Minoza.BusinessCore.DeveloperSettings;
-using Minoza.BusinessCore.Localization;
 using Minoza.BusinessCore.Mechanical;
-using Minoza.BusinessCore.Model;
 using Minoza.DataComponent;
-using Minoza.Model.DataArea;
 using Minoza.Model.Inspection;
-using Minoza.Model.Inspection.EncoderCalibration;
-using Minoza.Model.Localization;
 
 namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
 {

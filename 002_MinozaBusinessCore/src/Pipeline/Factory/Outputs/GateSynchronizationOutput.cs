@@ -2,8 +2,6 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
 {
     using BaseUtil.Net.Extensions;
     using Minoza.BusinessCore.Data;
-    using Minoza.BusinessCore.Debugging;
-    using Minoza.BusinessCore.Diagnostics;
     using Minoza.BusinessCore.Pipeline.Configuration;
     using Minoza.BusinessCore.Volumetry;
     using Minoza.DataComponent;

@@ -2,7 +2,6 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
 {
     using BaseUtil.Net.Extensions;
     using Minoza.BusinessCore.Data;
-    using Minoza.BusinessCore.Debugging;
     using Minoza.BusinessCore.DeveloperSettings;
     using Minoza.BusinessCore.Pipeline.Configuration;
     using Minoza.BusinessCore.Volumetry;

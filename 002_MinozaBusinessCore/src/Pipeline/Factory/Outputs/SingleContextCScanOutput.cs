@@ -4,7 +4,6 @@ using System.Linq;
 using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Unit;
 using FoundationCLI.Geometry3D;
-using HawkeyeCoreUtilities;
 using Minoza.BusinessCore.Data;
 using Minoza.BusinessCore.DeveloperSettings;
 using Minoza.BusinessCore.Diagnostic;

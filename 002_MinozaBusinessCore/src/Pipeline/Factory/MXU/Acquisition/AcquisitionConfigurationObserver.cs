@@ -1,4 +1,3 @@
-using BaseUtil.Net.Extensions.Hardware;
 using BaseUtil.Net.Unit;
 using Minoza.DataComponent;
 using System;

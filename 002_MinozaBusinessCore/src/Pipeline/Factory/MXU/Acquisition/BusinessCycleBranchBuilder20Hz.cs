@@ -8,15 +8,12 @@ using Minoza.BusinessCore.Extensions;
 using Minoza.BusinessCore.FullMatrixCapture.Tfm;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Pipeline.Factory.Outputs;
-using Minoza.BusinessCore.Pipeline.Filter;
 using Minoza.DataComponent;
-using Minoza.DataComponent.EnveloperData;
 using Minoza.DataComponent.PipelineConnectionQueueConfiguration;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.DataComponent.RawData;
 using Minoza.Model.Data;
 using Minoza.Model.UltrasoundTechnology.Gate;
-using Minoza.BusinessCore.FullMatrixCapture.Contexts;
 
 
 namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition

@@ -11,15 +11,7 @@ using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Pipeline.Factory.Outputs;
 using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration;
-using Minoza.DataComponent.Filter;
-using Minoza.DataComponent.Queue;
 using Minoza.DataComponent.RawData;
-using Minoza.DataComponent.Sampler;
-using Minoza.DataComponent.Patch.Authorization;
-using Minoza.DataComponent.Database.MachineLearning.VariableService;
-using Minoza.DataComponent.Multithreading.Service;
-using Minoza.DataComponent.Logger;
-using Minoza.BusinessCore.Tof.ApplicationZones;
 using Minoza.Model.Inspection;
 
 

@@ -1,8 +1,5 @@
 using BaseUtil.Net.Disposable;
 using BaseUtil.Net.Extensions;
-using BaseUtil.Net.Extensions.Datatype;
-using BaseUtil.Net.Extensions.Hardware;
-using BaseUtil.Net.Log;
 using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.Extensions;
 using Minoza.BusinessCore.FullMatrixCapture.Tfm;

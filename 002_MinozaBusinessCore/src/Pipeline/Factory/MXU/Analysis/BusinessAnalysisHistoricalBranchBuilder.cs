@@ -5,10 +5,7 @@ using System.Runtime.InteropServices;
 using Minoza.BusinessCore.FullMatrixCapture.Tfm;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Pipeline.Factory.GpuNode;
-using Minoza.BusinessCore.Pipeline.Facing;
-using Minoza.BusinessCore.Pipeline.Facing.Internal;
 using Minoza.DataComponent;
-using Minoza.DataComponent.NonSerializableContext;
 using Minoza.DataComponent.RawData;
 using Minoza.Model.Data;
 

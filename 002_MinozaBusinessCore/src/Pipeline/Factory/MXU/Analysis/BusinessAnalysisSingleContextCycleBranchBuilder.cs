@@ -1,24 +1,16 @@
 using BaseUtil.Net.Extensions;
-using MXU.Common.Utils.Extensions;
-using Minoza.BusinessCore.Configuration.UI.Setup;
 using Minoza.BusinessCore.Extensions;
 using Minoza.BusinessCore.FullMatrixCapture.Tfm;
-using Minoza.BusinessCore.Instruments;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Pipeline.Factory.MXU;
 using Minoza.BusinessCore.Pipeline.Factory.Outputs;
 using Minoza.DataComponent;
-using Minoza.DataComponent.ContextConfiguration;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.DataComponent.RawData;
-using Minoza.DataComponent.Setups;
-using Minoza.DataComponent.Setups.MXU.Analysis;
-using Minoza.DataComponent.SignalGenerator.Enum;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Minoza.BusinessCore.Diagnostic;
-using Minoza.DataComponent.SetupWrapper;
 
 namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
 {
