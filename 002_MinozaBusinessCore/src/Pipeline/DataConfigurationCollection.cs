@@ -86,19 +86,4 @@ namespace Minoza.BusinessCore.Pipeline
             remove { this._configurationDictionary.CollectionChanged -= value; }
         }
     }
-
-    public interface IReadOnlyDataConfigurationCollection : IEnumerable<DataConfiguration>, INotifyCollectionChanged
-    {
-        Int32 Count { get; }
-        DataConfiguration this[UInt32 keyFrequency] { get; }
-    }
-
-    public interface IDataConfigurationCollection : IReadOnlyDataConfigurationCollection
-    {
-        void Add(DataConfiguration dataConfiguration);
-        void Clear();
-        void Remove(uint keyFrequency);
-        void Swap(DataConfiguration dataConfiguration);
-        Boolean TryGet(UInt32 keyFrequency, out DataConfiguration pipelineConfiguration);
-    }
 }
