@@ -67,7 +67,7 @@ namespace DxEngine.Direct3D
         {
             // BGRA support matches the B8G8R8A8_UNorm view created in Reset. Level 9_1 is the
             // lowest feature level asked for.
-            _defaultDevice = DeviceUtil.Create11(DeviceCreationFlags.BgraSupport | DeviceCreationFlags.PreventInternalThreadingOptimizations, FeatureLevel.Level_9_1);
+            _defaultDevice = DeviceUtil.Create11(DeviceCreationFlags.BgraSupport | DeviceCreationFlags.PreventThreadingOptimizations, FeatureLevel.Level_9_1);
             _d3DDevice = _defaultDevice.QueryInterface<Device1>();
         }
 

@@ -1,7 +1,11 @@
+using System.Windows.Media.Imaging;
 using DxEngine.Utils;
+using SharpDX.Direct3D;
 using SharpDX.Direct3D11;
 using SharpDX.DXGI;
 using SharpDX.Windows;
+using Device = SharpDX.Direct3D11.Device;
+using Device1 = SharpDX.Direct3D11.Device1;
 using DeviceContext = SharpDX.Direct3D11.DeviceContext;
 using Format = SharpDX.DXGI.Format;
 using Resource = SharpDX.Direct3D11.Resource;
@@ -30,6 +34,53 @@ namespace DxEngine.Direct3D
         public DepthStencilView DepthStencilView => Prepared(ref _depthStencilView);
 
         public bool IsDisposed => _defaultDevice == null;
+
+        /// <summary>
+        /// Creates the device (with the Direct3D debug layer when isDebugActive is set) and a
+        /// one-buffer RGBA swap chain over the window's client area, then binds its back buffer.
+        /// No depth buffer is made: BeginRender skips the depth clear without one.
+        /// </summary>
+        public D3D11SwapChain(RenderForm window, bool isDebugActive) : base(window)
+        {
+            _window = window;
+            var flags = DeviceCreationFlags.BgraSupport | (isDebugActive ? DeviceCreationFlags.Debug : DeviceCreationFlags.None);
+            _defaultDevice = DeviceUtil.Create11(flags, FeatureLevel.Level_9_1);
+            _d3DDevice = _defaultDevice.QueryInterface<Device1>();
+
+            var description = new SwapChainDescription
+            {
+                BufferCount = 1,
+                ModeDescription = new ModeDescription(window.ClientSize.Width, window.ClientSize.Height, new Rational(60, 1), Format.R8G8B8A8_UNorm),
+                IsWindowed = true,
+                OutputHandle = window.Handle,
+                SampleDescription = new SampleDescription(1, 0),
+                SwapEffect = SwapEffect.Discard,
+                Usage = Usage.RenderTargetOutput,
+                Flags = SwapChainFlags.AllowModeSwitch
+            };
+
+            // The swap chain must come from the factory that made the device's adapter.
+            using (var dxgiDevice = _d3DDevice.QueryInterface<SharpDX.DXGI.Device>())
+            using (var adapter = dxgiDevice.Adapter)
+            using (var factory = adapter.GetParent<Factory>())
+            {
+                _swapChain = new SwapChain(factory, _d3DDevice, description);
+            }
+
+            Resize();
+        }
+
+        /// <summary>
+        /// Reads the back buffer, so it shows the frame drawn since the last Present.
+        /// </summary>
+        public override WriteableBitmap ToImage()
+        {
+            _d3DDevice.GetOrThrow();
+            using (var backBuffer = _swapChain.GetBackBuffer<Texture2D>(0))
+            {
+                return DXSharing.GetBitmap(backBuffer);
+            }
+        }
 
         public override void BeginRender(DrawEventArgs args)
         {

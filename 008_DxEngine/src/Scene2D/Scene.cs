@@ -6,6 +6,7 @@ using DxEngine.Direct3D;
 using SharpDX;
 using SharpDX.Direct2D1;
 using SharpDX.Mathematics.Interop;
+using Point = System.Windows.Point;
 
 namespace DxEngine.Scene2D
 {

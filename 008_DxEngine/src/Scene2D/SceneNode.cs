@@ -5,6 +5,7 @@ using System.Windows;
 using SharpDX;
 using SharpDX.Direct2D1;
 using SharpDX.Mathematics.Interop;
+using Point = System.Windows.Point;
 
 namespace DxEngine.Scene2D
 {

@@ -10,6 +10,7 @@ namespace DxEngine.Scene3D
     {
         public SceneNode RootNode { get; }
         public int IdCounter { get; set; }
+        public BaseCamera Camera { get; }
 
         public Scene()
         {

@@ -9,6 +9,7 @@ namespace DxEngine.Scene3D
     {
         public SceneNode RootNode { get; }
         public int IdCounter { get; set; }
+        public BaseCamera Camera { get; }
 
         internal readonly Dictionary<int, SceneNode> Nodes;
 

@@ -55,6 +55,16 @@ namespace DxEngine.Utils
             return new Vector3(yaw, pitch, roll);
         }
 
+        /// <summary>
+        /// Returns the object, or throws ObjectDisposedException when it is gone (null after its
+        /// owner was disposed).
+        /// </summary>
+        public static T GetOrThrow<T>(this T obj) where T : class
+        {
+            if (obj == null)
+                throw new ObjectDisposedException(typeof(T).Name);
+            return obj;
+        }
     }
 
     internal static class Globals

@@ -32,11 +32,11 @@ namespace DxEngine.Utils
             if (!ServiceLocator.Instance.Settings.IsSupportDebugMode) return;
 
             // Create the VsGraphicsDebugger
-            var dir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\VSGraphicsDebugger\\";
+            var dir = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "VSGraphicsDebugger");
             Directory.CreateDirectory(dir);
             // Each run gets a new log name, e.g. dxengine_002.vsglog when dxengine_001.vsglog
             // exists.
-            VsGraphicsDebugger = new VSGraphicsDebugger(FileHelper.SafeIncrementFileName(dir + "dxengine_{0}.vsglog", 3));
+            VsGraphicsDebugger = new VSGraphicsDebugger(FileHelper.SafeIncrementFileName(Path.Combine(dir, "dxengine_{0}.vsglog"), 3));
         }
 
         internal static void Register(D3D scene)

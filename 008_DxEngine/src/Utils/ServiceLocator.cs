@@ -15,7 +15,7 @@ namespace DxEngine.Utils
 
         private ServiceLocator()
         {
-            var dir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\dxengine.settings";
+            var dir = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "dxengine.settings");
             // A missing file gives default settings; a malformed file throws here, inside the
             // singleton's static initializer.
             Settings = File.Exists(dir) ? XmlParser.Parse<Settings>(dir) : new Settings();
