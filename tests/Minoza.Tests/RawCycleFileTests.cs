@@ -185,6 +185,47 @@ namespace Minoza.Tests
             back.Dispose();
         }
 
+        [Theory]
+        [InlineData(3)]
+        [InlineData(4)]
+        [InlineData(7)]
+        [InlineData(8)]
+        public void HistoricalRings_NdeAndOdat_ReadTheNewestCyclesOldestFirst(int writes)
+        {
+            foreach (bool useNde in new[] { false, true })
+            {
+                string path = PathOf(useNde ? "ring.nde" : "ring.odat");
+                var cycle = new RawCycleDataBuilder(Groups).CreateRawCycle(0);
+                var nde = NdeFileFactory.Create(true);
+                IRawCycleFile file = useNde ? nde : new OdatFile { DataSectionRequestedSizeInBytes = X3FileDiskSpace.DataSectionSizeInBytesFor(4, Groups, false) };
+                file.Create(path, FileMode.Create, RawCycleDataPlacementType.Historical, new Size(4), NdeVersion.Current);
+                if (useNde)
+                    nde.Initialize(cycle, Groups, group => null);
+                var written = new List<short[]>();
+                for (int i = 0; i < writes; i++)
+                {
+                    RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(i + 1));
+                    written.Add(Samples(cycle));
+                    Assert.True(file.WriteNext(cycle));
+                }
+                file.SaveAndClose();
+
+                var ndeBack = NdeFileFactory.Create(true);
+                var odatBack = new OdatFile();
+                IRawCycleFile back = useNde ? ndeBack : (IRawCycleFile)odatBack;
+                back.Open(path, RawCycleStreamMode.ReadOnly, FileMode.Open, false);
+                var expected = written.Skip(Math.Max(0, writes - 4)).ToList();
+                Assert.Equal(expected.Count, back.GetAllPositions().Count);
+                for (int i = 0; i < expected.Count; i++)
+                {
+                    back.ReadAt(new Position(i), out var read);
+                    Assert.Equal(expected[i], Samples(read));
+                }
+                ndeBack.Dispose();
+                odatBack.Dispose();
+            }
+        }
+
         private sealed class Destination : IRawCycleDataSourceCallBack
         {
             public readonly List<short> FirstSamples = new List<short>();

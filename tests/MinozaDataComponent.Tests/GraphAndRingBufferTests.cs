@@ -43,6 +43,23 @@ namespace Minoza.DataComponent.Tests
         }
 
         [Fact]
+        public void RepeatedEdgeIsKeptOnBothEnds_BackEdgeIsRefusedLeavingBothVertices()
+        {
+            var graph = new DirectedMultiGraph<string>("Src");
+            var filter = new Vertex<string>("Filter");
+            graph.AddEdge(graph.Root, filter);
+            graph.AddEdge(graph.Root, filter);
+            Assert.Equal(new[] { filter, filter }, graph.Root.OutgoingEdges);
+            Assert.Equal(new[] { graph.Root, graph.Root }, filter.IncomingEdges);
+
+            Assert.Throws<System.NotSupportedException>(() => graph.AddEdge(filter, graph.Root));
+            Assert.Empty(filter.OutgoingEdges);
+            Assert.Empty(graph.Root.IncomingEdges);
+            Assert.Equal(2, graph.Root.OutgoingEdges.Count);
+            Assert.Equal(2, filter.IncomingEdges.Count);
+        }
+
+        [Fact]
         public void RingBufferReusesOldestOrStopsWhenFull()
         {
             var ring = new RingBuffer<Item>(2, RingBuffer.BufferMode.OverwriteOldestWhenFull);

@@ -41,7 +41,7 @@ namespace Minoza.DataComponent.GraphTheory
             throw new System.ArgumentException( "A vertex can not point to itself!" );
          // Only a direct back edge is caught: linking B to A after A to B throws. Longer cycles
          // are not detected here.
-         if( _incomingEdges.Contains( vertex ) )
+         if( _outgoingEdges.Contains( vertex ) )
             throw new System.NotSupportedException( "Cyclic references is not supported" );
          _incomingEdges.Add( vertex );
       }

@@ -180,15 +180,15 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
         internal long GetWrappedAroundPosition(Position position, Size patchSize)
         {
             // Maps a logical scan index to a cell in the circular buffer. Example: index 2, tail
-            // 5, max offset 1, scan size 6 gives (2+5-1+1) mod 6 = 1.
-            return NdeUtilities.PositiveModulo(position.Index[0] + NextPositionTracker.TailScanPosition() - 1 + _maxBeamScanOffset, patchSize[0]);
+            // 5, max offset 1, scan size 6 gives (2+5+1) mod 6 = 2.
+            return NdeUtilities.PositiveModulo(position.Index[0] + NextPositionTracker.TailScanPosition() + _maxBeamScanOffset, patchSize[0]);
         }
 
         internal bool HasWrappedAround()
         {
-            // The head moving below the tail means writing has wrapped past the end of the scan
-            // axis.
-            return NextPositionTracker.HeadScanPosition() < NextPositionTracker.TailScanPosition();
+            // Once wrapped the tail sits on the head, the oldest record. Before that the tail is 0
+            // and the head is the count, so they also meet on an empty ring, which holds nothing.
+            return NextPositionTracker.HeadScanPosition() == NextPositionTracker.TailScanPosition();
         }
 
         internal virtual void WriteDomainTfmStatus(long scanCell, long indexCell, IRawCycleData rawCycleData, bool useCache)

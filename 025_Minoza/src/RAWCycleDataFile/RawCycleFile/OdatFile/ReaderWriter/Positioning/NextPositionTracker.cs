@@ -56,9 +56,9 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.ReaderWriter.Positioning
                 return 0;
             }
 
-            // After wrapping, the tail is one slot past the head. With capacity 10 and 23 records
-            // written, tail is 4.
-            return (TotalCount() + 1) % Capacity;
+            // After wrapping, the tail is the head slot, which holds the oldest record. With
+            // capacity 10 and 23 records written, tail is 3.
+            return TotalCount() % Capacity;
         }
 
         public abstract Position NextPositionToWrite();
