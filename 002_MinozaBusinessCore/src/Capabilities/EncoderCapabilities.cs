@@ -1,4 +1,3 @@
-using HALServiceGatewayBridge;
 
 using Minoza.Model.Inspection.Encoder;
 

@@ -1,6 +1,4 @@
 using System.Xml.Serialization;
-using Minoza.Hal.BusinessCore.MechanicalHighLevel.Data;
-using HalEncoderSimulationType = Minoza.Hal.BusinessCore.MechanicalHighLevel.Data.EncoderSimulationType;
 
 namespace Minoza.BusinessCore.Mechanical
 {

@@ -343,14 +343,14 @@ internal sealed class RootPhasedArrayConnector : IRootPhasedArrayConnector, ICon
         // Asks the HAL for Transmit when probe safety is on and Freerun when it is off. The early
         // return above skips both the HAL call and the setup-changed event when the HAL already
         // reports the requested state, so re-applying an unchanged setup raises no event.
-        _halPulseSafety.SetBehavior(probeSafety ? PulseBehavior.Transmit : PulseBehavior.Freerun);
+        _halPulseSafety.SetBehavior(probeSafety ? PulseBehavior.ArmBehavior : PulseBehavior.Continuous);
         RaiseSetupChanged();
     }
 
     private bool GetProbeSafety()
     {
         // return false when the PA Pulse Behavior is Freerun, else return true
-        return !_halPulseSafety.GetBehavior().Equals(PulseBehavior.Freerun);
+        return !_halPulseSafety.GetBehavior().Equals(PulseBehavior.Continuous);
     }
 
     #endregion

@@ -27,7 +27,7 @@ namespace Minoza.BusinessCore.PlatformAccess
             Name = component.Name;
             Version = component.Version;
             Compatibility = component.Compatibility;
-            ComponentType = component.ComponentType;
+            ComponentType = (AboutComponentType)component.ComponentType;
         }
     }
 }

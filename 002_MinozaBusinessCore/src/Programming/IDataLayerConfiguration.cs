@@ -10,7 +10,6 @@ using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 using System.Collections.Generic;
-using HALServiceGatewayBridge;
 
 using EncoderIdentifier = Minoza.BusinessCore.Mechanical.EncoderIdentifier;
 using FmcMode = Minoza.Model.UltrasoundTechnology.TotalFocusingMethod.FmcMode;

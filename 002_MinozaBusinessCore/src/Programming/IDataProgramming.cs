@@ -156,7 +156,7 @@ namespace Minoza.BusinessCore.Programming
         /// <summary>
         /// return the legacy connectors selected by user 
         /// </summary>
-        IReadOnlyList<IPhasedArrayConnector> GetAvailablePhasedArrayConnectors();
+        IReadOnlyList<HALServiceGatewayBridge.IPhasedArrayConnector> GetAvailablePhasedArrayConnectors();
         /// <summary>
         /// Allowed gain range for the group, as a closed interval.
         /// </summary>

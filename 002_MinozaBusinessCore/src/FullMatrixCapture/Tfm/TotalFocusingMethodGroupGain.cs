@@ -8,7 +8,6 @@ using Minoza.BusinessCore.Diagnostic;
 using Minoza.Model;
 using Minoza.Model.UltrasoundTechnology;
 
-using MinozaHALServiceGatewayBridge = Minoza.Model.UltrasoundTechnology.HALServiceGatewayBridgeInterface;
 
 namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
 {

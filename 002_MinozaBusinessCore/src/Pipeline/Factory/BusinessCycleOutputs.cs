@@ -15,7 +15,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
     /// </summary>
     internal class BusinessCycleOutputs : CycleDataDestination
     {
-        private readonly BusinessCycleDataHandler _cycleHandler;
+        private readonly DataConfiguration.BusinessCycleDataHandler _cycleHandler;
 
         //Managers output of A-scan data
         private readonly SingleContextAScanOutput _singleContextAScanOutput;
@@ -32,7 +32,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
         /// <summary>
         /// The handler is required; a null handler throws here rather than on the first cycle.
         /// </summary>
-        public BusinessCycleOutputs(BusinessCycleDataHandler dataHandler)
+        public BusinessCycleOutputs(DataConfiguration.BusinessCycleDataHandler dataHandler)
         {
             dataHandler.ThrowIfNull();
             _cycleHandler = dataHandler;

@@ -471,7 +471,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
 
                 if (Encoders)
                 {
-                    yield return DataTypeFilterConfiguration.DataTypes.Encoders;
+                    yield return DataTypeFilterConfiguration.DataTypes.Encoder;
                 }
 
                 if (DigitalInput)
@@ -590,11 +590,11 @@ namespace Minoza.BusinessCore.Pipeline.Factory
 
                 var findCScanDataAtIndexInMultipleAScanConfiguration = new FindCScanDataAtIndexInMultipleAScanConfiguration(
                     FindCScanDataAtIndexInMultipleAScanConfiguration.UnitType.Sample,
-                    FindCScanDataAtIndexInMultipleAScanConfiguration.DataType.Pcs,
+                    FindCScanDataAtIndexInMultipleAScanConfiguration.DataType.Amplitude,
                     inputsColumnRange,
                     inputsDepthRange,
                     rowSelection,
-                    FindCScanDataAtIndexInMultipleAScanConfiguration.FindCScanInAScanStrategy.WholeAssembly,
+                    FindCScanDataAtIndexInMultipleAScanConfiguration.FindCScanInAScanStrategy.Minimum,
                     FindCScanDataAtIndexInMultipleAScanConfiguration.PositionTypeEnum.DisplayPosition,
                     cScanDataId);
                 ChainOrSet(findCScanDataAtIndexInMultipleAScanConfiguration);
@@ -603,7 +603,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
             {
                 //for network or file logging, the minimum overall CSCAN extracted from AScans is expected
                 var findCScanDataInAScanConfiguration = new FindCScanDataInAScanConfiguration(inputsColumnRange,
-                    FindCScanDataInAScanConfiguration.FindCScanInAScanStrategy.WholeAssembly,
+                    FindCScanDataInAScanConfiguration.FindCScanInAScanStrategy.Minimum,
                     cScanDataId);
                 ChainOrSet(findCScanDataInAScanConfiguration);
             }
@@ -687,7 +687,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
             return config;
         }
 
-        public DigitalInputSimulatorForTestConfiguration ChainDigitalInputEmulator(IScanDeckEmulator scanDeckEmulator)
+        public DigitalInputSimulatorForTestConfiguration ChainDigitalInputEmulator(IHydraScanDeckEmulator scanDeckEmulator)
         {
             Invariant();
 

@@ -137,11 +137,11 @@ namespace Minoza.BusinessCore.Pipeline.Factory
                 case PipelineConnectionQueueConfiguration.DequeueFrequency.High:
                     return PipelineType.High;
 
-                case PipelineConnectionQueueConfiguration.DequeueFrequency.Low:
+                case PipelineConnectionQueueConfiguration.DequeueFrequency.LowSpeed:
                     return PipelineType.Low;
 
                 default:
-                    return PipelineType.Generic;
+                    return PipelineType.NotDefined;
             }
         }
 
@@ -282,7 +282,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
             ChainFilters(CreateGroupFilter(phasedArrayConventionalContextGroup, contextIdConverter, keepAScans, keepCScans: true, keepEncoders: keepEncoders, freq: freq), out firstConfigurationNode, out lastConfigurationNode);
 
             // Selects one context, the highest C-scan amplitude on the advanced gate event.
-            IdFilterConfiguration highestCScanAmpModifier = IdFilterConfiguration.CreateHighestCScanAmplitudeFilter(1, GateEventType.Advanced);
+            IdFilterConfiguration highestCScanAmpModifier = IdFilterConfiguration.CreateHighestCScanAmplitudeFilter(1, GateEventType.Peak);
             lastConfigurationNode = lastConfigurationNode.Chain(highestCScanAmpModifier);
 
             return firstConfigurationNode;
@@ -329,7 +329,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
 
             // Corrected C-scans are re-emitted under new IDs starting at idOffset; outputIds holds
             // those IDs for the selection filter below.
-            ConfigurationNode positionCorrection = CreateTimeCorrectionNode(phasedArrayConventionalContextGroup, contextIdConverter, PositionCorrectionConfiguration.DataTypes.Cscan, idOffset, out ISwappableIdCollection outputIds);
+            ConfigurationNode positionCorrection = CreateTimeCorrectionNode(phasedArrayConventionalContextGroup, contextIdConverter, PositionCorrectionConfiguration.DataTypes.CScanPoint, idOffset, out ISwappableIdCollection outputIds);
             lastConfigurationNode = lastConfigurationNode.Chain(positionCorrection);
 
             // This uses the first context of the group as the base for mapping corrected IDs back
@@ -439,7 +439,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
                 keepEncoders: keepEncoders,
                 freq: freq), out firstConfigurationNode, out lastConfigurationNode);
 
-            ConfigurationNode cscanSpanCorrection = CreateTimeCorrectionNode(phasedArrayConventionalContextGroup, contextIdConverter, PositionCorrectionConfiguration.DataTypes.Cscan, idOffset, out ISwappableIdCollection outputIds);
+            ConfigurationNode cscanSpanCorrection = CreateTimeCorrectionNode(phasedArrayConventionalContextGroup, contextIdConverter, PositionCorrectionConfiguration.DataTypes.CScanPoint, idOffset, out ISwappableIdCollection outputIds);
             lastConfigurationNode = lastConfigurationNode.Chain(cscanSpanCorrection);
 
             CScanSpanConfiguration.Gate firstSpanGate = new CScanSpanConfiguration.Gate
@@ -491,12 +491,12 @@ namespace Minoza.BusinessCore.Pipeline.Factory
 
             if (keepCScan)
             {
-                dataTypes.Add(DataTypeFilterConfiguration.DataTypes.CScan);
+                dataTypes.Add(DataTypeFilterConfiguration.DataTypes.CScanData);
             }
 
             if (keepEncoders)
             {
-                dataTypes.Add(DataTypeFilterConfiguration.DataTypes.BaseEncoder);
+                dataTypes.Add(DataTypeFilterConfiguration.DataTypes.Encoder);
             }
 
             return dataTypes;

@@ -10,6 +10,7 @@ using Minoza.BusinessCore.Utils;
 using Minoza.DataComponent;
 using Minoza.Model.UltrasoundTechnology;
 
+using WinUtil.Net.Linq;
 namespace Minoza.BusinessCore.Programming.Offline
 {
     /// <summary>
@@ -428,7 +429,7 @@ namespace Minoza.BusinessCore.Programming.Offline
         /// Builds new mock connectors from capabilities on each call; the dictionary key is
         /// narrowed to ushort.
         /// </summary>
-        public IReadOnlyList<IPhasedArrayConnector> GetAvailablePhasedArrayConnectors()
+        public IReadOnlyList<HALServiceGatewayBridge.IPhasedArrayConnector> GetAvailablePhasedArrayConnectors()
         {
             return _deviceCapabilities.PhasedArrayCapabilities.PhasedArrayConnectorCapabilities
                 .Select(connectorCaps => new HALPhasedArrayConnectorMock((ushort)connectorCaps.Key, connectorCaps.Value))

@@ -17,6 +17,7 @@ using System.Collections.Generic;
 using System.Linq;
 using HALServiceGatewayBridge;
 
+using WinUtil.Net.Linq;
 namespace Minoza.BusinessCore.Programming.Online
 {
     /// <summary>
@@ -516,7 +517,7 @@ namespace Minoza.BusinessCore.Programming.Online
 
             if (filterInformation != null)
             {
-                return filterInformation.First().Value.CreateBusinessFilterInfosFromDataLayerInfos();
+                return HsgBridgeToBusinessFilterConversionUtils.CreateBusinessFilterInfosFromDataLayerInfos(filterInformation.First().Value);
             }
 
             return new FilterInfo();

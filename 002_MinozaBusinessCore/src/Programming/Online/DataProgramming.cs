@@ -22,7 +22,7 @@ namespace Minoza.BusinessCore.Programming.Online
         private readonly ILegacyFacade _legacyFacade;
         private readonly PhasedArrayConnectorCapabilities _connectorCapabilities;
         private readonly DeviceCapabilities _deviceCapabilities;
-        private readonly IDevice _halDevice;
+        private readonly HALServiceGatewayBridge.IDevice _halDevice;
         private readonly IUltrasoundDataProducer _ultrasoundDataProducer;
         private readonly CachedConfiguration _cachedConfiguration;
         private readonly Dictionary<GroupIdentifier, LawsConfiguration> _appliedLawsConfiguration;
@@ -30,7 +30,7 @@ namespace Minoza.BusinessCore.Programming.Online
         private readonly Dictionary<GroupIdentifier, ProbeAssemblyIdentifier> _groupToConnectorMap;
         private readonly ProgrammingInterfaceProvider _programmingInterfaceProvider;
 
-        public DataProgramming(IDataProgrammingBuilder builder, ILegacyFacade legacyFacade, IDevice halDevice,
+        public DataProgramming(IDataProgrammingBuilder builder, ILegacyFacade legacyFacade, HALServiceGatewayBridge.IDevice halDevice,
             IUltrasoundDataProducer ultrasoundDataProducer, Dictionary<GroupIdentifier, ProbeAssemblyIdentifier> groupToConnectorMapping, CachedConfiguration configuration,
             Dictionary<GroupIdentifier, LawsConfiguration> appliedLawsConfiguration, BusinessGroupToDataLayerContextAdapter toDataLayerContextAdapter,
             DeviceCapabilities deviceCapabilities, GetGroupTypeHandler getGroupType, GetConnectorTypeHandler getConnectorType)
@@ -570,7 +570,7 @@ namespace Minoza.BusinessCore.Programming.Online
             return _legacyFacade.GetCurrentContextIndex(groupId.ProgrammingIndex);
         }
 
-        public IReadOnlyList<IPhasedArrayConnector> GetAvailablePhasedArrayConnectors()
+        public IReadOnlyList<HALServiceGatewayBridge.IPhasedArrayConnector> GetAvailablePhasedArrayConnectors()
         {
             return _halDevice.GetPhasedArrayConnectors().Values.ToList();
         }

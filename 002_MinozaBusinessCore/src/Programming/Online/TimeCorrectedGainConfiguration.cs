@@ -14,6 +14,7 @@ using Minoza.Model.UltrasoundTechnology.Sizing;
 using Minoza.BusinessCore.Calibration;
 using Minoza.BusinessCore.Capabilities;
 
+using WinUtil.Net.Linq;
 /// <summary>
 /// The TCG configuration for PCU connectors.
 /// </summary>

@@ -155,7 +155,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
         {
             if (gateId == GateID.Id_1)
             {
-                return TfmGateId.TfmGate1;
+                return TfmGateId.A;
             }
 
             // Only gate 1 maps to a TFM gate; any other id throws, so callers filter gates first.

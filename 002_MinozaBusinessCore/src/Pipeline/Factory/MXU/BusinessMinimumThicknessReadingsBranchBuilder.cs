@@ -14,6 +14,7 @@ using Minoza.DataComponent.ProcessConfiguration.FindMinimumThicknessInZone;
 using Minoza.DataComponent.RawData;
 using Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis;
 
+using WinUtil.Net.Linq;
 namespace Minoza.BusinessCore.Pipeline.Factory.MXU
 {
   /// <summary>

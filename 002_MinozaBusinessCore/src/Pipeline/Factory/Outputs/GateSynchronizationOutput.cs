@@ -245,7 +245,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
             // Gate id 0 is read unconditionally, so every context reaching here must carry a gate
             // 0 entry with an IGate event or the indexer lookup fails.
             ICScanPointByEventTypeCollection scanPointByEventTypeCollection = inCycleData.CScanPoints[outputParameters.LastUpdatedContextId][(ushort)0];
-            float absoluteICrossingPositionInSeconds = scanPointByEventTypeCollection[GateEventType.IGate].AbsolutePosition;
+            float absoluteICrossingPositionInSeconds = scanPointByEventTypeCollection[GateEventType.Crossing].AbsolutePosition;
 
             outputParameters.AbsoluteICrossingPositionInSeconds = absoluteICrossingPositionInSeconds;
             // The same crossing time is kept twice: raw in seconds and converted by the current

@@ -229,9 +229,9 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
                     if (outputParameters.DataSelections[key].IsAmplitude)
                     {
                         cscanData.Value = cscanValue.Value;
-                        cscanData.IsSaturated = cscanValue.IsSaturated;
-                        cscanData.IsDetected = cscanValue.IsDetected;
-                        cscanData.IsNoData = cscanValue.IsNoData;
+                        cscanData.IsSaturated = cscanValue.Status.IsSaturated;
+                        cscanData.IsDetected = cscanValue.Status.IsDetected;
+                        cscanData.IsNoData = cscanValue.Status.IsNoData;
                     }
                     else if (outputParameters.DataSelections[key].CorrectionType == UltrasoundPositionCorrectionType.IPercentMax)
                     {
@@ -242,9 +242,9 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
                     else if (outputParameters.DataSelections[key].CorrectionType == UltrasoundPositionCorrectionType.DPercentMax)
                     {
                         cscanData.Value = ComputeDPercentMax(outputParameters, totalFocusingMethodConfiguration, cscanDatas, key);
-                        cscanData.IsSaturated = cscanValue.IsSaturated;
-                        cscanData.IsDetected = cscanValue.IsDetected;
-                        cscanData.IsNoData = cscanValue.IsNoData;
+                        cscanData.IsSaturated = cscanValue.Status.IsSaturated;
+                        cscanData.IsDetected = cscanValue.Status.IsDetected;
+                        cscanData.IsNoData = cscanValue.Status.IsNoData;
                     }
                     else
                     {

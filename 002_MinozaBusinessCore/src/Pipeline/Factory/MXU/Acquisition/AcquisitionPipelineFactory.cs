@@ -144,7 +144,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
             }
         }
 
-        public IScanDeckEmulator ScanDeckEmulator { get; set; }
+        public IHydraScanDeckEmulator ScanDeckEmulator { get; set; }
 
         public IReadOnlyList<Group> DataLayerGroups { get; private set; }
 
@@ -402,7 +402,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
         /// <summary>
         /// Both limits share one emulated position instance.
         /// </summary>
-        private static readonly Position EmptyPosition = new Position(PositionUnitType.Emulated);
+        private static readonly Position EmptyPosition = new Position(PositionUnitType.PatchIndex);
         private static readonly Tuple<Position, Position> EmptyPositionLimits = Tuple.Create(EmptyPosition, EmptyPosition);
 
         private enum TreeId
@@ -544,7 +544,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
             // keeps the defaults.
             if (DataStorageType == DataStorageType.RawDataOnly)
             {
-                configuration.DataTypesToSave.Remove(RawCycleDataDestinationConfiguration.DataTypes.DataLayout);
+                configuration.DataTypesToSave.Remove(RawCycleDataDestinationConfiguration.DataTypes.CScan);
             }
             return configuration;
         }

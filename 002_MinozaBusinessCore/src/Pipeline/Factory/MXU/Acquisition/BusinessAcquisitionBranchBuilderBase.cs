@@ -15,6 +15,7 @@ using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.DataComponent.RawData;
 
+using WinUtil.Net.Linq;
 namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
 {
     /// <summary>

@@ -16,6 +16,7 @@ using Minoza.Model.Data;
 using Minoza.Model.UltrasoundTechnology.Gate;
 
 
+using WinUtil.Net.Linq;
 namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
 {
     /// <summary>
@@ -29,7 +30,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
 
         private readonly List<PostFifoInfo> _postFifoInfos;
 
-        protected override DequeueFrequency TargetFrequency => DequeueFrequency.Freq20Hz;
+        protected override PipelineConnectionQueueConfiguration.DequeueFrequency TargetFrequency => PipelineConnectionQueueConfiguration.DequeueFrequency.Freq20Hz;
 
         public BusinessCycleBranchBuilder20Hz(IContextGroupList contextGroups, IDataArea dataArea,
             IContextIdConverter contextIdConverter,
@@ -636,10 +637,10 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
             if (!keepRawCScan)
             {
                 // Create a filter to discard the data outside the gate.
-                var dataTypesToFilter = new List<DataTypeFilterConfiguration.DataTypes> { DataTypeFilterConfiguration.DataTypes.ADataAcq, DataTypeFilterConfiguration.DataTypes.Gate };
+                var dataTypesToFilter = new List<DataTypeFilterConfiguration.DataTypes> { DataTypeFilterConfiguration.DataTypes.CScanPoint };
                 if (keepRawAScan)
                 {
-                    dataTypesToFilter.Add(DataTypeFilterConfiguration.DataTypes.ADataProc);
+                    dataTypesToFilter.Add(DataTypeFilterConfiguration.DataTypes.AScan);
                 }
 
                 if (keepRawEncoders)

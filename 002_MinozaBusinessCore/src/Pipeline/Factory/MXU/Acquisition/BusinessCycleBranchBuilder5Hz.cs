@@ -17,6 +17,7 @@ using Minoza.Model.Inspection;
 
 using BaseUtil.Net.Extensions;
 
+using WinUtil.Net.Linq;
 namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
 {
    /// <summary>
@@ -306,7 +307,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
             // This encoders-only path is reached when the caller has ensured encoders are valid;
             // otherwise an ArgumentException was thrown earlier.
             firstConfigurationNode = new ConfigurationNode(
-               new DataTypeFilterConfiguration(PipelineType.Rf, new[] { DataTypeFilterConfiguration.DataTypes.Encoders }));
+               new DataTypeFilterConfiguration(PipelineType.Rf, new[] { DataTypeFilterConfiguration.DataTypes.Encoder }));
             lastDequeuerNode = firstConfigurationNode;
          }
          // In calibration mode no sampler, type filter or paced queue is chained. Outputs attach
@@ -323,17 +324,17 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
                   treeNodeChainer.ChainCScanDataProduction(singleContextCScanDataConfiguration);
                   lastDequeuerNode = treeNodeChainer.Build().Item2;
 
-                  typesToKeep.Add(DataTypeFilterConfiguration.DataTypes.CScan);
+                  typesToKeep.Add(DataTypeFilterConfiguration.DataTypes.CScanData);
                }
 
                if (gateWindowConfiguration != null)
                {
-                  typesToKeep.Add(DataTypeFilterConfiguration.DataTypes.GateMeasurements);
+                  typesToKeep.Add(DataTypeFilterConfiguration.DataTypes.CScanPoint);
                }
 
                if (doesNeedEncoders)
                {
-                  typesToKeep.Add(DataTypeFilterConfiguration.DataTypes.Encoders);
+                  typesToKeep.Add(DataTypeFilterConfiguration.DataTypes.Encoder);
                }
 
                if (doesNeedAScan)
@@ -628,7 +629,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
       private static ConfigurationNode AddEncoderTypeFilterer(out ConfigurationNode lastConfigurationNode)
       {
          ConfigurationNode firstConfigurationNode = new ConfigurationNode(
-            new DataTypeFilterConfiguration(PipelineType.Rf, new[] { DataTypeFilterConfiguration.DataTypes.Encoders }));
+            new DataTypeFilterConfiguration(PipelineType.Rf, new[] { DataTypeFilterConfiguration.DataTypes.Encoder }));
          lastConfigurationNode = firstConfigurationNode;
          return firstConfigurationNode;
       }
@@ -692,11 +693,11 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
          // kept only when needed.
          List<DataTypeFilterConfiguration.DataTypes> typesToKeepComputed = new List<DataTypeFilterConfiguration.DataTypes>
                                                                            {
-                                                                              DataTypeFilterConfiguration.DataTypes.CScan
+                                                                              DataTypeFilterConfiguration.DataTypes.CScanData
                                                                            };
          if (keepEncoders)
          {
-            typesToKeepComputed.Add(DataTypeFilterConfiguration.DataTypes.Encoders);
+            typesToKeepComputed.Add(DataTypeFilterConfiguration.DataTypes.Encoder);
          }
 
          DataTypeFilterConfiguration dataTypeFilterConfigurationCollection =

@@ -188,7 +188,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
                 samplerNode = new ConfigurationTreeNodeChainer(samplerNode)
                     .ChainCScanDataProduction(cscanConfig).Build().Item2;
                 DataTypeFilterConfiguration aScanFilter = new DataTypeFilterConfiguration(PipelineType.Ultrasound,
-                    DataTypeFilterConfiguration.DataTypes.AScan, DataTypeFilterConfiguration.DataTypes.GateWindow);
+                    DataTypeFilterConfiguration.DataTypes.AScan, DataTypeFilterConfiguration.DataTypes.CScanPoint);
                 samplerNode = samplerNode.Chain(aScanFilter);
             }
 

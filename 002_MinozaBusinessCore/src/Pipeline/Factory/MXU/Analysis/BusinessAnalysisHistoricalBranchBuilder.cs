@@ -12,6 +12,7 @@ using Minoza.Model.Data;
 using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Id;
 
+using WinUtil.Net.Linq;
 namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
 {
 	internal class BusinessAnalysisHistoricalBranchBuilder : BusinessAnalysisBranchBuilderBase

@@ -12,6 +12,7 @@ using Minoza.BusinessCore.Pipeline.Factory.Outputs;
 using Minoza.DataComponent;
 using Minoza.DataComponent.PipelineConnectionQueueConfiguration;
 using Minoza.DataComponent.RawData;
+using WinUtil.Net.Linq;
 using Group = Minoza.DataComponent.RawData.Group;
 
 namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis

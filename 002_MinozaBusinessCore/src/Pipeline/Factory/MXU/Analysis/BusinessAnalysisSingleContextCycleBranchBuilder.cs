@@ -203,7 +203,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
 
 				// Placed after production so only C-scan points and sections go on past this
 				// point.
-				var dataTypeFilter = new DataTypeFilterConfiguration(PipelineType.Analysis, DataTypeFilterConfiguration.DataTypes.CScanPoint, DataTypeFilterConfiguration.DataTypes.CScanSection);
+				var dataTypeFilter = new DataTypeFilterConfiguration(PipelineType.Analysis, DataTypeFilterConfiguration.DataTypes.CScanPoint, DataTypeFilterConfiguration.DataTypes.CScanData);
 				resultNode = resultNode.Chain(dataTypeFilter);
 			}
 

@@ -18,7 +18,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
 
         public uint DataLostCount => 0;
 
-        public PipelineErrorCode ErrorCode => PipelineErrorCode.None;
+        public PipelineErrorCode ErrorCode => PipelineErrorCode.NoError;
 
         /// <summary>
         /// Gets a value indicating whether this instance is activated.
