@@ -14,6 +14,11 @@ namespace Minoza.BusinessCore.Conventional
     public interface IConventionalConnector: IConnector
     {
         /// <summary>
+        /// Gets the identifier of this connector.
+        /// </summary>
+        Minoza.Model.UltrasoundTechnology.ConnectorIdentifier Identifier { get; }
+
+        /// <summary>
         /// Gets the probe configured for the pulser side.
         /// </summary>
         /// <remarks>Client must not mutate the object's state.</remarks>

@@ -24,6 +24,8 @@ namespace Minoza.BusinessCore.Playback
         public bool IsClearNeeded => ClearDataType != GpuDataType.None;
 
         public bool IsClearAllAndResetScrolling { get; private set; }
+
+        public GpuDataType ResetScrollingDataType { get; private set; }
         
         public GpuClearConfiguration(IReadonlyGroups groups)
         {
@@ -53,12 +55,36 @@ namespace Minoza.BusinessCore.Playback
             IsClearAllAndResetScrolling = true;
         }
 
+        /// <summary>
+        /// Snapshots the group ids present at this moment. Groups added later are left out until
+        /// this is called again.
+        /// </summary>
+        public void SetClearAll()
+        {
+            ClearDataType = GpuDataType.AllDataTypes;
+            _selectedGroupId = null;
+            _groupIds.Clear();
+            for (var i = 0; i < _groups.Count; ++i)
+            {
+                _groupIds.Add(_groups[i].ID);
+            }
+        }
+
         public void ResetToDefault()
         {
             ClearDataType = GpuDataType.None;
             _groupIds.Clear();
             _selectedGroupId = null;
+            ResetScrollingDataType = GpuDataType.None;
             IsClearAllAndResetScrolling = false;
+        }
+
+        /// <summary>
+        /// Types accumulate by bitwise OR across calls until ResetToDefault clears them.
+        /// </summary>
+        public void SetResetScrolling(GpuDataType gpuDataType)
+        {
+            ResetScrollingDataType |= gpuDataType;
         }
     }
 }

@@ -63,5 +63,12 @@ namespace Minoza.BusinessCore.Playback
         /// True after SetClearAllAndResetScrolling; SetClear covers only one data type and group.
         /// </summary>
         bool IsClearAllAndResetScrolling { get; }
+
+        /// <summary>
+        /// SetClearAll overrides per-group clears; ResetToDefault drops every pending request.
+        /// </summary>
+        void SetClearAll();
+
+        void SetResetScrolling(GpuDataType gpuDataType);
     }
 }
