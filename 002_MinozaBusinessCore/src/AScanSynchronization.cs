@@ -176,7 +176,7 @@ namespace Minoza.BusinessCore
             if (source.IsMainBang)
             {
                 var gateI = _gates[GateIIdentifier];
-                if(gateI.ConfigurationType.Value == GateConfigurationType.Depth)
+                if(gateI.ConfigurationType.Value == GateConfigurationType.TrueDepth)
                 {
                     gateI.CscanWindow.SetInDepth(inDepth, gateI.CscanWindow.RangeInDepth.Value);
                 }

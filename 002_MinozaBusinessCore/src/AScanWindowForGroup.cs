@@ -18,12 +18,16 @@ using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Specimen;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.BusinessCore.Utils;
 using Minoza.Model;
 using Minoza.Model.Specimen;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
 using UltrasoundFoundation;
+using AngleCorrectionType = UltrasoundFoundation.AngleCorrectionType;
+using ConversionUtils = UltrasoundFoundation.ConversionUtils;
+using PathCorrectionType = UltrasoundFoundation.PathCorrectionType;
 using Math = System.Math;
 
 namespace Minoza.BusinessCore
@@ -533,7 +537,7 @@ namespace Minoza.BusinessCore
         }
         private int GetMaximumScaleFactor()
         {
-            if (AScanConfiguration.GetRectification(_groupId) != RectificationType.None)
+            if (AScanConfiguration.GetRectification(_groupId) != RectificationType.NoRectification)
             {
                 return (int)_deviceCapabilities.ConventionalCapabilities.AScanCompressionFactor.UpperBoundary;
             }
@@ -554,7 +558,7 @@ namespace Minoza.BusinessCore
             var thickness = specimen.PartType.Value switch
             {
                 PartType.Bar => specimen.Bar.Radius,
-                PartType.Pipe or PartType.PipeSector => specimen.Pipe.Thickness,
+                PartType.Pipe or PartType.CurvedPlate => specimen.Pipe.Thickness,
                 _ => specimen.Plate.Thickness
             };
 
@@ -1058,11 +1062,11 @@ namespace Minoza.BusinessCore
         {
             return ConversionUtils.Convert<double>(StartInTime.Minimum,
                 UnitType.TenthOfNanosecond,
-                PathCorrectionType.Enabled,
-                AngleCorrectionType.Incremental,
+                PathCorrectionType.Full,
+                AngleCorrectionType.None,
                 UnitType.Millimeter,
-                PathCorrectionType.Disabled,
-                AngleCorrectionType.Disabled,
+                PathCorrectionType.Half,
+                AngleCorrectionType.TrueDepth,
                 _group.Velocity.TotalVelocity.Value, UnitType.MeterPerSecond,
                 _getRefractedAngleOfFirstBeam.Invoke(), UnitType.Degree);
         }
@@ -1071,11 +1075,11 @@ namespace Minoza.BusinessCore
         {
             return ConversionUtils.Convert<double>(StartInTime.Maximum,
                 UnitType.TenthOfNanosecond,
-                PathCorrectionType.Enabled,
-                AngleCorrectionType.Incremental,
+                PathCorrectionType.Full,
+                AngleCorrectionType.None,
                 UnitType.Millimeter,
-                PathCorrectionType.Disabled,
-                AngleCorrectionType.Disabled,
+                PathCorrectionType.Half,
+                AngleCorrectionType.TrueDepth,
                 _group.Velocity.TotalVelocity.Value, UnitType.MeterPerSecond,
                 _getRefractedAngleOfFirstBeam.Invoke(), UnitType.Degree);
         }
@@ -1084,11 +1088,11 @@ namespace Minoza.BusinessCore
         {
             return ConversionUtils.Convert<double>(RangeInTime.Minimum,
                 UnitType.TenthOfNanosecond,
-                PathCorrectionType.Enabled,
-                AngleCorrectionType.Incremental,
+                PathCorrectionType.Full,
+                AngleCorrectionType.None,
                 UnitType.Millimeter,
-                PathCorrectionType.Disabled,
-                AngleCorrectionType.Disabled,
+                PathCorrectionType.Half,
+                AngleCorrectionType.TrueDepth,
                 _group.Velocity.TotalVelocity.Value, UnitType.MeterPerSecond,
                 _getRefractedAngleOfFirstBeam.Invoke(), UnitType.Degree);
         }
@@ -1097,11 +1101,11 @@ namespace Minoza.BusinessCore
         {
             return ConversionUtils.Convert<double>(RangeInTime.Maximum,
                 UnitType.TenthOfNanosecond,
-                PathCorrectionType.Enabled,
-                AngleCorrectionType.Incremental,
+                PathCorrectionType.Full,
+                AngleCorrectionType.None,
                 UnitType.Millimeter,
-                PathCorrectionType.Disabled,
-                AngleCorrectionType.Disabled,
+                PathCorrectionType.Half,
+                AngleCorrectionType.TrueDepth,
                 _group.Velocity.TotalVelocity.Value, UnitType.MeterPerSecond,
                 _getRefractedAngleOfFirstBeam.Invoke(), UnitType.Degree);
         }

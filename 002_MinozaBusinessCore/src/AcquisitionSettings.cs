@@ -169,7 +169,7 @@ namespace Minoza.BusinessCore
 
         private static bool GroupNotTfmOrNotPa(IContextGroup group)
         {
-            return group.GroupTechnology != Technology.Tfm && group.GroupTechnology != Technology.PhasedArray;
+            return group.GroupTechnology != Technology.FullMatrixCaptureUltrasound && group.GroupTechnology != Technology.PhasedArrayUltrasound;
         }
 
         private void RegisterToGroupsChanges()

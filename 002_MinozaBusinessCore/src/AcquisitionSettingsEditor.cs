@@ -49,7 +49,7 @@ namespace Minoza.BusinessCore
             }
             // Minimum and maximum are read through delegates, so limits track the settings object
             // rather than being fixed here.
-            return new SimpleNumericProperty<double>(getRate, setRate, GetMinimumRate, GetMaximumRate, () => IsInAnalysis(state), UnitType.MeasuredInPercent, 1, 10, availableRates);
+            return new SimpleNumericProperty<double>(getRate, setRate, GetMinimumRate, GetMaximumRate, () => IsInAnalysis(state), UnitType.Hertz, 1, 10, availableRates);
             
             void setRate(double rate)
             {

@@ -15,6 +15,8 @@ using Minoza.Model.Data;
 using Minoza.Model.UltrasoundTechnology;
 
 using UltrasoundFoundation;
+using AngleCorrectionType = UltrasoundFoundation.AngleCorrectionType;
+using PathCorrectionType = UltrasoundFoundation.PathCorrectionType;
 
 namespace Minoza.BusinessCore
 {
@@ -238,13 +240,13 @@ namespace Minoza.BusinessCore
         {
             return ConversionUtils.Convert(valueInTime,
                                            unit,
-                                           PathCorrectionType.AbsoluteTime,
+                                           PathCorrectionType.Full,
                                            AngleCorrectionType.None,
                                            UnitType.Millimeter,
-                                           PathCorrectionType.None,
+                                           PathCorrectionType.Half,
                                            AngleCorrectionType.None,
                                            _velocityAccessor(),
-                                           UnitType.Millimeter_Per_Second,
+                                           UnitType.MillimeterPerSecond,
                                            refractedAngle,
                                            UnitType.Degree);
         }

@@ -68,7 +68,7 @@ namespace Minoza.BusinessCore
 
             var builder = new BoundedValueBuilder<double>();
 
-            _unitConverterTime = new UnitConverter<double>(UnitType.Nanosecond, UnitType.LegacyUltrasound);
+            _unitConverterTime = new UnitConverter<double>(UnitType.Nanosecond, UnitType.TenthOfNanosecond);
 
             // Updates to the configuration are deferred while the bounded values are built, and
             // re-enabled once all six exist.
@@ -211,7 +211,7 @@ namespace Minoza.BusinessCore
             double rangeTimeMaximum = _unitConverterTime.Convert(_deviceCapabilities.ConventionalCapabilities.AScanRange.UpperBoundary) - StartInTime.Value - MaxTimeErrorMargin;
             // The compression limit depends on rectification: unrectified signals use their own
             // capability, all other rectification types share the general one.
-            uint compressionFactor = AScanConfiguration.GetRectification(_groupId) == RectificationType.None ? _deviceCapabilities.ConventionalCapabilities.AScanNoRectificationCompressionFactor.UpperBoundary : _deviceCapabilities.ConventionalCapabilities.AScanCompressionFactor.UpperBoundary;
+            uint compressionFactor = AScanConfiguration.GetRectification(_groupId) == RectificationType.NoRectification ? _deviceCapabilities.ConventionalCapabilities.AScanNoRectificationCompressionFactor.UpperBoundary : _deviceCapabilities.ConventionalCapabilities.AScanCompressionFactor.UpperBoundary;
             int pointsQuantity = (int)AScanConfiguration.GetPointsQuantity(_groupId);
 
             // The range is further capped by compression factor times point count times 100. For
@@ -226,12 +226,12 @@ namespace Minoza.BusinessCore
         /// </summary>
         private double GetStartMinimumDepth()
         {
-            return UltrasoundFoundation.ConversionUtils.Convert(StartInTime.Minimum, UnitType.Nanosecond, UltrasoundFoundation.PathCorrectionType.NoCorrection, UltrasoundFoundation.AngleCorrectionType.NoCorrection, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Projection, UltrasoundFoundation.AngleCorrectionType.Refracted, _getVelocity(), UnitType.MetersPerSecond, _refractedAngle, UnitType.Degree);
+            return UltrasoundFoundation.ConversionUtils.Convert(StartInTime.Minimum, UnitType.Nanosecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MeterPerSecond, _refractedAngle, UnitType.Degree);
         }
 
         private double GetStartMaximumDepth()
         {
-            return UltrasoundFoundation.ConversionUtils.Convert(StartInTime.Maximum, UnitType.Nanosecond, UltrasoundFoundation.PathCorrectionType.NoCorrection, UltrasoundFoundation.AngleCorrectionType.NoCorrection, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Projection, UltrasoundFoundation.AngleCorrectionType.Refracted, _getVelocity(), UnitType.MetersPerSecond, _refractedAngle, UnitType.Degree);
+            return UltrasoundFoundation.ConversionUtils.Convert(StartInTime.Maximum, UnitType.Nanosecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MeterPerSecond, _refractedAngle, UnitType.Degree);
         }
 
         /// <summary>
@@ -240,12 +240,12 @@ namespace Minoza.BusinessCore
         /// </summary>
         private double GetRangeMinimumDepth()
         {
-            return UltrasoundFoundation.ConversionUtils.Convert(RangeInTime.Minimum, UnitType.Nanosecond, UltrasoundFoundation.PathCorrectionType.NoCorrection, UltrasoundFoundation.AngleCorrectionType.NoCorrection, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Projection, UltrasoundFoundation.AngleCorrectionType.Refracted, _getVelocity(), UnitType.MetersPerSecond, _refractedAngle, UnitType.Degree);
+            return UltrasoundFoundation.ConversionUtils.Convert(RangeInTime.Minimum, UnitType.Nanosecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MeterPerSecond, _refractedAngle, UnitType.Degree);
         }
 
         private double GetRangeMaximumDepth()
         {
-            return UltrasoundFoundation.ConversionUtils.Convert(RangeInTime.Maximum, UnitType.Nanosecond, UltrasoundFoundation.PathCorrectionType.NoCorrection, UltrasoundFoundation.AngleCorrectionType.NoCorrection, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Projection, UltrasoundFoundation.AngleCorrectionType.Refracted, _getVelocity(), UnitType.MetersPerSecond, _refractedAngle, UnitType.Degree);
+            return UltrasoundFoundation.ConversionUtils.Convert(RangeInTime.Maximum, UnitType.Nanosecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MeterPerSecond, _refractedAngle, UnitType.Degree);
         }
 
         /// <summary>

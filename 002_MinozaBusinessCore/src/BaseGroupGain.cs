@@ -68,7 +68,7 @@ namespace Minoza.BusinessCore
 
             _referenceGain = boundedValueBuilder.Reset()
                 .SetValue(GetReferenceGain)
-                .SetUnitType(UnitType.MeasuredInDb)
+                .SetUnitType(UnitType.Decibel)
                 .SetFixedResolution(gainResolution)
                 .SetReadOnly(true).BuildResult("ReferenceGain");
 
@@ -82,14 +82,14 @@ namespace Minoza.BusinessCore
                 .SetReadOnly(HasReferenceGainReadonly).BuildResult("HasAReferenceGain");
 
             _acquisitionGain = boundedValueBuilder.Reset()
-                .SetUnitType(UnitType.MeasuredInDb)
+                .SetUnitType(UnitType.Decibel)
                 .SetFullBoundary(lowerGainBoundary, upperGainBoundary)
                 .SetValue(GetAcquisitionGain, SetAcquisitionGain)
                 .SetFixedResolution(gainResolution)
                 .SetReadOnly(AcquisitionGainReadonly).BuildResult("AcquisitionGain");
 
             _totalGain = boundedValueBuilder.Reset()
-                .SetUnitType(UnitType.MeasuredInDb)
+                .SetUnitType(UnitType.Decibel)
                 .SetFullBoundary(lowerGainBoundary, upperGainBoundary)
                 .SetValue(GetTotalGain, SetTotalGain)
                 .SetFixedResolution(gainResolution)
@@ -98,7 +98,7 @@ namespace Minoza.BusinessCore
             // Adjustment bounds are computed from total gain and reference, so this must follow
             // the total gain build; DeltaVt is 0 here.
             _adjustmentGain = boundedValueBuilder.Reset()
-                .SetUnitType(UnitType.MeasuredInDb)
+                .SetUnitType(UnitType.Decibel)
                 .SetFullBoundary(GetAdjustmentGainMinimum(), GetAdjustmentGainMaximum())
                 .SetValue(GetAdjustmentGain, SetAdjustmentGain)
                 .SetFixedResolution(gainResolution)
@@ -106,7 +106,7 @@ namespace Minoza.BusinessCore
 
 
             _softGain = boundedValueBuilder.Reset()
-                    .SetUnitType(UnitType.MeasuredInDb)
+                    .SetUnitType(UnitType.Decibel)
                     .SetValue(GetSoftGainValue, SetSoftGainValue)
                     .SetFixedResolution(gainResolution)
                     .SetReadOnly(true).BuildResult("SoftGain");

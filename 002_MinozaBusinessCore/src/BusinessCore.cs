@@ -17,6 +17,7 @@ using Minoza.BusinessCore.Pipeline.Factory;
 using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Specimen;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.DataComponent;
 using Minoza.Model;
 using Minoza.Model.Data;
@@ -78,7 +79,7 @@ public sealed class BusinessCore : IBusinessCore, IDisposable, IInspectionTypeCh
 
     public State CurrentState => _currentState;
 
-    public IScanDeckEmulator ScanDeckEmulator { get; set; }
+    public IHydraScanDeckEmulator ScanDeckEmulator { get; set; }
 
     public IRawCycleFile RawCycleFile
     {
@@ -170,7 +171,7 @@ public sealed class BusinessCore : IBusinessCore, IDisposable, IInspectionTypeCh
         _backupAndCompareGenerator = new BackupAndCompareGenerator(InternalExtractSetup, CompareSetupAndRaise);
 
         if (showDebugMenu)
-            ScanDeckEmulator = new ScanDeckEmulator(Dispatcher.CurrentDispatcher);
+            ScanDeckEmulator = new HydraScanDeckEmulator(Dispatcher.CurrentDispatcher);
         // The first device is created after the encoding and pipeline because it captures those
         // instances; acquisition settings come after it because they read its context groups.
         CreateFirstDevice(deviceParameters);
@@ -365,7 +366,7 @@ public sealed class BusinessCore : IBusinessCore, IDisposable, IInspectionTypeCh
         _specimenValue = new Specimen.Specimen(setup, true);
         // A plate or parallel plates scanned circumferentially is flagged as a plate standing in
         // for a pipe; every other combination clears the flag.
-        _specimenValue.IsPlateForPipe = (_specimenValue.PartType.Value == PartType.Plate || _specimenValue.PartType.Value == PartType.ParallelPlates)
+        _specimenValue.IsPlateForPipe = (_specimenValue.PartType.Value == PartType.Plate || _specimenValue.PartType.Value == PartType.CurvedPlate)
             && _specimenValue.Pipe.ScanOrientation.Value == ScanOrientation.Circumferential;
         // The specimen field was replaced directly without the setter, so listeners are notified
         // here by hand.
@@ -383,7 +384,7 @@ public sealed class BusinessCore : IBusinessCore, IDisposable, IInspectionTypeCh
     {
         // Starts with an unset part type so the specimen is never null before the first setup is
         // applied.
-        _specimenValue = new Specimen.Specimen(PartType.Unset, true);
+        _specimenValue = new Specimen.Specimen(PartType.Plate, true);
         return new ObservableValueBuilder<ISpecimen>("CreateSpecimen")
             .SetValue(() =>
             {

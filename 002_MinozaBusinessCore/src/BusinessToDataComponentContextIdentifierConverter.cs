@@ -90,7 +90,7 @@ namespace Minoza.BusinessCore
                 return null;
             }
 
-            if (group.GroupTechnology == Technology.TotalFocusingMethod)
+            if (group.GroupTechnology == Technology.FullMatrixCaptureUltrasound)
             {
                 return GetTfmContextsIndex(group);
             }

@@ -55,7 +55,7 @@ namespace Minoza.BusinessCore
             SizingType = sizingType;
 
             InitializeShowEditionCurve(out _isEditing);
-            InitializeCurveFamily(CurveFamilyType.LinearMultiZoneDrawing, out _curveFamily);
+            InitializeCurveFamily(CurveFamilyType.None, out _curveFamily);
             InitializeCurveType(CurveType.Linear, out _curveType);
             InitializeCurveQuantity(out _curveQuantity);
             InitializeCurrentCurve(out _currentCurve, out _currentCurveAvailableValues);
@@ -104,8 +104,8 @@ namespace Minoza.BusinessCore
                 .SetReadOnly(false)
                 .SetValue(1)
                 .SetCallback(this.SetCurveQuantityCallback)
-                .AddUnitParameters<int>(UnitType.Unitless, new[] { 1 }, 1, 0)
-                .SetUnit(UnitType.Unitless)
+                .AddUnitParameters<int>(UnitType.None, new[] { 1 }, 1, 0)
+                .SetUnit(UnitType.None)
                 .BuildResult("CurveQuantity_Property");
         }
 
@@ -118,8 +118,8 @@ namespace Minoza.BusinessCore
                 .SetReadOnly(false)
                 .SetValue(offset)
                 .SetCallback(this.SetCurrentCurveOffsetCallback)
-                .AddUnitParameters<double>(UnitType.TimePercentage, new[] { 1d }, 1d, 1)
-                .SetUnit(UnitType.TimePercentage)
+                .AddUnitParameters<double>(UnitType.Decibel, new[] { 1d }, 1d, 1)
+                .SetUnit(UnitType.Decibel)
                 .BuildResult("CurrentCurveOffSet_Property");
         }
 
@@ -142,7 +142,7 @@ namespace Minoza.BusinessCore
         public void ApplySetup(ComplianceSetup setup)
         {
             _curveFamily.ChoiceValue.Value = SetupEnumsConverter.Convert(setup.CurveFamily);
-            if (setup.CurveFamily == Setup.Enums.CurveFamilyType.LinearMultiZone || setup.CurveFamily == Setup.Enums.CurveFamilyType.LinearMultiZoneDrawing)
+            if (setup.CurveFamily == Setup.Enums.CurveFamilyType.Custom || setup.CurveFamily == Setup.Enums.CurveFamilyType.None)
             {
                 _curveType.ChoiceValue.Value = SetupEnumsConverter.Convert(setup.CurveType);
                 _curveQuantity.BoundedValue.Value = setup.Offsets.Count;
@@ -177,28 +177,28 @@ namespace Minoza.BusinessCore
 
             switch (sizingType)
             {
-                case SizingType.FixedPoint:
-                    if (oldSizingType != SizingType.AxialWeld)
+                case SizingType.TimeCorrectedGain:
+                    if (oldSizingType != SizingType.DistanceAttenuationCorrection)
                     {
-                        _curveFamily.ChoiceValue.Value = CurveFamilyType.LinearMultiZone;
+                        _curveFamily.ChoiceValue.Value = CurveFamilyType.Custom;
                     }
 
                     _curveType.ChoiceValue.Value = CurveType.Linear;
                     break;
-                case SizingType.AxialWeld:
-                    if (oldSizingType != SizingType.FixedPoint || _curveFamily.ChoiceValue.Value == CurveFamilyType.LinearMultiZoneDrawing)
+                case SizingType.DistanceAttenuationCorrection:
+                    if (oldSizingType != SizingType.TimeCorrectedGain || _curveFamily.ChoiceValue.Value == CurveFamilyType.None)
                     {
-                        _curveFamily.ChoiceValue.Value = CurveFamilyType.OneZone;
+                        _curveFamily.ChoiceValue.Value = CurveFamilyType.ASME;
                     }
 
-                    if (_curveFamily.ChoiceValue.Value == CurveFamilyType.OneZone)
+                    if (_curveFamily.ChoiceValue.Value == CurveFamilyType.ASME)
                     {
                         _curveType.ChoiceValue.Value = CurveType.Master;
                     }
 
                     break;
-                case SizingType.TrueLength:
-                    _curveFamily.ChoiceValue.Value = CurveFamilyType.LinearMultiZone;
+                case SizingType.DistanceGainSizing:
+                    _curveFamily.ChoiceValue.Value = CurveFamilyType.Custom;
                     _curveType.ChoiceValue.Value = CurveType.Linear;
                     _curveQuantity.BoundedValue.Value = 3;
                     _currentCurve.ChoiceValue.Value = 1;
@@ -215,7 +215,7 @@ namespace Minoza.BusinessCore
         {
             if (newState == State.Calibration)
             {
-                if (_curveFamily.Value == CurveFamilyType.LinearMultiZone)
+                if (_curveFamily.Value == CurveFamilyType.Custom)
                 {
                     _curveQuantity.IsReadOnly = false;
                     _currentCurveOffset.IsReadOnly = false;
@@ -236,13 +236,13 @@ namespace Minoza.BusinessCore
             _curveFamily.IsReadOnly = false;
             switch (_curveFamily.Value)
             {
-                case CurveFamilyType.OneZone:
-                case CurveFamilyType.D_Gain:
+                case CurveFamilyType.ASME:
+                case CurveFamilyType.JIS:
                     _curveQuantity.IsReadOnly = true;
                     _currentCurveOffset.IsReadOnly = true;
                     _curveType.IsReadOnly = true;
                     break;
-                case CurveFamilyType.LinearMultiZone:
+                case CurveFamilyType.Custom:
                     _curveQuantity.IsReadOnly = false;
                     _currentCurveOffset.IsReadOnly = false;
                     UpdateCurveTypeReadonly();
@@ -276,7 +276,7 @@ namespace Minoza.BusinessCore
             if (currentCurve != 0)
             {
                 _currentCurveOffset.BoundedValue.Value = GetCurrentCurveAmplitudeOffset();
-                _currentCurveOffset.IsReadOnly = _curveFamily.Value != CurveFamilyType.LinearMultiZone;
+                _currentCurveOffset.IsReadOnly = _curveFamily.Value != CurveFamilyType.Custom;
             }
             else
             {
@@ -330,7 +330,7 @@ namespace Minoza.BusinessCore
 
         private void UpdateCurveTypeReadonly()
         {
-            _curveType.IsReadOnly = (_curveFamily.Value != CurveFamilyType.LinearMultiZone) || (SizingType == SizingType.FixedPoint);
+            _curveType.IsReadOnly = (_curveFamily.Value != CurveFamilyType.Custom) || (SizingType == SizingType.TimeCorrectedGain);
         }
 
 
@@ -339,7 +339,7 @@ namespace Minoza.BusinessCore
         {
             switch (curveFamily)
             {
-                case CurveFamilyType.OneZone:
+                case CurveFamilyType.ASME:
                     {
                         _curveQuantity.BoundedValue.Value = 1;
                         _curveQuantity.IsReadOnly = true;
@@ -349,12 +349,12 @@ namespace Minoza.BusinessCore
                         _currentCurveOffset.BoundedValue.Value = 0;
                         _currentCurveOffset.IsReadOnly = true;
 
-                        _curveType.ChoiceValue.Value = SizingType == SizingType.FixedPoint ? CurveType.Linear : CurveType.Master;
+                        _curveType.ChoiceValue.Value = SizingType == SizingType.TimeCorrectedGain ? CurveType.Linear : CurveType.Master;
 
                         UpdateCurveTypeReadonly();
                         break;
                     }
-                case CurveFamilyType.D_Gain:
+                case CurveFamilyType.JIS:
                     {
                         _curveQuantity.BoundedValue.Value = 7;
                         _curveQuantity.IsReadOnly = true;
@@ -375,7 +375,7 @@ namespace Minoza.BusinessCore
                         UpdateCurveTypeReadonly();
                     }
                     break;
-                case CurveFamilyType.LinearMultiZone:
+                case CurveFamilyType.Custom:
                     {
                         _curveQuantity.IsReadOnly = false;
                         _curveFamily.IsReadOnly = false;

@@ -14,6 +14,7 @@ namespace Minoza.BusinessCore
     using global::Minoza.BusinessCore.Setup.Outputs;
     using global::Minoza.Model.UltrasoundTechnology;
     using global::Minoza.Model.UltrasoundTechnology.Sizing;
+    using SizingType = global::Minoza.Model.UltrasoundTechnology.Sizing.SizingType;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -33,7 +34,7 @@ namespace Minoza.BusinessCore
         /// <summary>
         /// Gets the AScan synchronization source, may return <see langword="null" />.
         /// </summary>
-        private readonly Func<Model.UltrasoundTechnology.SynchronizationSource> _getAScanSynchronizationSourceOrNull;
+        private readonly Func<SynchronizationSource> _getAScanSynchronizationSourceOrNull;
 
         /// <summary>
         /// Group identifier the context belongs to.
@@ -303,7 +304,7 @@ namespace Minoza.BusinessCore
             _gainOffset = new BoundedValueBuilder<double>()
                 .SetDelegatedBoundary(() => this.Capabilities.GetBeamGainLimits(groupId, contextId).LowerBoundary, () => this.Capabilities.GetBeamGainLimits(groupId, contextId).UpperBoundary)
                 .SetValue(_gainOffsetCalibrationStateWrapper)
-                .SetUnitType(UnitType.DecibelActiveElectronicDevice)
+                .SetUnitType(UnitType.Decibel)
                 .BuildResult(nameof(GainOffset));
 
             // The gain offset is made read-only whenever the state constraints lock the context
@@ -336,7 +337,7 @@ namespace Minoza.BusinessCore
 
             // The beam angle must be set before CreateGates, because gate creation depends on the
             // focal law computed from it.
-            if (configParams.DataProgramming.GetGroupType(groupId) == Technology.Ut)
+            if (configParams.DataProgramming.GetGroupType(groupId) == Technology.ConventionalUltrasound)
             {
                 // Update beam angle here to be sure it is done before focal law computation in CreateGates below.
                 configParams.DataProgramming.SetBeamAngle(groupId, contextId, beamPositioning.RefractedAngle);
@@ -589,13 +590,13 @@ namespace Minoza.BusinessCore
             // setup.
             switch (sizingType)
             {
-                case SizingType.Tcg:
+                case SizingType.TimeCorrectedGain:
                     setup.SizingCurve = ExtractSetup(TimeCorrectedGainCurve?.Value);
                     break;
-                case SizingType.Dac:
+                case SizingType.DistanceAttenuationCorrection:
                     setup.SizingCurve = _distanceAmplitudeCorrection.ExtractSetup();
                     break;
-                case SizingType.Dgs:
+                case SizingType.DistanceGainSizing:
                     setup.DistanceGainSizingContextSetup = _dgsInfo.ExtractSetup();
                     // The curve is copied into plain time and value points, so later edits to the
                     // live curve do not change the setup.
@@ -721,13 +722,13 @@ namespace Minoza.BusinessCore
                 SetBeamDelayInApplySetup(newSetup.BeamDelay);
                 _gainOffset.SetValue(newSetup.GainOffset);
                 AScanConfiguration.SetSumGain(_groupId, ID, newSetup.SumGain, newSetup.SumGainMode == Setup.Enums.SumGainMode.Auto);
-                if (sizingType == SizingType.Dac)
+                if (sizingType == SizingType.DistanceAttenuationCorrection)
                 {
                     DacValidator dacValidator;
                     Calibration.ITimeCorrectedGainCapabilities capabilities;
                     // Any connector other than Ut uses the phased array TCG capabilities; only the
                     // first capability entry is used in both cases.
-                    if (_configParams.DataProgramming.GetConnectorType(_groupId) != Technology.Ut)
+                    if (_configParams.DataProgramming.GetConnectorType(_groupId) != Technology.ConventionalUltrasound)
                     {
                         var phasedArrrayCapabilities = _deviceCapabilities.PhasedArrayCapabilities.TimeCorrectedGainCapabilities[0];
                         capabilities = phasedArrrayCapabilities;
@@ -750,7 +751,7 @@ namespace Minoza.BusinessCore
 
                 // TCG is applied after the gates, so IsSizingCurveSynchronized reads the restored
                 // gate 1 synchronization.
-                if (sizingType == SizingType.Tcg)
+                if (sizingType == SizingType.TimeCorrectedGain)
                 {
                     ApplyTcgSetup(newSetup.SizingCurve);
                 }
@@ -832,7 +833,7 @@ namespace Minoza.BusinessCore
         {
             // Without a source provider, or when it returns null, gates fall back to main bang
             // synchronization.
-            Model.UltrasoundTechnology.SynchronizationSource source = _getAScanSynchronizationSourceOrNull?.Invoke() ?? Model.UltrasoundTechnology.SynchronizationSource.CreateMainBang();
+            SynchronizationSource source = _getAScanSynchronizationSourceOrNull?.Invoke() ?? SynchronizationSource.CreateMainBang();
 
             foreach (ContextGate gate in Gates)
             {
@@ -985,8 +986,8 @@ namespace Minoza.BusinessCore
         {
             int amplitudeQuantity = AscanWindow.PointsQuantity;
 
-            float startInFullPathSecond = (float)UnitUtils.Convert(AscanWindow.StartInTime.Value, AscanWindow.StartInTime.Unit, UnitType.SecondUt);
-            float rangeInFullPathSecond = (float)UnitUtils.Convert(AscanWindow.RangeInTime.Value, AscanWindow.RangeInTime.Unit, UnitType.SecondUt);
+            float startInFullPathSecond = (float)UnitUtils.Convert(AscanWindow.StartInTime.Value, AscanWindow.StartInTime.Unit, UnitType.Second);
+            float rangeInFullPathSecond = (float)UnitUtils.Convert(AscanWindow.RangeInTime.Value, AscanWindow.RangeInTime.Unit, UnitType.Second);
 
             // A window with one point or none has a step of 0, which avoids dividing by zero; for
             // example 0.001 s over 11 points gives a 0.0001 s step.

@@ -4,6 +4,7 @@ using BaseUtil.Net.Collections;
 using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Math;
+using Comparison = BaseUtil.Net.Math.Comparison;
 using BaseUtil.Net.Value;
 using System;
 using System.Linq;

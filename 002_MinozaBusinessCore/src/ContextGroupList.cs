@@ -251,7 +251,7 @@ namespace Minoza.BusinessCore
         }
 
         internal IContextGroup InternalCreateContextGroup(uint groupId, ProbeAssemblyIdentifier probeAssemblyIdentifier, Technology groupTechnology,
-            bool setDefaultValues, TransceiverMode transceiverMode = TransceiverMode.Normal, bool isLoadingSetup = false)
+            bool setDefaultValues, TransceiverMode transceiverMode = TransceiverMode.PulseEcho, bool isLoadingSetup = false)
         {
             ValidateCreateGroupParameters(groupId, probeAssemblyIdentifier);
 
@@ -271,7 +271,7 @@ namespace Minoza.BusinessCore
                 var groupIdentifier = new GroupIdentifier(groupId, (uint)groupsCount);
                 // Only phased-array and conventional groups are registered in the programming
                 // configuration. This matches DoRemove, which only removes those.
-                if (groupTechnology == Technology.PhasedArray || groupTechnology == Technology.Conventional)
+                if (groupTechnology == Technology.PhasedArrayUltrasound || groupTechnology == Technology.ConventionalUltrasound)
                 {
                     _configParams.DataProgramming.Configuration.AddNewGroup(groupIdentifier);
                 }
@@ -280,14 +280,14 @@ namespace Minoza.BusinessCore
 
                 switch (groupTechnology)
                 {
-                    case Technology.PhasedArray:
+                    case Technology.PhasedArrayUltrasound:
                         {
                             createdGroup = _phasedArrayTechnology.CreatePhasedArrayContextGroup(groupIdentifier, probeAssemblyIdentifier,
                                 _notificationLock, CanAddNGroupsOfType, CanChangeFormationType, _sscanFactorsChangedNotifier, _calibrationService,
                                 setDefaultValues, SetupHasMoreThanOneGroup, transceiverMode);
                         }
                         break;
-                    case Technology.FullMatrixCapture:
+                    case Technology.FullMatrixCaptureUltrasound:
                         {
                             // A full-matrix group is always created on the root phased-array
                             // connector, whatever probe assembly identifier is passed.
@@ -295,7 +295,7 @@ namespace Minoza.BusinessCore
                             createdGroup = _fullMatrixCaptureTechnology.CreateContextGroup(groupIdentifier, connectorId, probeAssemblyIdentifier);
                         }
                         break;
-                    case Technology.Conventional:
+                    case Technology.ConventionalUltrasound:
                         {
                             // A conventional group uses the conventional technology when the probe
                             // assembly belongs to it. Otherwise it is built as a conventional
@@ -387,12 +387,12 @@ namespace Minoza.BusinessCore
         {
             foreach (var group in _list)
             {
-                if (group.ProbeAssemblyIdentifier == probeAssemblyIdentifier && group.GroupTechnology != Technology.FullMatrixCapture)
+                if (group.ProbeAssemblyIdentifier == probeAssemblyIdentifier && group.GroupTechnology != Technology.FullMatrixCaptureUltrasound)
                 {
                     return group.TransceiverMode.Value;
                 }
             }
-            return TransceiverMode.Normal;
+            return TransceiverMode.PulseEcho;
         }
 
         /// <summary>
@@ -410,7 +410,7 @@ namespace Minoza.BusinessCore
             var groupTechnology = originalGroup.GroupTechnology;
             // Full-matrix groups have no transceiver mode to copy, so the default overload is used
             // for them.
-            var createdGroup = (groupTechnology != Technology.FullMatrixCapture)
+            var createdGroup = (groupTechnology != Technology.FullMatrixCaptureUltrasound)
                 ? InternalCreateContextGroup(groupId, probeAssemblyIdentifier, groupTechnology, true, originalGroup.TransceiverMode.Value)
                 : InternalCreateContextGroup(groupId, probeAssemblyIdentifier, groupTechnology, true);
 
@@ -420,17 +420,17 @@ namespace Minoza.BusinessCore
 
             switch (groupTechnology)
             {
-                case Technology.Conventional:
+                case Technology.ConventionalUltrasound:
                     ((PhasedArrayConventionalContextGroup) createdGroup).CopyConfigurationFrom((PhasedArrayConventionalContextGroup)originalGroup, 0, 0);
                     break;
-                case Technology.PhasedArray:
+                case Technology.PhasedArrayUltrasound:
                     {
                         (uint pulserElementOffset, uint receiverElementOffset) = GetPhasedArrayConnectorElementOffsets(probeAssemblyIdentifier);
 
                         ((PhasedArrayConventionalContextGroup) createdGroup).CopyConfigurationFrom((PhasedArrayConventionalContextGroup)originalGroup, pulserElementOffset, receiverElementOffset);
                     }
                     break;
-                case Technology.FullMatrixCapture:
+                case Technology.FullMatrixCaptureUltrasound:
                     ((TotalFocusingMethodContextGroup) createdGroup).CopyConfigurationFrom((TotalFocusingMethodContextGroup)originalGroup);
                     break;
                 default:
@@ -566,7 +566,7 @@ namespace Minoza.BusinessCore
 
             // Only phased-array and conventional groups count toward the per-group and total
             // context limits. Full-matrix contexts are not counted here.
-            if (groupTechnology == Technology.PhasedArray || groupTechnology == Technology.Conventional)
+            if (groupTechnology == Technology.PhasedArrayUltrasound || groupTechnology == Technology.ConventionalUltrasound)
             {
                 var currentContextCount = FilterByType<IPhasedArrayConventionalContextGroup>().Sum(g => g.Contexts.Count);
                 if (newGroupContextCount > _deviceCapabilities.MaximumContextQuantityPerGroup ||
@@ -594,13 +594,13 @@ namespace Minoza.BusinessCore
         {
             switch (groupTechnology)
             {
-                case Technology.Conventional:
+                case Technology.ConventionalUltrasound:
                     return CanAddNGroupsOfType(1, FormationType.Delay);
-                case Technology.PhasedArray:
+                case Technology.PhasedArrayUltrasound:
                     // A phased-array group passes if either a focal-plane or a coupling-check
                     // group could be added.
                     return CanAddNGroupsOfType(1, FormationType.FocalPlane) || CanAddNGroupsOfType(1, FormationType.CouplingCheck);
-                case Technology.FullMatrixCapture:
+                case Technology.FullMatrixCaptureUltrasound:
                     return CanAddNGroupsOfType(1, FormationType.TotalFocusingMethod);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(groupTechnology), groupTechnology, null);
@@ -791,11 +791,11 @@ namespace Minoza.BusinessCore
         {
             switch (group.GroupTechnology)
             {
-                case Technology.PhasedArray:
+                case Technology.PhasedArrayUltrasound:
                     _phasedArrayTechnology?.GroupRemoved((PhasedArrayConventionalContextGroup)group);
                     break;
-                case Technology.Conventional:
-                    if (group.ConnectorTechnology == Technology.PhasedArray)
+                case Technology.ConventionalUltrasound:
+                    if (group.ConnectorTechnology == Technology.PhasedArrayUltrasound)
                     {
                         _phasedArrayTechnology?.GroupRemoved((PhasedArrayConventionalContextGroup)group);
                     }
@@ -804,7 +804,7 @@ namespace Minoza.BusinessCore
                         _conventionalTechnology.GroupRemoved((PhasedArrayConventionalContextGroup)group);
                     }
                     break;
-                case Technology.FullMatrixCapture:
+                case Technology.FullMatrixCaptureUltrasound:
                     _fullMatrixCaptureTechnology?.GroupRemoved((TotalFocusingMethodContextGroup)group);
                     break;
                 default:
@@ -816,11 +816,11 @@ namespace Minoza.BusinessCore
         {
             switch (group.GroupTechnology)
             {
-                case Technology.PhasedArray:
+                case Technology.PhasedArrayUltrasound:
                     _phasedArrayTechnology?.GroupAdded((PhasedArrayConventionalContextGroup)group);
                     break;
-                case Technology.Conventional:
-                    if (group.ConnectorTechnology == Technology.PhasedArray)
+                case Technology.ConventionalUltrasound:
+                    if (group.ConnectorTechnology == Technology.PhasedArrayUltrasound)
                     {
                         _phasedArrayTechnology?.GroupAdded((PhasedArrayConventionalContextGroup)group);
                     }
@@ -829,7 +829,7 @@ namespace Minoza.BusinessCore
                         _conventionalTechnology?.GroupAdded((PhasedArrayConventionalContextGroup)group);
                     }
                     break;
-                case Technology.FullMatrixCapture:
+                case Technology.FullMatrixCaptureUltrasound:
                     _fullMatrixCaptureTechnology?.GroupAdded((TotalFocusingMethodContextGroup)group);
                     break;
                 default:
@@ -958,7 +958,7 @@ namespace Minoza.BusinessCore
 
         private void ResetProbePositionings(IContextGroup group)
         {
-            if (group.GroupTechnology == Technology.PhasedArray || group.GroupTechnology == Technology.Conventional)
+            if (group.GroupTechnology == Technology.PhasedArrayUltrasound || group.GroupTechnology == Technology.ConventionalUltrasound)
             {
                 var paUtGroup = group as PhasedArrayConventionalContextGroup;
                 if (paUtGroup != null && _list.All(g => g == group || g.ProbeAssemblyIdentifier != paUtGroup.ProbeAssemblyIdentifier))
@@ -1196,11 +1196,11 @@ namespace Minoza.BusinessCore
             var groupTechnology = contextGroup.GroupTechnology;
             switch (groupTechnology)
             {
-                case Technology.PhasedArray:
+                case Technology.PhasedArrayUltrasound:
                     return ((IPhasedArrayConventionalContextGroup) contextGroup).BeamFormationType.Value;
-                case Technology.Conventional:
+                case Technology.ConventionalUltrasound:
                     return FormationType.Delay;
-                case Technology.FullMatrixCapture:
+                case Technology.FullMatrixCaptureUltrasound:
                     return FormationType.TotalFocusingMethod;
                 default:
                     throw new NotSupportedException(contextGroup.GroupTechnology.ToString());
@@ -1209,23 +1209,23 @@ namespace Minoza.BusinessCore
     
         private static int GetConventionalGroupQuantity(IReadOnlyList<IContextGroup> groups)
         {
-            return GetGroupQuantity(groups, Technology.Conventional, FormationType.Delay);
+            return GetGroupQuantity(groups, Technology.ConventionalUltrasound, FormationType.Delay);
         }
 
         private static int GetPhasedArrayGroupQuantity(IReadOnlyList<IContextGroup> groups)
         {
             // Phased-array groups of every formation type except coupling check are counted.
-            return groups.Count(g => g.GroupTechnology == Technology.PhasedArray && GetFormationType(g) != FormationType.CouplingCheck);
+            return groups.Count(g => g.GroupTechnology == Technology.PhasedArrayUltrasound && GetFormationType(g) != FormationType.CouplingCheck);
         }
 
         private static int GetCouplingCheckGroupQuantity(IReadOnlyList<IContextGroup> groups)
         {
-            return GetGroupQuantity(groups, Technology.PhasedArray, FormationType.CouplingCheck);
+            return GetGroupQuantity(groups, Technology.PhasedArrayUltrasound, FormationType.CouplingCheck);
         }
 
         private static int GetTfmGroupQuantity(IReadOnlyList<IContextGroup> groups)
         {
-            return GetGroupQuantity(groups, Technology.FullMatrixCapture, FormationType.TotalFocusingMethod);
+            return GetGroupQuantity(groups, Technology.FullMatrixCaptureUltrasound, FormationType.TotalFocusingMethod);
         }
 
         private static int GetGroupQuantity(IReadOnlyList<IContextGroup> groups, Technology groupTechnology, FormationType formationType)
@@ -1240,7 +1240,7 @@ namespace Minoza.BusinessCore
                 return false;
             }
 
-            return (groups.Count(g => (g.GroupTechnology == Technology.PhasedArray)
+            return (groups.Count(g => (g.GroupTechnology == Technology.PhasedArrayUltrasound)
                                 && (GetFormationType(g) == FormationType.Linear)) > 0);
         }
 

@@ -119,7 +119,7 @@ namespace Minoza.BusinessCore
         public void SetDistanceBetweenProbeFrontFaceAndGatePosition(ushort gateId, GateEventType gateEvent)
         {
             IsAmplitude = false;
-            CorrectionType = UltrasoundPositionCorrectionType.Distance;
+            CorrectionType = UltrasoundPositionCorrectionType.AngleCorrectedSurface;
             GateEventType = gateEvent;
             GateId = gateId;
             IsDistanceBetweenProbeFrontFaceAndGatePosition = true;
@@ -177,7 +177,7 @@ namespace Minoza.BusinessCore
             IsMinimumThickness = false;
             CorrectionType = UltrasoundPositionCorrectionType.None;
             GateId = 0;
-            GateEventType = GateEventType.Any;
+            GateEventType = GateEventType.Peak;
             SourceGateId = null;
             SourceGateEventType = null;
             IsDistanceBetweenProbeFrontFaceAndGatePosition = false;

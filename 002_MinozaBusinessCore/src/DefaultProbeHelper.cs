@@ -116,7 +116,7 @@ namespace Minoza.BusinessCore
             }
             else
             {
-                var integratedProbeBuilder = equipmentBuilderFactory.CreateProbeBuilder(ProbeConfigurationType.PhasedArrayIntegrated, true);
+                var integratedProbeBuilder = equipmentBuilderFactory.CreateProbeBuilder(ProbeConfigurationType.SingleLinearArray, true);
                 probeBuilder = integratedProbeBuilder;
                 transducerBuilder = integratedProbeBuilder.TransducerBuilder;
                 // Orientation lives on the integrated probe builder, so it is only set when a
@@ -256,8 +256,8 @@ namespace Minoza.BusinessCore
         private static ProbeConfigurationType Convert(ProbeType probeType)
         {
             return probeType == ProbeType.ConventionalUltrasoundDual
-                ? ProbeConfigurationType.ConventionalUltrasoundDual
-                : ProbeConfigurationType.ConventionalUltrasoundSingle;
+                ? ProbeConfigurationType.DualElement
+                : ProbeConfigurationType.SingleElement;
         }
 
         /// <summary>
@@ -357,10 +357,10 @@ namespace Minoza.BusinessCore
             }
 
             // Pitch and element quantity only count for non-conventional technologies.
-            var isPitchEqual = (probeTechnology == Technology.Conventional)
+            var isPitchEqual = (probeTechnology == Technology.ConventionalUltrasound)
                                || Comparison.AreApproximatelyEqual(probe1.ElementPitch, probe2.ElementPitch);
 
-            var isElementQuantityEqual = (probeTechnology == Technology.Conventional)
+            var isElementQuantityEqual = (probeTechnology == Technology.ConventionalUltrasound)
                                          || probe1.ElementQuantity.Equals(probe2.ElementQuantity);
 
             // The geometry must match exactly as well as the diameter, so two probes with no

@@ -5,6 +5,7 @@ using System.Configuration;
 using System.Linq;
 using Minoza.BusinessCore.Calibration;
 using Minoza.BusinessCore.Calibration.Tofd;
+using ITofdCalibrations = Minoza.BusinessCore.Calibration.Tofd.ITofdCalibrations;
 using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.Conventional;
 using Minoza.BusinessCore.DataArea;
@@ -22,6 +23,7 @@ using Minoza.BusinessCore.Ressources;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.PhasedArray;
 using Minoza.BusinessCore.Specimen;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.BusinessCore.Connector;
 using Minoza.DataComponent;
 using Minoza.Model;
@@ -338,7 +340,7 @@ namespace Minoza.BusinessCore
 
         public bool HasTfmGroup()
         {
-            return _contextGroups.Any(g => g.GroupTechnology == Technology.FullMatrixCapture);
+            return _contextGroups.Any(g => g.GroupTechnology == Technology.FullMatrixCaptureUltrasound);
         }
 
         #endregion
@@ -369,11 +371,11 @@ namespace Minoza.BusinessCore
             var technologies = GetCurrentTechnologies().ToList();
             double voltageValue = 0;
 
-            if (technologies.Contains(Technology.PhasedArray))
+            if (technologies.Contains(Technology.PhasedArrayUltrasound))
             {
                 voltageValue = SuggestDefaultPhasedArrayVoltage();
             }
-            else if (technologies.Contains(Technology.FullMatrixCapture))
+            else if (technologies.Contains(Technology.FullMatrixCaptureUltrasound))
             {
                 voltageValue = SuggestDefaultTfmVoltage();
             }
@@ -493,7 +495,7 @@ namespace Minoza.BusinessCore
             IPhasedArrayProbeAssembly paPr =
                 _phasedArrayTechnology.ConfigurableConnectors.First().PhasedArrayProbeAssemblies.First();
 
-            _contextGroups.InternalCreateContextGroup(0, paPr.Identifier, Technology.PhasedArray);
+            _contextGroups.InternalCreateContextGroup(0, paPr.Identifier, Technology.PhasedArrayUltrasound);
 
             PhasedArrayConventionalContextGroup paGroup =
                 (PhasedArrayConventionalContextGroup)_contextGroups[0];
@@ -619,12 +621,12 @@ namespace Minoza.BusinessCore
                             _beamPositioningFactory.UpdateGroup(group, probePositioning);
                             group.SetSpecimen(_specimen, false);
 
-                            if (group.GroupTechnology == Technology.PhasedArray)
+                            if (group.GroupTechnology == Technology.PhasedArrayUltrasound)
                             {
                                 InjectConnectorAndProbeInPhasedArrayBeamParameters((PhasedArrayBeamGenerationParameters)group.BeamGenerationParameters,
                                     group.ProbeAssemblyIdentifier);
                             }
-                            else if (group.GroupTechnology == Technology.Conventional)
+                            else if (group.GroupTechnology == Technology.ConventionalUltrasound)
                             {
                                 InjectConnectorAndProbeInConventionalBeamParameters((ConventionalBeamGenerationParameters)group.BeamGenerationParameters,
                                     group.ProbeAssemblyIdentifier);
@@ -676,7 +678,7 @@ namespace Minoza.BusinessCore
             _ignoreProbePositioningEvents = false;
             // Runs after probe positioning events are re-enabled so the computation zones start
             // sending GUI events only on a fully applied setup.
-            foreach (IContextGroup tfmGroup in _contextGroups.GetByGroupTechnology(Technology.FullMatrixCapture))
+            foreach (IContextGroup tfmGroup in _contextGroups.GetByGroupTechnology(Technology.FullMatrixCaptureUltrasound))
             {
                 ((TotalFocusingMethodContextGroup)tfmGroup).ComputationZone.EnableInternalEventsForGUI();
             }
@@ -858,18 +860,18 @@ namespace Minoza.BusinessCore
         {
             // Only conventional groups have a conventional probe assembly; a conventional group on
             // a phased array connector is looked up in phased array technology.
-            if (contextGroup == null || contextGroup.GroupTechnology != Technology.Conventional)
+            if (contextGroup == null || contextGroup.GroupTechnology != Technology.ConventionalUltrasound)
             {
                 conventionalProbeAssembly = null;
                 return false;
             }
 
-            if (contextGroup.ConnectorTechnology == Technology.Conventional)
+            if (contextGroup.ConnectorTechnology == Technology.ConventionalUltrasound)
             {
                 return ConventionalTechnology.TryGetProbeAssembly(contextGroup.ProbeAssemblyIdentifier, out conventionalProbeAssembly);
             }
 
-            if (contextGroup.ConnectorTechnology == Technology.PhasedArray)
+            if (contextGroup.ConnectorTechnology == Technology.PhasedArrayUltrasound)
             {
                 return PhasedArrayTechnology.TryGetProbeAssembly(contextGroup.ProbeAssemblyIdentifier, out conventionalProbeAssembly);
             }
@@ -956,7 +958,7 @@ namespace Minoza.BusinessCore
             ITofdCalibrationReporter validatedReporter = paUtGroup != null ? new TofdCalibrationReporterComposite(reporter, paUtGroup.CalibrationStateInternal) : reporter;
 
             return new PlateTofdCalibrations(calibrable, targetGroup.Velocity.TotalVelocity.Value, targetGroup.Contexts.First().BeamDelay,
-                tofdProbeAssembly.ProbeCenterSeparation.ValueIn(UnitType.Time), tofdCalibrationValidator, validatedReporter);
+                tofdProbeAssembly.ProbeCenterSeparation.ValueIn(UnitType.Meter), tofdCalibrationValidator, validatedReporter);
         }
         #endregion
 
@@ -1121,7 +1123,7 @@ namespace Minoza.BusinessCore
 
             // Full matrix capture groups are finalized unless calibrating; delays and aperture are
             // only recomputed offline, and the computation zone only updated in edit.
-            if (_contextGroups.Any(g => g.GroupTechnology == Technology.FullMatrixCapture) && !IsCalibrating)
+            if (_contextGroups.Any(g => g.GroupTechnology == Technology.FullMatrixCaptureUltrasound) && !IsCalibrating)
             {
                 bool ignoreDelaysAndAperture = targetState != State.Offline;
                 bool shouldUpdateComputationZone = targetState == State.Edit;
@@ -1221,7 +1223,7 @@ namespace Minoza.BusinessCore
 
             // The wedge delay is converted to millimeter round trip time and doubled, e.g. a delay
             // converting to 5 gives a beam delay of 10.
-            group.Contexts.First().BeamDelay = probe.Wedge.Delay.Convert(UnitType.NanosecondTime, UnitType.MillimeterRoundTripTime) * 2;
+            group.Contexts.First().BeamDelay = probe.Wedge.Delay.Convert(UnitType.Nanosecond, UnitType.Nanosecond) * 2;
 
             if (adjustOffsetsFromProbe)
             {
@@ -1260,7 +1262,7 @@ namespace Minoza.BusinessCore
             {
                 ProbeConfigurationType pct = paProbePulser.ProbeConfigurationType;
                 // Dual rectangular and dual round probes select the dual default wave type.
-                bool isDualProbe = pct == ProbeConfigurationType.DualRectangular || pct == ProbeConfigurationType.DualRound;
+                bool isDualProbe = pct == ProbeConfigurationType.DualLinearArray || pct == ProbeConfigurationType.DualLinearCorrosion;
 
                 foreach (IPhasedArrayConventionalContextGroup utPaGroup in _contextGroups.FilterByType<IPhasedArrayConventionalContextGroup>().Where(g => g.ProbeAssemblyIdentifier.Equals(probeAssemblyIdentifier)).ToList())
                 {
@@ -1329,7 +1331,7 @@ namespace Minoza.BusinessCore
         /// </param>
         private void ConfigureLawsIfProbeConfigured(IContextGroup group, bool adjustConventionalOffsets)
         {
-            if (group.ConnectorTechnology == Technology.PhasedArray)
+            if (group.ConnectorTechnology == Technology.PhasedArrayUltrasound)
             {
                 if (group is IPhasedArrayConventionalContextGroup paUtGroup)
                 {
@@ -1358,7 +1360,7 @@ namespace Minoza.BusinessCore
                     }
                 }
             }
-            else if (group.ConnectorTechnology == Technology.Conventional)
+            else if (group.ConnectorTechnology == Technology.ConventionalUltrasound)
             {
                 // Conventional connector case.
                 IConventionalProbeAssembly probeAssembly;
@@ -1484,7 +1486,7 @@ namespace Minoza.BusinessCore
             if (clearGroups && oldSpecimen.PartType.Value == newSpecimen.PartType.Value)
             {
                 if ((newSpecimen.PartType.Value == PartType.Bar && oldSpecimen.Bar.ScanOrientation.Value == newSpecimen.Bar.ScanOrientation.Value)
-                    || ((newSpecimen.PartType.Value == PartType.Pipe || newSpecimen.PartType.Value == PartType.Jominy)
+                    || ((newSpecimen.PartType.Value == PartType.Pipe || newSpecimen.PartType.Value == PartType.CurvedPlate)
                          && oldSpecimen.Pipe.ScanOrientation.Value == newSpecimen.Pipe.ScanOrientation.Value)
                     || (newSpecimen.PartType.Value == PartType.Plate))
                 {
@@ -1599,7 +1601,7 @@ namespace Minoza.BusinessCore
         {
             UpdatePhasedArrayGroupConfiguration(contextGroups);
 
-            if (contextGroups.Any(g => g.GroupTechnology == Technology.FullMatrixCapture) && _fullMatrixCaptureTechnology.ConfigureOnSpecimenChange)
+            if (contextGroups.Any(g => g.GroupTechnology == Technology.FullMatrixCaptureUltrasound) && _fullMatrixCaptureTechnology.ConfigureOnSpecimenChange)
             {
                 _fullMatrixCaptureTechnology.FinalizeContextGroupsUpdate(ignoreDelaysAndAperture: true, shouldUpdateComputationZone: true);
             }
@@ -1625,12 +1627,12 @@ namespace Minoza.BusinessCore
 
             ICommonBeamGenerationParameters beamParameters = group.BeamGenerationParameters;
 
-            if (group.GroupTechnology == Technology.PhasedArray)
+            if (group.GroupTechnology == Technology.PhasedArrayUltrasound)
             {
                 InjectConnectorAndProbeInPhasedArrayBeamParameters((IConfigurablePhasedArrayBeamGenerationParameters)beamParameters, group.ProbeAssemblyIdentifier);
                 CalculateAndConfigureLaws(beamParameters, group);
             }
-            else if (group.GroupTechnology == Technology.Conventional)
+            else if (group.GroupTechnology == Technology.ConventionalUltrasound)
             {
                 _phasedArrayTechnology.UpdateGroupConfiguration(group);
             }
@@ -1768,15 +1770,15 @@ namespace Minoza.BusinessCore
         {
             switch (group.ConnectorTechnology)
             {
-                case Technology.Conventional:
+                case Technology.ConventionalUltrasound:
                     IConventionalProbeAssembly utProbeAssembly;
                     if (TryGetProbeAssembly(group.ProbeAssemblyIdentifier, out utProbeAssembly))
                     {
                         return utProbeAssembly.ConfiguredProbePulser.Value != null;
                     }
                     return false;
-                case Technology.PhasedArray:
-                case Technology.FullMatrixCapture:
+                case Technology.PhasedArrayUltrasound:
+                case Technology.FullMatrixCaptureUltrasound:
                     IPhasedArrayProbeAssembly paProbeAssembly;
                     if (TryGetProbeAssembly(group.ProbeAssemblyIdentifier, out paProbeAssembly))
                     {
@@ -1887,7 +1889,7 @@ namespace Minoza.BusinessCore
                 return false;
             }
 
-            return _contextGroups[0].GroupTechnology == Technology.FullMatrixCapture;
+            return _contextGroups[0].GroupTechnology == Technology.FullMatrixCaptureUltrasound;
         }
 
         public IContextGroup GetFirstGroup(Technology connectorTechnology)

@@ -7,6 +7,7 @@ using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Specimen;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.Model.Probe;
 using Minoza.Model.Specimen;
 using FoundationCLI.Geometry3D;
@@ -173,7 +174,7 @@ namespace Minoza.BusinessCore
       // For example, with Width 20 and OuterRadius 50, asin(0.2) = 0.2014 rad and extr = -(50 -
       // 48.99) = -1.01.
       var extr = 0d;
-      if (measure.WedgePart == WedgePartType.Roof)
+      if (measure.WedgePart == WedgePartType.CircumferentialOutsideDiameter)
       {
         var radians = Math.Asin(.5 * measure.Width / curvature.Value.OuterRadius);
         extr = -(curvature.Value.OuterRadius - Math.Cos(radians) * curvature.Value.OuterRadius);
@@ -316,10 +317,10 @@ namespace Minoza.BusinessCore
       // diameter, so the asin arguments used below would exceed 1. The dual Base is also always
       // modelled as if on a plate.
       if (curvature.IsAlongPrimaryAxis && measure.Length > curvature.OuterRadius * 2 ||
-          !curvature.IsAlongPrimaryAxis && measure.Width > curvature.OuterRadius * 2 && measure.WedgePart == WedgePartType.Base ||
-          measure.WedgePart == WedgePartType.Roof && measure.Width > curvature.OuterRadius * 2 ||
-          measure.WedgePart == WedgePartType.Part && measure.Length > curvature.OuterRadius * 2 ||
-          measure.IsDual && measure.WedgePart == WedgePartType.Base)
+          !curvature.IsAlongPrimaryAxis && measure.Width > curvature.OuterRadius * 2 && measure.WedgePart == WedgePartType.Flat ||
+          measure.WedgePart == WedgePartType.CircumferentialOutsideDiameter && measure.Width > curvature.OuterRadius * 2 ||
+          measure.WedgePart == WedgePartType.AxialOutsideDiameter && measure.Length > curvature.OuterRadius * 2 ||
+          measure.IsDual && measure.WedgePart == WedgePartType.Flat)
       {
         return CreateWedgeGeometryOnPlate(measure, offsets);
       }
@@ -380,7 +381,7 @@ namespace Minoza.BusinessCore
       // The cylinder axis runs along Y for the Part case and for non-centred primary-axis
       // curvature, sweeping 0..2·heightExtension. Otherwise the axis runs along X over the wedge
       // length, sweeping ±heightExtension about the bottom.
-      if (measure.WedgePart == WedgePartType.Part) 
+      if (measure.WedgePart == WedgePartType.AxialOutsideDiameter) 
       {
         surfaces.Add(new CylindricalArcSurface(
           new Point(0.0, 0.0, curvature.OuterRadius),
@@ -417,7 +418,7 @@ namespace Minoza.BusinessCore
       double arg2;
 
       // A PartRadius of zero means no separate part radius is set, so the outer radius is used.
-      if (measure.WedgePart == WedgePartType.Part)
+      if (measure.WedgePart == WedgePartType.AxialOutsideDiameter)
       {
         var partRadius = !Comparison.AreApproximatelyEqual(curvature.PartRadius, 0) ? curvature.PartRadius : curvature.OuterRadius;
         if (!Comparison.AreApproximatelyEqual(curvature.PartRadius, 0))
@@ -444,7 +445,7 @@ namespace Minoza.BusinessCore
       // asin(0.2) = 0.2014 rad and the lift is 2.02. Only A and B, the contact points, are raised.
       var heightExtension = arg2 <= 1 ? Math.Asin(arg2) : 0;
 
-      if (measure.WedgePart != WedgePartType.Part)
+      if (measure.WedgePart != WedgePartType.AxialOutsideDiameter)
       {
         var roofhickness = curvature.OuterRadius - Math.Cos(heightExtension) * curvature.OuterRadius;
         points.A = points.A.Translated(0, 0, roofhickness);
@@ -461,7 +462,7 @@ namespace Minoza.BusinessCore
       // The rotation centre is the pipe axis, one radius above the contact plane, so the chord is
       // tilted onto the circle. The branch order matters, because the Part case takes precedence
       // over the primary-axis case.
-      if (measure.WedgePart == WedgePartType.Part && !Comparison.AreApproximatelyEqual(curvature.PartRadius, 0))
+      if (measure.WedgePart == WedgePartType.AxialOutsideDiameter && !Comparison.AreApproximatelyEqual(curvature.PartRadius, 0))
       {
         points.RotateAround(new Point(0, 0, curvature.PartRadius), new Vector(0, 1, 0), heightExtension);
       }
@@ -469,7 +470,7 @@ namespace Minoza.BusinessCore
       {
         points.RotateAround(new Point(0, 0, curvature.OuterRadius), new Vector(0, 1, 0), heightExtension);
       }
-      else if (measure.WedgePart == WedgePartType.Roof && !Comparison.AreApproximatelyEqual(curvature.PartRadius, 0))
+      else if (measure.WedgePart == WedgePartType.CircumferentialOutsideDiameter && !Comparison.AreApproximatelyEqual(curvature.PartRadius, 0))
       {
         arg2 = 0.5 * measure.Length / curvature.PartRadius;
         points.RotateAround(new Point(0, 0, curvature.PartRadius), new Vector(0, 1, 0), arg2 <= 1 ? Math.Asin(arg2) : 0);
@@ -528,7 +529,7 @@ namespace Minoza.BusinessCore
         // With a separate part radius, the corners are lifted and rotated here rather than in
         // ExtendBottomPointsAndRotate. This is because the arc centre must be recomputed from the
         // moved A and B.
-        if (measure.WedgePart == WedgePartType.Part && !Comparison.AreApproximatelyEqual(curvature.Value.PartRadius, 0))
+        if (measure.WedgePart == WedgePartType.AxialOutsideDiameter && !Comparison.AreApproximatelyEqual(curvature.Value.PartRadius, 0))
         {
           sidePoint1.Translate(measure.Length / 2, 0, 0);
           var sin2 = 0.5 * measure.Length / curvature.Value.PartRadius;
@@ -547,7 +548,7 @@ namespace Minoza.BusinessCore
         else
         {
           heightExtension = ExtendBottomPointsAndRotate(measure, curvature.Value, sidePoint1);
-          if (measure.WedgePart == WedgePartType.Part)
+          if (measure.WedgePart == WedgePartType.AxialOutsideDiameter)
           {
             center = new Point(-measure.Length / 2, -a, curvature.Value.OuterRadius);
           }
@@ -568,7 +569,7 @@ namespace Minoza.BusinessCore
 
       // The contact edge is drawn as an arc only on a pipe with a positive half-angle. Otherwise
       // it is a straight B-A line.
-      if (curvature.HasValue && measure.WedgePart == WedgePartType.Part && Comparison.IsGreaterThan(heightExtension, 0))
+      if (curvature.HasValue && measure.WedgePart == WedgePartType.AxialOutsideDiameter && Comparison.IsGreaterThan(heightExtension, 0))
       {
         segments.Add(new ArcSegment(
           center, curvature.Value.OuterRadius,
@@ -782,7 +783,7 @@ namespace Minoza.BusinessCore
     /// </summary>
     public static bool IsScanDirectionAxial(ISpecimen specimen)
     {
-      if (specimen.PartType.Value == PartType.PipeNoElbow || specimen.PartType.Value == PartType.Elbow)
+      if (specimen.PartType.Value == PartType.Pipe || specimen.PartType.Value == PartType.CurvedPlate)
       {
         return specimen.Pipe.ScanOrientation.Value == ScanOrientation.Axial;
       }
@@ -792,7 +793,7 @@ namespace Minoza.BusinessCore
 
     public static double GetOuterRadiusInMillimeter(ISpecimen specimen)
     {
-      if (specimen.PartType.Value == PartType.PipeNoElbow || specimen.PartType.Value == PartType.Elbow)
+      if (specimen.PartType.Value == PartType.Pipe || specimen.PartType.Value == PartType.CurvedPlate)
       {
         return specimen.Pipe.OuterRadius.ValueIn(UnitType.Millimeter);
       }
@@ -823,7 +824,7 @@ namespace Minoza.BusinessCore
       {
         return specimen.Bar.Length.ValueIn(type);
       }
-      else if (specimen.PartType.Value == PartType.PipeNoElbow || specimen.PartType.Value == PartType.Elbow)
+      else if (specimen.PartType.Value == PartType.Pipe || specimen.PartType.Value == PartType.CurvedPlate)
       {
         return specimen.Pipe.Length.ValueIn(type);
       }
@@ -841,7 +842,7 @@ namespace Minoza.BusinessCore
       {
         return specimen.Plate.Thickness.ValueIn(unit);
       }
-      else if (specimen.PartType.Value == PartType.PipeNoElbow || specimen.PartType.Value == PartType.Elbow)
+      else if (specimen.PartType.Value == PartType.Pipe || specimen.PartType.Value == PartType.CurvedPlate)
       {
         return specimen.Pipe.Thickness.ValueIn(unit);
       }
@@ -859,7 +860,7 @@ namespace Minoza.BusinessCore
       {
         return specimen.Plate.Thickness.Value;
       }
-      else if (specimen.PartType.Value == PartType.PipeNoElbow || specimen.PartType.Value == PartType.Elbow)
+      else if (specimen.PartType.Value == PartType.Pipe || specimen.PartType.Value == PartType.CurvedPlate)
       {
         return specimen.Pipe.Thickness.Value;
       }
@@ -875,7 +876,7 @@ namespace Minoza.BusinessCore
       {
         return specimen.Plate.Width.ValueIn(unit);
       }
-      else if (specimen.PartType.Value == PartType.PipeNoElbow || specimen.PartType.Value == PartType.Elbow)
+      else if (specimen.PartType.Value == PartType.Pipe || specimen.PartType.Value == PartType.CurvedPlate)
       {
         return specimen.Pipe.Length.ValueIn(unit);
       }

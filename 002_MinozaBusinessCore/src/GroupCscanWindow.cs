@@ -70,7 +70,7 @@ namespace Minoza.BusinessCore
 
                 // Records which unit the user last set, so the gate is re-derived in time rather
                 // than depth.
-                CScanConfiguration.SetGateConfiguration(GroupId, GateId, GateConfigurationType.Time);
+                CScanConfiguration.SetGateConfiguration(GroupId, GateId, GateConfigurationType.SoundPath);
             }
         }
 
@@ -92,15 +92,15 @@ namespace Minoza.BusinessCore
                 // Each context uses its own refracted angle, so the same depth maps to a different
                 // time per beam. Unlike the single-context path, no 0.001 µs rounding is applied
                 // here.
-                IEnumerable<double> startsDeAngles = contextIds.Zip(gateStartDelays, (contextId, delay) => Math.Max(Math.Min(delay + UltrasoundFoundation.ConversionUtils.Convert(startInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.OneWay, UltrasoundFoundation.AngleCorrectionType.Corrected, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Corrected, UltrasoundFoundation.AngleCorrectionType.OneWay, _getVelocity(), UnitType.MillimeterPerMicrosecond, _contextRefractedAngles[contextId], UnitType.DegreeAngle), startMaximum), startMinimum));
+                IEnumerable<double> startsDeAngles = contextIds.Zip(gateStartDelays, (contextId, delay) => Math.Max(Math.Min(delay + UltrasoundFoundation.ConversionUtils.Convert(startInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, _getVelocity(), UnitType.MillimeterPerMicrosecond, _contextRefractedAngles[contextId], UnitType.Degree), startMaximum), startMinimum));
                 CScanConfiguration.SetGroupGateStart(GroupId, GateId, startsDeAngles);
 
                 FindRangeLimitsAmongAllContexts(contextIds, gateSynchronization, out double rangeMinimum, out double rangeMaximum);
-                IEnumerable<double> widths = contextIds.Select(contextId => Math.Max(Math.Min(UltrasoundFoundation.ConversionUtils.Convert(rangeInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.OneWay, UltrasoundFoundation.AngleCorrectionType.Corrected, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Corrected, UltrasoundFoundation.AngleCorrectionType.OneWay, _getVelocity(), UnitType.MillimeterPerMicrosecond, _contextRefractedAngles[contextId], UnitType.DegreeAngle), rangeMaximum), rangeMinimum));
+                IEnumerable<double> widths = contextIds.Select(contextId => Math.Max(Math.Min(UltrasoundFoundation.ConversionUtils.Convert(rangeInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, _getVelocity(), UnitType.MillimeterPerMicrosecond, _contextRefractedAngles[contextId], UnitType.Degree), rangeMaximum), rangeMinimum));
                 CScanConfiguration.SetGroupGateWidth(GroupId, GateId, widths); // no beam delay to take into account
                 // Depth is recorded as the configuration so later velocity or angle changes are
                 // interpreted in millimetres.
-                CScanConfiguration.SetGateConfiguration(GroupId, GateId, GateConfigurationType.Depth);
+                CScanConfiguration.SetGateConfiguration(GroupId, GateId, GateConfigurationType.TrueDepth);
             }
         }
 

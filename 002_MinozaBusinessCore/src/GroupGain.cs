@@ -126,7 +126,7 @@ namespace Minoza.BusinessCore
         /// </summary>
         protected override void ProgramSoftGain(double gain)
         {
-            Diagnostics.DiagnosticsLibrary.SendMessage(Diagnostics.Model.LevelEnum.INFO, $"ProgramSoftGain {gain}");
+            Diagnostics.DiagnosticsLibrary.SendMessage(Diagnostics.Model.LevelEnum.Info, $"ProgramSoftGain {gain}");
             AScanConfiguration.SetSoftGain(GroupIdentifier, gain);
         }
 

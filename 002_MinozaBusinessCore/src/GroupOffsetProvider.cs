@@ -28,14 +28,14 @@ namespace Minoza.BusinessCore
         /// </summary>
         public virtual int GetIndexOnFileScanAxis(UInt32 groupId, Double scanPosition)
         {
-            return _getPatchPositionToDistanceConverter(EncoderAxis.EncoderScan, UnitType.Millimeter, _contextGroups.First(g => g.ID == groupId).DataArea)
+            return _getPatchPositionToDistanceConverter(EncoderAxis.Scan, UnitType.Millimeter, _contextGroups.First(g => g.ID == groupId).DataArea)
                                 .ToInt(scanPosition);
         }
 
         public virtual int GetIndexOnFileIndexAxis(UInt32 groupId, Double indexPosition)
         {
             IDataArea groupDataArea = _contextGroups.First(g => g.ID == groupId).DataArea;
-            return _getPatchPositionToDistanceConverter(EncoderAxis.EncoderIndex, UnitType.Millimeter, groupDataArea)
+            return _getPatchPositionToDistanceConverter(EncoderAxis.Index, UnitType.Millimeter, groupDataArea)
                                 .ToInt(indexPosition);
         }
 

@@ -84,7 +84,7 @@ namespace Minoza.BusinessCore
         /// <summary>
         /// Gets or sets the scan deck emulator.
         /// </summary>
-        IScanDeckEmulator ScanDeckEmulator { get; set; }
+        IHydraScanDeckEmulator ScanDeckEmulator { get; set; }
 
         /// <summary>
         /// Expose validity of Setup while considering whether there is data or not

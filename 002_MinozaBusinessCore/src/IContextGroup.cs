@@ -6,6 +6,7 @@ using BaseUtil.Net.Value;
 
 using Minoza.BusinessCore.DataArea;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 
 using Minoza.Model;
 using Minoza.Model.Data;

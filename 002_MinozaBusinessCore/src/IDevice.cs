@@ -4,6 +4,7 @@ using BaseUtil.Net.Data;
 using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.Calibration;
 using Minoza.BusinessCore.Calibration.Tofd;
+using ITofdCalibrations = Minoza.BusinessCore.Calibration.Tofd.ITofdCalibrations;
 using Minoza.BusinessCore.Conventional;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.FullMatrixCapture;

@@ -4,7 +4,6 @@ using Minoza.Model.Inspection;
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.Mechanical;
-using FoundationCLI.PhasedArrays.Laws;
 using Minoza.BusinessCore.RayTracing;
 using Minoza.BusinessCore.Specimen;
 using Minoza.BusinessCore.Calibration.Dac;

@@ -10,7 +10,6 @@ using Minoza.DataLayerToolbox.Data;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.Probe;
 using System.Collections;
-using IAxes = Minoza.BusinessCore.Axis.IAxes;
 using static Minoza.BusinessCore.PhasedArray.DataProcessingTarget;
 using MathNet.Numerics.LinearAlgebra;
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using BaseUtil.Net.Data;
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Data;
+using VolumePosition = Minoza.BusinessCore.Data.VolumePosition;
 using Minoza.Model.Data;
 
 namespace Minoza.BusinessCore

@@ -265,7 +265,7 @@ namespace Minoza.BusinessCore
                 return false;
             }
 
-            if (_fileWithOriginalData.ReadAt(referenceAscan, out IRawCycleData _) != PositionStatus.IsInsideFile)
+            if (_fileWithOriginalData.ReadAt(referenceAscan, out IRawCycleData _) != PositionStatus.PositionInUse)
             {
                 reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.PhysicalFileAccessFailure);
                 return false;
@@ -314,7 +314,7 @@ namespace Minoza.BusinessCore
 
             foreach (var position in scanAxisSortedSectionPositions)
             {
-                if (_fileWithOriginalData.ReadAt(position, out IRawCycleData cycle) != PositionStatus.IsInsideFile)
+                if (_fileWithOriginalData.ReadAt(position, out IRawCycleData cycle) != PositionStatus.PositionInUse)
                 {
                     throw new Exception("Position not found.");
                 }
@@ -445,7 +445,7 @@ namespace Minoza.BusinessCore
             var bufferWriteStart = (int)(positions[0].Index[0] * ascanSize);
             foreach (var position in positions)
             {
-                if (file.ReadAt(position, out IRawCycleData cycle) != PositionStatus.IsInsideFile)
+                if (file.ReadAt(position, out IRawCycleData cycle) != PositionStatus.PositionInUse)
                 {
                     throw new Exception("impossible, ce fichier est corrompu ou quoi?");
                 }

@@ -148,7 +148,7 @@ namespace Minoza.BusinessCore
             _isEnabled = setup.IsEnabled;
             UpdateContextRange(setup.FirstContextId, setup.LastContextId, notifyContextRangeChanged: true);
 
-            UpdateAvailability(inspectionType == InspectionType.Conventional);
+            UpdateAvailability(inspectionType == InspectionType.OneLineScan);
         }
 
         public MergedBScanWindowSetup ExtractSetup()
@@ -203,7 +203,7 @@ namespace Minoza.BusinessCore
 
         private bool IsInspectionTypeSupported()
         {
-            return _inspectionTypeAccessor() == InspectionType.Conventional;
+            return _inspectionTypeAccessor() == InspectionType.OneLineScan;
         }
 
         private bool IsFormationTypeSupported()

@@ -10,6 +10,7 @@ using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Builder;
 using Minoza.BusinessCore.Calibration;
+using Minoza.BusinessCore.Calibration.Dgs;
 using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.Connector;
 using Minoza.BusinessCore.Conventional;
@@ -21,6 +22,7 @@ using Minoza.BusinessCore.RayTracing;
 using Minoza.BusinessCore.Ressources;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.Model;
 using Minoza.Model.Data;
@@ -114,8 +116,8 @@ namespace Minoza.BusinessCore
             // callbacks. For a conventional group it is flagged so that calibration is handled per
             // conventional rules.
             CalibrationStateInternal = calibrationState ?? new CalibrationState(_configParams, ClearVelocityCalibration, ClearSensitivityCalibration, ClearWedgeDelayCalibration,
-                ClearTimeCorrectedGainCalibration, ClearDistanceAttenuationCorrectionCalibration, ClearDistanceGainSizingCalibration, GroupGain, groupTechnology == Technology.Conventional);
-            _dgsInfo = new DGSGroupInfo(DistanceGainSizingReflectorType.Fbh, 0, 0, 0);
+                ClearTimeCorrectedGainCalibration, ClearDistanceAttenuationCorrectionCalibration, ClearDistanceGainSizingCalibration, GroupGain, groupTechnology == Technology.ConventionalUltrasound);
+            _dgsInfo = new DGSGroupInfo(DistanceGainSizingReflectorType.FBH, 0, 0, 0);
 
             #region VelocityAndWaveType
             _specimen = specimen;
@@ -132,7 +134,7 @@ namespace Minoza.BusinessCore
             _waveType = WaveType.LongitudinalFlat;
             _beamSpreadUpdater = CreateBeamSpreadUpdater(specimen, specimen);
 
-            if (groupTechnology == Technology.Phasedarray)
+            if (groupTechnology == Technology.PhasedArrayUltrasound)
             {
                 // For phased array, a single phased element formation is preferred when it is
                 // allowed and the configured probe pulser reports a DLC probe. Otherwise the
@@ -156,7 +158,7 @@ namespace Minoza.BusinessCore
                     _beamGenerationParameters = _groupBeamParametersFactory.CreateLinearBeamGenerationParameters(FormationType.Linear);
                 }
             }
-            else if (groupTechnology == Technology.Conventional)
+            else if (groupTechnology == Technology.ConventionalUltrasound)
             {
                 _beamGenerationParameters = _groupBeamParametersFactory.CreateConventionalBeamGenerationParameters();
             }
@@ -175,7 +177,7 @@ namespace Minoza.BusinessCore
             _referenceAmplitude = new BoundedValueBuilder<double>()
             {
                 NotificationLock = notificationLock
-            }.SetUnitType(UnitType.Percentage).SetFullBoundary(1, 100.0).SetFixedResolution(0.1).SetValue(DefaultReferenceAmplitude).BuildResult();
+            }.SetUnitType(UnitType.Percent).SetFullBoundary(1, 100.0).SetFixedResolution(0.1).SetValue(DefaultReferenceAmplitude).BuildResult();
             StateConstraintUtility.SetReadOnlyFor(StateConstraints, _referenceAmplitude, ConstraintField.GroupReferenceAmplitude);
             _velocities = new ObservableDictionary<WaveType, IVelocity>(notificationLock) { { _waveType, _velocity } };
             // The available wave types start as longitudinal only. UpdateAvailableWaveTypes then
@@ -235,14 +237,14 @@ namespace Minoza.BusinessCore
             _totalLawsAperture = new BoundedValueBuilder<double>()
             {
                 NotificationLock = notificationLock
-            }.SetValue(0).SetReadOnly(true).SetUnitType(UnitType.Length).BuildResult("TotalLawsAperture");
+            }.SetValue(0).SetReadOnly(true).SetUnitType(UnitType.Millimeter).BuildResult("TotalLawsAperture");
             SubscribeToInputChanges();
 
             InitializeDefaultInterpolation();
             UpdateRectificationTypes();
             // The TCG capabilities come from the phased array or conventional set according to the
             // connector technology, always using the first entry.
-            ITimeCorrectedGainCapabilities tcgCapabilities = (connectorTechnology != Technology.Conventional) ?
+            ITimeCorrectedGainCapabilities tcgCapabilities = (connectorTechnology != Technology.ConventionalUltrasound) ?
                  DeviceCapabilities.PhasedArrayCapabilities.TimeCorrectedGainCapabilities[0] :
                  (ITimeCorrectedGainCapabilities)DeviceCapabilities.ConventionalCapabilities.TimeCorrectedGainCapabilities[0];
             _sizing = new Sizing(groupTechnology, _beamsCollections.Contexts.Values, CalibrationStateInternal, _rectificationType.Value, OnSizingTypeChanged, ReferenceAmplitude, tcgCapabilities, _beamFormationType.Value);
@@ -282,7 +284,7 @@ namespace Minoza.BusinessCore
             };
             // Attenuation measurement is only offered on conventional groups. Every group starts
             // in pulse-echo.
-            if (groupType == Technology.Conventional)
+            if (groupType == Technology.ConventionalUltrasound)
             {
                 items.Add(InspectionTechnique.AttenuationMeasurement);
             }
@@ -321,7 +323,7 @@ namespace Minoza.BusinessCore
             bool isMultiUtAvailable = IsMultiUtAvailable();
             // Multi-element operation needs both an available configuration and a pulse-echo
             // inspection type. Transmission never qualifies.
-            bool isPulseEcho = _inspectionTypeAccessor() == Minoza.Model.Inspection.InspectionType.PulseEcho;
+            bool isPulseEcho = _inspectionTypeAccessor() == Minoza.Model.Inspection.InspectionType.OneLineScan;
 
             return isMultiUtAvailable && isPulseEcho;
         }
@@ -367,7 +369,7 @@ namespace Minoza.BusinessCore
                 return 1e-6;
             }
 
-            return UnitUtils.Convert(_globalDataArea.ScanResolution.Value, _globalDataArea.ScanResolution.Unit, UnitType.LengthMillimeter);
+            return UnitUtils.Convert(_globalDataArea.ScanResolution.Value, _globalDataArea.ScanResolution.Unit, UnitType.Millimeter);
         }
 
         public IReadOnlyList<int> GetBeamScanOffsets()
@@ -381,7 +383,7 @@ namespace Minoza.BusinessCore
 
             IReadOnlyDiscreteAxis globalScanAxis = _globalDataArea.ScanAxis;
             var scanOffsets = new List<int>(Contexts.Count);
-            double lengthToMillimeterConversionFactor = UnitUtils.GetConversionFactor(UnitType.LengthMillimeter, _globalDataArea.ScanStart.Unit);
+            double lengthToMillimeterConversionFactor = UnitUtils.GetConversionFactor(UnitType.Millimeter, _globalDataArea.ScanStart.Unit);
             foreach (IContext context in Contexts)
             {
                 // The beam offset is converted into the scan start's unit and then mapped to an
@@ -417,7 +419,7 @@ namespace Minoza.BusinessCore
 
         private double SelectMaximumVoltage()
         {
-            if (ConnectorTechnology == Technology.Phasedarray)
+            if (ConnectorTechnology == Technology.PhasedArrayUltrasound)
             {
                 return DeviceCapabilities.PhasedArrayCapabilities.PulserVoltages.GetVoltages().ToList().Max();
             }
@@ -435,7 +437,7 @@ namespace Minoza.BusinessCore
                 // The value stored depends on the configuration type. It is a depth for C-scan
                 // windows and a time otherwise, so each slot's unit follows its gate's type at
                 // capture time.
-                if (gatePair.Value.ConfigurationType.Value == GateConfigurationType.CscanWindow)
+                if (gatePair.Value.ConfigurationType.Value == GateConfigurationType.TrueDepth)
                 {
                     gateStartBefore[gatePair.Key] = gatePair.Value.CscanWindow.StartInDepth.Value;
                 }
@@ -453,7 +455,7 @@ namespace Minoza.BusinessCore
 
             foreach (KeyValuePair<uint, IGate> gatePair in Gates)
             {
-                if (gatePair.Value.ConfigurationType.Value == GateConfigurationType.CscanWindow)
+                if (gatePair.Value.ConfigurationType.Value == GateConfigurationType.TrueDepth)
                 {
                     gateWidthBefore[gatePair.Key] = gatePair.Value.CscanWindow.RangeInDepth.Value;
                 }
@@ -469,7 +471,7 @@ namespace Minoza.BusinessCore
         {
             foreach (KeyValuePair<uint, IGate> gatePair in Gates)
             {
-                if (gatePair.Value.ConfigurationType.Value == GateConfigurationType.CscanWindow)
+                if (gatePair.Value.ConfigurationType.Value == GateConfigurationType.TrueDepth)
                 {
                     // C-scan windows are restored in depth and every other gate type in time,
                     // matching how GateStartBefore and GateWidthBefore captured them.
@@ -552,7 +554,7 @@ namespace Minoza.BusinessCore
         {
             // A conventional group only accepts single element formation. Any other type throws,
             // so the group is never left in a mixed state.
-            if (GroupTechnology == Technology.Conventional &&
+            if (GroupTechnology == Technology.ConventionalUltrasound &&
                 beamGenerationParameters.BeamFormationType != FormationType.UtSingleElement)
             {
                 throw new InvalidOperationException("Cannot configure non-conventional beam formation on a conventional group.");

@@ -1,7 +1,7 @@
 using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
-using HFocalLawCalculatorCLI.FocalLawCalculator;
+using HFocalLawCalculatorCLI;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Programming;
@@ -306,7 +306,7 @@ namespace Minoza.BusinessCore
             setup.AScanRange = (long)aScanWindow.RangeInTime.Value;
             // FastNRA groups store a wedge delay of 0; CompareSetupAndRaise applies the same rule
             // so the two stay comparable.
-            setup.WedgeDelay = setup.GroupTechnology == Setup.Enums.Technology.FastNRA ? 0 : WedgeDelay.Value;
+            setup.WedgeDelay = setup.GroupTechnology == Setup.Enums.Technology.ConventionalUltrasound ? 0 : WedgeDelay.Value;
             setup.WaveType = SetupEnumsConverter.Convert(_waveTypeChoice.Value);
             setup.PulseWidth = PulseWidth.Value;
             setup.RejectionLevel = RejectionLevel.Value;
@@ -389,7 +389,7 @@ namespace Minoza.BusinessCore
                 GroupGain.AcquisitionGain.NotifyValuePropertyChanged();
             }
 
-            if (AreNotEqual(GroupTechnology == Technology.FastNRA ? 0 : WedgeDelay.Value, backup.WedgeDelay))
+            if (AreNotEqual(GroupTechnology == Technology.ConventionalUltrasound ? 0 : WedgeDelay.Value, backup.WedgeDelay))
             {
                 _wedgeDelay.NotifyValuePropertyChanged();
             }

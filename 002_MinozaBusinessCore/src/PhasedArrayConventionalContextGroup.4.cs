@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Minoza.BusinessCore.Calibration;
+using Minoza.BusinessCore.Calibration.Dgs;
 using Minoza.BusinessCore.Calibration.Dac;
 using Minoza.BusinessCore.Conventional;
 using Minoza.BusinessCore.FocalLaws;
@@ -68,7 +69,7 @@ namespace Minoza.BusinessCore
                     {
                         ConfigureCustomBeamWithSetup(newSetup, _configParams.DataProgramming.Capabilities);
                     }
-                    else if (newSetup.GroupTechnology == SetupEnumsConverter.Convert(Technology.PHASEDARRAY))
+                    else if (newSetup.GroupTechnology == SetupEnumsConverter.Convert(Technology.PhasedArrayUltrasound))
                     {
                         ConfigurePhasedArrayBeamWithSetup(newSetup, _configParams.DataProgramming.Capabilities);
                     }
@@ -80,7 +81,7 @@ namespace Minoza.BusinessCore
                     // A stored synchronization of 0 means gate 0 synchronized on the main bang;
                     // null or any other value falls back to main bang synchronization.
                     if (newSetup.AScanSynchronization != null && newSetup.AScanSynchronization == 0)
-                        _aScanSynchronizationSource.SetValue(SynchronizationSource.CreateGate(0, GateEventType.GATE_EVENT_TYPE_MAIN_BANG));
+                        _aScanSynchronizationSource.SetValue(SynchronizationSource.CreateGate(0, GateEventType.Crossing));
                     else
                         _aScanSynchronizationSource.SetValue(SynchronizationSource.CreateMainBang());
 
@@ -90,7 +91,7 @@ namespace Minoza.BusinessCore
 
                     // Conventional groups keep their wedge delay untouched; the pipeline
                     // configuration also treats their wedge delay as zero.
-                    if (newSetup.GroupTechnology != SetupEnumsConverter.Convert(Technology.CONVENTIONAL))
+                    if (newSetup.GroupTechnology != SetupEnumsConverter.Convert(Technology.ConventionalUltrasound))
                     {
                         _wedgeDelay.SetValue(newSetup.WedgeDelay);
                     }
@@ -110,7 +111,7 @@ namespace Minoza.BusinessCore
                     // The last argument tells the pulser whether the width is expressed in cycles
                     // rather than as a time value.
                     _configParams.DataProgramming.Configuration.Pulser.SetPulseWidth(GroupIdentifier,
-                        newSetup.PulseWidth, newSetup.PulseWidthType == SetupPulseWidthType.Cycles);
+                        newSetup.PulseWidth, newSetup.PulseWidthType == SetupPulseWidthType.Auto);
                     //Somehow pulse width notification is behind a boolean in the setPulseWidth function
                     _pulseWidth.NotifyValuePropertyChanged();
                     _pulseWidthType.NotifyValuePropertyChanged();
@@ -180,7 +181,7 @@ namespace Minoza.BusinessCore
             {
                 AscanTimeResolution = DeviceCapabilities.AscanTimeResolution,
                 AscanAmplitudeSampleMax = short.MaxValue,
-                AscanAmplitudeSampleMin = rectificationType == ModelRectificationType.RF ? short.MinValue : (short) 0,
+                AscanAmplitudeSampleMin = rectificationType == ModelRectificationType.NoRectification ? short.MinValue : (short) 0,
             };
             return ascanSampleInformation;
         }
@@ -293,7 +294,7 @@ namespace Minoza.BusinessCore
                             configureBeams: true, recalculateContextSetups: true);
                     }
 
-                    if (GroupTechnology != Technology.CONVENTIONAL)
+                    if (GroupTechnology != Technology.ConventionalUltrasound)
                     {
                         _wedgeDelay.SetValue(otherGroup.WedgeDelay.Value);
                     }
@@ -377,7 +378,7 @@ namespace Minoza.BusinessCore
             ICommonBeamGenerationParameters beamParameters)
         {
             // conventional probe: nothing to do
-            if (GroupTechnology != Technology.PHASEDARRAY)
+            if (GroupTechnology != Technology.PhasedArrayUltrasound)
                 return;
 
             var elementConfiguration =
@@ -436,9 +437,9 @@ namespace Minoza.BusinessCore
             // The stored wedge delay is in nanoseconds and the positions expect microseconds; for
             // example 5000 ns becomes 5 µs. Conventional groups use zero.
             var wedgeDelayMicroseconds = UnitUtils.Convert(
-                GroupTechnology == Technology.CONVENTIONAL ? 0 : _configParams.DataProgramming.GetWedgeDelay(GroupIdentifier),
-                UnitType.NanoSecond,
-                UnitType.MicroSecond);
+                GroupTechnology == Technology.ConventionalUltrasound ? 0 : _configParams.DataProgramming.GetWedgeDelay(GroupIdentifier),
+                UnitType.Nanosecond,
+                UnitType.Microsecond);
             var totalVelocityMetersPerSecond = _velocity.TotalVelocity.Value;
             // Specimen and wedge receive the same total velocity here.
             var velocities = new Velocities
@@ -470,12 +471,12 @@ namespace Minoza.BusinessCore
             var xOffset = UnitUtils.Convert(
                 probePositioning.ScanOffset.Value,
                 probePositioning.ScanOffset.Unit,
-                UnitType.MilliMeter);
+                UnitType.Millimeter);
 
             var yOffset = UnitUtils.Convert(
                 probePositioning.IndexOffset.Value,
                 probePositioning.IndexOffset.Unit,
-                UnitType.MilliMeter);
+                UnitType.Millimeter);
 
             return new Point(xOffset, yOffset,0);
         }

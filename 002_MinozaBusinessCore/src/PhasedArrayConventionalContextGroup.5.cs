@@ -15,6 +15,7 @@ namespace Minoza.BusinessCore
     using Minoza.BusinessCore.Calibration.Dgs;
     using Minoza.BusinessCore.Calibration.WedgeProfiler;
     using Minoza.BusinessCore.FocalLaws;
+    using IBeamPositioning = Minoza.BusinessCore.FocalLaws.IBeamPositioning;
     using Minoza.BusinessCore.Mechanical;
     using Minoza.BusinessCore.Pipeline.Configuration;
     using Minoza.BusinessCore.PhasedArray;
@@ -23,16 +24,17 @@ namespace Minoza.BusinessCore
     using Minoza.BusinessCore.Setup.Enums;
     using Minoza.BusinessCore.Setup.Outputs;
     using Minoza.BusinessCore.Specimen;
+    using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
     using Minoza.Model;
     using Minoza.Model.Data;
     using Minoza.Model.Display;
     using Minoza.Model.Filter;
-    using Minoza.Model.State;
     using Minoza.Model.UltrasoundTechnology;
     using Minoza.Model.UltrasoundTechnology.Calibration;
     using Minoza.Model.UltrasoundTechnology.Sizing;
     using Minoza.Model.UltrasoundTechnology.Sizing.Dac;
     using Minoza.Model.UltrasoundTechnology.Sizing.Dgs;
+    using DistanceGainSizingReflectorType = Minoza.Model.UltrasoundTechnology.Sizing.Dgs.DistanceGainSizingReflectorType;
 
     internal partial class PhasedArrayConventionalContextGroup : IInternalPhasedArrayConventionalContextGroup
     {
@@ -40,7 +42,7 @@ namespace Minoza.BusinessCore
 
         private IDistanceAmplitudeCorrectionEditor CreateDacEditor(IGroup modelGroup, int contextIndex, IUnitConverter<double> timeToPositionConverter, IUnitConverter<double> amplitudeRatioToAmplitudeConverter, IDacChangedReporter dacChangedReporter, IPointMovedReporter pointMovedReporter, bool isReadOnly)
         {
-            ITimeCorrectedGainCapabilities capabilities = (this.ConnectorTechnology != Technology.Conventional) ? this.DeviceCapabilities.PhasedArrayCapabilities.TimeCorrectedGainCapabilities[0] : this.DeviceCapabilities.ConventionalCapabilities.TimeCorrectedGainCapabilities[0];
+            ITimeCorrectedGainCapabilities capabilities = (this.ConnectorTechnology != Technology.ConventionalUltrasound) ? this.DeviceCapabilities.PhasedArrayCapabilities.TimeCorrectedGainCapabilities[0] : this.DeviceCapabilities.ConventionalCapabilities.TimeCorrectedGainCapabilities[0];
             return new DistanceAmplitudeCorrectionEditor(modelGroup, this, contextIndex, capabilities, timeToPositionConverter, amplitudeRatioToAmplitudeConverter, this._setupChangedEventRaiser, isReadOnly, dacChangedReporter, pointMovedReporter);
         }
 
@@ -57,7 +59,7 @@ namespace Minoza.BusinessCore
 
         public IDacCalibration CreateDacCalibration(ICalibrationEnvelopeGrabber envelopeGrabber, IUnitConverter<double> timeToPositionConverter, IUnitConverter<double> amplitudeRatioToAmplitudeConverter, double percentageMode, UnitSystem unitSystem)
         {
-            ITimeCorrectedGainCapabilities capabilities = (this.ConnectorTechnology != Technology.Conventional) ? this.DeviceCapabilities.PhasedArrayCapabilities.TimeCorrectedGainCapabilities[0] : this.DeviceCapabilities.ConventionalCapabilities.TimeCorrectedGainCapabilities[0];
+            ITimeCorrectedGainCapabilities capabilities = (this.ConnectorTechnology != Technology.ConventionalUltrasound) ? this.DeviceCapabilities.PhasedArrayCapabilities.TimeCorrectedGainCapabilities[0] : this.DeviceCapabilities.ConventionalCapabilities.TimeCorrectedGainCapabilities[0];
             DacCalibration dacCalibration = new DacCalibration(this, envelopeGrabber, timeToPositionConverter, amplitudeRatioToAmplitudeConverter, this._setupChangedEventRaiser, capabilities, percentageMode, unitSystem);
             return dacCalibration;
         }
@@ -263,7 +265,7 @@ namespace Minoza.BusinessCore
             var groupTechnology = this.GroupTechnology;
             // Sector-scan correction factors apply to phased-array groups only, and other
             // technologies return without notifying.
-            if (groupTechnology != Technology.PhasedArray)
+            if (groupTechnology != Technology.PhasedArrayUltrasound)
             {
                 return;
             }
@@ -342,7 +344,7 @@ namespace Minoza.BusinessCore
             }
             // The group DGS info goes back to a flat-bottom hole with zero diameter, DeltaV and
             // registration level.
-            this._dgsInfo = new DGSGroupInfo(DistanceGainSizingReflectorType.FlatBottomHole, 0, 0, 0);
+            this._dgsInfo = new DGSGroupInfo(DistanceGainSizingReflectorType.FBH, 0, 0, 0);
             this.GroupGain.SetDeltaVt(0);
             this.ApplySscanDgsCorrection = false;
         }
@@ -484,7 +486,7 @@ namespace Minoza.BusinessCore
         /// </summary>
         internal void UpdateConventionalContext()
         {
-            if (this.GroupTechnology != Technology.Conventional)
+            if (this.GroupTechnology != Technology.ConventionalUltrasound)
             {
                 throw new InvalidOperationException();
             }

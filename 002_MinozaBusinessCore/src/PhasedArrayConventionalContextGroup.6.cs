@@ -22,6 +22,7 @@ using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.Conventional;
 using Minoza.BusinessCore.Setup.FocalLaws;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.BusinessCore.Programming;
 using Minoza.Model.Filter;
 using Minoza.BusinessCore.Pipeline.Configuration;
@@ -204,7 +205,7 @@ namespace Minoza.BusinessCore {
             // points at an unavailable entry.
             if (_waveType == Model.UltrasoundTechnology.WaveType.Shear)
             {
-               WaveType.Value = Model.UltrasoundTechnology.WaveType.Compression;
+               WaveType.Value = Model.UltrasoundTechnology.WaveType.Longitudinal;
             }
             _availableWaveTypes.Remove(Model.UltrasoundTechnology.WaveType.Shear);
          }

@@ -16,20 +16,12 @@ using Minoza.BusinessCore.Sizing;
 using Minoza.Model;
 using Minoza.Model.Events;
 using Minoza.Model.Filter;
-using AScanConfiguration = Minoza.Model.UltrasoundTechnology.AScanConfiguration;
-using AScanFilter = Minoza.Model.UltrasoundTechnology.AScanFilter;
-using EventManager = Minoza.BusinessCore.Events.EventManager;
-using FilterType = Minoza.Model.UltrasoundTechnology.FilterType;
 using FormationType = Minoza.Model.UltrasoundTechnology.FormationType;
-using IRayTracingAccessor = Minoza.BusinessCore.Capabilities.IRayTracingAccessor;
-using PcPaConfigurationOptions = Minoza.BusinessCore.Capabilities.PcPaConfigurationOptions;
 using PulseWidthType = Minoza.Model.UltrasoundTechnology.PulseWidthType;
 using RectificationType = Minoza.Model.UltrasoundTechnology.RectificationType;
 using SingleElement = Minoza.Model.UltrasoundTechnology.SingleElement;
 using Technology = Minoza.Model.UltrasoundTechnology.Technology;
 using TransceiverMode = Minoza.Model.UltrasoundTechnology.TransceiverMode;
-using UltrasoundConnectorDescriptionType = Minoza.Model.UltrasoundTechnology.UltrasoundConnectorDescriptionType;
-using Units = BaseUtil.Net.Unit.Units;
 
 namespace Minoza.BusinessCore
 {
@@ -62,13 +54,13 @@ namespace Minoza.BusinessCore
                     () =>
                         _configParams.DataProgramming.Capabilities.GetWedgeDelayLimits(GroupIdentifier).UpperBoundary)
                 .SetValue(_wedgeDelayCalibrationStateWrapper)
-                .SetReadOnly(GroupTechnology == Technology.Conventional)
-                .SetUnitType(UnitType.Time)
+                .SetReadOnly(GroupTechnology == Technology.ConventionalUltrasound)
+                .SetUnitType(UnitType.Second)
                 .BuildResult("WedgeDelay");
 
             // The state constraint is registered only for non-conventional groups, since
             // conventional ones are already fixed read-only.
-            if (GroupTechnology != Technology.Conventional)
+            if (GroupTechnology != Technology.ConventionalUltrasound)
             {
                 StateConstraints.SetReadOnlyFor(_wedgeDelay, ConstraintField.GroupWedgeDelay);
             }
@@ -89,7 +81,7 @@ namespace Minoza.BusinessCore
                         _configParams.DataProgramming.Capabilities.GetPulseWidthLimits(GroupIdentifier).UpperBoundary
                 )
                 .SetValue(_pulseWidthCalibrationStateWrapper)
-                .SetUnitType(UnitType.Pulse)
+                .SetUnitType(UnitType.Nanosecond)
                 .BuildResult("PulseWidth");
             StateConstraints.SetReadOnlyFor(_pulseWidth, ConstraintField.PhasedArrayTechnology);
 
@@ -103,7 +95,7 @@ namespace Minoza.BusinessCore
                         _configParams.DataProgramming.Capabilities.GetPulserFrequencyLimits(GroupIdentifier)
                             .UpperBoundary)
                 .SetValue(GetPulserFrequency, _dataPipelineScopeableFactory.CreateScopeGenerator<double>(SetPulserFrequency))
-                .SetUnitType(UnitType.PulserFrequency)
+                .SetUnitType(UnitType.Megahertz)
                 .BuildResult("PulserFrequency");
             StateConstraints.SetReadOnlyFor(_pulserFrequency, ConstraintField.PhasedArrayTechnology);
 
@@ -117,7 +109,7 @@ namespace Minoza.BusinessCore
                         _configParams.DataProgramming.Capabilities.GetRejectionLevelLimits(GroupIdentifier)
                             .UpperBoundary)
                 .SetValue(GetRejectionLevel, SetRejectionLevel)
-                .SetUnitType(UnitType.DecibelToMax)
+                .SetUnitType(UnitType.Voltage)
                 .BuildResult("RejectionLevel");
             StateConstraints.SetReadOnlyFor(_rejectionLevel, ConstraintField.GroupRejectLevel);
 
@@ -169,7 +161,7 @@ namespace Minoza.BusinessCore
             }
                 .SetValue(GetFilter, SetFilter)
                 .SetReadOnly(IsFilterReadonly)
-                .SetAvailableItemsLocal(ConnectorTechnology == Technology.Conventional
+                .SetAvailableItemsLocal(ConnectorTechnology == Technology.ConventionalUltrasound
                     ? DeviceCapabilities.ConventionalCapabilities.DigitalFilters
                     : DeviceCapabilities.PhasedArrayCapabilities.UTTechnologyCapabilities.DigitalFilters)
                 .SetUnlimited(!DeviceCapabilities.AdjustToDeviceCapabilities)
@@ -191,7 +183,7 @@ namespace Minoza.BusinessCore
                             return beamGenerationParameters.BeamFormationType;
                         }
 
-                        return GroupTechnology == Technology.Conventional
+                        return GroupTechnology == Technology.ConventionalUltrasound
                             ? FormationType.Linear
                             : FormationType.Sectorial;
                     },
@@ -231,14 +223,14 @@ namespace Minoza.BusinessCore
             {
                 NotificationLock = NotificationLock
             }
-                .SetValue(GroupTechnology == Technology.PhasedArray)
+                .SetValue(GroupTechnology == Technology.PhasedArrayUltrasound)
                 .SetReadOnly()
                 .BuildResult("IsGeneratorAvailable");
             _isLawGenerationSupported = new ObservableValueBuilder<bool>(initialContext)
             {
                 NotificationLock = NotificationLock
             }
-                .SetValue(GroupTechnology == Technology.PhasedArray)
+                .SetValue(GroupTechnology == Technology.PhasedArrayUltrasound)
                 .SetReadOnly()
                 .BuildResult("IsLawGenerationSupported");
             _areReceiverDelaysAdjustedForInstrumentLimitations = new ObservableValueBuilder<bool>(initialContext)
@@ -256,7 +248,7 @@ namespace Minoza.BusinessCore
         private double GetWedgeDelay()
         {
             // Conventional groups have no programmable wedge delay, so 0 is reported for them.
-            return GroupTechnology != Technology.Conventional
+            return GroupTechnology != Technology.ConventionalUltrasound
                 ? _configParams.DataProgramming.GetWedgeDelay(GroupIdentifier)
                 : 0.0;
         }
@@ -363,7 +355,7 @@ namespace Minoza.BusinessCore
 
         private TransceiverMode GetTransceiverMode()
         {
-            return ConnectorTechnology == Technology.Conventional
+            return ConnectorTechnology == Technology.ConventionalUltrasound
                 ? _configParams.DataProgramming.GetTransceiverModeUt(
                     Capabilities.ConventionalConnectorCapabilities.GetChannelUTFromGroup(this))
                 : _configParams.DataProgramming.GetTransceiverMode(GroupIdentifier);
@@ -371,7 +363,7 @@ namespace Minoza.BusinessCore
 
         private void SetTransceiverMode(TransceiverMode value)
         {
-            if (ConnectorTechnology == Technology.Conventional)
+            if (ConnectorTechnology == Technology.ConventionalUltrasound)
             {
                 _configParams.DataProgramming.SetTransceiverModeUt(value,
                     Capabilities.ConventionalConnectorCapabilities.GetChannelUTFromGroup(this));
@@ -423,12 +415,12 @@ namespace Minoza.BusinessCore
             // Conventional TOFD groups never count as pitch-catch here, even when the mode is
             // PitchCatch. Phased-array groups count whenever the mode is PitchCatch.
             return transceiverMode == TransceiverMode.PitchCatch &&
-                   (GroupTechnology == Technology.PhasedArray || !IsTofd);
+                   (GroupTechnology == Technology.PhasedArrayUltrasound || !IsTofd);
         }
 
         private IProbeAssemblyParameters FindPitchCatchProbeAssemblyRelatedToGroup()
         {
-            if (GroupTechnology == Technology.PhasedArray)
+            if (GroupTechnology == Technology.PhasedArrayUltrasound)
             {
                 return FindPhasedArrayPitchCatchProbeAssemblyRelatedToGroup();
             }

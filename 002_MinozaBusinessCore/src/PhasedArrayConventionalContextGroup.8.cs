@@ -15,13 +15,13 @@ using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
-using ConversionUtils = Minoza.BusinessCore.UltrasoundFoundation.ConversionUtils;
+using ConversionUtils = UltrasoundFoundation.ConversionUtils;
 using UnitType = BaseUtil.Net.Unit.UnitType;
-using Scaling = Minoza.BusinessCore.UltrasoundFoundation.Scaling;
 using Minoza.Model.File;
 using BaseUtil.Net;
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Math;
+using Comparison = BaseUtil.Net.Math.Comparison;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;
@@ -34,7 +34,7 @@ namespace Minoza.BusinessCore
     {
         private LocalObservableList<FormationType> GetAvailableBeamFormationTypes()
         {
-            if (GroupTechnology != Technology.Conventional)
+            if (GroupTechnology != Technology.ConventionalUltrasound)
                 return new LocalObservableList<FormationType>(DeviceCapabilities.PhasedArrayCapabilities
                     .PhasedArrayBeamFormationTypes);
             return new LocalObservableList<FormationType>(DeviceCapabilities.ConventionalCapabilities
@@ -102,7 +102,7 @@ namespace Minoza.BusinessCore
             var isSoftwareSetup = _currentState == State.SoftwareSetup;
             // The video filter is editable only when rectification is not RF and the group is
             // outside software setup.
-            return !(RectificationType.Value != Minoza.Model.UltrasoundTechnology.RectificationType.RF && !isSoftwareSetup);
+            return !(RectificationType.Value != Minoza.Model.UltrasoundTechnology.RectificationType.NoRectification && !isSoftwareSetup);
         }
 
         private bool IsFilterReadonly()
@@ -151,7 +151,7 @@ namespace Minoza.BusinessCore
                 _transceiverModes = new LocalObservableList<TransceiverMode>(allValues);
             }
             else
-                 _transceiverModes = new LocalObservableList<TransceiverMode> {Minoza.Model.UltrasoundTechnology.TransceiverMode.PULSE_ECHO};
+                 _transceiverModes = new LocalObservableList<TransceiverMode> {Minoza.Model.UltrasoundTechnology.TransceiverMode.PulseEcho};
 
             SetTransceiverMode(transceiverMode);
         }
@@ -168,16 +168,16 @@ namespace Minoza.BusinessCore
 
             var startInTime = UnitUtils.Convert(
                 _configParams.DataProgramming.Configuration.AScan.GetProgrammedAScanStart(GroupIdentifier),
-                UnitType.DelayInMicroSeconds, 
-                UnitType.TimeInNanoSeconds);
+                UnitType.Microsecond, 
+                UnitType.Nanosecond);
             
             // The programmed start and range are read before the new velocity is programmed, so
             // the window is restored to the same time span afterwards instead of being rescaled in
             // depth.
             var rangeInTime = UnitUtils.Convert(
                 _configParams.DataProgramming.Configuration.AScan.GetProgrammedAScanRange(GroupIdentifier),
-                UnitType.DelayInMicroSeconds, 
-                UnitType.TimeInNanoSeconds);
+                UnitType.Microsecond, 
+                UnitType.Nanosecond);
 
             var scaleFactor = _configParams.DataProgramming.Configuration.AScan.GetScaleFactor(GroupIdentifier);
 
@@ -207,7 +207,7 @@ namespace Minoza.BusinessCore
         {
             // Only conventional groups wrap the velocity programming in a data pipeline scope;
             // other technologies get an empty scope.
-            if (GroupTechnology != Technology.Conventional)
+            if (GroupTechnology != Technology.ConventionalUltrasound)
             {
                 return ScopeWrapper.Empty;
             }
@@ -222,14 +222,14 @@ namespace Minoza.BusinessCore
                 return;
 
             // Only phased-array groups rescale gates; conventional groups keep gate values as set.
-            if (GroupTechnology != Technology.Phasedarray)
+            if (GroupTechnology != Technology.PhasedArrayUltrasound)
                 return;
 
             foreach (var gate in Gates)
             {
                 if (gate.Value.IsEnabled.Value)
                 {
-                    if (gate.Value.ConfigurationType.Value == GateConfigurationType.DEPTH)
+                    if (gate.Value.ConfigurationType.Value == GateConfigurationType.TrueDepth)
                     {
                         // Depth and time both scale by old/new velocity. Example: a gate at 20 mm
                         // with velocity going from 3240 to 3000 m/s moves to 20 * 3240 / 3000 =
@@ -292,7 +292,7 @@ namespace Minoza.BusinessCore
         private void ClearWedgeDelayCalibration()
         {
             Dictionary<uint, double> delaysBySystemId;
-            if (GroupTechnology == Technology.Phasedarray && _beamGenerationParameters != null)
+            if (GroupTechnology == Technology.PhasedArrayUltrasound && _beamGenerationParameters != null)
             {
                 // Beam delays are read-only in software setup, so clearing them there is refused
                 // with an exception.
@@ -309,7 +309,7 @@ namespace Minoza.BusinessCore
                 for (int i = 0; i < laws.LawCount; i++)
                 {
                     delaysBySystemId[systemIds[i]] =
-                        UnitUtils.Convert(laws.Laws[i].Delay, UnitType.DelayInNanoSeconds, UnitType.DelayInMicroSeconds);
+                        UnitUtils.Convert(laws.Laws[i].Delay, UnitType.Nanosecond, UnitType.Microsecond);
                 }
             }
             else
@@ -318,7 +318,7 @@ namespace Minoza.BusinessCore
                 delaysBySystemId = ContextCollection.ToDictionary(context => context.Key, context => 0.0);
             }
 
-            SetMultipleBeamDelays(delaysBySystemId, UnitType.DelayInMicroSeconds);
+            SetMultipleBeamDelays(delaysBySystemId, UnitType.Microsecond);
         }
 
         private void ClearSensitivityCalibration()
@@ -370,7 +370,7 @@ namespace Minoza.BusinessCore
             {
                 // Dive wave requires separate transmitter and receiver, so the mode is forced to
                 // pitch-catch and locked.
-                _transceiverMode.Value = Minoza.Model.UltrasoundTechnology.TransceiverMode.PITCH_CATCH;
+                _transceiverMode.Value = Minoza.Model.UltrasoundTechnology.TransceiverMode.PitchCatch;
                 _transceiverMode.IsReadOnly = true;
             }
 
@@ -384,10 +384,10 @@ namespace Minoza.BusinessCore
         private void UpdateRectificationTypes()
         {
             //Only switch to PEAK when RF is selected and PEAK is available.
-            if (GroupTechnology == Technology.Phasedarray &&
-                RectificationType.Value == Minoza.Model.UltrasoundTechnology.RectificationType.RF &&
-                RectificationType.AvailableValues.Contains(Minoza.Model.UltrasoundTechnology.RectificationType.PEAK))
-                RectificationType.Value = Minoza.Model.UltrasoundTechnology.RectificationType.PEAK;
+            if (GroupTechnology == Technology.PhasedArrayUltrasound &&
+                RectificationType.Value == Minoza.Model.UltrasoundTechnology.RectificationType.NoRectification &&
+                RectificationType.AvailableValues.Contains(Minoza.Model.UltrasoundTechnology.RectificationType.Absolute))
+                RectificationType.Value = Minoza.Model.UltrasoundTechnology.RectificationType.Absolute;
         }
 
         private void ChangeToTimeOfFlightDiffraction()
@@ -400,7 +400,7 @@ namespace Minoza.BusinessCore
             _isVideoFilterEnabled.NotifyReadOnlyPropertyChanged();
             // Diffraction timing always uses pitch-catch and locks the mode until the technique is
             // left.
-            _transceiverMode.Value = Minoza.Model.UltrasoundTechnology.TransceiverMode.PITCH_CATCH;
+            _transceiverMode.Value = Minoza.Model.UltrasoundTechnology.TransceiverMode.PitchCatch;
             _transceiverMode.IsReadOnly = true;
             InterpolationEnabled = false;
 
@@ -424,7 +424,7 @@ namespace Minoza.BusinessCore
             var separationDistance = probeAssembly?.ProbeCenterSeparation;
             if (separationDistance != null)
                 return ConversionUtils.Convert(separationDistance.Value, separationDistance.Unit,
-                    UnitType.TimeInNanoSeconds, _velocity.TotalVelocity.Value, _velocity.TotalVelocity.Unit);
+                    UnitType.Nanosecond, _velocity.TotalVelocity.Value, _velocity.TotalVelocity.Unit);
             return null;
         }
 
@@ -448,13 +448,13 @@ namespace Minoza.BusinessCore
         {
             // A read-only wave type choice is left untouched instead of being overwritten.
             if (!_waveTypeChoice.IsReadOnly)
-                _waveTypeChoice.Value = Minoza.Model.UltrasoundTechnology.WaveType.LONGITUDINAL;
+                _waveTypeChoice.Value = Minoza.Model.UltrasoundTechnology.WaveType.Longitudinal;
         }
 
         private void SetWaveTypeShear()
         {
             if (!_waveTypeChoice.IsReadOnly)
-                _waveTypeChoice.Value = Minoza.Model.UltrasoundTechnology.WaveType.SHEAR;
+                _waveTypeChoice.Value = Minoza.Model.UltrasoundTechnology.WaveType.Shear;
         }
 
         private void SetNonRectifiedAsOnlyAvailableMode()
@@ -462,7 +462,7 @@ namespace Minoza.BusinessCore
             _availableRectificationTypes.Swap(GetAvailableRectificationTypes(Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.ONE_LINEAR_SCAN, _sizing.SizingType.Value));
             // Diffraction signals are measured on the rising edge; pulse-echo goes back to the
             // falling edge.
-            SetGatesPolarity(GateSignalPolarity.RISING_EDGE);
+            SetGatesPolarity(GateSignalPolarity.Absolute);
         }
 
         private void SetGatesPolarity(GateSignalPolarity polarity)
@@ -493,8 +493,8 @@ namespace Minoza.BusinessCore
             _availableRectificationTypes.Swap(GetAvailableRectificationTypes(Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.PULSE_ECHO, _sizing.SizingType.Value));
             // PEAK is set on the new available list right after swapping, before the rectification
             // type is unlocked.
-            _rectificationType.SetValue(Minoza.Model.UltrasoundTechnology.RectificationType.PEAK);
-            SetGatesPolarity(GateSignalPolarity.FALLING_EDGE);
+            _rectificationType.SetValue(Minoza.Model.UltrasoundTechnology.RectificationType.Absolute);
+            SetGatesPolarity(GateSignalPolarity.Positive);
             _rectificationType.IsReadOnly = false;
             _averagingFactor.Value = 1;
             _transceiverMode.IsReadOnly = false;
@@ -557,13 +557,13 @@ namespace Minoza.BusinessCore
             if (_currentState != State.Acquisition)
                 return false;
 
-            if (_specimen.PartType.Value != PartType.LONG_SEAM_WELD && _specimen.PartType.Value != PartType.STRAIGHT_BEAM_PIPE)
+            if (_specimen.PartType.Value != PartType.Pipe && _specimen.PartType.Value != PartType.CurvedPlate)
                 return false;
 
             if (_specimen.IsPlateForPipe)
                 return false;
 
-            if (_specimen.Pipe.ScanOrientation.Value == ScanOrientation.AXIAL)
+            if (_specimen.Pipe.ScanOrientation.Value == ScanOrientation.Axial)
                 return false;
 
             return skewChanged;
@@ -589,11 +589,11 @@ namespace Minoza.BusinessCore
         public void SetDefaultValues(ProbeConfigurationType probeConfigurationType)
         {
             //read general default value
-            if (RectificationType.AvailableValues.Any(rectification => rectification == Minoza.Model.UltrasoundTechnology.RectificationType.PEAK))
-                RectificationType.Value = Minoza.Model.UltrasoundTechnology.RectificationType.PEAK;
+            if (RectificationType.AvailableValues.Any(rectification => rectification == Minoza.Model.UltrasoundTechnology.RectificationType.Absolute))
+                RectificationType.Value = Minoza.Model.UltrasoundTechnology.RectificationType.Absolute;
 
-            var isDualLinearArray = probeConfigurationType == ProbeConfigurationType.DUAL_LINEAR_ARRAY;
-            var isULA          = probeConfigurationType == ProbeConfigurationType.ULTRASONIC_LINEAR_ARRAY;
+            var isDualLinearArray = probeConfigurationType == ProbeConfigurationType.DualLinearArray;
+            var isULA          = probeConfigurationType == ProbeConfigurationType.SingleLinearArray;
             SetDefaultWaveType(isDualLinearArray, isULA);
 
             AScanWindow.SetDefaultComplianceScaleFactor();
@@ -613,7 +613,7 @@ namespace Minoza.BusinessCore
             {
                 var gate = Gates[gateId];
                 gate.Threshold.Value = 12.5;
-                gate.EventType = gateId == 0 ? GateEventType.UT_PEAK : GateEventType.SYNC;
+                gate.EventType = gateId == 0 ? GateEventType.Crossing : GateEventType.Peak;
                 gate.CscanWindow.SetInDepth(0, 29.980);
                 gate.IsEnabled.Value = gateId == 1;
                 gate.UpdateSignalPolarity();
@@ -628,13 +628,13 @@ namespace Minoza.BusinessCore
 
         public void SetDefaultWaveType(bool isDualLinearArray, bool callOnVelocityChanged)
         {
-            if (WaveType.AvailableValues.Contains(Minoza.Model.UltrasoundTechnology.WaveType.SHEAR) && !WaveType.IsReadOnly)
-                SetWaveTypeWithoutChoiceValue(Minoza.Model.UltrasoundTechnology.WaveType.SHEAR, callOnVelocityChanged);
+            if (WaveType.AvailableValues.Contains(Minoza.Model.UltrasoundTechnology.WaveType.Shear) && !WaveType.IsReadOnly)
+                SetWaveTypeWithoutChoiceValue(Minoza.Model.UltrasoundTechnology.WaveType.Shear, callOnVelocityChanged);
 
             // Dual linear arrays always end on longitudinal, overriding the shear default set just
             // above.
             if (isDualLinearArray)
-                SetWaveTypeWithoutChoiceValue(Minoza.Model.UltrasoundTechnology.WaveType.LONGITUDINAL, callOnVelocityChanged);
+                SetWaveTypeWithoutChoiceValue(Minoza.Model.UltrasoundTechnology.WaveType.Longitudinal, callOnVelocityChanged);
         }
 
         public double GetDistanceBetweenTwoContextsInMillimeter()
@@ -648,7 +648,7 @@ namespace Minoza.BusinessCore
             // Offsets are in meters; example: 0.0005 m apart gives 0.5 mm.
             return UnitUtils.Convert(
                 Math.Abs(Contexts[1].BeamPositioning.BeamPrimaryOffset - contextZero.BeamPositioning.BeamPrimaryOffset),
-                UnitType.DistanceInMeter, UnitType.DistanceInMillimeter);
+                UnitType.Meter, UnitType.Millimeter);
         }
 
         public bool IsLinearAtZeroCompatible()

@@ -200,7 +200,7 @@ namespace Minoza.BusinessCore
 
         private bool IsLinearAtZeroRaster()
         {
-            var isWeldInspection = _inspectionTypeAccessor() == InspectionType.Weld;
+            var isWeldInspection = _inspectionTypeAccessor() == InspectionType.Raster;
             return IsLinearAtZero() && isWeldInspection;
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Math;
+using Comparison = BaseUtil.Net.Math.Comparison;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;
 using FoundationCLI.Geometry3D;
@@ -20,12 +21,14 @@ using Minoza.BusinessCore.RayTracing;
 using Minoza.BusinessCore.Ressources;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.Model;
 using Minoza.Model.Data;
 using Minoza.Model.Filter;
 using Minoza.Model.Inspection;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
+using InspectionTechnique = Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 
 namespace Minoza.BusinessCore

@@ -60,7 +60,7 @@ namespace Minoza.BusinessCore
             _sizingTypeProperty = InitializeSizingTypeProperty();
             // Dual phased-array groups are passed false for the second compliance argument; every
             // other technology passes true.
-            InternalCompliance = new Compliance(_sizingTypeProperty.Value, groupTechnology != Model.UltrasoundTechnology.Technology.DualPhasedArrayUt);
+            InternalCompliance = new Compliance(_sizingTypeProperty.Value, groupTechnology != Model.UltrasoundTechnology.Technology.FullMatrixCaptureUltrasound);
         }
 
         public void UpdateRectificationType(RectificationType rectificationType)
@@ -116,23 +116,23 @@ namespace Minoza.BusinessCore
         {
             switch (_groupTechnology)
             {
-                case Model.UltrasoundTechnology.Technology.PhasedArrayUt:
+                case Model.UltrasoundTechnology.Technology.PhasedArrayUltrasound:
                     yield return SizingTypeEnum.TimeCorrectedGain;
-                    yield return SizingTypeEnum.DistanceAttenuation;
-                    if (_rectificationType != RectificationType.Unknown)
+                    yield return SizingTypeEnum.DistanceAttenuationCorrection;
+                    if (_rectificationType != RectificationType.NoRectification)
                     {
                         yield return SizingTypeEnum.DistanceGainSizing;
                     }
                     break;
-                case Model.UltrasoundTechnology.Technology.ConventionalUt:
+                case Model.UltrasoundTechnology.Technology.ConventionalUltrasound:
                     yield return SizingTypeEnum.TimeCorrectedGain;
-                    yield return SizingTypeEnum.DistanceAttenuation;
-                    if (_rectificationType != RectificationType.Unknown && _formationType!=FormationType.Offset)
+                    yield return SizingTypeEnum.DistanceAttenuationCorrection;
+                    if (_rectificationType != RectificationType.NoRectification && _formationType!=FormationType.Offset)
                     {
                         yield return SizingTypeEnum.DistanceGainSizing;
                     }
                     break;
-                case Model.UltrasoundTechnology.Technology.DualPhasedArrayUt:
+                case Model.UltrasoundTechnology.Technology.FullMatrixCaptureUltrasound:
                     yield return SizingTypeEnum.TimeCorrectedGain;
                     break;
                 default:
@@ -150,11 +150,11 @@ namespace Minoza.BusinessCore
         {
             var currentSizingType = _sizingTypeProperty.Value;
             var conversionResult = SizingTypeChangeResult.Ok;
-            if (currentSizingType == SizingTypeEnum.DistanceAttenuation && sizingType == SizingTypeEnum.TimeCorrectedGain)
+            if (currentSizingType == SizingTypeEnum.DistanceAttenuationCorrection && sizingType == SizingTypeEnum.TimeCorrectedGain)
             {
                 conversionResult = ConvertDacToTcg();
             }
-            else if (currentSizingType == SizingTypeEnum.TimeCorrectedGain && sizingType == SizingTypeEnum.DistanceAttenuation)
+            else if (currentSizingType == SizingTypeEnum.TimeCorrectedGain && sizingType == SizingTypeEnum.DistanceAttenuationCorrection)
             {
                 conversionResult = ConvertTcgToDac();
             }
@@ -199,7 +199,7 @@ namespace Minoza.BusinessCore
             {
                 case SizingTypeEnum.TimeCorrectedGain:
                     return _calibrationState.TimeCorrectedGainCalibrated.Value;
-                case SizingTypeEnum.DistanceAttenuation:
+                case SizingTypeEnum.DistanceAttenuationCorrection:
                     return _calibrationState.DistanceAttenuationCorrectionCalibrated.Value;
                 case SizingTypeEnum.DistanceGainSizing:
                     return _calibrationState.DistanceGainSizingCalibrated.Value;
@@ -227,7 +227,7 @@ namespace Minoza.BusinessCore
 
                     _calibrationState.ClearTimeCorrectedGainCalibration();
                     break;
-                case SizingTypeEnum.DistanceAttenuation:
+                case SizingTypeEnum.DistanceAttenuationCorrection:
                     foreach (var context in _internalContexts)
                     {
                         context.EditableDacCurve.Clear();
@@ -366,8 +366,8 @@ namespace Minoza.BusinessCore
             out SizingPointSetup convertedDacPointSetup)
         {
             var gainRatio = 1.0 / dacPointSetup.Value;
-            var gainDb = BaseUtil.Net.Unit.UnitUtils.Convert(gainRatio, BaseUtil.Net.Unit.UnitType.Numeric,
-                BaseUtil.Net.Unit.UnitType.DecibelD);
+            var gainDb = BaseUtil.Net.Unit.UnitUtils.Convert(gainRatio, BaseUtil.Net.Unit.UnitType.AmplitudeRatio,
+                BaseUtil.Net.Unit.UnitType.Decibel);
             gainDb = Math.Round(gainDb, 1);
             var clippedGain = BaseUtil.Net.Math.Clipping.Clip(gainDb, _tcgCapabilities.PointMinimumGain,
                 _tcgCapabilities.PointMaximumGain);
@@ -393,8 +393,8 @@ namespace Minoza.BusinessCore
         private static SizingTypeChangeResult ConvertTcgToDacSizingPointSetup(int pointIndex,
             SizingPointSetup tcgPointSetup, out SizingPointSetup convertedTcgPointSetup)
         {
-            var gainDb = BaseUtil.Net.Unit.UnitUtils.Convert(tcgPointSetup.Value, BaseUtil.Net.Unit.UnitType.DecibelD,
-                BaseUtil.Net.Unit.UnitType.Numeric);
+            var gainDb = BaseUtil.Net.Unit.UnitUtils.Convert(tcgPointSetup.Value, BaseUtil.Net.Unit.UnitType.Decibel,
+                BaseUtil.Net.Unit.UnitType.AmplitudeRatio);
             // Here gainDb already holds the numeric ratio despite its name.
             var gainRatio = 1.0 / gainDb;
 

@@ -69,7 +69,7 @@ namespace Minoza.BusinessCore
 
             // Gate ids 0, 1 and 2 print as I, A and B; any other id prints as a question mark.
             string gateName = GateId == 0 ? "I" : GateId == 1 ? "A" : GateId == 2 ? "B" : "?";
-            string eventMoniker = GateEvent == GateEventType.FlankReversal ? "^" : GateEvent == GateEventType.Crossing ? "/" : "?";
+            string eventMoniker = GateEvent == GateEventType.Peak ? "^" : GateEvent == GateEventType.Crossing ? "/" : "?";
 
             return gateName + eventMoniker;
         }

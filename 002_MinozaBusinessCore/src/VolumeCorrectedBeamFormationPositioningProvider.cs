@@ -7,6 +7,7 @@ using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Data;
+using VolumePosition = Minoza.BusinessCore.Data.VolumePosition;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Utils;

@@ -170,7 +170,7 @@ namespace Minoza.BusinessCore
             {
                 case WedgePartType.Flat:
                     return GetFlatSamplePipeCurvature(specimen, measure);
-                case WedgePartType.Dual:
+                case WedgePartType.CircumferentialOutsideDiameter:
                     return GetDualSamplePipeCurvature(specimen, measure);
                 default:
                     if (specimen != null)
@@ -178,7 +178,7 @@ namespace Minoza.BusinessCore
                         switch (specimen.PartType.Value)
                         {
                             case PartType.Pipe:
-                            case PartType.PipeInner:
+                            case PartType.CurvedPlate:
                                 return new GeometryUtils.PipeCurvature
                                 {
                                     OuterRadius = specimen.Pipe.OuterRadius.ValueIn(UnitType.Meter),

@@ -16,6 +16,12 @@ namespace BaseUtilNet.Tests
 			Assert.True(1.0.AreApproximatelyEqual(1.0 + 1e-15, BaseUtil.Net.Math.Comparison.DoublePrecision));
 			Assert.True(new List<int> { 1, 2, 3 }.IsContentEqual(new List<int> { 3, 2, 1 }));
 			Assert.False(new List<int> { 1, 2 }.IsContentEqual(new List<int> { 1, 3 }));
+			Assert.True((0.1 + 0.2).IsGreaterThanOrEqual(0.3) && (0.1 + 0.2).IsSmallerThanOrEqual(0.3));
+			Assert.True(1.0.IsGreaterThan(0) && 1.0.IsSmallerThan(2) && 1.0.AreNotEqual(1.1));
+			Assert.True(0.3.IsDivisibleBy(0.1));
+			Assert.Equal(2.0, 3.0.Clip(0, 2));
+			Assert.Equal(0.4, 0.37.RoundToResolution(0.1), 9);
+			Assert.Equal(Math.PI, 180.0.ConvertDegreesToRadians(), 9);
 		}
 
 		[Fact]

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using BaseUtil.Net.Lock;
+using BaseUtil.Net.Collections;
 using BaseUtil.Net.Unit;
+using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Builder;
 using BaseUtil.Net.Value.Presentation;
@@ -81,6 +83,55 @@ namespace BaseUtilNet.Tests
 			Assert.Equal(3 + 2.54, second.BoundedValue.Value, 5);
 			Assert.Same(autoSwap, sender);
 			Assert.Throws<KeyNotFoundException>(() => autoSwap.Unit = UnitType.Meter);
+		}
+
+		[Fact]
+		public void PooledBuildersMakePropertiesWithTheirValues()
+		{
+			double stored = 25.4;
+			var changes = new List<double>();
+			var length = PropertyBuilderPool.Instance.GetLocalNumericPropertyBuilderInstance<double>()
+				.SetBoundary(0, 254)
+				.SetValue(() => stored, v => stored = v)
+				.SetCallback((v, old) => changes.Add(v))
+				.SetUnit(UnitType.Millimeter, UnitType.Inch)
+				.AddUnitParameters(UnitType.Millimeter, new[] { 1.0, 10.0 }, 10, 1)
+				.AddUnitParameters(UnitType.Inch, new[] { 0.1, 1.0 }, 1, 3)
+				.BuildResult("Length");
+			Assert.Equal(1.0, length.Value, 5);
+			Assert.Equal(3, length.DecimalDigits);
+			length.IncrementValue();
+			Assert.Equal(50.8, stored, 3);
+			Assert.Single(changes);
+			length.Unit = UnitType.Millimeter;
+			Assert.Equal(1, length.DecimalDigits);
+			Assert.Equal(10.0, length.IncrementsChoice.Value);
+
+			var canEdit = true;
+			var flag = PropertyBuilderPool.Instance.GetLocalValuePropertyBuilderInstance<bool>()
+				.SetValue(false)
+				.SetReadOnly(new DelegatedValueAccessor<bool>(() => !canEdit))
+				.BuildResult("Flag");
+			var names = new List<string>();
+			flag.PropertyChanged += (s, e) => names.Add(e.PropertyName);
+			flag.Value = true;
+			Assert.Contains("Value", names);
+			canEdit = false;
+			Assert.Throws<InvalidOperationException>(() => flag.Value = false);
+
+			var items = new LocalObservableList<int>(null) { 0, 1 };
+			var choice = PropertyBuilderPool.Instance.GetLocalChoicePropertyBuilderInstance<int>()
+				.SetAvailableItems(items)
+				.SetValue(0)
+				.BuildResult();
+			items.Add(2);
+			choice.SelectLast();
+			Assert.Equal(2, choice.Value);
+
+			var first = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<int>().SetFullBoundary(0, 5).SetValue(3).BuildResult();
+			var second = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<int>().SetValue(30).BuildResult();
+			Assert.Equal(5, first.Maximum);
+			Assert.Equal(30, second.Value);
 		}
 	}
 }

@@ -14,6 +14,9 @@ namespace BaseUtilNet.Tests
 			Assert.Equal(1.9953, UnitUtils.Convert(6.0, UnitType.Decibel, UnitType.AmplitudeRatio), 4);
 			Assert.Equal(6.0206, Decibel.CalculateGain(2.0), 4);
 			Assert.Throws<NotSupportedException>(() => UnitUtils.Convert(1.0, UnitType.Millimeter, UnitType.Second));
+			Assert.Equal(2.5, 2500.0.Convert(UnitType.Picosecond, UnitType.Nanosecond), 9);
+			Assert.Equal(4000, UnitUtils.Convert(40.0, UnitType.Decibel, UnitType.CentiDecibel), 9);
+			Assert.Equal(0.5, UnitUtils.Convert(500.0, UnitType.Millidecibel, UnitType.Decibel), 9);
 		}
 
 		[Fact]

@@ -16,7 +16,7 @@ namespace BaseUtil.Net.Math
         /// converts an angle in degrees into an angle in radians
         /// </summary>
         /// <param name="angleInDegrees"></param> Angle value in degrees.
-        public static Double ConvertDegreesToRadians(Double angleInDegrees)
+        public static Double ConvertDegreesToRadians(this Double angleInDegrees)
         {
             // Multiplies by PI/180. Example: 180 degrees gives PI.
             return (System.Math.PI / 180) * angleInDegrees;
@@ -26,7 +26,7 @@ namespace BaseUtil.Net.Math
         /// converts an angle in radians into an angle in degrees
         /// </summary>
         /// <param name="angleInRadians"></param> Angle value in radian.
-        public static Double ConvertRadiansToDegrees(Double angleInRadians)
+        public static Double ConvertRadiansToDegrees(this Double angleInRadians)
         {
             // Example: PI radians gives 180 degrees.
             return (angleInRadians * 180/ System.Math.PI);

@@ -8,7 +8,7 @@ namespace BaseUtil.Net.Math
 		/// Throws when minimum exceeds maximum, as judged by Comparison.IsGreaterThan. A value
 		/// equal to a bound is returned unchanged.
 		/// </summary>
-		public static double Clip(double value, double minimum, double maximum)
+		public static double Clip(this double value, double minimum, double maximum)
 		{
 			if (Comparison.IsGreaterThan(minimum, maximum))
 				throw new ArgumentException("Minimum must be lower or equal to maximum");

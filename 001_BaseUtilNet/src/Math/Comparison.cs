@@ -299,10 +299,17 @@ namespace BaseUtil.Net.Math {
         /// <param name="firstValue">The first value.</param>
         /// <param name="secondValue">The second value.</param>
         /// <param name="epsilon">The acceptable epsilon. Considered equal if abs(first - second) &lt;= epsilon.</param>
-        public static bool AreNotEqual(double firstValue, double secondValue, double epsilon) {
+        public static bool AreNotEqual(this double firstValue, double secondValue, double epsilon) {
             // A strict greater-than keeps this the complement of the equality check. A difference
             // exactly equal to epsilon counts as equal, not unequal.
             return System.Math.Abs(firstValue - secondValue) > epsilon;
+        }
+
+        /// <summary>
+        /// Returns true if two doubles differ by more than the default epsilon of AreApproximatelyEqual.
+        /// </summary>
+        public static bool AreNotEqual(this double firstValue, double secondValue) {
+            return !AreApproximatelyEqual(firstValue, secondValue);
         }
 
         /// <summary>
@@ -419,7 +426,7 @@ namespace BaseUtil.Net.Math {
             return IsSmallerThan((dynamic) a, (dynamic) b, (dynamic) epsilon);
         }
 
-        public static bool IsSmallerThan(double a, double b, double epsilon) {
+        public static bool IsSmallerThan(this double a, double b, double epsilon) {
             // For a = 1.0, b = 1.0 + 5e-13 and epsilon = 1e-12, b - epsilon is below a, so the
             // result is false.
             return a < b - epsilon;
@@ -485,7 +492,7 @@ namespace BaseUtil.Net.Math {
         /// <summary>
         /// Gets whether firstValue is smaller than secondValue for the double type.
         /// </summary>
-        public static bool IsSmallerThan(double a, double b) {
+        public static bool IsSmallerThan(this double a, double b) {
             // The double default tolerance is the same 1e-12 used by the equality default, so
             // "smaller" and "approximately equal" never both hold for the same pair.
             return IsSmallerThan(a, b, 1e-12);
@@ -582,6 +589,13 @@ namespace BaseUtil.Net.Math {
         }
 
         /// <summary>
+        /// Gets whether firstValue is smaller than or equal to secondValue for the double type.
+        /// </summary>
+        public static bool IsSmallerThanOrEqual(this double a, double b) {
+            return AreApproximatelyEqual(a, b) || IsSmallerThan(a, b);
+        }
+
+        /// <summary>
         /// This uses an explicit epsilon and is true when a &lt;= b + epsilon. For a = 1.05, b =
         /// 1.0 and epsilon = 0.1 the values count as equal, so it returns true.
         /// </summary>
@@ -600,7 +614,7 @@ namespace BaseUtil.Net.Math {
             return IsGreaterThan((dynamic) a, (dynamic) b, (dynamic) epsilon);
         }
 
-        public static bool IsGreaterThan(double a, double b, double epsilon) {
+        public static bool IsGreaterThan(this double a, double b, double epsilon) {
             return a > b + epsilon;
         }
 
@@ -657,7 +671,7 @@ namespace BaseUtil.Net.Math {
         /// <summary>
         /// Gets whether firstValue is greater than secondValue for the double type.
         /// </summary>
-        public static bool IsGreaterThan(double a, double b) {
+        public static bool IsGreaterThan(this double a, double b) {
             return IsGreaterThan(a, b, 1e-12);
         }
 
@@ -750,6 +764,13 @@ namespace BaseUtil.Net.Math {
         }
 
         /// <summary>
+        /// Gets whether firstValue is greater than or equal to secondValue for the double type.
+        /// </summary>
+        public static bool IsGreaterThanOrEqual(this double a, double b) {
+            return AreApproximatelyEqual(a, b) || IsGreaterThan(a, b);
+        }
+
+        /// <summary>
         /// This uses an explicit epsilon and is true when a &gt;= b - epsilon. For a = 0.95, b =
         /// 1.0 and epsilon = 0.1 it returns true.
         /// </summary>
@@ -762,7 +783,7 @@ namespace BaseUtil.Net.Math {
         /// A value is divisible when its floating-point remainder lies within epsilon of either
         /// zero or the divisor itself.
         /// </summary>
-        public static bool IsDivisibleBy(double value, double divisor, double epsilon = 1e-12) {
+        public static bool IsDivisibleBy(this double value, double divisor, double epsilon = 1e-12) {
             // A divisor within the default 1e-12 of zero returns false before the modulus is
             // taken. The zero check ignores the epsilon parameter.
             if (Comparison.AreApproximatelyEqual(divisor, 0)) return false;

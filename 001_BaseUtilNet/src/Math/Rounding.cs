@@ -6,7 +6,7 @@ namespace BaseUtil.Net.Math
 {
     public static class Rounding
     {
-        public static T RoundToResolution<T>(T value, T resolution)
+        public static T RoundToResolution<T>(this T value, T resolution)
         {
             dynamic tValue = value;
             dynamic tResolution = resolution;
@@ -22,7 +22,7 @@ namespace BaseUtil.Net.Math
             } else { return (T)Floor(tValue, modulus); }           
          }
 
-        public static T CeilToResolution<T>(T value, T resolution)
+        public static T CeilToResolution<T>(this T value, T resolution)
         {
             dynamic tResolution = resolution;
             dynamic tValue = value;
@@ -34,7 +34,7 @@ namespace BaseUtil.Net.Math
             return value;
         }
 
-        public static T FloorToResolution<T>(T value, T resolution)
+        public static T FloorToResolution<T>(this T value, T resolution)
         {
             dynamic tResolution = resolution;
             dynamic tValue = value;
@@ -103,7 +103,7 @@ namespace BaseUtil.Net.Math
             return (float)x;
         }
 
-        public static double RoundToResolutionLikeMXU42(double value, double resolution)
+        public static double RoundToResolutionLikeMXU42(this double value, double resolution)
         {
             // Halves always go up. With step 0.5, 0.25 gives 0.5 and -0.25 gives 0.
             return System.Math.Floor((value / resolution) + 0.5) * resolution;

@@ -48,5 +48,11 @@ namespace BaseUtil.Net.Unit
 		DecibelPerInch,
 		/// <summary>Virtual probe apertures, a count along the index axis (023's exports).</summary>
 		Vpa,
+		/// <summary>Hundredth of a decibel (gain sent to the FMC hardware).</summary>
+		CentiDecibel,
+		/// <summary>Thousandth of a decibel (TCG gains of the hardware).</summary>
+		Millidecibel,
+		/// <summary>Pulse widths reported by the device.</summary>
+		Picosecond,
 	}
 }

@@ -46,6 +46,8 @@ namespace BaseUtil.Net.Unit
 				{ UnitType.Decibel, UnitCategory.AmplitudeGain },
 				{ UnitType.TenthOfDecibel, UnitCategory.AmplitudeGain },
 				{ UnitType.AmplitudeRatio, UnitCategory.AmplitudeGain },
+				{ UnitType.CentiDecibel, UnitCategory.AmplitudeGain },
+				{ UnitType.Millidecibel, UnitCategory.AmplitudeGain },
 
 				// AmplitudeGainPerTimeType
 				{ UnitType.DecibelPerSecond, UnitCategory.AmplitudeGainPerTime },
@@ -58,6 +60,7 @@ namespace BaseUtil.Net.Unit
 				{ UnitType.Inch, UnitCategory.Length },
 
 				// DurationTypes
+				{ UnitType.Picosecond, UnitCategory.Time },
 				{ UnitType.TenthOfNanosecond, UnitCategory.Time },
 				{ UnitType.Nanosecond, UnitCategory.Time },
 				{ UnitType.Microsecond, UnitCategory.Time },
@@ -188,6 +191,10 @@ namespace BaseUtil.Net.Unit
 							return 1;
 						case UnitType.TenthOfDecibel:
 							return 10;
+						case UnitType.CentiDecibel:
+							return 100;
+						case UnitType.Millidecibel:
+							return 1000;
 					}
 					break;
 				case UnitType.TenthOfDecibel:
@@ -196,6 +203,36 @@ namespace BaseUtil.Net.Unit
 						case UnitType.Decibel:
 							return 0.1;
 						case UnitType.TenthOfDecibel:
+							return 1;
+						case UnitType.CentiDecibel:
+							return 10;
+						case UnitType.Millidecibel:
+							return 100;
+					}
+					break;
+				case UnitType.CentiDecibel:
+					switch (to)
+					{
+						case UnitType.Decibel:
+							return 0.01;
+						case UnitType.TenthOfDecibel:
+							return 0.1;
+						case UnitType.CentiDecibel:
+							return 1;
+						case UnitType.Millidecibel:
+							return 10;
+					}
+					break;
+				case UnitType.Millidecibel:
+					switch (to)
+					{
+						case UnitType.Decibel:
+							return 0.001;
+						case UnitType.TenthOfDecibel:
+							return 0.01;
+						case UnitType.CentiDecibel:
+							return 0.1;
+						case UnitType.Millidecibel:
 							return 1;
 					}
 					break;
@@ -306,9 +343,28 @@ namespace BaseUtil.Net.Unit
 				#endregion
 
 				#region DurationTypes, items to
+				case UnitType.Picosecond:
+					switch (to)
+					{
+						case UnitType.Picosecond:
+							return 1;
+						case UnitType.TenthOfNanosecond:
+							return 0.01;
+						case UnitType.Nanosecond:
+							return 0.001;
+						case UnitType.Microsecond:
+							return 0.000001;
+						case UnitType.Millisecond:
+							return 0.000000001;
+						case UnitType.Second:
+							return 0.000000000001;
+					}
+					break;
 				case UnitType.TenthOfNanosecond:
 					switch (to)
 					{
+						case UnitType.Picosecond:
+							return 100;
 						case UnitType.TenthOfNanosecond:
 							return 1;
 						case UnitType.Nanosecond:
@@ -324,6 +380,8 @@ namespace BaseUtil.Net.Unit
 				case UnitType.Nanosecond:
 					switch (to)
 					{
+						case UnitType.Picosecond:
+							return 1000;
 						case UnitType.TenthOfNanosecond:
 							return 10;
 						case UnitType.Nanosecond:
@@ -339,6 +397,8 @@ namespace BaseUtil.Net.Unit
 				case UnitType.Microsecond:
 					switch (to)
 					{
+						case UnitType.Picosecond:
+							return 1000000;
 						case UnitType.TenthOfNanosecond:
 							return 10000;
 						case UnitType.Nanosecond:
@@ -354,6 +414,8 @@ namespace BaseUtil.Net.Unit
 				case UnitType.Millisecond:
 					switch (to)
 					{
+						case UnitType.Picosecond:
+							return 1000000000;
 						case UnitType.TenthOfNanosecond:
 							return 10000000;
 						case UnitType.Nanosecond:
@@ -369,6 +431,8 @@ namespace BaseUtil.Net.Unit
 				case UnitType.Second:
 					switch (to)
 					{
+						case UnitType.Picosecond:
+							return 1000000000000;
 						case UnitType.TenthOfNanosecond:
 							// Ten billion fits in a double without loss, so the factor is exact.
 							return 10000000000;
@@ -706,7 +770,7 @@ namespace BaseUtil.Net.Unit
 		/// decibels, then plain factors. An unsupported pair throws NotSupportedException rather
 		/// than returning NaN.
 		/// </summary>
-		public static double Convert(double value, UnitType from, UnitType to)
+		public static double Convert(this double value, UnitType from, UnitType to)
 		{
 			if (from == to)
 				return value;

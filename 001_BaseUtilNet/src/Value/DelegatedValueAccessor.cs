@@ -24,7 +24,7 @@ namespace BaseUtil.Net.Value
             }
         }
 
-        public DelegatedValueAccessor(Func<T> getter, Action<T> setter)
+        public DelegatedValueAccessor(Func<T> getter, Action<T> setter = null)
         {
             _getter = getter ?? throw new ArgumentNullException(nameof(getter));
             _setter = setter;

@@ -7,7 +7,7 @@ namespace BaseUtil.Net.Value
     {
         public T Value { get; set; }
 
-        public LocalValueAccessor(T value)
+        public LocalValueAccessor(T value = default(T))
         {
             Value = value;
         }

@@ -76,9 +76,9 @@ namespace Minoza.BusinessCore.Calibration
                 context =>
                 {
                     double refractedAngle = context.BeamPositioning.RefractedAngle;
-                    return ConversionUtils.Convert(depth, unit, PathCorrectionType.Real, AngleCorrectionType.Virtual,
-                        UnitType.MilliMeter,
-                        PathCorrectionType.Virtual, AngleCorrectionType.Real, groupVelocity.Value,
+                    return ConversionUtils.Convert(depth, unit, PathCorrectionType.Half, AngleCorrectionType.TrueDepth,
+                        UnitType.Millimeter,
+                        PathCorrectionType.Full, AngleCorrectionType.None, groupVelocity.Value,
                         groupVelocity.Unit, refractedAngle, UnitType.Degree);
                 });
         }
@@ -103,7 +103,7 @@ namespace Minoza.BusinessCore.Calibration
             // The half path is doubled into a full path, for example 25 mm half path gives 50 mm,
             // so all targets share one value regardless of angle.
             double soundFullPath =
-                ConversionUtils.Convert(distance, unit, UnitType.MilliMeter, groupVelocity.Value,
+                ConversionUtils.Convert(distance, unit, UnitType.Millimeter, groupVelocity.Value,
                     groupVelocity.Unit) * 2.0;
 
             TargetEchoDistances = contextIds.ToDictionary(contextId => contextId, contextId => soundFullPath);
@@ -136,7 +136,7 @@ namespace Minoza.BusinessCore.Calibration
             // The target distance is converted from microseconds to millimetres using the group
             // velocity; no doubling is applied, unlike the half-path mode.
             double soundFullPath =
-                ConversionUtils.Convert(targetEchoDistance, UnitType.MicroSecond, UnitType.MilliMeter, groupVelocity.Value,
+                ConversionUtils.Convert(targetEchoDistance, UnitType.Microsecond, UnitType.Millimeter, groupVelocity.Value,
                     groupVelocity.Unit);
 
             TargetEchoDistances = contextIds.ToDictionary(contextId => contextId, contextId => soundFullPath);
@@ -205,7 +205,7 @@ namespace Minoza.BusinessCore.Calibration
             // Wedge delay is reset to false before writing the delays, so a caller passing
             // setCalibrationState false leaves the group uncalibrated rather than keeping an
             // earlier true.
-            TargetGroup.SetMultipleBeamDelays(BeamDelays, UnitType.MilliMeter);
+            TargetGroup.SetMultipleBeamDelays(BeamDelays, UnitType.Nanosecond);
             if (setCalibrationState)
                 state.SetWedgeDelayCalibrated(true);
         }

@@ -129,8 +129,8 @@ namespace Minoza.BusinessCore.Calibration
 		/// </summary>
 		public IDistanceGainSizingOutput CalculateDistanceGainSizingCurve(uint contextIndex, DistanceGainSizingInput input)
 		{
-			var mToMmFactor = UnitUtils.GetConversionFactor(UnitType.TIMEINPICOSECOND, UnitType.TIME);
-			var secToUsFactor = UnitUtils.GetConversionFactor(UnitType.LOWLENGTH, UnitType.LOWLENGTHINMILLIMETER);
+			var mToMmFactor = UnitUtils.GetConversionFactor(UnitType.Meter, UnitType.Millimeter);
+			var secToUsFactor = UnitUtils.GetConversionFactor(UnitType.Second, UnitType.Microsecond);
 			var isUt = input.TargetGroup.GroupTechnology is Technology.UT;
 			var foundConventionalProbe = FindGroupConventionalProbe(input);
 			var foundPhasedArrayProbe = FindGroupPhasedArrayProbe(input);
@@ -145,12 +145,12 @@ namespace Minoza.BusinessCore.Calibration
 			// connector technology instead.
 			var maxGain = isUt ? _caps.ConventionalCapabilities.Gain.UpperBoundary : _caps.PhasedArrayCapabilities.UTChainGainLimits.UpperBoundary;
 
-			var beamDelayInM = UnitUtils.Convert(input.TargetGroup.Contexts[(int)contextIndex].BeamDelay, UnitType.TIMEINMICROSECOND, UnitType.TIME);
+			var beamDelayInM = UnitUtils.Convert(input.TargetGroup.Contexts[(int)contextIndex].BeamDelay, UnitType.Microsecond, UnitType.Second);
 			var dgsInput = new DGSInput(input.DeltaVkIndB, maxGain, 0, input.DeltaVIndB, materialVelocity, wedgeVelocity,
 				new DGSRegistrationLevel(input.RegistrationLevelInMeter), input.CalibrationBlockAttenuationIndBPerMeter,
 				input.SpecimenAttenuationIndBPerMeter, input.TargetGroup.GroupGain.TotalGain.Value + input.TargetGroup.Contexts[(int)contextIndex].GainOffset.Value,
 				ConvertReflectorType(input.ReflectorType), input.ReflectorDiameterInMeter, input.EchoAmplitudeInPercent,
-				input.EchoFullPathPositionInSecond, beamDelayInM + input.TargetGroup.WedgeDelay.ValueIn(UnitType.TIME), startAmplitudeTime * mToMmFactor * materialVelocity * secToUsFactor / 2, stopAmplitudeTime * mToMmFactor * materialVelocity * secToUsFactor / 2, 0);
+				input.EchoFullPathPositionInSecond, beamDelayInM + input.TargetGroup.WedgeDelay.ValueIn(UnitType.Second), startAmplitudeTime * mToMmFactor * materialVelocity * secToUsFactor / 2, stopAmplitudeTime * mToMmFactor * materialVelocity * secToUsFactor / 2, 0);
 			// Gain is never updated when computing a new curve; only ModifyDistanceGainSizing
 			// passes the caller's choice.
 			var dgsResult = GetDgsResult(input, dgsInput, foundConventionalProbe, foundPhasedArrayProbe, updateGain: false, isUt, (int)contextIndex, GetElementQuantity(input.TargetGroup));
@@ -184,7 +184,7 @@ namespace Minoza.BusinessCore.Calibration
 		IPhasedArrayProbe FindGroupPhasedArrayProbe(DistanceGainSizingInput input)
 		{
 			var probeAssemblyIdentifier = input.TargetGroup.ProbeAssemblyIdentifier;
-			if (input.TargetGroup.GroupTechnology == Technology.PhasedArray)
+			if (input.TargetGroup.GroupTechnology == Technology.PhasedArrayUltrasound)
 			{
 				// The TryGet result is ignored; a missing assembly leaves paProbeAssembly null and
 				// the next line throws.
@@ -206,7 +206,7 @@ namespace Minoza.BusinessCore.Calibration
 		IConventionalProbe FindGroupConventionalProbe(IContextGroup paUtGroup)
 		{
 			var probeAssemblyIdentifier = paUtGroup.ProbeAssemblyIdentifier;
-			if (paUtGroup.GroupTechnology == Technology.UT)
+			if (paUtGroup.GroupTechnology == Technology.ConventionalUltrasound)
 			{
 				_device.TryGetProbeAssembly(probeAssemblyIdentifier, out IConventionalProbeAssembly utProbeAssembly);
 				var conventionalProbe = utProbeAssembly.ConfiguredProbePulser.Value;
@@ -234,8 +234,8 @@ namespace Minoza.BusinessCore.Calibration
 		/// </summary>
 		public IDistanceGainSizingOutput ModifyDistanceGainSizing(uint contextIndex, DistanceGainSizingInput input, bool updateGain = false)
 		{
-			var mToMmFactor = UnitUtils.GetConversionFactor(UnitType.TIMEINPICOSECOND, UnitType.TIME);
-			var secToUsFactor = UnitUtils.GetConversionFactor(UnitType.LOWLENGTH, UnitType.LOWLENGTHINMILLIMETER);
+			var mToMmFactor = UnitUtils.GetConversionFactor(UnitType.Meter, UnitType.Millimeter);
+			var secToUsFactor = UnitUtils.GetConversionFactor(UnitType.Second, UnitType.Microsecond);
 			var isUt = input.TargetGroup.GroupTechnology is Technology.UT;
 			var foundConventionalProbe = FindGroupConventionalProbe(input);
 			var foundPhasedArrayProbe = FindGroupPhasedArrayProbe(input);
@@ -251,12 +251,12 @@ namespace Minoza.BusinessCore.Calibration
 			var dgsGroupInfo = input.TargetGroup.DgsInfo;
 
 			var gainForModify = dgsContextInfo.GainUsedForCalibration;
-			var beamDelayInM = UnitUtils.Convert(input.TargetGroup.Contexts[(int)contextIndex].BeamDelay, UnitType.TIMEINMICROSECOND, UnitType.TIME);
+			var beamDelayInM = UnitUtils.Convert(input.TargetGroup.Contexts[(int)contextIndex].BeamDelay, UnitType.Microsecond, UnitType.Second);
 			var dgsInput = new DGSInput(input.DeltaVkIndB, maxGain, 0, input.DeltaVIndB, materialVelocity, wedgeVelocity,
 				new DGSRegistrationLevel(input.RegistrationLevelInMeter), dgsContextInfo.CalibrationBlockAttenuation,
 				input.SpecimenAttenuationIndBPerMeter, gainForModify, ConvertReflectorType(input.ReflectorType),
 				dgsGroupInfo.ReflectorDiameter, dgsContextInfo.EchoAmplitude, dgsContextInfo.EchoPosition,
-				beamDelayInM + input.TargetGroup.WedgeDelay.ValueIn(UnitType.TIME), startAmplitudeTime * mToMmFactor * materialVelocity * secToUsFactor / 2, stopAmplitudeTime * mToMmFactor * materialVelocity * secToUsFactor / 2, 0);
+				beamDelayInM + input.TargetGroup.WedgeDelay.ValueIn(UnitType.Second), startAmplitudeTime * mToMmFactor * materialVelocity * secToUsFactor / 2, stopAmplitudeTime * mToMmFactor * materialVelocity * secToUsFactor / 2, 0);
 
 			var dgsResult = GetDgsResult(input, dgsInput, foundConventionalProbe, foundPhasedArrayProbe, updateGain, isUt, (int)contextIndex, GetElementQuantity(input.TargetGroup));
 			var output = new ModifiedDistanceGainSizingOutput(contextIndex, input, dgsResult, updateGain) { };
@@ -288,7 +288,7 @@ namespace Minoza.BusinessCore.Calibration
 		{
 			var dgsCalculator = new DGSCalculator();
 			DGSResult dgsResult;
-			if (probe.ProbeConfigurationType == Model.Probe.ProbeConfigurationType.PitchCatch)
+			if (probe.ProbeConfigurationType == Model.Probe.ProbeConfigurationType.DualElement)
 			{
 				var dualProbeNearField = DualProbeNearField.GetDualProbeNearField(probe.Pulser.Model);
 				// A model with no known near field cannot be modelled, so an error result is
@@ -300,7 +300,7 @@ namespace Minoza.BusinessCore.Calibration
 				else
 				{
 					var diameter = input.ReflectorDiameterInMeter;
-					if (input.ReflectorType == DistanceGainSizingReflectorType.SideDrilledHole)
+					if (input.ReflectorType == DistanceGainSizingReflectorType.SDH)
 					{
 						// Side-drilled holes look up the rear coefficient table with this fixed
 						// diameter instead of the input diameter.
@@ -371,9 +371,9 @@ namespace Minoza.BusinessCore.Calibration
 		{
 			switch (inputReflectorType)
 			{
-				case DistanceGainSizingReflectorType.FlatBottomHole:
+				case DistanceGainSizingReflectorType.FBH:
 					return ReflectorType.FLAT_BOTTOM_HOLE;
-				case DistanceGainSizingReflectorType.SideDrilledHole:
+				case DistanceGainSizingReflectorType.SDH:
 					return ReflectorType.SIDE_DRILLED_HOLE;
 				case DistanceGainSizingReflectorType.RectangularReflector:
 					return ReflectorType.RECTANGULAR_REFLECTOR;

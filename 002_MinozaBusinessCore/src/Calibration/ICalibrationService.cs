@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FoundationCLI.PhasedArrays.Laws;
 using Minoza.BusinessCore.Calibration.Dgs;
 using Minoza.BusinessCore.Data;
 using Minoza.Model.UltrasoundTechnology.Sizing;

@@ -18,8 +18,8 @@ namespace Minoza.BusinessCore.Calibration
 			: base(targetContextGroup, null)
 		{
 			// Defaults: 80 % reference amplitude, 0 % C-scan value, both bounded to 0–100 %.
-			ReferenceAmplitude = new BoundedValueBuilder<double>().SetFullBoundary(0, 100).SetValue(80).SetUnitType(UnitType.POURCENT).BuildResult();
-			CScanAmplitudeValue = new BoundedValueBuilder<double>().SetFullBoundary(0, 100).SetValue(0).SetUnitType(UnitType.POURCENT).BuildResult();
+			ReferenceAmplitude = new BoundedValueBuilder<double>().SetFullBoundary(0, 100).SetValue(80).SetUnitType(UnitType.Percent).BuildResult();
+			CScanAmplitudeValue = new BoundedValueBuilder<double>().SetFullBoundary(0, 100).SetValue(0).SetUnitType(UnitType.Percent).BuildResult();
 
 			Is2or3AnglesCalibration = false;
 		}

@@ -143,7 +143,7 @@ namespace Minoza.BusinessCore.Calibration
             {
                 case CurveType.Polynomial:
                     return SizingCurveUtils.PolynomialInterpolate(_points, position, out interpolatedValue);
-                case CurveType.Linear:
+                case CurveType.Straight:
                     return SizingCurveUtils.LinearInterpolate(_points, position, out interpolatedValue);
                 default:
                     throw new NotSupportedException($"Interpolation with {curveType} is not supported.");

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Math;
+using Comparison = BaseUtil.Net.Math.Comparison;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;
@@ -105,7 +106,7 @@ namespace Minoza.BusinessCore.Calibration
 
         private SimpleNumericProperty<double> InitializeAmplitudeTolerance()
         {
-            var parameters = new UnitParameters<double>(UnitType.Percentage, new[] {0.1, 1, 10});
+            var parameters = new UnitParameters<double>(UnitType.Percent, new[] {0.1, 1, 10});
 
             double ValueProvider() => _amplitudeToleranceValue;
 

@@ -238,12 +238,12 @@ namespace Minoza.BusinessCore.Calibration
             var conts = dataContext ?? _contexts;
 
             var contCount = conts.Count;
-            var wedgeDelay = UnitUtils.Convert(TargetContextGroup.WedgeDelay.Value, TargetContextGroup.WedgeDelay.Unit, UnitType.Time);
+            var wedgeDelay = UnitUtils.Convert(TargetContextGroup.WedgeDelay.Value, TargetContextGroup.WedgeDelay.Unit, UnitType.Second);
 
             var positions = conts.Select(context =>
                                          {
                                              double wedgeDelayContext =
-                                                 UnitUtils.Convert(context.BeamDelay, UnitType.LawDelay, UnitType.Time);
+                                                 UnitUtils.Convert(context.BeamDelay, UnitType.Nanosecond, UnitType.Second);
                                              double res = positionEnvelope[new CScanDataIdentifier(context.ID, "")].Value;
 
                                              // Times are made relative, either to the I-gate

@@ -82,9 +82,9 @@ namespace Minoza.BusinessCore.Calibration
             // back.
             switch (curveType)
             {
-                case CurveType.Spline:
+                case CurveType.Polynomial:
                     return SizingCurveUtils.PolynomialInterpolate(Points, position, out interpolatedValue);
-                case CurveType.Linear:
+                case CurveType.Straight:
                     return SizingCurveUtils.LinearInterpolate(Points, position, out interpolatedValue);
                 default:
                     throw new NotSupportedException($"Interpolation with {curveType} is not supported.");

@@ -91,7 +91,7 @@ namespace Minoza.BusinessCore.Calibration
             _currentPositionBoundary = new FullBoundaryDelegated<double>(GetCurrentPointMinimumPosition, GetCurrentPointMaximumPosition);
             CurrentPointPosition = new BoundedValueBuilder<double>()
                 .SetBoundaryStrategy(_currentPositionBoundary)
-                .SetUnitType(UnitType.TIME)
+                .SetUnitType(UnitType.Second)
                 .SetValue(GetCurrentPointPosition, SetCurrentPointPosition)
                 .BuildResult();
 
@@ -607,7 +607,7 @@ namespace Minoza.BusinessCore.Calibration
                     case CurveType.Polynomial:
                         return SizingCurveUtils.PolynomialInterpolate(Points, position, out interpolatedValue);
 
-                    case CurveType.Linear:
+                    case CurveType.Straight:
                         return SizingCurveUtils.LinearInterpolate(Points, position, out interpolatedValue);
 
                     default:

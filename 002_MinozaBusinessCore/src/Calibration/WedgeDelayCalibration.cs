@@ -37,7 +37,7 @@ namespace Minoza.BusinessCore.Calibration
 			// Smoothing applies only when the whole group is calibrated; a subset keeps its raw
 			// per-beam samples.
 			var wedgeDelayChanged = inputs.ContextIds == null || contexts.Count == inputs.TargetContextGroup.Contexts.Count;
-			var wedgeDelay = inputs.TargetContextGroup.WedgeDelay.Value.Convert(inputs.TargetContextGroup.WedgeDelay.Unit, UnitType.Time);
+			var wedgeDelay = inputs.TargetContextGroup.WedgeDelay.Value.Convert(inputs.TargetContextGroup.WedgeDelay.Unit, UnitType.Second);
 			var delaySamples = contexts.Select(GetDelaySample).ToArray();
 			double[] delaySampleBeamDelayPairs;
 			// A straight-line fit over two points or fewer would simply reproduce them, so the fit
@@ -52,7 +52,7 @@ namespace Minoza.BusinessCore.Calibration
 					for (var i = 0; i < addendsToVariable.Length; ++i)
 					{
 						var context = contexts[i];
-						addendsToVariable[i] = context.BeamDelay.Convert(UnitType.Distance, UnitType.Time);
+						addendsToVariable[i] = context.BeamDelay.Convert(UnitType.Nanosecond, UnitType.Second);
 						// The beam's own delay is taken out before fitting so the line models only
 						// the wedge part, and is added back after.
 						delaySamples[i] -= addendsToVariable[i];
@@ -63,7 +63,7 @@ namespace Minoza.BusinessCore.Calibration
 						var beamRefractedAngle = contexts[i].BeamPositioning.RefractedAngle;
 						// In true depth mode samples are scaled by cos of the refracted angle
 						// before the fit; beams at 90 degrees or more (cos <= 0) stay unscaled.
-						var cos = divisorsToVariable[i] = Math.Cos(beamRefractedAngle.Convert(UnitType.Angle, UnitType.Radian));
+						var cos = divisorsToVariable[i] = Math.Cos(beamRefractedAngle.Convert(UnitType.Degree, UnitType.Radian));
 						if (cos > 0)
 						{
 							delaySamples[i] *= cos;
@@ -76,7 +76,7 @@ namespace Minoza.BusinessCore.Calibration
 					for (int i = 0; i < addendsToVariable.Length; i++)
 					{
 						var context = contexts[i];
-						addendsToVariable[i] = context.BeamDelay.Convert(UnitType.Distance, UnitType.Time);
+						addendsToVariable[i] = context.BeamDelay.Convert(UnitType.Nanosecond, UnitType.Second);
 						delaySamples[i] -= addendsToVariable[i];
 					}
 				}
@@ -122,7 +122,7 @@ namespace Minoza.BusinessCore.Calibration
 				resultBeamDelays[i] = delaySampleBeamDelayPairs[i] - inputs.TargetEchoDistances[contexts[i].ID];
 			}
 
-			return new WedgeDelayCalibrationResult(contexts.Zip(resultBeamDelays, (context, delay) => RangeChecker.IsInRange(delay.Convert(UnitType.Time, UnitType.Distance), context.BeamDelayMinimum, context.BeamDelayMaximum)).All(b => b), inputs.TargetContextGroup, Enumerable.Range(0, contexts.Count).ToDictionary(i => contexts[i].ID, i => resultBeamDelays[i]));
+			return new WedgeDelayCalibrationResult(contexts.Zip(resultBeamDelays, (context, delay) => RangeChecker.IsInRange(delay.Convert(UnitType.Second, UnitType.Nanosecond), context.BeamDelayMinimum, context.BeamDelayMaximum)).All(b => b), inputs.TargetContextGroup, Enumerable.Range(0, contexts.Count).ToDictionary(i => contexts[i].ID, i => resultBeamDelays[i]));
 
 			double GetDelaySample(IContext context)
 			{
@@ -231,7 +231,7 @@ namespace Minoza.BusinessCore.Calibration
 			var outIndices = outContextIds.Select(id => allContextIds.IndexOf(id)).ToList();
 			var resultDelays = Interpolation.InterpolateGainsOrDelays(inputIndices, gains, outIndices);
 			var result = new WedgeDelayCalibrationResult(
-				outContextIds.Select(id => group.ContextCollection[id]).Zip(resultDelays, (context, delay) => RangeChecker.IsInRange(delay.Convert(UnitType.Time, UnitType.Distance), context.BeamDelayMinimum, context.BeamDelayMaximum)).All(b => b),
+				outContextIds.Select(id => group.ContextCollection[id]).Zip(resultDelays, (context, delay) => RangeChecker.IsInRange(delay.Convert(UnitType.Second, UnitType.Nanosecond), context.BeamDelayMinimum, context.BeamDelayMaximum)).All(b => b),
 				group,
 				Enumerable.Range(0, outContextIds.Count).ToDictionary(i => outContextIds[i], i => resultDelays[i]));
 			return result;

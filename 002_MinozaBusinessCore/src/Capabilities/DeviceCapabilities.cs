@@ -21,12 +21,12 @@ namespace Minoza.BusinessCore.Capabilities
         /// <summary>
         /// Contains the conversion factor from millihertz to hertz
         /// </summary>
-        private readonly UnitConverter<double> _converterMillihertzToHertz = new UnitConverter<double>(UnitType.MilliHertz, UnitType.Hertz);
+        private readonly UnitConverter<double> _converterMillihertzToHertz = new UnitConverter<double>(UnitType.Millihertz, UnitType.Hertz);
 
         /// <summary>
         /// Contains the conversion factor from nanosecond to second
         /// </summary>
-        private readonly UnitConverter<double> _converterNanoSecondsToSeconds = new UnitConverter<double>(UnitType.NanoSeconds, UnitType.Seconds);
+        private readonly UnitConverter<double> _converterNanoSecondsToSeconds = new UnitConverter<double>(UnitType.Nanosecond, UnitType.Second);
 
         /// <summary>
         /// Supported technologies
@@ -374,8 +374,8 @@ namespace Minoza.BusinessCore.Capabilities
             // Works on a copy so the module's own list is not changed; Remove does nothing when a
             // type is absent.
             var probeConfigurationTypes = new List<Model.Probe.ProbeConfigurationType>(moduleCapabilities.SupportedProbeConfigurationTypes);
-            probeConfigurationTypes.Remove(Model.Probe.ProbeConfigurationType.Composite);
-            probeConfigurationTypes.Remove(Model.Probe.ProbeConfigurationType.Segmented);
+            probeConfigurationTypes.Remove(Model.Probe.ProbeConfigurationType.SingleElement);
+            probeConfigurationTypes.Remove(Model.Probe.ProbeConfigurationType.DualElement);
             return probeConfigurationTypes;
         }
 
@@ -406,23 +406,23 @@ namespace Minoza.BusinessCore.Capabilities
         {
             // Duplicates in the input are ignored; an empty input can always coexist.
             var technologiesset = new HashSet<Technology>(technologies);
-            if (!technologiesset.Contains(Technology.FullMatrixCapture))
+            if (!technologiesset.Contains(Technology.FullMatrixCaptureUltrasound))
             {
                 return true;
             }
 
             // Full matrix capture can only run alone; it cannot be combined with phased array or
             // conventional ultrasound.
-            return !(technologiesset.Contains(Technology.PhasedArray) ||
-                     technologiesset.Contains(Technology.Ultrasound));
+            return !(technologiesset.Contains(Technology.PhasedArrayUltrasound) ||
+                     technologiesset.Contains(Technology.ConventionalUltrasound));
         }
 
         private void SetAvailableTechnologies()
         {
             // All three technologies are always added regardless of hardware.
-            _supportedTechnologies.Add(Technology.PhasedArray);
-            _supportedTechnologies.Add(Technology.Ultrasound);
-            _supportedTechnologies.Add(Technology.FullMatrixCapture);
+            _supportedTechnologies.Add(Technology.PhasedArrayUltrasound);
+            _supportedTechnologies.Add(Technology.ConventionalUltrasound);
+            _supportedTechnologies.Add(Technology.FullMatrixCaptureUltrasound);
         }
     }
 }

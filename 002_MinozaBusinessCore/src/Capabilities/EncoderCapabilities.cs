@@ -8,7 +8,7 @@ namespace Minoza.BusinessCore.Capabilities
         public static EncoderType[] GetAvailableEncoderTypes()
         {
             // The same two AB encoder types are always offered, whatever the device.
-            return new[] { EncoderType.Encoder_AB, EncoderType.Encoder_AB_BackwardProgrammable };
+            return new[] { EncoderType.Quad, EncoderType.ClockDirection };
         }
     }
 }

@@ -98,12 +98,12 @@ namespace Minoza.BusinessCore.Capabilities
             }
 
             UnitConverter<double> tenthOfDecibelToDecibelConverter = new UnitConverter<double>(
-                UnitType.Db01,
-                UnitType.Db);
+                UnitType.TenthOfDecibel,
+                UnitType.Decibel);
 
             UnitConverter<double> nsToSecConverter = new UnitConverter<double>(
-                UnitType.NanoSec,
-                UnitType.Sec);
+                UnitType.Nanosecond,
+                UnitType.Second);
 
             PulserVoltages = hsgFullMatrixCaptureCapabilities.AvailableVoltages
                                                              .Select(voltage => voltage.VoltageValue)
@@ -182,12 +182,12 @@ namespace Minoza.BusinessCore.Capabilities
         {
             if (!isVsaSupported.HasValue)
             {
-                return new[] { MatrixCaptureType.Conventional, MatrixCaptureType.Vsa };
+                return new[] { MatrixCaptureType.FullMatrixCapture, MatrixCaptureType.PlaneWaveImaging };
             }
 
             return isVsaSupported.Value
-                       ? new[] { MatrixCaptureType.Conventional, MatrixCaptureType.Vsa }
-                       : new[] { MatrixCaptureType.Conventional };
+                       ? new[] { MatrixCaptureType.FullMatrixCapture, MatrixCaptureType.PlaneWaveImaging }
+                       : new[] { MatrixCaptureType.FullMatrixCapture };
         }
 
         private static SimpleInterval<double> InitializeAScanLengthInterval(

@@ -163,15 +163,15 @@ namespace Minoza.BusinessCore.Capabilities
             switch (type)
             {
                 case FmcModeType.Fmc:
-                    return BusinessFmcModeType.Fmc;
+                    return BusinessFmcModeType.FMC_Mode_Real;
                 case FmcModeType.Tfm:
-                    return BusinessFmcModeType.Tfm;
+                    return BusinessFmcModeType.FMC_Mode_Real_Img;
                 case FmcModeType.FittedSkewTFM:
-                    return BusinessFmcModeType.FittedSkewTFM;
+                    return BusinessFmcModeType.FMC_Mode_Real_Img_Phase;
                 case FmcModeType.TruncatedTFM:
-                    return BusinessFmcModeType.TruncatedTFM;
+                    return BusinessFmcModeType.FMC_Mode_Real_Phase;
                 case FmcModeType.XZ:
-                    return BusinessFmcModeType.XZ;
+                    return BusinessFmcModeType.FMC_Mode_Phase;
                 default:
                     throw new NotSupportedException(string.Format("The Fmc mode type {0} is not supported.", type));
             }

@@ -82,8 +82,8 @@ namespace Minoza.BusinessCore.Capabilities
         /// <summary>
         /// The full set holds only Linear, and the minimum set only Standard.
         /// </summary>
-        private static readonly IEnumerable<ProbeConfigurationType> AllConfigurationTypes = new[] { ProbeConfigurationType.Linear };
-        private static readonly IEnumerable<ProbeConfigurationType> MinimumConfigurationTypes = new[] { ProbeConfigurationType.Standard };
+        private static readonly IEnumerable<ProbeConfigurationType> AllConfigurationTypes = new[] { ProbeConfigurationType.SingleLinearArray };
+        private static readonly IEnumerable<ProbeConfigurationType> MinimumConfigurationTypes = new[] { ProbeConfigurationType.SingleLinearArray };
 
         private static readonly IReadOnlyList<PulserPolarityType> UnipolarNegativeOnly = new[] { PulserPolarityType.UnipolarNegative};
         private static readonly IReadOnlyList<PulserPolarityType> BipolarOnly = new[] { PulserPolarityType.Bipolar };

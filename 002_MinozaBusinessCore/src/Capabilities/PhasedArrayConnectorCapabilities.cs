@@ -96,8 +96,8 @@ namespace Minoza.BusinessCore.Capabilities
             // Only the multiplexer mode maps to MultiplexedElement; every other hardware mode,
             // including any added later, falls back to Element.
             Mode = hsgPhasedArrayConnectorCapabilities.GetMode() == HALServiceGatewayBridge.PhasedArrayConnectorMode.TransceiverMultiplexer
-                ? TransceiverMode.MultiplexedElement
-                : TransceiverMode.Element;
+                ? TransceiverMode.PulseEcho
+                : TransceiverMode.PitchCatch;
             AvailablePulserVoltages = pulserVoltages;
             AvailablePulserPolarities = pulserPolarities;
             SupportedProbeConfigurationTypes = supportedProbeConfigurationTypes;

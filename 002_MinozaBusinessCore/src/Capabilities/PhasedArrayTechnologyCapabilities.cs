@@ -120,13 +120,13 @@ namespace Minoza.BusinessCore.Capabilities
         public PhasedArrayTechnologyCapabilities(IPhasedArrayCapability hsgPhasedArrayCapability, IReadOnlyList<PulserPolarityType> supportedPulserPolarities, IEnumerable<ProbeConfigurationType> supportedProbeConfigurationTypes, bool adjustToDeviceCapabilities)
         {
             AdjustToDeviceCapabilities = adjustToDeviceCapabilities;
-            var pulserWidthHardwareToModelConverter = new UnitConverter<double>(UnitType.NanoSeconds, UnitType.Seconds);
+            var pulserWidthHardwareToModelConverter = new UnitConverter<double>(UnitType.Nanosecond, UnitType.Second);
             // Pulse width converts to Seconds while this delay converts to Second; both are kept
             // as written.
-            var txToRxDelayHardwareToModelConverter = new UnitConverter<double>(UnitType.NanoSeconds, UnitType.Second);
+            var txToRxDelayHardwareToModelConverter = new UnitConverter<double>(UnitType.Nanosecond, UnitType.Second);
             // Hardware gains are in dB; the model unit is dB10, so TCG maximum gain below goes
             // through this converter.
-            var gainHardwareToModelConverter = new UnitConverter<double>(UnitType.dB, UnitType.dB10);
+            var gainHardwareToModelConverter = new UnitConverter<double>(UnitType.Decibel, UnitType.TenthOfDecibel);
 
             PulserVoltages = hsgPhasedArrayCapability.UTCapabilities().Pulsers().Voltages();
             PulserPolarities = supportedPulserPolarities;
@@ -154,7 +154,7 @@ namespace Minoza.BusinessCore.Capabilities
                 FrequencyCapabilities.PulseWidthToFrequency(PulseWidth.UpperBoundary, FrequencyResolution),
                 FrequencyCapabilities.PulseWidthToFrequency(PulseWidth.LowerBoundary, FrequencyResolution),
                 FrequencyResolution,
-                UnitType.MilliHertz);
+                UnitType.Hertz);
 
             // Hardware gains are divided by 10 directly rather than through the converter; both PA
             // and UT limits use the same minimum PA gain and maximum UT gain.

@@ -139,7 +139,7 @@ namespace Minoza.BusinessCore.Capabilities
                 FrequencyCapabilities.PulseWidthToFrequency(PulseWidth.UpperBoundary, FrequencyResolution),
                 FrequencyCapabilities.PulseWidthToFrequency(PulseWidth.LowerBoundary, FrequencyResolution),
                 FrequencyResolution,
-                UnitType.HertzMegaOver1000);
+                UnitType.Hertz);
 
             // Uses the same A-scan start limits as AScanStart, but through the second converter
             // rather than the nanosecond one.
@@ -294,9 +294,9 @@ namespace Minoza.BusinessCore.Capabilities
 
         private void CreateUnitConverters()
         {
-            _nsToSecConverter = new UnitConverter<double>(UnitType.NanoSec, UnitType.Sec);
-            _nsToMicroSecondConverter = new UnitConverter<double>(UnitType.MicroSec, UnitType.Sec);
-            _tenthOfDecibelToDecibelConverter = new UnitConverter<double>(UnitType.Db01, UnitType.Db);
+            _nsToSecConverter = new UnitConverter<double>(UnitType.Nanosecond, UnitType.Second);
+            _nsToMicroSecondConverter = new UnitConverter<double>(UnitType.Microsecond, UnitType.Second);
+            _tenthOfDecibelToDecibelConverter = new UnitConverter<double>(UnitType.TenthOfDecibel, UnitType.Decibel);
         }
     }
 }

@@ -155,11 +155,11 @@ namespace Minoza.BusinessCore.Connector
 
             // The connector's technology is checked first; TFM is only tested for on the group of
             // non-conventional connectors.
-            if (_connectorTechnology == Technology.Conventional)
+            if (_connectorTechnology == Technology.ConventionalUltrasound)
             {
                 _configParams.DataProgramming.Configuration.Pulser.SetConventionalPulserVoltage(groupIndex, _pulserVoltage);
             }
-            else if (firstGroup.GroupTechnology == Technology.TFM)
+            else if (firstGroup.GroupTechnology == Technology.FullMatrixCaptureUltrasound)
             {
                 // TFM has one full-matrix-capture voltage and does not use the group index.
                 _configParams.DataProgramming.Configuration.TotalFocusingMethod.SetPulserVoltageForFullMatrixCapture(_pulserVoltage);

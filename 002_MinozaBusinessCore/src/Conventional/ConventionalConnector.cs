@@ -273,7 +273,7 @@ namespace Minoza.BusinessCore.Conventional
                 throw new NotSupportedException("Cannot configure probe on receiver.");
             }
 
-            if (probe.ProbeConfigurationType == ProbeConfigurationType.DualReceiver)
+            if (probe.ProbeConfigurationType == ProbeConfigurationType.DualElement)
             {
                 throw new NotSupportedException("Cannot configure dual probe on receiver.");
             }
@@ -440,7 +440,7 @@ namespace Minoza.BusinessCore.Conventional
         private bool GetCanConfigureReceiver()
         {
             return _configuredProbePulser.Value != null
-                   && _configuredProbePulser.Value.ProbeConfigurationType != ProbeConfigurationType.DualReceiver;
+                   && _configuredProbePulser.Value.ProbeConfigurationType != ProbeConfigurationType.DualElement;
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace Minoza.BusinessCore.Conventional
         /// <summary>
         /// Stays DualContact unless a probe passed to Initialize carries another type.
         /// </summary>
-        private ProbeConfigurationType _probeConfigurationType = ProbeConfigurationType.DualContact;
+        private ProbeConfigurationType _probeConfigurationType = ProbeConfigurationType.SingleElement;
 
         IConventionalTransducerBuilder IConventionalContactProbeBuilder.TransducerBuilder => TransducerBuilder;
         IConventionalWedgeBuilder IConventionalContactProbeBuilder.WedgeBuilder => WedgeBuilder;
@@ -70,8 +70,8 @@ namespace Minoza.BusinessCore.Conventional
                 Pulser = transducer,
                 Wedge = wedge,
                 Shape = new TransformableSolidDelegated(
-                    solidDelegate: () => wedge.Shape.Solid,
-                    transformDelegate: () => wedge.Shape.Transform),
+                    solidGetter: () => wedge.Shape.Solid,
+                    transformGetter: () => wedge.Shape.Transform),
                 ProbeConfigurationType = _probeConfigurationType
             };
 

@@ -5,7 +5,6 @@ namespace Minoza.BusinessCore.Conventional
     using Minoza.BusinessCore.Capabilities;
     using Minoza.BusinessCore.Mechanical;
 
-    using Probe = Minoza.Model.Conventional.ConventionalProbe;
 
     /// <summary>
     /// Hands out probe builders that share one set of frequency capabilities.

@@ -11,6 +11,7 @@ namespace Minoza.BusinessCore.Conventional
 
     using Minoza.BusinessCore.Mechanical;
     using Minoza.BusinessCore.Specimen;
+    using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
     using Minoza.Model.Specimen;
 
     using static BaseUtil.Net.Math.Comparison;
@@ -274,7 +275,7 @@ namespace Minoza.BusinessCore.Conventional
                 .GetBoundedValueBuilderInstance<double>(message: nameof(InitializeCrossingDepthPercentage))
                 .SetValue(() => _crossingDepthPercentValue, SetCrossingDepthPercentage)
                 .SetMinimumBoundary(0)
-                .SetUnitType(UnitType.Number)
+                .SetUnitType(UnitType.None)
                 .SetReadOnly(Specimen.IsAxial())
                 .BuildResult(nameof(CrossingDepthPercentage));
         }

@@ -330,7 +330,7 @@ namespace Minoza.BusinessCore.Conventional
                 throw new NotSupportedException("Cannot configure probe on receiver.");
             }
 
-            if (probe.ProbeConfigurationType == ProbeConfigurationType.Dual) 
+            if (probe.ProbeConfigurationType == ProbeConfigurationType.DualElement) 
             {
                 throw new NotSupportedException("Cannot configure dual probe on receiver.");
             }
@@ -516,7 +516,7 @@ namespace Minoza.BusinessCore.Conventional
         private bool GetCanConfigureReceiver()
         {
             // A receiver probe is allowed only next to a pulser probe that is not dual.
-            return _configuredProbePulser.Value != null && _configuredProbePulser.Value.ProbeConfigurationType != ProbeConfigurationType.Dual;
+            return _configuredProbePulser.Value != null && _configuredProbePulser.Value.ProbeConfigurationType != ProbeConfigurationType.DualElement;
         }
 
         /// <summary>

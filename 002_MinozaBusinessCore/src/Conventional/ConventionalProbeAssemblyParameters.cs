@@ -7,6 +7,7 @@ using BaseUtil.Net.Value;
 using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Specimen;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.Model.Specimen;
 using ILineSegmentsFactory = Minoza.BusinessCore.Mechanical.ILineSegmentsFactory;
 
@@ -138,12 +139,12 @@ namespace Minoza.BusinessCore.Conventional
         private static double GetThicknessInMillimeter(ISpecimen specimen)
         {
             PartType partType = specimen.PartType.Value;
-            if (partType == PartType.SphericalPipe || partType == PartType.AxialPipe)
+            if (partType == PartType.CurvedPlate || partType == PartType.Pipe)
             {
                 return specimen.Pipe.Thickness.Value;
             }
 
-            if (partType == PartType.AxialBar)
+            if (partType == PartType.Bar)
             {
                 return specimen.Bar.Radius.Value;
             }
@@ -380,7 +381,7 @@ namespace Minoza.BusinessCore.Conventional
             return ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>()
                                    .SetValue(() => _crossingDepthPercentValue, SetCrossingDepthPercentage)
                                    .SetMinimumBoundary(0)
-                                   .SetUnitType(UnitType.Ratio)
+                                   .SetUnitType(UnitType.Percent)
                                    .SetReadOnly(Specimen.IsAxial())
                                    .BuildResult("CrossingDepthPercentage");
         }
@@ -390,7 +391,7 @@ namespace Minoza.BusinessCore.Conventional
             return ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>()
                                    .SetValue(() => _crossingDepthDistanceValue, SetCrossingDepthDistance)
                                    .SetMinimumBoundary(0)
-                                   .SetUnitType(UnitType.Length)
+                                   .SetUnitType(UnitType.Millimeter)
                                    .SetReadOnly(Specimen.IsAxial())
                                    .BuildResult("CrossingDepth");
         }
@@ -489,7 +490,7 @@ namespace Minoza.BusinessCore.Conventional
             if (Specimen.IsAxial())
             {
                 PartType partType = Specimen.PartType.Value;
-                if (partType == PartType.AxialPipe || partType == PartType.SphericalPipe)
+                if (partType == PartType.Pipe || partType == PartType.CurvedPlate)
                 {
                     UpdateCrossingDepthValuesForAxialPipe(refractedAngle);
                 }

@@ -13,7 +13,6 @@ namespace Minoza.BusinessCore.Conventional
     using BaseUtil.Net.Value;
     using BaseUtil.Net.Value.Builder;
 
-    using Probe = Minoza.Model.Conventional.ConventionalProbe;
 
     /// <summary>
     /// Builds dual-element probes (contact or squirter) from a pulser transducer, a wedge and an
@@ -33,12 +32,12 @@ namespace Minoza.BusinessCore.Conventional
         private ConventionalProbeBuilder(FrequencyCapabilities frequencyCapabilities)
         {
             Type = new ChoiceValueBuilder<ProbeConfigurationType>()
-                .SetValue(value: ProbeConfigurationType.DualContact)
+                .SetValue(value: ProbeConfigurationType.SingleElement)
                 .SetAvailableItemsLocal(
                     items: new List<ProbeConfigurationType>()
                     {
-                        ProbeConfigurationType.DualContact,
-                        ProbeConfigurationType.DualSquirter
+                        ProbeConfigurationType.SingleElement,
+                        ProbeConfigurationType.DualElement
                     })
                 .BuildResult($"{nameof(ConventionalProbeBuilder)}.{nameof(Type)}");
 
@@ -71,7 +70,7 @@ namespace Minoza.BusinessCore.Conventional
         {
             PulserTransducerBuilder.Reset();
             WedgeBuilder.Reset();
-            Type.Value = ProbeConfigurationType.DualContact;
+            Type.Value = ProbeConfigurationType.SingleElement;
             IsIntegratedWedge.Value = false;
         }
 
@@ -192,7 +191,7 @@ namespace Minoza.BusinessCore.Conventional
         /// </summary>
         private bool IsCenteredAtZero()
         {
-            return Type.Value == ProbeConfigurationType.DualSquirter &&
+            return Type.Value == ProbeConfigurationType.DualElement &&
                 IsIntegratedWedge.Value &&
                 Comparison.AreApproximatelyEqual(0.0, WedgeBuilder.WedgeAngle.Value) &&
                 Comparison.AreApproximatelyEqual(-1e-06, WedgeBuilder.OffsetBuilder.Primary.Value);

@@ -151,12 +151,12 @@ namespace Minoza.BusinessCore.Conventional
                 throw new ArgumentNullException("capabilities");
             }
 
-            _pulserVoltage = new PulserVoltage(capabilities.AvailablePulserVoltages, capabilities.AdjustToDeviceCapabilities, configParams, setupChangedEventRaiser, connectorServices, Technology.Ut);
+            _pulserVoltage = new PulserVoltage(capabilities.AvailablePulserVoltages, capabilities.AdjustToDeviceCapabilities, configParams, setupChangedEventRaiser, connectorServices, Technology.ConventionalUltrasound);
 
             // The empty phased-array connector map means this factory sees no phased-array
             // connectors for conventional groups.
             _groupBeamParametersFactory = new ContextGroupBeamGenerationParametersFactory(defaultBeamParametersFactory, mechanical, new Dictionary<ConnectorIdentifier, IPhasedArrayConnector>(), specimenValue);
-            _conventionalGroupFactory = new ContextGroupFactory(Technology.Ut, Technology.Ut, configParams, dataArea, specimenValue, deviceCapabilities, setupChangedEventRaiser,
+            _conventionalGroupFactory = new ContextGroupFactory(Technology.ConventionalUltrasound, Technology.ConventionalUltrasound, configParams, dataArea, specimenValue, deviceCapabilities, setupChangedEventRaiser,
                 dataPipelineScopeableFactory, _groupBeamParametersFactory, ressourcePool, beamGenerator, currentState, inspectionTypeAccessor, onVelocityChanged);
             // Connectors are created last because the loop reads _technologyCapabilities, which is
             // assigned above.

@@ -368,7 +368,7 @@ namespace Minoza.BusinessCore.Conventional
             }, delegate
             {
                 return lazyTransform.Value;
-            });
+            }, null);
 
             ConventionalTransducer conventionalTransducer = new ConventionalTransducer()
             {
@@ -393,7 +393,7 @@ namespace Minoza.BusinessCore.Conventional
             }, delegate
             {
                 return lazyTransform.Value;
-            });
+            }, null);
 
             Lazy<IContour> sideContour = new Lazy<IContour>(delegate
             {
@@ -406,7 +406,7 @@ namespace Minoza.BusinessCore.Conventional
             }, delegate
             {
                 return lazyTransform.Value;
-            });
+            }, null);
 
             Lazy<IContour> endContour = new Lazy<IContour>(delegate
             {
@@ -420,7 +420,7 @@ namespace Minoza.BusinessCore.Conventional
             }, delegate
             {
                 return lazyTransform.Value;
-            });
+            }, null);
             return conventionalTransducer;
         }
 
@@ -463,7 +463,7 @@ namespace Minoza.BusinessCore.Conventional
             }, delegate
             {
                 return lazyTransform.Value;
-            });
+            }, null);
 
             ConventionalTransducer conventionalTransducer = new ConventionalTransducer()
             {
@@ -487,7 +487,7 @@ namespace Minoza.BusinessCore.Conventional
             }, delegate
             {
                 return lazyTransform.Value;
-            });
+            }, null);
 
             // A round element has no side or end outline, so these contours are empty rather than
             // null.
@@ -498,7 +498,7 @@ namespace Minoza.BusinessCore.Conventional
             }, delegate
             {
                 return lazyTransform.Value;
-            });
+            }, null);
 
             Lazy<IContour> endContour = new Lazy<IContour>(GeometryUtils.CreateEmptyContour);
             conventionalTransducer.EndContour = new TransformableContourDelegated(delegate
@@ -507,7 +507,7 @@ namespace Minoza.BusinessCore.Conventional
             }, delegate
             {
                 return lazyTransform.Value;
-            });
+            }, null);
             return conventionalTransducer;
         }
 

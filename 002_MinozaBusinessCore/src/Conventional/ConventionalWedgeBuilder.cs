@@ -144,14 +144,14 @@ namespace Minoza.BusinessCore.Conventional
                 .SetCallback(UpdateWedgeAngleIfNeeded)
                 .SetFixedResolution(0.1)
                 .SetReadOnly()
-                .SetUnitType(UnitType.Angle)
+                .SetUnitType(UnitType.Degree)
                 .BuildResult("ConventionalWedgeBuilder.Angle");
             WedgeAngle = builder.Reset()
                 .SetFullBoundary(0.0, MaximumAngle)
                 .SetValue(0.0)
                 .SetFixedResolution(0.1)
                 .SetReadOnly()
-                .SetUnitType(UnitType.Angle)
+                .SetUnitType(UnitType.Degree)
                 .SetCallback(WedgeAngleChanged)
                 .BuildResult("ConventionalWedgeBuilder.WedgeAngle");
             Velocity = builder.Reset()
@@ -160,7 +160,7 @@ namespace Minoza.BusinessCore.Conventional
                 .SetCallback(OnVelocityChanged)
                 .SetFixedResolution(0.1)
                 .SetReadOnly()
-                .SetUnitType(UnitType.Velocity)
+                .SetUnitType(UnitType.MeterPerSecond)
                 .BuildResult("ConventionalWedgeBuilder.Velocity");
             Delay = builder.Reset()
                 .SetFullBoundary(0.0, DefaultMaximumWedgeDelay)
@@ -168,7 +168,7 @@ namespace Minoza.BusinessCore.Conventional
                 .SetCallback(UpdateDimensions)
                 .SetFixedResolution(0.000000001)
                 .SetReadOnly()
-                .SetUnitType(UnitType.Time)
+                .SetUnitType(UnitType.Second)
                 .BuildResult("ConventionalWedgeBuilder.Delay");
             WaveType = new ChoiceValueBuilder<WaveType>(".ctor")
                 .SetValue(Minoza.Model.UltrasoundTechnology.WaveType.Shear)
@@ -182,28 +182,28 @@ namespace Minoza.BusinessCore.Conventional
                 .SetValue(0.0)
                 .SetFixedResolution(SizeResolution)
                 .SetReadOnly()
-                .SetUnitType(UnitType.Distance)
+                .SetUnitType(UnitType.Meter)
                 .BuildResult("ConventionalWedgeBuilder.Length");
             Width = builder.Reset()
                 .SetMinimumBoundary(0.0)
                 .SetValue(0.0)
                 .SetFixedResolution(SizeResolution)
                 .SetReadOnly()
-                .SetUnitType(UnitType.Distance)
+                .SetUnitType(UnitType.Meter)
                 .BuildResult("ConventionalWedgeBuilder.Width");
             Height = builder.Reset()
                 .SetMinimumBoundary(0.0)
                 .SetValue(0.0)
                 .SetFixedResolution(SizeResolution)
                 .SetReadOnly()
-                .SetUnitType(UnitType.Distance)
+                .SetUnitType(UnitType.Meter)
                 .BuildResult("ConventionalWedgeBuilder.Height");
             Inset = builder.Reset()
                 .SetMinimumBoundary(0.0)
                 .SetValue(0.0)
                 .SetFixedResolution(SizeResolution)
                 .SetReadOnly()
-                .SetUnitType(UnitType.Distance)
+                .SetUnitType(UnitType.Meter)
                 .BuildResult("ConventionalWedgeBuilder.Inset");
 
             // Sets the name fields to the unknown, non-custom state, so a new builder counts as an
@@ -521,7 +521,7 @@ namespace Minoza.BusinessCore.Conventional
             {
                 double waveTypeVelocityInStainlessSteel = LongitudinalWaveVelocityInStainlessSteel;
 
-                UnitConverter<double> converter = new UnitConverter<double>(Velocity.Unit, UnitType.Velocity);
+                UnitConverter<double> converter = new UnitConverter<double>(Velocity.Unit, UnitType.MeterPerSecond);
                 Velocity.Maximum = converter.Convert(waveTypeVelocityInStainlessSteel);
                 // The maximum velocity feeds the wedge angle, so the angle is recomputed right
                 // away.

@@ -61,21 +61,21 @@ namespace Minoza.BusinessCore.Conventional
                 .SetCallback((double v1, double v2) => RaiseChanged(true))
                 .SetFixedResolution(DistanceResolution)
                 .SetReadOnly()
-                .SetUnitType(UnitType.Distance)
+                .SetUnitType(UnitType.Meter)
                 .BuildResult("ConventionalWedgeOffsetBuilder.Primary");
             Secondary = builder.Reset()
                 .SetMinimumBoundary(MinimumSecondaryOffset)
                 .SetValue(0.0)
                 .SetFixedResolution(DistanceResolution)
                 .SetReadOnly()
-                .SetUnitType(UnitType.Distance)
+                .SetUnitType(UnitType.Meter)
                 .BuildResult("ConventionalWedgeOffsetBuilder.Secondary");
             Tertiary = builder.Reset()
                 .SetMinimumBoundary(MinimumTertiaryOffset)
                 .SetValue(0.0)
                 .SetFixedResolution(DistanceResolution)
                 .SetReadOnly()
-                .SetUnitType(UnitType.Distance)
+                .SetUnitType(UnitType.Meter)
                 .BuildResult("ConventionalWedgeOffsetBuilder.Tertiary");
         }
 

@@ -1,5 +1,6 @@
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Connector;
+using IProbeAssembly = Minoza.BusinessCore.Connector.IProbeAssembly;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.Model.Probe;
 

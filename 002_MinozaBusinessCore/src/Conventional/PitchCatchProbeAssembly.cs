@@ -177,7 +177,7 @@ namespace Minoza.BusinessCore.Conventional
             return ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>()
                 .SetValue(() => _probeCenterSeparationValue, SetProbeCenterSeparation)
                 .SetFullBoundary(0, 1000000)
-                .SetUnitType(UnitType.DistanceMillimeter)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult("ProbeCenterSeparation");
         }
 
@@ -186,7 +186,7 @@ namespace Minoza.BusinessCore.Conventional
             return ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>()
                 .SetValue(() => _crossingDepthPercentValue, SetCrossingDepthPercentage)
                 .SetMinimumBoundary(0)
-                .SetUnitType(UnitType.RelativeName)
+                .SetUnitType(UnitType.Percent)
                 .SetReadOnly(_specimen.IsAxial())
                 .BuildResult("CrossingDepthPercentage");
         }
@@ -196,7 +196,7 @@ namespace Minoza.BusinessCore.Conventional
             return ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>()
                 .SetValue(() => _crossingDepthDistanceValue, SetCrossingDepthDistance)
                 .SetMinimumBoundary(0)
-                .SetUnitType(UnitType.DistanceMillimeter)
+                .SetUnitType(UnitType.Millimeter)
                 .SetReadOnly(_specimen.IsAxial())
                 .BuildResult("CrossingDepth");
         }
@@ -206,7 +206,7 @@ namespace Minoza.BusinessCore.Conventional
             return ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>()
                 .SetValue(() => _skewValue, SetSkew)
                 .SetFixedResolution(1E-11)
-                .SetUnitType(UnitType.Angle)
+                .SetUnitType(UnitType.Degree)
                 .BuildResult("Skew");
         }
 
@@ -401,7 +401,7 @@ namespace Minoza.BusinessCore.Conventional
             if (_specimen.IsAxial())
             {
                 // On axial parts the separation cannot exceed the outer diameter.
-                _probeCenterSeparation.Maximum = 2.0 * GetPipeRadius(_specimen, UnitType.DistanceMillimeter);
+                _probeCenterSeparation.Maximum = 2.0 * GetPipeRadius(_specimen, UnitType.Millimeter);
             }
             else
             {
@@ -470,14 +470,14 @@ namespace Minoza.BusinessCore.Conventional
         {
             if (specimen.PartType.Value == PartType.Pipe)
             {
-                return GeometryUtils.ValueIn(specimen.Pipe.Thickness, UnitType.DistanceMillimeter);
+                return GeometryUtils.ValueIn(specimen.Pipe.Thickness, UnitType.Millimeter);
             }
             if (specimen.PartType.Value == PartType.Bar)
             {
                 // Bars use their radius as the thickness that percentages refer to.
-                return GeometryUtils.ValueIn(specimen.Bar.Radius, UnitType.DistanceMillimeter);
+                return GeometryUtils.ValueIn(specimen.Bar.Radius, UnitType.Millimeter);
             }
-            return GeometryUtils.ValueIn(specimen.Plate.Thickness, UnitType.DistanceMillimeter);
+            return GeometryUtils.ValueIn(specimen.Plate.Thickness, UnitType.Millimeter);
         }
 
         private static Point ProjectPoint(Point p, Plane screen)
@@ -521,7 +521,7 @@ namespace Minoza.BusinessCore.Conventional
 
             if (_specimen.IsAxial())
             {
-                var radius = GetPipeRadius(_specimen, UnitType.DistanceMillimeter);
+                var radius = GetPipeRadius(_specimen, UnitType.Millimeter);
                 // Sine rule in the triangle formed by the centre, the probe and the crossing
                 // point.
                 var crossingAngle = Math.PI - refractedAngle - Math.Asin(Math.Sin(refractedAngle) * radius / (radius - crossingDepthInMm));
@@ -566,7 +566,7 @@ namespace Minoza.BusinessCore.Conventional
                 }
                 else
                 {
-                    var radius = GetPipeRadius(_specimen, UnitType.DistanceMillimeter);
+                    var radius = GetPipeRadius(_specimen, UnitType.Millimeter);
                     // Half the angle the chord subtends at the centre. Asin is NaN if the
                     // separation exceeds the diameter, which Maximum guards against on axial
                     // parts.
@@ -640,7 +640,7 @@ namespace Minoza.BusinessCore.Conventional
 
         private void UpdateCrossingDepthValuesForAxialPipe(double refractedAngle)
         {
-            var radius = GetPipeRadius(_specimen, UnitType.DistanceMillimeter);
+            var radius = GetPipeRadius(_specimen, UnitType.Millimeter);
             var cordLength = 2.0 * radius;
 
             // The separation is treated as an arc length, so this is half the arc angle in

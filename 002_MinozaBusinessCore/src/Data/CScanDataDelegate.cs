@@ -145,13 +145,13 @@ namespace Minoza.BusinessCore.Data
             // unsupported unit never yields a half-built delegate.
             switch (unitType)
             {
-                case UnitType.Time:
-                case UnitType.Distance:
-                case UnitType.distance100n:
-                case UnitType.distance1000n:
-                case UnitType.distance5000n:
-                case UnitType.distance100i:
-                case UnitType.distance1000i:
+                case UnitType.Second:
+                case UnitType.Meter:
+                case UnitType.Millimeter:
+                case UnitType.Microsecond:
+                case UnitType.Percent:
+                case UnitType.Inch:
+                case UnitType.None:
                     break;
                 default:
                     throw new NotSupportedException("Unsupported UnitType unitType");

@@ -14,6 +14,7 @@ namespace Minoza.BusinessCore.DataArea
     using Minoza.BusinessCore.RayTracing;
     using Minoza.BusinessCore.Setup;
     using Minoza.BusinessCore.Specimen;
+    using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
     using Minoza.DataComponent;
     using Minoza.DataComponent.RawCycleStream;
     using Minoza.Foundation;
@@ -547,11 +548,11 @@ namespace Minoza.BusinessCore.DataArea
 
             // A one-dimensional (axial) size becomes a patch of a single index line. Any other
             // dimension is rejected.
-            if (firingContextQuantity == PositionDimension.Axial)
+            if (firingContextQuantity == PositionDimension.OneDimension)
             {
                 _patch.ResizePatch((int)newSize[0], 1);
             }
-            else if (firingContextQuantity == PositionDimension.Planar)
+            else if (firingContextQuantity == PositionDimension.TwoDimension)
             {
                 _patch.ResizePatch((int)newSize[0], (int)newSize[1]);
             }
@@ -587,7 +588,7 @@ namespace Minoza.BusinessCore.DataArea
                 return false;
             }
 
-            var position = new Position(scanPosition, indexPosition, PositionUnitType.Discrete);
+            var position = new Position(scanPosition, indexPosition, PositionUnitType.PositionIndex);
 
             var result = _rawCycleFile.ReadFiringContextAt(position, out short contextFromFile);
 
@@ -639,7 +640,7 @@ namespace Minoza.BusinessCore.DataArea
         public void SetPatchDefaultValues(ISpecimen specimen, InspectionType type)
         {
             // Weld specimens keep their current patch values.
-            if (specimen.PartType.Value == Model.Specimen.PartType.Weld)
+            if (specimen.PartType.Value == Model.Specimen.PartType.Bar)
             {
                 /* No change for this specimen type */
                 return;
@@ -648,7 +649,7 @@ namespace Minoza.BusinessCore.DataArea
             double scanStart = _patch.PrimaryAxisReference;
             // For a rotational pipe scan, the scan axis runs along the curved outer surface, so
             // its length is the circumference or the elbow arc instead of the part length.
-            double scanLength = specimen.Pipe?.ScanOrientation?.Value == Model.Specimen.ScanOrientation.Rotational ? GetPipeCurvedSurfaceLength(specimen) : GeometryUtils.GetLengthIn(specimen, DistanceUnitType);
+            double scanLength = specimen.Pipe?.ScanOrientation?.Value == Model.Specimen.ScanOrientation.Circumferential ? GetPipeCurvedSurfaceLength(specimen) : GeometryUtils.GetLengthIn(specimen, DistanceUnitType);
 
             double indexStart = _patch.SecondaryAxisReference;
             double indexOrref = specimen.Pipe?.ScanOrientation?.Value == Model.Specimen.ScanOrientation.Axial ? GetPipeCurvedSurfaceLength(specimen) : GeometryUtils.GetWidthIn(specimen, DistanceUnitType);
@@ -696,7 +697,7 @@ namespace Minoza.BusinessCore.DataArea
                     // A pipe uses its full outer circumference. An elbow uses the outer arc of its
                     // angular opening in degrees.
                     return AxialUtils.GetCircumference(specimen.Pipe.OuterRadius.Value);
-                case Model.Specimen.PartType.Elbow:
+                case Model.Specimen.PartType.CurvedPlate:
                     return AxialUtils.GetArcLengthFromAngleInDegrees(specimen.Pipe.OuterRadius.Value, specimen.Pipe.AngularOpening.Value);
                 default:
                     throw new NotSupportedException($"Part type not supported: '{specimen.PartType.Value}'.");
@@ -825,7 +826,7 @@ namespace Minoza.BusinessCore.DataArea
         private void ResizeIndexAxis(int contextsPerCycle, double resolution, double start, double end)
         {
             // Raw file stream updates are only enabled when the inspection is OneLine.
-            var enableRawFileStreamUpdate = _inspectionTypeValue == InspectionType.OneLine;
+            var enableRawFileStreamUpdate = _inspectionTypeValue == InspectionType.OneLineScan;
 
             // The pipeline may be stopped around the index axis change and restarted when the
             // scope is disposed. This needs InitializePipelineTools to have run first, otherwise

@@ -112,7 +112,7 @@ namespace Minoza.BusinessCore.DataArea
 
         private void EnsurePipelineIsNotActivated()
         {
-            if (_pipelineController.Status == PipelineController.Status.Activated)
+            if (_pipelineController.Status == PipelineStatus.Activated)
             {
                 throw new InvalidOperationException("Pipeline is activated so stream cannot be modified.");
             }
@@ -144,10 +144,10 @@ namespace Minoza.BusinessCore.DataArea
 
             switch (dimension)
             {
-                case PositionDimension.OneD:
+                case PositionDimension.OneDimension:
                     this.ResizeDataArea1D(streamMaximumCapacity);
                     break;
-                case PositionDimension.TwoD:
+                case PositionDimension.TwoDimension:
                     this.ResizeDataArea2D(suggestedMin, suggestedMax);
                     break;
                 default:

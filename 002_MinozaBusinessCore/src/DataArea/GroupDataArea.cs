@@ -143,8 +143,8 @@ namespace Minoza.BusinessCore.DataArea
 
             // Each converter is fixed to the offset's unit as read here. It turns that unit into
             // mm, e.g. 0.005 in meters gives 5.
-            _probeScanOffsetConverter = new UnitConverter<double>(UnitType.LengthInMM, _probeScanOffset.Unit);
-            _probeIndexOffsetConverter = new UnitConverter<double>(UnitType.LengthInMM, _probeIndexOffset.Unit);
+            _probeScanOffsetConverter = new UnitConverter<double>(UnitType.Millimeter, _probeScanOffset.Unit);
+            _probeIndexOffsetConverter = new UnitConverter<double>(UnitType.Millimeter, _probeIndexOffset.Unit);
 
             // Must run before the bounded values and axes are built, because their getters read
             // the cached mm offsets.
@@ -167,12 +167,12 @@ namespace Minoza.BusinessCore.DataArea
             var indexStart = GetIndexStart();
             var indexEnd = GetIndexEnd();
 
-            _offsetScanAxis = DiscreteAxis.CreateStartEnd(UnitType.LengthInMM, GetScanStart(), GetScanEnd(), 1);
-            _offsetIndexAxis = DiscreteAxis.CreateStartEnd(UnitType.LengthInMM, indexStart, indexEnd, 1);
+            _offsetScanAxis = DiscreteAxis.CreateStartEnd(UnitType.Millimeter, GetScanStart(), GetScanEnd(), 1);
+            _offsetIndexAxis = DiscreteAxis.CreateStartEnd(UnitType.Millimeter, indexStart, indexEnd, 1);
             // A zero cell resolution is replaced by 1.0 only here, so the cell axis can be built;
             // the axis needs a strictly positive step.
             var resolution = Comparison.AreApproximatelyEqual(0.0, IndexCellResolution.Value) ? 1.0 : IndexCellResolution.Value; // resolution need to be strictly positive.
-            _cellIndexAxis = DiscreteAxis.CreateStartEnd(UnitType.LengthInMM, indexStart, indexEnd, resolution);
+            _cellIndexAxis = DiscreteAxis.CreateStartEnd(UnitType.Millimeter, indexStart, indexEnd, resolution);
 
             // Subscribing comes last, because the handlers resize the axes and must not run before
             // the axes exist.
@@ -250,7 +250,7 @@ namespace Minoza.BusinessCore.DataArea
             return doubleBoundedValueBuilder.Reset()
                 .SetUnlimitedBoundary()
                 .SetValue(valueGetter, true)
-                .SetUnitType(UnitType.LengthInMM)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult(nameof(GroupDataArea) + "." + fieldName);
         }
 

@@ -45,7 +45,7 @@ namespace Minoza.BusinessCore.DataArea
             _dataArea = dataArea;
             _contextGroups = contextGroups;
 
-            _discreteAxis = new DiscreteAxis(UnitType.Mm);
+            _discreteAxis = new DiscreteAxis(UnitType.Millimeter);
             _dataArea.ScanStart.ValueChanged += this.OnScanStartChanged;
             _dataArea.ScanEnd.ValueChanged += this.OnScanEndChanged;
             _dataArea.ScanResolution.ValueChanged += this.OnScanResolutionChanged;

@@ -5,6 +5,7 @@ using Minoza.Model.Specimen;
 using Minoza.BusinessCore.Pipeline;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Specimen;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.BusinessCore.Utils;
 using Minoza.Model;
 using BaseUtil.Net.Data;
@@ -237,7 +238,7 @@ namespace Minoza.BusinessCore.DataArea
         return;
       }
 
-      var oneLinearScan = _inspectionType == InspectionType.LinearScan;
+      var oneLinearScan = _inspectionType == InspectionType.OneLineScan;
 
       _scanAxis.ApplySetup(setup.ScanStart, setup.ScanEnd, setup.ScanResolution, DefaultResolutionValue, false, false);
       _indexAxis.ApplySetup(setup.IndexStart, setup.IndexEnd, setup.IndexResolution, DefaultResolutionValue, oneLinearScan, setup.IsIndexStartReferencedToZero);
@@ -350,7 +351,7 @@ namespace Minoza.BusinessCore.DataArea
     private static string GetDefaultPrimaryAxisName(PartType partType,
       ScanOrientation scanOrientation)
     {
-      if (partType == PartType.Pipe || partType == PartType.Elbow)
+      if (partType == PartType.Pipe || partType == PartType.CurvedPlate)
       {
         if (scanOrientation == ScanOrientation.Circumferential)
         {
@@ -373,7 +374,7 @@ namespace Minoza.BusinessCore.DataArea
         return DefaultAxisNameLength;
       }
 
-      if (partType == PartType.Pipe || partType == PartType.Elbow || partType == PartType.Tank)
+      if (partType == PartType.Pipe || partType == PartType.CurvedPlate || partType == PartType.Bar)
       {
         if (scanOrientation == ScanOrientation.Axial)
         {

@@ -39,7 +39,7 @@ namespace Minoza.BusinessCore.DataArea
 
     public event Action CellResolutionChanged;
 
-    public UnitType Unit { get { return UnitType.Unitless; } }
+    public UnitType Unit { get { return UnitType.None; } }
 
     public bool LinearAtZero { get { return _linearAtZero; } }
 

@@ -79,7 +79,7 @@ namespace Minoza.BusinessCore.DataArea
                 .SetFullBoundary(this.GetStartMinimum(), this.GetStartMaximum())
                 .SetDelegatedResolution(GetIndexStartResolution)
                 .SetReadOnly(IsParameterReadonly(state))
-                .SetUnitType(UnitType.Mm)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult();
         }
 
@@ -143,7 +143,7 @@ namespace Minoza.BusinessCore.DataArea
                 .SetDelegatedBoundary(this.GetEndMinimum, this.GetEndMaximum)
                 .SetFixedResolution(0.1)
                 .SetReadOnly(IsParameterReadonly(state))
-                .SetUnitType(UnitType.Mm)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult();
         }
 
@@ -154,7 +154,7 @@ namespace Minoza.BusinessCore.DataArea
                 .SetDelegatedBoundary(this.GetResolutionMinimum, this.GetResolutionMaximum)
                 .SetFixedResolution(0.01)
                 .SetReadOnly(IsParameterReadonly(state))
-                .SetUnitType(UnitType.Mm)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult();
         }
 

@@ -2,7 +2,7 @@ using BaseUtil.Net.Math;
 using BaseUtil.Net.Value;
 using DelayCalculatorCLI;
 using FoundationCLI.Geometry3D;
-using HFocalLawCalculatorCLI.FocalLawCalculator;
+using static HFocalLawCalculatorCLI.FocalLawCalculator;
 using Minoza.BusinessCore.DelayCalculator.Converters;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.Diagnostics;
@@ -180,9 +180,9 @@ namespace Minoza.BusinessCore.DelayCalculator
             return false;
         }
 
-        private static bool IsProbeSingleMatrix(IPhasedArrayBeamGenerationParameters beamFormation) => beamFormation.Probe.ProbeConfigurationType == ProbeConfigurationType.BeamSteeringSingleArrayVariableSkew;
-        private static bool IsDlcProbe(IPhasedArrayBeamGenerationParameters beamFormation) => beamFormation.Probe.ProbeConfigurationType == ProbeConfigurationType.DLCProbe;
-        private static bool IsDualWithNoDualWedge(IPhasedArrayBeamGenerationParameters beamFormation) => !SetupConverter.HasDualWedge(beamFormation) && (beamFormation.Probe.ProbeConfigurationType == ProbeConfigurationType.DualSingleArray || beamFormation.Probe.ProbeConfigurationType == ProbeConfigurationType.DualSingleArrayVariableSkew);
+        private static bool IsProbeSingleMatrix(IPhasedArrayBeamGenerationParameters beamFormation) => beamFormation.Probe.ProbeConfigurationType == ProbeConfigurationType.SingleMatrixArray;
+        private static bool IsDlcProbe(IPhasedArrayBeamGenerationParameters beamFormation) => beamFormation.Probe.ProbeConfigurationType == ProbeConfigurationType.DualLinearCorrosion;
+        private static bool IsDualWithNoDualWedge(IPhasedArrayBeamGenerationParameters beamFormation) => !SetupConverter.HasDualWedge(beamFormation) && (beamFormation.Probe.ProbeConfigurationType == ProbeConfigurationType.DualLinearArray || beamFormation.Probe.ProbeConfigurationType == ProbeConfigurationType.DualMatrixArray);
         /// <summary>
         /// The cast yields null for a formation that is not sectorial, and the null-conditional
         /// then makes the whole check false instead of throwing.

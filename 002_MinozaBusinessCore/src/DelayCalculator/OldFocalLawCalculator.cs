@@ -5,12 +5,14 @@ using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using FoundationCLI.Geometry3D;
-using HFocalLawCalculatorCLI.FocalLawCalculator;
+using static HFocalLawCalculatorCLI.FocalLawCalculator;
+using LawPosition = HFocalLawCalculatorCLI.FocalLawCalculator.LawPosition;
 using Minoza.BusinessCore.DelayCalculator.Converters;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Specimen;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.Diagnostics;
 using Minoza.Diagnostics.Model;
 using Minoza.Model;
@@ -34,7 +36,7 @@ namespace Minoza.BusinessCore.DelayCalculator
             FocalizationPoints = new List<Point>();
             // Serialization starts disabled. The save methods still check DebugOptions before
             // converting anything.
-            _serializer = new DelayCalculatorSerializer(enableSerialization: false);
+            _serializer = new DelayCalculatorSerializer(isNewCalculator: false);
         }
         #endregion
 
@@ -178,7 +180,7 @@ namespace Minoza.BusinessCore.DelayCalculator
 
             // For Array probes on circumferential parts, the specimen is sent as a plate,
             // overriding the Pipe type set from the part type.
-            if (configurationType == ProbeConfigurationType.Array)
+            if (configurationType == ProbeConfigurationType.DualLinearCorrosion)
             {
                 if (IsCircumferential(specimen))
                 {
@@ -505,7 +507,7 @@ namespace Minoza.BusinessCore.DelayCalculator
         private static bool IsCircumferential(ISpecimen specimen)
         {
             PartType partType = specimen.PartType.Value;
-            if (partType == PartType.Pipe || partType == PartType.ButtWeldPipe)
+            if (partType == PartType.Pipe || partType == PartType.CurvedPlate)
             {
                 // Only pipes and bars carry a scan orientation. Other part types are never
                 // circumferential.
@@ -526,7 +528,7 @@ namespace Minoza.BusinessCore.DelayCalculator
             switch (partType)
             {
                 case PartType.Pipe:
-                case PartType.ButtWeldPipe:
+                case PartType.CurvedPlate:
                     return GetUnitConvertedRadius(specimen.Pipe.OuterRadius);
                 case PartType.Bar:
                     return GetUnitConvertedRadius(specimen.Bar.Radius);
@@ -545,10 +547,10 @@ namespace Minoza.BusinessCore.DelayCalculator
         {
             switch (specimen.PartType.Value)
             {
-                case PartType.WeldedPlate:
+                case PartType.Plate:
                     return SpecimenType.Plate;
                 case PartType.Pipe:
-                case PartType.ButtWeldPipe:
+                case PartType.CurvedPlate:
                 case PartType.Bar:
                     // Bars are sent to the calculator as pipes, using the bar radius.
                     return SpecimenType.Pipe;

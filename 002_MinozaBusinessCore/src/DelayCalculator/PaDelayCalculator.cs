@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using DelayCalculatorCLI;
-using HFocalLawCalculatorCLI.FocalLawCalculator;
+using static HFocalLawCalculatorCLI.FocalLawCalculator;
+using LawInformation = HFocalLawCalculatorCLI.FocalLawCalculator.LawInformation;
 using Minoza.BusinessCore.DelayCalculator.Converters;
 using Minoza.BusinessCore.Diagnostic;
 using Minoza.BusinessCore.FocalLaws;

@@ -177,16 +177,16 @@ namespace Minoza.BusinessCore.DelayCalculator
                     Setup = parameters.TfmSetup,
                     GridInfoForDelays = parameters.GridInfoForDelays,
                     GridInfoForZoneOfInfluence = parameters.GridInfoForAim,
-                    RayInfoInTransmission = parameters.PairRayInfo.GetRayInformation(DelayCalculatorCLI.TransmitReceiveMode.TxRxModeTransmit),
-                    RayInfoInReception = parameters.PairRayInfo.GetRayInformation(DelayCalculatorCLI.TransmitReceiveMode.TxRxModeReceive),
-                    ActiveElementsInTransmission = new System.Collections.Generic.List<DelayCalculatorCLI.ElementPosition>(parameters.PairActiveElements.GetActiveElements(DelayCalculatorCLI.TransmitReceiveMode.TxRxModeTransmit)),
-                    ActiveElementsInReception = new System.Collections.Generic.List<DelayCalculatorCLI.ElementPosition>(parameters.PairActiveElements.GetActiveElements(DelayCalculatorCLI.TransmitReceiveMode.TxRxModeReceive)),
+                    RayInfoInTransmission = parameters.PairRayInfo.GetRayInformation(DelayCalculatorCLI.TransmitReceiveMode.Transmission),
+                    RayInfoInReception = parameters.PairRayInfo.GetRayInformation(DelayCalculatorCLI.TransmitReceiveMode.Reception),
+                    ActiveElementsInTransmission = new System.Collections.Generic.List<DelayCalculatorCLI.ElementPosition>(parameters.PairActiveElements.GetActiveElements(DelayCalculatorCLI.TransmitReceiveMode.Transmission)),
+                    ActiveElementsInReception = new System.Collections.Generic.List<DelayCalculatorCLI.ElementPosition>(parameters.PairActiveElements.GetActiveElements(DelayCalculatorCLI.TransmitReceiveMode.Reception)),
                     ScattererInfo = parameters.Scatterer
                 };
 
                 // Only VSA captures carry VSA parameters. Otherwise the report is cast to the TFM
                 // report type, because Write serializes using the static type T.
-                if (parameters.MatrixCaptureType == MatrixCaptureType.Vsa)
+                if (parameters.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging)
                 {
                     serializedData.VsaSetup = parameters.VsaParameters;
                     Write(filePathName, serializedData);

@@ -2,7 +2,7 @@ using System.Diagnostics;
 using Minoza.BusinessCore.FiniteStateMachine.Pipeline;
 using Minoza.BusinessCore.Pipeline;
 using Minoza.Model;
-using Minoza.RAWCycleDataFile.RawCycleFile.X3FileDiskSpace;
+using static Minoza.RAWCycleDataFile.RawCycleFile.X3FileDiskSpace;
 
 namespace Minoza.BusinessCore.Diagnostic
 {

@@ -37,7 +37,7 @@ namespace Minoza.BusinessCore.Diagnostic
 
             if (_sendMessages)
             {
-                DiagnosticsLibrary.SendMessage(LevelEnum.Detailed, $"{Type}.{nameof(Calculate)}() took {elapsed.TotalMilliseconds} ms");
+                DiagnosticsLibrary.SendMessage(LevelEnum.Debug, $"{Type}.{nameof(Calculate)}() took {elapsed.TotalMilliseconds} ms");
             }
             if (_liveTiming)
             {

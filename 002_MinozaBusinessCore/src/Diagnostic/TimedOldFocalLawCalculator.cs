@@ -39,7 +39,7 @@ namespace Minoza.BusinessCore.Diagnostic
             {
                 // Elapsed is read again in each branch, so the logged and recorded values differ
                 // slightly and both include logging time.
-                DiagnosticsLibrary.SendMessage(LevelEnum.Detailed, $"{Type}.{nameof(Calculate)}() took {_watch.Elapsed.TotalMilliseconds} ms");
+                DiagnosticsLibrary.SendMessage(LevelEnum.Debug, $"{Type}.{nameof(Calculate)}() took {_watch.Elapsed.TotalMilliseconds} ms");
             }
             if (_liveTiming)
             {

@@ -50,7 +50,7 @@ namespace Minoza.BusinessCore.Diagnostic
 
             if (_sendMessages)
             {
-                DiagnosticsLibrary.SendMessage(LevelEnum.Detailed, $"{nameof(CalculateAim)}() took {elapsed.TotalMilliseconds} ms group ID: {groupId}");
+                DiagnosticsLibrary.SendMessage(LevelEnum.Debug, $"{nameof(CalculateAim)}() took {elapsed.TotalMilliseconds} ms group ID: {groupId}");
             }
             if (_liveTiming)
             {
@@ -70,7 +70,7 @@ namespace Minoza.BusinessCore.Diagnostic
 
             if (_sendMessages)
             {
-                DiagnosticsLibrary.SendMessage(LevelEnum.Detailed, $"{nameof(CalculateCoefficientsTfmDelays)}() took {elapsed.TotalMilliseconds} ms group ID: {groupId}");
+                DiagnosticsLibrary.SendMessage(LevelEnum.Debug, $"{nameof(CalculateCoefficientsTfmDelays)}() took {elapsed.TotalMilliseconds} ms group ID: {groupId}");
             }
             if (_liveTiming)
             {
@@ -89,7 +89,7 @@ namespace Minoza.BusinessCore.Diagnostic
 
             if (_sendMessages)
             {
-                DiagnosticsLibrary.SendMessage(LevelEnum.Detailed, $"{nameof(CalculateCoefficientsVsaDelays)}() took {elapsed.TotalMilliseconds} ms group ID:  {groupId}");
+                DiagnosticsLibrary.SendMessage(LevelEnum.Debug, $"{nameof(CalculateCoefficientsVsaDelays)}() took {elapsed.TotalMilliseconds} ms group ID:  {groupId}");
             }
             if (_liveTiming)
             {
@@ -108,7 +108,7 @@ namespace Minoza.BusinessCore.Diagnostic
 
             if (_sendMessages)
             {
-                DiagnosticsLibrary.SendMessage(LevelEnum.Detailed, $"{nameof(CalculateVsaProgrammingDelays)}() took {elapsed.TotalMilliseconds} ms group ID:  {groupId}");
+                DiagnosticsLibrary.SendMessage(LevelEnum.Debug, $"{nameof(CalculateVsaProgrammingDelays)}() took {elapsed.TotalMilliseconds} ms group ID:  {groupId}");
             }
             if (_liveTiming)
             {
@@ -127,7 +127,7 @@ namespace Minoza.BusinessCore.Diagnostic
 
             if (_sendMessages)
             {
-                DiagnosticsLibrary.SendMessage(LevelEnum.Detailed, $"{nameof(CalculateMinMaxDelaysFromCoefficients)}() took {elapsed.TotalMilliseconds} ms group ID:  {groupId}");
+                DiagnosticsLibrary.SendMessage(LevelEnum.Debug, $"{nameof(CalculateMinMaxDelaysFromCoefficients)}() took {elapsed.TotalMilliseconds} ms group ID:  {groupId}");
             }
             if (_liveTiming)
             {

@@ -3,6 +3,7 @@ using Minoza.BusinessCore.Diagnostic;
 using Minoza.Model;
 using System;
 using StateMachine;
+using IStateMachine = StateMachine.IStateMachine;
 
 namespace Minoza.BusinessCore.FiniteStateMachine
 {

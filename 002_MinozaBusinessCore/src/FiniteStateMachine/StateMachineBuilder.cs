@@ -4,6 +4,7 @@ using Minoza.BusinessCore.Diagnostic;
 using Minoza.BusinessCore.DataArea;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.Pipeline;
+using PipelineEventHandler = Minoza.BusinessCore.Pipeline.PipelineEventHandler;
 using Minoza.BusinessCore.Pipeline.Factory;
 using Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis;
 using Minoza.BusinessCore.Setup;
@@ -644,7 +645,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
                 SwapDataProgramming(businessCore, newConfig);
                 if (_sendMessages)
                 {
-                    DiagnosticsLibrary.SendMessage(LevelEnum.Information, $"Update data programming took {_watch.Elapsed.TotalMilliseconds} ms");
+                    DiagnosticsLibrary.SendMessage(LevelEnum.Info, $"Update data programming took {_watch.Elapsed.TotalMilliseconds} ms");
                 }
                 // Raised only when a transfer actually happened, after the swap, so listeners see
                 // the new programming.

@@ -2,6 +2,7 @@ using FoundationCLI.Geometry3D;
 using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using Minoza.BusinessCore.Specimen;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.Model.Specimen;
 using System;
 using System.Collections.Generic;
@@ -42,7 +43,7 @@ namespace Minoza.BusinessCore.FocalLaws
             // Converts the leg time budget to a path length using the refracted angle and
             // velocity.
             double totalLegsLengthInMillimeter = ConversionUtils.Convert(totalLegsLengthInSeconds, UnitType.Microsecond,
-                PathCorrectionType.Python, refractedAngle: beamPositioning.RefractedAngle,
+                PathCorrectionType.Full, refractedAngle: beamPositioning.RefractedAngle,
                 velocityInMeterPerSecond: velocityInMeterPerSecond, toUnit: UnitType.Millimeter);
 
             double beamSkewAngleInRadian = AngleConversion.ConvertDegreesToRadians(beamPositioning.SkewRelativeToMechanical);

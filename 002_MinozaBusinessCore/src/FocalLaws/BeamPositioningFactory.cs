@@ -66,10 +66,10 @@ namespace Minoza.BusinessCore.FocalLaws
 
             switch (settings.Technology)
             {
-                case Technology.Conventional:
+                case Technology.ConventionalUltrasound:
                     return new BeamPositioningConventional(settings.ProbePositioning, beamRefractedAngle, beamSkewAngle,
                         primaryOffset, setupChangedEventRaiser, settings.EditableConventionalUpdater);
-                case Technology.PhasedArray:
+                case Technology.PhasedArrayUltrasound:
                     // Precision and editability are read from the group at creation time, not when
                     // the group was registered.
                     return new BeamPositioningPhasedArray(_deviceCapabilities, settings.ProbePositioning, primaryOffset,

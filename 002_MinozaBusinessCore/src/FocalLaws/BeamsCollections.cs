@@ -18,6 +18,7 @@ using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.RayTracing;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.BusinessCore.Volumetry;
 using Minoza.Model;
 using Minoza.Model.Filter;
@@ -391,7 +392,7 @@ namespace Minoza.BusinessCore.FocalLaws
                         {
                             var beamIndex = beamDelay.Key;
                             var delay = beamDelay.Value;
-                            var convertedValue = UnitUtils.Convert(delay, unitOfDelays, UnitType.NanoSecond10);
+                            var convertedValue = UnitUtils.Convert(delay, unitOfDelays, UnitType.Nanosecond);
                             Contexts[beamIndex].BeamDelay = convertedValue;
                         }
                     }
@@ -696,7 +697,7 @@ namespace Minoza.BusinessCore.FocalLaws
                 if (gate.ID == 1)
                 {
                     InitializeDefaultGateAForTofd(gate, pcsInTenthOfNanoSecond);
-                    gate.InternalSetConfigurationType(GateConfigurationType.Absolute, true);
+                    gate.InternalSetConfigurationType(GateConfigurationType.SoundPath, true);
                 }
                 else
                 {
@@ -754,7 +755,7 @@ namespace Minoza.BusinessCore.FocalLaws
         /// </summary>
         private void RestoreDefaultGateEnable()
         {
-            GateCollection[1].EventType = GateEventType.First;
+            GateCollection[1].EventType = GateEventType.Peak;
             GateCollection[2].IsEnabled.Value = false;
             GateCollection[0].IsEnabled.Value = false;
         }
@@ -1064,7 +1065,7 @@ namespace Minoza.BusinessCore.FocalLaws
             var cScanGate = _configParams.DataProgramming.Configuration.CScanGate;
             var gateStart = cScanGate.GetGateStart(_groupId, contextIndex, gateId);
             var inTime = cScanGate.GetGateWidth(_groupId, contextIndex, gateId);
-            var gateEnd = UnitUtils.Convert(gateStart + inTime, UnitType.NanoSecond10, UnitType.Second);
+            var gateEnd = UnitUtils.Convert(gateStart + inTime, UnitType.Nanosecond, UnitType.Second);
             if (gateId != 0)
             {
                 var synchronizationType = cScanGate.GetGateSynchronization(_groupId, contextIndex, gateId);
@@ -1082,7 +1083,7 @@ namespace Minoza.BusinessCore.FocalLaws
         /// </summary>
         private BeamConfiguration CreateBeamConfiguration(IContext context)
         {
-            var delaysInSecond = UnitUtils.Convert(context.BeamDelay, UnitType.NanoSecond10, UnitType.Second);
+            var delaysInSecond = UnitUtils.Convert(context.BeamDelay, UnitType.Nanosecond, UnitType.Second);
             var beam = BeamFormation?.Beams[(int)context.ID];
             var angles = new BeamAngles
             {
@@ -1104,7 +1105,7 @@ namespace Minoza.BusinessCore.FocalLaws
             var contextQuantity = Contexts.Count;
             var longestEndInSecondInElementTime = double.MinValue;
             var dataprogConfig = _configParams.DataProgramming;
-            var locationConversionFactor = UnitUtils.GetConversionFactor(BaseUtil.Net.Unit.UnitType.NanoSecond10, BaseUtil.Net.Unit.UnitType.Second);
+            var locationConversionFactor = UnitUtils.GetConversionFactor(BaseUtil.Net.Unit.UnitType.Nanosecond, BaseUtil.Net.Unit.UnitType.Second);
             var wedgeDelayValue = dataprogConfig.GetWedgeDelay(_groupId) * locationConversionFactor;
 
             for (uint contextIndex = 0; contextIndex < contextQuantity; contextIndex++)

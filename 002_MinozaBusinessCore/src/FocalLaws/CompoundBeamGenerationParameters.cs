@@ -18,6 +18,7 @@ using Setup;
 using Setup.FocalLaws;
 
 using Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 
 /// <summary>
 /// Phased-array beam parameters that combine an element range (first, last, aperture) with a

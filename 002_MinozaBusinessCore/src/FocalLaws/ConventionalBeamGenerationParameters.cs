@@ -10,6 +10,7 @@ using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.Conventional;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.Model.UltrasoundTechnology;
 
 namespace Minoza.BusinessCore.FocalLaws

@@ -5,6 +5,7 @@ using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Setup.FocalLaws;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.Model;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.MultiElement;

@@ -148,7 +148,7 @@ namespace Minoza.BusinessCore.FocalLaws
               .SetFullBoundary(MinimalBeamRefractedAngle, MaximalBeamRefractedAngle)
               .SetValue(DefaultConventionalBeamRefractedAngle)
               .SetFixedResolution(RefractedAngleResolution)
-              .SetUnitType(UnitType.DegreeAngle)
+              .SetUnitType(UnitType.Degree)
               .BuildResult("RefractedAngle");
 
             var params_ = new ConventionalBeamGenerationParameters(
@@ -181,7 +181,7 @@ namespace Minoza.BusinessCore.FocalLaws
         {
             PhasedArrayProbe probe = _probeBuilder.BuildResult();
             uint overlapCount = 1;
-            if (probe.ProbeConfigurationType == ProbeConfigurationType.AnnularArray &&
+            if (probe.ProbeConfigurationType == ProbeConfigurationType.DualLinearCorrosion &&
               probe.AreElementsNonContiguous)
             {
                 overlapCount = 2;

@@ -139,7 +139,7 @@ namespace Minoza.BusinessCore.FocalLaws
             // Law file times are in microseconds and lengths are in millimetres; both are
             // converted to seconds and metres.
             double delay =
-                UnitUtils.Convert(law.GlobalDelay, UnitType.Time_us, UnitType.Time_s);
+                UnitUtils.Convert(law.GlobalDelay, UnitType.Microsecond, UnitType.Second);
 
             double refractedAngle = GetLawRefractedAngle(law);
 
@@ -148,9 +148,9 @@ namespace Minoza.BusinessCore.FocalLaws
             var lawPosition =
                 new LawPosition(refractedAngle,
                                 skewAngle,
-                                UnitUtils.Convert(law.ScanExit, UnitType.Length_mm, UnitType.Length_m),
-                                UnitUtils.Convert(law.IndexExit, UnitType.Length_mm, UnitType.Length_m),
-                                UnitUtils.Convert(law.FocusingDepth, UnitType.Length_mm, UnitType.Length_m));
+                                UnitUtils.Convert(law.ScanExit, UnitType.Millimeter, UnitType.Meter),
+                                UnitUtils.Convert(law.IndexExit, UnitType.Millimeter, UnitType.Meter),
+                                UnitUtils.Convert(law.FocusingDepth, UnitType.Millimeter, UnitType.Meter));
 
             // The first pulser and receiver are left at zero because they are already folded into
             // each element's number.
@@ -178,8 +178,8 @@ namespace Minoza.BusinessCore.FocalLaws
             // uint arithmetic wraps if either value is 0.
             uint emitterNumber = element.Number - 1 + (firstPulser - 1);
             uint receiverNumber = element.Number - 1 + (firstReceiver - 1);
-            double transmissionDelay = UnitUtils.Convert(element.TransmissionDelay, UnitType.Time_us, UnitType.Time_s);
-            double receptionDelay = UnitUtils.Convert(element.ReceptionDelay, UnitType.Time_us, UnitType.Time_s);
+            double transmissionDelay = UnitUtils.Convert(element.TransmissionDelay, UnitType.Microsecond, UnitType.Second);
+            double receptionDelay = UnitUtils.Convert(element.ReceptionDelay, UnitType.Microsecond, UnitType.Second);
             return new ElementConfiguration(emitterNumber, receiverNumber, transmissionDelay,
                                             receptionDelay, true, true);
         }

@@ -61,7 +61,7 @@ namespace Minoza.BusinessCore.FocalLaws
 
 		public void SetWaveType(ChoiceValue<WaveType> waveTypeChoice)
 		{
-			waveTypeChoice.SetValue(WaveType.Transverse);
+			waveTypeChoice.SetValue(WaveType.Longitudinal);
 		}
 
 		/// <summary>
@@ -71,7 +71,7 @@ namespace Minoza.BusinessCore.FocalLaws
 		private double GetDistanceBetweenTwoLawsInMillimeter()
 		{
 
-			var unitConverter = new UnitConverter<double>(UnitType.Position_SI, UnitType.Position_Milli);
+			var unitConverter = new UnitConverter<double>(UnitType.Meter, UnitType.Millimeter);
 			double distanceBetweenTwoLawsInMillimeter = 0.0;
 
 			if ((_laws == null) && (_calculatorOutput != null))

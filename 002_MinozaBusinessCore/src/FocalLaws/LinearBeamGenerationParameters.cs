@@ -10,6 +10,7 @@ using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.FocalLaws;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.Model;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.MultiElement;
@@ -94,7 +95,7 @@ namespace Minoza.BusinessCore.FocalLaws
             _beamRefractedAngle = new BoundedValueBuilder<double>("LinearBeamGenerationParameters") { NotificationLock = _notificationLock }
               .SetDelegatedBoundary(GetMinimalBeamRefractedAngle, GetMaximalBeamRefractedAngle)
               .SetValue(GetDefaultBeamRefractedAngle(IsAtZero))
-              .SetUnitType(UnitType.DegreeAngle)
+              .SetUnitType(UnitType.Degree)
               .SetReadOnly(AreAnglesReadOnly, b => _isReadOnly = b)
               .SetFixedResolution(RefractedAngleResolution)
               .BuildResult("BeamRefractedAngle");

@@ -9,10 +9,10 @@ using Minoza.BusinessCore.Extensions;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Specimen;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.Model.Probe;
 using Minoza.Model.UltrasoundTechnology.MultiElement;
-using ScanAxisType = Minoza.Model.UltrasoundTechnology.MultiElement.ScanAxisType;
 using State = Minoza.Model.State;
 using Minoza.Model.Specimen;
 
@@ -169,7 +169,7 @@ namespace Minoza.BusinessCore.FocalLaws
         {
             // Defaults for dual linear probes are applied only when the probe really changes, so
             // setting the same probe again keeps what the user configured.
-            if (_probe.ProbeConfigurationType == ProbeConfigurationType.DualLinearInspection && isProbeDifferent)
+            if (_probe.ProbeConfigurationType == ProbeConfigurationType.DualLinearArray && isProbeDifferent)
             {
                 SetDefaultParametersForDualLinearInspection();
             }
@@ -605,7 +605,7 @@ namespace Minoza.BusinessCore.FocalLaws
                                   return ( _focusingDepthType == FocusingType.None) ? DefaultUnfocusedDepthMm : _focusDepthValue;
                               },
                               focusDepth => _focusDepthValue = focusDepth)
-                    .SetUnitType( BaseUtil.Net.Unit.UnitType.DepthRange )
+                    .SetUnitType( BaseUtil.Net.Unit.UnitType.Millimeter )
                     .SetReadOnly(() => ((_state == Model.State.Unacceptable) || (_focusingDepthType == FocusingType.None)))
                     .BuildResult( "FocusDepth" );
         }
@@ -656,7 +656,7 @@ namespace Minoza.BusinessCore.FocalLaws
         {
             // Advanced matrix probes always allow skew; other probes need a single or dual matrix
             // probe on a valid dual wedge.
-            if (_probe.ProbeConfigurationType == ProbeConfigurationType.AdvancedMatrix)
+            if (_probe.ProbeConfigurationType == ProbeConfigurationType.SingleMatrixArray)
             {
                 return false;
             }
@@ -687,14 +687,14 @@ namespace Minoza.BusinessCore.FocalLaws
                 projectionSupported &= !(_probe.ProbeConfigurationType == ProbeConfigurationType.DualLinearCorrosion);
             }
 
-            if (_probe.ProbeConfigurationType == ProbeConfigurationType.SinglePhasedArray && isAxial)
+            if (_probe.ProbeConfigurationType == ProbeConfigurationType.SingleLinearArray && isAxial)
             {
                 var isFillet = _specimen.PartType.Value == PartType.Bar;
                 projectionSupported &= !isFillet;
             }
 
-            projectionSupported &= !(_probe.ProbeConfigurationType == ProbeConfigurationType.SinglePhasedArray && _hasReceiver);
-            projectionSupported &= !(_probe.ProbeConfigurationType == ProbeConfigurationType.AdvancedMatrix);
+            projectionSupported &= !(_probe.ProbeConfigurationType == ProbeConfigurationType.SingleLinearArray && _hasReceiver);
+            projectionSupported &= !(_probe.ProbeConfigurationType == ProbeConfigurationType.SingleMatrixArray);
 
             return projectionSupported;
         }
@@ -703,12 +703,12 @@ namespace Minoza.BusinessCore.FocalLaws
         {
             var isCouplingCheckMode = BeamFormationType == FormationType.CouplingCheck;
             var isPipeOrBar = Specimen.IsAxial();
-            var isInspectionWithSinglePhaseArrayAxial = _hasReceiver && ( _probe.ProbeConfigurationType == ProbeConfigurationType.SinglePhasedArray ) && isPipeOrBar;
+            var isInspectionWithSinglePhaseArrayAxial = _hasReceiver && ( _probe.ProbeConfigurationType == ProbeConfigurationType.SingleLinearArray ) && isPipeOrBar;
 
             // Half path is offered without a receiver, in coupling check mode, or for a single
             // phased array with a receiver on a pipe or bar.
             var supportsHalfPath = !(_probe.ProbeConfigurationType == ProbeConfigurationType.DualLinearCorrosion) &&
-                                   !(_probe.ProbeConfigurationType == ProbeConfigurationType.AdvancedMatrix) &&
+                                   !(_probe.ProbeConfigurationType == ProbeConfigurationType.SingleMatrixArray) &&
                                    (!_hasReceiver || isCouplingCheckMode || isInspectionWithSinglePhaseArrayAxial);
             return supportsHalfPath;
         }
@@ -723,8 +723,8 @@ namespace Minoza.BusinessCore.FocalLaws
             var isFillet = _specimen.PartType.Value == PartType.Bar;
             var isFlatSpecimen = _specimen.PartType.Value == PartType.Flat;
 
-            var isInspPipeInCrossSectionOrientation = isPipe && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.CrossSectional;
-            var isInspBarInCrossSectionOrientation = isFillet && _specimen.Bar.ScanOrientation.Value == ScanOrientation.CrossSectional;
+            var isInspPipeInCrossSectionOrientation = isPipe && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.Circumferential;
+            var isInspBarInCrossSectionOrientation = isFillet && _specimen.Bar.ScanOrientation.Value == ScanOrientation.Circumferential;
 
             
             // A bar in axial orientation supports true depth only when its scan orientation is
@@ -735,7 +735,7 @@ namespace Minoza.BusinessCore.FocalLaws
                                      isInspBarInCrossSectionOrientation);
 
             // When a receiver is present, true depth is allowed only in coupling check mode.
-            var trueDepthSupported = supportsTrueDepth && !(_probe.ProbeConfigurationType == ProbeConfigurationType.AdvancedMatrix) && (!_hasReceiver || isCouplingCheckMode);
+            var trueDepthSupported = supportsTrueDepth && !(_probe.ProbeConfigurationType == ProbeConfigurationType.SingleMatrixArray) && (!_hasReceiver || isCouplingCheckMode);
 
             return trueDepthSupported;
         }

@@ -400,7 +400,7 @@ namespace Minoza.BusinessCore.FocalLaws
                     }.SetDelegatedBoundary(GetMinimalFirstBeamRefractedAngle, () => _firstBeamMaximalValue)
                     .SetValue(() => _firstBeamRefractedAngleValue, SetFirstBeamRefractedAngle)
                     .SetFixedResolution(RefractedAngleResolution)
-                    .SetUnitType(UnitType.Angle)
+                    .SetUnitType(UnitType.Degree)
                     .SetReadOnly(() => _areAnglesReadOnly || _isFirstAngleStateConstrained,
                         b => _isFirstAngleStateConstrained = b).BuildResult("ScanAngles.FirstBeamRefractedAngle");
         }
@@ -443,7 +443,7 @@ namespace Minoza.BusinessCore.FocalLaws
                     }.SetDelegatedBoundary(() => _lastBeamMinimalValue, GetMaximalLastBeamRefractedAngle)
                     .SetValue(() => _lastBeamRefractedAngleValue, SetLastBeamRefractedAngle)
                     .SetFixedResolution(RefractedAngleResolution)
-                    .SetUnitType(UnitType.Angle)
+                    .SetUnitType(UnitType.Degree)
                     .SetReadOnly(() => _areAnglesReadOnly || _isLastAngleStateConstrained,
                         b => _isLastAngleStateConstrained = b).BuildResult("ScanAngles.LastBeamRefractedAngle");
         }
@@ -485,7 +485,7 @@ namespace Minoza.BusinessCore.FocalLaws
                     }.SetFullBoundary(MinimalRefractedAngleStep, MaximalRefractedAngleStep)
                     .SetValue(() => _beamRefractedAngleStepValue, _setBeamRefractedAngleStep)
                     .SetFixedResolution(RefractedAngleStepResolution)
-                    .SetUnitType(UnitType.Angle)
+                    .SetUnitType(UnitType.Degree)
                     .SetReadOnly(() => _areAnglesReadOnly || _isAngleStepStateConstrained,
                         b => _isAngleStepStateConstrained = b).BuildResult("ScanAngles.BeamRefractedAngleStep");
         }

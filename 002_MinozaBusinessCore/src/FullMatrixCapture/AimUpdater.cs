@@ -2,6 +2,7 @@ using BaseUtil.Net.Unit;
 using BaseUtil.Net.Math;
 using Minoza.BusinessCore.DeveloperSettings;
 using Minoza.BusinessCore.FullMatrixCapture.Tfm;
+using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator;
 using Minoza.BusinessCore.Specimen;
 using Minoza.Model;
 

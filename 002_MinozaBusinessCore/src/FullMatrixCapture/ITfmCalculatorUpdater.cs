@@ -3,6 +3,7 @@ using DelayCalculatorCLI;
 using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.Model.Inspection;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;

@@ -1,5 +1,6 @@
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Data;
+using FoundationCLI.Geometry3D;
 using Minoza.Model.Specimen;
 using System;
 

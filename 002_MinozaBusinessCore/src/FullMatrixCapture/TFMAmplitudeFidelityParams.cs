@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.Model.UltrasoundTechnology;
 
 namespace Minoza.BusinessCore.FullMatrixCapture
@@ -41,16 +42,16 @@ namespace Minoza.BusinessCore.FullMatrixCapture
         private static double GetAcousticWaveVelocity(IReadOnlyDictionary<WaveType, IVelocity> velocities,
             IEnumerable<WaveType> waveTypesInReception, IEnumerable<WaveType> waveTypesInTransmission)
         {
-            if (waveTypesInReception.Any(t => t == WaveType.L_Wave) ||
-                waveTypesInTransmission.Any(t => t == WaveType.L_Wave))
+            if (waveTypesInReception.Any(t => t == WaveType.Longitudinal) ||
+                waveTypesInTransmission.Any(t => t == WaveType.Longitudinal))
             {
-                if (velocities.ContainsKey(WaveType.L_Wave))
+                if (velocities.ContainsKey(WaveType.Longitudinal))
                 {
-                    return velocities[WaveType.L_Wave].TotalVelocity.Value;
+                    return velocities[WaveType.Longitudinal].TotalVelocity.Value;
                 }
             }
 
-            return velocities[WaveType.S_Wave].TotalVelocity.Value;
+            return velocities[WaveType.Shear].TotalVelocity.Value;
         }
     }
 }

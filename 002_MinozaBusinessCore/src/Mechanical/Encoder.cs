@@ -3,6 +3,7 @@ using System.Linq;
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Math;
+using Comparison = BaseUtil.Net.Math.Comparison;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Builder;
@@ -88,7 +89,7 @@ namespace Minoza.BusinessCore.Mechanical
             Identifier = EncoderIdentifier.Create(identifier, $"Encoder {identifier}");
             _configureDataLayerEncodersAction = configureDataLayerEncodersAction;
 
-            _encoderTypeValue = Model.Inspection.Encoder.EncoderType.Encoder;
+            _encoderTypeValue = Model.Inspection.Encoder.EncoderType.Quad;
             _encoderType = new ChoiceValueBuilder<Model.Inspection.Encoder.EncoderType>
             {
                 NotificationLock = notificationLock
@@ -110,7 +111,7 @@ namespace Minoza.BusinessCore.Mechanical
                 {
                     return _resolutionValue;
                 }, SetResolution)
-                .SetUnitType(UnitType.RoundTripTime)
+                .SetUnitType(UnitType.StepPerMillimeter)
                 .BuildResult(nameof(Resolution));
 
             _toleranceValue = 1;
@@ -124,10 +125,10 @@ namespace Minoza.BusinessCore.Mechanical
                 {
                     return _toleranceValue;
                 }, SetTolerance)
-                .SetUnitType(UnitType.Delay)
+                .SetUnitType(UnitType.Meter)
                 .BuildResult(nameof(Tolerance));
 
-            _polarityValue = Model.Inspection.Encoder.Polarity.Positive;
+            _polarityValue = Model.Inspection.Encoder.Polarity.Normal;
             _polarity = new ChoiceValueBuilder<Polarity>
             {
                 NotificationLock = notificationLock
@@ -136,7 +137,7 @@ namespace Minoza.BusinessCore.Mechanical
                 .BuildResult(nameof(Polarity));
 
             _directionModeAvailableValues = new LocalObservableList<DirectionMode>(Enum.GetValues(typeof(DirectionMode)).Cast<DirectionMode>(), null);
-            _directionModeValue = Model.Inspection.Encoder.DirectionMode.Unidirectional;
+            _directionModeValue = Model.Inspection.Encoder.DirectionMode.UnidirectionalContinuous;
             // Direction mode is read-only for clickers, because the clicker list offers only one
             // mode.
             _directionMode = new ChoiceValueBuilder<DirectionMode>
@@ -228,10 +229,10 @@ namespace Minoza.BusinessCore.Mechanical
             // If both are negative, the signs still match, so the result is Positive.
             if (Math.Sign(rawEncoderPosition) == Math.Sign(expectedMillimeter))
             {
-                return Model.Inspection.Encoder.Polarity.Positive;
+                return Model.Inspection.Encoder.Polarity.Normal;
             }
 
-            return Model.Inspection.Encoder.Polarity.Negative;
+            return Model.Inspection.Encoder.Polarity.Inverse;
         }
 
         public EncoderSetup ExtractSetup()
@@ -291,7 +292,7 @@ namespace Minoza.BusinessCore.Mechanical
             {
                 // A clicker always uses Positive polarity and the fixed default resolution of 12,
                 // whatever _defaultResolution is.
-                _polarity.SetValue(Model.Inspection.Encoder.Polarity.Positive);
+                _polarity.SetValue(Model.Inspection.Encoder.Polarity.Normal);
                 _resolution.SetValue(DefaultResolution);
             }
             else
@@ -314,19 +315,19 @@ namespace Minoza.BusinessCore.Mechanical
         {
             switch (_encoderTypeValue)
             {
-                case Model.Inspection.Encoder.EncoderType.Ultrasound:
+                case Model.Inspection.Encoder.EncoderType.ClockDirection:
                     _directionModeAvailableValues.Swap(
                         new[]
                         {
-                            Model.Inspection.Encoder.DirectionMode.UltrasoundEcho, Model.Inspection.Encoder.DirectionMode.UltrasoundPulseEcho
+                            Model.Inspection.Encoder.DirectionMode.UnidirectionalFixedPolarity, Model.Inspection.Encoder.DirectionMode.Bidirectional
                         }
                     );
                     break;
-                case Model.Inspection.Encoder.EncoderType.Encoder:
+                case Model.Inspection.Encoder.EncoderType.Quad:
                     _directionModeAvailableValues.Swap(
                         new[]
                         {
-                            Model.Inspection.Encoder.DirectionMode.Unidirectional, Model.Inspection.Encoder.DirectionMode.UltrasoundPulseEcho
+                            Model.Inspection.Encoder.DirectionMode.UnidirectionalContinuous, Model.Inspection.Encoder.DirectionMode.Bidirectional
                         }
                     );
                     break;
@@ -334,7 +335,7 @@ namespace Minoza.BusinessCore.Mechanical
                     _directionModeAvailableValues.Swap(
                         new[]
                         {
-                            Model.Inspection.Encoder.DirectionMode.UltrasoundEcho
+                            Model.Inspection.Encoder.DirectionMode.UnidirectionalFixedPolarity
                         }
                     );
                     break;

@@ -18,7 +18,7 @@ namespace Minoza.BusinessCore.Mechanical
         {
             // An error result has resolution 0 and Forward polarity, so callers must check Type
             // before using either.
-            return new EncoderCalibrationResult(errorType, 0, Polarity.Forward, minimumResolution, maximumResolution);
+            return new EncoderCalibrationResult(errorType, 0, Polarity.Normal, minimumResolution, maximumResolution);
         }
 
         public static EncoderCalibrationResult CreateSuccess(double resolution, Polarity polarity, double minimumResolution, double maximumResolution)

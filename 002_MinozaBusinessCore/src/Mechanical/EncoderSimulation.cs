@@ -19,7 +19,7 @@ namespace Minoza.BusinessCore.Mechanical
         /// <summary>
         /// Last known manual tick position
         /// </summary>
-        private static readonly EditablePosition LastKnownManualTickPosition = new(PositionUnitType.Encoder);
+        private static readonly EditablePosition LastKnownManualTickPosition = new(PositionUnitType.PatchIndex);
 
         /// <summary>
         /// Identifier of the first encoder.
@@ -39,7 +39,7 @@ namespace Minoza.BusinessCore.Mechanical
         static EncoderSimulation()
         {
             // Iterative is the starting mode until SetEncoderSimulationType is called.
-            LastKnownEncoderSimulationType = EncoderSimulatorConfiguration.EncoderSimulationType.Iterative;
+            LastKnownEncoderSimulationType = EncoderSimulatorConfiguration.EncoderSimulationType.LoopAround;
         }
 
         /// <summary>
@@ -203,7 +203,7 @@ namespace Minoza.BusinessCore.Mechanical
             var tickPosition = RoundUp((positionMm - startPosition) * encoder.Resolution.Value);
 
             // Inverted polarity negates the ticks after rounding, so 60 becomes -60.
-            if (encoder.Polarity.Value == Model.Inspection.Encoder.Polarity.Inverted)
+            if (encoder.Polarity.Value == Model.Inspection.Encoder.Polarity.Inverse)
             {
                 tickPosition *= -1;
             }
@@ -230,10 +230,10 @@ namespace Minoza.BusinessCore.Mechanical
                 case Model.Inspection.Encoder.EncoderSimulationType.Random:
                     return EncoderSimulatorConfiguration.EncoderSimulationType.Random;
                 case Model.Inspection.Encoder.EncoderSimulationType.Manual:
-                    return EncoderSimulatorConfiguration.EncoderSimulationType.Manual;
+                    return EncoderSimulatorConfiguration.EncoderSimulationType.ManualControl;
                 default:
                     // Any value other than Random or Manual maps to Iterative.
-                    return EncoderSimulatorConfiguration.EncoderSimulationType.Iterative;
+                    return EncoderSimulatorConfiguration.EncoderSimulationType.LoopAround;
             }
         }
     }

@@ -104,8 +104,8 @@ namespace Minoza.BusinessCore.Mechanical
 
             this._encoders = new ObservableDictionary<EncoderIdentifier, IEncoder>();
 
-            this._inspectionTypeValue = Model.Inspection.InspectionType.Notched;
-            this._availableInspectionTypes = new LocalObservableList<InspectionType> { Model.Inspection.InspectionType.Notched };
+            this._inspectionTypeValue = Model.Inspection.InspectionType.OneLineScan;
+            this._availableInspectionTypes = new LocalObservableList<InspectionType> { Model.Inspection.InspectionType.OneLineScan };
             this._inspectionType = new ChoiceValueBuilder<InspectionType>
                                        {
                                            NotificationLock = this._notificationLock
@@ -592,7 +592,7 @@ namespace Minoza.BusinessCore.Mechanical
         public EncoderAxis GetAxisFromEncoderIdentifier(EncoderIdentifier identifier)
         {
             // In Notched mode every encoder maps to the scan axis, even one that is not selected.
-            if (this.InspectionType.Value == Model.Inspection.InspectionType.Notched)
+            if (this.InspectionType.Value == Model.Inspection.InspectionType.OneLineScan)
             {
                 return EncoderAxis.Scan;
             }
@@ -1068,7 +1068,7 @@ namespace Minoza.BusinessCore.Mechanical
         /// </summary>
         private bool IsPresetInvalid(bool resetOnCount)
         {
-            return !resetOnCount || this.InspectionType.Value == Model.Inspection.InspectionType.Notched;
+            return !resetOnCount || this.InspectionType.Value == Model.Inspection.InspectionType.OneLineScan;
         }
 
         private double GetClickerPosition(bool resetOnCount, EncoderIdentifier identifier)
@@ -1334,12 +1334,12 @@ namespace Minoza.BusinessCore.Mechanical
             switch (count)
             {
                 case 0:
-                    this._inspectionType.Value = Model.Inspection.InspectionType.Notched;
+                    this._inspectionType.Value = Model.Inspection.InspectionType.OneLineScan;
                     this.AxisToEncoderMapping[EncoderAxis.Scan].Value = EncoderIdentifier.TimeEncoderIdentifier;
                     break;
 
                 case 1:
-                    this._inspectionType.Value = Model.Inspection.InspectionType.Notched;
+                    this._inspectionType.Value = Model.Inspection.InspectionType.OneLineScan;
                     this.AxisToEncoderMapping[EncoderAxis.Scan].Value = dataLayerEncoders.First(e => e.Enabled)
                                                                                           .Identifier;
                     break;
@@ -1408,12 +1408,12 @@ namespace Minoza.BusinessCore.Mechanical
         private void AdjustEncoderTypeForInspectionType()
         {
             // Notch mode does not currently support absolute encoders for the primary encoder and if we are inside a Notch mode we should switch to non-absolute mode.
-            if (this._inspectionTypeValue == Model.Inspection.InspectionType.Notched)
+            if (this._inspectionTypeValue == Model.Inspection.InspectionType.OneLineScan)
             {
                 // Absolute encoders are switched to quadrature in Notched mode.
-                if (this.ScanEncoder?.EncoderType?.Value == Model.Inspection.Encoder.EncoderType.ABSOLUTE)
+                if (this.ScanEncoder?.EncoderType?.Value == Model.Inspection.Encoder.EncoderType.Absolute)
                 {
-                    this.ScanEncoder.SetEncoderType(Model.Inspection.Encoder.EncoderType.QUADRATURE);
+                    this.ScanEncoder.SetEncoderType(Model.Inspection.Encoder.EncoderType.Quad);
                 }
             }
         }
@@ -1440,7 +1440,7 @@ namespace Minoza.BusinessCore.Mechanical
         {
             switch (this._inspectionTypeValue)
             {
-                case Model.Inspection.InspectionType.Notched:
+                case Model.Inspection.InspectionType.OneLineScan:
                     // Swap replaces the whole mapping, so in Notched the index axis drops out
                     // while its pool entry keeps its value for a later switch back.
                     this._axisToEncoderMapping.Swap(
@@ -1476,7 +1476,7 @@ namespace Minoza.BusinessCore.Mechanical
 
         private void UpdateIndexAxisAvailableEncoders()
         {
-            if (this._inspectionTypeValue == Model.Inspection.InspectionType.Notched)
+            if (this._inspectionTypeValue == Model.Inspection.InspectionType.OneLineScan)
             {
                 this._inspectionEncoderAvailableValues[EncoderAxis.Index].Swap(
                     this._encoders.Keys.OrderBy(i => i.ToUint()));
@@ -1497,11 +1497,11 @@ namespace Minoza.BusinessCore.Mechanical
             switch (distanceUnitType)
             {
                 case UnitType.Inch:
-                    return UnitType.Length;
+                    return UnitType.StepPerInch;
                 case UnitType.Millimeter:
-                    return UnitType.LengthMillimeter;
-                case UnitType.Centimeter:
-                    return UnitType.LengthCentimeter;
+                    return UnitType.StepPerMillimeter;
+                case UnitType.Meter:
+                    return UnitType.StepPerMeter;
                 default:
                     throw new NotSupportedException();
             }
@@ -1511,12 +1511,12 @@ namespace Minoza.BusinessCore.Mechanical
         {
             switch (stepByDistanceUnitType)
             {
-                case UnitType.Length:
+                case UnitType.StepPerInch:
                     return UnitType.Inch;
-                case UnitType.LengthMillimeter:
+                case UnitType.StepPerMillimeter:
                     return UnitType.Millimeter;
-                case UnitType.LengthCentimeter:
-                    return UnitType.Centimeter;
+                case UnitType.StepPerMeter:
+                    return UnitType.Meter;
                 default:
                     throw new NotSupportedException();
             }

@@ -205,7 +205,7 @@ namespace Minoza.BusinessCore.Mechanical
             {
                 // On an axial specimen the separation cannot exceed the diameter in mm, so radius
                 // 50 gives 100. Otherwise it uses the same 1000000 mm as the full boundary.
-                _probeCenterSeparation.Maximum = 2 * GetPipeRadius(Specimen, UnitType.MilliMeter);
+                _probeCenterSeparation.Maximum = 2 * GetPipeRadius(Specimen, UnitType.Millimeter);
             }
             else
             {
@@ -218,7 +218,7 @@ namespace Minoza.BusinessCore.Mechanical
             return ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>()
                 .SetValue(() => _probeCenterSeparationValue, SetProbeCenterSeparation)
                 .SetFullBoundary(0, 1000000) // mm
-                .SetUnitType(UnitType.MilliMeter)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult("ProbeCenterSeparation");
         }
 

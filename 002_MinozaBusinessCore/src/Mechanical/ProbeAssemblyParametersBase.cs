@@ -4,6 +4,7 @@ using BaseUtil.Net.Unit;
 using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Specimen;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.BusinessCore.Utils;
 using Minoza.Model.Specimen;
 using Minoza.Model.UltrasoundTechnology;
@@ -231,7 +232,7 @@ namespace Minoza.BusinessCore.Mechanical
             // probes.
             builder.SetValue(() => _probeCenterSeparationValue, SetProbeCenterSeparation);
             builder.SetFullBoundary(0d, DefaultMaximumPcs);
-            builder.SetUnitType(UnitType.Length_Small1);
+            builder.SetUnitType(UnitType.Millimeter);
             return builder.BuildResult("ProbeCenterSeparation");
         }
 
@@ -242,7 +243,7 @@ namespace Minoza.BusinessCore.Mechanical
             // Skew and index offset use a fixed resolution of 1e-11 so that small metre values are
             // not rounded away.
             builder.SetFixedResolution(1e-11);
-            builder.SetUnitType(UnitType.Angle);
+            builder.SetUnitType(UnitType.Degree);
             return builder.BuildResult("Skew");
         }
 
@@ -348,8 +349,8 @@ namespace Minoza.BusinessCore.Mechanical
         {
             switch (specimen.PartType.Value)
             {
-                case PartType.SquaredPipe:
-                case PartType.RoundedPipe:
+                case PartType.Pipe:
+                case PartType.CurvedPlate:
                     return specimen.Pipe.OuterRadius.Value;
 
                 case PartType.Bar:

@@ -226,7 +226,7 @@ namespace Minoza.BusinessCore.Mechanical
 
         private void InitializeScanOffsetConverter()
         {
-            _scanOffsetConverter = new UnitConverter<double>(UnitType.USDisplacement, UnitType.Displacement);
+            _scanOffsetConverter = new UnitConverter<double>(UnitType.Meter, UnitType.Meter);
         }
 
       private BoundedValue<double> CreateScanOffsetValueNoScope(BoundedValueBuilder<double> builder)
@@ -262,7 +262,7 @@ namespace Minoza.BusinessCore.Mechanical
                     throw new NotSupportedException();
                 })
               .SetValue(() => _scanOffsetValue, setter)
-              .SetUnitType(UnitType.USDisplacement)
+              .SetUnitType(UnitType.Meter)
               .SetReadOnly(false)
               .BuildResult("ProbePositioning.ScanOffset");
         }
@@ -278,7 +278,7 @@ namespace Minoza.BusinessCore.Mechanical
                     throw new NotSupportedException();
                 })
               .SetValue(() => _indexOffsetValue, setter)
-              .SetUnitType(UnitType.USDisplacement)
+              .SetUnitType(UnitType.Meter)
               .SetReadOnly(false)
               .BuildResult("ProbePositioning.IndexOffset");
         }
@@ -302,7 +302,7 @@ namespace Minoza.BusinessCore.Mechanical
               .SetFullBoundary(0, 359.99)
               .SetValue(() => _skewValue, setter)
               .SetFixedResolution(0.01)
-              .SetUnitType(UnitType.Revolution)
+              .SetUnitType(UnitType.Degree)
               .BuildResult("ProbePositioning.Skew");
         }
         #endregion

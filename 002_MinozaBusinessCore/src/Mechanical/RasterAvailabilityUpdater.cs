@@ -101,7 +101,7 @@ namespace Minoza.BusinessCore.Mechanical
         {
             // Only the first phased-array group is checked, so a TOFD technique on any later group
             // is not seen here.
-            var phasedArrayContextGroup = _contextGroupList.GetByGroupTechnology(Technology.Phased_Array).FirstOrDefault() as IPhasedArrayConventionalContextGroup;
+            var phasedArrayContextGroup = _contextGroupList.GetByGroupTechnology(Technology.PhasedArrayUltrasound).FirstOrDefault() as IPhasedArrayConventionalContextGroup;
 
             if (phasedArrayContextGroup is null)
             {

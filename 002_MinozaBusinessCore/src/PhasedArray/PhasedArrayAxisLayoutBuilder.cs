@@ -131,7 +131,7 @@ namespace Minoza.BusinessCore.PhasedArray
 
 		public event Action ElementQuantityChanged;
 
-		internal static readonly double MaximumLegacyElementPitch = UnitUtils.Convert(65.0, UnitType.MillimeterPitch, UnitType.Meter);
+		internal static readonly double MaximumLegacyElementPitch = UnitUtils.Convert(65.0, UnitType.Millimeter, UnitType.Meter);
 
 		public PhasedArrayAxisLayoutBuilder(PhasedArrayAxisLayoutType axisType, ProbeConfigurationType probeConfigurationType, int maximumElementQuantityFromCapabilities)
 		{

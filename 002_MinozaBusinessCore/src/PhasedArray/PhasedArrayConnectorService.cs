@@ -89,7 +89,7 @@ namespace Minoza.BusinessCore.PhasedArray
         {
             // A group must both use phased-array technology and sit on the probe assembly whose
             // offset changed.
-            return group.GroupTechnology == Technology.PhasedArray && group.ProbeAssemblyIdentifier == probeAssemblyIdentifier;
+            return group.GroupTechnology == Technology.PhasedArrayUltrasound && group.ProbeAssemblyIdentifier == probeAssemblyIdentifier;
         }
 
         private readonly IConfigurablePhasedArrayTechnology _phasedArrayTechnology;

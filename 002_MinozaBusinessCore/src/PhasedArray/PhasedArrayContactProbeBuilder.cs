@@ -31,7 +31,7 @@ namespace Minoza.BusinessCore.PhasedArray
             }
 
             // Create builders
-            this.TransducerBuilder = new PhasedArrayTransducerBuilder(ProbeConfigurationType.Contact, connectorCapabilities);
+            this.TransducerBuilder = new PhasedArrayTransducerBuilder(ProbeConfigurationType.SingleLinearArray, connectorCapabilities);
             this.WedgeBuilder = PhasedArrayWedgeBuilder.Create();
 
             // Readonly settings
@@ -77,7 +77,7 @@ namespace Minoza.BusinessCore.PhasedArray
 
         public void Reset()
         {
-            this.TransducerBuilder.Reset(ProbeConfigurationType.Contact);
+            this.TransducerBuilder.Reset(ProbeConfigurationType.SingleLinearArray);
             // Resetting the transducer may not raise the casing or reference point events for
             // every value, so the wedge is resynchronized explicitly.
             this.SynchronizeWedge();

@@ -77,7 +77,7 @@ namespace Minoza.BusinessCore.PhasedArray
                 .SetFullBoundary(0.0, 89.0)
                 .SetValue(this.GetRoofAngle, this.SetRoofAngle)
                 .SetFixedResolution(AngleResolution)
-                .SetUnitType(UnitType.Angle)
+                .SetUnitType(UnitType.Degree)
                 .BuildResult("PhasedArrayDualWedgeBuilder.RoofAngle");
 
             BoundedValueBuilder<double> squintBuilder = new BoundedValueBuilder<double>();
@@ -87,7 +87,7 @@ namespace Minoza.BusinessCore.PhasedArray
                 .SetFullBoundary(-10.0, 89.0)
                 .SetValue(this.GetSquintAngle, this.SetSquintAngle)
                 .SetFixedResolution(AngleResolution)
-                .SetUnitType(UnitType.Angle)
+                .SetUnitType(UnitType.Degree)
                 .BuildResult("PhasedArrayDualWedgeBuilder.SquintAngle");
 
             BoundedValueBuilder<double> transducerSeparationDistanceBuilder = new BoundedValueBuilder<double>();
@@ -95,11 +95,11 @@ namespace Minoza.BusinessCore.PhasedArray
                 .SetFullBoundary(MinimumSeparation, MaximumSeparation)
                 .SetValue(this.GetTransducerSeparation, this.SetTransducerSeparation)
                 .SetFixedResolution(1e-06)
-                .SetUnitType(UnitType.Distance)
+                .SetUnitType(UnitType.Meter)
                 .BuildResult("PhasedArrayDualWedgeBuilder.TransducerSeparation");
 
             // By default we connect in back wall
-            this._configurationType = ProbeConfigurationType.BackWall;
+            this._configurationType = ProbeConfigurationType.DualLinearArray;
             // Inherited flag set on construction so limits are validated from the start.
             _validateLimits = true;
         }
@@ -199,8 +199,8 @@ namespace Minoza.BusinessCore.PhasedArray
             PartDiameter.SetValue(DefaultDiameterInMeter);
             TransducerSeparation.SetValue(0.0);
 
-            this._configurationType = ProbeConfigurationType.BackWall;
-            this.WedgePartType = WedgePartType.DataModelDefault;
+            this._configurationType = ProbeConfigurationType.DualLinearArray;
+            this.WedgePartType = WedgePartType.Flat;
 
             UpdateOffsetWedgeLimits();
         }

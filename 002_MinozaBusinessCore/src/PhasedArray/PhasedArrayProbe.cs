@@ -143,7 +143,7 @@ namespace Minoza.BusinessCore.PhasedArray
         {
             get
             {
-                return this.ProbeConfigurationType == ProbeConfigurationType.Dual &&
+                return this.ProbeConfigurationType == ProbeConfigurationType.DualLinearCorrosion &&
                     this.AreElementsNonContiguous;
             }
         }
@@ -153,7 +153,7 @@ namespace Minoza.BusinessCore.PhasedArray
         {
             get
             {
-                return this.ProbeConfigurationType == ProbeConfigurationType.Dual;
+                return this.ProbeConfigurationType == ProbeConfigurationType.DualLinearCorrosion;
             }
         }
 
@@ -166,8 +166,8 @@ namespace Minoza.BusinessCore.PhasedArray
         {
             get
             {
-                return (this.ProbeConfigurationType == ProbeConfigurationType.Pulser ||
-                    this.ProbeConfigurationType == ProbeConfigurationType.Pitchcatch) &&
+                return (this.ProbeConfigurationType == ProbeConfigurationType.SingleLinearArray ||
+                    this.ProbeConfigurationType == ProbeConfigurationType.DualMatrixArray) &&
                     this.AreElementsAlongSecondaryAxis;
             }
         }
@@ -181,8 +181,8 @@ namespace Minoza.BusinessCore.PhasedArray
         {
             get
             {
-                return (this.ProbeConfigurationType == ProbeConfigurationType.Pulser ||
-                    this.ProbeConfigurationType == ProbeConfigurationType.Pitchcatch) &&
+                return (this.ProbeConfigurationType == ProbeConfigurationType.SingleLinearArray ||
+                    this.ProbeConfigurationType == ProbeConfigurationType.DualMatrixArray) &&
                     this.GetElementsQuantityInSecondaryAxis() > 1;
             }
         }

@@ -317,7 +317,7 @@ namespace Minoza.BusinessCore.PhasedArray
 
             // Pulser-receiver probes have their pulser offset forced to the minimum;
             // UpdateElementOffsetReadonlyness then locks it read-only.
-            if (probe.ProbeConfigurationType == ProbeConfigurationType.PulserReceiver)
+            if (probe.ProbeConfigurationType == ProbeConfigurationType.DualLinearCorrosion)
             {
                 _pulserElementOffset.SetValue(_pulserElementOffset.Minimum);
             }
@@ -359,7 +359,7 @@ namespace Minoza.BusinessCore.PhasedArray
             if (_configuredProbePulser.Value == null)
                 return;
             
-            if (_configuredProbePulser.Value.ProbeConfigurationType == ProbeConfigurationType.PulserReceiver)
+            if (_configuredProbePulser.Value.ProbeConfigurationType == ProbeConfigurationType.DualLinearCorrosion)
             {
                 _pulserElementOffset.IsReadOnly = true;
             }
@@ -554,8 +554,8 @@ namespace Minoza.BusinessCore.PhasedArray
             // elements, lowest receiver element 32 and last used element 16 give a maximum offset
             // of 16; other probe types would give 48.
             int delta =
-                configurationType == ProbeConfigurationType.DualAsymmetrical ||
-                configurationType == ProbeConfigurationType.Dual
+                configurationType == ProbeConfigurationType.DualMatrixArray ||
+                configurationType == ProbeConfigurationType.DualLinearArray
                     ? _connectorCapabilities.ElementQuantity -
                       (ConfiguredProbePulser.Value!.Receiver.Elements.Min(e => e.Number) + lastUsedElement)
                     : _connectorCapabilities.ElementQuantity - lastUsedElement;

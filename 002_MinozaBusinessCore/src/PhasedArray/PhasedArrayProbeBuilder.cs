@@ -125,9 +125,9 @@ namespace Minoza.BusinessCore.PhasedArray
         {
             // Configurations with a dual or UT component start as Dual probes. All others start as
             // Custom.
-            if (_probeConfigurationType == ProbeConfigurationType.PhasedDual
-                || _probeConfigurationType == ProbeConfigurationType.PhasedWithUTSupport
-                || _probeConfigurationType == ProbeConfigurationType.PhasedWithUTDual)
+            if (_probeConfigurationType == ProbeConfigurationType.DualLinearArray
+                || _probeConfigurationType == ProbeConfigurationType.DualLinearCorrosion
+                || _probeConfigurationType == ProbeConfigurationType.DualMatrixArray)
             {
                 return ProbeType.Dual;
             }
@@ -145,7 +145,7 @@ namespace Minoza.BusinessCore.PhasedArray
         public static PhasedArrayProbeBuilder CreateDefault(
             PhasedArrayConnectorCapabilities connectorCapabilities)
         {
-            return new PhasedArrayProbeBuilder(ProbeConfigurationType.Phased, connectorCapabilities);
+            return new PhasedArrayProbeBuilder(ProbeConfigurationType.SingleLinearArray, connectorCapabilities);
         }
 
         /// <summary>

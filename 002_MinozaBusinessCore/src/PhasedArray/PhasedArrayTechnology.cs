@@ -87,7 +87,7 @@ namespace Minoza.BusinessCore.PhasedArray
                 configParams,
                 setupChangedEventRaiser,
                 connectorServices,
-                Technology.Phased_Array);
+                Technology.PhasedArrayUltrasound);
             var phasedArrayConnectors = configParams.DataProgramming.GetAvailablePhasedArrayConnectors();
             // Connectors are checked before the factories are built so a configuration without
             // phased-array connectors fails early; later methods index the first typed connector
@@ -104,14 +104,14 @@ namespace Minoza.BusinessCore.PhasedArray
 
             // Two factories differ only in the first technology argument: this one builds
             // conventional (UT) groups that run on phased-array hardware.
-            _conventionalGroupFactory = new ContextGroupFactory(Technology.UT, Technology.Phased_Array,
+            _conventionalGroupFactory = new ContextGroupFactory(Technology.ConventionalUltrasound, Technology.PhasedArrayUltrasound,
                 configParams,
                 dataArea, specimenValue, deviceCapabilities, setupChangedEventRaiser,
                 dataPipelineScopeableFactory, _groupBeamParametersFactory,
                 ressourcePool, BeamGenerator, state, inspectionTypeAccessor,
                 onVelocityChanged);
 
-            _phasedArrayGroupFactory = new ContextGroupFactory(Technology.Phased_Array, Technology.Phased_Array, configParams,
+            _phasedArrayGroupFactory = new ContextGroupFactory(Technology.PhasedArrayUltrasound, Technology.PhasedArrayUltrasound, configParams,
                 dataArea, specimenValue, deviceCapabilities, setupChangedEventRaiser,
                 dataPipelineScopeableFactory, _groupBeamParametersFactory,
                 ressourcePool, BeamGenerator, state, inspectionTypeAccessor,
@@ -167,7 +167,7 @@ namespace Minoza.BusinessCore.PhasedArray
             ISscanFactorsChangedNotifier sscanFactorsChangedNotifier,
             ICalibrationService calibrationService,
             Func<bool> setupHasMoreThanOneGroup,
-            TransceiverMode transceiverMode = TransceiverMode.Pulse_Echo)
+            TransceiverMode transceiverMode = TransceiverMode.PulseEcho)
         {
             IConventionalProbeAssembly probeAssembly;
             if (!TryGetProbeAssembly(probeAssemblyIdentifier, out probeAssembly))
@@ -265,7 +265,7 @@ namespace Minoza.BusinessCore.PhasedArray
             IConventionalProbeAssembly probeAssembly;
             if (TryGetProbeAssembly(group.ProbeAssemblyIdentifier, out probeAssembly))
             {
-                ((ConventionalProbeAssembly)probeAssembly).SetGroupDoingPulseEcho(group.GroupIdentifier, group.TransceiverMode.Value == TransceiverMode.Pulse_Echo);
+                ((ConventionalProbeAssembly)probeAssembly).SetGroupDoingPulseEcho(group.GroupIdentifier, group.TransceiverMode.Value == TransceiverMode.PulseEcho);
 
                 // GroupRemoved unsubscribes this handler; each added group must be removed once to
                 // avoid a duplicate or leaked subscription.
@@ -531,7 +531,7 @@ namespace Minoza.BusinessCore.PhasedArray
             IConventionalProbeAssembly probeAssembly;
             if (TryGetProbeAssembly(contextGroup.ProbeAssemblyIdentifier, out probeAssembly))
             {
-                ((ConventionalProbeAssembly)probeAssembly).SetGroupDoingPulseEcho(contextGroup.GroupIdentifier, contextGroup.TransceiverMode.Value == TransceiverMode.Pulse_Echo);
+                ((ConventionalProbeAssembly)probeAssembly).SetGroupDoingPulseEcho(contextGroup.GroupIdentifier, contextGroup.TransceiverMode.Value == TransceiverMode.PulseEcho);
             }
         }
     }

@@ -409,7 +409,7 @@ namespace Minoza.BusinessCore.PhasedArray
 		}
 
 		public void Reset(
-			ProbeConfigurationType probeConfigurationType = ProbeConfigurationType.Mono)
+			ProbeConfigurationType probeConfigurationType = ProbeConfigurationType.SingleLinearArray)
 		{
 			_modelValue = "Unknown";
 			_serieValue = "Default";
@@ -584,25 +584,25 @@ namespace Minoza.BusinessCore.PhasedArray
 				() => new RectangularPrism(centroid, axisX, axisY, axisZ, casingX, casingY, casingZ));
 			transducer.Shape = new TransformableSolidDelegated(
 				() => shape.Value,
-				() => transform.Value);
+				() => transform.Value, null);
 
 			var topContour = new Lazy<IContour>(
 				() => GeometryUtils.CreateRectangularContour(centroid, axisZ, axisY, casingX, casingY));
 			transducer.TopContour = new TransformableContourDelegated(
 				() => topContour.Value,
-				() => transform.Value);
+				() => transform.Value, null);
 
 			var sideContour = new Lazy<IContour>(
 				() => GeometryUtils.CreateRectangularContour(centroid, axisX, axisZ, casingX, casingZ));
 			transducer.SideContour = new TransformableContourDelegated(
 				() => sideContour.Value,
-				() => transform.Value);
+				() => transform.Value, null);
 
 			var endContour = new Lazy<IContour>(
 				() => GeometryUtils.CreateRectangularContour(centroid, axisY, axisZ, casingY, casingZ));
 			transducer.EndContour = new TransformableContourDelegated(
 				() => endContour.Value,
-				() => transform.Value);
+				() => transform.Value, null);
 		}
 
 		private void CreateElementGeometry(List<PhasedArrayElement> elements, Lazy<IObservableValue<TransformationMatrix>> transform)
@@ -619,8 +619,8 @@ namespace Minoza.BusinessCore.PhasedArray
 
 			// Only matrix and annular probes use the secondary element length as element height.
 			// Linear probes use the elevation instead.
-			bool twoDimensionalElements = this._probeConfigurationType == ProbeConfigurationType.Matrix
-				|| this._probeConfigurationType == ProbeConfigurationType.Annular;
+			bool twoDimensionalElements = this._probeConfigurationType == ProbeConfigurationType.DualMatrixArray
+				|| this._probeConfigurationType == ProbeConfigurationType.SingleMatrixArray;
 			double elementWidth = UnitUtils.Convert(_primaryAxisBuilder.ElementLength.Value, _primaryAxisBuilder.ElementLength.Unit, UnitType.Meter);
 			double elementHeight = twoDimensionalElements
 				? UnitUtils.Convert(
@@ -647,7 +647,7 @@ namespace Minoza.BusinessCore.PhasedArray
 					() => new RectangularPrism(centroid, axisX, axisY, axisZ, elementWidth, elementHeight, ElementThickness));
 				element.Shape = new TransformableSolidDelegated(
 					() => solid.Value,
-					() => transform.Value);
+					() => transform.Value, null);
 			}
 		}
 

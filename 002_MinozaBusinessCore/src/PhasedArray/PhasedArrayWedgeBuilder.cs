@@ -209,16 +209,16 @@ namespace Minoza.BusinessCore.PhasedArray {
             string modelName = wedgeInfo.GetModelName();
             Model.Value = modelName;
             Serie.Value = GetSerieFromModel(modelName);
-            Angle.Value = UnitUtils.Convert(wedgeInfo.GetAngle(), UnitType.Angle, Angle.Unit);
-            Velocity.Value = UnitUtils.Convert(wedgeInfo.GetVelocity(), UnitType.Velocity, Velocity.Unit);
+            Angle.Value = UnitUtils.Convert(wedgeInfo.GetAngle(), UnitType.Degree, Angle.Unit);
+            Velocity.Value = UnitUtils.Convert(wedgeInfo.GetVelocity(), UnitType.MeterPerSecond, Velocity.Unit);
 
-            double primaryOffset = UnitUtils.Convert(wedgeInfo.GetPrimaryOffset(), UnitType.Length, OffsetBuilder.Primary.Unit);
+            double primaryOffset = UnitUtils.Convert(wedgeInfo.GetPrimaryOffset(), UnitType.Meter, OffsetBuilder.Primary.Unit);
             Length.Value = -primaryOffset;
 
-            double secondaryOffset = UnitUtils.Convert(wedgeInfo.GetSecondaryOffset(), UnitType.Length, OffsetBuilder.Secondary.Unit);
+            double secondaryOffset = UnitUtils.Convert(wedgeInfo.GetSecondaryOffset(), UnitType.Meter, OffsetBuilder.Secondary.Unit);
             Width.Value = secondaryOffset * 2;
 
-            double tertiaryOffset = UnitUtils.Convert(wedgeInfo.GetHeight(), UnitType.Length, OffsetBuilder.Tertiary.Unit);
+            double tertiaryOffset = UnitUtils.Convert(wedgeInfo.GetHeight(), UnitType.Meter, OffsetBuilder.Tertiary.Unit);
             Height.Value = tertiaryOffset;
             // Limits are recomputed between setting the dimensions and setting the offsets, so the
             // offsets below fit the new wedge.

@@ -46,15 +46,15 @@ namespace Minoza.BusinessCore.PhasedArray
                     // default. It uses Length for a wheel and Width for a roof; for example, a
                     // Width of 0.3 on a roof gives a diameter of 0.3, and a Width of 0.05 gives
                     // 0.2.
-                    if (WedgePartType == WedgePartType.Conventional && (value == WedgePartType.Roof || value == WedgePartType.RexoliteWheel))
+                    if (WedgePartType == WedgePartType.Flat && (value == WedgePartType.CircumferentialOutsideDiameter || value == WedgePartType.AxialOutsideDiameter))
                     {
-                        PartDiameter.Value = Math.Max(DefaultDiameterInMeter, value == WedgePartType.RexoliteWheel ? Length.Value : Width.Value);
+                        PartDiameter.Value = Math.Max(DefaultDiameterInMeter, value == WedgePartType.AxialOutsideDiameter ? Length.Value : Width.Value);
                     }
-                    else if(PartDiameter.Value < Length.Value && value == WedgePartType.RexoliteWheel)
+                    else if(PartDiameter.Value < Length.Value && value == WedgePartType.AxialOutsideDiameter)
                     {
                         PartDiameter.Value = Length.Value;
                     }
-                    else if(PartDiameter.Value < Width.Value && value == WedgePartType.Roof)
+                    else if(PartDiameter.Value < Width.Value && value == WedgePartType.CircumferentialOutsideDiameter)
                     {
                         PartDiameter.Value = Width.Value;
                     }
@@ -123,7 +123,7 @@ namespace Minoza.BusinessCore.PhasedArray
                 .SetFullBoundary(0, MaximumAngle)
                 .SetValue(() => _angleValue, SetAngle)
                 .SetFixedResolution(AngleResolution)
-                .SetUnitType(UnitType.MeterAngle)
+                .SetUnitType(UnitType.Degree)
                 .BuildResult("PhasedArrayWedgeBuilderBase.Angle");
 
             Height = builder.Reset()
@@ -178,7 +178,7 @@ namespace Minoza.BusinessCore.PhasedArray
             // Assigned before WedgePartType and OffsetBuilder exist, so while this runs the
             // diameter minimum is the Conventional one and RaiseChanged has no subscribers.
             PartDiameter.SetValue(DefaultDiameterInMeter);
-            WedgePartType = WedgePartType.Conventional;
+            WedgePartType = WedgePartType.Flat;
             OffsetBuilder = new PhasedArrayWedgeOffsetBuilder();
             // Any change in the offset builder is reported as a shape change of this wedge.
             OffsetBuilder.Changed += OnOffsetBuilderChanged;
@@ -291,11 +291,11 @@ namespace Minoza.BusinessCore.PhasedArray
         /// </summary>
         private double GetDiameterMinimum()
         {
-            if (WedgePartType == WedgePartType.Roof)
+            if (WedgePartType == WedgePartType.CircumferentialOutsideDiameter)
             {
                 return Math.Max(Width.Value, MinimumDiameter);
             }
-            else if (WedgePartType == WedgePartType.RexoliteWheel)
+            else if (WedgePartType == WedgePartType.AxialOutsideDiameter)
             {
                 return Math.Max(Length.Value, MinimumDiameter);
             }
@@ -313,7 +313,7 @@ namespace Minoza.BusinessCore.PhasedArray
         /// </summary>
         protected double GetLengthMaximum()
         {
-            if (WedgePartType == WedgePartType.RexoliteWheel)
+            if (WedgePartType == WedgePartType.AxialOutsideDiameter)
             {
                 return _partDiameter;
             }
@@ -323,7 +323,7 @@ namespace Minoza.BusinessCore.PhasedArray
 
         protected double GetWidthMaximum()
         {
-            if (WedgePartType == WedgePartType.Roof)
+            if (WedgePartType == WedgePartType.CircumferentialOutsideDiameter)
             {
                 return _partDiameter;
             }

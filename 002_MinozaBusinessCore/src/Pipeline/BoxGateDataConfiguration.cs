@@ -87,7 +87,7 @@ namespace Minoza.BusinessCore.Pipeline
                 return;
             var toAdd = new DataSelection(true);
             // Unlike AddZoneAmplitude, this entry carries gate-zone position correction.
-            toAdd.SetCScanPositionConfiguration(UltrasoundPositionCorrectionType.GateZone); 
+            toAdd.SetCScanPositionConfiguration(UltrasoundPositionCorrectionType.VolumeDepth); 
             
             _configurations.Add(dataId, toAdd);
         }

@@ -21,7 +21,7 @@ using Minoza.Diagnostics;
 using Minoza.Diagnostics.Model;
 using Minoza.Model.Data;
 using Minoza.Model.Inspection;
-using Minoza.RAWCycleDataFile.RawCycleFile.X3FileDiskSpace;
+using static Minoza.RAWCycleDataFile.RawCycleFile.X3FileDiskSpace;
 using IActivatable = Minoza.BusinessCore.Utils.IActivatable;
 using InspectionRestartMode = Minoza.Model.Inspection.RestartMode;
 
@@ -326,13 +326,13 @@ namespace Minoza.BusinessCore.Pipeline
 
             // Defaults to ClearAll; only these three modes can be selected.
             _restartModeChoice = new ChoiceValueBuilder<RestartMode>()
-                .SetValue(InspectionRestartMode.ClearAll)
+                .SetValue(InspectionRestartMode.All)
                 .SetReadOnly(()=>!_isRestartable)
                 .SetAvailableItemsLocal(new List<RestartMode>
                     {
-                        InspectionRestartMode.ClearAll, 
-                        InspectionRestartMode.ClearAllAndEncodersOnly,
-                        InspectionRestartMode.KeepAll
+                        InspectionRestartMode.All, 
+                        InspectionRestartMode.Data,
+                        InspectionRestartMode.Encoder
                     })
                 .BuildResult("DataPipeline.RestartMode");
 
@@ -453,15 +453,15 @@ namespace Minoza.BusinessCore.Pipeline
             using (GetScopePauseUnpause())
             {
                 // ClearAll and ClearAllAndEncodersOnly clear acquired data.
-                if (_restartModeChoice.Value == InspectionRestartMode.ClearAll ||
-                    _restartModeChoice.Value == InspectionRestartMode.ClearAllAndEncodersOnly)
+                if (_restartModeChoice.Value == InspectionRestartMode.All ||
+                    _restartModeChoice.Value == InspectionRestartMode.Data)
                 {
                     InternalClearData();
                 }
                 // ClearAll and KeepAll clear encoder data, so ClearAllAndEncodersOnly leaves the
                 // encoder data untouched despite its name; each branch is tested separately.
-                if (_restartModeChoice.Value == InspectionRestartMode.ClearAll ||
-                    _restartModeChoice.Value == InspectionRestartMode.KeepAll)
+                if (_restartModeChoice.Value == InspectionRestartMode.All ||
+                    _restartModeChoice.Value == InspectionRestartMode.Encoder)
                 {
                     EncoderClearable?.ClearData();
                 }

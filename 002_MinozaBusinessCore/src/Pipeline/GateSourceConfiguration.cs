@@ -18,7 +18,7 @@ namespace Minoza.BusinessCore.Pipeline
         /// </summary>
         public void Reset()
         {
-            GateDataType = DataType.None;
+            GateDataType = DataType.Amplitude;
             GateEventType = default;
             SourceGateId = default;
             SourceGateEventType = default;

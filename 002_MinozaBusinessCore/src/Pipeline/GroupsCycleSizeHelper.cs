@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using Minoza.BusinessCore.DataArea;
 using Minoza.DataLayerToolbox.RawCycleData;
+using RawCycleStream = Minoza.DataComponent.RawCycleStream;
 
 namespace Minoza.BusinessCore.Pipeline
 {
@@ -132,7 +133,7 @@ namespace Minoza.BusinessCore.Pipeline
         {
             // Two-axis plane inspections use a 2D patch of scan by index, and every other type
             // uses a 1D scan-only patch.
-            if (InspectionType == Model.Inspection.InspectionType.PlaneTwoAxisInspection)
+            if (InspectionType == Model.Inspection.InspectionType.Raster)
             {
                 return new RawCycleStream.Size(_dataArea.ScanAxis.Count, _dataArea.IndexAxis.Count);
             }

@@ -3,6 +3,7 @@ namespace Minoza.BusinessCore.Pipeline
     using Minoza.DataComponent;
     using Minoza.Model.UltrasoundTechnology;
     using Minoza.Model.UltrasoundTechnology.Gate;
+    using GateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
     using System.Collections.Generic;
 
     /// <summary>

@@ -4,6 +4,7 @@ namespace Minoza.BusinessCore.Pipeline
     using Minoza.BusinessCore.Data.Process;
     using Minoza.BusinessCore.Pipeline.Factory;
     using Minoza.BusinessCore.Utils;
+    using IActivatable = Minoza.BusinessCore.Utils.IActivatable;
     using Minoza.DataComponent;
 
     /// <summary>

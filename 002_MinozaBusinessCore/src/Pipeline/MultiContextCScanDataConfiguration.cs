@@ -214,9 +214,9 @@ namespace Minoza.BusinessCore.Pipeline
                 return new CscanGateDefinition((int)gateConfiguration.GateId);
             }
 
-            GateEventType gateFrontWaterSideIndication = gateConfiguration.GateEventType.Value == Minoza.Model.UltrasoundTechnology.Gate.GateEventType.Front ?
-                                                             GateEventType.Front :
-                                                             GateEventType.Back;
+            GateEventType gateFrontWaterSideIndication = gateConfiguration.GateEventType.Value == Minoza.Model.UltrasoundTechnology.Gate.GateEventType.Crossing ?
+                                                             GateEventType.Crossing :
+                                                             GateEventType.Peak;
 
             // Here a span is recognised by a set source gate id, not by the shared flag.
             bool oldPipelineIsCScanSpan = gateConfiguration.SourceGateId != null;
@@ -231,9 +231,9 @@ namespace Minoza.BusinessCore.Pipeline
             CscanGateDefinition gateSource;
             if (oldPipelineIsCScanSpan)
             {
-                GateEventType sourceGateFrontWaterSideIndication = gateConfiguration.SourceGateEventType.Value == Minoza.Model.UltrasoundTechnology.Gate.GateEventType.Front ?
-                                                                       GateEventType.Front :
-                                                                       GateEventType.Back;
+                GateEventType sourceGateFrontWaterSideIndication = gateConfiguration.SourceGateEventType.Value == Minoza.Model.UltrasoundTechnology.Gate.GateEventType.Crossing ?
+                                                                       GateEventType.Crossing :
+                                                                       GateEventType.Peak;
                 gateSource = new CscanGateDefinition(
                     (int)gateConfiguration.GateId,
                     gateFrontWaterSideIndication,

@@ -44,7 +44,7 @@ namespace Minoza.BusinessCore.Pipeline
             /// </summary>
             public static MultiContextCScanEnvelopeConfiguration CreateForHalfPathDistance(IReadOnlyList<uint> sourceContextGroups, IReadOnlyList<uint> contextIds, ushort gateId, bool synchroOnGateI, GateEventType? gateEventType)
             {
-                return new MultiContextCScanEnvelopeConfiguration(sourceContextGroups, contextIds, gateId, synchroOnGateI, DataType.Time, gateEventType, UltrasoundPositionCorrectionType.Water);
+                return new MultiContextCScanEnvelopeConfiguration(sourceContextGroups, contextIds, gateId, synchroOnGateI, DataType.Position, gateEventType, UltrasoundPositionCorrectionType.HalfPathDistance);
             }
 
             /// <summary>
@@ -52,7 +52,7 @@ namespace Minoza.BusinessCore.Pipeline
             /// </summary>
             public static MultiContextCScanEnvelopeConfiguration CreateForTrueDepthDistance(IReadOnlyList<uint> sourceContextGroups, IReadOnlyList<uint> contextIds, ushort gateId, bool synchroOnGateI, GateEventType? gateEventType)
             {
-                return new MultiContextCScanEnvelopeConfiguration(sourceContextGroups, contextIds, gateId, synchroOnGateI, DataType.Time, gateEventType, UltrasoundPositionCorrectionType.Wedge);
+                return new MultiContextCScanEnvelopeConfiguration(sourceContextGroups, contextIds, gateId, synchroOnGateI, DataType.Position, gateEventType, UltrasoundPositionCorrectionType.AngleCorrectedDepth);
             }
         }
 

@@ -484,7 +484,7 @@ namespace Minoza.BusinessCore.Pipeline
 			{
 				// Faulted pipelines are skipped; the others are still stopped and each is waited
 				// for even after a failure.
-				if (pipeline.Status != PipelineStatus.Faulted)
+				if (pipeline.Status != PipelineStatus.Error)
 				{
 					SafeAction(() => { tasks.Push(new Tuple<Task, string>(pipeline.Deactivate(), pipeline.PipelineName)); });
 				}
@@ -515,7 +515,7 @@ namespace Minoza.BusinessCore.Pipeline
 		private void DeactivateMainPipeline()
 		{
 			// A faulted main pipeline is not asked to stop.
-			if (_acquisitionPipeline.Status == PipelineStatus.Faulted)
+			if (_acquisitionPipeline.Status == PipelineStatus.Error)
 			{
 				return;
 			}
@@ -579,17 +579,17 @@ namespace Minoza.BusinessCore.Pipeline
 				return first;
 			}
 
-			if ((first != PipelineErrorCode.OK) && (second == PipelineErrorCode.OK))
+			if ((first != PipelineErrorCode.NoError) && (second == PipelineErrorCode.NoError))
 			{
 				return first;
 			}
 
-			if ((first == PipelineErrorCode.OK) && (second != PipelineErrorCode.OK))
+			if ((first == PipelineErrorCode.NoError) && (second != PipelineErrorCode.NoError))
 			{
 				return second;
 			}
 
-			return PipelineErrorCode.Invalid;
+			return PipelineErrorCode.GenericError;
 		}
 
 		//---------------------------------------------------------------------------
@@ -602,17 +602,17 @@ namespace Minoza.BusinessCore.Pipeline
 				return first;
 			}
 
-			if ((first == PipelineStatus.Faulted) || (second == PipelineStatus.Faulted))
+			if ((first == PipelineStatus.Error) || (second == PipelineStatus.Error))
 			{
-				return PipelineStatus.Faulted;
+				return PipelineStatus.Error;
 			}
 
-			if ((first == PipelineStatus.Starting) || (second == PipelineStatus.Starting))
+			if ((first == PipelineStatus.Deactivated) || (second == PipelineStatus.Deactivated))
 			{
-				return PipelineStatus.Starting;
+				return PipelineStatus.Deactivated;
 			}
 
-			return PipelineStatus.Live;
+			return PipelineStatus.Activated;
 		}
 
 		//---------------------------------------------------------------------------

@@ -6,6 +6,8 @@ namespace Minoza.BusinessCore.PlatformAccess
     using BaseUtil.Net.Value.Builder;
     using Minoza.BusinessCore.Diagnostic;
     using Minoza.BusinessCore.PlatformAccess.Interface;
+    using IBattery = Minoza.BusinessCore.PlatformAccess.Interface.IBattery;
+    using BatteryIdentifier = Minoza.BusinessCore.PlatformAccess.Interface.BatteryIdentifier;
     using Minoza.Model.PlatformAccess;
     using System;
 
@@ -154,21 +156,21 @@ namespace Minoza.BusinessCore.PlatformAccess
                     .SetValue(0)
                     .SetFullBoundary(0, 100)
                     .SetReadOnly(true)
-                    .SetUnitType(UnitType.Percentage)
+                    .SetUnitType(UnitType.Percent)
                     .BuildResult(nameof(ChargeLevel));
 
             _remainingChargeTime = boundedValueBuilder.Reset()
                     .SetValue(0)
                     .SetMinimumBoundary(0)
                     .SetReadOnly(true)
-                    .SetUnitType(UnitType.DurationHoursMinutesSeconds)
+                    .SetUnitType(UnitType.Second)
                     .BuildResult(nameof(RemainingChargeTime));
 
             _remainingTime = boundedValueBuilder.Reset()
                     .SetValue(0)
                     .SetMinimumBoundary(0)
                     .SetReadOnly(true)
-                    .SetUnitType(UnitType.DurationHoursMinutesSeconds)
+                    .SetUnitType(UnitType.Second)
                     .BuildResult(nameof(RemainingTime));
 
             // All event levels start at Normal so that observers see a defined level before the

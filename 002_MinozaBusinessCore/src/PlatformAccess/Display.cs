@@ -44,7 +44,7 @@ namespace Minoza.BusinessCore.PlatformAccess
                     .SetValue(_hsgDisplay.GetPermanentBrightness, SetBrightness)
                     .SetBoundaryStrategy(new FullBoundary<double>(MinimumBrightnessPercentage, MaximumBrightnessPercentage))
                     .SetReadOnly(false)
-                    .SetUnitType(UnitType.Percentage)
+                    .SetUnitType(UnitType.Percent)
                     .BuildResult();
         }
 

@@ -5,6 +5,11 @@ namespace Minoza.BusinessCore.PlatformAccess
     using BaseUtil.Net.Value;
     using Minoza.BusinessCore.Diagnostic;
     using Minoza.BusinessCore.PlatformAccess.Interface;
+    using PlatformErrorEventArgs = Minoza.BusinessCore.PlatformAccess.Interface.PlatformErrorEventArgs;
+    using PlatformError = Minoza.BusinessCore.PlatformAccess.Interface.PlatformError;
+    using IPowerSource = Minoza.BusinessCore.PlatformAccess.Interface.IPowerSource;
+    using IBattery = Minoza.BusinessCore.PlatformAccess.Interface.IBattery;
+    using BatteryIdentifier = Minoza.BusinessCore.PlatformAccess.Interface.BatteryIdentifier;
     using Minoza.Model.PlatformAccess;
     using System;
     using System.Collections.Generic;
@@ -129,7 +134,7 @@ namespace Minoza.BusinessCore.PlatformAccess
                     .SetValue(0)
                     .SetFullBoundary(0, 100)
                     .SetReadOnly(true)
-                    .SetUnitType(UnitType.Percentage)
+                    .SetUnitType(UnitType.Percent)
                     .BuildResult(nameof(CombinedChargeLevel));
 
             _chargeEventLevel = ValueBuilderPool.Instance.GetObservableValueBuilderInstance<EventLevel>()
@@ -145,14 +150,14 @@ namespace Minoza.BusinessCore.PlatformAccess
                     .SetValue(0)
                     .SetMinimumBoundary(0)
                     .SetReadOnly(true)
-                    .SetUnitType(UnitType.DurationHoursMinutesSeconds)
+                    .SetUnitType(UnitType.Second)
                     .BuildResult(nameof(TimeToEmpty));
 
             _timeToFull = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>()
                     .SetValue(0)
                     .SetMinimumBoundary(0)
                     .SetReadOnly(true)
-                    .SetUnitType(UnitType.DurationHoursMinutesSeconds)
+                    .SetUnitType(UnitType.Second)
                     .BuildResult(nameof(TimeToFull));
 
             _isPowerByBatteries = ValueBuilderPool.Instance.GetObservableValueBuilderInstance<bool>()

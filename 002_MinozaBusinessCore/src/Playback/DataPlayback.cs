@@ -10,6 +10,7 @@ using Minoza.BusinessCore.Pipeline;
 using Minoza.BusinessCore.Pipeline.Factory;
 using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Utils;
+using IActivatable = Minoza.BusinessCore.Utils.IActivatable;
 using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.DataComponent.ProcessConfiguration.GpuBuffer;
@@ -472,7 +473,7 @@ namespace Minoza.BusinessCore.Playback
 				this.ReactivateCycleBranchAndFlow();
 				return true;
 			}
-			DiagnosticsLibrary.SendMessage(LevelEnum.Verbose, string.Format("PipelineFlowSwitches activation for modelGroupId {0}:", modelGroupId), "", "e:\\sr\\workspace\\b_freedom_mxu_zip_wrp_packages\\Components\\Business\\Source\\BusinessCore\\Playback\\DataPlayback.cs", 471);
+			DiagnosticsLibrary.SendMessage(LevelEnum.Debug, string.Format("PipelineFlowSwitches activation for modelGroupId {0}:", modelGroupId), "", "e:\\sr\\workspace\\b_freedom_mxu_zip_wrp_packages\\Components\\Business\\Source\\BusinessCore\\Playback\\DataPlayback.cs", 471);
 			DataPlayback.SendMessagePipelineDataTypeProduced(this._pipelineController.PipelineFlowSwitches);
 			bool result;
 			// The debug name uses the count of asynchronous commands still running, because
@@ -501,7 +502,7 @@ namespace Minoza.BusinessCore.Playback
 			IPlaybackCommand playbackCommand;
 			if (this._pipelineController.PipelineFlowSwitches.WillAnyDataBeProduced())
 			{
-				DiagnosticsLibrary.SendMessage(LevelEnum.Verbose, "PipelineFlowSwitches activation:", "", "e:\\sr\\workspace\\b_freedom_mxu_zip_wrp_packages\\Components\\Business\\Source\\BusinessCore\\Playback\\DataPlayback.cs", 494);
+				DiagnosticsLibrary.SendMessage(LevelEnum.Debug, "PipelineFlowSwitches activation:", "", "e:\\sr\\workspace\\b_freedom_mxu_zip_wrp_packages\\Components\\Business\\Source\\BusinessCore\\Playback\\DataPlayback.cs", 494);
 				DataPlayback.SendMessagePipelineDataTypeProduced(this._pipelineController.PipelineFlowSwitches);
 				playbackCommand = this.CreatePlaybackCommand(positions, publishedToCallAtTheEnd, branchToDeactivate, string.Format("Playback command index {0} : source stream {1}", this._runningCommands.Count, this.FileName));
 			}
@@ -671,7 +672,7 @@ namespace Minoza.BusinessCore.Playback
 
 		private static void SendMessageOldPipelineDataType(string branchName, uint groupModelId, GpuDataType dataTypeMask)
 		{
-			DiagnosticsLibrary.SendMessage(LevelEnum.Verbose, string.Format(" - Old pipeline(s) {0} branches = group ModelId: {1}, DataType: {2}", branchName, groupModelId, dataTypeMask), "", "e:\\sr\\workspace\\b_freedom_mxu_zip_wrp_packages\\Components\\Business\\Source\\BusinessCore\\Playback\\DataPlayback.cs", 628);
+			DiagnosticsLibrary.SendMessage(LevelEnum.Debug, string.Format(" - Old pipeline(s) {0} branches = group ModelId: {1}, DataType: {2}", branchName, groupModelId, dataTypeMask), "", "e:\\sr\\workspace\\b_freedom_mxu_zip_wrp_packages\\Components\\Business\\Source\\BusinessCore\\Playback\\DataPlayback.cs", 628);
 		}
 
 		private static void SendMessagePaGroupDataType(PaGroupDefinition groupDescriptor, bool? useFastBscan = null)
@@ -689,7 +690,7 @@ namespace Minoza.BusinessCore.Playback
 			if (useFastBscan != null)
 			{
 				string bscanType = (useFastBscan.Value ? "fast" : "slow");
-				DiagnosticsLibrary.SendMessage(LevelEnum.Verbose, string.Format(" - {0} Group[{1}] = ModelId: {2}, Enabled: {3}, DataType: {4} (with {5} bscan)", new object[]
+				DiagnosticsLibrary.SendMessage(LevelEnum.Debug, string.Format(" - {0} Group[{1}] = ModelId: {2}, Enabled: {3}, DataType: {4} (with {5} bscan)", new object[]
 				{
 					paOrTfm,
 					programmingGroupIndex,
@@ -700,7 +701,7 @@ namespace Minoza.BusinessCore.Playback
 				}), "", "e:\\sr\\workspace\\b_freedom_mxu_zip_wrp_packages\\Components\\Business\\Source\\BusinessCore\\Playback\\DataPlayback.cs", 641);
 				return;
 			}
-			DiagnosticsLibrary.SendMessage(LevelEnum.Verbose, string.Format(" - {0} Group[{1}] = ModelId: {2}, Enabled: {3}, DataType: {4}", new object[]
+			DiagnosticsLibrary.SendMessage(LevelEnum.Debug, string.Format(" - {0} Group[{1}] = ModelId: {2}, Enabled: {3}, DataType: {4}", new object[]
 			{
 				paOrTfm,
 				programmingGroupIndex,

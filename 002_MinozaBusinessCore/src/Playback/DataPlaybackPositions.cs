@@ -137,12 +137,12 @@ namespace Minoza.BusinessCore.Playback
         {
             // One-dimensional clamping uses only the first value of the bounds, so
             // higher-dimension bounds are accepted here.
-            if (position.Dimension == PositionDimension.Dimension1)
+            if (position.Dimension == PositionDimension.OneDimension)
             {
                 return new Position(Clipping.Clip(GetPositionValue(position, 0), GetPositionValue(minimum, 0), GetPositionValue(maximum, 0)));
             }
             
-            if (position.Dimension == PositionDimension.Dimension2)
+            if (position.Dimension == PositionDimension.TwoDimension)
             {
                 if (minimum.Dimension < position.Dimension || maximum.Dimension < position.Dimension)
                 {
@@ -151,7 +151,7 @@ namespace Minoza.BusinessCore.Playback
 
                 var index1Clamped = Clipping.Clip(GetPositionValue(position, 0), GetPositionValue(minimum, 0), GetPositionValue(maximum, 0));
                 var index2Clamped = Clipping.Clip(GetPositionValue(position, 1), GetPositionValue(minimum, 1), GetPositionValue(maximum, 1));
-                return new Position(index1Clamped, index2Clamped, PositionUnitType.Unitless);
+                return new Position(index1Clamped, index2Clamped, PositionUnitType.PositionIndex);
             }
             
             throw new NotSupportedException("Only one or two dimensions positions actually supported.");
@@ -177,13 +177,13 @@ namespace Minoza.BusinessCore.Playback
         internal bool IsIndexPositionInPatch(int indexOnIndexAxis)
         {
             // Non-zero encoder linear scan cannot play below index 0
-            return !(_inspectionType.Value == InspectionType.Linear && _isLinearAtZero && !HasTfm()) || 
+            return !(_inspectionType.Value == InspectionType.OneLineScan && _isLinearAtZero && !HasTfm()) || 
                    indexOnIndexAxis >= 0 && !(indexOnIndexAxis > _contextQuantity);
         }
 
         private int GetCurrentScanIndex()
         {
-            return _getIndexForEncoderAxisType.Invoke(EncoderAxis.Primary);
+            return _getIndexForEncoderAxisType.Invoke(EncoderAxis.Scan);
         }
 
         private bool HasTfm()
@@ -252,7 +252,7 @@ namespace Minoza.BusinessCore.Playback
                 return new Position(indexOnScanAxis);
             }
             // position is in the form C(x,y) : i0,i1 i0 = index scan axis, i1 = index indexaxis
-            return new Position(indexOnScanAxis, indexOnIndexAxis, PositionUnitType.Unitless);
+            return new Position(indexOnScanAxis, indexOnIndexAxis, PositionUnitType.PositionIndex);
         }
 
         private IPositionCollection GetBoxPositionCollection(Position pos)
@@ -331,7 +331,7 @@ namespace Minoza.BusinessCore.Playback
                 return false;
             }
             
-            return position.Dimension == PositionDimension.Dimension2;
+            return position.Dimension == PositionDimension.TwoDimension;
         }
     }
 }

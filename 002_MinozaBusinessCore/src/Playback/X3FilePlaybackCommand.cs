@@ -6,6 +6,7 @@ using BaseUtil.Net.Extensions;
 using Minoza.BusinessCore.Data.Process;
 using Minoza.BusinessCore.Diagnostic;
 using Minoza.BusinessCore.Utils;
+using IActivatable = Minoza.BusinessCore.Utils.IActivatable;
 using Minoza.DataComponent;
 using Minoza.Diagnostics;
 using Minoza.Diagnostics.Model;

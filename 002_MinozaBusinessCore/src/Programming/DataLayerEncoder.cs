@@ -23,7 +23,7 @@ namespace Minoza.BusinessCore.Programming
         /// <summary>
         /// Gets or sets the encoder type.
         /// </summary>
-        public EncoderType Type { get; set; } = EncoderType.Incremental;
+        public EncoderType Type { get; set; } = EncoderType.Quad;
 
         /// <summary>
         /// Gets or sets the encoder polarity.

@@ -162,13 +162,13 @@ namespace Minoza.BusinessCore.Programming
 
             // Only the group technology decides this. The transceiver branch below also checks the
             // connector type.
-            bool isConventionalGroup = source.GetGroupType(groupId) == Technology.Conventional;
+            bool isConventionalGroup = source.GetGroupType(groupId) == Technology.ConventionalUltrasound;
 
             destAscan.SetRectification(groupId, srcAscan.GetRectification(groupId));
             destAscan.SetGain(groupId, srcAscan.GetGain(groupId));
 
             // Update TransceiverMode:
-            if (source.GetGroupType(groupId) == Technology.Conventional && source.GetConnectorType(groupId) == Technology.Conventional)
+            if (source.GetGroupType(groupId) == Technology.ConventionalUltrasound && source.GetConnectorType(groupId) == Technology.ConventionalUltrasound)
             {
                 //In Legacy the TransceiverMode for the UT is configured by channel and not by group
                 int channelId = GetChannelFromGroup(source, groupId);
@@ -496,13 +496,13 @@ namespace Minoza.BusinessCore.Programming
             IDevice coreDevice = sourceBusinessCore.Devices.Items[0];
 
             // try to get the pulser voltage
-            IContextGroup phasedGroup = GetFirstGroupUsingConnectorTechnology(coreDevice.ContextGroups, Technology.PhasedArray);
+            IContextGroup phasedGroup = GetFirstGroupUsingConnectorTechnology(coreDevice.ContextGroups, Technology.PhasedArrayUltrasound);
             // The voltage goes only to the first phased-array group found. No phased-array group
             // means no phased-array voltage is written.
             if (phasedGroup != null)
             {
                 // Simulation groups get no pulser voltage.
-                if(phasedGroup.GroupTechnology != Technology.Simulation)
+                if(phasedGroup.GroupTechnology != Technology.FullMatrixCaptureUltrasound)
                 {
                     bool isThereAConnector = coreDevice.PhasedArrayTechnology.Connectors.Values.ToList().Any();
                     // A voltage is written only if the device has at least one phased-array
@@ -516,7 +516,7 @@ namespace Minoza.BusinessCore.Programming
             }
 
             // deal with conventional part
-            IContextGroup conventionalGroup = GetFirstGroupUsingConnectorTechnology(coreDevice.ContextGroups, Technology.Conventional);
+            IContextGroup conventionalGroup = GetFirstGroupUsingConnectorTechnology(coreDevice.ContextGroups, Technology.ConventionalUltrasound);
             if (conventionalGroup != null)
             {
                 // The same rule applies to the conventional side: at least one probe assembly must

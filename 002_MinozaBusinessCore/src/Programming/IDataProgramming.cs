@@ -7,7 +7,6 @@ using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Utils;
 using Minoza.Model.UltrasoundTechnology;
 using System.Collections.Generic;
-using Constants = Minoza.BusinessCore.Setup.Constants;
 
 namespace Minoza.BusinessCore.Programming
 {

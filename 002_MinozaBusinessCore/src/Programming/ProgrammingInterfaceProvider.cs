@@ -41,7 +41,7 @@ namespace Minoza.BusinessCore.Programming
 
             // The conventional programmer is used only when both the group type and the connector
             // type are conventional; any other combination gets the phased array programmer.
-            if (_getGroupType(groupId) == Technology.Conventional && _getConnectorType(groupId) == Technology.Conventional)
+            if (_getGroupType(groupId) == Technology.ConventionalUltrasound && _getConnectorType(groupId) == Technology.ConventionalUltrasound)
             {
                 // When statistics are enabled, the programmer is wrapped in TimedProgramming;
                 // otherwise it is returned as is.
@@ -69,7 +69,7 @@ namespace Minoza.BusinessCore.Programming
         public virtual IProgramming GetProgrammingInterface(GroupIdentifier groupId, uint contextId)
         {
 
-            if (_getGroupType(groupId) == Technology.Conventional && _getConnectorType(groupId) == Technology.Conventional)
+            if (_getGroupType(groupId) == Technology.ConventionalUltrasound && _getConnectorType(groupId) == Technology.ConventionalUltrasound)
             {
                 if (Statistics.IsEnabled)
                 {

@@ -3,6 +3,7 @@ using BaseUtil.Net.Collections;
 using BaseUtil.Net.Interval;
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Data;
+using VolumePosition = Minoza.BusinessCore.Data.VolumePosition;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Utils;
 using Minoza.Model.Data;

@@ -8,10 +8,12 @@ using BaseUtil.Net.Unit;
 using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Data;
+using VolumePosition = Minoza.BusinessCore.Data.VolumePosition;
 using Minoza.BusinessCore.Diagnostic;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Specimen;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.BusinessCore.Utils;
 using Minoza.BusinessCore.Volumetry;
 using Minoza.Model.Data;
@@ -155,7 +157,7 @@ namespace Minoza.BusinessCore.RayTracing
         {
             // Pipe and welded pipe use cylindrical placement; every other part type uses planar
             // placement.
-            bool isAod = this._specimen.PartType.Value == PartType.Pipe || this._specimen.PartType.Value == PartType.WeldedPipe;
+            bool isAod = this._specimen.PartType.Value == PartType.Pipe || this._specimen.PartType.Value == PartType.CurvedPlate;
             bool isAxial = isAod && ((IObservableValue<ScanOrientation>) this._specimen.Pipe.ScanOrientation).Value == ScanOrientation.Axial;
             double pipeOuterRadius = isAod ? UnitUtils.Convert(((IObservableValue<double>) this._specimen.Pipe.OuterRadius).Value, ((IObservableValue<double>) this._specimen.Pipe.OuterRadius).Unit, UnitType.Millimeter) : 0.0;
             foreach (Point focusPoint in focalizationPoints)
@@ -175,7 +177,7 @@ namespace Minoza.BusinessCore.RayTracing
             PartType partType = this._specimen.PartType.Value;
             // For radial pipes in c-plane or f-plane formations, and for radial bars, no focal
             // points are placed from depths.
-            if ((formationType == FormationType.cPlaneFormation || formationType == FormationType.fPlaneFormation) && (partType == PartType.Pipe || partType == PartType.WeldedPipe) && ((IObservableValue<ScanOrientation>) this._specimen.Pipe.ScanOrientation).Value == ScanOrientation.Radial || partType == PartType.Bar && ((IObservableValue<ScanOrientation>) this._specimen.Bar.ScanOrientation).Value == ScanOrientation.Radial)
+            if ((formationType == FormationType.cPlaneFormation || formationType == FormationType.fPlaneFormation) && (partType == PartType.Pipe || partType == PartType.CurvedPlate) && ((IObservableValue<ScanOrientation>) this._specimen.Pipe.ScanOrientation).Value == ScanOrientation.Axial || partType == PartType.Bar && ((IObservableValue<ScanOrientation>) this._specimen.Bar.ScanOrientation).Value == ScanOrientation.Axial)
                 return;
             foreach (RayTracingAccessor.BeamsZip beam in beams)
             {
@@ -237,7 +239,7 @@ namespace Minoza.BusinessCore.RayTracing
             // With a pitch-catch limit set, the leg count is ignored and the path is cut by index
             // position instead.
             legs = this._indexPositionLimitForPitchCatch.HasValue ? this.TruncateLegsForPitchCatch(legs) : legs.Take<IAScanLeg>(legCount);
-            if (this.IgnoreReboundFromPipeOuterSurface && (this._specimen.PartType.Value == PartType.Pipe || this._specimen.PartType.Value == PartType.WeldedPipe))
+            if (this.IgnoreReboundFromPipeOuterSurface && (this._specimen.PartType.Value == PartType.Pipe || this._specimen.PartType.Value == PartType.CurvedPlate))
             {
                 // In pitch-catch mode this rule is not applied; the pitch-catch cut alone decides
                 // where the path ends.
@@ -250,7 +252,7 @@ namespace Minoza.BusinessCore.RayTracing
                     // The axis runs along scan for radial orientation and along index otherwise,
                     // at depth equal to the radius. The 100.0 offset only sets the direction,
                     // since the distance is divided by the axis length.
-                    Point secondAxisPoint = scanOrientation == ScanOrientation.Radial ? new Point(100.0, 0.0, radius) : new Point(0.0, 100.0, radius);
+                    Point secondAxisPoint = scanOrientation == ScanOrientation.Axial ? new Point(100.0, 0.0, radius) : new Point(0.0, 100.0, radius);
                     legs = legs.TakeUntil<IAScanLeg>((Func<IAScanLeg, bool>) (leg =>
                     {
                         // Leg ends are scaled into the unit of OuterRadius so the distance is

@@ -8,9 +8,14 @@ using FoundationCLI.Geometry3D;
 using LineSegment = FoundationCLI.Geometry3D.LineSegment;
 using Minoza.BusinessCore.Conventional;
 using Minoza.BusinessCore.Data;
+using VolumePosition = Minoza.BusinessCore.Data.VolumePosition;
 using Minoza.BusinessCore.FocalLaws;
+using IBeamPositioning = Minoza.BusinessCore.FocalLaws.IBeamPositioning;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Specimen;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
+using IPipe = Minoza.BusinessCore.Specimen.IPipe;
+using IBar = Minoza.BusinessCore.Specimen.IBar;
 using Minoza.Model.Data;
 using Minoza.Model.Specimen;
 using Minoza.Model.UltrasoundTechnology;
@@ -361,7 +366,7 @@ namespace Minoza.BusinessCore.RayTracing
             {
                 case PartType.Plate:
                     return true;
-                case PartType.Elbow:
+                case PartType.CurvedPlate:
                 case PartType.Pipe:
                     return IsScanOrientationAndSkewValid(specimen.Pipe, assemblySkew);
                 case PartType.Bar:
@@ -377,7 +382,7 @@ namespace Minoza.BusinessCore.RayTracing
             {
                 case PartType.Plate:
                     return true;
-                case PartType.Elbow:
+                case PartType.CurvedPlate:
                 case PartType.Pipe:
                     // Pipes, elbows and bars need a zero scan offset.
                     return scanOffset.AreApproximatelyEqual(0);
@@ -851,7 +856,7 @@ namespace Minoza.BusinessCore.RayTracing
             {
                 case PartType.Plate:
                     return TryCalculatePlateIntersection(entryPoint, extendedSegment, out intersection);
-                case PartType.Elbow:
+                case PartType.CurvedPlate:
                 case PartType.Pipe:
                     return TryCalculatePipeIntersection(entryPoint, extendedSegment, specimen.Pipe, out intersection);
                 case PartType.Bar:

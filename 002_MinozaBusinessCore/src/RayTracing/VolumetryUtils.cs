@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Minoza.BusinessCore.Data;
+using VolumePosition = Minoza.BusinessCore.Data.VolumePosition;
 using Minoza.Model.Data;
 
 namespace Minoza.BusinessCore.RayTracing

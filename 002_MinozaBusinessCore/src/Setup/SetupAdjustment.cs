@@ -639,14 +639,14 @@ namespace Minoza.BusinessCore.Setup
 
             // Only setup1's group technology picks the probe lookup, so both setups are assumed to
             // use the same technology for the group.
-            if (setup1.GroupTechnology == Technology.PhasedArray)
+            if (setup1.GroupTechnology == Technology.PhasedArrayUltrasound)
             {
                 PhasedArrayProbeAssemblySetup phasedArrayProbeAssemblySetup1 = GetPhasedArrayProbeAssemblySetup(phasedArrayTechnologySetup1, setup1.ConnectorIdentifier);
                 PhasedArrayProbeAssemblySetup phasedArrayProbeAssemblySetup2 = GetPhasedArrayProbeAssemblySetup(phasedArrayTechnologySetup2, setup2.ConnectorIdentifier);
 
                 GetAdjustments(phasedArrayProbeAssemblySetup1, phasedArrayProbeAssemblySetup2, result);
             }
-            else if (setup1.GroupTechnology == Technology.Conventional)
+            else if (setup1.GroupTechnology == Technology.ConventionalUltrasound)
             {
                 // A conventional assembly is searched first in the conventional technology, then
                 // on the phased array connectors, because it can be connected to either.
@@ -673,7 +673,7 @@ namespace Minoza.BusinessCore.Setup
         {
             foreach (ContextGroupSetup contextGroup in setup.ContextGroupSetups)
             {
-                if (contextGroup.ConnectorTechnology == Technology.PhasedArray)
+                if (contextGroup.ConnectorTechnology == Technology.PhasedArrayUltrasound)
                 {
                     return true;
                 }
@@ -686,7 +686,7 @@ namespace Minoza.BusinessCore.Setup
         {
             foreach (ContextGroupSetup contextGroup in setup.ContextGroupSetups)
             {
-                if (contextGroup.ConnectorTechnology == Technology.Conventional)
+                if (contextGroup.ConnectorTechnology == Technology.ConventionalUltrasound)
                 {
                     return true;
                 }
@@ -796,7 +796,7 @@ namespace Minoza.BusinessCore.Setup
             ////
             // Index only available when the inspection is not manual
             ////
-            if (inspectionType != InspectionType.Manual)
+            if (inspectionType != InspectionType.OneLineScan)
             {
                 if (!Comparison.AreApproximatelyEqual(setup1.IndexStart, setup2.IndexStart, 1e-14))
                 {
@@ -953,7 +953,7 @@ namespace Minoza.BusinessCore.Setup
             }
 
             // Index
-            if (setup1.InspectionType != InspectionType.Manual)
+            if (setup1.InspectionType != InspectionType.OneLineScan)
             {
                 InspectionEncoderSetup indexEncoder1 = setup1.InspectionEncoderSetups.FirstOrDefault(e => e.Axis == EncoderAxis.Index);
                 InspectionEncoderSetup indexEncoder2 = setup2.InspectionEncoderSetups.FirstOrDefault(e => e.Axis == EncoderAxis.Index);

@@ -169,8 +169,8 @@ namespace Minoza.BusinessCore.Setup
         /// </summary>
         private static BidirectionalDictionary<InspectionTechnique, Model.UltrasoundTechnology.SingleElement.InspectionTechnique> InspectionTechniqueConverter { get; } =
             new BidirectionalEnumDictionaryBuilder<InspectionTechnique, Model.UltrasoundTechnology.SingleElement.InspectionTechnique>().
-            Add(InspectionTechnique.PulseEcho, Model.UltrasoundTechnology.SingleElement.InspectionTechnique.PulseEcho).
-            Add(InspectionTechnique.TwoCrystal, Model.UltrasoundTechnology.SingleElement.InspectionTechnique.TwoCrystal).
+            Add(InspectionTechnique.Standard, Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Standard).
+            Add(InspectionTechnique.TimeOfFlightDiffraction, Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Tofd).
             BuildBidirectionalDictionary();
 
         private static BidirectionalDictionary<EncoderAxis, Model.Inspection.EncoderAxis> EncoderAxisConverter { get; } =
@@ -190,15 +190,15 @@ namespace Minoza.BusinessCore.Setup
 
         /// <summary>
         /// The four encoder types are listed by hand rather than with AutomaticFill, so this table
-        /// holds only TimeDrive, Incremental, Absolute and Virtual. Any other member on either side
+        /// holds only Time, Quad, ClockDirection and Clicker. Any other member on either side
         /// has no entry until it is added here.
         /// </summary>
         private static BidirectionalDictionary<EncoderType, Model.Inspection.Encoder.EncoderType> EncoderTypeConverter { get; } =
             new BidirectionalEnumDictionaryBuilder<EncoderType, Model.Inspection.Encoder.EncoderType>().
-            Add(EncoderType.TimeDrive, Model.Inspection.Encoder.EncoderType.TimeDrive).
-            Add(EncoderType.Incremental, Model.Inspection.Encoder.EncoderType.Incremental).
-            Add(EncoderType.Absolute, Model.Inspection.Encoder.EncoderType.Absolute).
-            Add(EncoderType.Virtual, Model.Inspection.Encoder.EncoderType.Virtual).
+            Add(EncoderType.Time, Model.Inspection.Encoder.EncoderType.Time).
+            Add(EncoderType.Quad, Model.Inspection.Encoder.EncoderType.Quad).
+            Add(EncoderType.ClockDirection, Model.Inspection.Encoder.EncoderType.ClockDirection).
+            Add(EncoderType.Clicker, Model.Inspection.Encoder.EncoderType.Clicker).
             BuildBidirectionalDictionary();
 
         private static BidirectionalDictionary<DirectionMode, Model.Inspection.Encoder.DirectionMode> DirectionModeConverter { get; } =
@@ -519,9 +519,9 @@ namespace Minoza.BusinessCore.Setup
             switch (value)
             {
                 case PartType.Plate: return Model.Specimen.PartType.Plate;
-                case PartType.Tube: return Model.Specimen.PartType.Tube;
-                case PartType.Flat: return Model.Specimen.PartType.Flat;
-                case PartType.Curved: return Model.Specimen.PartType.Curved;
+                case PartType.Pipe: return Model.Specimen.PartType.Pipe;
+                case PartType.Bar: return Model.Specimen.PartType.Bar;
+                case PartType.CurvedPlate: return Model.Specimen.PartType.CurvedPlate;
                 // Rejects part shapes outside the four listed, including out-of-range integers
                 // cast to the enum. A new shape has to be added here and in the reverse switch
                 // below, or setups using it can be read but not written, or written but not read.
@@ -539,9 +539,9 @@ namespace Minoza.BusinessCore.Setup
             switch (value)
             {
                 case Model.Specimen.PartType.Plate: return PartType.Plate;
-                case Model.Specimen.PartType.Tube: return PartType.Tube;
-                case Model.Specimen.PartType.Flat: return PartType.Flat;
-                case Model.Specimen.PartType.Curved: return PartType.Curved;
+                case Model.Specimen.PartType.Pipe: return PartType.Pipe;
+                case Model.Specimen.PartType.Bar: return PartType.Bar;
+                case Model.Specimen.PartType.CurvedPlate: return PartType.CurvedPlate;
                 // Throws rather than falling back to a default shape, so an unmapped model value
                 // never reaches the file as the wrong part type.
                 default:

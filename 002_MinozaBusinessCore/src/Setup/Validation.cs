@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Math;
+using Comparison = BaseUtil.Net.Math.Comparison;
 using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.Setup.Enums;
 using Minoza.BusinessCore.Setup.PhasedArray;
@@ -220,7 +221,7 @@ namespace Minoza.BusinessCore.Setup
             } 
             else
             {
-                if (groups.Count(g => g.GroupTechnology == Technology.Conventional) > deviceCapabilities.MaximumUtGroupQuantity)
+                if (groups.Count(g => g.GroupTechnology == Technology.ConventionalUltrasound) > deviceCapabilities.MaximumUtGroupQuantity)
                 {
                     // A device allowing zero conventional groups gets the more specific
                     // UtNotSupported code instead of a quantity error.
@@ -239,7 +240,7 @@ namespace Minoza.BusinessCore.Setup
                     result.Add(ValidationType.UnsupportedGroupQuantity);
                 }
 
-                int paGroupQuantity = groups.Count(g => g.GroupTechnology == Technology.PhasedArray);
+                int paGroupQuantity = groups.Count(g => g.GroupTechnology == Technology.PhasedArrayUltrasound);
                 if (paGroupQuantity > deviceCapabilities.MaximumPaGroupQuantity)
                 {
                     // Phased array groups over the limit are tolerated when the surplus is
@@ -251,7 +252,7 @@ namespace Minoza.BusinessCore.Setup
                     }
                 }
 
-                if (groups.Count(g => g.GroupTechnology == Technology.Phasor) > deviceCapabilities.MaximumTfmGroupQuantity)
+                if (groups.Count(g => g.GroupTechnology == Technology.FullMatrixCaptureUltrasound) > deviceCapabilities.MaximumTfmGroupQuantity)
                 {
                     result.Add(ValidationType.UnsupportedGroupQuantity);
                 }
@@ -427,11 +428,11 @@ namespace Minoza.BusinessCore.Setup
 
             // Groups of any other technology leave the supported list empty, so their formation
             // type is always reported unsupported.
-            if (contextGroupSetup.GroupTechnology == SetupEnumsConverter.Convert(ModelTechnology.Conventional))
+            if (contextGroupSetup.GroupTechnology == SetupEnumsConverter.Convert(ModelTechnology.ConventionalUltrasound))
             {
                 supportedFormationTypes.AddRange(deviceCapabilities.ConventionalCapabilities.ConventionalUltrasoundBeamFormationTypes);
             }
-            else if (contextGroupSetup.GroupTechnology == SetupEnumsConverter.Convert(ModelTechnology.PhasedArray))
+            else if (contextGroupSetup.GroupTechnology == SetupEnumsConverter.Convert(ModelTechnology.PhasedArrayUltrasound))
             {
 
                 supportedFormationTypes.AddRange(deviceCapabilities.PhasedArrayCapabilities.PhasedArrayBeamFormationTypes);
@@ -464,7 +465,7 @@ namespace Minoza.BusinessCore.Setup
 
         internal static void ValidateElementsQuantity(DeviceCapabilities capabilities, ContextGroupSetup groupSetup, ISet<ValidationType> result)
         {
-            if (SetupEnumsConverter.Convert(groupSetup.GroupTechnology) == ModelTechnology.PhasedArray)
+            if (SetupEnumsConverter.Convert(groupSetup.GroupTechnology) == ModelTechnology.PhasedArrayUltrasound)
             {
                 ValidatePhasedArrayElementsQuantity(capabilities, groupSetup, result);
             }
@@ -482,7 +483,7 @@ namespace Minoza.BusinessCore.Setup
 
             foreach (var contextSetup in groupSetup.ContextSetups)
             {
-                if (contextSetup.GateSetups[0].EventType != GateEventType.FirstPulseBackWall)
+                if (contextSetup.GateSetups[0].EventType != GateEventType.Crossing)
                 {
                     result.Add(ValidationType.AScanNotSynchronizedGeometricWall);
                     return;
@@ -798,7 +799,7 @@ namespace Minoza.BusinessCore.Setup
             // InvalidConnectorID.
             phasedArrayConnectorCapabilities.TryGetValue(connectorIdentifier, out var connectorCapabilities);
 
-            if (probe.Pulser.ProbeConfigurationType == ProbeConfigurationType.Dual && connectorCapabilities is not null)
+            if (probe.Pulser.ProbeConfigurationType == ProbeConfigurationType.DualLinearArray && connectorCapabilities is not null)
             {
                 ValidateElementQuantity(probe, result, connectorCapabilities);
             }
@@ -833,7 +834,7 @@ namespace Minoza.BusinessCore.Setup
 
         private static bool IsDual(PhasedArrayProbeSetup probe)
         {
-            return probe.Pulser.ProbeConfigurationType is ProbeConfigurationType.Dual or ProbeConfigurationType.DualPassive or ProbeConfigurationType.Dual45X90;
+            return probe.Pulser.ProbeConfigurationType is ProbeConfigurationType.DualLinearArray or ProbeConfigurationType.DualLinearCorrosion or ProbeConfigurationType.DualMatrixArray;
         }
 
         internal static void ValidateWedgeOffset(PhasedArrayWedgeOffsetSetup offset, HashSet<ValidationType> result)
@@ -877,11 +878,11 @@ namespace Minoza.BusinessCore.Setup
             var connectorIDList = new List<uint>();
             foreach (PhasedArrayConnectorSetup paConnector in technoSetup.Connectors)
             {
-                if (techno == ModelTechnology.Conventional)
+                if (techno == ModelTechnology.ConventionalUltrasound)
                 {
                     connectorIDList.AddRange(paConnector.ConventionalProbeAssemblySetups.Where(adapterConnector => adapterConnector.ProbePulser is not null).Select(adapterConnector => adapterConnector.Identifier).ToList());
                 }
-                else if (techno == ModelTechnology.PhasedArray)
+                else if (techno == ModelTechnology.PhasedArrayUltrasound)
                 {
                     connectorIDList.AddRange(paConnector.PhasedArrayProbeAssemblySetups.Where(adapterConnector => adapterConnector.Probe is not null).Select(adapterConnector => adapterConnector.Identifier).ToList());
                 }
@@ -912,7 +913,7 @@ namespace Minoza.BusinessCore.Setup
 
             if (UTConnectorIDGroupInPAList.Count > 0)
             {
-                if (!ValidateListContainedInListSameType(UTConnectorIDGroupInPAList, GetAllPAConnectorIDsForTechno(paTechno, ModelTechnology.Conventional)))
+                if (!ValidateListContainedInListSameType(UTConnectorIDGroupInPAList, GetAllPAConnectorIDsForTechno(paTechno, ModelTechnology.ConventionalUltrasound)))
                 {
                     result.Add(ValidationType.IncoherentGroupConnectorAssignation);
                     return;
@@ -924,7 +925,7 @@ namespace Minoza.BusinessCore.Setup
                                                .Select(group => group.ConnectorIdentifier).ToList();
             if (PAConnectorIDGroupInPAList.Count > 0)
             {
-                List<uint> paProbeConnectorIDList = GetAllPAConnectorIDsForTechno(paTechno, ModelTechnology.PhasedArray);
+                List<uint> paProbeConnectorIDList = GetAllPAConnectorIDsForTechno(paTechno, ModelTechnology.PhasedArrayUltrasound);
                 if (!ValidateListContainedInListSameType(PAConnectorIDGroupInPAList, paProbeConnectorIDList))
                 {
                     result.Add(ValidationType.IncoherentGroupConnectorAssignation);
@@ -1004,9 +1005,9 @@ namespace Minoza.BusinessCore.Setup
         {
             foreach (ContextGroupSetup contextGroupSetup in setup.ContextGroupSetups)
             {
-                if(contextGroupSetup.TransceiverMode == TransceiverMode.Pitch &&
-                    contextGroupSetup.InspectionTechnique != InspectionTechnique.AscanFull && 
-                    contextGroupSetup.GroupTechnology == Technology.Conventional)
+                if(contextGroupSetup.TransceiverMode == TransceiverMode.PitchCatch &&
+                    contextGroupSetup.InspectionTechnique != InspectionTechnique.Standard && 
+                    contextGroupSetup.GroupTechnology == Technology.ConventionalUltrasound)
                 {
                     // A conventional assembly is looked up first among the conventional probe
                     // assemblies, then among those hosted on phased array connectors.
@@ -1014,7 +1015,7 @@ namespace Minoza.BusinessCore.Setup
                         ?? GetUtOnPaConnector(contextGroupSetup.ConnectorIdentifier, setup);
                     // Pitch-catch requires pulser and receiver sides to share the same transducer
                     // and wedge, except for the UT45x2 configuration.
-                    if(utSetup is not null && utSetup.ProbePulser.ProbeConfigurationType != ProbeConfigurationType.UT45x2)
+                    if(utSetup is not null && utSetup.ProbePulser.ProbeConfigurationType != ProbeConfigurationType.DualElement)
                     {
                         bool isSame = utSetup.ProbePulser.Pulser.Equals(utSetup.ProbeReceiver.Pulser);
                         isSame = isSame && utSetup.ProbePulser.Wedge.Equals(utSetup.ProbeReceiver.Wedge);

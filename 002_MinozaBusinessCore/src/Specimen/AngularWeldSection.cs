@@ -79,7 +79,7 @@ namespace Minoza.BusinessCore.Specimen
             _angle = angleBuilder.SetValue(() => _angleValue, SetAngle)
                                  .SetFullBoundary(MinimalAngle, MaximalAngle)
                                  .SetReadOnly(angleReadonly)
-                                 .SetUnitType(UnitType.Angle)
+                                 .SetUnitType(UnitType.Degree)
                                  .BuildResult();
         }
 

@@ -29,7 +29,7 @@ namespace Minoza.BusinessCore.Specimen
             Material = DefaultMaterial,
             Radius = 100,
             Length = 200,
-            ScanOrientation = SetupScanOrientation.YOriented,
+            ScanOrientation = SetupScanOrientation.Circumferential,
         };
 
         private double _radiusValue;
@@ -65,7 +65,7 @@ namespace Minoza.BusinessCore.Specimen
                     SetRadius)
                 .SetFullBoundary(MinimalRadius, MaximalRadius)
                 .SetReadOnly(readOnly)
-                .SetUnitType(UnitType.Length)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult();
 
             _lengthValue = barSetup.Length;
@@ -75,12 +75,12 @@ namespace Minoza.BusinessCore.Specimen
                     SetLength)
                 .SetFullBoundary(MinimalLength, MaximalLength)
                 .SetReadOnly(readOnly)
-                .SetUnitType(UnitType.Length)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult();
 
             _scanOrientationValue = barSetup.ScanOrientation.Convert();
             _scanOrientation = new ChoiceValueBuilder<ScanOrientation>(MethodBase.GetCurrentMethodName())
-                .SetAvailableItemsLocal(new System.Collections.Generic.List<ScanOrientation> { ModelScanOrientation.XOriented, ModelScanOrientation.YOriented })
+                .SetAvailableItemsLocal(new System.Collections.Generic.List<ScanOrientation> { ModelScanOrientation.Axial, ModelScanOrientation.Circumferential })
                 .SetValue(
                     () => _scanOrientationValue,
                     SetScanOrientation)
@@ -99,14 +99,14 @@ namespace Minoza.BusinessCore.Specimen
             // Reads the property rather than the backing field. The getter lambda returns
             // _scanOrientationValue, so the value just assigned by SetScanOrientation is already
             // visible here.
-            if (ScanOrientation.Value == ModelScanOrientation.YOriented)
+            if (ScanOrientation.Value == ModelScanOrientation.Circumferential)
             {
                 forBasicsShape = ShapeGenerator.GenerateYOrientedBarShape(_radiusValue, _lengthValue);
                 // Volumetry uses a fixed large length instead of the bar length, so its extent
                 // does not depend on the Length setting.
                 ShapeForVolumetry = ShapeGenerator.GenerateYOrientedBarShape(previousValue, LargeValueForVolumetricShape);
             }
-            else if (ScanOrientation.Value == ModelScanOrientation.XOriented)
+            else if (ScanOrientation.Value == ModelScanOrientation.Axial)
             {
                 forBasicsShape = ShapeGenerator.GenerateXOrientedBarShape(_radiusValue, _lengthValue);
                 ShapeForVolumetry = ShapeGenerator.GenerateXOrientedBarShape(previousValue, LargeValueForVolumetricShape);
@@ -223,7 +223,7 @@ namespace Minoza.BusinessCore.Specimen
             // For Y orientation the chord length is scaled by (R - depth) / R to give the arc
             // length at that depth. With R = 0.1 m, a separation of 0.02 and depth 0.05, the
             // result is 0.01. Radius is converted to meters to match the other arguments.
-            if (ScanOrientation.Value != ModelScanOrientation.XOriented)
+            if (ScanOrientation.Value != ModelScanOrientation.Axial)
             {
                 return Math.Abs(secondPointInMeters - firstPointInMeters) / GeometryUtils.ValueIn(Radius, UnitType.Meter) * (GeometryUtils.ValueIn(Radius, UnitType.Meter) - depthInMeters);
             }
@@ -237,7 +237,7 @@ namespace Minoza.BusinessCore.Specimen
         /// </summary>
         private double GetScanOffsetLimit()
         {
-            if (ModelScanOrientation.YOriented == ScanOrientation.Value)
+            if (ModelScanOrientation.Circumferential == ScanOrientation.Value)
             {
                 return Radius.Value * 2 * Math.PI;
             }
@@ -249,7 +249,7 @@ namespace Minoza.BusinessCore.Specimen
         /// </summary>
         private double GetIndexOffsetLimit()
         {
-            if (ScanOrientation.Value == ModelScanOrientation.XOriented)
+            if (ScanOrientation.Value == ModelScanOrientation.Axial)
             {
                 return Radius.Value * 2 * Math.PI;
             }

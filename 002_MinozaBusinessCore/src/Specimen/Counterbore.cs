@@ -83,7 +83,7 @@ namespace Minoza.BusinessCore.Specimen
                     SetSlopeOffset)
                 .SetFullBoundary(MinimalSlopeOffset, MaximalSlopeOffset)
                 .SetReadOnly(readOnly)
-                .SetUnitType(UnitType.Length)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult();
 
             _slopeWidthValue = counterboreSetup.SlopeWidth;
@@ -93,7 +93,7 @@ namespace Minoza.BusinessCore.Specimen
                     SetSlopeWidth)
                 .SetFullBoundary(MinimalSlopeWidth, MaximalSlopeWidth)
                 .SetReadOnly(readOnly)
-                .SetUnitType(UnitType.Length)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult();
             
             _slopeHeightValue = counterboreSetup.SlopeHeight;
@@ -103,7 +103,7 @@ namespace Minoza.BusinessCore.Specimen
                     SetSlopeHeight)
                 .SetFullBoundary(MinimalSlopeHeight, MaximalSlopeHeight)
                 .SetReadOnly(readOnly)
-                .SetUnitType(UnitType.Length)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult();
             // Read-only, with a getter computed on each read. The width and height setters must
             // raise its change notification themselves, since it has no backing field to set.
@@ -113,7 +113,7 @@ namespace Minoza.BusinessCore.Specimen
                     value => { throw new NotImplementedException("SlopeAngle can't be changed"); })
                 .SetFullBoundary(MinimalSlopeAngle, MaximalSlopeAngle)
                 .SetReadOnly(true)
-                .SetUnitType(UnitType.Angle)
+                .SetUnitType(UnitType.Degree)
                 .BuildResult();
         }
 
@@ -163,7 +163,7 @@ namespace Minoza.BusinessCore.Specimen
             return UnitUtils.Convert(
                 angle,
                 UnitType.Radian,
-                UnitType.Angle);
+                UnitType.Degree);
         }
 
         internal event Action GeometryChanged;

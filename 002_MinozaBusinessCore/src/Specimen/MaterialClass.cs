@@ -150,7 +150,7 @@ namespace Minoza.BusinessCore.Specimen
                                               .SetFixedResolution(SpeedResolution)
                                               .SetFullBoundary(MinimalSpeed, MaximalSpeed)
                                               .SetValue(longitudinalVelocity)
-                                              .SetUnitType(UnitType.Speed)
+                                              .SetUnitType(UnitType.MeterPerSecond)
                                               .SetReadOnly(isReadOnly)
                                               .BuildResult("MaterialClass._longitudinalVelocity");
 
@@ -160,7 +160,7 @@ namespace Minoza.BusinessCore.Specimen
                                        .SetFixedResolution(SpeedResolution)
                                        .SetFullBoundary(MinimalSpeed, MaximalSpeed)
                                        .SetValue(hasShearVelocity ? shearVelocity : MinimalSpeed)
-                                       .SetUnitType(UnitType.Speed)
+                                       .SetUnitType(UnitType.MeterPerSecond)
                                        .SetReadOnly(isReadOnly)
                                        .BuildResult("MaterialClass._shearVelocity");
 
@@ -168,7 +168,7 @@ namespace Minoza.BusinessCore.Specimen
                                  .SetFixedResolution(DensityResolution)
                                  .SetFullBoundary(MinimalDensity, MaximalDensity)
                                  .SetValue(density)
-                                 .SetUnitType(UnitType.Density)
+                                 .SetUnitType(UnitType.GramPerCubicCentimeter)
                                  .SetReadOnly(isReadOnly)
                                  .BuildResult("MaterialClass._density");
 
@@ -176,7 +176,7 @@ namespace Minoza.BusinessCore.Specimen
                                                       .SetFixedResolution(AttenuationCoefficientResolution)
                                                       .SetFullBoundary(MinimalAttenuationCoefficient, MaximalAttenuationCoefficient)
                                                       .SetValue(longitudinalWaveAttenuationCoefficient)
-                                                      .SetUnitType(UnitType.Attenuation)
+                                                      .SetUnitType(UnitType.DecibelPerCentimeterPerMegahertz)
                                                       .SetReadOnly(isReadOnly)
                                                       .BuildResult("MaterialClass._longitudinalWaveAttenuationCoefficient");
 
@@ -184,7 +184,7 @@ namespace Minoza.BusinessCore.Specimen
                                                          .SetFixedResolution(AttenuationCoefficientResolution)
                                                          .SetFullBoundary(MinimalAttenuationCoefficient, MaximalAttenuationCoefficient)
                                                          .SetValue(shearWaveAttenuationCoefficient)
-                                                         .SetUnitType(UnitType.Attenuation)
+                                                         .SetUnitType(UnitType.DecibelPerCentimeterPerMegahertz)
                                                          .SetReadOnly(isReadOnly)
                                                          .BuildResult("MaterialClass._shearWaveAttenuationCoefficient");
         }

@@ -71,7 +71,7 @@ namespace Minoza.BusinessCore.Specimen
                 .SetValue(() => _thicknessValue, SetThickness)
                 .SetFullBoundary(MinimalThickness, MaximalThickness)
                 .SetReadOnly(readOnly)
-                .SetUnitType(UnitType.MillimetreDistance)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult();
 
             _widthValue = plateSetup.Width;
@@ -79,7 +79,7 @@ namespace Minoza.BusinessCore.Specimen
                 .SetValue(() => _widthValue, SetWidth)
                 .SetFullBoundary(MinimalWidth, MaximalWidth)
                 .SetReadOnly(readOnly)
-                .SetUnitType(UnitType.MillimetreDistance)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult();
 
             _lengthValue = plateSetup.Length;
@@ -87,7 +87,7 @@ namespace Minoza.BusinessCore.Specimen
                 .SetValue(() => _lengthValue, SetLength)
                 .SetFullBoundary(MinimalLength, MaximalLength)
                 .SetReadOnly(readOnly)
-                .SetUnitType(UnitType.MillimetreDistance)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult();
 
             // HasWeld has no stored value; it reads as true whenever a weld exists, so it always
@@ -261,7 +261,7 @@ namespace Minoza.BusinessCore.Specimen
         {
             // The centroid sits on the axis at half the thickness, with the thickness converted
             // into MillimetreOvertDistance units.
-            return new Point(0.0, 0.0, GeometryUtils.ValueIn(Thickness, UnitType.MillimetreOvertDistance) / 2);
+            return new Point(0.0, 0.0, GeometryUtils.ValueIn(Thickness, UnitType.Millimeter) / 2);
         }
 
         /// <summary>

@@ -118,10 +118,10 @@ namespace Minoza.BusinessCore.Specimen
 
         public static IEnumerable<ISegment> CreateLeftSideSegments(Weld weld)
         {
-            if (weld.Symmetry.Value == WeldSymmetry.Single_LandOnLeft)
+            if (weld.Symmetry.Value == WeldSymmetry.StraightLeft)
             {
                 // OFlan welds ignore Offset, so the land sits on the axis at y = 0.
-                double landOffset = weld.Type.Value == WeldType.OFlan ? 0.0 : weld.Offset.Value;
+                double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
                 return ConvertToGeometrySegments(CreateStraightSegment(weld, 0.0, -landOffset, true), true);
             }
 
@@ -132,9 +132,9 @@ namespace Minoza.BusinessCore.Specimen
 
         public static IEnumerable<ISegment> CreateRightSideSegments(Weld weld)
         {
-            if (weld.Symmetry.Value == WeldSymmetry.Single_LandOnRight)
+            if (weld.Symmetry.Value == WeldSymmetry.StraightRight)
             {
-                double landOffset = weld.Type.Value == WeldType.OFlan ? 0.0 : weld.Offset.Value;
+                double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
                 return ConvertToGeometrySegments(CreateStraightSegment(weld, 0.0, landOffset, true), true);
             }
 
@@ -151,9 +151,9 @@ namespace Minoza.BusinessCore.Specimen
 
             List<ISegment> leftSegments;
             IEnumerable<ISideSegment> weldSegments;
-            if (weld.Symmetry.Value == WeldSymmetry.Single_LandOnLeft)
+            if (weld.Symmetry.Value == WeldSymmetry.StraightLeft)
             {
-                double landOffset = weld.Type.Value == WeldType.OFlan ? 0.0 : weld.Offset.Value;
+                double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
                 weldSegments = CreateStraightSegment(weld, 0.0, -landOffset, false);
             }
             else
@@ -199,9 +199,9 @@ namespace Minoza.BusinessCore.Specimen
 
             List<ISegment> rightSegments;
             IEnumerable<ISideSegment> weldSegments;
-            if (weld.Symmetry.Value == WeldSymmetry.Single_LandOnRight)
+            if (weld.Symmetry.Value == WeldSymmetry.StraightRight)
             {
-                double landOffset = weld.Type.Value == WeldType.OFlan ? 0.0 : weld.Offset.Value;
+                double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
                 weldSegments = CreateStraightSegment(weld, 0.0, landOffset, false);
             }
             else
@@ -346,7 +346,7 @@ namespace Minoza.BusinessCore.Specimen
                     // Single-bevel caps on pipes use a cardinal curve through both ends and an
                     // apex, because the two ends can sit at different Z and an elliptical arc from
                     // a rectangle cannot reach both.
-                    if (pipeIsSpecimen && weld.Symmetry.Value != WeldSymmetry.Double)
+                    if (pipeIsSpecimen && weld.Symmetry.Value != WeldSymmetry.Symmetric)
                     {
                         var middlePoint = leftStartPoint + 0.5 * (rightStartPoint - leftStartPoint);
                         arcPath.AddCurve(new[]
@@ -513,9 +513,9 @@ namespace Minoza.BusinessCore.Specimen
         {
             switch (weld.Symmetry.Value)
             {
-                case WeldSymmetry.Single_LandOnLeft:
+                case WeldSymmetry.StraightLeft:
                     return ExtractEndContourStraightLeft(weld);
-                case WeldSymmetry.Single_LandOnRight:
+                case WeldSymmetry.StraightRight:
                     return ExtractEndContourStraightRight(weld);
                 default:
                     return ExtractEndContourSymmetric(weld);
@@ -528,7 +528,7 @@ namespace Minoza.BusinessCore.Specimen
         /// </summary>
         private static IEnumerable<ISegment> ExtractEndContourStraightRight(Weld weld)
         {
-            double landOffset = weld.Type.Value == WeldType.OFlan ? 0.0 : weld.Offset.Value;
+            double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
             List<ISideSegment> frontLeftSegments = CreateLeftSegments(weld, 0.0).ToList();
             List<ISideSegment> frontRightSegments = CreateStraightSegment(weld, 0.0, landOffset, true).ToList();
             frontLeftSegments.Reverse();
@@ -557,7 +557,7 @@ namespace Minoza.BusinessCore.Specimen
         /// </summary>
         private static IEnumerable<ISegment> ExtractEndContourStraightLeft(Weld weld)
         {
-            double landOffset = weld.Type.Value == WeldType.OFlan ? 0.0 : weld.Offset.Value;
+            double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
             List<ISideSegment> frontLeftSegments = CreateStraightSegment(weld, 0.0, -landOffset, true).ToList();
             List<ISideSegment> frontRightSegments = CreateRightSegments(weld, 0.0).ToList();
             var linkedSegments = LinkSegments(weld, frontLeftSegments, frontRightSegments);
@@ -579,7 +579,7 @@ namespace Minoza.BusinessCore.Specimen
                 yield return segment;
             }
 
-            var landOffset = weld.Type.Value == WeldType.OFlan ? 0.0 : weld.Offset.Value;
+            var landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
             // The bottom gap is only bridged when the root or land opening is non-zero; otherwise
             // the two sides meet at one point.
             if ((weld.Root.Angle.Value).IsGreaterThan(0) || landOffset.IsGreaterThan(0))
@@ -712,7 +712,7 @@ namespace Minoza.BusinessCore.Specimen
         private static IEnumerable<ISideSegment> DoCreateLeftSegments(Weld weld, double distanceX)
         {
             double deg2Rad = AngleConversion.ConvertDegreesToRadians(1.0);
-            double landOffset = weld.Type.Value == WeldType.OFlan ? 0.0 : weld.Offset.Value;
+            double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
             Point lastPoint;
 
             Point currentPoint;
@@ -751,7 +751,7 @@ namespace Minoza.BusinessCore.Specimen
 
             if (weld.HotPass.Height.Value.IsGreaterThan(0))
             {
-                if (weld.Type.Value == WeldType.OPenetration)
+                if (weld.Type.Value == WeldType.VShape)
                 {
                     double hotPassMaxWidth = weld.HotPass.Height.Value * Math.Tan(weld.HotPass.Angle.Value * deg2Rad);
 
@@ -811,12 +811,12 @@ namespace Minoza.BusinessCore.Specimen
             var frontLeftSegments = CreateLeftSegments(weld, frontXOffset).ToList();
             var frontRightSegments = frontLeftSegments.Select(segment => segment.Reflected(xzPlane)).ToList();
 
-            double landOffset = weld.Type.Value == WeldType.OFlan ? 0.0 : weld.Offset.Value;
-            if (weld.Symmetry.Value == WeldSymmetry.Single_LandOnLeft)
+            double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
+            if (weld.Symmetry.Value == WeldSymmetry.StraightLeft)
             {
                 frontLeftSegments =  CreateStraightSegment(weld, frontXOffset, -landOffset, false).ToList();
             }
-            else if (weld.Symmetry.Value == WeldSymmetry.Single_LandOnRight)
+            else if (weld.Symmetry.Value == WeldSymmetry.StraightRight)
             {
                 frontRightSegments = CreateStraightSegment(weld, frontXOffset, landOffset, false).ToList();
             }
@@ -831,7 +831,7 @@ namespace Minoza.BusinessCore.Specimen
 
             // On a single bevel, the land side has no bevel face to close toward the middle plane,
             // so its end faces are skipped.
-            if (weld.Symmetry.Value != WeldSymmetry.Single_LandOnLeft)
+            if (weld.Symmetry.Value != WeldSymmetry.StraightLeft)
             {
                 foreach (var surface in frontLeftSegments.Select(segment => segment.CreateEndSurface(xzPlane)))
                 {
@@ -843,7 +843,7 @@ namespace Minoza.BusinessCore.Specimen
                 }
             }
 
-            if (weld.Symmetry.Value != WeldSymmetry.Single_LandOnRight)
+            if (weld.Symmetry.Value != WeldSymmetry.StraightRight)
             {
                 foreach (var surface in frontRightSegments.Select(segment => segment.CreateEndSurface(xzPlane)))
                 {
@@ -890,12 +890,12 @@ namespace Minoza.BusinessCore.Specimen
             var frontLeftSegments = CreateLeftSegments(weld, frontXOffset).ToList();
             var frontRightSegments = frontLeftSegments.Select(segment => segment.Reflected(xzPlane)).ToList();
 
-            double landOffset = weld.Type.Value == WeldType.OFlan ? 0.0 : weld.Offset.Value;
-            if (weld.Symmetry.Value == WeldSymmetry.Single_LandOnLeft)
+            double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
+            if (weld.Symmetry.Value == WeldSymmetry.StraightLeft)
             {
                 frontLeftSegments = CreateStraightSegment(weld, frontXOffset, -landOffset, false).ToList();
             }
-            else if (weld.Symmetry.Value == WeldSymmetry.Single_LandOnRight)
+            else if (weld.Symmetry.Value == WeldSymmetry.StraightRight)
             {
                 frontRightSegments = CreateStraightSegment(weld, frontXOffset, landOffset, false).ToList();
             }
@@ -908,7 +908,7 @@ namespace Minoza.BusinessCore.Specimen
                     segment => segment.TranslatedBy(backFaceDelta))
                 .ToList();
 
-            if (weld.Symmetry.Value != WeldSymmetry.Single_LandOnLeft)
+            if (weld.Symmetry.Value != WeldSymmetry.StraightLeft)
             {
                 foreach (var surface in frontLeftSegments.Select(segment => segment.CreateEndSurface(xzPlane)))
                 {
@@ -921,7 +921,7 @@ namespace Minoza.BusinessCore.Specimen
                 }
             }
 
-            if (weld.Symmetry.Value != WeldSymmetry.Single_LandOnRight)
+            if (weld.Symmetry.Value != WeldSymmetry.StraightRight)
             {
                 foreach (var surface in frontRightSegments.Select(segment => segment.CreateEndSurface(xzPlane)))
                 {
@@ -967,12 +967,12 @@ namespace Minoza.BusinessCore.Specimen
             var leftSegments = CreateLeftSegments(weld, 0).ToList();
             var rightSegments = leftSegments.Select(segment => segment.Reflected(xzPlane)).ToList();
 
-            double landOffset = weld.Type.Value == WeldType.OFlan ? 0.0 : weld.Offset.Value;
-            if (weld.Symmetry.Value == WeldSymmetry.Single_LandOnLeft)
+            double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
+            if (weld.Symmetry.Value == WeldSymmetry.StraightLeft)
             {
                 leftSegments = CreateStraightSegment(weld, 0, -landOffset, false).ToList();
             }
-            else if (weld.Symmetry.Value == WeldSymmetry.Single_LandOnRight)
+            else if (weld.Symmetry.Value == WeldSymmetry.StraightRight)
             {
                 rightSegments = CreateStraightSegment(weld, 0, landOffset, false).ToList();
             }
@@ -1012,7 +1012,7 @@ namespace Minoza.BusinessCore.Specimen
             // land side consistent with the plate case.
             if (opening != null)
             {
-                if (weld.Symmetry.Value != WeldSymmetry.Single_LandOnLeft)
+                if (weld.Symmetry.Value != WeldSymmetry.StraightLeft)
                 {
                     var frontRightFaceSegments =
                         leftSegments.Select(segment => segment.Rotated(pipeCenter, 0.5 * opening.AngleInDegrees, pipeDirection)).ToList();
@@ -1029,7 +1029,7 @@ namespace Minoza.BusinessCore.Specimen
                     }
                 }
 
-                if (weld.Symmetry.Value != WeldSymmetry.Single_LandOnRight)
+                if (weld.Symmetry.Value != WeldSymmetry.StraightRight)
                 {
                     var frontLeftFaceSegments =
                         rightSegments.Select(segment => segment.Rotated(pipeCenter, 0.5 * opening.AngleInDegrees, pipeDirection)).ToList();

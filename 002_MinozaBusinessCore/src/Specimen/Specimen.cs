@@ -85,7 +85,7 @@ namespace Minoza.BusinessCore.Specimen
                     case SpecimenPartType.Bar:
                         return _defaultConverter;
                     case SpecimenPartType.Pipe:
-                    case SpecimenPartType.PipeWithCurvedPlate:
+                    case SpecimenPartType.CurvedPlate:
                         return _pipe.VolumetricPositionConverter;
                     default:
                         throw new InvalidOperationException();
@@ -121,7 +121,7 @@ namespace Minoza.BusinessCore.Specimen
         {
             _defaultConverter = new VolumetricPositionConverter();
             MaterialClassBuilder = new MaterialClassBuilder(new NotificationLock(null));
-            var values = new List<PartType> { SpecimenPartType.Plate, SpecimenPartType.Bar, SpecimenPartType.Pipe, SpecimenPartType.PipeWithCurvedPlate };
+            var values = new List<PartType> { SpecimenPartType.Plate, SpecimenPartType.Bar, SpecimenPartType.Pipe, SpecimenPartType.CurvedPlate };
             // Must be computed before the choice value is built, because the getter delegate reads
             // _partTypeValue.
             _partTypeValue = GetSetupPartType(specimenSetup);
@@ -157,7 +157,7 @@ namespace Minoza.BusinessCore.Specimen
         {
             if (specimenSetup.PartType == Setup.Enums.PartType.Pipe && specimenSetup.Pipe.ScanOrientation == Setup.Enums.ScanOrientation.Axial)
             {
-                return SpecimenPartType.PipeWithCurvedPlate;
+                return SpecimenPartType.CurvedPlate;
             }
             return SetupEnumsConverter.Convert(specimenSetup.PartType);
         }
@@ -186,7 +186,7 @@ namespace Minoza.BusinessCore.Specimen
             {
                 return _pipe.OuterRadius.Value;
             }
-            if (_partTypeValue == SpecimenPartType.PipeWithCurvedPlate)
+            if (_partTypeValue == SpecimenPartType.CurvedPlate)
             {
                 return _pipe.OuterRadius.Value;
             }
@@ -207,7 +207,7 @@ namespace Minoza.BusinessCore.Specimen
             {
                 return true;
             }
-            if (PartType.Value == SpecimenPartType.PipeWithCurvedPlate && Pipe.ScanOrientation.Value == ScanOrientation.Circumferential)
+            if (PartType.Value == SpecimenPartType.CurvedPlate && Pipe.ScanOrientation.Value == ScanOrientation.Circumferential)
             {
                 return true;
             }
@@ -222,7 +222,7 @@ namespace Minoza.BusinessCore.Specimen
         public bool IsAxialPipe()
         {
             return PartType.Value == SpecimenPartType.Pipe && Pipe.ScanOrientation.Value == ScanOrientation.Axial ||
-                   PartType.Value == SpecimenPartType.PipeWithCurvedPlate && Pipe.ScanOrientation.Value == ScanOrientation.Axial;
+                   PartType.Value == SpecimenPartType.CurvedPlate && Pipe.ScanOrientation.Value == ScanOrientation.Axial;
         }
 
         public bool IsAxialBar()
@@ -255,7 +255,7 @@ namespace Minoza.BusinessCore.Specimen
             if (partType != SpecimenPartType.Plate)
                 _plate = null;
 
-            if (partType != SpecimenPartType.Pipe && partType != SpecimenPartType.PipeWithCurvedPlate)
+            if (partType != SpecimenPartType.Pipe && partType != SpecimenPartType.CurvedPlate)
                 _pipe = null;
 
             if (partType != SpecimenPartType.Bar)
@@ -279,7 +279,7 @@ namespace Minoza.BusinessCore.Specimen
                     _pipe.ApplyDefaultSetup(Minoza.BusinessCore.Specimen.Pipe.DefaultPipe);
                 return;
             }
-            if (_partTypeValue == SpecimenPartType.PipeWithCurvedPlate)
+            if (_partTypeValue == SpecimenPartType.CurvedPlate)
             {
                 if(_pipe == null)
                     _pipe = new Pipe(Minoza.BusinessCore.Specimen.Pipe.DefaultCurvedPlate, readOnly);
@@ -304,7 +304,7 @@ namespace Minoza.BusinessCore.Specimen
             {
                 return _bar;
             }
-            if (_partTypeValue == SpecimenPartType.Pipe || _partTypeValue == SpecimenPartType.PipeWithCurvedPlate)
+            if (_partTypeValue == SpecimenPartType.Pipe || _partTypeValue == SpecimenPartType.CurvedPlate)
             {
                 if (IsPlateForPipe)
                 {
@@ -415,7 +415,7 @@ namespace Minoza.BusinessCore.Specimen
                 case SpecimenPartType.Plate:
                     return WillInvalidateBeamFormation(group, oldSpecimen.Plate, newSpecimen.Plate);
                 case SpecimenPartType.Pipe:
-                case SpecimenPartType.PipeWithCurvedPlate:
+                case SpecimenPartType.CurvedPlate:
                     return WillInvalidateBeamFormation(group, oldSpecimen.Pipe, newSpecimen.Pipe);
                 case SpecimenPartType.Bar:
                     return WillInvalidateBeamFormation(group, oldSpecimen.Bar, newSpecimen.Bar);
@@ -438,7 +438,7 @@ namespace Minoza.BusinessCore.Specimen
                 case SpecimenPartType.Plate:
                     return WillInvalidateBeamFormation(group, oldSpecimen.Plate, newSpecimen.Plate);
                 case SpecimenPartType.Pipe:
-                case SpecimenPartType.PipeWithCurvedPlate:
+                case SpecimenPartType.CurvedPlate:
                     return WillInvalidateBeamFormation(group, oldSpecimen.Pipe, newSpecimen.Pipe);
                 case SpecimenPartType.Bar:
                     return WillInvalidateBeamFormation(group, oldSpecimen.Bar, newSpecimen.Bar);
@@ -525,7 +525,7 @@ namespace Minoza.BusinessCore.Specimen
         {
             switch (group.WaveType.Value)
             {
-                case WaveType.ShearWave:
+                case WaveType.Shear:
                     return
                         !Comparison.AreApproximatelyEqual(oldMat.ShearWaveVelocity.Value, newMat.ShearWaveVelocity.Value);
                 case WaveType.Longitudinal:
@@ -588,8 +588,8 @@ namespace Minoza.BusinessCore.Specimen
                 if (!Comparison.AreApproximatelyEqual(oldMat.LongitudinalVelocity.Value, newMat.LongitudinalVelocity.Value))
                     return true;
             }
-            if (group.WaveTypesInTransmission.Contains(WaveType.ShearWave) ||
-                group.WaveTypesInReception.Contains(WaveType.ShearWave))
+            if (group.WaveTypesInTransmission.Contains(WaveType.Shear) ||
+                group.WaveTypesInReception.Contains(WaveType.Shear))
             {
                 if (!Comparison.AreApproximatelyEqual(oldMat.ShearWaveVelocity.Value, newMat.ShearWaveVelocity.Value))
                     return true;
@@ -625,7 +625,7 @@ namespace Minoza.BusinessCore.Specimen
         {
             switch (_partTypeValue)
             {
-                case SpecimenPartType.PipeWithCurvedPlate:
+                case SpecimenPartType.CurvedPlate:
                 case SpecimenPartType.Pipe:
                     if (_pipe.ScanOrientation.Value != ScanOrientation.Circumferential)
                         return null;
@@ -643,7 +643,7 @@ namespace Minoza.BusinessCore.Specimen
         /// </summary>
         public ScanOrientation GetScanOrientation()
         {
-            if (_partTypeValue == SpecimenPartType.Pipe || _partTypeValue == SpecimenPartType.PipeWithCurvedPlate)
+            if (_partTypeValue == SpecimenPartType.Pipe || _partTypeValue == SpecimenPartType.CurvedPlate)
             {
                 return _pipe.ScanOrientation.Value;
             }
@@ -656,12 +656,12 @@ namespace Minoza.BusinessCore.Specimen
 
         public bool IsPipeCurvedOnPrimaryAxis()
         {
-            return !IsAxial() && (_partType.Value == SpecimenPartType.Pipe || _partType.Value == SpecimenPartType.PipeWithCurvedPlate);
+            return !IsAxial() && (_partType.Value == SpecimenPartType.Pipe || _partType.Value == SpecimenPartType.CurvedPlate);
         }
 
         public bool IsPipeCurvedOnSecondaryAxis()
         {
-            return IsAxial() && (_partType.Value == SpecimenPartType.Pipe || _partType.Value == SpecimenPartType.PipeWithCurvedPlate);
+            return IsAxial() && (_partType.Value == SpecimenPartType.Pipe || _partType.Value == SpecimenPartType.CurvedPlate);
         }
 
         /// <summary>
@@ -672,7 +672,7 @@ namespace Minoza.BusinessCore.Specimen
         /// </summary>
         public double GetOriginIndexOffsetInMillimeter()
         {
-            if (_partTypeValue == SpecimenPartType.PipeWithCurvedPlate && _pipe.ScanOrientation.Value == ScanOrientation.Axial && !_pipe.HasWeld.Value)
+            if (_partTypeValue == SpecimenPartType.CurvedPlate && _pipe.ScanOrientation.Value == ScanOrientation.Axial && !_pipe.HasWeld.Value)
             {
                 var angle = _pipe.AngularOpening.Value / 2;
                 return -AxialUtils.GetArcLengthFromAngleInDegrees(_pipe.OuterRadius.Value, angle);
@@ -694,7 +694,7 @@ namespace Minoza.BusinessCore.Specimen
         /// </summary>
         public double GetOriginScanOffsetInMillimeter()
         {
-            if (_partTypeValue == SpecimenPartType.PipeWithCurvedPlate && _pipe.ScanOrientation.Value == ScanOrientation.Circumferential && _pipe.HasWeld.Value)
+            if (_partTypeValue == SpecimenPartType.CurvedPlate && _pipe.ScanOrientation.Value == ScanOrientation.Circumferential && _pipe.HasWeld.Value)
             {
                 var angle = _pipe.AngularOpening.Value / 2;
                 return -AxialUtils.GetArcLengthFromAngleInDegrees(_pipe.OuterRadius.Value, angle);
@@ -713,7 +713,7 @@ namespace Minoza.BusinessCore.Specimen
         /// </summary>
         public double GetOriginIndexOffsetInDegrees()
         {
-            if (_partTypeValue == SpecimenPartType.PipeWithCurvedPlate && _pipe.ScanOrientation.Value == ScanOrientation.Axial && !_pipe.HasWeld.Value)
+            if (_partTypeValue == SpecimenPartType.CurvedPlate && _pipe.ScanOrientation.Value == ScanOrientation.Axial && !_pipe.HasWeld.Value)
             {
                 return -_pipe.AngularOpening.Value / 2;
             }
@@ -727,7 +727,7 @@ namespace Minoza.BusinessCore.Specimen
 
         public double GetOriginScanOffsetInDegrees()
         {
-            if (_partTypeValue == SpecimenPartType.PipeWithCurvedPlate && _pipe.ScanOrientation.Value == ScanOrientation.Circumferential && _pipe.HasWeld.Value)
+            if (_partTypeValue == SpecimenPartType.CurvedPlate && _pipe.ScanOrientation.Value == ScanOrientation.Circumferential && _pipe.HasWeld.Value)
             {
                 return -_pipe.AngularOpening.Value / 2;
             }
@@ -750,7 +750,7 @@ namespace Minoza.BusinessCore.Specimen
             var y = 0.0;
             var z = 0.0;
             
-            if (_partTypeValue == SpecimenPartType.PipeWithCurvedPlate)
+            if (_partTypeValue == SpecimenPartType.CurvedPlate)
             {
                 var scanOrientation = _pipe.ScanOrientation.Value;
                 var hasWeld = _pipe.HasWeld.Value;
@@ -790,7 +790,7 @@ namespace Minoza.BusinessCore.Specimen
         {
             switch (_partType.Value)
             {
-                case SpecimenPartType.PipeWithCurvedPlate:
+                case SpecimenPartType.CurvedPlate:
                 case SpecimenPartType.Pipe:
                     return _pipe.HasWeld.Value;
                 case SpecimenPartType.Bar:

@@ -60,7 +60,7 @@ namespace Minoza.BusinessCore.Specimen
         public Velocity(IMaterialClass material,
                         Func<double?> getMinimumVelocity,
                         VelocityChangedHandler onVelocityChanged,
-                        WaveType waveType = Model.UltrasoundTechnology.WaveType.LONGITUDINAL,
+                        WaveType waveType = Model.UltrasoundTechnology.WaveType.Longitudinal,
                         CalibrationState calibrationState = null,
                         INotificationLock notificationLock = null)
         {
@@ -73,7 +73,7 @@ namespace Minoza.BusinessCore.Specimen
 
             // Checked after the material is stored so that a null material throws
             // ArgumentNullException before HasShearVelocity is read.
-            if (!material.HasShearVelocity.Value && waveType == Model.UltrasoundTechnology.WaveType.SHEAR)
+            if (!material.HasShearVelocity.Value && waveType == Model.UltrasoundTechnology.WaveType.Shear)
             {
                 throw new ArgumentException("Cannot have a waveType as Shear with a material without a shear velocity");
             }
@@ -82,7 +82,7 @@ namespace Minoza.BusinessCore.Specimen
 
             SourceMaterialVelocity = new ObservableValueBuilder<double>()
                                      .SetReadOnly(true)
-                                     .SetValue(() => _waveType == Model.UltrasoundTechnology.WaveType.LONGITUDINAL ?
+                                     .SetValue(() => _waveType == Model.UltrasoundTechnology.WaveType.Longitudinal ?
                                                          _referenceMaterial.LongitudinalVelocity.Value :
                                                          _referenceMaterial.ShearWaveVelocity.Value)
                                      .BuildResult(nameof(SourceMaterialVelocity));
@@ -99,7 +99,7 @@ namespace Minoza.BusinessCore.Specimen
                             .SetValue(
                                 GetTotalVelocity,
                                 SetTotalVelocityAndLoseCalibrations)
-                            .SetUnitType(UnitType.Velocity)
+                            .SetUnitType(UnitType.MeterPerSecond)
                             .BuildResult(nameof(TotalVelocity));
 
             // Offset is derived rather than stored. With a total of 6000 and a material velocity
@@ -108,7 +108,7 @@ namespace Minoza.BusinessCore.Specimen
                                                new UnlimitedResolution<double>(),
                                                new DelegatedValueAccessor<double>(() => TotalVelocity.Value - SourceMaterialVelocity.Value),
                                                new LocalValueAccessor<bool>(true),
-                                               UnitType.Velocity,
+                                               UnitType.MeterPerSecond,
                                                new DebugInformation(debugDepth: 0, privateDebugName: "Offset") { OwnerName = "Velocity" });
 
             // Approximate comparison keeps rounding noise in the offset from marking the velocity
@@ -195,9 +195,9 @@ namespace Minoza.BusinessCore.Specimen
 
             // A switch to a material without shear velocity forces longitudinal first. This goes
             // through the observable setter, which resets and notifies.
-            if (_waveType == Model.UltrasoundTechnology.WaveType.SHEAR && !_referenceMaterial.HasShearVelocity.Value)
+            if (_waveType == Model.UltrasoundTechnology.WaveType.Shear && !_referenceMaterial.HasShearVelocity.Value)
             {
-                WaveType.Value = Model.UltrasoundTechnology.WaveType.LONGITUDINAL;
+                WaveType.Value = Model.UltrasoundTechnology.WaveType.Longitudinal;
             }
 
             // A material change always resets to the new source velocity, so any custom offset is
@@ -246,7 +246,7 @@ namespace Minoza.BusinessCore.Specimen
         {
             // The shear check comes before the equality check, so requesting shear on a material
             // without it throws even if shear is already set.
-            if (waveType == Model.UltrasoundTechnology.WaveType.SHEAR && !_referenceMaterial.HasShearVelocity.Value)
+            if (waveType == Model.UltrasoundTechnology.WaveType.Shear && !_referenceMaterial.HasShearVelocity.Value)
             {
                 throw new InvalidOperationException("This material doesn't have a shear velocity");
             }

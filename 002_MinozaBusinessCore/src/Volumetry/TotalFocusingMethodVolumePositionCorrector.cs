@@ -2,6 +2,7 @@ using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Data;
 using System;
 using UltrasoundFoundation.Data;
+using Positions = Minoza.BusinessCore.Data.Positions;
 
 namespace Minoza.BusinessCore.Volumetry
 {

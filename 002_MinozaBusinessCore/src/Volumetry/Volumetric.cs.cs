@@ -5,10 +5,14 @@ using BaseUtil.Net.MemoryZone;
 using BaseUtil.Net.Unit;
 using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Data;
+using IAScan = Minoza.BusinessCore.Data.IAScan;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.DataComponent;
 using Minoza.Model.UltrasoundTechnology;
 using UltrasoundFoundation.Data;
+using IAxis = Minoza.DataComponent.IAxis;
+using IndexRange = BaseUtil.Net.MemoryZone.IndexRange;
+using Positions = Minoza.BusinessCore.Data.Positions;
 
 namespace Minoza.BusinessCore.Volumetry
 {
@@ -100,7 +104,7 @@ namespace Minoza.BusinessCore.Volumetry
 			PreCalculateSamplePositions(_halfPathDistanceFilter);
 			ApplyLegs();
 			// Without correction there is no distance filter, so every point counts as valid.
-			if (_positionCorrectionLevel == UltrasoundPositionCorrectionLevel.None)
+			if (_positionCorrectionLevel == UltrasoundPositionCorrectionLevel.SoundPath)
 			{
 				UpdateValidPointIndexes();
 			}
@@ -204,7 +208,7 @@ namespace Minoza.BusinessCore.Volumetry
 			AddPositionProcessor(soundPathCorrector);
 			appender.SoundPathTimeAxis = _ascan.SoundPathTimeAxis;
 			appender.HalfPathDistanceAxis = _ascan.HalfPathDistanceAxis;
-			if (_positionCorrectionLevel == UltrasoundPositionCorrectionLevel.None)
+			if (_positionCorrectionLevel == UltrasoundPositionCorrectionLevel.SoundPath)
 			{
 				// With no correction only the sound-path axes are filled, and no filter is
 				// returned.

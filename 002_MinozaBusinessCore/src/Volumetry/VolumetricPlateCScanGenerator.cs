@@ -18,7 +18,7 @@ namespace Minoza.BusinessCore.Volumetry
         public VolumetricPlateCScanGenerator(double refractedAngle, double skewAngle, IReadOnlyList<LineSegment> legs,
                                              Velocities velocities, double beamAndWedgeDelay, Point wedgeFrontFaceOffset,
                                              bool offsetFromWedgeFrontFaceToEntryPoint,
-                                             UltrasoundPositionCorrectionType correctionType = UltrasoundPositionCorrectionType.SurfaceCorrection)
+                                             UltrasoundPositionCorrectionType correctionType = UltrasoundPositionCorrectionType.VolumeScan)
             :  base(correctionType)
             
         {
@@ -42,7 +42,7 @@ namespace Minoza.BusinessCore.Volumetry
             // The checks rely on the enum order: each higher correction type adds stages on top of
             // the ones before it. Reordering the enum members would change which processors get
             // built.
-            if (correctionType <= UltrasoundPositionCorrectionType.TimeOfFlightToRead)
+            if (correctionType <= UltrasoundPositionCorrectionType.SoundPathTime)
             {
                 // The chain must never be empty, because ProcessPositions always calls the first
                 // processor. A null generator keeps raw times flowing through.
@@ -60,7 +60,7 @@ namespace Minoza.BusinessCore.Volumetry
 
             // At this level only the sound path stage exists, so _angleGenerator and
             // _volumeGenerator stay null.
-            if (correctionType <= UltrasoundPositionCorrectionType.ReflectionPositionCorrectionOnly)
+            if (correctionType <= UltrasoundPositionCorrectionType.HalfPathDistance)
             {
                 return;
             }
@@ -73,7 +73,7 @@ namespace Minoza.BusinessCore.Volumetry
 
             // At this level _volumeGenerator stays null, and only the depth, surface and full
             // corrections use it.
-            if (correctionType <= UltrasoundPositionCorrectionType.UltrasoundExplorerCorrectionOnly)
+            if (correctionType <= UltrasoundPositionCorrectionType.AngleCorrectedSurface)
             {
                 return;
             }
@@ -89,8 +89,8 @@ namespace Minoza.BusinessCore.Volumetry
             // hit a null reference.
             switch (CorrectionType)
             {
-                case UltrasoundPositionCorrectionType.NoCorrection:
-                case UltrasoundPositionCorrectionType.TimeOfFlightToRead:
+                case UltrasoundPositionCorrectionType.None:
+                case UltrasoundPositionCorrectionType.SoundPathTime:
                     _axisConverter = (source, destination) =>
                     {
                         // No conversion is done here: the destination takes the source time range
@@ -98,26 +98,26 @@ namespace Minoza.BusinessCore.Volumetry
                         destination.ResizeEnd(source.Start, source.End);
                     };
                     break;
-                case UltrasoundPositionCorrectionType.ReflectionPositionCorrectionOnly:
+                case UltrasoundPositionCorrectionType.HalfPathDistance:
                     _axisConverter = (source, destination) =>
                     {
                         destination.ResizeEnd(_soundPathGenerator.CalculateHalfPathDistanceFromElementTime(source.Start),
                             _soundPathGenerator.CalculateHalfPathDistanceFromElementTime(source.End));
                     };
                     break;
-                case UltrasoundPositionCorrectionType.MeshConversionOnly:
+                case UltrasoundPositionCorrectionType.AngleCorrectedDepth:
                     _axisConverter = (source, destination) =>
                     {
                         destination.ResizeEnd(_angleGenerator.CalculateDepth(source.Start), _angleGenerator.CalculateDepth(source.End));
                     };
                     break;
-                case UltrasoundPositionCorrectionType.UltrasoundExplorerCorrectionOnly:
+                case UltrasoundPositionCorrectionType.AngleCorrectedSurface:
                     _axisConverter = (source, destination) =>
                     {
                         destination.ResizeEnd(_angleGenerator.CalculateSurface(source.Start), _angleGenerator.CalculateSurface(source.End));
                     };
                     break;
-                case UltrasoundPositionCorrectionType.DepthCorrection:
+                case UltrasoundPositionCorrectionType.VolumeDepth:
                     _axisConverter = (source, destination) =>
                     {
                         float x1, y1, z1;
@@ -130,7 +130,7 @@ namespace Minoza.BusinessCore.Volumetry
                         ResizeStartEndChoosingValues(destination, x1, x2);
                     };
                     break;
-                case UltrasoundPositionCorrectionType.SurfaceCorrection:
+                case UltrasoundPositionCorrectionType.VolumeScan:
                     _axisConverter = (source, destination) =>
                     {
                         float x1, y1, z1;
@@ -140,7 +140,7 @@ namespace Minoza.BusinessCore.Volumetry
                         ResizeStartEndChoosingValues(destination, y1, y2);
                     };
                     break;
-                case UltrasoundPositionCorrectionType.FullCorrection:
+                case UltrasoundPositionCorrectionType.VolumeIndex:
                     _axisConverter = (source, destination) =>
                     {
                         float x1, y1, z1;

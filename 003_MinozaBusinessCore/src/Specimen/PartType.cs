@@ -9,6 +9,8 @@ namespace Minoza.BusinessCore.Specimen
 
         Bar,
 
-        Pipe
+        Pipe,
+
+        CurvedPlate
     }
 }

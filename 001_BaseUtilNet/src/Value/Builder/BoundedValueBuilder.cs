@@ -598,7 +598,7 @@ namespace BaseUtil.Net.Value.Builder
 		/// <param name="getter">The getter.</param>
 		/// <param name="setter">The setter.</param>
 		/// <returns>The BoundedValueBuilder instance to allow chain setting.</returns>
-		public BoundedValueBuilder<T> SetDelegatedResolution(Func<T> getter, Action<T> setter)
+		public BoundedValueBuilder<T> SetDelegatedResolution(Func<T> getter, Action<T> setter = null)
 		{
 			return SetResolutionStrategy(new FixedResolutionDelegated<T>(getter, setter));
 		}

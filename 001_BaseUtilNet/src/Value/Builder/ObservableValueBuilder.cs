@@ -266,6 +266,18 @@ namespace BaseUtil.Net.Value.Builder
         }
 
         /// <summary>
+        ///     Set the notification lock of the observable value, as the NotificationLock property does.
+        /// </summary>
+        /// <param name="notificationLock"> The notification lock to share. </param>
+        /// <returns> This builder. </returns>
+        public ObservableValueBuilder<T> SetNotificationLock(INotificationLock notificationLock)
+        {
+            NotificationLock = notificationLock;
+
+            return this;
+        }
+
+        /// <summary>
         ///     Set a delegated value for the value of the observable value to be build. 
         ///     The delegate take the responsability to provide the value of the observable value.
         /// </summary>

@@ -4,6 +4,7 @@ using System.Linq;
 
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Math;
+using Comparison = BaseUtil.Net.Math.Comparison;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value;
@@ -18,6 +19,9 @@ using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 
 using UltrasoundFoundation;
+using AngleCorrectionType = UltrasoundFoundation.AngleCorrectionType;
+using ConversionUtils = UltrasoundFoundation.ConversionUtils;
+using PathCorrectionType = UltrasoundFoundation.PathCorrectionType;
 using UltrasoundFoundation.Unit;
 
 namespace Minoza.BusinessCore.Calibration.Dac
@@ -219,13 +223,13 @@ namespace Minoza.BusinessCore.Calibration.Dac
                 ctx.EditableDacCurve.InsertPoint(pointIndex, pointPosition, pointAmplitude/referenceAmplitude);
 
                 var beamPathLength = ConversionUtils.Convert(pointPosition,
-                                                             UnitType.FlightTime, PathCorrectionType.HalfWay,
-                                                             AngleCorrectionType.BeamRefractedAngleRelativeToProbe,
-                                                             UnitType.BeamPathLength, PathCorrectionType.DepthBased,
-                                                             AngleCorrectionType.BeamRefractedAngleRelativeToFrontSurface,
-                                                             materialLongitudinalSpeed, UnitType.Velocity,
+                                                             UnitType.Second, PathCorrectionType.Full,
+                                                             AngleCorrectionType.None,
+                                                             UnitType.Meter, PathCorrectionType.Half,
+                                                             AngleCorrectionType.None,
+                                                             materialLongitudinalSpeed, UnitType.MeterPerSecond,
                                                              ctx.BeamPositioning.RefractedAngleRelativeToProbe,
-                                                             UnitType.Angle);
+                                                             UnitType.Degree);
                 // Despite its name, this sums the beam path lengths so that their average can be
                 // reported for the added point.
                 totalBeamRefractedAngleRelativeToProbe +=beamPathLength;
@@ -234,7 +238,7 @@ namespace Minoza.BusinessCore.Calibration.Dac
             var pointInformationIndex = _lastAddedPoints.Count;
             double averageBeamRefractedAngleRelativeToProbeInUiUnit = UnitUtils.Convert(
                 totalBeamRefractedAngleRelativeToProbe / pointPositions.Count,
-                UnitType.BeamPathLength, _timeToPositionConverter.TargetUnit);
+                UnitType.Meter, _timeToPositionConverter.TargetUnit);
             // For linear formations the recorded range is the 1-based first and last context id.
             // For other formations it is the angle values.
             var firstAngle = _group.FormationType.IsLinear() ? _group.ContextCollection.FirstContextId + 1u : _firstAngleValue;
@@ -301,7 +305,7 @@ namespace Minoza.BusinessCore.Calibration.Dac
             pointAmplitudes = new List<float>();
             pointPositions = new List<double>();
             var wedgeDelayInSeconds = UnitUtils.Convert(_group.WedgeDelay.Value, _group.WedgeDelay.Unit,
-                                                        UnitType.FlightTime);
+                                                        UnitType.Second);
             var result = SignalCorrectionByPositionAddPointResult.ResultType.Success;
             var firstContextIndex = GetFirstContextIndex();
             var lastContextIndex = GetLastContextIndex();
@@ -327,7 +331,7 @@ namespace Minoza.BusinessCore.Calibration.Dac
                     break;
                 }
 
-                var beamDelayInSeconds = UnitUtils.Convert(ctx.BeamDelay, UnitType.Time, UnitType.FlightTime);
+                var beamDelayInSeconds = UnitUtils.Convert(ctx.BeamDelay, UnitType.Second, UnitType.Second);
                 // The wedge delay and the beam delay are subtracted, so curve positions are
                 // measured from the part surface rather than from the main bang.
                 var pointPosition = secondPointAmplitude - (wedgeDelayInSeconds + beamDelayInSeconds);
@@ -436,12 +440,12 @@ namespace Minoza.BusinessCore.Calibration.Dac
 
         private UltrasoundUnitConverter<double> GetFirstPointEditorUnitConverter(UnitSystem unitSystem, IContext firstContext)
         {
-            var valueType = unitSystem == UnitSystem.Metric ? UnitType.DistanceMM : UnitType.DistanceInch;
-            return new UltrasoundUnitConverter<double>(UnitType.FlightTime, PathCorrectionType.HalfWay,
-                            AngleCorrectionType.BeamRefractedAngleRelativeToProbe, valueType, PathCorrectionType.DepthBased,
-                            AngleCorrectionType.BeamRefractedAngleRelativeToFrontSurface,
+            var valueType = unitSystem == UnitSystem.Metric ? UnitType.Millimeter : UnitType.Inch;
+            return new UltrasoundUnitConverter<double>(UnitType.Second, PathCorrectionType.Full,
+                            AngleCorrectionType.None, valueType, PathCorrectionType.Half,
+                            AngleCorrectionType.None,
                             _group.Velocity.TotalVelocity.Value, _group.Velocity.TotalVelocity.Unit,
-                            firstContext.BeamPositioning.RefractedAngleRelativeToProbe, UnitType.Angle);
+                            firstContext.BeamPositioning.RefractedAngleRelativeToProbe, UnitType.Degree);
         }
 
         private DacPointEditor InitializeFirstPointEditor(IUnitConverter<double> amplitudeRatioToAmplitudeConverter,
@@ -512,7 +516,7 @@ namespace Minoza.BusinessCore.Calibration.Dac
                      },
                      () => _group.InternalContexts.First().BeamPositioning.RefractedAngleRelativeToProbe,
                      () => _group.InternalContexts.Last().BeamPositioning.RefractedAngleRelativeToProbe,
-                     IsContextControlReadOnly, UnitType.Angle, 1, GetAngleStep(), new[] { GetAngleStep() });
+                     IsContextControlReadOnly, UnitType.Degree, 1, GetAngleStep(), new[] { GetAngleStep() });
         }
 
         private SimpleNumericProperty<double> InitializeLastAngle()
@@ -526,7 +530,7 @@ namespace Minoza.BusinessCore.Calibration.Dac
                      },
                      () => _group.InternalContexts.First().BeamPositioning.RefractedAngleRelativeToProbe,
                      () => _group.InternalContexts.Last().BeamPositioning.RefractedAngleRelativeToProbe,
-                     IsContextControlReadOnly, UnitType.Angle, 1, GetAngleStep(), new[] { GetAngleStep() });
+                     IsContextControlReadOnly, UnitType.Degree, 1, GetAngleStep(), new[] { GetAngleStep() });
         }
 
         private SimpleNumericProperty<double> InitializeGainOffset()

@@ -144,9 +144,9 @@ namespace Minoza.BusinessCore.Calibration.Dac
                                                 .SetReadOnly(_isReadOnly)
                                                 .SetUnit(UnitType.Second, _timeToPositionConverter.TargetUnit)
                                                 .SetUnitConverter(_timeToPositionConverter)
-                                                .AddUnitParameters(UnitType.MetricLength, DefaultIncrements.MillimeterIncrements, 1, 2)
-                                                .AddUnitParameters(UnitType.Time, DefaultIncrements.MicrosecondIncrements, 1, 2)
-                                                .AddUnitParameters(UnitType.ImperialLength, DefaultIncrements.InchesIncrements, 0.05, 3)
+                                                .AddUnitParameters(UnitType.Millimeter, DefaultIncrements.MillimeterIncrements, 1, 2)
+                                                .AddUnitParameters(UnitType.Microsecond, DefaultIncrements.MicrosecondIncrements, 1, 2)
+                                                .AddUnitParameters(UnitType.Inch, DefaultIncrements.InchesIncrements, 0.05, 3)
                                                 .BuildResult("Position_Property");
             return result;
         }

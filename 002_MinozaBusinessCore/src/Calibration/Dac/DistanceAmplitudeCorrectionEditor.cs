@@ -6,6 +6,7 @@ using BaseUtil.Net;
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Math;
+using Comparison = BaseUtil.Net.Math.Comparison;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.BusinessCore.Setup;

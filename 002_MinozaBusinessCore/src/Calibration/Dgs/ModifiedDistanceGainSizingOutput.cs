@@ -107,16 +107,16 @@ namespace Minoza.BusinessCore.Calibration.Dgs
         {
             UltrasoundUnitConverter<double> meterToTimeConverter =
                 new UltrasoundUnitConverter<double>(
-                        BaseUtil.Net.Unit.UnitType.METER,
-                        UltrasoundFoundation.PathCorrectionType.NONE,
-                        UltrasoundFoundation.AngleCorrectionType.NONE,
-                        BaseUtil.Net.Unit.UnitType.MICROSECOND,
-                        UltrasoundFoundation.PathCorrectionType.FIRST_ARRIVAL,
-                        UltrasoundFoundation.AngleCorrectionType.NONE,
+                        BaseUtil.Net.Unit.UnitType.Meter,
+                        UltrasoundFoundation.PathCorrectionType.Half,
+                        UltrasoundFoundation.AngleCorrectionType.None,
+                        BaseUtil.Net.Unit.UnitType.Microsecond,
+                        UltrasoundFoundation.PathCorrectionType.Full,
+                        UltrasoundFoundation.AngleCorrectionType.None,
                         _input.TargetGroup.Velocity.TotalVelocity.Value,
                         _input.TargetGroup.Velocity.TotalVelocity.Unit,
                         _context.BeamPositioning.RefractedAngle,
-                        BaseUtil.Net.Unit.UnitType.DEGREE);
+                        BaseUtil.Net.Unit.UnitType.Degree);
 
             return Curve.Select(p => new SizingPoint(meterToTimeConverter.Convert(p.Position), p.Value));
         }

@@ -27,12 +27,12 @@ namespace Minoza.BusinessCore.Calibration.Tofd
 
         public void ApplyProbeCenterSeparationCalibration(double pcsInMeter)
         {
-            GeometryUtils.SetValueFrom(_probeAssemblyParameters.ProbeCenterSeparation, pcsInMeter, UnitType.Distance);
+            GeometryUtils.SetValueFrom(_probeAssemblyParameters.ProbeCenterSeparation, pcsInMeter, UnitType.Meter);
         }
 
         private void OffsetAScanStart(double offsetInMicroseconds)
         {
-            double offsetInNs = UnitUtils.Convert(offsetInMicroseconds, UnitType.Time, UnitType.TimeSmall);
+            double offsetInNs = UnitUtils.Convert(offsetInMicroseconds, UnitType.Microsecond, UnitType.Nanosecond);
             // Moves the start earlier by the delay difference so the echoes keep their screen
             // position. The cast to long truncates toward zero, so 1.9 ns becomes 1 ns.
             _targetGroup.AScanWindow.SetInTime(_targetGroup.AScanWindow.StartInTime.Value - (long)offsetInNs,

@@ -28,7 +28,7 @@ namespace Minoza.BusinessCore.Calibration.Tofd
             _utPaGroupNotifier = notifier;
             // Converted once, from TimeLarge to Time, so it matches the microsecond start values
             // it rounds.
-            _aScanTimeResolutionInMicroseconds = UnitUtils.Convert(deviceCapabilities.AscanTimeResolution, UnitType.TimeLarge, UnitType.Time);
+            _aScanTimeResolutionInMicroseconds = UnitUtils.Convert(deviceCapabilities.AscanTimeResolution, UnitType.Second, UnitType.Microsecond);
         }
 
         public void ApplyWedgeDelayCalibration(double delayInMicroseconds, double delayDifferenceInMicroseconds)
@@ -44,7 +44,7 @@ namespace Minoza.BusinessCore.Calibration.Tofd
         {
             // Converts meters to the unit the parameter currently uses. With a factor of 1000,
             // 0.05 m is stored as 50.
-            double conversionFromMelterToDisplayUnit = UnitUtils.GetConversionFactor(UnitType.Distance, _probeAssemblyParameters.ProbeCenterSeparation.Unit);
+            double conversionFromMelterToDisplayUnit = UnitUtils.GetConversionFactor(UnitType.Meter, _probeAssemblyParameters.ProbeCenterSeparation.Unit);
             _probeAssemblyParameters.ProbeCenterSeparation.Value = pcsInMeter * conversionFromMelterToDisplayUnit;
         }
 

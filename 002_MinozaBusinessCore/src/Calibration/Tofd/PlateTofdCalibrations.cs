@@ -18,8 +18,8 @@ namespace Minoza.BusinessCore.Calibration.Tofd
         /// <summary>
         /// Evaluated on every access.
         /// </summary>
-        private static double SecondToMicrosecondFactor => UnitUtils.GetConversionFactor(UnitType.TimeLarge, UnitType.Time);
-        private static double MicrosecondToSecondFactor => UnitUtils.GetConversionFactor(UnitType.Time, UnitType.TimeLarge);
+        private static double SecondToMicrosecondFactor => UnitUtils.GetConversionFactor(UnitType.Second, UnitType.Microsecond);
+        private static double MicrosecondToSecondFactor => UnitUtils.GetConversionFactor(UnitType.Microsecond, UnitType.Second);
 
         public PlateTofdCalibrations(ITofdCalibrable calibrable, double materialVelocity,
             double initialWedgeDelay, double initialProbeCenterSeparation, ITofdCalibrationValidator validator, ITofdCalibrationReporter reporter)

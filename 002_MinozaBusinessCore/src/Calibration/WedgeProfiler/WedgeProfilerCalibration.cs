@@ -10,6 +10,7 @@ using Minoza.BusinessCore.Data;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Pipeline;
 using Minoza.BusinessCore.Specimen;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.Model;
 using Minoza.Model.Display;
 using Minoza.Model.Display.Palette;
@@ -601,8 +602,8 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
             // wedge velocity v, d = v·t/2. For example, 2 µs at 2330 m/s gives about 2.33 mm.
             return new UltrasoundUnitConverter<double>
             (
-                UnitType.Time, PathCorrectionType.RoundTrip, AngleCorrectionType.None,
-                UnitType.Distance, PathCorrectionType.None, AngleCorrectionType.None, wedgeVelocity, UnitType.Ultrasound_Velocity, 0, UnitType.Ultrasound_Propagation
+                UnitType.Microsecond, PathCorrectionType.Full, AngleCorrectionType.None,
+                UnitType.Millimeter, PathCorrectionType.Half, AngleCorrectionType.None, wedgeVelocity, UnitType.MeterPerSecond, 0, UnitType.Degree
             );
         }
 

@@ -6,6 +6,7 @@ using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Mechanical;
+using IEncoder = Minoza.BusinessCore.Mechanical.IEncoder;
 using Minoza.BusinessCore.Pipeline;
 using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration;

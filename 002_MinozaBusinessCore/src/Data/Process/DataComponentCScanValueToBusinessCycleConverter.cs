@@ -13,6 +13,7 @@ namespace Minoza.BusinessCore.Data.Process
 
     using BaseUtil.Net.Data;
     using Minoza.Model.Data;
+    using DataType = Minoza.Model.Data.DataType;
     using Minoza.BusinessCore.Conventional;
     using BaseUtil.Net.Unit;
     using BaseUtil.Net.Extensions;
@@ -86,7 +87,7 @@ namespace Minoza.BusinessCore.Data.Process
             // geometric correction.
             if (_configuration.CorrectionType == UltrasoundPositionCorrectionType.None)
             {
-                outputUnit = UnitType.Number;
+                outputUnit = UnitType.None;
                 outputDataType = DataType.Amplitude;
             }
             else if (_configuration.CorrectionType == UltrasoundPositionCorrectionType.SoundPathTime)

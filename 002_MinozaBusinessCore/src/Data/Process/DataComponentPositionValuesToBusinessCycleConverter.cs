@@ -35,7 +35,7 @@ namespace Minoza.BusinessCore.Data.Process
             _encoderData = new EncoderData
             {
                 Identifier = identifier,
-                Unit = BaseUtil.Net.Unit.UnitType.Cycle,
+                Unit = BaseUtil.Net.Unit.UnitType.EncoderTick,
                 Value = 0.0,
                 IsInsideDataArea = true,
                 RawPatchPosition = 0,
@@ -53,7 +53,7 @@ namespace Minoza.BusinessCore.Data.Process
         {
             // Only an Invalid status marks the reading as outside the data area; every other
             // status counts as inside.
-            bool isInsideDataArea = !(dataLayerCycle.Status == CycleDataStatus.Invalid);
+            bool isInsideDataArea = !(dataLayerCycle.Status == CycleDataStatus.OutOfPatchData);
 
             _encoderData.IsInsideDataArea = isInsideDataArea;
             businessCycleData.EncoderReadings[_encoderData.Identifier] = _encoderData;

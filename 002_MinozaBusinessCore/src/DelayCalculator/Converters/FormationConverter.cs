@@ -224,17 +224,17 @@ namespace Minoza.BusinessCore.DelayCalculator.Converters
         /// The model's FocusDistance maps to the calculator's ProjectionDistance, and Distance maps
         /// to its FocusDistance; the names do not line up.
         /// </summary>
-        private static FocusingDepthType GetFocusingDepthType(FocusingType focusingDepthType)
+        private static DelayCalculatorCLI.FocusingDepthType GetFocusingDepthType(FocusingType focusingDepthType)
         {
             switch (focusingDepthType)
             {
                 case FocusingType.Distance:
-                    return FocusingDepthType.FocusDistance;
+                    return DelayCalculatorCLI.FocusingDepthType.FocusDistance;
                 case FocusingType.Depth:
                 case FocusingType.DepthReduced:
-                    return FocusingDepthType.FocusDepth;
+                    return DelayCalculatorCLI.FocusingDepthType.FocusDepth;
                 case FocusingType.FocusDistance:
-                    return FocusingDepthType.ProjectionDistance;
+                    return DelayCalculatorCLI.FocusingDepthType.ProjectionDistance;
                 default:
                     throw new NotSupportedException(nameof(focusingDepthType));
             }

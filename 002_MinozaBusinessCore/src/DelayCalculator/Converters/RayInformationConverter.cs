@@ -39,9 +39,9 @@ namespace Minoza.BusinessCore.DelayCalculator.Converters
         {
             switch (waveType)
             {
-                case WaveType.TransverseWave:
+                case WaveType.Shear:
                     return ModePropagation.Mode2;
-                case WaveType.LongitudinalWave:
+                case WaveType.Longitudinal:
                     return ModePropagation.Mode1;
                 default:
                     throw new NotSupportedException(nameof(WaveType));

@@ -2,10 +2,15 @@ using System;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using DelayCalculatorCLI;
+using ProbeType = DelayCalculatorCLI.ProbeType;
 using Minoza.BusinessCore.Extensions;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
+using IPlate = Minoza.BusinessCore.Specimen.IPlate;
+using IPipe = Minoza.BusinessCore.Specimen.IPipe;
+using IBar = Minoza.BusinessCore.Specimen.IBar;
 using Minoza.Model;
 using Minoza.Model.Probe;
 using Minoza.Model.Specimen;
@@ -62,7 +67,7 @@ namespace Minoza.BusinessCore.DelayCalculator.Converters
             };
             if (businessProbe.Wedge != null)
             {
-                var isProbeSingleMatrix = businessProbe.ProbeConfigurationType == ProbeConfigurationType.ScanningLinesArray;
+                var isProbeSingleMatrix = businessProbe.ProbeConfigurationType == ProbeConfigurationType.SingleMatrixArray;
                 SetWedgeInformation(businessProbe.Wedge, wedge, isProbeSingleMatrix, isOldPaCalculator);
             }
             else
@@ -94,7 +99,7 @@ namespace Minoza.BusinessCore.DelayCalculator.Converters
                     businessSpecimen = GetSpecimenInformationForPlate(specimen.Plate, velocity);
                     break;
                 case PartType.Pipe:
-                case PartType.Tube:
+                case PartType.CurvedPlate:
                     businessSpecimen = GetSpecimenInformationForPipe(specimen.Pipe, velocity);
                     break;
                 case PartType.Bar:
@@ -194,13 +199,13 @@ namespace Minoza.BusinessCore.DelayCalculator.Converters
         {
             switch (probe.ProbeConfigurationType)
             {
-                case ProbeConfigurationType.Linear:
+                case ProbeConfigurationType.SingleLinearArray:
                     return ProbeType.Linear;
-                case ProbeConfigurationType.Matrix:
+                case ProbeConfigurationType.DualMatrixArray:
                     return ProbeType.Matrix;
-                case ProbeConfigurationType.ScanningLinesArray:
+                case ProbeConfigurationType.SingleMatrixArray:
                     return ProbeType.SingleMatrix;
-                case ProbeConfigurationType.AnnularArray:
+                case ProbeConfigurationType.DualLinearArray:
                     return ProbeType.AnnularArray;
                 default:
                     throw new NotImplementedException(string.Format("Unknown probe type {0}", probe.ProbeConfigurationType));
@@ -257,11 +262,11 @@ namespace Minoza.BusinessCore.DelayCalculator.Converters
             // the other velocity comes from the material class.
             switch (velocity.WaveType.Value)
             {
-                case WaveType.LongitudinalWave:
+                case WaveType.Longitudinal:
                     specimen.TransverseVelocity = material.ShearWaveVelocity.Value;
                     specimen.LongitudinalVelocity = velocity.TotalVelocity.Value;
                     break;
-                case WaveType.TransverseWave:
+                case WaveType.Shear:
                     specimen.TransverseVelocity = velocity.TotalVelocity.Value;
                     specimen.LongitudinalVelocity = material.LongitudinalVelocity.Value;
                     break;

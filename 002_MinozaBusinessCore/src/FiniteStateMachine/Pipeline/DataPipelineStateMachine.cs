@@ -5,6 +5,8 @@ using System.Threading.Tasks;
 using System.Runtime.ExceptionServices;
 using Minoza.BusinessCore.FiniteStateMachine;
 using Minoza.BusinessCore.Pipeline;
+using PipelineStatus = Minoza.BusinessCore.Pipeline.PipelineStatus;
+using PipelineEventHandler = Minoza.BusinessCore.Pipeline.PipelineEventHandler;
 using Minoza.BusinessCore.Pipeline.Factory;
 using Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition;
 using Minoza.DataComponent;
@@ -12,7 +14,7 @@ using Minoza.Diagnostics;
 using Minoza.Diagnostics.Model;
 using Minoza.Model;
 using Minoza.RAWCycleDataFile.RawCycleFile.NdeFile;
-using Minoza.RAWCycleDataFile.RawCycleFile.X3FileDiskSpace;
+using static Minoza.RAWCycleDataFile.RawCycleFile.X3FileDiskSpace;
 
 namespace Minoza.BusinessCore.FiniteStateMachine.Pipeline
 {
@@ -251,7 +253,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine.Pipeline
         protected virtual void AdjustFileSizeIfNeeded()
         {
             // don't adjust file size on OfflineMode
-            if (DataPipeline.PipelineFactory.Mode == PipelineMode.OfflineMode)
+            if (DataPipeline.PipelineFactory.Mode == CreationMode.Analysis)
             {
                 return;
             }

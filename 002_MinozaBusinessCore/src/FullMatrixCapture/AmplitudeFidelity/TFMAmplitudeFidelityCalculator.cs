@@ -46,7 +46,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.AmplitudeFidelity
                 }
             }
 
-            return velocities[WaveType.Transversal].TotalVelocity.Value;
+            return velocities[WaveType.Shear].TotalVelocity.Value;
         }
     }
 

@@ -263,7 +263,7 @@ public sealed class BoxGateEditor : IBoxGateEditor, IDisposable
         if (_businessGroups == null)
             return;
 
-        if (_groupSelector.Value.GroupTechnology.Value != Technology.TotalFocusingMethod)
+        if (_groupSelector.Value.GroupTechnology.Value != Technology.FullMatrixCaptureUltrasound)
             return;
 
         // The group's current gate ID replaces the editor's own. The gate is rebound even when the

@@ -116,7 +116,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             _availableFmcModes = CreateAvailableFmcModeAccordingToCapabilities();
             // The field starts at its default, so this assignment triggers SetOptimalSparsity and
             // the event only if Rectangular is not that default.
-            MatrixCaptureType = MatrixCaptureType.Rectangular;
+            MatrixCaptureType = MatrixCaptureType.FullMatrixCapture;
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
 
         public bool IsSparseApplied
         {
-            get { return _matrixSparsityValue != TxMatrixSparsityType.None; }
+            get { return _matrixSparsityValue != TxMatrixSparsityType.Full_Matrix; }
         }
 
         public MatrixCaptureType MatrixCaptureType
@@ -314,9 +314,9 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
         public void SetOptimalSparsity()
         {
             // Sectorial capture always fires every pulser, whatever the group pulser count.
-            if (_matrixCaptureType == MatrixCaptureType.Sectorial)
+            if (_matrixCaptureType == MatrixCaptureType.PlaneWaveImaging)
             {
-                SetMatrixSparsityValueAndSwapPulsers(TxMatrixSparsityType.None, false);
+                SetMatrixSparsityValueAndSwapPulsers(TxMatrixSparsityType.Full_Matrix, false);
             }
             else
             {
@@ -337,7 +337,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             ProbeType? probeType = _configurationGetter.GetProbeType(ProbeAssemblyIdentifier);
             if (probeType == ProbeType.Dual || _configurationGetter.IsAxial())
             {
-                return new[] { MatrixCaptureType.Rectangular };
+                return new[] { MatrixCaptureType.FullMatrixCapture };
             }
             return DeviceCapabilities.FullMatrixCaptureCapabilities.MatrixCaptureTypes;
         }
@@ -485,23 +485,23 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             // Sparse5 is never chosen automatically.
             if (minimumPulserCount >= 128)
             {
-                newValue = TxMatrixSparsityType.Sparse4;
+                newValue = TxMatrixSparsityType.Sparse_1_8;
             }
             else if (minimumPulserCount >= 64)
             {
-                newValue = TxMatrixSparsityType.Sparse3;
+                newValue = TxMatrixSparsityType.Sparse_1_4;
             }
             else if (minimumPulserCount >= 48)
             {
-                newValue = TxMatrixSparsityType.Sparse2;
+                newValue = TxMatrixSparsityType.Sparse_1_3;
             }
             else if (minimumPulserCount >= 32)
             {
-                newValue = TxMatrixSparsityType.Sparse1;
+                newValue = TxMatrixSparsityType.Sparse_1_2;
             }
             else
             {
-                newValue = TxMatrixSparsityType.None;
+                newValue = TxMatrixSparsityType.Full_Matrix;
             }
 
             return newValue;
@@ -516,11 +516,11 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             {
                 switch (newChoice)
                 {
-                    case FmcMode.HmcPciDisabled:
-                        newChoice = FmcMode.FmcPciDisabled;
+                    case FmcMode.FMC_Mode_Real_Img:
+                        newChoice = FmcMode.FMC_Mode_Real;
                         break;
-                    case FmcMode.HmcPciEnabled:
-                        newChoice = FmcMode.HmcVsaxEnabled;
+                    case FmcMode.FMC_Mode_Real_Img_Phase:
+                        newChoice = FmcMode.FMC_Mode_Phase;
                         break;
                 }
             }
@@ -528,11 +528,11 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             {
                 if (availableChoices.Contains(newChoice) == false)
                 {
-                    if (newChoice == FmcMode.HmcPciEnabled)
+                    if (newChoice == FmcMode.FMC_Mode_Real_Img_Phase)
                     {
                         // HmcPciEnabled falls back to HmcVsaxEnabled even when that mode is not in
                         // the available list either.
-                        newChoice = FmcMode.HmcVsaxEnabled;
+                        newChoice = FmcMode.FMC_Mode_Phase;
                     }
                     else
                     {
@@ -660,9 +660,9 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
         private bool IsPciEnabled()
         {
             // These three modes program the data producer with PCIe enabled.
-            return _fmcModeValue == FmcMode.HmcVsaxEnabled
-                || _fmcModeValue == FmcMode.HmcPciEnabled
-                || _fmcModeValue == FmcMode.FmcPciEnabled;
+            return _fmcModeValue == FmcMode.FMC_Mode_Phase
+                || _fmcModeValue == FmcMode.FMC_Mode_Real_Img_Phase
+                || _fmcModeValue == FmcMode.FMC_Mode_Real_Phase;
         }
 
         private void SetFmcMode(FmcMode fmcMode)
@@ -698,23 +698,23 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
         private static IEnumerable<TxMatrixSparsityType> GetMatrixSparsityAvailableItems(int pulsersCount)
         {
             // Always added : this choice will be always true
-            List<TxMatrixSparsityType> items = new List<TxMatrixSparsityType> { TxMatrixSparsityType.None };
+            List<TxMatrixSparsityType> items = new List<TxMatrixSparsityType> { TxMatrixSparsityType.Full_Matrix };
             // Each level requires the previous one. For example, 20 pulsers offer None, Sparse1,
             // Sparse2 and Sparse3.
             if (pulsersCount >= 8)
             {
-                items.Add(TxMatrixSparsityType.Sparse1);
+                items.Add(TxMatrixSparsityType.Sparse_1_2);
                 if (pulsersCount >= 12)
                 {
-                    items.Add(TxMatrixSparsityType.Sparse2);
+                    items.Add(TxMatrixSparsityType.Sparse_1_3);
                     if (pulsersCount >= 16)
                     {
-                        items.Add(TxMatrixSparsityType.Sparse3);
+                        items.Add(TxMatrixSparsityType.Sparse_1_4);
                         if (pulsersCount >= 32)
                         {
-                            items.Add(TxMatrixSparsityType.Sparse4);
+                            items.Add(TxMatrixSparsityType.Sparse_1_8);
                             if (pulsersCount >= 64)
-                                items.Add(TxMatrixSparsityType.Sparse5);
+                                items.Add(TxMatrixSparsityType.Sparse_1_16);
                         }
                     }
                 }
@@ -737,7 +737,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             // last element number. With a cap of 64 and a probe whose last element is 127, the
             // index is 63, so "None" produces pulsers 0..63 and Sparse1 produces 0, 2, ..., 62.
             uint pulserCount = Math.Min((_pulserQuantityIntervalFromCaps.UpperBoundary - 1), _maxPulserFromProbe);
-            if (_matrixSparsityValue == TxMatrixSparsityType.None)
+            if (_matrixSparsityValue == TxMatrixSparsityType.Full_Matrix)
             {
                 // The range is inclusive of pulserCount, hence the +1. A count of 63 gives 64
                 // pulsers.
@@ -770,15 +770,15 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
         {
             switch (sparsityValue)
             {
-                case TxMatrixSparsityType.Sparse1:
+                case TxMatrixSparsityType.Sparse_1_2:
                     return 2;
-                case TxMatrixSparsityType.Sparse2:
+                case TxMatrixSparsityType.Sparse_1_3:
                     return 3;
-                case TxMatrixSparsityType.Sparse3:
+                case TxMatrixSparsityType.Sparse_1_4:
                     return 4;
-                case TxMatrixSparsityType.Sparse4:
+                case TxMatrixSparsityType.Sparse_1_8:
                     return 8;
-                case TxMatrixSparsityType.Sparse5:
+                case TxMatrixSparsityType.Sparse_1_16:
                     return 16;
                 default:
                     // Reached for TxMatrixSparsityType.None or any unmapped value. Callers must
@@ -828,8 +828,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             List<FmcMode> result = new List<FmcMode>();
             if (DeviceCapabilities.AdjustToDeviceCapabilities == false)
             {
-                result.Add(FmcMode.HmcVsaxEnabled);
-                result.Add(FmcMode.FmcPciDisabled);
+                result.Add(FmcMode.FMC_Mode_Phase);
+                result.Add(FmcMode.FMC_Mode_Real);
                 return result;
             }
             // Only HmcVsaxEnabled and FmcPciDisabled are ever offered. Other capability modes are
@@ -838,11 +838,11 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             {
                 switch (mode)
                 {
-                    case FmcMode.HmcVsaxEnabled:
-                        result.Add(FmcMode.HmcVsaxEnabled);
+                    case FmcMode.FMC_Mode_Phase:
+                        result.Add(FmcMode.FMC_Mode_Phase);
                         break;
-                    case FmcMode.FmcPciDisabled:
-                        result.Add(FmcMode.FmcPciDisabled);
+                    case FmcMode.FMC_Mode_Real:
+                        result.Add(FmcMode.FMC_Mode_Real);
                         break;
                 }
             }
@@ -856,25 +856,25 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             HashSet<TfmMode> result = new HashSet<TfmMode>();
             if (DeviceCapabilities.AdjustToDeviceCapabilities == false)
             {
-                result.Add(TfmMode.Conventional);
-                result.Add(TfmMode.Tandem);
+                result.Add(TfmMode.DelayAndSum);
+                result.Add(TfmMode.Pci);
                 return result.ToList();
             }
             foreach (FmcMode mode in DeviceCapabilities.FullMatrixCaptureCapabilities.FmcModes)
             {
                 switch (mode)
                 {
-                    case FmcMode.HmcPciDisabled:
-                    case FmcMode.FmcPciDisabled:
-                        result.Add(TfmMode.Conventional);
+                    case FmcMode.FMC_Mode_Real_Img:
+                    case FmcMode.FMC_Mode_Real:
+                        result.Add(TfmMode.DelayAndSum);
                         break;
-                    case FmcMode.HmcVsaxEnabled:
-                        result.Add(TfmMode.Tandem);
+                    case FmcMode.FMC_Mode_Phase:
+                        result.Add(TfmMode.Pci);
                         break;
-                    case FmcMode.HmcPciEnabled:
-                    case FmcMode.FmcPciEnabled:
-                        result.Add(TfmMode.Conventional);
-                        result.Add(TfmMode.Tandem);
+                    case FmcMode.FMC_Mode_Real_Img_Phase:
+                    case FmcMode.FMC_Mode_Real_Phase:
+                        result.Add(TfmMode.DelayAndSum);
+                        result.Add(TfmMode.Pci);
                         break;
                     default:
                         // An FMC mode outside the listed cases makes construction fail.

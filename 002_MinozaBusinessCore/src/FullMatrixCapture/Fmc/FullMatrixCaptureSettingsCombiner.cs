@@ -5,7 +5,6 @@ using System.Linq;
 
 using Minoza.BusinessCore.Capabilities;
 
-using ValueType = BaseUtil.Net.Value.ValueType;
 
 namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
 {

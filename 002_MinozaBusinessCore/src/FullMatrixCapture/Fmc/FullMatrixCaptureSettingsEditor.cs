@@ -163,7 +163,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
         {
             // Used as the read-only getter of WhiteNoiseFilterEnabled: the filter switch is
             // read-only in every mode except Auto.
-            return _currentGroup.TfmMode != TfmMode.Auto;
+            return _currentGroup.TfmMode != TfmMode.Pci;
         }
         #endregion
 
@@ -200,7 +200,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
         {
             // The envelope can be edited only in Manual mode and only while the state is not
             // Freeze; a null group counts as not Manual, so it is read-only.
-            if (_currentGroup?.TfmMode != TfmMode.Manual)
+            if (_currentGroup?.TfmMode != TfmMode.DelayAndSum)
                 return true;
             return _currentState == State.Freeze;
         }
@@ -219,7 +219,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
         private TfmMode GetTfmMode()
         {
             // Defaults to Manual when no total focusing method group is selected.
-            return _currentGroup?.TfmMode ?? TfmMode.Manual;
+            return _currentGroup?.TfmMode ?? TfmMode.DelayAndSum;
         }
 
         private void SetTfmModeForCurrentGroup(TfmMode tfmMode)

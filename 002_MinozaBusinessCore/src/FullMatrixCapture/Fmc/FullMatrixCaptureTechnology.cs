@@ -51,7 +51,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
         private readonly IPulserVoltage _pulserVoltage;
         private readonly ITfmCalculator _calculator;
         private readonly ApplicationSequencesHelper _acquisitionSequencesHelper;
-        private Minoza.BusinessCore.DataProducer.ContextGroupList _contextGroupList;
+        private ContextGroupList _contextGroupList;
         private BusinessToDataComponentRowIdentifierConverter _rowIdConverter;
         private Specimen.Specimen _specimen;
         private ComputationZoneUpdateStrategy _computationZoneUpdateStrategyValue;
@@ -66,7 +66,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             {
                 // The first settings entry decides the mode given to newly created settings; with
                 // no settings it falls back to FmcOnly.
-                return Settings.Count > 0 ? Settings.First().Value.FmcMode : FmcMode.FmcOnly;
+                return Settings.Count > 0 ? Settings.First().Value.FmcMode : FmcMode.FMC_Mode_Real;
             }
         }
 
@@ -192,11 +192,11 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             // device offers any mode other than FmcOnly among TfmOnly, HybridNoResampled and
             // HybridResampled.
             IsPhaseCoherenceSupported = !deviceCapabilities.AdjustToDeviceCapabilities
-                                        || deviceCapabilities.FullMatrixCaptureCapabilities.FmcModes.Contains(FmcMode.TfmOnly)
-                                        || deviceCapabilities.FullMatrixCaptureCapabilities.FmcModes.Contains(FmcMode.HybridNoResampled)
-                                        || deviceCapabilities.FullMatrixCaptureCapabilities.FmcModes.Contains(FmcMode.HybridResampled);
+                                        || deviceCapabilities.FullMatrixCaptureCapabilities.FmcModes.Contains(FmcMode.FMC_Mode_Real_Img_Phase)
+                                        || deviceCapabilities.FullMatrixCaptureCapabilities.FmcModes.Contains(FmcMode.FMC_Mode_Real_Phase)
+                                        || deviceCapabilities.FullMatrixCaptureCapabilities.FmcModes.Contains(FmcMode.FMC_Mode_Phase);
 
-            IsPlaneWaveImagingSupported = deviceCapabilities.FullMatrixCaptureCapabilities.MatrixCaptureTypes.Contains(MatrixCaptureType.PWI);
+            IsPlaneWaveImagingSupported = deviceCapabilities.FullMatrixCaptureCapabilities.MatrixCaptureTypes.Contains(MatrixCaptureType.PlaneWaveImaging);
         }
 
         public void Dispose()
@@ -590,7 +590,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             FullMatrixCaptureSettings settings = _settings.Values.FirstOrDefault();
             // Without settings the null-conditional comparison is true, so the device maximum
             // applies.
-            if (settings?.MatrixCaptureType != MatrixCaptureType.PWI)
+            if (settings?.MatrixCaptureType != MatrixCaptureType.PlaneWaveImaging)
             {
                 return _deviceCapabilities.MaximumTfmGroupQuantity;
             }
@@ -709,7 +709,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             vsaDelays = null;
             vsaFiringLaw = null;
 
-            if (fmcSettings.MatrixCaptureType != MatrixCaptureType.PWI)
+            if (fmcSettings.MatrixCaptureType != MatrixCaptureType.PlaneWaveImaging)
             {
                 return;
             }

@@ -26,12 +26,12 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
         {
             _fmcCapabilities = fmcCapabilities;
             _isLimitedByCaps = isLimitedByCaps;
-            var hertzToMicroSecondUnitConverter = new UnitConverter<double>(UnitType.Hertz, UnitType.MicroSecond);
+            var hertzToMicroSecondUnitConverter = new UnitConverter<double>(UnitType.Hertz, UnitType.Microsecond);
             var pulseWidthIntervalCapability = _fmcCapabilities.PulseWidthInterval;
             // The frequency bounds are the half-inverse of the pulse width bounds, so the shortest
             // width gives the highest frequency.
-            _pulserFrequency = new BoundedValueBuilder<double>(BuilderText.Constructor).SetUnitType(UnitType.MegaHertz).SetFullBoundary(0.5 / pulseWidthIntervalCapability.UpperBoundary, 0.5 / pulseWidthIntervalCapability.LowerBoundary).SetValue(probeFrequencyInHertz).SetReadOnly(true).BuildResult(nameof(_pulserFrequency));
-            _pulseWidth = new BoundedValueBuilder<double>(BuilderText.Constructor).SetFullBoundary(hertzToMicroSecondUnitConverter.Convert(pulseWidthIntervalCapability.LowerBoundary), hertzToMicroSecondUnitConverter.Convert(pulseWidthIntervalCapability.UpperBoundary)).SetValue(hertzToMicroSecondUnitConverter.Convert(pulseWidthIntervalCapability.LowerBoundary)).SetUnitType(UnitType.MicroSecond).SetFixedResolution(hertzToMicroSecondUnitConverter.Convert(_fmcCapabilities.PulseWidthResolution)).SetReadOnly(true).BuildResult(nameof(_pulseWidth));
+            _pulserFrequency = new BoundedValueBuilder<double>(BuilderText.Constructor).SetUnitType(UnitType.Megahertz).SetFullBoundary(0.5 / pulseWidthIntervalCapability.UpperBoundary, 0.5 / pulseWidthIntervalCapability.LowerBoundary).SetValue(probeFrequencyInHertz).SetReadOnly(true).BuildResult(nameof(_pulserFrequency));
+            _pulseWidth = new BoundedValueBuilder<double>(BuilderText.Constructor).SetFullBoundary(hertzToMicroSecondUnitConverter.Convert(pulseWidthIntervalCapability.LowerBoundary), hertzToMicroSecondUnitConverter.Convert(pulseWidthIntervalCapability.UpperBoundary)).SetValue(hertzToMicroSecondUnitConverter.Convert(pulseWidthIntervalCapability.LowerBoundary)).SetUnitType(UnitType.Microsecond).SetFixedResolution(hertzToMicroSecondUnitConverter.Convert(_fmcCapabilities.PulseWidthResolution)).SetReadOnly(true).BuildResult(nameof(_pulseWidth));
 
             SetPulseWidthToHalfInverseOfProbeFrequency();
         }
@@ -59,7 +59,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
 
         private void SetPulseWidthToHalfInverseOfProbeFrequency()
         {
-            var hertzToMicroSecondUnitConverter = new UnitConverter<double>(UnitType.Hertz, UnitType.MicroSecond);
+            var hertzToMicroSecondUnitConverter = new UnitConverter<double>(UnitType.Hertz, UnitType.Microsecond);
             // Width is half of one period, rounded to the capability resolution. For example, 5
             // MHz gives 1 / 5e6 / 2 = 0.1 µs.
             _pulseWidth.SetValue(Rounding.RoundToResolutionLikeMXU42(hertzToMicroSecondUnitConverter.Convert(1d / _pulserFrequency.Value / 2d), hertzToMicroSecondUnitConverter.Convert(_fmcCapabilities.PulseWidthResolution)));

@@ -50,11 +50,11 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         {
             switch (tfmMode)
             {
-                case TotalF.TfmMode.Intensity:
+                case TotalF.TfmMode.DelayAndSum:
                     // The envelope setting only matters in intensity mode.
                     return enveloppeEnabled ? HALServiceGTW.TfmDataType.Envelope : HALServiceGTW.TfmDataType.Amplitude;
 
-                case TotalF.TfmMode.PhaseCoherence:
+                case TotalF.TfmMode.Pci:
                     return HALServiceGTW.TfmDataType.PhaseCoherence;
 
                 default:

@@ -25,7 +25,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         {
             switch (mode)
             {
-                case TfmMode.Intensity:
+                case TfmMode.DelayAndSum:
                     if (isEnvelopeEnabled)
                     {
                         ModeMix |= TfmModeMix.Envelope;
@@ -36,12 +36,12 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
                     }
 
                     break;
-                case TfmMode.PhaseCoherence:
+                case TfmMode.Pci:
                     if (isEnvelopeEnabled)
                     {
                         // Phase coherence is only defined on raw signals, so combining it with
                         // envelope is rejected.
-                        throw new ArgumentException(String.Format("{0} can not be true with {1}", nameof(isEnvelopeEnabled), TfmMode.PhaseCoherence));
+                        throw new ArgumentException(String.Format("{0} can not be true with {1}", nameof(isEnvelopeEnabled), TfmMode.Pci));
                     }
 
                     ModeMix |= TfmModeMix.Phase;
@@ -60,17 +60,17 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             switch (ModeMix)
             {
                 case TfmModeMix.Amplitude:
-                    return FmcMode.Amplitude;
+                    return FmcMode.FMC_Mode_Real;
                 case TfmModeMix.Envelope:
                 case TfmModeMix.Amplitude | TfmModeMix.Envelope:
-                    return FmcMode.Intensity;
+                    return FmcMode.FMC_Mode_Real_Img;
                 case TfmModeMix.Phase:
-                    return FmcMode.Phase;
+                    return FmcMode.FMC_Mode_Phase;
                 case TfmModeMix.Amplitude | TfmModeMix.Phase:
-                    return FmcMode.AmplitudeAndPhase;
+                    return FmcMode.FMC_Mode_Real_Phase;
                 case TfmModeMix.Envelope | TfmModeMix.Phase:
                 case TfmModeMix.Amplitude | TfmModeMix.Envelope | TfmModeMix.Phase:
-                    return FmcMode.IntensityAndPhase;
+                    return FmcMode.FMC_Mode_Real_Img_Phase;
                 default:
                     throw new NotSupportedException(String.Format("ModeMix {0} is not supported", ModeMix));
             }

@@ -3,7 +3,9 @@ using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using DelayCalculatorCLI;
 using Minoza.BusinessCore.Data;
+using VolumePosition = Minoza.BusinessCore.Data.VolumePosition;
 using Minoza.BusinessCore.Specimen;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.Model.Data;
 using Minoza.Model.Specimen;
 
@@ -70,9 +72,9 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
 
             Specimen = specimen;
 
-            _amplitudeAxis = DiscreteAxis.CreateStartEnd(UnitType.decibel, -15, 0, 1);
-            _scanAxis = DiscreteAxis.CreateStartEnd(UnitType.metre, gridInfo.MinScan, gridInfo.MaxScan, 1);
-            _depthAxis = DiscreteAxis.CreateStartEnd(UnitType.metre, gridInfo.MinDepth, gridInfo.MaxDepth, 1);
+            _amplitudeAxis = DiscreteAxis.CreateStartEnd(UnitType.Decibel, -15, 0, 1);
+            _scanAxis = DiscreteAxis.CreateStartEnd(UnitType.Meter, gridInfo.MinScan, gridInfo.MaxScan, 1);
+            _depthAxis = DiscreteAxis.CreateStartEnd(UnitType.Meter, gridInfo.MinDepth, gridInfo.MaxDepth, 1);
 
             // The index axis and the arrays exist only after this call, so Clear and
             // UpdateAmplitudesAndPositions depend on it having run.
@@ -103,7 +105,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
 
         internal void UpdateGridInfo(GridInformation gridInfo)
         {
-            _scanAxis = DiscreteAxis.CreateStartEnd(UnitType.metre, gridInfo.MinScan, gridInfo.MaxScan, 1);
+            _scanAxis = DiscreteAxis.CreateStartEnd(UnitType.Meter, gridInfo.MinScan, gridInfo.MaxScan, 1);
             // Only pipes and elbows scanned circumferentially use the cylindrical grid. The
             // gridInfo passed in must then be GridInformationCylindrical, and otherwise
             // GridInformationParallel; any other type leaves gi null.
@@ -121,8 +123,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         private void UpdateGridPlate(GridInformation gridInfo)
         {
             GridInformationParallel gi = gridInfo as GridInformationParallel;
-            _indexAxis = DiscreteAxis.CreateStartEnd(UnitType.metre, gi.MinIndex, gi.MaxIndex, 1);
-            _depthAxis = DiscreteAxis.CreateStartEnd(UnitType.metre, gi.MinDepth, gi.MaxDepth, 1);
+            _indexAxis = DiscreteAxis.CreateStartEnd(UnitType.Meter, gi.MinIndex, gi.MaxIndex, 1);
+            _depthAxis = DiscreteAxis.CreateStartEnd(UnitType.Meter, gi.MinDepth, gi.MaxDepth, 1);
             // The point count and the array sizes come from the resolutions truncated to int, so
             // fractional resolutions are cut down.
             TotalPointQuantity = (int)(gi.ResolutionIndex * gi.ResolutionDepth);
@@ -135,8 +137,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             GridInformationCylindrical gi = gridInfo as GridInformationCylindrical;
             // For circumferential pipe scans the index axis is expressed as distance along the
             // outer surface in metres, not as an angle.
-            _indexAxis = DiscreteAxis.CreateStartEnd(UnitType.metre, GetMinCircularIndexInMeter(gi), GetMaxCircularIndexInMeter(gi), 1);
-            _depthAxis = DiscreteAxis.CreateStartEnd(UnitType.metre, gi.MinDepth, gi.MaxDepth, 1);
+            _indexAxis = DiscreteAxis.CreateStartEnd(UnitType.Meter, GetMinCircularIndexInMeter(gi), GetMaxCircularIndexInMeter(gi), 1);
+            _depthAxis = DiscreteAxis.CreateStartEnd(UnitType.Meter, gi.MinDepth, gi.MaxDepth, 1);
             TotalPointQuantity = (int)(gi.ResolutionAngle * gi.ResolutionDepth);
             _amplitudes = new double[(int)gi.ResolutionAngle, (int)gi.ResolutionDepth];
             _positions = new VolumePosition[(int)gi.ResolutionAngle, (int)gi.ResolutionDepth];
@@ -144,12 +146,12 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
 
         private double GetMaxCircularIndexInMeter(GridInformationCylindrical grid)
         {
-            return CalculateCircularDistanceOnSurfaceFromSegmentAngle(grid.MaxAngle, GeometryUtils.ValueIn(Specimen.Pipe.OuterRadius, UnitType.metre));
+            return CalculateCircularDistanceOnSurfaceFromSegmentAngle(grid.MaxAngle, GeometryUtils.ValueIn(Specimen.Pipe.OuterRadius, UnitType.Meter));
         }
 
         private double GetMinCircularIndexInMeter(GridInformationCylindrical grid)
         {
-            return CalculateCircularDistanceOnSurfaceFromSegmentAngle(grid.MinAngle, GeometryUtils.ValueIn(Specimen.Pipe.OuterRadius, UnitType.metre));
+            return CalculateCircularDistanceOnSurfaceFromSegmentAngle(grid.MinAngle, GeometryUtils.ValueIn(Specimen.Pipe.OuterRadius, UnitType.Meter));
         }
 
         private static double CalculateCircularDistanceOnSurfaceFromSegmentAngle(double angle, double radius)

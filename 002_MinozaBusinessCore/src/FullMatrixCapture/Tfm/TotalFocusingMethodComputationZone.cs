@@ -12,6 +12,7 @@ using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator;
 using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Setup.TotalFocusingMethod;
 using Minoza.BusinessCore.Specimen;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.BusinessCore.Utils;
 using Minoza.Model.Specimen;
 using FoundationCLI.Geometry3D;

@@ -94,7 +94,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
                 throw new ArgumentException("Cannot add value because number of contexts would exceed the maximum allowed.");
             }
 
-            base.Add(key, value);
+            base.Add(key, ValidateAndGetContext(value));
         }
 
         public void AddRange(IEnumerable<KeyValuePair<uint, ITotalFocusingMethodContext>> items)

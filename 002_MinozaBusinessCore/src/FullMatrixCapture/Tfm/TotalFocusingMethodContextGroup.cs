@@ -9,6 +9,7 @@ using Minoza.BusinessCore.FullMatrixCapture.Tfm;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator;
 using Minoza.BusinessCore.FullMatrixCapture.AmplitudeFidelity;
@@ -111,7 +112,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         private readonly VsaFiringLaw.VsaFiringLaw _vsaFiringLaw;
         internal TfmCalculatorParametersBase CalculatorParameters => CalculatorUpdater.TfmCalculatorParameters;
         internal TotalFocusingMethodComputationZone ComputationZoneInternal { get; }
-        internal bool IsPhaseCoherenceEnabled => TfmMode == TfmMode.PhaseCoherence;
+        internal bool IsPhaseCoherenceEnabled => TfmMode == TfmMode.Pci;
 
         internal BaseUtil.Net.Interval.Interval IntervalTimeOfFlightInTransmission;
         internal BaseUtil.Net.Interval.Interval IntervalTimeOfFlightInReception;
@@ -387,12 +388,12 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         /// <summary>
         /// Gets the group's technology.
         /// </summary>
-        public virtual Technology GroupTechnology => Technology.Group;
+        public virtual Technology GroupTechnology => Technology.FullMatrixCaptureUltrasound;
 
         /// <summary>
         /// Gets the connector technologies.
         /// </summary>
-        public virtual Technology ConnectorTechnology => Technology.Connector;
+        public virtual Technology ConnectorTechnology => Technology.PhasedArrayUltrasound;
 
         /// <summary>
         /// Gets the interface which provides access to sizing methodologies.
@@ -535,7 +536,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
 
         internal event EventHandler ReceiversChanged;
 
-        private bool BindGateToZoneInIndex => _globalDataArea.InspectionType == InspectionType.RasterScanOrAlignment;
+        private bool BindGateToZoneInIndex => _globalDataArea.InspectionType == InspectionType.Raster;
 
         /// <summary>
         /// This is a minimal instance with no collaborators. Only the configuration builder and the
@@ -650,7 +651,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
                 {
                     NotificationLock = _notificationLock
                 }
-                .SetValue(Model.UltrasoundTechnology.RectificationType.None)
+                .SetValue(Model.UltrasoundTechnology.RectificationType.NoRectification)
                 .SetAvailableItemsLocal(Enum.GetValues(typeof(RectificationType)).Cast<RectificationType>())
                 .BuildResult("TotalFocusingMethodContextGroup.RectificationType");
 
@@ -672,17 +673,17 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             _velocities = new BaseUtil.Net.Collections.ObservableDictionary<WaveType, IVelocity>();
             _waveTypesInReception = new BaseUtil.Net.Collections.LocalObservableList<WaveType>(_notificationLock);
             _waveTypesInTransmission = new BaseUtil.Net.Collections.LocalObservableList<WaveType>(_notificationLock);
-            InspectionTechnique = InspectionTechnique.Contact;
+            InspectionTechnique = InspectionTechnique.PulseEcho;
             UpdateWaveTypes(true);
             _numberOfPointsPerLongitudinalWavelength = new BaseUtil.Net.Value.Builder.BoundedValueBuilder<double>()
-                                                       .SetUnitType(BaseUtil.Net.Unit.UnitType.Unity)
+                                                       .SetUnitType(BaseUtil.Net.Unit.UnitType.None)
                                                        .SetFullBoundary(0.0, (double)tfmCapabilities.CountInIndexComputationZoneInterval.UpperBoundary)
                                                        .SetValue(0.0)
                                                        .SetFixedResolution(0.1)
                                                        .SetReadOnly(true)
                                                        .BuildResult("TotalFocusingMethodContextGroup.NumberOfPointsPerLongitudinalWavelength");
             _numberOfPointsPerTransverseWavelength = new BaseUtil.Net.Value.Builder.BoundedValueBuilder<double>()
-                                                     .SetUnitType(BaseUtil.Net.Unit.UnitType.Unity)
+                                                     .SetUnitType(BaseUtil.Net.Unit.UnitType.None)
                                                      .SetFullBoundary(0.0, (double)tfmCapabilities.CountInIndexComputationZoneInterval.UpperBoundary)
                                                      .SetValue(0.0)
                                                      .SetFixedResolution(0.1)
@@ -692,7 +693,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
                 {
                     NotificationLock = notificationLock,
                 }
-                .SetUnitType(BaseUtil.Net.Unit.UnitType.Percentage)
+                .SetUnitType(BaseUtil.Net.Unit.UnitType.Percent)
                 .SetFullBoundary(1.0, 100.0)
                 .SetFixedResolution(0.1)
                 .SetValue(80.0)
@@ -730,7 +731,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
                     "IsScattererDirectional in " + nameof(TotalFocusingMethodContextGroup) + " ctor");
             _scattererAngleValue = 0.0;
             _scattererAngle = new BaseUtil.Net.Value.Builder.BoundedValueBuilder<double>()
-                                        .SetUnitType(BaseUtil.Net.Unit.UnitType.Angle)
+                                        .SetUnitType(BaseUtil.Net.Unit.UnitType.Degree)
                                         .SetFullBoundary(-180.0, 180.0)
                                         .SetValue(() => _scattererAngleValue, SetScattererAngle)
                                         .SetFixedResolution(0.1)
@@ -747,7 +748,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             _cachedColumnIDsForDataProgramming = new List<uint>();
             _calibrationState = new CalibrationState(_configParams, null, null, null, null, null, null, GroupGain);
 
-            _sizing = new Sizing(Technology.Group, null, null, _rectificationType.Value, null, ReferenceAmplitude, null, FormationType);
+            _sizing = new Sizing(Technology.FullMatrixCaptureUltrasound, null, null, _rectificationType.Value, null, ReferenceAmplitude, null, FormationType);
             _calculatorParametersBackupFactory = CreateCalculatorParametersBackupFactory(disableCalculatorServices);
 
             _getCurrentStoppingAcquisitionConfigId = () => _configParams.GetCurrentStoppingAcquisitionConfigurationId();
@@ -857,8 +858,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
                 DataSource = SetupEnumsConverter.Convert(_dataSource),
                 PhaseCoherenceBackupEnvelopeOn = _phaseCoherenceConfigurationBackupEnvelopeOn.ExtractSetup(),
                 PhaseCoherenceBackupEnvelopeOff = _phaseCoherenceConfigurationBackupEnvelopeOff.ExtractSetup(),
-                VsaFiringLaw = _fullMatrixCaptureSettings.MatrixCaptureType == Model.UltrasoundTechnology.TotalFocusingMethod.MatrixCaptureType.Vsa ? _vsaFiringLaw.ExtractSetup() : null,
-                VsaLaws = _fullMatrixCaptureSettings.MatrixCaptureType == Model.UltrasoundTechnology.TotalFocusingMethod.MatrixCaptureType.Vsa ? ConvertVsaDelaysToLaws(VsaDelays) : null,
+                VsaFiringLaw = _fullMatrixCaptureSettings.MatrixCaptureType == Model.UltrasoundTechnology.TotalFocusingMethod.MatrixCaptureType.PlaneWaveImaging ? _vsaFiringLaw.ExtractSetup() : null,
+                VsaLaws = _fullMatrixCaptureSettings.MatrixCaptureType == Model.UltrasoundTechnology.TotalFocusingMethod.MatrixCaptureType.PlaneWaveImaging ? ConvertVsaDelaysToLaws(VsaDelays) : null,
                 WhiteNoiseFilterEnabled = IsPhaseCoherenceEnabled && PciWhiteNoiseFilter.IsEnabled,
                 WhiteNoiseFilterQuantile = PciWhiteNoiseFilter.Quantile,
                 TfmMode = SetupEnumsConverter.Convert(TfmMode),
@@ -896,7 +897,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             _waveTypesInReception.Clear();
             _waveTypesInReception.AddRange(newSetup.WaveTypesInReception.Select(SetupEnumsConverter.Convert));
 
-            _groupGain.ApplySetup(newSetup.Gain, newSetup.HasAReferenceGain, newSetup.ReferenceGain, newSetup.TfmMode == Setup.Enums.TfmMode.PhaseCoherence);
+            _groupGain.ApplySetup(newSetup.Gain, newSetup.HasAReferenceGain, newSetup.ReferenceGain, newSetup.TfmMode == Setup.Enums.TfmMode.Pci);
             GroupGain.SetSoftGain(newSetup.SoftGain);
 
             IsScattererDirectional.Value = newSetup.IsScattererDirectional;
@@ -910,8 +911,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             // therefore rebuilds them, and the TCG is then taken from the setup curves.
             _tfmChangesTracker.SetContextsAreNotUpToDate(keepTCG: false);
             _shouldUpdateComputationZoneFromAmplitudeFidelity = false;
-            _firstReceiver.IsReadOnly = !DebugOptions.AreTFMReceiversEditable || InspectionTechnique == InspectionTechnique.Contact;
-            _receiverAperture.IsReadOnly = !DebugOptions.AreTFMReceiversEditable || InspectionTechnique == InspectionTechnique.Contact;
+            _firstReceiver.IsReadOnly = !DebugOptions.AreTFMReceiversEditable || InspectionTechnique == InspectionTechnique.PulseEcho;
+            _receiverAperture.IsReadOnly = !DebugOptions.AreTFMReceiversEditable || InspectionTechnique == InspectionTechnique.PulseEcho;
             _calibrationState.SetTimeCorrectedGainCalibrated(newSetup.IsTcgCalibrated);
             _uncalibratedArea.ApplySetup(newSetup.UncalibratedArea);
             _boxGates.ApplySetup(newSetup.GateSetups, BindGateToZoneInIndex, copyLength: true);
@@ -922,7 +923,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             _isEnvelopeEnabled = newSetup.IsEnvelopeEnabled;
 
             UpdateAmplitudeFidelity();
-            if (_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.Vsa)
+            if (_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging)
             {
                 _vsaFiringLaw.ApplySetup(newSetup.VsaFiringLaw);
                 VsaDelays = ConvertLawsToVsaDelays(newSetup.VsaLaws);
@@ -957,8 +958,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             }
             _dataSource = otherGroup.DataSource;
             InspectionTechnique = otherGroup.InspectionTechnique;
-            _receiverAperture.IsReadOnly = InspectionTechnique == InspectionTechnique.Contact;
-            _firstReceiver.IsReadOnly = InspectionTechnique == InspectionTechnique.Contact;
+            _receiverAperture.IsReadOnly = InspectionTechnique == InspectionTechnique.PulseEcho;
+            _firstReceiver.IsReadOnly = InspectionTechnique == InspectionTechnique.PulseEcho;
             _needToUpdatePulsers = false;
             _pulserAperture.SetValue(otherGroup.PulserAperture.Value);
             _firstPulser.SetValue(otherGroup.FirstPulser.Value);
@@ -1105,7 +1106,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         {
             CalculatorUpdater.UpdateRayInformation(InspectionTechnique, _waveTypesInReception, _waveTypesInTransmission);
 
-            if (_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.Vsa)
+            if (_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging)
             {
                 UpdateVsaCalculatorParameters();
             }
@@ -1168,12 +1169,12 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             UpdateWaveTypes(false);
             RaiseSetupChangedEvent(string.Empty, new PropertyChangedEventArgs("Value"));
 
-            _receiverAperture.IsReadOnly = !DebugOptions.AreTFMReceiversEditable || InspectionTechnique == InspectionTechnique.Contact;
-            _firstReceiver.IsReadOnly = !DebugOptions.AreTFMReceiversEditable || InspectionTechnique == InspectionTechnique.Contact;
+            _receiverAperture.IsReadOnly = !DebugOptions.AreTFMReceiversEditable || InspectionTechnique == InspectionTechnique.PulseEcho;
+            _firstReceiver.IsReadOnly = !DebugOptions.AreTFMReceiversEditable || InspectionTechnique == InspectionTechnique.PulseEcho;
             
             // The aperture is set with updates suppressed, and then the receiver range is rebuilt
             // once with updates forced on.
-            if (!DebugOptions.AreTFMReceiversEditable || inspectionTechnique == InspectionTechnique.Contact)
+            if (!DebugOptions.AreTFMReceiversEditable || inspectionTechnique == InspectionTechnique.PulseEcho)
             {
                 var needToUpdateReceivers = _needToUpdateReceivers;
                 _needToUpdateReceivers = false;
@@ -1295,7 +1296,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         /// </summary>
         public void RequestUpdateAim()
         {
-            if(_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.Vsa)
+            if(_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging)
             {
                 UpdateVsaCalculatorParameters();
             }
@@ -1345,14 +1346,14 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         {
             Calculator.SetParametersForGroup(this);
 
-            if( _fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.Vsa )
+            if( _fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging )
             {
                 UpdateVsaCalculatorParameters();
                 var beamQuantity = CalculatorParameters.VsaParameters.BeamQuantity;
                 DiagnosticsLibrary.SendMessage(LevelEnum.Debug, $"Computing PWI coefficients with {beamQuantity} beams.");
             }
 
-            PairCoefficients = _fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.Vsa ? 
+            PairCoefficients = _fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging ? 
                 Calculator.CalculateCoefficientsVsaDelays(ID) 
                 :
                 Calculator.CalculateCoefficientsTfmDelays(ID);
@@ -1377,7 +1378,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         {
             Calculator.SetParametersForGroup(this);
             
-            if (_fullMatrixCaptureSettings.MatrixCaptureType != MatrixCaptureType.Vsa)
+            if (_fullMatrixCaptureSettings.MatrixCaptureType != MatrixCaptureType.PlaneWaveImaging)
             {
                 VsaDelays.Clear();
                 return;
@@ -1478,7 +1479,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             _pulserAperture.Maximum = maxPulserAperture;
             _pulserAperture.Value = maxPulserAperture;
             CalculatorUpdater.UpdateMatrixCaptureType(_fullMatrixCaptureSettings.MatrixCaptureType);
-            if(_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.Vsa)
+            if(_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging)
             {
                 UpdateVsaCalculatorParameters();
             }
@@ -1498,7 +1499,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         /// </summary>
         internal void UpdateTfmMode(TfmMode tfmMode)
         {
-            var isPhaseCoherenceEnabled = tfmMode == TfmMode.PhaseCoherence;
+            var isPhaseCoherenceEnabled = tfmMode == TfmMode.Pci;
             _groupGain.SetPhaseCoherenceEnable(isPhaseCoherenceEnabled);
             RestoreOrClearTcg();
             _tfmMode = tfmMode;
@@ -1755,7 +1756,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         {
             var indexOffsetStepAsMillimeters = BaseUtil.Net.Unit.UnitUtils.Convert(ComputationZone.IndexOffsetStep.Value,
                 ComputationZone.IndexOffsetStep.Unit, BaseUtil.Net.Unit.UnitType.Millimeter);
-            if (_globalDataArea.InspectionType == InspectionType.RasterScanOrAlignment)
+            if (_globalDataArea.InspectionType == InspectionType.Raster)
             {
                 _globalDataArea.SetLinearAtZeroMode();
                 _globalDataArea.SetIndexResolutionParameters(indexOffsetStepAsMillimeters, Contexts.Count);
@@ -1839,7 +1840,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         /// </summary>
         internal HashSet<uint> GetFiringIds()
         {
-            if(_fullMatrixCaptureSettings.MatrixCaptureType != MatrixCaptureType.Vsa)
+            if(_fullMatrixCaptureSettings.MatrixCaptureType != MatrixCaptureType.PlaneWaveImaging)
             {
                 return new HashSet<uint>(Pulsers);
             }
@@ -1904,10 +1905,10 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         {
             UpdatePulsersFromFmc();
 
-            if (InspectionTechnique == InspectionTechnique.Contact
+            if (InspectionTechnique == InspectionTechnique.PulseEcho
                 && !Receivers.SequenceEqual(_pulsers)
                 && !_fullMatrixCaptureSettings.IsSparseApplied
-                && _probeConfigurationType == ProbeConfigurationType.Linear)
+                && _probeConfigurationType == ProbeConfigurationType.SingleLinearArray)
             {
                 // keep receivers and pulsers the same in synchronized mode
                 _receivers.Swap(_pulsers);
@@ -1919,10 +1920,10 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         {
             UpdateReceiversFromFmc();
 
-            if (InspectionTechnique == InspectionTechnique.Contact 
+            if (InspectionTechnique == InspectionTechnique.PulseEcho 
                 && !Receivers.SequenceEqual(_pulsers)
                 && !_fullMatrixCaptureSettings.IsSparseApplied
-                && _probeConfigurationType == ProbeConfigurationType.Linear)
+                && _probeConfigurationType == ProbeConfigurationType.SingleLinearArray)
             {
                 // keep receivers and pulsers the same in synchronized mode
                 _pulsers.Swap(_receivers);
@@ -2035,7 +2036,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             }
 
             // Update receivers
-            if (!DebugOptions.AreTFMReceiversEditable || InspectionTechnique == InspectionTechnique.Contact)
+            if (!DebugOptions.AreTFMReceiversEditable || InspectionTechnique == InspectionTechnique.PulseEcho)
             {
                 var needToUpdateReceivers = _needToUpdateReceivers;
                 _needToUpdateReceivers = false;
@@ -2131,7 +2132,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             }
 
             ReceiversChanged?.Invoke(this, null);
-            if(InspectionTechnique == InspectionTechnique.Immersion)
+            if(InspectionTechnique == InspectionTechnique.Tandem)
             {
                 RequestUpdateAim();
             }
@@ -2338,12 +2339,12 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             var waveTypesInReception = new List<WaveType>();
             var waveTypesInTransmission = new List<WaveType>();
 
-            if (InspectionTechnique == InspectionTechnique.Contact)
+            if (InspectionTechnique == InspectionTechnique.PulseEcho)
             {
                 waveTypesInTransmission.Add(WaveType.Longitudinal);
                 waveTypesInReception.Add(WaveType.Longitudinal);
             }
-            else if (InspectionTechnique == InspectionTechnique.Immersion && _velocities.ContainsKey(WaveType.Shear))
+            else if (InspectionTechnique == InspectionTechnique.Tandem && _velocities.ContainsKey(WaveType.Shear))
             {
                 waveTypesInTransmission.Add(WaveType.Shear);
                 waveTypesInTransmission.Add(WaveType.Shear);
@@ -2379,7 +2380,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
                 CalculatorUpdater.SetShearVelocityInCalculatorParameters(velocity);
             }
 
-            if(_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.Vsa)
+            if(_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging)
             {
                 UpdateVsaCalculatorParameters();
             }
@@ -2469,7 +2470,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             enumeratorContextIdForCoeff.MoveNext();
             var getCoefficients = new Func<HashSet<uint>, uint, List<Tuple<bool, double[]>>>(GetTransmissionCoefficients);
 
-            if (_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.Vsa)
+            if (_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging)
             {
                 getCoefficients = new Func<HashSet<uint>, uint, List<Tuple<bool, double[]>>>(GetVsaCoefficients);
             }
@@ -2872,7 +2873,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         {
             var capabilities = DeviceCapabilities.FullMatrixCaptureCapabilities;
 
-            if (_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.Vsa)
+            if (_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging)
             {
                 return (int)capabilities.PulserQuantityIntervalVsa.UpperBoundary;
             }
@@ -2884,7 +2885,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         {
             var capabilities = DeviceCapabilities.FullMatrixCaptureCapabilities;
 
-            if (_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.Vsa)
+            if (_fullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging)
             {
                 return (int)capabilities.ReceiverQuantityIntervalVsa.UpperBoundary;
             }

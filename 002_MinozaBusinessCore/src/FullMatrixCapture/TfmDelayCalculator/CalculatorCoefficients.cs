@@ -28,7 +28,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
             try
             {
                 return PairCoefficients
-                    .GetCoefficients(TransmitReceiveMode.Receive, (byte) receiver, 0, columnIDForCoeff)
+                    .GetCoefficients(TransmitReceiveMode.Reception, (byte) receiver, 0, columnIDForCoeff)
                     .ToArray();
             }
             catch (ArgumentException ex)
@@ -45,7 +45,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
 
             try
             {
-                return PairCoefficients.GetCoefficients(TransmitReceiveMode.Transmit, (byte) firingId, 0, columnIDForCoeff)
+                return PairCoefficients.GetCoefficients(TransmitReceiveMode.Transmission, (byte) firingId, 0, columnIDForCoeff)
                     .ToArray();
             }
             catch (ArgumentException ex)

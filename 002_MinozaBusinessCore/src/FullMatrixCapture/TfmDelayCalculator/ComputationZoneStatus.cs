@@ -46,16 +46,16 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
         {
             switch (firstStatus.Type)
             {
-                case ZoneStatusType.Uninitialized:
+                case ZoneStatusType.FatalError:
                     return firstStatus;
-                case ZoneStatusType.Invalid:
+                case ZoneStatusType.TotallyInvalid:
                     // Invalid wins unless the other status is Uninitialized.
-                    return secondStatus.Type != ZoneStatusType.Uninitialized ? firstStatus : secondStatus;
+                    return secondStatus.Type != ZoneStatusType.FatalError ? firstStatus : secondStatus;
                 case ZoneStatusType.PartiallyInvalid:
                     switch (secondStatus.Type)
                     {
-                        case ZoneStatusType.Uninitialized:
-                        case ZoneStatusType.Invalid:
+                        case ZoneStatusType.FatalError:
+                        case ZoneStatusType.TotallyInvalid:
                             return secondStatus;
                         case ZoneStatusType.PartiallyInvalid:
                             return CombinePartiallyInvalid(firstStatus, secondStatus);
@@ -82,7 +82,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
             var zoneMin = Math.Max(firstStatus.PartialZoneMinIndex.Value, secondStatus.PartialZoneMinIndex.Value);
             var zoneMax = Math.Min(firstStatus.PartialZoneMaxIndex.Value, secondStatus.PartialZoneMaxIndex.Value);
             return zoneMin >= zoneMax
-                ? (IComputationZoneStatus) new ComputationZoneStatus(ZoneStatusType.Invalid, ZoneInvalidMessage)
+                ? (IComputationZoneStatus) new ComputationZoneStatus(ZoneStatusType.TotallyInvalid, ZoneInvalidMessage)
                 : new ComputationZoneStatus(ZoneStatusType.PartiallyInvalid, ZoneInvalidMessage, zoneMin, zoneMax);
         }
     }

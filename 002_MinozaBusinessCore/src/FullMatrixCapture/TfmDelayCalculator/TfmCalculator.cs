@@ -111,7 +111,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
 
             // Virtual-source captures pass the VSA setup as well; full-matrix captures use only
             // the pair data from the parameters.
-            if( _parameters.MatrixCaptureType == MatrixCaptureType.VirtualSourcesBased )
+            if( _parameters.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging )
             {
                 result = isScattererDirectional ?
                          CalculateAimWithScattererDirectional( out sensitivityIndex, scattererAngle, _parameters.GridInfoForAim, _parameters.VsaParameters ) :
@@ -322,7 +322,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
 
                 // Any exception is reported as OutsideGeometrically and carries the exception
                 // message, so callers see a crash as a zone error.
-                IComputationZoneStatus crashStatus = new ComputationZoneStatus( ZoneStatusType.OutsideGeometrically, ex.Message );
+                IComputationZoneStatus crashStatus = new ComputationZoneStatus( ZoneStatusType.FatalError, ex.Message );
                 result.SetError( crashStatus );
             }
 
@@ -377,7 +377,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
             {
                 _serializer?.WriteCrashReportIfRequested( ex, _parameters, nameof( CalculateCoefficientsVsaDelays ) );
 
-                IComputationZoneStatus crashStatus = new ComputationZoneStatus( ZoneStatusType.OutsideGeometrically, ex.Message );
+                IComputationZoneStatus crashStatus = new ComputationZoneStatus( ZoneStatusType.FatalError, ex.Message );
                 result.SetError( crashStatus );
             }
 
@@ -422,7 +422,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
             // even when it is the reception status being checked.
             if( reachableStatus.IsEntireUnreachable() )
             {
-                return new ComputationZoneStatus( ZoneStatusType.Unreachable, "Could not determine coefficients in transmission for requested zone." );
+                return new ComputationZoneStatus( ZoneStatusType.TotallyInvalid, "Could not determine coefficients in transmission for requested zone." );
             }
 
             if( !reachableStatus.IsEntireReachable() )
@@ -444,12 +444,12 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
             {
                 // Converts the offset to USNumeric before adding it. For example, a reachable
                 // range of 2..7 with an offset of 10 is reported as 12..17.
-                double offset = BaseUtil.Net.Unit.UnitUtils.Convert( _indexOffset.Value, _indexOffset.Unit, UnitType.USNumeric );
+                double offset = BaseUtil.Net.Unit.UnitUtils.Convert( _indexOffset.Value, _indexOffset.Unit, UnitType.Meter );
                 minIndex += offset;
                 maxIndex += offset;
             }
 
-            return new ComputationZoneStatus( ZoneStatusType.Partial, "Could not determine coefficients for requested zone.", minIndex, maxIndex );
+            return new ComputationZoneStatus( ZoneStatusType.PartiallyInvalid, "Could not determine coefficients for requested zone.", minIndex, maxIndex );
         }
 
         private static class Factory

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
 using Minoza.BusinessCore.Diagnostic;
+using Minoza.BusinessCore.FullMatrixCapture.Tfm;
 using Minoza.Diagnostics;
 using Minoza.Diagnostics.Model;
 

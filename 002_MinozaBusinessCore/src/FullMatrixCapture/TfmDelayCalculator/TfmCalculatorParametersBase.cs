@@ -79,7 +79,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
             PairRayInfo = new PairRayInformation();
             PairActiveElements = new PairActiveElements();
             VsaParameters = new VirtualSourceApertureSetup();
-            MatrixCaptureType = MatrixCaptureType.FullMatrixCaptureBased;
+            MatrixCaptureType = MatrixCaptureType.FullMatrixCapture;
             Scatterer = new Scatterer();
         }
 

@@ -144,15 +144,15 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
                 tfmSetup.Setup = parameters.TfmSetup;
                 tfmSetup.GridInfoForDelays = parameters.GridInfoForDelays;
                 tfmSetup.GridInfoForZoneOfInfluence = parameters.GridInfoForAim;
-                tfmSetup.RayInfoInTransmission = parameters.PairRayInfo.GetRayInformation(TransmitReceiveMode.Transmit);
-                tfmSetup.RayInfoInReception = parameters.PairRayInfo.GetRayInformation(TransmitReceiveMode.Receive);
+                tfmSetup.RayInfoInTransmission = parameters.PairRayInfo.GetRayInformation(TransmitReceiveMode.Transmission);
+                tfmSetup.RayInfoInReception = parameters.PairRayInfo.GetRayInformation(TransmitReceiveMode.Reception);
                 tfmSetup.ActiveElementsInTransmission = new List<ElementPosition>(
-                    parameters.PairActiveElements.GetActiveElements(TransmitReceiveMode.Transmit));
+                    parameters.PairActiveElements.GetActiveElements(TransmitReceiveMode.Transmission));
                 tfmSetup.ActiveElementsInReception = new List<ElementPosition>(
-                    parameters.PairActiveElements.GetActiveElements(TransmitReceiveMode.Receive));
+                    parameters.PairActiveElements.GetActiveElements(TransmitReceiveMode.Reception));
                 tfmSetup.ScattererInfo = parameters.Scatterer;
                 // Only plane-wave captures carry the VSA setup in the report.
-                if (parameters.MatrixCaptureType == MatrixCaptureType.Plane)
+                if (parameters.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging)
                 {
                     pwiSetup.VsaSetup = parameters.VsaParameters;
                     Write(filePathName, pwiSetup);

@@ -1,4 +1,4 @@
-using OfsStatus = Minoza.DataComponent.Status;
+using OfsStatus = UltrasoundFoundation.Data.Status;
 using Minoza.BusinessCore.Data;
 
 namespace Minoza.BusinessCore.Helpers.CoreDataHelpers

@@ -9,7 +9,7 @@ namespace Minoza.BusinessCore.Pipeline.Configuration
     {
         public static CScanDataType Convert(DataType dataType, GateEventType? optionalGateEventType, bool isSynchroOnGateI)
         {
-            if (dataType == DataType.None)
+            if (dataType == DataType.Amplitude)
             {
                 return CScanDataType.None;
             }

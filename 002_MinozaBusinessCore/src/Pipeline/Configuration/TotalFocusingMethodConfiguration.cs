@@ -4,7 +4,6 @@ using Minoza.BusinessCore.Extensions;
 using Minoza.BusinessCore.FullMatrixCapture;
 using Minoza.BusinessCore.FullMatrixCapture.Tfm;
 using Minoza.BusinessCore.Specimen;
-using ConversionUtils = Minoza.BusinessCore.Utils.ConversionUtils;
 
 namespace Minoza.BusinessCore.Pipeline.Configuration
 {

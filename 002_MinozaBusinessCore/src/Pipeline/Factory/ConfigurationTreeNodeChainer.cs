@@ -106,7 +106,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
                 }
 
                 CScanDataSelectorConfiguration.Input input2 = ToCScanDataSelectorConfigurationInput(cScanDataIdentifier,
-                    configuration.IsAmplitude ? DataType.Amplitude : DataType.TimeOfFlight,
+                    configuration.IsAmplitude ? DataType.Amplitude : DataType.Position,
                     configuration.GateId,
                     configuration.GateEventType);
 
@@ -168,13 +168,13 @@ namespace Minoza.BusinessCore.Pipeline.Factory
                     continue;
                 }
 
-                if (dataSelection.CorrectionType == UltrasoundPositionCorrectionType.Steering)
+                if (dataSelection.CorrectionType == UltrasoundPositionCorrectionType.VolumeDepth)
                 {
                     tofDestinationId = cScanDataIdentifier.ToUint();
                     continue;
                 }
 
-                if (dataSelection.CorrectionType == UltrasoundPositionCorrectionType.Focusing)
+                if (dataSelection.CorrectionType == UltrasoundPositionCorrectionType.VolumeIndex)
                 {
                     columnOrientedDestinationId = cScanDataIdentifier.ToUint();
                     continue;
@@ -369,7 +369,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
 
             if (multiContextCScanDataConfiguration.IsCScanSpan)
             {
-                dataType = DataType.TimeOfFlight;
+                dataType = DataType.Position;
                 // Only the first gate source is used; its nullable ids are checked here before
                 // .Value is read below.
                 ValidateGateSource(multiContextCScanDataConfiguration.GateSources[0]);
@@ -661,7 +661,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
 
             Position startPosition;
             Position endPosition;
-            if (encoding.InspectionType.Value == InspectionType.RasterScan)
+            if (encoding.InspectionType.Value == InspectionType.Raster)
             {
                 DataLayerPositionUtils.CreateEmulationPatchPositionsForRasterScan(dataArea, out startPosition, out endPosition);
             }
@@ -764,7 +764,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
             {
                 if (gateEventType == null)
                 {
-                    throw new ArgumentNullException($"With {DataType.TimeOfFlight}, {nameof(GateEventType)} must not be null.");
+                    throw new ArgumentNullException($"With {DataType.Position}, {nameof(GateEventType)} must not be null.");
                 }
 
                 switch (gateEventType.Value)

@@ -27,7 +27,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
             return new EncoderDefinition[]
             {
                 CreateEncoderDefinition(encoding, EncoderAxis.Scan),
-                CreateEncoderDefinition(encoding, EncoderAxis.Incremental)
+                CreateEncoderDefinition(encoding, EncoderAxis.Index)
             };
         }
 
@@ -54,7 +54,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
             {
                 EncoderId = encoderId.ToUint(),
                 StepCount = stepCount,
-                PolarityReversed = encoding.Encoders[encoderId].Polarity.Value == Polarity.Reversed,
+                PolarityReversed = encoding.Encoders[encoderId].Polarity.Value == Polarity.Inverse,
                 Tolerance = encoding.Encoders[encoderId].Tolerance.Value,
             };
         }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Minoza.BusinessCore.Extensions;
 using Minoza.BusinessCore.FullMatrixCapture;
-using Minoza.DataComponent.ProcessConfiguration.GpuBufferConfiguration;
+using static Minoza.DataComponent.ProcessConfiguration.GpuBufferConfiguration;
 using Minoza.DataComponent.RawData;
 using Minoza.Model.UltrasoundTechnology;
 
@@ -23,7 +23,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
             {
                 // The memory wizard never gets a time encoder, even when the configuration is time
                 // based.
-                if (mode == CreationMode.MemoryWizard)
+                if (mode == CreationMode.Analysis)
                 {
                     return EncoderTypeEnum.Unspecified;
                 }

@@ -395,8 +395,8 @@ namespace Minoza.BusinessCore.Pipeline.Factory
 
             // The factor converts degrees to radians on the refracted angle before it goes to
             // Math.Cos.
-            double angleUnitConversionFactor = BaseUtil.Net.Unit.UnitUtils.GetConversionFactor(BaseUtil.Net.Unit.UnitType.Angle_rad, BaseUtil.Net.Unit.UnitType.Angle_deg);
-            double timeConversionFactor = UnitUtils.GetConversionFactor(UnitType.Time_s, UnitType.Time_us);
+            double angleUnitConversionFactor = BaseUtil.Net.Unit.UnitUtils.GetConversionFactor(BaseUtil.Net.Unit.UnitType.Radian, BaseUtil.Net.Unit.UnitType.Degree);
+            double timeConversionFactor = UnitUtils.GetConversionFactor(UnitType.Second, UnitType.Microsecond);
 
             // wedge delay
             double wedgeDelayInMicroseconds = wedgeDelay * timeConversionFactor;

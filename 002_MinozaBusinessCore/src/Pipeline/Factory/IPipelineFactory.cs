@@ -3,6 +3,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
     using Minoza.BusinessCore.Data;
     using Minoza.BusinessCore.Data.Process;
     using Minoza.BusinessCore.Utils;
+    using IActivatable = Minoza.BusinessCore.Utils.IActivatable;
     using Minoza.DataComponent;
     using Minoza.Model.Data;
     using System.Collections.Generic;

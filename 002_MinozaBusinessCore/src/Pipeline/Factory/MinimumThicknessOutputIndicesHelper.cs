@@ -25,8 +25,8 @@ namespace Minoza.BusinessCore.Pipeline.Factory
                 {
                     // Any correction type other than Beam or Surface lands in the plain Tmin
                     // slots, so the final else is never reached by the shown conditions.
-                    if (dataSelection.CorrectionType != UltrasoundPositionCorrectionType.Beam &&
-                        dataSelection.CorrectionType != UltrasoundPositionCorrectionType.Surface)
+                    if (dataSelection.CorrectionType != UltrasoundPositionCorrectionType.VolumeIndex &&
+                        dataSelection.CorrectionType != UltrasoundPositionCorrectionType.VolumeScan)
                     {
                         if (dataSelection.IsZone)
                         {
@@ -39,7 +39,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
                             outputIndices.TminId = cscanDataIdentifier.ToUint();
                         }
                     }
-                    else if (dataSelection.CorrectionType == UltrasoundPositionCorrectionType.Beam)
+                    else if (dataSelection.CorrectionType == UltrasoundPositionCorrectionType.VolumeIndex)
                     {
                         if (dataSelection.IsZone)
                         {
@@ -50,7 +50,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
                             outputIndices.ITminId = cscanDataIdentifier.ToUint();
                         }
                     }
-                    else if (dataSelection.CorrectionType == UltrasoundPositionCorrectionType.Surface)
+                    else if (dataSelection.CorrectionType == UltrasoundPositionCorrectionType.VolumeScan)
                     {
                         if (dataSelection.IsZone)
                         {

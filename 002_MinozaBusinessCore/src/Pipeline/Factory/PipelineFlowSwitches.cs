@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Minoza.BusinessCore.Utils;
+using IActivatable = Minoza.BusinessCore.Utils.IActivatable;
 using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.DataComponent.ProcessConfiguration.GpuBuffer;

@@ -23,7 +23,7 @@ namespace Minoza.BusinessCore.PlatformAccess.NullPlatform
             DeviceTemperature = builder
                 .SetValue(25.0)
                 .SetFixedResolution(1.0)
-                .SetUnitType(UnitType.DegreeCelcius)
+                .SetUnitType(UnitType.Celsius)
                 .BuildResult();
 
             // The event level stays Normal, so nothing that watches it ever sees a temperature

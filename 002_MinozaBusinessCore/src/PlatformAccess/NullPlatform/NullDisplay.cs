@@ -18,7 +18,7 @@ namespace Minoza.BusinessCore.PlatformAccess.NullPlatform
             Brightness = builder
                 .SetValue(100.0)
                 .SetFixedResolution(1.0)
-                .SetUnitType(UnitType.GenericFraction)
+                .SetUnitType(UnitType.Percent)
                 .BuildResult();
 
         }

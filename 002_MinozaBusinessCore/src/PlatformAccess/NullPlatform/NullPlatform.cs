@@ -1,6 +1,11 @@
 using System.Collections.Generic;
 using Minoza.Model.PlatformAccess;
 using Minoza.BusinessCore.PlatformAccess.Interface;
+using PlatformErrorEventArgs = Minoza.BusinessCore.PlatformAccess.Interface.PlatformErrorEventArgs;
+using IPowerSource = Minoza.BusinessCore.PlatformAccess.Interface.IPowerSource;
+using IPlatform = Minoza.BusinessCore.PlatformAccess.Interface.IPlatform;
+using IDisplay = Minoza.BusinessCore.PlatformAccess.Interface.IDisplay;
+using IDeviceTemperature = Minoza.BusinessCore.PlatformAccess.Interface.IDeviceTemperature;
 using System;
 
 namespace Minoza.BusinessCore.PlatformAccess.NullPlatform

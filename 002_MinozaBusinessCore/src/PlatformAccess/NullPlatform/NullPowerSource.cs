@@ -6,6 +6,9 @@ using BaseUtil.Net.Value.Builder;
 using BaseUtil.Net.Utilities;
 using Minoza.Model.PlatformAccess;
 using Minoza.BusinessCore.PlatformAccess.Interface;
+using IPowerSource = Minoza.BusinessCore.PlatformAccess.Interface.IPowerSource;
+using IBattery = Minoza.BusinessCore.PlatformAccess.Interface.IBattery;
+using BatteryIdentifier = Minoza.BusinessCore.PlatformAccess.Interface.BatteryIdentifier;
 
 namespace Minoza.BusinessCore.PlatformAccess.NullPlatform
 {
@@ -34,21 +37,21 @@ namespace Minoza.BusinessCore.PlatformAccess.NullPlatform
             CombinedChargeLevel = valueBuilder
                 .SetValue(100.0)
                 .SetFixedResolution(1.0)
-                .SetUnitType(UnitType.GenericFraction)
+                .SetUnitType(UnitType.Percent)
                 .BuildResult();
 
             // double.MaxValue stands for a time to empty that never runs out on mains power.
             TimeToEmpty = valueBuilder
                 .SetValue(double.MaxValue)
                 .SetFixedResolution(1.0)
-                .SetUnitType(UnitType.Minute)
+                .SetUnitType(UnitType.Second)
                 .BuildResult();
 
             // Zero minutes to full, matching the constant 100 charge level.
             TimeToFull = valueBuilder
                 .SetValue(0)
                 .SetFixedResolution(1.0)
-                .SetUnitType(UnitType.Minute)
+                .SetUnitType(UnitType.Second)
                 .BuildResult();
 
             var observableBuilder = ValueBuilderPool.Instance.GetObservableValueBuilderInstance<EventLevel>();

@@ -181,7 +181,7 @@ namespace Minoza.BusinessCore.Programming.Cache
         {
             SynchronizationSourceGateId = null;
             SynchronizationSourceGateEvent = null;
-            EventType = GateEventType.Flank;
+            EventType = GateEventType.Crossing;
             PeakType = GatePeakType.First;
             SignalPolarity = GateSignalPolarity.Positive;
         }

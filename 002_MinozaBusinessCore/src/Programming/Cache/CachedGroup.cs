@@ -76,7 +76,7 @@ namespace Minoza.BusinessCore.Programming.Cache {
             }
 
             // Any technology other than Conventional takes the phased array capabilities.
-            UTTechnologyCapabilities capabilities = (ConnectorTechnology == Technology.Conventional)
+            UTTechnologyCapabilities capabilities = (ConnectorTechnology == Technology.ConventionalUltrasound)
                 ? deviceCapabilities.ConventionalCapabilities
                 : deviceCapabilities.PhasedArrayCapabilities.UTTechnologyCapabilities;
 
@@ -87,14 +87,14 @@ namespace Minoza.BusinessCore.Programming.Cache {
             WedgeDelay = Math.Max(0, capabilities.WedgeDelay.LowerBoundary);
             // The device reports pulse width in nanoseconds but the group stores microseconds, so
             // a 50 ns boundary becomes 0.05.
-            PulseWidth = UnitUtils.Convert(ConnectorTechnology.Value == Technology.Conventional
+            PulseWidth = UnitUtils.Convert(ConnectorTechnology.Value == Technology.ConventionalUltrasound
                 ? deviceCapabilities.ConventionalCapabilities.PulseWidth.LowerBoundary
                 : deviceCapabilities.PhasedArrayCapabilities.PulseWidth.LowerBoundary, UnitType.Nanosecond, UnitType.Microsecond);
             IsPulseWidthAuto = true;
             RejectionLevel = capabilities.RejectionLevel.LowerBoundary;
             AveragingFactor = capabilities.AveragingFactor.LowerBoundary;
 
-            ReceiverMode = TransceiverMode.TR;
+            ReceiverMode = TransceiverMode.PulseEcho;
             AScanSynchronizedOnICrossing = false;
             // The default velocity is 5890, in the same unit as Velocity everywhere else.
             Velocity = 5890;

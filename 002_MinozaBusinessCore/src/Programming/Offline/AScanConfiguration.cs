@@ -33,7 +33,7 @@ internal class AScanConfiguration : IDataLayerAScanConfiguration
       // cache in nanoseconds.
       _microsecToNanosec = UnitUtils.GetConversionFactor(UnitType.Microsecond, UnitType.Nanosecond);
       _nanosecToMicrosec = UnitUtils.GetConversionFactor(UnitType.Nanosecond, UnitType.Microsecond);
-      _decibelsToAmplitudeConverter = new UnitConverter<double>(UnitType.Decibel, UnitType.AmplitudePercentFullScreenHeight);
+      _decibelsToAmplitudeConverter = new UnitConverter<double>(UnitType.Decibel, UnitType.AmplitudeRatio);
       // Must stay ascending: GetDeviceSmoothingFilterFromFrequency stops at the first entry above
       // the frequency.
       _smoothingFilterList = BuildSmoothingFilterListOrdered();

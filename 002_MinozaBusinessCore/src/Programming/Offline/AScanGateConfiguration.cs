@@ -40,10 +40,10 @@ namespace Minoza.BusinessCore.Programming.Offline
 
             _cachedConfiguration = configuration;
 
-            _microsecToNanosec = UnitUtils.GetConversionFactor(UnitType.TimeMicrosecond, UnitType.TimeNanosecond);
-            _nanosecToMicrosec = UnitUtils.GetConversionFactor(UnitType.TimeNanosecond, UnitType.TimeMicrosecond);
-            _microsecToSeconds = UnitUtils.GetConversionFactor(UnitType.TimeMicrosecond, UnitType.TimeSecond);
-            _decibelsToAmplitudeConverter = new UnitConverter<double>(UnitType.LogarithmicAmplitudeDecibels, UnitType.LinearAmplitudeVolt);
+            _microsecToNanosec = UnitUtils.GetConversionFactor(UnitType.Microsecond, UnitType.Nanosecond);
+            _nanosecToMicrosec = UnitUtils.GetConversionFactor(UnitType.Nanosecond, UnitType.Microsecond);
+            _microsecToSeconds = UnitUtils.GetConversionFactor(UnitType.Microsecond, UnitType.Second);
+            _decibelsToAmplitudeConverter = new UnitConverter<double>(UnitType.Decibel, UnitType.AmplitudeRatio);
 
             _smoothingFilterList = BuildSmoothingFilterListOrdered();
         }

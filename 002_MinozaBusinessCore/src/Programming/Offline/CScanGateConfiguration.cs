@@ -294,7 +294,7 @@ namespace Minoza.BusinessCore.Programming.Offline
 		{
 			// Any rectification gives negative polarity. Only RectificationType.None gives
 			// positive.
-			return _cachedConfiguration.GetGroup(groupId).Rectification != RectificationType.None
+			return _cachedConfiguration.GetGroup(groupId).Rectification != RectificationType.NoRectification
 				? GateSignalPolarity.Negative
 				: GateSignalPolarity.Positive;
 		}

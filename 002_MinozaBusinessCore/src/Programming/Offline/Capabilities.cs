@@ -178,7 +178,7 @@ internal class Capabilities : IDataLayerCapabilities
     private UTTechnologyCapabilities GetCommonCapabilities(GroupIdentifier groupId)
     {
        // Any technology other than Conventional uses the phased-array capabilities.
-       return _cachedConfiguration.GetGroup(groupId).ConnectorTechnology == Technology.Conventional ? 
+       return _cachedConfiguration.GetGroup(groupId).ConnectorTechnology == Technology.ConventionalUltrasound ? 
           _deviceCaps.ConventionalCapabilities : _deviceCaps.PhasedArrayCapabilities.UTTechnologyCapabilities;
     }
     

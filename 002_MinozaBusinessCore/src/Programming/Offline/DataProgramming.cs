@@ -82,7 +82,7 @@ namespace Minoza.BusinessCore.Programming.Offline
             var connectorCapabilities = _deviceCapabilities.PhasedArrayCapabilities.PhasedArrayConnectorCapabilities[0];
             switch (group.GroupTechnology)
             {
-                case Technology.Conventional:
+                case Technology.ConventionalUltrasound:
                     _groupToConnectorMap[groupId] = probeAssemblyIdentifier;
                     // A default probe pair is created only when the connector has no conventional
                     // pulser yet, so probes configured earlier are never overwritten by rebinding.
@@ -94,7 +94,7 @@ namespace Minoza.BusinessCore.Programming.Offline
                     }
 
                     break;
-                case Technology.PhasedArrayUltrasoundTesting:
+                case Technology.PhasedArrayUltrasound:
                     _groupToConnectorMap[groupId] = probeAssemblyIdentifier;
                     if (_cachedConfiguration.Connectors.GetOrDefault(probeAssemblyIdentifier)?.PhasedArrayPulser is null)
                     {
@@ -107,8 +107,8 @@ namespace Minoza.BusinessCore.Programming.Offline
                     break;
                 // Plain PhasedArray groups are rejected; only the ultrasound testing variant is
                 // supported offline.
-                case Technology.PhasedArray:
-                    throw new NotSupportedException($"{Technology.PhasedArray} not supported");
+                case Technology.FullMatrixCaptureUltrasound:
+                    throw new NotSupportedException($"{Technology.FullMatrixCaptureUltrasound} not supported");
                 default:
                     throw new ArgumentOutOfRangeException(nameof(group.GroupTechnology), group.GroupTechnology, null);
             }
@@ -373,7 +373,7 @@ namespace Minoza.BusinessCore.Programming.Offline
             var groupIds = GetGroupsOnChannel(channelId);
             if (groupIds.IsNullOrEmpty())
             {
-                return TransceiverMode.Pitchcatch;
+                return TransceiverMode.PitchCatch;
             }
 
             return GetTransceiverMode(groupIds.First());
@@ -489,7 +489,7 @@ namespace Minoza.BusinessCore.Programming.Offline
         {
             Technology? connectorTech = _cachedConfiguration.GetGroup(groupId).ConnectorTechnology;
 
-            return connectorTech == Technology.Conventional
+            return connectorTech == Technology.ConventionalUltrasound
                 ? _deviceCapabilities.ConventionalCapabilities.Gain.UpperBoundary
                 : _deviceCapabilities.PhasedArrayCapabilities.PAChainGainLimits.UpperBoundary;
         }

@@ -139,7 +139,7 @@ internal class HALPhasedArrayConnectorMock : IPhasedArrayConnector
       public PhasedArrayConnectorMode Mode()
       {
          // Any transceiver mode other than PhasedArray maps to ConventionalOnly.
-         return _caps.Mode == TransceiverMode.PhasedArray ? PhasedArrayConnectorMode.ConventionalAndPhasedArray : PhasedArrayConnectorMode.ConventionalOnly;
+         return _caps.Mode == TransceiverMode.PulseEcho ? PhasedArrayConnectorMode.ConventionalAndPhasedArray : PhasedArrayConnectorMode.ConventionalOnly;
       }
 
       public int GetElementQuantity()
@@ -149,7 +149,7 @@ internal class HALPhasedArrayConnectorMock : IPhasedArrayConnector
 
       public PhasedArrayConnectorMode GetMode()
       {
-         return _caps.Mode == TransceiverMode.PhasedArray ? PhasedArrayConnectorMode.ConventionalAndPhasedArray : PhasedArrayConnectorMode.ConventionalOnly;
+         return _caps.Mode == TransceiverMode.PulseEcho ? PhasedArrayConnectorMode.ConventionalAndPhasedArray : PhasedArrayConnectorMode.ConventionalOnly;
       }
 
       public int GetChannelQuantity()

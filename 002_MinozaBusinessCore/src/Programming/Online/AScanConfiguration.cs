@@ -97,8 +97,8 @@ namespace Minoza.BusinessCore.Programming.Online
 
             _legacyFacade = legacyFacade;
             _cachedConfiguration = cachedConfiguration;
-            _microsecToNanosec = UnitUtils.GetConversionFactor(UnitType.s_us, UnitType.s_ns);
-            _nanosecToMicrosec = UnitUtils.GetConversionFactor(UnitType.s_ns, UnitType.s_us);
+            _microsecToNanosec = UnitUtils.GetConversionFactor(UnitType.Microsecond, UnitType.Nanosecond);
+            _nanosecToMicrosec = UnitUtils.GetConversionFactor(UnitType.Nanosecond, UnitType.Microsecond);
 
             // The timed provider is used only when statistics are on. Both kinds take the same
             // arguments, so callers cannot tell which one is in use.
@@ -187,7 +187,7 @@ namespace Minoza.BusinessCore.Programming.Online
             var aScanRangeInMicroSecond = _ascanLengthConfiguration.GetAScanRange(groupId);
             // The variable names do not match the units. The helper returns nanoseconds and the
             // result is in microseconds.
-            var aScanRangeInSecond = UnitUtils.Convert(aScanRangeInMicroSecond, UnitType.s_ns, UnitType.s_us);
+            var aScanRangeInSecond = UnitUtils.Convert(aScanRangeInMicroSecond, UnitType.Nanosecond, UnitType.Microsecond);
             return aScanRangeInSecond;
         }
 
@@ -219,7 +219,7 @@ namespace Minoza.BusinessCore.Programming.Online
 
         public double GetProgrammedAScanStart(GroupIdentifier groupId, uint contextId)
         {
-            var toSecond = new UnitConverter<double>(UnitType.s_us, UnitType.s_ns);
+            var toSecond = new UnitConverter<double>(UnitType.Microsecond, UnitType.Nanosecond);
             // The hardware addresses contexts by its own id, so the business context id is
             // translated first and then narrowed to ushort.
             var dataLayerContextid = _programmingInterfaceProvider.GetDataLayerContextIdOfGroup(groupId, contextId);
@@ -252,7 +252,7 @@ namespace Minoza.BusinessCore.Programming.Online
             {
                 var dataLayerContextid = _programmingInterfaceProvider.GetDataLayerContextIdOfGroup(groupId, contextId);
                 var aScanRangeInMicroSecond = _ascanLengthConfiguration.GetAScanRange(groupId, (ushort)dataLayerContextid);
-                var aScanRangeInSecond = UnitUtils.Convert(aScanRangeInMicroSecond, UnitType.s_ns, UnitType.s_us);
+                var aScanRangeInSecond = UnitUtils.Convert(aScanRangeInMicroSecond, UnitType.Nanosecond, UnitType.Microsecond);
                 return aScanRangeInSecond;
             }
             if (DeferUpdate)
@@ -266,7 +266,7 @@ namespace Minoza.BusinessCore.Programming.Online
         {
             var dataLayerContextid = _programmingInterfaceProvider.GetDataLayerContextIdOfGroup(groupId, contextId);
             var aScanRangeInMicroSecond = _ascanLengthConfiguration.GetAScanRange(groupId, (ushort)dataLayerContextid);
-            var aScanRangeInSecond = UnitUtils.Convert(aScanRangeInMicroSecond, UnitType.s_ns, UnitType.s_us);
+            var aScanRangeInSecond = UnitUtils.Convert(aScanRangeInMicroSecond, UnitType.Nanosecond, UnitType.Microsecond);
             return aScanRangeInSecond;
         }
 
@@ -333,7 +333,7 @@ namespace Minoza.BusinessCore.Programming.Online
                     return SynchronizationSource.CreateMainBang();
                 case LegacyFacadeEnums.AScanSynchronizationType.GATE:
                     // Only the gate source is kept. The event type is a placeholder.
-                    return SynchronizationSource.CreateGate(0, GateEventType.Loss); // GateEventType is meaningless here 
+                    return SynchronizationSource.CreateGate(0, GateEventType.Crossing); // GateEventType is meaningless here 
                 default:
                     // Any synchronization type other than main bang or gate throws.
                     throw new Exception("Unknown AScan synchronization");
@@ -383,13 +383,13 @@ namespace Minoza.BusinessCore.Programming.Online
 
         public RectificationType GetRectification(GroupIdentifier groupId)
         {
-            LegacyFacadeEnums.RectificationType legacyRectificationType = _legacyFacade.GetRectification(groupId.ProgrammingIndex);
+            LegacyFacadeEnums.Rectification legacyRectificationType = _legacyFacade.GetRectification(groupId.ProgrammingIndex);
             return LegacyEnumConverter.GetBusinessRectificationType(legacyRectificationType);
         }
 
         public void SetRectification(GroupIdentifier groupId, RectificationType type)
         {
-            LegacyFacadeEnums.RectificationType legacyRectificationType = LegacyEnumConverter.GetLegacyRectification(type);
+            LegacyFacadeEnums.Rectification legacyRectificationType = LegacyEnumConverter.GetLegacyRectification(type);
             _legacyFacade.SetRectification(groupId.ProgrammingIndex, legacyRectificationType);
         }
 
@@ -625,7 +625,7 @@ namespace Minoza.BusinessCore.Programming.Online
             // context. That start is converted with the same converter type before it is passed
             // on.
             var programmedPosition = GetProgrammedAScanStart(groupId, contextId);
-            var toMicroS = new UnitConverter<double>(UnitType.s_ns, UnitType.s_us);
+            var toMicroS = new UnitConverter<double>(UnitType.Nanosecond, UnitType.Microsecond);
             _timeCorrectedGainConfiguration.SetTimeCorrectedGainCurve(groupId, contextId, curve, toMicroS.Convert(programmedPosition), isSynchro);
         }
 

@@ -67,7 +67,7 @@ namespace Minoza.BusinessCore.Programming.Online
             }
             // Any threshold mode that is not a single-sign absolute amplitude reads back as full
             // wave.
-            return GateSignalPolarity.FullWave;
+            return GateSignalPolarity.Absolute;
         }
     }
 }

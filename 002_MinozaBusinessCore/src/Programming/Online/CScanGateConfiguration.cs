@@ -69,7 +69,7 @@ namespace Minoza.BusinessCore.Programming.Online
             {
                 // With no cached mode, Both is reported, which is the same default SetGateEnabled
                 // uses when it turns a gate on.
-                return GateConfigurationType.Both;
+                return GateConfigurationType.SoundPath;
             }
             else
             {
@@ -129,7 +129,7 @@ namespace Minoza.BusinessCore.Programming.Online
                     {
                         // in legacy the event on Gate A is always set to be the start of the gate,
                         // whereas we can allow the slave gate to use the peak.
-                        syncEventType = GateEventType.Front;
+                        syncEventType = GateEventType.Crossing;
                     }
                     return SynchronizationSource.CreateGate(syncSourceId, syncEventType);
                 default:
@@ -171,11 +171,11 @@ namespace Minoza.BusinessCore.Programming.Online
                 GateConfigurationType cachedConfiguration;
                 if (!_cachedGateGeometry.TryGetValue(GetCacheGateKey(groupId.Identifier, gateId), out cachedConfiguration))
                 {
-                    cachedConfiguration = GateConfigurationType.Both;
+                    cachedConfiguration = GateConfigurationType.SoundPath;
                 }
                 // Both and Normal map to GateGeometry.Normal; only Alarm selects AlarmOnly.
                 _legacyFacade.SetGateGeometry(groupId.ProgrammingIndex, (Gate)gateId,
-                    cachedConfiguration == GateConfigurationType.Alarm
+                    cachedConfiguration == GateConfigurationType.TrueDepth
                         ? GateGeometry.AlarmOnly
                         : GateGeometry.Normal);
                 // Writes the default back so an enabled gate always has an explicit geometry entry
@@ -206,7 +206,7 @@ namespace Minoza.BusinessCore.Programming.Online
             if (GetGateEnabled(groupId, gateId))
             {
                 _legacyFacade.SetGateGeometry(groupId.ProgrammingIndex, (Gate)gateId,
-                    configuration == GateConfigurationType.Alarm
+                    configuration == GateConfigurationType.TrueDepth
                         ? GateGeometry.AlarmOnly
                         : GateGeometry.Normal);
             }
@@ -320,13 +320,13 @@ namespace Minoza.BusinessCore.Programming.Online
         private GateSignalPolarity ChooseGateSignalPolarityAccordingToRectification(GroupIdentifier groupId)
         {
             RectificationType rectification = LegacyEnumConverter.GetBusinessRectificationType(_legacyFacade.GetRectification(groupId.ProgrammingIndex));
-            if (rectification != RectificationType.RF)
+            if (rectification != RectificationType.NoRectification)
             {
                 return GateSignalPolarity.Positive;
             }
 
             //RF case:
-            return GateSignalPolarity.Both;
+            return GateSignalPolarity.Absolute;
         }
 
         public void SetGateSignalPolarity(GroupIdentifier groupId, uint contextId, uint gateId)

@@ -1,6 +1,6 @@
 using LegacyFacadeCLI;
-using LegacyFacadeCLI.LegacyFacadeStructs;
-using LegacyFacadeCLI.LegacyFacadeEnums;
+using static LegacyFacadeCLI.LegacyFacadeStructs;
+using static LegacyFacadeCLI.LegacyFacadeEnums;
 using Minoza.Model.UltrasoundTechnology;
 using System;
 using Minoza.Model.Filter;
@@ -43,8 +43,8 @@ namespace Minoza.BusinessCore.Programming.Online
             // throws NotSupportedException.
             switch (connectorType)
             {
-                case LegacyFacadeEnums.ConnectorType.PhasedArray: return Technology.Phased;
-                case LegacyFacadeEnums.ConnectorType.Ultrasound: return Technology.Conventional;                
+                case LegacyFacadeEnums.ConnectorType.PhasedArray: return Technology.PhasedArrayUltrasound;
+                case LegacyFacadeEnums.ConnectorType.Ultrasound: return Technology.ConventionalUltrasound;                
                 default: throw new NotSupportedException();
             }
         }
@@ -60,8 +60,8 @@ namespace Minoza.BusinessCore.Programming.Online
             // throws.
             switch (groupType)
             {
-                case LegacyFacadeEnums.GroupType.PhasedArray: return Technology.Phased;
-                case LegacyFacadeEnums.GroupType.Ultrasound: return Technology.Conventional;
+                case LegacyFacadeEnums.GroupType.PhasedArray: return Technology.PhasedArrayUltrasound;
+                case LegacyFacadeEnums.GroupType.Ultrasound: return Technology.ConventionalUltrasound;
                 default: throw new NotSupportedException();
             }
         }
@@ -77,8 +77,8 @@ namespace Minoza.BusinessCore.Programming.Online
             // matching case on the other to keep the round trip.
             switch (connectorType)
             {
-                case Technology.Phased: return LegacyFacadeEnums.ConnectorType.PhasedArray;
-                case Technology.Conventional: return LegacyFacadeEnums.ConnectorType.Ultrasound;
+                case Technology.PhasedArrayUltrasound: return LegacyFacadeEnums.ConnectorType.PhasedArray;
+                case Technology.ConventionalUltrasound: return LegacyFacadeEnums.ConnectorType.Ultrasound;
                 default: throw new NotSupportedException();
             }
         }
@@ -94,8 +94,8 @@ namespace Minoza.BusinessCore.Programming.Online
             // group type and throw.
             switch (groupType)
             {
-                case Technology.Phased: return LegacyFacadeEnums.GroupType.PhasedArray;
-                case Technology.Conventional: return LegacyFacadeEnums.GroupType.Ultrasound;
+                case Technology.PhasedArrayUltrasound: return LegacyFacadeEnums.GroupType.PhasedArray;
+                case Technology.ConventionalUltrasound: return LegacyFacadeEnums.GroupType.Ultrasound;
                 default: throw new NotSupportedException();
             }
         }

@@ -5,8 +5,8 @@ using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using HALServiceGatewayBridge;
 using LegacyFacadeCLI;
-using LegacyFacadeCLI.LegacyFacadeEnums;
-using LegacyFacadeCLI.LegacyFacadeStructs;
+using static LegacyFacadeCLI.LegacyFacadeEnums;
+using static LegacyFacadeCLI.LegacyFacadeStructs;
 using Minoza.BusinessCore.Diagnostic;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.Mechanical;
@@ -338,9 +338,9 @@ namespace Minoza.BusinessCore.Programming.Online
             _legacyFacade.SetGroupQuantity(1);
             // The placeholder group is switched to PA only when its connector or group type
             // differs, which avoids an unneeded hardware call.
-            if (_getConnectorType(DefaultGroupIdentifier) != Technology.PA || _getGroupType(DefaultGroupIdentifier) != Technology.PA)
+            if (_getConnectorType(DefaultGroupIdentifier) != Technology.PhasedArrayUltrasound || _getGroupType(DefaultGroupIdentifier) != Technology.PhasedArrayUltrasound)
             {
-                _legacyFacade.SetGroupType(0, ConnectorType.PA, GroupType.PA);
+                _legacyFacade.SetGroupType(0, ConnectorType.PhasedArray, GroupType.PhasedArray);
             }
             // The adapter is told there are no groups, even though the legacy layer holds one
             // placeholder.

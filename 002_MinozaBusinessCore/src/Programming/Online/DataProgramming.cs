@@ -12,8 +12,8 @@ using Minoza.BusinessCore.Utils;
 using Minoza.Model.UltrasoundTechnology;
 using HALServiceGatewayBridge;
 using LegacyFacadeCLI;
-using LegacyFacadeCLI.LegacyFacadeEnums;
-using LegacyFacadeCLI.LegacyFacadeStructs;
+using static LegacyFacadeCLI.LegacyFacadeEnums;
+using static LegacyFacadeCLI.LegacyFacadeStructs;
 
 namespace Minoza.BusinessCore.Programming.Online
 {
@@ -156,7 +156,7 @@ namespace Minoza.BusinessCore.Programming.Online
             var groupTechnology = GetGroupType(groupId);
             switch (groupTechnology)
             {
-                case Technology.UT:
+                case Technology.ConventionalUltrasound:
                     #region Clean Conventional Pulser and Receiver Indexes
 
                     // Connectors 1 and 2 use their own identifier as the one-based pulser and
@@ -197,7 +197,7 @@ namespace Minoza.BusinessCore.Programming.Online
                     #endregion
 
                     break;
-                case Technology.UPA:
+                case Technology.PhasedArrayUltrasound:
                     #region Phased array on GW
 
                     if (newCachedConnector.PhasedArrayPulser != null)
@@ -217,8 +217,8 @@ namespace Minoza.BusinessCore.Programming.Online
                     #endregion
 
                     break;
-                case Technology.TOFD:
-                    throw new NotImplementedException($"{Technology.TOFD} not supported");
+                case Technology.FullMatrixCaptureUltrasound:
+                    throw new NotImplementedException($"{Technology.FullMatrixCaptureUltrasound} not supported");
                 default:
                     throw new ArgumentOutOfRangeException(nameof(groupTechnology), groupTechnology, null);
             }
@@ -452,7 +452,7 @@ namespace Minoza.BusinessCore.Programming.Online
         {
             // The wedge delay is applied only to non-UT groups; for UT groups the call does
             // nothing.
-            if (GetGroupType(groupId) != Technology.UT)
+            if (GetGroupType(groupId) != Technology.ConventionalUltrasound)
             {
                 _legacyFacade.SetWedgeDelay(groupId.ProgrammingIndex, wedgeDelay);
             }
@@ -468,7 +468,7 @@ namespace Minoza.BusinessCore.Programming.Online
             // GetConnectorType.
             if (_cachedConfiguration.GroupCount == 0)
             {
-                return Technology.UPA;
+                return Technology.PhasedArrayUltrasound;
             }
 
             var group = _cachedConfiguration.Groups[groupId];
@@ -485,7 +485,7 @@ namespace Minoza.BusinessCore.Programming.Online
         {
             if (_cachedConfiguration.GroupCount == 0)
             {
-                return Technology.UPA;
+                return Technology.PhasedArrayUltrasound;
             }
 
             var group = _cachedConfiguration.Groups[groupId];
@@ -522,8 +522,8 @@ namespace Minoza.BusinessCore.Programming.Online
         /// </summary>
         public TransceiverMode GetTransceiverModeUt(int channelId) =>
             _ultrasoundDataProducer.Configuration.ConventionalConfig.GetProbeModes()[channelId] != UTProbeMode.UtPulseEcho
-                ? TransceiverMode.PITCH_CATCH
-                : TransceiverMode.PULSE_ECHO;
+                ? TransceiverMode.PitchCatch
+                : TransceiverMode.PulseEcho;
 
         public void SetTransceiverMode(GroupIdentifier groupId, TransceiverMode mode)
         {
@@ -539,7 +539,7 @@ namespace Minoza.BusinessCore.Programming.Online
         public void SetTransceiverModeUt(TransceiverMode mode, int channelId)
         {
             // Any mode other than PULSE_ECHO is written as pitch-catch.
-            UTProbeMode utProbeMode = mode == TransceiverMode.PULSE_ECHO ? UTProbeMode.UtPulseEcho : UTProbeMode.UtPitchCatch;
+            UTProbeMode utProbeMode = mode == TransceiverMode.PulseEcho ? UTProbeMode.UtPulseEcho : UTProbeMode.UtPitchCatch;
             _configurationConventionalConfig.SetProbeMode(channelId, utProbeMode);
         }
 
@@ -686,7 +686,7 @@ namespace Minoza.BusinessCore.Programming.Online
                 if (!configuredPulserProbe.IsConfiguredForId(groupId.ProgrammingIndex))
                 {
                     var groupTechnology = GetGroupType(groupId);
-                    if (groupTechnology != Technology.UPA)
+                    if (groupTechnology != Technology.PhasedArrayUltrasound)
                     {
                         throw new InvalidOperationException($"Cannot set a {nameof(PhasedArrayProbe)} on a Legacy {groupTechnology} group");
                     }
@@ -695,7 +695,7 @@ namespace Minoza.BusinessCore.Programming.Online
                     var probeInfoOnLegacy = _legacyFacade.GetProbeInformation(groupId.ProgrammingIndex, ProbeMode.PROBE_MODE_PULSER_ONLY);
                     // Probe and wedge are each compared with what the facade already holds, and
                     // written only when they differ.
-                    if (!LegacyProbeConverter.AreLegacyProbeEqual(Technology.UPA, probe, probeInfoOnLegacy))
+                    if (!LegacyProbeConverter.AreLegacyProbeEqual(Technology.PhasedArrayUltrasound, probe, probeInfoOnLegacy))
                     {
                         _legacyFacade.SetProbe(groupId.ProgrammingIndex, probe, ProbeMode.PROBE_MODE_PULSER_ONLY);
                     }
@@ -734,7 +734,7 @@ namespace Minoza.BusinessCore.Programming.Online
                 if (!probeConfigured.IsConfiguredForId(groupId.ProgrammingIndex))
                 {
                     var groupTechnology = GetGroupType(groupId);
-                    if (groupTechnology != Technology.UT)
+                    if (groupTechnology != Technology.ConventionalUltrasound)
                     {
                         throw new InvalidOperationException($"Cannot set a {nameof(ConventionalProbe)} on a Legacy {groupTechnology} group");
                     }
@@ -744,11 +744,11 @@ namespace Minoza.BusinessCore.Programming.Online
                     // After a write, the probe is read back. If the facade stored anything other
                     // than what was sent, the call throws, so a silently adjusted probe is never
                     // recorded as configured.
-                    if (!LegacyProbeConverter.AreLegacyProbeEqual(Technology.UT, legacyProbe, probeInfoOnLegacy))
+                    if (!LegacyProbeConverter.AreLegacyProbeEqual(Technology.ConventionalUltrasound, legacyProbe, probeInfoOnLegacy))
                     {
                         _legacyFacade.SetProbe(groupId.ProgrammingIndex, legacyProbe, probeMode);
                         probeInfoOnLegacy = _legacyFacade.GetProbeInformation(groupId.ProgrammingIndex, probeMode);
-                        if (!LegacyProbeConverter.AreLegacyProbeEqual(Technology.UT, legacyProbe, probeInfoOnLegacy))
+                        if (!LegacyProbeConverter.AreLegacyProbeEqual(Technology.ConventionalUltrasound, legacyProbe, probeInfoOnLegacy))
                         {
                             throw new ApplicationException("legacyProbe " + probe.Pulser.Model + " has been adjusted!");
                         }

@@ -16,7 +16,7 @@ namespace Minoza.BusinessCore.Programming.Online
         /// </summary>
         /// <param name="legacyReceiverMode">The LegacyFacadeCLI.LegacyFacadeEnums.ReceiverMode to convert</param>
         /// <returns>The equivalent Minoza.Model.UltrasoundTechnology.TransceiverMode</returns>
-        public static Minoza.Model.UltrasoundTechnology.TransceiverMode GetBusinessTransceiverMode(LegacyFacadeEnums.ReceiverMode legacyReceiverMode)
+        public static Minoza.Model.UltrasoundTechnology.TransceiverMode GetBusinessTransceiverMode(this LegacyFacadeEnums.ReceiverMode legacyReceiverMode)
         {
             // The mapping is not by name: PITCH_CATCH becomes SHEAR_WAVE and PULSE_ECHO becomes
             // LONG_WAVE. GetLegacyReceiverMode must stay its exact inverse so that a round trip
@@ -24,11 +24,11 @@ namespace Minoza.BusinessCore.Programming.Online
             switch (legacyReceiverMode)
             {
                 case LegacyFacadeEnums.ReceiverMode.WEDGE_DELAY:
-                    return Minoza.Model.UltrasoundTechnology.TransceiverMode.WEDGE_DELAY;
+                    return Minoza.Model.UltrasoundTechnology.TransceiverMode.ThroughTransmission;
                 case LegacyFacadeEnums.ReceiverMode.PITCH_CATCH:
-                    return Minoza.Model.UltrasoundTechnology.TransceiverMode.SHEAR_WAVE;
+                    return Minoza.Model.UltrasoundTechnology.TransceiverMode.PitchCatch;
                 case LegacyFacadeEnums.ReceiverMode.PULSE_ECHO:
-                    return Minoza.Model.UltrasoundTechnology.TransceiverMode.LONG_WAVE;
+                    return Minoza.Model.UltrasoundTechnology.TransceiverMode.PulseEcho;
                 default:
                     throw new NotSupportedException();
             }
@@ -39,17 +39,17 @@ namespace Minoza.BusinessCore.Programming.Online
         /// </summary>
         /// <param name="businessTransceiverMode">The Minoza.Model.UltrasoundTechnology.TransceiverMode to convert</param>
         /// <returns>The equivalent LegacyFacadeCLI.LegacyFacadeEnums.ReceiverMode</returns>
-        public static LegacyFacadeEnums.ReceiverMode GetLegacyReceiverMode(Minoza.Model.UltrasoundTechnology.TransceiverMode businessTransceiverMode)
+        public static LegacyFacadeEnums.ReceiverMode GetLegacyReceiverMode(this Minoza.Model.UltrasoundTechnology.TransceiverMode businessTransceiverMode)
         {
             // Inverse of GetBusinessTransceiverMode. SHEAR_WAVE goes out as PITCH_CATCH and
             // LONG_WAVE as PULSE_ECHO, and a change to one pairing must be made in both methods.
             switch (businessTransceiverMode)
             {
-                case Minoza.Model.UltrasoundTechnology.TransceiverMode.WEDGE_DELAY:
+                case Minoza.Model.UltrasoundTechnology.TransceiverMode.ThroughTransmission:
                     return LegacyFacadeEnums.ReceiverMode.WEDGE_DELAY;
-                case Minoza.Model.UltrasoundTechnology.TransceiverMode.SHEAR_WAVE:
+                case Minoza.Model.UltrasoundTechnology.TransceiverMode.PitchCatch:
                     return LegacyFacadeEnums.ReceiverMode.PITCH_CATCH;
-                case Minoza.Model.UltrasoundTechnology.TransceiverMode.LONG_WAVE:
+                case Minoza.Model.UltrasoundTechnology.TransceiverMode.PulseEcho:
                     return LegacyFacadeEnums.ReceiverMode.PULSE_ECHO;
                 default:
                     throw new NotSupportedException();
@@ -68,9 +68,9 @@ namespace Minoza.BusinessCore.Programming.Online
             switch (legacyGateMeasurementMode)
             {
                 case LegacyFacadeEnums.GateMeasurementMode.EDGE:
-                    return Minoza.Model.UltrasoundTechnology.Gate.GateEventType.FLANK;
+                    return Minoza.Model.UltrasoundTechnology.Gate.GateEventType.Crossing;
                 case LegacyFacadeEnums.GateMeasurementMode.PEAK:
-                    return Minoza.Model.UltrasoundTechnology.Gate.GateEventType.CREST;
+                    return Minoza.Model.UltrasoundTechnology.Gate.GateEventType.Peak;
                 default:
                     throw new NotSupportedException();
             }
@@ -87,9 +87,9 @@ namespace Minoza.BusinessCore.Programming.Online
             // interface.
             switch (businessGateEventType)
             {
-                case Minoza.Model.UltrasoundTechnology.Gate.GateEventType.FLANK:
+                case Minoza.Model.UltrasoundTechnology.Gate.GateEventType.Crossing:
                     return LegacyFacadeEnums.GateMeasurementMode.EDGE;
-                case Minoza.Model.UltrasoundTechnology.Gate.GateEventType.CREST:
+                case Minoza.Model.UltrasoundTechnology.Gate.GateEventType.Peak:
                     return LegacyFacadeEnums.GateMeasurementMode.PEAK;
                 default:
                     throw new NotSupportedException();
@@ -108,9 +108,9 @@ namespace Minoza.BusinessCore.Programming.Online
             switch (legacyGatePeakMode)
             {
                 case LegacyFacadeEnums.GatePeakMode.ABSOLUTE_PEAK:
-                    return Minoza.Model.UltrasoundTechnology.Gate.GatePeakType.HORIZONTAL;
+                    return Minoza.Model.UltrasoundTechnology.Gate.GatePeakType.Highest;
                 case LegacyFacadeEnums.GatePeakMode.EX_IF_PEAK:
-                    return Minoza.Model.UltrasoundTechnology.Gate.GatePeakType.VERTICAL;
+                    return Minoza.Model.UltrasoundTechnology.Gate.GatePeakType.First;
                 default:
                     throw new NotSupportedException();
             }
@@ -127,9 +127,9 @@ namespace Minoza.BusinessCore.Programming.Online
             // VERTICAL as EX_IF_PEAK.
             switch (businessGatePeakType)
             {
-                case Minoza.Model.UltrasoundTechnology.Gate.GatePeakType.HORIZONTAL:
+                case Minoza.Model.UltrasoundTechnology.Gate.GatePeakType.Highest:
                     return LegacyFacadeEnums.GatePeakMode.ABSOLUTE_PEAK;
-                case Minoza.Model.UltrasoundTechnology.Gate.GatePeakType.VERTICAL:
+                case Minoza.Model.UltrasoundTechnology.Gate.GatePeakType.First:
                     return LegacyFacadeEnums.GatePeakMode.EX_IF_PEAK;
                 default:
                     throw new NotSupportedException();
@@ -148,13 +148,13 @@ namespace Minoza.BusinessCore.Programming.Online
             switch (legacyRectification)
             {
                 case LegacyFacadeEnums.Rectification.Positive:
-                    return Minoza.Model.UltrasoundTechnology.RectificationType.POSITIVE;
+                    return Minoza.Model.UltrasoundTechnology.RectificationType.PositiveHalfWave;
                 case LegacyFacadeEnums.Rectification.Negative:
-                    return Minoza.Model.UltrasoundTechnology.RectificationType.NEGATIVE;
+                    return Minoza.Model.UltrasoundTechnology.RectificationType.NegativeHalfWave;
                 case LegacyFacadeEnums.Rectification.Absolute:
-                    return Minoza.Model.UltrasoundTechnology.RectificationType.ABSOLUTE;
+                    return Minoza.Model.UltrasoundTechnology.RectificationType.Absolute;
                 case LegacyFacadeEnums.Rectification.Radio_frequency:
-                    return Minoza.Model.UltrasoundTechnology.RectificationType.RADIO_FREQUENCY;
+                    return Minoza.Model.UltrasoundTechnology.RectificationType.NoRectification;
                 default:
                     throw new NotSupportedException();
             }
@@ -170,13 +170,13 @@ namespace Minoza.BusinessCore.Programming.Online
             // Inverse of GetBusinessRectificationType, covering the same four values.
             switch (businessRectificationType)
             {
-                case Minoza.Model.UltrasoundTechnology.RectificationType.POSITIVE:
+                case Minoza.Model.UltrasoundTechnology.RectificationType.PositiveHalfWave:
                     return LegacyFacadeEnums.Rectification.Positive;
-                case Minoza.Model.UltrasoundTechnology.RectificationType.NEGATIVE:
+                case Minoza.Model.UltrasoundTechnology.RectificationType.NegativeHalfWave:
                     return LegacyFacadeEnums.Rectification.Negative;
-                case Minoza.Model.UltrasoundTechnology.RectificationType.ABSOLUTE:
+                case Minoza.Model.UltrasoundTechnology.RectificationType.Absolute:
                     return LegacyFacadeEnums.Rectification.Absolute;
-                case Minoza.Model.UltrasoundTechnology.RectificationType.RADIO_FREQUENCY:
+                case Minoza.Model.UltrasoundTechnology.RectificationType.NoRectification:
                     return LegacyFacadeEnums.Rectification.Radio_frequency;
                 default:
                     throw new NotSupportedException();
@@ -218,9 +218,9 @@ namespace Minoza.BusinessCore.Programming.Online
             // hold. SHEAR is sent as CREEPING, and no business value is sent as LONGITUDINAL.
             switch (businessWaveType)
             {
-                case Minoza.Model.UltrasoundTechnology.WaveType.COMPRESSION:
+                case Minoza.Model.UltrasoundTechnology.WaveType.Longitudinal:
                     return LegacyFacadeEnums.WaveType.COMPRESSION;
-                case Minoza.Model.UltrasoundTechnology.WaveType.SHEAR:
+                case Minoza.Model.UltrasoundTechnology.WaveType.Shear:
                     return LegacyFacadeEnums.WaveType.CREEPING;
                 default:
                     throw new NotSupportedException();

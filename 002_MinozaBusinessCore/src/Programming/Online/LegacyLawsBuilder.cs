@@ -4,7 +4,8 @@ using System.Linq;
 using LegacyFacadeCLI;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.PhasedArray;
-using LegacyFacadeCLI.LegacyFacadeStructs;
+using static LegacyFacadeCLI.LegacyFacadeStructs;
+using LawPosition = LegacyFacadeCLI.LegacyFacadeStructs.LawPosition;
 using BaseUtil.Net.Math;
 using System.Diagnostics.CodeAnalysis;
 using BaseUtil.Net.Unit;
@@ -254,14 +255,14 @@ namespace Minoza.BusinessCore.Programming.Online
             {
                 elementConnectionOffset = 0,
                 elementDiameter = probe.Pulser.PrimaryAxis.ElementLength,
-                elementGeometry = LegacyFacadeEnums.ProbeElementGeometry.Rectangle,
+                elementGeometry = LegacyFacadeEnums.ProbeElementGeometry.RECTANGLE,
                 elementPitch = probe.Pulser.PrimaryAxis.ElementPitch,
                 elementQuantity = (uint)probe.Pulser.Elements.Count,
                 elementSide1Length = probe.Pulser.PrimaryAxis.ElementLength,
                 elementSide2Length = probe.Pulser.SecondaryAxis?.ElementLength ?? 0,
                 frequency = probe.Pulser.InspectionFrequency,
                 model = new List<string> { probe.Pulser.Model },
-                probeType = LegacyFacadeEnums.ProbeType.Phased,
+                probeType = LegacyFacadeEnums.ProbeType.Array,
                 referencePoint = probe.Pulser.PrimaryAxis.ReferencePoint,
             };
         }

@@ -20,13 +20,13 @@ namespace Minoza.BusinessCore.Programming.Online
         /// </summary>
         /// <param name="probe">The Minoza.BusinessCore.Conventional.ConventionalProbe to convert</param>
         /// <returns>the corresponding LegacyFacade.Probe</returns>
-        public static LegacyFacadeStructs.Probe CreateLegacyProbe(IConventionalProbe probe)
+        public static LegacyFacadeStructs.Probe CreateLegacyProbe(this IConventionalProbe probe)
         {
             if (probe == null) throw new ArgumentNullException("probe");
 
             // Only LAUNCH_RECEIVE gives DUAL_LAUNCH_RECEIVE. Every other configuration is sent as
             // COMPRESSION.
-            var probeType = probe.ProbeConfigurationType == Minoza.Model.Probe.ProbeConfigurationType.LAUNCH_RECEIVE
+            var probeType = probe.ProbeConfigurationType == Minoza.Model.Probe.ProbeConfigurationType.DualElement
                 ? LegacyFacadeEnums.ProbeType.DUAL_LAUNCH_RECEIVE
                 : LegacyFacadeEnums.ProbeType.COMPRESSION;
 
@@ -74,7 +74,7 @@ namespace Minoza.BusinessCore.Programming.Online
             throw new ArgumentNullException("probe");
         }
 
-        public static LegacyFacadeStructs.Wedge CreateLegacyWedge(IConventionalProbe probe)
+        public static LegacyFacadeStructs.Wedge CreateLegacyWedge(this IConventionalProbe probe)
         {
             if (probe == null) throw new ArgumentNullException("probe");
 
@@ -101,7 +101,7 @@ namespace Minoza.BusinessCore.Programming.Online
         /// The element pitch is the gap plus the length along the primary axis, for example a gap
         /// of 0.1 and a length of 0.5 give 0.6. The element count is narrowed to uint.
         /// </summary>
-        public static LegacyFacadeStructs.Probe CreateLegacyProbe(IPhasedArrayProbe probe)
+        public static LegacyFacadeStructs.Probe CreateLegacyProbe(this IPhasedArrayProbe probe)
         {
             if (probe == null) throw new ArgumentNullException("probe");
 
@@ -121,7 +121,7 @@ namespace Minoza.BusinessCore.Programming.Online
             };
         }
 
-        public static LegacyFacadeStructs.Wedge CreateLegacyWedge(IPhasedArrayProbe probe)
+        public static LegacyFacadeStructs.Wedge CreateLegacyWedge(this IPhasedArrayProbe probe)
         {
             if (probe == null) throw new ArgumentNullException("probe");
 
@@ -241,9 +241,9 @@ namespace Minoza.BusinessCore.Programming.Online
             {
                 return false;
             }
-            bool pitchEquality = (probeTechnology == Minoza.Model.UltrasoundTechnology.Technology.CONVENTIONAL)
+            bool pitchEquality = (probeTechnology == Minoza.Model.UltrasoundTechnology.Technology.ConventionalUltrasound)
                 || BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(probe1.elementPitch, probe2.elementPitch);
-            bool quantityEquality = (probeTechnology == Minoza.Model.UltrasoundTechnology.Technology.CONVENTIONAL)
+            bool quantityEquality = (probeTechnology == Minoza.Model.UltrasoundTechnology.Technology.ConventionalUltrasound)
                 || probe1.elementQuantity.Equals(probe2.elementQuantity);
             return BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(probe1.elementDiameter, probe2.elementDiameter,
                 0.0000015)
@@ -273,9 +273,9 @@ namespace Minoza.BusinessCore.Programming.Online
             {
                 return false;
             }
-            bool pitchEquality = (probeTechnology == Minoza.Model.UltrasoundTechnology.Technology.CONVENTIONAL)
+            bool pitchEquality = (probeTechnology == Minoza.Model.UltrasoundTechnology.Technology.ConventionalUltrasound)
                 || BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(probe1.ElementPitch, probe2.elementPitch);
-            bool quantityEquality = (probeTechnology == Minoza.Model.UltrasoundTechnology.Technology.CONVENTIONAL)
+            bool quantityEquality = (probeTechnology == Minoza.Model.UltrasoundTechnology.Technology.ConventionalUltrasound)
                 || probe1.ElementQuantity.Equals(probe2.elementQuantity);
             return BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(probe1.ElementDiameter, probe2.elementDiameter,
                 0.0000015)

@@ -92,7 +92,7 @@ internal class TimeCorrectedGainConfiguration
   }
 
   private HALServiceGatewayBridge.TCGPoints CreateHsgTcgCurve(IReadOnlySizingCurve curve, double curveDelayInNanoseconds, bool isSynchro,
-    Technology connectorTechnology = Technology.Conventional)
+    Technology connectorTechnology = Technology.ConventionalUltrasound)
   {
     double secondToNanosecondFactor = UnitUtils.GetConversionFactor(UnitType.Second, UnitType.Nanosecond);
 
@@ -122,7 +122,7 @@ internal class TimeCorrectedGainConfiguration
     return tcgPoints;
   }
 
-  private void AddFlatteningPointToCurve(HALServiceGatewayBridge.TCGPoints hsgPoints, Technology connectorTechnology = Technology.Conventional)
+  private void AddFlatteningPointToCurve(HALServiceGatewayBridge.TCGPoints hsgPoints, Technology connectorTechnology = Technology.ConventionalUltrasound)
   {
     // An empty curve gets no flattening point, so a disabled curve is sent with no points.
     if (!hsgPoints.Points.Any())
@@ -130,7 +130,7 @@ internal class TimeCorrectedGainConfiguration
 
     double timeStepForFactor;
 
-    if (connectorTechnology == Technology.Conventional)
+    if (connectorTechnology == Technology.ConventionalUltrasound)
       timeStepForFactor = _conventionalConnectorCapabilities.MinimumTimeStep * 2;
     else
       timeStepForFactor = _phasedArrayConnectorCapabilities.MinimumTimeStep * 2;

@@ -43,10 +43,10 @@ namespace Minoza.BusinessCore.Programming.Online
         {
             this._ultrasoundDataProducer = dataProducer;
             this._cachedTotalFocusingMethodColumns = new Dictionary<uint, TotalFocusingMethodColumn>();
-            _decibelsToAmplitudeConverter = new UnitConverter<double>(UnitType.Decibel, UnitType.Amplitude);
+            _decibelsToAmplitudeConverter = new UnitConverter<double>(UnitType.Decibel, UnitType.AmplitudeRatio);
             // Virtual-source support is read once from the device capabilities, when the object is
             // built.
-            _isVsaSupported = deviceCaps.FullMatrixCaptureCapabilities.MatrixCaptureTypes.Contains(MatrixCaptureType.VirtualSourceAperture);
+            _isVsaSupported = deviceCaps.FullMatrixCaptureCapabilities.MatrixCaptureTypes.Contains(MatrixCaptureType.PlaneWaveImaging);
             _isVsaProgrammed = false;
         }
 
@@ -79,7 +79,7 @@ namespace Minoza.BusinessCore.Programming.Online
         /// </summary>
         public void ResetContexts()
         {
-            DiagnosticsLibrary.SendMessage(LevelEnum.Trace);
+            DiagnosticsLibrary.SendMessage(LevelEnum.Debug);
 
             _cachedTotalFocusingMethodColumns.Clear();
             _ultrasoundDataProducer.TotalFocusingMethodConfiguration.ResetContexts();
@@ -87,7 +87,7 @@ namespace Minoza.BusinessCore.Programming.Online
 
         public void CreateFullMatrixCaptures()
         {
-            DiagnosticsLibrary.SendMessage(LevelEnum.Trace);
+            DiagnosticsLibrary.SendMessage(LevelEnum.Debug);
 
             _ultrasoundDataProducer.TotalFocusingMethodConfiguration.CreateFullMatrixCaptures(new List<uint>() { 0 });
         }
@@ -98,7 +98,7 @@ namespace Minoza.BusinessCore.Programming.Online
         /// </summary>
         public virtual void SetFullMatrixCaptureProgrammingParameters(List<byte> pulsers, List<byte> receivers, byte elementaryAScanDecimationFactor, double elementaryAScanStart, double elementaryAScanLength, ushort inputGain, double pulseWidth, bool isPhaseTfmEnabled, FmcMode modelFmcMode, IReadOnlyList<IReadOnlyList<double>> vsaDelays, IVsaFiringLaw vsaFiringLaw)
         {
-            DiagnosticsLibrary.SendMessage(LevelEnum.Trace);
+            DiagnosticsLibrary.SendMessage(LevelEnum.Debug);
 
             // Use same FMC for all column (cannot use multi fmc for chose column as this)
             var fmcProgrammer = _ultrasoundDataProducer.TotalFocusingMethodConfiguration.GetFullMatrixCaptureProgrammer(new List<uint>() { 0 });
@@ -136,7 +136,7 @@ namespace Minoza.BusinessCore.Programming.Online
 
         public virtual void ApplyTotalFocusingMethodColumns(List<uint> columnIDs)
         {
-            DiagnosticsLibrary.SendMessage(LevelEnum.Trace);
+            DiagnosticsLibrary.SendMessage(LevelEnum.Debug);
 
             var hsgrangeColumnProgrammer = _ultrasoundDataProducer.TotalFocusingMethodConfiguration.GetTotalFocusingMethodColumnProgrammer(columnIDs);
             var setColumnRequest = new Request<TotalFocusingMethodColumn>() { Capacity = columnIDs.Count };
@@ -321,11 +321,11 @@ namespace Minoza.BusinessCore.Programming.Online
         /// </summary>
         private static readonly (FmcMode, FmcModeType)[] _fmcModeTable =
           {
-             (FmcMode.AllToAll, FmcModeType.AllToAll),
-             (FmcMode.Flash, FmcModeType.Flash),
-             (FmcMode.Hmc, FmcModeType.HybridMatrix),
-             (FmcMode.Mf, FmcModeType.MutualFocusing),
-             (FmcMode.Tiled, FmcModeType.HybridMatrix),
+             (FmcMode.FMC_Mode_Real, FmcModeType.AllToAll),
+             (FmcMode.FMC_Mode_Real_Img, FmcModeType.Flash),
+             (FmcMode.FMC_Mode_Real_Img_Phase, FmcModeType.HybridMatrix),
+             (FmcMode.FMC_Mode_Real_Phase, FmcModeType.MutualFocusing),
+             (FmcMode.FMC_Mode_Phase, FmcModeType.HybridMatrix),
           };
 
         private static FmcModeType ConvertToHsgFmcModeType(FmcMode type)

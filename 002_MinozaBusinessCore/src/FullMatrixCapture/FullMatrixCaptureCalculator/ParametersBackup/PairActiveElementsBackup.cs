@@ -14,10 +14,10 @@ namespace Minoza.BusinessCore.FullMatrixCapture.FullMatrixCaptureCalculator.Para
 
         public PairActiveElementsBackup(DelayCalculatorCLI.PairActiveElements pairActiveElements)
         {
-            ActiveElementsInTransmission = pairActiveElements.GetActiveElements(DelayCalculatorCLI.TransmitReceiveMode.TRANSMIT)
+            ActiveElementsInTransmission = pairActiveElements.GetActiveElements(DelayCalculatorCLI.TransmitReceiveMode.Transmission)
                                            .Select(x => new ElementPositionBackup(x)).ToArray();
 
-            ActiveElementsInReception = pairActiveElements.GetActiveElements(DelayCalculatorCLI.TransmitReceiveMode.RECEIVE)
+            ActiveElementsInReception = pairActiveElements.GetActiveElements(DelayCalculatorCLI.TransmitReceiveMode.Reception)
                                            .Select(x => new ElementPositionBackup(x)).ToArray();
         }
 

@@ -15,9 +15,9 @@ namespace Minoza.BusinessCore.FullMatrixCapture.FullMatrixCaptureCalculator.Para
         public PairRayInformationBackup(DelayCalculatorCLI.PairRayInformation pairRayInfo)
         {
             RayInfoInTransmission = new RayInformationBackup(
-                                        pairRayInfo.GetRayInformation(DelayCalculatorCLI.TransmitReceiveMode.TRANSMIT));
+                                        pairRayInfo.GetRayInformation(DelayCalculatorCLI.TransmitReceiveMode.Transmission));
             RayInfoInReception = new RayInformationBackup(
-                pairRayInfo.GetRayInformation(DelayCalculatorCLI.TransmitReceiveMode.RECEIVE));
+                pairRayInfo.GetRayInformation(DelayCalculatorCLI.TransmitReceiveMode.Reception));
         }
 
         public override bool Equals(object obj)

@@ -2,6 +2,7 @@ using BaseUtil.Net.Value;
 using DelayCalculatorCLI;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.Model.Inspection;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
@@ -76,7 +77,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
         {
         }
         /// <inheritdoc />
-        public void UpdateVirtualSourceApertureSetup(VsaFiringLaw vsaFiringLaw, 
+        public void UpdateVirtualSourceApertureSetup(VsaFiringLaw.VsaFiringLaw vsaFiringLaw, 
                                                      IReadOnlyList<uint> pulsers, 
                                                      double specimenVelocity)
         {

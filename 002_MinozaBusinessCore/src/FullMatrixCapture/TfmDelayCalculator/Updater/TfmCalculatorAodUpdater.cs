@@ -9,6 +9,7 @@ using log4net;
 using Minoza.BusinessCore.FullMatrixCapture;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.Model.Inspection;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
@@ -87,7 +88,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
                                                             ITotalFocusingMethodComputationZone computationZone)
         {
             // An unknown part type leaves both grids as they were.
-            if (specimen.PartType.Value == PartType.UNKNOWN)
+            if (specimen.PartType.Value == PartType.Plate)
             {
                 return;
             }
@@ -161,15 +162,15 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
         {
             PartType partType = specimen.PartType.Value;
 
-            if (partType == PartType.UNKNOWN)
+            if (partType == PartType.Plate)
             {
                 return;
             }            
 
             // Both pipes and welds are described as cylindrical, and every other known type is
             // described as an axial plate.
-            configInfo.SpecimenInformations.Type = partType == PartType.Pipe || partType == PartType.Weld
-                                                       ? SpecimenType.Cylindrical
+            configInfo.SpecimenInformations.Type = partType == PartType.Pipe || partType == PartType.CurvedPlate
+                                                       ? SpecimenType.Pipe
                                                        : SpecimenType.AxialPlate;
 
             configInfo.SpecimenInformations.Width = UnitUtils.Convert(DefaultWidthInMillimeters, UnitType.Millimeter,
@@ -179,12 +180,12 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
             configInfo.SpecimenInformations.Thickness = GeometryUtils.GetThicknessInMeterWhenAssimilableToPlate(specimen);
             configInfo.SpecimenInformations.OuterDiameter = GetSpecimenOuterDiameter(specimen);
             // Orientation is circumferential for every part type, including the axial-plate case.
-            configInfo.SpecimenInformations.Orientation = OrientationType.Circumferential;
+            configInfo.SpecimenInformations.Orientation = OrientationType.Circular;
             configInfo.SpecimenInformations.LongitudinalVelocity =
                 velocities[WaveType.Longitudinal].TotalVelocity.Value;
 
             configInfo.SpecimenInformations.TransverseVelocity =
-                velocities.TryGetValue(WaveType.Transverse, out IVelocity velocity)
+                velocities.TryGetValue(WaveType.Shear, out IVelocity velocity)
                     ? velocity.TotalVelocity.Value
                     : default;
 

@@ -10,6 +10,7 @@ using log4net;
 using Minoza.BusinessCore.FullMatrixCapture;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.Model.Inspection;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
@@ -72,7 +73,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
                                                             ISpecimen specimen,
                                                             ITotalFocusingMethodComputationZone computationZone)
         {
-            if (specimen.PartType.Value == PartType.UNKNOWN)
+            if (specimen.PartType.Value == PartType.Plate)
             {
                 return;
             }
@@ -173,11 +174,11 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
                 return;
             }
 
-            configInfo.SpecimenInformations.Type = SpecimenType.Cylindrical;
+            configInfo.SpecimenInformations.Type = SpecimenType.Pipe;
             configInfo.SpecimenInformations.Length = specimen.Pipe.Length.Value;
             configInfo.SpecimenInformations.Thickness = GeometryUtils.GetThicknessInMeterWhenAssimilableToPlate(specimen);
             configInfo.SpecimenInformations.OuterDiameter = GetSpecimenOuterDiameter(specimen);
-            configInfo.SpecimenInformations.Orientation = OrientationType.Axial;
+            configInfo.SpecimenInformations.Orientation = OrientationType.Axis;
 
             // This runs after the geometry fields, so the base class fills in the shared material
             // fields.

@@ -9,6 +9,7 @@ using log4net;
 using Minoza.BusinessCore.FullMatrixCapture;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.Model.Inspection;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
@@ -155,7 +156,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
             configInfo.SpecimenInformations.Thickness = GeometryUtils.GetThicknessInMeterWhenAssimilableToPlate(specimen);
             // double.MaxValue stands for an infinite diameter, meaning a flat plate.
             configInfo.SpecimenInformations.OuterDiameter = double.MaxValue;
-            configInfo.SpecimenInformations.Orientation = OrientationType.Axial;
+            configInfo.SpecimenInformations.Orientation = OrientationType.Axis;
 
             base.SetSpecimenInformations(configInfo, specimen, velocities);
         }

@@ -4,11 +4,14 @@ using System.Linq;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using DelayCalculatorCLI;
+using ProbeType = DelayCalculatorCLI.ProbeType;
 using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater;
 using BaseUtil.Net.Math;
 using Minoza.BusinessCore.FullMatrixCapture.VsaFiringLaw;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.Model.Probe;
 using Minoza.Model.Specimen;
 using Minoza.Model.Inspection;
@@ -204,8 +207,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
             configInfo.SpecimenInformations.Density = specimenMaterial.Density.Value;
             // The indexer throws KeyNotFoundException when no longitudinal velocity is given. The
             // shear velocity is optional and defaults to 0.
-            configInfo.SpecimenInformations.LongitudinalVelocity = velocities[WaveType.L].TotalVelocity.Value;
-            if(velocities.TryGetValue(WaveType.T,out var shearWaveVelocity))
+            configInfo.SpecimenInformations.LongitudinalVelocity = velocities[WaveType.Longitudinal].TotalVelocity.Value;
+            if(velocities.TryGetValue(WaveType.Shear,out var shearWaveVelocity))
             {
                 configInfo.SpecimenInformations.TransverseVelocity = shearWaveVelocity.TotalVelocity.Value;
             }
@@ -255,15 +258,15 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
         {
             switch (probeConfigurationType)
             {
-                case ProbeConfigurationType.Shm:
-                    return ProbeType.Shm;
-                case ProbeConfigurationType.InspectionPa:
+                case ProbeConfigurationType.SingleMatrixArray:
+                    return ProbeType.SingleMatrix;
+                case ProbeConfigurationType.SingleLinearArray:
                 {
-                    return ProbeType.Ia;
+                    return ProbeType.Linear;
                 }
-                case ProbeConfigurationType.Mat:
+                case ProbeConfigurationType.DualMatrixArray:
                 {
-                    return ProbeType.Mat;
+                    return ProbeType.Matrix;
                 }
                 default:
                     throw new NotSupportedException("This type of probe is not supported in TFM.");
@@ -404,7 +407,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
 
             if (probe.Wedge is IPhasedArraySingleWedge probeSingleWedge)
             {
-                configInfo.WedgeInformations.Type = WedgeType.Simple;
+                configInfo.WedgeInformations.Type = WedgeType.Wedge;
                 // Because && binds tighter than ||, a wedge counts as Contact if its model is
                 // "Contact", or if both its height and angle are approximately zero.
                 if (probeSingleWedge.Model.Equals("Contact") ||
@@ -426,7 +429,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
             }
             else if (probe.Wedge is IPhasedArrayDualWedge probeDualWedge)
             {
-                configInfo.WedgeInformations.Type = WedgeType.Dual;
+                configInfo.WedgeInformations.Type = WedgeType.DualWedge;
                 if (probeDualWedge.Model.Equals("Contact"))
                 {
                     configInfo.WedgeInformations.Type = WedgeType.Contact;
@@ -494,7 +497,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
         private static IEnumerable<WaveType> ChooseWaveTypesInReception(InspectionTechnique technique,
             IEnumerable<WaveType> waveTypesInReception, IEnumerable<WaveType> waveTypesInTransmission)
         {
-            return technique == InspectionTechnique.Phantom ? waveTypesInReception : waveTypesInTransmission;
+            return technique == InspectionTechnique.Tandem ? waveTypesInReception : waveTypesInTransmission;
         }
 
         /// <summary>
@@ -518,19 +521,19 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
             // A non-contact wedge adds a leading L→L leg, and its interface entry is Stop.
             if (configInfo.WedgeInformations.Type != WedgeType.Contact)
             {
-                rayInformation.ModesPropagation.Add(ModePropagation.Ll);
+                rayInformation.ModesPropagation.Add(ModePropagation.Mode1);
                 rayInformation.BehaviorsAtInterfaces.Add(BehaviorAtInterface.Stop);
             }
 
             foreach (var waveType in waveTypes)
             {
-                if (waveType == WaveType.L)
+                if (waveType == WaveType.Longitudinal)
                 {
-                    rayInformation.ModesPropagation.Add(ModePropagation.Ll);
+                    rayInformation.ModesPropagation.Add(ModePropagation.Mode1);
                 }
-                else if (waveType == WaveType.T)
+                else if (waveType == WaveType.Shear)
                 {
-                    rayInformation.ModesPropagation.Add(ModePropagation.Lt);
+                    rayInformation.ModesPropagation.Add(ModePropagation.Mode2);
                 }
                 // One Pass entry is added per wave type, and the last entry is removed at line
                 // 495. This leaves interfaces equal to the mode count minus one, since only

@@ -106,7 +106,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
         {
             Position patchPosition1, patchPosition2;
 
-            if (encoding.InspectionType.Value == InspectionType.LinearRaster)
+            if (encoding.InspectionType.Value == InspectionType.Raster)
             {
                 DataLayerPositionUtils.CreateEmulationPatchPositionsForRasterScan(
                     dataArea, out patchPosition1, out patchPosition2);

@@ -24,7 +24,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
             }
             _contextGroup = contextGroup;
             _velocityInMetersPerSecond = contextGroup.Velocity.TotalVelocity.Value;
-            _microsecondToSecondConverter = new UnitConverter<double>(UnitType.MicroSecond, UnitType.Second);
+            _microsecondToSecondConverter = new UnitConverter<double>(UnitType.Microsecond, UnitType.Second);
         }
 
         /// <summary> Converts a thickness to time delay for each contexts. </summary>
@@ -55,12 +55,12 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
             // using the sound velocity in metres per second. Steeper angles give longer times for
             // the same thickness.
             return ConversionUtils.Convert(thicknessInMillimeters,
-                UnitType.MilliMeter,
-                PathCorrectionType.Remove,
-                AngleCorrectionType.Round,
-                UnitType.MicroSecond,
-                PathCorrectionType.Compute,
-                AngleCorrectionType.NoCorrection,
+                UnitType.Millimeter,
+                PathCorrectionType.Half,
+                AngleCorrectionType.TrueDepth,
+                UnitType.Microsecond,
+                PathCorrectionType.Full,
+                AngleCorrectionType.None,
                 _velocityInMetersPerSecond,
                 UnitType.MeterPerSecond,
                 refractedAngle,

@@ -8,7 +8,7 @@ using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Pipeline.Factory.Outputs;
 using Minoza.DataComponent;
-using Minoza.DataComponent.PipelineConnectionQueueConfiguration;
+using static Minoza.DataComponent.PipelineConnectionQueueConfiguration;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.DataComponent.ProcessConfiguration.FindMinimumThicknessInZone;
 using Minoza.DataComponent.RawData;

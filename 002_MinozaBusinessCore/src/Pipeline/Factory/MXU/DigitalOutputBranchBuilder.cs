@@ -91,7 +91,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU
       {
         // Only conventional groups are cast, so the cast in GetPhasedArrayGroup is expected to
         // succeed for them.
-        if (group.GroupTechnology == Technology.Conventional)
+        if (group.GroupTechnology == Technology.ConventionalUltrasound)
         {
           IPhasedArrayConventionalContextGroup phasedArrayGroup = GetPhasedArrayGroup(group);
           if (phasedArrayGroup.BeamFormationType.Value == FormationType.Angular)

@@ -32,7 +32,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU
 
         private static bool HasTfm(IEnumerable<IContextGroup> groups)
         {
-            return groups.Any(group => group.GroupTechnology == Technology.TotalFocusingMethod);
+            return groups.Any(group => group.GroupTechnology == Technology.FullMatrixCaptureUltrasound);
         }
 
         bool IsRaster()

@@ -88,7 +88,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
                     if (useDataComponentPatchPositionForEncoderReadings)
                     {
                         // First throws if no axis in the encoding maps to this identifier.
-                        IReadOnlyDiscreteAxis axis = ctorParams.Encoding.GetPatchPositionToDistanceConverter(identifier, UnitType.Position, ctorParams.DataArea);
+                        IReadOnlyDiscreteAxis axis = ctorParams.Encoding.GetPatchPositionToDistanceConverter(identifier, UnitType.Meter, ctorParams.DataArea);
                         EncoderAxis encoderAxis = ctorParams.Encoding.AxisToEncoderMapping
                             .Where(kvp => kvp.Value.Value.Equals(identifier))
                             .Select(kvp => kvp.Key)
@@ -98,7 +98,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
                     }
                     else
                     {
-                        IReadOnlyDiscreteAxis axis = ctorParams.Encoding.GetEncoderPositionToDistanceConverter(identifier, UnitType.Position, ctorParams.DataArea, ctorParams.Calibration);
+                        IReadOnlyDiscreteAxis axis = ctorParams.Encoding.GetEncoderPositionToDistanceConverter(identifier, UnitType.Meter, ctorParams.DataArea, ctorParams.Calibration);
                         outputParam.ValueConverter = new DataComponentPositionsToBusinessPositions(identifier, axis);
                     }
 

@@ -4,6 +4,7 @@ using BaseUtil.Net.Data;
 using BaseUtil.Net.Extensions.Extensions;
 using BaseUtil.Net.Unit;
 using Minoza.BusinessCore.Data;
+using IUltrasoundData = Minoza.BusinessCore.Data.IUltrasoundData;
 using Minoza.BusinessCore.DeveloperSettings;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Specimen;
@@ -40,7 +41,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
 
         private readonly List<OutputParameters> _outputParameters = new List<OutputParameters>();
 
-        private readonly UnitConverter<double> _axisUnitToMeterConverter = new UnitConverter<double>(UnitType.ACQ_POINT, UnitType.METER);
+        private readonly UnitConverter<double> _axisUnitToMeterConverter = new UnitConverter<double>(UnitType.Meter, UnitType.Meter);
 
         public IReadOnlyList<OutputParameters> GetOutputParameters()
         {
@@ -145,7 +146,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
                 // in this pass.
                 switch (correctionType)
                 {
-                    case UltrasoundPositionCorrectionType.MechanicalPosition:
+                    case UltrasoundPositionCorrectionType.VolumeDepth:
                         {
                             outputParameters.VolumetricCScanGenerators[key].UpdateData(
                                 cscanValuesByContext[key.ToUint()],
@@ -153,8 +154,8 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
                             break;
                         }
 
-                    case UltrasoundPositionCorrectionType.CameraScanPositionYLinearInterpolation:
-                    case UltrasoundPositionCorrectionType.CameraIndexPositionYLinearInterpolation:
+                    case UltrasoundPositionCorrectionType.VolumeScan:
+                    case UltrasoundPositionCorrectionType.VolumeIndex:
                         {
                             // The raw C-scan value is a discrete acquisition position, not
                             // thickness. It is cast to int before it is mapped onto the data area
@@ -177,7 +178,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
 
         private void ComputeOutputScanIndexPosition(CScanDataIdentifier readingKey, OutputParameters outputParameters, int inputDiscretePosition, UltrasoundPositionCorrectionType correctionType)
         {
-            var dataAreaAxis = correctionType == UltrasoundPositionCorrectionType.CameraScanPositionYLinearInterpolation
+            var dataAreaAxis = correctionType == UltrasoundPositionCorrectionType.VolumeScan
             ? outputParameters.GlobalDataArea.ScanAxis
             : outputParameters.GlobalDataArea.IndexAxis;
 
@@ -209,7 +210,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
 
         private static double GetDataAreasStartDifference(OutputParameters outputParameters, UltrasoundPositionCorrectionType correctionType)
         {
-            return correctionType == UltrasoundPositionCorrectionType.CameraScanPositionYLinearInterpolation
+            return correctionType == UltrasoundPositionCorrectionType.VolumeScan
                 ? outputParameters.GroupDataArea.ScanStart.Value - outputParameters.GlobalDataArea.ScanStart.Value
                 : outputParameters.GroupDataArea.IndexStart.Value - outputParameters.GlobalDataArea.IndexStart.Value;
         }
@@ -218,7 +219,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
         {
             // A new collection is created every cycle, so the C-scans from earlier cycles already
             // added to business cycle data are not modified.
-            outputParameters.BunchedCScanDataCollectionByContext = new BunchedCScanDataCollectionByContext(cycleData, UnitType.ACQ_METER, DataType.Position, outputParameters.GroupDataID);
+            outputParameters.BunchedCScanDataCollectionByContext = new BunchedCScanDataCollectionByContext(cycleData, UnitType.Meter, DataType.Position, outputParameters.GroupDataID);
             // Clear cache since it is possible that an old replay was made with different configs
             outputParameters.VolumetricCScanGenerators.Clear();
         }

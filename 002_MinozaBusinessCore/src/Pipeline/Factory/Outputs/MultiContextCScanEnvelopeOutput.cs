@@ -6,6 +6,7 @@ using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Unit;
 using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Data;
+using IUltrasoundData = Minoza.BusinessCore.Data.IUltrasoundData;
 using Minoza.BusinessCore.DeveloperSettings;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Volumetry;
@@ -365,21 +366,21 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
         {
             switch (ultrasoundPositionCorrectionType)
             {
-                case UltrasoundPositionCorrectionType.CorrectedAmplitude:
-                    unitType = UnitType.Amplitude;
+                case UltrasoundPositionCorrectionType.None:
+                    unitType = UnitType.Percent;
                     dataType = DataType.Amplitude;
                     break;
-                case UltrasoundPositionCorrectionType.CorrectedPosition:
-                    unitType = UnitType.AcousticDepth;
+                case UltrasoundPositionCorrectionType.SoundPathTime:
+                    unitType = UnitType.Second;
                     dataType = DataType.Position;
                     break;
-                case UltrasoundPositionCorrectionType.CorrectedPositionX:
-                case UltrasoundPositionCorrectionType.CorrectedPositionY:
-                case UltrasoundPositionCorrectionType.CorrectedPositionDistance:
-                case UltrasoundPositionCorrectionType.CorrectedPositionReflectorWidth:
-                case UltrasoundPositionCorrectionType.CorrectedPositionReflectorWidthSecondary:
-                case UltrasoundPositionCorrectionType.CorrectedPositionDepth:
-                    unitType = UnitType.Length;
+                case UltrasoundPositionCorrectionType.HalfPathDistance:
+                case UltrasoundPositionCorrectionType.AngleCorrectedDepth:
+                case UltrasoundPositionCorrectionType.AngleCorrectedSurface:
+                case UltrasoundPositionCorrectionType.VolumeDepth:
+                case UltrasoundPositionCorrectionType.VolumeScan:
+                case UltrasoundPositionCorrectionType.VolumeIndex:
+                    unitType = UnitType.Meter;
                     dataType = DataType.Position;
                     break;
                 default:

@@ -2,6 +2,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
 {
     using BaseUtil.Net.Extensions;
     using Minoza.BusinessCore.Data;
+    using IAScan = Minoza.BusinessCore.Data.IAScan;
     using Minoza.BusinessCore.DeveloperSettings;
     using Minoza.BusinessCore.Pipeline.Configuration;
     using Minoza.BusinessCore.Volumetry;

@@ -5,6 +5,7 @@ using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Unit;
 using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Data;
+using IUltrasoundData = Minoza.BusinessCore.Data.IUltrasoundData;
 using Minoza.BusinessCore.DeveloperSettings;
 using Minoza.BusinessCore.Diagnostic;
 using Minoza.BusinessCore.Mechanical;
@@ -201,7 +202,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
                 outputParameters.VolumetricCScanGenerators[key].UpdateData(cscanDatas[key.ToUint()], outputParameters.BunchedCScanDataCollectionByContext.GetConcreteElement(key));
                 // Abs runs after UpdateData, so it overwrites whatever value the generator wrote
                 // for these amplitude readings.
-                if (outputParameters.DataSelections[key].IsAmplitude && outputParameters.DataSelections[key].GateSignalPolarity == GateSignalPolarity.Unset)
+                if (outputParameters.DataSelections[key].IsAmplitude && outputParameters.DataSelections[key].GateSignalPolarity == GateSignalPolarity.Absolute)
                 {
                     // Negative amplitudes for unset polarity
                     outputParameters.BunchedCScanDataCollectionByContext.GetConcreteElement(key).Value = Math.Abs(cscanDatas[key.ToUint()].Value);
@@ -233,13 +234,13 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
                         cscanData.IsDetected = cscanValue.Status.IsDetected;
                         cscanData.IsNoData = cscanValue.Status.IsNoData;
                     }
-                    else if (outputParameters.DataSelections[key].CorrectionType == UltrasoundPositionCorrectionType.IPercentMax)
+                    else if (outputParameters.DataSelections[key].CorrectionType == UltrasoundPositionCorrectionType.VolumeIndex)
                     {
                         // Only the value is updated here; the saturation, detection and no-data
                         // flags keep their earlier state.
                         cscanData.Value = ComputeIPercentMax(outputParameters, totalFocusingMethodConfiguration, cscanDatas, key);
                     }
-                    else if (outputParameters.DataSelections[key].CorrectionType == UltrasoundPositionCorrectionType.DPercentMax)
+                    else if (outputParameters.DataSelections[key].CorrectionType == UltrasoundPositionCorrectionType.VolumeDepth)
                     {
                         cscanData.Value = ComputeDPercentMax(outputParameters, totalFocusingMethodConfiguration, cscanDatas, key);
                         cscanData.IsSaturated = cscanValue.Status.IsSaturated;
@@ -293,7 +294,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
 
                 foreach (var currentKey in outputParameters.DataSelections.Keys)
                 {
-                    if (outputParameters.DataSelections[currentKey].CorrectionType == UltrasoundPositionCorrectionType.IPercentMax)
+                    if (outputParameters.DataSelections[currentKey].CorrectionType == UltrasoundPositionCorrectionType.VolumeIndex)
                     {
                         var context = outputParameters.ContextIdConverter.FromDataComponent((uint)cscanDatas[currentKey.ToUint()].Value);
                         virtualColumnId = context.ContextId;
@@ -411,7 +412,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
             // The generators and the collection are replaced together. UpdateSharedMemory runs
             // after every key is added, so the shared layout includes all selections.
             outputParameters.VolumetricCScanGenerators.Clear();
-            outputParameters.BunchedCScanDataCollectionByContext = new BunchedCScanDataCollectionByContext(cycleData, UnitType.Milli, DataType.VolumetricData, outputParameters.GroupDataId);
+            outputParameters.BunchedCScanDataCollectionByContext = new BunchedCScanDataCollectionByContext(cycleData, UnitType.Millimeter, DataType.Position, outputParameters.GroupDataId);
 
             foreach (var key in outputParameters.DataSelections.Keys)
             {
@@ -455,7 +456,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
         private static void UpdateSingleContextCScanTotalFocusingMethodConfiguration(IUltrasoundData cycleData, OutputParameters outputParameters)
         {
             outputParameters.VolumetricCScanGenerators.Clear();
-            outputParameters.BunchedCScanDataCollectionByContext = new BunchedCScanDataCollectionByContext(cycleData, UnitType.Milli, DataType.VolumetricData, outputParameters.GroupDataId);
+            outputParameters.BunchedCScanDataCollectionByContext = new BunchedCScanDataCollectionByContext(cycleData, UnitType.Millimeter, DataType.Position, outputParameters.GroupDataId);
 
             foreach (var key in outputParameters.DataSelections.Keys)
             {

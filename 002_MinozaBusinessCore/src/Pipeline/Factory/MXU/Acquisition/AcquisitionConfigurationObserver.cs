@@ -21,7 +21,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
             {
                 // The configuration's rate is in hertz; subscribers get kilohertz, so 10000 Hz is
                 // reported as 10.
-                return UnitUtils.Convert(_acquisitionConfiguration.Rate, UnitType.Hertz, UnitType.KiloHertz);
+                return UnitUtils.Convert(_acquisitionConfiguration.Rate, UnitType.Hertz, UnitType.Kilohertz);
             }
         }
 

@@ -13,6 +13,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
     using Minoza.BusinessCore.Pipeline.Factory.GpuNode;
     using Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition.TestProxy;
     using Minoza.BusinessCore.Utils;
+    using IActivatable = Minoza.BusinessCore.Utils.IActivatable;
     using Minoza.DataComponent;
     using Minoza.DataComponent.ProcessConfiguration;
     using Minoza.DataComponent.RawData;
@@ -478,7 +479,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
 
         private EncoderIdMapConfiguration CreateEncoderIdMap()
         {
-            var scanAxisIdentifier = _encoding.AxisToEncoderMapping[EncoderAxis.ScanAxis].Value;
+            var scanAxisIdentifier = _encoding.AxisToEncoderMapping[EncoderAxis.Scan].Value;
 
             return new EncoderIdMapConfiguration()
             {
@@ -513,7 +514,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
                 {
                     EncoderId = encoderIdentifier.ToUint(),
                     StepCount = _encoding.GetEncoderStepCount(encoderIdentifier),
-                    PolarityReversed = _encoding.Encoders[encoderIdentifier].Polarity.Value == Encoder.Polarity.ReversePolarity,
+                    PolarityReversed = _encoding.Encoders[encoderIdentifier].Polarity.Value == Encoder.Polarity.Inverse,
                     Tolerance = _encoding.Encoders[encoderIdentifier].Tolerance.Value
                 });
             }

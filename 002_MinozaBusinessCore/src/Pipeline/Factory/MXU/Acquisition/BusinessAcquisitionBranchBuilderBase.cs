@@ -8,6 +8,7 @@ using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.Data;
 using Minoza.BusinessCore.Data.Process;
 using Minoza.BusinessCore.Extensions;
+using Minoza.BusinessCore.FullMatrixCapture;
 using Minoza.BusinessCore.FullMatrixCapture.Tfm;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Pipeline.Factory.GpuNode;

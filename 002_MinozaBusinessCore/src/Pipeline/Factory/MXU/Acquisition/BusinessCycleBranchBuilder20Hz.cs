@@ -9,7 +9,7 @@ using Minoza.BusinessCore.FullMatrixCapture.Tfm;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Pipeline.Factory.Outputs;
 using Minoza.DataComponent;
-using Minoza.DataComponent.PipelineConnectionQueueConfiguration;
+using static Minoza.DataComponent.PipelineConnectionQueueConfiguration;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.DataComponent.RawData;
 using Minoza.Model.Data;
@@ -30,7 +30,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
 
         private readonly List<PostFifoInfo> _postFifoInfos;
 
-        protected override PipelineConnectionQueueConfiguration.DequeueFrequency TargetFrequency => PipelineConnectionQueueConfiguration.DequeueFrequency.Freq20Hz;
+        protected override DequeueFrequency TargetFrequency => DequeueFrequency.Freq20Hz;
 
         public BusinessCycleBranchBuilder20Hz(IContextGroupList contextGroups, IDataArea dataArea,
             IContextIdConverter contextIdConverter,
@@ -667,7 +667,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
             {
                 input.SetAmplitude(gateId);
             }
-            else if (outputDataType == DataType.TimeOfFlight)
+            else if (outputDataType == DataType.Position)
             {
                 if (outputGateEventType == GateEventType.Peak)
                 {

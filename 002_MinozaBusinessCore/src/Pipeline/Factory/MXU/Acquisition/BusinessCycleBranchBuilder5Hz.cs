@@ -728,7 +728,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
                {
                   EncoderId = identifier.ToUint(),
                   StepCount = encoderConfiguration.Encoding.GetEncoderStepCount(identifier),
-                  PolarityReversed = encoderConfiguration.Encoding.Encoders[identifier].Polarity.Value == global::Minoza.Model.Inspection.Encoder.Polarity.Reversed,
+                  PolarityReversed = encoderConfiguration.Encoding.Encoders[identifier].Polarity.Value == global::Minoza.Model.Inspection.Encoder.Polarity.Inverse,
                   Tolerance = encoderConfiguration.Encoding.Encoders[identifier].Tolerance.Value
                });
          }
@@ -739,7 +739,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
 
          return new OutOfPatchFilterConfiguration(minDataAreaPosition, maxDataAreaPosition, encoderDefinitions, false, indexQuantity)
          {
-            ActivateOverlapSupport = AcquisitionPipelineFactory.ActivateOverlapSupport(ContextGroups, encoderConfiguration.Encoding.InspectionType.Value == InspectionType.AutomaticAcquisition)
+            ActivateOverlapSupport = AcquisitionPipelineFactory.ActivateOverlapSupport(ContextGroups, encoderConfiguration.Encoding.InspectionType.Value == InspectionType.Raster)
          };
       }
 

@@ -16,6 +16,7 @@ using Minoza.BusinessCore.Pipeline.Factory.GpuNode;
 using Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition.TestProxy;
 using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Utils;
+using IActivatable = Minoza.BusinessCore.Utils.IActivatable;
 using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.DataComponent.RawData;
@@ -24,6 +25,7 @@ using Minoza.Model.Data;
 using Minoza.Model.Inspection;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
+using InspectionTechnique = Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique;
 using Minoza.RAWCycleDataFile.RawCycleFile;
 
 namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
@@ -85,7 +87,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
 
         public DataStorageType DataStorageType
         {
-            get { return DataStorageType.RawCycle; }
+            get { return DataStorageType.All; }
             set { throw new NotSupportedException("Cannot change data type filter in analysis file."); }
         }
 
@@ -322,7 +324,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
         /// </summary>
         private bool CanAddLateralWaveProcessNode()
         {
-            return _contextGroups.GetByGroupTechnology(Technology.Phased)
+            return _contextGroups.GetByGroupTechnology(Technology.PhasedArrayUltrasound)
                 .Any(group =>
                 {
                     if (!(group is IPhasedArrayConventionalContextGroup phasedArrayConventionnalContextGroup))

@@ -6,6 +6,7 @@ using Minoza.BusinessCore.FullMatrixCapture.Tfm;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Pipeline.Factory.GpuNode;
 using Minoza.BusinessCore.Utils;
+using IActivatable = Minoza.BusinessCore.Utils.IActivatable;
 using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.DataComponent.RawData;

@@ -10,7 +10,7 @@ using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Pipeline.Factory.Outputs;
 using Minoza.DataComponent;
-using Minoza.DataComponent.PipelineConnectionQueueConfiguration;
+using static Minoza.DataComponent.PipelineConnectionQueueConfiguration;
 using Minoza.DataComponent.RawData;
 using WinUtil.Net.Linq;
 using Group = Minoza.DataComponent.RawData.Group;

@@ -48,7 +48,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
             this.IsActivated = true;
             // Status stays at StartingUp and never reaches a running state. Callers should use
             // IsRunning or IsActivated to tell whether it is active.
-            this.Status = PipelineStatus.StartingUp;
+            this.Status = PipelineStatus.Activated;
           
             StatusChanged?.Invoke(this);
 
@@ -70,7 +70,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
 
             this.IsActivated = false;
             // Status stays at ShuttingDown after deactivation.
-            this.Status = PipelineStatus.ShuttingDown;
+            this.Status = PipelineStatus.Deactivated;
             StatusChanged?.Invoke(this);
 
             return Task.CompletedTask;

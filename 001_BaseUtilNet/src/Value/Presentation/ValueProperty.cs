@@ -1,0 +1,65 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using BaseUtil.Net.Lock;
+
+namespace BaseUtil.Net.Value.Presentation
+{
+    /// <summary>
+    /// Presents an observable value: Value reads and writes it, and its value and read-only notices
+    /// are passed on under the same names.
+    /// </summary>
+    public class ValueProperty<T> : PresenterProperty, IValueProperty<T>
+    {
+        private IObservableValue<T> _observableValue;
+
+        public ValueProperty(IObservableValue<T> observableValue, INotificationLock notificationLock = null,
+            [CallerMemberName] string callerName = null)
+            : base(notificationLock, callerName)
+        {
+            _observableValue = observableValue ?? throw new ArgumentNullException(nameof(observableValue));
+            _observableValue.PropertyChanged += OnObservableValuePropertyChanged;
+        }
+
+        public IObservableValue<T> ObservableValue => _observableValue;
+
+        public T Value
+        {
+            get => _observableValue == null ? default(T) : _observableValue.Value;
+            set
+            {
+                if (IsReadOnly)
+                    throw new InvalidOperationException($"The value property \"{DebugInformation?.FullName}\" is read-only.");
+                _observableValue.Value = value;
+            }
+        }
+
+        protected override bool IsValueReadOnly()
+        {
+            return _observableValue == null || _observableValue.IsReadOnly;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _observableValue != null)
+            {
+                _observableValue.PropertyChanged -= OnObservableValuePropertyChanged;
+                _observableValue = null;
+            }
+            base.Dispose(disposing);
+        }
+
+        private void OnObservableValuePropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            switch (e.PropertyName)
+            {
+                case nameof(IObservableValue<T>.IsReadOnly):
+                    RaiseReadOnlyPropertyChanged();
+                    break;
+                case nameof(IObservableValue<T>.Value):
+                    RaisePropertyChanged(nameof(Value));
+                    break;
+            }
+        }
+    }
+}
