@@ -56,7 +56,7 @@ namespace Minoza.BusinessCore
 
             InitializeShowEditionCurve(out _isEditing);
             InitializeCurveFamily(CurveFamilyType.None, out _curveFamily);
-            InitializeCurveType(CurveType.Linear, out _curveType);
+            InitializeCurveType(Minoza.Model.UltrasoundTechnology.Sizing.CurveType.Straight, out _curveType);
             InitializeCurveQuantity(out _curveQuantity);
             InitializeCurrentCurve(out _currentCurve, out _currentCurveAvailableValues);
             InitializeCurrentOffset(0, out _currentCurveOffset, out _offsets);
@@ -183,7 +183,7 @@ namespace Minoza.BusinessCore
                         _curveFamily.ChoiceValue.Value = CurveFamilyType.Custom;
                     }
 
-                    _curveType.ChoiceValue.Value = CurveType.Linear;
+                    _curveType.ChoiceValue.Value = Minoza.Model.UltrasoundTechnology.Sizing.CurveType.Straight;
                     break;
                 case SizingType.DistanceAttenuationCorrection:
                     if (oldSizingType != SizingType.TimeCorrectedGain || _curveFamily.ChoiceValue.Value == CurveFamilyType.None)
@@ -193,13 +193,13 @@ namespace Minoza.BusinessCore
 
                     if (_curveFamily.ChoiceValue.Value == CurveFamilyType.ASME)
                     {
-                        _curveType.ChoiceValue.Value = CurveType.Master;
+                        _curveType.ChoiceValue.Value = Minoza.Model.UltrasoundTechnology.Sizing.CurveType.Polynomial;
                     }
 
                     break;
                 case SizingType.DistanceGainSizing:
                     _curveFamily.ChoiceValue.Value = CurveFamilyType.Custom;
-                    _curveType.ChoiceValue.Value = CurveType.Linear;
+                    _curveType.ChoiceValue.Value = Minoza.Model.UltrasoundTechnology.Sizing.CurveType.Straight;
                     _curveQuantity.BoundedValue.Value = 3;
                     _currentCurve.ChoiceValue.Value = 1;
                     _currentCurveOffset.BoundedValue.Value = -6;
@@ -349,7 +349,7 @@ namespace Minoza.BusinessCore
                         _currentCurveOffset.BoundedValue.Value = 0;
                         _currentCurveOffset.IsReadOnly = true;
 
-                        _curveType.ChoiceValue.Value = SizingType == SizingType.TimeCorrectedGain ? CurveType.Linear : CurveType.Master;
+                        _curveType.ChoiceValue.Value = SizingType == SizingType.TimeCorrectedGain ? Minoza.Model.UltrasoundTechnology.Sizing.CurveType.Straight : Minoza.Model.UltrasoundTechnology.Sizing.CurveType.Polynomial;
 
                         UpdateCurveTypeReadonly();
                         break;
@@ -371,7 +371,7 @@ namespace Minoza.BusinessCore
                         _offsets[5] = -6;
                         _offsets[6] = -12;
 
-                        _curveType.ChoiceValue.Value = CurveType.Linear;
+                        _curveType.ChoiceValue.Value = Minoza.Model.UltrasoundTechnology.Sizing.CurveType.Straight;
                         UpdateCurveTypeReadonly();
                     }
                     break;
@@ -381,7 +381,7 @@ namespace Minoza.BusinessCore
                         _curveFamily.IsReadOnly = false;
                         _currentCurveOffset.IsReadOnly = false;
 
-                        _curveType.ChoiceValue.Value = CurveType.Linear;
+                        _curveType.ChoiceValue.Value = Minoza.Model.UltrasoundTechnology.Sizing.CurveType.Straight;
                         UpdateCurveTypeReadonly();
                         break;
                     }

@@ -77,7 +77,7 @@ namespace Minoza.BusinessCore
             IBeamGenerator beamGenerator, State currentState, ISscanFactorsChangedNotifier sscanFactorsChangedNotifier, ICalibrationService calibrationService, IPulserVoltage pulserVoltage,
             Func<Minoza.Model.Inspection.InspectionType> inspectionTypeAccessor, Action<PhasedArrayConventionalContextGroup> onVelocityChanged, Func<bool> setupHasMoreThanOneGroup,
             Func<int, FormationType, bool> canAddNGroupOfType = null, Func<FormationType, FormationType, bool> canChangeFormationType = null,
-            bool canPitchCatch = true, CalibrationState calibrationState = null, TransceiverMode transceiverMode = TransceiverMode.PulserReceiver)
+            bool canPitchCatch = true, CalibrationState calibrationState = null, TransceiverMode transceiverMode = Minoza.BusinessCore.TransceiverMode.PulseEcho)
         {
             _globalDataArea = dataArea;
             _currentState = currentState;
@@ -123,7 +123,7 @@ namespace Minoza.BusinessCore
             _specimen = specimen;
             // The velocity starts with flat longitudinal waves, to match the default wave type set
             // just below.
-            _velocity = new Velocity(_specimen.GetPart().MaterialClass, GetMinimumVelocity, OnVelocityChanged, WaveType.LongitudinalFlat, CalibrationStateInternal, notificationLock);
+            _velocity = new Velocity(_specimen.GetPart().MaterialClass, GetMinimumVelocity, OnVelocityChanged, Minoza.BusinessCore.WaveType.Longitudinal, CalibrationStateInternal, notificationLock);
             StateConstraintUtility.SetReadOnlyFor(StateConstraints, _velocity.WaveType, ConstraintField.GroupVelocities);
             StateConstraintUtility.SetReadOnlyFor(StateConstraints, _velocity.TotalVelocity, ConstraintField.GroupVelocities);
             StateConstraintUtility.SetReadOnlyFor(StateConstraints, _velocity.SourceMaterialVelocity, ConstraintField.GroupVelocities);
@@ -131,7 +131,7 @@ namespace Minoza.BusinessCore
 
             _groupBeamParametersFactory = new ContextGroupBeamGenerationParametersFactory(groupBeamGenerationParametersFactory, specimen);
             _groupBeamParametersFactory.SetContextGroup(this);
-            _waveType = WaveType.LongitudinalFlat;
+            _waveType = Minoza.BusinessCore.WaveType.Longitudinal;
             _beamSpreadUpdater = CreateBeamSpreadUpdater(specimen, specimen);
 
             if (groupTechnology == Technology.PhasedArrayUltrasound)
@@ -182,7 +182,7 @@ namespace Minoza.BusinessCore
             _velocities = new ObservableDictionary<WaveType, IVelocity>(notificationLock) { { _waveType, _velocity } };
             // The available wave types start as longitudinal only. UpdateAvailableWaveTypes then
             // adjusts the list for the current laws.
-            _availableWaveTypes = new LocalObservableList<WaveType>((INotificationLock)null) { WaveType.LongitudinalFlat, WaveType.LongitudinalCurved };
+            _availableWaveTypes = new LocalObservableList<WaveType>((INotificationLock)null) { Minoza.BusinessCore.WaveType.Longitudinal, Minoza.BusinessCore.WaveType.Shear };
             _waveTypeCalibrationStateWrapper = CalibrationStateWrapper.CreateWrapper(calibrationState, () => _waveType, SetWaveType, notificationLock);
             _lawSetSupportsShear = true;
             _waveTypeChoice = new ChoiceValueBuilder<WaveType>()
@@ -219,7 +219,7 @@ namespace Minoza.BusinessCore
             ValidateAndAdjustContextQuantity(1);
             _beamsCollections.InitializeOneContext();
             _beamsCollections.InitializeGates();
-            _availableRectificationTypes = new LocalObservableList<RectificationType>(GetAvailableRectificationTypes(InspectionTechnique.UltrasoundPulseEcho, SizingType.Amplitude));
+            _availableRectificationTypes = new LocalObservableList<RectificationType>(GetAvailableRectificationTypes(Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Standard, SizingType.None));
 
             InitializeUltrasoundSettings();
 
@@ -279,16 +279,16 @@ namespace Minoza.BusinessCore
         {
             List<InspectionTechnique> items = new List<InspectionTechnique>
             {
-                InspectionTechnique.UltrasoundPulseEcho,
-                InspectionTechnique.UltrasoundTransmission
+                Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Standard,
+                Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.PitchCatch
             };
             // Attenuation measurement is only offered on conventional groups. Every group starts
             // in pulse-echo.
             if (groupType == Technology.ConventionalUltrasound)
             {
-                items.Add(InspectionTechnique.AttenuationMeasurement);
+                items.Add(Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Tofd);
             }
-            _inspectionTechniqueValue = InspectionTechnique.UltrasoundPulseEcho;
+            _inspectionTechniqueValue = Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Standard;
             return new ChoiceValueBuilder<InspectionTechnique>("CreateInspectionTechnique")
             {
                 NotificationLock = NotificationLock

@@ -101,7 +101,7 @@ namespace Minoza.BusinessCore
                 // Receive formation forces shear waves, both here and in the law-file overload.
                 if (BeamGenerationParameters.BeamFormationType == FormationType.Receive)
                 {
-                    _waveTypeChoice.SetValue(WaveType.Shear);
+                    _waveTypeChoice.SetValue(Minoza.BusinessCore.WaveType.Shear);
                 }
 
                 LawFormationConfigurationChanged?.Invoke(this, EventArgs.Empty);
@@ -171,7 +171,7 @@ namespace Minoza.BusinessCore
 
                     if (BeamGenerationParameters.BeamFormationType == FormationType.Receive)
                     {
-                        _waveTypeChoice.SetValue(WaveType.Shear);
+                        _waveTypeChoice.SetValue(Minoza.BusinessCore.WaveType.Shear);
                     }
                 }
 

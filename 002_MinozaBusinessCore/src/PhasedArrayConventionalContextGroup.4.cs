@@ -194,7 +194,7 @@ namespace Minoza.BusinessCore
                 case ModelSizingType.TimeCorrectedGain:
                     ClearTcgCalibrationStateIfSetupNotApplied(expectedAppliedGroupSetup);
                     break;
-                case ModelSizingType.DistanceCorrectedGain:
+                case ModelSizingType.DistanceAttenuationCorrection:
                     ClearDacCalibrationStateIfSetupNotApplied(expectedAppliedGroupSetup);
                     break;
                 case ModelSizingType.None:
@@ -563,7 +563,7 @@ namespace Minoza.BusinessCore
         public void InitializeDefaultInterpolation()
         {
             // Interpolation is on by default for every technique except transverse pulse echo.
-            InterpolationEnabled = InspectionTechnique.Value != ModelInspectionTechnique.PulseEchoTransverse;
+            InterpolationEnabled = InspectionTechnique.Value != ModelInspectionTechnique.Tofd;
         }
 
         public void UpdateBeamFormationPositioningProvider()

@@ -164,7 +164,7 @@ namespace Minoza.BusinessCore {
       private void ResetInspectionTechnique()
       {
          // Pulse-echo is the technique restored on reset.
-         InspectionTechnique.Value = Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Pulse_echo;
+         InspectionTechnique.Value = Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Standard;
       }
 
       private void ApplyInspectionTechnique(ContextGroupSetup newSetup)

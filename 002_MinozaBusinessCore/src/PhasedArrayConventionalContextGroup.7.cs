@@ -414,7 +414,7 @@ namespace Minoza.BusinessCore
         {
             // Conventional TOFD groups never count as pitch-catch here, even when the mode is
             // PitchCatch. Phased-array groups count whenever the mode is PitchCatch.
-            return transceiverMode == TransceiverMode.PitchCatch &&
+            return transceiverMode == Minoza.Model.UltrasoundTechnology.TransceiverMode.PitchCatch &&
                    (GroupTechnology == Technology.PhasedArrayUltrasound || !IsTofd);
         }
 
@@ -499,7 +499,7 @@ namespace Minoza.BusinessCore
         {
             // LAMB inspection allows only RF rectification. Delta 6 dB sizing allows every type
             // except RF. Any other combination allows all types.
-            if (inspectionTechnique == SingleElement.InspectionTechnique.LAMB)
+            if (inspectionTechnique == SingleElement.InspectionTechnique.Tofd)
             {
                 return new[] {RectificationType.RF};
             }
@@ -535,11 +535,11 @@ namespace Minoza.BusinessCore
             // go through SetTransceiverMode, so the index limits are recomputed either way.
             if (beamGenerationParameters is IPhasedArrayBeamGenerationParameters paParameters && paParameters.HasReceiver && BeamFormationType.Value != FormationType.Compound)
             {
-                SetTransceiverMode(TransceiverMode.PitchCatch);
+                SetTransceiverMode(Minoza.Model.UltrasoundTechnology.TransceiverMode.PitchCatch);
             }
             else
             {
-                SetTransceiverMode(TransceiverMode.PulseEcho);
+                SetTransceiverMode(Minoza.Model.UltrasoundTechnology.TransceiverMode.PulseEcho);
             }
         }
 
@@ -555,7 +555,7 @@ namespace Minoza.BusinessCore
 
         private PulseWidthType GetPulseWidthType()
         {
-            return _configParams.DataProgramming.Configuration.Pulser.GetPulseWidthIsAutomatic(GroupIdentifier) ? PulseWidthType.Optimized : PulseWidthType.Manual;
+            return _configParams.DataProgramming.Configuration.Pulser.GetPulseWidthIsAutomatic(GroupIdentifier) ? Minoza.Model.UltrasoundTechnology.PulseWidthType.Auto : Minoza.Model.UltrasoundTechnology.PulseWidthType.Custom;
         }
 
         private void SetPulseWidthType(PulseWidthType pulseWidthType)
@@ -563,7 +563,7 @@ namespace Minoza.BusinessCore
             // Both branches write the current width back, changing only the automatic flag. The
             // optimized branch refreshes the width value, since the device may replace it. The
             // manual branch refreshes only the type.
-            if (pulseWidthType == PulseWidthType.Optimized)
+            if (pulseWidthType == Minoza.Model.UltrasoundTechnology.PulseWidthType.Auto)
             {
                 _configParams.DataProgramming.Configuration.Pulser.SetPulseWidth(GroupIdentifier, _pulseWidth.Value, true);
                 _pulseWidth.NotifyValuePropertyChanged();

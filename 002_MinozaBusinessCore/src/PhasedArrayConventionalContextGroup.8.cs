@@ -343,7 +343,7 @@ namespace Minoza.BusinessCore
         {            
             var currentTechnique = _inspectionTechniqueValue;
             _inspectionTechniqueValue = newTechnique;
-            if (newTechnique == Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.ONE_LINEAR_SCAN)
+            if (newTechnique == Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Tofd)
             {
                 // When a setup is applied, the wave type and defaults come from the setup, so only
                 // the diffraction mode itself is switched on.
@@ -361,12 +361,12 @@ namespace Minoza.BusinessCore
                     MaximizeVoltage();
                 }
             }
-            else if (currentTechnique == Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.ONE_LINEAR_SCAN)
+            else if (currentTechnique == Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Tofd)
             {
                 ComeBackFromTimeOfFlightDiffraction();
             }
 
-            if (newTechnique == Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.DIVE_WAVE)
+            if (newTechnique == Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.PitchCatch)
             {
                 // Dive wave requires separate transmitter and receiver, so the mode is forced to
                 // pitch-catch and locked.
@@ -459,7 +459,7 @@ namespace Minoza.BusinessCore
 
         private void SetNonRectifiedAsOnlyAvailableMode()
         {
-            _availableRectificationTypes.Swap(GetAvailableRectificationTypes(Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.ONE_LINEAR_SCAN, _sizing.SizingType.Value));
+            _availableRectificationTypes.Swap(GetAvailableRectificationTypes(Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Tofd, _sizing.SizingType.Value));
             // Diffraction signals are measured on the rising edge; pulse-echo goes back to the
             // falling edge.
             SetGatesPolarity(GateSignalPolarity.Absolute);
@@ -490,7 +490,7 @@ namespace Minoza.BusinessCore
 
         private void ComeBackFromTimeOfFlightDiffraction()
         {
-            _availableRectificationTypes.Swap(GetAvailableRectificationTypes(Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.PULSE_ECHO, _sizing.SizingType.Value));
+            _availableRectificationTypes.Swap(GetAvailableRectificationTypes(Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Standard, _sizing.SizingType.Value));
             // PEAK is set on the new available list right after swapping, before the rectification
             // type is unlocked.
             _rectificationType.SetValue(Minoza.Model.UltrasoundTechnology.RectificationType.Absolute);
@@ -603,7 +603,7 @@ namespace Minoza.BusinessCore
             GroupGain.AcquisitionGain.Value = 20;
 
             if (!IsVideoFilterEnabled.IsReadOnly)
-                IsVideoFilterEnabled.Value = InspectionTechnique.Value != Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.ONE_LINEAR_SCAN;
+                IsVideoFilterEnabled.Value = InspectionTechnique.Value != Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Tofd;
 
             // Gates 0, 1 and 2 must exist; gate 0 detects peaks, the others sync, and only gate 1
             // starts enabled.

@@ -378,7 +378,7 @@ namespace Minoza.BusinessCore
         /// A null technique choice gives false, so this can be read before that choice has been
         /// created.
         /// </summary>
-        public bool IsTofd => _inspectionTechnique?.Value == Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.TOFD;
+        public bool IsTofd => _inspectionTechnique?.Value == Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Tofd;
 
         public bool ApplySscanDgsCorrection
         {

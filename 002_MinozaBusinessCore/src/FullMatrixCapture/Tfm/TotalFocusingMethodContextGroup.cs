@@ -150,7 +150,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         /// <summary>
         /// Gets the data area of this group.
         /// </summary>
-        public virtual DataArea.IDataArea DataArea => _groupDataArea;
+        public virtual IDataArea DataArea => _groupDataArea;
 
         /// <summary>
         /// Gets an object which identified this context group.
