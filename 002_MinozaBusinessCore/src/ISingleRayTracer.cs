@@ -10,7 +10,6 @@ using Minoza.DataLayerToolbox.Data;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.Probe;
 using System.Collections;
-using static Minoza.BusinessCore.PhasedArray.DataProcessingTarget;
 using MathNet.Numerics.LinearAlgebra;
 
 namespace Minoza.BusinessCore

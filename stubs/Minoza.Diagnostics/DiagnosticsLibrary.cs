@@ -17,6 +17,9 @@ namespace Minoza.Diagnostics.Model
 {
     public enum LevelEnum
     {
-        Info
+        Info,
+        Warning,
+        Error,
+        Debug
     }
 }

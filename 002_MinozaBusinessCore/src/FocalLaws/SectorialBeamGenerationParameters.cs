@@ -190,7 +190,7 @@ namespace Minoza.BusinessCore.FocalLaws
     {
       // The focusing type is set first, because the focus-point check at the end reads it back
       // from this property.
-      FocusingDepthType = newSetup.FocusingDepthType.Convert();
+      FocusingDepthType = SetupEnumsConverter.Convert(newSetup.FocusingDepthType);
       _focusDepth.SetValue(newSetup.FocusDepth);
       // All three angles are set together without notices, so a check between partial updates
       // cannot reject an intermediate value such as first > last.

@@ -733,7 +733,7 @@ namespace Minoza.BusinessCore.Playback
 			this._runningCommands.Remove(adapter);
 			// The soft process definitions are cleared after every asynchronous command ends,
 			// including the empty one.
-			ISoftProcessConfiguration softProcessConfiguration = this._pipelineController.PipelineFlowSwitches.SoftProcessConfiguration;
+			var softProcessConfiguration = this._pipelineController.PipelineFlowSwitches.SoftProcessConfiguration;
 			if (softProcessConfiguration == null)
 			{
 				return;

@@ -13,7 +13,6 @@ using System.Collections.Generic;
 
 using EncoderIdentifier = Minoza.BusinessCore.Mechanical.EncoderIdentifier;
 using FmcMode = Minoza.Model.UltrasoundTechnology.TotalFocusingMethod.FmcMode;
-using static Minoza.BusinessCore.Programming.PulserConfigTools;
 
 namespace Minoza.BusinessCore.Programming
 {
