@@ -11,7 +11,6 @@ using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.DataArea;
 using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator;
 using Minoza.BusinessCore.Mechanical;
-using Minoza.BusinessCore.Mechanical.EncoderSimulation;
 using Minoza.BusinessCore.Pipeline;
 using Minoza.BusinessCore.Pipeline.Factory;
 using Minoza.BusinessCore.Programming;

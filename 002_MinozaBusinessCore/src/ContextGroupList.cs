@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using JetBrains.Annotations;
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Value;

@@ -12,7 +12,6 @@ using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.RayTracing;
-using Minoza.BusinessCore.Sizing;
 using Minoza.Model;
 using Minoza.Model.Events;
 using Minoza.Model.Filter;

@@ -4,7 +4,6 @@ namespace Minoza.BusinessCore.DataArea
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading;
-    using BusinessCore.Pipeline;
     using DataComponent;
     using DataComponent.ProcessConfiguration;
 

@@ -4,6 +4,7 @@ using Minoza.Model.UltrasoundTechnology;
 using System;
 using System.Collections.Generic;
 using Minoza.BusinessCore.Programming;
+using Minoza.BusinessCore.Programming.StateConstraints;
 using DelayCalculator = Minoza.BusinessCore.DelayCalculator;
 using Point = FoundationCLI.Geometry3D.Point;
 using Minoza.DiagnosticFoundation;

@@ -13,6 +13,7 @@ using Model.UltrasoundTechnology.MultiElement;
 
 using PhasedArray;
 using Programming;
+using Programming.StateConstraints;
 
 using Setup;
 using Setup.FocalLaws;

@@ -8,6 +8,7 @@ using BaseUtil.Net.Lock;
 using Minoza.BusinessCore.Extensions;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Programming;
+using Minoza.BusinessCore.Programming.StateConstraints;
 using Minoza.BusinessCore.Specimen;
 using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.BusinessCore.Mechanical;
@@ -82,20 +83,20 @@ namespace Minoza.BusinessCore.FocalLaws
 
             if (_scanElements.ElementAperture != null)
             {
-                _scanElements.ElementAperture.SetReadOnlyFor(ConfigurationParameters.DataProgramming.Capabilities.Constraints,
+                ConfigurationParameters.DataProgramming.Capabilities.Constraints.SetReadOnlyFor(_scanElements.ElementAperture,
                                                              ConstraintField.PhasedArrayTechnology);
 
             }
 
             if (_scanElements.FirstElement != null)
             {
-                _scanElements.FirstElement.SetReadOnlyFor(ConfigurationParameters.DataProgramming.Capabilities.Constraints,
+                ConfigurationParameters.DataProgramming.Capabilities.Constraints.SetReadOnlyFor(_scanElements.FirstElement,
                                                           ConstraintField.PhasedArrayTechnology);
             }
 
             if (_scanElements.LastElement != null)
             {
-                _scanElements.LastElement.SetReadOnlyFor(ConfigurationParameters.DataProgramming.Capabilities.Constraints,
+                ConfigurationParameters.DataProgramming.Capabilities.Constraints.SetReadOnlyFor(_scanElements.LastElement,
                                                          ConstraintField.PhasedArrayTechnology);
             }
 
@@ -134,20 +135,20 @@ namespace Minoza.BusinessCore.FocalLaws
 
             if (_scanElements.ElementAperture != null)
             {
-                _scanElements.ElementAperture.SetReadOnlyFor(ConfigurationParameters.DataProgramming.Capabilities.Constraints,
+                ConfigurationParameters.DataProgramming.Capabilities.Constraints.SetReadOnlyFor(_scanElements.ElementAperture,
                                                              ConstraintField.PhasedArrayTechnology);
 
             }
 
             if (_scanElements.FirstElement != null)
             {
-                _scanElements.FirstElement.SetReadOnlyFor(ConfigurationParameters.DataProgramming.Capabilities.Constraints,
+                ConfigurationParameters.DataProgramming.Capabilities.Constraints.SetReadOnlyFor(_scanElements.FirstElement,
                                                           ConstraintField.PhasedArrayTechnology);
             }
 
             if (_scanElements.LastElement != null)
             {
-                _scanElements.LastElement.SetReadOnlyFor(ConfigurationParameters.DataProgramming.Capabilities.Constraints,
+                ConfigurationParameters.DataProgramming.Capabilities.Constraints.SetReadOnlyFor(_scanElements.LastElement,
                                                          ConstraintField.PhasedArrayTechnology);
             }
 

@@ -8,6 +8,7 @@ using BaseUtil.Net.Value.Builder;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Programming;
+using Minoza.BusinessCore.Programming.StateConstraints;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.FocalLaws;
 using Minoza.BusinessCore.Specimen;

@@ -5,14 +5,12 @@ namespace Minoza.BusinessCore.PhasedArray
     using System.Collections.Concurrent;
     using System.Collections.Generic;
 
-    using BusinessCore.Wedge;
 
     using Minoza.Model.Probe;
 
     using BaseUtil.Net.Value;
     using Minoza.BusinessCore.Connector;
     using Minoza.BusinessCore.Conventional;
-    using Minoza.BusinessCore.Device;
     using Setup;
 
     using Minoza.BusinessCore.Pipeline.Configuration;

@@ -4,7 +4,6 @@ namespace Minoza.BusinessCore.Pipeline
     using Foundation;
     using System.Collections.Generic;
     using System.IO;
-    using WinUtil.Net.IO;
 
     internal static class ConfigurationTreeXmlSerializer
     {

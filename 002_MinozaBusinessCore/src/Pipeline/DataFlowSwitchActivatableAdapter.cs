@@ -1,10 +1,11 @@
 using Minoza.DataComponent.ProcessConfiguration;
-using Minoza.BusinessCore.Pipeline.Factory.PipelineFlowSwitches;
+using static Minoza.BusinessCore.Pipeline.Factory.PipelineFlowSwitches;
 using Minoza.BusinessCore.Utils;
 namespace Minoza.BusinessCore.Pipeline
 {
     using System;
     using BaseUtil.Net.Extensions;
+    using static Minoza.BusinessCore.Pipeline.Factory.PipelineFlowSwitches;
 
     /// <summary>
     /// Exposes the Enable flag of a data flow switch configuration as an IActivatable. The branch

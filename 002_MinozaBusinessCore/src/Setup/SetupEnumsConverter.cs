@@ -85,12 +85,12 @@ namespace Minoza.BusinessCore.Setup
             BuildBidirectionalDictionary();
 
         /// <summary>
-        /// Both sides are named PhasedArrayAxisLayoutType. The full BusinessCore.PhasedArray prefix
+        /// Both sides are named PhasedArrayAxisLayoutType. The full Minoza.BusinessCore.PhasedArray prefix
         /// picks the business type, and the unqualified name resolves to the setup enum through the
         /// using inside the namespace.
         /// </summary>
-        private static BidirectionalDictionary<PhasedArrayAxisLayoutType, BusinessCore.PhasedArray.PhasedArrayAxisLayoutType> PhasedArrayAxisLayoutTypeConverter { get; } =
-            new BidirectionalEnumDictionaryBuilder<PhasedArrayAxisLayoutType, BusinessCore.PhasedArray.PhasedArrayAxisLayoutType>().
+        private static BidirectionalDictionary<PhasedArrayAxisLayoutType, Minoza.BusinessCore.PhasedArray.PhasedArrayAxisLayoutType> PhasedArrayAxisLayoutTypeConverter { get; } =
+            new BidirectionalEnumDictionaryBuilder<PhasedArrayAxisLayoutType, Minoza.BusinessCore.PhasedArray.PhasedArrayAxisLayoutType>().
             AutomaticFill().
             BuildBidirectionalDictionary();
 
@@ -121,20 +121,20 @@ namespace Minoza.BusinessCore.Setup
 
         /// <summary>
         /// The file-side enum is PhasedArrayProbeType and the model side is
-        /// BusinessCore.PhasedArray.ProbeType. The names differ, so keep the qualified type when
+        /// Minoza.BusinessCore.PhasedArray.ProbeType. The names differ, so keep the qualified type when
         /// editing.
         /// </summary>
-        private static BidirectionalDictionary<PhasedArrayProbeType, BusinessCore.PhasedArray.ProbeType> PhasedArrayProbeTypeConverter { get; } =
-            new BidirectionalEnumDictionaryBuilder<PhasedArrayProbeType, BusinessCore.PhasedArray.ProbeType>().
+        private static BidirectionalDictionary<PhasedArrayProbeType, Minoza.BusinessCore.PhasedArray.ProbeType> PhasedArrayProbeTypeConverter { get; } =
+            new BidirectionalEnumDictionaryBuilder<PhasedArrayProbeType, Minoza.BusinessCore.PhasedArray.ProbeType>().
             AutomaticFill().
             BuildBidirectionalDictionary();
 
         /// <summary>
-        /// The target is BusinessCore.SumGainMode, not a Model type. Both names are SumGainMode and
+        /// The target is Minoza.BusinessCore.SumGainMode, not a Model type. Both names are SumGainMode and
         /// only the prefix tells them apart.
         /// </summary>
-        private static BidirectionalDictionary<SumGainMode, BusinessCore.SumGainMode> SumGainModeConverter { get; } =
-            new BidirectionalEnumDictionaryBuilder<SumGainMode, BusinessCore.SumGainMode>().
+        private static BidirectionalDictionary<SumGainMode, Minoza.BusinessCore.SumGainMode> SumGainModeConverter { get; } =
+            new BidirectionalEnumDictionaryBuilder<SumGainMode, Minoza.BusinessCore.SumGainMode>().
             AutomaticFill().
             BuildBidirectionalDictionary();
 
@@ -154,11 +154,11 @@ namespace Minoza.BusinessCore.Setup
             BuildBidirectionalDictionary();
 
         /// <summary>
-        /// The target CounterboreType lives in BusinessCore.Specimen, while the other specimen
+        /// The target CounterboreType lives in Minoza.BusinessCore.Specimen, while the other specimen
         /// enums above map to Model.Specimen.
         /// </summary>
-        private static BidirectionalDictionary<CounterboreType, BusinessCore.Specimen.CounterboreType> CounterboreTypeConverter { get; } =
-            new BidirectionalEnumDictionaryBuilder<CounterboreType, BusinessCore.Specimen.CounterboreType>().
+        private static BidirectionalDictionary<CounterboreType, Minoza.BusinessCore.Specimen.CounterboreType> CounterboreTypeConverter { get; } =
+            new BidirectionalEnumDictionaryBuilder<CounterboreType, Minoza.BusinessCore.Specimen.CounterboreType>().
             AutomaticFill().
             BuildBidirectionalDictionary();
 
@@ -290,7 +290,7 @@ namespace Minoza.BusinessCore.Setup
         /// File to model direction for focusing depth. Every Convert overload is chosen by its
         /// argument type, so passing the wrong namespace's enum picks the opposite direction.
         /// </summary>
-        public static FocusingType Convert(FocusingDepthType value)
+        public static FocusingType Convert(this FocusingDepthType value)
         {
             return FocusingDepthTypeConverter.Convert(value);
         }
@@ -299,17 +299,17 @@ namespace Minoza.BusinessCore.Setup
         /// Model to file direction. It uses ConvertBack because the setup enum is the dictionary's
         /// first type argument.
         /// </summary>
-        public static FocusingDepthType Convert(FocusingType value)
+        public static FocusingDepthType Convert(this FocusingType value)
         {
             return FocusingDepthTypeConverter.ConvertBack(value);
         }
 
-        public static Model.UltrasoundTechnology.WaveType Convert(WaveType value)
+        public static Model.UltrasoundTechnology.WaveType Convert(this WaveType value)
         {
             return WaveTypeConverter.Convert(value);
         }
 
-        public static WaveType Convert(Model.UltrasoundTechnology.WaveType value)
+        public static WaveType Convert(this Model.UltrasoundTechnology.WaveType value)
         {
             return WaveTypeConverter.ConvertBack(value);
         }
@@ -318,7 +318,7 @@ namespace Minoza.BusinessCore.Setup
         /// Translates a TFM technique read from a file into the model's general
         /// InspectionTechnique.
         /// </summary>
-        public static Model.Inspection.InspectionTechnique Convert(TotalFocusingMethodInspectionTechnique value)
+        public static Model.Inspection.InspectionTechnique Convert(this TotalFocusingMethodInspectionTechnique value)
         {
             return FullMatrixCaptureInspectionTechniqueConverter.Convert(value);
         }
@@ -327,131 +327,131 @@ namespace Minoza.BusinessCore.Setup
         /// Both this method and the single-element overload further down take an enum named
         /// InspectionTechnique. The argument's namespace decides which table is used.
         /// </summary>
-        public static TotalFocusingMethodInspectionTechnique Convert(Model.Inspection.InspectionTechnique value)
+        public static TotalFocusingMethodInspectionTechnique Convert(this Model.Inspection.InspectionTechnique value)
         {
             return FullMatrixCaptureInspectionTechniqueConverter.ConvertBack(value);
         }
 
-        public static FormationType Convert(BeamFormationType value)
+        public static FormationType Convert(this BeamFormationType value)
         {
             return BeamFormationTypeConverter.Convert(value);
         }
 
-        public static BeamFormationType Convert(FormationType value)
+        public static BeamFormationType Convert(this FormationType value)
         {
             return BeamFormationTypeConverter.ConvertBack(value);
         }
 
-        public static Model.Filter.FilterType Convert(FilterType value)
+        public static Model.Filter.FilterType Convert(this FilterType value)
         {
             return FilterTypeConverter.Convert(value);
         }
 
-        public static FilterType Convert(Model.Filter.FilterType value)
+        public static FilterType Convert(this Model.Filter.FilterType value)
         {
             return FilterTypeConverter.ConvertBack(value);
         }
 
-        public static Model.UltrasoundTechnology.Gate.GateConfigurationType Convert(GateConfigurationType value)
+        public static Model.UltrasoundTechnology.Gate.GateConfigurationType Convert(this GateConfigurationType value)
         {
             return GateConfigurationTypeConverter.Convert(value);
         }
 
-        public static GateConfigurationType Convert(Model.UltrasoundTechnology.Gate.GateConfigurationType value)
+        public static GateConfigurationType Convert(this Model.UltrasoundTechnology.Gate.GateConfigurationType value)
         {
             return GateConfigurationTypeConverter.ConvertBack(value);
         }
 
-        public static Model.UltrasoundTechnology.Gate.GateEventType Convert(GateEventType value)
+        public static Model.UltrasoundTechnology.Gate.GateEventType Convert(this GateEventType value)
         {
             return GateEventTypeConverter.Convert(value);
         }
 
-        public static GateEventType Convert(Model.UltrasoundTechnology.Gate.GateEventType value)
+        public static GateEventType Convert(this Model.UltrasoundTechnology.Gate.GateEventType value)
         {
             return GateEventTypeConverter.ConvertBack(value);
         }
 
-        public static Model.UltrasoundTechnology.Gate.GatePeakType Convert(GatePeakType value)
+        public static Model.UltrasoundTechnology.Gate.GatePeakType Convert(this GatePeakType value)
         {
             return GatePeakTypeConverter.Convert(value);
         }
 
-        public static GatePeakType Convert(Model.UltrasoundTechnology.Gate.GatePeakType value)
+        public static GatePeakType Convert(this Model.UltrasoundTechnology.Gate.GatePeakType value)
         {
             return GatePeakTypeConverter.ConvertBack(value);
         }
 
-        public static Model.UltrasoundTechnology.Gate.GateSignalPolarity Convert(GateSignalPolarity value)
+        public static Model.UltrasoundTechnology.Gate.GateSignalPolarity Convert(this GateSignalPolarity value)
         {
             return GateSignalPolarityConverter.Convert(value);
         }
 
-        public static GateSignalPolarity Convert(Model.UltrasoundTechnology.Gate.GateSignalPolarity value)
+        public static GateSignalPolarity Convert(this Model.UltrasoundTechnology.Gate.GateSignalPolarity value)
         {
             return GateSignalPolarityConverter.ConvertBack(value);
         }
 
         /// <summary>
-        /// The return type needs the full BusinessCore.PhasedArray prefix, because the unqualified
+        /// The return type needs the full Minoza.BusinessCore.PhasedArray prefix, because the unqualified
         /// name means the setup enum.
         /// </summary>
-        public static BusinessCore.PhasedArray.PhasedArrayAxisLayoutType Convert(PhasedArrayAxisLayoutType value)
+        public static Minoza.BusinessCore.PhasedArray.PhasedArrayAxisLayoutType Convert(this PhasedArrayAxisLayoutType value)
         {
             return PhasedArrayAxisLayoutTypeConverter.Convert(value);
         }
 
-        public static PhasedArrayAxisLayoutType Convert(BusinessCore.PhasedArray.PhasedArrayAxisLayoutType value)
+        public static PhasedArrayAxisLayoutType Convert(this Minoza.BusinessCore.PhasedArray.PhasedArrayAxisLayoutType value)
         {
             return PhasedArrayAxisLayoutTypeConverter.ConvertBack(value);
         }
 
-        public static TransducerOrientation Convert(ProbeOrientation value)
+        public static TransducerOrientation Convert(this ProbeOrientation value)
         {
             return ProbeOrientationConverter.Convert(value);
         }
 
-        public static ProbeOrientation Convert(TransducerOrientation value)
+        public static ProbeOrientation Convert(this TransducerOrientation value)
         {
             return ProbeOrientationConverter.ConvertBack(value);
         }
 
-        public static Model.UltrasoundTechnology.PulseWidthType Convert(PulseWidthType value)
+        public static Model.UltrasoundTechnology.PulseWidthType Convert(this PulseWidthType value)
         {
             return PulseWidthTypeConverter.Convert(value);
         }
 
-        public static PulseWidthType Convert(Model.UltrasoundTechnology.PulseWidthType value)
+        public static PulseWidthType Convert(this Model.UltrasoundTechnology.PulseWidthType value)
         {
             return PulseWidthTypeConverter.ConvertBack(value);
         }
 
-        public static Model.UltrasoundTechnology.RectificationType Convert(RectificationType value)
+        public static Model.UltrasoundTechnology.RectificationType Convert(this RectificationType value)
         {
             return RectificationTypeConverter.Convert(value);
         }
 
-        public static RectificationType Convert(Model.UltrasoundTechnology.RectificationType value)
+        public static RectificationType Convert(this Model.UltrasoundTechnology.RectificationType value)
         {
             return RectificationTypeConverter.ConvertBack(value);
         }
 
-        public static Model.UltrasoundTechnology.Technology Convert(Technology value)
+        public static Model.UltrasoundTechnology.Technology Convert(this Technology value)
         {
             return TechnologyConverter.Convert(value);
         }
 
-        public static Technology Convert(Model.UltrasoundTechnology.Technology value)
+        public static Technology Convert(this Model.UltrasoundTechnology.Technology value)
         {
             return TechnologyConverter.ConvertBack(value);
         }
 
-        public static Model.UltrasoundTechnology.TransceiverMode Convert(TransceiverMode value)
+        public static Model.UltrasoundTechnology.TransceiverMode Convert(this TransceiverMode value)
         {
             return TransceiverModeConverter.Convert(value);
         }
 
-        public static TransceiverMode Convert(Model.UltrasoundTechnology.TransceiverMode value)
+        public static TransceiverMode Convert(this Model.UltrasoundTechnology.TransceiverMode value)
         {
             return TransceiverModeConverter.ConvertBack(value);
         }
@@ -459,52 +459,52 @@ namespace Minoza.BusinessCore.Setup
         /// <summary>
         /// Returns the BusinessCore enum, not a Model one.
         /// </summary>
-        public static BusinessCore.SumGainMode Convert(SumGainMode value)
+        public static Minoza.BusinessCore.SumGainMode Convert(this SumGainMode value)
         {
             return SumGainModeConverter.Convert(value);
         }
 
-        public static SumGainMode Convert(BusinessCore.SumGainMode value)
+        public static SumGainMode Convert(this Minoza.BusinessCore.SumGainMode value)
         {
             return SumGainModeConverter.ConvertBack(value);
         }
 
-        public static Model.Specimen.WeldType Convert(WeldType value)
+        public static Model.Specimen.WeldType Convert(this WeldType value)
         {
             return WeldTypeConverter.Convert(value);
         }
 
-        public static WeldType Convert(Model.Specimen.WeldType value)
+        public static WeldType Convert(this Model.Specimen.WeldType value)
         {
             return WeldTypeConverter.ConvertBack(value);
         }
 
-        public static Model.Specimen.WeldSymmetry Convert(WeldSymmetry value)
+        public static Model.Specimen.WeldSymmetry Convert(this WeldSymmetry value)
         {
             return WeldSymmetryConverter.Convert(value);
         }
 
-        public static WeldSymmetry Convert(Model.Specimen.WeldSymmetry value)
+        public static WeldSymmetry Convert(this Model.Specimen.WeldSymmetry value)
         {
             return WeldSymmetryConverter.ConvertBack(value);
         }
 
-        public static Model.Specimen.ScanOrientation Convert(ScanOrientation value)
+        public static Model.Specimen.ScanOrientation Convert(this ScanOrientation value)
         {
             return ScanOrientationConverter.Convert(value);
         }
 
-        public static ScanOrientation Convert(Model.Specimen.ScanOrientation value)
+        public static ScanOrientation Convert(this Model.Specimen.ScanOrientation value)
         {
             return ScanOrientationConverter.ConvertBack(value);
         }
 
-        public static BusinessCore.Specimen.CounterboreType Convert(CounterboreType value)
+        public static Minoza.BusinessCore.Specimen.CounterboreType Convert(this CounterboreType value)
         {
             return CounterboreTypeConverter.Convert(value);
         }
 
-        public static CounterboreType Convert(BusinessCore.Specimen.CounterboreType value)
+        public static CounterboreType Convert(this Minoza.BusinessCore.Specimen.CounterboreType value)
         {
             return CounterboreTypeConverter.ConvertBack(value);
         }
@@ -514,7 +514,7 @@ namespace Minoza.BusinessCore.Setup
         /// same message is used in both directions, so a failed load and a failed save look alike
         /// to the caller.
         /// </summary>
-        public static Model.Specimen.PartType Convert(PartType value)
+        public static Model.Specimen.PartType Convert(this PartType value)
         {
             switch (value)
             {
@@ -534,7 +534,7 @@ namespace Minoza.BusinessCore.Setup
         /// Keep these cases identical to the forward switch so every shape survives a save and
         /// reload unchanged.
         /// </summary>
-        public static PartType Convert(Model.Specimen.PartType value)
+        public static PartType Convert(this Model.Specimen.PartType value)
         {
             switch (value)
             {
@@ -549,12 +549,12 @@ namespace Minoza.BusinessCore.Setup
             }
         }
 
-        public static BusinessCore.PhasedArray.ProbeType Convert(PhasedArrayProbeType value)
+        public static Minoza.BusinessCore.PhasedArray.ProbeType Convert(this PhasedArrayProbeType value)
         {
             return PhasedArrayProbeTypeConverter.Convert(value);
         }
 
-        public static PhasedArrayProbeType Convert(BusinessCore.PhasedArray.ProbeType value)
+        public static PhasedArrayProbeType Convert(this Minoza.BusinessCore.PhasedArray.ProbeType value)
         {
             return PhasedArrayProbeTypeConverter.ConvertBack(value);
         }
@@ -562,7 +562,7 @@ namespace Minoza.BusinessCore.Setup
         /// <summary>
         /// Uses the hand-listed table, so only PulseEcho and TwoCrystal are covered.
         /// </summary>
-        public static Model.UltrasoundTechnology.SingleElement.InspectionTechnique Convert(InspectionTechnique value)
+        public static Model.UltrasoundTechnology.SingleElement.InspectionTechnique Convert(this InspectionTechnique value)
         {
             return InspectionTechniqueConverter.Convert(value);
         }
@@ -570,37 +570,37 @@ namespace Minoza.BusinessCore.Setup
         /// <summary>
         /// Model to file direction for single-element techniques, using the same two listed pairs.
         /// </summary>
-        public static InspectionTechnique Convert(Model.UltrasoundTechnology.SingleElement.InspectionTechnique value)
+        public static InspectionTechnique Convert(this Model.UltrasoundTechnology.SingleElement.InspectionTechnique value)
         {
             return InspectionTechniqueConverter.ConvertBack(value);
         }
 
-        public static Model.Inspection.EncoderAxis Convert(EncoderAxis value)
+        public static Model.Inspection.EncoderAxis Convert(this EncoderAxis value)
         {
             return EncoderAxisConverter.Convert(value);
         }
 
-        public static EncoderAxis Convert(Model.Inspection.EncoderAxis value)
+        public static EncoderAxis Convert(this Model.Inspection.EncoderAxis value)
         {
             return EncoderAxisConverter.ConvertBack(value);
         }
 
-        public static Model.Inspection.Encoder.Polarity Convert(EncoderPolarity value)
+        public static Model.Inspection.Encoder.Polarity Convert(this EncoderPolarity value)
         {
             return EncoderPolarityConverter.Convert(value);
         }
 
-        public static EncoderPolarity Convert(Model.Inspection.Encoder.Polarity value)
+        public static EncoderPolarity Convert(this Model.Inspection.Encoder.Polarity value)
         {
             return EncoderPolarityConverter.ConvertBack(value);
         }
 
-        public static Model.Inspection.InspectionType Convert(InspectionType value)
+        public static Model.Inspection.InspectionType Convert(this InspectionType value)
         {
             return InspectionTypeConverter.Convert(value);
         }
 
-        public static InspectionType Convert(Model.Inspection.InspectionType value)
+        public static InspectionType Convert(this Model.Inspection.InspectionType value)
         {
             return InspectionTypeConverter.ConvertBack(value);
         }
@@ -608,7 +608,7 @@ namespace Minoza.BusinessCore.Setup
         /// <summary>
         /// Uses the hand-listed encoder table: TimeDrive, Incremental, Absolute and Virtual.
         /// </summary>
-        public static Model.Inspection.Encoder.EncoderType Convert(EncoderType value)
+        public static Model.Inspection.Encoder.EncoderType Convert(this EncoderType value)
         {
             return EncoderTypeConverter.Convert(value);
         }
@@ -616,27 +616,27 @@ namespace Minoza.BusinessCore.Setup
         /// <summary>
         /// Reverse direction over the same four listed pairs.
         /// </summary>
-        public static EncoderType Convert(Model.Inspection.Encoder.EncoderType value)
+        public static EncoderType Convert(this Model.Inspection.Encoder.EncoderType value)
         {
             return EncoderTypeConverter.ConvertBack(value);
         }
 
-        public static Model.Inspection.Encoder.DirectionMode Convert(DirectionMode value)
+        public static Model.Inspection.Encoder.DirectionMode Convert(this DirectionMode value)
         {
             return DirectionModeConverter.Convert(value);
         }
 
-        public static DirectionMode Convert(Model.Inspection.Encoder.DirectionMode value)
+        public static DirectionMode Convert(this Model.Inspection.Encoder.DirectionMode value)
         {
             return DirectionModeConverter.ConvertBack(value);
         }
 
-        public static Model.Data.DataStorageType Convert(DataStorageType value)
+        public static Model.Data.DataStorageType Convert(this DataStorageType value)
         {
             return DataStorageTypeConverter.Convert(value);
         }
 
-        public static DataStorageType Convert(Model.Data.DataStorageType value)
+        public static DataStorageType Convert(this Model.Data.DataStorageType value)
         {
             return DataStorageTypeConverter.ConvertBack(value);
         }
@@ -645,7 +645,7 @@ namespace Minoza.BusinessCore.Setup
         /// From here on, each pair puts the model to file method first, which is the reverse of the
         /// order above. This one uses ConvertBack because its argument is the model type.
         /// </summary>
-        public static ProbeConfigurationType Convert(Model.Probe.ProbeConfigurationType value)
+        public static ProbeConfigurationType Convert(this Model.Probe.ProbeConfigurationType value)
         {
             return ProbeConfigurationTypeConverter.ConvertBack(value);
         }
@@ -653,17 +653,17 @@ namespace Minoza.BusinessCore.Setup
         /// <summary>
         /// File to model direction, using Convert.
         /// </summary>
-        public static Model.Probe.ProbeConfigurationType Convert(ProbeConfigurationType value)
+        public static Model.Probe.ProbeConfigurationType Convert(this ProbeConfigurationType value)
         {
             return ProbeConfigurationTypeConverter.Convert(value);
         }
 
-        public static Model.Probe.WedgePartType Convert(WedgePartType value)
+        public static Model.Probe.WedgePartType Convert(this WedgePartType value)
         {
             return WedgePartTypeConverter.Convert(value);
         }
 
-        public static WedgePartType Convert(Model.Probe.WedgePartType value)
+        public static WedgePartType Convert(this Model.Probe.WedgePartType value)
         {
             return WedgePartTypeConverter.ConvertBack(value);
         }
@@ -671,7 +671,7 @@ namespace Minoza.BusinessCore.Setup
         /// <summary>
         /// Model to file direction, so it uses ConvertBack.
         /// </summary>
-        public static TxMatrixSparsityType Convert(Model.UltrasoundTechnology.TotalFocusingMethod.TxMatrixSparsityType value)
+        public static TxMatrixSparsityType Convert(this Model.UltrasoundTechnology.TotalFocusingMethod.TxMatrixSparsityType value)
         {
             return MatrixSparsityTypeConverter.ConvertBack(value);
         }
@@ -679,7 +679,7 @@ namespace Minoza.BusinessCore.Setup
         /// <summary>
         /// File to model direction, so it uses Convert.
         /// </summary>
-        public static Model.UltrasoundTechnology.TotalFocusingMethod.TxMatrixSparsityType Convert(TxMatrixSparsityType value)
+        public static Model.UltrasoundTechnology.TotalFocusingMethod.TxMatrixSparsityType Convert(this TxMatrixSparsityType value)
         {
             return MatrixSparsityTypeConverter.Convert(value);
         }
@@ -687,12 +687,12 @@ namespace Minoza.BusinessCore.Setup
         /// <summary>
         /// Model to file direction for the FMC mode.
         /// </summary>
-        public static FmcMode Convert(Model.UltrasoundTechnology.TotalFocusingMethod.FmcMode value)
+        public static FmcMode Convert(this Model.UltrasoundTechnology.TotalFocusingMethod.FmcMode value)
         {
             return FmcModeConverter.ConvertBack(value);
         }
 
-        public static Model.UltrasoundTechnology.TotalFocusingMethod.FmcMode Convert(FmcMode value)
+        public static Model.UltrasoundTechnology.TotalFocusingMethod.FmcMode Convert(this FmcMode value)
         {
             return FmcModeConverter.Convert(value);
         }
@@ -700,12 +700,12 @@ namespace Minoza.BusinessCore.Setup
         /// <summary>
         /// Model to file direction for the sizing type.
         /// </summary>
-        public static SizingType Convert(Model.UltrasoundTechnology.Sizing.SizingType value)
+        public static SizingType Convert(this Model.UltrasoundTechnology.Sizing.SizingType value)
         {
             return SizingTypeConverter.ConvertBack(value);
         }
 
-        public static Model.UltrasoundTechnology.Sizing.SizingType Convert(SizingType value)
+        public static Model.UltrasoundTechnology.Sizing.SizingType Convert(this SizingType value)
         {
             return SizingTypeConverter.Convert(value);
         }
@@ -713,12 +713,12 @@ namespace Minoza.BusinessCore.Setup
         /// <summary>
         /// Model to file direction for the curve family.
         /// </summary>
-        public static CurveFamilyType Convert(Model.UltrasoundTechnology.Sizing.CurveFamilyType value)
+        public static CurveFamilyType Convert(this Model.UltrasoundTechnology.Sizing.CurveFamilyType value)
         {
             return CurveFamilyTypeConverter.ConvertBack(value);
         }
 
-        public static Model.UltrasoundTechnology.Sizing.CurveFamilyType Convert(CurveFamilyType value)
+        public static Model.UltrasoundTechnology.Sizing.CurveFamilyType Convert(this CurveFamilyType value)
         {
             return CurveFamilyTypeConverter.Convert(value);
         }
@@ -726,12 +726,12 @@ namespace Minoza.BusinessCore.Setup
         /// <summary>
         /// Model to file direction for the curve type.
         /// </summary>
-        public static CurveType Convert(Model.UltrasoundTechnology.Sizing.CurveType value)
+        public static CurveType Convert(this Model.UltrasoundTechnology.Sizing.CurveType value)
         {
             return CurveTypeConverter.ConvertBack(value);
         }
 
-        public static Model.UltrasoundTechnology.Sizing.CurveType Convert(CurveType value)
+        public static Model.UltrasoundTechnology.Sizing.CurveType Convert(this CurveType value)
         {
             return CurveTypeConverter.Convert(value);
         }
@@ -740,12 +740,12 @@ namespace Minoza.BusinessCore.Setup
         /// Model to file direction. It takes PulserPolarityType and returns the setup's
         /// PulserPolarity.
         /// </summary>
-        public static PulserPolarity Convert(Model.Probe.PulserPolarityType value)
+        public static PulserPolarity Convert(this Model.Probe.PulserPolarityType value)
         {
             return PulserPolarityConverter.ConvertBack(value);
         }
 
-        public static Model.Probe.PulserPolarityType Convert(PulserPolarity value)
+        public static Model.Probe.PulserPolarityType Convert(this PulserPolarity value)
         {
             return PulserPolarityConverter.Convert(value);
         }
@@ -754,12 +754,12 @@ namespace Minoza.BusinessCore.Setup
         /// Model to file direction for the TFM data source. The model enum is in Model.Data, not
         /// with the other TFM enums.
         /// </summary>
-        public static TfmDataSource Convert(Model.Data.TfmDataSource value)
+        public static TfmDataSource Convert(this Model.Data.TfmDataSource value)
         {
             return TfmDataSourceConverter.ConvertBack(value);
         }
 
-        public static Model.Data.TfmDataSource Convert(TfmDataSource value)
+        public static Model.Data.TfmDataSource Convert(this TfmDataSource value)
         {
             return TfmDataSourceConverter.Convert(value);
         }
@@ -767,12 +767,12 @@ namespace Minoza.BusinessCore.Setup
         /// <summary>
         /// Model to file direction for the TFM mode.
         /// </summary>
-        public static TfmMode Convert(Model.UltrasoundTechnology.TotalFocusingMethod.TfmMode value)
+        public static TfmMode Convert(this Model.UltrasoundTechnology.TotalFocusingMethod.TfmMode value)
         {
             return TfmModeConverter.ConvertBack(value);
         }
 
-        public static Model.UltrasoundTechnology.TotalFocusingMethod.TfmMode Convert(TfmMode value)
+        public static Model.UltrasoundTechnology.TotalFocusingMethod.TfmMode Convert(this TfmMode value)
         {
             return TfmModeConverter.Convert(value);
         }
@@ -780,7 +780,7 @@ namespace Minoza.BusinessCore.Setup
         /// <summary>
         /// File to model direction. From this pair on, the file-side method comes first again.
         /// </summary>
-        public static Model.UltrasoundTechnology.TotalFocusingMethod.MatrixCaptureType Convert(MatrixCaptureType value)
+        public static Model.UltrasoundTechnology.TotalFocusingMethod.MatrixCaptureType Convert(this MatrixCaptureType value)
         {
             return MatrixCaptureTypeConverter.Convert(value);
         }
@@ -788,7 +788,7 @@ namespace Minoza.BusinessCore.Setup
         /// <summary>
         /// Model to file direction for the matrix capture type.
         /// </summary>
-        public static MatrixCaptureType Convert(Model.UltrasoundTechnology.TotalFocusingMethod.MatrixCaptureType value)
+        public static MatrixCaptureType Convert(this Model.UltrasoundTechnology.TotalFocusingMethod.MatrixCaptureType value)
         {
             return MatrixCaptureTypeConverter.ConvertBack(value);
         }

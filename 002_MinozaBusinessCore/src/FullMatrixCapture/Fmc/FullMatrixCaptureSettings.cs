@@ -8,6 +8,7 @@ using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Builder;
 using Minoza.BusinessCore.Programming;
+using Minoza.BusinessCore.Programming.StateConstraints;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.Model.Filter;

@@ -15,7 +15,6 @@ using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.TotalFocusingMethod;
 using Minoza.BusinessCore.Specimen;
-using Minoza.BusinessCore.Specimen.Part;
 using BaseUtil.Net;
 using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Lock;

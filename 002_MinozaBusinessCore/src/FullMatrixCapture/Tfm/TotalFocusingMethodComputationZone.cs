@@ -10,6 +10,7 @@ using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.FullMatrixCapture.Fmc;
 using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator;
 using Minoza.BusinessCore.Programming;
+using Minoza.BusinessCore.Programming.StateConstraints;
 using Minoza.BusinessCore.Setup.TotalFocusingMethod;
 using Minoza.BusinessCore.Specimen;
 using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;

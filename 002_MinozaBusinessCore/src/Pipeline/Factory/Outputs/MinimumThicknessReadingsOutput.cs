@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using BaseUtil.Net.Data;
-using BaseUtil.Net.Extensions.Extensions;
 using BaseUtil.Net.Unit;
 using Minoza.BusinessCore.Data;
 using IUltrasoundData = Minoza.BusinessCore.Data.IUltrasoundData;
