@@ -6,9 +6,9 @@ namespace Minoza.Diagnostics
 {
     public static class DiagnosticsLibrary
     {
-        public static void SendMessage(Model.LevelEnum level, string message)
+        public static void SendMessage(Model.LevelEnum level, string message, string threadName = "")
         {
-            Trace.WriteLine($"[{level}] {message}");
+            Trace.WriteLine(string.IsNullOrEmpty(threadName) ? $"[{level}] {message}" : $"[{level}] [{threadName}] {message}");
         }
     }
 }
@@ -20,6 +20,7 @@ namespace Minoza.Diagnostics.Model
         Info,
         Warning,
         Error,
-        Debug
+        Debug,
+        Critical
     }
 }

@@ -1,12 +1,26 @@
-// Stand-in for the maker's storage library (Minoza.Foundation.Storage): the storage contracts the
-// model names. The model only passes them on, so they carry no members yet.
+// Stand-in for the maker's storage library (Minoza.Foundation.Storage): the drives and folders
+// where files are stored, as the model and the file access use them.
+using System;
+using System.IO;
+
 namespace Minoza.Foundation.Storage
 {
     /// <summary>
-    /// A place where files are stored (a drive or a folder).
+    /// A place where files are stored (a folder on a device).
     /// </summary>
     public interface IStorageLocation
     {
+        StorageDevice Device { get; }
+
+        /// <summary>
+        /// The folder on the device, rooted.
+        /// </summary>
+        string FullPath { get; }
+
+        /// <summary>
+        /// The name of a LocationTypes member.
+        /// </summary>
+        string LocationType { get; }
     }
 
     /// <summary>
@@ -14,5 +28,66 @@ namespace Minoza.Foundation.Storage
     /// </summary>
     public interface INameGenerator
     {
+    }
+
+    public enum AccessRights
+    {
+        ReadOnly
+    }
+
+    public enum LocationTypes
+    {
+        File,
+        InMemory,
+        Temporary
+    }
+
+    /// <summary>
+    /// A drive, known by its root path.
+    /// </summary>
+    public class StorageDevice
+    {
+        public StorageDevice(string path)
+        {
+            Path = path;
+        }
+
+        /// <summary>
+        /// The device the application runs from.
+        /// </summary>
+        public static StorageDevice RunningDevice => new StorageDevice(System.IO.Path.GetPathRoot(AppDomain.CurrentDomain.BaseDirectory));
+
+        public string Path { get; }
+
+        /// <summary>
+        /// The free space left on the device, in bytes (0 when the drive is not ready).
+        /// </summary>
+        public long Capacity
+        {
+            get
+            {
+                var drive = new DriveInfo(Path);
+                return drive.IsReady ? drive.AvailableFreeSpace : 0;
+            }
+        }
+    }
+
+    /// <summary>
+    /// A folder on a device, given relative to the device's root.
+    /// </summary>
+    public class StorageLocation : IStorageLocation
+    {
+        public StorageLocation(StorageDevice device, string path, AccessRights accessRights, string locationType)
+        {
+            Device = device;
+            FullPath = System.IO.Path.Combine(device.Path, path);
+            AccessRights = accessRights;
+            LocationType = locationType;
+        }
+
+        public StorageDevice Device { get; }
+        public string FullPath { get; }
+        public AccessRights AccessRights { get; }
+        public string LocationType { get; }
     }
 }
