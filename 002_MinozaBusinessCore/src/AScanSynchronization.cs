@@ -54,7 +54,7 @@ namespace Minoza.BusinessCore
         {
             // For phased array, only linear TFM formation at a zero refracted angle allows I-gate
             // synchronization.
-            if(contextGroup.BeamFormationType.Value != FormationType.LinearTfm)
+            if(contextGroup.BeamFormationType.Value != FormationType.LinearAtZero)
             {
                 return false;
             }
@@ -115,7 +115,7 @@ namespace Minoza.BusinessCore
                 SetSynchronizationSource(_availableSources.First());
             }
 
-            var scopedSetter = dataPipelineScopableFactory.CreateScopeGenerator<SynchronizationSource>(SetSynchronizationSource);
+            var scopedSetter = dataPipelineScopableFactory.CreateScopeGenerator<SynchronizationSource>(SetSynchronizationSource, false);
             Source = new ChoiceValueBuilder<SynchronizationSource>
             {
             }

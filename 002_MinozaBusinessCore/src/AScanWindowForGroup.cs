@@ -29,6 +29,7 @@ using AngleCorrectionType = UltrasoundFoundation.AngleCorrectionType;
 using ConversionUtils = UltrasoundFoundation.ConversionUtils;
 using PathCorrectionType = UltrasoundFoundation.PathCorrectionType;
 using Math = System.Math;
+using Minoza.BusinessCore.Programming.StateConstraints;
 
 namespace Minoza.BusinessCore
 {

@@ -29,7 +29,7 @@ namespace Minoza.BusinessCore
             _config.RateChanged += OnRateChanged;
         }
 
-        private void OnRateChanged()
+        private void OnRateChanged(double rate)
         {
             RateChanged?.Invoke(this, EventArgs.Empty);
         }

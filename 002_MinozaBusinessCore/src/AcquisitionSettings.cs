@@ -13,6 +13,7 @@ using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Setup;
 using Minoza.Model;
 using Minoza.Model.UltrasoundTechnology;
+using Minoza.BusinessCore.Programming.StateConstraints;
 
 namespace Minoza.BusinessCore
 {
@@ -190,9 +191,9 @@ namespace Minoza.BusinessCore
                     return;
                 }
 
-                if(value == AcquisitionRateType.Max)
+                if(value == AcquisitionRateType.Maximum)
                 {
-                    SetRequestedAcquisitionRate(MaximumRequestedRate, AcquisitionRateType.Max);
+                    SetRequestedAcquisitionRate(MaximumRequestedRate, AcquisitionRateType.Maximum);
                 }
                 else if (value == AcquisitionRateType.Default)
                 {
@@ -469,13 +470,13 @@ namespace Minoza.BusinessCore
 
         private bool IsOnline()
         {
-            return _currentState == State.RunFree || _currentState == State.RunScanning;
+            return _currentState == State.Acquisition || _currentState == State.Acquisition;
         }
 
         private int TotalPulserFmc()
         {
             var fmcGroupPulsers = _contextGroupList.FilterByType<ITotalFocusingMethodContextGroup>();
-            var fmcPulserSettings = fmcGroupPulsers.Where(group => group.MatrixCaptureType == TotalFocusingMethod.MatrixCaptureType.Standard).Select(group => group.FullMatrixCaptureSettings);
+            var fmcPulserSettings = fmcGroupPulsers.Where(group => group.MatrixCaptureType == Model.UltrasoundTechnology.TotalFocusingMethod.MatrixCaptureType.FullMatrixCapture).Select(group => group.FullMatrixCaptureSettings);
             var pulserByProbeAssembly = fmcPulserSettings.GroupBy(settings => settings.ProbeAssemblyIdentifier);
 
             int total = 0;
@@ -493,7 +494,7 @@ namespace Minoza.BusinessCore
         private int TotalVsaLaws()
         {
             var fmcGroupPulsers = _contextGroupList.FilterByType<ITotalFocusingMethodContextGroup>();
-            var fmcVsaLaws = fmcGroupPulsers.Where(group => group.MatrixCaptureType == TotalFocusingMethod.MatrixCaptureType.Vsa).Select(group => group.VsaFiringLaw);
+            var fmcVsaLaws = fmcGroupPulsers.Where(group => group.MatrixCaptureType == Model.UltrasoundTechnology.TotalFocusingMethod.MatrixCaptureType.CircularWaveImaging).Select(group => group.VsaFiringLaw);
 
             int total = 0;
 

@@ -66,7 +66,7 @@ namespace Minoza.BusinessCore
 
         private SimpleChoiceProperty<AcquisitionRateType> InitializeAcquisitionRateType(State state)
         {
-            var availableAcquisitionRateTypes = new[] { Minoza.Model.UltrasoundTechnology.AcquisitionRateType.Low, Minoza.Model.UltrasoundTechnology.AcquisitionRateType.Medium, Minoza.Model.UltrasoundTechnology.AcquisitionRateType.High };
+            var availableAcquisitionRateTypes = new[] { Minoza.Model.UltrasoundTechnology.AcquisitionRateType.Custom, Minoza.Model.UltrasoundTechnology.AcquisitionRateType.Default, Minoza.Model.UltrasoundTechnology.AcquisitionRateType.Maximum };
             return new SimpleChoiceProperty<AcquisitionRateType>(
                 () =>
                 {

@@ -23,7 +23,7 @@ namespace Minoza.BusinessCore
     /// <summary>
     /// Is responsible of a beam formation, and compare positions to identify the closest context from an angle corrected position point.
     /// </summary>
-    internal class AngleCorrectedBeamFormationPositioningProvider : IAngleCorrectedBeamFormationPositioningProvider
+    internal class AngleCorrectedBeamFormationPositioningProvider : Model.UltrasoundTechnology.IAngleCorrectedBeamFormationPositioningProvider
     {
         public event EventHandler FormationChanged;
         /// <summary>

@@ -6,6 +6,7 @@ using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Builder;
+using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Setup;
 using Minoza.Model;
 

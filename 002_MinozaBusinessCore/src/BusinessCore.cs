@@ -109,7 +109,7 @@ public sealed class BusinessCore : IBusinessCore, IDisposable, IInspectionTypeCh
                 // The storage type lives on the pipeline factory, so a replacement factory
                 // inherits the previous factory's type; with no previous factory it falls back to
                 // None.
-                var previousStorageType = DataPipeline.PipelineFactory?.DataStorageType ?? Minoza.Model.Data.DataStorageType.None;
+                var previousStorageType = DataPipeline.PipelineFactory?.DataStorageType ?? Minoza.Model.Data.DataStorageType.All;
                 DataPipeline.PipelineFactory = value;
                 if ((value != null) && (value.DataStorageType != previousStorageType))
                     value.DataStorageType = previousStorageType;
@@ -350,7 +350,7 @@ public sealed class BusinessCore : IBusinessCore, IDisposable, IInspectionTypeCh
         {
             // While recording, the patch layout is left untouched so data already being written
             // keeps its geometry.
-            if (_currentState != State.DataRecording)
+            if (_currentState != State.Acquisition)
                 _dataFileArea.SetPatchDefaultValues(_specimenValue, _encoding.InspectionType.Value);
         }
     }
@@ -396,7 +396,7 @@ public sealed class BusinessCore : IBusinessCore, IDisposable, IInspectionTypeCh
     {
         // Initial choices match the case with no TFM group; AdjustScanStorageAvailableValues
         // narrows them when a TFM group appears.
-        _dataStorageTypeAvailableValues.Swap(new[] { Minoza.Model.Data.DataStorageType.None, Minoza.Model.Data.DataStorageType.Normal });
+        _dataStorageTypeAvailableValues.Swap(new[] { Minoza.Model.Data.DataStorageType.All, Minoza.Model.Data.DataStorageType.CScan });
         return new ChoiceValueBuilder<DataStorageType>("CreateStorageType")
             .SetValue(GetDataStorageType, SetDataStorageType)
             .SetAvailableItemsExternal(_dataStorageTypeAvailableValues)
@@ -429,9 +429,9 @@ public sealed class BusinessCore : IBusinessCore, IDisposable, IInspectionTypeCh
     {
         // With a TFM group only None is offered; otherwise None and Normal are both offered.
         if (hasTfmGroup)
-            _dataStorageTypeAvailableValues.Swap(new[] { Minoza.Model.Data.DataStorageType.None });
+            _dataStorageTypeAvailableValues.Swap(new[] { Minoza.Model.Data.DataStorageType.All });
         else
-            _dataStorageTypeAvailableValues.Swap(new[] { Minoza.Model.Data.DataStorageType.None, Minoza.Model.Data.DataStorageType.Normal });
+            _dataStorageTypeAvailableValues.Swap(new[] { Minoza.Model.Data.DataStorageType.All, Minoza.Model.Data.DataStorageType.CScan });
     }
 
     private int GetIndexForEncoderAxisType(EncoderAxis encoderAxis)

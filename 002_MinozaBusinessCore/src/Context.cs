@@ -9,6 +9,7 @@ namespace Minoza.BusinessCore
     using global::Minoza.BusinessCore.Calibration.Dgs;
     using global::Minoza.BusinessCore.FocalLaws;
     using global::Minoza.BusinessCore.Programming;
+    using global::Minoza.BusinessCore.Programming.StateConstraints;
     using global::Minoza.BusinessCore.Setup;
     using global::Minoza.BusinessCore.Setup.Enums;
     using global::Minoza.BusinessCore.Setup.Outputs;
@@ -275,13 +276,13 @@ namespace Minoza.BusinessCore
             _beamDelayCalibrationStateWrapper = CalibrationStateWrapper.CreateWrapper(
                 calibrationState,
                 GetBeamDelay,
-                dataPipelineScopeableFactory.CreateScopeGenerator(
-                    backupAndCompareGenerator.CreateScopeGenerator(
-                        pipelineConfigScopeGenerator.CreateScopeGenerator(
+                dataPipelineScopeableFactory.CreateScopeGenerator<double>(
+                    backupAndCompareGenerator.CreateScopeGenerator<double>(
+                        pipelineConfigScopeGenerator.CreateScopeGenerator<double>(
                             beamsUpdateScopeFactory.CreateScopeGenerator<double>(
                                 SetBeamDelay_CalledByCalibrationWrapper, true), true),
                         true,
-                        groupId: groupId.Identifier),
+                        groupToUpdateOnly: groupId.Identifier),
                     false),
                 notificationLock,
                 CalibrationType.WedgeDelay,

@@ -14,7 +14,6 @@ using Minoza.Model.Inspection;
 using Minoza.Model.Probe;
 using Minoza.Model.UltrasoundTechnology;
 using System;
-using ErrorSeverity = DevToolbox.ErrorManager.ErrorSeverity;
 
 namespace Minoza.BusinessCore
 {
@@ -34,7 +33,7 @@ namespace Minoza.BusinessCore
         private readonly ContextGroupBeamGenerationParametersFactory _groupBeamGenerationParametersFactory;
         private readonly IDeviceRessourcePool _ressourcePool;
         private readonly IBeamGenerator _beamGenerator;
-        private Specimen _specimenValue;
+        private Specimen.Specimen _specimenValue;
         private State _currentState;
         private readonly Func<InspectionType> _inspectionTypeAccessor;
         private readonly Action<PhasedArrayConventionalContextGroup> _onVelocityChanged;
@@ -43,7 +42,7 @@ namespace Minoza.BusinessCore
                                    Technology connectorTechnology,
                                    ConfigurationParameter configParams,
                                    IDataAreaIndexResolutionSetter dataArea,
-                                   Specimen specimenValue,
+                                   Specimen.Specimen specimenValue,
                                    DeviceCapabilities deviceCapabilities,
                                    ISetupChangedEventRaiser setupChangedEventRaiser,
                                    IDataPipelineScopeFactory dataPipelineScopeableFactory,
@@ -144,7 +143,7 @@ namespace Minoza.BusinessCore
         /// Affects only groups created after this call; existing groups keep the specimen they were
         /// built with.
         /// </summary>
-        public void SetSpecimen(Specimen specimen)
+        public void SetSpecimen(Specimen.Specimen specimen)
         {
             _specimenValue = specimen;
         }

@@ -20,6 +20,7 @@ using Minoza.Model;
 using Minoza.Model.Inspection;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.Validation;
+using Minoza.BusinessCore.Programming.StateConstraints;
 
 namespace Minoza.BusinessCore
 {
@@ -160,15 +161,15 @@ namespace Minoza.BusinessCore
             // This differs from ValidateAddGroup, which collects them all.
             if(StateConstraints.GetConstraint(ConstraintField.Groups) == Constraint.ReadOnly)
             {
-                validationTypesList.Add(ValidationType.L_GrpCreateFailed_StateIsReadOnly);
+                validationTypesList.Add(ValidationType.ReadOnlyInCurrentState);
             }
             else if(IsNumberOfContextsToCloneWouldExceedMaximumNumberOfContexts(sourceContextGroups))
             {
-                validationTypesList.Add(ValidationType.L_GrpCreateFailed_MaxContextReached);
+                validationTypesList.Add(ValidationType.ContextQuantity);
             }
             else if(!CanAddGroups(sourceContextGroups))
             {
-                validationTypesList.Add(ValidationType.L_GrpCreateFailed_MaxGroupReached);
+                validationTypesList.Add(ValidationType.GroupQuantity);
             }
 
             failedValidationTypes = validationTypesList;
@@ -547,21 +548,21 @@ namespace Minoza.BusinessCore
 
             if (!IsGroupQuantityValid(groupTechnology))
             {
-                failedValidationTypes.Add(ValidationType.L_GrpCreateFailed_MaxGroupReached);
+                failedValidationTypes.Add(ValidationType.GroupQuantity);
             }
 
             // The method name reads inverted. A true result means a linear phased-array group
             // already exists and multiple such groups are not allowed, so creation is refused.
             if(IsLinearAtZerogroupQuantityValid(_list))
             {
-                failedValidationTypes.Add(ValidationType.L_GrpCreateFailed_MaxGroupReached);
+                failedValidationTypes.Add(ValidationType.InvalidLinearAtZeroGroupQuantity);
             }
 
             if (!ignoreState)
             {
                 if(StateConstraints.GetConstraint(ConstraintField.Groups) == Constraint.ReadOnly)
                 {
-                    failedValidationTypes.Add(ValidationType.L_GrpCreateFailed_StateIsReadOnly);
+                    failedValidationTypes.Add(ValidationType.ReadOnlyInCurrentState);
                 }
             }
 
@@ -573,19 +574,19 @@ namespace Minoza.BusinessCore
                 if (newGroupContextCount > _deviceCapabilities.MaximumContextQuantityPerGroup ||
                     currentContextCount + newGroupContextCount > _deviceCapabilities.PhasedArrayMaximumContextQuantity)
                 {
-                    failedValidationTypes.Add(ValidationType.L_GrpCreateFailed_MaxContextReached);
+                    failedValidationTypes.Add(ValidationType.ContextQuantity);
                 }
             }
 
             if (!_deviceCapabilities.SupportedTechnologies.Contains(groupTechnology))
             {
-                failedValidationTypes.Add(ValidationType.L_TechWarn_GroupTechnnologyIsNotSupported);
+                failedValidationTypes.Add(ValidationType.UnsupportedTechnology);
             }
 
             // The coexistence check runs on the distinct technologies after adding the new one.
             if (!DeviceCapabilities.CanCoexist(_list.Select(g => g.GroupTechnology).Union(new[] { groupTechnology})))
             {
-                failedValidationTypes.Add(ValidationType.L_CannotCoexist);
+                failedValidationTypes.Add(ValidationType.TechnologiesCantCoexist);
             }
 
             return (failedValidationTypes.Count == 0);
@@ -596,11 +597,11 @@ namespace Minoza.BusinessCore
             switch (groupTechnology)
             {
                 case Technology.ConventionalUltrasound:
-                    return CanAddNGroupsOfType(1, FormationType.Delay);
+                    return CanAddNGroupsOfType(1, FormationType.Conventional);
                 case Technology.PhasedArrayUltrasound:
                     // A phased-array group passes if either a focal-plane or a coupling-check
                     // group could be added.
-                    return CanAddNGroupsOfType(1, FormationType.FocalPlane) || CanAddNGroupsOfType(1, FormationType.CouplingCheck);
+                    return CanAddNGroupsOfType(1, FormationType.Sectorial) || CanAddNGroupsOfType(1, FormationType.CouplingCheck);
                 case Technology.FullMatrixCaptureUltrasound:
                     return CanAddNGroupsOfType(1, FormationType.TotalFocusingMethod);
                 default:
@@ -1053,16 +1054,16 @@ namespace Minoza.BusinessCore
         {
             switch (formationType)
             {
-                case FormationType.Delay:
+                case FormationType.Conventional:
                 {
                     return (GetConventionalGroupQuantity(_list) + groupsToAdd <= _deviceCapabilities.MaximumUtGroupQuantity);
                 }
-                case FormationType.FocalPlane:
-                case FormationType.Azimuthal:
+                case FormationType.Sectorial:
+                case FormationType.LateralSectorial:
                 case FormationType.Linear:
-                case FormationType.LinearAndScan:
-                case FormationType.SectorialAndScan:
-                case FormationType.Helical:
+                case FormationType.LinearAtZero:
+                case FormationType.Compound:
+                case FormationType.CouplingCheck:
                 {
                     return (GetPhasedArrayGroupQuantity(_list) + groupsToAdd <= _deviceCapabilities.MaximumPaGroupQuantity);
                 }
@@ -1179,7 +1180,7 @@ namespace Minoza.BusinessCore
         {
             switch (formationType)
             {
-                case FormationType.Delay:
+                case FormationType.Conventional:
                     return FormationTypeCategory.Conventional;
                 case FormationType.CouplingCheck:
                     return FormationTypeCategory.CouplingCheck;
@@ -1200,7 +1201,7 @@ namespace Minoza.BusinessCore
                 case Technology.PhasedArrayUltrasound:
                     return ((IPhasedArrayConventionalContextGroup) contextGroup).BeamFormationType.Value;
                 case Technology.ConventionalUltrasound:
-                    return FormationType.Delay;
+                    return FormationType.Conventional;
                 case Technology.FullMatrixCaptureUltrasound:
                     return FormationType.TotalFocusingMethod;
                 default:
@@ -1210,7 +1211,7 @@ namespace Minoza.BusinessCore
     
         private static int GetConventionalGroupQuantity(IReadOnlyList<IContextGroup> groups)
         {
-            return GetGroupQuantity(groups, Technology.ConventionalUltrasound, FormationType.Delay);
+            return GetGroupQuantity(groups, Technology.ConventionalUltrasound, FormationType.Conventional);
         }
 
         private static int GetPhasedArrayGroupQuantity(IReadOnlyList<IContextGroup> groups)

@@ -230,7 +230,7 @@ namespace Minoza.BusinessCore
 			State currentState = _beamsCollections.CurrentState;
 			// Inversion is applied only in the Configuration or Hardware state. In any other state
 			// the backup is simply discarded.
-			return _shouldApplyInversion && (currentState == State.Configuration || currentState == State.Hardware);
+			return _shouldApplyInversion && (currentState == State.Setup || currentState == State.Calibration);
 		}
 
 		private static CalibrationType? GetCalibrationType(ICalibrationState calibrationState)

@@ -218,8 +218,8 @@ namespace Minoza.BusinessCore
                         result.PulserTransducerBuilder.ElementLength.Value = probe.ElementSide1Length;
                         result.PulserTransducerBuilder.ElementWidth.Value = probe.ElementSide2Length;
                         break;
-                    case GeometryType.Cylindrical:
-                    case GeometryType.Bubble:
+                    case GeometryType.Round:
+                    case GeometryType.DShape:
                         result.PulserTransducerBuilder.ElementDiameter.Value = probe.ElementDiameter;
                         break;
                 }
@@ -331,7 +331,7 @@ namespace Minoza.BusinessCore
                 IncidentAngle = 0,
                 Model = new List<string>() { "Contact" },
                 ProbeHeightOffset = 0,
-                ProbeOrientation = TransducerOrientation.Rotated0,
+                ProbeOrientation = TransducerOrientation.Normal,
                 ProbePrimaryOffset = -0.0005,
                 ProbeSecondaryOffset = 0,
                 Velocity = 25,

@@ -38,6 +38,7 @@ using BaseUtil.Net.Lock;
 using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
+using Minoza.BusinessCore.Programming.StateConstraints;
 
 namespace Minoza.BusinessCore
 {
@@ -495,7 +496,7 @@ namespace Minoza.BusinessCore
             IPhasedArrayProbeAssembly paPr =
                 _phasedArrayTechnology.ConfigurableConnectors.First().PhasedArrayProbeAssemblies.First();
 
-            _contextGroups.InternalCreateContextGroup(0, paPr.Identifier, Technology.PhasedArrayUltrasound);
+            _contextGroups.InternalCreateContextGroup(0, paPr.Identifier, Technology.PhasedArrayUltrasound, true);
 
             PhasedArrayConventionalContextGroup paGroup =
                 (PhasedArrayConventionalContextGroup)_contextGroups[0];
@@ -665,7 +666,7 @@ namespace Minoza.BusinessCore
 
                 // Offline, beam angles and gate synchronization are written directly into data
                 // programming from the groups because no acquisition supplies them.
-                if (_currentState == State.Offline)
+                if (_currentState == State.Analysis)
                 {
                     SetOfflineContextsBeamAngles(GroupConfigurationParameter);
                     SetOfflineGateSynchronizationSources(GroupConfigurationParameter);
@@ -1125,8 +1126,8 @@ namespace Minoza.BusinessCore
             // only recomputed offline, and the computation zone only updated in edit.
             if (_contextGroups.Any(g => g.GroupTechnology == Technology.FullMatrixCaptureUltrasound) && !IsCalibrating)
             {
-                bool ignoreDelaysAndAperture = targetState != State.Offline;
-                bool shouldUpdateComputationZone = targetState == State.Edit;
+                bool ignoreDelaysAndAperture = targetState != State.Analysis;
+                bool shouldUpdateComputationZone = targetState == State.Setup;
                 _fullMatrixCaptureTechnology.FinalizeContextGroupsUpdate(ignoreDelaysAndAperture, shouldUpdateComputationZone);
             }
 
@@ -1149,9 +1150,9 @@ namespace Minoza.BusinessCore
 
             // Offline, beam formation positioning providers are refreshed after apply; online, a
             // specimen change may clear all groups.
-            _updateBeamPositioningProvider = newState == State.Offline;
+            _updateBeamPositioningProvider = newState == State.Analysis;
 
-            bool clearGroupsOnSpecimenChange = newState == State.Online;
+            bool clearGroupsOnSpecimenChange = newState == State.Acquisition;
             _clearGroupsOnSpecimenChange = clearGroupsOnSpecimenChange;
             _mechanical.SetMustUpdateGroupOnPcsChanges(clearGroupsOnSpecimenChange);
             _defaultBeamGenerationParametersFactory.OnStateChanged(newState);
@@ -1234,8 +1235,8 @@ namespace Minoza.BusinessCore
                 _ignoreProbePositioningEvents = false;
             }
 
-            _phasedArrayTechnology.BeamGenerator.Calculate(beamParameters, forceUpdate: true);
-            _phasedArrayTechnology.BeamGenerator.Configure(beamParameters, group, forceUpdate: true);
+            _phasedArrayTechnology.BeamGenerator.Calculate(beamParameters);
+            _phasedArrayTechnology.BeamGenerator.Configure(beamParameters, group);
         }
 
         private void OnPhasedArrayConfiguredProbeChanged(ProbeAssemblyIdentifier probeAssemblyIdentifier)
@@ -1407,7 +1408,7 @@ namespace Minoza.BusinessCore
             // before and 32 after.
             if (contextGroup.GetLastElementUsed() < elementAllowedByGroup)
             {
-                var adjustement = new HashSet<AdjustmentType> {AdjustmentType.PcsNotCompatibleWithGroups};
+                var adjustement = new HashSet<AdjustmentType> {AdjustmentType.ContextLastElementUsed};
 
                 NotifyParameterAdjusted(adjustement);
             }
@@ -1603,7 +1604,7 @@ namespace Minoza.BusinessCore
 
             if (contextGroups.Any(g => g.GroupTechnology == Technology.FullMatrixCaptureUltrasound) && _fullMatrixCaptureTechnology.ConfigureOnSpecimenChange)
             {
-                _fullMatrixCaptureTechnology.FinalizeContextGroupsUpdate(ignoreDelaysAndAperture: true, shouldUpdateComputationZone: true);
+                _fullMatrixCaptureTechnology.FinalizeContextGroupsUpdate(clearData: true, updateDataArea: true);
             }
         }
 
@@ -1640,7 +1641,7 @@ namespace Minoza.BusinessCore
         private List<DelayCalculatorError> CalculateAndConfigureLaws(ICommonBeamGenerationParameters beamGenerationParameters,
             IPhasedArrayConventionalContextGroup group)
         {
-            var errors = _phasedArrayTechnology.BeamGenerator.Calculate(beamGenerationParameters, forceUpdate: true);
+            var errors = _phasedArrayTechnology.BeamGenerator.Calculate(beamGenerationParameters);
             if (errors != null && errors.Any())
             {
                 group.SetBeamCalculationErrors(errors);
@@ -1648,7 +1649,7 @@ namespace Minoza.BusinessCore
             }
 
             group.ClearBeamCalculationErrors();
-            _phasedArrayTechnology.BeamGenerator.Configure(beamGenerationParameters, group, forceUpdate: true);
+            _phasedArrayTechnology.BeamGenerator.Configure(beamGenerationParameters, group);
 
             return errors;
         }

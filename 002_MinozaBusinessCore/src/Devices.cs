@@ -17,7 +17,7 @@ namespace Minoza.BusinessCore
     /// order. Most members read the first device, so the list is expected to hold at least one
     /// entry.
     /// </summary>
-    internal sealed class Devices : IDevices
+    internal sealed class Devices : IDevices, IGroupQuantityAccessor
     {
         private readonly IDeviceFactory _deviceFactory;
         private readonly ISoftwareCapabilities _softwareCapabilities;

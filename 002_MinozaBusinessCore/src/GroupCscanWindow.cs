@@ -5,6 +5,7 @@ using System;
 using BaseUtil.Net.Unit;
 using System.Linq;
 using System.Collections.Generic;
+using Minoza.BusinessCore.Programming;
 
 namespace Minoza.BusinessCore
 {
@@ -238,7 +239,7 @@ namespace Minoza.BusinessCore
         {
             // We will only ask for a emergency stop on the HAL if it is a setup or a simulator
             // Otherwise, like this, it serve no purpose and only slow things down
-            if (DataProgramming.ProgrammingMode == ProgrammingMode.Setup)
+            if (DataProgramming.ProgrammingMode == ProgrammingMode.Online)
             {
                 return _acquisitionStopStartDelegateFactory.GetScopeFromAccessor();
             }

@@ -146,7 +146,7 @@ namespace Minoza.BusinessCore
         protected override bool HasReferenceGainReadonly()
         {
             // The reference gain flag can only be changed outside acquisition.
-            return State == Model.State.Acquire;
+            return State == Model.State.Acquisition;
         }
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace Minoza.BusinessCore
             var group = _groups.GetContextGroupWithType<IPhasedArrayConventionalContextGroup>(groupId.Identifier);
             if (refAScanPositionOnScanAxisInmm < group.DataArea.ScanStart.Value || refAScanPositionOnScanAxisInmm > group.DataArea.ScanEnd.Value)
             {
-                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.ReferenceAscanPositionOutsideScanData);
+                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.ReferenceOutOfPatch);
                 return false;
             }
 
@@ -125,7 +125,7 @@ namespace Minoza.BusinessCore
             }
             catch (Exception err)
             {
-                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.AlgoRuntimeError, err);
+                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.Exception, err);
                 return false;
             }
 
@@ -138,7 +138,7 @@ namespace Minoza.BusinessCore
             var group = _groups.GetContextGroupWithType<IPhasedArrayConventionalContextGroup>(groupId.Identifier);
             if (refAScanPositionOnScanAxisInmm < group.DataArea.ScanStart.Value || refAScanPositionOnScanAxisInmm > group.DataArea.ScanEnd.Value)
             {
-                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.ReferenceAscanPositionOutsideScanData);
+                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.ReferenceOutOfPatch);
                 return false;
             }
 
@@ -180,7 +180,7 @@ namespace Minoza.BusinessCore
 
             if (!LateralWaveSharedResources.HasProcessedContext(contextId))
             {
-                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.BuffersNotInitialized);
+                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.NotSynchronized);
                 return false;
             }
 
@@ -194,7 +194,7 @@ namespace Minoza.BusinessCore
             var sectionWasUnSynchronized = scanAxisSortedSectionPositions.Any(position => offsetBuffer[(int)position.Index[0]] == short.MinValue);
             if (sectionWasUnSynchronized)
             {
-                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.BuffersNotInitialized);
+                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.NotSynchronized);
                 return false;
             }
 
@@ -219,7 +219,7 @@ namespace Minoza.BusinessCore
             }
             catch (Exception err)
             {
-                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.AlgoRuntimeError, err);
+                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.Exception, err);
                 return false;
             }
 
@@ -237,37 +237,37 @@ namespace Minoza.BusinessCore
         {
             if (0 > lowerSampleBoundary || lowerSampleBoundary > sampleCount - 1)
             {
-                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.WrongBoundaryValues);
+                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.GateOutsideAscan);
                 return false;
             }
 
             if (0 > upperSampleBoundary || upperSampleBoundary > sampleCount - 1)
             {
-                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.WrongBoundaryValues);
+                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.GateOutsideAscan);
                 return false;
             }
 
             if (lowerSampleBoundary > upperSampleBoundary)
             {
-                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.WrongBoundaryValues);
+                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.InvalidScanBoundaries);
                 return false;
             }
 
             if (referenceAscan.Index[0] < 0 || referenceAscan.Index[0] > size[0] - 1)
             {
-                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.ReferenceAscanPositionOutsideScanData);
+                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.ReferenceOutOfPatch);
                 return false;
             }
 
             if (referenceAscan.Index[0] < lowerScanBoundaryIndex || referenceAscan.Index[0] > upperScanBoundaryIndex)
             {
-                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.ReferenceAscanPositionOutsideScanBoundaries);
+                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.ReferenceOutsideOfSection);
                 return false;
             }
 
             if (_fileWithOriginalData.ReadAt(referenceAscan, out IRawCycleData _) != PositionStatus.PositionInUse)
             {
-                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.PhysicalFileAccessFailure);
+                reporter.ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType.NoDataAtReference);
                 return false;
             }
 

@@ -29,7 +29,7 @@ namespace Minoza.BusinessCore
 
         public event Action<bool> IsAvailableChanged;
         public event Action<bool> IsEnabledChanged;
-        public event Action<(int First, int Last)> ContextRangeChanged;
+        public event Action<(int firstId, int lastId)> ContextRangeChanged;
 
         #endregion Public Events
 
@@ -209,10 +209,10 @@ namespace Minoza.BusinessCore
         private bool IsFormationTypeSupported()
         {
             FormationType formationType = _formationTypeAccessor();
-            return formationType == FormationType.PhasedArray_Linear ||
-                   formationType == FormationType.PhasedArray_Sectorial ||
-                   formationType == FormationType.PhasedArray_Compound ||
-                   formationType == FormationType.PhasedArray_Tfm;
+            return formationType == FormationType.Linear ||
+                   formationType == FormationType.Sectorial ||
+                   formationType == FormationType.Compound ||
+                   formationType == FormationType.TotalFocusingMethod;
         }
 
         private void UpdateAvailability(bool isInspectionTypeSupported)

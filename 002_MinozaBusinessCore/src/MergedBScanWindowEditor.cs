@@ -180,7 +180,7 @@ namespace Minoza.BusinessCore
             return new SimpleValueProperty<bool>(
                 () => _mergedBScanWindowForCurrentGroup?.IsEnabled ?? false,
                 isEnabled => _mergedBScanWindowForCurrentGroup.IsEnabled = isEnabled,
-                isReadOnlyAccessor: () => _mergedBScanWindowForCurrentGroup == null);
+                isReadonly: () => _mergedBScanWindowForCurrentGroup == null);
         }
 
         private SimpleNumericProperty<double> InitializeFirstContextProperty()
@@ -217,7 +217,7 @@ namespace Minoza.BusinessCore
             // Availability is derived from the inspection and formation types and is never
             // editable.
             Func<bool> isReadonlyAccessor = () => true;
-            return new SimpleValueProperty<bool>(valueAccessor, isReadOnlyAccessor: isReadonlyAccessor);
+            return new SimpleValueProperty<bool>(valueAccessor, null, isReadonlyAccessor);
         }
 
         #endregion Private Methods (InitializeProperties)
@@ -229,16 +229,16 @@ namespace Minoza.BusinessCore
             {
                 switch(formationType)
                 {
-                    case FormationType.PhasedArray_Compound:
-                    case FormationType.PhasedArray_Tfm:
+                    case FormationType.Compound:
+                    case FormationType.TotalFocusingMethod:
                         // Compound and TFM formations are edited in VPA units. Linear and
                         // sectorial formations are edited in degrees, converted to context indices
                         // through the group's contexts.
                         return DefaultUnitParameters.GetStandardVpaParameters(new VpaToContextIndexConverter());
-                    case FormationType.PhasedArray_Linear:
-                    case FormationType.PhasedArray_Sectorial:
+                    case FormationType.Linear:
+                    case FormationType.Sectorial:
                         var converter = new ContextAngleToIndexConverter(_currentGroup.ContextCollection);
-                        return DefaultUnitParameters.GetStandardDegreeParameters(contextCapacity: 1, converter);
+                        return DefaultUnitParameters.GetStandardDegreeParameters(converter: converter);
                 }
             }
 
@@ -247,7 +247,7 @@ namespace Minoza.BusinessCore
 
         private static UnitParameters<double> CreateEmptytUnitParameters()
         {
-            return new UnitParameters<double>(UnitType.None, valueDescriptions: null);
+            return new UnitParameters<double>(UnitType.None);
         }
 
         #region Private Methods (Accessors)

@@ -32,6 +32,7 @@ using Minoza.Model.UltrasoundTechnology.SingleElement;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 using Minoza.Model.UltrasoundTechnology.Sizing.Dgs;
 using HFocalLawCalculatorCLI;
+using Minoza.BusinessCore.Programming.StateConstraints;
 #endregion
 
 namespace Minoza.BusinessCore
@@ -123,7 +124,7 @@ namespace Minoza.BusinessCore
             _specimen = specimen;
             // The velocity starts with flat longitudinal waves, to match the default wave type set
             // just below.
-            _velocity = new Velocity(_specimen.GetPart().MaterialClass, GetMinimumVelocity, OnVelocityChanged, Minoza.BusinessCore.WaveType.Longitudinal, CalibrationStateInternal, notificationLock);
+            _velocity = new Velocity(_specimen.GetPart().MaterialClass, GetMinimumVelocity, OnVelocityChanged, Minoza.Model.UltrasoundTechnology.WaveType.Longitudinal, CalibrationStateInternal, notificationLock);
             StateConstraintUtility.SetReadOnlyFor(StateConstraints, _velocity.WaveType, ConstraintField.GroupVelocities);
             StateConstraintUtility.SetReadOnlyFor(StateConstraints, _velocity.TotalVelocity, ConstraintField.GroupVelocities);
             StateConstraintUtility.SetReadOnlyFor(StateConstraints, _velocity.SourceMaterialVelocity, ConstraintField.GroupVelocities);
@@ -131,7 +132,7 @@ namespace Minoza.BusinessCore
 
             _groupBeamParametersFactory = new ContextGroupBeamGenerationParametersFactory(groupBeamGenerationParametersFactory, specimen);
             _groupBeamParametersFactory.SetContextGroup(this);
-            _waveType = Minoza.BusinessCore.WaveType.Longitudinal;
+            _waveType = Minoza.Model.UltrasoundTechnology.WaveType.Longitudinal;
             _beamSpreadUpdater = CreateBeamSpreadUpdater(specimen, specimen);
 
             if (groupTechnology == Technology.PhasedArrayUltrasound)
@@ -140,10 +141,10 @@ namespace Minoza.BusinessCore
                 // allowed and the configured probe pulser reports a DLC probe. Otherwise the
                 // formation falls back to sectorial, then lateral sectorial, then linear,
                 // whichever is allowed first. A null predicate allows any formation.
-                if ((canAddNGroupOfType == null || canAddNGroupOfType.Invoke(1, FormationType.SinglePhasedElement))
+                if ((canAddNGroupOfType == null || canAddNGroupOfType.Invoke(1, FormationType.LinearAtZero))
                     && _groupBeamParametersFactory.Mechanical.GetPhasedArrayProbeAssembly(probeAssemblyIdentifier).ConfiguredProbePulser.Value.IsProbeDlc)
                 {
-                    _beamGenerationParameters = _groupBeamParametersFactory.CreateLinearBeamGenerationParameters(FormationType.SinglePhasedElement);
+                    _beamGenerationParameters = _groupBeamParametersFactory.CreateLinearBeamGenerationParameters(FormationType.LinearAtZero);
                 }
                 else if (canAddNGroupOfType == null || canAddNGroupOfType.Invoke(1, FormationType.Sectorial))
                 {
@@ -182,7 +183,7 @@ namespace Minoza.BusinessCore
             _velocities = new ObservableDictionary<WaveType, IVelocity>(notificationLock) { { _waveType, _velocity } };
             // The available wave types start as longitudinal only. UpdateAvailableWaveTypes then
             // adjusts the list for the current laws.
-            _availableWaveTypes = new LocalObservableList<WaveType>((INotificationLock)null) { Minoza.BusinessCore.WaveType.Longitudinal, Minoza.BusinessCore.WaveType.Shear };
+            _availableWaveTypes = new LocalObservableList<WaveType>((INotificationLock)null) { Minoza.Model.UltrasoundTechnology.WaveType.Longitudinal, Minoza.Model.UltrasoundTechnology.WaveType.Shear };
             _waveTypeCalibrationStateWrapper = CalibrationStateWrapper.CreateWrapper(calibrationState, () => _waveType, SetWaveType, notificationLock);
             _lawSetSupportsShear = true;
             _waveTypeChoice = new ChoiceValueBuilder<WaveType>()
@@ -272,7 +273,7 @@ namespace Minoza.BusinessCore
         {
             // Scan offsets are only editable in multi-element pulse-echo and never while a
             // measurement is in progress.
-            return IsMultiUt() && _currentState != State.MeasurementInProgress;
+            return IsMultiUt() && _currentState != State.Acquisition;
         }
 
         private ChoiceValue<InspectionTechnique> CreateInspectionTechnique(Technology groupType)
@@ -346,8 +347,8 @@ namespace Minoza.BusinessCore
             FormationType formationType = _beamFormationType.Value;
             // Multi-element pulse-echo is only offered for a single phased element group, or for a
             // custom group whose applied laws are linear at zero degrees.
-            if ((formationType == FormationType.SinglePhasedElement)
-                || (formationType == FormationType.Custom && laws.FormationType == FormationType.LinearAtZeroDegree))
+            if ((formationType == FormationType.LinearAtZero)
+                || (formationType == FormationType.Custom && laws.FormationType == FormationType.LinearAtZero))
             {
                 // It also needs this to be the only group in the setup and each law to fire
                 // exactly one element. Otherwise the result is false.
@@ -555,7 +556,7 @@ namespace Minoza.BusinessCore
             // A conventional group only accepts single element formation. Any other type throws,
             // so the group is never left in a mixed state.
             if (GroupTechnology == Technology.ConventionalUltrasound &&
-                beamGenerationParameters.BeamFormationType != FormationType.UtSingleElement)
+                beamGenerationParameters.BeamFormationType != FormationType.Conventional)
             {
                 throw new InvalidOperationException("Cannot configure non-conventional beam formation on a conventional group.");
             }

@@ -16,6 +16,7 @@ using Minoza.Model.UltrasoundTechnology.Sizing;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Minoza.BusinessCore.Programming.StateConstraints;
 
 namespace Minoza.BusinessCore
 {
@@ -55,12 +56,12 @@ namespace Minoza.BusinessCore
             // Everything that rebuilds the contexts runs inside one pipeline scope; an exception
             // clears the acquired data through PipelineClearDataScopeExceptionHandler instead of
             // leaving data from mixed laws.
-            using (_dataPipelineScopeableFactory.GetScope(er => new PipelineClearDataScopeExceptionHandler(er)))
+            using (_dataPipelineScopeableFactory.GetScopeFromAccessor(_dataPipelineScopeableFactory.IsClearable))
             {
                 BeamGenerationParameters = beamGenerationParameters;
                 // Rebounds from the pipe outer surface are ignored in ray tracing for every
                 // formation except Emitter.
-                _beamsCollections.RayTracingAccessor.IgnoreReboundFromPipeOuterSurface = BeamGenerationParameters.BeamFormationType != FormationType.Emitter;
+                _beamsCollections.RayTracingAccessor.IgnoreReboundFromPipeOuterSurface = BeamGenerationParameters.BeamFormationType != FormationType.Sectorial;
                 // Gate start and width are captured before the contexts are replaced so
                 // ReconfigureGateStartAndWidth can restore them afterwards; reading them after
                 // UpdateContexts would return values for the new beams.
@@ -72,7 +73,7 @@ namespace Minoza.BusinessCore
                 // Indices passed to the converter are zero-based while the connector element
                 // numbers are one-based, hence the "- 1". In Receive formation the receiving side
                 // starts at the first pulsing element rather than the first receiving one.
-                uint firstReceivingElementIndexInAScan = BeamFormationType.Value == FormationType.Receive ? scanElements.ConnectorFirstPulsingElement - 1 : scanElements.ConnectorFirstReceivingElement - 1;
+                uint firstReceivingElementIndexInAScan = BeamFormationType.Value == FormationType.LateralSectorial ? scanElements.ConnectorFirstPulsingElement - 1 : scanElements.ConnectorFirstReceivingElement - 1;
                 var lawsConfiguration = LawsConfigurationConverter.ConvertFromCalculator(GroupIdentifier, calculatorInputInformations, calculatorOutputInformations, beamGenerationParameters.Probe, scanElements.ConnectorFirstPulsingElement - 1, firstReceivingElementIndexInAScan);
 
                 // Reversal is applied to the converted laws before UpdateContexts, so contexts are
@@ -99,9 +100,9 @@ namespace Minoza.BusinessCore
                 }
 
                 // Receive formation forces shear waves, both here and in the law-file overload.
-                if (BeamGenerationParameters.BeamFormationType == FormationType.Receive)
+                if (BeamGenerationParameters.BeamFormationType == FormationType.LateralSectorial)
                 {
-                    _waveTypeChoice.SetValue(Minoza.BusinessCore.WaveType.Shear);
+                    _waveTypeChoice.SetValue(Minoza.Model.UltrasoundTechnology.WaveType.Shear);
                 }
 
                 LawFormationConfigurationChanged?.Invoke(this, EventArgs.Empty);
@@ -138,7 +139,7 @@ namespace Minoza.BusinessCore
         {
             ValidateAndAdjustContextQuantity((uint)laws.LawCount);
 
-            using (_dataPipelineScopeableFactory.GetScope(er => new PipelineClearDataScopeExceptionHandler(er)))
+            using (_dataPipelineScopeableFactory.GetScopeFromAccessor(_dataPipelineScopeableFactory.IsClearable))
             {
                 uint pulseFirstElement = ((IConfigurablePhasedArrayBeamGenerationParameters)_beamGenerationParameters).ScanElements.ConnectorFirstPulsingElement;
                 uint receiveFirstElement = ((IConfigurablePhasedArrayBeamGenerationParameters)_beamGenerationParameters).ScanElements.ConnectorFirstReceivingElement;
@@ -169,9 +170,9 @@ namespace Minoza.BusinessCore
                         _globalDataArea.SetNonLinearAtZeroMode(laws.LawCount);
                     }
 
-                    if (BeamGenerationParameters.BeamFormationType == FormationType.Receive)
+                    if (BeamGenerationParameters.BeamFormationType == FormationType.LateralSectorial)
                     {
-                        _waveTypeChoice.SetValue(Minoza.BusinessCore.WaveType.Shear);
+                        _waveTypeChoice.SetValue(Minoza.Model.UltrasoundTechnology.WaveType.Shear);
                     }
                 }
 
@@ -231,7 +232,7 @@ namespace Minoza.BusinessCore
         {
             // A scan offset change invalidates acquired data, so the event is raised inside a
             // clearing pipeline scope.
-            using (_dataPipelineScopeableFactory.GetScope(er => new PipelineClearDataScopeExceptionHandler(er)))
+            using (_dataPipelineScopeableFactory.GetScopeFromAccessor(_dataPipelineScopeableFactory.IsClearable))
             {
                 ScanOffsetChanged?.Invoke();
             }
@@ -241,7 +242,7 @@ namespace Minoza.BusinessCore
         {
             // A conventional setup always has exactly one context and one context per cycle.
             ValidateAndAdjustContextQuantity(1);
-            using (_dataPipelineScopeableFactory.GetScope())
+            using (_dataPipelineScopeableFactory.GetScopeFromAccessor())
             {
                 BeamGenerationParameters = beamGenerationParameters;
                 UpdateConventionalContext();
@@ -319,7 +320,7 @@ namespace Minoza.BusinessCore
             setup.Filter.UpperCutoffFrequency = filter.UpperCutoffFrequency;
             setup.Filter.HasTofdCustomization = filter.HasTofdCustomization;
             // Automatic formation is saved as the formation the calculator actually applied.
-            setup.BeamFormationType = SetupEnumsConverter.Convert(BeamFormationType.Value == FormationType.Automatic ? calculatorLaw.FormationType : BeamFormationType.Value);
+            setup.BeamFormationType = SetupEnumsConverter.Convert(BeamFormationType.Value == FormationType.Custom ? calculatorLaw.FormationType : BeamFormationType.Value);
             setup.PulseWidthType = SetupEnumsConverter.Convert(PulseWidthType.Value);
             setup.SoundVelocity = _velocity.TotalVelocity.Value;
             setup.AScanSynchronization = _aScanSynchronizationSource?.Value.GateId;
@@ -386,7 +387,7 @@ namespace Minoza.BusinessCore
 
             if (AreNotEqual(GroupGain.AcquisitionGain.Value, backup.Gain))
             {
-                GroupGain.AcquisitionGain.NotifyValuePropertyChanged();
+                ((BoundedValue<double>)GroupGain.AcquisitionGain).NotifyValuePropertyChanged();
             }
 
             if (AreNotEqual(GroupTechnology == Technology.ConventionalUltrasound ? 0 : WedgeDelay.Value, backup.WedgeDelay))

@@ -31,6 +31,7 @@ using ModelSizingType = Minoza.Model.UltrasoundTechnology.Sizing.SizingType;
 using ModelRectificationType = Minoza.Model.UltrasoundTechnology.RectificationType;
 using ModelInspectionTechnique = Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique;
 using SetupPulseWidthType = Minoza.BusinessCore.Setup.Enums.PulseWidthType;
+using Minoza.BusinessCore.Programming.StateConstraints;
 
 // ReSharper disable PossibleUnintendedReferenceComparison
 
@@ -286,7 +287,7 @@ namespace Minoza.BusinessCore
                     else
                     {
                         CalculateAndConfigureBeams(beamGenerationParameters, calculateDelays: true,
-                            configureBeams: true, recalculateContextSetups: true);
+                            configure: true);
                     }
 
                     if (GroupTechnology != Technology.ConventionalUltrasound)
@@ -318,8 +319,8 @@ namespace Minoza.BusinessCore
 
                     GroupGain.SetDeltaVt(otherGroup.DgsInfo.DeltaVt);
 
-                    GroupGain.AcquisitionGain.SetValue(otherGroup.GroupGain.AcquisitionGain.Value);
-                    GroupGain.HasAReferenceGain.SetValue(otherGroup.GroupGain.HasAReferenceGain.Value);
+                    ((BoundedValue<double>)GroupGain.AcquisitionGain).SetValue(otherGroup.GroupGain.AcquisitionGain.Value);
+                    GroupGain.SetHasAReferenceGain(otherGroup.GroupGain.HasAReferenceGain.Value);
                     GroupGain.SetReferenceGain(otherGroup.GroupGain.ReferenceGain.Value);
 
                     _transceiverMode.SetValue(otherGroup.TransceiverMode.Value);
@@ -427,7 +428,7 @@ namespace Minoza.BusinessCore
 
             // in case of switch between pitch to conventional
             _groupBeamParametersFactory.Mechanical.TryGetProbePositioning(
-                ProbeAssemblyIdentifier, fromConfiguration: false, out var probePositioning);
+                ProbeAssemblyIdentifier, ofReceiver: false, out var probePositioning);
 
             // The stored wedge delay is in nanoseconds and the positions expect microseconds; for
             // example 5000 ns becomes 5 µs. Conventional groups use zero.
@@ -570,7 +571,7 @@ namespace Minoza.BusinessCore
             ICommonBeamGenerationParameters beamGenerationParameters, bool calculateDelays)
         {
             CalculateAndConfigureBeams(
-                beamGenerationParameters, calculateDelays, configureBeams: true, recalculateContextSetups: true);
+                beamGenerationParameters, calculateDelays, configure: true);
         }
 
         public void ConfigureBeamFormation(FormationType formationType)

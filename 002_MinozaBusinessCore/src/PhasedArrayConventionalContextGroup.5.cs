@@ -30,6 +30,7 @@ namespace Minoza.BusinessCore
     using Minoza.Model.Display;
     using Minoza.Model.Filter;
     using Minoza.Model.UltrasoundTechnology;
+    using WaveType = Minoza.Model.UltrasoundTechnology.WaveType;
     using Minoza.Model.UltrasoundTechnology.Calibration;
     using Minoza.Model.UltrasoundTechnology.Sizing;
     using Minoza.Model.UltrasoundTechnology.Sizing.Dac;
@@ -357,7 +358,7 @@ namespace Minoza.BusinessCore
             this._filter.NotifyReadOnlyPropertyChanged();
             this._sizing.InternalCompliance.OnStateChange(state);
             // The positioning provider is refreshed only in the Stopped and Calibration states.
-            if (state == State.Stopped || state == State.Calibration)
+            if (state == State.Setup || state == State.Calibration)
             {
                 this.UpdateBeamFormationPositioningProvider();
             }
@@ -604,7 +605,7 @@ namespace Minoza.BusinessCore
 
             // In HMC formation, reception starts at the first pulsing element rather than the
             // receiving one.
-            var receiveFirstElement = groupSetup.BeamFormationType == BeamFormationType.HMC ? beamParameters.ScanElements.ConnectorFirstPulsingElement - 1 : beamParameters.ScanElements.ConnectorFirstReceivingElement - 1;
+            var receiveFirstElement = groupSetup.BeamFormationType == Minoza.BusinessCore.Setup.Enums.BeamFormationType.LateralSectorial ? beamParameters.ScanElements.ConnectorFirstPulsingElement - 1 : beamParameters.ScanElements.ConnectorFirstReceivingElement - 1;
             var configurationFromSetup = LawsConfigurationConverter.ConvertFromSetup(this.GroupIdentifier, groupSetup, probe, this._velocity.SourceMaterialVelocity.Value, beamParameters.ScanElements.ConnectorFirstPulsingElement - 1, receiveFirstElement, caps);
 
             // Saved delays are used only when the setup holds both emitter and receiver delays and
@@ -657,7 +658,7 @@ namespace Minoza.BusinessCore
             this.CalculateAndConfigureBeams(conventionalBeamGenerationParameters, false);
         }
 
-        internal void SetSpecimen(Specimen specimen, bool updateBeamFormation = true)
+        internal void SetSpecimen(Specimen.Specimen specimen, bool updateBeamFormation = true)
         {
             // Without a beam update, using receives null, and C# allows that with no disposal.
             using (updateBeamFormation ? this._beamsCollections.GetScopedBeamsUpdate() : null)
@@ -677,7 +678,7 @@ namespace Minoza.BusinessCore
                 // material changed it.
                 var waveType = this._waveType;
                 this._waveType = this._velocity.WaveType.Value;
-                this.NotifyIfChanged(waveType, this._waveTypeChoice);
+                NotifyIfChanged(waveType, this._waveTypeChoice);
                 
                 this._velocities.Swap(new[] { new KeyValuePair<WaveType, IVelocity>(this._waveType, this._velocity) });
                 this.UpdateAvailableWaveTypes();

@@ -21,6 +21,7 @@ using RectificationType = Minoza.Model.UltrasoundTechnology.RectificationType;
 using SingleElement = Minoza.Model.UltrasoundTechnology.SingleElement;
 using Technology = Minoza.Model.UltrasoundTechnology.Technology;
 using TransceiverMode = Minoza.Model.UltrasoundTechnology.TransceiverMode;
+using Minoza.BusinessCore.Programming.StateConstraints;
 
 namespace Minoza.BusinessCore
 {
@@ -41,7 +42,7 @@ namespace Minoza.BusinessCore
                 CalibrationStateInternal,
                 GetWedgeDelay,
                 _dataPipelineScopeableFactory.CreateScopeGenerator<double>(
-                    (Action<double>)_backupAndCompareGenerator.CreateScopeGenerator<double>(SetWedgeDelay, true, ID)),
+                    (Action<double>)_backupAndCompareGenerator.CreateScopeGenerator<double>(SetWedgeDelay, true, ID), false),
                 NotificationLock,
                 CalibrationType.WedgeDelay,
                 CalibrationType.DistanceGainSizing);
@@ -69,7 +70,7 @@ namespace Minoza.BusinessCore
                 GetPulseWidth,
                 _dataPipelineScopeableFactory.CreateScopeGenerator<double>(
                     (Action<double>)_backupAndCompareGenerator.CreateScopeGenerator<double>(
-                        _dataPipelineScopeableFactory.CreateScopeGenerator<double>(SetPulseWidth), true, ID)),
+                        _dataPipelineScopeableFactory.CreateScopeGenerator<double>(SetPulseWidth, false), true, ID), false),
                 NotificationLock,
                 CalibrationType.DistanceGainSizing);
             _pulseWidth = valueInitializer
@@ -93,7 +94,7 @@ namespace Minoza.BusinessCore
                     () =>
                         _configParams.DataProgramming.Capabilities.GetPulserFrequencyLimits(GroupIdentifier)
                             .UpperBoundary)
-                .SetValue(GetPulserFrequency, _dataPipelineScopeableFactory.CreateScopeGenerator<double>(SetPulserFrequency))
+                .SetValue(GetPulserFrequency, _dataPipelineScopeableFactory.CreateScopeGenerator<double>(SetPulserFrequency, false))
                 .SetUnitType(UnitType.Megahertz)
                 .BuildResult("PulserFrequency");
             StateConstraints.SetReadOnlyFor(_pulserFrequency, ConstraintField.PhasedArrayTechnology);
@@ -116,7 +117,7 @@ namespace Minoza.BusinessCore
             {
                 NotificationLock = NotificationLock
             }
-                .SetValue(GetAveragingFactor, _dataPipelineScopeableFactory.CreateScopeGenerator<uint>(SetAveragingFactor))
+                .SetValue(GetAveragingFactor, _dataPipelineScopeableFactory.CreateScopeGenerator<uint>(SetAveragingFactor, false))
                 .SetAvailableItemsLocal(GetAvailableAveragingFactors())
                 .BuildResult("AveragingFactor");
             StateConstraints.SetReadOnlyFor(_averagingFactor, ConstraintField.GroupAveraging);
@@ -124,7 +125,7 @@ namespace Minoza.BusinessCore
             _transceiverModeCalibrationStateWrapper = CalibrationStateWrapper.CreateWrapper<TransceiverMode>(
                 CalibrationStateInternal,
                 GetTransceiverMode,
-                _dataPipelineScopeableFactory.CreateScopeGenerator<TransceiverMode>(SetTransceiverMode),
+                _dataPipelineScopeableFactory.CreateScopeGenerator<TransceiverMode>(SetTransceiverMode, false),
                 NotificationLock);
             _transceiverMode = new ChoiceValueBuilder<TransceiverMode>(initialContext)
             {
@@ -138,7 +139,7 @@ namespace Minoza.BusinessCore
             {
                 NotificationLock = NotificationLock
             }
-                .SetValue(GetRectificationType, _dataPipelineScopeableFactory.CreateScopeGenerator<RectificationType>(SetRectificationType))
+                .SetValue(GetRectificationType, _dataPipelineScopeableFactory.CreateScopeGenerator<RectificationType>(SetRectificationType, false))
                 .SetAvailableItemsExternal(_availableRectificationTypes)
                 .BuildResult("RectificationType");
             StateConstraints.SetReadOnlyFor(_rectificationType, ConstraintField.GroupRectifier);
@@ -187,14 +188,14 @@ namespace Minoza.BusinessCore
                             : FormationType.Sectorial;
                     },
                     false)
-                .SetReadOnly()
+                .SetReadOnly(true)
                 .SetAvailableItemsExternal(GetAvailableBeamFormationTypes())
                 .BuildResult("BeamFormationType");
 
             _pulseWidthTypeCalibrationStateWrapper = CalibrationStateWrapper.CreateWrapper<PulseWidthType>(
                 CalibrationStateInternal,
                 GetPulseWidthType,
-                _dataPipelineScopeableFactory.CreateScopeGenerator<PulseWidthType>(SetPulseWidthType),
+                _dataPipelineScopeableFactory.CreateScopeGenerator<PulseWidthType>(SetPulseWidthType, false),
                 NotificationLock,
                 CalibrationType.DistanceGainSizing);
             _pulseWidthType = new ChoiceValueBuilder<PulseWidthType>(initialContext)
@@ -223,21 +224,21 @@ namespace Minoza.BusinessCore
                 NotificationLock = NotificationLock
             }
                 .SetValue(GroupTechnology == Technology.PhasedArrayUltrasound)
-                .SetReadOnly()
+                .SetReadOnly(true)
                 .BuildResult("IsGeneratorAvailable");
             _isLawGenerationSupported = new ObservableValueBuilder<bool>(initialContext)
             {
                 NotificationLock = NotificationLock
             }
                 .SetValue(GroupTechnology == Technology.PhasedArrayUltrasound)
-                .SetReadOnly()
+                .SetReadOnly(true)
                 .BuildResult("IsLawGenerationSupported");
             _areReceiverDelaysAdjustedForInstrumentLimitations = new ObservableValueBuilder<bool>(initialContext)
             {
                 NotificationLock = NotificationLock
             }
                 .SetValue(false)
-                .SetReadOnly()
+                .SetReadOnly(true)
                 .BuildResult("AreDelaysAdjustedForInstrumentLimitations");
 
             CalculationBeamErrors = null;
@@ -445,7 +446,7 @@ namespace Minoza.BusinessCore
         {
             // This only runs in hardware setup and with at least one context. A zero depth range
             // would make the division below infinite.
-            if (_currentState == State.HardwareSetup && _beamsCollections.Contexts.Count > 0)
+            if (_currentState == State.Setup && _beamsCollections.Contexts.Count > 0)
             {
                 double rangeValue = _beamsCollections.AScanWindow.RangeInDepth / 1000;
                 // The displayed range must cover the wedge twice plus the probe center separation.
@@ -494,7 +495,7 @@ namespace Minoza.BusinessCore
         private static IEnumerable<RectificationType> GetAvailableRectificationTypes
         (
             SingleElement.InspectionTechnique inspectionTechnique,
-            Sizing.SizingType sizingType)
+            Minoza.Model.UltrasoundTechnology.Sizing.SizingType sizingType)
         {
             // LAMB inspection allows only RF rectification. Delta 6 dB sizing allows every type
             // except RF. Any other combination allows all types.
@@ -502,7 +503,7 @@ namespace Minoza.BusinessCore
             {
                 return new[] {RectificationType.RF};
             }
-            if (sizingType == Sizing.SizingType.Delta6Db)
+            if (sizingType == Minoza.Model.UltrasoundTechnology.Sizing.SizingType.Delta6Db)
             {
                 return Enum
                     .GetValues(typeof(RectificationType))
@@ -546,7 +547,7 @@ namespace Minoza.BusinessCore
         {
             // TFM formation is not passed to sizing, so the sizing types stay as they were for the
             // previous formation.
-            if (formationType != FormationType.TFM)
+            if (formationType != FormationType.TotalFocusingMethod)
             {
                 _sizing?.UpdateFormationType(formationType);
             }

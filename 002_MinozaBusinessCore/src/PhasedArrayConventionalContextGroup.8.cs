@@ -26,6 +26,7 @@ using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.BusinessCore.Volumetry;
+using State = Minoza.Model.State;
 
 namespace Minoza.BusinessCore
 {
@@ -99,7 +100,7 @@ namespace Minoza.BusinessCore
 
         private bool IsVideoFilterReadOnly()
         {
-            var isSoftwareSetup = _currentState == State.SoftwareSetup;
+            var isSoftwareSetup = _currentState == State.Setup;
             // The video filter is editable only when rectification is not RF and the group is
             // outside software setup.
             return !(RectificationType.Value != Minoza.Model.UltrasoundTechnology.RectificationType.NoRectification && !isSoftwareSetup);
@@ -107,7 +108,7 @@ namespace Minoza.BusinessCore
 
         private bool IsFilterReadonly()
         {
-            return _currentState == State.SoftwareSetup;
+            return _currentState == State.Setup;
         }
 
         private double CalculateVideoSmoothingFilter()
@@ -263,7 +264,7 @@ namespace Minoza.BusinessCore
         private void UpdateBeamFormation()
         {
             _groupBeamParametersFactory.Mechanical.TryGetProbePositioning(ProbeAssemblyIdentifier,
-                isReceiver: false, out IProbePositioning probePositioning);
+                ofReceiver: false, out IProbePositioning probePositioning);
             _beamsCollections.UpdateBeamFormation(probePositioning);
         }
 
@@ -296,7 +297,7 @@ namespace Minoza.BusinessCore
             {
                 // Beam delays are read-only in software setup, so clearing them there is refused
                 // with an exception.
-                if (_currentState == State.SoftwareSetup)
+                if (_currentState == State.Setup)
                     throw new StateConstraintViolationException($"BeamDelay is {Constraint.ReadOnly} in current state");
 
                 var laws = _configParams.DataProgramming.Configuration.GetAppliedLawsConfiguration(GroupIdentifier);
@@ -524,8 +525,8 @@ namespace Minoza.BusinessCore
             // or for linear-at-zero and tandem formations.
             return !_specimen.GetPart().MaterialClass.HasShearVelocity.Value
                 || _velocity.WaveType.IsReadOnly
-                || BeamFormationType.Value == FormationType.LINEAR_AT_ZERO
-                || BeamFormationType.Value == FormationType.TANDEM;
+                || BeamFormationType.Value == FormationType.LinearAtZero
+                || BeamFormationType.Value == FormationType.LateralSectorial;
         }
 
         private IReadOnlyList<IContext> GetIdOrderedContextList()
@@ -574,7 +575,7 @@ namespace Minoza.BusinessCore
             // Gates change only on an actual formation change made outside setup application.
             if (beamFormationType != _beamFormationType.Value && !_isApplyingSetup)
             {
-                if (beamFormationType == FormationType.LINEAR_AT_ZERO)
+                if (beamFormationType == FormationType.LinearAtZero)
                     _beamsCollections.EnableGateI();
                 else
                     _beamsCollections.DeactivateGatesSynchronization();
@@ -653,7 +654,7 @@ namespace Minoza.BusinessCore
 
         public bool IsLinearAtZeroCompatible()
         {
-            return _beamFormationType.Value == FormationType.LINEAR_AT_ZERO;
+            return _beamFormationType.Value == FormationType.LinearAtZero;
         }
     }
 }

@@ -20,6 +20,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnitType = BaseUtil.Net.Unit.UnitType;
 using UnitUtils = BaseUtil.Net.Unit.UnitUtils;
+using Minoza.BusinessCore.Programming.StateConstraints;
 
 namespace Minoza.BusinessCore
 {
@@ -174,7 +175,7 @@ namespace Minoza.BusinessCore
             // collection is empty.
             conventionalBeamGenerationParameters.RefractedAngle.Value = _beamsCollections.Contexts.Values.First().BeamPositioning.RefractedAngle;
             conventionalBeamGenerationParameters.ReferencePoint = _beamsCollections.Contexts.Values.First().BeamPositioning.BeamPrimaryOffset;
-            CalculateAndConfigureBeams(calculateDelays: false);
+            CalculateAndConfigureBeams(_beamGenerationParameters, calculateDelays: false);
             UpdateBeamFormationPositioning();
         }
 

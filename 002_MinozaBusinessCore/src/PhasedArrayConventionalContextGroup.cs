@@ -30,6 +30,7 @@ using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
 using InspectionTechnique = Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique;
 using Minoza.Model.UltrasoundTechnology.Sizing;
+using Minoza.BusinessCore.Programming.StateConstraints;
 
 namespace Minoza.BusinessCore
 {
@@ -254,7 +255,7 @@ namespace Minoza.BusinessCore
 
         public virtual IChoiceValue<FormationType> BeamFormationType => _beamFormationType;
 
-        public IAngleCorrectedBeamFormationPositioningProvider AngleCorrectedBeamFormationPositioningProvider =>
+        public Model.UltrasoundTechnology.IAngleCorrectedBeamFormationPositioningProvider AngleCorrectedBeamFormationPositioningProvider =>
             _angleCorrectedBeamFormationPositioningProvider;
 
         public IContextGatePositioningProvider SoundPathBeamFormationPositioningProvider { get; }

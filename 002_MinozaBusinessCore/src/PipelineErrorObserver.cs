@@ -37,7 +37,7 @@ namespace Minoza.BusinessCore
         /// <summary>
         /// Only the transition into Error is reported; other status changes are ignored.
         /// </summary>
-        private void OnStatusChanged(IPipeline pipeline)
+        private void OnStatusChanged(IPipeline pipeline, PipelineStatus status)
         {
             if (pipeline.Status != PipelineStatus.Error)
             {

@@ -88,7 +88,7 @@ namespace Minoza.BusinessCore
             // When no related assembly is found, both the assembly and the positioning passed on
             // are null.
             var probePositioning = assemblyRelatedToGroup?.PulserPositioning;
-            phasedArrayConventionalContextGroup.BeamSpreadUpdater.SetProbeAssembly(assemblyRelatedToGroup, probePositioning);
+            phasedArrayConventionalContextGroup.BeamCollection.BeamSpreadUpdater.SetProbeAssembly(assemblyRelatedToGroup, probePositioning);
         }
     }
 }

@@ -100,7 +100,7 @@ namespace Minoza.BusinessCore
 			_backupGainOffsets = initialContexts.Select(c => c.GainOffset.Value).ToList();
 			_backupBeamDelays = initialContexts.Select(c => c.BeamDelay).ToList();
 			// RefractedAngle is not captured here and stays 0.
-			_backupAScanWindowParameters = new AScanWindowParameters(_ascanWindow.StartInDepth.Value, _ascanWindow.RangeInDepth.Value, _ascanWindow.PointsQuantity.Value);
+			_backupAScanWindowParameters = new AScanWindowParameters(_ascanWindow.StartInDepth, _ascanWindow.RangeInDepth, _ascanWindow.PointsQuantity.Value);
 
 			switch (calibrationType)
 			{
@@ -186,7 +186,7 @@ namespace Minoza.BusinessCore
 
 		private bool CanApplyInversion()
 		{
-			return _isLinearAtZeroRaster && (_currentState == State.Edit || _currentState == State.ModifyContext);
+			return _isLinearAtZeroRaster && (_currentState == State.Setup || _currentState == State.Calibration);
 		}
 
 		/// <summary>

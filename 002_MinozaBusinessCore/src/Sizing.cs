@@ -127,7 +127,7 @@ namespace Minoza.BusinessCore
                 case Model.UltrasoundTechnology.Technology.ConventionalUltrasound:
                     yield return SizingTypeEnum.TimeCorrectedGain;
                     yield return SizingTypeEnum.DistanceAttenuationCorrection;
-                    if (_rectificationType != RectificationType.NoRectification && _formationType!=FormationType.Offset)
+                    if (_rectificationType != RectificationType.NoRectification && _formationType!=FormationType.CouplingCheck)
                     {
                         yield return SizingTypeEnum.DistanceGainSizing;
                     }
@@ -149,7 +149,7 @@ namespace Minoza.BusinessCore
         public SizingTypeChangeResult SetSizingType(SizingType sizingType)
         {
             var currentSizingType = _sizingTypeProperty.Value;
-            var conversionResult = SizingTypeChangeResult.Ok;
+            var conversionResult = SizingTypeChangeResult.Success;
             if (currentSizingType == SizingTypeEnum.DistanceAttenuationCorrection && sizingType == SizingTypeEnum.TimeCorrectedGain)
             {
                 conversionResult = ConvertDacToTcg();
@@ -164,7 +164,7 @@ namespace Minoza.BusinessCore
                 // calibration untouched.
                 if (IsCurrentSizingCalibrated())
                 {
-                    return SizingTypeChangeResult.CalibrationWillBeLost;
+                    return SizingTypeChangeResult.DgsConversionNotPossible;
                 }
                 foreach (var context in _internalContexts)
                 {
@@ -179,7 +179,7 @@ namespace Minoza.BusinessCore
 
             // Compliance is updated before the stored value, so it already reflects the new type
             // when listeners are notified.
-            if (conversionResult == SizingTypeChangeResult.Ok)
+            if (conversionResult == SizingTypeChangeResult.Success)
             {
                 InternalCompliance.OnSizingTypeChanged(sizingType);
                 _sizingTypeValue = sizingType;
@@ -263,7 +263,7 @@ namespace Minoza.BusinessCore
                 var currentSetup = context.EditableDacCurve.ExtractSetup();
                 var convertResult = ConvertSizingCurveSetup(currentSetup, ConvertDacToTcgSizingPointSetup,
                     out var converted);
-                if (convertResult != SizingTypeChangeResult.Ok)
+                if (convertResult != SizingTypeChangeResult.Success)
                 {
                     return convertResult;
                 }
@@ -285,7 +285,7 @@ namespace Minoza.BusinessCore
             _calibrationState.ClearDistanceAttenuationCorrectionCalibration();
             _calibrationState.SetTimeCorrectedGainCalibrated(tcgCalibrated);
 
-            return SizingTypeChangeResult.Ok;
+            return SizingTypeChangeResult.Success;
         }
 
         /// <summary>
@@ -299,7 +299,7 @@ namespace Minoza.BusinessCore
                 var currentSetup = context.ExtractTcgSetup();
                 var convertResult = ConvertSizingCurveSetup(currentSetup, ConvertTcgToDacSizingPointSetup,
                     out var converted);
-                if (convertResult != SizingTypeChangeResult.Ok)
+                if (convertResult != SizingTypeChangeResult.Success)
                 {
                     return convertResult;
                 }
@@ -323,7 +323,7 @@ namespace Minoza.BusinessCore
             _calibrationState.ClearTimeCorrectedGainCalibration();
             _calibrationState.SetDistanceAttenuationCorrectionCalibrated(dacCalibrated);
 
-            return SizingTypeChangeResult.Ok;
+            return SizingTypeChangeResult.Success;
         }
 
         private delegate SizingTypeChangeResult
@@ -346,7 +346,7 @@ namespace Minoza.BusinessCore
             {
                 var point = sizingCurveSetup.Points[i];
                 var convertResult = convertPoint.Invoke(i, point, out var converted);
-                if (convertResult != SizingTypeChangeResult.Ok)
+                if (convertResult != SizingTypeChangeResult.Success)
                 {
                     return convertResult;
                 }
@@ -354,7 +354,7 @@ namespace Minoza.BusinessCore
                 convertedSizingCurveSetup.Points.Add(converted);
             }
 
-            return SizingTypeChangeResult.Ok;
+            return SizingTypeChangeResult.Success;
         }
 
         /// <summary>
@@ -380,10 +380,10 @@ namespace Minoza.BusinessCore
 
             // A gain above the clipped value means the maximum limit was hit.
             if (gainDb > clippedGain)
-                return SizingTypeChangeResult.DacClippedToTcgLowerLimit;
+                return SizingTypeChangeResult.CompensationGainTooHigh;
             if (gainDb < clippedGain)
-                return SizingTypeChangeResult.DacClippedToTcgHigherLimit;
-            return SizingTypeChangeResult.Ok;
+                return SizingTypeChangeResult.CompensationGainTooLow;
+            return SizingTypeChangeResult.Success;
         }
 
         /// <summary>
@@ -408,10 +408,10 @@ namespace Minoza.BusinessCore
             // dB. Any other first gain refuses the conversion.
             if (pointIndex == 0 && BaseUtil.Net.Math.Comparison.AreNotEqual(gainDb, 1, 0.00000000001))
             {
-                return SizingTypeChangeResult.TcgGreaterThanDacGain;
+                return SizingTypeChangeResult.InvalidFirstDacPointAmplitude;
             }
 
-            return SizingTypeChangeResult.Ok;
+            return SizingTypeChangeResult.Success;
         }
     }
 }

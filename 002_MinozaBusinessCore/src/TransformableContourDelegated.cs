@@ -37,7 +37,7 @@ namespace Minoza.BusinessCore
             var contourObservable = new ObservableValueBuilder<IContour> { NotificationLock = notificationLock }
                 .Reset()
                 .SetReadOnly(true)
-                .SetValue(solidGetter, lazy: false)
+                .SetValue(solidGetter())
                 .BuildResult(nameof(TransformableContourDelegated) + "." + nameof(Contour));
 
             // Captures the one observable built here, so every read of Contour returns the same

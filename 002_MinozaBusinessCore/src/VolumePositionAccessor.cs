@@ -1,5 +1,6 @@
 using BaseUtil.Net.Data;
 using Minoza.Model.Data;
+using VolumePosition = Minoza.BusinessCore.Data.VolumePosition;
 
 namespace Minoza.BusinessCore
 {

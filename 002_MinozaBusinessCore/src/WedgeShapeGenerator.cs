@@ -12,6 +12,7 @@ namespace Minoza.BusinessCore
     using BaseUtil.Net.Unit;
     using Model.Probe;
     using Model.Specimen;
+    using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
     using PhasedArray;
     using Math = System.Math;
 

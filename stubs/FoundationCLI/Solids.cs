@@ -141,6 +141,61 @@ namespace FoundationCLI.Geometry3D
     }
 
     /// <summary>
+    /// A full cylinder of the given height, centred on the centroid along the axis: its side and
+    /// the two end disks.
+    /// </summary>
+    public sealed class Bar : Solid
+    {
+        public Bar(Point centroid, double radius, double height, Vector axis)
+            : base(new Surface[]
+            {
+                new CylindricalSurface(centroid, radius, height, axis),
+                new Disk(centroid + axis.Normalized * (-height / 2), radius, -axis),
+                new Disk(centroid + axis.Normalized * (height / 2), radius, axis)
+            })
+        {
+        }
+
+        public static Bar CreateXOrientedBar(Point centroid, double radius, double height)
+        {
+            return new Bar(centroid, radius, height, new Vector(1, 0, 0));
+        }
+
+        public static Bar CreateYOrientedBar(Point centroid, double radius, double height)
+        {
+            return new Bar(centroid, radius, height, new Vector(0, 1, 0));
+        }
+    }
+
+    /// <summary>
+    /// A hollow cylinder of the given height, centred on the centroid along the axis: the outer
+    /// and inner sides and the two end rings.
+    /// </summary>
+    public sealed class Pipe : Solid
+    {
+        public Pipe(Point centroid, double innerRadius, double outerRadius, double height, Vector axis)
+            : base(new Surface[]
+            {
+                new CylindricalSurface(centroid, outerRadius, height, axis),
+                new CylindricalSurface(centroid, innerRadius, height, axis),
+                new Ring(centroid + axis.Normalized * (-height / 2), innerRadius, outerRadius, -axis),
+                new Ring(centroid + axis.Normalized * (height / 2), innerRadius, outerRadius, axis)
+            })
+        {
+        }
+
+        public static Pipe CreateXOrientedPipe(Point centroid, double innerRadius, double outerRadius, double height)
+        {
+            return new Pipe(centroid, innerRadius, outerRadius, height, new Vector(1, 0, 0));
+        }
+
+        public static Pipe CreateYOrientedPipe(Point centroid, double innerRadius, double outerRadius, double height)
+        {
+            return new Pipe(centroid, innerRadius, outerRadius, height, new Vector(0, 1, 0));
+        }
+    }
+
+    /// <summary>
     /// The smallest axis-aligned box around the points added; an empty box is the origin.
     /// </summary>
     public sealed class BoundingBox

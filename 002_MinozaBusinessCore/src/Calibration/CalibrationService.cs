@@ -64,7 +64,7 @@ namespace Minoza.BusinessCore.Calibration
 				// Restoring touches many group settings; the scope stop/start wraps them in one
 				// pipeline pause. If the device is not a Device, the null scope is allowed by
 				// using and the restore runs unscoped.
-				using (_device.As<Device>()?.DataPipeline?.GetScopeStopStarter(nameof(Done)))
+				using ((_device as Device)?.DataPipeline?.GetScopeStopStarter(nameof(Done)))
 				{
 					RestoreNonCalibratableValues();
 				}
@@ -131,7 +131,7 @@ namespace Minoza.BusinessCore.Calibration
 		{
 			var mToMmFactor = UnitUtils.GetConversionFactor(UnitType.Meter, UnitType.Millimeter);
 			var secToUsFactor = UnitUtils.GetConversionFactor(UnitType.Second, UnitType.Microsecond);
-			var isUt = input.TargetGroup.GroupTechnology is Technology.UT;
+			var isUt = input.TargetGroup.GroupTechnology is Technology.ConventionalUltrasound;
 			var foundConventionalProbe = FindGroupConventionalProbe(input);
 			var foundPhasedArrayProbe = FindGroupPhasedArrayProbe(input);
 			var wedgeVelocity = GetWedgeVelocity(isUt, foundConventionalProbe, foundPhasedArrayProbe);
@@ -167,14 +167,14 @@ namespace Minoza.BusinessCore.Calibration
 		{
 			switch (group.BeamFormationType.Value)
 			{
-				case FormationType.SlaveSectorial:
+				case FormationType.Sectorial:
 					return ((ISectorialBeamGenerationParameters)group.BeamGenerationParameters).ElementAperture.Value;
-				case FormationType.SlaveCompound:
+				case FormationType.Compound:
 					return ((ICompoundBeamGenerationParameters)group.BeamGenerationParameters).ElementAperture.Value;
-				case FormationType.SlaveLinear:
-				case FormationType.MasterLinear:
+				case FormationType.Linear:
+				case FormationType.LinearAtZero:
 					return ((ILinearBeamGenerationParameters)group.BeamGenerationParameters).ElementAperture.Value;
-				case FormationType.UT:
+				case FormationType.Conventional:
 					return 1;
 				default:
 					throw new InvalidOperationException();
@@ -236,14 +236,14 @@ namespace Minoza.BusinessCore.Calibration
 		{
 			var mToMmFactor = UnitUtils.GetConversionFactor(UnitType.Meter, UnitType.Millimeter);
 			var secToUsFactor = UnitUtils.GetConversionFactor(UnitType.Second, UnitType.Microsecond);
-			var isUt = input.TargetGroup.GroupTechnology is Technology.UT;
+			var isUt = input.TargetGroup.GroupTechnology is Technology.ConventionalUltrasound;
 			var foundConventionalProbe = FindGroupConventionalProbe(input);
 			var foundPhasedArrayProbe = FindGroupPhasedArrayProbe(input);
 			var wedgeVelocity = GetWedgeVelocity(isUt, foundConventionalProbe, foundPhasedArrayProbe);
 			var materialVelocity = input.TargetGroup.Velocity.TotalVelocity.Value;
 			var startAmplitudeTime = Math.Max(input.TargetGroup.AScanWindow.ProgrammedStartInTime.Value, 0);
 			var stopAmplitudeTime = input.TargetGroup.AScanWindow.ProgrammedRangeInTime.Value + startAmplitudeTime;
-			var maxGain = input.TargetGroup.ConnectorTechnology is Technology.UT
+			var maxGain = input.TargetGroup.ConnectorTechnology is Technology.ConventionalUltrasound
 				? _caps.ConventionalCapabilities.Gain.UpperBoundary
 				: _caps.PhasedArrayCapabilities.UTChainGainLimits.UpperBoundary;
 
@@ -375,11 +375,11 @@ namespace Minoza.BusinessCore.Calibration
 					return ReflectorType.FLAT_BOTTOM_HOLE;
 				case DistanceGainSizingReflectorType.SDH:
 					return ReflectorType.SIDE_DRILLED_HOLE;
-				case DistanceGainSizingReflectorType.RectangularReflector:
+				case DistanceGainSizingReflectorType.K1:
 					return ReflectorType.RECTANGULAR_REFLECTOR;
-				case DistanceGainSizingReflectorType.DiskShapedReflector:
+				case DistanceGainSizingReflectorType.K2:
 					return ReflectorType.DISK_SHAPED_REFLECTOR;
-				case DistanceGainSizingReflectorType.SphericalDisk:
+				case DistanceGainSizingReflectorType.Backwall:
 					return ReflectorType.SPHERICAL_DISK;
 				default:
 					// Unknown reflector types fall back to side-drilled hole.
@@ -462,7 +462,7 @@ namespace Minoza.BusinessCore.Calibration
 				IEnumerable<uint> contextIds, bool isPositionSynchroOnGateI,
 				IReadOnlyDictionary<uint, IReadOnlySizingCurve> initialCurves, double specimentAttenuationFactor)
 		{
-			var dataPipelineScopeFactory = _device.As<Device>()?.DataPipelineScopeableFactory ?? new DummyDataPipelineScopeFactory();
+			var dataPipelineScopeFactory = (_device as Device)?.DataPipelineScopeableFactory ?? new DummyDataPipelineScopeFactory();
 			return TimeCorrectedGainCalibrationSubprocess.Create((caps as TimeCorrectedGainCapabilities), targetGroup, contextIds, isPositionSynchroOnGateI, initialCurves, specimentAttenuationFactor, dataPipelineScopeFactory);
 		}
 

@@ -525,11 +525,11 @@ namespace Minoza.BusinessCore.Calibration
 
         public static CalibrationStateWrapper<T> CreateWrapper<T>(this CalibrationState state, T value, INotificationLock notificationLock, params CalibrationType[] whatItBreaks )
         {
-            return CreateWrapper( state, new LocalValueAccessor<T>( value ), notificationLock, whatItBreaks );
+            return CreateWrapper<T>( state, new LocalValueAccessor<T>( value ), notificationLock, whatItBreaks );
         }
         public static CalibrationStateWrapper<T> CreateWrapper<T>(this CalibrationState state, Func<T> getter, Action<T> setter, INotificationLock notificationLock, params CalibrationType[] whatItBreaks )
         {
-            return CreateWrapper( state, new DelegatedValueAccessor<T>( getter, setter ), notificationLock, whatItBreaks );
+            return CreateWrapper<T>( state, new DelegatedValueAccessor<T>( getter, setter ), notificationLock, whatItBreaks );
         }
 
         public static CalibrationStateWrapper<T> CreateWrapper<T>(this CalibrationState state, IValueAccessor<T> value, INotificationLock notificationLock,

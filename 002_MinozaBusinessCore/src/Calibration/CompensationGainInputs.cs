@@ -23,7 +23,7 @@ namespace Minoza.BusinessCore.Calibration
             CompensationGain = new BoundedValueBuilder<double>(nameof(CompensationGainInputs))
                 .SetFullBoundary(0, compensationGainMaximum)
                 .SetValue(0)
-                .SetUnitType(DecibelPer.Mm)
+                .SetUnitType(UnitType.DecibelPerMillimeter)
                 .BuildResult();
         }
 

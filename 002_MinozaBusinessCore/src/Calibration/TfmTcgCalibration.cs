@@ -188,7 +188,7 @@ namespace Minoza.BusinessCore.Calibration
             EnsureInitialized();
             if (!CanAddPoint.Value)
             {
-                return SignalCorrectionByPositionAddPointResult.ResultType.Failure;
+                return SignalCorrectionByPositionAddPointResult.ResultType.AddPointNotAvailable;
             }
 
             var result = PreparePointsToAdd(
@@ -204,7 +204,7 @@ namespace Minoza.BusinessCore.Calibration
             // No context lies inside the gate's index range, so there is nothing to add.
             if (insertionIndexes.Count == 0)
             {
-                return SignalCorrectionByPositionAddPointResult.ResultType.FailureWithMessage;
+                return SignalCorrectionByPositionAddPointResult.ResultType.AddPointNotAvailable;
             }
 
             // The four lists are parallel, with one entry per accepted context.
@@ -356,7 +356,7 @@ namespace Minoza.BusinessCore.Calibration
                 {
                     // The first failure stops the loop. Lists may already hold entries from
                     // earlier contexts, but AddPoint returns before using them.
-                    result = SignalCorrectionByPositionAddPointResult.ResultType.FailureWithMessage;
+                    result = SignalCorrectionByPositionAddPointResult.ResultType.ResultConflictingPosition;
                     break;
                 }
 
@@ -364,14 +364,14 @@ namespace Minoza.BusinessCore.Calibration
                 // displaced.
                 if (insertionIndex == 0)
                 {
-                    result = SignalCorrectionByPositionAddPointResult.ResultType.FailureAlreadyExists;
+                    result = SignalCorrectionByPositionAddPointResult.ResultType.CannotAddBeforeFirstPoint;
                     break;
                 }
 
                 var currentAmplitude = envelope[identifier].Value;
                 if (!IsAmplitudeWithinRange(currentAmplitude))
                 {
-                    result = SignalCorrectionByPositionAddPointResult.ResultType.FailureSaturation;
+                    result = SignalCorrectionByPositionAddPointResult.ResultType.ResultOutOfRange;
                     break;
                 }
 

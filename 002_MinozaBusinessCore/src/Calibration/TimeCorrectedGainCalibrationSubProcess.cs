@@ -225,7 +225,7 @@ namespace Minoza.BusinessCore.Calibration
 
         #region Public Method
 
-        public (TimeCorrectedGainAddPointStatus status, List<int> newCurveIndexes)  AddPoint(ICScanDataCollectionByContext positionEnvelope,
+        public (TimeCorrectedGainAddPointStatus, List<int>)  AddPoint(ICScanDataCollectionByContext positionEnvelope,
                                                                                             ICScanDataCollectionByContext amplitudeEnvelope,
                                                                                             IEnumerable<uint> contexts,
                                                                                             double absoluteICrossingInSeconds = 0)

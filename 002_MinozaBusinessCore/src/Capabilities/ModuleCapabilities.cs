@@ -95,30 +95,30 @@ namespace Minoza.BusinessCore.Capabilities
             // groups, then probe layouts and polarities.
             switch (moduleType)
             {
-                case (ulong)Model.Version.ModuleType.PHASED_ARRAY:
+                case (ulong)Model.Version.ModuleType.Freedom_32x128:
                     return new ModuleCapabilities(8, 8, 8, 4, 4, AllConfigurationTypes, AllPolarities);
-                case (ulong)Model.Version.ModuleType.DUAL_PHASED_ARRAY:
+                case (ulong)Model.Version.ModuleType.Freedom_64x128:
                     return new ModuleCapabilities(8, 8, 8, 4, 4, AllConfigurationTypes, UnipolarNegativeOnly);
-                case (ulong)Model.Version.ModuleType.ULTRASONIC_16_64PR:
+                case (ulong)Model.Version.ModuleType.Freedom_16x64:
                     return new ModuleCapabilities(8, 8, 8, 4, 4, AllConfigurationTypes, BipolarOnly);
-                case (ulong)Model.Version.ModuleType.Ultrasonic_4PR_HV:
+                case (ulong)Model.Version.ModuleType.Freedom_UT:
                     return new ModuleCapabilities(8, 8, 8, 4, 4, AllConfigurationTypes, UnipolarNegativeOnly);
-                case (ulong)Model.Version.ModuleType.PHASED_ARRAY_RAD:
+                case (ulong)Model.Version.ModuleType.Orion_16x64:
                     // These module types allow 3 groups in all, with at most 2 of each technology.
                     return new ModuleCapabilities(3, 2, 2, 2, DoNotCountCouplingChecksFlag, AllConfigurationTypes, UnipolarNegativeOnly);
-                case (ulong)Model.Version.ModuleType.PHASED_ARRAY_IM:
+                case (ulong)Model.Version.ModuleType.Orion_16x128:
                     return new ModuleCapabilities(3, 2, 2, 2, DoNotCountCouplingChecksFlag, AllConfigurationTypes, UnipolarNegativeOnly);
-                case (ulong)Model.Version.ModuleType.PHASED_ARRAY_IM_COUPLING:
+                case (ulong)Model.Version.ModuleType.Orion_32x64:
                     return new ModuleCapabilities(3, 2, 2, 2, DoNotCountCouplingChecksFlag, AllConfigurationTypes, BipolarOnly);
-                case (ulong)Model.Version.ModuleType.ULTRASONIC_16_64PR_HV:
+                case (ulong)Model.Version.ModuleType.Freedom_16x128:
                     return new ModuleCapabilities(8, 8, 8, 4, 4, AllConfigurationTypes, BipolarOnly);
-                case (ulong)Model.Version.ModuleType.PHASED_ARRAY_RAD_COUPLING:
+                case (ulong)Model.Version.ModuleType.Orion_32x128:
                     return new ModuleCapabilities(3, 2, 2, 2, DoNotCountCouplingChecksFlag, AllConfigurationTypes, BipolarOnly);
-                case (ulong)Model.Version.ModuleType.Ultrasonic_4PR_XT:
+                case (ulong)Model.Version.ModuleType.Freedom_32x64:
                     return new ModuleCapabilities(8, 8, 8, 4, 4, AllConfigurationTypes, BipolarOnly);
-                case (ulong)Model.Version.ModuleType.Ultrasonic_4PR_HV_XT:
+                case (ulong)Model.Version.ModuleType.Orion_64x128:
                     return new ModuleCapabilities(8, 8, 8, 4, 4, AllConfigurationTypes, BipolarOnly);
-                case (ulong)Model.Version.ModuleType.ULTRASONIC_MULTITYPE:
+                case (ulong)Model.Version.ModuleType.DuetM1_64x256:
                     // No conventional, TFM or coupling check groups are allowed; the layout array
                     // holds one default-valued element, not a named layout.
                     return new ModuleCapabilities(8, 8, 0, 0, 0, new ProbeConfigurationType[1], AllPolarities);

@@ -134,12 +134,12 @@ namespace Minoza.BusinessCore.Capabilities
             PhasedArrayBeamFormationTypes = new LocalObservableList<FormationType>
             {
                 FormationType.Linear,
-                FormationType.Endview,
-                FormationType.Azimuthal,
+                FormationType.LinearAtZero,
+                FormationType.LateralSectorial,
                 FormationType.Sectorial,
-                FormationType.LinearCompound,
-                FormationType.EndviewCompound,
-                FormationType.AzimuthalCompound
+                FormationType.Compound,
+                FormationType.Custom,
+                FormationType.CouplingCheck
             };
 
             // The delay range always starts at zero; only the maximum comes from the hardware.

@@ -38,7 +38,7 @@ namespace Minoza.BusinessCore.Capabilities
             }
 
             // In scan planning only the multitype ultrasonic module allows two devices.
-            if (moduleType == ModuleType.ULTRASONIC_MULTITYPE)
+            if (moduleType == ModuleType.DuetM1_64x256)
             {
                 return 2;
             }

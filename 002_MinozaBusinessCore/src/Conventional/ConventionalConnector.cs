@@ -191,7 +191,7 @@ namespace Minoza.BusinessCore.Conventional
                 NotificationLock = notificationLock
             };
             // Polarity is fixed to monopolar and cannot be edited.
-            var pulserPolarity = builder.SetValue(PulserPolarityType.Monopolar).SetReadOnly(true).SetAvailableItemsLocal(new PulserPolarityType[1]).BuildResult("PulserPolarity");
+            var pulserPolarity = builder.SetValue(PulserPolarityType.UnipolarNegative).SetReadOnly(true).SetAvailableItemsLocal(new PulserPolarityType[1]).BuildResult("PulserPolarity");
             return pulserPolarity;
         }
 

@@ -42,7 +42,7 @@ namespace Minoza.BusinessCore.Conventional
             WedgeBuilder.OffsetBuilder.Secondary.IsReadOnly = true;
             WedgeBuilder.OffsetBuilder.Tertiary.IsReadOnly = true;
             // Limits the primary offset to zero, the only value SynchronizeWedge ever writes.
-            WedgeBuilder.OffsetBuilder.OverridePrimaryLimits(value: 0.0);
+            WedgeBuilder.OffsetBuilder.OverridePrimaryLimits(maximum: 0.0);
 
             // Defaults must be set before syncing, because the sync reads a built transducer and
             // fills only the offsets it derives.

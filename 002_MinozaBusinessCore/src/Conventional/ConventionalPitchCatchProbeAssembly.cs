@@ -84,7 +84,7 @@ namespace Minoza.BusinessCore.Conventional
 
         private double GetRefractedAngleInRadians()
         {
-            return GetRefractedAngleInRadians(_rayTracerFactory.CreateSingleRayTracerFromPulserConnectorId(PulserPositioning.ConnectorIdentifier), Specimen);
+            return GetRefractedAngleInRadians(_rayTracerFactory.CreateSingleRayTracerFromPulserConnectorId(PulserPositioning.ProbeAssemblyIdentifier), Specimen);
         }
 
         private static double GetThicknessInMillimeter(ISpecimen specimen)

@@ -9,6 +9,7 @@ using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.Connector;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Programming;
+using Minoza.BusinessCore.Programming.StateConstraints;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.Conventional;
 using Minoza.BusinessCore.Specimen;
@@ -248,9 +249,9 @@ namespace Minoza.BusinessCore.Conventional
         private static ChoiceValue<PulserPolarityType> InitializePulserPolarity(INotificationLock notificationLock)
         {
             return new ChoiceValueBuilder<PulserPolarityType>(nameof(InitializePulserPolarity)) { NotificationLock = notificationLock }
-                                                   .SetValue(PulserPolarityType.Monophasic)
+                                                   .SetValue(PulserPolarityType.UnipolarNegative)
                                                    .SetReadOnly(true)
-                                                   .SetAvailableItemsLocal(new[] { PulserPolarityType.Monophasic })
+                                                   .SetAvailableItemsLocal(new[] { PulserPolarityType.UnipolarNegative })
                                                    .BuildResult(nameof(PulserPolarity));
         }
 

@@ -34,7 +34,7 @@ namespace Minoza.BusinessCore.Conventional
             Type = new ChoiceValueBuilder<ProbeConfigurationType>()
                 .SetValue(value: ProbeConfigurationType.SingleElement)
                 .SetAvailableItemsLocal(
-                    items: new List<ProbeConfigurationType>()
+                    availableItems: new List<ProbeConfigurationType>()
                     {
                         ProbeConfigurationType.SingleElement,
                         ProbeConfigurationType.DualElement
@@ -137,7 +137,7 @@ namespace Minoza.BusinessCore.Conventional
             // Offsets are stored in metres and converted to mm; Tertiary is negated so a positive
             // value moves down. The translation is applied after the rotation by the wedge angle.
             PulserTransducerBuilder.WedgeTransform =
-                TransformationMatrix.CreateTranslation(vector: new Vector(
+                TransformationMatrix.CreateTranslation(offset: new Vector(
                     x: (double)offset.Primary * 1000, // To mm
                     y: (double)offset.Secondary * 1000, // To mm
                     z: -(double)offset.Tertiary * 1000)) // To mm
@@ -159,7 +159,7 @@ namespace Minoza.BusinessCore.Conventional
             // only.
             probe.Shape = new TransformableSolidMerged(
                 solids: GetComponentSolids(probe: probe),
-                transformDelegate: () => probe.Wedge.Shape.Transform);
+                transformGetter: () => probe.Wedge.Shape.Transform);
 
             return probe;
         }
@@ -181,8 +181,8 @@ namespace Minoza.BusinessCore.Conventional
             }
 
             // A null pulser or wedge is handed on to those checks unchanged.
-            return PulserTransducerBuilder.IsValid(probe: probe.Pulser) &&
-                ConventionalWedgeBuilder.IsValid(probe: probe.Wedge);
+            return PulserTransducerBuilder.IsValid(transducer: probe.Pulser) &&
+                ConventionalWedgeBuilder.IsValid(probe.Wedge, WedgeBuilder.OffsetBuilder.Primary.Maximum);
         }
 
         /// <summary>

@@ -143,14 +143,14 @@ namespace Minoza.BusinessCore.Conventional
                 .SetValue(0.0)
                 .SetCallback(UpdateWedgeAngleIfNeeded)
                 .SetFixedResolution(0.1)
-                .SetReadOnly()
+                .SetReadOnly(false)
                 .SetUnitType(UnitType.Degree)
                 .BuildResult("ConventionalWedgeBuilder.Angle");
             WedgeAngle = builder.Reset()
                 .SetFullBoundary(0.0, MaximumAngle)
                 .SetValue(0.0)
                 .SetFixedResolution(0.1)
-                .SetReadOnly()
+                .SetReadOnly(false)
                 .SetUnitType(UnitType.Degree)
                 .SetCallback(WedgeAngleChanged)
                 .BuildResult("ConventionalWedgeBuilder.WedgeAngle");
@@ -159,7 +159,7 @@ namespace Minoza.BusinessCore.Conventional
                 .SetValue(25.0)
                 .SetCallback(OnVelocityChanged)
                 .SetFixedResolution(0.1)
-                .SetReadOnly()
+                .SetReadOnly(false)
                 .SetUnitType(UnitType.MeterPerSecond)
                 .BuildResult("ConventionalWedgeBuilder.Velocity");
             Delay = builder.Reset()
@@ -167,13 +167,13 @@ namespace Minoza.BusinessCore.Conventional
                 .SetValue(0.0)
                 .SetCallback(UpdateDimensions)
                 .SetFixedResolution(0.000000001)
-                .SetReadOnly()
+                .SetReadOnly(false)
                 .SetUnitType(UnitType.Second)
                 .BuildResult("ConventionalWedgeBuilder.Delay");
             WaveType = new ChoiceValueBuilder<WaveType>(".ctor")
                 .SetValue(Minoza.Model.UltrasoundTechnology.WaveType.Shear)
                 .SetCallback(WaveTypeChanged)
-                .SetReadOnly()
+                .SetReadOnly(false)
                 .SetAvailableItemsLocal(new List<WaveType> { Minoza.Model.UltrasoundTechnology.WaveType.Shear, Minoza.Model.UltrasoundTechnology.WaveType.Longitudinal })
                 .BuildResult("ConventionalWedgeBuilder.WaveType");
 
@@ -181,28 +181,28 @@ namespace Minoza.BusinessCore.Conventional
                 .SetMinimumBoundary(0.0)
                 .SetValue(0.0)
                 .SetFixedResolution(SizeResolution)
-                .SetReadOnly()
+                .SetReadOnly(false)
                 .SetUnitType(UnitType.Meter)
                 .BuildResult("ConventionalWedgeBuilder.Length");
             Width = builder.Reset()
                 .SetMinimumBoundary(0.0)
                 .SetValue(0.0)
                 .SetFixedResolution(SizeResolution)
-                .SetReadOnly()
+                .SetReadOnly(false)
                 .SetUnitType(UnitType.Meter)
                 .BuildResult("ConventionalWedgeBuilder.Width");
             Height = builder.Reset()
                 .SetMinimumBoundary(0.0)
                 .SetValue(0.0)
                 .SetFixedResolution(SizeResolution)
-                .SetReadOnly()
+                .SetReadOnly(false)
                 .SetUnitType(UnitType.Meter)
                 .BuildResult("ConventionalWedgeBuilder.Height");
             Inset = builder.Reset()
                 .SetMinimumBoundary(0.0)
                 .SetValue(0.0)
                 .SetFixedResolution(SizeResolution)
-                .SetReadOnly()
+                .SetReadOnly(false)
                 .SetUnitType(UnitType.Meter)
                 .BuildResult("ConventionalWedgeBuilder.Inset");
 

@@ -60,21 +60,21 @@ namespace Minoza.BusinessCore.Conventional
                 .SetValue(MaximumPrimaryOffset)
                 .SetCallback((double v1, double v2) => RaiseChanged(true))
                 .SetFixedResolution(DistanceResolution)
-                .SetReadOnly()
+                .SetReadOnly(false)
                 .SetUnitType(UnitType.Meter)
                 .BuildResult("ConventionalWedgeOffsetBuilder.Primary");
             Secondary = builder.Reset()
                 .SetMinimumBoundary(MinimumSecondaryOffset)
                 .SetValue(0.0)
                 .SetFixedResolution(DistanceResolution)
-                .SetReadOnly()
+                .SetReadOnly(false)
                 .SetUnitType(UnitType.Meter)
                 .BuildResult("ConventionalWedgeOffsetBuilder.Secondary");
             Tertiary = builder.Reset()
                 .SetMinimumBoundary(MinimumTertiaryOffset)
                 .SetValue(0.0)
                 .SetFixedResolution(DistanceResolution)
-                .SetReadOnly()
+                .SetReadOnly(false)
                 .SetUnitType(UnitType.Meter)
                 .BuildResult("ConventionalWedgeOffsetBuilder.Tertiary");
         }

@@ -11,7 +11,7 @@ namespace Minoza.BusinessCore.Conventional
     /// Conventional Equipment (aka. Minoza Probe Connector, Physical Connector) as seen from data producing and data consuming clients.
     /// Clients should use this interface as opposed to the data programming interface which is intended only for the phased array builder part of the code.
     /// </summary>
-    public interface IConventionalConnector: IConnector
+    public interface IConventionalConnector: Minoza.Model.UltrasoundTechnology.IConnector
     {
         /// <summary>
         /// Gets the identifier of this connector.

@@ -56,24 +56,24 @@ namespace Minoza.BusinessCore.Data
             if (ascanWindow != null)
                 _ascanWindow = ascanWindow;
 
-            _amplitudeAxis = new ResetableAxis(Unit.UnitType.Percentage);
-            _soundPathTimeAxis = new ResetableAxis(Unit.UnitType.RF_DISTANCE);
-            _halfPathDistanceAxis = new ResetableAxis(Unit.UnitType.ACQUISITION_DISTANCE);
+            _amplitudeAxis = new ResetableAxis(BaseUtil.Net.Unit.UnitType.Percent);
+            _soundPathTimeAxis = new ResetableAxis(BaseUtil.Net.Unit.UnitType.Second);
+            _halfPathDistanceAxis = new ResetableAxis(BaseUtil.Net.Unit.UnitType.Meter);
 
             // Corrected-position axes exist only at the levels that need them; elsewhere they stay
             // null, so every later use goes through the null-conditional operator.
             if (PositionCorrectionLevel == UltrasoundPositionCorrectionLevel.AngleCorrected ||
                 PositionCorrectionLevel == UltrasoundPositionCorrectionLevel.VolumeCorrected)
             {
-                _angleCorrectedDepthAxis = new ResetableAxis(Unit.UnitType.ACQUISITION_DISTANCE);
-                _angleCorrectedSurfaceAxis = new ResetableAxis(Unit.UnitType.ACQUISITION_DISTANCE);
+                _angleCorrectedDepthAxis = new ResetableAxis(BaseUtil.Net.Unit.UnitType.Meter);
+                _angleCorrectedSurfaceAxis = new ResetableAxis(BaseUtil.Net.Unit.UnitType.Meter);
             }
 
             if (PositionCorrectionLevel == UltrasoundPositionCorrectionLevel.VolumeCorrected)
             {
-                _volumeDepthAxis = new ResetableAxis(Unit.UnitType.ACQUISITION_DISTANCE);
-                _volumeIndexAxis = new ResetableAxis(Unit.UnitType.ACQUISITION_DISTANCE);
-                _volumeScanAxis = new ResetableAxis(Unit.UnitType.ACQUISITION_DISTANCE);
+                _volumeDepthAxis = new ResetableAxis(BaseUtil.Net.Unit.UnitType.Meter);
+                _volumeIndexAxis = new ResetableAxis(BaseUtil.Net.Unit.UnitType.Meter);
+                _volumeScanAxis = new ResetableAxis(BaseUtil.Net.Unit.UnitType.Meter);
             }
 
             PublishedTimeStamps = new TimeStamps();

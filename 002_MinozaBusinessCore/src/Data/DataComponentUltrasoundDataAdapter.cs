@@ -23,7 +23,7 @@ namespace Minoza.BusinessCore.Data
         {
             // Rejects null at construction, so the getters can read the source without null
             // checks.
-            ThrowIfNull(sourceUltrasoundData, nameof(sourceUltrasoundData));
+            sourceUltrasoundData.ThrowIfNull(nameof(sourceUltrasoundData));
             _sourceUltrasoundData = sourceUltrasoundData;
         }
     }
@@ -39,7 +39,7 @@ namespace Minoza.BusinessCore.Data
         // Constructor
         public DelegatedDataComponentUltrasoundData(IUltrasoundData sourceUltrasoundData)
         {
-            ThrowIfNull(sourceUltrasoundData);
+            sourceUltrasoundData.ThrowIfNull();
             _sourceUltrasoundData = sourceUltrasoundData;
         }
 

@@ -1,3 +1,4 @@
+using Minoza.Model.Data;
 namespace Minoza.BusinessCore.Data
 {
     /// <summary>

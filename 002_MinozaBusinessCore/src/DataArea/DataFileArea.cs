@@ -11,6 +11,7 @@ namespace Minoza.BusinessCore.DataArea
     using Minoza.BusinessCore.Pipeline;
     using Minoza.BusinessCore.Playback;
     using Minoza.BusinessCore.Programming;
+    using Minoza.BusinessCore.Programming.StateConstraints;
     using Minoza.BusinessCore.RayTracing;
     using Minoza.BusinessCore.Setup;
     using Minoza.BusinessCore.Specimen;
@@ -389,7 +390,7 @@ namespace Minoza.BusinessCore.DataArea
         {
             // Outside configuration (NotConfigured) the value stored in the setup is used as is;
             // while configuring, the offset is always forced on, whatever the setup says.
-            var finalValue = state == State.NotConfigured || setupValue;
+            var finalValue = state == State.Setup || setupValue;
             IsFirstBeamToZeroIndexOffsetActive = finalValue;
         }
 
@@ -409,7 +410,7 @@ namespace Minoza.BusinessCore.DataArea
             // the setup for the new type.
             SetInspectionTypeValue(inspectionType);
 
-            bool isConfigurationState = state == State.NotConfigured;
+            bool isConfigurationState = state == State.Setup;
 
             _patch.ApplySetup(newSetup, isConfigurationState, partType, scanOrientation);
 

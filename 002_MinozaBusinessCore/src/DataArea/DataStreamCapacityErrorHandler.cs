@@ -4,6 +4,9 @@ namespace Minoza.BusinessCore.DataArea
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading;
+    using Minoza.BusinessCore.Pipeline;
+    using PipelineStatus = Minoza.BusinessCore.Pipeline.PipelineStatus;
+    using PipelineStatus = Minoza.BusinessCore.Pipeline.PipelineStatus;
     using DataComponent;
     using DataComponent.ProcessConfiguration;
 

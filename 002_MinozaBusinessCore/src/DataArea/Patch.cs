@@ -215,11 +215,11 @@ namespace Minoza.BusinessCore.DataArea
     }
 
     /// <summary>
-    /// Both axes are resized inside a single stop/start scope created with runPipelineAtEnd false.
+    /// Both axes are resized inside a single stop/start scope.
     /// </summary>
     public void ResizePatch(int scanQuantity, int indexQuantity)
     {
-      using (_pipelineController?.StopStartScopeFactory.GetScopeFromAccessor(runPipelineAtEnd: false))
+      using (_pipelineController?.StopStartScopeFactory.GetScopeFromAccessor())
       {
         _scanAxis.SetCellQuantity(scanQuantity);
         _indexAxis.SetCellQuantity(indexQuantity);
@@ -397,7 +397,7 @@ namespace Minoza.BusinessCore.DataArea
 
     private static bool MustKeepQuantityMultipleOfResolution(State state)
     {
-      return state != State.Frozen;
+      return state != State.Analysis;
     }
 
     private bool SetPrimaryAxisName(string value)

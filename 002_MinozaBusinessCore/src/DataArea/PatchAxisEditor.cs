@@ -140,7 +140,7 @@ namespace Minoza.BusinessCore.DataArea
         {
             return new BoundedValueBuilder<double>(nameof(InitializeEnd))
                 .SetValue(this.GetEnd, this.SetEnd)
-                .SetDelegatedBoundary(this.GetEndMinimum, this.GetEndMaximum)
+                .SetDelegatedBoundary(this.GetEndMinimum, GetEndMaximum)
                 .SetFixedResolution(0.1)
                 .SetReadOnly(IsParameterReadonly(state))
                 .SetUnitType(UnitType.Millimeter)
@@ -253,7 +253,7 @@ namespace Minoza.BusinessCore.DataArea
 
         private static bool IsParameterReadonly(State state)
         {
-            return state is not State.ReadyToScan and not State.Paused;
+            return state is not State.Setup and not State.Calibration;
         }
     }
 }

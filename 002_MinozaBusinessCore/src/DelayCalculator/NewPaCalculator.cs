@@ -197,13 +197,13 @@ namespace Minoza.BusinessCore.DelayCalculator
         private static bool IsPlate(ICommonBeamGenerationParameters beamFormation) => beamFormation.Specimen.PartType.Value == PartType.Plate;
         private static bool IsDualPipe(IPhasedArrayBeamGenerationParameters beamFormation) => SetupConverter.HasDualWedge(beamFormation) && beamFormation.Specimen.Pipe != null;
         private static bool IsBar(ICommonBeamGenerationParameters beamFormation) => beamFormation.Specimen.PartType.Value == PartType.Bar;
-        private static bool IsProjectionFocus(IPhasedArrayBeamGenerationParameters beamFormation) => beamFormation.FocusingDepthType == FocusingType.Projection2;
-        private static bool IsUnfocused(IPhasedArrayBeamGenerationParameters beamFormation) => beamFormation.FocusingDepthType == FocusingType.Unfocused;
+        private static bool IsProjectionFocus(IPhasedArrayBeamGenerationParameters beamFormation) => beamFormation.FocusingDepthType == FocusingType.Projection;
+        private static bool IsUnfocused(IPhasedArrayBeamGenerationParameters beamFormation) => beamFormation.FocusingDepthType == FocusingType.UnfocusedFocusing;
         private static bool IsPipeAodNotTrueDepth(IPhasedArrayBeamGenerationParameters beamFormation)
         {
             bool isPipe = beamFormation.Specimen.Pipe != null;
             bool isAOD = false;
-            bool defferentFocusing = beamFormation.FocusingDepthType != FocusingType.TrueDepth;
+            bool defferentFocusing = beamFormation.FocusingDepthType != FocusingType.TrueDepthFocusing;
             if (isPipe)
             {
                 isAOD = beamFormation.Specimen.Pipe.ScanOrientation.Value == ScanOrientation.Axial;
@@ -265,7 +265,7 @@ namespace Minoza.BusinessCore.DelayCalculator
             // failure never leaves CalculatorErrors empty.
             if (dlcErrors.Count == 0)
             {
-                AddError(DelayCalculatorError.OtherErrors);
+                AddError(DelayCalculatorError.UnknownCalculatorError);
                 return;
             }
             foreach (var e in dlcErrors)

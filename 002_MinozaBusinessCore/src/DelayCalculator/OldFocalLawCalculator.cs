@@ -96,7 +96,7 @@ namespace Minoza.BusinessCore.DelayCalculator
             // The type check and the formation type must both match. A sectorial parameter object
             // whose formation type is not sectorial falls through to the next branches.
             if (beamGenerationParameters is ISectorialBeamGenerationParameters sectorialBeamGenerationParameters && 
-                (beamGenerationParameters.BeamFormationType == FormationType.Sectorial || beamGenerationParameters.BeamFormationType == FormationType.SectorialTFM))
+                (beamGenerationParameters.BeamFormationType == FormationType.Sectorial || beamGenerationParameters.BeamFormationType == FormationType.LateralSectorial))
             {
                 SetSectorialCalculatorInput(inputInformations, sectorialBeamGenerationParameters);
             }
@@ -564,11 +564,11 @@ namespace Minoza.BusinessCore.DelayCalculator
         {
             switch (focusingDepthType)
             {
-                case FocusingType.TrueDepth:
+                case FocusingType.TrueDepthFocusing:
                     return HfocalCalculatorFocusingType.TrueDepth;
-                case FocusingType.Offset:
-                case FocusingType.ProjectionDepth:
-                case FocusingType.SoundPath:
+                case FocusingType.HalfPathFocusing:
+                case FocusingType.Projection:
+                case FocusingType.UnfocusedFocusing:
                     return HfocalCalculatorFocusingType.SoundPath;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(focusingDepthType), focusingDepthType, null);

@@ -9,6 +9,9 @@ namespace Minoza.BusinessCore.DeveloperSettings
   public sealed class PipelineFactorySettings : ICloneable, IEquatable<PipelineFactorySettings>
   {
     public bool LimitTransientPipelineRunCount { get; set; }
+    public bool UseAcquisitionProxy { get; set; }
+    public bool AcquisitionProxyActivateThrows { get; set; }
+    public bool AcquisitionProxyDeactivateThrows { get; set; }
 
     public PipelineFactorySettings()
     {

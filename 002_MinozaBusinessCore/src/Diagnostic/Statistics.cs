@@ -263,11 +263,11 @@ namespace Minoza.BusinessCore.Diagnostic
 			};
 			// Both conditions must hold to create Instance: Enabled must be true, and at least one
 			// of ShowDelayCalculator or ShowX3File must be true. Otherwise Instance stays null.
-			if (AppIni.GetBool("LiveTimings", "Enabled", @default: false))
+			if (AppIni.GetBool("LiveTimings", "Enabled", defaultValue: false))
 			{
 				_slidingWndSize = AppIni.GetInt("LiveTimings", "SlidingWindow", 20);
-				bool @bool = AppIni.GetBool("LiveTimings", "ShowDelayCalculator", @default: false);
-				bool bool2 = AppIni.GetBool("LiveTimings", "ShowX3File", @default: false);
+				bool @bool = AppIni.GetBool("LiveTimings", "ShowDelayCalculator", defaultValue: false);
+				bool bool2 = AppIni.GetBool("LiveTimings", "ShowX3File", defaultValue: false);
 				if (@bool || bool2)
 				{
 					Instance = new Statistics();

@@ -4,6 +4,7 @@ using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Builder;
 using HALServiceGatewayBridge;
 using Minoza.BusinessCore.Programming;
+using Minoza.BusinessCore.Programming.StateConstraints;
 
 namespace Minoza.BusinessCore.DigitalInput
 {

@@ -143,7 +143,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
         /// </summary>
         public void ResumeAcquisition()
         {
-            GoToState(State.Idle);
+            GoToState(State.Acquisition);
             // The pause is cleared after the transition. Entering Idle while paused therefore
             // keeps buffered data instead of clearing it.
             BusinessCore.DataPipeline.IsPaused = false;

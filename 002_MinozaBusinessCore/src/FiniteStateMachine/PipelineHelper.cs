@@ -16,7 +16,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
     internal static class AcquisitionPipelineHelper
     {
         public static IPipelineAbstractFactory CreatePipelineFactory(BusinessCore businessCore, IDataComponent dataComponent, IAcquisitionUnit acquisitionUnit,
-                                                                        IAcquisitionConfiguration configuration, bool isDeviceEmulated)
+                                                                        DataComponent.IAcquisitionConfiguration configuration, bool isDeviceEmulated)
         {
             // Throws if the business core has no internal device.
             var device = businessCore.InternalDevices[0];
@@ -37,7 +37,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
 
     internal static class AnalysisPipelineHelper
     {
-        public static AnalysisPipelineFactory CreatePipelineFactory(BusinessCore businessCore, IDataComponent dataComponent, IAcquisitionConfiguration configuration,
+        public static AnalysisPipelineFactory CreatePipelineFactory(BusinessCore businessCore, IDataComponent dataComponent, DataComponent.IAcquisitionConfiguration configuration,
             DataStream dataStream, Minoza.BusinessCore.DataArea.DataFileArea fileArea)
         {
             var device = businessCore.InternalDevices[0];
@@ -58,7 +58,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
     /// </summary>
     internal static class CalibrationPipelineHelper
     {
-        public static IPipelineAbstractFactory CreatePipelineFactory(BusinessCore businessCore, IDataComponent dataComponent, IAcquisitionUnit acquisitionUnit, IAcquisitionConfiguration configuration)
+        public static IPipelineAbstractFactory CreatePipelineFactory(BusinessCore businessCore, IDataComponent dataComponent, IAcquisitionUnit acquisitionUnit, DataComponent.IAcquisitionConfiguration configuration)
         {
             var device = businessCore.InternalDevices[0];
 

@@ -4,6 +4,7 @@ using Minoza.BusinessCore.Diagnostic;
 using Minoza.BusinessCore.DataArea;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.BusinessCore.Pipeline;
+using PipelineStatus = Minoza.BusinessCore.Pipeline.PipelineStatus;
 using PipelineEventHandler = Minoza.BusinessCore.Pipeline.PipelineEventHandler;
 using Minoza.BusinessCore.Pipeline.Factory;
 using Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis;
@@ -95,7 +96,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
         /// <returns>StateMachineBuilder instance.</returns>
         public StateMachineBuilder AddAcquisitionState(IDataComponent dataComponent,
                 IAcquisitionUnit acquisitionUnit,
-                IAcquisitionConfiguration acquisitionConfig,
+                DataComponent.IAcquisitionConfiguration acquisitionConfig,
                 ConfigurationParameter configParams,
                 Action<string> configurationErrorHandler,
                 Action<string> pipelineErrorHandler,
@@ -109,7 +110,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
 
             _configurationErrorHandler = configurationErrorHandler;
             var pipelineStatusHandler = CreatePipelineEventHandler(pipelineErrorHandler);
-            string stateName = Model.State.Idle.ToString();
+            string stateName = Model.State.Acquisition.ToString();
             _theBuilder.AddState(stateName);
             _theBuilder.AddEnteringStateRule(
                 stateName,
@@ -131,7 +132,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
         /// <param name="dataStream">The data stream.</param>
         /// <param name="pipelineErrorHandler">The pipeline error handler.</param>
         /// <returns>StateMachineBuilder instance.</returns>
-        public StateMachineBuilder AddAnalysisState(IDataComponent dataComponent, IAcquisitionConfiguration acquisitionConfig, ConfigurationParameter configParams, DataStream dataStream, Action<string> pipelineErrorHandler)
+        public StateMachineBuilder AddAnalysisState(IDataComponent dataComponent, DataComponent.IAcquisitionConfiguration acquisitionConfig, ConfigurationParameter configParams, DataStream dataStream, Action<string> pipelineErrorHandler)
         {
             dataStream.ThrowIfNull(nameof(dataStream));
 
@@ -163,7 +164,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
         /// <returns>StateMachineBuilder instance.</returns>
         public StateMachineBuilder AddCalibrationState(IDataComponent dataComponent,
                 IAcquisitionUnit acquisitionUnit,
-                IAcquisitionConfiguration acquisitionConfig,
+                DataComponent.IAcquisitionConfiguration acquisitionConfig,
                 ConfigurationParameter configParams,
                 Action<string> pipelineErrorHandler,
                 Func<bool> shouldManipulatePipeline = null)
@@ -253,7 +254,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
 
         private void AddTransitionRules()
         {
-            bool isAcquisitionStateEnabled = _theBuilder.CurrentStatesList.Contains(Model.State.Idle.ToString());
+            bool isAcquisitionStateEnabled = _theBuilder.CurrentStatesList.Contains(Model.State.Acquisition.ToString());
             bool isAnalysisStateEnabled = _theBuilder.CurrentStatesList.Contains(Model.State.Analysis.ToString());
             bool isCalibrationStateEnabled = _theBuilder.CurrentStatesList.Contains(Model.State.Setup.ToString());
             bool isSetupStateEnabled = _theBuilder.CurrentStatesList.Contains(Model.State.Calibration.ToString());
@@ -262,30 +263,30 @@ namespace Minoza.BusinessCore.FiniteStateMachine
             {
                 if (isAnalysisStateEnabled)
                 {
-                    _theBuilder.AddTransitionRule(Model.State.Idle.ToString(), Model.State.Analysis.ToString());
+                    _theBuilder.AddTransitionRule(Model.State.Acquisition.ToString(), Model.State.Analysis.ToString());
                 }
 
                 if (isSetupStateEnabled)
                 {
-                    _theBuilder.AddTransitionRule(Model.State.Idle.ToString(), Model.State.Calibration.ToString());
+                    _theBuilder.AddTransitionRule(Model.State.Acquisition.ToString(), Model.State.Calibration.ToString());
                 }
 
                 if (isCalibrationStateEnabled)
                 {
-                    _theBuilder.AddTransitionRule(Model.State.Idle.ToString(), Model.State.Setup.ToString());
+                    _theBuilder.AddTransitionRule(Model.State.Acquisition.ToString(), Model.State.Setup.ToString());
                 }
             }
 
             if (isAnalysisStateEnabled && isAcquisitionStateEnabled)
             {
-                _theBuilder.AddTransitionRule(Model.State.Analysis.ToString(), Model.State.Idle.ToString());
+                _theBuilder.AddTransitionRule(Model.State.Analysis.ToString(), Model.State.Acquisition.ToString());
             }
 
             if (isSetupStateEnabled)
             {
                 if (isAcquisitionStateEnabled)
                 {
-                    _theBuilder.AddTransitionRule(Model.State.Calibration.ToString(), Model.State.Idle.ToString());
+                    _theBuilder.AddTransitionRule(Model.State.Calibration.ToString(), Model.State.Acquisition.ToString());
                 }
 
                 if (isCalibrationStateEnabled)
@@ -298,7 +299,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
             {
                 if (isAcquisitionStateEnabled)
                 {
-                    _theBuilder.AddTransitionRule(Model.State.Setup.ToString(), Model.State.Idle.ToString());
+                    _theBuilder.AddTransitionRule(Model.State.Setup.ToString(), Model.State.Acquisition.ToString());
                 }
 
                 if (isSetupStateEnabled)
@@ -312,7 +313,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
         {
             return dataPipeline =>
             {
-                if (dataPipeline.Status == PipelineStatus.Error)
+                if (dataPipeline.Status == Minoza.BusinessCore.Pipeline.PipelineStatus.Error)
                 {
                     pipelineErrorHandler?.Invoke(dataPipeline.LastError);
                 }
@@ -359,7 +360,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
             ConfigurationParameter configParams,
             IDataComponent dataComponent,
             IAcquisitionUnit acquisitionUnit,
-            IAcquisitionConfiguration acquisitionConfig,
+            DataComponent.IAcquisitionConfiguration acquisitionConfig,
             bool isDeviceEmulated,
             BusinessCore businessCore,
             IValueAccessor<BusinessSetup> acquisitionBackupAccessor,
@@ -386,7 +387,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
 
                 // Runs while both backups are still set, because the decision to transfer compares
                 // the live setup against them.
-                ConfigureDataProgrammingForAcquisition(configParams, businessCore, acquisitionBackupAccessor, calibrationBackupAccessor, acquisitionConfigurationChangedDuringSetup, Model.State.Idle);
+                ConfigureDataProgrammingForAcquisition(configParams, businessCore, acquisitionBackupAccessor, calibrationBackupAccessor, acquisitionConfigurationChangedDuringSetup, Model.State.Acquisition);
 
                 // Backups are cleared only after use, so the next leaving rule records a fresh
                 // snapshot.
@@ -406,7 +407,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
                 
                 // Observers are notified last, once the configuration and the pipeline match the
                 // new state.
-                businessCore.OnStateChanged(Model.State.Idle);
+                businessCore.OnStateChanged(Model.State.Acquisition);
             };
         }
 
@@ -474,7 +475,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
             PipelineEventHandler pipelineStatusHandler,
             DataStream dataStream,
             ConfigurationParameter configParams,
-            IAcquisitionConfiguration acquisitionConfig,
+            DataComponent.IAcquisitionConfiguration acquisitionConfig,
             IDataComponent dataComponent,
             DataFileArea dataFileArea)
         {
@@ -537,7 +538,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
             BusinessCore businessCore,
             IDataComponent dataComponent,
             PipelineEventHandler pipelineStatusHandler,
-            IAcquisitionConfiguration acquisitionConfig,
+            DataComponent.IAcquisitionConfiguration acquisitionConfig,
             IAcquisitionUnit acquisitionUnit,
             ConfigurationParameter configParams,
             IValueAccessor<bool> acquisitionConfigurationChangedDuringSetup)
@@ -672,8 +673,8 @@ namespace Minoza.BusinessCore.FiniteStateMachine
                     IBeamGenerator beamGenerator = internalDevice.PhasedArrayTechnology.BeamGenerator;
                     // Calculate must run before Configure, because Configure applies the delays
                     // just computed for the same parameters.
-                    beamGenerator.Calculate(groupBeamGenerationParameters, useConfiguredContextGroup: true);
-                    beamGenerator.Configure(groupBeamGenerationParameters, phasedArrayConventionalGroup, useConfiguredContextGroup: true);
+                    beamGenerator.Calculate(groupBeamGenerationParameters, calculateDelays: true);
+                    beamGenerator.Configure(groupBeamGenerationParameters, phasedArrayConventionalGroup, clearCalibration: false);
                 }
             }
         }

@@ -45,8 +45,8 @@ namespace Minoza.BusinessCore.FocalLaws
 
             // Conventional and grouping formations need no delays, so they count as up to date
             // without calculating.
-            if (!calculateDelays || beamGenerationParameters.BeamFormationType == FormationType.None
-                || beamGenerationParameters.BeamFormationType == FormationType.Grouping)
+            if (!calculateDelays || beamGenerationParameters.BeamFormationType == FormationType.Conventional
+                || beamGenerationParameters.BeamFormationType == FormationType.Custom)
             {
                 _areDelaysUpToDate = true;
                 return delayCalculatorErrors;
@@ -143,13 +143,13 @@ namespace Minoza.BusinessCore.FocalLaws
             // configure then clears it, so the next apply needs a fresh Calculate.
             groupSetter.AreDelaysUpToDate = _areDelaysUpToDate;
 
-            if (beamGenerationParameters.BeamFormationType == FormationType.Grouping)
+            if (beamGenerationParameters.BeamFormationType == FormationType.Custom)
             {
                 var configBeamGenerationParameters = (IConfigurablePhasedArrayBeamGenerationParameters)beamGenerationParameters;
                 // The connector's first pulsing element is 1-based; the offset applied is 0-based.
                 LawFileConfigurator.ApplyConnectorOffset(contextGroup, configBeamGenerationParameters.ScanElements.ConnectorFirstPulsingElement - 1);
             }
-            else if (beamGenerationParameters.BeamFormationType == FormationType.None)
+            else if (beamGenerationParameters.BeamFormationType == FormationType.Conventional)
             {
                 groupSetter.Configure(beamGenerationParameters as IConventionalBeamGenerationParameters);
             }

@@ -42,9 +42,9 @@ namespace Minoza.BusinessCore.FocalLaws
 
             // Converts the leg time budget to a path length using the refracted angle and
             // velocity.
-            double totalLegsLengthInMillimeter = ConversionUtils.Convert(totalLegsLengthInSeconds, UnitType.Microsecond,
-                PathCorrectionType.Full, refractedAngle: beamPositioning.RefractedAngle,
-                velocityInMeterPerSecond: velocityInMeterPerSecond, toUnit: UnitType.Millimeter);
+            double totalLegsLengthInMillimeter = ConversionUtils.Convert(totalLegsLengthInSeconds, UnitType.Second,
+                PathCorrectionType.Full, AngleCorrectionType.None, UnitType.Millimeter, PathCorrectionType.Half, AngleCorrectionType.None,
+                velocityInMeterPerSecond, UnitType.MeterPerSecond, beamPositioning.RefractedAngle, UnitType.Degree);
 
             double beamSkewAngleInRadian = AngleConversion.ConvertDegreesToRadians(beamPositioning.SkewRelativeToMechanical);
 
@@ -64,8 +64,8 @@ namespace Minoza.BusinessCore.FocalLaws
                     {
                         return GetEntryPointForStraightSurface(beamPositioning);
                     }
-                case PartType.HollowShaft:
-                case PartType.Shaft:
+                case PartType.Pipe:
+                case PartType.CurvedPlate:
                 {
                         // A pipe treated as a plate uses the flat entry point.
                         if (specimen.IsPlateForPipe)

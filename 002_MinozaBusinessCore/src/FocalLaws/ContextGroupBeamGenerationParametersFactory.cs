@@ -103,13 +103,13 @@ internal class ContextGroupBeamGenerationParametersFactory : IContextGroupBeamGe
         {
             case FormationType.Compound:
                 return (ICommonBeamGenerationParameters)CreateCompoundBeamGenerationParameters();
-            case FormationType.ParallelOptimal:
-            case FormationType.ParallelD72:
-            case FormationType.ParallelPhm:
+            case FormationType.Linear:
+            case FormationType.LinearAtZero:
+            case FormationType.CouplingCheck:
                 return (ICommonBeamGenerationParameters)CreateLinearBeamGenerationParameters(formationType);
-            case FormationType.SectorialClassic:
+            case FormationType.Sectorial:
                 return (ICommonBeamGenerationParameters)CreateSectorialBeamGenerationParameters();
-            case FormationType.SectorialLateral:
+            case FormationType.LateralSectorial:
                 return (ICommonBeamGenerationParameters)CreateLateralSectorialBeamGenerationParameters();
             default:
                 throw new NotSupportedException($"Invalid configuration type: {formationType}");
@@ -120,7 +120,7 @@ internal class ContextGroupBeamGenerationParametersFactory : IContextGroupBeamGe
     {
         // create: false means a missing positioning is treated as a programming error rather than
         // created on demand.
-        if (!Mechanical.TryGetProbePositioning(_contextGroup.ProbeAssemblyIdentifier, create: false, out var probePositioning))
+        if (!Mechanical.TryGetProbePositioning(_contextGroup.ProbeAssemblyIdentifier, false, out var probePositioning))
         {
             throw new InvalidProgramException("ProbePositioning must exist");
         }
@@ -142,7 +142,7 @@ internal class ContextGroupBeamGenerationParametersFactory : IContextGroupBeamGe
         // A group of another formation only passes its connector elements, focus, specimen, probe,
         // velocity and receiver settings over to fresh sectorial defaults; its angle or element
         // values are not carried over.
-        if (groupParameters.BeamFormationType != FormationType.SectorialClassic)
+        if (groupParameters.BeamFormationType != FormationType.Sectorial)
         {
             result = DefaultBeamGenerationParametersFactory.InternalCreateSectorialBeamGenerationParameters();
             SetCommonPhasedArrayValues(result, groupParameters, probe);
@@ -164,7 +164,7 @@ internal class ContextGroupBeamGenerationParametersFactory : IContextGroupBeamGe
 
         IPhasedArrayProbe probe = GetProbe(_contextGroup.ProbeAssemblyIdentifier);
         SectorialBeamGenerationParameters result;
-        if (groupParameters.BeamFormationType != FormationType.SectorialLateral)
+        if (groupParameters.BeamFormationType != FormationType.LateralSectorial)
         {
             result = DefaultBeamGenerationParametersFactory.InternalCreateLateralSectorialBeamGenerationParameters();
             SetCommonPhasedArrayValues(result, groupParameters, probe);
@@ -266,7 +266,7 @@ internal class ContextGroupBeamGenerationParametersFactory : IContextGroupBeamGe
         // an offset of 0, a first pulser of 56 and an emitter number of 7 give 64.
         var lastElem = lawsConfiguration.PulserElementOffset + lawsConfiguration.Laws.Last().FirstPulser + lawsConfiguration.Laws.Last().Elements.Last().EmitterNumber + 1;
         var aperture = lawsConfiguration.ElementsPerLaw;
-        if (lawsConfiguration.FormationType == FormationType.ParallelOptimal)
+        if (lawsConfiguration.FormationType == FormationType.Linear)
         {
             // Only ParallelOptimal carries an element step; every other formation is stored as a
             // compound range.
@@ -304,11 +304,11 @@ internal class ContextGroupBeamGenerationParametersFactory : IContextGroupBeamGe
         // can end in the final throw.
         if (currentBeamGenerationParameters is ISectorialBeamGenerationParameters)
         {
-            if (currentBeamGenerationParameters.BeamFormationType == FormationType.SectorialClassic)
+            if (currentBeamGenerationParameters.BeamFormationType == FormationType.Sectorial)
             {
                 return InternalCreateSectorialBeamGenerationParameters();
             }
-            if (currentBeamGenerationParameters.BeamFormationType == FormationType.SectorialLateral)
+            if (currentBeamGenerationParameters.BeamFormationType == FormationType.LateralSectorial)
             {
                 return InternalCreateLateralSectorialBeamGenerationParameters();
             }
@@ -340,17 +340,17 @@ internal class ContextGroupBeamGenerationParametersFactory : IContextGroupBeamGe
         {
             case FormationType.Compound:
                 return InternalCreateCompoundBeamGenerationParameters();
-            case FormationType.ParallelOptimal:
-            case FormationType.ParallelD72:
-            case FormationType.ParallelPhm:
+            case FormationType.Linear:
+            case FormationType.LinearAtZero:
+            case FormationType.CouplingCheck:
                 return InternalCreateLinearBeamGenerationParameters(type);
-            case FormationType.SectorialClassic:
+            case FormationType.Sectorial:
                 return InternalCreateSectorialBeamGenerationParameters();
-            case FormationType.SectorialLateral:
+            case FormationType.LateralSectorial:
                 return InternalCreateLateralSectorialBeamGenerationParameters();
             case FormationType.Custom:
                 return InternalCreateCustomBeamGenerationParameters();
-            case FormationType.NotAPA:
+            case FormationType.Conventional:
                 return InternalCreateConventionalBeamGenerationParameters();
             default:
                 throw new NotSupportedException("The parameters you want to create are not phased array or conventional.");
@@ -372,7 +372,7 @@ internal class ContextGroupBeamGenerationParametersFactory : IContextGroupBeamGe
         {
             beamParameters.ProbePositioning = previousParameters.ProbePositioning;
         }
-        else if (Mechanical.TryGetProbePositioning(_contextGroup.ProbeAssemblyIdentifier, create: false, out var probePositioning))
+        else if (Mechanical.TryGetProbePositioning(_contextGroup.ProbeAssemblyIdentifier, false, out var probePositioning))
         {
             beamParameters.ProbePositioning = probePositioning;
         }

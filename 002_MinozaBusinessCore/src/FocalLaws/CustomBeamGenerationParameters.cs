@@ -16,7 +16,7 @@ namespace Minoza.BusinessCore.FocalLaws
 	/// Parameters for custom laws; most members are fixed defaults and the setup methods do
 	/// nothing.
 	/// </summary>
-	internal sealed class CustomBeamGenerationParameters : IBeamGenerationParametersCopyable
+	internal sealed class CustomBeamGenerationParameters : IConfigurablePhasedArrayBeamGenerationParameters, IBeamGenerationParametersCopyable
 	{
 		public event Action OnBeamGenerationParametersChanged;
 

@@ -36,7 +36,7 @@ namespace Minoza.BusinessCore.FocalLaws
         public const double DefaultConventionalBeamRefractedAngle = 0.0;
         public const double MinimalElementStep = 0.5;
         public const double ElementStepResolution = 0.5;
-        public const FocusingType DefaultFocusingDepthType = FocusingType.FocusDepth;
+        public const FocusingType DefaultFocusingDepthType = FocusingType.TrueDepthFocusing;
         public const int FirstConnectorPulsingElement = 1;
         public const int FirstConnectorReceivingElement = 1;
 
@@ -84,9 +84,9 @@ namespace Minoza.BusinessCore.FocalLaws
 
             // Built once and passed by reference to every parameter set, so the sets share this
             // specimen and velocity instead of getting copies.
-            _defaultSpecimen = new Specimen.Specimen(PartType.Specimen, true);
+            _defaultSpecimen = new Specimen.Specimen(PartType.Plate, true);
 
-            _defaultVelocity = new Specimen.Velocity(_defaultSpecimen.GetPart().MaterialClass);
+            _defaultVelocity = new Specimen.Velocity(_defaultSpecimen.GetPart().MaterialClass, null, null);
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace Minoza.BusinessCore.FocalLaws
 
         internal SectorialBeamGenerationParameters InternalCreateSectorialBeamGenerationParameters()
         {
-            return CreateSectorialBeamGenerationParameters(FormationType.ZeroSectorial);
+            return CreateSectorialBeamGenerationParameters(FormationType.Sectorial);
         }
 
         internal SectorialBeamGenerationParameters InternalCreateLateralSectorialBeamGenerationParameters()
@@ -260,7 +260,7 @@ namespace Minoza.BusinessCore.FocalLaws
         {
             PhasedArrayProbe probe = _probeBuilder.BuildResult();
 
-            var scanElements = new ScanElements(FormationType.CustomFromFile, _notificationLock,
+            var scanElements = new ScanElements(FormationType.Custom, _notificationLock,
               (uint)_connectorElementQuantity,
               ConnectorElementAperture,
               _probePrimaryAxisElementQuantity,
@@ -289,7 +289,7 @@ namespace Minoza.BusinessCore.FocalLaws
         /// </summary>
         internal ScanElements GetScanElements()
         {
-            return new ScanElements(FormationType.CustomFromFile, _notificationLock,
+            return new ScanElements(FormationType.Custom, _notificationLock,
               (uint)_connectorElementQuantity,
               ConnectorElementAperture,
               _probePrimaryAxisElementQuantity,
@@ -315,7 +315,7 @@ namespace Minoza.BusinessCore.FocalLaws
             var scanAngles = new ScanAngles(formationType, _notificationLock);
             PhasedArrayProbe probe = _probeBuilder.BuildResult();
 
-            var scanElements = new ScanElements(FormationType.ZeroSectorial, _notificationLock,
+            var scanElements = new ScanElements(FormationType.Sectorial, _notificationLock,
               (uint)_connectorElementQuantity,
               ConnectorElementAperture,
               _probePrimaryAxisElementQuantity,

@@ -40,7 +40,7 @@ namespace Minoza.BusinessCore.FocalLaws
             var laws = new LawConfiguration(0, 0, new LawPosition(0, 0, -0.01, 0, 0.05), 0.000008,
                                             elementConfigurations);
 
-            var law = new LawsConfiguration(groupIdentifier, phasedArrayBusinessProbe, FormationType.Static,
+            var law = new LawsConfiguration(groupIdentifier, phasedArrayBusinessProbe, FormationType.Linear,
                                             DefaultElementPerLaws, 5890, new[] { laws }, pulserElementOffset,
                                             receiverElementOffset);
 
@@ -56,7 +56,7 @@ namespace Minoza.BusinessCore.FocalLaws
             if (businessCoreContextGroup == null ||
                 !businessCorePhasedArrayTechnology.TryGetProbeAssembly(
                     businessCoreContextGroup.ProbeAssemblyIdentifier,
-                    out var probeAssembly))
+                    out IPhasedArrayProbeAssembly probeAssembly))
             {
                 return null;
             }
@@ -122,8 +122,8 @@ namespace Minoza.BusinessCore.FocalLaws
             var formType = allLawsConfiguration.Count == 1 ||
                            Comparison.AreApproximatelyEqual(
                                allLawsConfiguration[1].RefractedAngle - allLawsConfiguration[0].RefractedAngle, 0)
-                               ? FormationType.Static
-                               : FormationType.LinearScan;
+                               ? FormationType.Linear
+                               : FormationType.Sectorial;
             // The aperture comes from the first law's element count, and the velocity comes from
             // the first law; offsets are zero because the file numbers are already absolute.
             return new LawsConfiguration(groupId, probe, formType,

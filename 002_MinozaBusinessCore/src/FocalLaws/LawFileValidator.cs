@@ -48,7 +48,7 @@ namespace Minoza.BusinessCore.FocalLaws
 															  OpenResult results)
 		{
 			if (laws.ElementsPerLaw > probeAssembly.MaximumChannelQuantity)
-				results.Validation.Add(ValidationType.LawProbeAssemblyMismatch);
+				results.Validation.Add(ValidationType.UnsupportedElementQuantity);
 		}
 
 		internal void ValidateMaximumConnectorElementQuantity(LawsConfiguration laws,
@@ -58,7 +58,7 @@ namespace Minoza.BusinessCore.FocalLaws
 			// The highest element reached by any law must fit the connector, e.g. first element 60
 			// plus 8 elements per law gives 68.
 			if (GetHighestElementNumber(laws) > probeAssembly.MaximumElementQuantity)
-				results.Validation.Add(ValidationType.LawProbeAssemblyMismatch);
+				results.Validation.Add(ValidationType.UnsupportedElementQuantity);
 		}
 
 		internal void ValidateMaximumConfiguredProbeElementQuantity(LawsConfiguration laws,
@@ -68,14 +68,14 @@ namespace Minoza.BusinessCore.FocalLaws
 			// Throws if the probe assembly has no configured pulser, since Value is read directly.
 			var configuredElementCount = probeAssembly.ConfiguredProbePulser.Value.Pulser.Elements.Count;
 			if (laws.ElementsPerLaw > configuredElementCount)
-				results.Validation.Add(ValidationType.LawProbeAssemblyMismatch);
+				results.Validation.Add(ValidationType.UnsupportedElementQuantity);
 		}
 
 		internal void ValidateLawsQuantity(LawsConfiguration laws, IContextGroupList contextGroupList,
 										   OpenResult results)
 		{
 			if (!contextGroupList.IsValidContextQuantities(laws.LawCount))
-				results.Validation.Add(ValidationType.LawTooMuch);
+				results.Validation.Add(ValidationType.ContextQuantity);
 		}
 
 		internal void ValidateLawsQuantityPerGroup(LawsConfiguration laws,
@@ -83,7 +83,7 @@ namespace Minoza.BusinessCore.FocalLaws
 												   OpenResult results)
 		{
 			if (!contextGroupList.IsValidContextQuantityPerGroup(laws.LawCount))
-				results.Validation.Add(ValidationType.LawTooMuch);
+				results.Validation.Add(ValidationType.ContextQuantity);
 		}
 
 		/// <summary>
@@ -100,7 +100,7 @@ namespace Minoza.BusinessCore.FocalLaws
 					if (element.ReceptionDelay > this.PhasedArrayReceiverDelayMaximum ||
 						element.TransmissionDelay > this.PhasedArrayReceiverDelayMaximum)
 					{
-						results.Validation.Add(ValidationType.LawExceedsTxRxDelayLimits);
+						results.Validation.Add(ValidationType.InvalidElementDelay);
 						return;
 					}
 				}
@@ -127,7 +127,7 @@ namespace Minoza.BusinessCore.FocalLaws
 
 				if (law.RefractedAngle < lastAngle)
 				{
-					results.Validation.Add(ValidationType.RefractedAnglesIncrease);
+					results.Validation.Add(ValidationType.AnglesDecreasing);
 					return;
 				}
 

@@ -65,7 +65,7 @@ namespace Minoza.BusinessCore.FocalLaws
         {
             // Both LinearAtZero and AtZero count as at-zero, which fixes the default angle at 0
             // degrees and makes the angles read-only.
-            get { return _formationType == FormationType.LinearAtZero || _formationType == FormationType.AtZero; }
+            get { return _formationType == FormationType.LinearAtZero || _formationType == FormationType.CouplingCheck; }
         }
 
         private bool _isReadOnly;
@@ -115,7 +115,7 @@ namespace Minoza.BusinessCore.FocalLaws
             ConfigurationParameters.DataProgramming.Capabilities.Constraints.ConstraintChangeRegistry.AddChangeListener(this);
 
             // Only AtZero gets the coupling-check defaults; LinearAtZero does not.
-            if (BeamFormationType == FormationType.AtZero)
+            if (BeamFormationType == FormationType.CouplingCheck)
             {
                 SetDefaultParameterForCouplingCheck(probe);
             }

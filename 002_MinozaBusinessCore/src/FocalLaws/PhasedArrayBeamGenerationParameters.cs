@@ -10,9 +10,11 @@ using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Programming.StateConstraints;
 using Minoza.BusinessCore.Specimen;
+using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.Model.Probe;
+using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.MultiElement;
 using State = Minoza.Model.State;
 using Minoza.Model.Specimen;
@@ -34,7 +36,7 @@ namespace Minoza.BusinessCore.FocalLaws
         public const double DefaultUnfocusedDepthMm = 1000.0;
         private const int DefaultCouplingCheckAperture = 8;
 
-        private const FocusingType DefaultFocusingType = FocusingType.TrueDepth;
+        private const FocusingType DefaultFocusingType = FocusingType.TrueDepthFocusing;
         protected INotificationLock _notificationLock;
         protected ScanElements _scanElements;
         protected double _focusDepthValue = DefaultFocusDepth;
@@ -464,7 +466,7 @@ namespace Minoza.BusinessCore.FocalLaws
 
                 if (wasHavingReceiver)
                 {
-                    FocusingDepthType = FocusingType.TrueDepth;
+                    FocusingDepthType = FocusingType.TrueDepthFocusing;
                 }
             }
         }
@@ -603,11 +605,11 @@ namespace Minoza.BusinessCore.FocalLaws
                                   // place but is hidden behind a fixed 1000 mm depth, and the
                                   // depth becomes read-only; it comes back when a focused type is
                                   // chosen again.
-                                  return ( _focusingDepthType == FocusingType.None) ? DefaultUnfocusedDepthMm : _focusDepthValue;
+                                  return ( _focusingDepthType == FocusingType.UnfocusedFocusing) ? DefaultUnfocusedDepthMm : _focusDepthValue;
                               },
                               focusDepth => _focusDepthValue = focusDepth)
                     .SetUnitType( BaseUtil.Net.Unit.UnitType.Millimeter )
-                    .SetReadOnly(() => ((_state == Model.State.Unacceptable) || (_focusingDepthType == FocusingType.None)))
+                    .SetReadOnly(() => ((_state == Model.State.Analysis) || (_focusingDepthType == FocusingType.UnfocusedFocusing)))
                     .BuildResult( "FocusDepth" );
         }
 
@@ -633,16 +635,16 @@ namespace Minoza.BusinessCore.FocalLaws
         private IEnumerable<FocusingType> GetCurrentAvailableFocusingDepthTypes()
         {
             var availableFocusingDepthTypes = new List<FocusingType>();
-            availableFocusingDepthTypes.Add( FocusingType.None );
+            availableFocusingDepthTypes.Add( FocusingType.UnfocusedFocusing );
 
             if (SupportsHalfPath())
             {
-                availableFocusingDepthTypes.Add( FocusingType.HalfPath );
+                availableFocusingDepthTypes.Add( FocusingType.HalfPathFocusing );
             }
 
             if (SupportsTrueDepth())
             {
-                availableFocusingDepthTypes.Add( FocusingType.TrueDepth );
+                availableFocusingDepthTypes.Add( FocusingType.TrueDepthFocusing );
             }
 
             if (SupportProjection())
@@ -675,7 +677,7 @@ namespace Minoza.BusinessCore.FocalLaws
 
         private bool SupportProjection()
         {
-            var isProjectionMode = BeamFormationType == FormationType.TFM;
+            var isProjectionMode = BeamFormationType == FormationType.TotalFocusingMethod;
             var isAxial = _specimen.IsAxial();
 
             var projectionSupported = isProjectionMode;
@@ -716,13 +718,13 @@ namespace Minoza.BusinessCore.FocalLaws
 
         private bool SupportsTrueDepth()
         {
-            var isInspectionMode = BeamFormationType == FormationType.TFM;
+            var isInspectionMode = BeamFormationType == FormationType.TotalFocusingMethod;
             var isCouplingCheckMode = BeamFormationType == FormationType.CouplingCheck;
 
             var isPipeOrBar = _specimen.IsAxial();
-            var isPipe = _specimen.PartType.Value == PartType.Pipe || _specimen.PartType.Value == PartType.PressureVessel;
+            var isPipe = _specimen.PartType.Value == PartType.Pipe || _specimen.PartType.Value == PartType.CurvedPlate;
             var isFillet = _specimen.PartType.Value == PartType.Bar;
-            var isFlatSpecimen = _specimen.PartType.Value == PartType.Flat;
+            var isFlatSpecimen = _specimen.PartType.Value == PartType.Plate;
 
             var isInspPipeInCrossSectionOrientation = isPipe && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.Circumferential;
             var isInspBarInCrossSectionOrientation = isFillet && _specimen.Bar.ScanOrientation.Value == ScanOrientation.Circumferential;
@@ -748,7 +750,7 @@ namespace Minoza.BusinessCore.FocalLaws
 
         private void SetDefaultParametersForDualLinearInspection()
         {
-            FocusingDepthType = FocusingType.HalfPath;
+            FocusingDepthType = FocusingType.HalfPathFocusing;
             _scanElements.ElementAperture.Value = _scanElements.ElementAperture.Maximum;
         }
 
@@ -761,7 +763,7 @@ namespace Minoza.BusinessCore.FocalLaws
             // The footprint becomes 2 when the probe's elements are not contiguous, and 1
             // otherwise.
             _scanElements.ProbeFootprint = (uint)( _probe.AreElementsNonContiguous ? 2 : 1 );
-            FocusingDepthType = FocusingType.HalfPath;
+            FocusingDepthType = FocusingType.HalfPathFocusing;
             SetDefaultFocusDepth();
         }
 

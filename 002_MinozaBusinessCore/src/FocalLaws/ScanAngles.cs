@@ -160,11 +160,11 @@ namespace Minoza.BusinessCore.FocalLaws
                     _updateFirstBeamRefractedLimits = UpdateCompoundFirstBeamRefractedLimits;
                     _updateLastBeamRefractedAngleLimits = UpdateCompoundLastBeamRefractedAngleLimits;
                     break;
-                case FormationType.Unknown:
+                case FormationType.Conventional:
                     throw new InvalidOperationException();
-                case FormationType.FocalPointFixedOrigin:
+                case FormationType.TotalFocusingMethod:
                     throw new InvalidOperationException();
-                case FormationType.FocalPoint:
+                case FormationType.Custom:
                     throw new InvalidOperationException();
                 default:
                     throw new InvalidOperationException();

@@ -148,7 +148,7 @@ namespace Minoza.BusinessCore.FocalLaws
                     LastElement = CreateSectorialLastElement();
                     break;
                 }
-                case FormationType.TwoDimensionalSectorial:
+                case FormationType.LinearAtZero:
                 {
                     // Starts with the last element at the end of the connector. CreateLastElement
                     // then clamps it to the probe and the usable connector elements.
@@ -185,7 +185,7 @@ namespace Minoza.BusinessCore.FocalLaws
                     LastElement = CreateLastElement();
                     break;
                 }
-                case FormationType.TwoDimensionalCompound:
+                case FormationType.Custom:
                 {
                     _getLastUsedElement = () => LastElement.Value;
                     _updateFirstElementValue = UpdateNonSectorialFirstElementValue;
@@ -197,7 +197,7 @@ namespace Minoza.BusinessCore.FocalLaws
                     LastElement = CreateLastElement();
                     break;
                 }
-                case FormationType.OneLaw:
+                case FormationType.CouplingCheck:
                 {
                     _lastElementValue = Convert.ToInt32(_connectorElementQuantity);
                     _getLastUsedElement = () => LastElement.Value;
@@ -235,7 +235,7 @@ namespace Minoza.BusinessCore.FocalLaws
             // IsReadOnly also includes the additional flag, and that OR-ed value is stored as the
             // copy's own flag.
             if (scanElements._beamFormationType == FormationType.Linear ||
-                scanElements._beamFormationType == FormationType.TwoDimensionalSectorial)
+                scanElements._beamFormationType == FormationType.LinearAtZero)
             {
                 SetElementStepReadOnly(scanElements.ElementStep.IsReadOnly);
             }
@@ -483,7 +483,7 @@ namespace Minoza.BusinessCore.FocalLaws
             switch (_beamFormationType)
             {
                 case FormationType.Linear:
-                case FormationType.TwoDimensionalSectorial:
+                case FormationType.LinearAtZero:
                 {
                     SetLinearElementAperture(aperture);
                     break;
@@ -494,12 +494,12 @@ namespace Minoza.BusinessCore.FocalLaws
                     break;
                 }
                 case FormationType.Compound:
-                case FormationType.TwoDimensionalCompound:
+                case FormationType.Custom:
                 {
                     SetCompoundElementAperture(aperture);
                     break;
                 }
-                case FormationType.OneLaw:
+                case FormationType.CouplingCheck:
                 {
                     SetLinearElementApertureOneLaw(aperture);
                     break;

@@ -200,7 +200,7 @@ namespace Minoza.BusinessCore.FocalLaws
       SkewAngle = newSetup.SkewAngle;
       // Focus distance and angle are restored only for focus-point focusing; other types keep
       // their current values.
-      if (FocusingDepthType == FocusingType.FocusPoint)
+      if (FocusingDepthType == FocusingType.Projection)
       {
         FocusDistance = newSetup.FocusDistance;
         FocusAngle = newSetup.FocusAngle;

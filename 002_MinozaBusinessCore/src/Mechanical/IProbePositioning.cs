@@ -11,6 +11,10 @@ namespace Minoza.BusinessCore.Mechanical
     /// </summary>
     public interface IProbePositioning
     {
+        event ProbePositioningChangedHandler ValuePropertyChanged;
+
+        ConnectorIdentifier ConnectorIdentifier { get; }
+
         ProbeAssemblyIdentifier ProbeAssemblyIdentifier { get; }
         IBoundedValue<double> ScanOffset { get; }
         IBoundedValue<double> IndexOffset { get; }

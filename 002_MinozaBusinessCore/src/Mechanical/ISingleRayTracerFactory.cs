@@ -5,6 +5,6 @@ namespace Minoza.BusinessCore.Mechanical
         /// <summary>
         /// Creates a ray tracer for the assembly whose pulser uses the given connector.
         /// </summary>
-        ISingleRayTracer CreateSingleRayTracerFromPulserConnectorId(Model.UltrasoundTechnology.ConnectorIdentifier connectorIdentifier);
+        ISingleRayTracer CreateSingleRayTracerFromPulserConnectorId(Model.UltrasoundTechnology.ProbeAssemblyIdentifier probeAssemblyIdentifier);
     }
 }

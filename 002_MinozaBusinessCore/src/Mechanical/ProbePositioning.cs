@@ -1,6 +1,7 @@
 using System;
 using Minoza.BusinessCore.Connector;
 using Minoza.BusinessCore.Programming;
+using Minoza.BusinessCore.Programming.StateConstraints;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Specimen;
 using Minoza.BusinessCore.Utils;
@@ -59,6 +60,12 @@ namespace Minoza.BusinessCore.Mechanical
         }
 
         public ProbeAssemblyIdentifier ProbeAssemblyIdentifier { get; }
+
+        /// <summary>
+        /// Probe assembly identifiers are handed out from the connector identifier ranges, so the
+        /// connector carries the same number.
+        /// </summary>
+        public ConnectorIdentifier ConnectorIdentifier => new ConnectorIdentifier(ProbeAssemblyIdentifier.Identifier, ProbeAssemblyIdentifier.DebugName);
         public bool IsReceiver { get; }
         
         internal bool IsOnPlate { get; private set; }
@@ -68,6 +75,7 @@ namespace Minoza.BusinessCore.Mechanical
 
         #region Events
         public event Action<WedgeOrientation> WedgeOrientationChanged;      
+        public event ProbePositioningChangedHandler ValuePropertyChanged;
         #endregion
         
         #region Constructors
@@ -596,6 +604,7 @@ namespace Minoza.BusinessCore.Mechanical
             var args = new ProbePositioningChangeEventArgs(this, name, previousValue);
             _groupsUpdater?.UpdateGroupAfterProbePositioningChanged(args);
             _probeGeometryUpdater?.UpdateWedgeGeometry(IsReceiver);
+            ValuePropertyChanged?.Invoke(this, name, previousValue);
         }
 
       private void RaiseSetupChanged()

@@ -1,3 +1,4 @@
+using BaseUtil.Net.Math;
 using Minoza.BusinessCore.Setup;
 using Minoza.Model.Inspection;
 using Minoza.Model.Tool;
@@ -77,7 +78,7 @@ namespace Minoza.BusinessCore.Mechanical
             // The equality check uses the unclipped value, so a repeated out-of-range input is
             // clipped again and raises the event again, even when the stored value stays the same.
             if (value == _indexStep) { return; }
-            _indexStep = (float)MathUtils.Clip(value, MinimumIndexStep, MaximumIndexStep);
+            _indexStep = (float)Clipping.Clip(value, MinimumIndexStep, MaximumIndexStep);
             _setupChangedEventRaiser.RaiseSetupChangedEvent();
         }
 
@@ -85,7 +86,7 @@ namespace Minoza.BusinessCore.Mechanical
         {
             if (value == _stepWindow) { return; }
             // The value is clipped to 0 to 16 before it is stored; for example 20 is stored as 16.
-            _stepWindow = (float)MathUtils.Clip(value, MinimumStepWindow, MaximumStepWindow);
+            _stepWindow = (float)Clipping.Clip(value, MinimumStepWindow, MaximumStepWindow);
             _setupChangedEventRaiser.RaiseSetupChangedEvent();
         }
     }

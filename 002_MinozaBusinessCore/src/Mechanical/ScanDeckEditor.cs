@@ -81,7 +81,7 @@ namespace Minoza.BusinessCore.Mechanical
 
         private static UnitParameters<double> GetUnitParameters(UnitSystem unitSystem)
         {
-            if (unitSystem == UnitSystem.English)
+            if (unitSystem == UnitSystem.Imperial)
             {
                 // English units are shown in inches with three decimals and a 0.1 increment,
                 // converted to millimetres; metric values are used as stored.

@@ -33,14 +33,14 @@ namespace Minoza.BusinessCore.PhasedArray
         public static WiringDirection GetPrimaryWiringDirectionFromOrderedList(IReadOnlyList<IPhasedArrayElement> orderedElements)
         {
             if (orderedElements == null || orderedElements.Count <= 1)
-                return WiringDirection.FromReferencePointToCasingEnd;
+                return WiringDirection.Normal;
 
             var e0 = orderedElements[0];
             var e1 = orderedElements[orderedElements.Count - 1];
 
             return e0.PrimaryIndex <= e1.PrimaryIndex ?
-                WiringDirection.FromReferencePointToCasingEnd :
-                WiringDirection.FromCasingEndToReferencePoint;
+                WiringDirection.Normal :
+                WiringDirection.Reversed;
         }
 
         /// <summary>
@@ -49,14 +49,14 @@ namespace Minoza.BusinessCore.PhasedArray
         public static WiringDirection GetSecondaryWiringDirectionFromOrderedList(IReadOnlyList<IPhasedArrayElement> orderedElements)
         {
             if (orderedElements == null || orderedElements.Count <= 1)
-                return WiringDirection.FromReferencePointToCasingEnd;
+                return WiringDirection.Normal;
 
             var e0 = orderedElements[0];
             var e1 = orderedElements[orderedElements.Count - 1];
 
             return e0.SecondaryIndex <= e1.SecondaryIndex ?
-                WiringDirection.FromReferencePointToCasingEnd :
-                WiringDirection.FromCasingEndToReferencePoint;
+                WiringDirection.Normal :
+                WiringDirection.Reversed;
         }
 
         /// <summary>

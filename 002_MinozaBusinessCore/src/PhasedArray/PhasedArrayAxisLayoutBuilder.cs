@@ -184,7 +184,7 @@ namespace Minoza.BusinessCore.PhasedArray
 			_totalAperture = boundedValueBuilder.Reset().SetValue(GetTotalAperture).SetReadOnly(true)
 				.SetUnitType(UnitType.Meter)
 				.BuildResult("TotalAperture");
-			_wiringDirection = new ChoiceValueBuilder<WiringDirection>().SetAvailableItemsLocal(Enum.GetValues(typeof(WiringDirection)).OfType<WiringDirection>()).SetValue(WiringDirection.Down).SetCallback(OnWiringDirectionChanged)
+			_wiringDirection = new ChoiceValueBuilder<WiringDirection>().SetAvailableItemsLocal(Enum.GetValues(typeof(WiringDirection)).OfType<WiringDirection>()).SetValue(Minoza.Model.Probe.WiringDirection.Normal).SetCallback(OnWiringDirectionChanged)
 				.BuildResult("WiringDirection");
 			// The casing starts at its minimum, then auto-calculation is switched on last so that
 			// the first update sees fully built values.
@@ -261,7 +261,7 @@ namespace Minoza.BusinessCore.PhasedArray
 			_referencePoint.SetValue((_axisType == PhasedArrayAxisLayoutType.Primary) ? (-1E-06) : 0.0);
 			_casingLength.Minimum = CalculateMinimumCasingLength();
 			_casingLength.SetValue(_casingLength.Minimum);
-			_wiringDirection.SetValue(WiringDirection.Down);
+			_wiringDirection.SetValue(Minoza.Model.Probe.WiringDirection.Normal);
 		}
 
 		public static bool IsValid(IPhasedArrayAxisLayout axisLayout, PhasedArrayAxisLayoutType type)

@@ -20,8 +20,6 @@ namespace Minoza.BusinessCore.PhasedArray
     using Minoza.Model.Probe;
     using Minoza.Model.UltrasoundTechnology;
 
-    using IPhasedArrayProbeAssembly = Minoza.BusinessCore.PhasedArray.IPhasedArrayProbeAssembly;
-
     /// <summary>
     /// One hardware connector: owns its phased-array and conventional probe assemblies, pulser
     /// polarity and pulse safety, and relays the assemblies' change events.

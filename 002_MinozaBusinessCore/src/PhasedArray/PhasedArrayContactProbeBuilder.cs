@@ -94,7 +94,7 @@ namespace Minoza.BusinessCore.PhasedArray
 
         public void Initialize(IPhasedArrayTransducer transducer)
         {
-            this.TransducerBuilder.Initialize(transducer, synchronizeWedge: true);
+            this.TransducerBuilder.Initialize(transducer);
             this.SynchronizeWedge();
         }
 

@@ -59,7 +59,7 @@ namespace Minoza.BusinessCore.PhasedArray
 
             this._wiringAxis = new ChoiceValueBuilder<WiringAxis>()
                 .SetAvailableItemsLocal(Enum.GetValues(typeof(WiringAxis)).OfType<WiringAxis>())
-                .SetValue(Model.Probe.WiringAxis.PrimaryAxis)
+                .SetValue(Model.Probe.WiringAxis.Primary)
                 .SetCallback(this.OnWiringAxisChanged)
                 .BuildResult($"{nameof(this.WiringAxis)}");
 
@@ -84,21 +84,21 @@ namespace Minoza.BusinessCore.PhasedArray
                 // first number of 1 yields 0.
                 int firstElementNumber = this.FirstElementNumber - MinimumFirstElementNumber;
                 // With a staggered pattern, primary-axis numbering advances by 2 per element.
-                int doubleStaggerMultiplicator = (this._dualLinearElementPattern == DualLinearElementPattern.Staggered) ? 2 : 1;
+                int doubleStaggerMultiplicator = (this._dualLinearElementPattern == DualLinearElementPattern.Odd) ? 2 : 1;
                 for (int primaryIndex = 0; primaryIndex < primaryAxis.ElementQuantity; primaryIndex++)
                 {
                     for (int secondaryIndex = 0; secondaryIndex < secondaryAxis.ElementQuantity; secondaryIndex++)
                     {
                         // A negative wiring direction counts indices from the far end; for example
                         // 8 elements map index 0 to 7.
-                        int actualPrimaryIndex = primaryAxis.WiringDirection == WiringDirection.Positive ? primaryIndex : primaryAxis.ElementQuantity - primaryIndex - 1;
-                        int actualSecondaryIndex = secondaryAxis.WiringDirection == WiringDirection.Positive ? secondaryIndex : secondaryAxis.ElementQuantity - secondaryIndex - 1;
+                        int actualPrimaryIndex = primaryAxis.WiringDirection == WiringDirection.Normal ? primaryIndex : primaryAxis.ElementQuantity - primaryIndex - 1;
+                        int actualSecondaryIndex = secondaryAxis.WiringDirection == WiringDirection.Normal ? secondaryIndex : secondaryAxis.ElementQuantity - secondaryIndex - 1;
 
                         // Numbers come from the loop order, not the reversed indices, so direction
                         // changes only placement. Primary wiring with 4 primary and 2 secondary
                         // elements numbers secondary 1, primary 2 as 1*4+2+first = 6 plus the
                         // base.
-                        int elementNumber = firstWiringAxis == Model.Probe.WiringAxis.PrimaryAxis
+                        int elementNumber = firstWiringAxis == Model.Probe.WiringAxis.Primary
                             ? (secondaryIndex * primaryAxis.ElementQuantity) + (primaryIndex * doubleStaggerMultiplicator) + firstElementNumber
                             : (primaryIndex * secondaryAxis.ElementQuantity) + secondaryIndex + firstElementNumber;
                         PhasedArrayElement element = new PhasedArrayElement(true, elementNumber, actualPrimaryIndex, actualSecondaryIndex);
@@ -136,7 +136,7 @@ namespace Minoza.BusinessCore.PhasedArray
         public void Reset()
         {
             this._firstElementNumber = MinimumFirstElementNumber;
-            this._wiringAxis.SetValue(Model.Probe.WiringAxis.PrimaryAxis);
+            this._wiringAxis.SetValue(Model.Probe.WiringAxis.Primary);
         }
 
         #endregion

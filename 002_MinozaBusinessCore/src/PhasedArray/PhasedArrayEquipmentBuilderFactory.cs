@@ -33,7 +33,7 @@ namespace Minoza.BusinessCore.PhasedArray
 
         public static PhasedArrayEquipmentBuilderFactory CreateDefault(PhasedArrayConnectorCapabilities connectorCapabilities)
         {
-            return new PhasedArrayEquipmentBuilderFactory(ConventionalEquipmentBuilderFactory.CreateDefault(connectorCapabilities.FrequencyCapabilities), connectorCapabilities);
+            return new PhasedArrayEquipmentBuilderFactory(Conventional.ConventionalEquipmentBuilderFactory.CreateDefault(connectorCapabilities.FrequencyCapabilities), connectorCapabilities);
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace Minoza.BusinessCore.PhasedArray
         {
             if (other is PhasedArrayEquipmentBuilderFactory otherImpl)
             {
-                return new PhasedArrayEquipmentBuilderFactory(ConventionalEquipmentBuilderFactory.CreateCopy(otherImpl.ConventionalEquipmentBuilderFactory), otherImpl._connectorCapabilities);
+                return new PhasedArrayEquipmentBuilderFactory(Conventional.ConventionalEquipmentBuilderFactory.CreateCopy(otherImpl.ConventionalEquipmentBuilderFactory), otherImpl._connectorCapabilities);
             }
             else
             {

@@ -23,7 +23,7 @@ namespace Minoza.BusinessCore.PhasedArray
             get; set;
         }
 
-        ITransducer IProbe.Pulser
+        ITransducer Minoza.BusinessCore.IProbe.Pulser
         {
             get
             {
@@ -31,7 +31,7 @@ namespace Minoza.BusinessCore.PhasedArray
             }
         }
 
-        IWedge IProbe.Wedge
+        IWedge Minoza.BusinessCore.IProbe.Wedge
         {
             get
             {

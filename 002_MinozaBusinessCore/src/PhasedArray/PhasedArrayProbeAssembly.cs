@@ -460,7 +460,7 @@ namespace Minoza.BusinessCore.PhasedArray
 
                 PhasedArrayProbeBuilder builder = EquipmentBuilderFactory.CreateProbeBuilder(
                     probeConfigurationType,
-                    isInternalComponent: true);
+                    limitToDeviceCapability: true);
 
                 builder.Initialize(SetupablePhasedArrayProbe.CreateFromSetup(newSetup.Probe), false);
 
@@ -616,7 +616,7 @@ namespace Minoza.BusinessCore.PhasedArray
             // Wedge is mandatory because UpdateWedgeGeometry dereferences it without checks.
             if (probe.Wedge == null)
             {
-                throw new ArgumentException($"Must have at least one {nameof(probe.Wedge)} defined between {nameof(probe.Wedge)} and {nameof(probe.DualWedge)}");
+                throw new ArgumentException($"Must have at least one {nameof(probe.Wedge)} defined between {nameof(probe.Wedge)} and DualWedge");
             }
         }
         

@@ -64,11 +64,11 @@ namespace Minoza.BusinessCore.PhasedArray
             var boolValueBuilder = new ObservableValueBuilder<bool>();
 
             Orientation = new ChoiceValueBuilder<TransducerOrientation>()
-                .SetValue(TransducerOrientation.Parallel)
+                .SetValue(TransducerOrientation.Normal)
                 .SetCallback(OrientationChanged)
                 .SetAvailableItemsLocal(new List<TransducerOrientation>
                 {
-                    TransducerOrientation.Parallel, TransducerOrientation.Perpendicular
+                    TransducerOrientation.Normal, TransducerOrientation.Reverse
                 })
                 .BuildResult($"{nameof(PhasedArrayProbeBuilder)}.{nameof(Orientation)}");
 

@@ -377,17 +377,17 @@ namespace Minoza.BusinessCore.PhasedArray
 		{
 			if (transducer.SecondaryAxis == null)
 			{
-				return DualLinearElementPattern.Contiguous;
+				return DualLinearElementPattern.Even;
 			}
 
 			if (transducer.SecondaryAxis.ElementQuantity != 1)
 			{
-				return DualLinearElementPattern.Contiguous;
+				return DualLinearElementPattern.Even;
 			}
 
 			if (transducer.Elements.Count < 2)
 			{
-				return DualLinearElementPattern.Contiguous;
+				return DualLinearElementPattern.Even;
 			}
 
 			var orderedElements = transducer.Elements
@@ -397,10 +397,10 @@ namespace Minoza.BusinessCore.PhasedArray
 			// other step, and any probe without exactly one secondary element, is contiguous.
 			if (orderedElements[1].Number == orderedElements[0].Number + 2)
 			{
-				return DualLinearElementPattern.Interleaved;
+				return DualLinearElementPattern.Odd;
 			}
 
-			return DualLinearElementPattern.Contiguous;
+			return DualLinearElementPattern.Even;
 		}
 
 		void IPhasedArrayTransducerBuilder.Reset()

@@ -130,7 +130,7 @@ namespace Minoza.BusinessCore.PhasedArray
                 .SetBoundaryStrategy(new FullBoundaryDelegated<double>(
                             () => minimumHeight,
                             value => minimumHeight = value,
-                            () => MaximumHeight))
+                            () => MaximumHeight, null))
                 .SetValue(() => _heightValue, SetHeight)
                 .SetFixedResolution(DistanceResolution)
                 .SetReadOnly(() => _heightReadOnly, value => _heightReadOnly = value)
@@ -141,7 +141,7 @@ namespace Minoza.BusinessCore.PhasedArray
                 .SetBoundaryStrategy(new FullBoundaryDelegated<double>(
                             () => minimumLength,
                             value => minimumLength = value,
-                            GetLengthMaximum))
+                            GetLengthMaximum, null))
                 .SetValue(() => _lengthValue, SetLength)
                 .SetFixedResolution(DistanceResolution)
                 .SetReadOnly(() => _lengthReadOnly, value => _lengthReadOnly = value)
@@ -152,7 +152,7 @@ namespace Minoza.BusinessCore.PhasedArray
                 .SetBoundaryStrategy(new FullBoundaryDelegated<double>(
                             () => minimumWidth,
                             value => minimumWidth = value,
-                            GetWidthMaximum))
+                            GetWidthMaximum, null))
                 .SetValue(() => _widthValue, SetWidth)
                 .SetFixedResolution(DistanceResolution)
                 .SetReadOnly(() => _widthReadOnly, value => _widthReadOnly = value)

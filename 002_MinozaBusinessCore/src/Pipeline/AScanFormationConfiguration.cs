@@ -45,7 +45,7 @@ namespace Minoza.BusinessCore.Pipeline
 
         public IGpuDestination Gpu { get; set; }
 
-        public GpuDataType DataType => GpuDataType.AScanFormation;
+        public GpuDataType DataType => GpuDataType.AscanData;
 
         /// <summary>
         /// Reading this property always throws.

@@ -2,6 +2,7 @@ using System;
 using Minoza.DataComponent.IoDevice;
 using Minoza.DataComponent.ProcessConfiguration.DigitalOutput;
 using Minoza.DataComponent.ProcessConfiguration.DigitalOutput.AlarmAndOutput;
+using AlarmOperator = Minoza.DataComponent.ProcessConfiguration.AlarmOperator;
 
 namespace Minoza.BusinessCore.Pipeline
 {

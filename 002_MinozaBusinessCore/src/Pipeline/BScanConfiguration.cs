@@ -18,7 +18,7 @@ namespace Minoza.BusinessCore.Pipeline
 
         public IGpuDestination Gpu { get; set; }
 
-        public GpuDataType DataType => GpuDataType.BScan;
+        public GpuDataType DataType => GpuDataType.BscanData;
 
         public uint GroupDataID => ContextGroupId;
 

@@ -2,6 +2,7 @@ namespace Minoza.BusinessCore.Pipeline
 {
     using System.Threading;
     using BaseUtil.Net.Extensions;
+    using Minoza.Foundation.Threading;
 
     internal class ContextTracker
     {

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Data;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.DataComponent.ProcessConfiguration.DigitalOutput;
@@ -50,6 +52,62 @@ namespace Minoza.BusinessCore.Pipeline
             phaseArrayConfigurations.AddRange(AScanFormations);
             phaseArrayConfigurations.AddRange(MultiContextCScanDatas);
             return phaseArrayConfigurations;
+        }
+
+        public bool IsTFMPresent() => TotalFocusingMethodScanConfigurations().Count > 0;
+
+        public bool IsPaPresent() => PhaseArrayConfigurations().Count > 0;
+
+        public bool IsBScanPresent() => BScans.Count > 0;
+
+        public bool IsMultiContextCScanPresent() => MultiContextCScanDatas.Count > 0;
+
+        /// <summary>
+        /// Sorts every configuration under the group its GroupDataID names. Each group found gets
+        /// all its lists, empty where it has no configuration of that kind.
+        /// </summary>
+        internal IReadOnlyDictionary<uint, ByGroupConfigurations> MergeConfigurationsByGroup()
+        {
+            var groupIds = SingleContextAScans.Select(c => (uint)c.GroupDataID)
+                .Concat(SingleContextCScanDatas.Select(c => (uint)c.GroupDataID))
+                .Concat(BoxGateDatas.Select(c => (uint)c.GroupDataID))
+                .Concat(BScans.Select(c => c.GroupDataID))
+                .Concat(AScanFormations.Select(c => c.GroupDataID))
+                .Concat(MultiContextCScanDatas.Select(c => c.GroupDataID))
+                .Concat(MultiContextEnvelopeCScanDatas.Select(c => (uint)c.GroupDataID))
+                .Concat(TotalFocusingMethodEndScanDatas.Select(c => (uint)c.GroupDataID))
+                .Concat(TotalFocusingMethodTopScanDatas.Select(c => (uint)c.GroupDataID))
+                .Concat(TotalFocusingMethodSideScanDatas.Select(c => (uint)c.GroupDataID))
+                .Concat(GateWindows.Select(c => (uint)c.GroupDataID))
+                .Distinct();
+
+            return groupIds.ToDictionary(groupId => groupId, groupId => new ByGroupConfigurations
+            {
+                GroupId = groupId,
+                SingleContextAScans = SingleContextAScans.Where(c => (uint)c.GroupDataID == groupId).ToList(),
+                SingleContextCScanDatas = SingleContextCScanDatas.Where(c => (uint)c.GroupDataID == groupId).ToList(),
+                BoxGateDatas = BoxGateDatas.Where(c => (uint)c.GroupDataID == groupId).ToList(),
+                SingleContextBScans = BScans.Where(c => c.GroupDataID == groupId).ToList(),
+                AScanFormations = AScanFormations.Where(c => c.GroupDataID == groupId).ToList(),
+                MultiContextCScanDatas = MultiContextCScanDatas.Where(c => c.GroupDataID == groupId).ToList(),
+                MultiContextEnvelopeCScanDatas = MultiContextEnvelopeCScanDatas.Where(c => (uint)c.GroupDataID == groupId).ToList(),
+                TotalFocusingMethodEndScanDatas = TotalFocusingMethodEndScanDatas.Where(c => (uint)c.GroupDataID == groupId).ToList(),
+                TotalFocusingMethodTopScanDatas = TotalFocusingMethodTopScanDatas.Where(c => (uint)c.GroupDataID == groupId).ToList(),
+                TotalFocusingMethodSideScanDatas = TotalFocusingMethodSideScanDatas.Where(c => (uint)c.GroupDataID == groupId).ToList(),
+                GateWindows = GateWindows.Where(c => (uint)c.GroupDataID == groupId).ToList(),
+            });
+        }
+
+        /// <summary>
+        /// The merged configurations in the order of their groups in the list; groups the list
+        /// does not hold come last.
+        /// </summary>
+        internal IReadOnlyList<ByGroupConfigurations> GetGroupOrderedListOfConfigurations(IContextGroupList contextGroups)
+        {
+            List<uint> groupIds = contextGroups.Select(group => group.ID).ToList();
+            return MergeConfigurationsByGroup().Values
+                .OrderBy(configurations => groupIds.Contains(configurations.GroupId) ? groupIds.IndexOf(configurations.GroupId) : int.MaxValue)
+                .ToList();
         }
 
         public DataConfiguration()

@@ -5,6 +5,7 @@ using Minoza.BusinessCore.Mechanical;
 using Minoza.Model.Inspection;
 using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.Inspection.Encoder.Preset;
+using EncoderPresetId = Minoza.Model.Setup.Enums.EncoderPresetId;
 
 namespace Minoza.BusinessCore.Pipeline
 {

@@ -118,12 +118,12 @@ namespace Minoza.BusinessCore.Pipeline
                 throw new InvalidProgramException("Dimensions differs");
             }
 
-            if (dataFilePatchSize.Dimension >= 1 && dataFilePatchSize[0] < dataAreaPatchSize[0])
+            if (dataFilePatchSize.Dimension >= PositionDimension.OneDimension && dataFilePatchSize[0] < dataAreaPatchSize[0])
             {
                 throw new InvalidProgramException("Data Area patch size was not ajusted properly");
             }
 
-            if (dataFilePatchSize.Dimension >= 2 && dataFilePatchSize[1] < dataAreaPatchSize[1])
+            if (dataFilePatchSize.Dimension >= PositionDimension.TwoDimension && dataFilePatchSize[1] < dataAreaPatchSize[1])
             {
                 throw new InvalidProgramException("Data Area patch size was not ajusted properly");
             }

@@ -32,7 +32,7 @@ namespace Minoza.BusinessCore.Pipeline
 
         public IReadOnlyList<IGateSourceConfiguration> GateSources => _gateSourceConfigurations;
 
-        public GpuDataType DataType => GpuDataType.Cscan;
+        public GpuDataType DataType => GpuDataType.CscanData;
 
         /// <summary>
         /// Creates entries 0 through gateSourceCount - 1; entry 0 already exists from the
@@ -114,7 +114,7 @@ namespace Minoza.BusinessCore.Pipeline
             var gateConfiguration = GetOrAddAtIndex(index);
             gateConfiguration.Reset();
             gateConfiguration.GateId = gateId;
-            gateConfiguration.GateDataType = Minoza.Model.Data.DataType.Time;
+            gateConfiguration.GateDataType = Minoza.Model.Data.DataType.Position;
             gateConfiguration.GateEventType = gateEventType;
             gateConfiguration.MinimumThicknessInMillimeters = minimumThicknessInMillimeters;
             gateConfiguration.MaximumThicknessInMillimeters = maximumThicknessInMillimeters;
@@ -138,7 +138,7 @@ namespace Minoza.BusinessCore.Pipeline
             var gateConfiguration = GetOrAddAtIndex(index);
             gateConfiguration.Reset();
             gateConfiguration.GateId = gateId;
-            gateConfiguration.GateDataType = Minoza.Model.Data.DataType.Time;
+            gateConfiguration.GateDataType = Minoza.Model.Data.DataType.Position;
             gateConfiguration.GateEventType = gateEventType;
             gateConfiguration.SourceGateId = sourceGateId;
             gateConfiguration.SourceGateEventType = sourceGateEventType;

@@ -136,7 +136,7 @@ namespace Minoza.BusinessCore.Pipeline
 		//---------------------------------------------------------------------------
 		/// <summary>Gets the merged status of all pipelines</summary>
 		/// <exception cref="ObjectDisposedException">Pipeline Disposed</exception>
-		public PipelineStatus Status
+		public DataComponent.PipelineStatus Status
 		{
 			get
 			{
@@ -157,7 +157,7 @@ namespace Minoza.BusinessCore.Pipeline
 		}
 
 		/// <inheritdoc/>
-		public event PipelineEventHandler StatusChanged
+		public event DataComponent.PipelineEventHandler StatusChanged
 		{
 			add => _pipelineEventHandler += value;
 			remove => _pipelineEventHandler -= value;
@@ -291,7 +291,7 @@ namespace Minoza.BusinessCore.Pipeline
 				Volatile.Write(ref _running, true);
 				Volatile.Write(ref _activating, false);
 
-				_pipelineEventHandler?.Invoke(this);
+				_pipelineEventHandler?.Invoke(this, Status);
 			}
 
 			if (!_exceptions.IsEmpty)
@@ -347,7 +347,7 @@ namespace Minoza.BusinessCore.Pipeline
 				Volatile.Write(ref _running, false);
 				Volatile.Write(ref _deactivating, false);
 
-				_pipelineEventHandler?.Invoke(this);
+				_pipelineEventHandler?.Invoke(this, Status);
 			}
 
 			// Exceptions stay in the stack for the whole life of the composite, so once any error
@@ -484,7 +484,7 @@ namespace Minoza.BusinessCore.Pipeline
 			{
 				// Faulted pipelines are skipped; the others are still stopped and each is waited
 				// for even after a failure.
-				if (pipeline.Status != PipelineStatus.Error)
+				if (pipeline.Status != DataComponent.PipelineStatus.Error)
 				{
 					SafeAction(() => { tasks.Push(new Tuple<Task, string>(pipeline.Deactivate(), pipeline.PipelineName)); });
 				}
@@ -515,7 +515,7 @@ namespace Minoza.BusinessCore.Pipeline
 		private void DeactivateMainPipeline()
 		{
 			// A faulted main pipeline is not asked to stop.
-			if (_acquisitionPipeline.Status == PipelineStatus.Error)
+			if (_acquisitionPipeline.Status == DataComponent.PipelineStatus.Error)
 			{
 				return;
 			}
@@ -593,7 +593,7 @@ namespace Minoza.BusinessCore.Pipeline
 		}
 
 		//---------------------------------------------------------------------------
-		private static PipelineStatus MergeStatus(PipelineStatus first, PipelineStatus second)
+		private static DataComponent.PipelineStatus MergeStatus(DataComponent.PipelineStatus first, DataComponent.PipelineStatus second)
 		{
 			// Faulted takes priority over Starting, and Starting over any other mix; two different
 			// statuses with neither of those give Live.
@@ -602,25 +602,25 @@ namespace Minoza.BusinessCore.Pipeline
 				return first;
 			}
 
-			if ((first == PipelineStatus.Error) || (second == PipelineStatus.Error))
+			if ((first == DataComponent.PipelineStatus.Error) || (second == DataComponent.PipelineStatus.Error))
 			{
-				return PipelineStatus.Error;
+				return DataComponent.PipelineStatus.Error;
 			}
 
-			if ((first == PipelineStatus.Deactivated) || (second == PipelineStatus.Deactivated))
+			if ((first == DataComponent.PipelineStatus.Deactivated) || (second == DataComponent.PipelineStatus.Deactivated))
 			{
-				return PipelineStatus.Deactivated;
+				return DataComponent.PipelineStatus.Deactivated;
 			}
 
-			return PipelineStatus.Activated;
+			return DataComponent.PipelineStatus.Activated;
 		}
 
 		//---------------------------------------------------------------------------
-		private void OnChildStatusChanged(IPipeline pipeline)
+		private void OnChildStatusChanged(IPipeline pipeline, DataComponent.PipelineStatus status)
 		{
 			// The child itself, not the composite, is passed to handlers, so subscribers see which
 			// pipeline changed.
-			_pipelineEventHandler?.Invoke(pipeline);
+			_pipelineEventHandler?.Invoke(pipeline, status);
 		}
 
 		//---------------------------------------------------------------------------
@@ -748,7 +748,7 @@ namespace Minoza.BusinessCore.Pipeline
 		private bool _disposed;
 		private bool _running;
 
-		private PipelineEventHandler _pipelineEventHandler;
+		private DataComponent.PipelineEventHandler _pipelineEventHandler;
 
 		private readonly ConcurrentStack<Exception> _exceptions;
 		private readonly List<Action> _unsubscribeActions;

@@ -38,7 +38,7 @@ namespace Minoza.BusinessCore.Pipeline
 
         public IGpuDestination Gpu { get; set; }
 
-        public GpuDataType DataType => GpuDataType.TotalFocusingMethodEndScan;
+        public GpuDataType DataType => GpuDataType.TfmEndData;
 
         public TotalFocusingMethodEndScanDataConfiguration()
         {

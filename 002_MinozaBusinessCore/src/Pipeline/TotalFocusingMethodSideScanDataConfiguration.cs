@@ -16,7 +16,7 @@ namespace Minoza.BusinessCore.Pipeline
 
         public TfmSourceColumnConfiguration ColumnIndex { get; }
 
-        public GpuDataType DataType => GpuDataType.TotalFocusingMethodSideScan;
+        public GpuDataType DataType => GpuDataType.TfmSideData;
 
         public IGpuDestination Gpu { get; set; }
 

@@ -17,7 +17,7 @@ namespace Minoza.BusinessCore.Pipeline
 
         public IGpuDestination Gpu { get; set; }
 
-        public GpuDataType DataType => GpuDataType.TotalFocusingMethodTopScan;
+        public GpuDataType DataType => GpuDataType.TfmTopData;
 
         public TotalFocusingMethodTopScanDataConfiguration()
         {

@@ -138,7 +138,7 @@ namespace Minoza.BusinessCore.Playback
 						}
 						else
 						{
-							this.Clear(modelGroupId, GpuDataType.Bscan_Fast);
+							this.Clear(modelGroupId, GpuDataType.BscanData);
 						}
 					}
 				}
@@ -157,7 +157,7 @@ namespace Minoza.BusinessCore.Playback
 			}
 			// This runs even when the list is empty, so the destination's Clear receives an empty
 			// list whenever every group had data.
-			this.Clear(noDataFoundForModelGroupIds, GpuDataType.AScan | GpuDataType.Sscan | GpuDataType.TFMEndScan);
+			this.Clear(noDataFoundForModelGroupIds, GpuDataType.AscanData | GpuDataType.SscanData | GpuDataType.TfmEndData);
 			return true;
 		}
 
@@ -237,30 +237,30 @@ namespace Minoza.BusinessCore.Playback
 					bool forSideGateTfm = playbackFilters.TFMSideGatePlaybackFilter.IsEnabledForGroup((int)groupDefinition.ModelGroupId);
 					// Each flag is added only when its filter is enabled. Unlike PA, there is no
 					// check against an allowed mask.
-					GpuDataType requestDataType = GpuDataType.NoData;
+					GpuDataType requestDataType = GpuDataType.None;
 					if (forAScan)
 					{
-						requestDataType |= GpuDataType.AScan;
+						requestDataType |= GpuDataType.AscanData;
 					}
 					if (forTfmEndscan)
 					{
-						requestDataType |= GpuDataType.TFMEndScan;
+						requestDataType |= GpuDataType.TfmEndData;
 					}
 					if (forTopTfm)
 					{
-						requestDataType |= GpuDataType.TopBufferTFM;
+						requestDataType |= GpuDataType.TfmTopData;
 					}
 					if (forSideTfm)
 					{
-						requestDataType |= GpuDataType.SideBufferTFM;
+						requestDataType |= GpuDataType.TfmSideData;
 					}
 					if (forTopGateTfm)
 					{
-						requestDataType |= GpuDataType.TopGateTFM;
+						requestDataType |= GpuDataType.TfmTopGateData;
 					}
 					if (forSideGateTfm)
 					{
-						requestDataType |= GpuDataType.SideGateTFM;
+						requestDataType |= GpuDataType.TfmSideGateData;
 					}
 					groupDefinition.RequestedDataType = requestDataType;
 				}
@@ -320,7 +320,7 @@ namespace Minoza.BusinessCore.Playback
 				{
 					// Groups other than the target are explicitly set to NoData, so requests left
 					// over from an earlier replay are overwritten.
-					GpuDataType requestedDataType = GpuDataType.NoData;
+					GpuDataType requestedDataType = GpuDataType.None;
 					if (groupDefinition.ModelGroupId == modelGroupId)
 					{
 						requestedDataType = DataPlayback.FilterToGpuDataType(groupDefinition, playbackFilters);
@@ -342,7 +342,7 @@ namespace Minoza.BusinessCore.Playback
 				{
 					// Only the target group requests fast B-scan; every other PA group requests
 					// nothing.
-					GpuDataType requestedDataType = (groupDefinition.ModelGroupId == modelGroupId) ? GpuDataType.Bscan_Fast : GpuDataType.NoData;
+					GpuDataType requestedDataType = (groupDefinition.ModelGroupId == modelGroupId) ? GpuDataType.BscanData : GpuDataType.None;
 					groupDefinition.RequestedDataType = requestedDataType;
 				}
 			}
@@ -366,7 +366,7 @@ namespace Minoza.BusinessCore.Playback
 			PaGroupDefinition paGroupDefinition = DataPlayback.FindPaBufferDefinitionForModelGroupId(paBufferDefinition, modelGroupId);
 			// The group must allow fast B-scan in its mask. A group missing from the PA
 			// definitions disables this path.
-			return paGroupDefinition != null && (paGroupDefinition.AllowedDataTypeMask & GpuDataType.Bscan_Fast) != GpuDataType.NoData;
+			return paGroupDefinition != null && (paGroupDefinition.AllowedDataTypeMask & GpuDataType.BscanData) != GpuDataType.None;
 		}
 
 		private IPlaybackCommand CreatePlaybackCommand(IPositionCollection positions, IDataPublisher publishedToCallAtTheEnd, IActivatable branchToDeactivate, string debugName)
@@ -568,7 +568,7 @@ namespace Minoza.BusinessCore.Playback
 			gpuBufferConfiguration.Destination.ClearAll(clearDataType);
 			// Scrolling is reset for the SetZeroDataTypes set, independent of the data type being
 			// cleared.
-			gpuBufferConfiguration.Destination.ResetScrolling(GpuDataType.SetZeroDataTypes);
+			gpuBufferConfiguration.Destination.ResetScrolling(GpuDataType.HistoricalData);
 		}
 
 		private bool IsInspectionRaster()
@@ -578,7 +578,7 @@ namespace Minoza.BusinessCore.Playback
 
 		private static GpuDataType FilterToGpuDataType(PaGroupDefinition paGroupDefinition, IReadOnlyPlaybackFilters playbackFilters)
 		{
-			GpuDataType bscanMerged = GpuDataType.NoData;
+			GpuDataType bscanMerged = GpuDataType.None;
 			bool forSScan = playbackFilters.SScanPlaybackFilter.IsEnabledForGroup((int)paGroupDefinition.ModelGroupId);
 			bool forCscan = playbackFilters.CscanPlaybackFilter.IsEnabledForGroup((int)paGroupDefinition.ModelGroupId);
 			bool forBscan = playbackFilters.BscanPlaybackFilter.IsEnabledForGroup((int)paGroupDefinition.ModelGroupId);
@@ -586,23 +586,23 @@ namespace Minoza.BusinessCore.Playback
 			// Each view is requested only when both the filter enables it for the group and the
 			// group's allowed mask contains it. For example, with S-scan and C-scan enabled but
 			// only Sscan allowed, the result is Sscan alone.
-			if (forSScan && paGroupDefinition.AllowedDataTypeMask.HasFlag(GpuDataType.Sscan))
+			if (forSScan && paGroupDefinition.AllowedDataTypeMask.HasFlag(GpuDataType.SscanData))
 			{
-				bscanMerged |= GpuDataType.Sscan;
+				bscanMerged |= GpuDataType.SscanData;
 			}
-			if (forCscan && paGroupDefinition.AllowedDataTypeMask.HasFlag(GpuDataType.Cscan))
+			if (forCscan && paGroupDefinition.AllowedDataTypeMask.HasFlag(GpuDataType.CscanData))
 			{
-				bscanMerged |= GpuDataType.Cscan;
+				bscanMerged |= GpuDataType.CscanData;
 			}
 			// The plain B-scan filter maps to the fast B-scan type. The merged type is driven only
 			// by its own filter.
-			if (forBscan && paGroupDefinition.AllowedDataTypeMask.HasFlag(GpuDataType.Bscan_Fast))
+			if (forBscan && paGroupDefinition.AllowedDataTypeMask.HasFlag(GpuDataType.BscanData))
 			{
-				bscanMerged |= GpuDataType.Bscan_Fast;
+				bscanMerged |= GpuDataType.BscanData;
 			}
-			if (forBscanMerged && paGroupDefinition.AllowedDataTypeMask.HasFlag(GpuDataType.Bscan_Merged))
+			if (forBscanMerged && paGroupDefinition.AllowedDataTypeMask.HasFlag(GpuDataType.BscanMerged))
 			{
-				bscanMerged |= GpuDataType.Bscan_Merged;
+				bscanMerged |= GpuDataType.BscanMerged;
 			}
 			return bscanMerged;
 		}
@@ -612,7 +612,7 @@ namespace Minoza.BusinessCore.Playback
 		{
 			// True if either B-scan kind is requested. It is used only to decide whether the log
 			// line states fast or slow.
-			return (gpuData & (GpuDataType.Bscan_Fast | GpuDataType.Bscan_Merged)) != GpuDataType.NoData;
+			return (gpuData & (GpuDataType.BscanData | GpuDataType.BscanMerged)) != GpuDataType.None;
 		}
 
 		private static void SendMessagePipelineDataTypeProduced(PipelineFlowSwitches pipelineFlowSwitches)

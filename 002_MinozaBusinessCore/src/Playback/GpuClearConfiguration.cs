@@ -44,7 +44,7 @@ namespace Minoza.BusinessCore.Playback
         public void SetClearAllAndResetScrolling()
         {
             // The group list is taken now, so groups added later are not part of this clear-all.
-            ClearDataType = GpuDataType.AScan | GpuDataType.BScan | GpuDataType.CScan | GpuDataType.Xldata | GpuDataType.Tfm;
+            ClearDataType = GpuDataType.AscanData | GpuDataType.BscanData | GpuDataType.CscanData | GpuDataType.SscanData | GpuDataType.TfmTopData | GpuDataType.TfmSideData | GpuDataType.TfmEndData | GpuDataType.TfmTopGateData | GpuDataType.TfmSideGateData;
             _selectedGroupId = null;
             _groupIds.Clear();
             for (int i = 0; i < _groups.Count; i++)

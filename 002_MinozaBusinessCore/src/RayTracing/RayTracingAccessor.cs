@@ -27,7 +27,7 @@ namespace Minoza.BusinessCore.RayTracing
     internal sealed class RayTracingAccessor : IRayTracingAccessor, IDisposable
     {
         private int _legQuantity;
-        private readonly BaseUtil.Net.Collections.LocalObservableList<Minoza.Model.Data.VolumePosition> _focalPoints = new BaseUtil.Net.Collections.LocalObservableList<Minoza.Model.Data.VolumePosition>((BaseUtil.Net.Lock.INotificationLock) null);
+        private readonly BaseUtil.Net.Collections.LocalObservableList<VolumePosition> _focalPoints = new BaseUtil.Net.Collections.LocalObservableList<VolumePosition>((BaseUtil.Net.Lock.INotificationLock) null);
         private double? _indexPositionLimitForPitchCatch;
         private ISpecimen _specimen;
         private IEnumerable<IReadOnlyList<IAScanLeg>> _cachedLegs;
@@ -86,7 +86,7 @@ namespace Minoza.BusinessCore.RayTracing
         {
             this._specimen = specimen;
             // Rebounds from the pipe outer surface are ignored for every formation except s-plane.
-            this.IgnoreReboundFromPipeOuterSurface = formationType != FormationType.sPlaneFormation;
+            this.IgnoreReboundFromPipeOuterSurface = formationType != FormationType.Sectorial;
             if (beamFormation.Beams.Count == 0)
                 throw new ArgumentException("Beam formation is empty!");
             // Legs alternate direction, starting downward: even indexes go down and odd ones go
@@ -177,7 +177,7 @@ namespace Minoza.BusinessCore.RayTracing
             PartType partType = this._specimen.PartType.Value;
             // For radial pipes in c-plane or f-plane formations, and for radial bars, no focal
             // points are placed from depths.
-            if ((formationType == FormationType.cPlaneFormation || formationType == FormationType.fPlaneFormation) && (partType == PartType.Pipe || partType == PartType.CurvedPlate) && ((IObservableValue<ScanOrientation>) this._specimen.Pipe.ScanOrientation).Value == ScanOrientation.Axial || partType == PartType.Bar && ((IObservableValue<ScanOrientation>) this._specimen.Bar.ScanOrientation).Value == ScanOrientation.Axial)
+            if ((formationType == FormationType.Compound || formationType == FormationType.Linear) && (partType == PartType.Pipe || partType == PartType.CurvedPlate) && ((IObservableValue<ScanOrientation>) this._specimen.Pipe.ScanOrientation).Value == ScanOrientation.Axial || partType == PartType.Bar && ((IObservableValue<ScanOrientation>) this._specimen.Bar.ScanOrientation).Value == ScanOrientation.Axial)
                 return;
             foreach (RayTracingAccessor.BeamsZip beam in beams)
             {

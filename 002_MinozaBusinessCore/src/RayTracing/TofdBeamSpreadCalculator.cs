@@ -456,7 +456,7 @@ namespace Minoza.BusinessCore.RayTracing
             }
 
             // Depth must increase along the first leg.
-            return (end.Depth - start.Depth).IsGreaterThan(0);
+            return ((double)(end.Depth - start.Depth)).IsGreaterThan(0);
         }
 
         private static double ChooseGeometryConstant(IConventionalTransducer probeTransducer)

@@ -33,7 +33,7 @@ namespace Minoza.BusinessCore.Setup {
         public static void GetAdjustments(PhasedArrayProbeSetup setup1, PhasedArrayProbeSetup setup2, ISet<AdjustmentType> result) {
             // When CancelComparison returns true, neither this level nor any component below it is
             // compared.
-            if (SetupAdjustment.CancelComparison(setup1, setup2, result, AdjustmentType.Probe)) {
+            if (SetupAdjustment.CancelComparison(setup1, setup2, result, AdjustmentType.PhasedArrayProbe)) {
                 return;
             }
 
@@ -45,7 +45,7 @@ namespace Minoza.BusinessCore.Setup {
                 || setup1.Orientation != setup2.Orientation) {
                 // A probe-level mismatch does not stop the component comparisons; each one adds
                 // its own adjustment type.
-                result.Add(AdjustmentType.Probe);
+                result.Add(AdjustmentType.PhasedArrayProbe);
             }
             GetAdjustments(setup1.Pulser, setup2.Pulser, result);
             GetAdjustments(setup1.Receiver, setup2.Receiver, result);
@@ -75,74 +75,74 @@ namespace Minoza.BusinessCore.Setup {
         }
 
         private static void GetAdjustments(ConventionalTransducerSetup setup1, ConventionalTransducerSetup setup2, ISet<AdjustmentType> result) {
-            if (SetupAdjustment.CancelComparison(setup1, setup2, result, AdjustmentType.ConventionalProbeTransducer)) {
+            if (SetupAdjustment.CancelComparison(setup1, setup2, result, AdjustmentType.ConventionalTransducer)) {
                 return;
             }
             // String != is ordinal and case-sensitive, unlike the case-insensitive match in the
             // wedge IsValid.
             if (setup1.ModelName != setup2.ModelName) {
-                result.Add(AdjustmentType.ConventionalProbeTransducer);
+                result.Add(AdjustmentType.ConventionalTransducer);
             }
             if (setup1.Serie != setup2.Serie) {
-                result.Add(AdjustmentType.ConventionalProbeTransducer);
+                result.Add(AdjustmentType.ConventionalTransducer);
             }
             if (!Comparison.AreApproximatelyEqual(setup1.Frequency, setup2.Frequency)) {
-                result.Add(AdjustmentType.ConventionalProbeTransducer);
+                result.Add(AdjustmentType.ConventionalTransducer);
             }
             // Static Equals counts two nulls as equal and a single null as different before
             // calling the instance Equals.
             if (!Equals(setup1.RectangularElement, setup2.RectangularElement)) {
-                result.Add(AdjustmentType.ConventionalProbeTransducer);
+                result.Add(AdjustmentType.ConventionalTransducer);
             }
             if (!Equals(setup1.RoundElement, setup2.RoundElement)) {
-                result.Add(AdjustmentType.ConventionalProbeTransducer);
+                result.Add(AdjustmentType.ConventionalTransducer);
             }
         }
 
         private static void GetAdjustments(ConventionalWedgeSetup setup1, ConventionalWedgeSetup setup2, ISet<AdjustmentType> result) {
-            if (SetupAdjustment.CancelComparison(setup1, setup2, result, AdjustmentType.ConventionalProbeWedge)) {
+            if (SetupAdjustment.CancelComparison(setup1, setup2, result, AdjustmentType.ConventionalWedge)) {
                 return;
             }
             if (setup1.ModelName != setup2.ModelName) {
-                result.Add(AdjustmentType.ConventionalProbeWedge);
+                result.Add(AdjustmentType.ConventionalWedge);
             }
             if (setup1.Serie != setup2.Serie) {
-                result.Add(AdjustmentType.ConventionalProbeWedge);
+                result.Add(AdjustmentType.ConventionalWedge);
             }
             if (!Comparison.AreApproximatelyEqual(setup1.Angle, setup2.Angle)) {
-                result.Add(AdjustmentType.ConventionalProbeWedge);
+                result.Add(AdjustmentType.ConventionalWedge);
             }
             if (!Comparison.AreApproximatelyEqual(setup1.Delay, setup2.Delay)) {
-                result.Add(AdjustmentType.ConventionalProbeWedge);
+                result.Add(AdjustmentType.ConventionalWedge);
             }
             if (!Comparison.AreApproximatelyEqual(setup1.Length, setup2.Length)) {
-                result.Add(AdjustmentType.ConventionalProbeWedge);
+                result.Add(AdjustmentType.ConventionalWedge);
             }
             if (!Comparison.AreApproximatelyEqual(setup1.Width, setup2.Width)) {
-                result.Add(AdjustmentType.ConventionalProbeWedge);
+                result.Add(AdjustmentType.ConventionalWedge);
             }
             if (!Comparison.AreApproximatelyEqual(setup1.Height, setup2.Height)) {
-                result.Add(AdjustmentType.ConventionalProbeWedge);
+                result.Add(AdjustmentType.ConventionalWedge);
             }
             if (setup1.WaveType != setup2.WaveType) {
-                result.Add(AdjustmentType.ConventionalProbeWedge);
+                result.Add(AdjustmentType.ConventionalWedge);
             }
             if (!Comparison.AreApproximatelyEqual(setup1.Velocity, setup2.Velocity)) {
-                result.Add(AdjustmentType.ConventionalProbeWedge);
+                result.Add(AdjustmentType.ConventionalWedge);
             }
             if (!Equals(setup1.Offset, setup2.Offset)) {
-                result.Add(AdjustmentType.ConventionalProbeWedge);
+                result.Add(AdjustmentType.ConventionalWedge);
             }
             if (!Comparison.AreApproximatelyEqual(setup1.WedgeAngle, setup2.WedgeAngle)) {
-                result.Add(AdjustmentType.ConventionalProbeWedge);
+                result.Add(AdjustmentType.ConventionalWedge);
             }
             if (!Comparison.AreApproximatelyEqual(setup1.Inset, setup2.Inset)) {
-                result.Add(AdjustmentType.ConventionalProbeWedge);
+                result.Add(AdjustmentType.ConventionalWedge);
             }
         }
 
         private static void GetAdjustments(PhasedArrayTransducerSetup setup1, PhasedArrayTransducerSetup setup2, ISet<AdjustmentType> result) {
-            if (SetupAdjustment.CancelComparison(setup1, setup2, result, AdjustmentType.PhasedArrayProbeTransducer)) {
+            if (SetupAdjustment.CancelComparison(setup1, setup2, result, AdjustmentType.PhasedArrayTransducer)) {
                 return;
             }
             // SequenceEqual is order-sensitive, so the same elements in another order count as a
@@ -162,12 +162,12 @@ namespace Minoza.BusinessCore.Setup {
                 || setup1.Housing != setup2.Housing
                 // Should always be the same too (should be an hardware configuration)
                 || setup1.ProbeConfigurationType != setup2.ProbeConfigurationType) {
-                result.Add(AdjustmentType.PhasedArrayProbeTransducer);
+                result.Add(AdjustmentType.PhasedArrayTransducer);
             }
         }
 
         private static void GetAdjustments(PhasedArrayWedgeSetup setup1, PhasedArrayWedgeSetup setup2, ISet<AdjustmentType> result) {
-            if (SetupAdjustment.CancelComparison(setup1, setup2, result, AdjustmentType.PhasedArrayProbeWedge)) {
+            if (SetupAdjustment.CancelComparison(setup1, setup2, result, AdjustmentType.PhasedArrayWedge)) {
                 return;
             }
             // Pocket depth is part of the match, so wedges differing only in pocket depth still
@@ -182,12 +182,12 @@ namespace Minoza.BusinessCore.Setup {
                 || !Comparison.AreApproximatelyEqual(setup1.PocketDepth, setup2.PocketDepth, ComparisonTolerance)
                 || !Comparison.AreApproximatelyEqual(setup1.Velocity, setup2.Velocity, ComparisonTolerance)
                 || !Equals(setup1.Offset, setup2.Offset)) {
-                result.Add(AdjustmentType.PhasedArrayProbeWedge);
+                result.Add(AdjustmentType.PhasedArrayWedge);
             }
         }
 
         private static void GetAdjustments(PhasedArrayDualWedgeSetup setup1, PhasedArrayDualWedgeSetup setup2, ISet<AdjustmentType> result) {
-            if (SetupAdjustment.CancelComparison(setup1, setup2, result, AdjustmentType.PhasedArrayProbeDualWedge)) {
+            if (SetupAdjustment.CancelComparison(setup1, setup2, result, AdjustmentType.PhasedArrayDualWedge)) {
                 return;
             }
             // Damping and ConfigurationType are compared exactly; the angles and sizes use
@@ -206,7 +206,7 @@ namespace Minoza.BusinessCore.Setup {
                 || setup1.ConfigurationType != setup2.ConfigurationType
                 || !Comparison.AreApproximatelyEqual(setup1.Velocity, setup2.Velocity, ComparisonTolerance)
                 || !Equals(setup1.Offset, setup2.Offset)) {
-                result.Add(AdjustmentType.PhasedArrayProbeDualWedge);
+                result.Add(AdjustmentType.PhasedArrayDualWedge);
             }
         }
 

@@ -179,13 +179,13 @@ namespace Minoza.BusinessCore.Setup
             //  Tfm Index Offset
             if (!Comparison.AreApproximatelyEqual(setup1.IndexOffset, setup2.IndexOffset))
             {
-                result.Add(AdjustmentType.TfmIndexOffset);
+                result.Add(AdjustmentType.GroupIndexOffset);
             }
 
             //  Computation Zone
             if (!setup1.ComputationZoneSetup.Equals(setup2.ComputationZoneSetup))
             {
-                result.Add(AdjustmentType.ComputationZone);
+                result.Add(AdjustmentType.TotalFocusingMethodComputationZone);
             }
 
             // The context Identifier is used as an index into setup2's list, so identifiers are
@@ -204,40 +204,40 @@ namespace Minoza.BusinessCore.Setup
             //  Pulser
             if (setup1.FirstPulser != setup2.FirstPulser)
             {
-                result.Add(AdjustmentType.FirstPulser);
+                result.Add(AdjustmentType.GroupFirstPulser);
             }
 
             if (setup1.PulserAperture != setup2.PulserAperture)
             {
-                result.Add(AdjustmentType.PulserAperture);
+                result.Add(AdjustmentType.GroupPulserAperture);
             }
 
             // Receiver
             if (setup1.FirstReceiver != setup2.FirstReceiver)
             {
-                result.Add(AdjustmentType.FirstReceiver);
+                result.Add(AdjustmentType.GroupFirstReceiver);
             }
 
             if (setup1.ReceiverAperture != setup2.ReceiverAperture)
             {
-                result.Add(AdjustmentType.ReceiverAperture);
+                result.Add(AdjustmentType.GroupReceiverAperture);
             }
 
             if (setup1.RectificationType != setup2.RectificationType)
             {
-                result.Add(AdjustmentType.RectificationType);
+                result.Add(AdjustmentType.GroupRectificationType);
             }
 
             // Wave types are order-sensitive: the same wave types in a different order count as a
             // change. Transmission and reception both map to the single WaveType kind.
             if (!setup1.WaveTypesInTransmission.SequenceEqual(setup2.WaveTypesInTransmission))
             {
-                result.Add(AdjustmentType.WaveType);
+                result.Add(AdjustmentType.GroupWaveType);
             }
 
             if (!setup1.WaveTypesInReception.SequenceEqual(setup2.WaveTypesInReception))
             {
-                result.Add(AdjustmentType.WaveType);
+                result.Add(AdjustmentType.GroupWaveType);
             }
 
             if (setup1.InspectionTechnique != setup2.InspectionTechnique)
@@ -247,25 +247,25 @@ namespace Minoza.BusinessCore.Setup
 
             if (!Comparison.AreApproximatelyEqual(setup1.Gain, setup2.Gain))
             {
-                result.Add(AdjustmentType.Gain);
+                result.Add(AdjustmentType.GroupGain);
             }
 
             // Analog and soft gain report the same Gain kind, so a caller cannot tell which of the
             // two changed.
             if (!Comparison.AreApproximatelyEqual(setup1.SoftGain, setup2.SoftGain))
             {
-                result.Add(AdjustmentType.Gain);
+                result.Add(AdjustmentType.GroupGain);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.ReferenceAmplitude, setup2.ReferenceAmplitude))
             {
-                result.Add(AdjustmentType.ReferenceAmplitude);
+                result.Add(AdjustmentType.GroupReferenceAmplitude);
             }
 
             // A change of the TCG calibration flag is reported under the IsDacCalibrated kind.
             if (setup1.IsTcgCalibrated != setup2.IsTcgCalibrated)
             {
-                result.Add(AdjustmentType.IsDacCalibrated);
+                result.Add(AdjustmentType.IsTcgCalibrated);
             }
 
             if (!Equals(setup1.UncalibratedArea, setup2.UncalibratedArea))
@@ -315,7 +315,7 @@ namespace Minoza.BusinessCore.Setup
 
                         if (!Comparison.AreApproximatelyEqual(gate1.DepthStart, gate2.DepthStart))
                         {
-                            result.Add(AdjustmentType.GateDepthBegin);
+                            result.Add(AdjustmentType.GateDepthStart);
                         }
                         if (!Comparison.AreApproximatelyEqual(gate1.DepthEnd, gate2.DepthEnd))
                         {
@@ -337,33 +337,33 @@ namespace Minoza.BusinessCore.Setup
         {
             if (!Comparison.AreApproximatelyEqual(setup1.ScanOffset, setup2.ScanOffset))
             {
-                result.Add(AdjustmentType.ScanOffset);
+                result.Add(AdjustmentType.ContextScanOffset);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.IndexOffset, setup2.IndexOffset))
             {
-                result.Add(AdjustmentType.IndexOffset);
+                result.Add(AdjustmentType.ContextIndexOffset);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.DepthOffsetIntervalMin, setup2.DepthOffsetIntervalMin))
             {
-                result.Add(AdjustmentType.DepthOffsetInterval);
+                result.Add(AdjustmentType.ContextDepthOffset);
             }
             if (!Comparison.AreApproximatelyEqual(setup1.DepthOffsetIntervalMax, setup2.DepthOffsetIntervalMax))
             {
-                result.Add(AdjustmentType.DepthOffsetInterval);
+                result.Add(AdjustmentType.ContextDepthOffset);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.GainOffset, setup2.GainOffset))
             {
-                result.Add(AdjustmentType.GainOffset);
+                result.Add(AdjustmentType.ContextGainOffset);
             }
 
             // Sizing curves are compared with Equals, which also treats two nulls as equal and one
             // null as a change.
             if (!Equals(setup1.SizingCurve, setup2.SizingCurve))
             {
-                result.Add(AdjustmentType.SizingCurveStart);
+                result.Add(AdjustmentType.SizingCurve);
             }
         }
 
@@ -374,29 +374,29 @@ namespace Minoza.BusinessCore.Setup
         {
             if (!Comparison.AreApproximatelyEqual(setup1.AnalogGain, setup2.AnalogGain))
             {
-                result.Add(AdjustmentType.Gain);
+                result.Add(AdjustmentType.GroupGain);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.PulseWidth, setup2.PulseWidth))
             {
-                result.Add(AdjustmentType.PulseWidth);
+                result.Add(AdjustmentType.GroupPulseWidth);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.PulserFrequency, setup2.PulserFrequency))
             {
-                result.Add(AdjustmentType.PulserFrequency);
+                result.Add(AdjustmentType.GroupPulserFrequency);
             }
 
 
             // Pulser and receiver lists are order-sensitive, compared element by element.
             if (!setup1.Pulsers.SequenceEqual(setup2.Pulsers))
             {
-                result.Add(AdjustmentType.Pulsers);
+                result.Add(AdjustmentType.GroupPulsers);
             }
 
             if (!setup1.Receivers.SequenceEqual(setup2.Receivers))
             {
-                result.Add(AdjustmentType.Receivers);
+                result.Add(AdjustmentType.GroupReceivers);
             }
         }
 
@@ -408,7 +408,7 @@ namespace Minoza.BusinessCore.Setup
             ////
             // Compare positioning setup
             ////
-            if (CancelComparison(setup1, setup2, result, AdjustmentType.PositioningSetup))
+            if (CancelComparison(setup1, setup2, result, AdjustmentType.PhasedArrayProbeAssembly))
             {
                 return;
             }
@@ -431,7 +431,7 @@ namespace Minoza.BusinessCore.Setup
             // A receiver added or removed is reported as a conventional configuration change.
             if (setup1.HasReceiver != setup2.HasReceiver)
             {
-                result.Add(AdjustmentType.ConventionalConfiguration);
+                result.Add(AdjustmentType.HasReceiver);
             }
 
             // Compare pulser positioning setup
@@ -453,7 +453,7 @@ namespace Minoza.BusinessCore.Setup
             ////
             // Cancel comparison
             ////
-            if (CancelComparison(setup1, setup2, result, AdjustmentType.ConnectorType))
+            if (CancelComparison(setup1, setup2, result, AdjustmentType.ConventionalProbe))
             {
                 return;
             }
@@ -463,12 +463,12 @@ namespace Minoza.BusinessCore.Setup
             ////
             if (setup1.PulserIndex != setup2.PulserIndex)
             {
-                result.Add(AdjustmentType.ChannelPulserIndex);
+                result.Add(AdjustmentType.ConnectorPulserIndex);
             }
 
             if (setup1.ReceiverIndex != setup2.ReceiverIndex)
             {
-                result.Add(AdjustmentType.ChannelReceiverIndex);
+                result.Add(AdjustmentType.ConnectorReceiverIndex);
             }
 
             ////
@@ -504,73 +504,73 @@ namespace Minoza.BusinessCore.Setup
             ////
             if (!Comparison.AreApproximatelyEqual(setup1.Gain, setup2.Gain, 1e-14))
             {
-                result.Add(AdjustmentType.Gain);
+                result.Add(AdjustmentType.GroupGain);
             }
             if (!Comparison.AreApproximatelyEqual(setup1.SoftGain, setup2.SoftGain, 1e-14))
             {
-                result.Add(AdjustmentType.Gain);
+                result.Add(AdjustmentType.GroupGain);
             }
 
             if (setup1.AScanStart != setup2.AScanStart)
             {
-                result.Add(AdjustmentType.AScanStart);
+                result.Add(AdjustmentType.GroupAScanStart);
             }
             // Both the actual and the programmed start map to AScanStart, so either differing
             // triggers it.
             if (setup1.ProgrammedAScanStart != setup2.ProgrammedAScanStart)
             {
-                result.Add(AdjustmentType.AScanStart);
+                result.Add(AdjustmentType.GroupAScanStart);
             }
             if (setup1.ProgrammedAScanRange != setup2.ProgrammedAScanRange)
             {
-                result.Add(AdjustmentType.AScanRange);
+                result.Add(AdjustmentType.GroupAScanRange);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.WedgeDelay, setup2.WedgeDelay, 1e-14))
             {
-                result.Add(AdjustmentType.WedgeDelay);
+                result.Add(AdjustmentType.GroupWedgeDelay);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.PulseWidth, setup2.PulseWidth, 1e-14))
             {
-                result.Add(AdjustmentType.PulseWidth);
+                result.Add(AdjustmentType.GroupPulseWidth);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.RejectionLevel, setup2.RejectionLevel, 1e-14))
             {
-                result.Add(AdjustmentType.RejectionLevel);
+                result.Add(AdjustmentType.GroupRejectionLevel);
             }
 
             if (setup1.AScanPointQuantity != setup2.AScanPointQuantity)
             {
-                result.Add(AdjustmentType.AScanPointQuantity);
+                result.Add(AdjustmentType.GroupAscanPointQuantity);
             }
 
             if (setup1.IsVideoFilterEnabled != setup2.IsVideoFilterEnabled)
             {
-                result.Add(AdjustmentType.VideoFilter);
+                result.Add(AdjustmentType.GroupVideoFilter);
             }
 
             if (setup1.AveragingFactor != setup2.AveragingFactor)
             {
-                result.Add(AdjustmentType.AveragingFactor);
+                result.Add(AdjustmentType.GroupAveragingFactor);
             }
 
             if (setup1.TransceiverMode != setup2.TransceiverMode)
             {
-                result.Add(AdjustmentType.TransceiverMode);
+                result.Add(AdjustmentType.GroupTransceiverMode);
             }
 
             if (setup1.RectificationType != setup2.RectificationType)
             {
-                result.Add(AdjustmentType.RectificationType);
+                result.Add(AdjustmentType.GroupRectificationType);
             }
 
             GetAdjustments(setup1.Filter, setup2.Filter, result);
 
             if (!Comparison.AreApproximatelyEqual(setup1.ReferenceAmplitude, setup2.ReferenceAmplitude, 1e-14))
             {
-                result.Add(AdjustmentType.ReferenceAmplitude);
+                result.Add(AdjustmentType.GroupReferenceAmplitude);
             }
 
             ////
@@ -578,7 +578,7 @@ namespace Minoza.BusinessCore.Setup
             ////
             if (setup1.ContextSetups.Count != setup2.ContextSetups.Count)
             {
-                result.Add(AdjustmentType.ContextSetupQuantity);
+                result.Add(AdjustmentType.GroupContextQuantity);
             }
             else
             {
@@ -609,7 +609,7 @@ namespace Minoza.BusinessCore.Setup
 
             if (setup1.PulseWidthType != setup2.PulseWidthType)
             {
-                result.Add(AdjustmentType.PulseWidthType);
+                result.Add(AdjustmentType.GroupPulseWidthType);
             }
 
             if (setup1.AScanSynchronization != setup2.AScanSynchronization)
@@ -619,7 +619,7 @@ namespace Minoza.BusinessCore.Setup
 
             if (setup1.WaveType != setup2.WaveType)
             {
-                result.Add(AdjustmentType.WaveType);
+                result.Add(AdjustmentType.GroupWaveType);
             }
 
             if (setup1.SizingType != setup2.SizingType)
@@ -661,7 +661,7 @@ namespace Minoza.BusinessCore.Setup
             var inspectionSchemaTechnique = setup1.InspectionTechnique;
             if (inspectionSchemaTechnique != setup2.InspectionTechnique)
             {
-                result.Add(AdjustmentType.InspectionSchemaTechnique);
+                result.Add(AdjustmentType.InspectionTechnique);
             }
         }
 
@@ -699,7 +699,7 @@ namespace Minoza.BusinessCore.Setup
         {
             if (!Comparison.AreApproximatelyEqual(setup1.PulserVoltage, setup2.PulserVoltage, 1e-14))
             {
-                result.Add(AdjustmentType.PulserVoltage);
+                result.Add(AdjustmentType.ConnectorPulserVoltage);
             }
         }
 
@@ -707,7 +707,7 @@ namespace Minoza.BusinessCore.Setup
         {
             if (!Comparison.AreApproximatelyEqual(setup1.PulserVoltage, setup2.PulserVoltage, 1e-14))
             {
-                result.Add(AdjustmentType.PulserVoltage);
+                result.Add(AdjustmentType.ConnectorPulserVoltage);
             }
         }
 
@@ -730,39 +730,39 @@ namespace Minoza.BusinessCore.Setup
             }
             else
             {
-                result.Add(AdjustmentType.GateSetupQuantity);
+                result.Add(AdjustmentType.GatesMissing);
             }
 
             // Beam delay uses a much looser tolerance of 0.01 than the other fields, so small
             // delay changes are not reported.
             if (!Comparison.AreApproximatelyEqual(setup1.BeamDelay, setup2.BeamDelay, 0.01))
             {
-                result.Add(AdjustmentType.BeamDelay);
+                result.Add(AdjustmentType.ContextBeamDelay);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.GainOffset, setup2.GainOffset, 1e-14))
             {
-                result.Add(AdjustmentType.GainOffset);
+                result.Add(AdjustmentType.ContextGainOffset);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.SumGain, setup2.SumGain, 1e-14))
             {
-                result.Add(AdjustmentType.SumGain);
+                result.Add(AdjustmentType.ContextSumGain);
             }
 
             if (setup1.SumGainMode != setup2.SumGainMode)
             {
-                result.Add(AdjustmentType.SumGainMode);
+                result.Add(AdjustmentType.ContextSumGainMode);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.SkewAngle, setup2.SkewAngle, 1e-14))
             {
-                result.Add(AdjustmentType.ContextSkew);
+                result.Add(AdjustmentType.ContextSkewAngle);
             }
 
             if (!Equals(setup1.SizingCurve, setup2.SizingCurve))
             {
-                result.Add(AdjustmentType.SizingCurveStart);
+                result.Add(AdjustmentType.SizingCurve);
             }
         }
 
@@ -774,7 +774,7 @@ namespace Minoza.BusinessCore.Setup
             // Only a missing target data area is handled; setup1 is assumed to be non-null.
             if (setup2 == null)
             {
-                result.Add(AdjustmentType.DataLogIsChanged);
+                result.Add(AdjustmentType.DataAreaMissing);
                 return;
             }
 
@@ -819,7 +819,7 @@ namespace Minoza.BusinessCore.Setup
         {
             if (!setup1.Equals(setup2))
             {
-                result.Add(AdjustmentType.Filter);
+                result.Add(AdjustmentType.GroupFilter);
             }
         }
 
@@ -857,17 +857,17 @@ namespace Minoza.BusinessCore.Setup
 
             if (setup1.EventType != setup2.EventType)
             {
-                result.Add(AdjustmentType.GateEvent);
+                result.Add(AdjustmentType.GateEventType);
             }
 
             if (setup1.PeakType != setup2.PeakType)
             {
-                result.Add(AdjustmentType.GatePeak);
+                result.Add(AdjustmentType.GatePeakType);
             }
 
             if (setup1.ConfigurationType != setup2.ConfigurationType)
             {
-                result.Add(AdjustmentType.GateConfiguration);
+                result.Add(AdjustmentType.GateConfigurationType);
             }
         }
 
@@ -878,7 +878,7 @@ namespace Minoza.BusinessCore.Setup
         {
             if (!Comparison.AreApproximatelyEqual(setup1.LongitudinalWaveVelocity, setup2.LongitudinalWaveVelocity, 1e-14))
             {
-                result.Add(AdjustmentType.LongitudinalWaveVelocity);
+                result.Add(AdjustmentType.MaterialLongitudinalWaveVelocity);
             }
 
             // Shear velocity going from unset to set, or the reverse, counts as a change; when
@@ -887,7 +887,7 @@ namespace Minoza.BusinessCore.Setup
                 (setup1.ShearWaveVelocity.HasValue && setup2.ShearWaveVelocity.HasValue &&
                  !Comparison.AreApproximatelyEqual(setup1.ShearWaveVelocity.Value, setup2.ShearWaveVelocity.Value, 1e-14)))
             {
-                result.Add(AdjustmentType.ShearWaveVelocity);
+                result.Add(AdjustmentType.MaterialShearWaveVelocity);
             }
         }
 
@@ -937,7 +937,7 @@ namespace Minoza.BusinessCore.Setup
 
             if (!Equals(scanEncoder1, scanEncoder2))
             {
-                result.Add(AdjustmentType.EncoderSetup);
+                result.Add(AdjustmentType.EncoderConfiguration);
             }
 
             if ((scanEncoder1 != null) && (scanEncoder2 != null))
@@ -948,7 +948,7 @@ namespace Minoza.BusinessCore.Setup
                 // the tolerance as well.
                 if (!AreEncoderSetupEquals(encoderSetup1, encoderSetup2, false))
                 {
-                    result.Add(AdjustmentType.EncoderSetup);
+                    result.Add(AdjustmentType.EncoderConfiguration);
                 }
             }
 
@@ -960,7 +960,7 @@ namespace Minoza.BusinessCore.Setup
 
                 if (!Equals(indexEncoder1, indexEncoder2))
                 {
-                    result.Add(AdjustmentType.EncoderSetup);
+                    result.Add(AdjustmentType.EncoderConfiguration);
                 }
 
                 if ((indexEncoder1 != null) && (indexEncoder2 != null))
@@ -969,7 +969,7 @@ namespace Minoza.BusinessCore.Setup
                     EncoderSetup encoderSetup2 = setup2.EncoderSetups.FirstOrDefault(e => e.Identifier == indexEncoder2.EncoderIdentifier);
                     if (!AreEncoderSetupEquals(encoderSetup1, encoderSetup2, true))
                     {
-                        result.Add(AdjustmentType.EncoderSetup);
+                        result.Add(AdjustmentType.EncoderConfiguration);
                     }
                 }
             }
@@ -1038,7 +1038,7 @@ namespace Minoza.BusinessCore.Setup
 
             if (!Comparison.AreApproximatelyEqual(setup1.SkewAngle, setup2.SkewAngle, 1e-14))
             {
-                result.Add(AdjustmentType.ProbeSkew);
+                result.Add(AdjustmentType.ProbeSkewAngle);
             }
         }
 
@@ -1050,22 +1050,22 @@ namespace Minoza.BusinessCore.Setup
             // General
             if (!Comparison.AreApproximatelyEqual(setup1.FirstBeamRefractedAngle, setup2.FirstBeamRefractedAngle, 1e-14))
             {
-                result.Add(AdjustmentType.AngleBeamStart);
+                result.Add(AdjustmentType.BeamFormationFirstAngle);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.LastBeamRefractedAngle, setup2.LastBeamRefractedAngle, 1e-14))
             {
-                result.Add(AdjustmentType.AngleBeamEnd);
+                result.Add(AdjustmentType.BeamFormationLastAngle);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.BeamRefractedAngleStep, setup2.BeamRefractedAngleStep, 1e-14))
             {
-                result.Add(AdjustmentType.AngleBeamStep);
+                result.Add(AdjustmentType.BeamFormationAngleStep);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.FocusDepth, setup2.FocusDepth, 1e-14))
             {
-                result.Add(AdjustmentType.FocusDepth);
+                result.Add(AdjustmentType.BeamFormationFocusDepth);
             }
 
             // Aperture
@@ -1109,7 +1109,7 @@ namespace Minoza.BusinessCore.Setup
             ////
             // Cancel Comparison
             ////
-            if (CancelComparison(setup1, setup2, result, AdjustmentType.ComplianceSetup))
+            if (CancelComparison(setup1, setup2, result, AdjustmentType.ComplianceCurve))
             {
                 return;
             }
@@ -1135,7 +1135,7 @@ namespace Minoza.BusinessCore.Setup
             ////
             if (!setup1.Offsets.SequenceEqual(setup2.Offsets))
             {
-                result.Add(AdjustmentType.ComplianceOffsets);
+                result.Add(AdjustmentType.ComplianceCurveOffsets);
             }
         }
 
@@ -1147,17 +1147,17 @@ namespace Minoza.BusinessCore.Setup
         {
             if (!Comparison.AreApproximatelyEqual(setup1.FirstBeamRefractedAngle, setup2.FirstBeamRefractedAngle, 1e-14))
             {
-                result.Add(AdjustmentType.AngleBeamStart);
+                result.Add(AdjustmentType.BeamFormationFirstAngle);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.LastBeamRefractedAngle, setup2.LastBeamRefractedAngle, 1e-14))
             {
-                result.Add(AdjustmentType.AngleBeamEnd);
+                result.Add(AdjustmentType.BeamFormationLastAngle);
             }
 
             if (!Comparison.AreApproximatelyEqual(setup1.BeamRefractedAngleStep, setup2.BeamRefractedAngleStep, 1e-14))
             {
-                result.Add(AdjustmentType.AngleBeamStep);
+                result.Add(AdjustmentType.BeamFormationAngleStep);
             }
 
             // Aperture
@@ -1179,7 +1179,7 @@ namespace Minoza.BusinessCore.Setup
             // Focalization setup
             if (!Comparison.AreApproximatelyEqual(setup1.FocusDepth, setup2.FocusDepth, 1e-14))
             {
-                result.Add(AdjustmentType.FocusDepth);
+                result.Add(AdjustmentType.BeamFormationFocusDepth);
             }
         }
 
@@ -1211,13 +1211,13 @@ namespace Minoza.BusinessCore.Setup
 
             if (!Comparison.AreApproximatelyEqual(setup1.BeamRefractedAngle, setup2.BeamRefractedAngle, 1e-14))
             {
-                result.Add(AdjustmentType.BeamAngle);
+                result.Add(AdjustmentType.LinearBeamRefractedAngle);
             }
 
             // Focalization setup
             if (!Comparison.AreApproximatelyEqual(setup1.FocusDepth, setup2.FocusDepth, 1e-14))
             {
-                result.Add(AdjustmentType.FocusDepth);
+                result.Add(AdjustmentType.BeamFormationFocusDepth);
             }
         }
 
@@ -1358,7 +1358,7 @@ namespace Minoza.BusinessCore.Setup
             ////
             // Cancel Comparison
             ////
-            if (CancelComparison(setup1, setup2, result, AdjustmentType.CalibrationType))
+            if (CancelComparison(setup1, setup2, result, AdjustmentType.CalibrationState))
             {
                 return;
             }
@@ -1367,33 +1367,33 @@ namespace Minoza.BusinessCore.Setup
             // later checks would add nothing.
             if (!setup1.VelocityCalibration.Equals(setup2.VelocityCalibration))
             {
-                result.Add(AdjustmentType.CalibrationType);
+                result.Add(AdjustmentType.CalibrationState);
             }
             else if (!setup1.WedgeDelayCalibration.Equals(setup2.WedgeDelayCalibration))
             {
-                result.Add(AdjustmentType.CalibrationType);
+                result.Add(AdjustmentType.CalibrationState);
             }
             else if (!setup1.TimeCorrectedGainCalibration.Equals(setup2.TimeCorrectedGainCalibration))
             {
-                result.Add(AdjustmentType.CalibrationType);
+                result.Add(AdjustmentType.CalibrationState);
             }
             else if (!setup1.TofdWedgeDelayCalibration.Equals(setup2.TofdWedgeDelayCalibration))
             {
-                result.Add(AdjustmentType.CalibrationType);
+                result.Add(AdjustmentType.CalibrationState);
             }
             else if (!setup1.DistanceGainSizingSetup.Equals(setup2.DistanceGainSizingSetup))
             {
-                result.Add(AdjustmentType.CalibrationType);
+                result.Add(AdjustmentType.CalibrationState);
             }
             else if (setup1.IsDacCalibrated != setup2.IsDacCalibrated)
             {
-                result.Add(AdjustmentType.CalibrationType);
+                result.Add(AdjustmentType.CalibrationState);
             }
             else if (setup1.DistanceGainSizingSetup.IsCalibrated == false)
             {
                 if (!setup1.SensitivityCalibration.Equals(setup2.SensitivityCalibration))
                 {
-                    result.Add(AdjustmentType.CalibrationType);
+                    result.Add(AdjustmentType.CalibrationState);
                 }
             }
         }

@@ -43,14 +43,14 @@ namespace Minoza.BusinessCore.Setup
                     var pulserSkewAngle = phasedArrayProbeAssemblySetup.PulserPositioningSetup?.SkewAngle;
                     if (pulserSkewAngle is not null && !SkewUtils.IsSkewSupported((double)pulserSkewAngle))
                     {
-                        validationResult.Add(ValidationType.ProbeSkewAngleOutOfDeviceSupport);
+                        validationResult.Add(ValidationType.UnsupportedProbeSkewAngle);
                         return;
                     }
 
                     var receiverSkewAngle = phasedArrayProbeAssemblySetup.ReceiverPositioningSetup?.SkewAngle;
                     if (receiverSkewAngle is not null && !SkewUtils.IsSkewSupported((double)receiverSkewAngle))
                     {
-                        validationResult.Add(ValidationType.ProbeSkewAngleOutOfDeviceSupport);
+                        validationResult.Add(ValidationType.UnsupportedProbeSkewAngle);
                         return;
                     }
                 }
@@ -211,13 +211,13 @@ namespace Minoza.BusinessCore.Setup
 
             if (!softwareCapabilities.AllowMultipleLinearAtZeroGroups && linearGroupQuantity > 1)
             {
-                result.Add(ValidationType.MultipleLinearAtZeroGroups);
+                result.Add(ValidationType.InvalidLinearAtZeroGroupQuantity);
             }
             // The per-technology limits are only checked when the total is within bounds, so a
             // setup exceeding the total reports just UnsupportedGroupQuantity.
             if ((groupQuantity < deviceCapabilities.MinimumGroupQuantity) || (groupQuantity > deviceCapabilities.MaximumGroupQuantity))
             {
-                result.Add(ValidationType.UnsupportedGroupQuantity);
+                result.Add(ValidationType.GroupQuantity);
             } 
             else
             {
@@ -227,17 +227,17 @@ namespace Minoza.BusinessCore.Setup
                     // UtNotSupported code instead of a quantity error.
                     if (deviceCapabilities.MaximumUtGroupQuantity == 0)
                     {
-                        result.Add(ValidationType.UtNotSupported);
+                        result.Add(ValidationType.ConventionalGroupNotSupported);
                     }
                     else
                     {
-                        result.Add(ValidationType.UnsupportedGroupQuantity);
+                        result.Add(ValidationType.GroupQuantity);
                     }
                 }
 
                 if (couplingCheckQuantity > deviceCapabilities.MaximumCouplingCheckGroupQuantity)
                 {
-                    result.Add(ValidationType.UnsupportedGroupQuantity);
+                    result.Add(ValidationType.GroupQuantity);
                 }
 
                 int paGroupQuantity = groups.Count(g => g.GroupTechnology == Technology.PhasedArrayUltrasound);
@@ -248,13 +248,13 @@ namespace Minoza.BusinessCore.Setup
                     // coupling checks against a PA maximum of 4 passes.
                     if ((paGroupQuantity - couplingCheckQuantity > deviceCapabilities.MaximumPaGroupQuantity) || (couplingCheckQuantity > deviceCapabilities.MaximumCouplingCheckGroupQuantity))
                     {
-                        result.Add(ValidationType.UnsupportedGroupQuantity);
+                        result.Add(ValidationType.GroupQuantity);
                     }
                 }
 
                 if (groups.Count(g => g.GroupTechnology == Technology.FullMatrixCaptureUltrasound) > deviceCapabilities.MaximumTfmGroupQuantity)
                 {
-                    result.Add(ValidationType.UnsupportedGroupQuantity);
+                    result.Add(ValidationType.GroupQuantity);
                 }
             }
         }
@@ -266,7 +266,7 @@ namespace Minoza.BusinessCore.Setup
             // matrix capture specific maximum.
             if (groupQuantity < deviceCapabilities.MinimumGroupQuantity || groupQuantity > deviceCapabilities.MaximumGroupQuantity || groupQuantity > deviceCapabilities.MaximumTfmGroupQuantity)
             {
-                result.Add(ValidationType.UnsupportedGroupQuantity);
+                result.Add(ValidationType.GroupQuantity);
             }
         }
 
@@ -277,18 +277,18 @@ namespace Minoza.BusinessCore.Setup
             // group is then checked against the per-group maximum.
             if (contextQuantity < deviceCapabilities.MinimumContextQuantity || contextQuantity > deviceCapabilities.PhasedArrayMaximumContextQuantity)
             {
-                result.Add(ValidationType.UnsupportedContextQuantity);
+                result.Add(ValidationType.ContextQuantity);
             }
 
             foreach (ContextGroupSetup group in groups)
             {
                 if (group.ContextSetups.Count > deviceCapabilities.MaximumContextQuantityPerGroup)
                 {
-                    result.Add(ValidationType.UnsupportedContextQuantity);
+                    result.Add(ValidationType.ContextQuantity);
                 }
                 else if (group.ContextSetups.Count == 0)
                 {
-                    result.Add(ValidationType.LowContextQuantity);
+                    result.Add(ValidationType.GroupWithoutContext);
                 }
             }
         }
@@ -298,7 +298,7 @@ namespace Minoza.BusinessCore.Setup
         {
             if (!Comparison.IsDivisibleBy(beamFormationSetup.BeamRefractedAngleStep, deviceCapabilities.RefractedAngleStepResolution, 0.000001))
             {
-                result.Add(ValidationType.InvalidBeamRefractedAngleStep);
+                result.Add(ValidationType.AngleStep);
             }
         }
 
@@ -306,7 +306,7 @@ namespace Minoza.BusinessCore.Setup
         {
             if (!softwareCapabilities.AllowCustomLawFormations)
             {
-                result.Add(ValidationType.BeamFormationNotSupported);
+                result.Add(ValidationType.InvalidBeamFormationType);
             }
         }
 
@@ -316,7 +316,7 @@ namespace Minoza.BusinessCore.Setup
             // the last angle is not below the first.
             if (Comparison.IsGreaterThan(beamFormation.FirstBeamRefractedAngle, beamFormation.LastBeamRefractedAngle, 0.000001))
             {
-                result.Add(ValidationType.LastBeamAngleLowerThanFirst);
+                result.Add(ValidationType.StartAngleGreaterThanStopAngle);
 
                 // The following test will require that BeamRefractedAngleStep is positive.
                 // Therefore, we interrupt now the method.
@@ -330,31 +330,31 @@ namespace Minoza.BusinessCore.Setup
                 Comparison.IsSmallerThan(beamFormation.LastBeamRefractedAngle, deviceCapabilities.RefractedAngleMinimum, 0.000001) ||
                 Comparison.IsGreaterThan(beamFormation.LastBeamRefractedAngle, deviceCapabilities.RefractedAngleMaximum, 0.000001))
             {
-                result.Add(ValidationType.InvalidBeamRefractedAngle);
+                result.Add(ValidationType.AngleOutOfRange);
             }
 
             // The first angle, last angle and step must all land on the angle resolution grid; all
             // three failures share the same code.
             if (!Comparison.IsDivisibleBy(beamFormation.FirstBeamRefractedAngle, deviceCapabilities.RefractedAngleResolution, 0.000001))
             {
-                result.Add(ValidationType.InvalidStartingBeamRefractedAngle);
+                result.Add(ValidationType.AngleResolution);
             }
 
             if (!Comparison.IsDivisibleBy(beamFormation.LastBeamRefractedAngle, deviceCapabilities.RefractedAngleResolution, 0.000001))
             {
-                result.Add(ValidationType.InvalidStartingBeamRefractedAngle);
+                result.Add(ValidationType.AngleResolution);
             }
 
             if (!Comparison.IsDivisibleBy(beamFormation.BeamRefractedAngleStep, deviceCapabilities.RefractedAngleResolution, 0.000001))
             {
-                result.Add(ValidationType.InvalidStartingBeamRefractedAngle);
+                result.Add(ValidationType.AngleResolution);
             }
 
             // Step validation done with 'Comparison.IsDivisibleBy' instead of 'IsApproximatelyMultipleOf' because we don't want to hide the value
             // that doesn't respect resolution.
             if (!Comparison.IsDivisibleBy(beamFormation.BeamRefractedAngleStep, deviceCapabilities.RefractedAngleStepResolution, 0.000001))
             {
-                result.Add(ValidationType.InvalidBeamRefractedAngleStep);
+                result.Add(ValidationType.AngleStep);
             }
 
             // Besides fitting the step resolution, the step must lie within the device's step
@@ -362,7 +362,7 @@ namespace Minoza.BusinessCore.Setup
             if (Comparison.IsSmallerThan(beamFormation.BeamRefractedAngleStep, deviceCapabilities.RefractedAngleStepMinimum, 0.000001) ||
                 Comparison.IsGreaterThan(beamFormation.BeamRefractedAngleStep, deviceCapabilities.RefractedAngleStepMaximum, 0.000001))
             {
-                result.Add(ValidationType.InvalidBeamRefractedAngleStep);
+                result.Add(ValidationType.AngleStep);
             }
 
             var delta = beamFormation.LastBeamRefractedAngle - beamFormation.FirstBeamRefractedAngle;
@@ -374,13 +374,13 @@ namespace Minoza.BusinessCore.Setup
                 // three steps and passes, while a step of 7 fails.
                 if (!Comparison.IsDivisibleBy(delta, beamFormation.BeamRefractedAngleStep, 0.000001))
                 {
-                    result.Add(ValidationType.InvalidBeamRefractedAngleStep);
+                    result.Add(ValidationType.AngleStep);
                 }
 
                 // A step larger than the span would yield only one beam.
                 if (Comparison.IsGreaterThan(beamFormation.BeamRefractedAngleStep, delta, 0.000001))
                 {
-                    result.Add(ValidationType.InvalidBeamRefractedAngleStep);
+                    result.Add(ValidationType.AngleStep);
                 }
             }
         }
@@ -405,19 +405,19 @@ namespace Minoza.BusinessCore.Setup
             // gives 30/10 + 1 = 4 beams, so 4 contexts are expected.
             if (!Comparison.AreApproximatelyEqual(deltaBetweenFirstAndLastBeams / beamFormation.BeamRefractedAngleStep + 1, group.ContextSetups.Count))
             {
-                result.Add(ValidationType.InvalidContextQuantityInSectorialBeamFormation);
+                result.Add(ValidationType.BeamFormationContextQuantityMismatch);
             }
         }
 
         internal static void ValidateGroupIds(List<ContextGroupSetup> groups, HashSet<ValidationType> result)
         {
-            ValidateIdentifiers(groups.Select(group => group.ID).ToList(), ValidationType.DuplicateGroupIDs, result);
+            ValidateIdentifiers(groups.Select(group => group.ID).ToList(), ValidationType.GroupIdDuplication, result);
         }
 
         internal static void ValidateContextIds(List<ContextSetup> contexts, HashSet<ValidationType> result)
         {
             // Context IDs must be exactly 0..count-1 within the group.
-            ValidateIndexes(contexts.Select(Context => Context.ID).ToList(), contexts.Count, ValidationType.InvalidContextID, ValidationType.DuplicateContextIDs, result);
+            ValidateIndexes(contexts.Select(Context => Context.ID).ToList(), contexts.Count, ValidationType.InvalidContextId, ValidationType.ContextIdDuplication, result);
         }
 
         #endregion
@@ -440,7 +440,7 @@ namespace Minoza.BusinessCore.Setup
 
             if (!supportedFormationTypes.Contains(SetupEnumsConverter.Convert(contextGroupSetup.BeamFormationType)))
             {
-                result.Add(ValidationType.BeamFormationNotSupported);
+                result.Add(ValidationType.InvalidBeamFormationType);
             }
         }
 
@@ -483,9 +483,9 @@ namespace Minoza.BusinessCore.Setup
 
             foreach (var contextSetup in groupSetup.ContextSetups)
             {
-                if (contextSetup.GateSetups[0].EventType != GateEventType.Crossing)
+                if (contextSetup.GateSetups[0].EventType != Enums.GateEventType.Crossing)
                 {
-                    result.Add(ValidationType.AScanNotSynchronizedGeometricWall);
+                    result.Add(ValidationType.InvalidAscanSynchronization);
                     return;
                 }
             }
@@ -503,7 +503,7 @@ namespace Minoza.BusinessCore.Setup
             var pulserQuantityMax = (int)capabilities.TotalFocusingMethodCapabilities.PulserQuantityInterval.UpperBoundary;
             if (groupSetup.PulserAperture > pulserQuantityMax)
             {
-                result.Add(ValidationType.UnsupportedElementsQuantityInContexts);
+                result.Add(ValidationType.UnsupportedElementQuantity);
             }
         }
 
@@ -512,7 +512,7 @@ namespace Minoza.BusinessCore.Setup
             var pulserQuantityMax = (int)capabilities.TotalFocusingMethodCapabilities.PulserQuantityInterval.UpperBoundary;
             if (groupSetup.ReceiverAperture > pulserQuantityMax)
             {
-                result.Add(ValidationType.UnsupportedElementsQuantityInContexts);
+                result.Add(ValidationType.UnsupportedElementQuantity);
             }
         }
 
@@ -526,11 +526,11 @@ namespace Minoza.BusinessCore.Setup
             // fits, so one problem yields one code.
             if (setupElementAperture > capabilityElementQuantity)
             {
-                result.Add(ValidationType.UnsupportedElementsQuantityInContexts);
+                result.Add(ValidationType.UnsupportedElementQuantity);
             }
             else if (setupLastElement > lastElementCapability)
             {
-                result.Add(ValidationType.UnsupportedElementsQuantityInContexts);
+                result.Add(ValidationType.UnsupportedElementQuantity);
             }
         }
 
@@ -594,11 +594,11 @@ namespace Minoza.BusinessCore.Setup
             // not checked.
             if (gates.Count != 3)
             {
-                result.Add(ValidationType.UnsupportedGateQuantity);
+                result.Add(ValidationType.GateQuantity);
                 return;
             }
 
-            ValidateIndexes(gates.Select(Gate => Gate.ID).ToList(), gates.Count, ValidationType.InvalidGateID, ValidationType.DuplicateGateIDs, result);
+            ValidateIndexes(gates.Select(Gate => Gate.ID).ToList(), gates.Count, ValidationType.InvalidGateId, ValidationType.GateIdDuplication, result);
         }
         #endregion
 
@@ -640,7 +640,7 @@ namespace Minoza.BusinessCore.Setup
                 // That's why there is a multiplication by 10.0
                 if ((elementDeciSteps - (int)elementDeciSteps) * 10.0 > 0.0)
                 {
-                    result.Add(ValidationType.InvalidElementStep);
+                    result.Add(ValidationType.UnsupportedElementStep);
                 }
             }
         }
@@ -658,7 +658,7 @@ namespace Minoza.BusinessCore.Setup
 
         internal static void ValidateGroups(FullMatrixCaptureTechnologyCapabilities deviceCapabilities, List<TotalFocusingMethodContextGroupSetups> groups, HashSet<ValidationType> result)
         {
-            ValidateIdentifiers(groups.Select(group => (uint)group.Identifier).ToList(), ValidationType.DuplicateGroupIDs, result);
+            ValidateIdentifiers(groups.Select(group => (uint)group.Identifier).ToList(), ValidationType.GroupIdDuplication, result);
 
             foreach (var group in groups)
             {
@@ -684,7 +684,7 @@ namespace Minoza.BusinessCore.Setup
                 // can only be added once.
                 if (!valid)
                 {
-                    result.Add(ValidationType.InvalidMatrixCaptureType);
+                    result.Add(ValidationType.HardwareCapabilitiesNotSupported);
                     break;
                 }
             }
@@ -706,7 +706,7 @@ namespace Minoza.BusinessCore.Setup
 
                 if (!valid)
                 {
-                    result.Add(ValidationType.UnsupportedFmcMode);
+                    result.Add(ValidationType.FmcModeNotSupported);
                     break;
                 }
             }
@@ -727,7 +727,7 @@ namespace Minoza.BusinessCore.Setup
         {
             if (specimenSetup is null)
             {
-                result.Add(ValidationType.InvalidSpecimenConfiguration);
+                result.Add(ValidationType.InvalidSpecimen);
                 return;
             }
 
@@ -737,13 +737,13 @@ namespace Minoza.BusinessCore.Setup
                 (partType is PartType.Pipe && specimenSetup.Pipe is null) ||
                 (partType is PartType.Plate && specimenSetup.Plate is null))
             {
-                result.Add(ValidationType.InvalidSpecimenConfiguration);
+                result.Add(ValidationType.InvalidSpecimen);
             }
 
             // This condition is temporary: should be replaced by capabilities when MXUs capabilities are done.
             if (partType is PartType.Bar && !isOmniPC)
             {
-                result.Add(ValidationType.UnsupportedPipe);
+                result.Add(ValidationType.DeprecatedBarSpecimenType);
             }
         }
 
@@ -765,7 +765,7 @@ namespace Minoza.BusinessCore.Setup
             if (connector.PulserElementOffset + 1 > deviceCapabilities.PhasedArrayCapabilities.PhasedArrayConnectorCapabilities[0].ElementQuantity ||
                 connector.ReceiverElementOffset + 1 > deviceCapabilities.PhasedArrayCapabilities.PhasedArrayConnectorCapabilities[0].ElementQuantity)
             {
-                result.Add(ValidationType.InvalidOffsetOnNonContiguousConnector);
+                result.Add(ValidationType.InvalidElementOffset);
             }
         }
 
@@ -776,13 +776,13 @@ namespace Minoza.BusinessCore.Setup
             // they are skipped after reporting.
             if (probe.Pulser is null)
             {
-                result.Add(ValidationType.NoPulser);
+                result.Add(ValidationType.ProbeHasNoPulser);
                 return;
             }
 
             if (probe.Wedge is null && probe.DualWedge is null)
             {
-                result.Add(ValidationType.NoProbeWedge);
+                result.Add(ValidationType.ProbeHasNoWedge);
                 return;
             }
 
@@ -811,12 +811,12 @@ namespace Minoza.BusinessCore.Setup
                     var setupProbeConfigurationType = SetupEnumsConverter.Convert(probe.Pulser.ProbeConfigurationType);
                     if (!connectorCapabilities.SupportedProbeConfigurationTypes.Contains(setupProbeConfigurationType))
                     {
-                        result.Add(ValidationType.DualNotSupportedOnConnector);
+                        result.Add(ValidationType.UnsupportedProbe);
                     }
                 }
                 else
                 {
-                    result.Add(ValidationType.InvalidConnectorID);
+                    result.Add(ValidationType.ConnectorIdentifierNotFound);
                 }
             }
         }
@@ -828,7 +828,7 @@ namespace Minoza.BusinessCore.Setup
             var lastElement = Math.Max(probe.Pulser.Elements.First().Number, probe.Receiver.Elements.First().Number);
             if (lastElement > connectorCapabilities.ElementQuantity)
             {
-                result.Add(ValidationType.DualNotSupportedOnConnector);
+                result.Add(ValidationType.UnsupportedElementQuantity);
             }
         }
 
@@ -837,19 +837,19 @@ namespace Minoza.BusinessCore.Setup
             return probe.Pulser.ProbeConfigurationType is ProbeConfigurationType.DualLinearArray or ProbeConfigurationType.DualLinearCorrosion or ProbeConfigurationType.DualMatrixArray;
         }
 
-        internal static void ValidateWedgeOffset(PhasedArrayWedgeOffsetSetup offset, HashSet<ValidationType> result)
+        internal static void ValidateWedgeOffset(PhasedArrayWedgeOffsetSetup offset, ISet<ValidationType> result)
         {
             if (offset is null)
             {
-                result.Add(ValidationType.WedgeOffsetInvalidForProbeConfiguration);
+                result.Add(ValidationType.WedgeHasNoOffset);
             }
         }
 
-        internal static void ValidateTransducer(PhasedArrayTransducerSetup transducer, HashSet<ValidationType> result)
+        internal static void ValidateTransducer(PhasedArrayTransducerSetup transducer, ISet<ValidationType> result)
         {
             if (transducer.PrimaryAxis is null)
             {
-                result.Add(ValidationType.InvalidPrimaryAxis);
+                result.Add(ValidationType.TransducerNoPrimaryAxis);
                 return;
             }
 
@@ -857,13 +857,13 @@ namespace Minoza.BusinessCore.Setup
             // code, and only the first problem is reported.
             if (transducer.Elements is null || transducer.Elements.Count == 0)
             {
-                result.Add(ValidationType.ElementQuantityOutOfSupportedBounds);
+                result.Add(ValidationType.TransducerInvalidElements);
                 return;
             }
 
             if (transducer.Elements.Any(element => element == null))
             {
-                result.Add(ValidationType.ElementQuantityOutOfSupportedBounds);
+                result.Add(ValidationType.TransducerInvalidElements);
                 return;
             }
         }
@@ -902,7 +902,7 @@ namespace Minoza.BusinessCore.Setup
             {
                 if (!ValidateListContainedInListSameType(UTConnectorIDGroupList, utTechno.ProbeAssemblies.Select(connector => connector.Identifier).ToList()))
                 {
-                    result.Add(ValidationType.IncoherentGroupConnectorAssignation);
+                    result.Add(ValidationType.GroupConnectorNotSetToConnectorWithProbe);
                     return;
                 }
             }
@@ -915,7 +915,7 @@ namespace Minoza.BusinessCore.Setup
             {
                 if (!ValidateListContainedInListSameType(UTConnectorIDGroupInPAList, GetAllPAConnectorIDsForTechno(paTechno, ModelTechnology.ConventionalUltrasound)))
                 {
-                    result.Add(ValidationType.IncoherentGroupConnectorAssignation);
+                    result.Add(ValidationType.GroupConnectorNotSetToConnectorWithProbe);
                     return;
                 }
             }
@@ -928,7 +928,7 @@ namespace Minoza.BusinessCore.Setup
                 List<uint> paProbeConnectorIDList = GetAllPAConnectorIDsForTechno(paTechno, ModelTechnology.PhasedArrayUltrasound);
                 if (!ValidateListContainedInListSameType(PAConnectorIDGroupInPAList, paProbeConnectorIDList))
                 {
-                    result.Add(ValidationType.IncoherentGroupConnectorAssignation);
+                    result.Add(ValidationType.GroupConnectorNotSetToConnectorWithProbe);
                 }
             }
         }
@@ -1021,7 +1021,7 @@ namespace Minoza.BusinessCore.Setup
                         isSame = isSame && utSetup.ProbePulser.Wedge.Equals(utSetup.ProbeReceiver.Wedge);
                         if(!isSame)
                         {
-                            validationResult.Add(ValidationType.PitchCatchSetupNotSame);
+                            validationResult.Add(ValidationType.InvalidPitchCatchConfiguration);
                         }                        
                     }
                 }
@@ -1052,7 +1052,7 @@ namespace Minoza.BusinessCore.Setup
                     var probeSetup = phasedArrayProbeAssemblySetup.Probe;
                     if (groupSetup.BeamFormationType is BeamFormationType.CouplingCheck && probeSetup.Pulser.SecondaryAxis.ElementQuantity > 1)
                     {
-                        validationResult.Add(ValidationType.PulserPitchCatchSecondAxisIsNotSupported);
+                        validationResult.Add(ValidationType.UnsupportedCouplingCheckFormation);
                     }
                 }
             }
@@ -1071,7 +1071,7 @@ namespace Minoza.BusinessCore.Setup
                         // reports and ends the check.
                         if (phasedArrayProbeAssemblySetup.Probe?.Wedge?.Angle > 0 || phasedArrayProbeAssemblySetup.Probe?.DualWedge?.Angle > 0)
                         {
-                            validationResult.Add(ValidationType.WedgeAngleNonZeroAtLinearAtZero);
+                            validationResult.Add(ValidationType.AngleWedgeWithLinearAtZeroFormation);
                             return;
                         }
                     }
@@ -1099,7 +1099,7 @@ namespace Minoza.BusinessCore.Setup
                     var setupElementAperture = GetPhasedArraySetupElementAperture(group, capabilityElementQuantity);
                     if (setupElementAperture > capabilityElementQuantity)
                     {
-                        result.Add(ValidationType.UnsupportedElementsQuantityInContexts);
+                        result.Add(ValidationType.UnsupportedElementQuantity);
                     }
                 }
             }
@@ -1139,7 +1139,7 @@ namespace Minoza.BusinessCore.Setup
             HashSet<uint> hashSetups = new HashSet<uint>(deviceSetupIDs);
             if (deviceSetupIDs.Count != hashSetups.Count)
             {
-                validationResult.Add(ValidationType.NonUniqueConnectorID);
+                validationResult.Add(ValidationType.ConnectorIdentifierDuplication);
             }
         }
 
@@ -1153,14 +1153,14 @@ namespace Minoza.BusinessCore.Setup
                     var pulserSkewAngle = conventionalProbeAssemblySetup.PulserPositioningSetup?.SkewAngle;
                     if (pulserSkewAngle is not null && !SkewUtils.IsSkewSupported((double)pulserSkewAngle))
                     {
-                        validationResult.Add(ValidationType.ProbeSkewAngleOutOfDeviceSupport);
+                        validationResult.Add(ValidationType.UnsupportedProbeSkewAngle);
                         return;
                     }
 
                     var receiverSkewAngle = conventionalProbeAssemblySetup.ReceiverPositioningSetup?.SkewAngle;
                     if (receiverSkewAngle is not null && !SkewUtils.IsSkewSupported((double)receiverSkewAngle))
                     {
-                        validationResult.Add(ValidationType.ProbeSkewAngleOutOfDeviceSupport);
+                        validationResult.Add(ValidationType.UnsupportedProbeSkewAngle);
                         return;
                     }
                 }

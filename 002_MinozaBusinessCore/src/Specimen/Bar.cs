@@ -59,7 +59,7 @@ namespace Minoza.BusinessCore.Specimen
             : base(barSetup.Material, readOnly)
         {
             _radiusValue = barSetup.Radius;
-            _radius = new BoundedValueBuilder<double>(MethodBase.GetCurrentMethodName())
+            _radius = new BoundedValueBuilder<double>(System.Reflection.MethodBase.GetCurrentMethod().Name)
                 .SetValue(
                     () => _radiusValue,
                     SetRadius)
@@ -69,7 +69,7 @@ namespace Minoza.BusinessCore.Specimen
                 .BuildResult();
 
             _lengthValue = barSetup.Length;
-            _length = new BoundedValueBuilder<double>(MethodBase.GetCurrentMethodName())
+            _length = new BoundedValueBuilder<double>(System.Reflection.MethodBase.GetCurrentMethod().Name)
                 .SetValue(
                     () => _lengthValue,
                     SetLength)
@@ -79,7 +79,7 @@ namespace Minoza.BusinessCore.Specimen
                 .BuildResult();
 
             _scanOrientationValue = barSetup.ScanOrientation.Convert();
-            _scanOrientation = new ChoiceValueBuilder<ScanOrientation>(MethodBase.GetCurrentMethodName())
+            _scanOrientation = new ChoiceValueBuilder<ScanOrientation>(System.Reflection.MethodBase.GetCurrentMethod().Name)
                 .SetAvailableItemsLocal(new System.Collections.Generic.List<ScanOrientation> { ModelScanOrientation.Axial, ModelScanOrientation.Circumferential })
                 .SetValue(
                     () => _scanOrientationValue,
@@ -166,7 +166,7 @@ namespace Minoza.BusinessCore.Specimen
 
             return new BarSetup
             {
-                Material = bar.MaterialClass.ConvertMaterialClassToSetup(),
+                Material = MaterialConvert.ConvertMaterialClassToSetup(bar.MaterialClass),
                 Radius = bar.Radius.Value,
                 Length = bar.Length.Value,
                 ScanOrientation = bar.ScanOrientation.Value.Convert()

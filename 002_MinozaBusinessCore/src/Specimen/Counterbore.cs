@@ -77,7 +77,7 @@ namespace Minoza.BusinessCore.Specimen
         internal Counterbore(CounterboreSetup counterboreSetup, bool readOnly = true)
         {
             _slopeOffsetValue = counterboreSetup.SlopeOffset;
-            _slopeOffset = new BoundedValueBuilder<double>(MethodBase.GetCurrentMethodName())
+            _slopeOffset = new BoundedValueBuilder<double>(System.Reflection.MethodBase.GetCurrentMethod().Name)
                 .SetValue(
                     () => _slopeOffsetValue,
                     SetSlopeOffset)
@@ -87,7 +87,7 @@ namespace Minoza.BusinessCore.Specimen
                 .BuildResult();
 
             _slopeWidthValue = counterboreSetup.SlopeWidth;
-            _slopeWidth = new BoundedValueBuilder<double>(MethodBase.GetCurrentMethodName())
+            _slopeWidth = new BoundedValueBuilder<double>(System.Reflection.MethodBase.GetCurrentMethod().Name)
                 .SetValue(
                     () => _slopeWidthValue,
                     SetSlopeWidth)
@@ -97,7 +97,7 @@ namespace Minoza.BusinessCore.Specimen
                 .BuildResult();
             
             _slopeHeightValue = counterboreSetup.SlopeHeight;
-            _slopeHeight = new BoundedValueBuilder<double>(MethodBase.GetCurrentMethodName())
+            _slopeHeight = new BoundedValueBuilder<double>(System.Reflection.MethodBase.GetCurrentMethod().Name)
                 .SetValue(
                     () => _slopeHeightValue,
                     SetSlopeHeight)
@@ -107,7 +107,7 @@ namespace Minoza.BusinessCore.Specimen
                 .BuildResult();
             // Read-only, with a getter computed on each read. The width and height setters must
             // raise its change notification themselves, since it has no backing field to set.
-            _slopeAngle = new BoundedValueBuilder<double>(MethodBase.GetCurrentMethodName())
+            _slopeAngle = new BoundedValueBuilder<double>(System.Reflection.MethodBase.GetCurrentMethod().Name)
                 .SetValue(
                     GetSlopeAngle,
                     value => { throw new NotImplementedException("SlopeAngle can't be changed"); })

@@ -53,17 +53,18 @@ namespace Minoza.BusinessCore.Specimen
         {
             ShapeNotificationLock = new NotificationLock(null);
             _materialClass = new MaterialClass(
-                material,
+                material.Key, material.Density, material.LongitudinalWaveVelocity, material.ShearWaveVelocity ?? 3240, material.ShearWaveVelocity.HasValue,
+                material.LongitudinalWaveAttenuationCoefficient, material.ShearWaveAttenuationCoefficient,
                 new NotificationLock(null),
                 readOnly);
 
             // The shape starts as null and is read-only to outside callers. Subclasses set it
             // through the internal Shape property.
-            _shape = new ObservableValueBuilder<ISolid>(MethodBase.GetCurrentMethodName())
+            _shape = new ObservableValueBuilder<ISolid>(System.Reflection.MethodBase.GetCurrentMethod().Name)
             {
                 NotificationLock = ShapeNotificationLock
             }
-                .SetValue(null)
+                .SetValue((ISolid)null)
                 .SetReadOnly(true)
                 .BuildResult();
         }

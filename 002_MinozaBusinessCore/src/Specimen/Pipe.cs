@@ -275,8 +275,8 @@ namespace Minoza.BusinessCore.Specimen
                 .BuildResult();
             if (pipeSetup.Weld != null)
             {
-                Weld = _scanOrientationValue == Minoza.Model.Specimen.ScanOrientation.Axial ? Specimen.Weld.CreateForAxialPipe(pipeSetup.Weld, _thicknessValue, 
-                    _lengthValue, _outerRadiusValue, readOnly) : Specimen.Weld.CreateForCircumferentialPipe(pipeSetup.Weld, 
+                Weld = _scanOrientationValue == Minoza.Model.Specimen.ScanOrientation.Axial ? Minoza.BusinessCore.Specimen.Weld.CreateForAxialPipe(pipeSetup.Weld, _thicknessValue, 
+                    _lengthValue, _outerRadiusValue, readOnly) : Minoza.BusinessCore.Specimen.Weld.CreateForCircumferentialPipe(pipeSetup.Weld, 
                     _thicknessValue, _outerRadiusValue, _angularOpeningValue, readOnly);
             }
 
@@ -507,8 +507,8 @@ namespace Minoza.BusinessCore.Specimen
         {
             if (hasWeld)
             {
-                Weld = _scanOrientationValue == Minoza.Model.Specimen.ScanOrientation.Axial ? Specimen.Weld.CreateForAxialPipe(_thicknessValue, _lengthValue,
-                    _outerRadiusValue, false) : Specimen.Weld.CreateForCircumferentialPipe(_thicknessValue, _outerRadiusValue, _angularOpeningValue, false);
+                Weld = _scanOrientationValue == Minoza.Model.Specimen.ScanOrientation.Axial ? Minoza.BusinessCore.Specimen.Weld.CreateForAxialPipe(_thicknessValue, _lengthValue,
+                    _outerRadiusValue, false) : Minoza.BusinessCore.Specimen.Weld.CreateForCircumferentialPipe(_thicknessValue, _outerRadiusValue, _angularOpeningValue, false);
                 Weld.MaterialClass.SetFromMaterial(MaterialClass);
             }
             else
@@ -565,13 +565,13 @@ namespace Minoza.BusinessCore.Specimen
                 double widthModifiedByWeldPresenceInMeter = widthModifiedByWeldPresence / 1000;
 
                 shapeForInspection = ShapeGenerator.GenerateYOrientedPipeShape(_innerRadiusValue,
-                    _outerRadiusValue, length, AngularOpening.Value, widthModifiedByWeldPresence);
+                    _outerRadiusValue, length, AngularOpening.Value, widthModifiedByWeldPresence, 0);
 
                 ShapeForVolumetry = ShapeGenerator.GenerateYOrientedPipeShape(
                     innerRadiusForVolumetry,
                     outerRadiusForVolumetry,
                     LargeValueForVolumetricShape,
-                    widthModifiedByWeldPresenceInMeter);
+                    widthModifiedByWeldPresenceInMeter, 0);
             }
             else if (ScanOrientation.Value == Minoza.Model.Specimen.ScanOrientation.Axial)
             {
@@ -579,13 +579,13 @@ namespace Minoza.BusinessCore.Specimen
                 double widthInMeter = widthInMm/1000;
 
                 shapeForInspection = ShapeGenerator.GenerateXOrientedPipeShape(_innerRadiusValue,
-                    _outerRadiusValue, length, AngularOpening.Value,widthInMm);
+                    _outerRadiusValue, length, AngularOpening.Value,widthInMm, 0);
 
                 ShapeForVolumetry = ShapeGenerator.GenerateXOrientedPipeShape(
                     innerRadiusForVolumetry,
                     outerRadiusForVolumetry,
                     LargeValueForVolumetricShape,
-                    widthInMeter);
+                    widthInMeter, 0);
             }
             else
             {
@@ -666,7 +666,7 @@ namespace Minoza.BusinessCore.Specimen
                 Length = pipe.Length.Value,
                 AngularOpening = pipe.AngularOpening.Value,
                 ScanOrientation = SetupEnumsConverter.Convert(pipe.ScanOrientation.Value),
-                Weld = Specimen.Weld.ExtractSetup(pipe.Weld),
+                Weld = Minoza.BusinessCore.Specimen.Weld.ExtractSetup(pipe.Weld),
                 Counterbores = CounterboresDictionnary.ExtractSetup(pipe.Counterbores),
             };
         }

@@ -17,17 +17,17 @@ namespace Minoza.BusinessCore.Specimen
 
         public static Solid GenerateXOrientedBarShape(double radius, double height)
         {
-            return Bar.CreateXOrientedBar(new Point(0, 0, radius), radius, height);
+            return FoundationCLI.Geometry3D.Bar.CreateXOrientedBar(new Point(0, 0, radius), radius, height);
         }
 
         public static Solid GenerateYOrientedBarShape(double radius, double height)
         {
-            return Bar.CreateYOrientedBar(new Point(0, 0, radius), radius, height);
+            return FoundationCLI.Geometry3D.Bar.CreateYOrientedBar(new Point(0, 0, radius), radius, height);
         }
 
         public static Solid GenerateXOrientedPipeShape(double innerRadius, double outerRadius, double height, double scanOffset, double indexOffset)
         {
-            return Pipe.CreateXOrientedPipe(new Point(scanOffset, indexOffset, outerRadius), innerRadius, outerRadius, height);
+            return FoundationCLI.Geometry3D.Pipe.CreateXOrientedPipe(new Point(scanOffset, indexOffset, outerRadius), innerRadius, outerRadius, height);
         }
 
         public static Solid GenerateXOrientedPipeShape(double innerRadius, double outerRadius, double height, double angularOpening, double scanOffset, double indexOffset)
@@ -47,7 +47,7 @@ namespace Minoza.BusinessCore.Specimen
         /// </summary>
         public static Solid GenerateYOrientedPipeShape(double innerRadius, double outerRadius, double height, double indexOffset, double scanOffset)
         {
-            return Pipe.CreateYOrientedPipe(new Point(scanOffset, indexOffset, outerRadius), innerRadius, outerRadius, height);
+            return FoundationCLI.Geometry3D.Pipe.CreateYOrientedPipe(new Point(scanOffset, indexOffset, outerRadius), innerRadius, outerRadius, height);
         }
         
         public static Solid GenerateYOrientedPipeShape(double innerRadius, double outerRadius, double height, double angularOpening, double indexOffset, double scanOffset)

@@ -14,6 +14,7 @@ using Minoza.Model;
 using Minoza.Model.Data;
 using Minoza.Model.Specimen;
 using Minoza.Model.UltrasoundTechnology;
+using WaveType = Minoza.Model.UltrasoundTechnology.WaveType;
 using VolumetryCLI;
 using ScanOrientation = Minoza.Model.Specimen.ScanOrientation;
 using PartType = Minoza.Model.Specimen.PartType;

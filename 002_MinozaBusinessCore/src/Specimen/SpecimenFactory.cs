@@ -8,17 +8,17 @@ namespace Minoza.BusinessCore.Specimen
         {
             // Default parts are built without the allowed-boundaries observer, so a fresh plate,
             // bar or pipe carries no boundary tracking.
-            return new Specimen(PartType.Plate, createAllowedBoundariesObserver: false);
+            return new Specimen(PartType.Plate);
         }
 
         public ISpecimen CreateDefaultBar()
         {
-            return new Specimen(PartType.Bar, createAllowedBoundariesObserver: false);
+            return new Specimen(PartType.Bar);
         }
 
         public ISpecimen CreateDefaultPipe()
         {
-            return new Specimen(PartType.Pipe, createAllowedBoundariesObserver: false);
+            return new Specimen(PartType.Pipe);
         }
     }
 }

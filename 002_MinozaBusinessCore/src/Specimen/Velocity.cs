@@ -109,13 +109,13 @@ namespace Minoza.BusinessCore.Specimen
                                                new DelegatedValueAccessor<double>(() => TotalVelocity.Value - SourceMaterialVelocity.Value),
                                                new LocalValueAccessor<bool>(true),
                                                UnitType.MeterPerSecond,
-                                               new DebugInformation(debugDepth: 0, privateDebugName: "Offset") { OwnerName = "Velocity" });
+                                               new DebugInformation(0) { DebugName = "Offset", OwnerName = "Velocity" });
 
             // Approximate comparison keeps rounding noise in the offset from marking the velocity
             // as custom.
             IsCustomVelocity = new ObservableValueBuilder<bool>()
                                .SetValue(() => !Comparison.AreApproximatelyEqual(_offset.Value, 0))
-                               .SetReadOnly()
+                               .SetReadOnly(true)
                                .BuildResult(nameof(IsCustomVelocity));
             WaveType = new ObservableValueBuilder<WaveType>()
                        .SetValue(() => _waveType, InternalSetWaveType)

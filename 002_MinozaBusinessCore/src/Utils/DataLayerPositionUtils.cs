@@ -82,7 +82,7 @@ namespace Minoza.BusinessCore.Utils
                 index[i] = source.Index[i] + inflateBy[i];
             }
 
-            return new Position(index);
+            return new Position(index, source.Unit);
         }
 
         public static int GetIntScanAxis(this Position position)

@@ -5,8 +5,9 @@ using BaseUtil.Net.MemoryZone;
 using BaseUtil.Net.Unit;
 using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Data;
-using IAScan = Minoza.BusinessCore.Data.IAScan;
+using IAScan = Minoza.DataComponent.IAScan;
 using Minoza.BusinessCore.FocalLaws;
+using Minoza.BusinessCore.Helpers.CoreDataHelpers;
 using Minoza.DataComponent;
 using Minoza.Model.UltrasoundTechnology;
 using UltrasoundFoundation.Data;
@@ -129,7 +130,7 @@ namespace Minoza.BusinessCore.Volumetry
 
 			// If no valid range has been found yet and this A-scan carries data, the positions are
 			// computed again before copying.
-			if (!FirstValidPointIndex.HasValue && !LastValidPointIndex.HasValue && !ascanSource.IsNoData)
+			if (!FirstValidPointIndex.HasValue && !LastValidPointIndex.HasValue && !ascanSource.Status.IsNoData)
 			{
 				Initialize();
 			}
@@ -140,9 +141,9 @@ namespace Minoza.BusinessCore.Volumetry
 			// copied from source index 10 into destination index 0 onward.
 			int count = indexSpan == 0 ? 0 : indexSpan + 1;
 			((IAScanFastCopiable)ascanSource).CopyToAmplitudes(firstIndex, ascanDestination.Amplitudes, 0, count);
-			ascanDestination.IsSaturated = ascanSource.IsSaturated;
+			ascanDestination.IsSaturated = ascanSource.Status.IsSaturated;
 			ascanDestination.CycleID = ascanSource.CycleID;
-			ascanDestination.IsNoData = ascanSource.IsNoData;
+			ascanDestination.IsNoData = ascanSource.Status.IsNoData;
 		}
 
 		public VolumetricAScanGenerator Clone()
@@ -362,7 +363,7 @@ namespace Minoza.BusinessCore.Volumetry
 
 			// With a no-data A-scan only the start leg is registered, and no sample positions are
 			// computed.
-			if (_sourceAScan.IsNoData)
+			if (_sourceAScan.Status.IsNoData)
 			{
 				return;
 			}

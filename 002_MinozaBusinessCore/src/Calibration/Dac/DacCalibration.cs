@@ -188,7 +188,7 @@ namespace Minoza.BusinessCore.Calibration.Dac
             // last angle.
             if (!CanAddPoint.Value)
             {
-                return SignalCorrectionByPositionAddPointResult.ResultType.NoMorePoints;
+                return SignalCorrectionByPositionAddPointResult.ResultType.MaximumPointCountReached;
             }
 
             List<int> insertionIndexes;
@@ -317,7 +317,7 @@ namespace Minoza.BusinessCore.Calibration.Dac
 
                 if (!IsAmplitudeWithinRange(pointAmplitude))
                 {
-                    result = SignalCorrectionByPositionAddPointResult.ResultType.PointAmplitudeOutOfRange;
+                    result = SignalCorrectionByPositionAddPointResult.ResultType.ResultOutOfRange;
                     break;
                 }
 
@@ -327,7 +327,7 @@ namespace Minoza.BusinessCore.Calibration.Dac
                 var secondPointAmplitude = secondEnvelope[new CScanDataIdentifier(ctx.ID, "")].Value; // 新增第二张CData的幅值
                 if (!IsPositionWithinRange(secondPointAmplitude))
                 {
-                    result = SignalCorrectionByPositionAddPointResult.ResultType.PointAmplitudeOutOfRange;
+                    result = SignalCorrectionByPositionAddPointResult.ResultType.ResultOutOfRange;
                     break;
                 }
 
@@ -340,7 +340,7 @@ namespace Minoza.BusinessCore.Calibration.Dac
 
                 if (!TryGetPointInsertionIndex(pointPosition, ctx.DistanceAmplitudeCorrection, out insertionIndex))
                 {
-                    result = SignalCorrectionByPositionAddPointResult.ResultType.PointTooClose;
+                    result = SignalCorrectionByPositionAddPointResult.ResultType.ResultConflictingPosition;
                     break;
                 }
 
@@ -348,7 +348,7 @@ namespace Minoza.BusinessCore.Calibration.Dac
                 // rejected as out of range.
                 if (insertionIndex == 0)
                 {
-                    result = SignalCorrectionByPositionAddPointResult.ResultType.PointPositionOutOfRange;
+                    result = SignalCorrectionByPositionAddPointResult.ResultType.CannotAddBeforeFirstPoint;
                     break;
                 }
 

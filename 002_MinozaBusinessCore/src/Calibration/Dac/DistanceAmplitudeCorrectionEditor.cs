@@ -270,14 +270,14 @@ namespace Minoza.BusinessCore.Calibration.Dac
 
             Func<bool> hasSetAccess = () => true;
 
-            return new SimpleValueProperty<bool>(getValueForModel, setValueForModel: null, hasSetAccess);
+            return new SimpleValueProperty<bool>(getValueForModel, setValue: null, hasSetAccess);
         }
         private SimpleValueProperty<bool> CreateIsModificationByContext()
         {
             return new SimpleValueProperty
             <bool>(
-                getValueForModel: () => _modelGroup.IsSizingModificationByContext,
-                setValueForModel: value =>
+                getValue: () => _modelGroup.IsSizingModificationByContext,
+                setValue: value =>
                                   {
                                       // After the mode switch, the affected set is rebuilt and
                                       // handed to the existing editors, whose references would
@@ -290,7 +290,7 @@ namespace Minoza.BusinessCore.Calibration.Dac
                                       }
                                       _canAddPointProperty.NotifyValuePropertyChanged();
                                   },
-                hasSetAccess: () => _isReadOnly
+                isReadonly: () => _isReadOnly
             );
         }
 
@@ -341,7 +341,7 @@ namespace Minoza.BusinessCore.Calibration.Dac
                 // Walks past following points that are too close to the candidate position; for
                 // example with points at 10 and 10.5 µs, a 0.5 µs step and insertion after 10, the
                 // candidate moves to 11 µs and the insertion index to 2.
-                if (Comparison.IsSmallerThan(computed: nextAvailablePosition, other: positionInSeconds, tolerance: tcgCapabilities.MinimumTimeStep))
+                if (Comparison.IsSmallerThan(nextAvailablePosition, positionInSeconds, tcgCapabilities.MinimumTimeStep))
                 {
                     break;
                 }

@@ -1,5 +1,6 @@
 using System;
 using BaseUtil.Net.Unit;
+using Minoza.Model;
 
 namespace Minoza.BusinessCore.Calibration.Tofd
 {

@@ -39,7 +39,7 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
 			if (!_hasEnoughData)
 			{
 				h1 = angle = 0;
-				return WedgeProfilerCalibrationResultType.NotPossible;
+				return WedgeProfilerCalibrationResultType.NotEnoughContextAboveGate;
 			}
 
 			// Argument 0 is passed straight to the optimizer's iteration call; Result holds height
@@ -48,7 +48,7 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
 			h1 = _optimizer.Result[ 0];
 			angle = _hasToCalculateAngle ? AngleConversion.ConvertRadiansToDegrees(_optimizer.Result[1]) : 0;
 
-			return _optimizer.IsRecentError() ? WedgeProfilerCalibrationResultType.Failed : WedgeProfilerCalibrationResultType.Success;
+			return _optimizer.IsRecentError() ? WedgeProfilerCalibrationResultType.UnableToCalculateAngle : WedgeProfilerCalibrationResultType.Valid;
 
 		}
 

@@ -216,7 +216,7 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
 			var len = points.Count;
 			if (len < 2)
 			{
-				return WedgeProfilerCalibrationResultType.NotPossible;
+				return WedgeProfilerCalibrationResultType.NotEnoughContextAboveGate;
 			}
 
 			var xk = 0.0;
@@ -243,7 +243,7 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
 				yOffset = (xk * xkyk - xk2 * yk) / firstEquationDenominator;
 			}
 
-			return WedgeProfilerCalibrationResultType.Success;
+			return WedgeProfilerCalibrationResultType.Valid;
 		}
 	}
 }

@@ -265,7 +265,7 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
             if (_isSpecimenCod)
             {
                 WedgeProfilerCalibrationResultType status = ComputeH1AndAngleCod(positionEnvelope, out h1, out angle);
-                if (status != WedgeProfilerCalibrationResultType.Passed)
+                if (status != WedgeProfilerCalibrationResultType.Valid)
                 {
                     return status;
                 }
@@ -273,7 +273,7 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
             else
             {
                 WedgeProfilerCalibrationResultType status = ComputeH1(positionEnvelope, out h1);
-                if (status != WedgeProfilerCalibrationResultType.Passed)
+                if (status != WedgeProfilerCalibrationResultType.Valid)
                 {
                     return status;
                 }
@@ -283,7 +283,7 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
                 if (!_angle.IsReadOnly)
                 {
                     status = ComputeAngle(positionEnvelope, h1, out angle);
-                    if (status != WedgeProfilerCalibrationResultType.Passed)
+                    if (status != WedgeProfilerCalibrationResultType.Valid)
                     {
                         return status;
                     }
@@ -308,7 +308,7 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
 
             IsInValidationStep = true;
 
-            return WedgeProfilerCalibrationResultType.Passed;
+            return WedgeProfilerCalibrationResultType.Valid;
         }
 
         public void Adjust()
@@ -416,7 +416,7 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
                 return;
             }
 
-            IAxisZoom paletteZoom = _sscan.DisplayAxes.PaletteAxes[PaletteType.Main].Zoom;
+            IAxisZoom paletteZoom = _sscan.DisplayAxes.PaletteAxes[PaletteType.Amplitude].Zoom;
 
             // The zoom is unlocked only for this write and then locked again, so the user cannot
             // change the palette start.
@@ -535,7 +535,7 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
         {
             // Without a specimen both diameter properties stay null. Callers test _wedgeDiameter
             // and _profiledWedgeDiameter for null.
-            if (specimen.PartType.Value == PartType.NoSpecimen)
+            if (specimen.PartType.Value == PartType.Plate)
             {
                 wedgeDiameter = null;
                 profiledWedgeDiameter = null;
@@ -549,9 +549,9 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
                 : 2 * _nominalValues.SpecimenRadius.GetValueOrDefault();
 
             PartType partType = specimen.PartType.Value;
-            double minimumDiameter = (partType == PartType.Cylinder1D || partType == PartType.Cylinder2D ? ProfiledAnglePrecision : 0.025) / 500;
+            double minimumDiameter = (partType == PartType.Pipe || partType == PartType.Bar ? ProfiledAnglePrecision : 0.025) / 500;
             // Both branches give 5e5 / 500 = 1000.
-            double maximumDiameter = (partType == PartType.Cylinder1D || partType == PartType.Cylinder2D ? 5e5 : 5e5) / 500;
+            double maximumDiameter = (partType == PartType.Pipe || partType == PartType.Bar ? 5e5 : 5e5) / 500;
 
             _wedgeDiameterValue = diameterInMeter;
             _profiledWedgeDiameterValue = _wedgeDiameterValue;
@@ -672,12 +672,12 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
             if (angleCount == 0)
             {
                 angle = 0;
-                return WedgeProfilerCalibrationResultType.NothingInspected;
+                return WedgeProfilerCalibrationResultType.NotEnoughContextAboveGate;
             }
 
             // Mean of the per-element angles in radians, converted to degrees.
             angle = AngleConversion.ConvertRadiansToDegrees(angleSum / angleCount);
-            return WedgeProfilerCalibrationResultType.Passed;
+            return WedgeProfilerCalibrationResultType.Valid;
         }
 
         private void UpdateGap()

@@ -16,13 +16,13 @@ namespace Minoza.BusinessCore.DelayCalculator.Converters
                 case ValidationError.None:
                     return DelayCalculatorError.None;
                 case ValidationError.GeneralError:
-                    return DelayCalculatorError.GeneralError;
+                    return DelayCalculatorError.UnknownCalculatorError;
                 case ValidationError.FormationError:
-                    return DelayCalculatorError.FormationError;
+                    return DelayCalculatorError.ProbeConfigurationIsNotSupported;
                 case ValidationError.OutOfBoundsConstraintError:
-                    return DelayCalculatorError.OutOfBoundsConstraintError;
+                    return DelayCalculatorError.ProbeAndWedgeAreIncompatible;
                 case ValidationError.SpecimenConstraintError:
-                    return DelayCalculatorError.SpecimenConstraintError;
+                    return DelayCalculatorError.SpecimenDiameterSmallerThanWedgeLength;
                 // Any value without a mapping throws instead of being reported as a general error,
                 // so a new validation error must be added here.
                 default:

@@ -51,7 +51,7 @@ namespace Minoza.BusinessCore.DelayCalculator.Converters
         private static bool IsFormationCompound(ICommonBeamGenerationParameters beamFormation)
         {
             return typeof(ICompoundBeamGenerationParameters).IsInstanceOfType(beamFormation) &&
-                   beamFormation.BeamFormationType == FormationType.CompoundScan;
+                   beamFormation.BeamFormationType == FormationType.Compound;
         }
 
         private static double ConvertToMeter(BaseUtil.Net.Value.IObservableValue<double> value)
@@ -83,7 +83,7 @@ namespace Minoza.BusinessCore.DelayCalculator.Converters
         /// </summary>
         private static double GetStartDepth(IPhasedArrayBeamGenerationParameters sectorialParams)
         {
-            if (sectorialParams.FocusingDepthType == FocusingType.FocusDistance)
+            if (sectorialParams.FocusingDepthType == FocusingType.Projection)
                 return sectorialParams.FocusDistance;
 
             return ConvertToMeter(sectorialParams.FocusDepth);
@@ -228,12 +228,12 @@ namespace Minoza.BusinessCore.DelayCalculator.Converters
         {
             switch (focusingDepthType)
             {
-                case FocusingType.Distance:
+                case FocusingType.HalfPathFocusing:
                     return DelayCalculatorCLI.FocusingDepthType.FocusDistance;
-                case FocusingType.Depth:
-                case FocusingType.DepthReduced:
+                case FocusingType.TrueDepthFocusing:
+                case FocusingType.UnfocusedFocusing:
                     return DelayCalculatorCLI.FocusingDepthType.FocusDepth;
-                case FocusingType.FocusDistance:
+                case FocusingType.Projection:
                     return DelayCalculatorCLI.FocusingDepthType.ProjectionDistance;
                 default:
                     throw new NotSupportedException(nameof(focusingDepthType));
@@ -243,7 +243,7 @@ namespace Minoza.BusinessCore.DelayCalculator.Converters
         public static bool IsFormationLateralSectorial(IPhasedArrayBeamGenerationParameters beamFormation)
         {
             return typeof(ISectorialBeamGenerationParameters).IsInstanceOfType(beamFormation) &&
-                   beamFormation.BeamFormationType == FormationType.CompoundSectorial;
+                   beamFormation.BeamFormationType == FormationType.LateralSectorial;
         }
     }
 }

@@ -253,7 +253,7 @@ namespace Minoza.BusinessCore.DelayCalculator.Converters
 
         private static bool IsProbeReversed(IPhasedArrayBeamGenerationParameters beamFormation)
         {
-            return beamFormation.Probe.Orientation == TransducerOrientation.Reversed;
+            return beamFormation.Probe.Orientation == TransducerOrientation.Reverse;
         }
 
         private static void SetSpecimenInformation(IMaterialClass material, IVelocity velocity, SpecimenInformation specimen)

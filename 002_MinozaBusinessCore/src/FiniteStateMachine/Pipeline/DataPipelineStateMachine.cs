@@ -271,7 +271,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine.Pipeline
             {
                 if (acquisitionPipelineFactory.RawCycleFile != null)
                 {
-                    acquisitionPipelineFactory.DataFileArea.RaiseHardDiskSpaceStatusChanged(HardDiskSpaceStatus.HardDiskSpaceProblem);
+                    acquisitionPipelineFactory.DataFileArea.RaiseHardDiskSpaceStatusChanged(HardDiskSpaceStatus.Critical);
                     acquisitionPipelineFactory.RawCycleFile.DiscardAndClose();
                     DataPipeline.SetRawCycleFile(null);
                 }

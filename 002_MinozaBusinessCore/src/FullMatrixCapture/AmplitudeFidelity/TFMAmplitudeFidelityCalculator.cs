@@ -19,7 +19,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.AmplitudeFidelity
 
         public bool TFMEnvelopeEnabled { get; }
 
-        public TotalFocusingMethod.TfmMode TfmMode { get; }
+        public Model.UltrasoundTechnology.TotalFocusingMethod.TfmMode TfmMode { get; }
 
         public TFMAmplitudeFidelityParams(ITotalFocusingMethodContextGroup tfmContextGroup)
         {
@@ -76,7 +76,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.AmplitudeFidelity
 
         private static bool UseCosine(TFMAmplitudeFidelityParams afParams)
         {
-            if (afParams.TfmMode == TotalFocusingMethod.TfmMode.HMC)
+            if (afParams.TfmMode == Model.UltrasoundTechnology.TotalFocusingMethod.TfmMode.Pci)
             {
                 // The TFM HMC mode does not use cosine factor.
                 return false;

@@ -320,7 +320,7 @@ public class BoxGate : IEditableBoxGate
     private void SetThreshold(double value, SetActions setActions = SetActions.SetValue)
     {
         // Threshold changes never request data playback.
-        double newThreshold = MathUtils.Clip(value, MinimumThreshold, MaximumThreshold);
+        double newThreshold = Clipping.Clip(value, MinimumThreshold, MaximumThreshold);
 
         if (Comparison.AreApproximatelyEqual(_threshold, newThreshold))
             return;
@@ -333,7 +333,7 @@ public class BoxGate : IEditableBoxGate
 
     private void SetDepthStart(double value, SetActions setActions = SetActions.SetValue)
     {
-        double newDepthStart = MathUtils.Clip(value, MinimumDepthStart, MaximumDepthStart);
+        double newDepthStart = Clipping.Clip(value, MinimumDepthStart, MaximumDepthStart);
 
         if (!setActions.HasFlag(SetActions.ForceChange)
             && Comparison.AreApproximatelyEqual(_depthStart, newDepthStart))
@@ -349,7 +349,7 @@ public class BoxGate : IEditableBoxGate
 
         // Keeps the gate width between start and end.
         double newDepthEnd = _depthStart + width;
-        _depthEnd = MathUtils.Clip(newDepthEnd, _depthStart + MinimumDepthWidth, MaximumDepthEnd);
+        _depthEnd = Clipping.Clip(newDepthEnd, _depthStart + MinimumDepthWidth, MaximumDepthEnd);
 
         if (setActions.HasFlag(SetActions.RaiseChanged))
             RaiseChanged();
@@ -360,7 +360,7 @@ public class BoxGate : IEditableBoxGate
 
     private void SetDepthEnd(double value, SetActions setActions = SetActions.SetValue)
     {
-        double newDepthEnd = MathUtils.Clip(value, MinimumDepthEnd, MaximumDepthEnd);
+        double newDepthEnd = Clipping.Clip(value, MinimumDepthEnd, MaximumDepthEnd);
 
         if (!setActions.HasFlag(SetActions.ForceChange)
             && Comparison.AreApproximatelyEqual(_depthEnd, newDepthEnd))
@@ -385,7 +385,7 @@ public class BoxGate : IEditableBoxGate
         if (_bindIndexToZone)
             value = MinimumIndexStart;
 
-        double newIndexStart = MathUtils.Clip(value, MinimumIndexStart, MaximumIndexStart);
+        double newIndexStart = Clipping.Clip(value, MinimumIndexStart, MaximumIndexStart);
 
         if (!setActions.HasFlag(SetActions.ForceChange)
             && Comparison.AreApproximatelyEqual(_indexStart, newIndexStart))
@@ -398,7 +398,7 @@ public class BoxGate : IEditableBoxGate
 
         // Keeps the gate width between start and end.
         double newIndexEnd = _indexStart + width;
-        _indexEnd = MathUtils.Clip(newIndexEnd, _indexStart + MinimumIndexWidth, MaximumIndexEnd);
+        _indexEnd = Clipping.Clip(newIndexEnd, _indexStart + MinimumIndexWidth, MaximumIndexEnd);
 
         if (setActions.HasFlag(SetActions.RaiseChanged))
             RaiseChanged();
@@ -413,7 +413,7 @@ public class BoxGate : IEditableBoxGate
         if (_bindIndexToZone)
             value = MaximumIndexEnd;
 
-        double newIndexEnd = MathUtils.Clip(value, MinimumIndexEnd, MaximumIndexEnd);
+        double newIndexEnd = Clipping.Clip(value, MinimumIndexEnd, MaximumIndexEnd);
 
         if (!setActions.HasFlag(SetActions.ForceChange)
             && Comparison.AreApproximatelyEqual(_indexEnd, newIndexEnd))

@@ -196,7 +196,7 @@ public sealed class BoxGateEditor : IBoxGateEditor, IDisposable
 
     private static UnitParameters<double> GetUnitParameters(UnitSystem unitSystem)
     {
-        if (unitSystem == UnitSystem.Inch)
+        if (unitSystem == UnitSystem.Imperial)
             return DefaultUnitParameters.GetStandardInchParameters();
 
         return DefaultUnitParameters.GetStandardMillimetersParameters();
@@ -263,7 +263,7 @@ public sealed class BoxGateEditor : IBoxGateEditor, IDisposable
         if (_businessGroups == null)
             return;
 
-        if (_groupSelector.Value.GroupTechnology.Value != Technology.FullMatrixCaptureUltrasound)
+        if (_groupSelector.Value.GroupTechnology.Value != Model.UltrasoundTechnology.Technology.FullMatrixCaptureUltrasound)
             return;
 
         // The group's current gate ID replaces the editor's own. The gate is rebound even when the

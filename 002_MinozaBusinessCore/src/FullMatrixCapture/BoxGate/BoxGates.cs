@@ -41,8 +41,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.BoxGate
             _currentState = currentState;
             _areGatesInitializedToDefaultValues = false;
 
-            _gateA = new BoxGate(zone, setupChangedEventRaiser, GateID.Gate1st, tfmDataSourceUpdater, bindIndexToZone);
-            _gateB = new BoxGate(zone, setupChangedEventRaiser, GateID.Gate2nd, tfmDataSourceUpdater, bindIndexToZone);
+            _gateA = new BoxGate(zone, setupChangedEventRaiser, GateID.A, tfmDataSourceUpdater, bindIndexToZone);
+            _gateB = new BoxGate(zone, setupChangedEventRaiser, GateID.B, tfmDataSourceUpdater, bindIndexToZone);
 
             _gates.Add(_gateA);
             _gates.Add(_gateB);
@@ -92,7 +92,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.BoxGate
             }
 
             // Stop the changes events in Recall State;
-            if (state == State.Recall)
+            if (state == State.Analysis)
             {
                 // Passing a null raiser to every gate stops gate edits from raising setup-changed
                 // events while in Recall.
@@ -111,7 +111,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.BoxGate
             //both the 'Encoder max' and 'spatial resolution' variables, the result is an out of range gate.
             foreach (var gate in _gates)
             {
-                gate.AdjustGateToZone(ignoreSpatialResolutionParameterInMiscellaneous: true);
+                gate.AdjustGateToZone();
             }
         }
 

@@ -550,7 +550,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
 
         private void ApplyFilterSetup(FilterSetup filterSetup)
         {
-            FilterInfo filterInfo = filterSetup.ConvertFilterInfoSetup();
+            FilterInfo filterInfo = ConversionUtils.ConvertFilterInfoSetup(filterSetup);
             _filterValue = AdjustFilter(filterInfo);
         }
 
@@ -796,7 +796,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             if (canFinalizeContextGroupsUpdate && _isApplyingSetup == false)
             {
                 // The default sparse is requested only when no sparsity is in effect.
-                _tfmGroupsSynchronizer.FinalizeContextGroupsUpdate(applyDefaultSparse: !IsSparseApplied, updateGVectorBuilderParameters: true);
+                _tfmGroupsSynchronizer.FinalizeContextGroupsUpdate(IsSparseApplied, true, true);
             }
             else
             {

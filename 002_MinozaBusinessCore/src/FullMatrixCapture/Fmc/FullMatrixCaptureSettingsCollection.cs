@@ -316,7 +316,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             return fmcSettings;
         }
 
-        ICollection<uint> IDictionary<uint, IFullMatrixCaptureSettings>.Keys => this.Keys;
+        ICollection<uint> IDictionary<uint, IFullMatrixCaptureSettings>.Keys => ((IDictionary<uint, FullMatrixCaptureSettings>)this).Keys;
 
         ICollection<IFullMatrixCaptureSettings> IDictionary<uint, IFullMatrixCaptureSettings>.Values =>
             Values.Cast<IFullMatrixCaptureSettings>().ToList();
@@ -334,7 +334,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
         IEnumerator<KeyValuePair<uint, IFullMatrixCaptureSettings>>
             IEnumerable<KeyValuePair<uint, IFullMatrixCaptureSettings>>.GetEnumerator()
         {
-            return this.Select(kvp => new KeyValuePair<uint, IFullMatrixCaptureSettings>(kvp.Key, kvp.Value))
+            return ((IEnumerable<KeyValuePair<uint, FullMatrixCaptureSettings>>)this).Select(kvp => new KeyValuePair<uint, IFullMatrixCaptureSettings>(kvp.Key, kvp.Value))
                        .GetEnumerator();
         }
 

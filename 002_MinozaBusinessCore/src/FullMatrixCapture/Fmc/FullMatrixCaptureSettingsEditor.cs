@@ -97,7 +97,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
                 () => _fmcSettings.MatrixCaptureType,
                 value => _fmcSettings.MatrixCaptureType = value,
                 _fmcSettings.GetAvailableFullMatrixCaptureType(),
-                () => _currentState == State.Freeze || _businessGroups.Count > 1);
+                () => _currentState == State.Analysis || _businessGroups.Count > 1);
         }
 
         /// <summary>
@@ -127,9 +127,9 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             return new SimpleNumericProperty<double>(
                 GetQuantile,
                 SetQuantile,
-                minLevelGetter: () => _currentGroup.PciWhiteNoiseFilter.MinimumPercent,
-                maxLevelGetter: () => _currentGroup.PciWhiteNoiseFilter.MaximumPercent,
-                isReadOnlyGetter: () => !_currentGroup.PciWhiteNoiseFilter.IsEnabled,
+                getMinimum: () => _currentGroup.PciWhiteNoiseFilter.MinimumPercent,
+                getMaximum: () => _currentGroup.PciWhiteNoiseFilter.MaximumPercent,
+                isReadonly: () => !_currentGroup.PciWhiteNoiseFilter.IsEnabled,
                 unitParameters: new UnitParameters<double>(
                     UnitType.Percent,
                     new List<double> { 1e-05, 0.0001, 0.001, 0.01, 0.1, 1d, 10d }));
@@ -202,7 +202,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             // Freeze; a null group counts as not Manual, so it is read-only.
             if (_currentGroup?.TfmMode != TfmMode.DelayAndSum)
                 return true;
-            return _currentState == State.Freeze;
+            return _currentState == State.Analysis;
         }
         #endregion
 
@@ -242,7 +242,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
 
         private bool IsTfmModeReadonly()
         {
-            return _currentState == State.Freeze;
+            return _currentState == State.Analysis;
         }
         #endregion
 

@@ -65,11 +65,11 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
                 settings.Receivers.Swap(newReceivers);
 
                 // The group now points at the shared settings object in place of its own.
-                group.FullMatrixCaptureSettings.Value = settings;
+                group.FullMatrixCaptureSettings = settings;
             }
             else
             {
-                var f = group.FullMatrixCaptureSettings.Value;
+                var f = group.FullMatrixCaptureSettings;
 
                 f.PulsersWithoutSparse.Swap(group.Pulsers);
                 if (!f.IsSparseApplied)
@@ -91,9 +91,9 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
 
             // Groups with a different probe assembly, pulse width or pulser frequency cannot share
             // one capture setting.
-            if (!fmcSettings.ProbeAssemblyIdentifier.Equals(group.FullMatrixCaptureSettings.Value.ProbeAssemblyIdentifier)
-                || !fmcSettings.PulseWidth.Value.Equals(group.FullMatrixCaptureSettings.Value.PulseWidth.Value)
-                || !fmcSettings.PulserFrequency.Value.Equals(group.FullMatrixCaptureSettings.Value.PulserFrequency.Value))
+            if (!fmcSettings.ProbeAssemblyIdentifier.Equals(group.FullMatrixCaptureSettings.ProbeAssemblyIdentifier)
+                || !fmcSettings.PulseWidth.Value.Equals(group.FullMatrixCaptureSettings.PulseWidth.Value)
+                || !fmcSettings.PulserFrequency.Value.Equals(group.FullMatrixCaptureSettings.PulserFrequency.Value))
             {
                 return true;
             }

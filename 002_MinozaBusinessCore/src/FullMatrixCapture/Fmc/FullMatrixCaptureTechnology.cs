@@ -649,7 +649,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             // Freeze stops programming on zone updates and reconfiguring on probe or specimen
             // changes, turns on aim updates, and requests an aim update from every group right
             // away. Any other state restores the opposite values.
-            bool isFreeze = _currentState == State.Freeze;
+            bool isFreeze = _currentState == State.Analysis;
             ComputationZoneUpdateStrategy.Value = isFreeze ? Fmc.ComputationZoneUpdateStrategy.FixedStepAndNoProgrammingOnUpdate : Fmc.ComputationZoneUpdateStrategy.FixedStepAndProgrammingOnUpdate;
 
             ConfigureOnProbeChange = !isFreeze;
@@ -864,7 +864,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             double axialShift, circumferentialShift, radialShift;
             TotalFocusingMethodContextGroup.GetTransformation(probePositioning, contextGroup.Specimen, out axialShift, out radialShift,
                                                               out circumferentialShift);
-            contextGroup.ComputationZoneInternal.Move(axialShift, 0, circumferentialShift);
+            contextGroup.ComputationZoneInternal.Move(axialShift, 0, circumferentialShift, false);
         }
 
         /// <summary>

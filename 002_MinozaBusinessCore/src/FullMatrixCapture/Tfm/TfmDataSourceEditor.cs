@@ -108,8 +108,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         private SimpleChoiceProperty<TfmDataSource> InitializeDataSourceProperty()
         {
             return new SimpleChoiceProperty<TfmDataSource>(
-                getter: () => (_currentBusinessGroup ?? throw new InvalidOperationException("Current group is not a TFM group.")).DataSource,
-                setter: dataSource =>
+                getValue: () => (_currentBusinessGroup ?? throw new InvalidOperationException("Current group is not a TFM group.")).DataSource,
+                setValue: dataSource =>
                 {
                     if (_currentBusinessGroup == null)
                     {
@@ -118,7 +118,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
 
                     _currentBusinessGroup.DataSource = dataSource;
                 },
-                possibilities: GetAvailabilities(),
+                availableValues: GetAvailabilities(),
                 isReadonly: () => _currentBusinessGroup == null
                 );
         }
@@ -136,7 +136,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
 
         private IEnumerable<TfmDataSource> GetAvailabilities()
         {
-            yield return TfmDataSource.RealTimeAcquisition; // It's always possible to switch to real time acquisition
+            yield return TfmDataSource.All; // It's always possible to switch to real time acquisition
 
             if (_currentBusinessGroup != null && _currentBusinessGroup.GateA.Enabled)
             {

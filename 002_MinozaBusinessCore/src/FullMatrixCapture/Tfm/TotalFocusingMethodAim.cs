@@ -3,7 +3,7 @@ using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using DelayCalculatorCLI;
 using Minoza.BusinessCore.Data;
-using VolumePosition = Minoza.BusinessCore.Data.VolumePosition;
+using VolumePosition = Minoza.Model.Data.VolumePosition;
 using Minoza.BusinessCore.Specimen;
 using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.Model.Data;
@@ -109,7 +109,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             // Only pipes and elbows scanned circumferentially use the cylindrical grid. The
             // gridInfo passed in must then be GridInformationCylindrical, and otherwise
             // GridInformationParallel; any other type leaves gi null.
-            if ((Specimen.PartType.Value == PartType.Pipe || Specimen.PartType.Value == PartType.Elbow)
+            if ((Specimen.PartType.Value == PartType.Pipe || Specimen.PartType.Value == PartType.CurvedPlate)
                 && Specimen.Pipe.ScanOrientation.Value == ScanOrientation.Circumferential)
             {
                 UpdateGridCylindrical(gridInfo);

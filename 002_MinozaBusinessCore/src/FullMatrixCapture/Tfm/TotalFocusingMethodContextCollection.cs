@@ -56,7 +56,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
 
         IEnumerator<KeyValuePair<uint, ITotalFocusingMethodContext>> IEnumerable<KeyValuePair<uint, ITotalFocusingMethodContext>>.GetEnumerator()
         {
-            return this.Select(kvp => new KeyValuePair<uint, ITotalFocusingMethodContext>(kvp.Key, kvp.Value)).GetEnumerator();
+            return ((IEnumerable<KeyValuePair<uint, TotalFocusingMethodContext>>)this).Select(kvp => new KeyValuePair<uint, ITotalFocusingMethodContext>(kvp.Key, kvp.Value)).GetEnumerator();
         }
 
         public new bool TryGetValue(uint key, out ITotalFocusingMethodContext value)

@@ -24,6 +24,7 @@ using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.TotalFocusingMethod;
 using Minoza.BusinessCore.FullMatrixCapture.BoxGate;
 using Minoza.Model.Inspection;
+using InspectionTechnique = Minoza.Model.Inspection.InspectionTechnique;
 using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using System.Collections.Specialized;
@@ -95,7 +96,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         private TotalFocusingMethodConfiguration _currentPipelineConfiguration;
         private int _pipelineConfigScopeCounter;
         private DataArea.GroupDataArea _groupDataArea;
-        private TfmDataSource _dataSource = TfmDataSource.Gate;
+        private TfmDataSource _dataSource = TfmDataSource.GateA;
         private bool _isApplyingSetup = false;
         private bool _shouldUpdateComputationZoneFromAmplitudeFidelity;
         private List<uint> _cachedColumnIDsForDataProgramming;
@@ -470,7 +471,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         /// <summary>
         /// Gets the formation type.
         /// </summary>
-        public FormationType FormationType => FormationType.TFMOnly;
+        public FormationType FormationType => FormationType.TotalFocusingMethod;
 
         /// <summary>
         /// Gets the number of contexts in the group.
@@ -545,7 +546,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         internal TotalFocusingMethodContextGroup(ITotalFocusingMethodComputationZone computationZone)
         {
             _tfmConfigurationBuilder = new TfmConfigurationBuilder(this);
-            _boxGates = new BoxGates(computationZone, setupRaiser: null, groupsProvider: null, bindIndexReferenceToZone: false, State.Initialize);
+            _boxGates = new BoxGates(computationZone, setupChangedEventRaiser: null, tfmDataSourceUpdater: null, bindIndexToZone: false, State.Setup);
         }
 
         internal TotalFocusingMethodContextGroup(
@@ -605,7 +606,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             IndexOffset = probePositioning.IndexOffset;
 
             // Requires at least one available pulser, because First throws on an empty list.
-            var firstPulser = (int)_fullMatrixCaptureSettings.AvailablePulsers.First();
+            var firstPulser = (int)((Fmc.FullMatrixCaptureSettings)_fullMatrixCaptureSettings).AvailablePulsers.First();
             _pulserAperture = BaseUtil.Net.Utilities.ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<int>(null)
                                 .SetValue(GetMaxPulserAperture())
                                 .SetCallback(OnPulserApertureChanged)
@@ -669,7 +670,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
                 _configParams,
                 GroupIdentifier,
                 _notificationLock,
-                currentState);
+                currentState,
+                IsPhaseCoherenceEnabled);
             _velocities = new BaseUtil.Net.Collections.ObservableDictionary<WaveType, IVelocity>();
             _waveTypesInReception = new BaseUtil.Net.Collections.LocalObservableList<WaveType>(_notificationLock);
             _waveTypesInTransmission = new BaseUtil.Net.Collections.LocalObservableList<WaveType>(_notificationLock);
@@ -748,7 +750,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             _cachedColumnIDsForDataProgramming = new List<uint>();
             _calibrationState = new CalibrationState(_configParams, null, null, null, null, null, null, GroupGain);
 
-            _sizing = new Sizing(Technology.FullMatrixCaptureUltrasound, null, null, _rectificationType.Value, null, ReferenceAmplitude, null, FormationType);
+            _sizing = new Sizing(Model.UltrasoundTechnology.Technology.FullMatrixCaptureUltrasound, null, null, _rectificationType.Value, null, ReferenceAmplitude, null, FormationType);
             _calculatorParametersBackupFactory = CreateCalculatorParametersBackupFactory(disableCalculatorServices);
 
             _getCurrentStoppingAcquisitionConfigId = () => _configParams.GetCurrentStoppingAcquisitionConfigurationId();
@@ -811,7 +813,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         {
             if (!GateA.Enabled)
             {
-                DataSource = TfmDataSource.Memory;
+                DataSource = TfmDataSource.All;
             }
         }
 
@@ -909,13 +911,13 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
 
             // Contexts are marked stale without keeping the TCG. The later UpdateContexts call
             // therefore rebuilds them, and the TCG is then taken from the setup curves.
-            _tfmChangesTracker.SetContextsAreNotUpToDate(keepTCG: false);
+            _tfmChangesTracker.SetContextsAreNotUpToDate(skewWasFlipped: false);
             _shouldUpdateComputationZoneFromAmplitudeFidelity = false;
             _firstReceiver.IsReadOnly = !DebugOptions.AreTFMReceiversEditable || InspectionTechnique == InspectionTechnique.PulseEcho;
             _receiverAperture.IsReadOnly = !DebugOptions.AreTFMReceiversEditable || InspectionTechnique == InspectionTechnique.PulseEcho;
             _calibrationState.SetTimeCorrectedGainCalibrated(newSetup.IsTcgCalibrated);
             _uncalibratedArea.ApplySetup(newSetup.UncalibratedArea);
-            _boxGates.ApplySetup(newSetup.GateSetups, BindGateToZoneInIndex, copyLength: true);
+            _boxGates.ApplySetup(newSetup.GateSetups, BindGateToZoneInIndex, areGatesInitializedToDefaultValues: true);
             // These fields are written directly, bypassing their setters, so no events fire and no
             // backup swap happens during the load.
             _dataSource = SetupEnumsConverter.Convert(newSetup.DataSource);
@@ -1126,7 +1128,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         {
             _probeFrequency = probeFrequency;
             UpdateNumberOfPointsPerWavelength();
-            _fullMatrixCaptureSettings.UpdatePulserFrequencyWithProbeFrequency(probeFrequency);
+            ((Fmc.FullMatrixCaptureSettings)_fullMatrixCaptureSettings).UpdatePulserFrequencyWithProbeFrequency(probeFrequency);
             OnTFMAmplitudeFidelityParamsChanged(clearTcg: true);
         }
 
@@ -1883,7 +1885,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
 
         public IChoiceValue<PulseWidthType> PulseWidthType => throw new NotSupportedException();
 
-        public IAngleCorrectedBeamFormationPositioningProvider AngleCorrectedBeamFormationPositioningProvider => throw new NotSupportedException();
+        public Model.UltrasoundTechnology.IAngleCorrectedBeamFormationPositioningProvider AngleCorrectedBeamFormationPositioningProvider => throw new NotSupportedException();
 
         private BaseUtil.Net.ScopeWrapper CreatePipelineConfigurationEventScope()
         {
@@ -1937,7 +1939,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         /// </summary>
         private void UpdatePulsersFromFmc()
         {
-            IReadOnlyList<uint> pulsersAvailable = _fullMatrixCaptureSettings.AvailablePulsers;
+            IReadOnlyList<uint> pulsersAvailable = ((Fmc.FullMatrixCaptureSettings)_fullMatrixCaptureSettings).AvailablePulsers;
             var pulsersNotAvailable = _pulsers.Except(pulsersAvailable);
             if (pulsersNotAvailable.Any())
             {
@@ -1955,7 +1957,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
 
         private void UpdateReceiversFromFmc()
         {
-            IReadOnlyList<uint> receiversAvailable = _fullMatrixCaptureSettings.AvailableReceivers;
+            IReadOnlyList<uint> receiversAvailable = ((Fmc.FullMatrixCaptureSettings)_fullMatrixCaptureSettings).AvailableReceivers;
             var receiversNotAvailable = _receivers.Except(receiversAvailable);
             if (receiversNotAvailable.Any())
             {
@@ -2006,7 +2008,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         /// </summary>
         private int GetMaxFirstPulser()
         {
-            return (int)_fullMatrixCaptureSettings.AvailablePulsers.Last() + 1 - _pulserAperture.Value;
+            return (int)((Fmc.FullMatrixCaptureSettings)_fullMatrixCaptureSettings).AvailablePulsers.Last() + 1 - _pulserAperture.Value;
         }
 
         private void OnFirstPulserChanged(int newValue, int oldValue)
@@ -2103,12 +2105,12 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
          
         private int GetMinimumFirstReceiver()
         {
-            return (int)_fullMatrixCaptureSettings.AvailableReceivers.First();
+            return (int)((Fmc.FullMatrixCaptureSettings)_fullMatrixCaptureSettings).AvailableReceivers.First();
         }
 
         private int GetMaxFirstReceiver()
         {
-            var maxFirstReceiver = (int)_fullMatrixCaptureSettings.AvailableReceivers.Last() + 1 - _receiverAperture.Value;
+            var maxFirstReceiver = (int)((Fmc.FullMatrixCaptureSettings)_fullMatrixCaptureSettings).AvailableReceivers.Last() + 1 - _receiverAperture.Value;
             return maxFirstReceiver;
         }
 
@@ -2411,7 +2413,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
                 out var translationAlongIndexAxis,
                 out var rotation);
             var previousGateSetups = _boxGates.ExtractSetup();
-            ComputationZoneInternal.Move(translationAlongScanAxis, 0, rotation);
+            ComputationZoneInternal.Move(translationAlongScanAxis, 0, rotation, false);
             _boxGates.FlipBoxGatesIfNeeded(previousGateSetups, BindGateToZoneInIndex, probePositioningChangeEventArgs);
             ComputationZone.ScanOffset.Value = translationAlongScanAxis;
             MoveAim(translationAlongScanAxis, translationAlongIndexAxis, rotation);
@@ -2833,12 +2835,12 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         /// </summary>
         private int GetMaxPulserAperture()
         {
-            return Math.Min(GetCapabilitiesPulserUpperBoundary(), _fullMatrixCaptureSettings.AvailablePulsers.Count);
+            return Math.Min(GetCapabilitiesPulserUpperBoundary(), ((Fmc.FullMatrixCaptureSettings)_fullMatrixCaptureSettings).AvailablePulsers.Count);
         }
 
         private int GetMaxReceiverAperture()
         {
-            return Math.Min(GetCapabilitiesReceiverUpperBoundary(), _fullMatrixCaptureSettings.AvailableReceivers.Count);
+            return Math.Min(GetCapabilitiesReceiverUpperBoundary(), ((Fmc.FullMatrixCaptureSettings)_fullMatrixCaptureSettings).AvailableReceivers.Count);
         }
 
         private void ReinitializePulserAperture()

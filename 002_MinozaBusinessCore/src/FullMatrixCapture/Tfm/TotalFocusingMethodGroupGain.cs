@@ -149,7 +149,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
 
         protected override bool HasReferenceGainReadonly()
         {
-            return State == State.Simulation || _isPhaseCoherenceEnabled;
+            return State == State.Analysis || _isPhaseCoherenceEnabled;
         }
 
         protected override bool AcquisitionGainReadonly()

@@ -80,7 +80,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
             // Statistics.Instance may be null; the timing is then dropped while the result is
             // still returned.
             var stats = Statistics.Instance;
-            stats?.AddTfmDelaysCoeffReception(_watch.Elapsed);
+            stats?.AddTfmDelaysCoeffTfm(_watch.Elapsed);
             return coeff;
         }
 
@@ -90,7 +90,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
             _watch.Restart();
             var coeff = _delegateTfmCalculator.CalculateCoefficientsVsaDelays(groupId);
             var stats = Statistics.Instance;
-            stats?.AddTfmDelaysCoeffReception(_watch.Elapsed);
+            stats?.AddTfmDelaysCoeffVsaDelays(_watch.Elapsed);
             return coeff;
         }
 
@@ -100,7 +100,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
             _watch.Restart();
             var res = _delegateTfmCalculator.CalculateVsaProgrammingDelays(groupId);
             var stats = Statistics.Instance;
-            stats?.AddTfmDelaysCoeffReception(_watch.Elapsed);
+            stats?.AddTfmDelaysVsaProgramming(_watch.Elapsed);
             return res;
         }
 
@@ -134,7 +134,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
             _watch.Restart();
             var aim = _delegateTfmCalculator.CalculateAim(groupId, out sensitivityIndex, isScattererDirectional, scattererAngle);
             var stats = Statistics.Instance;
-            stats?.AddTfmDelaysAroi(_watch.Elapsed);
+            stats?.AddTfmDelaysAim(_watch.Elapsed);
             // Written after the timing so the CSV output stays out of the measured duration. This
             // runs even when logging is disabled; a write failure is only reported, never thrown.
             LogAim(aim);

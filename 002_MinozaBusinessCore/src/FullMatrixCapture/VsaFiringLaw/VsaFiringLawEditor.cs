@@ -69,7 +69,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.VsaFiringLaw
             }
             // Selecting a group that is not phased array keeps the previous group's firing law and
             // settings in place.
-            if (_groupSelector.Value.GroupTechnology.Value != Technology.PhasedArrayUltrasound) 
+            if (_groupSelector.Value.GroupTechnology.Value != Model.UltrasoundTechnology.Technology.PhasedArrayUltrasound) 
             {
                 return;
             }

@@ -2,6 +2,7 @@ using System;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.Model.Data;
 using Minoza.Model.UltrasoundTechnology.Gate;
+using CScanDataType = Minoza.DataComponent.CScanDataType;
 
 namespace Minoza.BusinessCore.Pipeline.Configuration
 {

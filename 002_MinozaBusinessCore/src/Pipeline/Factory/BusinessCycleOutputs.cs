@@ -6,6 +6,7 @@ using Minoza.BusinessCore.Diagnostic;
 using Minoza.BusinessCore.Pipeline.Factory.Outputs;
 using Minoza.DataComponent;
 using Minoza.DataComponent.GraphTheory;
+using BaseUtil.Net.Extensions;
 
 namespace Minoza.BusinessCore.Pipeline.Factory
 {

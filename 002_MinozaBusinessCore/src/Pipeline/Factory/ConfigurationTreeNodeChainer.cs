@@ -6,11 +6,13 @@ using BaseUtil.Net.Disposable;
 using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Id;
 using BaseUtil.Net.Interval;
+using Minoza.BusinessCore.Converters;
 using Minoza.BusinessCore.Extensions;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Utils;
 using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration;
+using Minoza.DataComponent.ProcessConfiguration.FindMinimumThicknessInZone;
 using Minoza.Model.Data;
 using Minoza.Model.Inspection;
 using Minoza.Model.Reading;
@@ -185,9 +187,10 @@ namespace Minoza.BusinessCore.Pipeline.Factory
 
             // Without cursor zone positions the zone starts as default(ZoneParams) and is only
             // filled in once CursorsZoneChanged fires.
-            var zoneParams = singleContextCScanDataConfiguration.CursorsZonePositions?
-                .Let(x => _dataZoneHelper.CalculateCursorsZoneParams(computationZone, x))
-                ?? default(ZoneParams);
+            var cursorsZone = singleContextCScanDataConfiguration.CursorsZonePositions;
+            var zoneParams = cursorsZone != null
+                ? _dataZoneHelper.CalculateCursorsZoneParams(computationZone, cursorsZone)
+                : default(ZoneParams);
 
             var maxAmplitudeConfiguration = new FindMaximumAmplitudeInAllAScansConfiguration(
                 destinationContextId,
@@ -207,6 +210,41 @@ namespace Minoza.BusinessCore.Pipeline.Factory
 
             singleContextCScanDataConfiguration.CursorsZoneChanged += zoneChangedHandler;
             _disposables.Add(new DelegatedDisposer(() => singleContextCScanDataConfiguration.CursorsZoneChanged -= zoneChangedHandler));
+        }
+
+        /// <summary>
+        /// Chains the search of the minimum thickness in the scan-index zone. The gates come from the
+        /// first minimum-thickness selection: a span reads from its source gate to its gate, any
+        /// other selection reads its gate alone. Zone moves update the running configuration.
+        /// </summary>
+        public void ChainCScanDataProductionForMinimumThicknessReadings(SingleContextCScanDataConfiguration singleContextCScanDataConfiguration,
+            MinimumThicknessOutputIndices minimumThicknessOutputIndices, IDataArea dataArea)
+        {
+            Invariant();
+
+            DataSelection selection = singleContextCScanDataConfiguration.Configurations.Values.First(dataSelection => dataSelection.IsMinimumThickness);
+            GateParameters firstGate;
+            GateParameters secondGate = null;
+            if (selection.IsCScanSpan)
+            {
+                ValidateConfigurationCScanSpan(selection);
+                firstGate = new GateParameters(selection.SourceGateId.Value, EnumsConverter.GateEventTypeConverter.ConvertBack(selection.SourceGateEventType.Value));
+                secondGate = new GateParameters(selection.GateId, EnumsConverter.GateEventTypeConverter.ConvertBack(selection.GateEventType));
+            }
+            else
+            {
+                firstGate = new GateParameters(selection.GateId, EnumsConverter.GateEventTypeConverter.ConvertBack(selection.GateEventType));
+            }
+
+            ScanIndexZoneParameters zonePositions = singleContextCScanDataConfiguration.ScanIndexZonePositions;
+            var minimumThicknessConfiguration = new FindMinimumThicknessInZoneConfiguration(minimumThicknessOutputIndices, firstGate, secondGate,
+                zonePositions != null ? ScanIndexZoneHelper.Calculate(dataArea, zonePositions) : new ScanIndexZone());
+
+            ChainOrSet(minimumThicknessConfiguration);
+
+            ScanIndexZoneChangedHandler zoneChangedHandler = x => minimumThicknessConfiguration.CurrentCScanZone = ScanIndexZoneHelper.Calculate(dataArea, x);
+            singleContextCScanDataConfiguration.ScanIndexZoneChanged += zoneChangedHandler;
+            _disposables.Add(new DelegatedDisposer(() => singleContextCScanDataConfiguration.ScanIndexZoneChanged -= zoneChangedHandler));
         }
 
         public void ChainBoxGateDataProductionForTotalFocusingMethodGroup(BoxGateDataConfiguration boxGateDataConfiguration,
@@ -242,9 +280,10 @@ namespace Minoza.BusinessCore.Pipeline.Factory
                 maximumAmplitudeTofDestinationId = destinationId;
             }
 
-            var zoneParams = boxGateDataConfiguration.GateZonePositions?
-                .Let(x => _dataZoneHelper.CalculateCursorsZoneParams(computationZone, x))
-                ?? default(ZoneParams);
+            var gateZone = boxGateDataConfiguration.GateZonePositions;
+            var zoneParams = gateZone != null
+                ? _dataZoneHelper.CalculateCursorsZoneParams(computationZone, gateZone)
+                : default(ZoneParams);
 
             var maxAmplitudeConfiguration = new FindMaximumAmplitudeInBoxGateConfiguration(destinationContextId,
                 maximumAmplitudeDestinationId, columnTrackingDestinationId, maximumAmplitudeTofDestinationId,

@@ -25,11 +25,11 @@ namespace Minoza.BusinessCore.Pipeline.Factory
                 // based.
                 if (mode == CreationMode.Analysis)
                 {
-                    return EncoderTypeEnum.Unspecified;
+                    return EncoderTypeEnum.TickEncoder;
                 }
-                return EncoderTypeEnum.Time;
+                return EncoderTypeEnum.TimeEncoder;
             }
-            return EncoderTypeEnum.Unspecified;
+            return EncoderTypeEnum.TickEncoder;
         }
 
         /// <summary>
@@ -42,9 +42,9 @@ namespace Minoza.BusinessCore.Pipeline.Factory
         {
             if (encoderConfiguration.IsTimeBased())
             {
-                return EncoderTypeEnum.Time;
+                return EncoderTypeEnum.TimeEncoder;
             }
-            return EncoderTypeEnum.Unspecified;
+            return EncoderTypeEnum.TickEncoder;
         }
 
         /// <summary>
@@ -138,7 +138,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
 
             foreach (var group in contextGroupList)
             {
-                if(group.FormationType != FormationType.TFM_ONLY)
+                if(group.FormationType != FormationType.TotalFocusingMethod)
                 {
                     // Every formation type other than TFM_ONLY is cast to the
                     // phased-array/conventional interface, so a group of any other kind would

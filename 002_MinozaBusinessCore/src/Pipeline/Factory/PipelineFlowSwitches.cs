@@ -224,7 +224,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
             foreach (var groupDefinition in paBuffer.GroupDefinitions)
             {
                 // A group counts only if it both requests a defined data type and is enabled.
-                if (groupDefinition.RequestedDataType != GpuDataType.Undefined && groupDefinition.Enable)
+                if (groupDefinition.RequestedDataType != GpuDataType.None && groupDefinition.Enable)
                 {
                     return true;
                 }
@@ -241,7 +241,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
             }
             foreach (var groupDefinition in paBuffer.GroupDefinitions)
             {
-                if (groupDefinition.RequestedDataType != GpuDataType.Undefined && groupDefinition.Enable)
+                if (groupDefinition.RequestedDataType != GpuDataType.None && groupDefinition.Enable)
                 {
                     return true;
                 }
@@ -294,14 +294,14 @@ namespace Minoza.BusinessCore.Pipeline.Factory
             var result = new List<(uint id, GpuDataType dataTypes)>();
             foreach (var branchKvp in branches)
             {
-                var dataTypes = GpuDataType.Undefined;
+                var dataTypes = GpuDataType.None;
                 foreach (var branch in branchKvp.Value)
                 {
                     dataTypes |= ToGpuDataType(branch.Key);
                 }
 
                 // Groups whose only types map to Undefined are left out.
-                if (dataTypes != GpuDataType.Undefined)
+                if (dataTypes != GpuDataType.None)
                 {
                     result.Add((branchKvp.Key, dataTypes));
                 }
@@ -317,27 +317,27 @@ namespace Minoza.BusinessCore.Pipeline.Factory
             switch (bdt)
             {
                 case BranchDataType.Undefined:
-                    return GpuDataType.Undefined;
+                    return GpuDataType.None;
                 case BranchDataType.AScan:
-                    return GpuDataType.AScan;
+                    return GpuDataType.AscanData;
                 case BranchDataType.SScan:
-                    return GpuDataType.SScan;
+                    return GpuDataType.SscanData;
                 case BranchDataType.TFMEndScan:
-                    return GpuDataType.TFMEndScan;
+                    return GpuDataType.TfmEndData;
                 case BranchDataType.Readings:
                     return GpuDataType.Readings;
                 case BranchDataType.MinimumThicknessReadings:
-                    return GpuDataType.MinimumThicknessReadings;
+                    return GpuDataType.MinThicknessReadings;
                 case BranchDataType.BScan:
-                    return GpuDataType.BScan;
+                    return GpuDataType.BscanData;
                 case BranchDataType.CScan:
-                    return GpuDataType.CScan;
+                    return GpuDataType.CscanData;
                 case BranchDataType.TFMBufferScan:
-                    return GpuDataType.TFMBufferScan;
+                    return GpuDataType.TfmTopData | GpuDataType.TfmSideData;
                 // Any value added to BranchDataType without a case here maps to Undefined and is
                 // therefore dropped from the produced data list.
                 default:
-                    return GpuDataType.Undefined;
+                    return GpuDataType.None;
             }
         }
     }

@@ -47,7 +47,7 @@ namespace Minoza.BusinessCore.Programming.Offline
 			set { _paceSourceType = value; }
 		}
 
-		public DataLayerConfiguration(IDataProgrammingBuilder builder, Capabilities.DeviceCapabilities deviceCaps,
+		public DataLayerConfiguration(IDataProgrammingBuilder builder, Minoza.BusinessCore.Capabilities.DeviceCapabilities deviceCaps,
 			CachedConfiguration configuration, GetGroupTypeHandler getGroupType,
 			GetConnectorTypeHandler getConnectorType)
 		{

@@ -232,7 +232,7 @@ namespace Minoza.BusinessCore.Programming.Online
             // The combined beam and wedge delay is rounded before it is subtracted, so the start
             // matches the time resolution the hardware applies. For example, a 5 µs hardware start
             // with a 1.2 µs total delay gives 3.8 µs.
-            delayInSecond = Rounding.RoundToResolutionLikeMXU42(delayInSecond);
+            delayInSecond = Rounding.RoundToResolutionLikeMXU42(delayInSecond, _capabilities.AscanTimeResolution);
 
             return (ascanStartInSecond - delayInSecond);
         }

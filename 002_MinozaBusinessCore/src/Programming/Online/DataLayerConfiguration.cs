@@ -175,7 +175,7 @@ namespace Minoza.BusinessCore.Programming.Online
             // applied, since it is derived from the new time range rather than requested.
             _cachedConfiguration.Groups[groupId].PointsQuantity = (int?)_programmingInterfaceProvider.GetProgrammingInterface(groupId).GetAScanLength().FirstOrDefault().Value.PointQuantity;
 
-            var nanoSecond = UnitUtils.GetConversionFactor(SITimeUnitType.Second, SITimeUnitType.Nanosecond);
+            var nanoSecond = UnitUtils.GetConversionFactor(UnitType.Second, UnitType.Nanosecond);
 
             // Time range and start come in seconds and are stored in nanoseconds; the range is
             // rounded to 6 decimals to drop floating-point noise. Example: 1.0e-5 s becomes 10000

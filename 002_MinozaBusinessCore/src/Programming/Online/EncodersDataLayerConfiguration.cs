@@ -143,27 +143,27 @@ namespace Minoza.BusinessCore.Programming.Online {
         /// </summary>
         private static DirectionMode GetBusinessDirectionMode(EncoderInfo encoder) {
             if (encoder.PaceGeneration == EncoderPaceGeneration.Quadrature && encoder.Type == HALServiceGatewayBridge.EncoderType.Scan) {
-                return DirectionMode.ForwardOnly;
+                return DirectionMode.UnidirectionalContinuous;
             }
             if (encoder.PaceGeneration == EncoderPaceGeneration.Quadrature && encoder.Type == HALServiceGatewayBridge.EncoderType.Index) {
-                return DirectionMode.BackwardOnly;
+                return DirectionMode.UnidirectionalFixedPolarity;
             }
-            return DirectionMode.ForwardAndBackward;
+            return DirectionMode.Bidirectional;
         }
 
         private static Polarity GetBusinessPolarity(EncoderInfo info) {
-            return info.PaceGeneration == EncoderPaceGeneration.SingleEdge ? Polarity.SingleEdgeRisingEdge : Polarity.Polarity;
+            return info.PaceGeneration == EncoderPaceGeneration.SingleEdge ? Polarity.Inverse : Polarity.Normal;
         }
 
         private static EncoderPaceGeneration GetDataLayerPaceGeneration(IDataLayerEncoder encoder) {
             // This is the inverse of GetBusinessDirectionMode. Any other combination falls back to
             // the polarity, so SingleEdge is chosen for any polarity other than Polarity.
-            if (encoder.Type == EncoderType.Scan && encoder.DirectionMode == DirectionMode.ForwardOnly || 
-                encoder.Type == EncoderType.Index && encoder.DirectionMode == DirectionMode.BackwardOnly) {
+            if (encoder.Type == EncoderType.Quad && encoder.DirectionMode == DirectionMode.UnidirectionalContinuous || 
+                encoder.Type == EncoderType.ClockDirection && encoder.DirectionMode == DirectionMode.UnidirectionalFixedPolarity) {
                 return EncoderPaceGeneration.Quadrature;
             }
 
-            return encoder.Polarity != Polarity.Polarity ? EncoderPaceGeneration.SingleEdge : EncoderPaceGeneration.Direct;
+            return encoder.Polarity != Polarity.Normal ? EncoderPaceGeneration.SingleEdge : EncoderPaceGeneration.Direct;
         }
 
         private static bool EncoderInfoAreEqual(EncoderInfo info1, EncoderInfo info2) {
@@ -179,10 +179,10 @@ namespace Minoza.BusinessCore.Programming.Online {
         private static EncoderType Convert(HALServiceGatewayBridge.EncoderType type) {
             switch (type) {
                 case HALServiceGatewayBridge.EncoderType.Scan: 
-                    return EncoderType.Scan;
+                    return EncoderType.Quad;
 
                 case HALServiceGatewayBridge.EncoderType.Index:
-                    return EncoderType.Index;
+                    return EncoderType.ClockDirection;
 
                 // Only Scan and Index can come from the data layer.
                 default:
@@ -192,15 +192,15 @@ namespace Minoza.BusinessCore.Programming.Online {
 
         private static HALServiceGatewayBridge.EncoderType Convert(EncoderType type) {
             switch (type) {
-                case EncoderType.Scan:
+                case EncoderType.Quad:
                     return HALServiceGatewayBridge.EncoderType.Scan;
 
-                case EncoderType.Index:
+                case EncoderType.ClockDirection:
                     return HALServiceGatewayBridge.EncoderType.Index;
 
                 // DirectionControl is sent as Index, so reading it back yields Index rather than
                 // DirectionControl.
-                case EncoderType.DirectionControl:
+                case EncoderType.Clicker:
                     return HALServiceGatewayBridge.EncoderType.Index;
 
                 default:

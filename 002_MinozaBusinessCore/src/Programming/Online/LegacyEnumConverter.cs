@@ -195,13 +195,13 @@ namespace Minoza.BusinessCore.Programming.Online
             switch (legacyFilterType)
             {
                 case LegacyFacadeEnums.FilterType.SMOOTHING:
-                    return Minoza.Model.Filter.FilterType.SMOOTHING;
+                    return Minoza.Model.Filter.FilterType.None;
                 case LegacyFacadeEnums.FilterType.LOW_PASS:
-                    return Minoza.Model.Filter.FilterType.LOW_PASS;
+                    return Minoza.Model.Filter.FilterType.LowPass;
                 case LegacyFacadeEnums.FilterType.HIGH_PASS:
-                    return Minoza.Model.Filter.FilterType.HIGH_PASS;
+                    return Minoza.Model.Filter.FilterType.HighPass;
                 case LegacyFacadeEnums.FilterType.BAND_PASS:
-                    return Minoza.Model.Filter.FilterType.BAND_PASS;
+                    return Minoza.Model.Filter.FilterType.BandPass;
                 default:
                     throw new NotSupportedException();
             }
@@ -238,13 +238,13 @@ namespace Minoza.BusinessCore.Programming.Online
             switch (legacyBeamFormationType)
             {
                 case LegacyFacadeEnums.BeamFormationType.FOCAL_TIME:
-                    return Minoza.Model.UltrasoundTechnology.FormationType.CART;
+                    return Minoza.Model.UltrasoundTechnology.FormationType.Conventional;
                 case LegacyFacadeEnums.BeamFormationType.FOCAL_LAW:
-                    return Minoza.Model.UltrasoundTechnology.FormationType.ZONE_FOCUS_LAW;
+                    return Minoza.Model.UltrasoundTechnology.FormationType.Custom;
                 case LegacyFacadeEnums.BeamFormationType.LINEAR_COMBINATION:
-                    return Minoza.Model.UltrasoundTechnology.FormationType.LINEAR_COMBINATION;
+                    return Minoza.Model.UltrasoundTechnology.FormationType.Compound;
                 case LegacyFacadeEnums.BeamFormationType.LINEAR_SWEEP:
-                    return Minoza.Model.UltrasoundTechnology.FormationType.LINEAR_SWEEP;
+                    return Minoza.Model.UltrasoundTechnology.FormationType.Linear;
                 default:
                     throw new NotSupportedException();
             }
@@ -263,16 +263,16 @@ namespace Minoza.BusinessCore.Programming.Online
             // returns ZONE_FOCUS_LAW or LINEAR_COMBINATION rather than the starting value.
             switch (businessBeamFormationType)
             {
-                case Minoza.Model.UltrasoundTechnology.FormationType.CART:
+                case Minoza.Model.UltrasoundTechnology.FormationType.Conventional:
                     return LegacyFacadeEnums.BeamFormationType.FOCAL_TIME;
-                case Minoza.Model.UltrasoundTechnology.FormationType.ZONE_FOCUS_LAW:
-                case Minoza.Model.UltrasoundTechnology.FormationType.MULTI_DOT_FPA:
-                case Minoza.Model.UltrasoundTechnology.FormationType.ZONE_FOCUS_DECOMPOSE_TRUNC:
+                case Minoza.Model.UltrasoundTechnology.FormationType.Custom:
+                case Minoza.Model.UltrasoundTechnology.FormationType.Sectorial:
+                case Minoza.Model.UltrasoundTechnology.FormationType.LateralSectorial:
                     return LegacyFacadeEnums.BeamFormationType.FOCAL_LAW;
-                case Minoza.Model.UltrasoundTechnology.FormationType.LINEAR_COMBINATION:
-                case Minoza.Model.UltrasoundTechnology.FormationType.PLANE_WAVE_EXCITATION:
+                case Minoza.Model.UltrasoundTechnology.FormationType.Compound:
+                case Minoza.Model.UltrasoundTechnology.FormationType.LinearAtZero:
                     return LegacyFacadeEnums.BeamFormationType.LINEAR_COMBINATION;
-                case Minoza.Model.UltrasoundTechnology.FormationType.LINEAR_SWEEP:
+                case Minoza.Model.UltrasoundTechnology.FormationType.Linear:
                     return LegacyFacadeEnums.BeamFormationType.LINEAR_SWEEP;
                 default:
                     throw new NotSupportedException();

@@ -69,7 +69,7 @@ namespace Minoza.BusinessCore.Programming.Online
 
             // One SumGain value is built once and repeated for every law, so all laws in the group
             // get the same automatic flag and rounded gain.
-            var sumGain = new SumGain { automatic = _aScanConfiguration.GetSumGainIsAutomatic(groupId), value = (uint)Math.Round(_aScanConfiguration.GetSumGain(groupId)) };
+            var sumGain = new SumGain { automatic = _aScanConfiguration.GetSumGainIsAutomatic(groupId, 0), value = (uint)Math.Round(_aScanConfiguration.GetSumGain(groupId, 0)) };
 
             // Range and start extension percentages are fixed at zero, and the depth mode is
             // always refracted depth, whatever the group configuration holds.
@@ -95,8 +95,8 @@ namespace Minoza.BusinessCore.Programming.Online
 
             // Convex and concave formations both map to the legacy linear type; any formation not
             // listed here falls through to compound.
-            if (lawsConfiguration.FormationType == Minoza.Model.UltrasoundTechnology.FormationType.Convex ||
-                lawsConfiguration.FormationType == Minoza.Model.UltrasoundTechnology.FormationType.Concave)
+            if (lawsConfiguration.FormationType == Minoza.Model.UltrasoundTechnology.FormationType.Linear ||
+                lawsConfiguration.FormationType == Minoza.Model.UltrasoundTechnology.FormationType.LinearAtZero)
             {
                 // Linear
                 input.lawConfig = LegacyFacadeEnums.BeamFormationType.Linear;
@@ -285,7 +285,7 @@ namespace Minoza.BusinessCore.Programming.Online
                 // ReSharper disable once AssignNullToNotNullAttribute
                 incidentAngle = law.RefractedAngle,
                 probeHeightOffset = GetWedgeHeight(probe),
-                probeOrientation = probe.Orientation == Minoza.Model.Probe.TransducerOrientation.Parallel ? LegacyFacadeEnums.ProbeOrientation.Parallel : LegacyFacadeEnums.ProbeOrientation.Perpendicular,
+                probeOrientation = probe.Orientation == Minoza.Model.Probe.TransducerOrientation.Normal ? LegacyFacadeEnums.ProbeOrientation.Parallel : LegacyFacadeEnums.ProbeOrientation.Perpendicular,
                 probePrimaryOffset = law.PrimaryOffset,
                 probeSecondaryOffset = law.SecondaryOffset,
                 velocity = GetWedgeVelocity(probe),

@@ -156,7 +156,7 @@ namespace Minoza.BusinessCore.Programming.Online
         private static LegacyFacadeEnums.ProbeOrientation GetLegacyProbeOrientation(
             Minoza.Model.Probe.TransducerOrientation orientation)
         {
-            return orientation == Model.Probe.TransducerOrientation.ANGLED ?
+            return orientation == Model.Probe.TransducerOrientation.Reverse ?
                 LegacyFacadeEnums.ProbeOrientation.BOTH_TO_THE_SAME_SIDE :
                 LegacyFacadeEnums.ProbeOrientation.BOTH_TO_THE_OPPOSITE_SIDE;
         }
@@ -302,11 +302,11 @@ namespace Minoza.BusinessCore.Programming.Online
             }
             switch (shape)
             {
-                case Model.Probe.GeometryType.RECTANGLE:
+                case Model.Probe.GeometryType.Rectangular:
                     return LegacyFacadeEnums.ProbeElementGeometry.RECTANGLE;
-                case Model.Probe.GeometryType.ROUND:
+                case Model.Probe.GeometryType.Round:
                     return LegacyFacadeEnums.ProbeElementGeometry.LINE;
-                case Model.Probe.GeometryType.SQUARE:
+                case Model.Probe.GeometryType.DShape:
                     return LegacyFacadeEnums.ProbeElementGeometry.SQUARE;
                 default:
                     throw new NotSupportedException();

@@ -4,6 +4,7 @@ using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Specimen;
 using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.Model.Inspection;
+using InspectionTechnique = Minoza.Model.Inspection.InspectionTechnique;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 using System;

@@ -15,6 +15,7 @@ using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.Model.Probe;
 using Minoza.Model.Specimen;
 using Minoza.Model.Inspection;
+using InspectionTechnique = Minoza.Model.Inspection.InspectionTechnique;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 using WaveType = Minoza.Model.UltrasoundTechnology.WaveType;
@@ -55,6 +56,16 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
         protected const double PolyurethaneTransverseSoundVelocity = 670.0;
         protected const double PolyurethaneLongitudinalSoundVelocity = 1220.0;
         protected const double PolyurethaneLongitudinalAttenuationCoefficient = 11.0;
+
+        /// <summary>
+        /// Gain-map grid spacing, in meters.
+        /// </summary>
+        protected const double Resolution = 0.002;
+
+        /// <summary>
+        /// One millimeter, in meters.
+        /// </summary>
+        protected const double Millimeter = 0.001;
         #endregion
         #region ITfmCalculatorUpdater
         /// <summary>
@@ -226,12 +237,12 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
         {
             switch (specimen.PartType.Value)
             {
-                case PartType.ProcessSample:
+                case PartType.Plate:
                     // A process sample is treated as flat, so it is given an effectively infinite
                     // diameter.
                     return double.MaxValue;
-                case PartType.InspectionPipe:
-                case PartType.PipePart:
+                case PartType.Pipe:
+                case PartType.CurvedPlate:
                     return specimen.Pipe.OuterRadius.ValueIn(UnitType.Meter) * 2.0;
                 case PartType.Bar:
                     return specimen.Bar.Radius.ValueIn(UnitType.Meter) * 2.0;

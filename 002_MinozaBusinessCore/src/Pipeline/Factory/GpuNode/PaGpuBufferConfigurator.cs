@@ -149,12 +149,12 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
         /// </summary>
         private static GpuDataType AllowedDataTypeMask(IPhasedArrayConventionalContextGroup group, Boolean isRaster)
         {
-            const GpuDataType allowedDataOrAmplitudeOrTof = GpuDataType.Data | GpuDataType.Amplitude | GpuDataType.TimeOfFlight;
+            const GpuDataType allowedDataOrAmplitudeOrTof = GpuDataType.AscanData | GpuDataType.BscanData | GpuDataType.SscanData;
             GpuDataType dataType = allowedDataOrAmplitudeOrTof;
 
             if (!group.IsTofd)
             {
-                dataType |= GpuDataType.GateMeas;
+                dataType |= GpuDataType.CscanData;
             } 
 
             if (CanHaveBscanMerged(group, isRaster))
@@ -181,10 +181,10 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
             }
             switch (group.FormationType)
             {
-                case FormationType.Focused:
-                case FormationType.CompoundSkip:
-                case FormationType.Skipless:
-                case FormationType.Automatic:
+                case FormationType.Linear:
+                case FormationType.Compound:
+                case FormationType.Sectorial:
+                case FormationType.Custom:
                     return true;
                 default:
                     return false;
@@ -196,7 +196,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
         /// </summary>
         private static GpuDataType RequestedDataTypeMask(IPhasedArrayConventionalContextGroup group, Boolean isRaster)
         {
-            return AllowedDataTypeMask(group, isRaster) & ~GpuDataType.RawData;
+            return AllowedDataTypeMask(group, isRaster) & ~GpuDataType.AscanData;
         }
 
         /// <summary>

@@ -54,7 +54,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
                 TfmGroupDefinition definition = new TfmGroupDefinition(programmingIndex, dataId, columnIds, swappableId)
                 {
                     Enable = true,
-                    RequestedDataType = GpuDataType.RawData | GpuDataType.TfmData | GpuDataType.TfmAmplitude | GpuDataType.TfmTimeOfFlight | GpuDataType.TfmGateAmplitude | GpuDataType.TfmGateTimeOfFlight
+                    RequestedDataType = GpuDataType.AscanData | GpuDataType.TfmEndData | GpuDataType.TfmTopData | GpuDataType.TfmSideData | GpuDataType.TfmTopGateData | GpuDataType.TfmSideGateData
                 };
 
                 // Gates are set before the null check so that a group without configuration still
@@ -111,7 +111,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
             foreach (IBoxGate gate in businessGroup.Gates)
             {
                 // Only gate 1 is supported
-                if (gate.Id != GateID.Id_1)
+                if (gate.Id != GateID.A)
                 {
                     // Only gate 1 is tracked, matching EnumerateGateDefinitions, which also yields
                     // gate 1 alone.
@@ -135,7 +135,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
             // Only gate_1 supported
             foreach (var gate in tfmGroup.Gates)
             {
-                if (gate.Id != Model.UltrasoundTechnology.Gate.GateID.Id_1)
+                if (gate.Id != Model.UltrasoundTechnology.Gate.GateID.A)
                 {
                     continue;
                 }
@@ -153,7 +153,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
 
         private static TfmGateId GateIdToTfmGateId(GateID gateId)
         {
-            if (gateId == GateID.Id_1)
+            if (gateId == GateID.A)
             {
                 return TfmGateId.A;
             }

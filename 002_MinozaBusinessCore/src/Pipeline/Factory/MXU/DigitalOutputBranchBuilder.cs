@@ -94,7 +94,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU
         if (group.GroupTechnology == Technology.ConventionalUltrasound)
         {
           IPhasedArrayConventionalContextGroup phasedArrayGroup = GetPhasedArrayGroup(group);
-          if (phasedArrayGroup.BeamFormationType.Value == FormationType.Angular)
+          if (phasedArrayGroup.BeamFormationType.Value == FormationType.CouplingCheck)
           {
             couplingCheckGroups.Add(phasedArrayGroup);
           }

@@ -6,7 +6,7 @@ using Minoza.BusinessCore.DeveloperSettings;
 using BaseUtil.Net.Extensions;
 using Minoza.DataComponent;
 using Minoza.BusinessCore.Data;
-using IAScan = Minoza.BusinessCore.Data.IAScan;
+using IAScan = Minoza.DataComponent.IAScan;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Volumetry;
 

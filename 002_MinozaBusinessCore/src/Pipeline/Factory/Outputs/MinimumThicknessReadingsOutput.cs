@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using BaseUtil.Net.Data;
+using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Unit;
 using Minoza.BusinessCore.Data;
-using IUltrasoundData = Minoza.BusinessCore.Data.IUltrasoundData;
+using IUltrasoundData = Minoza.DataComponent.IUltrasoundData;
 using Minoza.BusinessCore.DeveloperSettings;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Specimen;
@@ -11,6 +12,7 @@ using Minoza.BusinessCore.Volumetry;
 using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration.FindMinimumThicknessInZone;
 using Minoza.Model.Data;
+using DataType = Minoza.Model.Data.DataType;
 using Minoza.Model.UltrasoundTechnology;
 
 namespace Minoza.BusinessCore.Pipeline.Factory.Outputs

@@ -6,12 +6,13 @@ using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Unit;
 using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Data;
-using IUltrasoundData = Minoza.BusinessCore.Data.IUltrasoundData;
+using IUltrasoundData = Minoza.DataComponent.IUltrasoundData;
 using Minoza.BusinessCore.DeveloperSettings;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Volumetry;
 using Minoza.DataComponent;
 using Minoza.Model.Data;
+using DataType = Minoza.Model.Data.DataType;
 using Minoza.Model.UltrasoundTechnology;
 
 namespace Minoza.BusinessCore.Pipeline.Factory.Outputs

@@ -2,7 +2,9 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
 {
     using BaseUtil.Net.Extensions;
     using Minoza.BusinessCore.Data;
-    using IAScan = Minoza.BusinessCore.Data.IAScan;
+    using IAScan = Minoza.DataComponent.IAScan;
+    using AScan = Minoza.BusinessCore.Data.AScan;
+    using TimeStamps = UltrasoundFoundation.Data.TimeStamps;
     using Minoza.BusinessCore.DeveloperSettings;
     using Minoza.BusinessCore.Pipeline.Configuration;
     using Minoza.BusinessCore.Volumetry;

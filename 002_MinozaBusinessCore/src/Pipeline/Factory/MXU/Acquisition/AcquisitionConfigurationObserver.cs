@@ -13,7 +13,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
     internal class AcquisitionConfigurationObserver : IDisposable
     {
         public event Action<double> RateChanged;
-        private IAcquisitionConfiguration _acquisitionConfiguration;
+        private DataComponent.IAcquisitionConfiguration _acquisitionConfiguration;
 
         public double Rate
         {
@@ -25,13 +25,13 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
             }
         }
 
-        public AcquisitionConfigurationObserver(IAcquisitionConfiguration acquisitionConfiguration)
+        public AcquisitionConfigurationObserver(DataComponent.IAcquisitionConfiguration acquisitionConfiguration)
         {
             _acquisitionConfiguration = acquisitionConfiguration;
             _acquisitionConfiguration.RateChanged += OnRateChanged;
         }
 
-        private void OnRateChanged()
+        private void OnRateChanged(double rate)
         {
             RateChanged?.Invoke(Rate);
         }

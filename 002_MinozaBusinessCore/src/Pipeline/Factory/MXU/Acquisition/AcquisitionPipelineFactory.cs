@@ -21,6 +21,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
     using Minoza.Model.Data;
     using Minoza.Model.Inspection;
     using Minoza.Model.Inspection.Encoder.Preset;
+    using EncoderPresetId = Minoza.Model.Setup.Enums.EncoderPresetId;
     using Minoza.Model.UltrasoundTechnology;
     using System;
     using System.Collections.Generic;
@@ -303,7 +304,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
             return ActivateOverlapSupport(
                 groups.All(group =>
                 {
-                    return group is IPhasedArrayConventionalContextGroup pac && pac.BeamFormationType.Value == FormationType.LinearScan;
+                    return group is IPhasedArrayConventionalContextGroup pac && pac.BeamFormationType.Value == FormationType.Linear;
                 }),
                 bound,
                 isRaster);
@@ -355,7 +356,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
         {
             if (IsExternalClientConfigured)
             {
-                return ExternalDataConfigurationCollection.Any(config => config.EncoderConfiguration.EncoderPresetId == EncoderPresetId.PresetNineteen);
+                return ExternalDataConfigurationCollection.Any(config => config.EncoderConfiguration.EncoderPresetId == EncoderPresetId.HydroFORM2);
             }
 
             return false;
@@ -373,9 +374,9 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
 
         private static bool ScannerHasPhysicalLeds(DataConfiguration config)
         {
-            return config.EncoderConfiguration.EncoderPresetId == EncoderPresetId.PresetNineteen
-                    || config.EncoderConfiguration.EncoderPresetId == EncoderPresetId.PresetSeven
-                    || config.EncoderConfiguration.EncoderPresetId == EncoderPresetId.PresetTen;
+            return config.EncoderConfiguration.EncoderPresetId == EncoderPresetId.HydroFORM2
+                    || config.EncoderConfiguration.EncoderPresetId == EncoderPresetId.HSMT_Flex
+                    || config.EncoderConfiguration.EncoderPresetId == EncoderPresetId.HydroFORM;
         }
 
         private bool HasEncoderCalibrationConfiguration()
@@ -541,11 +542,11 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
 
         private RawCycleDataDestinationConfiguration ConfigureDataTypeOutputFilter(RawCycleDataDestinationConfiguration configuration)
         {
-            // RawDataOnly drops the data layout from the saved types; every other storage type
+            // C-scan-only storage drops the A-scans from the saved types; every other storage type
             // keeps the defaults.
-            if (DataStorageType == DataStorageType.RawDataOnly)
+            if (DataStorageType == DataStorageType.CScan)
             {
-                configuration.DataTypesToSave.Remove(RawCycleDataDestinationConfiguration.DataTypes.CScan);
+                configuration.DataTypesToSave.Remove(RawCycleDataDestinationConfiguration.DataTypes.AScan);
             }
             return configuration;
         }

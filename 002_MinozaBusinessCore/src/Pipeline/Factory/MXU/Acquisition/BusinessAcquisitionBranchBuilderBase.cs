@@ -29,7 +29,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
         #region Fields
         private readonly DeviceCapabilities _deviceCapabilities;
         private readonly DataClearableComposite _dataClearables;
-        private readonly IAcquisitionConfiguration _acquisitionConfiguration;
+        private readonly DataComponent.IAcquisitionConfiguration _acquisitionConfiguration;
         private readonly string _derivedName;
         private readonly DisposableComposite _disposableResources;
         private readonly IDataArea _dataArea;
@@ -101,7 +101,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
             IContextGroupList contextGroups,
             IDataArea dataArea,
             IContextIdConverter contextIdConverter,
-            IAcquisitionConfiguration acquisitionConfiguration,
+            DataComponent.IAcquisitionConfiguration acquisitionConfiguration,
             ITrackingContextChangedEventRaiser trackingContextChangedEventRaiser,
             DeviceCapabilities deviceCapabilities,
             IReadOnlyList<Group> dataLayerGroups,

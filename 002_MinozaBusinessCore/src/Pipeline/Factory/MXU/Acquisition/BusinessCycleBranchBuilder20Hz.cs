@@ -9,6 +9,7 @@ using Minoza.BusinessCore.FullMatrixCapture.Tfm;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Pipeline.Factory.Outputs;
 using Minoza.DataComponent;
+using DataType = Minoza.Model.Data.DataType;
 using static Minoza.DataComponent.PipelineConnectionQueueConfiguration;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.DataComponent.RawData;
@@ -34,7 +35,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
 
         public BusinessCycleBranchBuilder20Hz(IContextGroupList contextGroups, IDataArea dataArea,
             IContextIdConverter contextIdConverter,
-            IAcquisitionConfiguration acquisitionConfiguration,
+            DataComponent.IAcquisitionConfiguration acquisitionConfiguration,
             ITrackingContextChangedEventRaiser trackingContextChangedEventRaiser,
             DeviceCapabilities deviceCapabilities,
             IReadOnlyList<Group> dataLayerGroups, CreationMode creationMode)
@@ -339,7 +340,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
                             cScanEnvelopeIds.Add(tfmEnveloper.MaxAmplitudeEnvelopeDestinationId);
                             cScanEnvelopeRawIds.Add(tfmEnveloper.MaxAmplitudeDestinationId);
                             break;
-                        case Minoza.Model.Data.DataType.TimeOfFlight:
+                        case Minoza.Model.Data.DataType.Position:
                             cScanEnvelopeIds.Add(tfmEnveloper.MaxAmplitudeRowIndexEnvelopeDestinationId);
                             cScanEnvelopeRawIds.Add(tfmEnveloper.MaxAmplitudeRowIndexEnvelopeDestinationId);
                             break;

@@ -54,7 +54,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
       /// <param name="dataLayerGroups">The data layer context group list.</param>
       /// <param name="creationMode">The creation mode.</param>
       public BusinessCycleBranchBuilder5Hz(IContextGroupList contextGroups, IDataArea dataArea, IContextIdConverter contextIdConverter, IRowIdConverter rowIdConverter,
-                                           IAcquisitionConfiguration acquisitionConfiguration, ITrackingContextChangedEventRaiser trackingContextChangedEventRaiser,
+                                           DataComponent.IAcquisitionConfiguration acquisitionConfiguration, ITrackingContextChangedEventRaiser trackingContextChangedEventRaiser,
                                            DeviceCapabilities deviceCapabilities, Func<Tuple<Position, Position>> dataAreaPositionsLimitsAccessor,
                                            IReadOnlyList<Group> dataLayerGroups, CreationMode creationMode)
          : base(contextGroups, dataArea, contextIdConverter, acquisitionConfiguration, trackingContextChangedEventRaiser, deviceCapabilities, dataLayerGroups, creationMode, nameof(BusinessCycleBranchBuilder5Hz))

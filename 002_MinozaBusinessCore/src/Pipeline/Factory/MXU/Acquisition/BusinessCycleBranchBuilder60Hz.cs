@@ -58,7 +58,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
         #region Constructors
 
         public BusinessCycleBranchBuilder60Hz(IContextGroupList contextGroups, IDataArea dataArea,
-            IContextIdConverter contextIdConverter, IAcquisitionConfiguration acquisitionConfiguration,
+            IContextIdConverter contextIdConverter, DataComponent.IAcquisitionConfiguration acquisitionConfiguration,
             ITrackingContextChangedEventRaiser trackingContextChangedEventRaiser, DeviceCapabilities deviceCapabilities,
             IReadOnlyList<Group> dataLayerGroups, CreationMode creationMode)
             : base(contextGroups, dataArea, contextIdConverter, acquisitionConfiguration,

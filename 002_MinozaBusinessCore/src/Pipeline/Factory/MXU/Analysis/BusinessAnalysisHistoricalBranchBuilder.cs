@@ -8,6 +8,7 @@ using Minoza.BusinessCore.Pipeline.Factory.GpuNode;
 using Minoza.DataComponent;
 using Minoza.DataComponent.RawData;
 using Minoza.Model.Data;
+using DataType = Minoza.Model.Data.DataType;
 
 using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Id;

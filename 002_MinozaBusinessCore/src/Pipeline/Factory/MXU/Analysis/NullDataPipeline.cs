@@ -29,11 +29,11 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
         /// Gets the status of the pipeline.
         /// </summary>
         /// <value>The status.</value>
-        public PipelineStatus Status { get; private set; }
+        public DataComponent.PipelineStatus Status { get; private set; }
         /// <summary>
         /// Occurs when [status changed].
         /// </summary>
-        public event PipelineEventHandler StatusChanged;
+        public event DataComponent.PipelineEventHandler StatusChanged;
 
         /// <summary>
         /// Activates this pipeline.
@@ -48,9 +48,9 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
             this.IsActivated = true;
             // Status stays at StartingUp and never reaches a running state. Callers should use
             // IsRunning or IsActivated to tell whether it is active.
-            this.Status = PipelineStatus.Activated;
+            this.Status = DataComponent.PipelineStatus.Activated;
           
-            StatusChanged?.Invoke(this);
+            StatusChanged?.Invoke(this, this.Status);
 
             return Task.CompletedTask;
         }
@@ -70,8 +70,8 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
 
             this.IsActivated = false;
             // Status stays at ShuttingDown after deactivation.
-            this.Status = PipelineStatus.Deactivated;
-            StatusChanged?.Invoke(this);
+            this.Status = DataComponent.PipelineStatus.Deactivated;
+            StatusChanged?.Invoke(this, this.Status);
 
             return Task.CompletedTask;
         }
