@@ -71,7 +71,7 @@ namespace Minoza.BusinessCore
 
                 // Records which unit the user last set, so the gate is re-derived in time rather
                 // than depth.
-                CScanConfiguration.SetGateConfiguration(GroupId, GateId, GateConfigurationType.SoundPath);
+                CScanConfiguration.SetGateConfiguration(GroupId, GateId, Model.UltrasoundTechnology.Gate.GateConfigurationType.SoundPath);
             }
         }
 
@@ -101,7 +101,7 @@ namespace Minoza.BusinessCore
                 CScanConfiguration.SetGroupGateWidth(GroupId, GateId, widths); // no beam delay to take into account
                 // Depth is recorded as the configuration so later velocity or angle changes are
                 // interpreted in millimetres.
-                CScanConfiguration.SetGateConfiguration(GroupId, GateId, GateConfigurationType.TrueDepth);
+                CScanConfiguration.SetGateConfiguration(GroupId, GateId, Model.UltrasoundTechnology.Gate.GateConfigurationType.TrueDepth);
             }
         }
 

@@ -78,7 +78,7 @@ namespace Minoza.BusinessCore
             IBeamGenerator beamGenerator, State currentState, ISscanFactorsChangedNotifier sscanFactorsChangedNotifier, ICalibrationService calibrationService, IPulserVoltage pulserVoltage,
             Func<Minoza.Model.Inspection.InspectionType> inspectionTypeAccessor, Action<PhasedArrayConventionalContextGroup> onVelocityChanged, Func<bool> setupHasMoreThanOneGroup,
             Func<int, FormationType, bool> canAddNGroupOfType = null, Func<FormationType, FormationType, bool> canChangeFormationType = null,
-            bool canPitchCatch = true, CalibrationState calibrationState = null, TransceiverMode transceiverMode = Minoza.BusinessCore.TransceiverMode.PulseEcho)
+            bool canPitchCatch = true, CalibrationState calibrationState = null, TransceiverMode transceiverMode = Minoza.Model.UltrasoundTechnology.TransceiverMode.PulseEcho)
         {
             _globalDataArea = dataArea;
             _currentState = currentState;

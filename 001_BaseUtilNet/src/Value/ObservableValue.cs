@@ -205,7 +205,7 @@ namespace BaseUtil.Net.Value
             _propertyChangedLockable.RaisePropertyChanged(args);
         }
 
-        protected void NotifyValueAdjusted(T requestedValue, T adjustedValue)
+        public void NotifyValueAdjusted(T requestedValue, T adjustedValue)
         {
             _valueAdjustedHandler.RaiseEvent(new ValueAdjustedEventArgs<T>(requestedValue, adjustedValue));
         }

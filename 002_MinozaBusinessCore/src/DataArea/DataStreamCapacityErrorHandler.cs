@@ -6,7 +6,6 @@ namespace Minoza.BusinessCore.DataArea
     using System.Threading;
     using Minoza.BusinessCore.Pipeline;
     using PipelineStatus = Minoza.BusinessCore.Pipeline.PipelineStatus;
-    using PipelineStatus = Minoza.BusinessCore.Pipeline.PipelineStatus;
     using DataComponent;
     using DataComponent.ProcessConfiguration;
 

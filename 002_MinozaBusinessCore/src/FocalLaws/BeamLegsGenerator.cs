@@ -4,6 +4,8 @@ using BaseUtil.Net.Unit;
 using Minoza.BusinessCore.Specimen;
 using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.Model.Specimen;
+using PartType = Minoza.BusinessCore.Specimen.PartType;
+using ScanOrientation = Minoza.BusinessCore.Specimen.ScanOrientation;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -15,6 +15,8 @@ using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.DataComponent.ProcessConfiguration.GpuBuffer;
 using Minoza.DataComponent.RawData;
+using Minoza.DataLayerToolbox.RAWCycleData.File;
+using IDataClearable = Minoza.BusinessCore.Data.IDataClearable;
 using Minoza.Diagnostics;
 using Minoza.Diagnostics.Model;
 using Minoza.Model;
@@ -175,6 +177,16 @@ namespace Minoza.BusinessCore.Playback
 			// The patch size of the file is used, which the variable name says is never empty.
 			PositionDimension playbackDimensionAlwaysNotEmpty = this._rawCycleFileDataSource.RawCycleFile.GetPatchSize().Dimension;
 			this._rawCycleFileDataSource.FilePlayer.UpdateConfiguration(positions, playbackDimensionAlwaysNotEmpty);
+		}
+
+		/// <summary>
+		/// A cycle sized by the file's first descriptor, which stands for every cycle of the file;
+		/// nothing is read into it.
+		/// </summary>
+		private IRawCycleData CreateDatalessCycleWithTypicalDescriptor()
+		{
+			IRawCycleDescriptor typicalDescriptor = this._rawCycleFileDataSource.RawCycleFile.GetDescriptors()[0];
+			return new RawCycleDataImpl(RawCycleDescriptorImpl.Factory.CloneFrom(typicalDescriptor));
 		}
 
 		public double GetScanOffsetOfLastCycle()

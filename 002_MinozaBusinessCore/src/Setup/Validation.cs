@@ -180,12 +180,12 @@ namespace Minoza.BusinessCore.Setup
                     throw new ArgumentException("Only one beam parameter setup must not be null.");
                 }
 
-                if (group.GroupTechnology is Technology.PhasedArray && group.ConventionalBeamSetup is not null)
+                if (group.GroupTechnology is Technology.PhasedArrayUltrasound && group.ConventionalBeamSetup is not null)
                 {
                     throw new ArgumentException("In phased array, no conventional beam parameters should be in setup.");
                 }
 
-                if (group.GroupTechnology is Technology.Conventional && group.ConventionalBeamSetup is null)
+                if (group.GroupTechnology is Technology.ConventionalUltrasound && group.ConventionalBeamSetup is null)
                 {
                     // With nullCount fixed at 4 by the check above, the number appended here is
                     // always -1.
@@ -893,7 +893,7 @@ namespace Minoza.BusinessCore.Setup
         internal static void ValidateGroupConnectorLink(List<ContextGroupSetup> groups, PhasedArrayTechnologySetup paTechno, ConventionalTechnologySetup utTechno, HashSet<ValidationType> result)
         {
             // Check if inside a PA connector group and UT connector group are the same
-            var UTConnectorIDGroupList = groups.Where(group => group.ConnectorTechnology is Technology.Conventional && group.GroupTechnology is Technology.Conventional)
+            var UTConnectorIDGroupList = groups.Where(group => group.ConnectorTechnology is Technology.ConventionalUltrasound && group.GroupTechnology is Technology.ConventionalUltrasound)
                                                .Select(group => group.ConnectorIdentifier).ToList();
 
             // Each of the three checks stops at the first incoherence, so the code is added at
@@ -908,7 +908,7 @@ namespace Minoza.BusinessCore.Setup
             }
 
             // Check if inside a PA connector group and also a UT inside PA connector groups are in the same list
-            var UTConnectorIDGroupInPAList = groups.Where(group => group.ConnectorTechnology is Technology.PhasedArray && group.GroupTechnology is Technology.Conventional)
+            var UTConnectorIDGroupInPAList = groups.Where(group => group.ConnectorTechnology is Technology.PhasedArrayUltrasound && group.GroupTechnology is Technology.ConventionalUltrasound)
                                                .Select(group => group.ConnectorIdentifier).ToList();
 
             if (UTConnectorIDGroupInPAList.Count > 0)
@@ -921,7 +921,7 @@ namespace Minoza.BusinessCore.Setup
             }
 
             // Check if inside a PA connector group and also a PA inside PA connector groups are in the same list
-            var PAConnectorIDGroupInPAList = groups.Where(group => group.ConnectorTechnology is Technology.PhasedArray && group.GroupTechnology is Technology.PhasedArray)
+            var PAConnectorIDGroupInPAList = groups.Where(group => group.ConnectorTechnology is Technology.PhasedArrayUltrasound && group.GroupTechnology is Technology.PhasedArrayUltrasound)
                                                .Select(group => group.ConnectorIdentifier).ToList();
             if (PAConnectorIDGroupInPAList.Count > 0)
             {

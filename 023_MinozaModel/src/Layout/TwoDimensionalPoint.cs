@@ -5,5 +5,18 @@ namespace Minoza.Model.Layout
     /// </summary>
     public sealed class TwoDimensionalPoint
     {
+        public TwoDimensionalPoint()
+        {
+        }
+
+        public TwoDimensionalPoint(double x, double y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public double X { get; set; }
+
+        public double Y { get; set; }
     }
 }

@@ -5,5 +5,8 @@ namespace Minoza.Model.Layout
     /// </summary>
     public sealed class TwoDimensionalSegment
     {
+        public TwoDimensionalPoint Start { get; set; }
+
+        public TwoDimensionalPoint End { get; set; }
     }
 }

@@ -8,6 +8,8 @@ using Minoza.BusinessCore.Specimen;
 using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.Model.Data;
 using Minoza.Model.Specimen;
+using PartType = Minoza.BusinessCore.Specimen.PartType;
+using ScanOrientation = Minoza.BusinessCore.Specimen.ScanOrientation;
 
 namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
 {
@@ -215,7 +217,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
                     _amplitudes[indexCounter, depthCounter] = _amplitudes[indexCounter, depthCounter] < _amplitudeAxis.Start ? _amplitudeAxis.Start : _amplitudes[indexCounter, depthCounter];
                     // Writes into _positions, which was sized by the last UpdateGridInfo call; the
                     // incoming amplitudes must therefore have the same shape as the current grid.
-                    _positions[indexCounter, depthCounter] = partitionedSegment.GetPointPosition(depthCounter);
+                    var position = partitionedSegment.GetPointPosition(depthCounter);
+                    _positions[indexCounter, depthCounter] = new VolumePosition(position.Depth, position.Index, position.Scan);
                 }
             }
 

@@ -16,6 +16,7 @@ using Minoza.BusinessCore.Specimen;
 using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.BusinessCore.Utils;
 using Minoza.Model.Specimen;
+using PartType = Minoza.BusinessCore.Specimen.PartType;
 using FoundationCLI.Geometry3D;
 
 namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
@@ -1076,7 +1077,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             boundingBox.Add(GetConvertedPoint(indexOffset + _indexOffsetMaximum.Value, _depthOffsetMaximum.Value)); // index max, depth max
 
             // Add additional points
-            if (_specimen.PartType.Value is PartType.Tube || _specimen.PartType.Value is PartType.Pipe)
+            if (_specimen.PartType.Value is PartType.CurvedPlate || _specimen.PartType.Value is PartType.Pipe)
             {
                 AddAdditionalPointsToBoundingBox(boundingBox, _depthOffsetMinimum.Value, indexOffset);
             }

@@ -45,7 +45,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
 
                 // Only the amplitude configuration of this group drives the column selection;
                 // other data types are ignored here.
-                ITotalFocusingMethodScanConfiguration tfmConfiguration = tfmConfigurations.FirstOrDefault(x => x.DataType == ScanDataType.Amplitude && x.GroupDataID == tfmGroup.ID);
+                ITotalFocusingMethodScanConfiguration tfmConfiguration = tfmConfigurations.FirstOrDefault(x => (x.DataType & (GpuDataType.TfmEndData | GpuDataType.TfmTopData | GpuDataType.TfmSideData)) != 0 && x.GroupDataID == tfmGroup.ID);
 
                 // With no amplitude configuration the first column is used; First() throws if the
                 // group has no contexts.

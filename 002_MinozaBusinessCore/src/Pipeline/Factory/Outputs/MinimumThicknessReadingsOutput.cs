@@ -6,6 +6,7 @@ using BaseUtil.Net.Unit;
 using Minoza.BusinessCore.Data;
 using IUltrasoundData = Minoza.DataComponent.IUltrasoundData;
 using Minoza.BusinessCore.DeveloperSettings;
+using Minoza.BusinessCore.Helpers.CoreDataHelpers;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Specimen;
 using Minoza.BusinessCore.Volumetry;

@@ -8,6 +8,7 @@ using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Data;
 using IUltrasoundData = Minoza.DataComponent.IUltrasoundData;
 using Minoza.BusinessCore.DeveloperSettings;
+using Minoza.BusinessCore.Helpers.CoreDataHelpers;
 using Minoza.BusinessCore.Pipeline.Configuration;
 using Minoza.BusinessCore.Volumetry;
 using Minoza.DataComponent;

@@ -515,7 +515,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
                 {
                     EncoderId = encoderIdentifier.ToUint(),
                     StepCount = _encoding.GetEncoderStepCount(encoderIdentifier),
-                    PolarityReversed = _encoding.Encoders[encoderIdentifier].Polarity.Value == Encoder.Polarity.Inverse,
+                    PolarityReversed = _encoding.Encoders[encoderIdentifier].Polarity.Value == Minoza.Model.Inspection.Encoder.Polarity.Inverse,
                     Tolerance = _encoding.Encoders[encoderIdentifier].Tolerance.Value
                 });
             }

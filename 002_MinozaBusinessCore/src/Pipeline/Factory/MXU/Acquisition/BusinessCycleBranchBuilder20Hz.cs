@@ -585,15 +585,14 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
                 var cScanDestinationId = SoftIdGenerator.GetNext();
                 preSamlplingDataIds.Add(cScanDestinationId);
 
-                // Each input merges good data by maximum into its own destination id, with no
-                // compression.
+                // Each input merges by maximum into its own destination id, with no compression;
+                // the data component's inputs have no selection of good data.
                 envelopeConfig.Inputs.Add(new CScanPointEnvelopeConfiguration.Input
                 {
                     SourceGateId = multiContextEnvelopeCScanData.GateId,
                     DataType = cScanDataType,
                     CompressionDataType = CScanDataType.None,
                     MergeStrategy = CScanMergeStrategy.Max,
-                    Condition = SelectionType.GoodData,
                     DestinationDataId = cScanDestinationId
                 });
             }

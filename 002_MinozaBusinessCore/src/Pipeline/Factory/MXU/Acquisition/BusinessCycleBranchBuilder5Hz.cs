@@ -400,9 +400,9 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
          if (doesNeedCScan)
          {
             ContextTracker contextTrackerTuple = null;
-            // B-mode contexts get no context tracker. Every other context type tracks context
-            // changes through the event raiser.
-            if (singleContextCScanDataConfiguration.Source.Context.Type != Context.ContextType.BMode)
+            // Normal sources keep one context and get no context tracker. Every other source type
+            // tracks context changes through the event raiser.
+            if (singleContextCScanDataConfiguration.Source.Context.Type != SourceContextConfiguration.SourceType.Normal)
             {
                contextTrackerTuple = new ContextTracker(TrackingContextChangedEventRaiser, ContextIdConverter);
             }

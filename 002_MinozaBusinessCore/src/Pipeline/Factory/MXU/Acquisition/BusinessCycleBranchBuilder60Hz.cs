@@ -185,10 +185,11 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
             if(cscanConfig != null)
             {
                 //Multi outputs to both pipelineOutput and GPUCScanGenerator, so create chain manually.
-                samplerNode = new ConfigurationTreeNodeChainer(samplerNode)
-                    .ChainCScanDataProduction(cscanConfig).Build().Item2;
+                var cscanChainer = new ConfigurationTreeNodeChainer(samplerNode);
+                cscanChainer.ChainCScanDataProduction(cscanConfig);
+                samplerNode = cscanChainer.Build().Item2;
                 DataTypeFilterConfiguration aScanFilter = new DataTypeFilterConfiguration(PipelineType.Ultrasound,
-                    DataTypeFilterConfiguration.DataTypes.AScan, DataTypeFilterConfiguration.DataTypes.CScanPoint);
+                    new[] { DataTypeFilterConfiguration.DataTypes.AScan, DataTypeFilterConfiguration.DataTypes.CScanPoint });
                 samplerNode = samplerNode.Chain(aScanFilter);
             }
 

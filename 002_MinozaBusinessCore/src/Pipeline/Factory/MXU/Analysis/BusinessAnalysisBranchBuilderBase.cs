@@ -67,7 +67,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
         protected abstract void AddCycleOutputs(BusinessCycleOutputs businessCycleOutputs);
 
         protected BusinessAnalysisBranchBuilderBase(IContextGroupList contextGroups, IDataArea dataArea, IRawCycleFile sourceFile,
-            IContextIdConverter contextIdConverter, string derivedName, IIdGenerator<uint> softIdGenerator, IReadOnlyList<Group> dataLayerGroups)
+            IContextIdConverter contextIdConverter, string derivedName, IIdGenerator<uint> softIdGenerator = null, IReadOnlyList<Group> dataLayerGroups = null)
         {
             contextIdConverter.ThrowIfNull(nameof(contextIdConverter));
             contextGroups.ThrowIfNull(nameof(contextGroups));
@@ -248,7 +248,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
                 // Every non-GPU single-group branch is wrapped in a switch node that starts
                 // enabled. The pipeline type comes from this builder's Frequency and the branch
                 // data type reported by the derived chain.
-                var switchConfiguration = new DataFlowSwitchConfiguration(DataLayerPipelineType(nodeDataType), newPipelineEnabledByDefault: true);
+                var switchConfiguration = new DataFlowSwitchConfiguration(DataLayerPipelineType(nodeDataType), enableInitialValue: true);
                 ConfigurationNode switchNode = new ConfigurationNode(switchConfiguration);
                 switchNode.Add(cycleOrHistoricalBranch);
 
@@ -403,7 +403,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
                 firstNodes = CreateGroupDataLayerChain(workingByGroupConfiguration, dataConfiguration.EncoderConfiguration,
                     boxGateDataConfiguration, genericGroup, out branchDataType);
 
-                var switchConfiguration = new DataFlowSwitchConfiguration(DataLayerPipelineType(branchDataType), newPipelineEnabledByDefault: true);
+                var switchConfiguration = new DataFlowSwitchConfiguration(DataLayerPipelineType(branchDataType), enableInitialValue: true);
                 ConfigurationNode switchNode = new ConfigurationNode(switchConfiguration);
                 switchNode.Add(firstNodes.Item1);
                 var activatableSwitch = new DataFlowSwitchActivatableAdapter(switchConfiguration, branchDataType);

@@ -208,7 +208,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
             if (containsCScan)
             {
                 var cscanSourceContext = cScanConfiguration.Source.Context;
-                if (cscanSourceContext.Type != SourceContextConfiguration.SourceContextType.Normal)
+                if (cscanSourceContext.Type != SourceContextConfiguration.SourceType.Normal)
                 {
                     throw new NotSupportedException("Only normal context source is supported in analysis.");
                 }
@@ -481,7 +481,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
                 }           
             }
 
-            businessCycleOutputs.InitializeOutput(cscanOutputs, ascanOutputs, encoderConstructorParameters, zeroEncodersValue: true);
+            businessCycleOutputs.InitializeOutput(cscanOutputs, ascanOutputs, encoderConstructorParameters, UseDataComponentPatchPositionForEncoderReadings);
         }
 
         #endregion

@@ -173,7 +173,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
 			var contextToKeep = singleContextAScanConfig.Source.Context;
 
 			// The id filter keeps exactly one context, so only the normal type is accepted here.
-			if (contextToKeep.Type != SourceContextConfiguration.TypeEnum.Normal)
+			if (contextToKeep.Type != SourceContextConfiguration.SourceType.Normal)
 			{
 				throw new NotSupportedException("Only normal context source is supported in analysis.");
 			}
@@ -203,7 +203,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Analysis
 
 				// Placed after production so only C-scan points and sections go on past this
 				// point.
-				var dataTypeFilter = new DataTypeFilterConfiguration(PipelineType.Analysis, DataTypeFilterConfiguration.DataTypes.CScanPoint, DataTypeFilterConfiguration.DataTypes.CScanData);
+				var dataTypeFilter = new DataTypeFilterConfiguration(PipelineType.Analysis, new[] { DataTypeFilterConfiguration.DataTypes.CScanPoint, DataTypeFilterConfiguration.DataTypes.CScanData });
 				resultNode = resultNode.Chain(dataTypeFilter);
 			}
 
