@@ -14,6 +14,7 @@ namespace Minoza.BusinessCore
     using global::Minoza.BusinessCore.Setup.Enums;
     using global::Minoza.BusinessCore.Setup.Outputs;
     using global::Minoza.Model.UltrasoundTechnology;
+    using Technology = global::Minoza.Model.UltrasoundTechnology.Technology;
     using global::Minoza.Model.UltrasoundTechnology.Sizing;
     using SizingType = global::Minoza.Model.UltrasoundTechnology.Sizing.SizingType;
     using System;

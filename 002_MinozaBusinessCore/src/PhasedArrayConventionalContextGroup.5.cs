@@ -30,6 +30,7 @@ namespace Minoza.BusinessCore
     using Minoza.Model.Display;
     using Minoza.Model.Filter;
     using Minoza.Model.UltrasoundTechnology;
+    using Technology = Minoza.Model.UltrasoundTechnology.Technology;
     using WaveType = Minoza.Model.UltrasoundTechnology.WaveType;
     using Minoza.Model.UltrasoundTechnology.Calibration;
     using Minoza.Model.UltrasoundTechnology.Sizing;

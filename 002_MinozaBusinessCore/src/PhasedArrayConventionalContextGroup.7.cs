@@ -501,14 +501,14 @@ namespace Minoza.BusinessCore
             // except RF. Any other combination allows all types.
             if (inspectionTechnique == SingleElement.InspectionTechnique.Tofd)
             {
-                return new[] {Minoza.Model.UltrasoundTechnology.RectificationType.RF};
+                return new[] {Minoza.Model.UltrasoundTechnology.RectificationType.NoRectification};
             }
             if (sizingType == Minoza.Model.UltrasoundTechnology.Sizing.SizingType.None)
             {
                 return Enum
                     .GetValues(typeof(RectificationType))
                     .Cast<RectificationType>()
-                    .Except(new[] {Minoza.Model.UltrasoundTechnology.RectificationType.RF});
+                    .Except(new[] {Minoza.Model.UltrasoundTechnology.RectificationType.NoRectification});
             }
             return Enum.GetValues(typeof(RectificationType)).Cast<RectificationType>();
         }

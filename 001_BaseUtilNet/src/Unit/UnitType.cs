@@ -54,5 +54,7 @@ namespace BaseUtil.Net.Unit
 		Millidecibel,
 		/// <summary>Pulse widths reported by the device.</summary>
 		Picosecond,
+		/// <summary>Gain slope along the beam (002's compensation gain).</summary>
+		DecibelPerMillimeter,
 	}
 }

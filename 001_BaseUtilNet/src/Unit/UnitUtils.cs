@@ -101,6 +101,7 @@ namespace BaseUtil.Net.Unit
 				// AttenuationOverDistanceType
 				{ UnitType.DecibelPerMeter, UnitCategory.AttenuationOverDistance },
 				{ UnitType.DecibelPerInch, UnitCategory.AttenuationOverDistance },
+				{ UnitType.DecibelPerMillimeter, UnitCategory.AttenuationOverDistance },
 			};
 
 		/// <summary>
@@ -274,6 +275,8 @@ namespace BaseUtil.Net.Unit
 							return 0.0254;
 						case UnitType.DecibelPerMeter:
 							return 1;
+						case UnitType.DecibelPerMillimeter:
+							return 0.001;
 					}
 					break;
 				case UnitType.DecibelPerInch:
@@ -282,6 +285,19 @@ namespace BaseUtil.Net.Unit
 						case UnitType.DecibelPerMeter:
 							return 39.3701;
 						case UnitType.DecibelPerInch:
+							return 1;
+						case UnitType.DecibelPerMillimeter:
+							return 0.0393701;
+					}
+					break;
+				case UnitType.DecibelPerMillimeter:
+					switch (to)
+					{
+						case UnitType.DecibelPerMeter:
+							return 1000;
+						case UnitType.DecibelPerInch:
+							return 25.4;
+						case UnitType.DecibelPerMillimeter:
 							return 1;
 					}
 					break;

@@ -10,8 +10,6 @@ using Minoza.Diagnostics.Model;
 using Minoza.Model;
 using Minoza.Model.Probe;
 using Minoza.Model.Specimen;
-using PartType = Minoza.BusinessCore.Specimen.PartType;
-using ScanOrientation = Minoza.BusinessCore.Specimen.ScanOrientation;
 using Minoza.Model.UltrasoundTechnology.MultiElement;
 using System;
 using System.Collections.Generic;

@@ -18,8 +18,6 @@ using Minoza.Diagnostics.Model;
 using Minoza.Model;
 using Minoza.Model.Probe;
 using Minoza.Model.Specimen;
-using PartType = Minoza.BusinessCore.Specimen.PartType;
-using ScanOrientation = Minoza.BusinessCore.Specimen.ScanOrientation;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.MultiElement;
 using HfocalCalculatorFocusingType = HFocalLawCalculatorCLI.FocalLawCalculator.FocusingDepthType;

@@ -17,6 +17,8 @@ namespace Minoza.BusinessCore.DeveloperSettings
 
     public bool Convert2NativeToFloat { get; set; }
 
+    public bool DisableAimComputation { get; set; }
+
     public TfmCalculatorSettings()
     {
       DecimationRate = 1;
@@ -47,7 +49,8 @@ namespace Minoza.BusinessCore.DeveloperSettings
       return DecimationRate == other.DecimationRate
         && DivergenceRate.Equals(other.DivergenceRate)
         && TfmToFAsBasedOnPointFirst == other.TfmToFAsBasedOnPointFirst
-        && Convert2NativeToFloat == other.Convert2NativeToFloat;
+        && Convert2NativeToFloat == other.Convert2NativeToFloat
+        && DisableAimComputation == other.DisableAimComputation;
     }
 
     public override bool Equals(object obj)
@@ -78,6 +81,7 @@ namespace Minoza.BusinessCore.DeveloperSettings
         hashCode = (hashCode * 397) ^ DivergenceRate.GetHashCode();
         hashCode = (hashCode * 397) ^ TfmToFAsBasedOnPointFirst.GetHashCode();
         hashCode = (hashCode * 397) ^ Convert2NativeToFloat.GetHashCode();
+        hashCode = (hashCode * 397) ^ DisableAimComputation.GetHashCode();
         return hashCode;
       }
     }

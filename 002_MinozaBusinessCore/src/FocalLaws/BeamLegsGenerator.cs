@@ -4,8 +4,6 @@ using BaseUtil.Net.Unit;
 using Minoza.BusinessCore.Specimen;
 using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.Model.Specimen;
-using PartType = Minoza.BusinessCore.Specimen.PartType;
-using ScanOrientation = Minoza.BusinessCore.Specimen.ScanOrientation;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -16,7 +16,6 @@ using Minoza.BusinessCore.Specimen;
 using Minoza.Model;
 using Minoza.Model.Probe;
 using Minoza.Model.Specimen;
-using PartType = Minoza.BusinessCore.Specimen.PartType;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.MultiElement;
 

@@ -18,8 +18,6 @@ using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.MultiElement;
 using State = Minoza.Model.State;
 using Minoza.Model.Specimen;
-using PartType = Minoza.BusinessCore.Specimen.PartType;
-using ScanOrientation = Minoza.BusinessCore.Specimen.ScanOrientation;
 
 namespace Minoza.BusinessCore.FocalLaws
 {

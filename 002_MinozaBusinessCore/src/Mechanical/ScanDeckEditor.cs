@@ -85,7 +85,7 @@ namespace Minoza.BusinessCore.Mechanical
             {
                 // English units are shown in inches with three decimals and a 0.1 increment,
                 // converted to millimetres; metric values are used as stored.
-                return DefaultUnitParameters.GetStandardInchParameters(3, 0.1, Converters.InchToMillimeter);
+                return DefaultUnitParameters.GetStandardInchParameters(3, 0.1, Model.Tool.Converters.InchToMillimeter);
             }
             return DefaultUnitParameters.GetStandardMillimetersParametersNoConverter();
         }

@@ -1005,7 +1005,7 @@ namespace Minoza.BusinessCore.Setup
         {
             foreach (ContextGroupSetup contextGroupSetup in setup.ContextGroupSetups)
             {
-                if(contextGroupSetup.TransceiverMode == TransceiverMode.PitchCatch &&
+                if(contextGroupSetup.TransceiverMode == Minoza.BusinessCore.Setup.Enums.TransceiverMode.PitchCatch &&
                     contextGroupSetup.InspectionTechnique != InspectionTechnique.Standard && 
                     contextGroupSetup.GroupTechnology == Technology.ConventionalUltrasound)
                 {

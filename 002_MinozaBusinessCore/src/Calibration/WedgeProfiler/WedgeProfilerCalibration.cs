@@ -18,7 +18,6 @@ using Minoza.Model.Layout.Axes;
 using Minoza.Model.Layout.Scans;
 using Minoza.Model.Probe;
 using Minoza.Model.Specimen;
-using PartType = Minoza.BusinessCore.Specimen.PartType;
 using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology.Calibration;
 using UltrasoundFoundation;

@@ -14,8 +14,6 @@ using IBar = Minoza.BusinessCore.Specimen.IBar;
 using Minoza.Model;
 using Minoza.Model.Probe;
 using Minoza.Model.Specimen;
-using PartType = Minoza.BusinessCore.Specimen.PartType;
-using ScanOrientation = Minoza.BusinessCore.Specimen.ScanOrientation;
 using Minoza.Model.UltrasoundTechnology;
 
 namespace Minoza.BusinessCore.DelayCalculator.Converters

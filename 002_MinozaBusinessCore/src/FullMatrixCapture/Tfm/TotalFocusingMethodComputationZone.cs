@@ -16,7 +16,6 @@ using Minoza.BusinessCore.Specimen;
 using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.BusinessCore.Utils;
 using Minoza.Model.Specimen;
-using PartType = Minoza.BusinessCore.Specimen.PartType;
 using FoundationCLI.Geometry3D;
 
 namespace Minoza.BusinessCore.FullMatrixCapture.Tfm

@@ -25,6 +25,8 @@ namespace Minoza.Model.Inspection.Increments
 
         public static IReadOnlyList<double> PercentIncrements { get; } = new[] { 0.1, 1.0, 5.0, 10.0 };
 
+        public static IReadOnlyList<double> MicrosecondIncrements { get; } = new[] { 0.01, 0.1, 0.5, 1.0, 5.0, 10.0 };
+
         public static IReadOnlyList<double> MillisecondIncrements { get; } = new[] { 1.0, 10.0, 100.0, 1000.0 };
 
         public static IReadOnlyList<double> SecondIncrements { get; } = new[] { 0.1, 1.0, 10.0, 60.0 };

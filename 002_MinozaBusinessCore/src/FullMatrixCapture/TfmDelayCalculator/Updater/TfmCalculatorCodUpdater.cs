@@ -14,7 +14,7 @@ using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using Minoza.Model.Inspection;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
-using PartType = Minoza.BusinessCore.Specimen.PartType;
+using PartType = Minoza.Model.Specimen.PartType;
 
 namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
 {

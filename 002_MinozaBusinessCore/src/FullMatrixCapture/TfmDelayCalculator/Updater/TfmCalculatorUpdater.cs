@@ -14,7 +14,6 @@ using IVelocity = Minoza.BusinessCore.Specimen.IVelocity;
 using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using Minoza.Model.Probe;
 using Minoza.Model.Specimen;
-using PartType = Minoza.BusinessCore.Specimen.PartType;
 using Minoza.Model.Inspection;
 using InspectionTechnique = Minoza.Model.Inspection.InspectionTechnique;
 using Minoza.Model.UltrasoundTechnology;
