@@ -112,6 +112,9 @@ namespace Minoza.DataComponent
         PositionStatus WriteAt(Position position, IRawCycleData rawCycleData);
         bool WriteNext(IRawCycleData rawCycleData);
         PositionStatus OverwriteRawCscanAt(Position position, IRawCycleData rawCycleData);
+        bool ReadFiringContextAt(Position position, out short firingContext);
+        void Clear();
+        void ClearAndResizeDataSection(long dataSectionNewSizeInBytes, Size capacity);
         uint ComputeChecksumOnData();
     }
 }

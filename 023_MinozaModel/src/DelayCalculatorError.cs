@@ -12,5 +12,6 @@ namespace Minoza.Model
 		SpecimenDiameterSmallerThanWedgeLength,
 		DualProbeHasNoWedge,
 		UnknownCalculatorError,
+		None,
 	}
 }

@@ -80,5 +80,26 @@ namespace Minoza.DataComponent.Tests
             Assert.Throws<ArgumentException>(() => new PatchSize(new Position(0), new Position(10)).Validate(encoders));
             Assert.Throws<ArgumentException>(() => new PatchSize(new Position(), new Position()).Validate());
         }
+
+        [Fact]
+        public void TreeFindsEachMergedNodeOnceAndWritesXml()
+        {
+            var queue = new PipelineConnectionQueueConfiguration("queue", PipelineConnectionQueueConfiguration.DequeueFrequency.Live) { Capacity = 4 };
+            var tree = new ConfigurationTree(new DataSourceConfiguration(queue)) { DebugName = "dequeuer" };
+            var merger = new ConfigurationNode(new SamplingConfiguration { AcquisitionRate = 20 });
+            tree.AddNode(new SamplingConfiguration { AcquisitionRate = 5 }).Add(merger);
+            tree.SourceNode.Add(new SamplingConfiguration { AcquisitionRate = 10 }).Add(merger);
+            merger.Add(new OutputConfiguration(queue));
+
+            Assert.Equal(2, tree.SourceNode.Count);
+            var rates = tree.FindAll<SamplingConfiguration>().Select(node => ((SamplingConfiguration)node.Configuration).AcquisitionRate);
+            Assert.Equal(new[] { 5.0, 20.0, 10.0 }, rates);
+            Assert.Single(tree.FindAll<OutputConfiguration>());
+
+            var xml = System.Xml.Linq.XElement.Parse(tree.ToXmlString());
+            Assert.Equal("dequeuer", (string)xml.Attribute("Name"));
+            Assert.Single(xml.Descendants("NodeReference"));
+            Assert.Contains(xml.Descendants("Item"), item => (string)item.Attribute("Key") == "Capacity" && item.Value == "4");
+        }
     }
 }

@@ -5,6 +5,7 @@ using BaseUtil.Net.MemoryZone;
 using FoundationCLI.Geometry3D;
 using UltrasoundFoundation.Data;
 using IndexRange = BaseUtil.Net.MemoryZone.IndexRange;
+using Minoza.Model.Data;
 
 namespace Minoza.BusinessCore.Data
 {

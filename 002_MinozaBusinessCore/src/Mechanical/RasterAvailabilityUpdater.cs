@@ -108,7 +108,7 @@ namespace Minoza.BusinessCore.Mechanical
                 return false;
             }
 
-            return phasedArrayContextGroup.InspectionTechnique.Value is InspectionTechnique.TOFD;
+            return phasedArrayContextGroup.InspectionTechnique.Value is InspectionTechnique.Tofd;
         }
     }
 }

@@ -5,6 +5,7 @@ using Minoza.BusinessCore.Conventional;
 using Minoza.BusinessCore.Programming.Cache;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.Model.UltrasoundTechnology;
+using SingleElement = Minoza.Model.UltrasoundTechnology.SingleElement;
 
 namespace Minoza.BusinessCore.Programming
 {
@@ -247,7 +248,7 @@ namespace Minoza.BusinessCore.Programming
                 double aScanRange = srcAscan.GetRequestedAScanRange(groupId) * fromMmToMeterFactor;
                 int scaleFactor = srcAscan.GetScaleFactor(groupId);
 
-                if (phasedArrayConventionalGroup.InspectionTechnique.Value == SingleElement.InspectionTechnique.Interface)
+                if (phasedArrayConventionalGroup.InspectionTechnique.Value == SingleElement.InspectionTechnique.Tofd)
                 {
                     // In interface mode the AscanWindow automatically adjust the range to represent the true scan range
                     // Then automatically divide the config.range by 2 to get the scaling required for screen visualisation.

@@ -1,3 +1,5 @@
+using Minoza.Model.UltrasoundTechnology.Gate;
+
 namespace Minoza.BusinessCore.Alarm
 {
     /// <summary>Condition by gate position.</summary>

@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using Minoza.Model.UltrasoundTechnology.Gate;
 
 namespace Minoza.BusinessCore.Alarm
 {

@@ -187,7 +187,8 @@ namespace Minoza.DataComponent.ProcessConfiguration
             Unknown,
             LoopAround,
             ForwardReverse,
-            ManualControl
+            ManualControl,
+            Random
         }
 
         internal class EncoderResetConfiguration

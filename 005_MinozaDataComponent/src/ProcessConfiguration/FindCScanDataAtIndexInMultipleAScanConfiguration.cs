@@ -14,6 +14,7 @@ namespace Minoza.DataComponent.ProcessConfiguration
         {
             Percent,
             Second,
+            Sample,
         }
         public enum DataType
         {
@@ -29,7 +30,8 @@ namespace Minoza.DataComponent.ProcessConfiguration
         {
             AbsolutePosition,
             RelativePosition,
-            AbsoluteAndRelativePosition
+            AbsoluteAndRelativePosition,
+            DisplayPosition
         }
 
         /// <summary>

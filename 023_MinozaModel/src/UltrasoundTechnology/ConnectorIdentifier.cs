@@ -17,6 +17,13 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </summary>
         public static readonly ConnectorIdentifier Invalid = new ConnectorIdentifier(InvalidIdentifier);
 
+        /// <summary>
+        /// Identifiers of the instrument's two conventional pulser connectors, the first two of
+        /// the conventional root connector range (which starts at 1).
+        /// </summary>
+        public const uint Pulser1 = 1U;
+        public const uint Pulser2 = 2U;
+
         public uint Identifier { get; }
 
         public string DebugName { get; }

@@ -1,3 +1,5 @@
+using UltrasoundPositionCorrectionType = Minoza.Model.UltrasoundTechnology.UltrasoundPositionCorrectionType;
+
 namespace Minoza.BusinessCore.Data.Process
 {
     using System;

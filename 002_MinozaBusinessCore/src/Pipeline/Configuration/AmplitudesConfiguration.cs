@@ -1,3 +1,5 @@
+using Minoza.Model.UltrasoundTechnology;
+
 namespace Minoza.BusinessCore.Pipeline.Configuration
 {
     /// <summary>

@@ -18,6 +18,7 @@ using Minoza.Model.Inspection;
 using Minoza.Model.Reading;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
+using GateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
 using Minoza.RAWCycleDataFile;
 using DataType = Minoza.Model.Data.DataType;
 

@@ -10,6 +10,7 @@ using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
+using GateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
 
 namespace Minoza.BusinessCore.Programming.Offline
 {

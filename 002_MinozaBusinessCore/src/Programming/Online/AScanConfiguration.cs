@@ -11,6 +11,7 @@ using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.Model.Filter;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
+using GateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 using System;
 using System.Collections.Generic;

@@ -86,8 +86,17 @@ namespace Minoza.DataAbstraction.RawCycleFile
         {
         }
 
-        public void ClearAndResizeDataSection(long dataSectionNewSizeInBytes)
+        public void ClearAndResizeDataSection(long dataSectionNewSizeInBytes, Size capacity)
         {
+        }
+
+        /// <summary>
+        /// An .ovd file stores no firing context.
+        /// </summary>
+        public bool ReadFiringContextAt(Position position, out short firingContext)
+        {
+            firingContext = 0;
+            return false;
         }
 
         public void Create(string fullFilePathName, FileMode fileMode, RawCycleDataPlacementType placementType)

@@ -15,6 +15,7 @@ using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.DataComponent.RawData;
 using Minoza.Model.Data;
 using Minoza.Model.UltrasoundTechnology.Gate;
+using GateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
 
 
 using WinUtil.Net.Linq;
