@@ -60,7 +60,7 @@ namespace Minoza.BusinessCore.Pipeline
         /// </summary>
         IDisposable GetScopePauseUnpause([CallerMemberName] string method = "", [CallerFilePath] string filePath = "",[CallerLineNumber] int lineNumber = 0);
 
-        IChoiceValue<RestartMode> RestartMode { get; }
+        IChoiceValue<Model.Inspection.RestartMode> RestartMode { get; }
 
         void Restart();
 
