@@ -54,7 +54,7 @@ namespace Minoza.BusinessCore.Pipeline
         /// Read-only whenever the pipeline is not restartable; the setter of IsRestartable raises
         /// the change notification so bound views can refresh that flag.
         /// </summary>
-        private readonly ChoiceValue<InspectionRestartMode> _restartModeChoice;
+        private readonly ChoiceValue<RestartMode> _restartModeChoice;
 
         private ulong _inspectionCycleId;
 
@@ -123,7 +123,7 @@ namespace Minoza.BusinessCore.Pipeline
             get { return DataConfigurationCollection; }
         }
 
-        public IChoiceValue<InspectionRestartMode> RestartMode
+        public IChoiceValue<RestartMode> RestartMode
         {
             get { return _restartModeChoice; }
         }
@@ -325,10 +325,10 @@ namespace Minoza.BusinessCore.Pipeline
             Outputs = new List<IWritableDataDestination>();
 
             // Defaults to ClearAll; only these three modes can be selected.
-            _restartModeChoice = new ChoiceValueBuilder<InspectionRestartMode>()
+            _restartModeChoice = new ChoiceValueBuilder<RestartMode>()
                 .SetValue(InspectionRestartMode.All)
                 .SetReadOnly(()=>!_isRestartable)
-                .SetAvailableItemsLocal(new List<InspectionRestartMode>
+                .SetAvailableItemsLocal(new List<RestartMode>
                     {
                         InspectionRestartMode.All, 
                         InspectionRestartMode.Data,

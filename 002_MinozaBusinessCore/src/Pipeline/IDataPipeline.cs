@@ -60,7 +60,7 @@ namespace Minoza.BusinessCore.Pipeline
         /// </summary>
         IDisposable GetScopePauseUnpause([CallerMemberName] string method = "", [CallerFilePath] string filePath = "",[CallerLineNumber] int lineNumber = 0);
 
-        IChoiceValue<Model.Inspection.RestartMode> RestartMode { get; }
+        IChoiceValue<RestartMode> RestartMode { get; }
 
         void Restart();
 
