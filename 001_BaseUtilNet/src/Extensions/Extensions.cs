@@ -8,14 +8,16 @@ namespace BaseUtil.Net.Extensions
 
         /// <summary>
         /// Throws ArgumentNullException when the value is null; for a non-nullable value type the
-        /// check never fires.
+        /// check never fires. Returns the value, so the check can be used in an expression.
         /// </summary>
-        public static void ThrowIfNull<T>(this T sourceObject, string parameterName = null, string message = null)
+        public static T ThrowIfNull<T>(this T sourceObject, string parameterName = null, string message = null)
         {
             if (sourceObject == null)
             {
                 throw new ArgumentNullException(paramName: parameterName, message: message);
             }
+
+            return sourceObject;
         }
 
         #endregion

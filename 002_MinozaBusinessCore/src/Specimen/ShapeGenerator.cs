@@ -373,7 +373,7 @@ namespace Minoza.BusinessCore.Specimen
 
                     // Reversing puts the points in left-to-right order, and Distinct removes
                     // repeated points that would give zero-length segments.
-                    var pathPoints = arcPath.PathPoints.Reverse().Distinct().ToArray();
+                    var pathPoints = arcPath.PathPoints.AsEnumerable().Reverse().Distinct().ToArray();
                     for (int i = 0; i < pathPoints.Length - 1; i++)
                     {
                         var first = pathPoints[i];

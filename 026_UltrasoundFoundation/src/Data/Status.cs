@@ -16,7 +16,8 @@ namespace UltrasoundFoundation.Data
             NotDetected = 1,
             Saturated = 2,
             NoSynchro = 4,
-            OutOfRange = 8
+            OutOfRange = 8,
+            NoData = 16
         }
         ;
 
@@ -53,6 +54,12 @@ namespace UltrasoundFoundation.Data
         {
             get { return GetFlag(StatusInternal.OutOfRange); }
             set { SetFlag(StatusInternal.OutOfRange, value); }
+        }
+
+        public bool IsNoData
+        {
+            get { return GetFlag(StatusInternal.NoData); }
+            set { SetFlag(StatusInternal.NoData, value); }
         }
 
         #endregion

@@ -211,7 +211,7 @@ namespace Minoza.BusinessCore.Programming.Offline
 				Start = (float) (gate.GateStart * timeMult),
 				Width = (float) (gate.GateRange * timeMult),
 				ThresholdPercent = (float) gate.Threshold,
-				EventType = gate.EventType,
+				EventType = Converters.EnumsConverter.GateEventTypeConverter.ConvertBack(gate.EventType),
 				PeakType = (PeakType) (ushort) gate.PeakType,
 				SynchronizationSource = CreateSoftGateSynchronizationSource(gate)
 			};
@@ -230,7 +230,7 @@ namespace Minoza.BusinessCore.Programming.Offline
 				return new CscanSoftProcessConfiguration.GateSynchronizationDefinition
 				{
 					GateId = (uint) gate.SynchronizationSourceGateId,
-					GateEvent = (GateEventType) gate.SynchronizationSourceGateEvent
+					GateEvent = Converters.EnumsConverter.GateEventTypeConverter.ConvertBack(gate.SynchronizationSourceGateEvent.Value)
 				};
 			}
 
