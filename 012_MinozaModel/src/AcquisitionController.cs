@@ -16,7 +16,6 @@ using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.Layout.Configuration;
 using Minoza.Model.Layout.Data;
 using Minoza.Model.Tool;
-using Minoza.Model.Ultrasound.Parameters;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
 using System;
@@ -25,7 +24,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using EncoderIdentifier = Minoza.Model.Inspection.Encoder.EncoderIdentifier;
+using EncoderIdentifier = Minoza.BusinessCore.Mechanical.EncoderIdentifier;
 
 namespace Minoza.Model
 {

@@ -2,7 +2,6 @@ using System;
 using Minoza.Model.Display;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.DataComponent;
-using Minoza.DataComponent.Data;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value.Presentation;
 using BaseUtil.Net.Utilities;

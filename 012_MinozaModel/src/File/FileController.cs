@@ -13,7 +13,6 @@ using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.BusinessCore.FiniteStateMachine;
-using Minoza.Model.File.DataServices;
 using Minoza.Model.Validation;
 using State = Minoza.Model.State;
 

@@ -5,7 +5,6 @@ using System.Collections.Specialized;
 using System.Linq;
 
 using Minoza.BusinessCore;
-using Minoza.BusinessCore.Acquisition;
 
 using Minoza.BusinessCore.Mechanical;
 
@@ -27,7 +26,7 @@ using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.MultiElement;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 
-using EncoderIdentifier = Minoza.Model.Inspection.Encoder.EncoderIdentifier;
+using EncoderIdentifier = Minoza.BusinessCore.Mechanical.EncoderIdentifier;
 using Minoza.Model.Position;
 
 namespace Minoza.Model.Inspection

@@ -29,11 +29,10 @@ using Minoza.Model.Tool.Property;
 using Minoza.Model.Data;
 using Minoza.Model.Position;
 using EncoderSimulation = Minoza.Model.Inspection.Encoder.EncoderSimulation;
-using EncoderIdentifier = Minoza.Model.Inspection.Encoder.EncoderIdentifier;
-using IEncoder = Minoza.Model.Inspection.Encoder.IEncoder;
-using EncoderIdentifierConverter = Minoza.Model.Inspection.Encoder.EncoderIdentifierConverter;
+using EncoderIdentifier = Minoza.BusinessCore.Mechanical.EncoderIdentifier;
+using IEncoder = Minoza.BusinessCore.Mechanical.IEncoder;
+using EncoderIdentifierConverter = Minoza.BusinessCore.Mechanical.EncoderIdentifierConverter;
 using Minoza.Model.UltrasoundTechnology;
-using Minoza.BusinessCore.Acquisition;
 
 namespace Minoza.Model.Inspection
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BaseUtil.Net.Collections;
-using BaseUtil.Net.Collections.Context;
 using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.Model.Layout.Scans;

@@ -4,7 +4,6 @@ using System.Linq;
 using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.Model.Data;
-using Minoza.Model.Data.Axis;
 using Minoza.Model.Extensions;
 using Minoza.Model.Layout.Axes;
 using Minoza.Model.Layout.Configuration;
@@ -12,9 +11,7 @@ using Minoza.Model.Layout.Disposition;
 using Minoza.Model.Layout.Extensions;
 using Minoza.Model.Layout.Scans;
 using Minoza.Model.Playback;
-using Minoza.Model.Rulers;
 using Minoza.Model.Tool;
-using OmniScan.ModelInterface.Services.Rendering.Listeners;
 
 namespace Minoza.Model.Layout
 {

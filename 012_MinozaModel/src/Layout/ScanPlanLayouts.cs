@@ -3,10 +3,8 @@ using System.ComponentModel;
 
 using BaseUtil.Net.Value.Presentation;
 
-using Minoza.Model.Laserscope3D;
 using Minoza.Model.Layout.Configuration;
 using Minoza.Model.Layout.Scans;
-using Minoza.Model.Primitives;
 using Minoza.Model.Setup.Layout;
 using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;

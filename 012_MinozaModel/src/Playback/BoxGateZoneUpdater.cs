@@ -4,7 +4,6 @@ using Minoza.BusinessCore.Pipeline;
 using Minoza.Model.Layout.Configuration;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
-using UltrasoundFoundation.Technology;
 
 namespace Minoza.Model.Playback
 {

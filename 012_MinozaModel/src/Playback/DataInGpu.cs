@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Playback;
-using Minoza.BusinessCore.Pulse;
-using Minoza.BusinessCore.Waveform;
 using Minoza.DataComponent;
 
 namespace Minoza.Model.Playback

@@ -8,10 +8,8 @@ using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.Model.UltrasoundTechnology;
-using Minoza.Model.Value;
 using Minoza.Model.Tool;
 using Minoza.BusinessCore.Specimen;
-using Minoza.Model.Layout.Presenter.Configuration;
 
 namespace Minoza.Model.Position
 {

@@ -2,7 +2,6 @@ using System;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Specimen;
-using Minoza.BusinessCore.Unit;
 using UltrasoundFoundation;
 using UltrasoundFoundation.Unit;
 

@@ -5,12 +5,10 @@ using System.Text;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 
-using BaseUtil.Net.Market.Internal;
 using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;
-using BaseUtil.Net.Value.Presentation.Internal;
 using BaseUtil.Net.Utilities;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.Model.Playback;

@@ -1,4 +1,3 @@
-using Minoza.Model.PhasedArray;
 
 namespace Minoza.Model.Probe
 {

@@ -1,5 +1,4 @@
 using Minoza.BusinessCore.Specimen;
-using Minoza.Model.Probe.StandardProbes;
 using Minoza.Model.Specimen;
 using Minoza.Model.UltrasoundTechnology;
 

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Minoza.BusinessCore.Cad.Aperture;
 using Minoza.BusinessCore.Conventional;
 using Minoza.BusinessCore.Mechanical;
-using Minoza.BusinessCore.Mechanical.Cad.Entity;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.Model.Diagnostic;
 using Minoza.Model.Specimen;

@@ -3,7 +3,6 @@ using Minoza.BusinessCore.Conventional;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.Model.Display;
 using Minoza.Model.Display.Colors;
-using Minoza.Model.PhasedArray;
 using Minoza.Model.Probe.Conventional;
 using Minoza.Model.Probe.Conventional.Wedge;
 using Minoza.Model.Probe.PhasedArray;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Minoza.Model.Extension;
 using Minoza.Model.File;
 using Minoza.Model.Setup.Enums;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;

@@ -1,4 +1,3 @@
-using Minoza.Model.StatusLine;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
 

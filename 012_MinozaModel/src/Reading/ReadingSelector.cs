@@ -3,7 +3,6 @@ using BaseUtil.Net.Lock;
 using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.Model.File;
-using Minoza.Model.Reading.Filtering;
 using Minoza.Model.Setup;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 using System;

@@ -12,7 +12,6 @@ using Minoza.Model.Diagnostic;
 using Minoza.Model.Setup;
 using Minoza.Model.Tool;
 using Minoza.Model.Tool.Converter;
-using Minoza.Model.Tool.Types;
 using Color = BaseUtil.Net.Value.Presentation.Color;
 using Minoza.Model.Display;
 

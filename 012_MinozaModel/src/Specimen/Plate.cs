@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Minoza.BusinessCore.Specimen;
-using Minoza.Enum;
-using Minoza.Model.Awaiter;
 using Minoza.Model.Data;
 using Minoza.Model.Diagnostic;
-using Minoza.Model.Equipment;
 using Minoza.Model.Setup;
-using Minoza.Model.Shape;
 using Minoza.Model.Tool;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Utilities;

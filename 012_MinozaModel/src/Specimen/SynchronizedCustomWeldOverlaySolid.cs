@@ -4,11 +4,9 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using BaseUtil.Net.Collections;
-using BaseUtil.Net.Display;
 using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Lock;
 using BaseUtil.Net.Math;
-using BaseUtil.Net.Serializer.File;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value;
@@ -19,7 +17,6 @@ using FoundationCLI.Geometry3D;
 using IxMilia.Dxf;
 using Minoza.BusinessCore.Specimen;
 using Minoza.Model.Tool;
-using Minoza.Model.Tool.ReadOnlyValueConverter;
 using Minoza.Model.Setup;
 
 namespace Minoza.Model.Specimen

@@ -3,7 +3,6 @@ namespace Minoza.Model.Specimen
     using System;
     using System.Collections.Generic;
     using BaseUtil.Net.Collections;
-    using BaseUtil.Net.Concurrent.TaskSynchronization;
     using BaseUtil.Net.Value;
     using BaseUtil.Net.Value.Builder;
     using BaseUtil.Net.Value.Presentation;

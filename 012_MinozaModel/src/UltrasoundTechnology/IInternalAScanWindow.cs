@@ -6,7 +6,6 @@ using BaseUtil.Net.Value.Presentation;
 namespace Minoza.Model.UltrasoundTechnology
 {
     using Minoza.Model.Setup;
-    using FoundationCLI.Unit;
 
     /// <summary>
     /// Internal A-scan window with its unit settings, read-only state and setup handling.

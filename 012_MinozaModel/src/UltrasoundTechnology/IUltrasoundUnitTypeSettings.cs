@@ -6,8 +6,6 @@ namespace Minoza.Model.UltrasoundTechnology
 {
     using UltrasoundFoundation;
     using Value = BaseUtil.Net.Value.Presentation.Color;
-    using Minoza.BusinessCore.Setup.SetupSelectorHandler;
-    using FoundationCLI.Unit;
 
     /// <summary>
     /// Unit settings with per-use converters for A-scan window, readings, depth cursor and sizing.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using BaseUtil.Net.Exception;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.BusinessCore.Conventional;

@@ -1,5 +1,4 @@
 using System;
-using BaseUtil.Net.Exception;
 using BaseUtil.Net.Extensions;
 using Minoza.BusinessCore.FullMatrixCapture;
 using Minoza.Model.Position;

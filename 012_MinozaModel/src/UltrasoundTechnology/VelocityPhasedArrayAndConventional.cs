@@ -13,7 +13,6 @@ using BaseUtil.Net.Value.Presentation;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Specimen;
 using Minoza.Model.Diagnostic;
-using Minoza.Model.Librarian;
 using Minoza.Model.Probe;
 using Minoza.Model.Specimen;
 using Minoza.Model.Tool;

@@ -8,7 +8,6 @@ using BaseUtil.Net.Value.Builder;
 using BaseUtil.Net.Value.Presentation;
 using BaseUtil.Net.Value.Presentation.Builder;
 using Minoza.Model.Tool;
-using Minoza.Model.Tool.Presenters;
 using Minoza.Model.UltrasoundTechnology.Gate;
 
 namespace Minoza.Model.Display.Palette;

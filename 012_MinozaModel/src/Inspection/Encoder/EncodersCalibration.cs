@@ -6,7 +6,7 @@ using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Calibration;
 using Minoza.BusinessCore.Data;
 using Minoza.BusinessCore.Mechanical;
-using Minoza.BusinessCore.Pipeline.DataConfiguration;
+using static Minoza.BusinessCore.Pipeline.DataConfiguration;
 using Minoza.Model.Tool;
 using System;
 using System.Collections.Generic;

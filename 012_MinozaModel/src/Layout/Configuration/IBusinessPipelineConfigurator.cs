@@ -4,7 +4,7 @@ using Minoza.Model.Layout.Configuration.Configurators;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Zoom;
 using Minoza.BusinessCore.Pipeline;
-using Minoza.BusinessCore.Pipeline.DataConfiguration;
+using static Minoza.BusinessCore.Pipeline.DataConfiguration;
 using System;
 
 namespace Minoza.Model.Layout.Configuration

@@ -1,5 +1,4 @@
 using Minoza.BusinessCore.Data;
-using Minoza.BusinessCore.Export;
 using BaseUtil.Net.Value.Presentation;
 
 namespace Minoza.Model.Layout.Data

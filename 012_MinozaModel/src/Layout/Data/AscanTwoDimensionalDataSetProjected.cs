@@ -1,5 +1,4 @@
 using Minoza.BusinessCore.Data;
-using Minoza.BusinessCore.Export;
 using Minoza.Model.UltrasoundTechnology;
 using BaseUtil.Net.Value.Presentation;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Minoza.BusinessCore.Export;
 
 namespace Minoza.Model.Layout.Data
 {

@@ -6,10 +6,7 @@ using BaseUtil.Net.Data;
 using BaseUtil.Net.Extensions;
 using Minoza.BusinessCore;
 using Minoza.Model.Layout;
-using Minoza.Model.Presentation.DataAccessors;
 using Minoza.Model.Tool;
-using Minoza.BusinessCore.Acquisition;
-using Minoza.BusinessCore.Examination;
 using Minoza.BusinessCore.FocalLaws;
 
 namespace Minoza.Model.Layout.Data

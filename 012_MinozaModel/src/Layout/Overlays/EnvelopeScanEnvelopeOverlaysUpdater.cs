@@ -3,7 +3,6 @@ using Minoza.Model.Layout.Axes;
 using Minoza.Model.Layout.Scans;
 using Minoza.Model.UltrasoundTechnology.Calibration;
 using BaseUtil.Net.Collections;
-using BaseUtil.Net.Deterministic;
 using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value.Presentation;
 

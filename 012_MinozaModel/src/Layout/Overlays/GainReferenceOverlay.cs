@@ -1,11 +1,9 @@
 using System;
-using BaseUtil.Net.Support;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.Model.Diagnostic;
 using Minoza.Model.Layout.Axes;
-using Minoza.Model.Resources;
 
 namespace Minoza.Model.Layout.Overlays
 {

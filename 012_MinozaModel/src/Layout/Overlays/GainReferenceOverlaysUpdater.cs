@@ -4,7 +4,6 @@ using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.Model.Layout.Axes;
 using Minoza.Model.UltrasoundTechnology;
-using Minoza.Model.Unit;
 
 namespace Minoza.Model.Layout.Overlays
 {

@@ -12,7 +12,6 @@ using Minoza.Model.Layout.Cursors;
 using Minoza.Model.Layout.Overlays.Cursors;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Calibration.Tofd;
-using Minoza.Model.Unit;
 
 namespace Minoza.Model.Layout.Overlays
 {

@@ -1,5 +1,4 @@
 using BaseUtil.Net.Collections;
-using Minoza.Model.IO;
 using Minoza.Model.Layout.Axes;
 using Minoza.Model.Specimen;
 using Minoza.Model.Display;

@@ -10,8 +10,6 @@ using BaseUtil.Net.Value.Presentation;
 using Minoza.BusinessCore;
 using Minoza.Model.Data;
 using Minoza.Model.Display.Palette;
-using Minoza.Model.Enumerations;
-using Minoza.Model.Enumerations.Presentation;
 using Minoza.Model.Generic;
 using Minoza.Model.Inspection;
 using Minoza.Model.Layout.Axes;
@@ -20,18 +18,13 @@ using Minoza.Model.Layout.Cursors;
 using Minoza.Model.Layout.Factories;
 using Minoza.Model.Layout.Overlays;
 using Minoza.Model.Layout.Overlays.Cursors;
-using Minoza.Model.Layout.Options;
 using Minoza.Model.Layout.Utils;
 using Minoza.Model.Position;
 using Minoza.Model.Probe;
 using Minoza.Model.Tool;
-using Minoza.Model.Tool.LineProvider;
-using Minoza.Model.Tool.Presentation;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
 using Minoza.Model.UltrasoundTechnology.Zoom;
-using BaseUtil.Net.QualityTracking;
-using Minoza.Model.Resources;
 
 namespace Minoza.Model.Layout.Scans
 {

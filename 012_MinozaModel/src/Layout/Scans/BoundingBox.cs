@@ -1,6 +1,5 @@
 using System;
 using FoundationCLI.Geometry3D;
-using Model;
 using System.Collections.Generic;
 using BaseUtil.Net.Math;
 using Minoza.Model.Data;

@@ -21,14 +21,11 @@ namespace Minoza.Model.Layout.Scans
 	using Minoza.Model.Layout.Extensions;
 	using Minoza.Model.Layout.Factories;
 	using Minoza.Model.Layout.Overlays.Cursors;
-	using Minoza.Model.Layout.Overlays.RulerMarkers;
-	using Minoza.Model.Layout.Overlays.RulerMarkers.FlawSizingMetadata;
 	using Minoza.Model.Layout.Utils;
 	using Minoza.Model.Playback;
 	using Minoza.Model.Position;
 	using Minoza.Model.Tool;
 	using Minoza.Model.UltrasoundTechnology;
-	using Minoza.Model.UltrasoundTechnology.Gain;
 	using Minoza.Model.UltrasoundTechnology.Gate;
 	using Minoza.Model.UltrasoundTechnology.Zoom;
 	using Color = BaseUtil.Net.Value.Presentation.Color;

@@ -3,27 +3,19 @@
 #region Dependencies
 
 using System.Collections.Generic;
-using DataComponent.ImportData;
 using FoundationCLI.Geometry3D;
-using Model;
-using Minoza.DataComponent.Data;
 using Minoza.Model.Data;
 using Minoza.Model.Diagnostic;
 using Minoza.Model.Display;
 using Minoza.Model.Display.Colors;
 using Minoza.Model.Display.Palette;
 using Minoza.Model.Layout.Data;
-using Minoza.Model.Layout.Overlay;
-using Minoza.Model.Location;
 using Minoza.Model.Position;
-using Minoza.Model.Position.Axis;
 using Minoza.Model.Specimen;
-using Minoza.Model.Specimen.Geometry.Data;
 using Minoza.Model.State.ContainerUI;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
-using Minoza.Model.Units;
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Math;
@@ -32,9 +24,6 @@ using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.DataComponent;
-using Minoza.DataComponent.DataLayerData;
-using Minoza.Model.Specimen.Part;
-using Minoza.Model.Utility.Line;
 using Stream = Minoza.DataComponent.Data.Stream;
 
 #endregion

@@ -4,7 +4,6 @@ using System.ComponentModel;
 
 using BaseUtil.Net.Data;
 
-using BaseUtil.Net.Display;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;

@@ -1,9 +1,6 @@
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value.Presentation;
-using Minoza.BusinessCore.Acquisition;
-using Minoza.BusinessCore.Examination;
-using Minoza.BusinessCore.Layout;
 using Minoza.Model.Probe;
 using System.Collections.Generic;
 using System.Linq;

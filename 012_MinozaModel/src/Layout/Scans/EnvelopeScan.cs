@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using Minoza.BusinessCore.Display;
 using Minoza.BusinessCore.FullMatrixCapture;
 using Minoza.Model.Data;
 using Minoza.Model.Display.Palette;

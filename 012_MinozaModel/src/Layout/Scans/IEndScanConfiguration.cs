@@ -1,9 +1,7 @@
 using BaseUtil.Net;
 using BaseUtil.Net.Value.Presentation;
-using Minoza.Model.Charts;
 using Minoza.Model.Data;
 using Minoza.Model.Layout.Axes;
-using Minoza.Model.MouseInteraction;
 using Minoza.Model.Position;
 using Minoza.Model.Specimen;
 using Minoza.Model.UltrasoundTechnology;

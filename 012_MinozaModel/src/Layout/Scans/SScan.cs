@@ -26,8 +26,6 @@ using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
 using Minoza.Model.UltrasoundTechnology.Sizing;
-using Minoza.Model.UltrasoundTechnology.Spectra.Gpu;
-using Minoza.Model.UltrasoundTechnology.Spectra.Gpu.GpuMessage;
 using Minoza.Model.UltrasoundTechnology.Zoom;
 using System;
 using System.Collections.Generic;

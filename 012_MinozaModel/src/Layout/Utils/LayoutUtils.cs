@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Threading;
 
-using Minoza.Model.Layout.Contracts;
 
 namespace Minoza.Model.Layout.Utils
 {

@@ -4,7 +4,6 @@ using Minoza.Model.Probe.Conventional.Transducer;
 using Minoza.Model.Probe.Conventional.Wedge;
 
 using BaseUtil.Net.Value;
-using BaseUtil.Net.Market.Internal;
 using Minoza.BusinessCore.Conventional;
 using Minoza.Model.Display;
 

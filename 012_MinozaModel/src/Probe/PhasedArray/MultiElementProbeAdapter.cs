@@ -1,11 +1,9 @@
 using System;
-using BaseUtil.Dev.Annotation;
 using Minoza.Model.Probe.PhasedArray.Transducer;
 using Minoza.Model.Probe.PhasedArray.Wedge;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Conventional;
 using Minoza.Model.Display;
-using BaseUtil.Net.Extension;
 
 namespace Minoza.Model.Probe.PhasedArray
 {

@@ -1,7 +1,6 @@
 using System;
 using BaseUtil.Net.Math;
 using BaseUtil.Net.Value.Presentation;
-using Minoza.Model.BusinessCore.Calibration;
 using Minoza.Model.Display.Colors;
 
 namespace Minoza.Model.Reading.Accessor

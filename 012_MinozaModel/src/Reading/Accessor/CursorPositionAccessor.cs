@@ -1,6 +1,5 @@
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value.Presentation;
-using Minoza.BusinessSetup.Unit;
 using Minoza.Model.Position;
 
 namespace Minoza.Model.Reading.Accessor

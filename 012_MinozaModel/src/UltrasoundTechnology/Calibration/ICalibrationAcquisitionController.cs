@@ -1,4 +1,3 @@
-using FoundationCLI.Unit;
 using Minoza.BusinessCore.Calibration;
 using Minoza.BusinessCore.Data;
 using Minoza.Model.Layout.Configuration;

@@ -1,9 +1,5 @@
 using Minoza.BusinessCore.Calibration;
-using Minoza.Hardware.Layout;
-using Minoza.Model.DefectDetection;
 using Minoza.Model.Layout.Configuration;
-using Minoza.Model.Settings;
-using Minoza.Model.Sizing;
 using Minoza.Model.Tool;
 using System;
 

@@ -41,9 +41,6 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
     using UltrasoundFoundation;
     using Zoom;
     using Gate;
-    using UltrasoundFoundation.Background;
-    using Unit;
-    using ModelException;
 
     #endregion
 

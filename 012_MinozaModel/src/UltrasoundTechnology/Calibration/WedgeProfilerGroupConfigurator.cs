@@ -7,11 +7,8 @@ using Minoza.BusinessCore;
 using Minoza.BusinessCore.Calibration.WedgeProfiler;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.Model.Probe;
-using Minoza.Model.Setup.Reader;
 using Minoza.Model.Tool;
-using Minoza.Model.Tool.Extensions;
 using Minoza.Model.UltrasoundTechnology;
-using Minoza.Model.UltrasoundTechnology.BusinessReflection;
 using UltrasoundFoundation;
 using UltrasoundFoundation.Unit;
 

@@ -6,8 +6,6 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
     using System.Linq;
     using System.Text;
     using BaseUtil.Net.Collections;
-    using BaseUtil.Net.Collections.Builder;
-    using BaseUtil.Net.IO;
     using BaseUtil.Net.Unit;
     using BaseUtil.Net.Utilities;
     using BaseUtil.Net.Value;

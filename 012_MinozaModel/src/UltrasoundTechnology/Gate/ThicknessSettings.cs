@@ -9,13 +9,11 @@ using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation.Builder;
 using Minoza.BusinessCore.Specimen;
 using Minoza.Model.File;
-using Minoza.Model.Resources;
 using Minoza.Model.Setup;
 using Minoza.Model.Setup.Enums;
 using Minoza.Model.Specimen;
 using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology.Sizing;
-using Minoza.Model.UltrasoundTechnology.Sizing.Setup;
 
 namespace Minoza.Model.UltrasoundTechnology.Gate
 {

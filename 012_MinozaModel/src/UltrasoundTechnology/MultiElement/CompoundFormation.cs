@@ -4,7 +4,6 @@ using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.FocalLaws;
-using Minoza.ModelInterface;
 using Minoza.Model.Display.RayTracing;
 using Minoza.Model.Probe;
 using Minoza.Model.Tool;

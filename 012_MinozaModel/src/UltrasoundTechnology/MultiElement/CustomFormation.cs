@@ -4,7 +4,6 @@ using BaseUtil.Net.Value.Presentation;
 using Minoza.BusinessCore;
 using Minoza.Model.Display.RayTracing;
 using Minoza.Model.Probe;
-using Minoza.Model.UltrasoundTechnology.Multigate;
 using System;
 
 namespace Minoza.Model.UltrasoundTechnology.MultiElement

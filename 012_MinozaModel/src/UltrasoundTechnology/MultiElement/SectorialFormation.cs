@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.FocalLaws;
-using Minoza.Model.DefaultParameters.SectorialScanParameters;
 using Minoza.Model.Display.RayTracing;
 using Minoza.Model.Inspection.Increments;
 using Minoza.Model.Probe;

@@ -6,7 +6,6 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
 
     using BaseUtil.Net;
     using BaseUtil.Net.Math;
-    using BaseUtil.Net.Reactive;
     using BaseUtil.Net.Unit;
     using BaseUtil.Net.Utilities;
     using BaseUtil.Net.Value;
@@ -15,7 +14,6 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
     using Minoza.BusinessCore;
     using Minoza.BusinessCore.FocalLaws;
     using Minoza.Model.Display.RayTracing;
-    using Minoza.Model.InstrumentDataAccess.SaveRestoreData;
     using Minoza.Model.Probe;
     using Minoza.Model.Tool;
     using Minoza.Model.UltrasoundTechnology.MultiElement;

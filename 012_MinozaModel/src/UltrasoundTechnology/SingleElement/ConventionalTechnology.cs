@@ -8,7 +8,6 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
     using Minoza.BusinessCore.Conventional;
     using Minoza.BusinessCore.Mechanical;
     using Minoza.Model;
-    using Minoza.Model.InstrumentDataAccess.SaveRestoreData;
     using Minoza.Model.Playback;
     using Minoza.Model.Probe;
     using Minoza.Model.Setup;

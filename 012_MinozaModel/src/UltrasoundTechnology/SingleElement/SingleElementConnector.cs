@@ -13,12 +13,10 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
  using Minoza.BusinessCore.Mechanical;
 
  using Minoza.Model.Playback;
- using Minoza.Model.PresentationBindingExtension;
  using Minoza.Model.Probe;
  using Minoza.Model.Setup;
  using Minoza.Model.Specimen;
  using Minoza.Model.Tool;
- using Minoza.Model.Tool.ToolBuilder;
 
  using IBusinessProbeAssembly = Minoza.BusinessCore.Conventional.IConventionalProbeAssembly;
  using IBusinessProbe = Minoza.BusinessCore.Conventional.IConventionalProbe;

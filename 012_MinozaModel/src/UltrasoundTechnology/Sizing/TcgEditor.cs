@@ -10,7 +10,6 @@ using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation.Builder;
 using Minoza.BusinessCore.Calibration;
-using Minoza.Model.Resources;
 
 namespace Minoza.Model.UltrasoundTechnology.Sizing
 {

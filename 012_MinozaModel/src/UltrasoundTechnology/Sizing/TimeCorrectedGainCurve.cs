@@ -8,7 +8,6 @@ using BaseUtil.Net.Value.Builder;
 using BaseUtil.Net.Value.Presentation;
 using BaseUtil.Net.Value.Presentation.Builder;
 using Minoza.BusinessCore.Calibration;
-using Minoza.Model.Layout.Values;
 
 namespace Minoza.Model.UltrasoundTechnology.Sizing
 {

@@ -1,5 +1,4 @@
 using BaseUtil.Net.Lock;
-using BaseUtil.Net.Utils;
 using BaseUtil.Net.Value.Data;
 using BaseUtil.Net.Value.Presentation;
 using BaseUtil.Net.Value.Presentation.Builder;

@@ -1,4 +1,3 @@
-using BaseUtil.Net.Misc;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value;

@@ -1,6 +1,6 @@
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Pipeline;
-using Minoza.BusinessCore.Pipeline.DataConfiguration;
+using static Minoza.BusinessCore.Pipeline.DataConfiguration;
 using Minoza.DataComponent;
 using System;
 

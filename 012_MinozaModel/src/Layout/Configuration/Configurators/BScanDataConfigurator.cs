@@ -1,10 +1,8 @@
-using Minoza.BaseUtil.Net.Unit;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Pipeline;
-using Minoza.BusinessCore.Pipeline.DataConfiguration;
+using static Minoza.BusinessCore.Pipeline.DataConfiguration;
 using Minoza.DataComponent;
 using Minoza.Model.Inspection;
-using Minoza.Model.Layout.DataConfiguration;
 using Minoza.Model.Reading;
 using Minoza.Model.UltrasoundTechnology;
 using System;

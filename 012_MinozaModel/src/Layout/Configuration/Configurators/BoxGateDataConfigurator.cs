@@ -1,6 +1,5 @@
-using Minoza.BaseUtil.Net.Unit;
 using Minoza.BusinessCore.Pipeline;
-using Minoza.BusinessCore.Pipeline.DataConfiguration;
+using static Minoza.BusinessCore.Pipeline.DataConfiguration;
 using Minoza.Model.Reading;
 using Minoza.Model.UltrasoundTechnology;
 using System;

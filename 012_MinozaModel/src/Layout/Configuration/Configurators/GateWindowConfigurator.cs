@@ -1,5 +1,5 @@
 using Minoza.BusinessCore.Pipeline;
-using Minoza.BusinessCore.Pipeline.DataConfiguration;
+using static Minoza.BusinessCore.Pipeline.DataConfiguration;
 using Minoza.DataComponent;
 using Minoza.Model.UltrasoundTechnology;
 using System;

@@ -1,6 +1,6 @@
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Pipeline;
-using Minoza.BusinessCore.Pipeline.DataConfiguration;
+using static Minoza.BusinessCore.Pipeline.DataConfiguration;
 using Minoza.Model.UltrasoundTechnology.Gate;
 
 namespace Minoza.Model.Layout.Configuration.Configurators

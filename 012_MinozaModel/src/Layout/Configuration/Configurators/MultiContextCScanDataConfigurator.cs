@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.BusinessCore.Pipeline;
-using Minoza.Common;
 using Minoza.DataComponent;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Minoza.BusinessCore.Pipeline;
-using Minoza.BusinessCore.Pipeline.DataConfiguration;
-using Minoza.Common;
+using static Minoza.BusinessCore.Pipeline.DataConfiguration;
 using Minoza.Model.Data;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Calibration;

@@ -1,8 +1,7 @@
 using System;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Pipeline;
-using Minoza.BusinessCore.Pipeline.DataConfiguration;
-using Minoza.Common;
+using static Minoza.BusinessCore.Pipeline.DataConfiguration;
 using Minoza.Model.UltrasoundTechnology.Gate;
 
 namespace Minoza.Model.Layout.Configuration.Configurators

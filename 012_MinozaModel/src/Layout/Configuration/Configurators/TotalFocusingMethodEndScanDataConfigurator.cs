@@ -1,6 +1,6 @@
 using System;
 using Minoza.BusinessCore.Pipeline;
-using Minoza.BusinessCore.Pipeline.DataConfiguration;
+using static Minoza.BusinessCore.Pipeline.DataConfiguration;
 using Minoza.DataComponent;
 
 namespace Minoza.Model.Layout.Configuration.Configurators

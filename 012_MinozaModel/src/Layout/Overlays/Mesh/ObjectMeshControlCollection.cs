@@ -4,7 +4,6 @@ using Minoza.BusinessCore;
 using Minoza.BusinessCore.Specimen;
 using Minoza.Model.Display;
 using Minoza.Model.Layout.Controls;
-using Minoza.Model.Layout.Overlays.Axes;
 using Minoza.Model.Layout.Scans;
 using Minoza.Model.Specimen;
 

@@ -5,7 +5,6 @@ using BaseUtil.Net.Value.Presentation;
 using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Specimen;
-using Minoza.BusinessCore.Units;
 using Minoza.Model.Display;
 using Minoza.Model.Display.Colors;
 using Minoza.Model.Layout.Controls;

@@ -4,7 +4,6 @@ using BaseUtil.Net.Value.Presentation;
 using Minoza.BusinessCore.Conventional;
 using Minoza.Model.Display;
 using Minoza.Model.Tool;
-using Minoza.Model.UltrasoundFoundation;
 using System;
 
 namespace Minoza.Model.Probe.Conventional.Transducer

@@ -1,8 +1,6 @@
 using System;
 using Minoza.BusinessCore.Conventional;
-using Minoza.BusinessSetup.Conventional;
 using Minoza.Model.Display;
-using Minoza.Model.PlatformAccessSetup.Element;
 
 namespace Minoza.Model.Probe.Conventional.Wedge
 {

@@ -4,7 +4,6 @@ using BaseUtil.Net.Value.Presentation;
 using Minoza.BusinessCore.Conventional;
 using Minoza.Model.Display;
 using Minoza.Model.Tool;
-using Minoza.Model.UltrasoundFoundation;
 using Minoza.Model.UltrasoundTechnology;
 using System;
 using ConversionUtils = UltrasoundFoundation.ConversionUtils;

@@ -1,9 +1,7 @@
 using System;
 using Minoza.BusinessCore.Conventional;
 using Minoza.BusinessCore.PhasedArray;
-using Minoza.BusinessSetup.PhasedArray;
 using Minoza.Model.Display;
-using Minoza.Model.PlatformAccessSetup.Element;
 
 namespace Minoza.Model.Probe.PhasedArray.Wedge
 {

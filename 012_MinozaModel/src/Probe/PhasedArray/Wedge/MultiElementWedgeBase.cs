@@ -5,7 +5,6 @@ using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;
 using FoundationCLI.Geometry3D;
-using Minoza.Appreciation;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.Model.Display;
 using Minoza.Model.Geometry;

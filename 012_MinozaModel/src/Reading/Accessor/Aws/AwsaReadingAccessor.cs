@@ -1,9 +1,7 @@
 using System.ComponentModel;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.Model.Display.Colors;
-using Minoza.Model.Reading.Accessor.CScan;
 using Minoza.Model.UltrasoundTechnology;
-using Minoza.Model.UltrasoundTechnology.Ecscan;
 
 namespace Minoza.Model.Reading.Accessor.Aws
 {   

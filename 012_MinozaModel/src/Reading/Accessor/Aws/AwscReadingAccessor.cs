@@ -2,7 +2,6 @@ using System.ComponentModel;
 using BaseUtil.Net.Disposable;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value.Presentation;
-using Minoza.Model.Reading.Accessor.CScan;
 using Minoza.Model.UltrasoundTechnology;
 
 namespace Minoza.Model.Reading.Accessor.Aws
