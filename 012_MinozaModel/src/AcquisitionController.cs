@@ -24,7 +24,9 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using EncoderIdentifier = Minoza.BusinessCore.Mechanical.EncoderIdentifier;
+using EncoderIdentifier = Minoza.Model.Inspection.Encoder.EncoderIdentifier;
+using CScanData = Minoza.Model.UltrasoundTechnology.CScanData;
+using PipelineStatus = Minoza.BusinessCore.Pipeline.PipelineStatus;
 
 namespace Minoza.Model
 {
@@ -232,7 +234,7 @@ namespace Minoza.Model
         {
             // Returning to Idle discards the collected C-scan readings so that a new acquisition
             // does not show stale values.
-            if (CurrentState == Model.State.Idle)
+            if (CurrentState == Model.State.Setup)
             {
                 lock (DataLock)
                 {
@@ -475,7 +477,7 @@ namespace Minoza.Model
             // Phased-array groups keep their requested rate during calibration. Other technologies
             // are capped at 10. The backup is taken before this return so that
             // RestoreAcquisitionRate works in both cases.
-            if (_groups.CurrentSelection.Value.GroupTechnology.Value == Technology.Phased_Array) return;
+            if (_groups.CurrentSelection.Value.GroupTechnology.Value == Technology.PhasedArrayUltrasound) return;
             if (_acquisitionSettings.RequestedRate > 10) _acquisitionSettings.RequestedRate = 10;
         }
 
@@ -536,15 +538,15 @@ namespace Minoza.Model
             _maxScanSpeedValue = ValueBuilderPool.Instance
                                  .GetBoundedValueBuilderInstance<double>()
                                  .SetValue(0)
-                                 .SetUnitType(UnitType.Inch_per_sec)
+                                 .SetUnitType(UnitType.InchPerSecond)
                                  .BuildResult("ViewModel_MaxScanSpeed_Value");
 
             _maxScanSpeed = PropertyBuilderPool.Instance
                             .GetNumericPropertyBuilderInstance<double>()
                             .SetSourceValue(_maxScanSpeedValue)
                             .SetUnit(Units.Instance.ScanSpeedUnitType.ChoiceValue)
-                            .AddUnitParameters(UnitType.Inch_per_sec, new[] { 1.0 }, 1, 0)
-                            .AddUnitParameters(UnitType.Millimeter_per_second, new[] { 1.0 }, 1, 0)
+                            .AddUnitParameters(UnitType.InchPerSecond, new[] { 1.0 }, 1, 0)
+                            .AddUnitParameters(UnitType.MillimeterPerSecond, new[] { 1.0 }, 1, 0)
                             .BuildResult("ViewModelMaxScanSpeed_Property");
 
             var isMaxScanSpeedAvailableValue = ValueBuilderPool.Instance
@@ -572,7 +574,7 @@ namespace Minoza.Model
                            .SetSourceValue(_acquisitionSettings.AppliedRate)
                            .SetUnit(_acquisitionSettings.AppliedRate.Unit)
                            .AddUnitParameters(UnitType.Hertz, rateValues, 10, 1)
-                           .AddUnitParameters(UnitType.kHertz, rateValues, 10, 1)
+                           .AddUnitParameters(UnitType.Kilohertz, rateValues, 10, 1)
                            .SetExternalReadOnly(StateMachineAccessor.Instance.NotInAcquisitionState)
                            .BuildResult(nameof(AppliedRate));
             _appliedRate.PropertyChanged += OnAppliedRateChanged;
@@ -586,7 +588,7 @@ namespace Minoza.Model
                                         .SetSourceValue(_acquisitionSettings.PulseRepetitionFrequency)
                                         .SetUnit(_acquisitionSettings.PulseRepetitionFrequency.Unit)
                                         .AddUnitParameters(UnitType.Hertz, new[] { 0.1 }, 0.1, 1)
-                                        .AddUnitParameters(UnitType.kHertz, new[] { 0.1 }, 0.1, 1)
+                                        .AddUnitParameters(UnitType.Kilohertz, new[] { 0.1 }, 0.1, 1)
                                         .SetExternalReadOnly(StateMachineAccessor.Instance.NotInAcquisitionState)
                                         .BuildResult(nameof(PulseRepetitionFrequency));
             _pulseRepetitionFrequency.PropertyChanged += OnPulseRepetitionFrequencyChanged;
@@ -678,9 +680,9 @@ namespace Minoza.Model
                 // Both converters feed the product, so the rate and the resolution must each be
                 // brought to the units the formula assumes before multiplying. The result is then
                 // converted to the unit the property displays.
-                var rateConverter = new UnitConverter<double>(UnitType.kHertz, AppliedRate.Unit);
-                var resolutionConverter = new UnitConverter<double>(UnitType.millimeter, _businessCore.DataArea.ScanResolution.Unit);
-                var returnConverter = new UnitConverter<double>(MaxScanSpeed.Unit, UnitType.Inch_per_sec);
+                var rateConverter = new UnitConverter<double>(UnitType.Kilohertz, AppliedRate.Unit);
+                var resolutionConverter = new UnitConverter<double>(UnitType.Millimeter, _businessCore.DataArea.ScanResolution.Unit);
+                var returnConverter = new UnitConverter<double>(MaxScanSpeed.Unit, UnitType.InchPerSecond);
                 // Maximum scan speed is the acquisition rate times the scan resolution, since the
                 // probe can move at most one resolution step per acquisition. Doubling either the
                 // rate or the resolution doubles the result.
@@ -703,9 +705,9 @@ namespace Minoza.Model
                 // shows as 1.5. A rate of 0.5 kHz switches to Hz and shows as 500. Values between
                 // these limits keep their current unit.
                 case UnitType.Hertz when numericProperty.Value >= 1000:
-                    numericProperty.Unit = UnitType.kHertz;
+                    numericProperty.Unit = UnitType.Kilohertz;
                     break;
-                case UnitType.kHertz when numericProperty.Value < 1:
+                case UnitType.Kilohertz when numericProperty.Value < 1:
                     numericProperty.Unit = UnitType.Hertz;
                     break;
             }

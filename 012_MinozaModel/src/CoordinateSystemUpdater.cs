@@ -1,6 +1,7 @@
 using Minoza.BusinessCore.Volumetry;
 using Minoza.Model.Probe;
 using Minoza.Model.UltrasoundTechnology;
+using CoordinateSystemConverter = Minoza.BusinessCore.Utils.CoordinateSystemConverter;
 
 namespace Minoza.Model
 {

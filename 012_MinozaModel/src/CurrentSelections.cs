@@ -52,7 +52,7 @@ namespace Minoza.Model
             var tempChoiceValue1 = ValueBuilderPool.Instance
                 .GetChoiceValueBuilderInstance<AxisType>(DiagnosticSingleton.HandlePropertyLogging)
                 .Reset()
-                .SetValue(AxisType.Unknown)
+                .SetValue(AxisType.Amplitude)
                 .SetAvailableItemsLocal(Enum.GetValues(typeof(AxisType)).Cast<AxisType>())
                 .BuildResult("CurrentCursorAxis_Value");
 
@@ -66,7 +66,7 @@ namespace Minoza.Model
             var tempChoiceValue = ValueBuilderPool.Instance
                 .GetChoiceValueBuilderInstance<CursorUsage>(DiagnosticSingleton.HandlePropertyLogging)
                 .Reset()
-                .SetValue(CursorUsage.Defect)
+                .SetValue(CursorUsage.Measure)
                 .SetAvailableItemsLocal(Enum.GetValues(typeof(CursorUsage)).Cast<CursorUsage>())
                 .BuildResult("CurrentCursorUsage_Value");
 

@@ -48,6 +48,15 @@ using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 using Minoza.Model.UltrasoundTechnology.Zoom;
 using Minoza.Model.Validation;
 using Minoza.Model.Version;
+using AxisType = Minoza.Model.Data.AxisType;
+using CursorMovingMode = Minoza.Model.Setup.Enums.CursorMovingMode;
+using DataSourceType = Minoza.Model.Data.DataSourceType;
+using DeviceSetup = Minoza.Model.Setup.DeviceSetup;
+using DigitalInputCommand = Minoza.Model.DigitalInput.DigitalInputCommand;
+using GroupInformation = Minoza.BusinessCore.GroupInformation;
+using IContextCollection = Minoza.Model.UltrasoundTechnology.IContextCollection;
+using InspectionTechnique = Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique;
+using ReadingType = Minoza.Model.Reading.ReadingType;
 
 namespace Minoza.Model
 {
@@ -78,7 +87,7 @@ namespace Minoza.Model
         private readonly ModelEvents _events;
         private readonly HardwareInformationSettings _hardwareInformationSettings;
         private Dictionary<uint, SizingType> _initialGroupSizingTypes;
-        private readonly IDevice _businessDevice;
+        private readonly BusinessCore.IDevice _businessDevice;
         private readonly ZoomCommand _noPlaybackZoomCommand;
         private readonly UltrasoundControllerBoundScanConfigurationFactory _scanConfigurationFactory;
         private readonly PositionAccessorBuilder _positionAccessorBuilder;
@@ -137,7 +146,7 @@ namespace Minoza.Model
 
         public CoordinateSystemUpdater CoordinateSystemUpdater => _coordinateSystemUpdater;
 
-        public IDevice BusinessDevice => _businessDevice;
+        public BusinessCore.IDevice BusinessDevice => _businessDevice;
 
         ZoomCommand IInternalDevice.NoPlaybackZoomCommand => _noPlaybackZoomCommand;
 
@@ -150,7 +159,7 @@ namespace Minoza.Model
             IInternalSpecimen specimen,
             IInternalInspection inspection,
             IInternalUltrasoundController ultrasoundController,
-            IDevice businessDevice,
+            BusinessCore.IDevice businessDevice,
             ISetupChangedEventRaiser setupChangedEventRaiser,
             Action notifyModelSetupChanged,
             Action notifyTofdGroupAdded,
@@ -309,8 +318,8 @@ namespace Minoza.Model
             // Cursor accessors are taken for the group current at this call. Later group changes
             // are passed on through SetCurrentGroup in ConfigureGlobalPipelineThings.
             IPositionAccessor rasterAccessor = _cursorPositions.GetDataAccessorForCurrentGroup(AxisType.Index);
-            IPositionPairWithDelta rasterAccessorPair = _cursorPositions.GetAccessorPairForCurrentGroup(AxisType.A);
-            IPositionPairWithDelta ascanAccessorPair = _cursorPositions.GetAccessorPairForCurrentGroup(AxisType.B);
+            IPositionPairWithDelta rasterAccessorPair = _cursorPositions.GetAccessorPairForCurrentGroup(AxisType.Scan);
+            IPositionPairWithDelta ascanAccessorPair = _cursorPositions.GetAccessorPairForCurrentGroup(AxisType.Index);
             _playbackCommandManager.InitializeDataCursors(_inspection.ScanPosition, _inspection.IndexPosition, rasterAccessor.Position);
             _playbackCommandManager.InitializeScanIndexPositionAccessor(rasterAccessorPair, ascanAccessorPair);
             _playbackCommandManager.SetCurrentGroup(InternalGroups.GetCurrentGroup());
@@ -630,7 +639,7 @@ namespace Minoza.Model
                 // Only groups whose sizing type changed to DGS during calibration are updated.
                 // Groups already on DGS keep their readings. The lookup throws for a group added
                 // after the backup was taken.
-                if (_initialGroupSizingTypes[modelGroup.ID] != modelGroup.Sizing.SizingType.Value && modelGroup.Sizing.SizingType.Value == SizingType.Dgs)
+                if (_initialGroupSizingTypes[modelGroup.ID] != modelGroup.Sizing.SizingType.Value && modelGroup.Sizing.SizingType.Value == SizingType.DistanceGainSizing)
                 {
                     // The current group goes through the readings setter so the active readings
                     // update too. Other groups get the selection stored on the group at row index
@@ -856,7 +865,7 @@ namespace Minoza.Model
         private void OnGainPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Reacts only to changes of the gain value, not to other property notifications.
-            if (e.PropertyName != nameof(IReadOnlyValueProperty.Value))
+            if (e.PropertyName != nameof(IReadOnlyValueProperty<object>.Value))
             {
                 return;
             }
@@ -877,7 +886,7 @@ namespace Minoza.Model
 
         private void OnGroupPropertiesChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName != nameof(IReadOnlyValueProperty.Value))
+            if (e.PropertyName != nameof(IReadOnlyValueProperty<object>.Value))
             {
                 return;
             }

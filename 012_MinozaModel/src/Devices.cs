@@ -11,6 +11,8 @@ using Minoza.Model.Version;
 using BusinessIDevices = global::Minoza.BusinessCore.IDevices;
 using BusinessISetupChangedEventRaiser = Minoza.BusinessCore.Setup.ISetupChangedEventRaiser;
 using BaseUtilMath = global::BaseUtil.Net.Math;
+using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
+using ModuleType = Minoza.Model.Version.ModuleType;
 
 namespace Minoza.Model
 {

@@ -18,6 +18,7 @@ using Minoza.Model.UltrasoundTechnology.MultiElement;
 using Minoza.Model.UltrasoundTechnology.Zoom;
 using Minoza.Model.Specimen;
 using BaseUtil.Net.Value.Presentation;
+using CursorMovingMode = Minoza.Model.Setup.Enums.CursorMovingMode;
 
 namespace Minoza.Model
 {

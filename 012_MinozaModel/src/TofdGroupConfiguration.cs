@@ -51,7 +51,7 @@ namespace Minoza.Model
 
         public void ConfigureCursors()
         {
-            using (var positionPair = _cursorPositions.CreateAccessorPair(AxisType.Horizontal, _utGroup.ID))
+            using (var positionPair = _cursorPositions.CreateAccessorPair(AxisType.Ultrasound, _utGroup.ID))
             {
                 // Reference cursor at the lateral wave time, which is separation divided by
                 // longitudinal velocity. Example: 0.1 m at 5900 m/s gives about 16.9 µs.
@@ -97,8 +97,8 @@ namespace Minoza.Model
                     // thickness, and every other part type falls back to the plate thickness.
                     thickness = specimen.Bar.Radius;
                     break;
-                case PartType.Wall:
-                case PartType.Circumferential:
+                case PartType.Pipe:
+                case PartType.CurvedPlate:
                     thickness = specimen.Pipe.Thickness;
                     break;
                 default:

@@ -1,3 +1,4 @@
+using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
 namespace Minoza.Model
 {
     #region Using Directives
@@ -150,7 +151,7 @@ namespace Minoza.Model
             get { return _inspection; }
         }
 
-        public File.IStorageController StorageController
+        public IStorageController StorageController
         {
             get
             {
@@ -259,7 +260,7 @@ namespace Minoza.Model
             }
         }
 
-        public IScanDeckEmulator ScanDeckEmulator
+        public IHydraScanDeckEmulator ScanDeckEmulator
         {
             get
             {
@@ -747,7 +748,7 @@ namespace Minoza.Model
             _acquisitionController.InitializeStateMachine(stateMachine);
             _devices.SetStateMachine(stateMachine);
 
-            if (stateMachine.CurrentState != State.EditSetup)
+            if (stateMachine.CurrentState != State.Setup)
             {
                 // In EditSetup the layout selector is not refreshed here.
                 _displaySettings.LayoutSettings.UpdateLayoutSelector();
@@ -869,7 +870,7 @@ namespace Minoza.Model
                 return null;
             }
 
-            return File.SetupEnumsConverter.Convert(setup.DeviceSetups[0].HardwareInformation.ModuleId);
+            return SetupEnumsConverter.Convert(setup.DeviceSetups[0].HardwareInformation.ModuleId);
         }
 
         private IDisposable GetChangeGroupScopeWrapper()
@@ -877,7 +878,7 @@ namespace Minoza.Model
             // Before the machine runs there is no layout to refresh, so a do-nothing scope is
             // returned.
             if (_stateMachine == null ||
-                _stateMachine.CurrentState == State.UninitializedState)
+                _stateMachine.CurrentState == State.Unknown)
             {
                 return Tool.NullDisposable.Instance;
             }
@@ -899,7 +900,7 @@ namespace Minoza.Model
             }
 
             State currentState = _stateMachine.CurrentState;
-            if (currentState == State.UninitializedState)
+            if (currentState == State.Unknown)
             {
                 return null;
             }
@@ -963,7 +964,7 @@ namespace Minoza.Model
             _businessCore.SetupChangedWatcher.SetupChanged += OnSetupChangedWatcherSetupChanged;
 
             // In the uninitialized state the display is not re-attached.
-            if (state != State.UninitializedState)
+            if (state != State.Unknown)
             {
                 _displaySettings.AttachToBusiness();
             }
@@ -1023,7 +1024,7 @@ namespace Minoza.Model
             BusinessPipelineConfigurator result = new BusinessPipelineConfigurator(
                 _businessCore,
                 _encoderPresets,
-                isListenerApplication: true);
+                canAddAlarmsConfiguration: true);
 
             // The business pipeline configurator feeds encoder data to the inspection, so the
             // inspection must exist before this.

@@ -9,6 +9,7 @@ using Minoza.Model.File;
 using Minoza.Model.Layout.Configuration.Configurators;
 using Minoza.Model.Setup;
 using Minoza.Model.UltrasoundTechnology;
+using WinUtil.Net.Linq;
 
 namespace Minoza.Model.Alarm
 {
@@ -279,7 +280,7 @@ namespace Minoza.Model.Alarm
                 IsEnabled = _isEnabled,
                 Operator = SetupEnumsConverter.Convert(_operator),
                 SelectedGroupIDs = new List<uint>(_selectedGroups
-                    .Where(x=>x.GroupTechnology.Value != Technology.Pw)
+                    .Where(x=>x.GroupTechnology.Value != Technology.FullMatrixCaptureUltrasound)
                     .Select(group => group.ID)),
                 DigitalOutput = SetupEnumsConverter.Convert(DigitalOutput)
             };
@@ -341,7 +342,7 @@ namespace Minoza.Model.Alarm
                 if (group == null)
                     continue;
 
-                if (group.GroupTechnology.Value != Technology.Pw)
+                if (group.GroupTechnology.Value != Technology.FullMatrixCaptureUltrasound)
                 {
                     result.Add(group);
                 }

@@ -142,7 +142,7 @@ namespace Minoza.Model.Alarm
 				{
 					return true;
 				}
-				return _state != State.Edit;
+				return _state != State.Setup;
 			};
 			return new SimpleValueProperty<bool>(value, set, isEditModeBlocked);
 		}
@@ -216,7 +216,7 @@ namespace Minoza.Model.Alarm
 				{
 					return true;
 				}
-				return _state != State.Edit;
+				return _state != State.Setup;
 			};
 			return new SimpleChoiceProperty<AlarmConditionType>(value, set, availableValues, isEditModeBlocked);
 		}
@@ -306,7 +306,7 @@ namespace Minoza.Model.Alarm
 			{
 				return true;
 			}
-			return _state != State.Edit;
+			return _state != State.Setup;
 		}
 	}
 }

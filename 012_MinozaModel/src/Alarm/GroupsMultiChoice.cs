@@ -17,9 +17,9 @@ namespace Minoza.Model.Alarm
         private readonly List<MultiChoiceOption<IGroup>> _items = new List<MultiChoiceOption<IGroup>>();
         private readonly Action<IReadOnlyList<IGroup>> _groupSelectionChanged;
 
-        private readonly MultiChoiceOption<IGroup> _noneOption = new MultiChoiceOption<IGroup>(MultiChoiceOptionType.None);
-        private readonly MultiChoiceOption<IGroup> _allOption = new MultiChoiceOption<IGroup>(MultiChoiceOptionType.All);
-        private readonly MultiChoiceOption<IGroup> _multipleOption = new MultiChoiceOption<IGroup>(MultiChoiceOptionType.Multiple);
+        private readonly MultiChoiceOption<IGroup> _noneOption = new MultiChoiceOption<IGroup>(MultiChoiceOptionType.None, null, null);
+        private readonly MultiChoiceOption<IGroup> _allOption = new MultiChoiceOption<IGroup>(MultiChoiceOptionType.All, null, null);
+        private readonly MultiChoiceOption<IGroup> _multipleOption = new MultiChoiceOption<IGroup>(MultiChoiceOptionType.Multiple, null, null);
         private IMultiChoiceOption<IGroup> _currentOptionSelected;
         private bool _isReadOnly;
 
@@ -90,7 +90,7 @@ namespace Minoza.Model.Alarm
         {
             foreach (MultiChoiceOption<IGroup> item in _items)
             {
-                item.SetIsSelected(false);
+                item.SetIsSelected(false, false);
             }
 
             NotifyGroupSelectionChanged();
@@ -152,7 +152,7 @@ namespace Minoza.Model.Alarm
             {
                 // Groups are matched by reference, not by ID.
                 bool isSelected = selectedGroups.Any(g => choice.Item == g);
-                choice.SetIsSelected(isSelected);
+                choice.SetIsSelected(isSelected, false);
             }
 
             UpdateOptionType();

@@ -87,8 +87,8 @@ namespace Minoza.Model.Data
         {
             // US units use the small length unit with two decimals, other systems the large length
             // unit with three, matching CreateScanOffsetProperty.
-            var targetUnitType = unitSystem == UnitSystem.Us ? UnitType.SmallLength : UnitType.LargeLength;
-            var decimalPlaces = unitSystem == UnitSystem.Us ? 2 : 3;
+            var targetUnitType = unitSystem == UnitSystem.Metric ? UnitType.Millimeter : UnitType.Inch;
+            var decimalPlaces = unitSystem == UnitSystem.Metric ? 2 : 3;
 
             // The step is the source resolution converted to the target unit and rounded up to
             // three decimals, so it is never finer than the resolution the source accepts.
@@ -131,8 +131,8 @@ namespace Minoza.Model.Data
             var result = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>((ex) => DiagnosticSingleton.HandlePropertyLogging(ex), "CreateRefractedAngleProperty")
                 .SetSourceValue(beamPositioning.RefractedAngle)
                 .SetReadonly(true)
-                .SetUnit(UnitType.Angle)
-                .AddUnitParameters(UnitType.Angle, new[] { 1.0, 5, 10 }, 1, 2)
+                .SetUnit(UnitType.Degree)
+                .AddUnitParameters(UnitType.Degree, new[] { 1.0, 5, 10 }, 1, 2)
                 .BuildResult("RefractedAngle");
             result.UpdateDebugInformation(typeof(BeamPositioning).FullName, "CreateRefractedAngleProperty");
             return result;
@@ -145,9 +145,9 @@ namespace Minoza.Model.Data
         {
             var result = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>((ex) => DiagnosticSingleton.HandlePropertyLogging(ex), "CreateSkewRelativeToProbeProperty")
                 .SetSourceValue(beamPositioning.SkewRelativeToProbe)
-                .SetUnit(UnitType.Angle)
+                .SetUnit(UnitType.Degree)
                 .SetReadonly(true)
-                .AddUnitParameters(UnitType.Angle, new[] { 1.0 }, 1, 1)
+                .AddUnitParameters(UnitType.Degree, new[] { 1.0 }, 1, 1)
                 .BuildResult("SkewRelativeToProbe_Property");
             result.UpdateDebugInformation(typeof(BeamPositioning).FullName, "CreateSkewRelativeToProbeProperty");
             return result;
@@ -161,8 +161,8 @@ namespace Minoza.Model.Data
         {
             var result = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>((ex) => DiagnosticSingleton.HandlePropertyLogging(ex), "CreateSkewRelativeToMechanicalProperty")
                 .SetSourceValue(beamPositioning.SkewRelativeToMechanical)
-                .SetUnit(UnitType.Angle)
-                .AddUnitParameters(UnitType.Angle, new[] { 1.0 }, 1, 1)
+                .SetUnit(UnitType.Degree)
+                .AddUnitParameters(UnitType.Degree, new[] { 1.0 }, 1, 1)
                 .BuildResult("SkewRelativeToMechanical_Property");
             result.UpdateDebugInformation(typeof(BeamPositioning).FullName, "CreateSkewRelativeToMechanicalProperty");
             return result;
@@ -173,8 +173,8 @@ namespace Minoza.Model.Data
         {
             var result = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>((ex) => DiagnosticSingleton.HandlePropertyLogging(ex), "CreateSkewRelativeToTransducerProperty")
                 .SetSourceValue(beamPositioning.SkewRelativeToTransducer)
-                .SetUnit(UnitType.Angle)
-                .AddUnitParameters(UnitType.Angle, new[] { 1.0, 5, 10 }, 1, 2)
+                .SetUnit(UnitType.Degree)
+                .AddUnitParameters(UnitType.Degree, new[] { 1.0, 5, 10 }, 1, 2)
                 .BuildResult("SkewRelativeToTransducer");
             result.UpdateDebugInformation(typeof(BeamPositioning).FullName, "CreateSkewRelativeToTransducerProperty");
             return result;
@@ -196,7 +196,7 @@ namespace Minoza.Model.Data
                 .SetSourceValue(beamPositioning.ScanOffsetRelativeToUniverse)
                 .SetUnit(UnitTypeToSet)
                 .AddUnitParameters(UnitTypeToSet, new[] { convertedScanOffset }, convertedScanOffset,
-                    Tool.Units.Instance.CurrentUnitSystem.Value == UnitSystem.Us ? 2 : 3)
+                    Tool.Units.Instance.CurrentUnitSystem.Value == UnitSystem.Metric ? 2 : 3)
                 .BuildResult("ScanOffset");
             result.UpdateDebugInformation(typeof(BeamPositioning).FullName, "CreateScanOffsetProperty");
             return result;
@@ -211,8 +211,8 @@ namespace Minoza.Model.Data
             var result = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>((ex) => DiagnosticSingleton.HandlePropertyLogging(ex), "CreateIndexOffsetProperty")
                 .SetSourceValue(beamPositioning.IndexOffsetRelativeToUniverse)
                 .SetUnit(Tool.Units.Instance.DistanceUnitType.ChoiceValue)
-                .AddUnitParameters(UnitType.SmallLength, new[] { 0.01, 0.1, 1, 5 }, 1, 2)
-                .AddUnitParameters(UnitType.LargeLength, new[] { 0.001, 0.01, 0.05, 0.125 }, 0.125, 3)
+                .AddUnitParameters(UnitType.Millimeter, new[] { 0.01, 0.1, 1, 5 }, 1, 2)
+                .AddUnitParameters(UnitType.Inch, new[] { 0.001, 0.01, 0.05, 0.125 }, 0.125, 3)
                 .BuildResult("IndexOffset");
             result.UpdateDebugInformation(typeof(BeamPositioning).FullName, "CreateIndexOffsetProperty");
             return result;

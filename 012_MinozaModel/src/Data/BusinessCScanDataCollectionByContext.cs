@@ -5,6 +5,9 @@ using Minoza.BusinessCore.Data;
 using Minoza.BusinessCore.Pipeline;
 using Minoza.Model.UltrasoundTechnology;
 using UltrasoundFoundation.Data;
+using CScanData = Minoza.BusinessCore.Data.CScanData;
+using ICScanData = Minoza.BusinessCore.Data.ICScanData;
+using IUltrasoundData = Minoza.BusinessCore.Data.IUltrasoundData;
 
 namespace Minoza.Model.Data
 {

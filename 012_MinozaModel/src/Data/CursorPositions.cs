@@ -9,11 +9,13 @@ using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.BusinessCore;
+using Minoza.Model.Extensions;
 using Minoza.Model.File;
 using Minoza.Model.Position;
 using Minoza.Model.Position.Boundary;
 using Minoza.Model.Setup;
 using Minoza.Model.UltrasoundTechnology;
+using UltrasoundCorrectionType = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType;
 
 namespace Minoza.Model.Data {
   internal sealed class CursorPositions : ICursorPositions {
@@ -104,8 +106,8 @@ namespace Minoza.Model.Data {
       
       IPositionPairWithDelta pair;
       if (!_currentGroupPositionPairCache.TryGetValue(positionKey, out pair)) {
-        IPositionAccessor writableCursor = CreateAccessorForCurrentGroup(axisType, CursorUsage.WritableCursor);
-        IPositionAccessor readOnlyCursor = CreateAccessorForCurrentGroup(axisType, CursorUsage.ReadOnlyCursor);
+        IPositionAccessor writableCursor = CreateAccessorForCurrentGroup(axisType, CursorUsage.Measure);
+        IPositionAccessor readOnlyCursor = CreateAccessorForCurrentGroup(axisType, CursorUsage.Reference);
         pair = _positionPairFactory.Create(writableCursor, readOnlyCursor, CursorPositionDeltaStrategy.Simple);
         _currentGroupPositionPairCache.Add(positionKey, pair);
       }
@@ -128,8 +130,8 @@ namespace Minoza.Model.Data {
     }
 
     public IPositionPairWithDelta CreateAccessorPair(AxisType axisType, uint groupId) {      
-      IPositionAccessor writableCursor = CreateAccessor(axisType, CursorUsage.WritableCursor, groupId);
-      IPositionAccessor readOnlyCursor = CreateAccessor(axisType, CursorUsage.ReadOnlyCursor, groupId);
+      IPositionAccessor writableCursor = CreateAccessor(axisType, CursorUsage.Measure, groupId);
+      IPositionAccessor readOnlyCursor = CreateAccessor(axisType, CursorUsage.Reference, groupId);
       return _positionPairFactory.Create(writableCursor, readOnlyCursor, DefaultDeltaStrategy);
     }
 
@@ -192,7 +194,7 @@ namespace Minoza.Model.Data {
       }
 
       //Positions setting the display area of Channel and Index views need to have the same resolution than Scan axis
-      if (axisType == AxisType.Scan && positionType == PositionType.DisplayArea) {
+      if (axisType == AxisType.Scan && positionType == PositionType.Data) {
         _positionAccessorBuilder.WithObservableResolution(_dataArea.ScanResolution);
       }
 
@@ -215,16 +217,16 @@ namespace Minoza.Model.Data {
         _positionAccessorBuilder.WithUnitConverterAccessor(()=>GetUltrasoundUnitConverter(groupId));
       }
 
-      if (cursorUsage == CursorUsage.Data && axisType == AxisType.Echoic) {
+      if (cursorUsage == CursorUsage.Data && axisType == AxisType.VolumetricScan) {
         IGroup group = _groups.First(g => g.ID == groupId);
         if (group.FormationSettings.Type.Value == FormationType.TotalFocusingMethod) {
           var boundary = new FullBoundaryDelegated<double>(
             () => group.FormationSettings.TotalFocusingMethod.Value.ComputationZone.IndexMinimum.Value.Convert(
               group.FormationSettings.TotalFocusingMethod.Value.ComputationZone.IndexMinimum.Unit,
-              UnitType.Mm),
+              UnitType.Millimeter),
             () => group.FormationSettings.TotalFocusingMethod.Value.ComputationZone.IndexMaximum.Value.Convert(
               group.FormationSettings.TotalFocusingMethod.Value.ComputationZone.IndexMaximum.Unit,
-              UnitType.Mm));
+              UnitType.Millimeter));
           _positionAccessorBuilder.WithBoundaries(boundary);
         }
       }
@@ -238,29 +240,29 @@ namespace Minoza.Model.Data {
         _positionAccessorBuilder
           .WithBoundaries(_currentGroupScanDataCursorBoundary.Boundary)
           .WithResolution(_currentGroupScanDataCursorBoundary.Resolution);
-      } else if (axisType == AxisType.Echoic) {
+      } else if (axisType == AxisType.VolumetricScan) {
         if (_groups.GetCurrentGroup().FormationSettings.Type.Value != FormationType.TotalFocusingMethod) {
           return;
         }
         var boundary = new FullBoundaryDelegated<double>(
           () => _groups.GetCurrentGroup().FormationSettings.TotalFocusingMethod.Value.ComputationZone.IndexMinimum.Value.Convert(
             _groups.GetCurrentGroup().FormationSettings.TotalFocusingMethod.Value.ComputationZone.IndexMinimum.Unit,
-            UnitType.Mm),
+            UnitType.Millimeter),
           () => (_groups.GetCurrentGroup().FormationSettings.TotalFocusingMethod.Value.ComputationZone.IndexMaximum.Value - EpsilonEndTfmZone).Convert(
             _groups.GetCurrentGroup().FormationSettings.TotalFocusingMethod.Value.ComputationZone.IndexMaximum.Unit,
-            UnitType.Mm));
+            UnitType.Millimeter));
         _positionAccessorBuilder.WithBoundaries(boundary);
       }
     }
 
     #region Properties Creation
     private ChoiceProperty<CursorMovingMode> CreateMovingModeProperty() {
-      IChoiceValue<CursorMovingMode> value = ValueBuilderPool.Instance.GetChoiceValueBuilderInstance<CursorMovingMode>(null, nameof(CreateMovingModeProperty))
-        .SetValue(CursorMovingMode.Social)
+      ChoiceValue<CursorMovingMode> value = ValueBuilderPool.Instance.GetChoiceValueBuilderInstance<CursorMovingMode>(null, nameof(CreateMovingModeProperty))
+        .SetValue(CursorMovingMode.Individual)
         .SetAvailableItemsLocal(
           new List<CursorMovingMode> {
-            CursorMovingMode.Social,
-            CursorMovingMode.Focused
+            CursorMovingMode.Individual,
+            CursorMovingMode.Paired
           })
         .BuildResult("MovingMode_Value");
       ChoiceProperty<CursorMovingMode> property = PropertyBuilderPool.Instance.GetChoicePropertyBuilderInstance<CursorMovingMode>(null, nameof(CreateMovingModeProperty))

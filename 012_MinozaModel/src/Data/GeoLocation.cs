@@ -391,24 +391,24 @@ namespace Minoza.Model.Data
         {
             switch (axisType)
             {
-                case AxisType.GeoLocationLatitude:
-                    return UnitType.GeoLocationLatitude;
-                case AxisType.GeoLocationLongitude:
-                    return UnitType.GeoLocationLongitude;
-                case AxisType.Side:
-                case AxisType.Single:
-                case AxisType.Index:
-                case AxisType.OffsetX:
-                case AxisType.OffsetY:
-                case AxisType.OffsetZ:
-                case AxisType.Position:
-                    return UnitType.Millimeter;
-                case AxisType.Rotation:
-                case AxisType.NonParallelism:
+                case AxisType.Amplitude:
                     return UnitType.Degree;
-                case AxisType.Count:
-                    return UnitType.Integer;
-                case AxisType.Time:
+                case AxisType.UncorrectedUltrasound:
+                    return UnitType.Degree;
+                case AxisType.Scan:
+                case AxisType.VolumetricScan:
+                case AxisType.Index:
+                case AxisType.VolumetricIndex:
+                case AxisType.VolumetricDepth:
+                case AxisType.ScanPlanVolumetricScan:
+                case AxisType.ScanPlanVolumetricIndex:
+                    return UnitType.Millimeter;
+                case AxisType.Angle:
+                case AxisType.ScanPlanVolumetricDepth:
+                    return UnitType.Degree;
+                case AxisType.Vpa:
+                    return UnitType.None;
+                case AxisType.Ultrasound:
                     return UnitType.Microsecond;
                 default:
                     throw new NotSupportedException($"AxisType not supported {axisType}");

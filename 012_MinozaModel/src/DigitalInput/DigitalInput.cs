@@ -87,7 +87,7 @@ namespace Minoza.Model.DigitalInput
                 _isEnabled = false;
             }
 
-            inputCommandValue = ValueBuilderPool.Instance.GetChoiceValueBuilderInstance<DigitalInputCommand>(debugCreatedBy: "InitializeInputCommandProperty")
+            inputCommandValue = ValueBuilderPool.Instance.GetChoiceValueBuilderInstance<DigitalInputCommand>(message: "InitializeInputCommandProperty")
                                                 .SetAvailableItemsExternalReadOnly(_availableInputCommands)
                                                 .SetValue(() => _currentInputCommand,
                                                           value => _currentInputCommand = value)
@@ -97,7 +97,7 @@ namespace Minoza.Model.DigitalInput
 
             inputCommandValue.DebugInformation = new DebugInformation(0, "InitializeInputCommandProperty");
 
-            inputCommandProperty = PropertyBuilderPool.Instance.GetChoicePropertyBuilderInstance<DigitalInputCommand>(debugCreatedBy: "InitializeInputCommandProperty")
+            inputCommandProperty = PropertyBuilderPool.Instance.GetChoicePropertyBuilderInstance<DigitalInputCommand>(message: "InitializeInputCommandProperty")
                                                       .SetSourceValue(inputCommandValue)
                                                       .SetReadOnly(_isEnabled)
                                                       .BuildResult();
@@ -105,13 +105,13 @@ namespace Minoza.Model.DigitalInput
 
         private void InitializeIsEnable(out ValueProperty<bool> isEnabledProperty, out ObservableValue<bool> isEnabledValue)
         {
-            isEnabledValue = ValueBuilderPool.Instance.GetObservableValueBuilderInstance<bool>(debugCreatedBy: "InitializeIsEnable")
+            isEnabledValue = ValueBuilderPool.Instance.GetObservableValueBuilderInstance<bool>(message: "InitializeIsEnable")
                                              .SetValue(() => _isEnabled,
                                                        SetIsEnabled)
                                              .BuildResult();
 
             // Reads the field, which is assigned through the out parameter before this runs.
-            isEnabledProperty = PropertyBuilderPool.Instance.GetValuePropertyBuilderInstance<bool>(debugCreatedBy: "InitializeIsEnable")
+            isEnabledProperty = PropertyBuilderPool.Instance.GetValuePropertyBuilderInstance<bool>(message: "InitializeIsEnable")
                                                    .SetSourceValue(_isEnabledValue)
                                                    .BuildResult();
         }

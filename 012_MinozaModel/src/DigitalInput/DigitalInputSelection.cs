@@ -105,7 +105,7 @@ namespace Minoza.Model.DigitalInput
                 .Reset()
                 .SetAvailableItemsExternalReadOnly(_digitalInputs)
                 .SetValue(_digitalInputs.FirstOrDefault())
-                .SetUnitType(UnitType.Index)
+                .SetUnitType(UnitType.None)
                 .SetReadOnly(false)
                 .BuildResult();
             digitalInputSelectionProperty = PropertyBuilderPool.Instance

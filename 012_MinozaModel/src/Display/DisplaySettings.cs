@@ -165,7 +165,7 @@ namespace Minoza.Model.Display
                 {
                     return false;
                 }
-                return activeGroup.GroupTechnology == UltrasoundTechnology.Technology.Fmc;
+                return activeGroup.GroupTechnology == UltrasoundTechnology.Technology.FullMatrixCaptureUltrasound;
             }
         }
 
@@ -204,7 +204,7 @@ namespace Minoza.Model.Display
             // The unit system and theme are forced to Metric and Dark on construction, which
             // overrides whatever global state was there. ApplySetup later replaces the theme from
             // the file.
-            Units.Instance.CurrentUnitSystem.Value = UnitSystem.Metric;
+            Units.Instance.CurrentUnitSystem.Value = Display.UnitSystem.Metric;
             _displayFileName = new FileName(defaultFileName, isDefaultSetup, setupFilePath);
             ApplicationDisplaySettings = applicationDisplaySettings;
             ApplicationDisplaySettings.Theme.Value = ThemeType.Dark;
@@ -268,7 +268,7 @@ namespace Minoza.Model.Display
                 propertyBuilderPool.GetNumericPropertyBuilderInstance<int>(
                         DiagnosticSingleton.HandlePropertyLogging)
                     .SetSourceValue(echoQuantityValue)
-                    .AddUnitParameters(UnitType.None, new[] {1}, 1)
+                    .AddUnitParameters(UnitType.None, new[] {1}, 1, 0)
                     .BuildResult("EchoQuantity_Property");
 
             SaveDateTime = DateTime.Now;
@@ -372,7 +372,7 @@ namespace Minoza.Model.Display
             bool DisableNearFilled()
             {
                 return !(specimen.PartType.Value == PartType.Plate
-                        || ((specimen.PartType.Value == PartType.Pipe || specimen.PartType.Value == PartType.Tube)
+                        || ((specimen.PartType.Value == PartType.Pipe || specimen.PartType.Value == PartType.CurvedPlate)
                             && specimen.Pipe.ScanOrientation.Value == ScanOrientation.Circumferential));
             }
 

@@ -167,16 +167,16 @@ namespace Minoza.Model.Display
         {
             switch (formationType)
             {
-                case FormationType.Line:
-                case FormationType.Helix:
-                case FormationType.Trigger:
-                case FormationType.TRL:
-                case FormationType.TTL:
-                case FormationType.TRT:
-                case FormationType.TOL:
-                case FormationType.TOT:
+                case FormationType.Linear:
+                case FormationType.Sectorial:
+                case FormationType.Custom:
+                case FormationType.Conventional:
+                case FormationType.CouplingCheck:
+                case FormationType.LinearAtZero:
+                case FormationType.Compound:
+                case FormationType.LateralSectorial:
                     return VisualizationType.AScan;
-                case FormationType.TFM:
+                case FormationType.TotalFocusingMethod:
                     return VisualizationType.Planar;
                 default:
                     throw new ArgumentOutOfRangeException("formationType");

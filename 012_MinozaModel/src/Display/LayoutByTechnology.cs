@@ -23,13 +23,13 @@ namespace Minoza.Model.Display
         /// </summary>
         internal LayoutByTechnology()
         {
-            _singleLayouts[Technology.Tfm]           = LayoutType.Bscan;
-            _singleLayouts[Technology.Conventional]  = LayoutType.LargeAscan;
-            _singleLayouts[Technology.PhasedArray]   = LayoutType.ElectronicScan;
+            _singleLayouts[Technology.FullMatrixCaptureUltrasound]           = LayoutType.TFMEnd;
+            _singleLayouts[Technology.ConventionalUltrasound]  = LayoutType.A;
+            _singleLayouts[Technology.PhasedArrayUltrasound]   = LayoutType.S;
 
-            _multiLayouts[Technology.Tfm]            = LayoutType.MultiGroupC;
-            _multiLayouts[Technology.Conventional]   = LayoutType.MultiGroup5;
-            _multiLayouts[Technology.PhasedArray]    = LayoutType.MultiGroup3_Ascan;
+            _multiLayouts[Technology.FullMatrixCaptureUltrasound]            = LayoutType.MultiTFMEnd;
+            _multiLayouts[Technology.ConventionalUltrasound]   = LayoutType.MultiAB;
+            _multiLayouts[Technology.PhasedArrayUltrasound]    = LayoutType.MultiAS;
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Minoza.Model.Display
         public void SetCurrentLayout(LayoutType type, Technology technology, LayoutGroupMode groupMode)
         {
             // Any group mode other than Multi is treated as single.
-            var layouts = groupMode == LayoutGroupMode.Multi ? _multiLayouts : _singleLayouts;
+            var layouts = groupMode == LayoutGroupMode.Multiple ? _multiLayouts : _singleLayouts;
             if (!layouts.ContainsKey(technology))
             {
                 throw new System.NotSupportedException($"The following technology {technology} is not supported yet.");
@@ -50,7 +50,7 @@ namespace Minoza.Model.Display
 
         public LayoutType GetCurrentLayout(Technology technology, LayoutGroupMode groupMode)
         {
-            var layouts = groupMode == LayoutGroupMode.Multi ? _multiLayouts : _singleLayouts;
+            var layouts = groupMode == LayoutGroupMode.Multiple ? _multiLayouts : _singleLayouts;
             if (!layouts.TryGetValue(technology, out var type))
             {
                 throw new System.NotSupportedException($"The following technology {technology} is not supported yet.");

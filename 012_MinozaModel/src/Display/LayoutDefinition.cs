@@ -56,11 +56,11 @@ namespace Minoza.Model.Display
                                 LayoutType fallbackLayout,
                                 IReadOnlyList<Technology> supportedTechnologies,
                                 LayoutGroupMode layoutGroupMode,
-                                bool requireOneGateOnCurrentGroup,
-                                bool requireOneGateOnAnyPaGroup,
-                                bool requireAtLeastOnePaAndOneUtGroup,
-                                bool requireDataSourceNormal,
-                                bool requireAnalysisStateWhenRaster)
+                                bool requireAGateOnCurrentGroup = false,
+                                bool requireAGateOnAnyPhasedArrayGroup = false,
+                                bool requireAtLeastOnePaAndUtGroup = false,
+                                bool requireContextTrackingOnNormal = false,
+                                bool requireAnalysisStateWhenRaster = false)
         {
             supportedTechnologies.ThrowIfNull(nameof(supportedTechnologies));
 
@@ -68,10 +68,10 @@ namespace Minoza.Model.Display
             FallbackLayout           = fallbackLayout;
             SupportedTechnologies    = supportedTechnologies;
             LayoutGroupMode          = layoutGroupMode;
-            RequireOneGateOnCurrentGroup = requireOneGateOnCurrentGroup;
-            RequireOneGateOnAnyPaGroup = requireOneGateOnAnyPaGroup;
-            RequireAtLeastOnePaAndOneUtGroup = requireAtLeastOnePaAndOneUtGroup;
-            RequireDataSourceNormal  = requireDataSourceNormal;
+            RequireOneGateOnCurrentGroup = requireAGateOnCurrentGroup;
+            RequireOneGateOnAnyPaGroup = requireAGateOnAnyPhasedArrayGroup;
+            RequireAtLeastOnePaAndOneUtGroup = requireAtLeastOnePaAndUtGroup;
+            RequireDataSourceNormal  = requireContextTrackingOnNormal;
             RequireAnalysisStateWhenRaster = requireAnalysisStateWhenRaster;
         }
 
@@ -126,7 +126,7 @@ namespace Minoza.Model.Display
         {
             // While reviewing data the data source rule never applies, whatever
             // RequireDataSourceNormal says.
-            if (state == State.ReviewData)
+            if (state == State.Analysis)
             {
                 return true;
             }
@@ -147,7 +147,7 @@ namespace Minoza.Model.Display
 
             // Only raster inspections are limited; for other inspection types the flag has no
             // effect. Raster passes only in ReviewData.
-            if (inspectionType == InspectionType.Raster && state != State.ReviewData)
+            if (inspectionType == InspectionType.Raster && state != State.Analysis)
             {
                 return false;
             }

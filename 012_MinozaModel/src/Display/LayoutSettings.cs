@@ -22,6 +22,8 @@ using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
+using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
+using InspectionTechnique = Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique;
 
 namespace Minoza.Model.Display
 {
@@ -41,7 +43,7 @@ namespace Minoza.Model.Display
         private const bool RequireContextTrackingNormal = true;
         private const bool DoesNotRequireAnalysisStateWhenRaster = false;
         private const bool RequiresAnalysisStateWhenRaster = true;
-        private LayoutType _layoutId = LayoutType.SigleDscan;
+        private LayoutType _layoutId = LayoutType.S;
         private readonly ChoiceProperty<LayoutType> _layoutIdProperty;
         private readonly LocalObservableList<LayoutType> _availableLayouts;
         private readonly IChoiceProperty<IGroup> _groupSelector;
@@ -179,7 +181,7 @@ namespace Minoza.Model.Display
             }
 
             // Only multi-group layouts can require switching to a group of a matching technology.
-            if (_layoutGroupModeValue != Display.LayoutGroupMode.MultiGroup)
+            if (_layoutGroupModeValue != Display.LayoutGroupMode.Multiple)
             {
                 return;
             }
@@ -212,7 +214,7 @@ namespace Minoza.Model.Display
 
         private void UpdateLayoutOnGroupChanged()
         {
-            if (_layoutGroupModeValue != Display.LayoutGroupMode.MultiGroup)
+            if (_layoutGroupModeValue != Display.LayoutGroupMode.Multiple)
             {
                 return;
             }
@@ -373,7 +375,7 @@ namespace Minoza.Model.Display
                 return availableLayouts;
             }
 
-            if (_layoutGroupModeValue == Display.LayoutGroupMode.MultiGroup)
+            if (_layoutGroupModeValue == Display.LayoutGroupMode.Multiple)
             {
                 foreach (var group in _groupSelector.AvailableValues)
                 {
@@ -479,7 +481,7 @@ namespace Minoza.Model.Display
 
             foreach (var group in _groupSelector.AvailableValues)
             {
-                if (group.GroupTechnology.Value == Technology.PhasedArray &&
+                if (group.GroupTechnology.Value == Technology.PhasedArrayUltrasound &&
                     GateHelper.IsAnyGateEnabledOnGroup(group))
                 {
                     return true;
@@ -504,12 +506,12 @@ namespace Minoza.Model.Display
 
             foreach (var group in _groupSelector.AvailableValues)
             {
-                if (group.GroupTechnology.Value == Technology.PhasedArray)
+                if (group.GroupTechnology.Value == Technology.PhasedArrayUltrasound)
                 {
                     isPaAvailable = true;
                 }
 
-                if (group.GroupTechnology.Value == Technology.UltraSonic)
+                if (group.GroupTechnology.Value == Technology.ConventionalUltrasound)
                 {
                     isUtAvailable = true;
                 }
@@ -578,299 +580,299 @@ namespace Minoza.Model.Display
 
         private static Dictionary<LayoutType, LayoutDefinition> BuildSupportedLayouts()
         {
-            var singlePaTechnologies = new[] { Technology.PhasedArray };
-            var singleUtTechnologies = new[] { Technology.UltraSonic };
-            var paAndUtTechnologies = new[] { Technology.PhasedArray, Technology.UltraSonic };
-            var singleTofdTechnologies = new[] { Technology.Tofd };
-            var utOrPaTechnologies = new[] { Technology.UltraSonic, Technology.PhasedArray };
+            var singlePaTechnologies = new[] { Technology.PhasedArrayUltrasound };
+            var singleUtTechnologies = new[] { Technology.ConventionalUltrasound };
+            var paAndUtTechnologies = new[] { Technology.PhasedArrayUltrasound, Technology.ConventionalUltrasound };
+            var singleTofdTechnologies = new[] { Technology.FullMatrixCaptureUltrasound };
+            var utOrPaTechnologies = new[] { Technology.ConventionalUltrasound, Technology.PhasedArrayUltrasound };
             // Each entry gives the layout, its fallback, the technologies it accepts, its group
             // mode and optional requirements. A fallback may itself need conditions that are not
             // met, and it is applied without a further check.
             return new Dictionary<LayoutType, LayoutDefinition>
             {
                 {
-                    LayoutType.DualCscan,
+                    LayoutType.A,
                     new LayoutDefinition(
-                        LayoutType.DualCscan,
-                        LayoutType.DualCscan,
+                        LayoutType.A,
+                        LayoutType.A,
                         utOrPaTechnologies,
-                        Display.LayoutGroupMode.SingleGroup)
+                        Display.LayoutGroupMode.Single)
                 },
                 {
-                    LayoutType.DualCscanCondensed,
+                    LayoutType.B,
                     new LayoutDefinition(
-                        LayoutType.DualCscanCondensed,
-                        LayoutType.DualCscan,
+                        LayoutType.B,
+                        LayoutType.A,
                         singleUtTechnologies,
-                        Display.LayoutGroupMode.SingleGroup)
+                        Display.LayoutGroupMode.Single)
                 },
                 {
-                    LayoutType.SingleCscanCondensed,
+                    LayoutType.AB,
                     new LayoutDefinition(
-                        LayoutType.SingleCscanCondensed,
-                        LayoutType.DualCscan,
+                        LayoutType.AB,
+                        LayoutType.A,
                         singleUtTechnologies,
-                        Display.LayoutGroupMode.SingleGroup)
+                        Display.LayoutGroupMode.Single)
                 },
                 {
-                    LayoutType.SingleCscanWaterfall,
+                    LayoutType.C,
                     new LayoutDefinition(
-                        LayoutType.SingleCscanWaterfall,
-                        LayoutType.DualCscan,
+                        LayoutType.C,
+                        LayoutType.A,
                         utOrPaTechnologies,
-                        Display.LayoutGroupMode.SingleGroup,
+                        Display.LayoutGroupMode.Single,
                         requireAGateOnCurrentGroup: RequiresAGateOnCurrentGroup)
                 },
                 {
-                    LayoutType.SingleCscan,
+                    LayoutType.AC,
                     new LayoutDefinition(
-                        LayoutType.SingleCscan,
-                        LayoutType.DualCscan,
+                        LayoutType.AC,
+                        LayoutType.A,
                         utOrPaTechnologies,
-                        Display.LayoutGroupMode.SingleGroup,
+                        Display.LayoutGroupMode.Single,
                         requireAGateOnCurrentGroup: RequiresAGateOnCurrentGroup)
                 },
                 {
-                    LayoutType.SingleCscanCondensedAvailableOnBscanSetup,
+                    LayoutType.ABC,
                     new LayoutDefinition(
-                        LayoutType.SingleCscanCondensedAvailableOnBscanSetup,
-                        LayoutType.DualCscan,
+                        LayoutType.ABC,
+                        LayoutType.A,
                         utOrPaTechnologies,
-                        Display.LayoutGroupMode.SingleGroup,
+                        Display.LayoutGroupMode.Single,
                         requireAGateOnCurrentGroup: RequiresAGateOnCurrentGroup)
                 },
                 {
-                    LayoutType.SigleDscan,
+                    LayoutType.S,
                     new LayoutDefinition(
-                        LayoutType.SigleDscan,
-                        LayoutType.DualCscan,
+                        LayoutType.S,
+                        LayoutType.A,
                         singlePaTechnologies,
-                        Display.LayoutGroupMode.SingleGroup)
+                        Display.LayoutGroupMode.Single)
                 },
                 {
-                    LayoutType.DoubleDscan,
+                    LayoutType.AS,
                     new LayoutDefinition(
-                        LayoutType.DoubleDscan,
-                        LayoutType.SigleDscan,
+                        LayoutType.AS,
+                        LayoutType.S,
                         singlePaTechnologies,
-                        Display.LayoutGroupMode.SingleGroup,
+                        Display.LayoutGroupMode.Single,
                         requireContextTrackingOnNormal: RequireContextTrackingNormal)
                 },
                 {
-                    LayoutType.TripleDscan,
+                    LayoutType.ABS,
                     new LayoutDefinition(
-                        LayoutType.TripleDscan,
-                        LayoutType.SigleDscan,
+                        LayoutType.ABS,
+                        LayoutType.S,
                         singlePaTechnologies,
-                        Display.LayoutGroupMode.SingleGroup,
+                        Display.LayoutGroupMode.Single,
                         requireContextTrackingOnNormal: RequireContextTrackingNormal)
                 },
                 {
-                    LayoutType.SingleFullRasterDscan,
+                    LayoutType.CSA,
                     new LayoutDefinition(
-                        LayoutType.SingleFullRasterDscan,
-                        LayoutType.SigleDscan,
+                        LayoutType.CSA,
+                        LayoutType.S,
                         singlePaTechnologies,
-                        Display.LayoutGroupMode.SingleGroup,
+                        Display.LayoutGroupMode.Single,
                         requireAGateOnCurrentGroup: RequiresAGateOnCurrentGroup)
                 },
                 {
-                    LayoutType.DualFullRasterDscan,
+                    LayoutType.ACS,
                     new LayoutDefinition(
-                        LayoutType.DualFullRasterDscan,
-                        LayoutType.SigleDscan,
+                        LayoutType.ACS,
+                        LayoutType.S,
                         singlePaTechnologies,
-                        Display.LayoutGroupMode.SingleGroup,
+                        Display.LayoutGroupMode.Single,
                         requireAGateOnCurrentGroup: RequiresAGateOnCurrentGroup)
                 },
                 {
-                    LayoutType.SinglePaScan,
+                    LayoutType.ACC,
                     new LayoutDefinition(
-                        LayoutType.SinglePaScan,
-                        LayoutType.DualCscan,
+                        LayoutType.ACC,
+                        LayoutType.A,
                         singleUtTechnologies,
-                        Display.LayoutGroupMode.SingleGroup,
+                        Display.LayoutGroupMode.Single,
                         requireAGateOnCurrentGroup: RequiresAGateOnCurrentGroup)
                 },
                 {
-                    LayoutType.DualPaScan,
+                    LayoutType.ABCS,
                     new LayoutDefinition(
-                        LayoutType.DualPaScan,
-                        LayoutType.SigleDscan,
+                        LayoutType.ABCS,
+                        LayoutType.S,
                         singlePaTechnologies,
-                        Display.LayoutGroupMode.SingleGroup,
+                        Display.LayoutGroupMode.Single,
                         requireAGateOnCurrentGroup: RequiresAGateOnCurrentGroup,
                         requireContextTrackingOnNormal: RequireContextTrackingNormal)
                 },
                 {
-                    LayoutType.SingleTofd,
+                    LayoutType.TFMEnd,
                     new LayoutDefinition(
-                        LayoutType.SingleTofd,
-                        LayoutType.SingleTofd,
+                        LayoutType.TFMEnd,
+                        LayoutType.TFMEnd,
                         singleTofdTechnologies,
-                        Display.LayoutGroupMode.SingleGroup)
+                        Display.LayoutGroupMode.Single)
                 },
                 {
-                    LayoutType.SingleTofdCondensed,
+                    LayoutType.TFMSide,
                     new LayoutDefinition(
-                        LayoutType.SingleTofdCondensed,
-                        LayoutType.SingleTofd,
+                        LayoutType.TFMSide,
+                        LayoutType.TFMEnd,
                         singleTofdTechnologies,
-                        Display.LayoutGroupMode.SingleGroup)
+                        Display.LayoutGroupMode.Single)
                 },
                 {
-                    LayoutType.SingleTofdWithDscan,
+                    LayoutType.TFMTop,
                     new LayoutDefinition(
-                        LayoutType.SingleTofdWithDscan,
-                        LayoutType.SingleTofd,
+                        LayoutType.TFMTop,
+                        LayoutType.TFMEnd,
                         singleTofdTechnologies,
-                        Display.LayoutGroupMode.SingleGroup,
+                        Display.LayoutGroupMode.Single,
                         requireAnalysisStateWhenRaster: RequiresAnalysisStateWhenRaster)
                 },
                 {
-                    LayoutType.SingleTofdWithAscan,
+                    LayoutType.TFMAEnd,
                     new LayoutDefinition(
-                        LayoutType.SingleTofdWithAscan,
-                        LayoutType.SingleTofd,
+                        LayoutType.TFMAEnd,
+                        LayoutType.TFMEnd,
                         singleTofdTechnologies,
-                        Display.LayoutGroupMode.SingleGroup)
+                        Display.LayoutGroupMode.Single)
                 },
                 {
-                    LayoutType.DualTofd,
+                    LayoutType.TFMSideEnd,
                     new LayoutDefinition(
-                        LayoutType.DualTofd,
-                        LayoutType.SingleTofd,
+                        LayoutType.TFMSideEnd,
+                        LayoutType.TFMEnd,
                         singleTofdTechnologies,
-                        Display.LayoutGroupMode.SingleGroup)
+                        Display.LayoutGroupMode.Single)
                 },
                 {
-                    LayoutType.DualTofdCondensed,
+                    LayoutType.TFMTopSideEnd,
                     new LayoutDefinition(
-                        LayoutType.DualTofdCondensed,
-                        LayoutType.SingleTofd,
+                        LayoutType.TFMTopSideEnd,
+                        LayoutType.TFMEnd,
                         singleTofdTechnologies,
-                        Display.LayoutGroupMode.SingleGroup)
+                        Display.LayoutGroupMode.Single)
                 },
                 {
-                    LayoutType.SingleTofdWithCscan,
+                    LayoutType.TFMTopEnd,
                     new LayoutDefinition(
-                        LayoutType.SingleTofdWithCscan,
-                        LayoutType.SingleTofd,
+                        LayoutType.TFMTopEnd,
+                        LayoutType.TFMEnd,
                         singleTofdTechnologies,
-                        Display.LayoutGroupMode.SingleGroup,
+                        Display.LayoutGroupMode.Single,
                         requireAnalysisStateWhenRaster: RequiresAnalysisStateWhenRaster)
                 },
                 {
-                    LayoutType.DualTofdWithDscan,
+                    LayoutType.TFMTopEndA,
                     new LayoutDefinition(
-                        LayoutType.DualTofdWithDscan,
-                        LayoutType.SingleTofd,
+                        LayoutType.TFMTopEndA,
+                        LayoutType.TFMEnd,
                         singleTofdTechnologies,
-                        Display.LayoutGroupMode.SingleGroup,
+                        Display.LayoutGroupMode.Single,
                         requireAnalysisStateWhenRaster: RequiresAnalysisStateWhenRaster)
                 },
                 {
-                    LayoutType.FullScreenPaGroup,
+                    LayoutType.MultiAS,
                     new LayoutDefinition(
-                        LayoutType.FullScreenPaGroup,
-                        LayoutType.DualCscan,
+                        LayoutType.MultiAS,
+                        LayoutType.A,
                         singlePaTechnologies,
-                        Display.LayoutGroupMode.MultiGroup)
+                        Display.LayoutGroupMode.Multiple)
                 },
                 {
-                    LayoutType.FullScreenUtGroup,
+                    LayoutType.MultiAB,
                     new LayoutDefinition(
-                        LayoutType.FullScreenUtGroup,
-                        LayoutType.DualCscan,
+                        LayoutType.MultiAB,
+                        LayoutType.A,
                         singleUtTechnologies,
-                        Display.LayoutGroupMode.MultiGroup)
+                        Display.LayoutGroupMode.Multiple)
                 },
                 {
-                    LayoutType.DoubleDscanMultiUtGroups,
+                    LayoutType.MultiABPA,
                     new LayoutDefinition(
-                        LayoutType.DoubleDscanMultiUtGroups,
-                        LayoutType.DualCscan,
+                        LayoutType.MultiABPA,
+                        LayoutType.A,
                         singlePaTechnologies,
-                        Display.LayoutGroupMode.MultiGroup,
+                        Display.LayoutGroupMode.Multiple,
                         requireContextTrackingOnNormal: RequireContextTrackingNormal)
                 },
                 {
-                    LayoutType.SingleCscanMultiPaGroups,
+                    LayoutType.MultiABC,
                     new LayoutDefinition(
-                        LayoutType.SingleCscanMultiPaGroups,
-                        LayoutType.DualCscan,
+                        LayoutType.MultiABC,
+                        LayoutType.A,
                         paAndUtTechnologies,
-                        Display.LayoutGroupMode.MultiGroup,
+                        Display.LayoutGroupMode.Multiple,
                         requireAGateOnAnyPhasedArrayGroup: RequiresAGateOnAPaGroup,
                         requireAtLeastOnePaAndUtGroup: RequiresAtLeastOnePaAndOneUtGroup)
                 },
                 {
-                    LayoutType.SingleDscanMultiPaGroups,
+                    LayoutType.MultiABS,
                     new LayoutDefinition(
-                        LayoutType.SingleDscanMultiPaGroups,
-                        LayoutType.DualCscan,
+                        LayoutType.MultiABS,
+                        LayoutType.A,
                         paAndUtTechnologies,
-                        Display.LayoutGroupMode.MultiGroup,
+                        Display.LayoutGroupMode.Multiple,
                         requireAtLeastOnePaAndUtGroup: RequiresAtLeastOnePaAndOneUtGroup)
                 },
                 {
-                    LayoutType.TripleDscanMultiUtGroups,
+                    LayoutType.MultiABSPA,
                     new LayoutDefinition(
-                        LayoutType.TripleDscanMultiUtGroups,
-                        LayoutType.DualCscan,
+                        LayoutType.MultiABSPA,
+                        LayoutType.A,
                         singlePaTechnologies,
-                        Display.LayoutGroupMode.MultiGroup,
+                        Display.LayoutGroupMode.Multiple,
                         requireContextTrackingOnNormal: RequireContextTrackingNormal)
                 },
                 {
-                    LayoutType.SinglePaGroup,
+                    LayoutType.MultiAC,
                     new LayoutDefinition(
-                        LayoutType.SinglePaGroup,
-                        LayoutType.DualCscan,
+                        LayoutType.MultiAC,
+                        LayoutType.A,
                         singlePaTechnologies,
-                        Display.LayoutGroupMode.MultiGroup,
+                        Display.LayoutGroupMode.Multiple,
                         requireAGateOnAnyPhasedArrayGroup: RequiresAGateOnAPaGroup)
                 },
                 {
-                    LayoutType.SinglePaGroupWaterfall,
+                    LayoutType.MultiACS,
                     new LayoutDefinition(
-                        LayoutType.SinglePaGroupWaterfall,
-                        LayoutType.FullScreenPaGroup,
+                        LayoutType.MultiACS,
+                        LayoutType.MultiAS,
                         singlePaTechnologies,
-                        Display.LayoutGroupMode.MultiGroup,
+                        Display.LayoutGroupMode.Multiple,
                         requireAGateOnAnyPhasedArrayGroup: RequiresAGateOnAPaGroup)
                 },
                 {
-                    LayoutType.FullScreenTofdGroupDScan,
+                    LayoutType.MultiTFMEnd,
                     new LayoutDefinition(
-                        LayoutType.FullScreenTofdGroupDScan,
-                        LayoutType.FullScreenTofdGroupDScan,
+                        LayoutType.MultiTFMEnd,
+                        LayoutType.MultiTFMEnd,
                         singleTofdTechnologies,
-                        Display.LayoutGroupMode.MultiGroup)
+                        Display.LayoutGroupMode.Multiple)
                 },
                 {
-                    LayoutType.FullScreenTofdGroup,
+                    LayoutType.MultiTFMSideEnd,
                     new LayoutDefinition(
-                        LayoutType.FullScreenTofdGroup,
-                        LayoutType.FullScreenTofdGroupDScan,
+                        LayoutType.MultiTFMSideEnd,
+                        LayoutType.MultiTFMEnd,
                         singleTofdTechnologies,
-                        Display.LayoutGroupMode.MultiGroup)
+                        Display.LayoutGroupMode.Multiple)
                 },
                 {
-                    LayoutType.TofdGroupSegment,
+                    LayoutType.MultiTFMTopEnd,
                     new LayoutDefinition(
-                        LayoutType.TofdGroupSegment,
-                        LayoutType.FullScreenTofdGroupDScan,
+                        LayoutType.MultiTFMTopEnd,
+                        LayoutType.MultiTFMEnd,
                         singleTofdTechnologies,
-                        Display.LayoutGroupMode.MultiGroup)
+                        Display.LayoutGroupMode.Multiple)
                 },
                 {
-                    LayoutType.FullScreenTofdGroupWithDscan,
+                    LayoutType.MultiTFMTopEndA,
                     new LayoutDefinition(
-                        LayoutType.FullScreenTofdGroupWithDscan,
-                        LayoutType.FullScreenTofdGroupDScan,
+                        LayoutType.MultiTFMTopEndA,
+                        LayoutType.MultiTFMEnd,
                         singleTofdTechnologies,
-                        Display.LayoutGroupMode.MultiGroup,
+                        Display.LayoutGroupMode.Multiple,
                         requireAnalysisStateWhenRaster: RequiresAnalysisStateWhenRaster)
                 }
             };
@@ -915,7 +917,7 @@ namespace Minoza.Model.Display
                 // In multi-group mode, a data source change that keeps the same layout may still
                 // change how many B-scans it shows.
                 if (!layoutChanged
-                    && _layoutGroupModeValue == Display.LayoutGroupMode.MultiGroup)
+                    && _layoutGroupModeValue == Display.LayoutGroupMode.Multiple)
                 {
                     Layout.UpdateLayoutIfBscansCountChanged();
                 }
@@ -931,7 +933,7 @@ namespace Minoza.Model.Display
         {
             // Only multi-group layouts react to gate enabling, because the number of C-scans can
             // depend on gates across groups.
-            if (_layoutGroupModeValue == Display.LayoutGroupMode.MultiGroup)
+            if (_layoutGroupModeValue == Display.LayoutGroupMode.Multiple)
             {
                 Layout.UpdateLayoutIfCscansCountChanged();
             }
@@ -946,8 +948,8 @@ namespace Minoza.Model.Display
 
             // Group changes are handled only while initializing or active. In any other state the
             // layout and subscriptions stay as they were.
-            if (_businessCore.CurrentState != State.Initializing &&
-                _businessCore.CurrentState != State.Active)
+            if (_businessCore.CurrentState != State.Unknown &&
+                _businessCore.CurrentState != State.Setup)
             {
                 return;
             }
@@ -959,7 +961,7 @@ namespace Minoza.Model.Display
             // layout and the shown layout is active and visible, the group is swapped in place.
             // Otherwise the layout is rebuilt.
             var updated = !_isChangingGroupBecauseLayoutNotSupported &&
-                          (_layoutGroupModeValue != Display.LayoutGroupMode.MultiGroup ||
+                          (_layoutGroupModeValue != Display.LayoutGroupMode.Multiple ||
                            !IsLayoutSupported(_layoutId, _groupSelector.Value.GroupTechnology.Value))
                           &&
                           SetLayoutByTechnology();
@@ -976,7 +978,7 @@ namespace Minoza.Model.Display
 
         private void UpdateLayoutGroupMode()
         {
-            if (_layoutGroupModeValue == Display.LayoutGroupMode.MultiGroup)
+            if (_layoutGroupModeValue == Display.LayoutGroupMode.Multiple)
             {
                 var isAnyGateEnabledOnAnyPhasedArrayGroup = IsAnyGateEnabledOnAnyPhasedArrayGroup();
                 // In multi-group mode, if no layout at all is available for the new current group,
@@ -992,7 +994,7 @@ namespace Minoza.Model.Display
                     _businessCore.CurrentState,
                     _inspectionTypeSource.Value)))
                 {
-                    LayoutGroupMode.Value = Display.LayoutGroupMode.SingleGroup;
+                    LayoutGroupMode.Value = Display.LayoutGroupMode.Single;
                 }
                 // Runs after the possible mode drop, so it acts only if multi-group mode is still
                 // set.
@@ -1041,10 +1043,10 @@ namespace Minoza.Model.Display
             // With zero or one group, multi-group mode is not offered.
             if (_groupSelector.AvailableValues.Count <= 1)
             {
-                return new[] { Display.LayoutGroupMode.SingleGroup };
+                return new[] { Display.LayoutGroupMode.Single };
             }
 
-            return new[] { Display.LayoutGroupMode.SingleGroup, Display.LayoutGroupMode.MultiGroup };
+            return new[] { Display.LayoutGroupMode.Single, Display.LayoutGroupMode.Multiple };
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace Minoza.Model.Display
     /// own lists, raising a change event after each rebuild. Subscribers always read a complete
     /// list, never a half-updated one.
     /// </summary>
-    internal sealed class PhasedArrayConventionalVisualization : IPhasedArrayConventionalVisualization
+    internal sealed class PhasedArrayConventionalVisualization : IPhasedArrayConventionalVisualization, IDisposable
     {
         private readonly List<IBeamRayTracing> _beamsRayTracing = new List<IBeamRayTracing>();
         private readonly List<VolumePosition> _focalPoints = new List<VolumePosition>();
@@ -134,8 +134,8 @@ namespace Minoza.Model.Display
                 }
                 // These three types all share the ray tracing of the linear formation settings.
                 case FormationType.Linear:
-                case FormationType.FocalLaw:
-                case FormationType.Jon:
+                case FormationType.LinearAtZero:
+                case FormationType.CouplingCheck:
                 {
                     _rayTracingAccessor = _formationSettings.Linear.Value.RayTracing;
                     break;

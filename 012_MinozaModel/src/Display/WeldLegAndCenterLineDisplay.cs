@@ -294,8 +294,8 @@ namespace Minoza.Model.Display
         {
             // Only straight beam and toe crack pipes need scan orientation changes; for any other
             // part type the subscription is removed.
-            if (_specimen.PartType.Value != PartType.StraightBeamPipe &&
-                _specimen.PartType.Value != PartType.ToeCrackPipe)
+            if (_specimen.PartType.Value != PartType.Pipe &&
+                _specimen.PartType.Value != PartType.CurvedPlate)
             {
                 UnregisterToScanOrientationChangedOnPipe();
                 return;
@@ -308,7 +308,7 @@ namespace Minoza.Model.Display
         {
             // OmniScan ignores the weld geometry and overlay; it allows the weld for every part
             // type except plate.
-            if (_currentFormationType == FormationType.OmniScan)
+            if (_currentFormationType == FormationType.CouplingCheck)
             {
                 return _currentSpecimenPartType != PartType.Plate; // In OmniScan we don't allow plate + TopBottom.
             }
@@ -318,7 +318,7 @@ namespace Minoza.Model.Display
 
         private bool AreLegAllowedToBeVisible()
         {
-            if (_currentFormationType == FormationType.OmniScan)
+            if (_currentFormationType == FormationType.CouplingCheck)
             {
                 return false; // In OmniScan legs are always hidden.
             }

@@ -13,12 +13,12 @@ namespace Minoza.Model.Extensions
         {
             switch (cursorUsage)
             {
-                case CursorUsage.Signal: 
-                    return PositionType.Echo;
-                case CursorUsage.Position: 
-                    return PositionType.Target;
-                case CursorUsage.Step: 
-                    return PositionType.Step;
+                case CursorUsage.Measure: 
+                    return PositionType.Measure;
+                case CursorUsage.Reference: 
+                    return PositionType.Reference;
+                case CursorUsage.Data: 
+                    return PositionType.Data;
                 default:
                     throw new NotSupportedException($"Invalid or unsupported cursor usage '{cursorUsage}'.");
             }

@@ -290,7 +290,7 @@ namespace Minoza.Model.File
             return LoadSetup(null, source.FullPath, fileName, isResettingToDefaultSetup);
         }
 
-        public OpenResult LoadSetup(Setup setup, string filePath, string fileName, bool isResettingToDefaultSetup)
+        public OpenResult LoadSetup(Tool.Setup setup, string filePath, string fileName, bool isResettingToDefaultSetup)
         {
             // This is set before the state check, so a rejected call still leaves the file access
             // in NDE mode.
@@ -433,7 +433,7 @@ namespace Minoza.Model.File
         private void ValidateStateData()
         {
             var businessState = _businessStateMachine.CurrentState;
-            if (businessState == State.TransitoryScanPlan || businessState == State.AdjustableScanPlan)
+            if (businessState == State.Setup || businessState == State.Analysis)
                 return;
 
             throw new InvalidOperationException();
@@ -447,9 +447,9 @@ namespace Minoza.Model.File
             var businessState = _businessStateMachine.CurrentState;
             switch (businessState)
             {
-                case State.TransitoryScanPlan:
-                case State.AdjustableScanPlan:
-                case State.Operate:
+                case State.Setup:
+                case State.Analysis:
+                case State.Acquisition:
                     return;
             }
             throw new InvalidOperationException();

@@ -44,7 +44,7 @@ namespace Minoza.Model.File {
         .SetValue(false)
         .BuildResult();
       _checksumProperty = PropertyBuilderPool.Instance.GetLocalValuePropertyBuilderInstance<string>(null, ".ctor")
-        .SetValue(null)
+        .SetValue((string)null)
         .SetReadOnly()
         .BuildResult();
       _status = PropertyBuilderPool.Instance.GetLocalValuePropertyBuilderInstance<TraceabilityStatus>(null, ".ctor")

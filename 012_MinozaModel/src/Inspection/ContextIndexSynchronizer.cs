@@ -164,7 +164,7 @@ namespace Minoza.Model.Inspection
 		/// </summary>
 		private double GetFirstBeamToZeroIndexOffset()
 		{
-			return _currentGroup.FormationSettings.Type.Value == FormationType.PhasedArrayConventional && !_inAcquisition ? _currentGroup.BusinessPhasedArrayConventionalGroup.GetFirstBeamToZeroIndexOffset() : 0.0;
+			return _currentGroup.FormationSettings.Type.Value == FormationType.LinearAtZero && !_inAcquisition ? _currentGroup.BusinessPhasedArrayConventionalGroup.GetFirstBeamToZeroIndexOffset() : 0.0;
 		}
 
 		/// <summary>
@@ -173,7 +173,7 @@ namespace Minoza.Model.Inspection
 		/// </summary>
 		private double GetLinearAtZeroPositionOffset()
 		{
-			return _currentGroup.FormationSettings.Type.Value == FormationType.PhasedArrayConventional && _inAcquisition ? _probeIndexOffset.Value : 0.0;
+			return _currentGroup.FormationSettings.Type.Value == FormationType.LinearAtZero && _inAcquisition ? _probeIndexOffset.Value : 0.0;
 		}
 
 		/// <summary>

@@ -105,7 +105,7 @@ namespace Minoza.Model.Inspection
          }
       }
 
-      public IPatch BusinessPatch => _dataArea.Patch;
+      public BusinessCore.DataArea.IPatch BusinessPatch => _dataArea.Patch;
 
       public IDataAreaWithPlayback BusinessDataAreaWithPlayback => _dataArea;
 

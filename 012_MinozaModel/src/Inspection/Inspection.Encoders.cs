@@ -11,8 +11,8 @@ using Minoza.Model.Data;
 using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.Inspection.Increments;
 
-using EncoderIdentifier = Minoza.BusinessCore.Mechanical.EncoderIdentifier;
-using IEncoder = Minoza.BusinessCore.Mechanical.IEncoder;
+using EncoderIdentifier = Minoza.Model.Inspection.Encoder.EncoderIdentifier;
+using IEncoder = Minoza.Model.Inspection.Encoder.IEncoder;
 using Minoza.Model.UltrasoundTechnology.MultiElement;
 
 namespace Minoza.Model.Inspection

@@ -39,8 +39,8 @@ namespace Minoza.Model.Inspection
             ObtainResolutionLists(resolution, out var millimeterResolution, out var inchesResolution,
                 out var newIncrementListMillimeter, out var newIncrementListInches);
 
-            property.UpdateUnitParameters( UnitType.DistanceMm_12, newIncrementListMillimeter, millimeterResolution, 2 );
-            property.UpdateUnitParameters( UnitType.DistanceInch_14, newIncrementListInches, inchesResolution, 3 );
+            property.UpdateUnitParameters( UnitType.Millimeter, newIncrementListMillimeter, millimeterResolution, 2 );
+            property.UpdateUnitParameters( UnitType.Inch, newIncrementListInches, inchesResolution, 3 );
         }
 
         private void ChooseDataAreaBoundedValue( IPresenterProperty property, out IObservableValue<double> resolution )
@@ -61,7 +61,7 @@ namespace Minoza.Model.Inspection
 
         private static void ObtainResolutionLists( IObservableValue<double> resolution, out double millimeterResolution, out double inchesResolution, out List<double> newIncrementListMillimeter, out List<double> newIncrementListInches )
         {
-            UnitConverter<double> inchesToInternalUnits = new UnitConverter<double>( UnitType.DistanceInch_14, resolution.Unit );
+            UnitConverter<double> inchesToInternalUnits = new UnitConverter<double>( UnitType.Inch, resolution.Unit );
 
             // The resolution is rounded to 0.01 in millimetres and to 0.001 in inches. For
             // example, 0.254 mm stays 0.25, and its inch value of 0.01 stays 0.01.
@@ -194,7 +194,7 @@ namespace Minoza.Model.Inspection
             // index section position, which may be null.
             if ( group.FormationSettings.Type.Value == FormationType.TotalFocusingMethod && _type.Value == InspectionType.Raster )
             {
-                IEditablePosition position = group.PositionList.GetEditablePositions( AxisType.Index, PositionType.Section ).FirstOrDefault( );
+                IEditablePosition position = group.PositionList.GetEditablePositions( AxisType.Index, PositionType.Data ).FirstOrDefault( );
 
                 _tfmIndexSectionSynchronizer = new TfmIndexSectionSynchronizer
                     (

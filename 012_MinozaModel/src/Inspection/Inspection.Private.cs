@@ -26,7 +26,7 @@ using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.MultiElement;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 
-using EncoderIdentifier = Minoza.BusinessCore.Mechanical.EncoderIdentifier;
+using EncoderIdentifier = Minoza.Model.Inspection.Encoder.EncoderIdentifier;
 using Minoza.Model.Position;
 
 namespace Minoza.Model.Inspection
@@ -173,8 +173,8 @@ namespace Minoza.Model.Inspection
             scanPositionProperty = BaseUtil.Net.Utilities.PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>( DiagnosticSingleton.HandlePropertyLogging, nameof( InitializeScanPositionDistance ) )
                 .SetSourceValue( scanPositionValue )
                 .SetUnit( Units.Instance.DistanceUnitType.ChoiceValue )
-                .AddUnitParameters( UnitType.DistanceMm_12, millimeterIncrements, 1, 2 )
-                .AddUnitParameters( UnitType.DistanceInch_14, inchesIncrements , 0.5, 3 )
+                .AddUnitParameters( UnitType.Millimeter, millimeterIncrements, 1, 2 )
+                .AddUnitParameters( UnitType.Inch, inchesIncrements , 0.5, 3 )
                 .BuildResult( "ScanPositionDistance_Property" );
 
             scanPositionProperty.UpdateDebugInformation( GetType( ).FullName, nameof( InitializeScanPositionDistance ) );
@@ -186,8 +186,8 @@ namespace Minoza.Model.Inspection
         /// </summary>
         private static void InitializeIncrementLists(IObservableValue<double> resolution, out List<double> inchesIncrements, out List<double> millimeterIncrements)
         {
-            UnitConverter<double> mmToDataAreaUnits = new UnitConverter<double>(UnitType.DistanceMm_12, resolution.Unit);
-            UnitConverter<double> inchesToInternalUnits = new UnitConverter<double>(UnitType.DistanceInch_14, resolution.Unit);
+            UnitConverter<double> mmToDataAreaUnits = new UnitConverter<double>(UnitType.Millimeter, resolution.Unit);
+            UnitConverter<double> inchesToInternalUnits = new UnitConverter<double>(UnitType.Inch, resolution.Unit);
 
             millimeterIncrements = DefaultIncrements.GetSortedListWithValue(DefaultIncrements.MillimeterIncrements.ToList(),
                     mmToDataAreaUnits.Convert(resolution.Value));
@@ -200,12 +200,12 @@ namespace Minoza.Model.Inspection
         /// </summary>
         private void InitializeScanPositionTime( out BoundedValue<double> scanPositionValue, out NumericProperty<double> scanPositionProperty )
         {
-            scanPositionValue = CreateScanPositionBoundedValue( UnitType.TimeS_19 );
+            scanPositionValue = CreateScanPositionBoundedValue( UnitType.Second );
 
             scanPositionProperty = BaseUtil.Net.Utilities.PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>( DiagnosticSingleton.HandlePropertyLogging, nameof( InitializeScanPositionTime ) )
                 .SetSourceValue( scanPositionValue )
-                .SetUnit( UnitType.TimeS_19 )
-                .AddUnitParameters( UnitType.TimeS_19, new List<double>( ) { 0.1, 0.5, 1 }, 0.1, 1 )
+                .SetUnit( UnitType.Second )
+                .AddUnitParameters( UnitType.Second, new List<double>( ) { 0.1, 0.5, 1 }, 0.1, 1 )
                 .BuildResult( "ScanPositionTime_Property" );
 
             scanPositionProperty.UpdateDebugInformation( GetType( ).FullName, nameof( InitializeScanPositionTime ) );
@@ -238,8 +238,8 @@ namespace Minoza.Model.Inspection
             indexPositionProperty = BaseUtil.Net.Utilities.PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitializeIndexPosition))
                 .SetSourceValue( indexPositionValue )
                 .SetUnit( Units.Instance.DistanceUnitType.ChoiceValue )
-                .AddUnitParameters( UnitType.DistanceMm_12, millimeterIncrements, 1, 2 )
-                .AddUnitParameters( UnitType.DistanceInch_14, inchesIncrements, 0.5, 3 )
+                .AddUnitParameters( UnitType.Millimeter, millimeterIncrements, 1, 2 )
+                .AddUnitParameters( UnitType.Inch, inchesIncrements, 0.5, 3 )
                 .BuildResult( "ScanPositionDistance_Property" );
 
             indexPositionProperty.UpdateDebugInformation( GetType( ).FullName, nameof( InitializeIndexPosition ) );
@@ -385,14 +385,14 @@ namespace Minoza.Model.Inspection
         /// </summary>
         private static NumericProperty<double> CreatePositionProperty( IBoundedValue<double> sourceValue, string propertyName, double resolution )
         {
-            double millimeterResolution = BaseUtil.Net.Unit.UnitUtils.Convert( resolution, sourceValue.Unit, UnitType.DistanceMm_12 );
-            double inchResolution = BaseUtil.Net.Unit.UnitUtils.Convert( resolution, sourceValue.Unit, UnitType.DistanceInch_14 );
+            double millimeterResolution = BaseUtil.Net.Unit.UnitUtils.Convert( resolution, sourceValue.Unit, UnitType.Millimeter );
+            double inchResolution = BaseUtil.Net.Unit.UnitUtils.Convert( resolution, sourceValue.Unit, UnitType.Inch );
 
             return BaseUtil.Net.Utilities.PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>( DiagnosticSingleton.HandlePropertyLogging, nameof( CreatePositionProperty ) )
                 .SetSourceValue( sourceValue )
                 .SetUnit( Units.Instance.DistanceUnitType.ChoiceValue )
-                .AddUnitParameters( UnitType.DistanceMm_12, new double[ ] { millimeterResolution }, millimeterResolution, 2 )
-                .AddUnitParameters( UnitType.DistanceInch_14, new double[ ] { inchResolution }, inchResolution, 3 )
+                .AddUnitParameters( UnitType.Millimeter, new double[ ] { millimeterResolution }, millimeterResolution, 2 )
+                .AddUnitParameters( UnitType.Inch, new double[ ] { inchResolution }, inchResolution, 3 )
                 .BuildResult( "Inspection." + propertyName );
         }
 

@@ -7,8 +7,8 @@ using BaseUtil.Net.Value.Presentation;
 
 using Minoza.BusinessCore.Pipeline;
 
-using EncoderIdentifier = Minoza.BusinessCore.Mechanical.EncoderIdentifier;
-using EncoderIdentifierConverter = Minoza.BusinessCore.Mechanical.EncoderIdentifierConverter;
+using EncoderIdentifier = Minoza.Model.Inspection.Encoder.EncoderIdentifier;
+using EncoderIdentifierConverter = Minoza.Model.Inspection.Encoder.EncoderIdentifierConverter;
 
 namespace Minoza.Model.Inspection
 {

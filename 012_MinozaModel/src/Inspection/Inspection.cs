@@ -29,9 +29,10 @@ using Minoza.Model.Tool.Property;
 using Minoza.Model.Data;
 using Minoza.Model.Position;
 using EncoderSimulation = Minoza.Model.Inspection.Encoder.EncoderSimulation;
-using EncoderIdentifier = Minoza.BusinessCore.Mechanical.EncoderIdentifier;
-using IEncoder = Minoza.BusinessCore.Mechanical.IEncoder;
-using EncoderIdentifierConverter = Minoza.BusinessCore.Mechanical.EncoderIdentifierConverter;
+using EncoderIdentifier = Minoza.Model.Inspection.Encoder.EncoderIdentifier;
+using IEncoder = Minoza.Model.Inspection.Encoder.IEncoder;
+using EncoderIdentifierConverter = Minoza.Model.Inspection.Encoder.EncoderIdentifierConverter;
+using EncoderData = Minoza.Model.Inspection.Encoder.EncoderData;
 using Minoza.Model.UltrasoundTechnology;
 
 namespace Minoza.Model.Inspection
@@ -67,7 +68,7 @@ namespace Minoza.Model.Inspection
         /// Scan distance and index positions are both stored in this unit and converted to the
         /// display unit by their properties.
         /// </summary>
-        private const UnitType ScanIndexPositionUnit = UnitType.Mm_13;
+        private const UnitType ScanIndexPositionUnit = UnitType.Millimeter;
 
         private readonly IEncoding _businessEncoding;
 
@@ -423,7 +424,7 @@ namespace Minoza.Model.Inspection
             // product as soon as either of those changes.
             _speedBoundedValue = new BoundedValueBuilder<double>( ".ctor" )
                 .SetValue( 1d )
-                .SetUnitType( UnitType.SpeedMmPerS_26 )
+                .SetUnitType( UnitType.MillimeterPerSecond )
                 .BuildResult( "Speed_Value" );
 
             // Speed can only be read from outside, since it is derived from the rate and the scan
@@ -433,8 +434,8 @@ namespace Minoza.Model.Inspection
                 .SetReadonly( true )
                 .SetExternalReadOnly( StateMachineAccessor.Instance.IsInAnalysisState )
                 .SetUnit( Units.Instance.ScanSpeedUnitType.ChoiceValue )
-                .AddUnitParameters( UnitType.SpeedMmPerS_26, increments, 1, 1 )
-                .AddUnitParameters( UnitType.SpeedIpM_24, increments, 1, 1 )
+                .AddUnitParameters( UnitType.MillimeterPerSecond, increments, 1, 1 )
+                .AddUnitParameters( UnitType.InchPerSecond, increments, 1, 1 )
                 .BuildResult( "Speed_Property" );
 
             // Speed tracks both factors, so changing either one recomputes it.
@@ -724,7 +725,7 @@ namespace Minoza.Model.Inspection
             return _businessEncoding.CreateScanDeckEditor(Units.Instance.CurrentUnitSystem.Value);
         }
 
-        public double GetEncodedPresetResolution( BusinessCore.Mechanical.EncoderAxis axis )
+        public double GetEncodedPresetResolution( EncoderAxis axis )
         {
             return _businessEncoding.GetEncodedPresetResolution(axis);
         }
@@ -901,7 +902,7 @@ namespace Minoza.Model.Inspection
             // Any identifier that is not the scan encoder is treated as the index encoder.
             double physicalCurrentPosition = _configuredEncoders[ EncoderAxis.Scan ].Value == encoderIdentifier ? _scanPositionDistanceValue.Value : _indexPositionValue.Value;
             UnitType physicalUnitType = _configuredEncoders[ EncoderAxis.Scan ].Value == encoderIdentifier ? _scanPositionDistanceValue.Unit : _indexPositionValue.Unit;
-            double encoderCurrentPosition = BaseUtil.Net.Unit.UnitUtils.Convert( physicalCurrentPosition, physicalUnitType, UnitType.DistanceMm_12 );
+            double encoderCurrentPosition = BaseUtil.Net.Unit.UnitUtils.Convert( physicalCurrentPosition, physicalUnitType, UnitType.Millimeter );
 
             EncoderIdentifierConverter converter = new EncoderIdentifierConverter( );
             Minoza.BusinessCore.Mechanical.EncoderIdentifier identifier = converter.Convert( encoderIdentifier );
@@ -955,14 +956,14 @@ namespace Minoza.Model.Inspection
             {
                 [ converter.Convert( _configuredEncoders[ EncoderAxis.Scan ].Value ) ]
                     =
-                    BaseUtil.Net.Unit.UnitUtils.Convert( value, ScanPosition.Unit, UnitType.DistanceMm_12 )
+                    BaseUtil.Net.Unit.UnitUtils.Convert( value, ScanPosition.Unit, UnitType.Millimeter )
             };
 
             // A count above one means an index axis is configured as well as the scan axis.
             if ( _configuredEncoders.Count > 1 )
             {
                 presetData.Add( converter.Convert( _configuredEncoders[ EncoderAxis.Index ].Value ),
-                                BaseUtil.Net.Unit.UnitUtils.Convert( IndexPosition.Value, IndexPosition.Unit, UnitType.DistanceMm_12 ) );
+                                BaseUtil.Net.Unit.UnitUtils.Convert( IndexPosition.Value, IndexPosition.Unit, UnitType.Millimeter ) );
             }
 
             _businessEncoding.SetEncoderPositions( presetData );
@@ -986,11 +987,11 @@ namespace Minoza.Model.Inspection
             if ( _configuredEncoders.Count > 1 )
             {
                 presetData.Add( converter.Convert( _configuredEncoders[ EncoderAxis.Scan ].Value ),
-                                BaseUtil.Net.Unit.UnitUtils.Convert( ScanPosition.Value, ScanPosition.Unit, UnitType.DistanceMm_12 ) );
+                                BaseUtil.Net.Unit.UnitUtils.Convert( ScanPosition.Value, ScanPosition.Unit, UnitType.Millimeter ) );
             }
 
             presetData.Add( converter.Convert( _configuredEncoders[ EncoderAxis.Index ].Value ),
-                            BaseUtil.Net.Unit.UnitUtils.Convert( value, IndexPosition.Unit, UnitType.DistanceMm_12 ) );
+                            BaseUtil.Net.Unit.UnitUtils.Convert( value, IndexPosition.Unit, UnitType.Millimeter ) );
 
             _businessEncoding.SetEncoderPositions( presetData );
         }

@@ -22,8 +22,8 @@ namespace Minoza.Model.Inspection
 		/// Both merged axes use time units, and the ModelAxis wrappers built on them add zoom and
 		/// pan.
 		/// </summary>
-		readonly MergedAxis _mergedScanAxis = new MergedAxis(UnitType.Time);
-		readonly MergedAxis _mergedIndexAxis = new MergedAxis(UnitType.Time);
+		readonly MergedAxis _mergedScanAxis = new MergedAxis(UnitType.Microsecond);
+		readonly MergedAxis _mergedIndexAxis = new MergedAxis(UnitType.Microsecond);
 		private readonly ModelAxis _modelScanAxis;
 		private readonly ModelAxis _modelIndexAxis;
 		private readonly IGroupCollectionQueries _groupCollectionQueries;
@@ -85,13 +85,13 @@ namespace Minoza.Model.Inspection
 			// sequence would leave the index axes empty.
 			var scanAxes = GetScanAxes(ids, includeCurrentGroup);
 			_mergedScanAxis.Swap(scanAxes);
-			// updateNumericalValues is true here because the merged extent has changed, whereas
+			// adjustFromPreviousLimits is true here because the merged extent has changed, whereas
 			// Update passes false.
-			_modelScanAxis.UpdateZoomPan(updateNumericalValues: true);
+			_modelScanAxis.UpdateZoomPan(adjustFromPreviousLimits: true);
 
 			var indexAxes = GetIndexAxes(ids, includeCurrentGroup);
 			_mergedIndexAxis.Swap(indexAxes);
-			_modelIndexAxis.UpdateZoomPan(updateNumericalValues: true);
+			_modelIndexAxis.UpdateZoomPan(adjustFromPreviousLimits: true);
 		}
 
 		/// <summary>
@@ -101,8 +101,8 @@ namespace Minoza.Model.Inspection
 		{
 			// Only zoom and pan are refreshed; the set of merged groups stays as the last
 			// SetGroupIds left it.
-			_modelScanAxis.UpdateZoomPan(updateNumericalValues: false);
-			_modelIndexAxis.UpdateZoomPan(updateNumericalValues: false);
+			_modelScanAxis.UpdateZoomPan(adjustFromPreviousLimits: false);
+			_modelIndexAxis.UpdateZoomPan(adjustFromPreviousLimits: false);
 		}
 
 		private IEnumerable<IReadOnlyAxis> GetScanAxes(IEnumerable<UInt32> groupIds, bool includeCurrentGroup)

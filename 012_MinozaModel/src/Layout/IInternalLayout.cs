@@ -1,4 +1,5 @@
 using System;
+using BaseUtil.Net.Value.Presentation;
 
 namespace Minoza.Model.Layout
 {
@@ -8,5 +9,11 @@ namespace Minoza.Model.Layout
     public interface IInternalLayout : ILayout, IDisposable
     {
         void ChangeCurrentGroup();
+
+        void Deactivate();
+
+        void ResetZoom();
+
+        IValueProperty<bool> IsZoomingModeEnabled { get; }
     }
 }

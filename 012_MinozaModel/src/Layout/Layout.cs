@@ -61,8 +61,8 @@ namespace Minoza.Model.Layout
             // whose setter pushes the new value to every scan.
             bool isZoomingModeEnabled = false;
             return new SimpleValueProperty<bool>(
-                                                 getter: () => isZoomingModeEnabled,
-                                                 setter: value =>
+                                                 getValue: () => isZoomingModeEnabled,
+                                                 setValue: value =>
                                                          {
                                                              isZoomingModeEnabled = value;
                                                              // Runs on every set, even when the value is
@@ -125,7 +125,7 @@ namespace Minoza.Model.Layout
             return _treeProperty.ScanNodes.First(node => node.IsScanOfType<T>() && node.Id == scanId).GetScanAsType<T>();
         }
 
-        public void Activate(bool clearConfiguration, bool show, bool updateMergedScanAxis = true, SceneType sceneType = SceneType.Operation)
+        public void Activate(bool clearConfiguration, bool show, bool updateMergedScanAxis = true, SceneType sceneType = SceneType.None)
         {
             // Activating an active layout does nothing, even when show is true, so Show must be
             // called on its own to make an active layout visible.
@@ -333,7 +333,7 @@ namespace Minoza.Model.Layout
             foreach (IScanPlan scan in _treeProperty.ScanNodes.Where(node => node.IsScanOfType<IScanPlan>()).Select(node => node.GetScanAsType<IScanPlan>()).ToList())
             {
                 // C-scan plans never enter zooming mode, even when the layout-wide flag is on.
-                scan.Zoom.IsZoomingModeEnabled.Value = IsZoomingModeEnabled.Value && scan.Perspective.Value != Perspective.CScan;
+                scan.Zoom.IsZoomingModeEnabled.Value = IsZoomingModeEnabled.Value && scan.Perspective.Value != Perspective.Side;
             }
         }
 
@@ -363,7 +363,7 @@ namespace Minoza.Model.Layout
             {
                 // The horizontal position axis is tried first; the angle axis is used only when
                 // there is none. Scans with neither axis are left unchanged.
-                if (scan.DisplayAxes.DataAxes.TryGetValue(key: AxisType.PositionHorizontal, out var horizontalAxis) ||
+                if (scan.DisplayAxes.DataAxes.TryGetValue(key: AxisType.Vpa, out var horizontalAxis) ||
                     scan.DisplayAxes.DataAxes.TryGetValue(key: AxisType.Angle, out horizontalAxis))
                 {
                     var axisElement = horizontalAxis.Elements.FirstOrDefault();

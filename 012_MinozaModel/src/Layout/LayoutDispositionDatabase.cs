@@ -42,7 +42,7 @@ namespace Minoza.Model.Layout
         /// <summary>
         /// Creates the A Scan layout by calling method <see cref="CreateDispositionWithVerticalSplit"/>.
         /// </summary>
-        public static LayoutDisposition CreateA(bool showIndicationTable)
+        public static LayoutDisposition CreateA(bool showIndicationTable = false)
         {
             return CreateDispositionWithVerticalSplit(
                 debugName: "A",
@@ -54,7 +54,7 @@ namespace Minoza.Model.Layout
         /// <summary>
         /// Creates the B Scan layout with splitter indication table when set.
         /// </summary>
-        public static LayoutDisposition CreateB(bool showIndicationTable)
+        public static LayoutDisposition CreateB(bool showIndicationTable = false)
         {
             return CreateDispositionWithVerticalSplit(
                 debugName: "B",
@@ -66,7 +66,7 @@ namespace Minoza.Model.Layout
         /// <summary>
         /// Creates the C Scan layout by calling method <see cref="CreateDispositionWithVerticalSplit"/>.
         /// </summary>
-        public static LayoutDisposition CreateC(bool showIndicationTable)
+        public static LayoutDisposition CreateC(bool showIndicationTable = false)
         {
             return CreateDispositionWithVerticalSplit(
                 debugName: "C",
@@ -112,7 +112,7 @@ namespace Minoza.Model.Layout
         /// <summary>
         /// Creates the AC Scan layout.
         /// </summary>
-        public static LayoutDisposition CreateAC(bool showIndicationTable)
+        public static LayoutDisposition CreateAC(bool showIndicationTable = false)
         {
             LayoutItemDispositionScan aScanNode = CreateAScanNode(0, 0, showTimeCorrectedGainCurve: true, showCurrentContext: true, showAxisZoom: true, allowEnvelope: true);
             LayoutItemDispositionScan cScanNode = CreateCScanNode(1);
@@ -136,7 +136,7 @@ namespace Minoza.Model.Layout
         /// <summary>
         /// Creates the AS Scan layout.
         /// </summary>
-        public static LayoutDisposition CreateAS(bool showIndicationTable)
+        public static LayoutDisposition CreateAS(bool showIndicationTable = false)
         {
             LayoutItemDispositionSplit splitNode;
             LayoutItemDispositionScan aScanNode = CreateAScanNode(0, 90.0, showTimeCorrectedGainCurve: true, showCurrentContext: true, showAxisZoom: true, allowEnvelope: true);
@@ -171,7 +171,7 @@ namespace Minoza.Model.Layout
         /// <summary>
         /// Creates the ACC Scan layout.
         /// </summary>
-        public static LayoutDisposition CreateACC(bool showIndicationTable)
+        public static LayoutDisposition CreateACC(bool showIndicationTable = false)
         {
             // Some numbers come from the ABC layout.
             LayoutItemDispositionScan aScanNode = CreateAScanNode(0, 0, showTimeCorrectedGainCurve: true, showCurrentContext: true, showAxisZoom: true, allowEnvelope: true);
@@ -179,7 +179,7 @@ namespace Minoza.Model.Layout
             LayoutItemDispositionScan secondCScanNode = CreateCScanNode(
                 scanId: 2,
                 showPalette: true,
-                paletteType: PaletteType.Heat,
+                paletteType: PaletteType.Position,
                 dataSourceId: 1);
 
             var splitRight = CreateSplitNode(OrientationType.Horizontal);
@@ -202,7 +202,7 @@ namespace Minoza.Model.Layout
         /// <summary>
         /// Creates the ACS Scan layout.
         /// </summary>
-        public static LayoutDisposition CreateACS(bool showIndicationTable)
+        public static LayoutDisposition CreateACS(bool showIndicationTable = false)
         {
             LayoutItemDispositionScan aScanNode = CreateAScanNode(0, 0, showTimeCorrectedGainCurve: true, showCurrentContext: true, showAxisZoom: true, allowEnvelope: true);
             LayoutItemDispositionScan sScanNode = CreateSScanNode(1, 0, widthProportion: 2, showPalette: true);
@@ -240,7 +240,7 @@ namespace Minoza.Model.Layout
         /// <summary>
         /// Creates the ABC Scan layout.
         /// </summary>
-        public static LayoutDisposition CreateABC(bool showIndicationTable)
+        public static LayoutDisposition CreateABC(bool showIndicationTable = false)
         {
             LayoutItemDispositionScan aScanNode = CreateAScanNode(0, 0, showTimeCorrectedGainCurve: true, showCurrentContext: true, showAxisZoom: true, allowEnvelope: true);
             LayoutItemDispositionScan bScanNode = CreateBScanNode(scanId: 1);
@@ -968,7 +968,7 @@ namespace Minoza.Model.Layout
             {
                 var aScanNode = CreateAScanNode(scanId: 0, createCursors: false, showReferenceAmplitudeIndicators: true, showPositionIndicators: false, allowEnvelope: false, showTimeCorrectedGainCurve: false, showCurrentContext: false, showPalette: false, showAxisZoom: false);
                 var sScanNode = CreateSScanNode(1, 0, showPalette: false, createCursors: false, showZoomOnUltrasoundAxis: false, showZoomOnIndexAxis: false, showZoomOnScanAxis: false);
-                var envScanNode = CreateEnvelopeScanNode(2, AxisType.Angle, AxisType.Amplitude, showReferenceAmplitudeIndicators: true);
+                var envScanNode = CreateEnvelopeScanNode(2, AxisType.ContextRefractedAnglesAngle, AxisType.Amplitude, showReferenceAmplitudeIndicators: true);
                 var readingsNode = CreateReadingsNode(nbReadings: 5, useSmallReadingSize: true);   // readings node height must be set large enough to fit all data, takes much space below A-scan and ScanL, does not scale as A-scan and ScanL
 
                 var scanSplitTop = CreateSplitNode(OrientationType.Vertical);
@@ -1087,7 +1087,7 @@ namespace Minoza.Model.Layout
                 var aScanNode = CreateAScanNode(0, 0, false, showPositionIndicators: true, allowEnvelope: false, showCurrentContext: false, showAxisZoom: false);
                 var sScanNode = CreateSScanNode(1, 0, showPalette: false, createCursors: false, showZoomOnUltrasoundAxis: false, showZoomOnIndexAxis: false, showZoomOnScanAxis: false);
 
-                var envScanNode = CreateEnvelopeScanNode(2, AxisType.Angle, AxisType.Ultrasound, showPositionIndicators: true);
+                var envScanNode = CreateEnvelopeScanNode(2, AxisType.ContextRefractedAnglesAngle, AxisType.Ultrasound, showPositionIndicators: true);
 
                 var readingsNode = CreateReadingsNode(nbReadings: 4, useSmallReadingSize: true);   // readings node height must be set large enough to fit all data, takes much space below A-scan and ScanL, does not scale as A-scan and ScanL
 
@@ -1206,7 +1206,7 @@ namespace Minoza.Model.Layout
             {
                 var aScanNode = CreateAScanNode(0, createCursors: false, showReferenceAmplitudeIndicators: true, showPositionIndicators: false, showTimeCorrectedGainCurve: true, showCurrentContext: true, showPalette: false, showAxisZoom: false, amplitudeAxisRange: 110);
                 var sScanNode = CreateSScanNode(1, 0, showPalette: false, createCursors: false, showZoomOnUltrasoundAxis: false, showZoomOnIndexAxis: false, showZoomOnScanAxis: false);
-                var envScanNode = CreateEnvelopeScanNode(2, AxisType.Angle, AxisType.Amplitude /* Amp based instead of DAC for automatic TCG calibration */, showReferenceAmplitudeIndicators: true);
+                var envScanNode = CreateEnvelopeScanNode(2, AxisType.ContextRefractedAnglesAngle, AxisType.Amplitude /* Amp based instead of DAC for automatic TCG calibration */, showReferenceAmplitudeIndicators: true);
                 var readingsNode = CreateReadingsNode(nbReadings: 4, useSmallReadingSize: true);   // readings node height must be set large enough to fit all data, takes much space below A-scan and ScanL, does not scale as A-scan and ScanL
 
                 var scanSplit = CreateSplitNode(OrientationType.Vertical);
@@ -1538,7 +1538,7 @@ namespace Minoza.Model.Layout
         /// <summary>
         /// Creates the C-Scan node.
         /// </summary>
-        private static LayoutItemDispositionScan CreateCScanNode(int scanId, bool showPalette = true, PaletteType paletteType = PaletteType.Grey, int groupId = 0, bool useCurrentGroup = true, int dataSourceId = 0, bool showHorizontalAxis = true, double rotationAngle = 0, bool isVertical = false, double widthProportion = 1)
+        private static LayoutItemDispositionScan CreateCScanNode(int scanId, bool showPalette = true, PaletteType paletteType = PaletteType.Amplitude, int groupId = 0, bool useCurrentGroup = true, int dataSourceId = 0, bool showHorizontalAxis = true, double rotationAngle = 0, bool isVertical = false, double widthProportion = 1)
         {
             LayoutItemDispositionScan cScanNode = CreateScanNode(widthProportion);
             cScanNode.CScanDescriptor = new LayoutCScanDescriptor
@@ -1553,11 +1553,11 @@ namespace Minoza.Model.Layout
                 {
                     AxesConfiguration = new List<LayoutAxisConfiguration>
                     {
-                        CreateAxisConfiguration(AxisType.DisplayX, OrientationType.Horizontal, true, false, showHorizontalAxis, showHorizontalAxis, true),
+                        CreateAxisConfiguration(AxisType.VolumetricScan, OrientationType.Horizontal, true, false, showHorizontalAxis, showHorizontalAxis, true),
                         CreateAxisConfiguration(AxisType.Scan, OrientationType.Horizontal, true, false, showHorizontalAxis, showHorizontalAxis, true),
-                        CreateAxisConfiguration(AxisType.DisplayY,  OrientationType.Vertical, true, false, showHorizontalAxis, showHorizontalAxis, true),
-                        CreateAxisConfiguration(AxisType.Vpa,  OrientationType.Vertical, false, false, showZoom: false, showRuler: true, showGateIndicators: true),
-                        CreateAxisConfiguration(AxisType.Angle,  OrientationType.Vertical, false, false, false, true, true),
+                        CreateAxisConfiguration(AxisType.VolumetricIndex,  OrientationType.Vertical, true, false, showHorizontalAxis, showHorizontalAxis, true),
+                        CreateAxisConfiguration(AxisType.VirtualProbeApperture,  OrientationType.Vertical, false, false, showZoom: false, showRuler: true, showGateIndicators: true),
+                        CreateAxisConfiguration(AxisType.ContextRefractedAnglesAngle,  OrientationType.Vertical, false, false, false, true, true),
                     },
                     RotationAngle = rotationAngle
                 },
@@ -1592,7 +1592,7 @@ namespace Minoza.Model.Layout
 
             return envelopeScanNode;
         }
-        private static LayoutItemDispositionScan CreateEnvelopeScanNode(int scanId, AxisType horizontalAxisType = AxisType.Angle,
+        private static LayoutItemDispositionScan CreateEnvelopeScanNode(int scanId, AxisType horizontalAxisType = AxisType.ContextRefractedAnglesAngle,
                                                                         AxisType verticalAxisType = AxisType.Amplitude, bool showReferenceAmplitudeIndicators = false,
                                                                         bool showPositionIndicators = false, bool showAxisZoom = false)
         {
@@ -1608,7 +1608,7 @@ namespace Minoza.Model.Layout
                     AxesConfiguration = new List<LayoutAxisConfiguration>()
                     {
                         CreateAxisConfiguration(horizontalAxisType, OrientationType.Horizontal, false, false, showAxisZoom, showRuler: true, showGateIndicators: true),
-                        CreateAxisConfiguration(AxisType.Vpa, OrientationType.Horizontal, false, false, showAxisZoom, showRuler: true, showGateIndicators: true),
+                        CreateAxisConfiguration(AxisType.VirtualProbeApperture, OrientationType.Horizontal, false, false, showAxisZoom, showRuler: true, showGateIndicators: true),
                         CreateAxisConfiguration(verticalAxisType, OrientationType.Vertical, false, false, showAxisZoom, showRuler: true, showGateIndicators: true)
                     }
 
@@ -1633,7 +1633,7 @@ namespace Minoza.Model.Layout
                 ScanID = scanId,
                 Name = "SScanNode",
                 ShowPalette = showPalette,
-                PaletteType = PaletteType.Grey,
+                PaletteType = PaletteType.Amplitude,
                 ShowVpaAxis = showVpaAxis,
                 GraphicConfig = new LayoutScanGraphicConfiguration
                 {
@@ -1650,7 +1650,7 @@ namespace Minoza.Model.Layout
 
             if (showVpaAxis)
             {
-                sScanNode.SScanDescriptor.GraphicConfig.AxesConfiguration.Add(CreateAxisConfiguration(AxisType.Vpa, OrientationType.Horizontal, createCursors, false, showZoomOnIndexAxis, true, showGateIndicators));
+                sScanNode.SScanDescriptor.GraphicConfig.AxesConfiguration.Add(CreateAxisConfiguration(AxisType.VirtualProbeApperture, OrientationType.Horizontal, createCursors, false, showZoomOnIndexAxis, true, showGateIndicators));
             }
 
             return sScanNode;
@@ -1674,16 +1674,16 @@ namespace Minoza.Model.Layout
                 ScanID = scanId,
                 Name = "BScanNode",
                 ShowPalette = showPalette,
-                PaletteType = PaletteType.Grey,
+                PaletteType = PaletteType.Amplitude,
                 GraphicConfig = new LayoutScanGraphicConfiguration
                 {
                     AxesConfiguration = new List<LayoutAxisConfiguration>
                     {
                         CreateAxisConfiguration(AxisType.Ultrasound, OrientationType.Vertical, true, invertUltrasoundRulerDirection, showZoomOnUltrasoundAxis, showUltrasoundAxisRuler, showUltrasoundAxisRuler),
-                        CreateAxisConfiguration(AxisType.WholeUltrasound, OrientationType.Vertical, true, invertUltrasoundRulerDirection, showZoomOnUltrasoundAxis, showUltrasoundAxisRuler, showUltrasoundAxisRuler),
-                        CreateAxisConfiguration(AxisType.DisplayX, OrientationType.Horizontal, true, false, showScanIndexAxisRuler, showScanIndexAxisRuler, true),
+                        CreateAxisConfiguration(AxisType.UncorrectedUltrasound, OrientationType.Vertical, true, invertUltrasoundRulerDirection, showZoomOnUltrasoundAxis, showUltrasoundAxisRuler, showUltrasoundAxisRuler),
+                        CreateAxisConfiguration(AxisType.VolumetricScan, OrientationType.Horizontal, true, false, showScanIndexAxisRuler, showScanIndexAxisRuler, true),
                         CreateAxisConfiguration(AxisType.Scan, OrientationType.Horizontal, true, false, showScanIndexAxisRuler, showScanIndexAxisRuler, true),
-                        CreateAxisConfiguration(AxisType.DisplayY,  OrientationType.Horizontal, true, false, showScanIndexAxisRuler, showScanIndexAxisRuler, true)
+                        CreateAxisConfiguration(AxisType.VolumetricIndex,  OrientationType.Horizontal, true, false, showScanIndexAxisRuler, showScanIndexAxisRuler, true)
                     },
                     RotationAngle = rotationAngle
                 },
@@ -1708,9 +1708,9 @@ namespace Minoza.Model.Layout
                 {
                     AxesConfiguration = new List<LayoutAxisConfiguration>
                     {
-                        CreateAxisConfiguration(AxisType.Vertical, OrientationType.Vertical, createCursors: false, invertDirection: true, showZoom: true, showRuler: true, showGateIndicators: true),
-                        CreateAxisConfiguration(AxisType.HorizontalPrimary, OrientationType.Horizontal, createCursors: false, invertDirection: false, showZoom: true, showRuler: true, showGateIndicators: true),
-                        CreateAxisConfiguration(AxisType.HorizontalSecondary, OrientationType.Horizontal, createCursors: false, invertDirection: false, showZoom: true, showRuler: true, showGateIndicators: true)
+                        CreateAxisConfiguration(AxisType.ScanPlanVolumetricDepth, OrientationType.Vertical, createCursors: false, invertDirection: true, showZoom: true, showRuler: true, showGateIndicators: true),
+                        CreateAxisConfiguration(AxisType.ScanPlanVolumetricScan, OrientationType.Horizontal, createCursors: false, invertDirection: false, showZoom: true, showRuler: true, showGateIndicators: true),
+                        CreateAxisConfiguration(AxisType.ScanPlanVolumetricIndex, OrientationType.Horizontal, createCursors: false, invertDirection: false, showZoom: true, showRuler: true, showGateIndicators: true)
                     },
                 },
                 DisplayProbesAndWedges = displayProbesAndWedges,
@@ -1760,13 +1760,13 @@ namespace Minoza.Model.Layout
                 ScanID = scanId,
                 Name = "TFMEndScanNode",
                 ShowPalette = showPalette,
-                PaletteType = PaletteType.SOS,
+                PaletteType = PaletteType.TFMAmplitude,
                 GraphicConfig = new LayoutScanGraphicConfiguration
                 {
                     AxesConfiguration = new List<LayoutAxisConfiguration>
                     {
                         CreateAxisConfiguration(AxisType.Index, OrientationType.Horizontal, createCursors: true, showRuler: true, showZoom: true, showGateIndicators: true),
-                        CreateAxisConfiguration(AxisType.Depth, OrientationType.Vertical, createCursors: true, invertDirection: true, showRuler: true, showZoom: true, showGateIndicators: true)
+                        CreateAxisConfiguration(AxisType.VolumetricDepth, OrientationType.Vertical, createCursors: true, invertDirection: true, showRuler: true, showZoom: true, showGateIndicators: true)
                     },
                     RotationAngle = rotationAngle
                 },
@@ -1793,13 +1793,13 @@ namespace Minoza.Model.Layout
                 Name = "TFMTopScanNode",
                 ProjectionType = TotalFocusingMethodProjectionType.Top,
                 ShowPalette = showPalette,
-                PaletteType = PaletteType.SOS,
+                PaletteType = PaletteType.TFMAmplitude,
                 GraphicConfig = new LayoutScanGraphicConfiguration
                 {
                     AxesConfiguration = new List<LayoutAxisConfiguration>
                     {
                         axisConfiguration,
-                        CreateAxisConfiguration(AxisType.DisplayY, OrientationType.Vertical, createCursors: true, invertDirection: true, showRuler: true, showZoom: true, showGateIndicators: true),
+                        CreateAxisConfiguration(AxisType.VolumetricIndex, OrientationType.Vertical, createCursors: true, invertDirection: true, showRuler: true, showZoom: true, showGateIndicators: true),
                         CreateAxisConfiguration(AxisType.Index, OrientationType.Vertical, createCursors: true, invertDirection: true, showRuler: true, showZoom: true, showGateIndicators: true),
                     },
                     RotationAngle = 0
@@ -1828,13 +1828,13 @@ namespace Minoza.Model.Layout
                 Name = "TFMSideScanNode",
                 ProjectionType = TotalFocusingMethodProjectionType.Side,
                 ShowPalette = showPalette,
-                PaletteType = PaletteType.SOS,
+                PaletteType = PaletteType.TFMAmplitude,
                 GraphicConfig = new LayoutScanGraphicConfiguration
                 {
                     AxesConfiguration = new List<LayoutAxisConfiguration>
                     {
                         axisConfiguration,
-                        CreateAxisConfiguration(AxisType.Depth, OrientationType.Vertical, createCursors: true, invertDirection: true, showRuler: true, showZoom: true, showGateIndicators: true)
+                        CreateAxisConfiguration(AxisType.VolumetricDepth, OrientationType.Vertical, createCursors: true, invertDirection: true, showRuler: true, showZoom: true, showGateIndicators: true)
                     },
                     RotationAngle = 0
                 },
@@ -2251,7 +2251,7 @@ namespace Minoza.Model.Layout
                 LayoutItemDispositionScan scanNode;
                 if (isCscan)
                 {
-                    scanNode = CreateCScanNode(scanId++, false, PaletteType.Grey, (int)groupId, false, 0, showScanAxisOfGroup, rotationAngle, isVertical);
+                    scanNode = CreateCScanNode(scanId++, false, PaletteType.Amplitude, (int)groupId, false, 0, showScanAxisOfGroup, rotationAngle, isVertical);
                     scanNode.CScanDescriptor.DataDescriptor.GroupId = (int)groupId;
                     scanNode.CScanDescriptor.DataDescriptor.UseCurrentGroup = false;
                     scanNode.CScanDescriptor.DataDescriptor.IsMultiGroup = true;
@@ -2309,7 +2309,7 @@ namespace Minoza.Model.Layout
                 scanCount++;
                 bool showScanAxisOfGroup = showScanAxis && scanCount == scanTotal;
 
-                var scanNode = CreateCScanNode(scanId++, false, PaletteType.Grey, (int)groupId, false, 0, showScanAxisOfGroup, rotationAngle, isVertical);
+                var scanNode = CreateCScanNode(scanId++, false, PaletteType.Amplitude, (int)groupId, false, 0, showScanAxisOfGroup, rotationAngle, isVertical);
                 var dimension = isVertical ? scanNode.Width : scanNode.Height;
                 dimension.LayoutProportion = scanProportion;
                 if (isCscan)

@@ -185,7 +185,7 @@ namespace Minoza.Model.Layout
             if (bscans.Any())
             {
                 var groupIds = bscans.Select(x => x.GroupId).OrderBy(groupId => groupId);
-                var orderedPaGroupIds = GetOrderedPhasedArrayGroupIdsAndCouplingCheckFlag(Technology.PhasedArray, needDataSourceNormal: true)
+                var orderedPaGroupIds = GetOrderedPhasedArrayGroupIdsAndCouplingCheckFlag(Technology.PhasedArrayUltrasound, needDataSourceNormal: true)
                     .Select(tuple => tuple.Item1).OrderBy(groupId => groupId).ToList();
                 if (orderedPaGroupIds.Any() && !groupIds.SequenceEqual(orderedPaGroupIds))
                     ChangeLayout(_layoutId);
@@ -226,7 +226,7 @@ namespace Minoza.Model.Layout
                     return LayoutDispositionDatabase.CreateB();
                 case LayoutType.C:
                     return LayoutDispositionDatabase.CreateC();
-                case LayoutType.Blank:
+                case LayoutType.R:
                     return LayoutDispositionDatabase.CreateEmptyLayout();
                 case LayoutType.S:
                     return LayoutDispositionDatabase.CreateS();
@@ -234,9 +234,9 @@ namespace Minoza.Model.Layout
                     return LayoutDispositionDatabase.CreateAB();
                 case LayoutType.AC:
                     return LayoutDispositionDatabase.CreateAC();
-                case LayoutType.Cl:
+                case LayoutType.AEnd:
                     return LayoutDispositionDatabase.CreateEmptyLayout();
-                case LayoutType.ECLBlank:
+                case LayoutType.AR:
                     return LayoutDispositionDatabase.CreateEmptyLayout();
                 case LayoutType.AS:
                     return LayoutDispositionDatabase.CreateAS();
@@ -254,59 +254,59 @@ namespace Minoza.Model.Layout
                     return LayoutDispositionDatabase.CreateABC();
                 case LayoutType.ABCS:
                     return LayoutDispositionDatabase.CreateABCS();
-                case LayoutType.EmptyLayout:
+                case LayoutType.ACRS:
                     return LayoutDispositionDatabase.CreateEmptyLayout();
-                case (LayoutType.SensitivityCalibration):
+                case (LayoutType.ASCalibrationEnvelope):
                     return LayoutDispositionDatabase.SensitivityCalibration;
-                case (LayoutType.TotalFocusingMethodEnd):
+                case (LayoutType.TFMEnd):
                     return LayoutDispositionDatabase.TotalFocusingMethodEnd;
-                case (LayoutType.TotalFocusingMethodTop):
+                case (LayoutType.TFMTop):
                     return LayoutDispositionDatabase.TotalFocusingMethodTop;
-                case (LayoutType.TotalFocusingMethodSide):
+                case (LayoutType.TFMSide):
                     return LayoutDispositionDatabase.TotalFocusingMethodSide;
-                case (LayoutType.TFM_A_End):
+                case (LayoutType.TFMAEnd):
                     return LayoutDispositionDatabase.CreateTfmAEnd();
-                case (LayoutType.TotalFocusingMethodSideEnd):
+                case (LayoutType.TFMSideEnd):
                     return LayoutDispositionDatabase.TotalFocusingMethodSideEnd;
-                case (LayoutType.TotalFocusingMethodTopEnd):
+                case (LayoutType.TFMTopEnd):
                     return LayoutDispositionDatabase.TotalFocusingMethodTopEnd;
-                case (LayoutType.TotalFocusingMethodTopEndA):
+                case (LayoutType.TFMTopEndA):
                     return LayoutDispositionDatabase.TotalFocusingMethodTopEndA;
-                case (LayoutType.TotalFocusingMethodTopSideEnd):
+                case (LayoutType.TFMTopSideEnd):
                     return LayoutDispositionDatabase.TotalFocusingMethodTopSideEnd;
                 case LayoutType.MultiAS:
                     // Multi-group layouts read the current groups each time they are built.
                     // Calling ChangeLayout again therefore reflects groups added or removed since
                     // the last build.
-                    return LayoutDispositionDatabase.CreateMultiAS(GetOrderedGroupIds(Technology.PhasedArray, skipCouplingCheckGroups: true));
-                case LayoutType.MultiABS_PA_UT:
-                    return LayoutDispositionDatabase.CreateMultiABS_PAUT(GetOrderedGroupIds(Technology.PhasedArray, skipCouplingCheckGroups: true), GetOrderedGroupIds(Technology.Conventional));
-                case LayoutType.MultiABS_PA:
-                    return LayoutDispositionDatabase.CreateMultiABS_PA(GetOrderedGroupIds(Technology.PhasedArray, skipCouplingCheckGroups: true), GetOrderedPhasedArrayGroupIdsAndCouplingCheckFlag(Technology.PhasedArray, needDataSourceNormal: true));
-                case LayoutType.MULTIAB:
-                    return LayoutDispositionDatabase.CreateMultiAB(GetOrderedGroupIds(Technology.Conventional));
-                case LayoutType.MULTIABPA:
-                    return LayoutDispositionDatabase.CreateMultiABPA(GetOrderedPhasedArrayGroupIdsAndCouplingCheckFlag(Technology.PhasedArray, needDataSourceNormal: true));
-                case LayoutType.MULTIABC:
+                    return LayoutDispositionDatabase.CreateMultiAS(GetOrderedGroupIds(Technology.PhasedArrayUltrasound, skipCouplingCheckGroups: true));
+                case LayoutType.MultiABS:
+                    return LayoutDispositionDatabase.CreateMultiABS_PAUT(GetOrderedGroupIds(Technology.PhasedArrayUltrasound, skipCouplingCheckGroups: true), GetOrderedGroupIds(Technology.ConventionalUltrasound));
+                case LayoutType.MultiABSPA:
+                    return LayoutDispositionDatabase.CreateMultiABS_PA(GetOrderedGroupIds(Technology.PhasedArrayUltrasound, skipCouplingCheckGroups: true), GetOrderedPhasedArrayGroupIdsAndCouplingCheckFlag(Technology.PhasedArrayUltrasound, needDataSourceNormal: true));
+                case LayoutType.MultiAB:
+                    return LayoutDispositionDatabase.CreateMultiAB(GetOrderedGroupIds(Technology.ConventionalUltrasound));
+                case LayoutType.MultiABPA:
+                    return LayoutDispositionDatabase.CreateMultiABPA(GetOrderedPhasedArrayGroupIdsAndCouplingCheckFlag(Technology.PhasedArrayUltrasound, needDataSourceNormal: true));
+                case LayoutType.MultiABC:
                     // Phased array groups are split at a first beam offset of 0. Groups at offset
                     // 0 or below go before the conventional groups and those above 0 go after.
                     // Example: offsets -3, 0 and 4 put the first two before and the last after.
-                    return LayoutDispositionDatabase.CreateMultiABC(beforeFirstBeamGroupIdsAndCouplingCheckFlag: GetOrderedPhasedArrayGroupIdsAndCouplingCheckFlag(Technology.PhasedArray, needOneGate: true, beamIndexOffsetFilter: offset => offset <= 0), 
-                                                                                    conventionalGroupIds:GetOrderedGroupIds(Technology.Conventional),
-                                                                                    afterFirstBeamGroupIdsAndCouplingCheckFlag:GetOrderedPhasedArrayGroupIdsAndCouplingCheckFlag(Technology.PhasedArray, needOneGate: true, beamIndexOffsetFilter: offset => offset > 0)
+                    return LayoutDispositionDatabase.CreateMultiABC(leftCScanGroupIds: GetOrderedPhasedArrayGroupIdsAndCouplingCheckFlag(Technology.PhasedArrayUltrasound, needOneGate: true, beamIndexOffsetFilter: offset => offset <= 0), 
+                                                                                    bscanGroupIds:GetOrderedGroupIds(Technology.ConventionalUltrasound),
+                                                                                    rightCScanGroupIds:GetOrderedPhasedArrayGroupIdsAndCouplingCheckFlag(Technology.PhasedArrayUltrasound, needOneGate: true, beamIndexOffsetFilter: offset => offset > 0)
                         );
-                case LayoutType.MULTIAC:
-                    return LayoutDispositionDatabase.CreateMultiAC(GetOrderedPhasedArrayGroupIdsAndCouplingCheckFlag(Technology.PhasedArray, needOneGate: true));
-                case LayoutType.MULTIACS:
-                    return LayoutDispositionDatabase.CreateMultiACS(GetOrderedGroupIds(Technology.PhasedArray, skipCouplingCheckGroups: true), GetOrderedPhasedArrayGroupIdsAndCouplingCheckFlag(Technology.PhasedArray, needOneGate: true));
-                case LayoutType.MULTITFMEND:
-                    return LayoutDispositionDatabase.CreateMultiTFMEnd(GetOrderedGroupIds(Technology.FMC));
-                case LayoutType.MULTITFMSIDEEND:
-                    return LayoutDispositionDatabase.CreateMultiTFMSideEnd(GetOrderedGroupIds(Technology.FMC));
-                case LayoutType.MULTITFMTOPEND:
-                    return LayoutDispositionDatabase.CreateMultiTFMTopEnd(GetOrderedGroupIds(Technology.FMC));
-                case LayoutType.MULTITFMTOPENDA:
-                    return LayoutDispositionDatabase.CreateMultiTFMTopEndA(GetOrderedGroupIds(Technology.FMC));
+                case LayoutType.MultiAC:
+                    return LayoutDispositionDatabase.CreateMultiAC(GetOrderedPhasedArrayGroupIdsAndCouplingCheckFlag(Technology.PhasedArrayUltrasound, needOneGate: true));
+                case LayoutType.MultiACS:
+                    return LayoutDispositionDatabase.CreateMultiACS(GetOrderedGroupIds(Technology.PhasedArrayUltrasound, skipCouplingCheckGroups: true), GetOrderedPhasedArrayGroupIdsAndCouplingCheckFlag(Technology.PhasedArrayUltrasound, needOneGate: true));
+                case LayoutType.MultiTFMEnd:
+                    return LayoutDispositionDatabase.CreateMultiTFMEnd(GetOrderedGroupIds(Technology.FullMatrixCaptureUltrasound));
+                case LayoutType.MultiTFMSideEnd:
+                    return LayoutDispositionDatabase.CreateMultiTFMSideEnd(GetOrderedGroupIds(Technology.FullMatrixCaptureUltrasound));
+                case LayoutType.MultiTFMTopEnd:
+                    return LayoutDispositionDatabase.CreateMultiTFMTopEnd(GetOrderedGroupIds(Technology.FullMatrixCaptureUltrasound));
+                case LayoutType.MultiTFMTopEndA:
+                    return LayoutDispositionDatabase.CreateMultiTFMTopEndA(GetOrderedGroupIds(Technology.FullMatrixCaptureUltrasound));
                 // Any layout type not listed here falls back to an empty layout rather than
                 // throwing.
                 default:
@@ -323,7 +323,7 @@ namespace Minoza.Model.Layout
         private IReadOnlyList<uint> GetOrderedGroupIds(Technology technology, bool skipCouplingCheckGroups = false, Predicate<double> beamIndexOffsetFilter = null)
         {
             return _groups.Where(group => group.GroupTechnology.Value == technology &&
-                                          (!skipCouplingCheckGroups || group.FormationSettings.Type.Value != FormationType.Couplingcheck))
+                                          (!skipCouplingCheckGroups || group.FormationSettings.Type.Value != FormationType.CouplingCheck))
                           .Select(group => new {GroupId = group.ID, BeamIndexOffset = GetProbeSkewAdjustedFirstBeamIndexOffset(group)})
                           .Where(groupAndOffset=>beamIndexOffsetFilter?.Invoke(groupAndOffset.BeamIndexOffset) ?? true)//Put groups that have negative index offset before group with 0 offset
                           .OrderBy(groupAndOffset=>groupAndOffset.BeamIndexOffset)
@@ -337,8 +337,8 @@ namespace Minoza.Model.Layout
         /// </summary>
         private IReadOnlyList<(uint,bool)> GetOrderedPhasedArrayGroupIdsAndCouplingCheckFlag(Technology technology, bool needOneGate=false, bool needDataSourceNormal=false, Predicate<double> beamIndexOffsetFilter = null)
         {
-            return _groups.Where(group => group.GroupTechnology.Value == technology && (!needOneGate || group.IsAnyGateEnabledOnGroup()) && (!needDataSourceNormal|| group.DataSource.Value == DataSourceType.Normal))
-                           .Select(group => new {GroupId = group.ID, BeamIndexOffset = GetProbeSkewAdjustedFirstBeamIndexOffset(group), IsCouplingcheck = group.FormationSettings.Type.Value == FormationType.Couplingcheck})
+            return _groups.Where(group => group.GroupTechnology.Value == technology && (!needOneGate || GateHelper.IsAnyGateEnabledOnGroup(group)) && (!needDataSourceNormal|| group.DataSource.Value == DataSourceType.Normal))
+                           .Select(group => new {GroupId = group.ID, BeamIndexOffset = GetProbeSkewAdjustedFirstBeamIndexOffset(group), IsCouplingcheck = group.FormationSettings.Type.Value == FormationType.CouplingCheck})
                            .Where(groupAndOffset=>beamIndexOffsetFilter?.Invoke(groupAndOffset.BeamIndexOffset) ?? true)//Put groups that have negative index offset before group with 0 offset
                            .OrderBy(groupAndOffset=>groupAndOffset.BeamIndexOffset)
                            .Select(groupAndOffset=> (groupAndOffset.GroupId, groupAndOffset.IsCouplingcheck)).ToList();
@@ -347,8 +347,8 @@ namespace Minoza.Model.Layout
         {
             // Only gated phased array groups are listed, because C-scans exist only for those. The
             // result is materialized with ToList, so later changes to the groups do not alter it.
-            return _groups.Where(group => group.GroupTechnology.Value == Technology.PhasedArray)
-                           .Where(group => group.IsAnyGateEnabledOnGroup())//cscans only for groups with gates present on it
+            return _groups.Where(group => group.GroupTechnology.Value == Technology.PhasedArrayUltrasound)
+                           .Where(group => GateHelper.IsAnyGateEnabledOnGroup(group))//cscans only for groups with gates present on it
                            .OrderBy(group=>GetProbeSkewAdjustedFirstBeamIndexOffset(group))
                            .Select(group=>(group.ID,group.FormationSettings.Contexts.Value.Count)).ToList();
         }
@@ -395,7 +395,7 @@ namespace Minoza.Model.Layout
             if (firstBeamPositioning == null)
                 return 0;
             var offset = firstBeamPositioning.IndexOffset;
-            return firstBeamPositioning.SkewRelativeToProbe.IsSkew180() ? -offset : offset;
+            return SkewUtils.IsSkew180(firstBeamPositioning.SkewRelativeToProbe) ? -offset : offset;
         }
     }
 }

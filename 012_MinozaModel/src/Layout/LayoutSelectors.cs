@@ -172,7 +172,7 @@ namespace Minoza.Model.Layout
         private void UpdateCurrentFormation()
         {
             if (_currentGroup?.FormationSettings != null &&
-                _currentGroup.FormationSettings.Type.Value == FormationType.TransmitReceiveSeparate)
+                _currentGroup.FormationSettings.Type.Value == FormationType.TotalFocusingMethod)
             {
                 _isGroupProbeVisualizationModeCurrent.SetValue(true);
                 _isGroupProbeVisualizationModeCurrent.IsReadOnly = true;

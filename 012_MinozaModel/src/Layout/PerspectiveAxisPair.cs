@@ -62,32 +62,32 @@ namespace Minoza.Model.Layout
 
       switch (perspective)
       {
-        case Perspective.Planar:
+        case Perspective.Top:
           // Planar maps index to width and scan to height.
           var planarTopLeftToBottomRight = new AxisValueAndPixelPair(_indexAxisNumericLimits, _widthPixelLimits);
           var planarBottomLeftToTopRight = new AxisValueAndPixelPair(_scanAxisNumericLimits, _heightPixelLimits);
           _planAxis = new PlanAxisPair(planarTopLeftToBottomRight, planarBottomLeftToTopRight);
           break;
-        case Perspective.Sectorial:
+        case Perspective.TopAxisReversed:
           // Sectorial swaps the screen dimensions relative to planar: index to height, scan to
           // width.
           var sectorialTopLeftToBottomRight = new AxisValueAndPixelPair(_indexAxisNumericLimits, _heightPixelLimits);
           var sectorialBottomLeftToTopRight = new AxisValueAndPixelPair(_scanAxisNumericLimits, _widthPixelLimits);
           _planAxis = new PlanAxisPair(sectorialTopLeftToBottomRight, sectorialBottomLeftToTopRight);
           break;
-        case Perspective.CScan:
+        case Perspective.Side:
           // The CScan and DScan cases pair depth with height and differ only in which axis is
           // horizontal.
           var cScanTopLeftToBottomRight = new AxisValueAndPixelPair(_scanAxisNumericLimits, _widthPixelLimits);
           var cScanBottomLeftToTopRight = new AxisValueAndPixelPair(_depthAxisNumericLimits, _heightPixelLimits);
           _planAxis = new PlanAxisPair(cScanTopLeftToBottomRight, cScanBottomLeftToTopRight);
           break;
-        case Perspective.DScan:
+        case Perspective.End:
           var dScanTopLeftToBottomRight = new AxisValueAndPixelPair(_indexAxisNumericLimits, _widthPixelLimits);
           var dScanBottomLeftToTopRight = new AxisValueAndPixelPair(_depthAxisNumericLimits, _heightPixelLimits);
           _planAxis = new PlanAxisPair(dScanTopLeftToBottomRight, dScanBottomLeftToTopRight);
           break;
-        case Perspective.ThreeD:
+        case Perspective.ThreeDimensional:
           //We are not handling 3D yet
           _planAxis = null;
           break;

@@ -131,11 +131,11 @@ namespace Minoza.Model.Layout
 
             switch (sceneType)
             {
-                case SceneType.SpecimenIndicated:
+                case SceneType.PartAndWeld:
                     return CreateSpecimenLayout(zoomCommand);
-                case SceneType.ProbeIndicated:
+                case SceneType.ProbeAndWedge:
                     return CreateProbeLayout(zoomCommand);
-                case SceneType.MeasurementIndicated:
+                case SceneType.FocalLaw:
                 default:
                     return CreateFocalLawLayout(zoomCommand);
             }
@@ -180,7 +180,7 @@ namespace Minoza.Model.Layout
             // Single-element formation forces current-group-only display and locks it; the value
             // notification comes first so bindings see the forced value before the read-only
             // change.
-            if (_currentGroup?.FormationSettings != null && _currentGroup.FormationSettings.Type.Value == FormationType.SingleElement)
+            if (_currentGroup?.FormationSettings != null && _currentGroup.FormationSettings.Type.Value == FormationType.Conventional)
             {
                 _showCurrentGroupOnly = true;
                 _isShowCurrentGroupOnlyReadonly = true;
@@ -230,6 +230,10 @@ namespace Minoza.Model.Layout
                 layoutDisposition,
                 scanConfigurationFactory,
                 mergedAxisUpdater,
+                businessPipelineConfigurator: null,
+                configureGlobalPipelineThings: null,
+                playbackCommandManager: null,
+                gpuDestinationAccessor: null,
                 applicationSequencesHelper: _applicationSequencesHelper,
                 zoomCommand: zoomCommand,
                 showCursors: showCursors);

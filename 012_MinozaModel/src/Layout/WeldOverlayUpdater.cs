@@ -216,7 +216,7 @@ namespace Minoza.Model.Layout
 
             // Pipe-axial welds outside TopWave are bent along the beam coverage and are drawn as a
             // single leg, without mirroring.
-            if (_weldSolid.IsPipeAxial && _formationSettings.Type.Value != FormationType.TopWave)
+            if (_weldSolid.IsPipeAxial && _formationSettings.Type.Value != FormationType.TotalFocusingMethod)
             {
                 IEnumerable<ISegment> leftSideOverlayCod = CalculateOverlayCod(leftWeldSegments);
                 IEnumerable<ISegment> rightSideOverlayCod = CalculateOverlayCod(rightWeldSegments);

@@ -8,19 +8,19 @@ public class AutoStart : IAutoStart
     {
         // Only the file's presence marks auto-start; Close releases the handle so the file can be
         // deleted or checked right away.
-        File.Create(GetAutoStartFilePath()).Close();
+        System.IO.File.Create(GetAutoStartFilePath()).Close();
     }
     
     public void DisableAutoStart()
     {
         // File.Delete does not throw when the file is already absent, so disabling twice is
         // harmless.
-        File.Delete(GetAutoStartFilePath());
+        System.IO.File.Delete(GetAutoStartFilePath());
     }
 
     public bool IsAutoStartEnabled()
     {
-        return File.Exists(GetAutoStartFilePath());
+        return System.IO.File.Exists(GetAutoStartFilePath());
     }
     
     private static string GetAutoStartFilePath()

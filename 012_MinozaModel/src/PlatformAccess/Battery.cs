@@ -29,7 +29,7 @@ public class Battery : IBattery
 
     private readonly ChoiceValue<PoweringStatus> _poweringStatusValue;
 
-    public BatteryIdentifier Identifier => _businessBattery.Identifier;
+    public BatteryIdentifier Identifier => new BatteryIdentifier(_businessBattery.Identifier.ToString(), _businessBattery.Identifier.DebugName);
 
     public INumericProperty<double> ChargeLevel => _chargeLevel;
 
@@ -79,9 +79,9 @@ public class Battery : IBattery
                                                  .GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging,
                                                                                             nameof(InitializeTemperature))
                                                  .SetSourceValue(_businessBattery.Temperature)
-                                                 .SetUnit(UnitType.CelsiusDegrees)
-                                                 .AddUnitParameters(UnitType.CelsiusDegrees, new[] { 1d }, 1d, 1)
-                                                 .AddUnitParameters(UnitType.FahrenheitDegrees, new[] { 1d }, 1d, 1)
+                                                 .SetUnit(UnitType.Celsius)
+                                                 .AddUnitParameters(UnitType.Celsius, new[] { 1d }, 1d, 1)
+                                                 .AddUnitParameters(UnitType.Fahrenheit, new[] { 1d }, 1d, 1)
                                                  .SetReadonly(true)
                                                  .BuildResult(nameof(Temperature));
     }

@@ -36,14 +36,14 @@ namespace Minoza.Model.PlatformAccess
         }
 
         private static Dictionary<BatteryIdentifier, IBattery> InitializeBatteries(
-            IReadOnlyDictionary<BatteryIdentifier, BusinessCore.PlatformAccess.Interface.IBattery> businessBatteries)
+            IReadOnlyDictionary<BusinessCore.PlatformAccess.Interface.BatteryIdentifier, BusinessCore.PlatformAccess.Interface.IBattery> businessBatteries)
         {
             var batteries = new Dictionary<BatteryIdentifier, IBattery>();
 
             foreach (var businessBattery in businessBatteries)
             {
                 batteries.Add(
-                    businessBattery.Key,
+                    new BatteryIdentifier(businessBattery.Key.ToString(), businessBattery.Key.DebugName),
                     new Battery(businessBattery.Value));
             }
 
@@ -101,7 +101,7 @@ namespace Minoza.Model.PlatformAccess
                     new PredefinedStrategy<double>(
                         new double[] { 0.01 },
                         NotificationLockProvider.Instance.PropertyChangedLock))
-                .SetUnit(UnitType.Percentage)
+                .SetUnit(UnitType.Percent)
                 .SetReadonly(true)
                 .BuildResult(nameof(CombinedChargeLevel));
 
@@ -114,7 +114,7 @@ namespace Minoza.Model.PlatformAccess
             // remaining time are not routed to the diagnostic logger.
             INumericProperty<double> numericProperty = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, $"{nameof(InitializeTotalRemainingLifeTime)}")
                 .SetSourceValue(timeToEmpty)
-                .SetUnit(UnitType.Time)
+                .SetUnit(UnitType.Second)
                 .SetDecimalDigits(0)
                 .SetReadonly(true)
                 .BuildResult();
@@ -126,7 +126,7 @@ namespace Minoza.Model.PlatformAccess
         {
             INumericProperty<double> numericProperty = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, $"{nameof(InitializeTotalRemainingChargeTime)}")
                 .SetSourceValue(timeToFull)
-                .SetUnit(UnitType.Time)
+                .SetUnit(UnitType.Second)
                 .SetDecimalDigits(0)
                 .SetReadonly(true)
                 .BuildResult();

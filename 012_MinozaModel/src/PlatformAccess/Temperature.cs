@@ -52,7 +52,7 @@ namespace Minoza.Model.PlatformAccess
                         new PredefinedStrategy<double>(
                             new double[] { 0.01 },
                             NotificationLockProvider.Instance.PropertyChangedLock))
-                    .SetUnit(UnitType.Temperature)
+                    .SetUnit(UnitType.Celsius)
                     .SetReadonly(true)
                     .BuildResult(nameof(DeviceTemperature));
         }

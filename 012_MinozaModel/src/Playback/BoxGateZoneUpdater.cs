@@ -37,7 +37,7 @@ namespace Minoza.Model.Playback
             // leaves no stale subscription.
             RemoveEventHandler();
 
-            if (group == null || group.GroupTechnology.Value != Technology.TotalFocusing)
+            if (group == null || group.GroupTechnology.Value != Technology.FullMatrixCaptureUltrasound)
             {
                 // The gate reference is kept, but with no group the zone update is skipped.
                 _group = null;

@@ -500,7 +500,7 @@ namespace Minoza.Model.Playback
                 // then the probe's mechanical scan offset is added. For example, an offset
                 // converted to 120 plus a scan offset of 5 puts the cursor at 125.
                 var lastCycleOffset = dataPlayback.GetScanOffsetOfLastCycle();
-                var convertedOffset = UnitUtils.Convert(lastCycleOffset, UnitType.Axis.Position, _scanDataCursor.Unit);
+                var convertedOffset = UnitUtils.Convert(lastCycleOffset, UnitType.Millimeter, _scanDataCursor.Unit);
                 var scanOffset = _currentGroup.SourceProbeAssembly.Value.MechanicalSettings.ScanOffset.Value;
                 // Setting the cursor fires OnScanDataCursorMoved through the trigger from
                 // InitializeDataCursors, which refreshes the snapshot views at the new position.
@@ -526,7 +526,7 @@ namespace Minoza.Model.Playback
             {
                 // The offset is converted as a delta, not a position, so no origin shift applies.
                 // It is 0 when the current group has no phased-array conventional business group.
-                var delta = UnitUtils.Convert(GetFirstBeamToZeroIndexOffset(), UnitType.Axis.Delta, _indexDataCursor.Unit);
+                var delta = UnitUtils.Convert(GetFirstBeamToZeroIndexOffset(), UnitType.Millimeter, _indexDataCursor.Unit);
                 _indexDataCursor.Value = _currentGroup.IndexDataCursor.Position.Value + delta;
             }
         }
@@ -815,7 +815,7 @@ namespace Minoza.Model.Playback
             using (var dataPlayback = _businessDataArea.CreatePlayback(_playbackFilters, _gpuClearConfiguration))
             {
                 UpdateDataInGpu(_playbackFilters, _gpuClearConfiguration);
-                NotifyPlaybackTracker(PlaybackType.Historical);
+                NotifyPlaybackTracker(PlaybackType.PlayAll);
                 var command = dataPlayback.ReplayAll();
                 WaitForCommand(command);
             }
@@ -855,7 +855,7 @@ namespace Minoza.Model.Playback
                 // The index is passed in explicitly so raster GPU tracking uses the position being
                 // replayed, not the cursor's current one.
                 UpdateDataInGpu(_playbackFilters, _gpuClearConfiguration, index);
-                NotifyPlaybackTracker(PlaybackType.SnapshotScan, scan, index);
+                NotifyPlaybackTracker(PlaybackType.PlayAt, scan, index);
                 dataPlayback.ReplayAtPosition(scan, index, this, groupIds);
             }
         }
@@ -877,7 +877,7 @@ namespace Minoza.Model.Playback
             using (var dataPlayback = _businessDataArea.CreatePlayback(_playbackFilters, null))
             {
                 UpdateDataInGpu(_playbackFilters);
-                NotifyPlaybackTracker(PlaybackType.Historical, scanStart, indexStart, scanEnd, indexEnd);
+                NotifyPlaybackTracker(PlaybackType.PlayAll, scanStart, indexStart, scanEnd, indexEnd);
                 var command = dataPlayback.ReplayBoxForCurrentGroup(scanStart, scanEnd, indexStart, indexEnd, _currentGroup.ID, this);
                 WaitForCommand(command);
             }
@@ -1040,12 +1040,12 @@ namespace Minoza.Model.Playback
         {
             // The delay applies only to Bscan3Down formations, and the debug option can turn it
             // off.
-            return _currentGroup.FormationSettings.Type.Value == FormationType.Bscan3Down && !DebugOptions.DisableDelayPlayback;
+            return _currentGroup.FormationSettings.Type.Value == FormationType.TotalFocusingMethod && !DebugOptions.DisableDelayPlayback;
         }
         
         private bool IsTfm()
         {
-            return _currentGroup.FormationSettings.Type.Value == FormationType.Tfm;
+            return _currentGroup.FormationSettings.Type.Value == FormationType.TotalFocusingMethod;
         }
 
         private void UpdatePlaybackIndexPositionReference()
@@ -1170,7 +1170,7 @@ namespace Minoza.Model.Playback
 
         static double ConvertModelToBusinessPosition(double modelValue, UnitType sourceUnit)
         {
-            return UnitUtils.Convert(modelValue, sourceUnit, UnitType.Axis.Position);
+            return UnitUtils.Convert(modelValue, sourceUnit, UnitType.Millimeter);
         }
 
         static bool IsMinimumThicknessReadingType(ReadingType readingType)
@@ -1196,7 +1196,7 @@ namespace Minoza.Model.Playback
         {
             switch (readingType)
             {
-                case ReadingType.TminZone:
+                case ReadingType.TminZ:
                 case ReadingType.AnyTminZone:
                 case ReadingType.AnyTminZoneTminZoneTmaxZone:
                 case ReadingType.AnyTminZoneTminZoneSmaxZoneDmaxZone:

@@ -482,7 +482,7 @@ namespace Minoza.Model.Playback
                 // cursor becomes 1.0; with an offset of 0.5 the cursor is set to 1.5.
                 double scanOffsetOfLastCycle =
                     // We need to convert from mm here because the business layer only handles millimeter units by design.
-                    UnitUtils.Convert(dataPlayback.GetScanOffsetOfLastCycle(), UnitType.mm, _scanDataCursor.Unit);
+                    UnitUtils.Convert(dataPlayback.GetScanOffsetOfLastCycle(), UnitType.Millimeter, _scanDataCursor.Unit);
 
                 // Assumes the probe's scan offset is already in the cursor unit, because it is
                 // added without conversion.
@@ -757,7 +757,7 @@ namespace Minoza.Model.Playback
         {
             using (IDataPlayback dataPlayback = _businessDataArea.CreatePlayback(_playbackFilters, null))
             {
-                NotifyPlaybackTracker(PlaybackType.CursorMove, scan, index);
+                NotifyPlaybackTracker(PlaybackType.PlayAt, scan, index);
                 // The group IDs are taken from the snapshot-type pipelines (TFM end-scan, A-scan,
                 // single-context C-scan). A group that appears in several of them is listed once.
                 IEnumerable<uint> groupIds = GetSnapshotGroupIds();
@@ -918,7 +918,7 @@ namespace Minoza.Model.Playback
         private bool ShouldDelayPlayback()
         {
             // Delay applies only to TFT formation groups. A debug option can turn the delay off.
-            return _currentGroup.FormationSettings.Type.Value == FormationType.Tft &&
+            return _currentGroup.FormationSettings.Type.Value == FormationType.TotalFocusingMethod &&
                    !DebugOptions.DisableDelayPlayback;
         }
 
@@ -1075,7 +1075,7 @@ namespace Minoza.Model.Playback
 
         private static double ConvertModelToBusinessPosition(double modelValue, UnitType sourceUnit)
         {
-            return UnitUtils.Convert(modelValue, sourceUnit, UnitType.mm);
+            return UnitUtils.Convert(modelValue, sourceUnit, UnitType.Millimeter);
         }
 
         private static bool IsMinimumThicknessReadingType(ReadingType readingType)

@@ -57,7 +57,7 @@ internal sealed class ReadingUpdater : IDisposable
     private void RefreshReadingsWhenThicknessChange()
     {
         // Outside LiveOrPlayback there is no data to replay, so thickness changes are ignored.
-        if (_stateMachine.CurrentState != State.LiveOrPlayback)
+        if (_stateMachine.CurrentState != State.Analysis)
         {
             return;
         }

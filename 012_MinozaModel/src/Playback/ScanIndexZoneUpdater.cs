@@ -56,7 +56,7 @@ internal sealed class ScanIndexZoneUpdater : IDisposable
 
         // Phased-array groups are handled by the TFM zone updater, so this updater only takes the
         // other technologies and keeps the previous group unchanged.
-        if (group.GroupTechnology.Value == Technology.PhasedArray)
+        if (group.GroupTechnology.Value == Technology.PhasedArrayUltrasound)
         {
             return;
         }
@@ -68,7 +68,7 @@ internal sealed class ScanIndexZoneUpdater : IDisposable
         // The old observer is disposed before replacing it so cursor moves on the previous group
         // stop calling OnCursorsZoneChanged.
         _positionObserver?.Dispose();
-        _positionObserver = new PositionObserver(positionAccessorBuilder, UnitType.Time);
+        _positionObserver = new PositionObserver(positionAccessorBuilder, UnitType.Microsecond);
         _positionObserver.InitializeWithGroup(group, OnCursorsZoneChanged);
         // Only the cached params are refreshed here; the pipeline zone is pushed later, when
         // updating on cursor changes is enabled.

@@ -56,7 +56,7 @@ internal sealed class TfmZoneCursorUpdater : IDisposable
 
         // Only phased-array groups are handled here; other groups are left to the scan/index zone
         // updater, and the previous group is kept.
-        if (group.GroupTechnology.Value != Technology.PhasedArray)
+        if (group.GroupTechnology.Value != Technology.PhasedArrayUltrasound)
         {
             return;
         }
@@ -73,10 +73,10 @@ internal sealed class TfmZoneCursorUpdater : IDisposable
 
         // The zone is captured once per group; later cursor moves push this cached object rather
         // than reading positions again.
-        _zoneParams = new ZoneParams(_positionObserver.FindPosition(AxisType.IndexDepth, PositionType.Measure),
-                                     _positionObserver.FindPosition(AxisType.IndexDepth, PositionType.Reference),
-                                     _positionObserver.FindPosition(AxisType.Depth, PositionType.Measure),
-                                     _positionObserver.FindPosition(AxisType.Depth, PositionType.Reference));
+        _zoneParams = new ZoneParams(_positionObserver.FindPosition(AxisType.VolumetricIndex, PositionType.Measure),
+                                     _positionObserver.FindPosition(AxisType.VolumetricIndex, PositionType.Reference),
+                                     _positionObserver.FindPosition(AxisType.VolumetricDepth, PositionType.Measure),
+                                     _positionObserver.FindPosition(AxisType.VolumetricDepth, PositionType.Reference));
         // Pushes the zone without replaying data, because only the group changed; it does nothing
         // unless updating on cursor changes is enabled.
         OnCursorsZoneChanged(false);

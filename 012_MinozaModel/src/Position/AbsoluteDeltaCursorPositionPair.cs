@@ -102,14 +102,14 @@ namespace Minoza.Model.Position {
         numericProperty = PropertyBuilderPool.Instance
           .GetNumericPropertyBuilderInstance<double>(null, "CreateDeltaProperty").SetSourceValue(value)
           .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-          .AddUnitParameters(UnitType.Mm, increments, defaultIncrement, decimalDigits)
-          .AddUnitParameters(UnitType.In, increments, defaultIncrement, decimalDigits)
+          .AddUnitParameters(UnitType.Millimeter, increments, defaultIncrement, decimalDigits)
+          .AddUnitParameters(UnitType.Inch, increments, defaultIncrement, decimalDigits)
           .BuildResult($"{debugName}_Property");
       }
       else if (!_isCursorUse && CanConvertBoundedValueUnitType()) {
         numericProperty = PropertyBuilderPool.Instance
           .GetNumericPropertyBuilderInstance<double>(null, "CreateDeltaProperty").SetSourceValue(value)
-          .SetUnit(UnitType.Mm)
+          .SetUnit(UnitType.Millimeter)
           .BuildResult($"{debugName}_Property");
       }
       else {
@@ -130,7 +130,7 @@ namespace Minoza.Model.Position {
     }
 
     private bool CanConvertBoundedValueUnitType() {
-      return UnitUtils.GetUnitTypeCategory(_measureBoundedValue.Unit) == UnitCategory.Distance;
+      return UnitUtils.GetUnitTypeCategory(_measureBoundedValue.Unit) == UnitCategory.Length;
     }
 
     private void Subscribe() {
@@ -154,10 +154,10 @@ namespace Minoza.Model.Position {
     private void OnReferenceChanged(double newReferencePosition) {
       // Any mode other than Delta or Measure throws, so a new enum value needs a case here.
       switch (_movingMode.Value) {
-        case CursorMovingMode.Delta:
+        case CursorMovingMode.Individual:
           UpdateDelta();
           break;
-        case CursorMovingMode.Measure:
+        case CursorMovingMode.Paired:
           MoveMeasureCursor();
           break;
         default:
@@ -167,7 +167,7 @@ namespace Minoza.Model.Position {
 
     private void OnDeltaChanged(double newDelta) {
       // In Delta mode a delta edit leaves the cursors untouched.
-      if (_movingMode.Value != CursorMovingMode.Measure) {
+      if (_movingMode.Value != CursorMovingMode.Paired) {
         return;
       }
 

@@ -7,6 +7,8 @@ using Minoza.Model.Data;
 using Minoza.Model.File;
 using Minoza.Model.Setup;
 using Minoza.Model.UltrasoundTechnology;
+using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
+using IAScanWindow = Minoza.Model.UltrasoundTechnology.IAScanWindow;
 
 namespace Minoza.Model.Position {
   /// <summary>
@@ -88,29 +90,29 @@ namespace Minoza.Model.Position {
 
     private void CreateAllMeasurePositions() {
       CreatePosition(AxisType.Amplitude, PositionType.Measure);
-      CreatePosition(AxisType.Time, PositionType.Measure);
+      CreatePosition(AxisType.Ultrasound, PositionType.Measure);
       CreatePosition(AxisType.Scan, PositionType.Measure);
-      CreatePosition(AxisType.VelocityScan, PositionType.Measure);
-      CreatePosition(AxisType.VideoA, PositionType.Measure);
-      CreatePosition(AxisType.RollScan, PositionType.Measure);
+      CreatePosition(AxisType.VolumetricScan, PositionType.Measure);
+      CreatePosition(AxisType.Vpa, PositionType.Measure);
+      CreatePosition(AxisType.Angle, PositionType.Measure);
       CreatePosition(AxisType.Index, PositionType.Measure);
-      CreatePosition(AxisType.VelocityIndex, PositionType.Measure);
+      CreatePosition(AxisType.VolumetricIndex, PositionType.Measure);
     }
 
     private void CreateAllReferencePositions() {
       CreatePosition(AxisType.Amplitude, PositionType.Reference);
-      CreatePosition(AxisType.Time, PositionType.Reference);
+      CreatePosition(AxisType.Ultrasound, PositionType.Reference);
       CreatePosition(AxisType.Scan, PositionType.Reference);
-      CreatePosition(AxisType.VelocityScan, PositionType.Reference);
-      CreatePosition(AxisType.VideoA, PositionType.Reference);
-      CreatePosition(AxisType.RollScan, PositionType.Reference);
+      CreatePosition(AxisType.VolumetricScan, PositionType.Reference);
+      CreatePosition(AxisType.Vpa, PositionType.Reference);
+      CreatePosition(AxisType.Angle, PositionType.Reference);
       CreatePosition(AxisType.Index, PositionType.Reference);
-      CreatePosition(AxisType.VelocityIndex, PositionType.Reference);
+      CreatePosition(AxisType.VolumetricIndex, PositionType.Reference);
     }
 
     private void CreateAllDataPositions() {
       CreatePosition(AxisType.Scan, PositionType.Data);
-      CreatePosition(AxisType.VelocityScan, PositionType.Data);
+      CreatePosition(AxisType.VolumetricScan, PositionType.Data);
       CreatePosition(AxisType.Index, PositionType.Data);
     }
 
@@ -128,11 +130,11 @@ namespace Minoza.Model.Position {
       if (axisType == AxisType.Amplitude && positionType == PositionType.Measure) {
         return 100;
       }
-      if (axisType == AxisType.Time && positionType == PositionType.Reference) {
+      if (axisType == AxisType.Ultrasound && positionType == PositionType.Reference) {
         // Without an A-scan window both start and range read as 0, so Time cursors default to 0.
         return GetAscanRange() * (1d / 3) + GetAscanStart();
       }
-      if (axisType == AxisType.Time && positionType == PositionType.Measure) {
+      if (axisType == AxisType.Ultrasound && positionType == PositionType.Measure) {
         return GetAscanRange() * (2d / 3) + GetAscanStart();
       }
       // Index measure and reference start at the data area's scan start; Index data starts at 0.

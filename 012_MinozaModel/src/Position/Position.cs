@@ -3,6 +3,7 @@ using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Unit;
 using Minoza.Model.Data;
 using PositionSetup = Minoza.Model.Setup.PositionSetup;
+using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
 
 namespace Minoza.Model.Position {
   /// <summary>

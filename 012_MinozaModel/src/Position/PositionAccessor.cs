@@ -292,23 +292,23 @@ namespace Minoza.Model.Position
         {
             // A zero step or a unitless resolution would give meaningless increments, so both keep
             // the previous parameters.
-            if (Comparison.AreApproximatelyEqual(value, 0) || distanceUnit == UnitType.UNITLESS) // No update if value is 0
+            if (Comparison.AreApproximatelyEqual(value, 0) || distanceUnit == UnitType.None) // No update if value is 0
                 return;
 
-            var mmDecimalDigits = UnitProperties.GetDefaultDecimalDigitCount(UnitType.MINIMETER);
+            var mmDecimalDigits = UnitProperties.GetDefaultDecimalDigitCount(UnitType.Millimeter);
             // The step is rounded to each unit's display precision; for example, with three digits
             // a 1 inch step becomes 25.4 mm and feeds the mm increment list.
-            var convertedMMValue = Math.Round(UnitUtils.Convert(value, distanceUnit, UnitType.MINIMETER), mmDecimalDigits);
-            var inchDecimalDigits = UnitProperties.GetDefaultDecimalDigitCount(UnitType.INCH);
-            var convertedInchValue = Math.Round(UnitUtils.Convert(value, distanceUnit, UnitType.INCH), inchDecimalDigits);
+            var convertedMMValue = Math.Round(UnitUtils.Convert(value, distanceUnit, UnitType.Millimeter), mmDecimalDigits);
+            var inchDecimalDigits = UnitProperties.GetDefaultDecimalDigitCount(UnitType.Inch);
+            var convertedInchValue = Math.Round(UnitUtils.Convert(value, distanceUnit, UnitType.Inch), inchDecimalDigits);
 
-            var mmIncrements = UnitProperties.GetDefaultIncrementList(UnitType.MINIMETER, convertedMMValue);
-            var inchIncrements = UnitProperties.GetDefaultIncrementList(UnitType.INCH, convertedInchValue);
+            var mmIncrements = UnitProperties.GetDefaultIncrementList(UnitType.Millimeter, convertedMMValue);
+            var inchIncrements = UnitProperties.GetDefaultIncrementList(UnitType.Inch, convertedInchValue);
 
             // Both unit systems are updated together so switching units later shows a step that
             // matches the same resolution.
-            _positionProperty.UpdateUnitParameters(UnitType.MINIMETER, mmIncrements, convertedMMValue, mmDecimalDigits);
-            _positionProperty.UpdateUnitParameters(UnitType.INCH, inchIncrements, convertedInchValue, inchDecimalDigits);
+            _positionProperty.UpdateUnitParameters(UnitType.Millimeter, mmIncrements, convertedMMValue, mmDecimalDigits);
+            _positionProperty.UpdateUnitParameters(UnitType.Inch, inchIncrements, convertedInchValue, inchDecimalDigits);
         }
 
         private void OnSpecimenChanged(object sender, EventArgs e)

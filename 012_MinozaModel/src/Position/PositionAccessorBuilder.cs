@@ -15,6 +15,8 @@ using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;
 using UltrasoundFoundation;
 using UltrasoundFoundation.Unit;
+using AngleCorrectionType = UltrasoundFoundation.AngleCorrectionType;
+using PathCorrectionType = UltrasoundFoundation.PathCorrectionType;
 
 namespace Minoza.Model.Position
 {
@@ -264,7 +266,7 @@ namespace Minoza.Model.Position
             _groupId = null;
             _unit = null;
             _unitConverterAccessor = null;
-            _correctionType = UltrasoundCorrectionType.None;
+            _correctionType = UltrasoundCorrectionType.FullPath;
             // Both strategies default to their unlimited forms rather than null, so Build can tell
             // "never set" apart by type.
             _boundary = new UnlimitedBoundary<double>();
@@ -317,7 +319,7 @@ namespace Minoza.Model.Position
 
             // Only distance positions with a correction are in a distance unit that depends on the
             // global distance unit choice.
-            var followDistanceUnitType = _axisType == AxisType.DistancePosition && _correctionType != UltrasoundCorrectionType.None;
+            var followDistanceUnitType = _axisType == AxisType.Ultrasound && _correctionType != UltrasoundCorrectionType.FullPath;
 
             // Link with distance unit type.
             if (followDistanceUnitType && _observableSpecimen == null)
@@ -425,18 +427,18 @@ namespace Minoza.Model.Position
             switch (_axisType)
             {
                 // Output positions are always presented in inches, whatever the selected unit is.
-                case AxisType.OutputPosition:
+                case AxisType.ScanPlanVolumetricScan:
                     doublePropertyBuilder.SetUnit(UnitType.Inch).AddDefaultUnitParameters(UnitType.Inch);
                     break;
-                case AxisType.DistancePosition:
+                case AxisType.Ultrasound:
                     SetBuilderForUltrasoundAxis(positionValue, ref converter, doublePropertyBuilder);
                     break;
-                case AxisType.LeftWedgeDelay:
-                case AxisType.RightWedgeDelay:
+                case AxisType.UncorrectedUltrasound:
+                case AxisType.ScanPlanVolumetricDepth:
                     SetPropertyBuilderUnit(doublePropertyBuilder);
                     // Wedge delays use a coarser nanosecond default increment (0.04) and 3
                     // decimals, instead of the library defaults.
-                    doublePropertyBuilder.AddUnitParameters(UnitType.MicroSecond, UnitProperties.GetDefaultIncrementList(UnitType.MicroSecond), 1, 2)
+                    doublePropertyBuilder.AddUnitParameters(UnitType.Microsecond, UnitProperties.GetDefaultIncrementList(UnitType.Microsecond), 1, 2)
                         .AddUnitParameters(
                             UnitType.Nanosecond,
                             new List<double>
@@ -451,18 +453,18 @@ namespace Minoza.Model.Position
                             0.04,
                             3);
                     break;
-                case AxisType.LeftAngle:
-                case AxisType.RightAngle:
-                case AxisType.DistanceRange:
+                case AxisType.Angle:
+                case AxisType.Vpa:
+                case AxisType.VolumetricScan:
                     SetPropertyBuilderUnit(doublePropertyBuilder);
-                    doublePropertyBuilder.AddUnitParameters(UnitType.MicroSecond, UnitProperties.GetDefaultIncrementList(UnitType.MicroSecond), .1, 2).AddUnitParameters(UnitType.Nanosecond, UnitProperties.GetDefaultIncrementList(UnitType.Nanosecond), 0.005, 3);
+                    doublePropertyBuilder.AddUnitParameters(UnitType.Microsecond, UnitProperties.GetDefaultIncrementList(UnitType.Microsecond), .1, 2).AddUnitParameters(UnitType.Nanosecond, UnitProperties.GetDefaultIncrementList(UnitType.Nanosecond), 0.005, 3);
                     break;
-                case AxisType.Velocity:
+                case AxisType.VolumetricIndex:
                 case AxisType.Amplitude:
-                case AxisType.Width:
-                case AxisType.Interface:
+                case AxisType.VolumetricDepth:
+                case AxisType.Index:
                     SetPropertyBuilderUnit(doublePropertyBuilder);
-                    doublePropertyBuilder.AddDefaultUnitParameters(UnitType.MicroSecond).AddDefaultUnitParameters(UnitType.Nanosecond);
+                    doublePropertyBuilder.AddDefaultUnitParameters(UnitType.Microsecond).AddDefaultUnitParameters(UnitType.Nanosecond);
                     break;
             }
 
@@ -484,8 +486,8 @@ namespace Minoza.Model.Position
             {
                 doublePropertyBuilder.SetUnitConverter(unitConverter)
                     .SetUnit(unitConverter.TargetUnit)
-                    .AddDefaultUnitParameters(UnitType.Micron)
-                    .AddUnitParameters(UnitType.MicroSecond, UnitProperties.GetDefaultIncrementList(UnitType.MicroSecond), .1, 2)
+                    .AddDefaultUnitParameters(UnitType.Micrometer)
+                    .AddUnitParameters(UnitType.Microsecond, UnitProperties.GetDefaultIncrementList(UnitType.Microsecond), .1, 2)
                     .AddUnitParameters(UnitType.Nanosecond, UnitProperties.GetDefaultIncrementList(UnitType.Nanosecond), 0.005, 3);
 
                 // An identity conversion is not reported as a converter, so the accessor treats
@@ -499,15 +501,15 @@ namespace Minoza.Model.Position
             {
                 // Without correction, a distance stays in microns and gets no extra unit
                 // parameters or converter.
-                if (_correctionType == UltrasoundCorrectionType.None)
+                if (_correctionType == UltrasoundCorrectionType.FullPath)
                 {
-                    doublePropertyBuilder.SetUnit(UnitType.Micron);
+                    doublePropertyBuilder.SetUnit(UnitType.Micrometer);
                     return;
                 }
                 else
                 {
                     SetPropertyBuilderUnit(doublePropertyBuilder);
-                    doublePropertyBuilder.AddUnitParameters(UnitType.MicroSecond, UnitProperties.GetDefaultIncrementList(UnitType.MicroSecond), .1, 2).AddUnitParameters(UnitType.Nanosecond, UnitProperties.GetDefaultIncrementList(UnitType.Nanosecond), 0.005, 3);
+                    doublePropertyBuilder.AddUnitParameters(UnitType.Microsecond, UnitProperties.GetDefaultIncrementList(UnitType.Microsecond), .1, 2).AddUnitParameters(UnitType.Nanosecond, UnitProperties.GetDefaultIncrementList(UnitType.Nanosecond), 0.005, 3);
                 }
 
                 if (_correctionType == UltrasoundCorrectionType.TrueDepth)
@@ -693,9 +695,9 @@ namespace Minoza.Model.Position
         private static IUnitConverter<double> CreatePathCorrectedConverter(UnitType sourceUnit, UnitType destinationUnit, INumericProperty<double> velocity)
         {
             return new UltrasoundUnitConverter<double>(
-                sourceUnit, PathCorrectionType.OneWay, AngleCorrectionType.None,
-                destinationUnit, PathCorrectionType.None, AngleCorrectionType.None,
-                velocity.Value, velocity.Unit, 0.0, UnitType.MetersPerSecond);
+                sourceUnit, PathCorrectionType.Half, AngleCorrectionType.None,
+                destinationUnit, PathCorrectionType.Half, AngleCorrectionType.None,
+                velocity.Value, velocity.Unit, 0.0, UnitType.MeterPerSecond);
         }
 
         /// <summary>
@@ -709,9 +711,9 @@ namespace Minoza.Model.Position
         private static IUnitConverter<double> CreateTrueDepthConverter(UnitType sourceUnit, UnitType destinationUnit, INumericProperty<double> velocity, IObservableValue<ISpecimen> observableSpecimen)
         {
             return new UltrasoundUnitConverterRebounded(
-                sourceUnit, PathCorrectionType.OneWay, AngleCorrectionType.None,
-                destinationUnit, PathCorrectionType.None, AngleCorrectionType.None,
-                velocity.Value, velocity.Unit, 0.0, UnitType.MetersPerSecond, observableSpecimen);
+                sourceUnit, PathCorrectionType.Half, AngleCorrectionType.None,
+                destinationUnit, PathCorrectionType.Half, AngleCorrectionType.None,
+                velocity.Value, velocity.Unit, 0.0, UnitType.MeterPerSecond, observableSpecimen);
         }
 
         /// <summary>
@@ -728,27 +730,27 @@ namespace Minoza.Model.Position
             // only when the group is in water tank immersion.
             switch (positionType)
             {
-                case PositionType.Start:
-                case PositionType.End:
+                case PositionType.Measure:
+                case PositionType.Reference:
                     switch (axisType)
                     {
-                        case AxisType.LeftWedgeDelay:
-                        case AxisType.RightWedgeDelay:
-                        case AxisType.LeftAngle:
-                        case AxisType.RightAngle:
-                        case AxisType.DistanceRange:
+                        case AxisType.UncorrectedUltrasound:
+                        case AxisType.ScanPlanVolumetricDepth:
+                        case AxisType.Angle:
+                        case AxisType.Vpa:
+                        case AxisType.VolumetricScan:
                         case AxisType.Amplitude:
-                        case AxisType.Width:
-                        case AxisType.Interface:
+                        case AxisType.VolumetricDepth:
+                        case AxisType.Index:
                             return true;
                         default:
-                            return axisType == AxisType.DistancePosition && targetGroupTechnology == Technology.ConventionalWaterTankImmersion;
+                            return axisType == AxisType.Ultrasound && targetGroupTechnology == Technology.ConventionalUltrasound;
                     }
-                case PositionType.Custom:
+                case PositionType.Data:
                     // Custom positions are shared for every axis except scan, index, right angle
                     // and width.
-                    return axisType != AxisType.ScanPosition && axisType != AxisType.IndexPosition &&
-                           axisType != AxisType.RightAngle && axisType != AxisType.Width;
+                    return axisType != AxisType.Scan && axisType != AxisType.Index &&
+                           axisType != AxisType.Vpa && axisType != AxisType.VolumetricDepth;
                 default:
                     throw new NotSupportedException($@"Invalid or unsupported position type '{positionType}'.");
             }
@@ -765,10 +767,10 @@ namespace Minoza.Model.Position
         {
             // Water tank groups only synchronize distance positions with other water tank groups,
             // so positions from other technologies are left out.
-            if (synchronizeWithAllGroups && axisType == AxisType.DistancePosition && targetGroupTechnology == Technology.ConventionalWaterTankImmersion)
+            if (synchronizeWithAllGroups && axisType == AxisType.Ultrasound && targetGroupTechnology == Technology.ConventionalUltrasound)
             {
                 // We must keep only positions taken from groups which are in water tank mode if the group to link positions with is in water tank mode.
-                return Technology.ConventionalWaterTankImmersion;
+                return Technology.ConventionalUltrasound;
             }
 
             return null;

@@ -64,14 +64,14 @@ namespace Minoza.Model.Position
             ClearDisposables();
             ResetPositionsDictionary();
 
-            InitializeCursorPosition(AxisType.Lineariser, PositionType.End, onPositionChangedAction);
-            InitializeCursorPosition(AxisType.Lineariser, PositionType.Start, onPositionChangedAction);
-            InitializeCursorPosition(AxisType.Gate1, PositionType.End, onPositionChangedAction);
-            InitializeCursorPosition(AxisType.Gate1, PositionType.Start, onPositionChangedAction);
-            InitializeCursorPosition(AxisType.LeftGate, PositionType.Start, onPositionChangedAction);
-            InitializeCursorPosition(AxisType.LeftGate, PositionType.End, onPositionChangedAction);
-            InitializeCursorPosition(AxisType.RightGate, PositionType.Start, onPositionChangedAction);
-            InitializeCursorPosition(AxisType.RightGate, PositionType.End, onPositionChangedAction);
+            InitializeCursorPosition(AxisType.Scan, PositionType.Reference, onPositionChangedAction);
+            InitializeCursorPosition(AxisType.Scan, PositionType.Measure, onPositionChangedAction);
+            InitializeCursorPosition(AxisType.Index, PositionType.Reference, onPositionChangedAction);
+            InitializeCursorPosition(AxisType.Index, PositionType.Measure, onPositionChangedAction);
+            InitializeCursorPosition(AxisType.VolumetricIndex, PositionType.Measure, onPositionChangedAction);
+            InitializeCursorPosition(AxisType.VolumetricIndex, PositionType.Reference, onPositionChangedAction);
+            InitializeCursorPosition(AxisType.VolumetricDepth, PositionType.Measure, onPositionChangedAction);
+            InitializeCursorPosition(AxisType.VolumetricDepth, PositionType.Reference, onPositionChangedAction);
         }
 
         private void ClearDisposables()

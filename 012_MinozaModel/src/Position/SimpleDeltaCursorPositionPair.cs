@@ -103,8 +103,8 @@ namespace Minoza.Model.Position {
         numericProperty = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "CreateDeltaProperty")
           .SetSourceValue(value)
           .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-          .AddUnitParameters(UnitType.Mm, increments, defaultIncrement, decimalDigits)
-          .AddUnitParameters(UnitType.In, increments, defaultIncrement, decimalDigits)
+          .AddUnitParameters(UnitType.Millimeter, increments, defaultIncrement, decimalDigits)
+          .AddUnitParameters(UnitType.Inch, increments, defaultIncrement, decimalDigits)
           .AddUnitParameters(UnitType.Inch, increments, defaultIncrement, decimalDigits)
           .SetUnitConverter(converter)
           .BuildResult($"{debugName}_Property");
@@ -113,13 +113,13 @@ namespace Minoza.Model.Position {
         numericProperty = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "CreateDeltaProperty")
           .SetSourceValue(value)
           .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-          .AddUnitParameters(UnitType.Mm, increments, defaultIncrement, decimalDigits)
-          .AddUnitParameters(UnitType.In, increments, defaultIncrement, decimalDigits)
+          .AddUnitParameters(UnitType.Millimeter, increments, defaultIncrement, decimalDigits)
+          .AddUnitParameters(UnitType.Inch, increments, defaultIncrement, decimalDigits)
           .BuildResult($"{debugName}_Property");
       }
       else if (!_isCursorUse && CanConvertBoundedValueUnitType()) {
         numericProperty = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "CreateDeltaProperty").SetSourceValue(value)
-          .SetUnit(UnitType.Mm)
+          .SetUnit(UnitType.Millimeter)
           .BuildResult($"{debugName}_Property");
       }
       else {
@@ -138,7 +138,7 @@ namespace Minoza.Model.Position {
     }
 
     private bool CanConvertBoundedValueUnitType() {
-      return UnitUtils.GetUnitTypeCategory(_measureBoundedValue.Unit) == UnitCategory.Distance;
+      return UnitUtils.GetUnitTypeCategory(_measureBoundedValue.Unit) == UnitCategory.Length;
     }
     /// <summary>
     /// Delta changes are handled last in the chain; a delta write from UpdateDelta also reaches
@@ -162,10 +162,10 @@ namespace Minoza.Model.Position {
 
     private void OnReferenceChanged(double newReferencePosition) {
       switch (_movingMode.Value) {
-        case CursorMovingMode.Delta:
+        case CursorMovingMode.Individual:
           UpdateDelta();
           break;
-        case CursorMovingMode.Measure:
+        case CursorMovingMode.Paired:
           MoveMeasureCursor();
           break;
         default:
@@ -174,7 +174,7 @@ namespace Minoza.Model.Position {
     }
 
     private void OnDeltaChanged(double newDelta) {
-      if (_movingMode.Value != CursorMovingMode.Measure) {
+      if (_movingMode.Value != CursorMovingMode.Paired) {
         return;
       }
 

@@ -156,7 +156,7 @@ namespace Minoza.Model.Position
 
         private bool CanConvertBoundedValueUnitType()
         {
-            return _measureAccessor.BoundedValue.Unit.GetUnitTypeCategory() == UnitCategory.Distance;
+            return _measureAccessor.BoundedValue.Unit.GetUnitTypeCategory() == UnitCategory.Length;
         }
 
         private void Subscribe()
@@ -178,7 +178,7 @@ namespace Minoza.Model.Position
         /// </summary>
         private void OnReferenceChanged(double newReferencePosition)
         {
-            if (_movingMode.Value != CursorMovingMode.Relative)
+            if (_movingMode.Value != CursorMovingMode.Individual)
             {
                 return;
             }

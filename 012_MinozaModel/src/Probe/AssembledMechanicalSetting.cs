@@ -76,7 +76,7 @@ namespace Minoza.Model.Probe
 			var numericPropertyBuilder = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<Double>()
 				.SetSourceValue(sourceValue)
 				.SetValueChangedCallback(SetScanOffsetCallback)
-				.AddUnitParameters(UnitType.Distance, distanceValues, 1.0, 2)
+				.AddUnitParameters(UnitType.Millimeter, distanceValues, 1.0, 2)
 				.AddUnitParameters(UnitType.Inch, imperialValues, 0.125, 3)
 				.SetUnit(Tool.Units.Instance.DistanceUnitType.ChoiceValue);
 			var numericProperty = (color.HasValue) ? numericPropertyBuilder.SetColor(color.Value).BuildResult("AssembledMechanicalSetting::CreateOffsetProperty") : numericPropertyBuilder.SetColor(UltrasoundColors.Transparent).BuildResult("AssembledMechanicalSetting::CreateOffsetProperty");

@@ -55,7 +55,7 @@ namespace Minoza.Model.Probe
             // Split wedge with single element
             var databaseProbe = new ConventionalProbe
             {
-                ProbeConfigurationType = ProbeConfigurationType.DualWedge,
+                ProbeConfigurationType = ProbeConfigurationType.DualLinearArray,
                 IsIntegratedWedge = false,
                 Pulser = null,
                 Wedge = businessProbe.Wedge as ConventionalWedge

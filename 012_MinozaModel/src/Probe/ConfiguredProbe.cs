@@ -211,7 +211,7 @@ namespace Minoza.Model.Probe
         private void InitializeFirstReceivingConnector(out NumericProperty<uint> firstReceivingConnectorProperty, IBoundedValue<uint> businessReceiverIndex)
         {
             // The connector number steps by 1, 5 or 10.
-            var connectorIncrement = new PredefinedStrategy<uint>(new uint[] { 1, 5, 10 });
+            var connectorIncrement = new PredefinedStrategy<uint>(new uint[] { 1, 5, 10 }, null);
             var builder = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<uint>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitializeFirstReceivingConnector))
                                                  .Reset()
                                                  .SetSourceValue(businessReceiverIndex)
@@ -253,7 +253,7 @@ namespace Minoza.Model.Probe
 
         private void InitializeFirstPulsingConnector(out NumericProperty<uint> firstPulsingConnectorProperty, IBoundedValue<uint> businessPulserIndex)
         {
-            var connectorIncrement = new PredefinedStrategy<uint>(new uint[] { 1, 5, 10 });
+            var connectorIncrement = new PredefinedStrategy<uint>(new uint[] { 1, 5, 10 }, null);
             var builder = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<uint>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitializeFirstPulsingConnector))
                                                  .Reset()
                                                  .SetSourceValue(businessPulserIndex)
@@ -318,11 +318,11 @@ namespace Minoza.Model.Probe
             // A phased array EMAT setup that uses the default phased array EMAT transducer is
             // paired with the default single element EMAT wedge rather than a phased array EMAT
             // wedge.
-            if (_probeConfigurationTypeValue == ProbeConfigurationType.PhasedArrayEmatPulseEcho
-                && transducer.ProbeKey == GetDefaultProbeKey(ProbeKeyType.Transducer, ProbeConfigurationType.PhasedArrayEmatPulseEcho))
+            if (_probeConfigurationTypeValue == ProbeConfigurationType.SingleMatrixArray
+                && transducer.ProbeKey == GetDefaultProbeKey(ProbeKeyType.Transducer, ProbeConfigurationType.SingleMatrixArray))
             {
                 defaultWedgeKey = GetDefaultProbeKey(ProbeKeyType.Wedge,
-                    ProbeConfigurationType.SingleElementEmatPulseEcho);
+                    ProbeConfigurationType.SingleElement);
             }
 
             var wedge = _compatibleWedges.FirstOrDefault(probeData => probeData.ProbeKey == defaultWedgeKey);
@@ -452,30 +452,30 @@ namespace Minoza.Model.Probe
         {
             switch (probeKey.ProbeConfigurationType)
             {
-                case ProbeConfigurationType.PhasedArrayEmatPulseEcho:
-                case ProbeConfigurationType.SingleElementEmatPulseEcho:
+                case ProbeConfigurationType.SingleMatrixArray:
+                case ProbeConfigurationType.SingleElement:
                     if (probeKey.ProbeKeyType != ProbeKeyType.Wedge)
                     {
                         return _probeConfigurationTypeValue == probeKey.ProbeConfigurationType;
                     }
 
                     return _probeConfigurationTypeValue.IsCompatibleWith(WedgeConfigurationType.Ematulsonic);
-                case ProbeConfigurationType.PhasedArrayDefault:
+                case ProbeConfigurationType.SingleLinearArray:
                     if (probeKey.ProbeKeyType != ProbeKeyType.Wedge)
                     {
                         return _probeConfigurationTypeValue == probeKey.ProbeConfigurationType;
                     }
 
-                    return _probeConfigurationTypeValue == ProbeConfigurationType.PhasedArrayDefault ||
-                           _probeConfigurationTypeValue == ProbeConfigurationType.PhasedArrayCompressionWheel;
+                    return _probeConfigurationTypeValue == ProbeConfigurationType.SingleLinearArray ||
+                           _probeConfigurationTypeValue == ProbeConfigurationType.DualLinearArray;
 
-                case ProbeConfigurationType.SingleElementHighVoltageWater:
+                case ProbeConfigurationType.DualMatrixArray:
                     return _probeConfigurationTypeValue == probeKey.ProbeConfigurationType;
-                case ProbeConfigurationType.SingleElementTofdTandem:
-                case ProbeConfigurationType.SingleElementDefault:
-                    return _probeConfigurationTypeValue == ProbeConfigurationType.SingleElementDefault;
-                case ProbeConfigurationType.PhasedArrayCompressionWheel:
-                    return _probeConfigurationTypeValue == ProbeConfigurationType.PhasedArrayCompressionWheel;
+                case ProbeConfigurationType.DualLinearCorrosion:
+                case ProbeConfigurationType.DualElement:
+                    return _probeConfigurationTypeValue == ProbeConfigurationType.DualElement;
+                case ProbeConfigurationType.DualLinearArray:
+                    return _probeConfigurationTypeValue == ProbeConfigurationType.DualLinearArray;
 
                 default:
                     return false;
@@ -640,8 +640,8 @@ namespace Minoza.Model.Probe
             // Conventional probes fall back to a contact wedge keyed as single element EMAT. All
             // other probes use the phased array default key.
             return probeConfigurationType.IsConventional()
-                       ? GetWedgeKey("Default", "Contact", ProbeConfigurationType.SingleElementEmatPulseEcho)
-                       : GetWedgeKey("Default", "Contact", ProbeConfigurationType.PhasedArrayDefault);
+                       ? GetWedgeKey("Default", "Contact", ProbeConfigurationType.SingleElement)
+                       : GetWedgeKey("Default", "Contact", ProbeConfigurationType.SingleLinearArray);
         }
 
         private void AddNewProbes(System.Collections.IEnumerable keys)
@@ -756,7 +756,7 @@ namespace Minoza.Model.Probe
         private void RegisterToEditableTransducer()
         {
             if (_configuredTransducer.IsDefaultModel() && _configuredTransducer.IsDefaultSerie()
-                                                       && _probeConfigurationTypeValue == ProbeConfigurationType.SingleElementEmatPulseEcho)
+                                                       && _probeConfigurationTypeValue == ProbeConfigurationType.SingleElement)
             {
                 if (_configuredTransducer is ProbeAdapter adapter)
                 {
@@ -770,7 +770,7 @@ namespace Minoza.Model.Probe
         {
             if (_configuredWedge.IsDefaultModel()
                 && _configuredWedge.IsDefaultSerie()
-                && _probeConfigurationTypeValue == ProbeConfigurationType.SingleElementEmatPulseEcho)
+                && _probeConfigurationTypeValue == ProbeConfigurationType.SingleElement)
             {
                 if (_configuredWedge is ProbeAdapter adapter)
                 {
@@ -970,7 +970,7 @@ namespace Minoza.Model.Probe
         /// </summary>
         private bool GetIsCompatibleWithDgs()
         {
-            if (_probeConfigurationTypeValue != ProbeConfigurationType.PhasedArrayEmatPulseEcho)
+            if (_probeConfigurationTypeValue != ProbeConfigurationType.SingleMatrixArray)
             {
                 return true;
             }

@@ -10,7 +10,7 @@ namespace Minoza.Model.Probe
     /// Internal probe contract linking the model probe to its conventional and phased-array
     /// business probes.
     /// </summary>
-    internal interface IInternalProbe : IProbe
+    internal interface IInternalProbe : IProbe, System.IDisposable
     {
         /// <summary>
         /// The handler arguments tell which of transducer and wedge changed.

@@ -345,8 +345,8 @@ namespace Minoza.Model.Probe
             var inchPresets = new[] { 0.001, 0.01, 0.05, 0.125 };
             var numericPropertyBuilder = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>().
                 SetSourceValue(sourceValue).
-                AddUnitParameters(UnitType.Distance, metricPresets, 1, 2).
-                AddUnitParameters(UnitType.DistanceInInch, inchPresets, 0.125, 3).
+                AddUnitParameters(UnitType.Millimeter, metricPresets, 1, 2).
+                AddUnitParameters(UnitType.Inch, inchPresets, 0.125, 3).
                 SetUnit(Units.Instance.DistanceUnitType.ChoiceValue).
                 SetDelegatedSetter(setValueAction);
             return numericPropertyBuilder.BuildResult() as NumericProperty<double>;

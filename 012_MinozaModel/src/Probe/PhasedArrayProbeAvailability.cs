@@ -1,6 +1,7 @@
 using Minoza.BusinessCore.Specimen;
 using Minoza.Model.Specimen;
 using Minoza.Model.UltrasoundTechnology;
+using ISpecimen = Minoza.Model.Specimen.ISpecimen;
 
 namespace Minoza.Model.Probe
 {
@@ -22,21 +23,21 @@ namespace Minoza.Model.Probe
     {
       // The axial check is computed once and shared by every formation type below.
       var isAxial = specimen.IsAxial();
-      var isDissimilarWeld = specimen.PartType.Value == PartType.DissimilarWeld;
+      var isDissimilarWeld = specimen.PartType.Value == PartType.Plate;
       var isAxialAndDissimilarWeld = isAxial && isDissimilarWeld;
 
       switch (formationType)
       {
-        case FormationType.Delay_And_Sum:
-        case FormationType.ExcitationWeighting_And_Sum:
+        case FormationType.Sectorial:
+        case FormationType.Compound:
           // These formations hide the dual probe only when the specimen is both axial and a
           // dissimilar weld.
           return !isAxialAndDissimilarWeld;
-        case FormationType.LifeCycle_And_Sum:
-        case FormationType.HalfSkip_And_Sum:
+        case FormationType.Linear:
+        case FormationType.LinearAtZero:
           // These formations hide the dual probe for any axial specimen, whatever the part type.
           return !isAxial;
-        case FormationType.FMC_And_TFM:
+        case FormationType.TotalFocusingMethod:
           // Total focusing keeps the weld rule of the summing formations and also hides the probe
           // for plane wave imaging.
           return !isAxialAndDissimilarWeld && !isPlaneWaveImaging;
@@ -59,9 +60,9 @@ namespace Minoza.Model.Probe
     {
       switch (formationType)
       {
-        case FormationType.Delay_And_Sum:
-        case FormationType.HalfSkip_And_Sum:
-        case FormationType.LifeCycle_And_Sum:
+        case FormationType.Sectorial:
+        case FormationType.LinearAtZero:
+        case FormationType.Linear:
           // Corrosion probes follow a narrower rule than the general case: only non-axial
           // specimens, and only for these three formations.
           return !specimen.IsAxial();

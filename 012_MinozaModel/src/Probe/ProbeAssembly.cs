@@ -13,6 +13,7 @@ using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Builder;
 using BaseUtil.Net.Value.Presentation;
 using BaseUtil.Net.Value.Presentation.Builder;
+using JetBrains.Annotations;
 
 namespace Minoza.Model.Probe
 {
@@ -322,8 +323,8 @@ namespace Minoza.Model.Probe
                 _crossingDepthProperty = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitializeCrossingDepth))
                     .SetSourceValue(conventionalProbeAssemblyParameters.CrossingDepth)
                     .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-                    .AddUnitParameters(UnitType.CentimeterOrInch, new double[] {0.1, 1, 5}, 1, 1)
-                    .AddUnitParameters(UnitType.Normalized, new double[] {0.001, 0.05, 0.125}, 0.125, 3)
+                    .AddUnitParameters(UnitType.Millimeter, new double[] {0.1, 1, 5}, 1, 1)
+                    .AddUnitParameters(UnitType.Inch, new double[] {0.001, 0.05, 0.125}, 0.125, 3)
                     .BuildResult("CrossingDepth_Property");
 
                 _crossingDepthProperty.UpdateDebugInformation(GetType().FullName, nameof(InitializeCrossingDepth));
@@ -343,8 +344,8 @@ namespace Minoza.Model.Probe
             {
                 _crossingDepthPercentageProperty = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitializeCrossingDepthPercentage))
                     .SetSourceValue(conventionalProbeAssemblyParameters.CrossingDepthPercentage)
-                    .SetUnit(UnitType.Percentage)
-                    .AddUnitParameters(UnitType.Percentage, new double[] {0.1, 1, 10}, 1, 1)
+                    .SetUnit(UnitType.Percent)
+                    .AddUnitParameters(UnitType.Percent, new double[] {0.1, 1, 10}, 1, 1)
                     .BuildResult("CrossingDepthPercentage_Property");
 
                 _crossingDepthPercentageProperty.UpdateDebugInformation(GetType().FullName, nameof(InitializeCrossingDepthPercentage));
@@ -401,7 +402,7 @@ namespace Minoza.Model.Probe
                 _legCountNumericProperty = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<int>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitializeLegCount))
                     .Reset()
                     .SetSourceValue(_legCountBoundedValue)
-                    .SetUnit(UnitType.Counter)
+                    .SetUnit(UnitType.None)
                     .SetIncrementPreDefined(increments)
                     .SetReadonly(_isCenteredProperty.Value)
                     .BuildResult("LegCount_Property");
@@ -427,8 +428,8 @@ namespace Minoza.Model.Probe
                     .Reset()
                     .SetSourceValue(probeCenterSeparation)
                     .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-                    .AddUnitParameters(UnitType.CentimeterOrInch, new double[] { 0.1, 1, 5 }, 1, 1)
-                    .AddUnitParameters(UnitType.Normalized, new double[] { 0.001, 0.05, 0.125 }, 0.125, 3)
+                    .AddUnitParameters(UnitType.Millimeter, new double[] { 0.1, 1, 5 }, 1, 1)
+                    .AddUnitParameters(UnitType.Inch, new double[] { 0.001, 0.05, 0.125 }, 0.125, 3)
                     .SetReadonly(!_isCenteredProperty.Value)
                     .BuildResult("ProbeSeparation_Property");
 
@@ -590,7 +591,7 @@ namespace Minoza.Model.Probe
         {
             // The scan offset is converted from the chosen display distance unit to dimensionless
             // units before it is passed to the receiver settings.
-            var convertedValue = UnitUtils.Convert(InternalPulser.MechanicalSettings.ScanOffset.Value, Units.Instance.DistanceUnitType.ChoiceValue.Value, UnitType.Dimensionless);
+            var convertedValue = UnitUtils.Convert(InternalPulser.MechanicalSettings.ScanOffset.Value, Units.Instance.DistanceUnitType.ChoiceValue.Value, UnitType.Millimeter);
 
             InternalReceiver?.InternalMechanicalSettings.SetScanOffset(convertedValue);
         }

@@ -83,7 +83,7 @@ namespace Minoza.Model.Probe
         {
             switch (probeKey.ProbeConfigurationType)
             {
-                case ProbeConfigurationType.PhasedArray:
+                case ProbeConfigurationType.SingleLinearArray:
                     {
                         switch (probeKey.ProbeKeyType)
                         {
@@ -103,8 +103,8 @@ namespace Minoza.Model.Probe
                     }
                 // Linescan shares the dual defaults, so a linescan key gets a two-transducer probe
                 // or a dual wedge.
-                case ProbeConfigurationType.DualPhasedArray:
-                case ProbeConfigurationType.LinescanPhasedArray:
+                case ProbeConfigurationType.DualLinearArray:
+                case ProbeConfigurationType.DualLinearCorrosion:
                     {
                         switch (probeKey.ProbeKeyType)
                         {
@@ -122,7 +122,7 @@ namespace Minoza.Model.Probe
                                 }
                         }
                     }
-                case ProbeConfigurationType.Conventional:
+                case ProbeConfigurationType.SingleElement:
                     {
                         switch (probeKey.ProbeKeyType)
                         {
@@ -195,8 +195,8 @@ namespace Minoza.Model.Probe
             // Serie, user identifier and the sixth key field are left empty, so IsProbeKeyValid
             // rejects this key and it can never be saved as a user probe.
             var probe = type == ProbeElementType.ContactConventional
-                ? new ProbeKey(ProbeKeyType.Wedge, "Default", "Contact", "", "", "", ProbeConfigurationType.Conventional)
-                : new ProbeKey(ProbeKeyType.Wedge, "Default", "Contact", "", "", "", ProbeConfigurationType.PhasedArray);
+                ? new ProbeKey(ProbeKeyType.Wedge, "Default", "Contact", "", "", "", ProbeConfigurationType.SingleElement)
+                : new ProbeKey(ProbeKeyType.Wedge, "Default", "Contact", "", "", "", ProbeConfigurationType.SingleLinearArray);
             return CreateContactWedge(probe);
         }
 
@@ -245,7 +245,7 @@ namespace Minoza.Model.Probe
             ConventionalProbe probe = builder.BuildResult();
             // The lambda captures the probe built here, so the adapter reads this one instance.
             // New keys must pass ValidateProbeKeyForNewProbe, which allows no previous key.
-            return new SingleElementProbeAdapter(isUtUt ? _ututEquipmentBuilderFactory : _utpaEquipmentBuilderFactory, () => probe, probeKey, false, ValidateProbeKeyForNewProbe, limitToDeviceCapability);
+            return new SingleElementProbeAdapter(isUtUt ? _ututEquipmentBuilderFactory : _utpaEquipmentBuilderFactory, () => probe, probeKey, false, ValidateProbeKeyForNewProbe, limitToDeviceCapability, Units.Instance.CurrentUnitSystem.Value);
         }
 
         private IProbeData CreateEditableConventionalWedge(ProbeKey probeKey)
@@ -274,7 +274,7 @@ namespace Minoza.Model.Probe
 
         private IProbeData CreateEditablePhasedArrayProbe(ProbeKey probeKey)
         {
-            IPhasedArrayProbeBuilder builder = _phasedArrayEquipmentBuilderFactory.CreateProbeBuilder(ProbeConfigurationType.PhasedArray, false);
+            IPhasedArrayProbeBuilder builder = _phasedArrayEquipmentBuilderFactory.CreateProbeBuilder(ProbeConfigurationType.SingleLinearArray, false);
             IPhasedArrayTransducerBuilder transducer = builder.TransducerBuilder;
             // The receiver gets the same identity as the pulser but no geometry, so the probe
             // reads as a single pulse-echo array.
@@ -306,7 +306,7 @@ namespace Minoza.Model.Probe
 
         private IProbeData CreateEditableDualPhasedArrayProbe(ProbeKey probeKey)
         {
-            IPhasedArrayProbeBuilder builder = _phasedArrayEquipmentBuilderFactory.CreateProbeBuilder(ProbeConfigurationType.DualPhasedArray, false);
+            IPhasedArrayProbeBuilder builder = _phasedArrayEquipmentBuilderFactory.CreateProbeBuilder(ProbeConfigurationType.DualLinearArray, false);
             IPhasedArrayTransducerBuilder transducer = builder.TransducerBuilder;
             IPhasedArrayTransducerBuilder receiverTransducer = builder.ReceiverBuilder;
             
@@ -347,7 +347,7 @@ namespace Minoza.Model.Probe
 
         private IProbeData CreateEditablePhasedArrayWedge(ProbeKey probeKey)
         {
-            IPhasedArrayProbeBuilder builder = _phasedArrayEquipmentBuilderFactory.CreateProbeBuilder(ProbeConfigurationType.PhasedArray, false);
+            IPhasedArrayProbeBuilder builder = _phasedArrayEquipmentBuilderFactory.CreateProbeBuilder(ProbeConfigurationType.SingleLinearArray, false);
             IPhasedArrayWedgeBuilder wedge = builder.WedgeBuilder;
 
             wedge.Velocity.Value = 2330;
@@ -372,7 +372,7 @@ namespace Minoza.Model.Probe
 
         private IProbeData CreateEditablePhasedArrayDualWedge(ProbeKey probeKey)
         {
-            IPhasedArrayProbeBuilder builder = _phasedArrayEquipmentBuilderFactory.CreateProbeBuilder(ProbeConfigurationType.DualPhasedArray, false);
+            IPhasedArrayProbeBuilder builder = _phasedArrayEquipmentBuilderFactory.CreateProbeBuilder(ProbeConfigurationType.DualLinearArray, false);
             // The dual wedge builder is used here instead of WedgeBuilder; setting IsDualWedge
             // before BuildResult makes the build use these values.
             IPhasedArrayDualWedgeBuilder wedge = builder.DualWedgeBuilder;
@@ -462,15 +462,15 @@ namespace Minoza.Model.Probe
         {
             switch (probeKey.ProbeConfigurationType)
             {
-                case ProbeConfigurationType.PhasedArray:
-                case ProbeConfigurationType.DualPhasedArray:
-                case ProbeConfigurationType.TopDualPhasedArray:
-                case ProbeConfigurationType.LinescanPhasedArray:
+                case ProbeConfigurationType.SingleLinearArray:
+                case ProbeConfigurationType.DualLinearArray:
+                case ProbeConfigurationType.DualMatrixArray:
+                case ProbeConfigurationType.DualLinearCorrosion:
                     {
                         return new MultiElementContactWedgeAdapter(_phasedArrayEquipmentBuilderFactory ,probeKey, true, null);
                     }
-                case ProbeConfigurationType.Conventional:
-                case ProbeConfigurationType.Thru: 
+                case ProbeConfigurationType.SingleElement:
+                case ProbeConfigurationType.DualElement: 
                     {
                         return new SingleElementContactWedgeAdapter(_ututEquipmentBuilderFactory ,probeKey, true, null);
                     }
@@ -489,16 +489,16 @@ namespace Minoza.Model.Probe
         {
             switch (probeKey.ProbeConfigurationType)
             {
-                case ProbeConfigurationType.Conventional:
-                case ProbeConfigurationType.Thru:
+                case ProbeConfigurationType.SingleElement:
+                case ProbeConfigurationType.DualElement:
                     {
-                        return new SingleElementProbeAdapter(_ututEquipmentBuilderFactory , null, probeKey, true, null, false);
+                        return new SingleElementProbeAdapter(_ututEquipmentBuilderFactory , null, probeKey, true, null, false, Units.Instance.CurrentUnitSystem.Value);
                     }
-                case ProbeConfigurationType.PhasedArray:
-                case ProbeConfigurationType.DualPhasedArray:
-                case ProbeConfigurationType.TopDualPhasedArray:
-                case ProbeConfigurationType.ArcSearch:
-                case ProbeConfigurationType.LinescanPhasedArray:
+                case ProbeConfigurationType.SingleLinearArray:
+                case ProbeConfigurationType.DualLinearArray:
+                case ProbeConfigurationType.DualMatrixArray:
+                case ProbeConfigurationType.SingleMatrixArray:
+                case ProbeConfigurationType.DualLinearCorrosion:
                     {
                         return new MultiElementProbeAdapter(_phasedArrayEquipmentBuilderFactory, null, probeKey, true, null, Units.Instance.CurrentUnitSystem.Value);
                     }
@@ -517,15 +517,15 @@ namespace Minoza.Model.Probe
         {
             switch (probeKey.ProbeConfigurationType)
             {
-                case ProbeConfigurationType.Conventional:
-                case ProbeConfigurationType.Thru:
+                case ProbeConfigurationType.SingleElement:
+                case ProbeConfigurationType.DualElement:
                     {
                         return new SingleElementWedgeAdapter(_ututEquipmentBuilderFactory, null, probeKey, true, null);
                     }
-                case ProbeConfigurationType.PhasedArray:
-                case ProbeConfigurationType.DualPhasedArray:
-                case ProbeConfigurationType.TopDualPhasedArray:
-                case ProbeConfigurationType.LinescanPhasedArray:
+                case ProbeConfigurationType.SingleLinearArray:
+                case ProbeConfigurationType.DualLinearArray:
+                case ProbeConfigurationType.DualMatrixArray:
+                case ProbeConfigurationType.DualLinearCorrosion:
                     {
                         return new MultiElementWedgeAdapter(_phasedArrayEquipmentBuilderFactory, null, probeKey, true, null, Units.Instance.CurrentUnitSystem.Value);
                     }

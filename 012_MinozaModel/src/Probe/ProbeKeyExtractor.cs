@@ -43,7 +43,7 @@ namespace Minoza.Model.Probe
                 wedge.UserDefinedIdentifier,
                 string.Empty,
                 string.Empty,
-                ProbeConfigurationType.Single);
+                ProbeConfigurationType.SingleLinearArray);
         }
 
         /// <summary>Creates the probe key.</summary>
@@ -82,7 +82,7 @@ namespace Minoza.Model.Probe
                 wedge.UserDefinedIdentifier,
                 string.Empty,
                 string.Empty,
-                ProbeConfigurationType.UserDefined);
+                ProbeConfigurationType.SingleElement);
         }
 
         /// <summary>Creates the probe key.</summary>
@@ -91,7 +91,7 @@ namespace Minoza.Model.Probe
         internal static ProbeKey CreateProbeKey(IPhasedArrayDualWedge dualWedge)
         {
             // Any dual wedge configuration other than Horizontal is keyed as Vertical.
-            bool isHorizontal = dualWedge.ConfigurationType == ProbeConfigurationType.Horizontal;
+            bool isHorizontal = dualWedge.ConfigurationType == ProbeConfigurationType.DualLinearArray;
 
             return new ProbeKey(
                 ProbeKeyType.Wedge,
@@ -100,7 +100,7 @@ namespace Minoza.Model.Probe
                 dualWedge.UserDefinedIdentifier,
                 string.Empty,
                 string.Empty,
-                isHorizontal ? ProbeConfigurationType.Horizontal : ProbeConfigurationType.Vertical);
+                isHorizontal ? ProbeConfigurationType.DualLinearArray : ProbeConfigurationType.DualLinearCorrosion);
         }
 
         /// <summary> Converts the ProbeIdentifier to a Conventional ProbeKey </summary>

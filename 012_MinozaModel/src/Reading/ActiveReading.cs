@@ -163,7 +163,7 @@ namespace Minoza.Model.Reading
             Func<Color> valueGetter = () => _backgroundColorValue;
             Action<Color> valueSetter = SetBackgroundColor;
             Func<bool> isEditable = () => true;
-            return new SimpleValueProperty<Color>(valueGetter, valueSetter, isEditable, UnitType.Unknown);
+            return new SimpleValueProperty<Color>(valueGetter, valueSetter, isEditable, UnitType.None);
         }
 
         private void SetStatus(ReadingStatus status)
@@ -191,7 +191,7 @@ namespace Minoza.Model.Reading
             Func<ReadingStatus> valueGetter = () => _statusValue;
             Action<ReadingStatus> valueSetter = SetStatus;
             Func<bool> isEditable = () => true;
-            return new SimpleValueProperty<ReadingStatus>(valueGetter, valueSetter, isEditable, UnitType.Unknown);
+            return new SimpleValueProperty<ReadingStatus>(valueGetter, valueSetter, isEditable, UnitType.None);
         }
 
         private void UpdateValue()

@@ -91,7 +91,7 @@ namespace Minoza.Model.Reading
             // Active readings are rebuilt before the descriptors are set, since the descriptors
             // come from them.
             UpdateActiveReadings();
-            dataConfigurator.SetReadingDescriptors(GetReadingDescriptors(), applyToSelectedChannelsOnly: false);
+            dataConfigurator.SetReadingDescriptors(GetReadingDescriptors(), clearConfigurations: false);
             // Zone tracking only applies when the box-gate configurator was chosen, that is for
             // full-matrix groups.
             if (dataConfigurator is IBoxGateDataConfigurator)
@@ -104,7 +104,7 @@ namespace Minoza.Model.Reading
        {
            // Full-matrix groups use box-gate data; every other technology uses single-context
            // C-scan data.
-           if (Group.GroupTechnology.Value == Technology.FullMatrixCapture)
+           if (Group.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound)
            {
                return GetBoxGateDataConfigurator();
            }

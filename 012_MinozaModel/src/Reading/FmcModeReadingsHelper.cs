@@ -3,6 +3,7 @@ using System.Linq;
 using Minoza.Model.File;
 using Minoza.Model.Setup.Enums;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
+using Type = Minoza.Model.Setup.Enums;
 
 namespace Minoza.Model.Reading
 {

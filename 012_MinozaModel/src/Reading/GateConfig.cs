@@ -21,8 +21,8 @@ namespace Minoza.Model.Reading
         /// </summary>
         internal GateConfig(
             GateID gateId,
-            GateEventType eventType = GateEventType.FirstCrossing,
-            GatePeakType peakType = GatePeakType.Absolute,
+            GateEventType eventType = GateEventType.Crossing,
+            GatePeakType peakType = GatePeakType.Highest,
             GateSignalPolarity gateSignalPolarity = GateSignalPolarity.Absolute)
         {
             GateId = gateId;

@@ -67,7 +67,7 @@ namespace Minoza.Model.Reading
         /// Without arguments the definition uses no thickness source and the phased-array
         /// technology.
         /// </summary>
-        ReadingDefinition GetReadingDefinition(ReadingType reading, IThicknessSource thicknessSource = null, Technology technology = Technology.PhasedArray);
+        ReadingDefinition GetReadingDefinition(ReadingType reading, IThicknessSource thicknessSource = null, Technology technology = Technology.PhasedArrayUltrasound);
         /// <summary>
         /// TFM overload; the mode picks the definition instead of thickness source and technology.
         /// </summary>
@@ -76,7 +76,7 @@ namespace Minoza.Model.Reading
         /// <summary>
         /// Same defaults as GetReadingDefinition: no thickness source and phased-array technology.
         /// </summary>
-        string GetReadingName(ReadingType reading, IThicknessSource thicknessSource = null, Technology technology = Technology.PhasedArray);
+        string GetReadingName(ReadingType reading, IThicknessSource thicknessSource = null, Technology technology = Technology.PhasedArrayUltrasound);
 
         /// <summary>
         /// TFM overload of the name lookup.

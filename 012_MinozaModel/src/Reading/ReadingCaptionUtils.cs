@@ -44,7 +44,7 @@ namespace Minoza.Model.Reading
                         return readingSource.GetReadingName(readingType, readingDescriptor.TfmMode);
                     }
 
-                    return readingSource.GetReadingName(readingType, GetGateInfo(readingDescriptor), Technology.PA);
+                    return readingSource.GetReadingName(readingType, GetGateInfo(readingDescriptor), Technology.PhasedArrayUltrasound);
 
                 case ReadingType.CirclePositionBy6db:
                 case ReadingType.CirclePositionBy12db:
@@ -55,7 +55,7 @@ namespace Minoza.Model.Reading
 
                 default:
                     // Readings not listed above get no gate info and are always named as PA.
-                    return readingSource.GetReadingName(readingType, null as IThicknessSource, Technology.PA);
+                    return readingSource.GetReadingName(readingType, null as IThicknessSource, Technology.PhasedArrayUltrasound);
             }
         }
 

@@ -258,7 +258,7 @@ namespace Minoza.Model.Reading
                     {
                         // The companion entry always uses ParallelToScan, whatever correction the
                         // FlawDepth reading has.
-                        configuration.AddPosition(identifier, UltrasoundPositionCorrectionType.ParallelToScan);
+                        configuration.AddPosition(identifier, UltrasoundPositionCorrectionType.VolumeScan);
                     }
 
                     break;

@@ -27,11 +27,11 @@ namespace Minoza.Model.Reading
         /// </summary>
         internal ReadingDescriptor(
             ReadingType type,
-            GateEventType eventType = GateEventType.FirstCrossing,
-            GatePeakType peakType = GatePeakType.Absolute,
+            GateEventType eventType = GateEventType.Crossing,
+            GatePeakType peakType = GatePeakType.Highest,
             UltrasoundPositionCorrectionType positionCorrection = UltrasoundPositionCorrectionType.Parallel,
-            GateSynchronizationType gateSynchronizationType = GateSynchronizationType.None,
-            Technology technology = Technology.Usm)
+            GateSynchronizationType gateSynchronizationType = GateSynchronizationType.Pulse,
+            Technology technology = Technology.ConventionalUltrasound)
         {
             Type = type;
             GateConfigs = new List<GateConfig>();
@@ -67,7 +67,7 @@ namespace Minoza.Model.Reading
                     // measured gate, so the synchronization gate must come after it.
                     GateConfigs.Add(
                         new GateConfig(
-                            GateID.Gate1,
+                            GateID.A,
                             eventType,
                             peakType,
                             GateSignalPolarity.Absolute));
@@ -89,7 +89,7 @@ namespace Minoza.Model.Reading
                 case ReadingType.TfmPhaseInversionEnvelope:
                     GateConfigs.Add(
                         new GateConfig(
-                            GateID.Gate2,
+                            GateID.B,
                             eventType,
                             peakType,
                             GateSignalPolarity.Absolute));
@@ -103,7 +103,7 @@ namespace Minoza.Model.Reading
                     // gateSynchronizationType is then ignored.
                     GateConfigs.Add(
                         new GateConfig(
-                            GateID.GateInterface,
+                            GateID.I,
                             eventType,
                             peakType,
                             GateSignalPolarity.Absolute));
@@ -119,26 +119,26 @@ namespace Minoza.Model.Reading
         {
             switch (gateSynchronizationType)
             {
-                case GateSynchronizationType.OnGate1:
+                case GateSynchronizationType.GateACrossing:
                     {
-                        GateConfigs.Add(new GateConfig(GateID.Gate1, GateEventType.FirstCrossing, GatePeakType.First,
+                        GateConfigs.Add(new GateConfig(GateID.A, GateEventType.Crossing, GatePeakType.First,
                             GateSignalPolarity.Absolute));
                         break;
                     }
-                case GateSynchronizationType.OnGate2:
+                case GateSynchronizationType.GateAPeak:
                     {
                         // Synchronizing on Gate2 still adds a Gate1 config, with event None.
-                        GateConfigs.Add(new GateConfig(GateID.Gate1, GateEventType.None, GatePeakType.First,
+                        GateConfigs.Add(new GateConfig(GateID.A, GateEventType.Crossing, GatePeakType.First,
                             GateSignalPolarity.Absolute));
                         break;
                     }
-                case GateSynchronizationType.OnInterface:
+                case GateSynchronizationType.GateICrossing:
                     {
-                        GateConfigs.Add(new GateConfig(GateID.GateInterface, GateEventType.None, GatePeakType.First,
+                        GateConfigs.Add(new GateConfig(GateID.I, GateEventType.Crossing, GatePeakType.First,
                             GateSignalPolarity.Absolute));
                         break;
                     }
-                case GateSynchronizationType.None:
+                case GateSynchronizationType.Pulse:
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(gateSynchronizationType), gateSynchronizationType,
@@ -162,7 +162,7 @@ namespace Minoza.Model.Reading
 
             if (thicknessSource == null)
             {
-                GateConfigs.Add(new GateConfig(GateID.Gate1, GateEventType.FirstCrossing, GatePeakType.Absolute,
+                GateConfigs.Add(new GateConfig(GateID.A, GateEventType.Crossing, GatePeakType.Highest,
                     GateSignalPolarity.Absolute));
             }
             else if (thicknessSource.Measure2 == null)

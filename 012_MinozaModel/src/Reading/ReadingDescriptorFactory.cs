@@ -7,6 +7,7 @@ using Minoza.Model.UltrasoundTechnology.Gate;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 using Minoza.Model.Probe;
 using BaseUtil.Net.Value.Presentation;
+using static Minoza.BusinessCore.PhasedArray.ProbeConfigurationTypeExtensions;
 
 namespace Minoza.Model.Reading
 {
@@ -71,7 +72,7 @@ namespace Minoza.Model.Reading
             // A total-focusing A-curve always yields two descriptors in this order: the gate A
             // amplitude, then the amplitude percentage carrying the group's TFM mode. The
             // requested A-curve type is not used on this path.
-            var firstReading = CreateGate(ReadingType.TfmAmplitudeGate1, GateID.A, UltrasoundPositionCorrectionType.FrontSurface, GateSynchronizationType.None);
+            var firstReading = CreateGate(ReadingType.TfmAmplitudeGate1, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth, GateSynchronizationType.Pulse);
             var secondReading = CreateAPercent();
 
             var readingList = new List<ReadingDescriptor> { firstReading, secondReading };
@@ -83,7 +84,7 @@ namespace Minoza.Model.Reading
         {
             // A conventional A-curve keeps the requested reading type and gives it a single gate A
             // descriptor with front-surface correction and no synchronization.
-            var firstReading = CreateGate(readingType, GateID.A, UltrasoundPositionCorrectionType.FrontSurface);
+            var firstReading = CreateGate(readingType, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth);
 
             var readingList = new List<ReadingDescriptor> { firstReading };
 
@@ -96,7 +97,7 @@ namespace Minoza.Model.Reading
         {
             // This throws if no group is selected, because the selector value is dereferenced
             // without a null check.
-            return _groupSelector.Value.GroupTechnology.Value == Technology.Totalfocusing;
+            return _groupSelector.Value.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound;
         }
 
         /// <summary>Creates the specified type.</summary>
@@ -114,13 +115,13 @@ namespace Minoza.Model.Reading
                     // Only the gate 1 and gate 2 total-focusing amplitude readings ask for a
                     // synchronization type for their gate. Every other gate reading either passes
                     // None or falls back to the default, which is also None.
-                    return CreateGate(type, GateID.A, UltrasoundPositionCorrectionType.GeometricalCalibration, _gateSynchronizationTypeGetter(GateID.A));
+                    return CreateGate(type, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth, _gateSynchronizationTypeGetter(GateID.A));
                 case ReadingType.TfmAmplitudeGate2:
-                    return CreateGate(type, GateID.B, UltrasoundPositionCorrectionType.GeometricalCalibration, _gateSynchronizationTypeGetter(GateID.B));
+                    return CreateGate(type, GateID.B, UltrasoundPositionCorrectionType.AngleCorrectedDepth, _gateSynchronizationTypeGetter(GateID.B));
                 case ReadingType.TfmAmplitudeIG:
-                    return CreateGate(type, GateID.I, UltrasoundPositionCorrectionType.GeometricalCalibration);
+                    return CreateGate(type, GateID.I, UltrasoundPositionCorrectionType.AngleCorrectedDepth);
                 case ReadingType.TfmDepthIG:
-                    return CreateGate(type, GateID.I, UltrasoundPositionCorrectionType.GeometricalCalibration);
+                    return CreateGate(type, GateID.I, UltrasoundPositionCorrectionType.AngleCorrectedDepth);
                 case ReadingType.TfmEchoToEcho:
                     // In a total-focusing group, echo-to-echo is reported as the gate 1 amplitude
                     // reading. Otherwise it keeps its own type. The position correction then
@@ -128,15 +129,15 @@ namespace Minoza.Model.Reading
                     ReadingType adaptedReadingType = isTfm ? ReadingType.TfmAmplitudeGate1 : ReadingType.TfmEchoToEcho;
                     // Throws if no group, probe assembly or pulser is set.
                     if (_groupSelector.Value.SourceProbeAssembly.Value.Pulser.ProbeConfiguration.IsDualPhasedArray())
-                        return CreateGate(adaptedReadingType, GateID.A, UltrasoundPositionCorrectionType.GeometricalCalibration);
+                        return CreateGate(adaptedReadingType, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth);
                     else
                         return CreateGate(adaptedReadingType, GateID.A, UltrasoundPositionCorrectionType.AdaptedThickness);
                 case ReadingType.TfmDepthGate2:
                     return CreateGate(type, GateID.B, UltrasoundPositionCorrectionType.AdaptedThickness);
                 case ReadingType.TfmBeamIndexGate1:
-                    return CreateGate(type, GateID.A, UltrasoundPositionCorrectionType.GeometricalCalibration);
+                    return CreateGate(type, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth);
                 case ReadingType.TfmBeamIndexGate2:
-                    return CreateGate(type, GateID.B, UltrasoundPositionCorrectionType.GeometricalCalibration);
+                    return CreateGate(type, GateID.B, UltrasoundPositionCorrectionType.AngleCorrectedDepth);
                 case ReadingType.MinThickness:
                     return CreateGate(type, GateID.A, UltrasoundPositionCorrectionType.AdaptedPositionWithInterfaceEcho);
                 case ReadingType.MinWallMcCallion:
@@ -148,7 +149,7 @@ namespace Minoza.Model.Reading
                 case ReadingType.RFCrossOver:
                     // These readings measure against the current thickness source and do not use a
                     // gate.
-                    return new ReadingDescriptor(type, _thicknessSourceGetter(), UltrasoundPositionCorrectionType.GeometricalCalibration);
+                    return new ReadingDescriptor(type, _thicknessSourceGetter(), UltrasoundPositionCorrectionType.AngleCorrectedDepth);
                 case ReadingType.TfmAmplitudeAdapted:
                 case ReadingType.TfmAmplitude:
                     return new ReadingDescriptor(type, _thicknessSourceGetter(), UltrasoundPositionCorrectionType.RearSurface);
@@ -163,15 +164,15 @@ namespace Minoza.Model.Reading
                     // set the TFM mode.
                     if (isTfm)
                     {
-                        return CreateGate(ReadingType.AmplitudePercentage, GateID.A, UltrasoundPositionCorrectionType.FrontSurface, GateSynchronizationType.None);
+                        return CreateGate(ReadingType.AmplitudePercentage, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth, GateSynchronizationType.Pulse);
                     }
-                    return CreateGate(type, GateID.A, UltrasoundPositionCorrectionType.FrontSurface, GateSynchronizationType.None);
+                    return CreateGate(type, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth, GateSynchronizationType.Pulse);
                 case ReadingType.AmplitudeEcho:
                 case ReadingType.TofdPeakToPeak:
                 case ReadingType.TofdPositiveAmp:
                 case ReadingType.TofdNegativeAmp:
                 case ReadingType.MinWallMichelson:
-                    return CreateGate(type, GateID.A, UltrasoundPositionCorrectionType.FrontSurface, GateSynchronizationType.None);
+                    return CreateGate(type, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth, GateSynchronizationType.Pulse);
                 case ReadingType.AmplitudePercentage:
                     return CreateAPercent();
                 case ReadingType.DepthEcho:
@@ -181,9 +182,9 @@ namespace Minoza.Model.Reading
                 case ReadingType.DepthIn:
                 case ReadingType.WallLossPercentage:
                 case ReadingType.WallLossThickness:
-                    return CreateGate(type, GateID.B, UltrasoundPositionCorrectionType.FrontSurface, GateSynchronizationType.None);
+                    return CreateGate(type, GateID.B, UltrasoundPositionCorrectionType.AngleCorrectedDepth, GateSynchronizationType.Pulse);
                 case ReadingType.EchoCount:
-                    return CreateGate(type, GateID.I, UltrasoundPositionCorrectionType.FrontSurface);
+                    return CreateGate(type, GateID.I, UltrasoundPositionCorrectionType.AngleCorrectedDepth);
                 case ReadingType.Thickness:
                     if (isTfm)
                     {
@@ -271,11 +272,11 @@ namespace Minoza.Model.Reading
                     // These readings always use pulse-echo technology, the first event, the first
                     // peak and no correction, whatever the group's technology or gate settings
                     // are.
-                    return new ReadingDescriptor(type, GateEventType.First, GatePeakType.FirstPeak, UltrasoundPositionCorrectionType.Uncorrected, GateSynchronizationType.None, Technology.Pulseecho);
+                    return new ReadingDescriptor(type, GateEventType.Crossing, GatePeakType.First, UltrasoundPositionCorrectionType.SoundPathTime, GateSynchronizationType.Pulse, Technology.ConventionalUltrasound);
                 case ReadingType.AmplitudeAllMAPS:
                 case ReadingType.AmplitudeFlawAllMAPS:
                 case ReadingType.AmplitudeEchoAllMAPS:
-                    return new ReadingDescriptor(type, GetTfmMode(), UltrasoundPositionCorrectionType.Uncorrected);
+                    return new ReadingDescriptor(type, GetTfmMode(), UltrasoundPositionCorrectionType.SoundPathTime);
                 case ReadingType.HardnessDepth:
                     return CreateHardnessDepth();
                 default:
@@ -287,7 +288,7 @@ namespace Minoza.Model.Reading
 
         private ReadingDescriptor CreateAPercent()
         {
-            var descriptor = CreateGate(ReadingType.AmplitudePercentage, GateID.A, UltrasoundPositionCorrectionType.FrontSurface, GateSynchronizationType.None);
+            var descriptor = CreateGate(ReadingType.AmplitudePercentage, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth, GateSynchronizationType.Pulse);
             // The TFM mode is set after the descriptor is built because CreateGate does not carry
             // it.
             descriptor.TfmMode = GetTfmMode();
@@ -296,7 +297,7 @@ namespace Minoza.Model.Reading
 
         private ReadingDescriptor CreateHardnessDepth()
         {
-            var adcDescriptor = CreateGate(ReadingType.HardnessDepth, GateID.A, UltrasoundPositionCorrectionType.GeometricalCalibration);
+            var adcDescriptor = CreateGate(ReadingType.HardnessDepth, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth);
             adcDescriptor.TfmMode = GetTfmMode();
             return adcDescriptor;
         }
@@ -307,7 +308,7 @@ namespace Minoza.Model.Reading
         /// <param name="ultrasoundPositionCorrectionType">Type of position correction for gate calibration.</param>
         /// <param name="gateSynchronizationType">Type of data sent to synchronize readings between two gates.</param>
         /// <returns>The descriptor.</returns>
-        private ReadingDescriptor CreateGate(ReadingType type, GateID gateId, UltrasoundPositionCorrectionType ultrasoundPositionCorrectionType, GateSynchronizationType gateSynchronizationType = GateSynchronizationType.None)
+        private ReadingDescriptor CreateGate(ReadingType type, GateID gateId, UltrasoundPositionCorrectionType ultrasoundPositionCorrectionType, GateSynchronizationType gateSynchronizationType = GateSynchronizationType.Pulse)
         {
             // The gate is resolved by identifier when the descriptor is built, so its event and
             // peak types are a snapshot taken at that moment.
@@ -317,7 +318,7 @@ namespace Minoza.Model.Reading
                 // If the gate cannot be found, the descriptor falls back to the first event with
                 // no peak, and synchronization is forced to None. The requested synchronization
                 // type is ignored in that case.
-                return new ReadingDescriptor(type, GateEventType.First, GatePeakType.None, ultrasoundPositionCorrectionType, GateSynchronizationType.None, _groupSelector.Value.GroupTechnology.Value);
+                return new ReadingDescriptor(type, GateEventType.Crossing, GatePeakType.First, ultrasoundPositionCorrectionType, GateSynchronizationType.Pulse, _groupSelector.Value.GroupTechnology.Value);
             }
             return new ReadingDescriptor(type, gate.EventType.Value, gate.PeakType.Value, ultrasoundPositionCorrectionType, gateSynchronizationType, _groupSelector.Value.GroupTechnology.Value);
         }

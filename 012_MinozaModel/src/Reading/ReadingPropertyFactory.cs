@@ -64,7 +64,7 @@ namespace Minoza.Model.Reading
                 case ReadingType.CirclePositionByMax:
                 case ReadingType.VolumeDefectLength:
                 case ReadingType.NOT_Defined:
-                    return CreateSimpleReadingProperty(value, definition, readingLock, UnitType.Millimeters);
+                    return CreateSimpleReadingProperty(value, definition, readingLock, UnitType.Millimeter);
 
                 case ReadingType.Amplitude:
                 case ReadingType.TofdAmplitude:
@@ -75,7 +75,7 @@ namespace Minoza.Model.Reading
                 case ReadingType.NOT_DefinedPercent:
                 case ReadingType.LxandAxMeasurementFromBeamIndex:
                 case ReadingType.AmplitudeAbsolute:
-                    return CreateSimpleReadingProperty(value, definition, readingLock, UnitType.SignalPercent);
+                    return CreateSimpleReadingProperty(value, definition, readingLock, UnitType.Percent);
 
                 case ReadingType.RecordingPosition:
                 case ReadingType.TimeInspectionElapsedTime:
@@ -108,7 +108,7 @@ namespace Minoza.Model.Reading
                 case ReadingType.CirclePositionBy20db:
                     // These readings are given in seconds and converted to the user's current
                     // distance unit through SetUnit.
-                    return CreatePositionReadingProperty(value, definition, readingLock, UnitType.Seconds);
+                    return CreatePositionReadingProperty(value, definition, readingLock, UnitType.Meter);
 
                 case ReadingType.AscanCursorLevel:
                 case ReadingType.GateIScanABGateLevelPercent:
@@ -136,12 +136,12 @@ namespace Minoza.Model.Reading
                 case ReadingType.CircleBeginSoundpath:
                 case ReadingType.CircleEndDeflection:
                 case ReadingType.CircleEndSoundpath:
-                    return CreatePositionReadingProperty(value, definition, readingLock, UnitType.PositionMm);
+                    return CreatePositionReadingProperty(value, definition, readingLock, UnitType.Millimeter);
 
                 default:
                     // Unlisted types, including ones added later, fall back to a unitless value
                     // with the generic DecimalDigits precision.
-                    return CreateSimpleReadingProperty(value, definition, readingLock, UnitType.NoUnit);
+                    return CreateSimpleReadingProperty(value, definition, readingLock, UnitType.None);
             }
         }
 
@@ -155,9 +155,9 @@ namespace Minoza.Model.Reading
         {
             // TFM groups have no A-scan unit settings to convert through, so their gate positions
             // use a plain seconds-to-distance unit instead.
-            if (_group.GroupTechnology.Value == Technology.TFM)
+            if (_group.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound)
             {
-                return CreatePositionReadingProperty(value, definition, notificationLock, UnitType.Seconds);
+                return CreatePositionReadingProperty(value, definition, notificationLock, UnitType.Meter);
             }
 
             return CreateUltrasoundGatePositionReadingProperty(value, definition, notificationLock);
@@ -184,9 +184,9 @@ namespace Minoza.Model.Reading
                                   .SetColor(definition.Color)
                                   .SetUnit(unitConverter.SourceUnit, unitConverter.TargetUnit)
                                   .SetUnitConverter(unitConverter)
-                                  .AddUnitParameters(UnitType.PositionMm, Increments, DefaultIncrement, (int)definition.DecimalDigitsMm)
-                                  .AddUnitParameters(UnitType.PositionInch, Increments, DefaultIncrement, (int)definition.DecimalDigitsInch)
-                                  .AddUnitParameters(UnitType.Depth, Increments, DefaultIncrement, (int)definition.DecimalDigitsMm)
+                                  .AddUnitParameters(UnitType.Millimeter, Increments, DefaultIncrement, (int)definition.DecimalDigitsMm)
+                                  .AddUnitParameters(UnitType.Inch, Increments, DefaultIncrement, (int)definition.DecimalDigitsInch)
+                                  .AddUnitParameters(UnitType.Microsecond, Increments, DefaultIncrement, (int)definition.DecimalDigitsMm)
                                   .BuildResult();
             }
         }
@@ -206,8 +206,8 @@ namespace Minoza.Model.Reading
                                   .SetUnit(unitType, Units.Instance.DistanceUnitType.ChoiceValue)
                                   .SetReadOnly(true)
                                   .SetColor(definition.Color)
-                                  .AddUnitParameters(UnitType.PositionMm, Increments, DefaultIncrement, (int)definition.DecimalDigitsMm)
-                                  .AddUnitParameters(UnitType.PositionInch, Increments, DefaultIncrement, (int)definition.DecimalDigitsInch)
+                                  .AddUnitParameters(UnitType.Millimeter, Increments, DefaultIncrement, (int)definition.DecimalDigitsMm)
+                                  .AddUnitParameters(UnitType.Inch, Increments, DefaultIncrement, (int)definition.DecimalDigitsInch)
                                   .BuildResult();
             }
         }

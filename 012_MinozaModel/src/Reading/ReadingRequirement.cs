@@ -27,7 +27,7 @@ namespace Minoza.Model.Reading
         private IReadOnlyList<InspectionTechnique> SupportedInspectionTechniques { get; }
         public TfmMode? TfmMode { get; }
 
-        public ReadingRequirement(GateID? gateId, IReadOnlyList<Technology> groupTechnologies, IReadOnlyList<InspectionTechnique> supportedInspectionTechniques, bool needAtLeastOneGateAvailable, bool needThickness, PlaybackType playbackType = PlaybackType.NONE, TfmMode? tfmMode = null, bool featureEnabled = true)
+        public ReadingRequirement(GateID? gateId, IReadOnlyList<Technology> groupTechnologies, IReadOnlyList<InspectionTechnique> supportedInspectionTechniques, bool needAtLeastOneGateAvailable, bool needThickness, PlaybackType playbackType = PlaybackType.None, TfmMode? tfmMode = null, bool featureEnabled = true)
         {
             groupTechnologies.ThrowIfNull(nameof(groupTechnologies));
 
@@ -63,12 +63,12 @@ namespace Minoza.Model.Reading
             // FMC groups are not looked up through GetGate. Only gate A can be available for them,
             // and only while the TFM gate A is enabled. This assumes the TFM settings value is not
             // null for FMC groups.
-            if (group.GroupTechnology.Value == Technology.FMC)
+            if (group.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound)
             {
                 return GateId == GateID.A && group.FormationSettings.TotalFocusingMethod.Value!.GateA.Enabled;
             }
 
-            var gate = group.GetGate(GateId.Value);
+            var gate = group.GetGate(0, GateId.Value);
             // A gate the group does not have counts as unavailable rather than throwing.
             return gate is not null && gate.IsEnabled.Value;
         }
@@ -84,7 +84,7 @@ namespace Minoza.Model.Reading
 
             // A group with no current gate selector, or one whose gates are all disabled, fails
             // this check.
-            var gateSelector = group.GetCurrentGateSelector();
+            var gateSelector = group.FormationSettings.UltrasoundFormation.Value?.CScanGateAccessor.GetCurrentGateSelector();
             if (gateSelector is not null)
             {
                 foreach (var gate in gateSelector.AvailableValues)
@@ -132,7 +132,7 @@ namespace Minoza.Model.Reading
             }
 
             // Fillet parts are the only shape that fails when thickness is needed.
-            return specimen.PartType.Value != PartType.FILLET;
+            return specimen.PartType.Value != PartType.Bar;
         }
 
         public bool IsInspectionTechniqueRequirementMet(InspectionTechnique inspectionTechnique)

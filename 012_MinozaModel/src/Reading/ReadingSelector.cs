@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Enums = Minoza.Model.Setup.Enums;
+using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
 
 namespace Minoza.Model.Reading
 {

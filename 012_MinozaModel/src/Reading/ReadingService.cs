@@ -9,6 +9,7 @@ using Minoza.Model.UltrasoundTechnology.Gate;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 using SetupReadingType = Minoza.Model.Setup.Enums.ReadingType;
+using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
 
 namespace Minoza.Model.Reading
 {
@@ -146,7 +147,7 @@ namespace Minoza.Model.Reading
             switch (reading)
             {
                 case ReadingType.PlusWidth10Db:
-                    return GetReadingWithSynchronization(reading, GateID.GateI);
+                    return GetReadingWithSynchronization(reading, GateID.I);
                 
                 case ReadingType.EquivSizeA1DACC:
                 case ReadingType.EquivSizeA2DACC:
@@ -157,10 +158,10 @@ namespace Minoza.Model.Reading
                 case ReadingType.EquivSizeIPDACA:
                     // Only this group of equivalent-size readings uses the selected group's
                     // technology; the others are fixed to Ultrasound.
-                    return _readingSource.GetReadingDefinition(reading, new ThicknessSource(GetMeasureInfo(GateID.GateI), null), _groupSelector.Value.GroupTechnology.Value);
+                    return _readingSource.GetReadingDefinition(reading, new ThicknessSource(GetMeasureInfo(GateID.I), null), _groupSelector.Value.GroupTechnology.Value);
 
                 case ReadingType.AmplitudeRatioB:
-                    return GetReadingWithSynchronization(reading, GateID.GateB);
+                    return GetReadingWithSynchronization(reading, GateID.B);
                 
                 case ReadingType.EquivSizeIDAC:
                 case ReadingType.EquivSizeIIDAC:
@@ -170,15 +171,15 @@ namespace Minoza.Model.Reading
                 case ReadingType.EquivSizeA2DAC:
                 case ReadingType.EquivSizeA2IDAC:
                 case ReadingType.EquivSizeGroAC:
-                    return _readingSource.GetReadingDefinition(reading, new ThicknessSource(GetMeasureInfo(GateID.GateB), null), Technology.Ultrasound);
+                    return _readingSource.GetReadingDefinition(reading, new ThicknessSource(GetMeasureInfo(GateID.B), null), Technology.ConventionalUltrasound);
 
                 case ReadingType.EquivSizeA23SDH:
                 case ReadingType.EquivSizeA45SDH:
                 case ReadingType.EquivSizeArea:
-                    return _readingSource.GetReadingDefinition(reading, new ThicknessSource(GetMeasureInfo(GateID.GateA), null), Technology.Ultrasound);
+                    return _readingSource.GetReadingDefinition(reading, new ThicknessSource(GetMeasureInfo(GateID.A), null), Technology.ConventionalUltrasound);
 
                 case ReadingType.LOSSLossDisplay:
-                    return _readingSource.GetReadingDefinition(reading, _thicknessSourceGetter(), Technology.Ultrasound);
+                    return _readingSource.GetReadingDefinition(reading, _thicknessSourceGetter(), Technology.ConventionalUltrasound);
 
                 case ReadingType.TomographyBeamNumber:
                 {
@@ -189,7 +190,7 @@ namespace Minoza.Model.Reading
                     }
 
                     return _readingSource.GetReadingDefinition(reading,
-                        new ThicknessSource(GetMeasureInfo(GateID.GateI), null), Technology.Ultrasound);
+                        new ThicknessSource(GetMeasureInfo(GateID.I), null), Technology.ConventionalUltrasound);
                 }
 
                 case ReadingType.TomographyAmplitude:
@@ -200,7 +201,7 @@ namespace Minoza.Model.Reading
                     return _readingSource.GetReadingDefinition(reading, GetTfmMode());
 
                 default:
-                    return _readingSource.GetReadingDefinition(reading, null, Technology.Ultrasound);
+                    return _readingSource.GetReadingDefinition(reading, null, Technology.ConventionalUltrasound);
             }
         }
 
@@ -212,12 +213,12 @@ namespace Minoza.Model.Reading
         {
             var synchronizationType = _gateSynchronizationTypeGetter(gateId);
 
-            if (synchronizationType == GateSynchronizationType.None)
+            if (synchronizationType == GateSynchronizationType.Pulse)
             {
-                return _readingSource.GetReadingDefinition(reading, new ThicknessSource(GetMeasureInfo(gateId), null), Technology.Ultrasound);
+                return _readingSource.GetReadingDefinition(reading, new ThicknessSource(GetMeasureInfo(gateId), null), Technology.ConventionalUltrasound);
             }
 
-            return _readingSource.GetReadingDefinition(reading, new ThicknessSource(GetMeasureInfo(gateId), GetMeasureFromSynchronization(synchronizationType)), Technology.Ultrasound);
+            return _readingSource.GetReadingDefinition(reading, new ThicknessSource(GetMeasureInfo(gateId), GetMeasureFromSynchronization(synchronizationType)), Technology.ConventionalUltrasound);
         }
 
         /// <summary>
@@ -235,12 +236,12 @@ namespace Minoza.Model.Reading
         {
             switch (synchronizationType)
             {
-                case GateSynchronizationType.OnFlankGateA:
-                    return new ThicknessMeasure(GateID.GateA);
-                case GateSynchronizationType.OnFlankGateI:
-                    return new ThicknessMeasure(GateID.GateI, GateEventType.PositiveHalfCycle);
-                case GateSynchronizationType.OnPeakGateI:
-                    return new ThicknessMeasure(GateID.GateI);
+                case GateSynchronizationType.GateACrossing:
+                    return new ThicknessMeasure(GateID.A, GateEventType.Crossing, GatePeakType.Highest);
+                case GateSynchronizationType.GateICrossing:
+                    return new ThicknessMeasure(GateID.I, GateEventType.Crossing, GatePeakType.Highest);
+                case GateSynchronizationType.GateAPeak:
+                    return new ThicknessMeasure(GateID.A, GateEventType.Peak, GatePeakType.Highest);
                 default:
                     // Any synchronisation type without a mapping here throws, so new types must be
                     // added to this switch.

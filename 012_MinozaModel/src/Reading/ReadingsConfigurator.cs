@@ -217,11 +217,11 @@ namespace Minoza.Model.Reading
                 {
                     if (descriptors.All(d => d.Type != ReadingType.ReflectorGatePercentA))
                     {
-                        var reading = new ReadingDescriptor(ReadingType.ReflectorGatePercentA, GateEventType.FirstPeak, GatePeakType.HighPeak,
-                            UltrasoundPositionCorrectionType.Real, GateSynchronizationType.None, Technology.Cscan)
+                        var reading = new ReadingDescriptor(ReadingType.ReflectorGatePercentA, GateEventType.Peak, GatePeakType.Highest,
+                            UltrasoundPositionCorrectionType.Real, GateSynchronizationType.Pulse, Technology.PhasedArrayUltrasound)
                         {
                             TfmMode = Group.TfmMode,
-                            TechnologyType = Technology.Tfm,
+                            TechnologyType = Technology.FullMatrixCaptureUltrasound,
                             PositionCorrectionType = UltrasoundPositionCorrectionType.CorrectedVelocity
                         };
                         // No A% reading is added when the selection already has one, so the
@@ -255,8 +255,8 @@ namespace Minoza.Model.Reading
 
         private static void AddGateAPercentReading(ICollection<ReadingDescriptor> descriptors)
         {
-            descriptors.Add(new ReadingDescriptor(ReadingType.ReflectorGatePercentA, GateEventType.FirstPeak, GatePeakType.HighPeak,
-                UltrasoundPositionCorrectionType.Real, GateSynchronizationType.None, Technology.Cscan));
+            descriptors.Add(new ReadingDescriptor(ReadingType.ReflectorGatePercentA, GateEventType.Peak, GatePeakType.Highest,
+                UltrasoundPositionCorrectionType.Real, GateSynchronizationType.Pulse, Technology.PhasedArrayUltrasound));
         }
 
         private void UpdateZoneCursorsIfNeeded(ICollection<ActiveReading> newReadings)
@@ -299,12 +299,12 @@ namespace Minoza.Model.Reading
         private void ExecutePlaybackIfNeeded(ICollection<ActiveReading> activeReadings)
         {
             // Both playbacks can run in one pass when the added readings need both kinds.
-            if (activeReadings.Any(reading => reading.PlaybackType == PlaybackType.WithMinimumThicknessInZones))
+            if (activeReadings.Any(reading => reading.PlaybackType == PlaybackType.PlayAll))
             {
                 PlaybackCommandManager.PlayAllWithMinimumThicknessReadings();
             }
 
-            if (activeReadings.Any(reading => reading.PlaybackType == PlaybackType.WithCurrentCScanData))
+            if (activeReadings.Any(reading => reading.PlaybackType == PlaybackType.PlayAt))
             {
                 PlaybackCommandManager.PlayAtCurrentDataCursor();
             }

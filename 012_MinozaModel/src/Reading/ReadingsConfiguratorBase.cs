@@ -71,25 +71,25 @@ namespace Minoza.Model.Reading
         {
             List<Technology> pahtTransmissionAndPulseEcho = new List<Technology>
             {
-                Technology.SingleElement,
-                Technology.Conventional,
-                Technology.TotalFocusingMethod
+                Technology.ConventionalUltrasound,
+                Technology.ConventionalUltrasound,
+                Technology.FullMatrixCaptureUltrasound
             };
 
             List<Technology> conventionAndSingleElement = new List<Technology>
             {
-                Technology.SingleElement,
-                Technology.Conventional
+                Technology.ConventionalUltrasound,
+                Technology.ConventionalUltrasound
             };
 
             List<Technology> tfmOnly = new List<Technology>
             {
-                Technology.TotalFocusingMethod
+                Technology.FullMatrixCaptureUltrasound
             };
 
             List<Technology> conventionOnly = new List<Technology>
             {
-                Technology.Conventional
+                Technology.ConventionalUltrasound
             };
 
             List<InspectionTechnique> pulseEchoAndTransmission = new List<InspectionTechnique>
@@ -113,108 +113,108 @@ namespace Minoza.Model.Reading
             // distinct key, or the static initializer throws ArgumentException.
             ReadingsRequirements = new Dictionary<ReadingType, ReadingRequirement>
             {
-                { ReadingType.GateIAmplitude,                new ReadingRequirement(GateID.GateI,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIDepth,                    new ReadingRequirement(GateID.GateI,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIProbeDistance,            new ReadingRequirement(GateID.GateI,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIAmplitudeDb,              new ReadingRequirement(GateID.GateI,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
+                { ReadingType.GateIAmplitude,                new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIDepth,                    new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIProbeDistance,            new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIAmplitudeDb,              new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
                 { ReadingType.TfmAmplitude,                  new ReadingRequirement(null,          tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.None, TfmMode.PulseEcho) },
-                { ReadingType.CScanMinimumScanPosition,      new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.Waveform) },
-                { ReadingType.CScanMinimumIndexPosition,     new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.Waveform) },
-                { ReadingType.GateIAmplitudeToReference,     new ReadingRequirement(GateID.GateI,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateISoundPath,                new ReadingRequirement(GateID.GateI,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateISurfaceDistance,          new ReadingRequirement(GateID.GateI,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIAmplitudeToCurve,         new ReadingRequirement(GateID.GateI,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIAmplitudeToCurveDb,       new ReadingRequirement(GateID.GateI,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIWeldLeg,                  new ReadingRequirement(GateID.GateI,  conventionOnly,               pulseEchoOnly,            false, false, PlaybackType.None) },
-                { ReadingType.GateIWeldDepth,                new ReadingRequirement(GateID.GateI,  conventionOnly,               pulseEchoOnly,            false, false, PlaybackType.None) },
-                { ReadingType.GateIWeldSurfaceDistance,      new ReadingRequirement(GateID.GateI,  conventionOnly,               pulseEchoOnly,            false, false, PlaybackType.None) },
-                { ReadingType.GateIReferenceDepth,           new ReadingRequirement(GateID.GateI,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIWeldSoundPath,            new ReadingRequirement(GateID.GateI,  conventionOnly,               pulseEchoOnly,            false, false, PlaybackType.None) },
-                { ReadingType.GateIIAmplitude,               new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIIDepth,                   new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIIProbeDistance,           new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIIAmplitudeDb,             new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIIAmplitudeToReference,    new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIISoundPath,               new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIISurfaceDistance,         new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIIAmplitudeToCurve,        new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIIAmplitudeToCurveDb,      new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIPeakAmplitude,            new ReadingRequirement(GateID.GateI,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIIPeakAmplitude,           new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
+                { ReadingType.CScanMinimumScanPosition,      new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.PlayAll) },
+                { ReadingType.CScanMinimumIndexPosition,     new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.PlayAll) },
+                { ReadingType.GateIAmplitudeToReference,     new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateISoundPath,                new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateISurfaceDistance,          new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIAmplitudeToCurve,         new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIAmplitudeToCurveDb,       new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIWeldLeg,                  new ReadingRequirement(GateID.A,  conventionOnly,               pulseEchoOnly,            false, false, PlaybackType.None) },
+                { ReadingType.GateIWeldDepth,                new ReadingRequirement(GateID.A,  conventionOnly,               pulseEchoOnly,            false, false, PlaybackType.None) },
+                { ReadingType.GateIWeldSurfaceDistance,      new ReadingRequirement(GateID.A,  conventionOnly,               pulseEchoOnly,            false, false, PlaybackType.None) },
+                { ReadingType.GateIReferenceDepth,           new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIWeldSoundPath,            new ReadingRequirement(GateID.A,  conventionOnly,               pulseEchoOnly,            false, false, PlaybackType.None) },
+                { ReadingType.GateIIAmplitude,               new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIIDepth,                   new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIIProbeDistance,           new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIIAmplitudeDb,             new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIIAmplitudeToReference,    new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIISoundPath,               new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIISurfaceDistance,         new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIIAmplitudeToCurve,        new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIIAmplitudeToCurveDb,      new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIPeakAmplitude,            new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIIPeakAmplitude,           new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
                 { ReadingType.GateIITimeOfFlight,            new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, true,  PlaybackType.None) },
-                { ReadingType.TfmAmplitudeDb,                new ReadingRequirement(null,          tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
+                { ReadingType.TfmAmplitudeDb,                new ReadingRequirement(null,          tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
                 { ReadingType.TfmTimeOfFlight,               new ReadingRequirement(null,          tfmOnly,                      pulseEchoAndTransmission, false, true,  PlaybackType.None) },
                 { ReadingType.GateITimeOfFlight,             new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, true,  PlaybackType.None) },
-                { ReadingType.GateIFlawHeight,               new ReadingRequirement(GateID.GateI,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIFlawDepthStart,           new ReadingRequirement(GateID.GateI,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIFlawScanStart,            new ReadingRequirement(GateID.GateI,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIFlawDepthEnd,             new ReadingRequirement(GateID.GateI,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIFlawScanEnd,              new ReadingRequirement(GateID.GateI,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIFlawIndexStart,           new ReadingRequirement(GateID.GateI,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIFlawLength,               new ReadingRequirement(GateID.GateI,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIFlawHeight,               new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIFlawDepthStart,           new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIFlawScanStart,            new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIFlawDepthEnd,             new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIFlawScanEnd,              new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIFlawIndexStart,           new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIFlawLength,               new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.PulseRepetitionFrequency,      new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.TfmGateIAmplitude,             new ReadingRequirement(GateID.GateI,  tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.None, TfmMode.SelfTandem) },
+                { ReadingType.TfmGateIAmplitude,             new ReadingRequirement(GateID.A,  tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.None, TfmMode.SelfTandem) },
                 { ReadingType.InterfaceTimeOfFlight,         new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, true,  PlaybackType.None) },
                 { ReadingType.SoundVelocity,                 new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.ThicknessMinimum,              new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.TfmAmplitudeToReference,       new ReadingRequirement(null,          tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
+                { ReadingType.TfmAmplitudeToReference,       new ReadingRequirement(null,          tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
                 { ReadingType.ThicknessMaximum,              new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.CScanGateAmplitude,            new ReadingRequirement(GateID.Cscan,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.CScanGateAmplitudeDb,          new ReadingRequirement(GateID.Cscan,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
+                { ReadingType.CScanGateAmplitude,            new ReadingRequirement(GateID.I,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.CScanGateAmplitudeDb,          new ReadingRequirement(GateID.I,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
                 { ReadingType.Thickness,                     new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.CScanMaximumScanPosition,      new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.Waveform) },
-                { ReadingType.CScanMaximumIndexPosition,     new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.Waveform) },
+                { ReadingType.CScanMaximumScanPosition,      new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.PlayAll) },
+                { ReadingType.CScanMaximumIndexPosition,     new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.PlayAll) },
                 { ReadingType.BeamAngle,                     new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.CScanGatePosition,             new ReadingRequirement(GateID.Cscan,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.CScanGatePosition,             new ReadingRequirement(GateID.I,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.AcquisitionRate,               new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.TfmPeakDepth,                  new ReadingRequirement(null,          tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.TfmPeakIndexPosition,          new ReadingRequirement(null,          tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIAmplitudeToDac,           new ReadingRequirement(GateID.GateI,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIIAmplitudeToDac,          new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.ThicknessReview,               new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  true,  PlaybackType.Pedestal) },
-                { ReadingType.GateIRelativeSoundPath,        new ReadingRequirement(GateID.GateI,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIRelativeDepth,            new ReadingRequirement(GateID.GateI,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIIRelativeSoundPath,       new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIIRelativeDepth,           new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.TfmPeakAmplitude,              new ReadingRequirement(null,          tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.TfmAmplitudeReview,            new ReadingRequirement(null,          tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIAmplitudeToTcg,           new ReadingRequirement(GateID.GateI,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIIAmplitudeToTcg,          new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
+                { ReadingType.GateIAmplitudeToDac,           new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIIAmplitudeToDac,          new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.ThicknessReview,               new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  true,  PlaybackType.PlayAt) },
+                { ReadingType.GateIRelativeSoundPath,        new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIRelativeDepth,            new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIIRelativeSoundPath,       new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIIRelativeDepth,           new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.TfmPeakAmplitude,              new ReadingRequirement(null,          tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.TfmAmplitudeReview,            new ReadingRequirement(null,          tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIAmplitudeToTcg,           new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIIAmplitudeToTcg,          new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
                 { ReadingType.InterfaceSoundPath,            new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.InterfaceAmplitude,            new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
+                { ReadingType.InterfaceAmplitude,            new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
                 { ReadingType.InterfaceDepth,                new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.TransmissionAmplitudeDb,       new ReadingRequirement(null,          conventionAndSingleElement,   transmission,             false, false, PlaybackType.Pedestal) },
-                { ReadingType.TransmissionAmplitude,         new ReadingRequirement(null,          conventionAndSingleElement,   transmission,             false, false, PlaybackType.Pedestal) },
-                { ReadingType.ReferenceIndex,                new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.ReferenceUltrasound,           new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.ReferenceScan,                 new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIAmplitudeToDgs,           new ReadingRequirement(GateID.GateI,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIIAmplitudeToDgs,          new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIEquivalentReflectorSize,  new ReadingRequirement(GateID.GateI,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIIEquivalentReflectorSize, new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
+                { ReadingType.TransmissionAmplitudeDb,       new ReadingRequirement(null,          conventionAndSingleElement,   transmission,             false, false, PlaybackType.PlayAt) },
+                { ReadingType.TransmissionAmplitude,         new ReadingRequirement(null,          conventionAndSingleElement,   transmission,             false, false, PlaybackType.PlayAt) },
+                { ReadingType.Ir,                new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.Ur,           new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.Sr,                 new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIAmplitudeToDgs,           new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIIAmplitudeToDgs,          new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIEquivalentReflectorSize,  new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIIEquivalentReflectorSize, new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
                 { ReadingType.SkipDistance,                  new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.MeasureIndex,                  new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.MeasureUltrasound,             new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIFlawIndexEnd,             new ReadingRequirement(GateID.GateI,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.MeasureScan,                   new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.CScanMeanValue,                new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.Waveform) },
-                { ReadingType.CScanStandardDeviation,        new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.Waveform) },
-                { ReadingType.CScanAreaRatio,                new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.Pedestal) },
-                { ReadingType.CScanMinimumValue,             new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.Waveform) },
-                { ReadingType.CScanMaximumValue,             new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.Waveform) },
-                { ReadingType.DeltaIndex,                    new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.DeltaUltrasound,               new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.DeltaScan,                     new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.Im,                  new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.Um,             new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.GateIFlawIndexEnd,             new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.Sm,                   new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.CScanMeanValue,                new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.PlayAll) },
+                { ReadingType.CScanStandardDeviation,        new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.PlayAll) },
+                { ReadingType.CScanAreaRatio,                new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.PlayAt) },
+                { ReadingType.CScanMinimumValue,             new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.PlayAll) },
+                { ReadingType.CScanMaximumValue,             new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.PlayAll) },
+                { ReadingType.Imr,                    new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.Umr,               new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
+                { ReadingType.Smr,                     new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.FlawIndex,                     new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.FlawUltrasound,                new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.FlawScan,                      new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.DataIndex,                     new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.DataUltrasound,                new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.DataScan,                      new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.GateIAmplitudeReview,          new ReadingRequirement(GateID.GateI,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIIAmplitudeReview,         new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIAmplitudeToAws,           new ReadingRequirement(GateID.GateI,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
-                { ReadingType.GateIIAmplitudeToAws,          new ReadingRequirement(GateID.GateII, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.Pedestal) },
+                { ReadingType.GateIAmplitudeReview,          new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIIAmplitudeReview,         new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIAmplitudeToAws,           new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
+                { ReadingType.GateIIAmplitudeToAws,          new ReadingRequirement(GateID.B, conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
                 { ReadingType.EncoderScanPosition,           new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.EncoderIndexPosition,          new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.ScanSpeed,                     new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
@@ -304,7 +304,7 @@ namespace Minoza.Model.Reading
         /// True only for Total Focusing Method. The group technology value must be set before this
         /// is read.
         /// </summary>
-        protected bool IsFmc => Group.GroupTechnology.Value == Technology.TotalFocusingMethod;
+        protected bool IsFmc => Group.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound;
 
         protected IPlaybackCommandManager PlaybackCommandManager { get; }
 
@@ -506,7 +506,7 @@ namespace Minoza.Model.Reading
 
             GateID[] gateIds =
             {
-                GateID.Cscan, GateID.GateI, GateID.GateII
+                GateID.I, GateID.A, GateID.B
             };
 
             foreach (GateID gateId in gateIds)
@@ -587,8 +587,8 @@ namespace Minoza.Model.Reading
                                      .SetReadOnly(false)
                                      .SetValue(selectedIndex)
                                      .SetCallback(SelectReadingList)
-                                     .AddUnitParameters(UnitType.Numeric, new []{ 1 }, 1, 0)
-                                     .SetUnit(UnitType.Numeric)
+                                     .AddUnitParameters(UnitType.None, new []{ 1 }, 1, 0)
+                                     .SetUnit(UnitType.None)
                                      .BuildResult(nameof(CurrentReadingListIndex) + "_Property");
         }
 

@@ -161,7 +161,7 @@ namespace Minoza.Model.Reading
         {
             switch (group.GroupTechnology.Value)
             {
-                case Technology.Conventional:
+                case Technology.ConventionalUltrasound:
                     // Any conventional technique other than pulse-echo is treated as TOFD.
                     if (group.FormationSettings.Conventional.Value.InspectionTechnique.Value != UltrasoundTechnology.SingleElement.InspectionTechnique.Pulseecho)
                     {
@@ -169,7 +169,7 @@ namespace Minoza.Model.Reading
                     }
                     return GroupCategory.UT;
 
-                case Technology.TFM:
+                case Technology.FullMatrixCaptureUltrasound:
                     // A TFM group with any mode other than Off counts as PCI, so PCI and plain TFM
                     // groups do not share readings.
                     if (group.TfmMode != UltrasoundTechnology.TotalFocusingMethod.TfmMode.Off)
@@ -178,7 +178,7 @@ namespace Minoza.Model.Reading
                     }
                     return GroupCategory.TFM;
 
-                case Technology.PA:
+                case Technology.PhasedArrayUltrasound:
                     return GroupCategory.PA;
 
                 default:

@@ -162,7 +162,7 @@ namespace Minoza.Model.Reading
                 return Tuple.Create(gate.EventType.Value, gate.PeakType.Value);
             }
 
-            return Tuple.Create(GateEventType.FlankDetection, GatePeakType.Max);
+            return Tuple.Create(GateEventType.Crossing, GatePeakType.Highest);
         }
 
         /// <summary>
@@ -207,9 +207,9 @@ namespace Minoza.Model.Reading
         private GateSynchronizationType GetGateSynchronization(GateID gateId)
         {
             //Readings are only TOF synchronized in phased array.
-            if (_groups.CurrentSelection.Value.GroupTechnology.Value == Technology.Conventional)
+            if (_groups.CurrentSelection.Value.GroupTechnology.Value == Technology.ConventionalUltrasound)
             {
-                return GateSynchronizationType.Amplitude;
+                return GateSynchronizationType.Pulse;
             }
             var currentGateSelector = GetCurrentGateSelector();
             // First throws InvalidOperationException when no gate has this ID.

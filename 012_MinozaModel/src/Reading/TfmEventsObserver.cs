@@ -31,7 +31,7 @@ namespace Minoza.Model.Reading
 
             // Groups of other technologies are ignored, as is re-registering the group already
             // held, so handlers are never attached twice.
-            if (group.GroupTechnology.Value != Technology.FullMatrixCapture
+            if (group.GroupTechnology.Value != Technology.FullMatrixCaptureUltrasound
                 || CurrentBusinessGroup == group.BusinessGroup)
             {
                 return;
@@ -131,12 +131,12 @@ namespace Minoza.Model.Reading
 
         private void OnGateAActivationChanged()
         {
-            OnGateActivationChanged(Gate.GateID.GateA);
+            OnGateActivationChanged(Gate.GateID.A);
         }
 
         private void OnGateBActivationChanged()
         {
-            OnGateActivationChanged(Gate.GateID.GateB);
+            OnGateActivationChanged(Gate.GateID.B);
         }
 
         private void OnGateActivationChanged(Gate.GateID gateId)

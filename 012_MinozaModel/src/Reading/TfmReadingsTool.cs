@@ -65,8 +65,8 @@ namespace Minoza.Model.Reading
         {
             return new Dictionary<GateID, IEnumerable<ReadingType>>
             {
-                {GateID.GateA, GetBoxGateASupportedReadingTypes()},
-                {GateID.GateB, GetBoxGateBSupportedReadingTypes()}
+                {GateID.A, GetBoxGateASupportedReadingTypes()},
+                {GateID.B, GetBoxGateBSupportedReadingTypes()}
             };
         }
         private static IEnumerable<ReadingType> GetBoxGateASupportedReadingTypes()

@@ -53,7 +53,7 @@ namespace Minoza.Model.ReadingDataSource
         /// A null thickness source and conventional technology are the defaults passed through when
         /// callers omit them.
         /// </summary>
-        public ReadingDefinition GetReadingDefinition(ReadingType reading, IThicknessSource thicknessSource = null, Technology technology = Technology.Conventional)
+        public ReadingDefinition GetReadingDefinition(ReadingType reading, IThicknessSource thicknessSource = null, Technology technology = Technology.ConventionalUltrasound)
         {
             return _source.GetReadingDefinition(reading, thicknessSource, technology);
         }
@@ -87,7 +87,7 @@ namespace Minoza.Model.ReadingDataSource
         /// The name lookup takes the same defaults as GetReadingDefinition, so both resolve the
         /// same variant when called alike.
         /// </summary>
-        public string GetReadingName(ReadingType reading, IThicknessSource thicknessSource = null, Technology technology = Technology.Conventional)
+        public string GetReadingName(ReadingType reading, IThicknessSource thicknessSource = null, Technology technology = Technology.ConventionalUltrasound)
         {
             return _source.GetReadingName(reading, thicknessSource, technology);
         }

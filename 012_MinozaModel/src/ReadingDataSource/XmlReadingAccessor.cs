@@ -136,7 +136,7 @@ namespace Minoza.Model.ReadingDataSource
         /// <summary>
         /// Returns a clone, so changing the name here never alters the cached definition.
         /// </summary>
-        public ReadingDefinition GetReadingDefinition(ReadingType reading, IThicknessSource thicknessSource = null, TechModel.Technology technology = TechModel.Technology.Conventional)
+        public ReadingDefinition GetReadingDefinition(ReadingType reading, IThicknessSource thicknessSource = null, TechModel.Technology technology = TechModel.Technology.ConventionalUltrasound)
         {
             // Name is formatted according to the default GateSource, which may be changed if the default GateSource is disabled.
             // To solve it, the name is formatted according to the GateSource in argument, specified by the user.
@@ -158,11 +158,11 @@ namespace Minoza.Model.ReadingDataSource
             return readingDefinition;
         }
 
-        public string GetReadingName(ReadingType reading, IThicknessSource thicknessSource = null, TechModel.Technology technology = TechModel.Technology.Conventional)
+        public string GetReadingName(ReadingType reading, IThicknessSource thicknessSource = null, TechModel.Technology technology = TechModel.Technology.ConventionalUltrasound)
         {
             // Under TFM, IndexA always uses its plain caption, even when a thickness source is
             // given.
-            if (technology == TechModel.Technology.TotalFocusingMethod && reading == ReadingType.IndexA)
+            if (technology == TechModel.Technology.FullMatrixCaptureUltrasound && reading == ReadingType.IndexA)
             {
                 return GetLocalizedString("Reading_IndexA_Caption");
             }
@@ -239,22 +239,22 @@ namespace Minoza.Model.ReadingDataSource
 
         private string GetPercentModifier(IThicknessMeasure measure)
         {
-            return GetLocalizedString(measure.PeakType == GatePeakType.Max ? ModifierMaxPeakPercent : ModifierFirstPeakPercent);
+            return GetLocalizedString(measure.PeakType == GatePeakType.Highest ? ModifierMaxPeakPercent : ModifierFirstPeakPercent);
         }
 
         private string GetPositionModifier(IThicknessMeasure measure)
         {
-            if (measure.Event == GateEventType.Edge)
+            if (measure.Event == GateEventType.Crossing)
             {
                 return GetLocalizedString(ModifierMaxEdgePosition);
             }
 
-            if (measure.Event == GateEventType.Peak && measure.PeakType == GatePeakType.FirstPeak)
+            if (measure.Event == GateEventType.Peak && measure.PeakType == GatePeakType.First)
             {
                 return GetLocalizedString(ModifierFirstPeakPosition);
             }
 
-            if (measure.Event == GateEventType.Peak && measure.PeakType == GatePeakType.Max)
+            if (measure.Event == GateEventType.Peak && measure.PeakType == GatePeakType.Highest)
             {
                 return GetLocalizedString(ModifierMaxPeakPosition);
             }

@@ -24,7 +24,7 @@ namespace Minoza.Model.Specimen
         /// <param name="businessAngularWeldSection">The business angular weld section.</param>
         /// <param name="defaultMmIncrement">The MM increment</param>
         /// <param name="defaultInchIncrement">The inch increment</param>
-        public AngularWeldSection(IAngularWeldSection businessAngularWeldSection, double defaultMmIncrement, double defaultInchIncrement)
+        public AngularWeldSection(BusinessCore.Specimen.IAngularWeldSection businessAngularWeldSection, double defaultMmIncrement, double defaultInchIncrement)
             : base(businessAngularWeldSection, defaultMmIncrement, defaultInchIncrement)
         {
             // Null is checked only after the base constructor has already received the section.
@@ -38,8 +38,8 @@ namespace Minoza.Model.Specimen
             _angle = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging)
                 .SetSourceValue(businessAngularWeldSection.Angle)
                 .SetReadonly(false)
-                .AddUnitParameters(BaseUtil.Net.Unit.UnitType.Angle, IncrementsDegree, 1d, 1)
-                .SetUnit(BaseUtil.Net.Unit.UnitType.Angle)
+                .AddUnitParameters(BaseUtil.Net.Unit.UnitType.Degree, IncrementsDegree, 1d, 1)
+                .SetUnit(BaseUtil.Net.Unit.UnitType.Degree)
                 .BuildResult("Angle_Property");
 
             // Records this type and the constructor as the origin of the property for diagnostic
@@ -63,7 +63,7 @@ namespace Minoza.Model.Specimen
             base.Dispose(disposing);
         }
 
-        internal void UpdateBusinessAngularWeldSection(IAngularWeldSection businessAngularWeldSection)
+        internal void UpdateBusinessAngularWeldSection(BusinessCore.Specimen.IAngularWeldSection businessAngularWeldSection)
         {
             // The base weld-section values are updated first, then the angle is taken from the new
             // business section.

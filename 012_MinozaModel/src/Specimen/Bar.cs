@@ -44,7 +44,7 @@ namespace Minoza.Model.Specimen
 
 		#region Internal properties
 
-		internal ISpecimen BusinessSpecimen => _businessSpecimen;
+		internal BusinessCore.Specimen.ISpecimen BusinessSpecimen => _businessSpecimen;
 
 		#endregion
 
@@ -64,7 +64,7 @@ namespace Minoza.Model.Specimen
 
 		#region Private members
 
-		private ISpecimen _businessSpecimen;
+		private BusinessCore.Specimen.ISpecimen _businessSpecimen;
 
 		#endregion			
 		
@@ -74,14 +74,14 @@ namespace Minoza.Model.Specimen
 		/// The specimen must be non-null, of part type Bar and carry a Bar, otherwise construction
 		/// throws.
 		/// </summary>
-		public Bar(ISpecimen businessSpecimen)
+		public Bar(BusinessCore.Specimen.ISpecimen businessSpecimen)
         {
 			if (businessSpecimen == null)
             {
 				throw new ArgumentNullException(nameof(businessSpecimen));
             }
 
-			if (businessSpecimen.PartType.Value != BusinessCore.Specimen.PartType.Bar)
+			if (businessSpecimen.PartType.Value != PartType.Bar)
             {
 				throw new ArgumentException("Invalid specimen type.");
             }
@@ -217,7 +217,7 @@ namespace Minoza.Model.Specimen
 		/// Handlers move from the old business bar to the new one, so the old specimen no longer
 		/// raises ConfigurationChanged here.
 		/// </summary>
-		internal void UpdateBusinessReference(ISpecimen businessSpecimen)
+		internal void UpdateBusinessReference(BusinessCore.Specimen.ISpecimen businessSpecimen)
 		{
 			UnregisterFromEvents();
 

@@ -54,7 +54,7 @@ namespace Minoza.Model.Specimen
                 var boundingBox = dxfFile.GetBoundingBox();
                 // Any drawing unit other than inches is treated as centimetres, so the factor is
                 // either the inch-to-centimetre factor or 1.
-                _conversionFactor = (float)UnitUtils.GetConversionFactor(dxfFile.Header.DefaultDrawingUnits == DxfUnits.Inches ? UnitType.Inch : UnitType.Centimeter, UnitType.Centimeter);
+                _conversionFactor = (float)UnitUtils.GetConversionFactor(dxfFile.Header.DefaultDrawingUnits == DxfUnits.Inches ? UnitType.Inch : UnitType.Millimeter, UnitType.Millimeter);
 
                 foreach (var entity in dxfFile.Entities)
                 {
@@ -131,13 +131,13 @@ namespace Minoza.Model.Specimen
                                 path.Segments.Add(new System.Windows.Media.ArcSegment(new System.Windows.Point(pt2.X, pt2.Y), new Size(MajorAxisLength, MinorAxisLength), Math.Abs(angle), false, SweepDirection.Clockwise, isStroked: true));
 
                                 // 2) Rotate the path around EllipseCenter by the major axis's angle
-                                var transform = new RotateTransform(theta, ellipse.Center.X, ellipse.Center.Y);
+                                var rotateTransform = new RotateTransform(theta, ellipse.Center.X, ellipse.Center.Y);
                                 // The rotated start point is the target of the closing line, so
                                 // each ellipse outline ends where its rotated start lies.
-                                var ptVerify = transform.Transform(new System.Windows.Point(pt1.X, pt1.Y));
+                                var ptVerify = rotateTransform.Transform(new System.Windows.Point(pt1.X, pt1.Y));
 
                                 // apply transform
-                                g.Transform = transform;
+                                g.Transform = rotateTransform;
 
                                 // 3) Flatten the path to a 2D point list
                                 PathGeometry flat = g.GetFlattenedPathGeometry();

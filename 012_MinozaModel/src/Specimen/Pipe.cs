@@ -35,7 +35,7 @@ namespace Minoza.Model.Specimen
         private readonly ObservableValue<IWeld> _weldValue;
         private readonly ValueProperty<bool> _hasWeld;
         private readonly ValueProperty<IWeld> _weldProperty;
-        private ISpecimen _businessSpecimen;
+        private BusinessCore.Specimen.ISpecimen _businessSpecimen;
         private readonly Action _configureSpecimenInBusiness;
         private bool _configureSpecimenInBusinessEnabled = true;
         private bool _isAvailable;
@@ -92,12 +92,12 @@ namespace Minoza.Model.Specimen
 
         public double ThicknessInMillimeter => _businessSpecimen.Pipe.Thickness.Value;
 
-        internal ISpecimen BusinessSpecimen
+        internal BusinessCore.Specimen.ISpecimen BusinessSpecimen
         {
             get { return _businessSpecimen; }
         }
 
-        public Pipe(ISpecimen businessSpecimen, Action configureSpecimenInBusiness)
+        public Pipe(BusinessCore.Specimen.ISpecimen businessSpecimen, Action configureSpecimenInBusiness)
         {
             if (businessSpecimen == null)
             {
@@ -105,7 +105,7 @@ namespace Minoza.Model.Specimen
             }
             // Only pipe and elbow specimens with a business pipe are accepted. Every member reads
             // _businessSpecimen.Pipe without a null check.
-            if (businessSpecimen.PartType.Value != PartType.Pipe && businessSpecimen.PartType.Value != PartType.Elbow)
+            if (businessSpecimen.PartType.Value != PartType.Pipe && businessSpecimen.PartType.Value != PartType.CurvedPlate)
             {
                 throw new ArgumentException("Invalid specimen type.");
             }
@@ -332,7 +332,7 @@ namespace Minoza.Model.Specimen
 
         #region Update
 
-        internal void UpdateBusinessReference(ISpecimen businessSpecimen)
+        internal void UpdateBusinessReference(BusinessCore.Specimen.ISpecimen businessSpecimen)
         {
             // Handlers are removed while _businessSpecimen still points at the old specimen, so
             // none are left on it. They are added again only after every bound value has been
@@ -359,7 +359,7 @@ namespace Minoza.Model.Specimen
             _weldValue.NotifyValuePropertyChanged();
         }
 
-        private void UpdateWeld(ISpecimen businessSpecimen)
+        private void UpdateWeld(BusinessCore.Specimen.ISpecimen businessSpecimen)
         {
             if (_weld != null && businessSpecimen.Pipe.Weld != null)
             {
@@ -390,9 +390,9 @@ namespace Minoza.Model.Specimen
             // A straight pipe scanned circumferentially always covers the full 360 degrees. The
             // value is converted into whatever angular unit the property currently uses before it
             // is written.
-            if (_businessSpecimen.PartType.Value != PartType.Elbow)
+            if (_businessSpecimen.PartType.Value != PartType.CurvedPlate)
             {
-                if (_scanOrientation.Value == ScanOrientation.Circumferential)
+                if (_scanOrientation.Value == Model.Specimen.ScanOrientation.Circumferential)
                 {
                     AngularOpening.Value = UnitUtils.Convert(CircumferentialAngleOpening, UnitType.Degree, AngularOpening.Unit);
                 }

@@ -12,7 +12,7 @@ using BaseUtil.Net.Value.Presentation;
 
 namespace Minoza.Model.Specimen
 {
-    public sealed class Plate : IInternalPlate
+    public sealed class Plate : IInternalPlate, IDisposable
     {
         #region Constants
 
@@ -30,7 +30,7 @@ namespace Minoza.Model.Specimen
         private Weld _weld;
         private readonly ValueProperty<bool> _hasWeld;
         private readonly Action _configureSpecimenInBusiness;
-        private ISpecimen _businessSpecimen;
+        private BusinessCore.Specimen.ISpecimen _businessSpecimen;
 
         #endregion
 
@@ -71,14 +71,14 @@ namespace Minoza.Model.Specimen
         /// </summary>
         public double ThicknessInMillimeter => _businessSpecimen.Plate.Thickness.Value;
 
-        internal ISpecimen BusinessSpecimen => _businessSpecimen;
+        internal BusinessCore.Specimen.ISpecimen BusinessSpecimen => _businessSpecimen;
 
         #endregion
 
 
         #region Constructor
 
-        public Plate(ISpecimen businessSpecimen, Action configureSpecimenInBusiness)
+        public Plate(BusinessCore.Specimen.ISpecimen businessSpecimen, Action configureSpecimenInBusiness)
         {
             this._businessSpecimen = businessSpecimen ?? throw new ArgumentNullException(nameof(businessSpecimen));
 
@@ -191,8 +191,8 @@ namespace Minoza.Model.Specimen
         {
             width = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitializeWidth))
                 .SetSourceValue(_businessSpecimen.Plate.Width)
-                .AddUnitParameters(UnitType.SI, metricIncrements, 1.0, 2)
-                .AddUnitParameters(UnitType.Imperial, imperialIncrements, 0.5, 3)
+                .AddUnitParameters(UnitType.Millimeter, metricIncrements, 1.0, 2)
+                .AddUnitParameters(UnitType.Inch, imperialIncrements, 0.5, 3)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
                 .BuildResult(nameof(Width));
 
@@ -203,8 +203,8 @@ namespace Minoza.Model.Specimen
         {
             length = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitializeLength))
                 .SetSourceValue(_businessSpecimen.Plate.Length)
-                .AddUnitParameters(UnitType.SI, metricIncrements, 1.0, 2)
-                .AddUnitParameters(UnitType.Imperial, imperialIncrements, 0.5, 3)
+                .AddUnitParameters(UnitType.Millimeter, metricIncrements, 1.0, 2)
+                .AddUnitParameters(UnitType.Inch, imperialIncrements, 0.5, 3)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
                 .BuildResult(nameof(Length));
 
@@ -218,8 +218,8 @@ namespace Minoza.Model.Specimen
             thickness = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitializeThickness))
                 .SetSourceValue(_businessSpecimen.Plate.Thickness)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-                .AddUnitParameters(UnitType.SI, metricIncrements, 1.0, 2)
-                .AddUnitParameters(UnitType.Imperial, imperialIncrements, 0.05, 3)
+                .AddUnitParameters(UnitType.Millimeter, metricIncrements, 1.0, 2)
+                .AddUnitParameters(UnitType.Inch, imperialIncrements, 0.05, 3)
                 .BuildResult(nameof(Thickness));
 
             thickness.UpdateDebugInformation(GetType().FullName, nameof(InitializeThickness));
@@ -269,7 +269,7 @@ namespace Minoza.Model.Specimen
             }
         }
 
-        internal void UpdateBusinessReference(ISpecimen businessSpecimen)
+        internal void UpdateBusinessReference(BusinessCore.Specimen.ISpecimen businessSpecimen)
         {
             // Handlers are detached from the old business specimen before the reference is
             // replaced, so events from the old specimen no longer reach this plate.
@@ -285,7 +285,7 @@ namespace Minoza.Model.Specimen
             RegisterToEvents();
         }
 
-        private void UpdateWeld(ISpecimen businessSpecimen)
+        private void UpdateWeld(BusinessCore.Specimen.ISpecimen businessSpecimen)
         {
             // An existing weld is rebound rather than recreated, so its subscribers and setup are
             // kept; a new one is made only when none exists, and a missing business weld always

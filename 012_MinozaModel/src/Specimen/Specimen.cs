@@ -171,8 +171,8 @@ namespace Minoza.Model.Specimen
             {
                 switch (PartType.Value)
                 {
-                    case PartTypes.CurvedOnIndexAxis:
-                    case PartTypes.CurvedOnScanAxis:
+                    case PartTypes.Pipe:
+                    case PartTypes.CurvedPlate:
                         return _pipe.Weld.Value;
                     case PartTypes.Bar:
                         return null;
@@ -304,7 +304,7 @@ namespace Minoza.Model.Specimen
             {
                 return false;
             }
-            if ((_partType == PartTypes.CurvedOnIndexAxis || _partType == PartTypes.CurvedOnScanAxis) && scanOrientation != _pipe.ScanOrientation.Value)
+            if ((_partType == PartTypes.Pipe || _partType == PartTypes.CurvedPlate) && scanOrientation != _pipe.ScanOrientation.Value)
             {
                 return false;
             }
@@ -316,7 +316,7 @@ namespace Minoza.Model.Specimen
         /// </summary>
         public ScanOrientation? GetScanOrientation()
         {
-            if (_partType == PartTypes.CurvedOnIndexAxis || _partType == PartTypes.CurvedOnScanAxis)
+            if (_partType == PartTypes.Pipe || _partType == PartTypes.CurvedPlate)
             {
                 return _pipe.ScanOrientation.Value;
             }
@@ -388,7 +388,7 @@ namespace Minoza.Model.Specimen
             {
                 _plate?.SetHasWeld(hasWeld);
             }
-            else if (partType == PartTypes.CurvedOnScanAxis || partType == PartTypes.CurvedOnIndexAxis)
+            else if (partType == PartTypes.CurvedPlate || partType == PartTypes.Pipe)
             {
                 if (_pipe != null)
                 {
@@ -429,8 +429,8 @@ namespace Minoza.Model.Specimen
             {
                 case PartTypes.Plate:
                     return Plate.Length.Value;
-                case PartTypes.CurvedOnIndexAxis:
-                case PartTypes.CurvedOnScanAxis:
+                case PartTypes.Pipe:
+                case PartTypes.CurvedPlate:
                     return Pipe.Length.Value;
                 default:
                     return 0;
@@ -443,8 +443,8 @@ namespace Minoza.Model.Specimen
             {
                 case PartTypes.Plate:
                     return Plate.Thickness.Value;
-                case PartTypes.CurvedOnIndexAxis:
-                case PartTypes.CurvedOnScanAxis:
+                case PartTypes.Pipe:
+                case PartTypes.CurvedPlate:
                     return Pipe.Thickness.Value;
                 default:
                     return 0;
@@ -458,8 +458,8 @@ namespace Minoza.Model.Specimen
         {
             switch (PartType.Value)
             {
-                case PartTypes.CurvedOnIndexAxis:
-                case PartTypes.CurvedOnScanAxis:
+                case PartTypes.Pipe:
+                case PartTypes.CurvedPlate:
                     return Pipe.OuterDiameter.Value;
                 case PartTypes.Bar:
                     return Bar.Diameter.Value;
@@ -472,7 +472,7 @@ namespace Minoza.Model.Specimen
         /// </summary>
         public double GetAngularOpening()
         {
-            if (PartType.Value == PartTypes.CurvedOnScanAxis)
+            if (PartType.Value == PartTypes.CurvedPlate)
             {
                 return Pipe.AngularOpening.Value;
             }
@@ -591,9 +591,9 @@ namespace Minoza.Model.Specimen
             var availablePartTypes = new List<PartType>
             {
                 PartTypes.Bar,
-                PartTypes.CurvedOnIndexAxis,
+                PartTypes.Pipe,
                 PartTypes.Plate,
-                PartTypes.CurvedOnScanAxis
+                PartTypes.CurvedPlate
             };
 
             _partType = DefaultPartType;
@@ -684,8 +684,8 @@ namespace Minoza.Model.Specimen
                 case PartTypes.Plate:
                     ConfigurePlateInBusiness();
                     break;
-                case PartTypes.CurvedOnIndexAxis:
-                case PartTypes.CurvedOnScanAxis:
+                case PartTypes.Pipe:
+                case PartTypes.CurvedPlate:
                     ConfigurePipeInBusiness();
                     break;
                 case PartTypes.Bar:
@@ -792,8 +792,8 @@ namespace Minoza.Model.Specimen
                         _material = MaterialUtils.GetMaterial(_modelMaterials, _businessSpecimen.Value.Plate.MaterialClass.Key.Value);
                         _currentMaterial.SetMaterial(_businessSpecimen.Value.Plate.MaterialClass, false, _material.Name.Value);
                         break;
-                    case PartTypes.CurvedOnIndexAxis:
-                    case PartTypes.CurvedOnScanAxis:
+                    case PartTypes.Pipe:
+                    case PartTypes.CurvedPlate:
                         _pipe.UpdateBusinessReference(otherSpecimen);
                         _partType = otherPartType;
                         _material = MaterialUtils.GetMaterial(_modelMaterials, _businessSpecimen.Value.Pipe.MaterialClass.Key.Value);
@@ -838,8 +838,8 @@ namespace Minoza.Model.Specimen
                     _bar.SetAvailability(isEnabled);
                     _pipe.SetAvailability(false);
                     break;
-                case PartTypes.CurvedOnIndexAxis:
-                case PartTypes.CurvedOnScanAxis:
+                case PartTypes.Pipe:
+                case PartTypes.CurvedPlate:
                     _plate.SetAvailability(false);
                     _bar.SetAvailability(false);
                     _pipe.SetAvailability(isEnabled);
@@ -921,13 +921,13 @@ namespace Minoza.Model.Specimen
         /// </summary>
         private void UpdateCurvedSurfaceType()
         {
-            if (_partType == PartTypes.CurvedOnIndexAxis)
+            if (_partType == PartTypes.Pipe)
             {
-                _pipe.BusinessSpecimen.PartType.Value = PartTypes.CurvedOnIndexAxis;
+                _pipe.BusinessSpecimen.PartType.Value = PartTypes.Pipe;
             }
-            else if (_partType == PartTypes.CurvedOnScanAxis)
+            else if (_partType == PartTypes.CurvedPlate)
             {
-                _pipe.BusinessSpecimen.PartType.Value = PartTypes.CurvedOnScanAxis;
+                _pipe.BusinessSpecimen.PartType.Value = PartTypes.CurvedPlate;
             }
         }
 
@@ -953,8 +953,8 @@ namespace Minoza.Model.Specimen
                     _pipe.UpdateBusinessReference(_specimenFactory.CreateDefaultPipe());
                     _bar.UpdateBusinessReference(_specimenFactory.CreateDefaultBar());
                     break;
-                case PartTypes.CurvedOnIndexAxis:
-                case PartTypes.CurvedOnScanAxis:
+                case PartTypes.Pipe:
+                case PartTypes.CurvedPlate:
                     _plate.UpdateBusinessReference(_specimenFactory.CreateDefaultPlate());
                     _bar.UpdateBusinessReference(_specimenFactory.CreateDefaultBar());
                     break;

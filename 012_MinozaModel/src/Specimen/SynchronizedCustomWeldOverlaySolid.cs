@@ -18,6 +18,7 @@ using IxMilia.Dxf;
 using Minoza.BusinessCore.Specimen;
 using Minoza.Model.Tool;
 using Minoza.Model.Setup;
+using Comparison = BaseUtil.Net.Math.Comparison;
 
 namespace Minoza.Model.Specimen
 {
@@ -33,7 +34,7 @@ namespace Minoza.Model.Specimen
         private DistanceTransformationMatrixConverter _distanceTransformationMatrixConverter;
         #region Source Properties
         public event EventHandler ValueChanged;
-        private readonly IObservableValue<ISpecimen> _specimen;
+        private readonly IObservableValue<BusinessCore.Specimen.ISpecimen> _specimen;
         #endregion
         #region Local Properties
         private readonly LocalObservableList<ISegment> _segments;
@@ -90,7 +91,7 @@ namespace Minoza.Model.Specimen
 
         #region Constructor
 
-        public SynchronizedCustomWeldOverlaySolid(IObservableValue<ISpecimen> specimen)
+        public SynchronizedCustomWeldOverlaySolid(IObservableValue<BusinessCore.Specimen.ISpecimen> specimen)
         {
             _specimen = specimen;
             _segments = new LocalObservableList<ISegment>();
@@ -102,7 +103,7 @@ namespace Minoza.Model.Specimen
         private void InitializeProperties()
         {
             NotificationLock = new NotificationLock(PropertyBuilderPool.Instance.NotificationLock);
-            _distanceTransformationMatrixConverter = new DistanceTransformationMatrixConverter(UnitType.Length);
+            _distanceTransformationMatrixConverter = new DistanceTransformationMatrixConverter(UnitType.Millimeter);
 
             using (BuilderUtils.CreateObservableValueBuilder(out ObservableValueBuilder<TransformationMatrix> builder, NotificationLock))
             {
@@ -147,15 +148,15 @@ namespace Minoza.Model.Specimen
         {
             boundedValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, nameof(CreateWidthProperty))
                 .SetValue(0)
-                .SetUnitType(UnitType.Length)
+                .SetUnitType(UnitType.Millimeter)
                 .SetReadOnly()
                 .BuildResult();
 
             NumericProperty<double> result = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(CreateWidthProperty))
                 .SetSourceValue(boundedValue)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-                .AddUnitParameters(UnitType.Length, new[] { 0.1, 0.5, 1.0, 5.0 }, 1.0, 1)
-                .AddUnitParameters(UnitType.DistanceWall, new[] { 0.01, 0.1, 0.5, 1.0 }, 0.5, 2)
+                .AddUnitParameters(UnitType.Millimeter, new[] { 0.1, 0.5, 1.0, 5.0 }, 1.0, 1)
+                .AddUnitParameters(UnitType.Inch, new[] { 0.01, 0.1, 0.5, 1.0 }, 0.5, 2)
                 .BuildResult("Width_Value");
 
             return result;
@@ -165,15 +166,15 @@ namespace Minoza.Model.Specimen
         {
             boundedValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, nameof(CreateThicknessProperty))
                 .SetValue(0)
-                .SetUnitType(UnitType.Length)
+                .SetUnitType(UnitType.Millimeter)
                 .SetReadOnly()
                 .BuildResult();
 
             NumericProperty<double> result = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(CreateThicknessProperty))
                 .SetSourceValue(boundedValue)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-                .AddUnitParameters(UnitType.Length, new[] { 0.1, 0.5, 1.0, 5.0 }, 1.0, 1)
-                .AddUnitParameters(UnitType.DistanceWall, new[] { 0.01, 0.1, 0.5, 1.0 }, 0.5, 2)
+                .AddUnitParameters(UnitType.Millimeter, new[] { 0.1, 0.5, 1.0, 5.0 }, 1.0, 1)
+                .AddUnitParameters(UnitType.Inch, new[] { 0.01, 0.1, 0.5, 1.0 }, 0.5, 2)
                 .BuildResult("Thickness_Value");
 
             return result;
@@ -187,15 +188,15 @@ namespace Minoza.Model.Specimen
         {
             boundedValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, nameof(CreateTranslationProperty))
                 .SetValue(valueGetter, valueSetter)
-                .SetUnitType(UnitType.Length)
+                .SetUnitType(UnitType.Millimeter)
                 .SetReadOnly()
                 .BuildResult();
 
             NumericProperty<double> result = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(CreateTranslationProperty))
                 .SetSourceValue(boundedValue)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-                .AddUnitParameters(UnitType.Length, new[] { 0.1, 0.5, 1.0, 5.0 }, 1.0, 1)
-                .AddUnitParameters(UnitType.DistanceWall, new[] { 0.01, 0.1, 0.5, 1.0 }, 0.5, 2)
+                .AddUnitParameters(UnitType.Millimeter, new[] { 0.1, 0.5, 1.0, 5.0 }, 1.0, 1)
+                .AddUnitParameters(UnitType.Inch, new[] { 0.01, 0.1, 0.5, 1.0 }, 0.5, 2)
                 .BuildResult(debug);
 
             return result;
@@ -208,7 +209,7 @@ namespace Minoza.Model.Specimen
         {
             boundedValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, nameof(CreateRotationAngleProperty))
                 .SetValue(() => _rotationAngleValue, SetRotationAngle)
-                .SetUnitType(UnitType.AngleDegree)
+                .SetUnitType(UnitType.Degree)
                 .SetMinimumBoundary(-360)
                 .SetMaximumBoundary(360)
                 .SetReadOnly()
@@ -216,8 +217,8 @@ namespace Minoza.Model.Specimen
 
             NumericProperty<double> result = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(CreateRotationAngleProperty))
                 .SetSourceValue(boundedValue)
-                .SetUnit(UnitType.AngleDegree)
-                .AddUnitParameters(UnitType.AngleDegree, new[] { 0.1, 0.5, 1.0, 5.0 }, 1, 1)
+                .SetUnit(UnitType.Degree)
+                .AddUnitParameters(UnitType.Degree, new[] { 0.1, 0.5, 1.0, 5.0 }, 1, 1)
                 .BuildResult("RotationAngle_Value");
 
             return result;
@@ -233,7 +234,7 @@ namespace Minoza.Model.Specimen
             _scaleValue = 100.0;
             boundedValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, nameof(CreateScaleProperty))
                 .SetValue(() => _scaleValue, SetScale)
-                .SetUnitType(UnitType.Dimensionless)
+                .SetUnitType(UnitType.Percent)
                 .SetMinimumBoundary(0)
                 .SetMaximumBoundary(1000)
                 .SetReadOnly()
@@ -241,8 +242,8 @@ namespace Minoza.Model.Specimen
 
             NumericProperty<double> result = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(CreateScaleProperty))
                 .SetSourceValue(boundedValue)
-                .SetUnit(UnitType.Dimensionless)
-                .AddUnitParameters(UnitType.Dimensionless, new[] { 0.001, 0.01, 0.1, 1.0, 5.0 }, 1, 3)
+                .SetUnit(UnitType.Percent)
+                .AddUnitParameters(UnitType.Percent, new[] { 0.001, 0.01, 0.1, 1.0, 5.0 }, 1, 3)
                 .BuildResult("Scale_Value");
 
             return result;
@@ -390,7 +391,7 @@ namespace Minoza.Model.Specimen
                 IxMilia.Dxf.DxfFile dxfFile = DxfFileHelper.LoaDxfFile(dxfFilename);
                 // The file is read a second time as raw bytes, so the drawing as loaded can be
                 // kept without writing it out again.
-                byte[] bytes = File.ReadAllBytes(dxfFilename);
+                byte[] bytes = System.IO.File.ReadAllBytes(dxfFilename);
                 DxfFile = bytes;
                 CustomOverlayFileName = Path.GetFileName(dxfFilename);
                 var segments = DxfFileHelper.TryCreateSegmentsFromDxf(dxfFile, out _dimensions);
@@ -490,9 +491,9 @@ namespace Minoza.Model.Specimen
             // 
             // Therefore, since we determined that the user will want to view the DXF from the side rather than from within the specimen,
             // we will keep the ultrasonic coordinate system.
-            TransformationMatrix translation = TransformationMatrix.CreateTranslation(new Vector(0, _translateX.Value, _translateY.Value) + _localTranslation);
-            TransformationMatrix rotation = TransformationMatrix.CreateRotationAroundArbitraryAxis(Angle.FromDegrees(_rotationAngle.Value), new Vector(1.0, 0.0, 0.0));
-            TransformationMatrix scale = TransformationMatrix.CreateScale(new Vector((_scale.Value / 100.0) * _localScale.X, (_scale.Value / 100.0) * _localScale.Y, (_scale.Value / 100.0) * _localScale.Z));
+            TransformationMatrix translation = FoundationCLI.Geometry3D.TransformationMatrix.CreateTranslation(new Vector(0, _translateX.Value, _translateY.Value) + _localTranslation);
+            TransformationMatrix rotation = FoundationCLI.Geometry3D.TransformationMatrix.CreateRotationAroundArbitraryAxis(Angle.FromDegrees(_rotationAngle.Value), new Vector(1.0, 0.0, 0.0));
+            TransformationMatrix scale = FoundationCLI.Geometry3D.TransformationMatrix.CreateScale(new Vector((_scale.Value / 100.0) * _localScale.X, (_scale.Value / 100.0) * _localScale.Y, (_scale.Value / 100.0) * _localScale.Z));
             // Composed right to left, so a point is scaled first, then rotated about the X axis,
             // then translated. Swapping the order would make the slider translation turn with the
             // rotation. Scale is a percentage: at 250 with a local Z of -1 the Z factor is 2.5 *

@@ -36,19 +36,19 @@ internal abstract class SynchronizedSpecimenBase : IDisposable
 
 	internal NotificationLock NotificationLock { get; }
 
-	protected IObservableValue<ISpecimen> Specimen { get; }
+	protected IObservableValue<BusinessCore.Specimen.ISpecimen> Specimen { get; }
 
 	/// <summary>
 	/// Subscriptions are made here, so a later AttachToBusiness without a DetachFromBusiness first
 	/// would add OnSpecimenChanged a second time.
 	/// </summary>
-	protected SynchronizedSpecimenBase(IObservableValue<ISpecimen> specimen)
+	protected SynchronizedSpecimenBase(IObservableValue<BusinessCore.Specimen.ISpecimen> specimen)
 	{
 		Specimen = specimen;
 		_partsObserverUnsubscriptions = new List<Action>();
 
 		NotificationLock = new NotificationLock(PropertyBuilderPool.Instance.NotificationLock);
-		_distanceTransformationMatrixConverter = new DistanceTransformationMatrixConverter(UnitType.DISTANCE_MM);
+		_distanceTransformationMatrixConverter = new DistanceTransformationMatrixConverter(UnitType.Millimeter);
 		_transformationMatrixProperty = CreateTransformationMatrixProperty();
 
 		RegisterSpecimen();
@@ -128,7 +128,7 @@ internal abstract class SynchronizedSpecimenBase : IDisposable
 				Thickness = _registeredSpecimen.Plate.Thickness;
 				break;
 			case PartType.Pipe:
-			case PartType.PipeMultiZone:
+			case PartType.CurvedPlate:
 				Register(_registeredSpecimen.Pipe);
 				Thickness = _registeredSpecimen.Pipe.Thickness;
 				IsPipeAxial = _registeredSpecimen.Pipe.ScanOrientation.Value == ScanOrientation.Axial;
@@ -153,7 +153,7 @@ internal abstract class SynchronizedSpecimenBase : IDisposable
 				Update(_registeredSpecimen.Plate);
 				break;
 			case PartType.Pipe:
-			case PartType.PipeMultiZone:
+			case PartType.CurvedPlate:
 				Update(_registeredSpecimen.Pipe);
 				break;
 			case PartType.Bar:
@@ -164,14 +164,14 @@ internal abstract class SynchronizedSpecimenBase : IDisposable
 		}
 	}
 
-	protected abstract void Update(IPlate plate);
-	protected abstract void Register(IPlate plate);
+	protected abstract void Update(BusinessCore.Specimen.IPlate plate);
+	protected abstract void Register(BusinessCore.Specimen.IPlate plate);
 
-	protected abstract void Update(IPipe pipe);
-	protected abstract void Register(IPipe pipe);
+	protected abstract void Update(BusinessCore.Specimen.IPipe pipe);
+	protected abstract void Register(BusinessCore.Specimen.IPipe pipe);
 
-	protected abstract void Update(IBar bar);
-	protected abstract void Register(IBar bar);
+	protected abstract void Update(BusinessCore.Specimen.IBar bar);
+	protected abstract void Register(BusinessCore.Specimen.IBar bar);
 
 	/// <summary>
 	/// The handler passes along the value read at the time of the change, not the value seen when

@@ -24,7 +24,7 @@ internal class SynchronizedSpecimenSolid : SynchronizedSpecimenBase, ITransforma
 	/// <summary>
 	/// The base constructor has already registered the specimen, so Update can read it here.
 	/// </summary>
-	public SynchronizedSpecimenSolid(IObservableValue<ISpecimen> specimen)
+	public SynchronizedSpecimenSolid(IObservableValue<BusinessCore.Specimen.ISpecimen> specimen)
 		: base(specimen)
 	{
 		_solid = null;
@@ -49,9 +49,9 @@ internal class SynchronizedSpecimenSolid : SynchronizedSpecimenBase, ITransforma
 		_perspective = perspective;
 		Specimen.Value.IsPlateForPipe = false;
 
-		if (perspective == Perspective.Axial &&
+		if (perspective == Perspective.End &&
 			(Specimen.Value.PartType.Value == PartType.Pipe ||
-			Specimen.Value.PartType.Value == PartType.PipeMultiZone) &&
+			Specimen.Value.PartType.Value == PartType.CurvedPlate) &&
 			Specimen.Value.Pipe.ScanOrientation.Value == ScanOrientation.Circumferential)
 		{
 			Specimen.Value.IsPlateForPipe = true;
@@ -67,10 +67,10 @@ internal class SynchronizedSpecimenSolid : SynchronizedSpecimenBase, ITransforma
 		UpdatePartRegistration();
 	}
 
-	protected override void Update(IPlate plate)
+	protected override void Update(BusinessCore.Specimen.IPlate plate)
 		=> UpdateSolid(plate.Shape.Value);
 
-	protected override void Register(IPlate plate)
+	protected override void Register(BusinessCore.Specimen.IPlate plate)
 	{
 		AddPartObserver(plate.Shape, OnSpecimenShapeChanged);
 		AddPartObserver(plate.Length, OnSpecimenDimensionChanged);
@@ -82,7 +82,7 @@ internal class SynchronizedSpecimenSolid : SynchronizedSpecimenBase, ITransforma
 	/// Perspective-dependent like UpdateSolid, so shape and dimension callbacks keep showing the
 	/// unrolled plate while that view is chosen.
 	/// </summary>
-	protected override void Update(IPipe pipe)
+	protected override void Update(BusinessCore.Specimen.IPipe pipe)
 	{
 		Specimen.Value.IsPlateForPipe = false;
 
@@ -92,7 +92,7 @@ internal class SynchronizedSpecimenSolid : SynchronizedSpecimenBase, ITransforma
 		}
 
 		// Only the plate shape is shown; the observers stay on the pipe's own values.
-		if (_perspective == Perspective.Axial &&
+		if (_perspective == Perspective.End &&
 			Specimen.Value.Pipe.ScanOrientation.Value == ScanOrientation.Circumferential)
 		{
 			Specimen.Value.IsPlateForPipe = true;
@@ -103,7 +103,7 @@ internal class SynchronizedSpecimenSolid : SynchronizedSpecimenBase, ITransforma
 		UpdateSolid(pipe.Shape.Value);
 	}
 
-	protected override void Register(IPipe pipe)
+	protected override void Register(BusinessCore.Specimen.IPipe pipe)
 	{
 		AddPartObserver(pipe.Shape, OnSpecimenShapeChanged);
 		AddPartObserver(pipe.Length, OnSpecimenDimensionChanged);
@@ -111,10 +111,10 @@ internal class SynchronizedSpecimenSolid : SynchronizedSpecimenBase, ITransforma
 		AddPartObserver(pipe.Thickness, OnSpecimenDimensionChanged);
 	}
 
-	protected override void Update(IBar bar)
+	protected override void Update(BusinessCore.Specimen.IBar bar)
 		=> UpdateSolid(bar.Shape.Value);
 
-	protected override void Register(IBar bar)
+	protected override void Register(BusinessCore.Specimen.IBar bar)
 	{
 		AddPartObserver(bar.Shape, OnSpecimenShapeChanged);
 		AddPartObserver(bar.Length, OnSpecimenDimensionChanged);

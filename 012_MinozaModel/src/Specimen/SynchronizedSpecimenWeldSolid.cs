@@ -34,7 +34,7 @@ namespace Minoza.Model.Specimen
         /// Default constructor.
         /// </summary>
         /// <param name="specimen">The specimen.</param>
-        public SynchronizedSpecimenWeldSolid(IObservableValue<ISpecimen> specimen)
+        public SynchronizedSpecimenWeldSolid(IObservableValue<BusinessCore.Specimen.ISpecimen> specimen)
             : base(specimen)
         {
             using (BuilderUtils.CreateObservableValueBuilder(out ObservableValueBuilder<ISolid> solidValueBuilder, NotificationLock))
@@ -42,7 +42,7 @@ namespace Minoza.Model.Specimen
                 _solidValue = solidValueBuilder
                     .Reset()
                     .SetReadOnly(true)
-                    .SetValue(null)
+                    .SetValue((ISolid)null)
                     .BuildResult("Solid_value");
             }
 
@@ -59,7 +59,7 @@ namespace Minoza.Model.Specimen
                 _endContourValue = endContourValueBuilder
                     .Reset()
                     .SetReadOnly(true)
-                    .SetValue(null)
+                    .SetValue((IContour)null)
                     .BuildResult("End_value");
             }
 
@@ -121,13 +121,13 @@ namespace Minoza.Model.Specimen
         public IObservableValue<double> HazWidth => _hazWidth;
 
         /// <inheritdoc />
-        protected override void Update(IPlate plate)
+        protected override void Update(BusinessCore.Specimen.IPlate plate)
         {
             UpdateWeld(plate.HasWeld, plate.Weld);
         }
 
         /// <inheritdoc />
-        protected override void Register(IPlate plate)
+        protected override void Register(BusinessCore.Specimen.IPlate plate)
         {
             // Shape and contour observers are added only while a weld exists, but HasWeld is
             // always observed so that switching a weld on triggers a full Update.
@@ -141,13 +141,13 @@ namespace Minoza.Model.Specimen
         }
 
         /// <inheritdoc />
-        protected override void Update(IPipe pipe)
+        protected override void Update(BusinessCore.Specimen.IPipe pipe)
         {
             UpdateWeld(pipe.HasWeld, pipe.Weld);
         }
 
         /// <inheritdoc />
-        protected override void Register(IPipe pipe)
+        protected override void Register(BusinessCore.Specimen.IPipe pipe)
         {
             if (pipe.HasWeld.Value)
             {
@@ -159,14 +159,14 @@ namespace Minoza.Model.Specimen
         }
 
         /// <inheritdoc />
-        protected override void Update(IBar bar)
+        protected override void Update(BusinessCore.Specimen.IBar bar)
         {
             // A bar never carries a weld here, so every update clears the weld state.
             SetNullWeld();
         }
 
         /// <inheritdoc />
-        protected override void Register(IBar bar)
+        protected override void Register(BusinessCore.Specimen.IBar bar)
         {
         }
 
@@ -193,7 +193,7 @@ namespace Minoza.Model.Specimen
             _lowerCapSideSegments.Clear();
         }
 
-        private void UpdateWeld(IObservableValue<bool> hasWeld, IWeld weld)
+        private void UpdateWeld(IObservableValue<bool> hasWeld, BusinessCore.Specimen.IWeld weld)
         {
             if (!hasWeld.Value)
             {
@@ -213,7 +213,7 @@ namespace Minoza.Model.Specimen
             UpdateRegisteredContour();
         }
 
-        private void UpdateSegments(IWeld weld)
+        private void UpdateSegments(BusinessCore.Specimen.IWeld weld)
         {
             // HAZ segments are refreshed before the weld and cap segments; each list is filled on
             // its own, so one failing query does not block the others.
@@ -221,7 +221,7 @@ namespace Minoza.Model.Specimen
             UpdateWeldAndCapSegments(weld);
         }
 
-        private void UpdateWeldAndCapSegments(IWeld weld)
+        private void UpdateWeldAndCapSegments(BusinessCore.Specimen.IWeld weld)
         {
             // Starts as an empty list so that, if the query throws, the catch swaps in an empty
             // list and the cap queries below still get a non-null input.
@@ -255,7 +255,7 @@ namespace Minoza.Model.Specimen
             UpdateCapSegments(weld, leftSegments, rightSegments);
         }
 
-        private void UpdateCapSegments(IWeld weld, IReadOnlyList<ISegment> leftSegments, IReadOnlyList<ISegment> rightSegments)
+        private void UpdateCapSegments(BusinessCore.Specimen.IWeld weld, IReadOnlyList<ISegment> leftSegments, IReadOnlyList<ISegment> rightSegments)
         {
             try
             {
@@ -279,7 +279,7 @@ namespace Minoza.Model.Specimen
             }
         }
 
-        private void UpdateHazSegments(IWeld weld)
+        private void UpdateHazSegments(BusinessCore.Specimen.IWeld weld)
         {
             try
             {

@@ -1,3 +1,4 @@
+using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
 namespace Minoza.Model.Specimen
 {
     using System;
@@ -19,6 +20,7 @@ namespace Minoza.Model.Specimen
     using Minoza.Model.Setup;
     using Minoza.Model.Setup.Enums;
     using Minoza.Model.Tool;
+    using Comparison = global::BaseUtil.Net.Math.Comparison;
 
     /// <summary>
     /// Presentation wrapper over a business weld: exposes its values as unit-aware properties,

@@ -35,8 +35,8 @@ public class WeldCap : IWeldCap
 		// and shows 2 or 3 decimals.
 		_width = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging)
 			.SetSourceValue(businessCap.Width)
-			.AddUnitParameters(UnitType.DISTANCE_MM, IncrementsMm, 1, 2)
-			.AddUnitParameters(UnitType.DISTANCE_INCH, IncrementsInch, 0.05, 3)
+			.AddUnitParameters(UnitType.Millimeter, IncrementsMm, 1, 2)
+			.AddUnitParameters(UnitType.Inch, IncrementsInch, 0.05, 3)
 			.SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
 			.SetReadonly(false)
 			.BuildResult($"{nameof(Width)}_Property");
@@ -46,8 +46,8 @@ public class WeldCap : IWeldCap
 		// counts.
 		_height = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging)
 			.SetSourceValue(businessCap.Height)
-			.AddUnitParameters(UnitType.DISTANCE_MM, IncrementsMm, 0.1, 2)
-			.AddUnitParameters(UnitType.DISTANCE_INCH, IncrementsInch, 0.005, 3)
+			.AddUnitParameters(UnitType.Millimeter, IncrementsMm, 0.1, 2)
+			.AddUnitParameters(UnitType.Inch, IncrementsInch, 0.005, 3)
 			.SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
 			.SetReadonly(false)
 			.BuildResult($"{nameof(Height)}_Property");
@@ -82,6 +82,6 @@ public class WeldCap : IWeldCap
 	/// </summary>
 	public void SetCapHeightFromTemplate(WeldTemplate template)
 	{
-		_height.Value = UnitUtils.Convert(template.CapHeight ?? 0.0, UnitType.DISTANCE_MM, _height.Unit);
+		_height.Value = UnitUtils.Convert(template.CapHeight ?? 0.0, UnitType.Millimeter, _height.Unit);
 	}
 }

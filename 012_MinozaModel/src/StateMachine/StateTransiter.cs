@@ -20,6 +20,7 @@ namespace Minoza.Model.StateMachine
     using global::Minoza.Model.UltrasoundTechnology.Calibration.StateRestorer;
     using global::Minoza.Model.UltrasoundTechnology.Zoom;
     using Diagnostic;
+    using IDateTimeProvider = global::Minoza.Model.Tool.IDateTimeProvider;
 
     /// <summary>
     /// Drives the business state machine between acquisition, setup, calibration, pause and
@@ -467,11 +468,11 @@ namespace Minoza.Model.StateMachine
 
             switch (connectorTechnology)
             {
-                case Technology.Phased:
+                case Technology.PhasedArrayUltrasound:
                     return device.PhasedArrayTechnology.TimeCorrectedGain;
-                case Technology.Convention:
+                case Technology.ConventionalUltrasound:
                     return device.ConventionalTechnology.TimeCorrectedGain;
-                case Technology.PhasedWithTwi:
+                case Technology.FullMatrixCaptureUltrasound:
                     return null;
                 default:
                     throw new NotSupportedException("Invalid group technology");

@@ -73,7 +73,7 @@ namespace Minoza.Model.Tool
         {
             FormationType currentFormationType = _group.FormationSettings.Type.Value;
 
-            if (currentFormationType == FormationType.GateBased)
+            if (currentFormationType == FormationType.TotalFocusingMethod)
             {
                 // Gate-based formations expose no contexts, so the list is cleared and the
                 // selection reset.
@@ -128,12 +128,12 @@ namespace Minoza.Model.Tool
                 case FormationType.Sectorial:
                     return group.FormationSettings.Sectorial.Value.Contexts;
                 case FormationType.Linear:
-                case FormationType.LinearAmplitudeScanning:
-                case FormationType.ELinear:
+                case FormationType.LinearAtZero:
+                case FormationType.CouplingCheck:
                     return group.FormationSettings.Linear.Value.Contexts;
                 case FormationType.Compound:
                     return group.FormationSettings.Compound.Value.Contexts;
-                case FormationType.SingleElement:
+                case FormationType.Custom:
                     return group.FormationSettings.Custom.Value.Contexts;
                 case FormationType.Conventional:
                     return group.FormationSettings.Conventional.Value.Contexts;

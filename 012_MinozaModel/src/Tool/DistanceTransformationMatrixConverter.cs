@@ -19,7 +19,7 @@ namespace Minoza.Model.Tool
         public DistanceTransformationMatrixConverter(UnitType unitFrom)
         {
             // Only distance units are accepted, because the scaling matrix applies to lengths.
-            if (UnitUtils.GetUnitTypeCategory(unitFrom) != UnitCategory.Distance)
+            if (UnitUtils.GetUnitTypeCategory(unitFrom) != UnitCategory.Length)
             {
                 throw new ArgumentException("Invalid unit type for length transformation matrix.");
             }

@@ -62,7 +62,7 @@ namespace Minoza.Model.Tool
             var isFormationTfm = formationSettings?.Type.Value == FormationType.TotalFocusingMethod;
             // Only the StandardElectronicScanning type sets the linear-at-zero flag. Any other
             // value, or null settings, leaves it false.
-            var isFormationLinearAtZero = formationSettings?.Type.Value == FormationType.StandardElectronicScanning;
+            var isFormationLinearAtZero = formationSettings?.Type.Value == FormationType.LinearAtZero;
 
             return DoesConfigurationAllowSkewChanges(isFormationTofd, isFormationTfm, isFormationLinearAtZero, isInAnalysis);
         }

@@ -11,17 +11,17 @@ namespace Minoza.Model.Tool
         {
             switch (unitType)
             {
-                case UnitType.DimensionlessMultiplicator:
+                case UnitType.Decibel:
                     // Lists are ascending; the overload with a minimum increment relies on this to
                     // put its minimum first.
                     return new List<double> { 0.1, 1, 10 };
-                case UnitType.MegaHertz:
+                case UnitType.Megahertz:
                 case UnitType.DecibelPerMeter:
                 case UnitType.Millimeter:
                     return new List<double> { 0.01, 0.1, 1, 10 };
                 case UnitType.Microsecond:
                     return new List<double> { 0.001, 0.005, 0.05, 0.5, 1, 10 };
-                case UnitType.MetersPerSecond:
+                case UnitType.MeterPerSecond:
                 case UnitType.InchPerSecond:
                 case UnitType.MillimeterPerSecond:
                 case UnitType.Meter:
@@ -30,9 +30,9 @@ namespace Minoza.Model.Tool
                     return new List<double> { 0.1, 1, 5, 10, 50 };
                 case UnitType.Second:
                     return new List<double> { 0.1, 1, 5 };
-                case UnitType.Scanspeed:
+                case UnitType.MillimeterPerMicrosecond:
                     return new List<double> { 0.1, 1, 5, 10, 50 };
-                case UnitType.Contourspeed:
+                case UnitType.InchPerMicrosecond:
                     return new List<double> { 0.1, 1, 5, 10, 50 };
                 default:
                     // Degrees and ElapsedTime have digit counts but no increments, so they throw
@@ -55,9 +55,9 @@ namespace Minoza.Model.Tool
         {
             switch (unitType)
             {
-                case UnitType.DimensionlessMultiplicator:
+                case UnitType.Decibel:
                     return 0.1;
-                case UnitType.MegaHertz:
+                case UnitType.Megahertz:
                 case UnitType.DecibelPerMeter:
                 case UnitType.Millimeter:
                     // Not every default increment is in its increment list: 5 for these speeds and
@@ -65,15 +65,15 @@ namespace Minoza.Model.Tool
                     return 1;
                 case UnitType.Microsecond:
                     return 0.05;
-                case UnitType.MetersPerSecond:
+                case UnitType.MeterPerSecond:
                 case UnitType.InchPerSecond:
                 case UnitType.Meter:
                     return 5;
                 case UnitType.MillimeterPerSecond:
                     return 0.01;
-                case UnitType.Scanspeed:
+                case UnitType.MillimeterPerMicrosecond:
                     return 0.1;
-                case UnitType.Contourspeed:
+                case UnitType.InchPerMicrosecond:
                     return 0.1;
                 case UnitType.Percent:
                     return 0.1;
@@ -86,28 +86,28 @@ namespace Minoza.Model.Tool
         {
             switch (unitType)
             {
-                case UnitType.DimensionlessMultiplicator:
+                case UnitType.Decibel:
                     return 1;
-                case UnitType.MegaHertz:
+                case UnitType.Megahertz:
                 case UnitType.DecibelPerMeter:
                 case UnitType.Millimeter:
                     return 2;
                 case UnitType.Microsecond:
                     return 3;
-                case UnitType.MetersPerSecond:
+                case UnitType.MeterPerSecond:
                 case UnitType.InchPerSecond:
                 case UnitType.MillimeterPerSecond:
                 case UnitType.Meter:
                     return 2;
-                case UnitType.Degrees:
+                case UnitType.Degree:
                     return 1;
-                case UnitType.ElapsedTime:
+                case UnitType.Millisecond:
                     // The digit table covers more units than the increment tables; keep the three
                     // switches in sync when adding a unit.
                     return 4;
-                case UnitType.Scanspeed:
+                case UnitType.MillimeterPerMicrosecond:
                     return 1;
-                case UnitType.Contourspeed:
+                case UnitType.InchPerMicrosecond:
                     return 1;
                 case UnitType.Percent:
                     return 1;

@@ -60,7 +60,7 @@ namespace Minoza.Model.Tool
             // Time has only one choice, Second, and ChangeUnitSystem never touches it.
             var timeUnitTypeValue = ValueBuilderPool.Instance.GetChoiceValueBuilderInstance<UnitType>()
                                                     .SetValue(UnitType.Second)
-                                                    .SetAvailableItemsLocal(UnitType.Second)
+                                                    .SetAvailableItemsLocal(new[] { UnitType.Second })
                                                     .BuildResult();
             TimeUnitType = new ChoicePropertyBuilder<UnitType>().SetSourceValue(timeUnitTypeValue)
                                                                 .BuildResult();
@@ -110,10 +110,10 @@ namespace Minoza.Model.Tool
             _currentUnitTypes = new Dictionary<UnitCategory, ChoiceProperty<UnitType>>
                                 {
                                     [UnitCategory.Time] = TimeUnitType,
-                                    [UnitCategory.Distance] = DistanceUnitType,
+                                    [UnitCategory.Length] = DistanceUnitType,
                                     [UnitCategory.Velocity] = VelocityUnitType,
-                                    [UnitCategory.DistancePerStep] = StepPerDistanceUnitType,
-                                    [UnitCategory.AttenuationPerDistance] = AttenuationPerDistanceUnitType
+                                    [UnitCategory.StepPerLength] = StepPerDistanceUnitType,
+                                    [UnitCategory.AttenuationOverDistance] = AttenuationPerDistanceUnitType
                                 };
         }
 
@@ -158,29 +158,29 @@ namespace Minoza.Model.Tool
         private static readonly Dictionary<UnitSystem, UnitType> VelocityUnitTypes =
             new Dictionary<UnitSystem, UnitType>
             {
-                [UnitSystem.Metric] = UnitType.MetersPerSecond,
-                [UnitSystem.Imperial] = UnitType.IPS
+                [UnitSystem.Metric] = UnitType.MeterPerSecond,
+                [UnitSystem.Imperial] = UnitType.InchPerSecond
             };
 
         private static readonly Dictionary<UnitSystem, UnitType> ScanSpeedUnitTypes =
             new Dictionary<UnitSystem, UnitType>
             {
-                [UnitSystem.Metric] = UnitType.MetersPerMinute,
-                [UnitSystem.Imperial] = UnitType.IPM
+                [UnitSystem.Metric] = UnitType.MillimeterPerSecond,
+                [UnitSystem.Imperial] = UnitType.InchPerSecond
             };
 
         private static readonly Dictionary<UnitSystem, UnitType> StepPerDistanceUnitTypes =
             new Dictionary<UnitSystem, UnitType>
             {
-                [UnitSystem.Metric] = UnitType.NumberOfSamplePerMillimeter,
-                [UnitSystem.Imperial] = UnitType.NumberOfSamplePerInch
+                [UnitSystem.Metric] = UnitType.StepPerMillimeter,
+                [UnitSystem.Imperial] = UnitType.StepPerInch
             };
 
         private static readonly Dictionary<UnitSystem, UnitType> AttenuationPerDistanceUnitTypes =
             new Dictionary<UnitSystem, UnitType>
             {
-                [UnitSystem.Metric] = UnitType.dBPerMillimeter,
-                [UnitSystem.Imperial] = UnitType.dBPerInch
+                [UnitSystem.Metric] = UnitType.DecibelPerMillimeter,
+                [UnitSystem.Imperial] = UnitType.DecibelPerInch
             };
     }
 }

@@ -22,6 +22,8 @@ using UltrasoundFoundation;
 using PresentationColor = BaseUtil.Net.Value.Presentation.Color;
 using UnitTypes = BaseUtil.Net.Unit.UnitType;
 using CorrectionTypes = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType;
+using IGateCollection = Minoza.Model.UltrasoundTechnology.Gate.IGateCollection;
+using BaseUtil.Net.Value.Presentation;
 
 namespace Minoza.Model.UltrasoundTechnology
 {
@@ -198,7 +200,7 @@ namespace Minoza.Model.UltrasoundTechnology
             // The scale factor steps in whole units with no decimal digits and uses the business
             // minimum and maximum as bounds.
             numericProperty = new SimpleNumericProperty<int>(GetScaleFactor, SetScaleFactor, GetScaleFactorMinimum, GetScaleFactorMaximum,
-                IsScaleFactorReadonly, UnitTypes.Unitless, unitDecimalDigits: 0, 1, increments);
+                IsScaleFactorReadonly, UnitTypes.None, decimalDigits: 0, 1, increments);
         }
 
         private int GetScaleFactorMaximum()
@@ -229,7 +231,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             // Conventional TOFD always locks the scale factor, regardless of the general read only
             // state.
-            if (_businessContextGroup.GroupTechnology == Technology.Conventional &&
+            if (_businessContextGroup.GroupTechnology == Technology.ConventionalUltrasound &&
                 _businessContextGroup.InspectionTechnique.Value == SingleElement.InspectionTechnique.Tofd)
                 return true;
             return IsReadOnly.Value;
@@ -258,9 +260,9 @@ namespace Minoza.Model.UltrasoundTechnology
             var timeIncrements = GetTimeIncrements();
             var defaultTimeIncrement = GetDefaultTimeIncrement();
 
-            builder.AddUnitParameters(UnitTypes.Centimeter, MetricIncrements, 1, decimalDigits: 2)
-                .AddUnitParameters(UnitTypes.Inch, ImperialIncrements, 0.1, decimalDigits: 3)
-                .AddUnitParameters(UnitTypes.Microsecond, timeIncrements, defaultTimeIncrement, decimalDigits: TimeDecimalDigits);
+            builder.AddUnitParameters(UnitTypes.Millimeter, MetricIncrements, 1, decimalDigit: 2)
+                .AddUnitParameters(UnitTypes.Inch, ImperialIncrements, 0.1, decimalDigit: 3)
+                .AddUnitParameters(UnitTypes.Microsecond, timeIncrements, defaultTimeIncrement, decimalDigit: TimeDecimalDigits);
         }
 
         private double GetDefaultTimeIncrement()
@@ -476,36 +478,36 @@ namespace Minoza.Model.UltrasoundTechnology
             // The factor converts a two way time in seconds into a one way length or time in the
             // display unit using the current total velocity, which is why the result is half path.
             var converterFactor =
-                ConversionUtils.GetConversionFactor(UnitTypes.Second, PathCorrectionType.TwoWayPath,
-                    AngleCorrectionType.NoCorrection,
-                    UltrasoundUnitTypeSettings.AscanWindowUnitConverter.TargetUnit, PathCorrectionType.NoCorrection,
-                    AngleCorrectionType.NoCorrection,
+                ConversionUtils.GetConversionFactor(UnitTypes.Second, UltrasoundFoundation.PathCorrectionType.Full,
+                    UltrasoundFoundation.AngleCorrectionType.None,
+                    UltrasoundUnitTypeSettings.AscanWindowUnitConverter.TargetUnit, UltrasoundFoundation.PathCorrectionType.Half,
+                    UltrasoundFoundation.AngleCorrectionType.None,
                     _businessContextGroup.Velocity.TotalVelocity.Value,
-                    _businessContextGroup.Velocity.TotalVelocity.Unit, 0, UnitTypes.Femtosecond);
+                    _businessContextGroup.Velocity.TotalVelocity.Unit, 0, UnitTypes.Degree);
 
             // Centimeters round to two digits and any other unit, such as inches or microseconds,
             // to three, matching the decimal digits used for display.
-            var roundDigit = UltrasoundUnitTypeSettings.AscanWindowUnitConverter.TargetUnit == UnitTypes.Centimeter ? TimeDecimalDigits : 3;
+            var roundDigit = UltrasoundUnitTypeSettings.AscanWindowUnitConverter.TargetUnit == UnitTypes.Millimeter ? TimeDecimalDigits : 3;
 
 
             return Math.Round(value * converterFactor, roundDigit);
         }
 
-        private void GetBusinessProgrammationInfos(out UnitType unit, out PathCorrectionType pathCorrection,
-            out AngleCorrectionType angleCorrection)
+        private void GetBusinessProgrammationInfos(out UnitType unit, out UltrasoundFoundation.PathCorrectionType pathCorrection,
+            out UltrasoundFoundation.AngleCorrectionType angleCorrection)
         {
             switch (UltrasoundCorrectionType.Value)
             {
                 case CorrectionTypes.TrueDepth:
-                    unit = UnitTypes.Centimeter;
-                    pathCorrection = PathCorrectionType.NoCorrection;
-                    angleCorrection = AngleCorrectionType.Reference;
+                    unit = UnitTypes.Millimeter;
+                    pathCorrection = UltrasoundFoundation.PathCorrectionType.Half;
+                    angleCorrection = UltrasoundFoundation.AngleCorrectionType.TrueDepth;
                     break;
                 case CorrectionTypes.HalfPath:
                 case CorrectionTypes.FullPath:
                     unit = UnitTypes.Second;
-                    pathCorrection = PathCorrectionType.TwoWayPath;
-                    angleCorrection = AngleCorrectionType.NoCorrection;
+                    pathCorrection = UltrasoundFoundation.PathCorrectionType.Full;
+                    angleCorrection = UltrasoundFoundation.AngleCorrectionType.None;
                     break;
                 default:
                     // Only true depth, half path and full path are mapped; any other correction

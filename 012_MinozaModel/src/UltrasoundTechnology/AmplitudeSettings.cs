@@ -227,9 +227,9 @@ namespace Minoza.Model.UltrasoundTechnology
             // Only valid or clipped peak readings drive an adjustment; any other status returns
             // false so the retry loop in SetToReferenceAmplitude stops without touching the gain.
             var cScanData = CScanDataAccessor.GetCScanSample(new CScanDataIdentifier(ReadingType.PeakAmplitude));
-            if (cScanData.Status != ReadingStatus.DataIsValid &&
-                cScanData.Status != ReadingStatus.HorizontalClipping &&
-                cScanData.Status != ReadingStatus.VerticalClipping)
+            if (cScanData.Status != ReadingStatus.Normal &&
+                cScanData.Status != ReadingStatus.OutOfRange &&
+                cScanData.Status != ReadingStatus.Saturated)
             {
                 return false;
             }
@@ -272,7 +272,7 @@ namespace Minoza.Model.UltrasoundTechnology
             {
                 // For TFM the measured amplitude is multiplied by the soft gain taken as a linear
                 // factor, e.g. 6 dB soft gain gives about ×2.
-                double totalLatency = UnitUtils.Convert(_softGain.Value, UnitType.Db, UnitType.Linear);
+                double totalLatency = UnitUtils.Convert(_softGain.Value, UnitType.Decibel, UnitType.AmplitudeRatio);
                 result = aPercentValue * totalLatency;
             }
 
@@ -357,7 +357,7 @@ namespace Minoza.Model.UltrasoundTechnology
             // interruptible-process and replay logic apply.
             _totalGain = gainPropertyBuilderPool.
                 SetSourceValue(_businessTotalGain).SetDelegatedSetter(SetTotalGain, false)
-                .SetUnit(UnitType.Db).SetIncrementPreDefined( _gainIncrementStrategy).SetDecimalDigits(1)
+                .SetUnit(UnitType.Decibel).SetIncrementPreDefined( _gainIncrementStrategy).SetDecimalDigits(1)
                 .SetReadonly(false)
                 .BuildResult("TotalGain");
             _totalGain.UpdateDebugInformation(GetType().FullName, "InitializeGains");
@@ -367,7 +367,7 @@ namespace Minoza.Model.UltrasoundTechnology
             _businessAdjustmentGain = businessGroupGain.AdjustmentGain;
             _adjustmentGain = gainPropertyBuilderPool.Reset().SetSourceValue(_businessAdjustmentGain)
                                             .SetDelegatedSetter(SetAdjustmentGain, false)
-                                            .SetUnit(UnitType.Db).SetIncrementPreDefined( _gainIncrementStrategy)
+                                            .SetUnit(UnitType.Decibel).SetIncrementPreDefined( _gainIncrementStrategy)
                                             .SetDecimalDigits(1)
                                             .SetReadonly(false)
                                             .BuildResult("AdjustmentGain");
@@ -376,7 +376,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
             // SoftGain
             _softGain = gainPropertyBuilderPool.Reset().SetSourceValue(group.GroupGain.SoftGain)
-                                                    .SetUnit(UnitType.Db).SetIncrementPreDefined( _gainIncrementStrategy)
+                                                    .SetUnit(UnitType.Decibel).SetIncrementPreDefined( _gainIncrementStrategy)
                                                     .BuildResult("SoftGain");
             _softGain.UpdateDebugInformation(GetType().FullName, "InitializeGains");
         }
@@ -523,7 +523,7 @@ namespace Minoza.Model.UltrasoundTechnology
             _referenceGain =
                 referenceGainPropertyBuilder.
                                 SetSourceValue(referenceGain).
-                                SetUnit(UnitType.Db).
+                                SetUnit(UnitType.Decibel).
                                 SetIncrementPreDefined(_referenceGainIncrementStrategy).
                                 SetDecimalDigits(1).
                                 BuildResult("ReferenceGain");
@@ -556,7 +556,7 @@ namespace Minoza.Model.UltrasoundTechnology
             // Editable only for a PA/UT group whose rectification is not read-only, and for
             // conventional technology only in pulse-echo; a TFM group is always read-only.
             return _businessPaUtGroup == null || _businessPaUtGroup.RectificationType.IsReadOnly ||
-                   _businessPaUtGroup.GroupTechnology == Technology.Conventional &&
+                   _businessPaUtGroup.GroupTechnology == Technology.ConventionalUltrasound &&
                    _businessPaUtGroup.InspectionTechnique.Value != InspectionTechnique.PulseEcho;
         }
 
@@ -632,9 +632,9 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             if (_businessPaUtGroup != null)
             {
-                return _businessPaUtGroup.Sizing.SizingType.Value == SizingType.Dgs;
+                return _businessPaUtGroup.Sizing.SizingType.Value == SizingType.DistanceGainSizing;
             }
-            return _businessTfmGroup != null && _businessTfmGroup.Sizing.SizingType.Value == SizingType.Dgs;
+            return _businessTfmGroup != null && _businessTfmGroup.Sizing.SizingType.Value == SizingType.DistanceGainSizing;
         }
 
         private bool IsCalibratedDac()

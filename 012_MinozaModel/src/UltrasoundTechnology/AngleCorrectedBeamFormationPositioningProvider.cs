@@ -26,8 +26,8 @@ namespace Minoza.Model.UltrasoundTechnology
 
         public event EventHandler FormationChanged;
 
-        private readonly Axis _horizontalAxisInMetricUnit = new Axis(AxisType.VScan, UnitType.Meter);
-        private readonly Axis _verticalAxisInMetricUnit = new Axis(AxisType.AScan, UnitType.Meter);
+        private readonly Axis _horizontalAxisInMetricUnit = new Axis(AxisType.VolumetricIndex, UnitType.Meter);
+        private readonly Axis _verticalAxisInMetricUnit = new Axis(AxisType.VolumetricDepth, UnitType.Meter);
 
         private UnitType ModelDistanceUnit => _units.DistanceUnitType.Value;
 
@@ -49,8 +49,8 @@ namespace Minoza.Model.UltrasoundTechnology
             // NullReferenceException.
             _units = units;
 
-            _horizontalAxis = new Axis(AxisType.VScan, _units.DistanceUnitType.Value);
-            _verticalAxis = new Axis(AxisType.AScan, _units.DistanceUnitType.Value);
+            _horizontalAxis = new Axis(AxisType.VolumetricIndex, _units.DistanceUnitType.Value);
+            _verticalAxis = new Axis(AxisType.VolumetricDepth, _units.DistanceUnitType.Value);
 
             // Axes are filled before subscribing, so the first values do not wait for an event.
             UpdateAxes();

@@ -7,6 +7,7 @@ using Minoza.Model.Data;
 using Minoza.Model.Layout.Configuration;
 using System;
 using System.Collections.Generic;
+using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
 
 namespace Minoza.Model.UltrasoundTechnology
 {
@@ -112,7 +113,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             _isApplyingSetup = true;
 
-            _dataSource.SetValue(File.SetupEnumsConverter.Convert(dataSource));
+            _dataSource.SetValue(SetupEnumsConverter.Convert(dataSource));
 
             _isApplyingSetup = false;
         }
@@ -216,11 +217,11 @@ namespace Minoza.Model.UltrasoundTechnology
                 case DataSourceType.Tofd:
                 {
                     singleContextCscanAscanConfigurator?.SetAmplitudeContextTracking(
-                        Gate.GateID.Measure1, BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Tofd);
+                        Gate.GateID.A, BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Tofd);
                     singleContextBScanConfigurator?.SetAmplitudeContextTracking(
-                        Gate.GateID.Measure1, BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Tofd);
+                        Gate.GateID.A, BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Tofd);
                     singleContextCscanConfigurator.SetAmplitudeContextTracking(
-                        Gate.GateID.Measure1, BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Tofd);
+                        Gate.GateID.A, BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Tofd);
                     break;
                 }
                 case DataSourceType.ThicknessCursor:
@@ -320,7 +321,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             UpdateAvailableAscanDataSources();
 
-            _dataSourceValue = File.SetupEnumsConverter.Convert(dataSource);
+            _dataSourceValue = SetupEnumsConverter.Convert(dataSource);
 
             dataSourceProperty = PropertyBuilderPool.Instance
                                               .GetLocalChoicePropertyBuilderInstance<DataSourceType>(null, nameof(InitializeDataSource))
@@ -335,7 +336,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             // Locked in Run state and when there is nothing to choose, for example with one
             // available source.
-            _dataSource.IsReadOnly = _stateMachine?.CurrentState == State.Run || _dataSourceTypes.Count <= 1;
+            _dataSource.IsReadOnly = _stateMachine?.CurrentState == State.Acquisition || _dataSourceTypes.Count <= 1;
         }
 
         private void UpdateContextSelectorReadonly()
@@ -345,7 +346,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 return;
             }
 
-            var isInRunState = _stateMachine != null && _stateMachine.CurrentState == State.Run;
+            var isInRunState = _stateMachine != null && _stateMachine.CurrentState == State.Acquisition;
 
             if (InternalContexts.ContextSelector is ContextSelector contextSelector)
             {

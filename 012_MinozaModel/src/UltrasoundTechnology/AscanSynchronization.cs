@@ -12,6 +12,8 @@ using Minoza.Model.UltrasoundTechnology.Gate;
 using System;
 using System.Collections.Specialized;
 using System.Linq;
+using IGateCollection = Minoza.Model.UltrasoundTechnology.Gate.IGateCollection;
+using Comparison = BaseUtil.Net.Math.Comparison;
 
 namespace Minoza.Model.UltrasoundTechnology
 {
@@ -107,7 +109,7 @@ namespace Minoza.Model.UltrasoundTechnology
             // business gate sources collapse into one choice.
             var aScanSynchronizationTypes = _businessContextGroup.AScanSynchronization.AvailableValues.Select(type =>
                                                                 {
-                                                                    return type.IsMainBang ? AScanSynchronizationType.MainBang : AScanSynchronizationType.HalfMainBangPath;
+                                                                    return type.IsMainBang ? AScanSynchronizationType.Pulse : AScanSynchronizationType.GateICrossing;
                                                                 }).ToList();
 
             _sourceSynchronizationTypes.Swap(aScanSynchronizationTypes);
@@ -118,33 +120,33 @@ namespace Minoza.Model.UltrasoundTechnology
             var gateIEventType = _businessContextGroup.Gates[BusinessGateIId].EventType;
 
             return _isAscanWindowReadOnly.Value
-                || _businessContextGroup.GroupTechnology == Technology.Conventional
+                || _businessContextGroup.GroupTechnology == Technology.ConventionalUltrasound
                 || IsWedgeAngleDifferentFromZero()
-                || gateIEventType == GateEventType.RFSignedAmplitude
+                || gateIEventType == GateEventType.Peak
                 || _isSourceSynchronizationReadOnly;
         }
 
         private AScanSynchronizationType GetSourceSynchronization()
         {
-            return _businessContextGroup.AScanSynchronization.Value.IsMainBang ? AScanSynchronizationType.MainBang : AScanSynchronizationType.HalfMainBangPath;
+            return _businessContextGroup.AScanSynchronization.Value.IsMainBang ? AScanSynchronizationType.Pulse : AScanSynchronizationType.GateICrossing;
         }
 
         private void SetSourceSynchronization(AScanSynchronizationType aScanSynchronizationType)
         {
             // Beam delays are equalized before switching to gate sync, so that all contexts share
             // the current context's delay while following the interface.
-            if (aScanSynchronizationType == AScanSynchronizationType.HalfMainBangPath)
+            if (aScanSynchronizationType == AScanSynchronizationType.GateICrossing)
             {
                 ApplyCurrentContextBeamDelayToAllContexts();
             }
 
-            var businessSyncType = aScanSynchronizationType == AScanSynchronizationType.HalfMainBangPath
-                          ? SynchronizationSource.CreateGate(BusinessGateIId, GateEventType.EdgeMaximum)
+            var businessSyncType = aScanSynchronizationType == AScanSynchronizationType.GateICrossing
+                          ? SynchronizationSource.CreateGate(BusinessGateIId, GateEventType.Crossing)
                           : SynchronizationSource.CreateMainBang();
 
             _businessContextGroup.AScanSynchronization.Value = businessSyncType;
 
-            Gates.GetGate(GateID.Interface)?.SetAscanSynchronizationType(aScanSynchronizationType);
+            Gates.GetGate(GateID.I)?.SetAscanSynchronizationType(aScanSynchronizationType);
         }
 
         private void ApplyCurrentContextBeamDelayToAllContexts()
@@ -160,7 +162,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
             if (!originalDelays.SequenceEqual(allDelaysSetToCurrent))
             {
-                _businessContextGroup.SetMultipleBeamDelays(allDelaysSetToCurrent, UnitType.NanoSecond);
+                _businessContextGroup.SetMultipleBeamDelays(allDelaysSetToCurrent, UnitType.Nanosecond);
                 ShowBeamDelaysResetWarning?.Invoke();
             }
         }
@@ -218,9 +220,9 @@ namespace Minoza.Model.UltrasoundTechnology
 
             // A wedge with a non-zero angle does not allow gate synchronization, so the choice
             // falls back to main bang.
-            if (_sourceSynchronizationTypeValue.Value == AScanSynchronizationType.HalfMainBangPath && IsWedgeAngleDifferentFromZero())
+            if (_sourceSynchronizationTypeValue.Value == AScanSynchronizationType.GateICrossing && IsWedgeAngleDifferentFromZero())
             {
-                _sourceSynchronizationTypeValue.SetValue(AScanSynchronizationType.MainBang);
+                _sourceSynchronizationTypeValue.SetValue(AScanSynchronizationType.Pulse);
             }
         }
 

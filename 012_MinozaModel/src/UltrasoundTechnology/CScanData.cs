@@ -19,7 +19,7 @@ namespace Minoza.Model.UltrasoundTechnology {
     /// Saturated values still carry a usable position, so only these two statuses count as valid.
     /// </summary>
     public bool IsPositionValid => 
-      Status == Minoza.Model.Reading.ReadingStatus.OK || Status == Minoza.Model.Reading.ReadingStatus.Saturated;
+      Status == Minoza.Model.Reading.ReadingStatus.Normal || Status == Minoza.Model.Reading.ReadingStatus.Saturated;
 
     internal CScanData(float value, Minoza.Model.Reading.ReadingStatus status) {
       Value = value;
@@ -40,15 +40,15 @@ namespace Minoza.Model.UltrasoundTechnology {
     /// </summary>
     private static Minoza.Model.Reading.ReadingStatus GetStatus(CScanDataStatus status) {
       if (status.IsMissed) {
-        return Minoza.Model.Reading.ReadingStatus.Missed;
+        return Minoza.Model.Reading.ReadingStatus.MissedData;
       }
 
       if (!status.IsSynchronized) {
-        return Minoza.Model.Reading.ReadingStatus.NoGateSync;
+        return Minoza.Model.Reading.ReadingStatus.SignalNotSynchronized;
       }
 
       if (!status.IsDetected) {
-        return Minoza.Model.Reading.ReadingStatus.IsNotDetected;
+        return Minoza.Model.Reading.ReadingStatus.SignalNotDetected;
       }
 
       if (status.IsOutOfRange) {
@@ -59,12 +59,12 @@ namespace Minoza.Model.UltrasoundTechnology {
         return Minoza.Model.Reading.ReadingStatus.Saturated;
       }
 
-      return Minoza.Model.Reading.ReadingStatus.OK;
+      return Minoza.Model.Reading.ReadingStatus.Normal;
     }
 
     /// <summary>
     /// Shared fallback with status Invalid, so IsPositionValid is false for it.
     /// </summary>
-    private static readonly CScanData Default = new CScanData(0f, Minoza.Model.Reading.ReadingStatus.Invalid);
+    private static readonly CScanData Default = new CScanData(0f, Minoza.Model.Reading.ReadingStatus.NotApplicable);
   }
 }

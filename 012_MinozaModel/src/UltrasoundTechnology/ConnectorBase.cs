@@ -368,7 +368,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 }
             }
 
-            probeAssemblyIdentifier = new ProbeAssemblyIdentifier();
+            probeAssemblyIdentifier = ProbeAssemblyIdentifier.Invalid;
             return false;
         }
 
@@ -621,7 +621,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 ValueBuilderPool.Instance.GetObservableValueBuilderInstance<bool>()
                     .SetValue(CanAddProbeAssemblyWithDefaultGroup)
                     .SetReadOnly(true)
-                    .SetUnitType(UnitType.Empty)
+                    .SetUnitType(UnitType.None)
                     .BuildResult();
 
             canAddProbeAssemblyProperty =
@@ -681,7 +681,7 @@ namespace Minoza.Model.UltrasoundTechnology
             }
         }
 
-        private static void DisposeProbeAssembly(IDisposable probeAssembly)
+        private static void DisposeProbeAssembly(ProbeAssembly probeAssembly)
         {
             probeAssembly?.Dispose();
         }
@@ -822,8 +822,8 @@ namespace Minoza.Model.UltrasoundTechnology
                 // built. Their return values are not kept.
                 if (GetConnectorType(connector.Value) == ConnectorType.Conventional)
                 {
-                    ProbeDataSources.GetEditableUnknownProbe(connector.Key.Identifier, ProbeConfigurationType.Dual);
-                    ProbeDataSources.GetEditableUnknownProbe(connector.Key.Identifier, ProbeConfigurationType.Immersion);
+                    ProbeDataSources.GetEditableUnknownProbe(connector.Key.Identifier, ProbeConfigurationType.DualElement);
+                    ProbeDataSources.GetEditableUnknownProbe(connector.Key.Identifier, ProbeConfigurationType.SingleElement);
                     ProbeDataSources.GetEditableUnknownWedge(connector.Key.Identifier);
                 }
 
@@ -944,7 +944,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
             SelectProbeKeys(probe, IsIntegratedWedge(businessProbe), transducerProbeKey, wedgeProbeKey, isPulserProbe);
 
-            probe.UpdateBusinessProbe(businessProbe);
+            probe.UpdateBusinessProbe(businessProbe, true, true);
         }
 
         /// <summary>
@@ -1100,7 +1100,7 @@ namespace Minoza.Model.UltrasoundTechnology
             var businessPulserProbe = GetConfiguredProbeValue(probeAssemblyIdentifier, true).Value;
             if (businessPulserProbe != null)
             {
-                probeAssemblyInformation.ProbeAssembly.InternalPulser.UpdateBusinessProbe(businessPulserProbe, transducerChanged);
+                probeAssemblyInformation.ProbeAssembly.InternalPulser.UpdateBusinessProbe(businessPulserProbe, transducerChanged, true);
             }
 
             // The receiver value may be null on connectors without a receiver, hence the
@@ -1108,7 +1108,7 @@ namespace Minoza.Model.UltrasoundTechnology
             var businessReceiverProbe = GetConfiguredProbeValue(probeAssemblyIdentifier, false)?.Value;
             if (businessReceiverProbe != null)
             {
-                probeAssemblyInformation.ProbeAssembly.InternalReceiver.UpdateBusinessProbe(businessReceiverProbe, transducerChanged);
+                probeAssemblyInformation.ProbeAssembly.InternalReceiver.UpdateBusinessProbe(businessReceiverProbe, transducerChanged, true);
             }
         }
         #endregion Synchro with business

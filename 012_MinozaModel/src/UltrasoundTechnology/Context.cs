@@ -131,8 +131,8 @@ namespace Minoza.Model.UltrasoundTechnology
                 _groupAscanWindow.UltrasoundUnitTypeSettings.UltrasoundCorrectionTypeValue,
                 _velocity,
                 BusinessContext.AscanWindow.StartInDepth.Unit,
-                UltrasoundFoundation.PathCorrectionType.Actual,
-                UltrasoundFoundation.AngleCorrectionType.Refract,
+                UltrasoundFoundation.PathCorrectionType.Half,
+                UltrasoundFoundation.AngleCorrectionType.TrueDepth,
                 angle);
         }
 

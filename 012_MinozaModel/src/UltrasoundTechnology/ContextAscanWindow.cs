@@ -90,7 +90,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 .AddUnitParameters(UnitType.Inch,
                     ImperialIncrements,
                     1.0, 3)
-                .AddUnitParameters(UnitType.MicroSecond,
+                .AddUnitParameters(UnitType.Microsecond,
                     TimeIncrements,
                     1.0, 2)
                 .SetColor(AScanWindow.GetColorAccordingToUltrasoundCorrectionType(ultrasoundCorrectionType))
@@ -112,7 +112,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 .AddUnitParameters(UnitType.Inch,
                     ImperialIncrements,
                     1.0, 3)
-                .AddUnitParameters(UnitType.MicroSecond,
+                .AddUnitParameters(UnitType.Microsecond,
                     TimeIncrements,
                     1.0, 2)
                 .SetColor(AScanWindow.GetColorAccordingToUltrasoundCorrectionType(ultrasoundCorrectionType))

@@ -112,9 +112,9 @@ namespace Minoza.Model.UltrasoundTechnology
                 .Reset()
                 .SetSourceValue(boundedValue)
                 .SetUnit(_ascanWindowUnitConverter.UltrasoundUnitConverter.TargetUnit)
-                .AddUnitParameters(UnitType.Distance, MetricIncrements, 1.0, 2)
-                .AddUnitParameters(UnitType.ImperialDistance, ImperialIncrements, 1.0, 3)
-                .AddUnitParameters(UnitType.Time, TimeIncrements, 1.0, 2)
+                .AddUnitParameters(UnitType.Millimeter, MetricIncrements, 1.0, 2)
+                .AddUnitParameters(UnitType.Inch, ImperialIncrements, 1.0, 3)
+                .AddUnitParameters(UnitType.Microsecond, TimeIncrements, 1.0, 2)
                 .SetColor(AScanWindow.GetColorAccordingToUltrasoundCorrectionType(ultrasoundCorrectionType))
                 .SetUnitConverter(_ascanWindowUnitConverter.UltrasoundUnitConverter)
                 .SetDelegatedSetter(SetStart, true)
@@ -128,9 +128,9 @@ namespace Minoza.Model.UltrasoundTechnology
                 .Reset()
                 .SetSourceValue(boundedValue)
                 .SetUnit(_ascanWindowUnitConverter.UltrasoundUnitConverter.TargetUnit)
-                .AddUnitParameters(UnitType.Distance, MetricIncrements, 1.0, 2)
-                .AddUnitParameters(UnitType.ImperialDistance, ImperialIncrements, 1.0, 3)
-                .AddUnitParameters(UnitType.Time, TimeIncrements, 1.0, 2)
+                .AddUnitParameters(UnitType.Millimeter, MetricIncrements, 1.0, 2)
+                .AddUnitParameters(UnitType.Inch, ImperialIncrements, 1.0, 3)
+                .AddUnitParameters(UnitType.Microsecond, TimeIncrements, 1.0, 2)
                 .SetColor(AScanWindow.GetColorAccordingToUltrasoundCorrectionType(ultrasoundCorrectionType))
                 .SetUnitConverter(_ascanWindowUnitConverter.UltrasoundUnitConverter)
                 .SetDelegatedSetter(SetRange, true)
@@ -150,8 +150,8 @@ namespace Minoza.Model.UltrasoundTechnology
                 _aScanWindow.UltrasoundUnitTypeSettings.UltrasoundCorrectionTypeValue,
                 totalVelocity,
                 _businessContext.AscanWindow.StartInDepth.Unit,
-                PathCorrectionType.Volume,
-                AngleCorrectionType.Refracted,
+                PathCorrectionType.Half,
+                AngleCorrectionType.TrueDepth,
                 refractedAngle);
         }
 

@@ -206,7 +206,7 @@ namespace Minoza.Model.UltrasoundTechnology
             _angleSelector = angleValueBuilder.SetFullBoundary(-90, 90).
                                                             SetUnlimitedResolution().
                                                             SetValue(() => _instanceValueSelector.Value.BeamPositioning.RefractedAngleRelativeToProbe, SelectByAngle).
-                                                            SetUnitType(UnitType.Angle).
+                                                            SetUnitType(UnitType.Degree).
                                                             BuildResult("CurrentContextAngle_Value");
 
             var angleIncrements = GetAngleStepIncrements();
@@ -214,7 +214,7 @@ namespace Minoza.Model.UltrasoundTechnology
             _currentContextAngle = anglePropertyBuilder.SetSourceValue(_angleSelector).
                                                         SetDecimalDigits(1).
                                                         SetIncrementPreDefined(angleIncrements).
-                                                        SetUnit(UnitType.Angle).
+                                                        SetUnit(UnitType.Degree).
                                                         SetColor(UltrasoundColors.AngleRulerColor).
                                                         BuildResult("CurrentContextAngle_Property");
 
@@ -285,7 +285,7 @@ namespace Minoza.Model.UltrasoundTechnology
         private void UpdateReadOnly()
         {
             // Selection is blocked only while recording with the linear-at-zero flag set.
-            IsReadOnly = _isLinearAtZero && _state == State.Recording;
+            IsReadOnly = _isLinearAtZero && _state == State.Acquisition;
         }
 
         /// <summary>
@@ -294,7 +294,7 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </summary>
         private void SubscribeToPositionChange()
         {
-            if (_state != State.Recording)
+            if (_state != State.Acquisition)
             {
                 return;
             }
@@ -603,7 +603,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             var fireContextAvailable = false;
             int fireContext = 0;
-            if(_state==State.Recording && _inspection != null)
+            if(_state==State.Acquisition && _inspection != null)
                 fireContextAvailable = _inspection.GetFiringContext(out fireContext);
 
             if (fireContextAvailable)

@@ -113,9 +113,9 @@ namespace Minoza.Model.UltrasoundTechnology
                 return;
             // When stopped, Pipeline-unit encoders still drive the cursor; otherwise the
             // acquisition distance does. Any other state always follows the encoder.
-            if (_stateMachine.CurrentState == State.Stop)
+            if (_stateMachine.CurrentState == State.Analysis)
             {
-                if (_inspectionEncoderPosition.Unit == UnitType.Pipeline)
+                if (_inspectionEncoderPosition.Unit == UnitType.Meter)
                 {
                     _position.SwapSource(_inspectionEncoderPosition);
                 }
@@ -166,7 +166,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             // Offset is added only without a Pipeline encoder, e.g. 0.5 m with a 20 mm offset
             // shows 0.52 m.
-            return _inspectionEncoderPosition.Unit == UnitType.Pipeline
+            return _inspectionEncoderPosition.Unit == UnitType.Meter
                 ? valueInMeter
                 : valueInMeter + _probeOffsetValue.Value * _offsetMeterConversionFactor;
         }
@@ -175,7 +175,7 @@ namespace Minoza.Model.UltrasoundTechnology
         private double ConvertGroupCursorToInspectionCursor(double valueInMeter)
         {
             // Inverse of the conversion above, so writing 0.52 m stores 0.5 m with a 20 mm offset.
-            return _inspectionEncoderPosition.Unit == UnitType.Pipeline
+            return _inspectionEncoderPosition.Unit == UnitType.Meter
                 ? valueInMeter
                 : valueInMeter - _probeOffsetValue.Value * _offsetMeterConversionFactor;
         }

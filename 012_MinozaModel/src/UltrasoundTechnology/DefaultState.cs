@@ -21,7 +21,7 @@ namespace Minoza.Model.UltrasoundTechnology {
       ThicknessSource = new ThicknessSourceSetup {
         FirstGateId = GateID.A,
         FirstEventType = GateEventType.Crossing,
-        FirstPeakType = GatePeakType.Maximum
+        FirstPeakType = GatePeakType.Highest
       }
     };
 
@@ -82,7 +82,7 @@ namespace Minoza.Model.UltrasoundTechnology {
     internal static GroupSetup GetGroupSetup(Technology groupTechnology) {
       return new GroupSetup {
 
-        UltrasoundCorrectionType = UltrasoundCorrectionType.Volume,
+        UltrasoundCorrectionType = UltrasoundCorrectionType.TrueDepth,
         UltrasoundUnitType = UltrasoundUnitType.Millimeters,
 
         CurrentGateID = 1,
@@ -95,7 +95,7 @@ namespace Minoza.Model.UltrasoundTechnology {
           ThicknessSource = new ThicknessSourceSetup {
             FirstGateId = GateID.A,
             FirstEventType = GateEventType.Crossing,
-            FirstPeakType = GatePeakType.Maximum
+            FirstPeakType = GatePeakType.Highest
           }
         },
 
@@ -111,42 +111,42 @@ namespace Minoza.Model.UltrasoundTechnology {
             // kept per palette type.
             Pan = 0.5,
             Zoom = 1,
-            PaletteType = PaletteType.Gray
+            PaletteType = PaletteType.Amplitude
           },
           new PaletteZoomSetup {
             Pan = 0.5,
             Zoom = 1,
-            PaletteType = PaletteType.Logarithmic
+            PaletteType = PaletteType.Position
           },
           new PaletteZoomSetup {
             Pan = 0.5,
             Zoom = 1,
-            PaletteType = PaletteType.BiColor
+            PaletteType = PaletteType.RF
           },
           new PaletteZoomSetup {
             Pan = 0.5,
             Zoom = 1,
-            PaletteType = PaletteType.LogarithmicBiColor
+            PaletteType = PaletteType.TFMAim
           },
           new PaletteZoomSetup {
             Pan = 0.5,
             Zoom = 1,
-            PaletteType = PaletteType.TriColor
+            PaletteType = PaletteType.TFMAmplitude
           },
           new PaletteZoomSetup {
             Pan = 0.5,
             Zoom = 1,
-            PaletteType = PaletteType.Log3Color
+            PaletteType = PaletteType.TfmPhaseCoherence
           },
           new PaletteZoomSetup {
             Pan = 0.5,
             Zoom = 1,
-            PaletteType = PaletteType.LargeAmplitude
+            PaletteType = PaletteType.TfmPciWhiteNoiseFiltering
           },
           new PaletteZoomSetup {
             Pan = 0.5,
             Zoom = 1,
-            PaletteType = PaletteType.BlackBlue
+            PaletteType = PaletteType.CouplingCheck
           }
         }
       };
@@ -168,12 +168,12 @@ namespace Minoza.Model.UltrasoundTechnology {
     /// non-TFM combination falls back to the phased-array lists.
     /// </summary>
     private static List<List<ReadingType>> GetReadingLists(Technology groupTechnology, InspectionTechnique inspectionTechnique, TfmMode? tfmMode = null) {
-      if (groupTechnology == Technology.UltrasoundConventional && inspectionTechnique == InspectionTechnique.TofdTransmissionBackWallReflection) {
+      if (groupTechnology == Technology.ConventionalUltrasound && inspectionTechnique == InspectionTechnique.TofdTransmissionBackWallReflection) {
         return ConventionalTimeOfFlightDiffractionReadingLists;
       }
-      if (groupTechnology == Technology.TotalFocusingMethod) {
+      if (groupTechnology == Technology.FullMatrixCaptureUltrasound) {
         // Any mode other than PCI, including null, gets the standard TFM lists.
-        return tfmMode != TfmMode.PCI ? TfmReadingLists : TfmPciReadingLists;
+        return tfmMode != TfmMode.Pci ? TfmReadingLists : TfmPciReadingLists;
       }
       return ConventionalPhasedArrayReadingLists;
     }
@@ -184,7 +184,7 @@ namespace Minoza.Model.UltrasoundTechnology {
     /// </summary>
     private static List<CScanSourceSetup> GetCScanSources(Technology groupTechnology) {
       var cScanSources = new List<CScanSourceSetup>();
-      if (groupTechnology == Technology.TotalFocusingMethod) {
+      if (groupTechnology == Technology.FullMatrixCaptureUltrasound) {
         return cScanSources;
       }
 
@@ -214,27 +214,27 @@ namespace Minoza.Model.UltrasoundTechnology {
     private static GroupPositionSetup GetGroupPositions() {
       var positionsSetup = new GroupPositionSetup();
       var positions = new List<PositionSetup> {
-        CreatePositionSetup(AxisType.X, PositionType.UTCoupling),
-        CreatePositionSetup(AxisType.Y, PositionType.UTCoupling),
-        CreatePositionSetup(AxisType.Angle, PositionType.UTCoupling),
-        CreatePositionSetup(AxisType.Skew, PositionType.UTCoupling),
-        CreatePositionSetup(AxisType.FocalDepth, PositionType.UTCoupling),
-        CreatePositionSetup(AxisType.Velocity, PositionType.UTCoupling),
-        CreatePositionSetup(AxisType.BeamAngle, PositionType.UTCoupling),
-        CreatePositionSetup(AxisType.Gap, PositionType.UTCoupling),
+        CreatePositionSetup(AxisType.Amplitude, PositionType.Measure),
+        CreatePositionSetup(AxisType.Ultrasound, PositionType.Measure),
+        CreatePositionSetup(AxisType.ContextRefractedAnglesAngle, PositionType.Measure),
+        CreatePositionSetup(AxisType.Scan, PositionType.Measure),
+        CreatePositionSetup(AxisType.VolumetricScan, PositionType.Measure),
+        CreatePositionSetup(AxisType.VirtualProbeApperture, PositionType.Measure),
+        CreatePositionSetup(AxisType.VolumetricIndex, PositionType.Measure),
+        CreatePositionSetup(AxisType.Index, PositionType.Measure),
 
-        CreatePositionSetup(AxisType.X, PositionType.UTAScan),
-        CreatePositionSetup(AxisType.Y, PositionType.UTAScan),
-        CreatePositionSetup(AxisType.Angle, PositionType.UTAScan),
-        CreatePositionSetup(AxisType.Skew, PositionType.UTAScan),
-        CreatePositionSetup(AxisType.FocalDepth, PositionType.UTAScan),
-        CreatePositionSetup(AxisType.Velocity, PositionType.UTAScan),
-        CreatePositionSetup(AxisType.BeamAngle, PositionType.UTAScan),
-        CreatePositionSetup(AxisType.Gap, PositionType.UTAScan),
+        CreatePositionSetup(AxisType.Amplitude, PositionType.Reference),
+        CreatePositionSetup(AxisType.Ultrasound, PositionType.Reference),
+        CreatePositionSetup(AxisType.ContextRefractedAnglesAngle, PositionType.Reference),
+        CreatePositionSetup(AxisType.Scan, PositionType.Reference),
+        CreatePositionSetup(AxisType.VolumetricScan, PositionType.Reference),
+        CreatePositionSetup(AxisType.VirtualProbeApperture, PositionType.Reference),
+        CreatePositionSetup(AxisType.VolumetricIndex, PositionType.Reference),
+        CreatePositionSetup(AxisType.Index, PositionType.Reference),
 
-        CreatePositionSetup(AxisType.Skew, PositionType.ECT),
-        CreatePositionSetup(AxisType.FocalDepth, PositionType.ECT),
-        CreatePositionSetup(AxisType.Gap, PositionType.ECT)
+        CreatePositionSetup(AxisType.Scan, PositionType.Data),
+        CreatePositionSetup(AxisType.VolumetricScan, PositionType.Data),
+        CreatePositionSetup(AxisType.Index, PositionType.Data)
       };
 
       positionsSetup.Positions = positions;

@@ -30,6 +30,8 @@ using Minoza.Model.UltrasoundTechnology.MultiElement;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 using TfmFormationSettings = Minoza.Model.UltrasoundTechnology.TotalFocusingMethod.FormationSettings;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
+using IPhasedArrayTechnology = Minoza.BusinessCore.PhasedArray.IPhasedArrayTechnology;
 
 namespace Minoza.Model.UltrasoundTechnology
 {
@@ -227,7 +229,7 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </summary>
         private bool IsFormationTypeReadOnly()
         {
-            bool isGroupFormationTfm = _currentFormationType == FormationType.Tfm;
+            bool isGroupFormationTfm = _currentFormationType == FormationType.TotalFocusingMethod;
             bool isPhaseCoherenceThresholdEnabled = ((ITfmTechnology)_fullMatrixCaptureTechnology).IsPhaseCoherenceSupported;
             bool isTfmOrCoherenceEnabled = isGroupFormationTfm && isPhaseCoherenceThresholdEnabled;
 
@@ -264,10 +266,10 @@ namespace Minoza.Model.UltrasoundTechnology
 
             // Transmitter1 locks the first element and the aperture. Transmitter1 or Receiver
             // locks the last element.
-            bool isFirstElementReadOnly = _probe.ProbeConfiguration == ProbeConfigurationType.Transmitter1;
+            bool isFirstElementReadOnly = _probe.ProbeConfiguration == ProbeConfigurationType.DualLinearCorrosion;
 
             bool isLastElementReadOnly = isFirstElementReadOnly ||
-                                         _probe.ProbeConfiguration == ProbeConfigurationType.Receiver;
+                                         _probe.ProbeConfiguration == ProbeConfigurationType.SingleMatrixArray;
 
             if (Sectorial.Value != null)
             {
@@ -315,10 +317,10 @@ namespace Minoza.Model.UltrasoundTechnology
         private void AdjustCurrentFormationType(ProbeConfigurationType newProbeConfigurationType)
         {
             bool changedFromChannel1Only = _lastProbeConfigurationType != newProbeConfigurationType &&
-                                           _lastProbeConfigurationType == ProbeConfigurationType.Transmitter1;
+                                           _lastProbeConfigurationType == ProbeConfigurationType.DualLinearCorrosion;
             if (changedFromChannel1Only)
             {
-                _formationChoiceValue.SetValue(FormationType.LinearSteered);
+                _formationChoiceValue.SetValue(FormationType.Sectorial);
             }
         }
 
@@ -570,7 +572,7 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </summary>
         private void SetGatesDefaultParameters()
         {
-            if (_currentFormationType == FormationType.Tfm)
+            if (_currentFormationType == FormationType.TotalFocusingMethod)
             {
                 return;
             }
@@ -588,7 +590,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
         private void SetGateSynchronizationReadOnlyState()
         {
-            if (_currentFormationType == FormationType.Tfm)
+            if (_currentFormationType == FormationType.TotalFocusingMethod)
             {
                 return;
             }
@@ -597,7 +599,7 @@ namespace Minoza.Model.UltrasoundTechnology
             {
                 // Synchronization type can be edited only in Linear2ndShearLD; in every other
                 // non-TFM formation it is read-only.
-                gate.SetSynchronizationTypeReadOnly(_currentFormationType != FormationType.Linear2ndShearLD);
+                gate.SetSynchronizationTypeReadOnly(_currentFormationType != FormationType.LinearAtZero);
             }
         }
 
@@ -628,11 +630,11 @@ namespace Minoza.Model.UltrasoundTechnology
                     break;
                 case FormationType.CouplingCheck:
                 case FormationType.Linear:
-                case FormationType.Linear2ndShearLD:
+                case FormationType.LinearAtZero:
                     _linear.ObservableValue.Value = _phasedArraySettings.LinearFormation;
                     break;
-                case FormationType.LinearSteered:
-                case FormationType.LinearSteeredSingleSkew:
+                case FormationType.Sectorial:
+                case FormationType.LateralSectorial:
                     _sectorial.ObservableValue.Value = _phasedArraySettings.SectorialFormation;
                     break;
                 case FormationType.Compound:
@@ -641,7 +643,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 case FormationType.Custom:
                     _custom.ObservableValue.Value = _phasedArraySettings.CustomFormation;
                     break;
-                case FormationType.Tfm:
+                case FormationType.TotalFocusingMethod:
                     // TFM settings may be absent when the group has not been rebuilt as TFM, so a
                     // null formation is allowed here.
                     _totalFocusingMethod.ObservableValue.Value = _totalFocusingMethodSettings?.Formation;
@@ -662,11 +664,11 @@ namespace Minoza.Model.UltrasoundTechnology
                     break;
                 case FormationType.CouplingCheck:
                 case FormationType.Linear:
-                case FormationType.Linear2ndShearLD:
+                case FormationType.LinearAtZero:
                     _linear.ObservableValue.Value = null;
                     break;
-                case FormationType.LinearSteered:
-                case FormationType.LinearSteeredSingleSkew:
+                case FormationType.Sectorial:
+                case FormationType.LateralSectorial:
                     _sectorial.ObservableValue.Value = null;
                     break;
                 case FormationType.Compound:
@@ -675,7 +677,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 case FormationType.Custom:
                     _custom.ObservableValue.Value = null;
                     break;
-                case FormationType.Tfm:
+                case FormationType.TotalFocusingMethod:
                     _totalFocusingMethod.ObservableValue.Value = null;
                     break;
                 default:
@@ -696,9 +698,9 @@ namespace Minoza.Model.UltrasoundTechnology
             {
                 case FormationType.Linear:
                 case FormationType.CouplingCheck:
-                case FormationType.Linear2ndShearLD:
-                case FormationType.LinearSteered:
-                case FormationType.LinearSteeredSingleSkew:
+                case FormationType.LinearAtZero:
+                case FormationType.Sectorial:
+                case FormationType.LateralSectorial:
                 case FormationType.Compound:
                 case FormationType.Custom:
                     IPhasedArrayConventionalContextGroup phasedArrayGroup = (IPhasedArrayConventionalContextGroup)_businessGroup;
@@ -729,10 +731,11 @@ namespace Minoza.Model.UltrasoundTechnology
                         conventionalAScanWindow,
                         _probe,
                         _playbackCommandManager,
-                        _businessPipelineConfigurator);
+                        _businessPipelineConfigurator,
+                        _inspection);
                     conventionalAScanWindow.SetGates(_conventionalSettings.InternalGates);
                     break;
-                case FormationType.Tfm:
+                case FormationType.TotalFocusingMethod:
                     var tfmContextGroup = (ITotalFocusingMethodContextGroup)_businessGroup;
                     _totalFocusingMethodSettings = new TfmFormationSettings(tfmContextGroup, _businessPipelineConfigurator, _probe, _playbackCommandManager);
                     break;
@@ -763,7 +766,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             var formationChoices = new List<FormationType>();
 
-            if (_businessGroup.GroupTechnology == Technology.Conventional)
+            if (_businessGroup.GroupTechnology == Technology.ConventionalUltrasound)
             {
                 formationChoices.Add(FormationType.Conventional);
             }
@@ -788,13 +791,13 @@ namespace Minoza.Model.UltrasoundTechnology
             double skewAngle = _probeAssembly.MechanicalSettings.SkewAngle.Value;
             if (SkewUtils.IsSkew0(skewAngle) || SkewUtils.IsSkew180(skewAngle))
             {
-                AddPhasedArrayFormation(FormationType.Linear2ndShearLD, choices);
+                AddPhasedArrayFormation(FormationType.LinearAtZero, choices);
             }
-            else if (availableProbeKeys.ProbeConfigurationType != ProbeConfigurationType.Transmitter1 &&
+            else if (availableProbeKeys.ProbeConfigurationType != ProbeConfigurationType.DualLinearCorrosion &&
                      availableProbeKeys.IsDualPhasedArray() &&
                      !IsMultiGroupTfm())
             {
-                AddPhasedArrayFormation(FormationType.LinearSteered, choices);
+                AddPhasedArrayFormation(FormationType.Sectorial, choices);
 
                 if (_allowCustomLawFormations)
                 {
@@ -803,7 +806,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
                 if (_specimen.Value.IsPlate() && _probe.PhasedArrayBusinessProbe.IsProbeDma && DebugOptions.EnableLateralSectorial)
                 {
-                    AddPhasedArrayFormation(FormationType.LinearSteeredSingleSkew, choices);
+                    AddPhasedArrayFormation(FormationType.LateralSectorial, choices);
                 }
 
                 if (!_specimen.Value.IsAxial())
@@ -818,22 +821,22 @@ namespace Minoza.Model.UltrasoundTechnology
                 // Dual phased-array probes get TFM only when the specimen is not an axial plate.
                 AddTfmFormationDlaDma(choices);
             }
-            else if (availableProbeKeys.ProbeConfigurationType == ProbeConfigurationType.Transmitter1)
+            else if (availableProbeKeys.ProbeConfigurationType == ProbeConfigurationType.DualLinearCorrosion)
             {
-                AddPhasedArrayFormation(FormationType.Linear2ndShearLD, choices);
+                AddPhasedArrayFormation(FormationType.LinearAtZero, choices);
             }
-            else if (availableProbeKeys.ProbeConfigurationType == ProbeConfigurationType.PulserReceiver)
+            else if (availableProbeKeys.ProbeConfigurationType == ProbeConfigurationType.SingleLinearArray)
             {
-                AddPhasedArrayFormation(FormationType.LinearSteered, choices);
+                AddPhasedArrayFormation(FormationType.Sectorial, choices);
 
                 if (DebugOptions.EnableLateralSectorial)
                 {
-                    AddPhasedArrayFormation(FormationType.LinearSteeredSingleSkew, choices);
+                    AddPhasedArrayFormation(FormationType.LateralSectorial, choices);
                 }
             }
             else if (IsPhasedArrayPitchCatch(availableProbeKeys))
             {
-                AddPhasedArrayFormation(FormationType.LinearSteered, choices);
+                AddPhasedArrayFormation(FormationType.Sectorial, choices);
                 AddPhasedArrayFormation(FormationType.CouplingCheck, choices);
             }
             else
@@ -841,7 +844,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 // In a multigroup TFM group, only Linear-at-zero and TFM remain available.
                 if (!IsMultiGroupTfm())
                 {
-                    AddPhasedArrayFormation(FormationType.LinearSteered, choices);
+                    AddPhasedArrayFormation(FormationType.Sectorial, choices);
                     AddPhasedArrayFormation(FormationType.Linear, choices);
                     AddPhasedArrayFormation(FormationType.Compound, choices);
                     AddPhasedArrayFormation(FormationType.CouplingCheck, choices);
@@ -860,7 +863,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
         private bool IsPhasedArrayPitchCatch(ProbeKey probeKey)
         {
-            return probeKey.ProbeConfigurationType == ProbeConfigurationType.Pulser && _probeAssembly.HasReceiver;
+            return probeKey.ProbeConfigurationType == ProbeConfigurationType.SingleLinearArray && _probeAssembly.HasReceiver;
         }
 
         private void AddPhasedArrayFormation(FormationType formationType, ICollection<FormationType> choices)
@@ -875,7 +878,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             if (CanChangeTypeToLinearAtZero())
             {
-                choices.Add(FormationType.Linear2ndShearLD);
+                choices.Add(FormationType.LinearAtZero);
             }
         }
 
@@ -887,7 +890,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             if (_isMultigroup.Value)
             {
-                if (_businessGroup.FormationType == FormationType.Tfm)
+                if (_businessGroup.FormationType == FormationType.TotalFocusingMethod)
                 {
                     return false;
                 }
@@ -905,7 +908,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 return false;
             }
 
-            if (!_canChangeFormationTypeTo(FormationType.Linear2ndShearLD, _probe, _businessGroup))
+            if (!_canChangeFormationTypeTo(FormationType.LinearAtZero, _probe, _businessGroup))
             {
                 return false;
             }
@@ -933,11 +936,11 @@ namespace Minoza.Model.UltrasoundTechnology
                 return;
             }
 
-            if (_businessGroup.GroupTechnology == Technology.Tfm)
+            if (_businessGroup.GroupTechnology == Technology.FullMatrixCaptureUltrasound)
             {
-                if (_canChangeFormationTypeTo(FormationType.Tfm, _probe, _businessGroup))
+                if (_canChangeFormationTypeTo(FormationType.TotalFocusingMethod, _probe, _businessGroup))
                 {
-                    choices.Add(FormationType.Tfm);
+                    choices.Add(FormationType.TotalFocusingMethod);
                 }
             }
             else
@@ -950,9 +953,9 @@ namespace Minoza.Model.UltrasoundTechnology
                             out IReadOnlyList<double> supportedAngles) &&
                         _getConnectorsInUseQuantity() == 1 &&
                         supportedAngles.Count > 0 &&
-                        _canChangeFormationTypeTo(FormationType.Tfm, _probe, _businessGroup))
+                        _canChangeFormationTypeTo(FormationType.TotalFocusingMethod, _probe, _businessGroup))
                     {
-                        choices.Add(FormationType.Tfm);
+                        choices.Add(FormationType.TotalFocusingMethod);
                     }
                 }
             }
@@ -960,7 +963,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
         private bool IsMultiGroupTfm()
         {
-            return _isMultigroup.Value && (_businessGroup.GroupTechnology == Technology.Tfm);
+            return _isMultigroup.Value && (_businessGroup.GroupTechnology == Technology.FullMatrixCaptureUltrasound);
         }
 
         /// <summary>
@@ -1038,9 +1041,9 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </summary>
         private void GetCurrentCorrectionAndUnitTypes(out UltrasoundCorrectionType correctionType, out UltrasoundUnitType unitType)
         {
-            if (_currentFormationType == FormationType.Tfm)
+            if (_currentFormationType == FormationType.TotalFocusingMethod)
             {
-                correctionType = UltrasoundCorrectionType.Velocity;
+                correctionType = UltrasoundCorrectionType.TrueDepth;
                 unitType = UltrasoundUnitType.Amplitude;
                 return;
             }
@@ -1052,7 +1055,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
         private ValueProperty<ISectorialFormation> InitializeSectorialProperty()
         {
-            var sectorialFormation = (Type.Value == FormationType.LinearSteered || Type.Value == FormationType.LinearSteeredSingleSkew) ? _phasedArraySettings?.SectorialFormation : null;
+            var sectorialFormation = (Type.Value == FormationType.Sectorial || Type.Value == FormationType.LateralSectorial) ? _phasedArraySettings?.SectorialFormation : null;
             using (BuilderUtils.CreateLocalValuePropertyBuilder<ISectorialFormation>(out var builder, _formationLock))
             {
                 return builder.SetValue(sectorialFormation)
@@ -1107,7 +1110,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
         private ValueProperty<IInternalTfmFormation> InitializeTfmProperty()
         {
-            TfmFormation tfmFormation = (Type.Value == FormationType.Tfm) ? _totalFocusingMethodSettings?.Formation : null;
+            TfmFormation tfmFormation = (Type.Value == FormationType.TotalFocusingMethod) ? _totalFocusingMethodSettings?.Formation : null;
             using (BuilderUtils.CreateLocalValuePropertyBuilder<IInternalTfmFormation>(out var builder, _formationLock))
             {
                 return builder.SetValue(tfmFormation)
@@ -1119,12 +1122,12 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             switch (businessGroup.GroupTechnology)
             {
-                case Technology.PhasedArray:
+                case Technology.PhasedArrayUltrasound:
                     return ((IPhasedArrayConventionalContextGroup)businessGroup).BeamFormationType.Value;
-                case Technology.Conventional:
+                case Technology.ConventionalUltrasound:
                     return FormationType.Conventional;
-                case Technology.Tfm:
-                    return FormationType.Tfm;
+                case Technology.FullMatrixCaptureUltrasound:
+                    return FormationType.TotalFocusingMethod;
                 default:
                     throw new NotSupportedException(businessGroup.GroupTechnology.ToString());
             }
@@ -1142,10 +1145,10 @@ namespace Minoza.Model.UltrasoundTechnology
 
         private static bool IsPhasedArrayFormation(FormationType formation)
         {
-            return formation is FormationType.LinearSteered
-                                                     or FormationType.LinearSteeredSingleSkew
+            return formation is FormationType.Sectorial
+                                                     or FormationType.LateralSectorial
                                                      or FormationType.Linear
-                                                     or FormationType.Linear2ndShearLD
+                                                     or FormationType.LinearAtZero
                                                      or FormationType.CouplingCheck
                                                      or FormationType.Compound
                                                      or FormationType.Custom;
@@ -1158,7 +1161,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
         private static bool IsTotalFocusingMethodFormation(FormationType formation)
         {
-            return formation == FormationType.Tfm;
+            return formation == FormationType.TotalFocusingMethod;
         }
 
         public void TriggerBeamGeneration()
@@ -1177,12 +1180,12 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             switch (_currentFormationType)
             {
-                case FormationType.LinearSteered:
-                case FormationType.LinearSteeredSingleSkew:
+                case FormationType.Sectorial:
+                case FormationType.LateralSectorial:
                     return Sectorial.Value.Contexts;
                 case FormationType.Linear:
                 case FormationType.CouplingCheck:
-                case FormationType.Linear2ndShearLD:
+                case FormationType.LinearAtZero:
                     return Linear.Value.Contexts;
                 case FormationType.Compound:
                     return Compound.Value.Contexts;
@@ -1199,12 +1202,12 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             switch (_currentFormationType)
             {
-                case FormationType.LinearSteered:
-                case FormationType.LinearSteeredSingleSkew:
+                case FormationType.Sectorial:
+                case FormationType.LateralSectorial:
                     return _phasedArraySettings?.SectorialFormation;
                 case FormationType.Linear:
                 case FormationType.CouplingCheck:
-                case FormationType.Linear2ndShearLD:
+                case FormationType.LinearAtZero:
                     return _phasedArraySettings?.LinearFormation;
                 case FormationType.Compound:
                     return _phasedArraySettings?.CompoundFormation;

@@ -1,3 +1,4 @@
+using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
 namespace Minoza.Model.UltrasoundTechnology
 {
     using System;
@@ -48,10 +49,22 @@ namespace Minoza.Model.UltrasoundTechnology
     using Minoza.Model.UltrasoundTechnology.Sizing.Dgs;
     using Minoza.Model.UltrasoundTechnology.SingleElement;
     using Minoza.Model.UltrasoundTechnology.Zoom;
+    using WinUtil.Net.Linq;
     using IGate = Minoza.Model.UltrasoundTechnology.Gate.IGate;
     using InspectionTechnique = Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique;
     using TfmMode = Minoza.Model.UltrasoundTechnology.TotalFocusingMethod.TfmMode;
     using ThicknessSource = Minoza.Model.UltrasoundTechnology.Gate.ThicknessSource;
+    using IGateCollection = Minoza.Model.UltrasoundTechnology.Gate.IGateCollection;
+    using Comparison = BaseUtil.Net.Math.Comparison;
+    using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
+    using IProbe = Minoza.Model.Probe.IProbe;
+    using AxisType = Minoza.Model.Data.AxisType;
+    using PositionType = Minoza.Model.Position.PositionType;
+    using DataSourceType = Minoza.Model.Data.DataSourceType;
+    using GateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
+    using GatePeakType = Minoza.Model.UltrasoundTechnology.Gate.GatePeakType;
+    using ICalibrationState = Minoza.Model.UltrasoundTechnology.Calibration.ICalibrationState;
+    using UnitSystem = Minoza.Model.Display.UnitSystem;
 
     /// <summary>
     /// One inspection group of the instrument. It wraps a business context group, which is either
@@ -308,7 +321,7 @@ namespace Minoza.Model.UltrasoundTechnology
                     return false;
                 }
 
-                return InternalGates.Any(x => x.SynchronizationType.Value != GateSynchronizationType.None);
+                return InternalGates.Any(x => x.SynchronizationType.Value != GateSynchronizationType.Pulse);
             }
         }
 
@@ -449,7 +462,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
             // Only the first mechanical index position is passed to the formation. When there is
             // none, null is passed.
-            Position.Position indexPosition = _internalPositionList.GetPositions(AxisType.Index, PositionType.Mechanical).FirstOrDefault();
+            Minoza.Model.Position.Position indexPosition = _internalPositionList.GetPositions(AxisType.Index, PositionType.Data).FirstOrDefault();
             InternalFormationSettings.SetIndexPosition(indexPosition);
 
             InternalFormationSettings.ApplySetup(groupSetup.FormationSetup);
@@ -512,7 +525,7 @@ namespace Minoza.Model.UltrasoundTechnology
         private void RegisterToSkewAngleChange()
         {
             InternalProbeAssembly.InternalMechanicalSettings.InternalSkewAngleChanged -= SkewAngleChanged;
-            if (FormationSettings.Type.Value != FormationType.NDWeldCheck)
+            if (FormationSettings.Type.Value != FormationType.TotalFocusingMethod)
             {
                 return;
             }
@@ -537,7 +550,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 return;
             }
 
-            Position.Position indexPosition = PositionList.GetPositions(AxisType.Index, PositionType.Mechanical)[0];
+            Minoza.Model.Position.Position indexPosition = PositionList.GetPositions(AxisType.Index, PositionType.Data)[0];
             indexPosition.Value *= -1;
             indexPosition.TriggerPositionChanged();
         }
@@ -630,7 +643,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 return;
             }
 
-            gate1.AScanSynchronizationReadOnly.Value = AScanSynchronization.Value == AScanSynchronizationType.ByGate1;
+            gate1.AScanSynchronizationReadOnly.Value = AScanSynchronization.Value == AScanSynchronizationType.GateICrossing;
         }
 
         /// <summary>
@@ -682,7 +695,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 // TOFD or TFM, the technique is forced to pulse-echo.
                 if (NeedToUpdateReading(previousGroupTechnology, newGroupTechnology))
                 {
-                    InspectionTechnique inspectionTechnique = BusinessPhasedArrayConventionalGroup != null && newGroupTechnology != Technology.TOFD ? BusinessPhasedArrayConventionalGroup.InspectionTechnique.Value : InspectionTechnique.PulseEcho;
+                    InspectionTechnique inspectionTechnique = BusinessPhasedArrayConventionalGroup != null && newGroupTechnology != Technology.ConventionalUltrasound ? BusinessPhasedArrayConventionalGroup.InspectionTechnique.Value : InspectionTechnique.PulseEcho;
 
                     UpdateReadings(newGroupTechnology, inspectionTechnique, GetTfmMode());
                 }
@@ -691,13 +704,13 @@ namespace Minoza.Model.UltrasoundTechnology
 
                 // Leaving TOFD restores the PA/UT-only properties with default thickness settings.
                 // The TCG-by-context flag starts false.
-                if (previousGroupTechnology == Technology.TOFD && newGroupTechnology != Technology.TOFD)
+                if (previousGroupTechnology == Technology.ConventionalUltrasound && newGroupTechnology != Technology.ConventionalUltrasound)
                 {
                     InitializePhasedArrayConventionalGroupProperties(false);
                     InitializeThicknessSettings(DefaultState.DefaultThicknessSettings);
                     _palettesState.SetThicknessSettings(_thicknessSettings, Units.Instance.CurrentUnitSystem.Value);
                 }
-                else if (previousGroupTechnology != Technology.TOFD && newGroupTechnology == Technology.TOFD)
+                else if (previousGroupTechnology != Technology.ConventionalUltrasound && newGroupTechnology == Technology.ConventionalUltrasound)
                 {
                     RemovePhasedArrayConventionalGroupProperties();
                     _thicknessSettings?.Dispose();
@@ -761,9 +774,9 @@ namespace Minoza.Model.UltrasoundTechnology
 
             double thicknessInmm = GetThicknessInmm(_specimen.Value);
 
-            SetGateDefaultSettings(gateA, -5, 20, 20, GatePeakType.OppositePeak);
-            SetGateDefaultSettings(gateB, 3, thicknessInmm, 20, GatePeakType.MainPeak);
-            SetGateDefaultSettings(gateI, 3, thicknessInmm, 20, GatePeakType.MainPeak);
+            SetGateDefaultSettings(gateA, -5, 20, 20, GatePeakType.First);
+            SetGateDefaultSettings(gateB, 3, thicknessInmm, 20, GatePeakType.Highest);
+            SetGateDefaultSettings(gateI, 3, thicknessInmm, 20, GatePeakType.Highest);
 
             double conversionFactor = UnitUtils.GetConversionFactor(BaseUtil.Net.Unit.UnitType.Millimeter, AScanStart.Unit);
             double start = -10 * conversionFactor;
@@ -802,7 +815,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 return specimen.Plate.Thickness.Value * UnitUtils.GetConversionFactor(specimen.Plate.Thickness.Unit, BaseUtil.Net.Unit.UnitType.Millimeter);
             }
 
-            if (specimen.PartType.Value == PartType.Cylinder || specimen.PartType.Value == PartType.PartCylinder)
+            if (specimen.PartType.Value == PartType.Pipe || specimen.PartType.Value == PartType.CurvedPlate)
             {
                 return specimen.Pipe.Thickness.Value * UnitUtils.GetConversionFactor(specimen.Pipe.Thickness.Unit, BaseUtil.Net.Unit.UnitType.Millimeter);
             }
@@ -816,7 +829,7 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </summary>
         private static bool NeedToUpdateReading(Technology oldTechnology, Technology newTechnology)
         {
-            return oldTechnology != Technology.TOFD && newTechnology == Technology.TOFD || oldTechnology == Technology.TOFD && newTechnology != Technology.TOFD;
+            return oldTechnology != Technology.ConventionalUltrasound && newTechnology == Technology.ConventionalUltrasound || oldTechnology == Technology.ConventionalUltrasound && newTechnology != Technology.ConventionalUltrasound;
         }
 
         private void UpdateReadings(Technology technology, InspectionTechnique inspectionTechnique, TfmMode? tfmMode = null)
@@ -878,7 +891,7 @@ namespace Minoza.Model.UltrasoundTechnology
             _isSizingModificationByContext = initialTimeCorrectedGainIsModificationByContext;
             _timeCorrectedGainIsModificationByContext = new SimpleValueProperty<bool>(() => _isSizingModificationByContext,
                                                                                       value => { _isSizingModificationByContext = value; },
-                                                                                      () => _stateMachine.CurrentState == State.Optimize);
+                                                                                      () => _stateMachine.CurrentState == State.Calibration);
         }
 
         private void InitializeCalibrationStates()
@@ -909,7 +922,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             IProbe pulser = _probeAssemblyValue.Value.Pulser;
             IProbeData wedge = pulser.ConfiguredWedge.Value;
-            return pulser.ProbeConfiguration == ProbeConfigurationType.Arbitrary && wedge.IsDefaultModel();
+            return pulser.ProbeConfiguration == ProbeConfigurationType.SingleLinearArray && wedge.IsDefaultModel();
         }
 
         /// <summary>
@@ -1230,7 +1243,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 formation.InternalAScanWindow.ApplySetup(newSetup);
                 IsSizingModificationByContext = newSetup.TimeCorrectedGainIsModificationByContext;
                 // Unlike construction, this restores gates for the setup's saved context.
-                formation.InternalGateAccessor.RestoreGateSelection(newSetup.GatesByContext, (uint)newSetup.CurrentContextID, SetupEnumsConverter.Convert((Setup.Enums.GateID)newSetup.CurrentGateID));
+                formation.InternalGateAccessor.RestoreGateSelection(newSetup.GatesByContext, (uint)newSetup.CurrentContextID, SetupEnumsConverter.Convert((Minoza.Model.Setup.Enums.GateID)newSetup.CurrentGateID));
                 _thicknessSettings.ApplySetup(newSetup.ThicknessSettings, InternalGates);
                 InternalFormationSettings.ApplySetup(newSetup.FormationSetup);
             }
@@ -1285,13 +1298,13 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             GroupSetup setup;
             List<PaletteZoomSetup> paletteZoomSetup = _zooms.ExtractPaletteZoomSetup();
-            if (GroupTechnology.Value == Technology.TOFD)
+            if (GroupTechnology.Value == Technology.ConventionalUltrasound)
             {
                 setup = new GroupSetup
                         {
                             ID = ID,
-                            UltrasoundCorrectionType = Setup.Enums.UltrasoundCorrectionType.RoundtripDepth,
-                            UltrasoundUnitType = Setup.Enums.UltrasoundUnitType.Metal_Range,
+                            UltrasoundCorrectionType = Minoza.Model.Setup.Enums.UltrasoundCorrectionType.FullPath,
+                            UltrasoundUnitType = Minoza.Model.Setup.Enums.UltrasoundUnitType.Metal_Range,
                             TimeCorrectedGainIsModificationByContext = false,
                             DataSource = SetupEnumsConverter.Convert(DataSource.Value),
                             GatesByContext = false,
@@ -1331,7 +1344,7 @@ namespace Minoza.Model.UltrasoundTechnology
             foreach (IChoiceProperty<CScanDataSource> property in CScanDataSources)
             {
                 CScanDataSource source = property.Value;
-                Setup.Enums.GateID? gate = null;
+                Minoza.Model.Setup.Enums.GateID? gate = null;
 
                 if (source.Gate.HasValue)
                 {
@@ -1404,7 +1417,7 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </summary>
         public void OnUnitSystemChanged(UnitSystem unitSystem)
         {
-            if (InternalFormationSettings.Type.Value != FormationType.NDWeldCheck)
+            if (InternalFormationSettings.Type.Value != FormationType.TotalFocusingMethod)
             {
                 PhasedArrayConventionalFormation.InternalAScanWindow.UltrasoundUnitTypeSettings.UpdateDistanceUnit();
                 PhasedArrayConventionalFormation.ContextsAndGates.UpdateUnitSystem(unitSystem);
@@ -1490,7 +1503,7 @@ namespace Minoza.Model.UltrasoundTechnology
         private void OnInspectionTechniqueChanged(InspectionTechnique inspectionTechnique)
         {
             UpdateReadings(BusinessGroup.GroupTechnology, inspectionTechnique);
-            InternalProbeAssembly.IsTofdGroupAttachedToProbeAssembly = inspectionTechnique == InspectionTechnique.TOFD;
+            InternalProbeAssembly.IsTofdGroupAttachedToProbeAssembly = inspectionTechnique == InspectionTechnique.Tofd;
         }
 
         private void OnTfmModeChanged()
@@ -1572,9 +1585,9 @@ namespace Minoza.Model.UltrasoundTechnology
             }
 
             var orderedList = new List<ThicknessSource>();
-            BusinessCore.IGate gate0 = BusinessPhasedArrayConventionalGroup.Gates[0u];
-            BusinessCore.IGate gateA = BusinessPhasedArrayConventionalGroup.Gates[1u];
-            BusinessCore.IGate gateB = BusinessPhasedArrayConventionalGroup.Gates[2u];
+            Minoza.BusinessCore.IGate gate0 = BusinessPhasedArrayConventionalGroup.Gates[0u];
+            Minoza.BusinessCore.IGate gateA = BusinessPhasedArrayConventionalGroup.Gates[1u];
+            Minoza.BusinessCore.IGate gateB = BusinessPhasedArrayConventionalGroup.Gates[2u];
 
             AddThicknessSourceIfGateIsEnabled(orderedList, gate0);
             AddThicknessSourceIfGateIsEnabled(orderedList, gateA);
@@ -1614,7 +1627,7 @@ namespace Minoza.Model.UltrasoundTechnology
             else
             {
                 TfmMode? tfmMode = GetTfmMode();
-                bool canAutoAdjustGain = tfmMode != TfmMode.PhaseCoherenceImaging && IsTfmGateEnabled(0);
+                bool canAutoAdjustGain = tfmMode != TfmMode.Pci && IsTfmGateEnabled(0);
 
                 if (canAutoAdjustGain)
                 {
@@ -1669,7 +1682,7 @@ namespace Minoza.Model.UltrasoundTechnology
             IUnitConverter<double> sizingUnitConverter = PhasedArrayConventionalFormation.InternalAScanWindow.UltrasoundUnitTypeSettings.SizingUnitConverter;
             AmplitudeRatioToAmplitudeConverter amplitudeRatioToAmplitudeConverter = new AmplitudeRatioToAmplitudeConverter(InternalAmplitudeSettings.ReferenceAmplitude);
 
-            if (_stateMachine.CurrentState != State.Optimize)
+            if (_stateMachine.CurrentState != State.Calibration)
             {
                 return BusinessPhasedArrayConventionalGroup.CreateDacEditor(this, contextIndex, sizingUnitConverter, amplitudeRatioToAmplitudeConverter);
             }
@@ -1679,7 +1692,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
         public IDgsEditor CreateDgsEditor()
         {
-            return new DgsEditor(_businessCalibrationService, BusinessPhasedArrayConventionalGroup, CurveCompliance, false, State.Stop);
+            return new DgsEditor(_businessCalibrationService, BusinessPhasedArrayConventionalGroup, CurveCompliance, false, State.Analysis);
         }
 
         public ILiveDgsEditor CreateLiveDgsEditor()
@@ -1692,12 +1705,12 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </summary>
         public bool IsSizingCurveSynchronized()
         {
-            if (BusinessGroup.GroupTechnology == Technology.None)
+            if (BusinessGroup.GroupTechnology == Technology.FullMatrixCaptureUltrasound)
             {
                 return false;
             }
 
-            if (BusinessGroup.GroupTechnology == Technology.PhasedArrayAndUT)
+            if (BusinessGroup.GroupTechnology == Technology.PhasedArrayUltrasound)
             {
                 return ((IPhasedArrayConventionalContextGroup)BusinessGroup).IsSizingCurveSynchronized();
             }
@@ -1759,7 +1772,7 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </summary>
         public void ConfigurePipeline(IGpuDestination gpuDestination)
         {
-            if (GroupTechnology.Value == Technology.TOFD)
+            if (GroupTechnology.Value == Technology.ConventionalUltrasound)
             {
                 ConfigureTfmGroup(gpuDestination);
             }
@@ -1771,12 +1784,12 @@ namespace Minoza.Model.UltrasoundTechnology
 
         public bool IsAtLeastOneGateSynchronizedOnICrossing()
         {
-            if (GroupTechnology.Value != Technology.PhasedArrayAndUT)
+            if (GroupTechnology.Value != Technology.PhasedArrayUltrasound)
             {
                 return false;
             }
 
-            return FormationSettings.UltrasoundFormation.Value.CScanGateAccessor.GetCurrentGateSelector().AvailableValues.Any(gate => gate.SynchronizationType.Value == GateSynchronizationType.Trigger);
+            return FormationSettings.UltrasoundFormation.Value.CScanGateAccessor.GetCurrentGateSelector().AvailableValues.Any(gate => gate.SynchronizationType.Value == GateSynchronizationType.GateICrossing);
         }
 
         private void ConfigureTfmGroup(IGpuDestination gpuDestination)
@@ -1805,10 +1818,10 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             int? contextIndex = FormationSettings.Contexts.Value?.ContextSelector.SelectedContextID.Value;
             IBScanDataConfigurator bScanConfigurator = _businessPipelineConfigurator.BScanDatas[FullDataProcessType, ID];
-            bScanConfigurator.SetPositionCorrectionLevel(UltrasoundPositionCorrectionLevel.FullData);
+            bScanConfigurator.SetPositionCorrectionLevel(UltrasoundPositionCorrectionLevel.VolumeCorrected);
             bScanConfigurator.SetGpuDestination(gpuDestination);
             bScanConfigurator.SetContextSource(((uint)contextIndex.GetValueOrDefault()));
-            if (_stateMachine.CurrentState == State.Stop)
+            if (_stateMachine.CurrentState == State.Analysis)
             {
                 bScanConfigurator.SetIndexPosition(long.MinValue);
             }
@@ -1846,7 +1859,7 @@ namespace Minoza.Model.UltrasoundTechnology
             gateB.SetConfigurationTypeReadOnly(InternalFormationSettings.IsFormationTofd());
         }
 
-        private void AddThicknessSourceIfGateIsEnabled(ICollection<ThicknessSource> list, BusinessCore.IGate gate)
+        private void AddThicknessSourceIfGateIsEnabled(ICollection<ThicknessSource> list, Minoza.BusinessCore.IGate gate)
         {
             if (!IsPhasedArrayGateEnabled(gate.ID))
             {
@@ -1855,16 +1868,16 @@ namespace Minoza.Model.UltrasoundTechnology
 
             if (gate.ID == 0)
             {
-                list.Add(new ThicknessSource(new ThicknessMeasure((Gate.GateID)gate.ID, GateEventType.Emission, gate.PeakType.Value)));
-                list.Add(new ThicknessSource(new ThicknessMeasure((Gate.GateID)gate.ID, GateEventType.Reception, gate.PeakType.Value)));
+                list.Add(new ThicknessSource(new ThicknessMeasure((Gate.GateID)gate.ID, GateEventType.Crossing, gate.PeakType.Value), null));
+                list.Add(new ThicknessSource(new ThicknessMeasure((Gate.GateID)gate.ID, GateEventType.Peak, gate.PeakType.Value), null));
             }
             else
             {
-                list.Add(new ThicknessSource(new ThicknessMeasure((Gate.GateID)gate.ID, gate.EventType, gate.PeakType.Value)));
+                list.Add(new ThicknessSource(new ThicknessMeasure((Gate.GateID)gate.ID, gate.EventType, gate.PeakType.Value), null));
             }
         }
 
-        private void AddThicknessSourceIfBothGateIsEnabled(ICollection<ThicknessSource> list, BusinessCore.IGate gate1, BusinessCore.IGate gate2)
+        private void AddThicknessSourceIfBothGateIsEnabled(ICollection<ThicknessSource> list, Minoza.BusinessCore.IGate gate1, Minoza.BusinessCore.IGate gate2)
         {
             if (!IsPhasedArrayGateEnabled(gate1.ID) || !IsPhasedArrayGateEnabled(gate2.ID))
             {
@@ -1874,9 +1887,9 @@ namespace Minoza.Model.UltrasoundTechnology
             if (gate2.ID == 0)
             {
                 list.Add(new ThicknessSource(new ThicknessMeasure((Gate.GateID)gate1.ID, gate1.EventType, gate1.PeakType.Value),
-                                             new ThicknessMeasure((Gate.GateID)gate2.ID, GateEventType.Reception, gate2.PeakType.Value)));
+                                             new ThicknessMeasure((Gate.GateID)gate2.ID, GateEventType.Peak, gate2.PeakType.Value)));
                 list.Add(new ThicknessSource(new ThicknessMeasure((Gate.GateID)gate1.ID, gate1.EventType, gate1.PeakType.Value),
-                                             new ThicknessMeasure((Gate.GateID)gate2.ID, GateEventType.Emission, gate2.PeakType.Value)));
+                                             new ThicknessMeasure((Gate.GateID)gate2.ID, GateEventType.Crossing, gate2.PeakType.Value)));
             }
             else
             {

@@ -32,12 +32,13 @@ using Minoza.Model.UltrasoundTechnology.Sizing;
 using Minoza.Model.UltrasoundTechnology.Zoom;
 using Minoza.Model.Validation;
 using Minoza.Model.Playback;
+using InspectionTechnique = Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique;
 
 // ReSharper disable SuggestBaseTypeForParameter
 
 namespace Minoza.Model.UltrasoundTechnology
 {
-    internal sealed class Groups : IInternalGroups
+    internal sealed class Groups : IInternalGroups, IReadOnlyList<IInternalGroup>
     {
         public IInternalFormationNotifier InternalFormationNotifier => _formationNotifier;
 
@@ -370,11 +371,11 @@ namespace Minoza.Model.UltrasoundTechnology
             // multi-element connector.
             switch (group.GroupTechnology)
             {
-                case Technology.Ut:
+                case Technology.ConventionalUltrasound:
                 {
                     switch (group.ConnectorTechnology)
                     {
-                        case Technology.Ut:
+                        case Technology.ConventionalUltrasound:
                             probeAssembly = _conventionalTechnology.InternalConnector
                                 .GetProbeAssemblyFromConnectorIndex(
                                     group.ProbeAssemblyIdentifier);
@@ -386,7 +387,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
                             break;
 
-                        case Technology.Pa:
+                        case Technology.PhasedArrayUltrasound:
                             probeAssembly = _phasedArrayTechnology.InternalSingleElementConnector
                                 .GetProbeAssemblyFromConnectorIndex(
                                     group.ProbeAssemblyIdentifier);
@@ -399,8 +400,8 @@ namespace Minoza.Model.UltrasoundTechnology
                 }
                     break;
 
-                case Technology.Pa:
-                case Technology.FullMatrixCapture:
+                case Technology.PhasedArrayUltrasound:
+                case Technology.FullMatrixCaptureUltrasound:
                 {
                     probeAssembly = _phasedArrayTechnology.InternalMultiElementConnector
                         .GetProbeAssemblyFromConnectorIndex(group.ProbeAssemblyIdentifier);
@@ -595,7 +596,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             // Pa groups are rejected only on Ut connectors. Every other pair goes on to
             // ConfigureDefaultFormationForGroup, which throws for any pair it does not handle.
-            if ((groupTechnology == Technology.Pa) && (connectorTechnology == Technology.Ut))
+            if ((groupTechnology == Technology.PhasedArrayUltrasound) && (connectorTechnology == Technology.ConventionalUltrasound))
             {
                 throw new NotImplementedException("Phased array group cannot be added on conventional connector.");
             }
@@ -688,7 +689,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
                 // When switching into Pa or FullMatrixCapture, the shared phased-array pulser
                 // voltage is set back to its default.
-                if (newGroupTechnology == Technology.FullMatrixCapture || newGroupTechnology == Technology.Pa)
+                if (newGroupTechnology == Technology.FullMatrixCaptureUltrasound || newGroupTechnology == Technology.PhasedArrayUltrasound)
                 {
                     _phasedArrayTechnology.BusinessTechnology.PulserVoltage.FallBackToDefaultVoltage();
                 }
@@ -703,7 +704,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 throw new KeyNotFoundException("No group with such id " + groupId);
             }
 
-            if (newFormationType == FormationType.NoControl)
+            if (newFormationType == FormationType.TotalFocusingMethod)
             {
                 throw new InvalidOperationException("Cannot change group formation to " + newFormationType);
             }
@@ -711,8 +712,8 @@ namespace Minoza.Model.UltrasoundTechnology
             // Every formation type other than TotalFocusingMethod maps to Pa. NoControl is
             // rejected just above.
             var newTechnology = newFormationType == FormationType.TotalFocusingMethod
-                ? Technology.FullMatrixCapture
-                : Technology.Pa;
+                ? Technology.FullMatrixCaptureUltrasound
+                : Technology.PhasedArrayUltrasound;
 
             ChangeBusinessGroup(modelGroup, newTechnology);
         }
@@ -943,7 +944,7 @@ namespace Minoza.Model.UltrasoundTechnology
             var groupPaConventional = group as IPhasedArrayConventionalContextGroup;
 
             //if we are afm, we can still connect with unknown signal, for example, within the same inspection (or when user clicks "import setup" with an afm setup). We must reconfigure wedge and probe.
-            if ((group.GroupTechnology == Technology.Pa) && (group.ConnectorTechnology == Technology.Pa))
+            if ((group.GroupTechnology == Technology.PhasedArrayUltrasound) && (group.ConnectorTechnology == Technology.PhasedArrayUltrasound))
             {
                 var businessTechnology = _phasedArrayTechnology.BusinessTechnology;
                 var phasedArrayBeamGenerator = businessTechnology.BeamGenerator;
@@ -956,11 +957,11 @@ namespace Minoza.Model.UltrasoundTechnology
                 }
 
                 SectorialFormation.AdjustFormationIfDelaysAreInvalid(groupPaConventional, probeAssembly.Pulser,
-                    beamGenerationParameters as ISectorialBeamGenerationParameters);
+                    beamGenerationParameters as ISectorialBeamGenerationParameters, null);
                 phasedArrayBeamGenerator.Calculate(beamGenerationParameters, true);
                 phasedArrayBeamGenerator.Configure(beamGenerationParameters, groupPaConventional, true);
             }
-            else if ((group.GroupTechnology == Technology.Ut) && (group.ConnectorTechnology == Technology.Pa))
+            else if ((group.GroupTechnology == Technology.ConventionalUltrasound) && (group.ConnectorTechnology == Technology.PhasedArrayUltrasound))
             {
                 var businessTechnology = _phasedArrayTechnology.BusinessTechnology;
                 var phasedArrayBeamGenerator = businessTechnology.BeamGenerator;
@@ -970,7 +971,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 phasedArrayBeamGenerator.Calculate(beamGenerationParameters, true);
                 phasedArrayBeamGenerator.Configure(beamGenerationParameters, groupPaConventional, true);
             }
-            else if ((group.GroupTechnology == Technology.Ut) && (group.ConnectorTechnology == Technology.Ut))
+            else if ((group.GroupTechnology == Technology.ConventionalUltrasound) && (group.ConnectorTechnology == Technology.ConventionalUltrasound))
             {
                 var phasedArrayBeamGenerator = _phasedArrayTechnology.BusinessTechnology.BeamGenerator;
 
@@ -980,7 +981,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 phasedArrayBeamGenerator.Calculate(beamGenerationParameters, true);
                 phasedArrayBeamGenerator.Configure(beamGenerationParameters, groupPaConventional, true);
             }
-            else if (group.GroupTechnology == Technology.FullMatrixCapture && group.ConnectorTechnology == Technology.Pa)
+            else if (group.GroupTechnology == Technology.FullMatrixCaptureUltrasound && group.ConnectorTechnology == Technology.PhasedArrayUltrasound)
             {
                 // configured in full matrix capture technology
             }
@@ -1005,8 +1006,8 @@ namespace Minoza.Model.UltrasoundTechnology
 
         private GroupSetup GetDefaultTofdGroupSetup(uint groupId)
         {
-            var groupSetup = GetDefaultGroupSetup(groupId, Technology.Ut);
-            groupSetup.UltrasoundCorrectionType = Minoza.Model.Setup.Enums.UltrasoundCorrectionType.TOF;
+            var groupSetup = GetDefaultGroupSetup(groupId, Technology.ConventionalUltrasound);
+            groupSetup.UltrasoundCorrectionType = Minoza.Model.Setup.Enums.UltrasoundCorrectionType.FullPath;
 
             return groupSetup;
         }
@@ -1101,26 +1102,26 @@ namespace Minoza.Model.UltrasoundTechnology
             // Once any FullMatrixCapture group exists, new multi-element groups are FMC too.
             // Otherwise they are Pa.
             var hasFmcGroups = _groupCollection.Any(group => group.GroupTechnology.Value == Technology.FullMatrixCapture);
-            var groupTechnology = hasFmcGroups ? Technology.FullMatrixCapture : Technology.Pa;
-            return Add(probeAssemblyIdentifier, probeAssembly, groupTechnology, Technology.Pa);
+            var groupTechnology = hasFmcGroups ? Technology.FullMatrixCaptureUltrasound : Technology.PhasedArrayUltrasound;
+            return Add(probeAssemblyIdentifier, probeAssembly, groupTechnology, Technology.PhasedArrayUltrasound);
         }
 
         private IGroup OnSingleElementConnectorUtPaAddGroup(ProbeAssemblyIdentifier probeAssemblyIdentifier,
             ProbeAssembly probeAssembly)
         {
-            return Add(probeAssemblyIdentifier, probeAssembly, Technology.Ut, Technology.Pa);
+            return Add(probeAssemblyIdentifier, probeAssembly, Technology.ConventionalUltrasound, Technology.PhasedArrayUltrasound);
         }
 
         private IGroup OnSingleElementConnectorUtUtAddGroup(ProbeAssemblyIdentifier probeAssemblyIdentifier, ProbeAssembly probeAssembly)
         {
-            return Add(probeAssemblyIdentifier, probeAssembly, Technology.Ut, Technology.Ut);
+            return Add(probeAssemblyIdentifier, probeAssembly, Technology.ConventionalUltrasound, Technology.ConventionalUltrasound);
         }
 
         internal bool OnCanAddOneDefaultPhasedArrayGroup(IProbeAssembly probeAssembly)
         {
             var groupTechnology = _groupCollection.Any(group => group.GroupTechnology.Value == Technology.FullMatrixCapture)
-                ? Technology.FullMatrixCapture
-                : Technology.Pa;
+                ? Technology.FullMatrixCaptureUltrasound
+                : Technology.PhasedArrayUltrasound;
 
             bool businessCanCreate = _businessGroups.CanCreateDefaultGroup(groupTechnology, out var validations);
 
@@ -1131,7 +1132,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
         internal bool OnCanAddOneDefaultConventionalGroup(IProbeAssembly probeAssembly)
         {
-            return _businessGroups.CanCreateDefaultGroup(Technology.Ut, out var validations);
+            return _businessGroups.CanCreateDefaultGroup(Technology.ConventionalUltrasound, out var validations);
         }
 
         private bool CanModelAddOneDefaultPhasedArrayGroup(IProbeAssembly probeAssembly)
@@ -1144,7 +1145,7 @@ namespace Minoza.Model.UltrasoundTechnology
             // A FocusedArray current selection blocks more groups unless multiple linear-at-zero
             // groups are allowed. Otherwise the choice depends on free Sectorial capacity, or on
             // free CouplingCheck capacity with a probe that has no coupling check yet.
-            if (CurrentSelection.Value.FormationSettings.Type.Value == FormationType.FocusedArray
+            if (CurrentSelection.Value.FormationSettings.Type.Value == FormationType.LinearAtZero
                 && !_softwareCapabilities.AllowMultipleLinearAtZeroGroups)
             {
                 return false;
@@ -1167,9 +1168,9 @@ namespace Minoza.Model.UltrasoundTechnology
             }
 
             // If we only have a FMC : add a TTS not allowed (due to Velocity and WedgeregularTangencyToBolt)
-            if (CurrentSelection.Value.FormationSettings.Type.Value == FormationType.FocusedArray && !AllowMultipleLinearAtZeroGroups ||
-                CurrentSelection.Value.FormationSettings.Type.Value == FormationType.FocusedArray &&
-                CurrentSelection.Value.SourceProbeAssembly.Value.Pulser.ProbeConfiguration != ProbeConfigurationType.Linear)
+            if (CurrentSelection.Value.FormationSettings.Type.Value == FormationType.LinearAtZero && !AllowMultipleLinearAtZeroGroups ||
+                CurrentSelection.Value.FormationSettings.Type.Value == FormationType.LinearAtZero &&
+                CurrentSelection.Value.SourceProbeAssembly.Value.Pulser.ProbeConfiguration != ProbeConfigurationType.SingleLinearArray)
             {
                 return false;
             }
@@ -1208,7 +1209,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
             // FullMatrixCapture groups are checked as their base business group. All others are
             // checked as the phased-array conventional view.
-            var businessGroup = internalSourceGroup.GroupTechnology.Value != Technology.FullMatrixCapture
+            var businessGroup = internalSourceGroup.GroupTechnology.Value != Technology.FullMatrixCaptureUltrasound
                 ? internalSourceGroup.BusinessPhasedArrayConventionalGroup
                 : internalSourceGroup.BusinessGroup;
 
@@ -1385,9 +1386,9 @@ namespace Minoza.Model.UltrasoundTechnology
             // Everything the editor needs is read before the pipeline configuration scope opens.
             // isFrozen is true only in the Edition state.
             var hasAtLeastOnGateICrossingCondition = currentGroup.IsAtLeastOneGateSynchronizedOnICrossing();
-            var isAScanSynchronized = currentGroup.AScanSynchronization.Value == AScanSynchronizationType.Sample;
+            var isAScanSynchronized = currentGroup.AScanSynchronization.Value == AScanSynchronizationType.GateICrossing;
             var timeCorrectedGain = GetTimeCorrectedGain(currentGroup);
-            var isFrozen = _stateMachine.CurrentState == State.Edition;
+            var isFrozen = _stateMachine.CurrentState == State.Analysis;
 
             // Calibration editors are hit by a dispose now and then, that crashes remoting.
             // I never found when this happens nor how to repeat it. This is a moot attempt to fix that.
@@ -1411,11 +1412,11 @@ namespace Minoza.Model.UltrasoundTechnology
             // for the editor.
             switch (group.ConnectorTechnology)
             {
-                case Technology.Pa:
+                case Technology.PhasedArrayUltrasound:
                     return _phasedArrayTechnology.BusinessTechnology.TimeCorrectedGain;
-                case Technology.Ut:
+                case Technology.ConventionalUltrasound:
                     return _conventionalTechnology.BusinessTechnology.TimeCorrectedGain;
-                case Technology.FullMatrixCapture:
+                case Technology.FullMatrixCaptureUltrasound:
                     return null;
                 default:
                     throw new NotSupportedException("Invalid group technology");
@@ -1426,7 +1427,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
         private static bool IsModelGroupTechnologyConventional(IGroup modelGroup)
         {
-            return modelGroup.GroupTechnology.Value == Technology.Ut;
+            return modelGroup.GroupTechnology.Value == Technology.ConventionalUltrasound;
         }
 
         #endregion

@@ -84,7 +84,7 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </summary>
         /// <param name="probeAssembly">ProbeAssembly where group will be added.</param>
         /// <returns>Can add a group.</returns>
-        bool RaiseCanAddGroup(IProbeAssembly probeAssembly);
+        bool RaiseCanAddGroup(IProbeAssembly probeAssembly = null);
 
         /// <summary>
         /// Tells listeners that the ability to add a probe assembly may have changed.

@@ -19,6 +19,7 @@ namespace Minoza.Model.UltrasoundTechnology
     using Minoza.Model.Layout.Configuration;
     using Minoza.Model.Setup;
     using Minoza.Model.Display;
+    using IGate = Minoza.Model.UltrasoundTechnology.Gate.IGate;
 
     /// <summary>
     /// Internal group contract giving access to business groups, cursors, calibrations and pipeline

@@ -45,6 +45,6 @@ namespace Minoza.Model.UltrasoundTechnology
         /// <summary>
         /// Factor for converting to the given unit, path and angle correction.
         /// </summary>
-        double GetUnitConverterConversionFactor(UnitType destinationUnit, PathCorrectionType destinationPathCorrection, AngleCorrectionType destinationAngleCorrection);
+        double GetUnitConverterConversionFactor(UnitType destinationUnit, UltrasoundFoundation.PathCorrectionType destinationPathCorrection, UltrasoundFoundation.AngleCorrectionType destinationAngleCorrection);
     }
 }

@@ -79,13 +79,13 @@ namespace Minoza.Model.UltrasoundTechnology
                                                             .SetValue(GetPercentageMode, SetPercentageMode)
                                                             .SetFullBoundary(TotalFocusingMethodPercentageMode, EightHundredPercentPhasedArrayConventional)
                                                             .SetFixedResolution(TotalFocusingMethodPercentageMode)
-                                                            .SetUnitType(UnitType.PercentMode)
+                                                            .SetUnitType(UnitType.Percent)
                                                             .BuildResult(nameof(PercentageModeProperty) + "_Value");
 
             _property = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging)
                                                     .SetSourceValue(_percentageModeValue)
-                                                    .AddUnitParameters(UnitType.PercentMode, new double[] { 100 }, TotalFocusingMethodPercentageMode, 0)
-                                                    .SetUnit(UnitType.PercentMode)
+                                                    .AddUnitParameters(UnitType.Percent, new double[] { 100 }, TotalFocusingMethodPercentageMode, 0)
+                                                    .SetUnit(UnitType.Percent)
                                                     .SetExternalReadOnly(StateMachineAccessor.Instance.IsInAnalysisState)
                                                     .BuildResult(nameof(PercentageModeProperty) + "_Property");
 

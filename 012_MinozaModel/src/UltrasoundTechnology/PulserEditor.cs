@@ -69,7 +69,7 @@ namespace Minoza.Model.UltrasoundTechnology
                                                     SetPulserVoltage,
                                                     _businessPulserVoltage.AvailablePulserVoltages,
                                                     IsReadonly,
-                                                    UnitType.Gain);
+                                                    UnitType.Voltage);
         }
         private SimpleChoiceProperty<double> CreatePeakToPeakPulserVoltage()
         {
@@ -78,7 +78,7 @@ namespace Minoza.Model.UltrasoundTechnology
                                                     SetPeakToPeakPulserVoltage,
                                                     peakToPeakAvailableValues,
                                                     IsReadonly,
-                                                    UnitType.Gain);
+                                                    UnitType.Voltage);
         }
 
         private void SetPulserVoltage(double value)
@@ -99,14 +99,14 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             // _state is fixed at construction. The DGS flag is refreshed only when the selected
             // group resolves to a different pulser voltage object.
-            return _state == State.Playback || _hasDgsCalibratedGroup;
+            return _state == State.Analysis || _hasDgsCalibratedGroup;
         }
 
         private bool HasDgsCalibratedGroup()
         {
             // A UT group checks every selectable UT group. Any other technology checks only PA
             // groups on the current group's root connector.
-            var isUtUtGroup = _groupSelector.Value.ConnectorTechnology == Technology.Ut;
+            var isUtUtGroup = _groupSelector.Value.ConnectorTechnology == Technology.ConventionalUltrasound;
             if (isUtUtGroup)
             {
                 return HasUtUtDgsCalibratedGroup();
@@ -121,7 +121,7 @@ namespace Minoza.Model.UltrasoundTechnology
             // Any calibrated UT group makes the voltage read-only, wherever it is connected.
             foreach (var group in _groupSelector.AvailableValues)
             {
-                var isUtUtGroup = group.ConnectorTechnology == Technology.Ut;
+                var isUtUtGroup = group.ConnectorTechnology == Technology.ConventionalUltrasound;
                 var isGroupCalibrated = group.CalibrationStates.DistanceGainSizingCalibrated.Value;
                 if (isUtUtGroup && isGroupCalibrated)
                 {
@@ -145,7 +145,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
             foreach (var groupLoop in _groups.GetAsInternalGroupCollection())
             {
-                if (groupLoop.ConnectorTechnology == Technology.Pa)
+                if (groupLoop.ConnectorTechnology == Technology.PhasedArrayUltrasound)
                 {
                     var isSameRoot = groupLoop.BusinessGroup.RootConnectorIdentifier.Equals(currentRootConnectorIdentifier);
                     var isGroupCalibrated = groupLoop.CalibrationStates.DistanceGainSizingCalibrated.Value;
@@ -176,7 +176,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             // UT groups use the conventional-technology voltage; every other technology uses the
             // phased-array one.
-            bool isUtUt = _groups.GetCurrentGroup().ConnectorTechnology == Technology.Ut;
+            bool isUtUt = _groups.GetCurrentGroup().ConnectorTechnology == Technology.ConventionalUltrasound;
             return isUtUt ? _conventionalTechnology.PulserVoltage : _phasedArrayTechnology.PulserVoltage;
         }
 

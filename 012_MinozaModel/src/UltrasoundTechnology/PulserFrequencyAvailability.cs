@@ -89,7 +89,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 return false;
             }
 
-            if (_groupTechnology == Technology.PhasedArraySingle)
+            if (_groupTechnology == Technology.PhasedArrayUltrasound)
             {
                 return false;
             }

@@ -58,10 +58,10 @@ namespace Minoza.Model.UltrasoundTechnology
             // velocity and unit, so a unit change applies to the next call.
             var timeUnit = Units.Instance.DistanceUnitType.Value;
             var distance = ConversionUtils.Convert(businessPositionInTime.Y,
-                                         UnitType.Time, PathCorrectionType.Uncorrected, AngleCorrectionType.Native,
-                                         timeUnit, PathCorrectionType.Native, AngleCorrectionType.Native,
+                                         UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None,
+                                         timeUnit, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.None,
                                          _velocityAccessor.Value, _velocityAccessor.Unit,
-                                         0, UnitType.Scan );
+                                         0, UnitType.Degree );
             return new TwoDimensionalPoint
             {
                 X = businessPositionInTime.X,

@@ -280,7 +280,7 @@ namespace Minoza.Model.UltrasoundTechnology
         private void SynchronizeGateCollectionFromBusinessGroup()
         {
             var gates = new List<Gate.Gate>();
-            foreach (IGate gate in _businessContextGroup.Gates.Values)
+            foreach (Minoza.BusinessCore.IGate gate in _businessContextGroup.Gates.Values)
             {
                 // Every gate uses the refracted angle of the first context; a group with no
                 // contexts would throw here.

@@ -1,3 +1,4 @@
+using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
 namespace Minoza.Model.UltrasoundTechnology {
     using BaseUtil.Net.Collections;
     using BaseUtil.Net.Lock;
@@ -161,25 +162,25 @@ namespace Minoza.Model.UltrasoundTechnology {
                                               out BoundedValue<Double> zeroDegreeBoundedValue) {
             // Only the first context supplies the initial angle and the A-scan unit. Contexts must
             // hold at least one entry.
-            IContext context = _businessContextGroup.Contexts[0];
+            Minoza.BusinessCore.IContext context = _businessContextGroup.Contexts[0];
             IBoundedValue<Double> velocity = _businessContextGroup.Velocity.TotalVelocity;
             Double refractedAngle = context.BeamPositioning.RefractedAngle;
 
             // This is a read-only angle fixed at 0, with both bounds 0.
             zeroDegreeBoundedValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<Double>()
-                                                              .SetUnitType(UnitTypeEnum.Angle)
+                                                              .SetUnitType(UnitTypeEnum.Degree)
                                                               .SetValue(0)
                                                               .SetFullBoundary(0, 0)
                                                               .SetReadOnly().BuildResult();
 
             // All four converters share the correction choice value and the total group velocity,
             // so they follow correction changes together.
-            ascanWindowUnitConverter = new ModelUltrasoundUnitConverter(_ultrasoundCorrectionType.ChoiceValue, velocity, context.AscanWindow.StartInDepth.Unit, PathCorrectionType.CorrectedPath, AngleCorrectionType.SignedRefractedCorrectedAngle, refractedAngle);
-            readingUnitConverter = new ModelUltrasoundUnitConverter(_ultrasoundCorrectionType.ChoiceValue, velocity, UnitTypeEnum.TimeOfFlight, PathCorrectionType.CorrectedPath, AngleCorrectionType.SignedRefractedCorrectedAngle, refractedAngle);
+            ascanWindowUnitConverter = new ModelUltrasoundUnitConverter(_ultrasoundCorrectionType.ChoiceValue, velocity, context.AscanWindow.StartInDepth.Unit, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, refractedAngle);
+            readingUnitConverter = new ModelUltrasoundUnitConverter(_ultrasoundCorrectionType.ChoiceValue, velocity, UnitTypeEnum.Microsecond, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, refractedAngle);
             // The depth cursor converter is created with a zero angle and is left out of
             // ContextRefractedAngle, so a change of beam angle never reaches it.
-            depthCursorUnitConverter = new ModelUltrasoundUnitConverter(_ultrasoundCorrectionType.ChoiceValue, velocity, UnitTypeEnum.Distance, PathCorrectionType.IncidentPath, AngleCorrectionType.SignedIncidentAngle, 0);
-            sizingUnitConverter = new ModelUltrasoundUnitConverter(_ultrasoundCorrectionType.ChoiceValue, velocity, UnitTypeEnum.Linear, PathCorrectionType.IncidentPath, AngleCorrectionType.SignedIncidentAngle, refractedAngle);
+            depthCursorUnitConverter = new ModelUltrasoundUnitConverter(_ultrasoundCorrectionType.ChoiceValue, velocity, UnitTypeEnum.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.None, 0);
+            sizingUnitConverter = new ModelUltrasoundUnitConverter(_ultrasoundCorrectionType.ChoiceValue, velocity, UnitTypeEnum.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.None, refractedAngle);
         }
 
         /// <summary>
@@ -190,8 +191,8 @@ namespace Minoza.Model.UltrasoundTechnology {
         /// <param name="destinationAngleCorrection">The destination angle correction type.</param>
         /// <returns>The conversion factor.</returns>
         public Double GetUnitConverterConversionFactor(UnitType destinationUnit,
-                                                       PathCorrectionType destinationPathCorrection,
-                                                       AngleCorrectionType destinationAngleCorrection) {
+                                                       UltrasoundFoundation.PathCorrectionType destinationPathCorrection,
+                                                       UltrasoundFoundation.AngleCorrectionType destinationAngleCorrection) {
             // The A-scan window converter is taken as the source unit, path, angle, velocity and
             // angle for the factor.
             var converter = _ascanWindowUnitConverter.UltrasoundUnitConverter;
@@ -285,13 +286,13 @@ namespace Minoza.Model.UltrasoundTechnology {
             // TRL allows only true depth. This list decides which values the correction choice can
             // offer.
             if (_businessContextGroup.InspectionTechnique.Value == InspectionTechnique.TRL) {
-                _availableCorrectionTypes.Swap(new[] { CorrectionTypeEnum.TrueDepthUltrasound });
+                _availableCorrectionTypes.Swap(new[] { CorrectionTypeEnum.TrueDepth });
                 return;
             }
             
-            _availableCorrectionTypes.Swap(new[] { CorrectionTypeEnum.NoCorrection,
-                                                   CorrectionTypeEnum.ViaCorrection,
-                                                   CorrectionTypeEnum.TrueDepthUltrasound });
+            _availableCorrectionTypes.Swap(new[] { CorrectionTypeEnum.FullPath,
+                                                   CorrectionTypeEnum.HalfPath,
+                                                   CorrectionTypeEnum.TrueDepth });
         }
 
         /// <summary>
@@ -306,7 +307,7 @@ namespace Minoza.Model.UltrasoundTechnology {
                 // True depth always maps to Distance, and every other correction maps to
                 // TimeOfFlight. For example, choosing ViaCorrection switches the unit type to
                 // TimeOfFlight.
-                _ultrasoundUnitTypeValue.SetValue(newType == CorrectionTypeEnum.TrueDepthUltrasound ? UltrasoundUnitTypeEnum.Distance : UltrasoundUnitTypeEnum.TimeOfFlight);
+                _ultrasoundUnitTypeValue.SetValue(newType == CorrectionTypeEnum.TrueDepth ? UltrasoundUnitTypeEnum.Distance : UltrasoundUnitTypeEnum.TimeOfFlight);
                 _needUpdate = true;
             }
 
@@ -344,9 +345,9 @@ namespace Minoza.Model.UltrasoundTechnology {
                 // Distance forces true depth. A time unit only clears true depth, back to
                 // NoCorrection, and leaves NoCorrection or ViaCorrection as they are.
                 if (ultrasoundUnitType == UltrasoundUnitTypeEnum.Distance) {
-                    _ultrasoundCorrectionType.ChoiceValue.Value = CorrectionTypeEnum.TrueDepthUltrasound;
-                } else if (_ultrasoundCorrectionType.Value == CorrectionTypeEnum.TrueDepthUltrasound) {
-                    _ultrasoundCorrectionType.ChoiceValue.Value = CorrectionTypeEnum.NoCorrection;
+                    _ultrasoundCorrectionType.ChoiceValue.Value = CorrectionTypeEnum.TrueDepth;
+                } else if (_ultrasoundCorrectionType.Value == CorrectionTypeEnum.TrueDepth) {
+                    _ultrasoundCorrectionType.ChoiceValue.Value = CorrectionTypeEnum.FullPath;
                 }
                 _needUpdate = true;
             }
@@ -361,8 +362,8 @@ namespace Minoza.Model.UltrasoundTechnology {
         private UnitType GetUnitType() {
             // Reads through the property, so _ultrasoundCorrectionType must already be built
             // before this is called.
-            if (this.UltrasoundCorrectionType.Value == CorrectionTypeEnum.TrueDepthUltrasound) {
-                return UnitTypeEnum.Distance;
+            if (this.UltrasoundCorrectionType.Value == CorrectionTypeEnum.TrueDepth) {
+                return UnitTypeEnum.Millimeter;
             }
 
             return Units.Instance.DistanceUnitType.Value;
@@ -390,13 +391,13 @@ namespace Minoza.Model.UltrasoundTechnology {
         /// </summary>
         private Color GetUnitColor(UltrasoundCorrectionType utType) {
             switch (utType) {
-                case CorrectionTypeEnum.NoCorrection:
+                case CorrectionTypeEnum.FullPath:
                     // The names do not match here: NoCorrection uses the true-depth ruler color,
                     // and true depth uses the full-path color.
                     return UltrasoundColors.UltrasoundTrueDepthRulerColor;
-                case CorrectionTypeEnum.ViaCorrection:
+                case CorrectionTypeEnum.HalfPath:
                     return UltrasoundColors.UltrasoundHalfPathRulerColor;
-                case CorrectionTypeEnum.TrueDepthUltrasound:
+                case CorrectionTypeEnum.TrueDepth:
                 // An unknown value falls back to the true-depth color.
                 default:
                     return UltrasoundColors.UltrasoundFullPathRulerColor;

@@ -13,6 +13,7 @@ using Minoza.Model.Layout.Axes;
 using Minoza.Model.Tool;
 using UnitType = BaseUtil.Net.Unit.UnitType;
 using EventHandler = System.EventHandler;
+using VolumePosition = Minoza.BusinessCore.Data.VolumePosition;
 
 namespace Minoza.Model.UltrasoundTechnology
 {
@@ -23,14 +24,14 @@ namespace Minoza.Model.UltrasoundTechnology
     /// </summary>
     internal sealed class VolumeCorrectedBeamFormationPositioningProvider : IBeamFormationPositioningProvider, IContextGatePositioningProvider, IDisposable
     {
-        private const UnitType BusinessDistanceUnit = UnitType.VolumetricDistance;
+        private const UnitType BusinessDistanceUnit = UnitType.Millimeter;
         private readonly IVolumeCorrectedBeamFormationPositioningProvider _businessPositioningProvider;
 
-        private readonly Axis _horizontalAxis = new Axis(AxisType.Volume, Units.Instance.DistanceUnitType.Value);
-        private readonly Axis _verticalAxis = new Axis(AxisType.Depth, Units.Instance.DistanceUnitType.Value);
+        private readonly Axis _horizontalAxis = new Axis(AxisType.VolumetricIndex, Units.Instance.DistanceUnitType.Value);
+        private readonly Axis _verticalAxis = new Axis(AxisType.VolumetricDepth, Units.Instance.DistanceUnitType.Value);
 
-        private readonly Axis _horizontalAxisInMetricUnit = new Axis(AxisType.VolumeInMetricUnit, BusinessDistanceUnit);
-        private readonly Axis _verticalAxisInMetricUnit = new Axis(AxisType.DepthInMetricUnit, BusinessDistanceUnit);
+        private readonly Axis _horizontalAxisInMetricUnit = new Axis(AxisType.VolumetricIndex, BusinessDistanceUnit);
+        private readonly Axis _verticalAxisInMetricUnit = new Axis(AxisType.VolumetricDepth, BusinessDistanceUnit);
 
         /// <summary>
         /// This value is read again on every access, so every conversion uses the unit system in

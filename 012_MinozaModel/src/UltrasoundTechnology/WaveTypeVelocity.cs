@@ -91,15 +91,15 @@ namespace Minoza.Model.UltrasoundTechnology
                 .SetReadOnly()
                 .SetValue(() => StateMachineAccessor.Instance.IsInAnalysisState.Value
                     || aScanSynchronizationOrNull?.Value.IsMainBang != true
-                    || _beamFormationType?.Value == FormationType.Phased)
+                    || _beamFormationType?.Value == FormationType.TotalFocusingMethod)
                 .BuildResult();
 
             _totalVelocity = numericBuilder
                 .Reset()
                 .SetSourceValue(totalVelocity)
                 .SetUnit(Minoza.Model.Tool.Units.Instance.VelocityUnitType.ChoiceValue)
-                .AddUnitParameters(UnitType.MillimetersPerMicrosecond, minVelocityStepDividers, 1.0, 1)
-                .AddUnitParameters(UnitType.InchesPerMicrosecond, minOffsetStep, 0.01, 4)
+                .AddUnitParameters(UnitType.MillimeterPerMicrosecond, minVelocityStepDividers, 1.0, 1)
+                .AddUnitParameters(UnitType.InchPerMicrosecond, minOffsetStep, 0.01, 4)
                 .SetExternalReadOnly(_totalVelocityReadOnly)
                 .BuildResult(nameof(TotalVelocity));
             _totalVelocity.UpdateDebugInformation(GetType().FullName, ".ctor");
@@ -113,8 +113,8 @@ namespace Minoza.Model.UltrasoundTechnology
             _offset = numericBuilder
                 .Reset()
                 .SetSourceValue(offset)
-                .SetUnit(UnitType.MillimetersPerMicrosecond)
-                .AddUnitParameters(UnitType.MillimetersPerMicrosecond, new[] { 1.0 }, 1.0, 0)
+                .SetUnit(UnitType.MillimeterPerMicrosecond)
+                .AddUnitParameters(UnitType.MillimeterPerMicrosecond, new[] { 1.0 }, 1.0, 0)
                 .BuildResult($"{nameof(Offset)}_Property");
 
             // The fallback flag is true whenever the offset is not approximately zero, so the
@@ -278,7 +278,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 new UnlimitedResolution<double>(),
                 new DelegatedValueAccessor<double>(() => totalVelocity.Value - materialVelocity.Value),
                 new LocalValueAccessor<bool>(true),
-                UnitType.MillimetersPerMicrosecond,
+                UnitType.MillimeterPerMicrosecond,
                 new DebugInformation(0, nameof(Offset)) { OwnerName = nameof(WaveTypeVelocity) });
 
             void onValueChanged(object _, EventArgs __) => offsetBoundedValue.NotifyValuePropertyChanged();

@@ -26,7 +26,7 @@ namespace Minoza.Model.Version
         /// Casts the business device identifiers to the model enums; the device also decides
         /// whether loaded setups may override this information.
         /// </summary>
-        public HardwareInformationSettings(IDevice businessDevice) : this((ModuleType)businessDevice.ModuleId,
+        public HardwareInformationSettings(BusinessCore.IDevice businessDevice) : this((ModuleType)businessDevice.ModuleId,
                                                                          (PlatformType)businessDevice.PlatformId,
                                                                          businessDevice.SerialNumber,
                                                                          businessDevice.AdjustToDeviceCapabilities)

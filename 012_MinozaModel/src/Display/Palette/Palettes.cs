@@ -177,11 +177,11 @@ namespace Minoza.Model.Display.Palette
                     PositionPalettes = paletteModel;
                     break;
 
-                case PaletteType.Tofd:
+                case PaletteType.RF:
                     TofdPalettes = paletteModel;
                     break;
 
-                case PaletteType.TFMZoneOfInfluence:
+                case PaletteType.TFMAim:
                     TfmAimPalettes = paletteModel;
                     break;
 

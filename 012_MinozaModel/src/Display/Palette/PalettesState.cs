@@ -253,7 +253,7 @@ internal sealed class PalettesState : IPalettesState, IDisposable
 	/// </summary>
 	private double GetConversionFactor()
 	{
-		return UnitUtils.GetConversionFactor(_thicknessSettings!.ThicknessMinimum!.Unit, UnitType.Distance);
+		return UnitUtils.GetConversionFactor(_thicknessSettings!.ThicknessMinimum!.Unit, UnitType.Millimeter);
 	}
 
 	private double ClipToAllowedAmplitudeStart(double value)

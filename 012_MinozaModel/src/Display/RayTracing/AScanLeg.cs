@@ -2,6 +2,7 @@ using System;
 using Minoza.BusinessCore.Data;
 using Minoza.Model.Data;
 using Minoza.Model.Tool.Converter;
+using VolumePosition = Minoza.Model.Data.VolumePosition;
 
 namespace Minoza.Model.Display.RayTracing;
 

@@ -10,6 +10,7 @@ using Minoza.BusinessCore.RayTracing;
 using Minoza.Model.Data;
 using Minoza.Model.Tool;
 using Minoza.Model.Tool.Converter;
+using VolumePosition = Minoza.Model.Data.VolumePosition;
 
 namespace Minoza.Model.Display.RayTracing;
 
@@ -29,7 +30,7 @@ internal sealed class RayTracingAccessor : IRayTracingAccessor, IDisposable
 	/// <summary>
 	/// Focal points are replaced as a whole on each update, not edited item by item.
 	/// </summary>
-	private readonly LocalObservableList<VolumePosition?> _focalPoints = new LocalObservableList<VolumePosition>();
+	private readonly LocalObservableList<VolumePosition> _focalPoints = new LocalObservableList<VolumePosition>();
 
 	private readonly DistanceTransformationMatrixConverter _distanceMatrixUnitConverter;
 
@@ -59,7 +60,7 @@ internal sealed class RayTracingAccessor : IRayTracingAccessor, IDisposable
 
 	public IObservableReadOnlyList<IReadOnlyList<IAScanLeg>?> Lines => _linesObservable;
 
-	public IObservableReadOnlyList<VolumePosition?> FocalPoints => _focalPoints;
+	public IObservableReadOnlyList<VolumePosition> FocalPoints => _focalPoints;
 
 	public IValueProperty<IBeamSpread?> BeamSpread => _beamSpreadProperty;
 
@@ -70,12 +71,12 @@ internal sealed class RayTracingAccessor : IRayTracingAccessor, IDisposable
 			throw new ArgumentNullException("rayTracingAccessor");
 		}
 		_rayTracingAccessor = rayTracingAccessor;
-		_unitSystemConverter = new UnitSystemConverter(UnitType.Distance);
+		_unitSystemConverter = new UnitSystemConverter(UnitType.Millimeter);
 		_volumePositionUnitConverter = new VolumePositionUnitConverter(_unitSystemConverter);
 		_unitSystemConverter.UnitSystemChanged += HandleUnitSystemChange;
 		_linesObservable = new LocalObservableList<IReadOnlyList<IAScanLeg>>();
 		_beamSpreadProperty = CreateBeamSpreadProperty();
-		_distanceMatrixUnitConverter = new DistanceTransformationMatrixConverter(UnitType.Distance);
+		_distanceMatrixUnitConverter = new DistanceTransformationMatrixConverter(UnitType.Millimeter);
 		_distanceMatrixUnitConverter.Changed += OnDistanceUnitChanged;
 		// Initial values are built before subscribing to business events; UpdateAll does not
 		// include the beam spread, so it is updated separately.
@@ -175,7 +176,7 @@ internal sealed class RayTracingAccessor : IRayTracingAccessor, IDisposable
 	private void UpdateFocalPoints()
 	{
 		List<VolumePosition> list = new List<VolumePosition>();
-		foreach (VolumePosition focalPoint in _rayTracingAccessor.FocalPoints)
+		foreach (Minoza.BusinessCore.Data.VolumePosition focalPoint in _rayTracingAccessor.FocalPoints)
 		{
 			list.Add(_volumePositionUnitConverter.Convert(focalPoint));
 		}

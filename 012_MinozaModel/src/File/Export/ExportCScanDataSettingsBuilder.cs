@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Minoza.Model.Data;
 using UltrasoundFoundation.Unit;
+using BaseUtil.Net.Value.Presentation;
 
 namespace Minoza.Model.File.Export
 {
@@ -83,9 +84,9 @@ namespace Minoza.Model.File.Export
 
             // Refracted angle correction applies only to formation types that are not focused,
             // Fresnel or matrix-focused.
-            if(currentType != FormationType.Focused &&
-                currentType != FormationType.Fresnel &&
-                currentType != FormationType.MatrixFocused)
+            if(currentType != FormationType.TotalFocusingMethod &&
+                currentType != FormationType.TotalFocusingMethod &&
+                currentType != FormationType.TotalFocusingMethod)
             {
                 depthCursorConverter.Angle =
                     ultrasoundUnitTypeSettings.ContextRefractedAngle;

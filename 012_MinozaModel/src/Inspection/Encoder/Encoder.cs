@@ -87,7 +87,7 @@ namespace Minoza.Model.Inspection.Encoder
             tolerance = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>()
                 .SetSourceValue(toleranceProperty)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-                .AddUnitParameters(UnitType.Mil, new[] { 0.01, 0.1, 1.0 }, 0.1, 2)
+                .AddUnitParameters(UnitType.Millimeter, new[] { 0.01, 0.1, 1.0 }, 0.1, 2)
                 .AddUnitParameters(UnitType.Micrometer, new[] { 0.1, 1.0, 10.0 }, 0.1, 3)
                 .SetExternalReadOnly(StateMachineAccessor.Instance.IsInAnalysisState)
                 .BuildResult($"{nameof(Tolerance)}_Property");
@@ -112,8 +112,8 @@ namespace Minoza.Model.Inspection.Encoder
             resolution = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>()
                 .SetSourceValue(resolutionValue)
                 .SetUnit(Units.Instance.StepPerDistanceUnitType.ChoiceValue)
-                .AddUnitParameters(UnitType.StepPerMil, new[] { 0.0001, 0.001, 0.01, 0.1, 1.0 }, 0.1, 4)
-                .AddUnitParameters(UnitType.StepPerMicrometer, new[] { 0.0001, 0.001, 0.01, 0.1, 1.0, 10.0 }, 0.1, 4)
+                .AddUnitParameters(UnitType.StepPerMillimeter, new[] { 0.0001, 0.001, 0.01, 0.1, 1.0 }, 0.1, 4)
+                .AddUnitParameters(UnitType.StepPerInch, new[] { 0.0001, 0.001, 0.01, 0.1, 1.0, 10.0 }, 0.1, 4)
                 .SetExternalReadOnly(StateMachineAccessor.Instance.IsInAnalysisState)
                 .BuildResult($"{nameof(Resolution)}_Property");
 
@@ -122,7 +122,7 @@ namespace Minoza.Model.Inspection.Encoder
             var resolutionPerStepValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>()
                 .Reset()
                 .SetValue(() => Math.Pow(_businessEncoder.Resolution.Value, -1), value => _businessEncoder.Resolution.Value = Math.Pow(value, -1))
-                .SetUnitType(UnitType.Mil)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult();
 
             // The derived value has no change source of its own, so it is refreshed whenever
@@ -135,7 +135,7 @@ namespace Minoza.Model.Inspection.Encoder
             resolutionPerStep = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>()
                 .SetSourceValue(resolutionPerStepValue)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-                .AddUnitParameters(UnitType.Mil, new[] { 0.01, 0.1, 1.0 }, 0.1, 2)
+                .AddUnitParameters(UnitType.Millimeter, new[] { 0.01, 0.1, 1.0 }, 0.1, 2)
                 .AddUnitParameters(UnitType.Micrometer, new[] { 0.1, 1.0, 10.0 }, 0.1, 3)
                 .SetExternalReadOnly(StateMachineAccessor.Instance.IsInAnalysisState)
                 .BuildResult($"{nameof(ResolutionPerStep)}_Property");

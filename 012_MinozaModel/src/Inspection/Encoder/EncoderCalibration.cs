@@ -28,7 +28,7 @@ namespace Minoza.Model.Inspection.Encoder
         /// calibration can have fixed units. If this constant should be changed, it has to correlate with
         /// the distance unit type of the respective <see cref="BusinessCore.Mechanical.IEncoder"/>.
         /// </remarks>
-        private const UnitType BusinessEncoderDataUnit = UnitType.QuarterMicros;
+        private const UnitType BusinessEncoderDataUnit = UnitType.Millimeter;
 
         #endregion
 
@@ -236,7 +236,7 @@ namespace Minoza.Model.Inspection.Encoder
             var targetPositionValueBuilder = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(debugLogger, "CreateTargetEncoderPositionValue")
                 .SetValue(GetTargetPosition, SetTargetPosition)
                 .SetDelegatedBoundary(() => double.MinValue, () => double.MaxValue)
-                .SetUnitType(BaseUtil.Net.Unit.UnitType.Millimeters);
+                .SetUnitType(BaseUtil.Net.Unit.UnitType.Millimeter);
 
             var targetPosition = targetPositionValueBuilder.BuildResult(propertyName + "_Value");
             
@@ -279,9 +279,9 @@ namespace Minoza.Model.Inspection.Encoder
             // unit the system is currently set to display.
             UnitType systemStepsPerDistanceUnit = _systemStepPerDistanceUnitType.Value;
             double convertedMinimumResolution = UnitUtils.Convert(businessMinimumResolution,
-                UnitType.StepsPerQuarterMicros, systemStepsPerDistanceUnit);
+                UnitType.StepPerMillimeter, systemStepsPerDistanceUnit);
             double convertedMaximumResolution = UnitUtils.Convert(businessMaximumResolution,
-                UnitType.StepsPerQuarterMicros, systemStepsPerDistanceUnit);
+                UnitType.StepPerMillimeter, systemStepsPerDistanceUnit);
             return Calibration.EncoderCalibrationResult.CreateError(modelType, convertedMinimumResolution,
                 convertedMaximumResolution);
         }
@@ -313,7 +313,7 @@ namespace Minoza.Model.Inspection.Encoder
                 .SetReadOnly(true)
                 .SetValue(0.0)
                 .SetDelegatedBoundary(() => double.MinValue, () => double.MaxValue)
-                .SetUnitType(BaseUtil.Net.Unit.UnitType.QuarterMicros);
+                .SetUnitType(BaseUtil.Net.Unit.UnitType.Millimeter);
 
             BoundedValue<double> currentPosition = currentPositionValueBuilder.BuildResult(propertyName + "_Value");
             return currentPosition;

@@ -29,7 +29,7 @@ namespace Minoza.Model.Inspection.Encoder
         /// <summary>
         /// Starts idle, so readings are dropped until OnStateChanged reports Scanning.
         /// </summary>
-        private State _state = State.TestIdle;
+        private State _state = State.Setup;
 
         public EncoderProcess(IReadOnlyDictionary<EncoderAxis, IChoiceProperty<EncoderIdentifier>> encoderIdentifierMap, IEncoding encoding, ObservableValue<double> scanPositionDistance, ObservableValue<double> scanPositionTime, ObservableValue<double> indexPosition, ObservableValue<bool> isScanOutOfPatch)
         {
@@ -49,7 +49,7 @@ namespace Minoza.Model.Inspection.Encoder
 
         public void Process(IReadOnlyDictionary<BusinessEncoderIdentifier, EncoderData> encoderDataCollection)
         {
-            if (_state != State.Scanning)
+            if (_state != State.Acquisition)
                 return;
 
             // The scan axis must be present in the map, otherwise the indexer throws.

@@ -66,6 +66,40 @@ namespace Minoza.Model.Inspection.Encoder
 
         #endregion
 
+        #region constructor
+
+        /// <summary>
+        /// Positions start at zero millimetres and follow the inspection's scan and index positions
+        /// until manual simulation is chosen. The two encoders are the business simulation's first
+        /// and second encoders, 0 and 1.
+        /// </summary>
+        public EncoderSimulation(IInspection inspection, IEncoding businessEncoding, IDataArea dataArea)
+        {
+            _inspection = inspection;
+            _businessEncoding = businessEncoding;
+            _dataArea = dataArea;
+            _encoderIdentifierConverter = new EncoderIdentifierConverter();
+            _firstEncoderIdentifier = BusinessCore.Mechanical.EncoderIdentifier.Create(0);
+            _secondEncoderIdentifier = BusinessCore.Mechanical.EncoderIdentifier.Create(1);
+
+            _encoderPositionUnit = BaseUtil.Net.Unit.UnitType.Millimeter;
+            _mmUnitParameters = DefaultUnitParameters.GetStandardMillimetersParametersNoConverter();
+            _firstEncoderPosition = CreateFirstEncoderPosition();
+            _secondEncoderPosition = CreateSecondEncoderPosition();
+
+            _encoderSimulationType = BaseUtil.Net.Utilities.ValueBuilderPool.Instance.GetChoiceValueBuilderInstance<EncoderSimulationType>()
+                .SetAvailableItemsLocal((EncoderSimulationType[])Enum.GetValues(typeof(EncoderSimulationType)))
+                .SetValue(GetEncoderSimulationType, SetEncoderSimulationType)
+                .BuildResult("EncoderSimulationType_Value");
+            EncoderSimulationType = BaseUtil.Net.Utilities.PropertyBuilderPool.Instance.GetChoicePropertyBuilderInstance<EncoderSimulationType>()
+                .SetSourceValue(_encoderSimulationType)
+                .BuildResult("EncoderSimulationType_Property");
+
+            RegisterToEvents();
+        }
+
+        #endregion
+
         #region functions
 
         public void Dispose()
@@ -76,9 +110,9 @@ namespace Minoza.Model.Inspection.Encoder
 
         public void SwitchUnit()
         {
-            if (_encoderPositionUnit == BaseUtil.Net.Unit.UnitType.Millimeters)
+            if (_encoderPositionUnit == BaseUtil.Net.Unit.UnitType.Millimeter)
             {
-                _encoderPositionUnit = BaseUtil.Net.Unit.UnitType.Tick;
+                _encoderPositionUnit = BaseUtil.Net.Unit.UnitType.EncoderTick;
 
                 // The tick display wraps the millimetre value. Reading converts mm to ticks and
                 // writing converts ticks back to mm, using the current resolution of that encoder.
@@ -96,7 +130,7 @@ namespace Minoza.Model.Inspection.Encoder
             }
             else
             {
-                _encoderPositionUnit = BaseUtil.Net.Unit.UnitType.Millimeters;
+                _encoderPositionUnit = BaseUtil.Net.Unit.UnitType.Millimeter;
 
                 // Switching back shares one millimetre parameter set between both encoders,
                 // because millimetres need no per-encoder conversion.
@@ -190,7 +224,7 @@ namespace Minoza.Model.Inspection.Encoder
 
             // The index position may arrive in any unit, but the stored value is always in
             // millimetres.
-            _secondEncoderPositionValue = BaseUtil.Net.Unit.UnitUtils.Convert(_inspection.IndexPosition.Value, _inspection.IndexPosition.Unit, BaseUtil.Net.Unit.UnitType.Millimeters);
+            _secondEncoderPositionValue = BaseUtil.Net.Unit.UnitUtils.Convert(_inspection.IndexPosition.Value, _inspection.IndexPosition.Unit, BaseUtil.Net.Unit.UnitType.Millimeter);
             _secondEncoderPosition.NotifyValuePropertyChanged();
         }
 
@@ -203,12 +237,12 @@ namespace Minoza.Model.Inspection.Encoder
 
             // A scan position in microseconds is time-based and cannot be turned into millimetres,
             // so the first encoder keeps its last value.
-            if(_inspection.ScanPosition.Unit == BaseUtil.Net.Unit.UnitType.Micros)
+            if(_inspection.ScanPosition.Unit == BaseUtil.Net.Unit.UnitType.Microsecond)
             {
                 return;
             }
 
-            _firstEncoderPositionValue = BaseUtil.Net.Unit.UnitUtils.Convert(_inspection.ScanPosition.Value, _inspection.ScanPosition.Unit, BaseUtil.Net.Unit.UnitType.Millimeters);
+            _firstEncoderPositionValue = BaseUtil.Net.Unit.UnitUtils.Convert(_inspection.ScanPosition.Value, _inspection.ScanPosition.Unit, BaseUtil.Net.Unit.UnitType.Millimeter);
             _firstEncoderPosition.NotifyValuePropertyChanged();
         }
 
@@ -216,7 +250,7 @@ namespace Minoza.Model.Inspection.Encoder
         {
             // Only the tick display depends on resolution. In millimetres the shown value does not
             // change, so no refresh is needed.
-            if (_encoderPositionUnit != BaseUtil.Net.Unit.UnitType.Tick)
+            if (_encoderPositionUnit != BaseUtil.Net.Unit.UnitType.EncoderTick)
             {
                 return;
             }
@@ -357,7 +391,7 @@ namespace Minoza.Model.Inspection.Encoder
 
         private bool IsSimulationTypeManual()
         {
-            return _encoderSimulationTypeValue == EncoderSimulationType.Manual;
+            return _encoderSimulationTypeValue == Model.Inspection.Encoder.EncoderSimulationType.Manual;
         }
 
         private bool IsInspectionTypeRaster()

@@ -185,7 +185,7 @@ namespace Minoza.Model.Inspection.Encoder
 
         SynchronizedObservableReadOnlyDictionary<Model.Inspection.Encoder.EncoderIdentifier, Model.Inspection.Encoder.IEncoder, BusinessCore.Mechanical.EncoderIdentifier, BusinessCore.Mechanical.IEncoder> CreateModelEncoders(IObservableReadOnlyDictionary<BusinessCore.Mechanical.EncoderIdentifier, BusinessCore.Mechanical.IEncoder> businessEncoders)
         {
-            var result = new SynchronizedObservableReadOnlyDictionary<Model.Inspection.Encoder.EncoderIdentifier, Model.Inspection.Encoder.IEncoder, BusinessCore.Mechanical.EncoderIdentifier, BusinessCore.Mechanical.IEncoder>(businessEncoders, _identifierConverter, new EncoderConverter());
+            var result = new SynchronizedObservableReadOnlyDictionary<Model.Inspection.Encoder.EncoderIdentifier, Model.Inspection.Encoder.IEncoder, BusinessCore.Mechanical.EncoderIdentifier, BusinessCore.Mechanical.IEncoder>(businessEncoders, _identifierConverter, new EncoderConverter(), true);
 
             result.CollectionChanged += OnBusinessEncoderCollectionChanged;
 

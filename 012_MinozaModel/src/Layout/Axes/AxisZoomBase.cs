@@ -269,7 +269,7 @@ namespace Minoza.Model.Layout.Axes
             // The source holds the pan as a multiplier; 0.25 is shown as 25 %.
             var percentConverter = new TrulyCustomUnitConverter<double>(
                 UnitType.Percent,
-                UnitType.Multiplier,
+                UnitType.None,
                 pan => pan*100,
                 panPercent => panPercent/100);
             

@@ -145,7 +145,7 @@ namespace Minoza.Model.Layout.Axes
                 () => 1,
                 () => 10000, //PRQA S 4400 # limit of the zoom factor property
                 () => !_referenceZoom.IsZoomable,
-                UnitType.Ratio,
+                UnitType.None,
                 0,
                 10,
                 new[] { 1d, 10 } //PRQA S 4769 # 1 and 10 represent 1x and 10x zoom respectively.

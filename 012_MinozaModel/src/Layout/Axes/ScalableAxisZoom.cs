@@ -274,22 +274,22 @@ namespace Minoza.Model.Layout.Axes
         {
             // Any change to either axis limit alters the ratio between the two axes, so all four
             // limits trigger a recompute.
-            var referenceAxisStartObserver = _referenceAxis.Start.CreateValueActionTrigger(
+            var referenceAxisStartObserver = PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_referenceAxis.Start,
                 start => UpdateZoomAndPanFactors());
             _disposables.Add(referenceAxisStartObserver);
 
-            var referenceAxisEndObserver = _referenceAxis.End.CreateValueActionTrigger(
+            var referenceAxisEndObserver = PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_referenceAxis.End,
                 end => UpdateZoomAndPanFactors());
             _disposables.Add(referenceAxisEndObserver);
         }
 
         private void SubscribeToScalingAxisEvents()
         {
-            var scalingAxisStartObserver = _scalingAxis.Start.CreateValueActionTrigger(
+            var scalingAxisStartObserver = PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_scalingAxis.Start,
                 start => UpdateZoomAndPanFactors());
             _disposables.Add(scalingAxisStartObserver);
 
-            var scalingAxisEndObserver = _scalingAxis.End.CreateValueActionTrigger(
+            var scalingAxisEndObserver = PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_scalingAxis.End,
                 end => UpdateZoomAndPanFactors());
             _disposables.Add(scalingAxisEndObserver);
         }

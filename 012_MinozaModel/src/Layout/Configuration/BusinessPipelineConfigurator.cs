@@ -10,6 +10,7 @@ using Minoza.Model.Data;
 using Minoza.Model.Inspection.Encoder.Preset;
 using Minoza.Model.Layout.Configuration.Configurators;
 using Minoza.Model.Reading;
+using EncoderPresetId = Minoza.Model.Setup.Enums.EncoderPresetId;
 
 namespace Minoza.Model.Layout.Configuration {
   /// <summary>

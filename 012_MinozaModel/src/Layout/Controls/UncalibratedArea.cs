@@ -150,7 +150,7 @@ namespace Minoza.Model.Layout.Controls
 
         private bool ShouldDisplayMask()
         {
-            return _state == State.FullMatrixCaptureEditing;
+            return _state == State.Calibration;
         }
 
         private void RaiseChanged()

@@ -203,7 +203,7 @@ namespace Minoza.Model.Layout.Data
         {
             switch (correctionLevel)
             {
-                case UltrasoundPositionCorrectionLevel.Volume:
+                case UltrasoundPositionCorrectionLevel.VolumeCorrected:
                     yFromPositionsAccessor = positions => positions.VolumeDepth;
                     break;
 
@@ -211,7 +211,7 @@ namespace Minoza.Model.Layout.Data
                     yFromPositionsAccessor = positions => positions.AngleCorrectedDepth;
                     break;
 
-                case UltrasoundPositionCorrectionLevel.HalfPath:
+                case UltrasoundPositionCorrectionLevel.SoundPath:
                     yFromPositionsAccessor = positions => positions.HalfPathDistance;
                     break;
 

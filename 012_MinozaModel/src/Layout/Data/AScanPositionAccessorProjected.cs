@@ -13,6 +13,8 @@ using UltrasoundFoundation;
 using static BaseUtil.Net.Unit.UnitType;
 using static UltrasoundFoundation.AngleCorrectionType;
 using static UltrasoundFoundation.PathCorrectionType;
+using PathCorrectionType = UltrasoundFoundation.PathCorrectionType;
+using AngleCorrectionType = UltrasoundFoundation.AngleCorrectionType;
 
 namespace Minoza.Model.Layout.Data
 {
@@ -151,8 +153,8 @@ namespace Minoza.Model.Layout.Data
             // The correction type is read once, when the accessor is built. Later changes to that
             // property are not followed, because no trigger watches it.
             UltrasoundCorrectionType correction = correctionType.Value;
-            _pathCorrectionType = correction == UltrasoundCorrectionType.Projection ? Unity : Primary;
-            _angleCorrectionType = correction == UltrasoundCorrectionType.Unity ? Refracted : Zero;
+            _pathCorrectionType = correction == UltrasoundCorrectionType.HalfPath ? Unity : Primary;
+            _angleCorrectionType = correction == UltrasoundCorrectionType.TrueDepth ? Refracted : Zero;
 
             _lastRefractedAngle = businessAscan.RefractedAngle;
             // Relative values are converted lazily through ConvertToRatio, so they always use the

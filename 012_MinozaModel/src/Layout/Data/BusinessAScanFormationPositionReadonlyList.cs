@@ -59,7 +59,7 @@ namespace Minoza.Model.Layout.Data
 
             switch(_businessAScan.CorrectionLevel)
             {
-                case UltrasoundPositionCorrectionLevel.Volume:
+                case UltrasoundPositionCorrectionLevel.VolumeCorrected:
                     // The lambda reads the _businessAScan field, not a captured copy, so it always
                     // uses the current AScan.
                     _correctionLevelAccessor = index => _businessAScan.PositionAt(index).VolumeDepth;
@@ -69,7 +69,7 @@ namespace Minoza.Model.Layout.Data
                     _correctionLevelAccessor = index => _businessAScan.PositionAt(index).AngleCorrectedDepth;
                     break;
 
-                case UltrasoundPositionCorrectionLevel.HalfPath:
+                case UltrasoundPositionCorrectionLevel.SoundPath:
                     _correctionLevelAccessor = index => _businessAScan.PositionAt(index).HalfPathDistance;
                     break;
 

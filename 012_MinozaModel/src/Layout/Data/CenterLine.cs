@@ -78,12 +78,12 @@ namespace Minoza.Model.Layout.Data
                     case PartType.Plate:
                         _partThickness = specimen.Plate.Thickness;
                         break;
-                    case PartType.PipeTransverse:
+                    case PartType.Bar:
                         // A transverse pipe returns before the first update and before
                         // subscribing, so the line stays empty and nothing is watched until the
                         // next bind.
                         return;
-                    case PartType.PipeAxial:
+                    case PartType.Pipe:
                         _partThickness = specimen.Pipe.Thickness;
                         break;
                     default:
@@ -163,7 +163,7 @@ namespace Minoza.Model.Layout.Data
 
             // Only an axial pipe scanned parallel gets the curved line. Other orientations fall
             // through to the straight vertical line.
-            if (_partType != null && _partType.Value == PartType.PipeAxial && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.Parallel)
+            if (_partType != null && _partType.Value == PartType.Pipe && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.Parallel)
             {
                 // Pipe owns X axis so calls will be routed into Pipe.
                 UpdatePipeAxialCenterLine();

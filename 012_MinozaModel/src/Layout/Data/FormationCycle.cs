@@ -112,7 +112,7 @@ namespace Minoza.Model.Layout.Data
             }
             else
             {
-                var unitConvertedAxis = new UnitConvertibleAxis(horizontalAxis, UnitType.Metric);
+                var unitConvertedAxis = new UnitConvertibleAxis(horizontalAxis, UnitType.Millimeter);
                 // The wrapper is owned by this cycle and disposed with it; the wrapped axis itself
                 // is not.
                 _disposableComposite.Add(unitConvertedAxis);
@@ -125,7 +125,7 @@ namespace Minoza.Model.Layout.Data
 
             switch(_correctionLevel)
             {
-                case UltrasoundPositionCorrectionLevel.Volume:
+                case UltrasoundPositionCorrectionLevel.VolumeCorrected:
                     _yAxisAdapter = new BusinessAxisAdapter(aScanFormation.VolumeDepthAxis);
                     _businessAxisAccessor = formation => formation.VolumeDepthAxis;
                     break;
@@ -135,7 +135,7 @@ namespace Minoza.Model.Layout.Data
                     _businessAxisAccessor = formation => formation.AngleCorrectedDepthAxis;
                     break;
 
-                case UltrasoundPositionCorrectionLevel.HalfPath:
+                case UltrasoundPositionCorrectionLevel.SoundPath:
                     _yAxisAdapter = new BusinessAxisAdapter(aScanFormation.HalfPathDistanceAxis);
                     _businessAxisAccessor = formation => formation.HalfPathDistanceAxis;
                     break;

@@ -155,7 +155,7 @@ namespace Minoza.Model.Layout.Data
 
                 // A null cycleData throws NullReferenceException here rather than the documented
                 // ArgumentNullException.
-                aScanFormation = GetMatchingAscanFormation(cycleData, _formationGroupDataAccessor.GroupDataID);
+                aScanFormation = GetMatchingAscanFormation(cycleData, _formationGroupDataAccessor.GroupDataId);
             }
 
             if (aScanFormation == null)
@@ -242,7 +242,7 @@ namespace Minoza.Model.Layout.Data
                 {
                     // Throws NullReferenceException if no group accessor has been set, while the
                     // GPU destination may still be null.
-                    _gpuDestination?.Clear(new List<uint>() {(uint) _formationGroupDataAccessor.GroupDataID},  GpuDataType.BscanFormation);
+                    _gpuDestination?.Clear(new List<uint>() {(uint) _formationGroupDataAccessor.GroupDataId},  GpuDataType.BscanFormation);
                     return;
                 }
 

@@ -13,6 +13,7 @@ namespace Minoza.Model.Layout.Data
     using Minoza.Model.Layout.Overlays;
     using Minoza.Model.UltrasoundTechnology;
     using Minoza.Model.UltrasoundTechnology.Gate;
+    using Gate = Minoza.Model.Layout.Overlays.Gate;
 
     /// <summary>
     /// Holds the signal curve, optional envelope curves and gates for one group; after Dispose all
@@ -82,7 +83,7 @@ namespace Minoza.Model.Layout.Data
             _polylines.Add(SignalIdentifier, _signal);
         }
 
-        public void InitializeGates(ILayoutGateCollection<GateID> allLayoutGates, IReadOnlyList<IGateWindow> enabledGateWindows, bool sourceSynchronizationOnICrossing)
+        public void InitializeGates(Scans.ILayoutGateCollection<GateID> allLayoutGates, IReadOnlyList<IGateWindow> enabledGateWindows, bool sourceSynchronizationOnICrossing)
         {
             if (_beingDisposed)
             {
@@ -93,14 +94,14 @@ namespace Minoza.Model.Layout.Data
             {
                 // The synchronisation type comes from the field set by the previous
                 // gate-synchronisation update, not from the argument.
-                AddGate(allLayoutGates, (GateID) gateWindow.GateId, _isSourceSynchronizationOnICrossing ? AScanSynchronizationType.ICrossingSynchronized : AScanSynchronizationType.TimingSynchronized);
+                AddGate(allLayoutGates, (GateID) gateWindow.GateId, _isSourceSynchronizationOnICrossing ? AScanSynchronizationType.GateICrossing : AScanSynchronizationType.Pulse);
             }
 
             if (sourceSynchronizationOnICrossing)
             {
                 // With I-crossing synchronisation, gate A is always present even when no window
                 // enables it.
-                AddGate(allLayoutGates, GateID.A, AScanSynchronizationType.ICrossingSynchronized);
+                AddGate(allLayoutGates, GateID.A, AScanSynchronizationType.GateICrossing);
             }
 
             // Pruning only runs when there are more gates than windows, so a stale gate cannot be
@@ -230,7 +231,7 @@ namespace Minoza.Model.Layout.Data
             Dispose(true);
         }
 
-        private void AddGate(ILayoutGateCollection<GateID> allLayoutGates, GateID gateId, AScanSynchronizationType aScanSynchronizationType)
+        private void AddGate(Scans.ILayoutGateCollection<GateID> allLayoutGates, GateID gateId, AScanSynchronizationType aScanSynchronizationType)
         {
             // Gates missing from the layout are skipped, and an id already present keeps its
             // existing gate and synchronisation type.
@@ -280,13 +281,13 @@ namespace Minoza.Model.Layout.Data
         {
             switch (referenceAScan.CorrectionLevel)
             {
-                case UltrasoundPositionCorrectionLevel.HalfPath:
+                case UltrasoundPositionCorrectionLevel.SoundPath:
                     return referenceAScan.HalfPathDistanceAxis;
 
-                case UltrasoundPositionCorrectionLevel.Inspection:
+                case UltrasoundPositionCorrectionLevel.AngleCorrected:
                     return referenceAScan.AngleCorrectedDepthAxis;
 
-                case UltrasoundPositionCorrectionLevel.Volume:
+                case UltrasoundPositionCorrectionLevel.VolumeCorrected:
                     return referenceAScan.VolumeDepthAxis;
                 default:
                     throw new NotSupportedException($"Invalid or unsupported {nameof(UltrasoundPositionCorrectionLevel)} '{referenceAScan.CorrectionLevel}'.");

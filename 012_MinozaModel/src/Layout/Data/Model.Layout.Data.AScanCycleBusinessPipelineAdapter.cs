@@ -39,7 +39,7 @@ namespace Minoza.Model.Layout.Data
         private float _percentageMode;
         private bool _isSourceSynchronizationOnICrossing;
 
-        private ILayoutGateCollection<GateID> _layoutGateCollection;
+        private Scans.ILayoutGateCollection<GateID> _layoutGateCollection;
 
         public AScanCycleBusinessPipelineAdapter()
         {
@@ -185,7 +185,7 @@ namespace Minoza.Model.Layout.Data
             }
         }
 
-        public void SetGateConfigurationSource(ILayoutGateCollection<GateID> layoutGateCollection)
+        public void SetGateConfigurationSource(Scans.ILayoutGateCollection<GateID> layoutGateCollection)
         {
             if (layoutGateCollection == null)
             {

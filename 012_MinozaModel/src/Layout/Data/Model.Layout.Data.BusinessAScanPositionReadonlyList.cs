@@ -30,15 +30,15 @@ namespace Minoza.Model.Layout.Data
             // indexing throws.
             switch (positionCorrectionLevel)
             {
-                case UltrasoundPositionCorrectionLevel.Volume:
+                case UltrasoundPositionCorrectionLevel.VolumeCorrected:
                     _correctionLevelAccessor = (businessAScanData, index) => businessAScanData.PositionAt(index).VolumeDepth;
                     break;
 
-                case UltrasoundPositionCorrectionLevel.Inspection:
+                case UltrasoundPositionCorrectionLevel.AngleCorrected:
                     _correctionLevelAccessor = (businessAScanData, index) => businessAScanData.PositionAt(index).AngleCorrectedDepth;
                     break;
 
-                case UltrasoundPositionCorrectionLevel.HalfPath:
+                case UltrasoundPositionCorrectionLevel.SoundPath:
                     _correctionLevelAccessor = (businessAScanData, index) => businessAScanData.PositionAt(index).HalfPathDistance;
                     break;
             }

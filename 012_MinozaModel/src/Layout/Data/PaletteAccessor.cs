@@ -18,6 +18,7 @@ namespace Minoza.Model.Layout.Data
   internal class PaletteAccessor
   {
     private readonly ConvertibleReadonlyList<float, int> _indices;
+    private Func<float, int> _converter;
     /// <summary>
     /// Palette indices run from 0 to 255.
     /// </summary>
@@ -69,10 +70,29 @@ namespace Minoza.Model.Layout.Data
     {
       values.ThrowIfNull(nameof(values));
 
-      var converter = ChooseConverter(clippingMode);
+      _converter = ChooseConverter(clippingMode);
       // Conversion happens on each read through the list, so it uses the axis limits current at
       // that time.
-      _indices = new ConvertibleReadonlyList<float, int>(values, converter);
+      _indices = new ConvertibleReadonlyList<float, int>(values, value => _converter(value));
+    }
+
+    /// <summary>
+    /// Use this constructor when the palette range is given explicitly rather than by an axis.
+    /// </summary>
+    public PaletteAccessor(IReadOnlyList<float> values, ClippingMode clippingMode, float start, float end)
+      : this(values, clippingMode)
+    {
+      UpdateAxisLimits(start, end);
+    }
+
+    /// <summary>
+    /// Takes new axis limits and clipping rules; the indices already handed out follow them on
+    /// their next read.
+    /// </summary>
+    public void UpdateAxis(IReadOnlyAxis businessAxis, ClippingMode clippingMode)
+    {
+      UpdateAxisLimits(businessAxis);
+      _converter = ChooseConverter(clippingMode);
     }
 
     /// <summary>

@@ -148,7 +148,7 @@ namespace Minoza.Model.Layout.Data
 
                 // A null cycleData throws NullReferenceException here, inside the lock, not the
                 // documented ArgumentNullException.
-                var matchingVolumetricPolylineDataCollection = GetMatchingVolumetricPolylineDataCollection(cycleData, _groupDataAccessor.GroupDataID);
+                var matchingVolumetricPolylineDataCollection = GetMatchingVolumetricPolylineDataCollection(cycleData, _groupDataAccessor.GroupDataId);
                 if (matchingVolumetricPolylineDataCollection == null)
                 {
                     // If the cycle holds no end scan for this group, handlers are not called and

@@ -491,14 +491,14 @@ namespace Minoza.Model.Layout.Disposition
             switch (setupAxisConfiguration.Type)
             {
                 case Setup.Enums.AxisType.Amplitude:
-                    return UnitType.Percentage;
-                case Setup.Enums.AxisType.VariablePathRange:
-                    return UnitType.NoneTrueGain;
-                case Setup.Enums.AxisType.TimeCorrectedGain:
-                    return UnitType.NoneSlo;
+                    return UnitType.Percent;
+                case Setup.Enums.AxisType.VirtualProbeApperture:
+                    return UnitType.Vpa;
+                case Setup.Enums.AxisType.ContextRefractedAnglesAngle:
+                    return UnitType.Degree;
 
                 default:
-                    return UnitType.LengthInMm;
+                    return UnitType.Millimeter;
             }
         }
 

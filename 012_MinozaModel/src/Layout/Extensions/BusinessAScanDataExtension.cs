@@ -14,11 +14,11 @@ namespace Minoza.Model.Layout.Extensions
         {
             switch (ascan.CorrectionLevel)
             {
-                case Minoza.BusinessCore.UltrasoundPositionCorrectionLevel.Volume:
+                case Minoza.BusinessCore.UltrasoundPositionCorrectionLevel.VolumeCorrected:
                     return ascan.VolumeDepthAxis;
-                case Minoza.BusinessCore.UltrasoundPositionCorrectionLevel.Sector:
+                case Minoza.BusinessCore.UltrasoundPositionCorrectionLevel.AngleCorrected:
                     return ascan.AngleCorrectedDepthAxis;
-                case Minoza.BusinessCore.UltrasoundPositionCorrectionLevel.Beam:
+                case Minoza.BusinessCore.UltrasoundPositionCorrectionLevel.SoundPath:
                     return ascan.HalfPathDistanceAxis;
                 // Any other correction level throws, so new levels must be added here.
                 default:

@@ -23,7 +23,7 @@ namespace Minoza.Model.Layout.Factories
 
             var axisFactory = DisplayAxisFactoryCreator.CreateDisplayAxisFactory(axisConfigurations,
                 configuration.RotationAngle, zoomCommand, scanDescriptor.ShowPalette,
-                new[] {PaletteType.Ascan, PaletteType.Vpa3d, PaletteType.FocalLaw});
+                new[] {PaletteType.Amplitude, PaletteType.CouplingCheck, PaletteType.RF});
             var cursorFactory = CursorFactoryCreator.CreateCursorFactory(showCursors, axisConfigurations);
             // Projected can only be given through the constructor; the other settings are assigned
             // after construction.

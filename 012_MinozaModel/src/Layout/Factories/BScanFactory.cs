@@ -28,7 +28,7 @@ namespace Minoza.Model.Layout.Factories
                                                                                         scanConfiguration.RotationAngle, 
                                                                                         zoomCommand, 
                                                                                         scanDescriptor.ShowPalette, 
-                                                                                        PaletteType.Amplitude, PaletteType.SDHAmplitude, PaletteType.ReflectorsUsage);
+                                                                                        PaletteType.Amplitude, PaletteType.RF, PaletteType.CouplingCheck);
             var cursorFactory = CursorFactoryCreator.CreateCursorFactory(showCursors, axesConfigurations);
 
             var bScan = new BScan(displayAxisFactory, cursorFactory, zoomCommand)

@@ -26,7 +26,7 @@ namespace Minoza.Model.Layout.Factories
             // onto the scan below.
             var axisFactory = DisplayAxisFactoryCreator.CreateDisplayAxisFactory(axisConfigurations,
                 configuration.RotationAngle, zoomCommand, scanDescriptor.ShowPalette,
-                new[] {PaletteType.Ascan, PaletteType.UltrasoundImage, PaletteType.Vpa3d, PaletteType.FocalLaw});
+                new[] {PaletteType.Amplitude, PaletteType.Position, PaletteType.CouplingCheck, PaletteType.RF});
             var cursorFactory = CursorFactoryCreator.CreateCursorFactory(showCursors, axisConfigurations);
 
             var scan = new CScan(axisFactory, cursorFactory, zoomCommand, playbackCommandManager)

@@ -7,11 +7,12 @@ using Minoza.Model.Display.Palette;
 using Minoza.Model.Layout.Axes;
 using Minoza.Model.Layout.Disposition.Configuration;
 using Minoza.Model.Layout.Utils;
-using Minoza.Model.Tool.Units;
+using Units = Minoza.Model.Tool.Units;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Zoom;
 using System;
 using System.Collections.Generic;
+using Comparison = BaseUtil.Net.Math.Comparison;
 
 namespace Minoza.Model.Layout.Factories
 {
@@ -119,7 +120,7 @@ namespace Minoza.Model.Layout.Factories
 
             var internalRefAxis = new Axis(type, axisConfiguration.Unit);
             var axisZoom = new AxisZoom(internalRefAxis, referenceZoomPan, identifier, _zoomCommand);
-            var displayAxis = CreateDataDisplayAxis(internalRefAxis, axisZoom, orientation, orientation==Orientation.Vertical ? Direction.PositiveOrDown : Direction.PositiveOrToTheLeft, typeConfiguration.ScanRotationAngle);
+            var displayAxis = CreateDataDisplayAxis(internalRefAxis, axisZoom, orientation, orientation==Orientation.Vertical ? Direction.TopToBottom : Direction.RightToLeft, typeConfiguration.ScanRotationAngle);
             var showZoomBar = axisConfiguration.Zoom.Show;
 
             AddElements(displayAxis, axisConfiguration.ShowRuler, showZoomBar, false, axisConfiguration.ShowGateIndicators);
@@ -228,9 +229,9 @@ namespace Minoza.Model.Layout.Factories
             switch (orientation)
             {
                 case Orientation.Horizontal:
-                    return Direction.PositiveOrToTheRight;
+                    return Direction.LeftToRight;
                 default:
-                    return Direction.PositiveOrDown;
+                    return Direction.TopToBottom;
             }
         }
 
@@ -366,15 +367,15 @@ namespace Minoza.Model.Layout.Factories
             switch (paletteType)
             {
                 case PaletteType.Amplitude:
-                case PaletteType.SDHAmplitude:
+                case PaletteType.RF:
                 case PaletteType.Position:
-                case PaletteType.ReflectorsUsage:
-                case PaletteType.ModeConverted:
-                case PaletteType.Thickness:
-                case PaletteType.UltrasoundGroup:
-                    return AxisType.Intensity;
-                case PaletteType.Distance:
-                    return AxisType.Distance;
+                case PaletteType.CouplingCheck:
+                case PaletteType.TFMAmplitude:
+                case PaletteType.TfmPhaseCoherence:
+                case PaletteType.TfmPciWhiteNoiseFiltering:
+                    return AxisType.Amplitude;
+                case PaletteType.TFMAim:
+                    return AxisType.Ultrasound;
             }
 
             throw new NotSupportedException(string.Format("Invalid or unsupported palette type '{0}'.", paletteType));
@@ -390,15 +391,15 @@ namespace Minoza.Model.Layout.Factories
             switch (paletteType)
             {
                 case PaletteType.Amplitude:
-                case PaletteType.SDHAmplitude:
-                case PaletteType.ModeConverted:
-                case PaletteType.Thickness:
-                case PaletteType.ReflectorsUsage:
-                case PaletteType.UltrasoundGroup:
-                    return UnitType.Integer;
+                case PaletteType.RF:
+                case PaletteType.TFMAmplitude:
+                case PaletteType.TfmPhaseCoherence:
+                case PaletteType.CouplingCheck:
+                case PaletteType.TfmPciWhiteNoiseFiltering:
+                    return UnitType.None;
                 case PaletteType.Position:
                     return UnitType.Percent;
-                case PaletteType.Distance:
+                case PaletteType.TFMAim:
                     return Units.Instance.DistanceUnitType.Value;
             }
 
@@ -410,7 +411,7 @@ namespace Minoza.Model.Layout.Factories
             var ruler = new Ruler(referenceAxis, referenceZoom);
 
             // Ruler colours come from the axis type alone, with no ultrasound correction applied.
-            var rulerColorSet = ColorUtils.GetRulerColorSet(referenceAxis.Type, UltrasoundCorrectionType.None);
+            var rulerColorSet = ColorUtils.GetRulerColorSet(referenceAxis.Type, UltrasoundCorrectionType.FullPath);
 
             ruler.Color.Value = rulerColorSet.Color;
             ruler.TextColor.Value = rulerColorSet.TextColor;
@@ -498,13 +499,13 @@ namespace Minoza.Model.Layout.Factories
             switch (type)
             {
                 case PaletteType.Amplitude:
-                case PaletteType.ModeConverted:
+                case PaletteType.TFMAmplitude:
                     // Mode-converted shares the amplitude palette range, so changing one changes
                     // the other.
                     axis.BindAll(referencePaletteState.AmplitudePaletteStart, referencePaletteState.AmplitudePaletteRange);
                     break;
 
-                case PaletteType.Distance:
+                case PaletteType.TFMAim:
                     axis.BindAll(referencePaletteState.DistancePaletteStart, referencePaletteState.DistancePaletteRange);
                     break;
             }

@@ -6,7 +6,7 @@ using Minoza.Model.Display.Palette;
 using Minoza.Model.Layout.Axes;
 using Minoza.Model.Layout.Disposition.Configuration;
 using Minoza.Model.Layout.Utils;
-using Minoza.Model.Tool.Units;
+using Units = Minoza.Model.Tool.Units;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Zoom;
 using System.Collections.Generic;

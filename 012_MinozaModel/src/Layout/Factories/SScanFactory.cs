@@ -23,7 +23,7 @@ namespace Minoza.Model.Layout.Factories
 
             var axisFactory = DisplayAxisFactoryCreator.CreateDisplayAxisFactory(axisConfigurations,
                 configuration.RotationAngle, zoomCommand, scanDescriptor.ShowPalette,
-                new[] {PaletteType.Ascan, PaletteType.FocalLaw});
+                new[] {PaletteType.Amplitude, PaletteType.RF});
             var cursorFactory = CursorFactoryCreator.CreateCursorFactory(showCursors, axisConfigurations);
 
             var scan = new SScan(axisFactory, cursorFactory, zoomCommand)

@@ -30,7 +30,7 @@ namespace Minoza.Model.Layout.Factories
             // The formation-visualization flag also decides whether the palette is shown.
             var axisFactory = DisplayAxisFactoryCreator.CreateDisplayAxisFactory(configuration.AxesConfiguration,
                 configuration.RotationAngle, zoomCommand, scanDescriptor.DisplayFormationsVisualizations,
-                new[] {PaletteType.WedgeAnnotations});
+                new[] {PaletteType.Amplitude});
 
             var scan = new ScanPlan(height, width, scanDescriptor.DisplayProbesAndWedges, scanDescriptor
                 .DisplayTimeOfFlightDiffractionVisualization, scanDescriptor.DisplayFormationsVisualizations,

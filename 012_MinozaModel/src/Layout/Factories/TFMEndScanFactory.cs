@@ -27,7 +27,7 @@ namespace Minoza.Model.Layout.Factories
             // The TFM palettes are the same three that the scrolling TFM views use.
             var axisFactory = DisplayAxisFactoryCreator.CreateDisplayAxisFactory(axisConfigurations,
                 configuration.RotationAngle, zoomCommand, scanDescriptor.ShowPalette,
-                new[] {PaletteType.TotalFocusingMethodAscan, PaletteType.TotalFocusingMethod, PaletteType.TotalFocusingMethodFocalLaw});
+                new[] {PaletteType.TFMAmplitude, PaletteType.TfmPhaseCoherence, PaletteType.TfmPciWhiteNoiseFiltering});
             var cursorFactory = CursorFactoryCreator.CreateCursorFactory(showCursors, axisConfigurations);
 
             var scan = new TotalFocusingMethodEndScan(axisFactory, cursorFactory, zoomCommand, playbackCommandManager)

@@ -25,7 +25,7 @@ namespace Minoza.Model.Layout.Factories
             // created even when no scan results.
             var axisFactory = DisplayAxisFactoryCreator.CreateDisplayAxisFactory(axisConfigurations,
                 configuration.RotationAngle, zoomCommand, scanDescriptor.ShowPalette,
-                new[] {PaletteType.TotalFocusingMethodAscan, PaletteType.TotalFocusingMethod, PaletteType.TotalFocusingMethodFocalLaw});
+                new[] {PaletteType.TFMAmplitude, PaletteType.TfmPhaseCoherence, PaletteType.TfmPciWhiteNoiseFiltering});
             var cursorFactory = CursorFactoryCreator.CreateCursorFactory(showCursors, axisConfigurations);
 
             // Stays null for any scan type other than TFMTop or TFMSide, and that null is returned

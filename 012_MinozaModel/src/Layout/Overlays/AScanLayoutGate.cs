@@ -11,6 +11,10 @@ using Minoza.Model.UltrasoundTechnology.Gate;
 using UltrasoundFoundation;
 using UltrasoundFoundation.Unit;
 using IGate = Minoza.Model.UltrasoundTechnology.Gate.IGate;
+using PathCorrectionType = UltrasoundFoundation.PathCorrectionType;
+using AngleCorrectionType = UltrasoundFoundation.AngleCorrectionType;
+using GateConfigurationType = Minoza.Model.UltrasoundTechnology.Gate.GateConfigurationType;
+using IAxis = Minoza.Model.Layout.Axes.IAxis;
 
 /// <summary>
 /// Adapts a model gate to the layout's gate interface. Values are read live on each access, and
@@ -41,15 +45,15 @@ internal sealed class AScanLayoutGate : Data.IGate
         // converter.
         this._gateToAxisPathConverter = new UltrasoundUnitConverter<double>(
             fromType: UnitType.Second,
-            fromPathCorrectionType: PathCorrectionType.None,
-            fromAngleCorrectionType: gate.ConfigurationType.Value == GateConfigurationType.HalfPath
-                ? AngleCorrectionType.Deviated
-                : AngleCorrectionType.AngleCorrected,
+            fromPathCorrectionType: PathCorrectionType.Half,
+            fromAngleCorrectionType: gate.ConfigurationType.Value == GateConfigurationType.SoundPath
+                ? AngleCorrectionType.None
+                : AngleCorrectionType.TrueDepth,
             toType: UnitType.Second,
-            toPathCorrectionType: PathCorrectionType.None,
-            toAngleCorrectionType: ultrasoundCorrectionType == UltrasoundCorrectionType.SurfaceWave
-                ? AngleCorrectionType.Deviated
-                : AngleCorrectionType.AngleCorrected,
+            toPathCorrectionType: PathCorrectionType.Half,
+            toAngleCorrectionType: ultrasoundCorrectionType == UltrasoundCorrectionType.HalfPath
+                ? AngleCorrectionType.None
+                : AngleCorrectionType.TrueDepth,
             thickness: 1,
             thicknessUnitType: UnitType.Millimeter,
             refractedAngle: currentContext.Value!.BeamPositioning.RefractedAngle,
@@ -62,35 +66,35 @@ internal sealed class AScanLayoutGate : Data.IGate
 
     public int Id => (int)this._gate.ID;
 
-    public double AbsoluteStart => this.GetConverter().Convert(this._gate.Start.Value!.Value);
+    public double AbsoluteStart => this.GetConverter().Convert(this._gate.Start.Value);
 
-    public double AbsoluteWidth => this.GetConverter().Convert(this._gate.Width.Value!.Value);
-    public double AbsoluteThreshold => this._gate.Threshold.Value!.Value;
+    public double AbsoluteWidth => this.GetConverter().Convert(this._gate.Width.Value);
+    public double AbsoluteThreshold => this._gate.Threshold.Value;
 
     /// <summary>
     /// Ratio = (converted start - axis start) / axis range. For example, a start of 5 on an axis
     /// from 0 to 20 gives 0.25.
     /// </summary>
     public double RatioOfUltrasoundAxisStart =>
-        (this.GetConvertedGateStart() - this._ultrasoundAxis.Start.Value!.Value)
-        / this._ultrasoundAxis.Range.Value.Value;
+        (this.GetConvertedGateStart() - this._ultrasoundAxis.Start.Value)
+        / this._ultrasoundAxis.Range.Value;
 
     public double RatioOfUltrasoundAxisWidth =>
-        this.GetConverter().Convert(this._gate.Width.Value!.Value) / this._ultrasoundAxis.Range.Value.Value;
+        this.GetConverter().Convert(this._gate.Width.Value) / this._ultrasoundAxis.Range.Value;
 
     /// <summary>
     /// Ratio = (threshold - amplitude start) / amplitude range. For example, threshold 40 on an
     /// axis from 0 to 100 gives 0.4.
     /// </summary>
     public double RatioOfAmplitudeAxisThreshold =>
-        (this._gate.Threshold.Value!.Value - this._amplitudeAxis.Start.Value!.Value)
-        / this._amplitudeAxis.Range.Value.Value;
+        (this._gate.Threshold.Value - this._amplitudeAxis.Start.Value)
+        / this._amplitudeAxis.Range.Value;
 
     public bool IsEnabled => this._gate.IsEnabled.Value;
 
     public bool IsEditing => this._gate.IsEditing.Value;
 
-    public bool IsSynchronized => this._gate.SynchronizationType.Value is not GateSynchronizationType.Disabled;
+    public bool IsSynchronized => this._gate.SynchronizationType.Value is not GateSynchronizationType.Pulse;
 
     public AScanSynchronizationType AscanSynchronizationType => this._ascanSynchronizationType;
 
@@ -100,7 +104,7 @@ internal sealed class AScanLayoutGate : Data.IGate
     /// </summary>
     public bool IsUpdatedFromDataCycle => this.IsSynchronized
                                           || (this._gate.ID == 0 && this._ascanSynchronizationType ==
-                                              AScanSynchronizationType.Surface);
+                                              AScanSynchronizationType.GateICrossing);
 
     [SuppressMessage("ReSharper", "PossibleInvalidOperationException")]
     private double GetConvertedGateStart()
@@ -108,13 +112,13 @@ internal sealed class AScanLayoutGate : Data.IGate
         //In UltrasoundConfigurator's business layer (used to match just-out-of-reach ranges):
         //It is as if we are looking at the full width of the gate when looking at the surface wave
         //So the absolute start is -(gate range / 2)
-        if (this._gate.ID == 0 && this._ascanSynchronizationType == AScanSynchronizationType.Surface)
+        if (this._gate.ID == 0 && this._ascanSynchronizationType == AScanSynchronizationType.GateICrossing)
         {
             // Example: a width of 4 gives a start of -2, centring the gate on the surface
             // reference. The width here is not passed through the converter.
-            return this._gate.Width.Value!.Value * -0.5;
+            return this._gate.Width.Value * -0.5;
         }
-        return this.GetConverter().Convert(this._gate.Start.Value!.Value);
+        return this.GetConverter().Convert(this._gate.Start.Value);
     }
 
     /// <summary>

@@ -11,6 +11,9 @@ using Minoza.Model.Layout.Axes;
 using Minoza.Model.Specimen;
 using Minoza.Model.UltrasoundTechnology;
 using UltrasoundFoundation;
+using Comparison = BaseUtil.Net.Math.Comparison;
+using PathCorrectionType = UltrasoundFoundation.PathCorrectionType;
+using AngleCorrectionType = UltrasoundFoundation.AngleCorrectionType;
 
 namespace Minoza.Model.Layout.Overlays
 {
@@ -40,7 +43,7 @@ namespace Minoza.Model.Layout.Overlays
         private UltrasoundCorrectionType _ultrasoundCorrectionType;
         private IObservableValue<double> _velocity;
         private IReadOnlyValueProperty<Display.UnitSystem> _unitSystem;
-        private Data.IBeamPositioning _beamPositioning;
+        private Model.Data.IBeamPositioning _beamPositioning;
 
         public void BindToConfiguration(IObservableList<Leg> legs, IAxis referenceAxis, Orientation legOrientation, ISpecimen specimen, IValueProperty<bool> showLegs, IValueProperty<bool> showMultipleLegs,
             IReadOnlyValueProperty<IContext> context,UltrasoundCorrectionType ultrasoundCorrectionType, IObservableValue<double> velocity,
@@ -75,10 +78,10 @@ namespace Minoza.Model.Layout.Overlays
                     _partThickness = specimen.Plate.Thickness;
                     break;
                 case PartType.Pipe:
-                case PartType.Pipeline:
+                case PartType.CurvedPlate:
                     _partThickness = specimen.Pipe.Thickness;
                     break;
-                case PartType.Weld:
+                case PartType.Bar:
                     return;
                 default:
                     // Only plate, pipe, pipeline and weld are handled; any other part type fails
@@ -144,7 +147,7 @@ namespace Minoza.Model.Layout.Overlays
             // Unbinding nulls the snapshot, so the first update after a bind always rebuilds.
             if (_lastUpdateValues == null) _lastUpdateValues = new LastUpdateValues();
             _lastUpdateValues.SetValues(_partType.Value,
-                (_specimen.PartType.Value == PartType.Pipe || _specimen.PartType.Value == PartType.Pipeline) ? _specimen.Pipe.ScanOrientation.Value : ScanOrientation.NormalToLongitudinal,
+                (_specimen.PartType.Value == PartType.Pipe || _specimen.PartType.Value == PartType.CurvedPlate) ? _specimen.Pipe.ScanOrientation.Value : ScanOrientation.NormalToLongitudinal,
                 _partThickness.Value,
                 _referenceAxis.Start.Value, _referenceAxis.End.Value,
                 _showLegs.Value,
@@ -160,7 +163,7 @@ namespace Minoza.Model.Layout.Overlays
             // The scan orientation only matters for pipe and pipeline; every other part type
             // compares as NormalToLongitudinal, so a change to the pipe orientation on a plate
             // triggers no rebuild.
-            var orientation = (_specimen.PartType.Value == PartType.Pipe || _specimen.PartType.Value == PartType.Pipeline) ? _specimen.Pipe.ScanOrientation.Value : ScanOrientation.NormalToLongitudinal;
+            var orientation = (_specimen.PartType.Value == PartType.Pipe || _specimen.PartType.Value == PartType.CurvedPlate) ? _specimen.Pipe.ScanOrientation.Value : ScanOrientation.NormalToLongitudinal;
             return _lastUpdateValues == null || _lastUpdateValues.NeedToUpdate(_partType.Value, orientation,
                 _partThickness.Value, _referenceAxis.Start.Value, _referenceAxis.End.Value,
                 _showLegs.Value, _showMultipleLegs.Value, _context.Value.BeamPositioning.RefractedAngle,
@@ -211,7 +214,7 @@ namespace Minoza.Model.Layout.Overlays
         {
             var newLegs = new List<Leg>();
             // Legs are hidden when the toggle is off, and also for an axial weld.
-            if (!_showLegs.Value || (_partType.Value == PartType.Weld && _specimen.IsAxial()))
+            if (!_showLegs.Value || (_partType.Value == PartType.Bar && _specimen.IsAxial()))
             {
                 return newLegs;
             }
@@ -222,7 +225,7 @@ namespace Minoza.Model.Layout.Overlays
         // the result is Multiplication of n times thickness from the table or the calculation result here
         private double GetUltrasoundModeCorrection()
         {
-            if (_ultrasoundCorrectionType == UltrasoundCorrectionType.ScanPath)
+            if (_ultrasoundCorrectionType == UltrasoundCorrectionType.HalfPath)
             {
                 var refractedRad = AngleConversion.ConvertDegreesToRadians(_context.Value.BeamPositioning.RefractedAngle);
                 // Scan path correction stretches each leg by 1/cos of the refracted angle, e.g. 10
@@ -230,12 +233,12 @@ namespace Minoza.Model.Layout.Overlays
                 // bound as the angle nears 90 degrees.
                 return 1.0 / System.Math.Cos(refractedRad);
             }
-            if (_ultrasoundCorrectionType == UltrasoundCorrectionType.ScanPathWithVelocity)
+            if (_ultrasoundCorrectionType == UltrasoundCorrectionType.FullPath)
             {
-                var defaultShearVelocityUnit = _unitSystem.Value == Display.UnitSystem.Metric ? BaseUtil.Net.Unit.UnitType.Velocity_Metric : BaseUtil.Net.Unit.UnitType.Velocity_Imperial;
-                return UltrasoundFoundation.ConversionUtils.GetConversionFactor(defaultShearVelocityUnit, PathCorrectionType.Reflective, AngleCorrectionType.Refractive, BaseUtil.Net.Unit.UnitType.Velocity_MetersPerSecond,
-                                PathCorrectionType.Axial, AngleCorrectionType.NoAdjustment, _velocity.Value, _velocity.Unit, _context.Value.BeamPositioning.RefractedAngle,
-                                BaseUtil.Net.Unit.UnitType.Angle_Metric);
+                var defaultShearVelocityUnit = _unitSystem.Value == Display.UnitSystem.Metric ? BaseUtil.Net.Unit.UnitType.MeterPerSecond : BaseUtil.Net.Unit.UnitType.InchPerSecond;
+                return UltrasoundFoundation.ConversionUtils.GetConversionFactor(defaultShearVelocityUnit, PathCorrectionType.Full, AngleCorrectionType.TrueDepth, BaseUtil.Net.Unit.UnitType.MeterPerSecond,
+                                PathCorrectionType.Half, AngleCorrectionType.None, _velocity.Value, _velocity.Unit, _context.Value.BeamPositioning.RefractedAngle,
+                                BaseUtil.Net.Unit.UnitType.Degree);
             }
             return 1.0;
         }

@@ -8,7 +8,7 @@ using Minoza.Model.UltrasoundTechnology.Sizing;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;
-using IValueProperty = BaseUtil.Net.Value.Presentation.IValueProperty;
+using IValueProperty = BaseUtil.Net.Value.Presentation.IValueProperty<double>;
 
 namespace Minoza.Model.Layout.Overlays
 {
@@ -42,7 +42,7 @@ namespace Minoza.Model.Layout.Overlays
         public ICompliance Compliance { get; private set; }
 
         public bool DisplayPoints => true;
-        public SizingType SizingType => SizingType.Dac;
+        public SizingType SizingType => SizingType.DistanceAttenuationCorrection;
         public bool ShowReferenceAmplitudeLine => false;
 
         public event EventHandler Changed;

@@ -11,6 +11,7 @@ using Minoza.Model.UltrasoundTechnology.MultiElement;
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Math;
+using VolumePosition = Minoza.Model.Data.VolumePosition;
 
 namespace Minoza.Model.Layout.Overlays
 {
@@ -127,7 +128,7 @@ namespace Minoza.Model.Layout.Overlays
             switch (_formationSettings.Type.Value)
             {
                 case FormationType.Linear:
-                case FormationType.TkyLinear:
+                case FormationType.LinearAtZero:
                     return _formationSettings.Linear.Value.ElementAperture.Value;
                 case FormationType.Sectorial:
                     return _formationSettings.Sectorial.Value.ElementAperture.Value;
@@ -151,7 +152,7 @@ namespace Minoza.Model.Layout.Overlays
             switch (_formationSettings.Type.Value)
             {
                 case FormationType.Linear:
-                case FormationType.TkyLinear:
+                case FormationType.LinearAtZero:
                     return GetLinearMiddleElementIndex(beamIndex);
                 case FormationType.Sectorial:
                     return GetSectorialMiddleElementIndex();
@@ -291,7 +292,7 @@ namespace Minoza.Model.Layout.Overlays
 
         private bool IsLinearAtZero()
         {
-            return _formationSettings.Type.Value == FormationType.TkyLinear;
+            return _formationSettings.Type.Value == FormationType.LinearAtZero;
         }
 
         private bool IsRaster()

@@ -8,6 +8,7 @@ using Minoza.BusinessCore;
 using Minoza.BusinessCore.Data;
 using Minoza.Model.Layout.Data;
 using Minoza.Model.UltrasoundTechnology;
+using IGate = Minoza.Model.Layout.Data.IGate;
 
 /// <summary>
 /// Snapshot view of a business-layer gate. Start and width values are copied at construction and
@@ -124,7 +125,7 @@ internal sealed class Gate : IGate
     private double ConvertBusinessPositionToModelPosition(
         float businessPosition,
         UltrasoundPositionCorrectionLevel positionCorrectionLevel)
-        => positionCorrectionLevel == UltrasoundPositionCorrectionLevel.SurfaceWave
+        => positionCorrectionLevel == UltrasoundPositionCorrectionLevel.SoundPath
             ? businessPosition
             : this._businessToModelPositionConverter.Convert(businessPosition);
 

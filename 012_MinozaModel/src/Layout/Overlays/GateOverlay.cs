@@ -260,7 +260,7 @@ namespace Minoza.Model.Layout.Overlays
 
             // Indicators are already updated inside the loop before this check; UpdateIndicators
             // itself removes them when synchronization is active, so both stay consistent.
-            if (GateSynchronizationType.Value != Minoza.Model.UltrasoundTechnology.Gate.GateSynchronizationType.None)
+            if (GateSynchronizationType.Value != Minoza.Model.UltrasoundTechnology.Gate.GateSynchronizationType.Pulse)
             {
                 SegmentsInternal.Clear();
                 return;
@@ -287,7 +287,7 @@ namespace Minoza.Model.Layout.Overlays
         private void UpdateTrueDepthOnCursor()
         {
             int currentContextId =(int) _currentContext.Value.ID;
-            List<TwoDimensionalSegment> contextGatePositions = _positioningProvider.GetContextGatePositions(currentContextId, (int)Id);
+            var contextGatePositions = _positioningProvider.GetContextGatePositions(currentContextId, (int)Id);
 
             var segment = contextGatePositions[0];
             var segments = new Dictionary<int, TwoDimensionalSegment>
@@ -316,7 +316,7 @@ namespace Minoza.Model.Layout.Overlays
 
             // Gates synchronized to something other than None are not drawn; segments are cleared
             // but the provider is still queried above.
-            if (GateSynchronizationType.Value != Minoza.Model.UltrasoundTechnology.Gate.GateSynchronizationType.None)
+            if (GateSynchronizationType.Value != Minoza.Model.UltrasoundTechnology.Gate.GateSynchronizationType.Pulse)
             {
                 SegmentsInternal.Clear();
             }
@@ -348,7 +348,7 @@ namespace Minoza.Model.Layout.Overlays
         /// </summary>
         private void UpdateIndicators(TwoDimensionalSegment gatePosition)
         {
-            if (GateSynchronizationType.Value != Minoza.Model.UltrasoundTechnology.Gate.GateSynchronizationType.None)
+            if (GateSynchronizationType.Value != Minoza.Model.UltrasoundTechnology.Gate.GateSynchronizationType.Pulse)
             {
                 _horizontalDisplayAxis.InternalElements.RemoveIndicators();
                 _verticalDisplayAxis.InternalElements.RemoveIndicators();
@@ -402,7 +402,7 @@ namespace Minoza.Model.Layout.Overlays
         {
             if(_displayCurvedGateInSoundPath)
             {
-                List<TwoDimensionalSegment> contextGatePositions =
+                var contextGatePositions =
                     _positioningProvider.GetContextGatePositions(currentContextId, (int)Id);
                 var segment = contextGatePositions[0];
                 UpdateIndicators(segment);

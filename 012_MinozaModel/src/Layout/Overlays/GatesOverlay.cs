@@ -265,7 +265,7 @@ namespace Minoza.Model.Layout.Overlays
 
             // Gate ID 0 is hidden whenever the A-scan source synchronization is None, even if it
             // is enabled.
-            if (gate.ID == 0 && _group.FormationSettings.UltrasoundFormation.Value.AScanWindow.SourceSynchronization.Value == AScanSynchronizationType.None)
+            if (gate.ID == 0 && _group.FormationSettings.UltrasoundFormation.Value.AScanWindow.SourceSynchronization.Value == AScanSynchronizationType.Pulse)
             {
                 return false;
             }
@@ -273,7 +273,7 @@ namespace Minoza.Model.Layout.Overlays
             // Horizontal gates are hidden only while the merged B-scan window is enabled, and only
             // if this overlay was created with permission to override B-scan visibility.
             if (_canOverrideVisibilityForBScan && _group.MergedBScanWindow.IsEnabled && 
-                gate.ConfigurationType.Value == GateConfigurationType.Horizontal)
+                gate.ConfigurationType.Value == GateConfigurationType.TrueDepth)
             {
                 return false;
             }

@@ -12,6 +12,7 @@ using Minoza.Model.Layout.Cursors;
 using Minoza.Model.Layout.Overlays.Cursors;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Calibration.Tofd;
+using ICursor = Minoza.Model.Layout.Cursors.ICursor;
 
 namespace Minoza.Model.Layout.Overlays
 {
@@ -74,11 +75,11 @@ namespace Minoza.Model.Layout.Overlays
             // Cursor keeps a valid reference.
             if (_cursor == null)
             {
-                _cursor = new TwoDimensionalCursor(xAxis, yAxis, ultrasoundAxisCursor.Color, ultrasoundAxisCursor.Usage, AxisType.Tofd);
+                _cursor = new TwoDimensionalCursor(xAxis, yAxis, ultrasoundAxisCursor.Color, ultrasoundAxisCursor.Usage, AxisType.Ultrasound);
             }
             else
             {
-                _cursor.UpdateAxis(xAxis, yAxis, AxisType.Tofd);
+                _cursor.UpdateAxis(xAxis, yAxis, AxisType.Ultrasound);
             }
             Update();
             RegisterToAllParameters();

@@ -1,6 +1,6 @@
 using System;
 using BaseUtil.Net.Unit;
-using Minoza.Model.Tool.Units;
+using static Minoza.Model.Tool.Units;
 
 namespace Minoza.Model.Layout.Overlays
 {

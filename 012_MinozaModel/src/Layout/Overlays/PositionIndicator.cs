@@ -17,7 +17,7 @@ internal sealed class PositionIndicator : ILineIndicator
     private readonly ValueProperty<bool> _isLabelVisible;
 
     public PositionIndicator(IAxis referenceAxis, Orientation lineOrientation, INumericProperty<double> value,
-        string labelText, bool isVisible)
+        string labelText = "", bool isVisible = true)
     {
         this.ReferenceAxis = referenceAxis;
         this.LineOrientation = lineOrientation;

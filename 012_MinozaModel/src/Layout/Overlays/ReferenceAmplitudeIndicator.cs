@@ -28,7 +28,7 @@ namespace Minoza.Model.Layout.Overlays
         public IValueProperty<bool> IsVisible => _isVisible;
         public IValueProperty<bool> IsLabelVisible => _isLabelVisible;
 
-        public ReferenceAmplitudeIndicator(IAxis referenceAxis, INumericProperty<double> value, string labelText, bool isVisible)
+        public ReferenceAmplitudeIndicator(IAxis referenceAxis, INumericProperty<double> value, string labelText = "", bool isVisible = true)
         {
             ReferenceAxis = referenceAxis;
             Value = value;

@@ -18,7 +18,7 @@ namespace Minoza.Model.Layout.Overlays
     /// Marks where the reference beam's path first crosses the weld profile in the scan plane.
     /// Stores that point as axis ratios and records the angle there.
     /// </summary>
-    internal class ReferenceBeamWeldIntersection : IReferenceBeamWeldIntersection
+    internal class ReferenceBeamWeldIntersection : IReferenceBeamWeldIntersection, ITwoDimensionalPointsIndicator
     {
         #region Fields
 
@@ -47,7 +47,7 @@ namespace Minoza.Model.Layout.Overlays
             {
                 return (_referenceBeam?.IsVisible ?? false)
                         && (_specimen?.HasWeld ?? false)
-                        && (_perspective == Perspective.ScanPlane);
+                        && (_perspective == Perspective.End);
             }
         }
 

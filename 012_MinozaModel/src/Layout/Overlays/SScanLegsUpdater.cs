@@ -12,6 +12,7 @@ using Minoza.Model.Layout.Overlays.Cursors;
 using Minoza.Model.Probe;
 using Minoza.Model.Specimen;
 using Minoza.Model.UltrasoundTechnology;
+using Comparison = BaseUtil.Net.Math.Comparison;
 
 namespace Minoza.Model.Layout.Overlays
 {
@@ -68,7 +69,7 @@ namespace Minoza.Model.Layout.Overlays
                     _partThickness = specimen.Plate.Thickness;
                     break;
                 case PartType.Pipe:
-                case PartType.Tube:
+                case PartType.CurvedPlate:
                     _partThickness = specimen.Pipe.Thickness;
                     break;
                 // Bar binds with no thickness and no subscriptions, so no legs are built or kept
@@ -138,13 +139,13 @@ namespace Minoza.Model.Layout.Overlays
             }
             // Scan orientation only counts for pipe and tube. Other part types store Axial, so
             // their orientation never triggers a rebuild.
-            var pipeScanOrientation = (_specimen.PartType.Value == PartType.Pipe || _specimen.PartType.Value == PartType.Tube) ? _specimen.Pipe.ScanOrientation.Value : ScanOrientation.Axial;
+            var pipeScanOrientation = (_specimen.PartType.Value == PartType.Pipe || _specimen.PartType.Value == PartType.CurvedPlate) ? _specimen.Pipe.ScanOrientation.Value : ScanOrientation.Axial;
             _lastUpdateValues.SetValues(_partType.Value, pipeScanOrientation, _partThickness.Value, _yAxis.Start.Value, _yAxis.End.Value, _showLegs.Value, _showMultipleLegs.Value, _pulser.MechanicalSettings.IndexOffset.Value, _pulser.MechanicalSettings.SkewAngle.Value);
         }
 
         private bool NeedToUpdate()
         {
-            var pipeScanOrientation = (_specimen.PartType.Value == PartType.Pipe || _specimen.PartType.Value == PartType.Tube) ? _specimen.Pipe.ScanOrientation.Value : ScanOrientation.Axial;
+            var pipeScanOrientation = (_specimen.PartType.Value == PartType.Pipe || _specimen.PartType.Value == PartType.CurvedPlate) ? _specimen.Pipe.ScanOrientation.Value : ScanOrientation.Axial;
             return _lastUpdateValues == null || _lastUpdateValues.NeedToUpdate(_partType.Value, pipeScanOrientation, _partThickness.Value, _yAxis.Start.Value, _yAxis.End.Value, _showLegs.Value, _showMultipleLegs.Value, _pulser.MechanicalSettings.IndexOffset.Value, _pulser.MechanicalSettings.SkewAngle.Value);
         }
 
@@ -198,7 +199,7 @@ namespace Minoza.Model.Layout.Overlays
                         legs = LinearThicknessLegs();
                     }
                     break;
-                case PartType.Tube:
+                case PartType.CurvedPlate:
                 case PartType.Pipe:
                     legs = (_specimen.Pipe.ScanOrientation.Value == ScanOrientation.Axial) ? PipeAxialLegs() : LinearThicknessLegs();
                     break;
@@ -307,7 +308,7 @@ namespace Minoza.Model.Layout.Overlays
             // than two points gives a cursor with no segments.
             foreach (var point in legNumber.Values)
             {
-                var cursor = new TwoDimensionalCursor(_xAxis, _yAxis, UltrasoundColors.White, CursorUsage.Measurement, AxisType.E1, null);
+                var cursor = new TwoDimensionalCursor(_xAxis, _yAxis, UltrasoundColors.White, CursorUsage.Measure, AxisType.Ultrasound, null);
                 for (int j = 0; j < point.Count; j++)
                 {
                     if (j + 1 < point.Count)
@@ -390,7 +391,7 @@ namespace Minoza.Model.Layout.Overlays
             {
                 if (pos >= start)
                 {
-                    var cursor = new TwoDimensionalCursor(_xAxis, _yAxis, UltrasoundColors.White, CursorUsage.Measurement, AxisType.P, null);
+                    var cursor = new TwoDimensionalCursor(_xAxis, _yAxis, UltrasoundColors.White, CursorUsage.Measure, AxisType.Ultrasound, null);
                     var segment = new TwoDimensionalSegment
                     {
                         Start = new TwoDimensionalPoint(_xAxis.Start.Value, pos),

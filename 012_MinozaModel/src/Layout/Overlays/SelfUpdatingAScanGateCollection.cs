@@ -16,6 +16,8 @@ using Minoza.Model.Layout.Axes;
 using Minoza.Model.Layout.Scans;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
+using IGate = Minoza.Model.UltrasoundTechnology.Gate.IGate;
+using IAxis = Minoza.Model.Layout.Axes.IAxis;
 
 namespace Minoza.Model.Layout.Overlays
 {
@@ -67,8 +69,8 @@ namespace Minoza.Model.Layout.Overlays
         {
           case FormationType.Conventional: return formationSettings.Conventional.Value.AScanWindow.UltrasoundCorrectionType.Value;
           case FormationType.Linear: return formationSettings.Linear.Value.AScanWindow.UltrasoundCorrectionType.Value;
-          case FormationType.Dynamic: return formationSettings.Linear.Value.AScanWindow.UltrasoundCorrectionType.Value;
-          case FormationType.MonoElement: return formationSettings.Linear.Value.AScanWindow.UltrasoundCorrectionType.Value;
+          case FormationType.LinearAtZero: return formationSettings.Linear.Value.AScanWindow.UltrasoundCorrectionType.Value;
+          case FormationType.CouplingCheck: return formationSettings.Linear.Value.AScanWindow.UltrasoundCorrectionType.Value;
           case FormationType.Custom: return formationSettings.Custom.Value.AScanWindow.UltrasoundCorrectionType.Value;
           case FormationType.Compound: return formationSettings.Compound.Value.AScanWindow.UltrasoundCorrectionType.Value;
           default://FormationType.Sectorial
@@ -91,8 +93,8 @@ namespace Minoza.Model.Layout.Overlays
         {
           case FormationType.Conventional: return formationSettings.Conventional.Value.CScanGateAccessor;
           case FormationType.Linear: return formationSettings.Linear.Value.CScanGateAccessor;
-          case FormationType.Dynamic: return formationSettings.Linear.Value.CScanGateAccessor;
-          case FormationType.MonoElement: return formationSettings.Linear.Value.CScanGateAccessor;
+          case FormationType.LinearAtZero: return formationSettings.Linear.Value.CScanGateAccessor;
+          case FormationType.CouplingCheck: return formationSettings.Linear.Value.CScanGateAccessor;
           case FormationType.Custom: return formationSettings.Custom.Value.CScanGateAccessor;
           case FormationType.Compound: return formationSettings.Compound.Value.CScanGateAccessor;
           default://FormationType.Sectorial
@@ -166,7 +168,7 @@ namespace Minoza.Model.Layout.Overlays
       ClearGateObservers();
 
       var currentGroup = _targetGroup;
-      if (currentGroup != null && currentGroup.FormationSettings.Type.Value != FormationType.File)
+      if (currentGroup != null && currentGroup.FormationSettings.Type.Value != FormationType.TotalFocusingMethod)
       {
         var groupCScanGateCollection = CScanGateAccessor.ByGroupGates;
         UpdateCurrentGroupGates(groupCScanGateCollection);
@@ -206,7 +208,7 @@ namespace Minoza.Model.Layout.Overlays
       }
     }
 
-    private void SwapAndUpdateObservers(INotifyCollectionChanged gateNotifyCollectionChanged, IDictionary<GateID, IValueProperty<IGate>> gates, IGate selectedGate)
+    private void SwapAndUpdateObservers(INotifyCollectionChanged gateNotifyCollectionChanged, IDictionary<GateID, IValueProperty<Data.IGate>> gates, IGate selectedGate)
     {
       // Swap runs before SetSelected so that the selected ID is looked up among the new gates.
       Swap(gates);
@@ -329,15 +331,15 @@ namespace Minoza.Model.Layout.Overlays
       UpdateGateChanged(gate, gate.IsEnabled.Value);
     }
 
-    private IValueProperty<IGate> CreateObservableGate(IGate gate)
+    private IValueProperty<Data.IGate> CreateObservableGate(IGate gate)
     {
       IAxis ultrasoundAxis = _ultrasoundDisplayAxis.ReferenceAxis;
       IAxis amplitudeAxis = _amplitudeDisplayAxis.ReferenceAxis;
 
-      IGate currentLayoutGate = new AScanLayoutGate(gate, ultrasoundAxis, amplitudeAxis, _currentContext, UltrasoundCorrectionAccessor, _targetGroup.AScanSynchronization.Value);
+      Data.IGate currentLayoutGate = new AScanLayoutGate(gate, ultrasoundAxis, amplitudeAxis, _currentContext, UltrasoundCorrectionAccessor, _targetGroup.AScanSynchronization.Value);
       // The getter and setter close over a local variable, so the property owns this layout gate
       // instance; the change check always returns false.
-      var observableGate = new SimpleValueProperty<IGate>(() => currentLayoutGate, value => currentLayoutGate = value, () => false, default(UnitType), gate.Start.Color, null);
+      var observableGate = new SimpleValueProperty<Data.IGate>(() => currentLayoutGate, value => currentLayoutGate = value, () => false, default(UnitType), gate.Start.Color, null);
 
       // Gate, axis and editing-state changes all go through one handler, since any of them can
       // move a marker on the display.
@@ -367,7 +369,7 @@ namespace Minoza.Model.Layout.Overlays
     {
       UpdateGates();
     }
-    private void HandleGateChanged(SimpleValueProperty<IGate> observableGateValue)
+    private void HandleGateChanged(SimpleValueProperty<Data.IGate> observableGateValue)
     {
       // Disabled or synchronized gates have no markers, so for them only the change notification
       // is raised.
@@ -381,11 +383,11 @@ namespace Minoza.Model.Layout.Overlays
       observableGateValue.NotifyValuePropertyChanged();
     }
 
-    private double GetAscanSynchronizedGateStart(IGate gate)
+    private double GetAscanSynchronizedGateStart(Data.IGate gate)
     {
       // In Sync mode gate 0 is centred on zero. For example, width 4 gives a start of -2 and an
       // end of 2, whatever the gate's own start is.
-      return (gate.Id == 0 && _targetGroup.AScanSynchronization.Value == AScanSynchronizationType.Sync) ? gate.AbsoluteWidth * -0.5 : gate.AbsoluteStart;
+      return (gate.Id == 0 && _targetGroup.AScanSynchronization.Value == AScanSynchronizationType.GateICrossing) ? gate.AbsoluteWidth * -0.5 : gate.AbsoluteStart;
     }
   }
 }

@@ -49,7 +49,7 @@ namespace Minoza.Model.Layout.Overlays
 
         public bool DisplayPoints => true;
 
-        public SizingType SizingType => SizingType.Tcg;
+        public SizingType SizingType => SizingType.TimeCorrectedGain;
 
         public bool ShowReferenceAmplitudeLine => true;
 

@@ -34,7 +34,7 @@ namespace Minoza.Model.Layout.Overlays
                 }
 
                 // In TCG App State, hide the other gates
-                if (_boxGate.Id != GateID.A && _state == State.CALIBRATING_TCG)
+                if (_boxGate.Id != GateID.A && _state == State.Calibration)
                 {
                     return false;
                 }

@@ -194,7 +194,7 @@ namespace Minoza.Model.Layout.Overlays
 
         private bool ShouldDisplayMask()
         {
-            return _state == State.CALIBRATING_TCG;
+            return _state == State.Calibration;
         }
 
         private void RaiseChanged()

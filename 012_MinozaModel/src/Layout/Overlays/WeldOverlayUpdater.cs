@@ -271,7 +271,7 @@ namespace Minoza.Model.Layout.Overlays
             // Axial pipe outside matrix capture draws one weld section plus one HAZ section mapped
             // through CalculateOverlayCod, with no leg repetition; every other case takes the leg
             // loop below. _formationSettings is dereferenced here without a null check.
-            if (_weldSolid.IsPipeAxial && _formationSettings.Type.Value != FormationType.MatrixCapture)
+            if (_weldSolid.IsPipeAxial && _formationSettings.Type.Value != FormationType.TotalFocusingMethod)
             {
                 var leftCOD = CalculateOverlayCod(leftSegments);
                 var rightCOD = CalculateOverlayCod(rightSegments);
@@ -374,7 +374,7 @@ namespace Minoza.Model.Layout.Overlays
 
                 // Scale passed to GetOverlayCod: inches per metre for the customary system,
                 // millimetres per metre otherwise.
-                var unitIndicator = _unitSystem == UnitSystem.Customary ? 39.3701 : 1e3;
+                var unitIndicator = _unitSystem == UnitSystem.Imperial ? 39.3701 : 1e3;
 
                 var points = overlayCod.GetOverlayCod(_contexts.Value, 8, outerRadiusInInches, _specimen.Pipe.Thickness.Value, _angleCorrectedBeamFormationPositioningProvider, segment, unitIndicator);
 

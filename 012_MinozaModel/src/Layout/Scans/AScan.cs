@@ -37,6 +37,12 @@ using Minoza.Model.Inspection;
 using Minoza.Model.Layout.Overlays.Cursors;
 
 using DgsCurve = Minoza.Model.Layout.Overlays.UpdatablePolyline.DgsCurve;
+using IAxis = Minoza.Model.Layout.Axes.IAxis;
+using InspectionTechnique = Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique;
+using UltrasoundCorrectionType = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType;
+using IContext = Minoza.Model.UltrasoundTechnology.IContext;
+using IAScanWindow = Minoza.BusinessCore.IAScanWindow;
+using Comparison = BaseUtil.Net.Math.Comparison;
 
 namespace Minoza.Model.Layout.Scans
 {
@@ -45,7 +51,7 @@ namespace Minoza.Model.Layout.Scans
     /// ultrasound (time/depth) position. Everything tied to a configuration is built in
     /// BindToConfiguration and released in UnbindConfiguration, so one instance can be rebound.
     /// </summary>
-    internal sealed class AScan: PolylineScanBase, IAscan
+    internal sealed class AScan: PolylineScanBase, IAscan, IConfigurableScan
     {
         /// <summary>
         /// The same view id selects this scan's entries in both the SingleContextAScan and
@@ -86,7 +92,7 @@ namespace Minoza.Model.Layout.Scans
         /// <summary>
         /// The current A-scan amplitude axis zoom.
         /// </summary>
-        private IAxisZoom AmplitudeAxisZoom => DisplayAxes.DataAxes[AxisType.X].Zoom;
+        private IAxisZoom AmplitudeAxisZoom => DisplayAxes.DataAxes[AxisType.Amplitude].Zoom;
 
         private bool IsTofd => TargetGroup.FormationSettings.Conventional.Value?.InspectionTechnique.Value == InspectionTechnique.Tofd;
 
@@ -161,14 +167,14 @@ namespace Minoza.Model.Layout.Scans
                     throw new NotSupportedException("No palette is available on this A-scan");
                 }
 
-                if (TargetGroup.FormationSettings.Type.Value == FormationType.PhasedArrayUndersampled)
+                if (TargetGroup.FormationSettings.Type.Value == FormationType.TotalFocusingMethod)
                 {
-                    return PaletteType.PhasedArrayKnobsOnly;
+                    return PaletteType.TFMAmplitude;
                 }
 
                 return RectificationTypeValue == RectificationType.RF
-                    ? PaletteType.UltrasoundFullRf
-                    : PaletteType.UltrasoundFull;
+                    ? PaletteType.RF
+                    : PaletteType.Amplitude;
             }
         }
 
@@ -176,7 +182,7 @@ namespace Minoza.Model.Layout.Scans
             bool projected,
             IDisplayAxisFactory displayAxisFactory,
             ICursorFactory cursorFactory,
-            IZoomCommand zoomCommand) : base(displayAxisFactory, cursorFactory, zoomCommand)
+            IZoomCommand zoomCommand) : base(displayAxisFactory, cursorFactory, zoomCommand, null)
         {
             _cursorFactory = cursorFactory;
             Projected = projected;
@@ -357,7 +363,7 @@ namespace Minoza.Model.Layout.Scans
             _businessPipelineConfigurator = pipelineConfigurator ?? throw new ArgumentNullException(nameof(pipelineConfigurator));
 
             ISingleContextAScanConfigurator sapAScan = _businessPipelineConfigurator.SingleContextAScan[AScanRangeViewId, TargetGroup.ID];
-            sapAScan.SetPositionCorrectionLevel(UltrasoundPositionCorrectionLevel.ActualPartOfOperatingPoint);
+            sapAScan.SetPositionCorrectionLevel(UltrasoundPositionCorrectionLevel.SoundPath);
             // Gate synchronisation needs _businessPipelineConfigurator, so it is set up only after
             // the field is assigned above.
             ConfigurePipelineGateSynchronization(TargetGroup);
@@ -379,7 +385,7 @@ namespace Minoza.Model.Layout.Scans
         {
             // An A-scan uses only the two data axes: X for amplitude and Y for ultrasound
             // position.
-            return type == AxisType.X || type == AxisType.Y;
+            return type == AxisType.Amplitude || type == AxisType.Ultrasound;
         }
 
         public void OnPixelSizeChanged()
@@ -434,12 +440,12 @@ namespace Minoza.Model.Layout.Scans
                 return;
             }
 
-            gates.SetUltrasoundCorrectionType(UltrasoundPositionCorrectionType.Sound);
+            gates.SetUltrasoundCorrectionType(UltrasoundPositionCorrectionType.SoundPathTime);
 
             // Only gates whose synchronisation type is not None are passed to the pipeline. An
             // empty list is passed when no gate is synchronised.
             List<ushort> gateIdsWithSyncEnabled = group.InternalGates
-                .Where(gate => gate.SynchronizationType.Value != GateSynchronizationType.None)
+                .Where(gate => gate.SynchronizationType.Value != GateSynchronizationType.Pulse)
                 .Select(gate => (ushort)gate.ID).ToList();
 
             gates.SwapGateIds(gateIdsWithSyncEnabled);
@@ -495,14 +501,14 @@ namespace Minoza.Model.Layout.Scans
         private void InitializeAxisAndCursors()
         {
             IZooms zooms = TargetGroup.Zooms;
-            AddDataDisplayAxis(AxisType.X, zoomPan: zooms.GetZoomPan(AxisType.X));
+            AddDataDisplayAxis(AxisType.Amplitude, zoomPan: zooms.GetZoomPan(AxisType.Amplitude));
             // The limits depend on rectification, so they are set right after the amplitude axis
             // is created.
             UpdateAmplitudeAxisLimits();
 
             InitializeUltrasoundAxis();
 
-            if (_modelConfiguration.TryCreateCursorPositionPair(AxisType.X, out IPositionPairWithDelta positionPair))
+            if (_modelConfiguration.TryCreateCursorPositionPair(AxisType.Amplitude, out IPositionPairWithDelta positionPair))
             {
                 _configurationBoundDisposables.Add(positionPair);
 
@@ -527,15 +533,15 @@ namespace Minoza.Model.Layout.Scans
                 ? (-100, 200)
                 : (0, AmplitudeAxisRange);
 
-            UpdateDataDisplayAxis(AxisType.X, newStart: start, newRange: range);
+            UpdateDataDisplayAxis(AxisType.Amplitude, startValue: start, rangeValue: range);
         }
 
         private void InitializeGates()
         {
             // The names follow screen orientation: the ultrasound (Y data) axis is drawn
             // horizontally and amplitude (X data) vertically.
-            IInternalDisplayAxis horizontalAxis = DisplayAxes.InternalDataAxes[AxisType.Y];
-            IInternalDisplayAxis verticalAxis = DisplayAxes.InternalDataAxes[AxisType.X];
+            IInternalDisplayAxis horizontalAxis = DisplayAxes.InternalDataAxes[AxisType.Ultrasound];
+            IInternalDisplayAxis verticalAxis = DisplayAxes.InternalDataAxes[AxisType.Amplitude];
 
             // The gate collection is created once and kept across rebinds. Later binds only
             // restart its observation on the new axes.
@@ -562,8 +568,8 @@ namespace Minoza.Model.Layout.Scans
             }
             _gates.StopObserving();
 
-            IInternalDisplayAxis horizontalAxis = DisplayAxes.InternalDataAxes[AxisType.Y];
-            IInternalDisplayAxis verticalAxis = DisplayAxes.InternalDataAxes[AxisType.X];
+            IInternalDisplayAxis horizontalAxis = DisplayAxes.InternalDataAxes[AxisType.Ultrasound];
+            IInternalDisplayAxis verticalAxis = DisplayAxes.InternalDataAxes[AxisType.Amplitude];
 
             _gates.StartObserving(TargetGroup, horizontalAxis, verticalAxis);
         }
@@ -594,7 +600,7 @@ namespace Minoza.Model.Layout.Scans
         private void UpdateLegs()
         {
             // Legs are vertical lines placed along the ultrasound axis.
-            IAxis timeAxis = DisplayAxes.DataAxes[AxisType.Y].ReferenceAxis;
+            IAxis timeAxis = DisplayAxes.DataAxes[AxisType.Ultrasound].ReferenceAxis;
 
             _legsUpdater.BindToConfiguration(_legs, timeAxis, Orientation.Vertical,
                 _modelConfiguration.Specimen, _modelConfiguration.ShowLegs,
@@ -613,7 +619,7 @@ namespace Minoza.Model.Layout.Scans
                 return;
             }
 
-            IAxis amplitudeAxis = DisplayAxes.DataAxes[AxisType.X].ReferenceAxis;
+            IAxis amplitudeAxis = DisplayAxes.DataAxes[AxisType.Amplitude].ReferenceAxis;
             _gainReferenceOverlaysUpdater.BindToConfiguration(_gainReferenceOverlays, amplitudeAxis, Orientation.Horizontal, TargetGroup.AmplitudeSettings);
         }
 
@@ -633,7 +639,7 @@ namespace Minoza.Model.Layout.Scans
                 _modelConfiguration.GroupUltrasoundCorrectionType);
 
             _aScanCycleBusinessPipelineAdapter.SetGateConfigurationSource(_gates);
-            _aScanCycleBusinessPipelineAdapter.SetSourceSynchronizationOnI(TargetGroup.FormationSettings.UltrasoundFormation.Value.AScanWindow.SourceSynchronization.Value == AScanSynchronizationType.OnI);
+            _aScanCycleBusinessPipelineAdapter.SetSourceSynchronizationOnI(TargetGroup.FormationSettings.UltrasoundFormation.Value.AScanWindow.SourceSynchronization.Value == AScanSynchronizationType.GateICrossing);
         }
 
         private void InitializeGrid()
@@ -644,7 +650,7 @@ namespace Minoza.Model.Layout.Scans
                 return;
             }
 
-            IAxis ultrasoundAxis = DisplayAxes.DataAxes[AxisType.Y].ReferenceAxis;
+            IAxis ultrasoundAxis = DisplayAxes.DataAxes[AxisType.Ultrasound].ReferenceAxis;
             grid.HorizontalAxisDefinition = new AxisGridDefinition
             {
                 AxisReference = ultrasoundAxis,
@@ -654,7 +660,7 @@ namespace Minoza.Model.Layout.Scans
                 BoundaryLineStyle = LineStyle.SolidLine
             };
 
-            IAxis amplitudeAxis = DisplayAxes.DataAxes[AxisType.X].ReferenceAxis;
+            IAxis amplitudeAxis = DisplayAxes.DataAxes[AxisType.Amplitude].ReferenceAxis;
 
             grid.VerticalAxisDefinition = new AxisGridDefinition
             {
@@ -678,17 +684,17 @@ namespace Minoza.Model.Layout.Scans
             // curve, because DGS uses the separate DgsSizingCurves list.
             switch (TargetGroup.Sizing.SizingType.Value)
             {
-                case SizingType.Tcg:
+                case SizingType.TimeCorrectedGain:
                     InitializeTcg();
                     _sizingCurveDecorator.SetSizingCurve(_tcgCurve);
                     break;
 
-                case SizingType.Dac:
+                case SizingType.DistanceAttenuationCorrection:
                     InitializeDac();
                     _sizingCurveDecorator.SetSizingCurve(_dacCurve);
                     break;
 
-                case SizingType.Dgs:
+                case SizingType.DistanceGainSizing:
                     UpdateDgsCurves();
                     _sizingCurveDecorator.SetSizingCurve(null);
                     break;
@@ -699,8 +705,8 @@ namespace Minoza.Model.Layout.Scans
         {
             _timeCorrectedGainCurveModel = _modelConfiguration.CurrentFiringContext.Value.TimeCorrectedGainCurve;
 
-            IAxis amplitudeAxis = DisplayAxes.DataAxes[AxisType.X].ReferenceAxis;
-            IAxis timeAxis = DisplayAxes.DataAxes[AxisType.Y].ReferenceAxis;
+            IAxis amplitudeAxis = DisplayAxes.DataAxes[AxisType.Amplitude].ReferenceAxis;
+            IAxis timeAxis = DisplayAxes.DataAxes[AxisType.Ultrasound].ReferenceAxis;
 
             // The TCG curve object is reused across rebinds and only reinitialised.
             if (_tcgCurve == null)
@@ -712,18 +718,18 @@ namespace Minoza.Model.Layout.Scans
                 _tcgCurve.Initialize(_timeCorrectedGainCurveModel, timeAxis, amplitudeAxis, _areGainReferenceOverlaysVisibleProperty, TargetGroup.CurveCompliance, TargetGroup.AmplitudeSettings.ReferenceAmplitude, TargetGroup);
             }
 
-            _tcgCurve.SetAScanSynchroOnICrossing(TargetGroup.FormationSettings.UltrasoundFormation.Value.AScanWindow.SourceSynchronization.Value == AScanSynchronizationType.OnI);
+            _tcgCurve.SetAScanSynchroOnICrossing(TargetGroup.FormationSettings.UltrasoundFormation.Value.AScanWindow.SourceSynchronization.Value == AScanSynchronizationType.GateICrossing);
         }
 
         private void InitializeDac()
         {
             IReadOnlySizingCurve sizingCurveModel = _modelConfiguration.CurrentFiringContext.Value.DistanceAmplitudeCorrection;
 
-            IAxis timeAxis = DisplayAxes.DataAxes[AxisType.Y].ReferenceAxis;
-            IAxis amplitudeAxis = DisplayAxes.DataAxes[AxisType.X].ReferenceAxis;
+            IAxis timeAxis = DisplayAxes.DataAxes[AxisType.Ultrasound].ReferenceAxis;
+            IAxis amplitudeAxis = DisplayAxes.DataAxes[AxisType.Amplitude].ReferenceAxis;
             IUnitConverter<double> ultrasoundAxisUnitConverter = TargetGroup.InternalFormationSettings.GetInternalUltrasoundFormation().InternalAScanWindow.UltrasoundUnitTypeSettings.SizingUnitConverter;
             var amplitudeConverter = new AmplitudeRatioToAmplitudeConverter(TargetGroup.AmplitudeSettings.ReferenceAmplitude);
-            bool isOnISynchronized = TargetGroup.FormationSettings.UltrasoundFormation.Value.AScanWindow.SourceSynchronization.Value == AScanSynchronizationType.OnI;
+            bool isOnISynchronized = TargetGroup.FormationSettings.UltrasoundFormation.Value.AScanWindow.SourceSynchronization.Value == AScanSynchronizationType.GateICrossing;
 
             // The DAC curve is created once, then reinitialised on every bind.
             _dacCurve = _dacCurve ?? new DacCurve();
@@ -735,7 +741,7 @@ namespace Minoza.Model.Layout.Scans
         {
             // DGS curves are bound only while DGS sizing is active, including when called from
             // context changes.
-            if (TargetGroup.Sizing.SizingType.Value != SizingType.Dgs)
+            if (TargetGroup.Sizing.SizingType.Value != SizingType.DistanceGainSizing)
             {
                 return;
             }
@@ -744,7 +750,7 @@ namespace Minoza.Model.Layout.Scans
             var distanceGainSizingCurve = _modelConfiguration.CurrentFiringContext.Value.DistanceGainSizing;
             int contextId = TargetGroup.InternalContexts.ContextSelector.SelectedContextID.Value;
             var ascanWindow = TargetGroup.BusinessPhasedArrayConventionalGroup.Contexts[contextId].AscanWindow;
-            IAxis timeAxis = DisplayAxes.DataAxes[AxisType.X].ReferenceAxis;
+            IAxis timeAxis = DisplayAxes.DataAxes[AxisType.Amplitude].ReferenceAxis;
 
             foreach (DgsCurve dgsCurve in _dgsCurves)
             {
@@ -780,7 +786,7 @@ namespace Minoza.Model.Layout.Scans
             _configurationBoundObservers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(TargetGroup.FormationSettings.UltrasoundFormation.Value.AScanWindow.SourceSynchronization, OnAScanSourceSynchronizationChanged));
 
             // Aperture and skew observers exist only for static element matrix formations.
-            if (TargetGroup.FormationSettings.Type.Value == FormationType.StaticElementMatrix)
+            if (TargetGroup.FormationSettings.Type.Value == FormationType.Linear)
             {
                 _configurationBoundObservers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(TargetGroup.FormationSettings.Linear.Value.ElementAperture, OnElementApertureChange));
                 _configurationBoundObservers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(TargetGroup.SourceProbeAssembly.Value.MechanicalSettings.SkewAngle, OnSkewChanged));
@@ -819,7 +825,7 @@ namespace Minoza.Model.Layout.Scans
 
         private void OnAScanSourceSynchronizationChanged(AScanSynchronizationType aScanSynchronization)
         {
-            bool onI = aScanSynchronization == AScanSynchronizationType.OnI;
+            bool onI = aScanSynchronization == AScanSynchronizationType.GateICrossing;
             _aScanCycleBusinessPipelineAdapter.SetSourceSynchronizationOnI(onI);
             _tcgCurve?.SetAScanSynchroOnICrossing(onI);
             _dacCurve?.SetAScanSynchroOnICrossing(onI);
@@ -875,7 +881,7 @@ namespace Minoza.Model.Layout.Scans
 
             bool showAxisTicks = _modelConfiguration.ShowAxisTicks;
             // The axis colour tells the user which ultrasound correction type is active.
-            UpdateDataDisplayAxis(AxisType.Y, _ascanUltrasoundAxis.Start, _ascanUltrasoundAxis.Range, color: color, showAxisTicks: showAxisTicks);
+            UpdateDataDisplayAxis(AxisType.Ultrasound, _ascanUltrasoundAxis.Start, _ascanUltrasoundAxis.Range, color: color, showTicks: showAxisTicks);
         }
 
         private void AddReferenceAmplitudeIndicators()
@@ -885,7 +891,7 @@ namespace Minoza.Model.Layout.Scans
                 return;
             }
 
-            IAxis amplitudeAxis = DisplayAxes.DataAxes[AxisType.X].ReferenceAxis;
+            IAxis amplitudeAxis = DisplayAxes.DataAxes[AxisType.Amplitude].ReferenceAxis;
 
             if (_modelConfiguration.ReferenceAmplitudeTolerance != null)
             {
@@ -893,12 +899,12 @@ namespace Minoza.Model.Layout.Scans
                 var minTol = new NumericPropertyWithTolerance(
                     _modelConfiguration.ReferenceAmplitude, _modelConfiguration.ReferenceAmplitudeTolerance, 1);
                 var referenceAmplitudeIndicatorWithMinTolerance =
-                    new ReferenceAmplitudeIndicator(amplitudeAxis, minTol, isOwnerOfModel: true);
+                    new ReferenceAmplitudeIndicator(amplitudeAxis, minTol);
 
                 var maxTol = new NumericPropertyWithTolerance(
                     _modelConfiguration.ReferenceAmplitude, _modelConfiguration.ReferenceAmplitudeTolerance, -1);
                 var referenceAmplitudeIndicatorWithMaxTolerance =
-                    new ReferenceAmplitudeIndicator(amplitudeAxis, maxTol, isOwnerOfModel: true);
+                    new ReferenceAmplitudeIndicator(amplitudeAxis, maxTol);
 
                 _disposables.Add(minTol);
                 _disposables.Add(maxTol);
@@ -908,7 +914,7 @@ namespace Minoza.Model.Layout.Scans
             else
             {
                 // One reference line is visible, at the reference amplitude
-                var referenceAmplitudeIndicator = new ReferenceAmplitudeIndicator(amplitudeAxis, _modelConfiguration.ReferenceAmplitude, isOwnerOfModel: true);
+                var referenceAmplitudeIndicator = new ReferenceAmplitudeIndicator(amplitudeAxis, _modelConfiguration.ReferenceAmplitude);
                 AddReferenceAmplitudeIndicator(referenceAmplitudeIndicator);
             }
         }
@@ -920,7 +926,7 @@ namespace Minoza.Model.Layout.Scans
                 return;
             }
 
-            IAxis positionAxis = DisplayAxes.DataAxes[AxisType.Y].ReferenceAxis;
+            IAxis positionAxis = DisplayAxes.DataAxes[AxisType.Ultrasound].ReferenceAxis;
 
             // One vertical indicator is added per configured echo position. They are tracked so
             // that a rebuilt Y axis can remove them.
@@ -966,7 +972,7 @@ namespace Minoza.Model.Layout.Scans
 
         private void CreateAndBindUltrasoundCursor(CursorUsage usage, INumericProperty<double> source)
         {
-            IInternalDisplayAxis ultrasoundAxis = DisplayAxes.InternalDataAxes[AxisType.Y];
+            IInternalDisplayAxis ultrasoundAxis = DisplayAxes.InternalDataAxes[AxisType.Ultrasound];
             if (!_cursorFactory.TryCreate(ultrasoundAxis, usage, source, out IInternalCursor cursor))
             {
                 return;
@@ -987,7 +993,7 @@ namespace Minoza.Model.Layout.Scans
 
         private void CreateAndBindAmplitudeCursor(CursorUsage usage, INumericProperty<double> source)
         {
-            IInternalDisplayAxis amplitudeAxis = DisplayAxes.InternalDataAxes[AxisType.X];
+            IInternalDisplayAxis amplitudeAxis = DisplayAxes.InternalDataAxes[AxisType.Amplitude];
             if (!_cursorFactory.TryCreate(amplitudeAxis, usage, source, out IInternalCursor cursor))
             {
                 return;
@@ -1006,7 +1012,7 @@ namespace Minoza.Model.Layout.Scans
             // Removing the Y axis also removes its cursors. Echo indicators are removed
             // explicitly. InitializeUltrasoundAxis recreates all of them on the new axis, and the
             // legs are rebound to it afterwards.
-            UnLinkAndRemoveAxisThenRemoveCursors(AxisType.Y);
+            UnLinkAndRemoveAxisThenRemoveCursors(AxisType.Ultrasound);
             RemoveAllEchoPositions();
 
             InitializeUltrasoundAxis();
@@ -1028,17 +1034,17 @@ namespace Minoza.Model.Layout.Scans
             IZooms zooms = TargetGroup.Zooms;
 
             UltrasoundCorrectionType correctionType = _modelConfiguration.GroupUltrasoundCorrectionType.Value;
-            IZoomPan zoomPan = zooms.GetZoomPan(AxisType.Y);
+            IZoomPan zoomPan = zooms.GetZoomPan(AxisType.Ultrasound);
 
             // With angle correction, the axis uses the beam formation's angle-corrected vertical
             // axis as reference. Otherwise a plain Y axis is created.
-            IInternalDisplayAxis ultrasoundAxis = correctionType == UltrasoundCorrectionType.Angle
+            IInternalDisplayAxis ultrasoundAxis = correctionType == UltrasoundCorrectionType.TrueDepth
                 ? AddDataDisplayAxis(
-                    AxisType.Y,
-                    referenceAxis: _modelConfiguration.AngleCorrectedBeamFormationPositioningProvider.VerticalAxis,
+                    AxisType.Ultrasound,
+                    scalingAxis: _modelConfiguration.AngleCorrectedBeamFormationPositioningProvider.VerticalAxis,
                     zoomPan: zoomPan)
                 : AddDataDisplayAxis(
-                    AxisType.Y,
+                    AxisType.Ultrasound,
                     zoomPan: zoomPan);
 
             CreateAndBindUltrasoundCursors();
@@ -1046,7 +1052,7 @@ namespace Minoza.Model.Layout.Scans
             UpdateUltrasoundAxis(correctionType);
             AddPositionIndicators();
 
-            IAxis amplitudeAxis = DisplayAxes.DataAxes[AxisType.X].ReferenceAxis;
+            IAxis amplitudeAxis = DisplayAxes.DataAxes[AxisType.Amplitude].ReferenceAxis;
             // The TCG curve is bound to the new ultrasound axis. Without this it would keep
             // drawing against the removed axis.
             _tcgCurve?.Initialize(_timeCorrectedGainCurveModel, ultrasoundAxis.ReferenceAxis, amplitudeAxis, _areGainReferenceOverlaysVisibleProperty, TargetGroup.CurveCompliance, TargetGroup.AmplitudeSettings.ReferenceAmplitude, TargetGroup);
@@ -1054,7 +1060,7 @@ namespace Minoza.Model.Layout.Scans
 
         private void CreateAndBindUltrasoundCursors()
         {
-            if (_modelConfiguration.TryCreateCursorPositionPair(AxisType.Y, out IPositionPairWithDelta positionPair))
+            if (_modelConfiguration.TryCreateCursorPositionPair(AxisType.Ultrasound, out IPositionPairWithDelta positionPair))
             {
                 _configurationBoundDisposables.Add(positionPair);
 

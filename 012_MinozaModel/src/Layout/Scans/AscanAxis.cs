@@ -6,6 +6,7 @@ using BaseUtil.Net.Value.Presentation;
 
 using Minoza.BusinessCore;
 using Minoza.Model.UltrasoundTechnology;
+using IAScanWindow = Minoza.BusinessCore.IAScanWindow;
 
 namespace Minoza.Model.Layout.Scans
 {
@@ -80,7 +81,7 @@ namespace Minoza.Model.Layout.Scans
             double lastAxisValue = _ultrasoundUnitConverter.Convert(axisLengthInTime);
 
             // Inform the axis of the change
-            _ascanAxis.UpdateUnit(_ultrasoundUnitConverter.TargetUnit, startValue: firstAxisValue, rangeValue: lastAxisValue);
+            _ascanAxis.UpdateUnit(_ultrasoundUnitConverter.TargetUnit, start: firstAxisValue, range: lastAxisValue);
         }
 
         private void SubscribeToEvents()
@@ -120,7 +121,7 @@ namespace Minoza.Model.Layout.Scans
         }
 
         // Contains the AScan axis to configure. Since the Ascan axis is always on depth, the unit converter can be included within.
-        private readonly SimpleAxis _ascanAxis = new SimpleAxis(UnitType.Numeric);
+        private readonly SimpleAxis _ascanAxis = new SimpleAxis(UnitType.None);
 
         // Represents an AScan window, its reader view is used when the Axis is bound to a formation.
         private IAScanWindow? _ascanWindow = null;

@@ -15,6 +15,7 @@ using Minoza.Model.Inspection;
 using Minoza.Model.Layout.Axes;
 using Minoza.Model.Layout.Configuration;
 using Minoza.Model.Layout.Cursors;
+using Minoza.Model.Layout.Extensions;
 using Minoza.Model.Layout.Factories;
 using Minoza.Model.Layout.Overlays;
 using Minoza.Model.Layout.Overlays.Cursors;
@@ -25,10 +26,12 @@ using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
 using Minoza.Model.UltrasoundTechnology.Zoom;
+using InspectionTechnique = Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique;
+using UltrasoundCorrectionType = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType;
 
 namespace Minoza.Model.Layout.Scans
 {
-    internal class BScan : SurfaceScanBase, IBScan
+    internal class BScan : SurfaceScanBase, IBScan, IConfigurableScan
     {
         private IBScanConfiguration _modelConfiguration;
         private AxisType _horizontalAxisType;
@@ -78,7 +81,7 @@ namespace Minoza.Model.Layout.Scans
         public bool IsUsingPipeline => true;
 
         public BScan(IDisplayAxisFactory displayAxisFactory, ICursorFactory cursorFactory, IZoomCommand zoomCommand)
-            : base(displayAxisFactory, cursorFactory, zoomCommand)
+            : base(displayAxisFactory, cursorFactory, zoomCommand, null)
         {
             _areLegsVisibleProperty = InitializeAreLegsVisible();
             _legs = new LocalObservableList<Leg>();
@@ -151,13 +154,13 @@ namespace Minoza.Model.Layout.Scans
         {
             // Follows the live scan position only during acquisition, and only when the scan axis
             // is zoomed and the position is a distance; time-encoded positions are left alone.
-            if (_modelConfiguration.StateMachine.CurrentState != State.Acquire)
+            if (_modelConfiguration.StateMachine.CurrentState != State.Acquisition)
             {
                 return;
             }
 
             if (_modelConfiguration.PatchAxisContainer.Scan.Zoom.IsZoomed() &&
-                _modelConfiguration.ScanPosition.Unit.GetUnitTypeCategory() == UnitCategory.Distance)
+                UnitUtils.GetUnitTypeCategory(_modelConfiguration.ScanPosition.Unit) == UnitCategory.Length)
             {
                 // The scan position is relative to the probe, while the axis shows the scan offset
                 // added to it. For example, a position of 120 with an offset of 15 keeps 135 in
@@ -186,14 +189,14 @@ namespace Minoza.Model.Layout.Scans
 		{
     		return new SimpleValueProperty<bool>(
     			() => _modelConfiguration != null && _modelConfiguration.ShowGates.Value &&
-    			      TargetGroup.FormationSettings.Type.Value != FormationType.Tofd);
+    			      TargetGroup.FormationSettings.Type.Value != FormationType.Tofd, null, () => true);
 		}
 
 		private void InitializeGatesOverlay()
 		{
 		    // Any correction other than Raw uses angle-corrected gate positions.
 		    var isConventionalGateEnabledOnScan = TargetGroup.UltrasoundCorrectionType.Value !=
-		                                          UltrasoundCorrectionType.Raw;
+		                                          UltrasoundCorrectionType.FullPath;
 
 		    IContextGatePositioningProvider gatePositioningProvider;
 		    // The merged view always works in uncorrected sound-path distance, so it takes
@@ -228,7 +231,7 @@ namespace Minoza.Model.Layout.Scans
         {
             return new SimpleValueProperty<bool>(() => _modelConfiguration != null &&
                       _modelConfiguration.ShowLegs.Value &&
-                      !IsTofd && !IsMergedBScanEnabled);
+                      !IsTofd && !IsMergedBScanEnabled, null, () => true);
         }
 
         private void InitializeLegs()
@@ -335,17 +338,17 @@ namespace Minoza.Model.Layout.Scans
             {
                 // TOFD keeps the palette distribution because its signal is signed; otherwise RF
                 // rectification uses the RF palette and all others use the zero-to-one palette.
-                if (TargetGroup.FormationSettings.Type.Value == FormationType.Tofd)
+                if (TargetGroup.FormationSettings.Type.Value == FormationType.Conventional)
                 {
-                    return PaletteType.MaintainPaletteDistribution;
+                    return PaletteType.RF;
                 }
 
                 if (RectificationTypeValue == RectificationType.Rf)
                 {
-                    return PaletteType.RfZeroToOne;
+                    return PaletteType.RF;
                 }
 
-                return PaletteType.ZeroToOne;
+                return PaletteType.Amplitude;
             }
         }
 
@@ -381,7 +384,7 @@ namespace Minoza.Model.Layout.Scans
 
         private static bool IsScanAxis(AxisType axisType)
         {
-            return axisType == AxisType.Scan || axisType == AxisType.SurfaceDistanceScan;
+            return axisType == AxisType.Scan || axisType == AxisType.VolumetricScan;
         }
 
         private static bool IsIndexAxis(AxisType axisType)
@@ -406,10 +409,10 @@ namespace Minoza.Model.Layout.Scans
         {
             // Phased array or a non-time encoder gives a distance along the surface; plain Scan is
             // used only for non-phased-array groups with a time encoder.
-            if (TargetGroup.FormationSettings.Type.Value == FormationType.PhasedArray ||
+            if (TargetGroup.FormationSettings.Type.Value == FormationType.Linear ||
                 !_modelConfiguration.Inspection.IsScanEncoderTime())
             {
-                return AxisType.SurfaceDistanceScan;
+                return AxisType.VolumetricScan;
             }
 
             return AxisType.Scan;
@@ -446,7 +449,7 @@ namespace Minoza.Model.Layout.Scans
             TargetGroup.MergedBScanWindow.IsEnabledChanged += OnMergedBScanWindowIsEnabledChanged;
             // The element aperture moves the beam offsets only for phased array, so only that
             // formation is subscribed.
-            if (TargetGroup.FormationSettings.Type.Value == FormationType.PhasedArray)
+            if (TargetGroup.FormationSettings.Type.Value == FormationType.Linear)
             {
                 _observers.Add(
                     PropertyChangeActionTriggerFactory.CreateValueActionTrigger(
@@ -588,9 +591,9 @@ namespace Minoza.Model.Layout.Scans
                                             TargetGroup.SourceProbeAssembly.Value.ProbeSeparation,
                                             TargetGroup.InternalContexts.ContextSelector.Contexts.Value,
                                             horizontalAxis, verticalAxis,
-                                            Cursors.First(c => c.Usage == CursorUsage.Measure &&
+                                            Cursors.First<IInternalCursor>(c => c.Usage == CursorUsage.Measure &&
                                                                c.ReferenceAxis.Type == _ultrasoundAxisType),
-                                            Cursors.First(c => c.Usage == CursorUsage.Measure &&
+                                            Cursors.First<IInternalCursor>(c => c.Usage == CursorUsage.Measure &&
                                                                c.ReferenceAxis.Type == _horizontalAxisType));
 
             if (_referenceHyperbolicCursor == null)
@@ -602,9 +605,9 @@ namespace Minoza.Model.Layout.Scans
                                               TargetGroup.SourceProbeAssembly.Value.ProbeSeparation,
                                               TargetGroup.InternalContexts.ContextSelector.Contexts.Value,
                                               horizontalAxis, verticalAxis,
-                                              Cursors.First(c => c.Usage == CursorUsage.Reference &&
+                                              Cursors.First<IInternalCursor>(c => c.Usage == CursorUsage.Reference &&
                                                                  c.ReferenceAxis.Type == _ultrasoundAxisType),
-                                              Cursors.First(c => c.Usage == CursorUsage.Reference &&
+                                              Cursors.First<IInternalCursor>(c => c.Usage == CursorUsage.Reference &&
                                                                  c.ReferenceAxis.Type == _horizontalAxisType));
 
             UpdateHyperbolicCursorsVisibility();
@@ -634,22 +637,22 @@ namespace Minoza.Model.Layout.Scans
             {
                 // The merged view shows raw sound-path distance from the uncorrected A-scan
                 // window, whatever correction the group uses.
-                ultrasoundCorrectionType = UltrasoundCorrectionType.Raw;
+                ultrasoundCorrectionType = UltrasoundCorrectionType.FullPath;
                 ultrasoundStartBinding = _soundPathDistanceAxis.UncorrectedAScanStart;
                 ultrasoundRangeBinding = _soundPathDistanceAxis.UncorrectedAScanRange;
-                _ultrasoundAxisType = AxisType.SoundPathDistance;
+                _ultrasoundAxisType = AxisType.UncorrectedUltrasound;
             }
             else
             {
                 ultrasoundCorrectionType = _modelConfiguration.GroupUltrasoundCorrectionType.Value;
                 ultrasoundStartBinding = _modelConfiguration.ProgrammedAScanStart;
                 ultrasoundRangeBinding = _modelConfiguration.ProgrammedAScanRange;
-                _ultrasoundAxisType = AxisType.SurfaceConstantSoundPathDistance;
+                _ultrasoundAxisType = AxisType.Ultrasound;
             }
             
             // Only vectorial correction supplies its own vertical model axis; the other types let
             // the display axis be built from the start and range alone.
-            IAxis ultrasoundAxis = ultrasoundCorrectionType == UltrasoundCorrectionType.Vectorial
+            IAxis ultrasoundAxis = ultrasoundCorrectionType == UltrasoundCorrectionType.TrueDepth
                 ? _modelConfiguration.AngleCorrectedBeamFormationPositioningProvider.VerticalAxis
                 : null;
 
@@ -723,7 +726,7 @@ namespace Minoza.Model.Layout.Scans
             // Hyperbolic cursors are shown only when idle, after the TOFD wedge delay is
             // calibrated, and while cursors are enabled. All three inputs have change handlers
             // that call this check again.
-            return _modelConfiguration.StateMachine.CurrentState == State.Idle &&
+            return _modelConfiguration.StateMachine.CurrentState == State.Setup &&
                 TargetGroup.CalibrationStates.TofdWedgeDelayCalibrated.Value && _modelConfiguration.ShowCursors.Value;
         }
     }

@@ -34,7 +34,7 @@ namespace Minoza.Model.Layout.Scans
             // observed.
             foreach (var context in _contextGroup.Contexts)
             {
-                context.BeamPositioning.ScanOffsetRelativeToUniverse.ValueChanged += OnScanOffsetValueChanged;
+                context.BeamPositioning.ScanOffsetChanged += OnScanOffsetValueChanged;
             }
 
         }
@@ -53,13 +53,13 @@ namespace Minoza.Model.Layout.Scans
             // group's contexts are unchanged since construction.
             foreach (var context in _contextGroup.Contexts)
             {
-                context.BeamPositioning.ScanOffsetRelativeToUniverse.ValueChanged -= OnScanOffsetValueChanged;
+                context.BeamPositioning.ScanOffsetChanged -= OnScanOffsetValueChanged;
             }
 
             _contextGroup = null;
         }
 
-        private void OnScanOffsetValueChanged(object sender, EventArgs e)
+        private void OnScanOffsetValueChanged()
         {
             BeamScanOffsetsChanged?.Invoke();
         }

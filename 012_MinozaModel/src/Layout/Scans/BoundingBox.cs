@@ -231,6 +231,35 @@ namespace Minoza.Model.Layout.Scans
 		}
 
 		/// <summary>
+		/// The empty box, which leaves any box it is united with unchanged.
+		/// </summary>
+		public static BoundingBox CreateUnityBoundingBox()
+		{
+			return new BoundingBox();
+		}
+
+		/// <summary>
+		/// Creates a bounding box from the segments of the given contour
+		/// </summary>
+		public static BoundingBox FromContour(IContour contour)
+		{
+			BoundingBox boundingBox = new BoundingBox();
+			boundingBox.AddContour(contour);
+			return boundingBox;
+		}
+
+		/// <summary>
+		/// Returns a new box containing this box and the given one; neither is changed.
+		/// </summary>
+		public BoundingBox Union(BoundingBox box)
+		{
+			BoundingBox union = new BoundingBox();
+			union.AddBox(this);
+			union.AddBox(box);
+			return union;
+		}
+
+		/// <summary>
 		/// Adds a contour to the bounding box if it does not alerady contain it
 		/// </summary>
 		/// <param name="contour">Contour to consider</param>
@@ -266,20 +295,20 @@ namespace Minoza.Model.Layout.Scans
 		{
 			switch(perspective)
 			{
-				case Perspective.Axial:
+				case Perspective.Top:
 					// Axial and volumetric views show index against scan.
 					ApplyAdjustmentRatio(horizontalPixelQuantity, verticalPixelQuantity, Width, ScanLength, ref _boundingBoxIndexMin, ref _boundingBoxIndexMax, ref _boundingBoxScanMin, ref _boundingBoxScanMax);
 					break;
-				case Perspective.Volumetric:
+				case Perspective.TopAxisReversed:
 					ApplyAdjustmentRatio(horizontalPixelQuantity, verticalPixelQuantity, Width, ScanLength, ref _boundingBoxIndexMin, ref _boundingBoxIndexMax, ref _boundingBoxScanMin, ref _boundingBoxScanMax);
 					break;
-				case Perspective.Lateral:
+				case Perspective.End:
 					ApplyAdjustmentRatio(horizontalPixelQuantity, verticalPixelQuantity, Width, Depth, ref _boundingBoxIndexMin, ref _boundingBoxIndexMax, ref _boundingBoxDepthMin, ref _boundingBoxDepthMax);
 					break;
 				// The zonal view keeps the box unchanged.
-				case Perspective.Zonal:
+				case Perspective.ThreeDimensional:
 					break;
-				case Perspective.LateralRight:
+				case Perspective.Side:
 					ApplyAdjustmentRatio(horizontalPixelQuantity, verticalPixelQuantity, ScanLength, Depth, ref _boundingBoxScanMin, ref _boundingBoxScanMax, ref _boundingBoxDepthMin, ref _boundingBoxDepthMax);
 					break;
 			}
@@ -349,11 +378,11 @@ namespace Minoza.Model.Layout.Scans
 		/// Adds a margin to the bounding box measures
 		/// </summary>
 		/// <param name="marginPercentage">Margin percentage to add</param>
-		public void AddMargin(double marginPercentage)
+		public BoundingBox AddMargin(double marginPercentage)
 		{
 			// Zero or negative percentages leave the box unchanged.
 			if (marginPercentage <= 0)
-				return;
+				return this;
 
 			// Each axis grows by the percentage of its own size on both sides. Example: width 200
 			// at 10 percent adds 20 at each end, giving 240.
@@ -367,6 +396,7 @@ namespace Minoza.Model.Layout.Scans
 			BoundingBoxDepthMax += depthMargin;
 			BoundingBoxScanMin -= scanMargin;
 			BoundingBoxScanMax += scanMargin;
+			return this;
 		}
 
 		/// <summary>

@@ -29,11 +29,15 @@ namespace Minoza.Model.Layout.Scans
 	using Minoza.Model.UltrasoundTechnology.Gate;
 	using Minoza.Model.UltrasoundTechnology.Zoom;
 	using Color = BaseUtil.Net.Value.Presentation.Color;
+	using Inspection = Minoza.Model.Inspection;
+	using IAxis = Minoza.Model.Layout.Axes.IAxis;
+	using DataCursor = Minoza.Model.Layout.Overlays.Cursors.DataCursor;
+	using IContextCollection = Minoza.Model.UltrasoundTechnology.IContextCollection;
 
 	/// <summary>
 	/// Represents a scan for C-scan data display.
 	/// </summary>
-	internal sealed class CScan : SurfaceScanBase, ICScan
+	internal sealed class CScan : SurfaceScanBase, ICScan, IConfigurableScan
 	{
 		private const uint CScanDisplayPipelineInstanceIndex = 20;
 
@@ -245,7 +249,7 @@ namespace Minoza.Model.Layout.Scans
 		/// <returns>True,if vertical axis is inverted otherwise false.</returns>
 		public bool IsVerticalAxisInverted()
 		{
-			return this.DisplayAxes?.GetFirstOrientedDataDisplayAxis(Orientation.Vertical)?.Direction == Direction.Decreasing;
+			return this.DisplayAxes?.GetFirstOrientedDataDisplayAxis(Orientation.Vertical)?.Direction == Direction.BottomToTop;
 		}
 
 		/// <summary>
@@ -254,7 +258,7 @@ namespace Minoza.Model.Layout.Scans
 		/// <returns>True,if horizontal axis is inverted otherwise false.</returns>
 		public bool IsHorizontalAxisInverted()
 		{
-			return this.DisplayAxes?.GetFirstOrientedDataDisplayAxis(Orientation.Horizontal)?.Direction == Direction.Inverted;
+			return this.DisplayAxes?.GetFirstOrientedDataDisplayAxis(Orientation.Horizontal)?.Direction == Direction.RightToLeft;
 		}
 
 		/// <summary>
@@ -272,7 +276,7 @@ namespace Minoza.Model.Layout.Scans
 		/// <returns>True if ut group, otherwise false.</returns>
 		public bool IsUtGroup()
 		{
-			return this.TargetGroup.GroupTechnology.Value == Technology.Contact;
+			return this.TargetGroup.GroupTechnology.Value == Technology.ConventionalUltrasound;
 		}
 
 		/// <summary>
@@ -298,9 +302,9 @@ namespace Minoza.Model.Layout.Scans
 		{
 			get
 			{
-				if (this.TargetGroup.FormationSettings.Type.Value == FormationType.DualMatrixArray)
+				if (this.TargetGroup.FormationSettings.Type.Value == FormationType.TotalFocusingMethod)
 				{
-					return PaletteType.Intensity;
+					return PaletteType.TFMAmplitude;
 				}
 
 				// DataSourceIndex must be a valid index into CScanDataSources here. Dual matrix
@@ -314,10 +318,10 @@ namespace Minoza.Model.Layout.Scans
 				// If rectification is none, use the RF amplitude palette.
 				if (this.RectificationTypeValue == RectificationType.None)
 				{
-					return PaletteType.RfAmplitude;
+					return PaletteType.RF;
 				}
 
-				return PaletteType.Threshold;
+				return PaletteType.Amplitude;
 			}
 		}
 
@@ -405,7 +409,7 @@ namespace Minoza.Model.Layout.Scans
 		{
 			// A reversed C-scan uses the Reversed direction vertically. Otherwise the vertical
 			// axis decreases.
-			Direction direction = this.IsCScanReversed() ? Direction.Reversed : Direction.Decreasing;
+			Direction direction = this.IsCScanReversed() ? Direction.TopToBottom : Direction.BottomToTop;
 
 			if (this._isScanAxisHorizontal)
 			{
@@ -456,10 +460,10 @@ namespace Minoza.Model.Layout.Scans
 			// whatever the skew or reversal.
 			if (!DebugOptions.EnableNewSystemAxis)
 			{
-				return this.CreateScanAxis(this._horizontalAxisType, Orientation.Horizontal, Direction.Increasing);
+				return this.CreateScanAxis(this._horizontalAxisType, Orientation.Horizontal, Direction.LeftToRight);
 			}
 
-			Direction temp = this.IsCScanReversed() && DebugOptions.EnableNewSystemAxis ? Direction.Inverted : Direction.Increasing;
+			Direction temp = this.IsCScanReversed() && DebugOptions.EnableNewSystemAxis ? Direction.RightToLeft : Direction.LeftToRight;
 
 			if (this._isScanAxisHorizontal)
 			{
@@ -493,7 +497,7 @@ namespace Minoza.Model.Layout.Scans
 		{
 			// Zoom following only runs while the state machine is in the Clear state; in any other
 			// state, position changes leave the zoom as it is.
-			if (this._currentScanConfiguration.StateMachine.CurrentState != State.Clear)
+			if (this._currentScanConfiguration.StateMachine.CurrentState != State.Acquisition)
 			{
 				return;
 			}
@@ -506,7 +510,7 @@ namespace Minoza.Model.Layout.Scans
 		{
 			// Only a zoomed scan axis that uses a distance unit is panned. The probe scan offset
 			// is added so the kept value matches where the data is drawn.
-			if (this._currentScanConfiguration.PatchAxisContainer.Scan.Zoom.IsZoomed() && this._currentScanConfiguration.ScanPosition.Unit.GetUnitTypeCategory() == UnitCategory.Distance)
+			if (this._currentScanConfiguration.PatchAxisContainer.Scan.Zoom.IsZoomed() && UnitUtils.GetUnitTypeCategory(this._currentScanConfiguration.ScanPosition.Unit) == UnitCategory.Length)
 			{
 				double probeOffset = this.TargetGroup.SourceProbeAssembly.Value.MechanicalSettings.ScanOffset.Value;
 				this.DisplayAxes.DataAxes[this._horizontalAxisType].Zoom.KeepValueInZoom(this._currentScanConfiguration.ScanPosition.Value + probeOffset, 0);
@@ -524,7 +528,7 @@ namespace Minoza.Model.Layout.Scans
 				return;
 			}
 
-			if (this._currentScanConfiguration.PatchAxisContainer.Index.Zoom.IsZoomed() && this._currentScanConfiguration.IndexPosition.Unit.GetUnitTypeCategory() == UnitCategory.Distance)
+			if (this._currentScanConfiguration.PatchAxisContainer.Index.Zoom.IsZoomed() && UnitUtils.GetUnitTypeCategory(this._currentScanConfiguration.IndexPosition.Unit) == UnitCategory.Length)
 			{
 				double indexPosition = inspection.IndexPosition.Value;
 				// The display index axis can start away from the patch index start, so that
@@ -595,7 +599,7 @@ namespace Minoza.Model.Layout.Scans
 
 			// The GPU C-scan buffer for this group is cleared only in the Clear state, after the
 			// new data source has been set and replay requested.
-			if (this._currentScanConfiguration.StateMachine.CurrentState == State.Clear)
+			if (this._currentScanConfiguration.StateMachine.CurrentState == State.Acquisition)
 			{
 				this._currentScanConfiguration.GpuDestination.Clear(new List<uint> { this.TargetGroup.ID }, GpuDataType.Cscan);
 			}
@@ -634,15 +638,15 @@ namespace Minoza.Model.Layout.Scans
 		{
 			if (this.IsLinearAtZeroDegree)
 			{
-				return ColorUtils.GetRulerColorSet(AxisType.IndexTime).Color;
+				return ColorUtils.GetRulerColorSet(AxisType.Index).Color;
 			}
 
 			if (this._currentScanConfiguration.Encoding.InspectionType.Value == Inspection.InspectionType.Raster)
 			{
-				return ColorUtils.GetRulerColorSet(AxisType.IndexPosition).Color;
+				return ColorUtils.GetRulerColorSet(AxisType.VolumetricIndex).Color;
 			}
 
-			return ColorUtils.GetRulerColorSet(AxisType.AngleDegree).Color;
+			return ColorUtils.GetRulerColorSet(AxisType.Angle).Color;
 		}
 
 		private AxisType GetScanAxisType()
@@ -651,10 +655,10 @@ namespace Minoza.Model.Layout.Scans
 			// Every other case uses the time trajectory axis.
 			if (!this.IsLinearAtZeroDegree && this._currentScanConfiguration.Inspection.IsScanEncoderTime())
 			{
-				return AxisType.TrajectoryPosition;
+				return AxisType.Scan;
 			}
 
-			return AxisType.TrajectoryTime;
+			return AxisType.VolumetricScan;
 		}
 
 		private AxisType GetIndexAxisType()
@@ -663,16 +667,16 @@ namespace Minoza.Model.Layout.Scans
 			// angle when angle selection is available, and VPA if not.
 			if (this.InspectionType.Value == Inspection.InspectionType.Raster || this.IsLinearAtZeroDegree)
 			{
-				return AxisType.IndexPosition;
+				return AxisType.VolumetricIndex;
 			}
 			else
 			{
 				if (this._observedContextCollection.ContextSelector.IsAngleSelectionAvailable)
 				{
-					return AxisType.AngleDegree;
+					return AxisType.Angle;
 				}
 
-				return AxisType.Vpath;
+				return AxisType.Vpa;
 			}
 		}
 
@@ -688,21 +692,21 @@ namespace Minoza.Model.Layout.Scans
 
 		private void RegisterToModelEvents()
 		{
-			this._observers.Add(this._currentScanConfiguration.ShowCursors.CreateValueActionTrigger(this.UpdateCursorsVisibility));
-			this._observers.Add(this._currentScanConfiguration.ShowCursorValues.CreateValueActionTrigger(this.UpdateCursorLabelsVisibility));
-			this._observers.Add(this.TargetGroup.SourceProbeAssembly.Value.Pulser.MechanicalSettings.SkewAngle.CreateValueActionTrigger(this.OnProbeSkewAngleChanged));
-			this._observers.Add(this.TargetGroup.AmplitudeSettings.RectificationType.CreateValueActionTrigger(this.OnRectificationTypeChanged));
-			this._observers.Add(this.TargetGroup.ThicknessSource.CreateValueActionTrigger(this.OnThicknessSourceChanged));
-			this._observers.Add(this.TargetGroup.ThicknessSettings.ThicknessMinimum.CreateValueActionTrigger(this.OnThicknessMinMaxChanged));
-			this._observers.Add(this.TargetGroup.ThicknessSettings.ThicknessMaximum.CreateValueActionTrigger(this.OnThicknessMinMaxChanged));
-			this._observers.Add(this._currentScanConfiguration.Inspection.Type.CreateValueActionTrigger(this.OnInspectionTypeChanged));
-			this._observers.Add(this._currentScanConfiguration.IsCScanReversed.CreateValueActionTrigger(this.OnIsCScanReversedChanged));
+			this._observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(this._currentScanConfiguration.ShowCursors, this.UpdateCursorsVisibility));
+			this._observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(this._currentScanConfiguration.ShowCursorValues, this.UpdateCursorLabelsVisibility));
+			this._observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(this.TargetGroup.SourceProbeAssembly.Value.Pulser.MechanicalSettings.SkewAngle, this.OnProbeSkewAngleChanged));
+			this._observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(this.TargetGroup.AmplitudeSettings.RectificationType, this.OnRectificationTypeChanged));
+			this._observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(this.TargetGroup.ThicknessSource, this.OnThicknessSourceChanged));
+			this._observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(this.TargetGroup.ThicknessSettings.ThicknessMinimum, this.OnThicknessMinMaxChanged));
+			this._observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(this.TargetGroup.ThicknessSettings.ThicknessMaximum, this.OnThicknessMinMaxChanged));
+			this._observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(this._currentScanConfiguration.Inspection.Type, this.OnInspectionTypeChanged));
+			this._observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(this._currentScanConfiguration.IsCScanReversed, this.OnIsCScanReversedChanged));
 			this._currentScanConfiguration.Inspection.ScanEncoderChanged += this.OnScanEncoderChanged;
 			// Aperture is watched only when the formation is linear at binding time; a later
 			// formation change does not add this trigger.
 			if (this.IsLinearAtZeroDegree)
 			{
-				this._observers.Add(this.TargetGroup.FormationSettings.Linear.Value.ElementAperture.CreateValueActionTrigger(this.OnElementApertureChange));
+				this._observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(this.TargetGroup.FormationSettings.Linear.Value.ElementAperture, this.OnElementApertureChange));
 			}
 		}
 
@@ -858,7 +862,7 @@ namespace Minoza.Model.Layout.Scans
 			if (IsScanAxis(axisType))
 			{
 				INumericProperty<double> scanDataCursorPosition = this.TargetGroup.ScanDataCursor.Position;
-				this.InitializeAxisDataCursor(horizontalAxis, verticalAxis, axisOrientation, scanDataCursorPosition, AxisType.TrajectoryPosition);
+				this.InitializeAxisDataCursor(horizontalAxis, verticalAxis, axisOrientation, scanDataCursorPosition, AxisType.Scan);
 			}
 			else if (IsContextAxis(axisType))
 			{
@@ -878,7 +882,7 @@ namespace Minoza.Model.Layout.Scans
 			else
 			{
 				INumericProperty<double> indexDataCursorPosition = this.TargetGroup.IndexDataCursor.Position;
-				this.InitializeAxisDataCursor(horizontalAxis, verticalAxis, axisOrientation, indexDataCursorPosition, AxisType.IndexPosition);
+				this.InitializeAxisDataCursor(horizontalAxis, verticalAxis, axisOrientation, indexDataCursorPosition, AxisType.VolumetricIndex);
 				// A position index axis replaces any context cursor, so the context cursor field
 				// is cleared.
 				this._contextDataCursor = null;
@@ -939,7 +943,7 @@ namespace Minoza.Model.Layout.Scans
 			// The cursor follows the current angle when angle selection is available, otherwise
 			// the current VPA, and always sits on the vertical axis.
 			INumericProperty<double> currentContextNumericProperty = !this._observedContextCollection.ContextSelector.IsAngleSelectionAvailable ? this._observedContextCollection.ContextSelector.CurrentContextVPA : this._observedContextCollection.ContextSelector.CurrentContextAngle;
-			AxisType contextAxisType = !this._observedContextCollection.ContextSelector.IsAngleSelectionAvailable ? AxisType.Vpath : AxisType.AngleDegree;
+			AxisType contextAxisType = !this._observedContextCollection.ContextSelector.IsAngleSelectionAvailable ? AxisType.Vpa : AxisType.Angle;
 
 			if (this._contextDataCursor == null)
 			{
@@ -966,12 +970,12 @@ namespace Minoza.Model.Layout.Scans
 
 		private static bool IsContextAxis(AxisType axisType)
 		{
-			return axisType == AxisType.AngleDegree || axisType == AxisType.Vpath;
+			return axisType == AxisType.Angle || axisType == AxisType.Vpa;
 		}
 
 		private static bool IsScanAxis(AxisType axisType)
 		{
-			return axisType == AxisType.TrajectoryPosition || axisType == AxisType.TrajectoryTime;
+			return axisType == AxisType.Scan || axisType == AxisType.VolumetricScan;
 		}
 
 		private static AxisType GetAxisTypeForCursors(Orientation orientation, bool isScanAxisHorizontal)
@@ -980,15 +984,15 @@ namespace Minoza.Model.Layout.Scans
 			// position cursors.
 			if (orientation == Orientation.Horizontal && isScanAxisHorizontal)
 			{
-				return AxisType.TrajectoryPosition;
+				return AxisType.Scan;
 			}
 
 			if (orientation == Orientation.Vertical && !isScanAxisHorizontal)
 			{
-				return AxisType.TrajectoryPosition;
+				return AxisType.Scan;
 			}
 
-			return AxisType.IndexPosition;
+			return AxisType.VolumetricIndex;
 		}
 	}
 }

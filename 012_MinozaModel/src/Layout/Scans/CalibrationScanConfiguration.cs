@@ -12,7 +12,7 @@ using Minoza.Model.Display.Palette;
 using Minoza.Model.Layout.Data;
 using Minoza.Model.Position;
 using Minoza.Model.Specimen;
-using Minoza.Model.State.ContainerUI;
+using Minoza.Model.Inspection;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
@@ -24,7 +24,6 @@ using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.DataComponent;
-using Stream = Minoza.DataComponent.Data.Stream;
 
 #endregion
 
@@ -171,6 +170,9 @@ namespace Minoza.Model.Layout.Scans
 		public IGpuDestination GpuDestination => GpuLayoutSource.GpuDestination;
 
 		/// <inheritdoc />
+		public ICursorPositions CursorPositions => _cursorPositions!;
+
+		/// <inheritdoc />
 		public IStateMachine? StateMachine => null;
 
 		/// <summary>
@@ -202,7 +204,7 @@ namespace Minoza.Model.Layout.Scans
 		/// <summary>
 		/// Calibration always reports the sizing state.
 		/// </summary>
-		public State CurrentState => State.Sizing;
+		public State CurrentState => State.Calibration;
 
 		public IReadOnlyValueProperty<UnitSystem> UnitSystem => _displaySettings.UnitSystem;
 

@@ -225,7 +225,7 @@ namespace Minoza.Model.Layout.Scans
 		/// </summary>
 		public T CreateForCurrentGroup<T>(out uint currentGroupId) where T : IScanConfiguration
 		{
-			if (_groupSelector.Value.GroupTechnology.Value == Technology.Tfm)
+			if (_groupSelector.Value.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound)
 			{
 				CalibrationScanConfiguration calibrationScanConfiguration = CreateWithoutContextSelector();
 				currentGroupId = calibrationScanConfiguration.GroupSelector.Value.ID;

@@ -41,13 +41,13 @@ namespace Minoza.Model.Layout.Scans
             UpdateContextCollection(_contextCollection);
 
             Action<string> diagnosticTrace = Diagnostic.DiagnosticSingleton.HandlePropertyLogging;
-            var boundedValueBuilder = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(traceAction: diagnosticTrace, 
-                                                                                                       traceCallerId: nameof(Bind));
+            var boundedValueBuilder = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(logHandler: diagnosticTrace, 
+                                                                                                       message: nameof(Bind));
             _startValue = CreateStartValue(boundedValueBuilder);
             _rangeValue = CreateRangeValue(boundedValueBuilder);
 
-            var numericPropertyBuilder = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(traceAction: diagnosticTrace,
-                                                                                                                 traceCallerId: nameof(Bind));
+            var numericPropertyBuilder = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(logHandler: diagnosticTrace,
+                                                                                                                 message: nameof(Bind));
                 _startProperty = numericPropertyBuilder.Reset()
                                                              .SetSourceValue(_startValue)
                                                              .BuildResult(nameof(ContextAxisBinder) + "_Start");

@@ -137,7 +137,7 @@ namespace Minoza.Model.Layout.Scans
                 return;
 
             // Skew modification only apply to Zeta projection
-            if (_group?.FormationSettings.Type.Value != FormationType.Zeta)
+            if (_group?.FormationSettings.Type.Value != FormationType.LinearAtZero)
                 return;
 
             //only perpendicular mode activate K to Index offset
@@ -171,13 +171,13 @@ namespace Minoza.Model.Layout.Scans
             }
 
             // Flaw detection groups keep whatever index axis they already have.
-            if (busPhasedArray.GroupTechnology == Technology.FlawDetection)
+            if (busPhasedArray.GroupTechnology == Technology.ConventionalUltrasound)
             {
                 return;
             }
 
             //Expressed in distance
-            if (busPhasedArray.FormationType == FormationType.Zeta || _encoding.InspectionType.Value == InspectionType.Line)
+            if (busPhasedArray.FormationType == FormationType.LinearAtZero || _encoding.InspectionType.Value == InspectionType.Line)
             {
                 // This path needs the data area to be bound.
                 UpdateDistanceAxis();
@@ -185,7 +185,7 @@ namespace Minoza.Model.Layout.Scans
             }
 
             //Expressed as a sequence number
-            if (busPhasedArray.FormationType == FormationType.Vpa)
+            if (busPhasedArray.FormationType == FormationType.Linear)
             {
                 UpdateVpaAxis();
                 return;
@@ -233,7 +233,7 @@ namespace Minoza.Model.Layout.Scans
             const double valueOffset = 1d;
 
             // Contexts are numbered from 1, so three contexts give a start of 1 and a range of 3.
-            _indexAxis.UpdateUnit(UnitType.Numeric, valueOffset, numberOfContext);
+            _indexAxis.UpdateUnit(UnitType.None, valueOffset, numberOfContext);
         }
 
         private void UpdateAngleAxis()
@@ -248,7 +248,7 @@ namespace Minoza.Model.Layout.Scans
         }
 
         // Contains the C-Scan index axis.
-        private readonly SimpleAxis _indexAxis = new SimpleAxis(UnitType.Numeric);
+        private readonly SimpleAxis _indexAxis = new SimpleAxis(UnitType.None);
 
         // Represent the group concerned by the C-Scan axis, the group is communicating to the BS.
         private IInternalGroup? _group = null;

@@ -66,7 +66,7 @@ namespace Minoza.Model.Layout.Scans
 
         // The margin is applied only to a box built from real probes, not to the fallback box
         // below.
-        boundingBox.AddMarginInPlace(MarginPercentage);
+        boundingBox.AddMargin(MarginPercentage);
       }
       else
       {
@@ -126,7 +126,7 @@ namespace Minoza.Model.Layout.Scans
         return;
       }
       var contourMatrix = contour.Transform(transformationMatrix);
-      box.UpdateWithContour(contourMatrix);
+      box.AddContour(contourMatrix);
     }
   }
 }

@@ -22,15 +22,19 @@ using BaseUtil.Net.Disposable;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;
 using BaseUtil.Net.Value.Presentation.Builder;
+using TfmEnvelopeOverlays = Minoza.Model.Layout.Overlays.TfmEnvelopeOverlays;
 
 namespace Minoza.Model.Layout.Scans
 {
+    using EnvelopeOverlay = Minoza.Model.Layout.Overlays.EnvelopeOverlay;
+    using EnvelopeScanEnvelopeOverlaysUpdater = Minoza.Model.Layout.Overlays.EnvelopeScanEnvelopeOverlaysUpdater;
+
     /// <summary>
     /// Envelope view of one target group: one axis follows the beam position (context angle, VPA,
     /// or volumetric index for TFM) and the other shows amplitude or depth. Cycle data arrives
     /// through the pipeline adapter, and the overlays follow the group settings.
     /// </summary>
-    internal sealed class EnvelopeScan: PolylineScanBase, IEnvelopeScan
+    internal sealed class EnvelopeScan: PolylineScanBase, IEnvelopeScan, IConfigurableScan
     {
         private readonly EnvelopeScanEnvelopeOverlaysUpdater _envelopeOverlaysUpdate = new EnvelopeScanEnvelopeOverlaysUpdater();
         private readonly DisposableComposite _disposables = new DisposableComposite();
@@ -42,7 +46,7 @@ namespace Minoza.Model.Layout.Scans
         private IChoiceProperty<UltrasoundCorrectionType> _groupUltrasoundCorrectionType;
         private readonly LocalObservableList<EnvelopeOverlay> _envelopeOverlays;
 
-        private bool IsTfm => TargetGroup.GroupTechnology.Value == Technology.TotalFocusingMethod;
+        private bool IsTfm => TargetGroup.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound;
 
         public IObservableReadOnlyList<IEnvelopeOverlay> EnvelopeOverlays => _envelopeOverlays;
 
@@ -93,7 +97,7 @@ namespace Minoza.Model.Layout.Scans
             // TCG section, plus a context-angle display axis to draw on. Without all of these, the
             // overlays from an earlier binding are cleared instead of being left stale.
             var hasEitherScanAngleOrScanCorrectionAxis = (_modelConfiguration.FirstAngle != null && _modelConfiguration.LastAngle != null) || _modelConfiguration.TcgSection != null;
-            var hasContextAngleAxis = DisplayAxes.DataAxes.TryGetValue(AxisType.ContextAngle, out var contextAngleDisplayAxis);
+            var hasContextAngleAxis = DisplayAxes.DataAxes.TryGetValue(AxisType.Angle, out var contextAngleDisplayAxis);
             var canShowOverlays = hasEitherScanAngleOrScanCorrectionAxis && hasContextAngleAxis;
             if (!canShowOverlays)
             {
@@ -189,12 +193,12 @@ namespace Minoza.Model.Layout.Scans
                 _businessPipelineConfigurator.MultiContextEnvelopeCScanData[20, TargetGroup.ID];
             // The envelope is always taken from Gate1, the same gate UpdateUltrasoundAxis uses to
             // set the depth range.
-            multiContextCScanEnvelopeConfigurator.SetSourceGate(GateID.Gate1);
+            multiContextCScanEnvelopeConfigurator.SetSourceGate(GateID.A);
 
             IGroupDataAccessor groupDataAccessor;
             // The contexts are TFM column IDs for TFM groups and beam context IDs otherwise.
             // A-scan synchronization applies only in the non-TFM case.
-            if (TargetGroup.GroupTechnology.Value == Technology.TotalFocusingMethod)
+            if (TargetGroup.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound)
             {
                 var selectedColumnsIds = TargetGroup.FormationSettings.TotalFocusingMethod.Value.Columns
                                                     .Select(column => column.ID).ToArray();
@@ -243,7 +247,7 @@ namespace Minoza.Model.Layout.Scans
             var ultrasoundGateSelector = TargetGroup.FormationSettings.UltrasoundFormation.Value.CScanGateAccessor.GetCurrentGateSelector();
             // The depth axis spans Gate1 from its start over its width. First throws if the
             // current selector offers no Gate1.
-            var gate = ultrasoundGateSelector.AvailableValues.First(candidate => candidate.ID == (uint)GateID.Gate1);
+            var gate = ultrasoundGateSelector.AvailableValues.First(candidate => candidate.ID == (uint)GateID.A);
 
             UpdateDataDisplayAxis(AxisType.Ultrasound, gate.Start, gate.Width, color: color);
 
@@ -269,12 +273,12 @@ namespace Minoza.Model.Layout.Scans
 
         private INumericProperty<double> GetHorizontalAxisSource(AxisType horizontalAxisType)
         {
-            if (horizontalAxisType == AxisType.ContextAngle)
+            if (horizontalAxisType == AxisType.Angle)
             {
                 return TargetGroup.FormationSettings.UltrasoundFormation.Value.Contexts.ContextSelector.CurrentContextAngle;
             }
 
-            if (horizontalAxisType == AxisType.ContextVPA)
+            if (horizontalAxisType == AxisType.Vpa)
             {
                 return TargetGroup.FormationSettings.UltrasoundFormation.Value.Contexts.ContextSelector.CurrentContextVPA;
             }
@@ -300,8 +304,8 @@ namespace Minoza.Model.Layout.Scans
             // Linear formations are laid out by VPA and all others by angle. TFM always uses the
             // volumetric index.
             return TargetGroup.FormationSettings.Type.Value.IsLinear()
-                       ? AxisType.ContextVPA
-                       : AxisType.ContextAngle;
+                       ? AxisType.Vpa
+                       : AxisType.Angle;
         }
 
         private AxisType GetVerticalAxisType()

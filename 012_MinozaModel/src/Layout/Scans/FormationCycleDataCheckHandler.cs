@@ -3,6 +3,7 @@ using BaseUtil.Net.Unit;
 using Minoza.Model.Layout.Axes;
 using Minoza.Model.Layout.Data;
 using System;
+using IAxis = Minoza.Model.Layout.Axes.IAxis;
 
 namespace Minoza.Model.Layout.Scans
 {

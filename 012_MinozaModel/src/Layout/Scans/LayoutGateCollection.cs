@@ -95,7 +95,7 @@ namespace Minoza.Model.Layout.Scans
 			// empty.
 			selectedChoiceValue = new ChoiceValue<TKey>(default(TKey)!, _localKeys);
 
-			return PropertyBuilderPool.Instance.GetChoicePropertyBuilderInstance(
+			return PropertyBuilderPool.Instance.GetChoicePropertyBuilderInstance<TKey>(
 					DiagnosticSingleton.HandlePropertyLogging,
 					nameof(CreateSelectedChoiceProperty))
 				.SetSourceValue(selectedChoiceValue)

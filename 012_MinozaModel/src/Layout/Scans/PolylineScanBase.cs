@@ -22,6 +22,7 @@ using Minoza.Model.Playback;
 using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Zoom;
+using IContext = Minoza.Model.UltrasoundTechnology.IContext;
 
 #endregion
 
@@ -30,7 +31,7 @@ namespace Minoza.Model.Layout.Scans
     /// <summary>
     /// Base class for any scan with curved axes an signals (B-Scan, C-Scan etc.). 
     /// </summary>
-    internal abstract partial class PolylineScanBase : Scan, IPolylineScan
+    internal abstract partial class PolylineScanBase : Scan, IPolylineScan, IScanBase
     {
         #region Private Fields
 
@@ -394,6 +395,17 @@ namespace Minoza.Model.Layout.Scans
         #endregion
 
         #region Private Methods
+
+        /// <summary>
+        /// The choice lives only in this closure; every appearance can be chosen.
+        /// </summary>
+        private static SimpleChoiceProperty<SignalAppearanceType> CreateSignalAppearanceProperty() {
+            var currentValue = default(SignalAppearanceType);
+            return new SimpleChoiceProperty<SignalAppearanceType>(() => currentValue,
+                                                                  value => currentValue = value,
+                                                                  (SignalAppearanceType[])Enum.GetValues(typeof(SignalAppearanceType)),
+                                                                  () => false);
+        }
 
         private void RegisterToModelEvents() {
             // The triggers are kept so UnbindConfiguration can dispose them; binding again without

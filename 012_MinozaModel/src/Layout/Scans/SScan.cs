@@ -31,6 +31,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using UltrasoundCorrectionType = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType;
+using IContext = Minoza.Model.UltrasoundTechnology.IContext;
 
 namespace Minoza.Model.Layout.Scans
 {
@@ -144,10 +146,10 @@ namespace Minoza.Model.Layout.Scans
                 // display output palette.
                 if (RectificationTypeValue == RectificationType.FullWave)
                 {
-                    return PaletteType.FullWave;
+                    return PaletteType.Amplitude;
                 }
 
-                return PaletteType.DisplayOutput;
+                return PaletteType.RF;
             }
         }
 
@@ -351,7 +353,7 @@ namespace Minoza.Model.Layout.Scans
 			// level is the one under which sectorial beam offsets exist, which the sscan DGS
 			// correction needs.
 			var ascanFormationConfigurator = _businessPipelineConfigurator.AScanFormations[20u, TargetGroup.ID];
-			ascanFormationConfigurator.SetPositionCorrectionLevel(UltrasoundPositionCorrectionLevel.WedgeDelayCorrected); //to work with sscan dgs (sectorial beam offsets are only available in focused)
+			ascanFormationConfigurator.SetPositionCorrectionLevel(UltrasoundPositionCorrectionLevel.AngleCorrected); //to work with sscan dgs (sectorial beam offsets are only available in focused)
 			ascanFormationConfigurator.SetGpuDestination(_currentConfig.GpuDestination);
 		}
 
@@ -462,21 +464,21 @@ namespace Minoza.Model.Layout.Scans
 			AxisType position = default(AxisType);
 			switch (TargetGroup.FormationSettings.Type.Value)
 			{
-				case FormationType.RealTime:
-					position = AxisType.VpaReal;
+				case FormationType.Sectorial:
+					position = AxisType.Vpa;
 					break;
-				case FormationType.PostProcessing:
+				case FormationType.Linear:
                     if (_currentConfig.StateMachine != null)
                     {
-                        position = _currentConfig.StateMachine.CurrentState == State.Analyze ? AxisType.ScanLineElement : AxisType.VpaReal;
+                        position = _currentConfig.StateMachine.CurrentState == State.Analysis ? AxisType.Index : AxisType.Vpa;
                     }
                     else
                     {
-                        position = AxisType.VpaReal;
+                        position = AxisType.Vpa;
                     }
 					break;
 				default:
-					position = AxisType.Immersion;
+					position = AxisType.Angle;
 					break;
 			}
 
@@ -530,7 +532,7 @@ namespace Minoza.Model.Layout.Scans
 			_configurationBoundObservers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_currentConfig.ShowGates, OnShowGatesChanged));
             // The element aperture observer is only added for post processing formations, so
             // OnElementApertureChange never fires in real time.
-            if (TargetGroup.FormationSettings.Type.Value == FormationType.PostProcessing)
+            if (TargetGroup.FormationSettings.Type.Value == FormationType.Linear)
             {
 				_configurationBoundObservers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(TargetGroup.FormationSettings.Linear.Value.ElementAperture, OnElementApertureChange));
             }
@@ -580,7 +582,7 @@ namespace Minoza.Model.Layout.Scans
 		private void UpdateUltrasoundRuler()
 		{
 			RulerColorSet colorSet = ColorUtils.GetUltrasoundAxisColor(_groupUltrasoundCorrectionType.Value);
-            UpdateDataDisplayAxis(AxisType.Ultrasound, null, null, null, null, colorSet.Color, _groupUltrasoundCorrectionType.Value == UltrasoundCorrectionType.None);
+            UpdateDataDisplayAxis(AxisType.Ultrasound, null, null, null, null, colorSet.Color, _groupUltrasoundCorrectionType.Value == UltrasoundCorrectionType.FullPath);
 		}
 
         private void HandleGroupUltrasoundCorrectionTypeChange(UltrasoundCorrectionType correctionType)
@@ -597,16 +599,16 @@ namespace Minoza.Model.Layout.Scans
 		{
 			// An index aligned skew keeps the real scan index axis; any other skew switches to the
 			// post processed one, and cursors follow the same rule with their own types.
-			return TargetGroup.SourceProbeAssembly.Value.Pulser.MechanicalSettings.SkewAngle.Value.IsIndexAligned()
-                ? AxisType.ScanIndexReal
-                : AxisType.ScanIndexPost;
+			return SkewUtils.IsIndexAligned(TargetGroup.SourceProbeAssembly.Value.Pulser.MechanicalSettings.SkewAngle.Value)
+                ? AxisType.Index
+                : AxisType.Scan;
 		}
 
 		private AxisType GetActiveProbeAxisTypeForCursors()
 		{
-			return TargetGroup.SourceProbeAssembly.Value.Pulser.MechanicalSettings.SkewAngle.Value.IsIndexAligned() 
-				? AxisType.ScanLineElement
-				: AxisType.ScanLinePosition;
+			return SkewUtils.IsIndexAligned(TargetGroup.SourceProbeAssembly.Value.Pulser.MechanicalSettings.SkewAngle.Value) 
+				? AxisType.Index
+				: AxisType.Scan;
 		}
 
 		private void OnContextsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -626,7 +628,7 @@ namespace Minoza.Model.Layout.Scans
 		{
             // In analysis the GPU sscan is refreshed on every skew change, even when the probe
             // axis type stays the same.
-            if (_currentConfig.StateMachine != null && _currentConfig.StateMachine.CurrentState == State.Analyze)
+            if (_currentConfig.StateMachine != null && _currentConfig.StateMachine.CurrentState == State.Analysis)
             {
                 _currentConfig.GpuDestination.UpdateSscan(TargetGroup.ID);
 
@@ -663,7 +665,7 @@ namespace Minoza.Model.Layout.Scans
             // line indicator is added.
             if (ShowVpaAxis)
             {
-				axis = AddDataDisplayAxis(AxisType.VpaReal);
+				axis = AddDataDisplayAxis(AxisType.Vpa);
                 // In linear coverage there is no axes for sscan index, linear coverage axes to BaseScan (view's axes coordinator axes).
                 BindVpaAxis();
             }
@@ -688,7 +690,7 @@ namespace Minoza.Model.Layout.Scans
 
         private void BindVpaAxis()
         {
-            IInternalDisplayAxis vpaAxis = DisplayAxes.InternalDataAxes[AxisType.VpaReal];
+            IInternalDisplayAxis vpaAxis = DisplayAxes.InternalDataAxes[AxisType.Vpa];
 
             _vpaAxisBinder?.Unbind();
             _vpaAxisBinder = new VirtualProbeApertureAxisBinder(vpaAxis.InternalReferenceAxis, TargetGroup.FormationSettings.Contexts.Value);
@@ -745,8 +747,8 @@ namespace Minoza.Model.Layout.Scans
 
         private bool IsOnPipeAxial()
         {
-            var isOnPipeAxial = _currentConfig.Specimen?.PartType.Value == PartType.Cylinder
-                       || _currentConfig.Specimen?.PartType.Value == PartType.HollowCylinder;
+            var isOnPipeAxial = _currentConfig.Specimen?.PartType.Value == PartType.Pipe
+                       || _currentConfig.Specimen?.PartType.Value == PartType.CurvedPlate;
 
             // Specimen is only dereferenced here after the part type check succeeded, which
             // requires a non-null specimen.

@@ -22,6 +22,7 @@ using Minoza.Model.Playback;
 using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Zoom;
+using ICursor = Minoza.Model.Layout.Cursors.ICursor;
 
 namespace Minoza.Model.Layout.Scans
 {
@@ -170,7 +171,7 @@ namespace Minoza.Model.Layout.Scans
 
             // The indicator is read-only to consumers, and only UpdateShowCurrentGroupIndicator
             // sets it. It stays false until a configuration is bound.
-            _showCurrentGroupIndicator = ValueBuilderPool.Instance.GetObservableValueBuilderInstance<bool>().SetValue(false).SetReadOnly().BuildResult();
+            _showCurrentGroupIndicator = ValueBuilderPool.Instance.GetObservableValueBuilderInstance<bool>().SetValue(false).SetReadOnly(true).BuildResult();
 
             _twoDimensionalCursors = new LocalObservableList<ITwoDimensionalCursor>(null);
 
@@ -322,7 +323,7 @@ namespace Minoza.Model.Layout.Scans
 
             // With no correction type on the group, ruler colours fall back to the RIndex colour
             // set.
-            var correctionType = TargetGroup.UltrasoundCorrectionType?.Value ?? UltrasoundCorrectionType.RIndex;
+            var correctionType = TargetGroup.UltrasoundCorrectionType?.Value ?? UltrasoundCorrectionType.TrueDepth;
             var rulerColours = colorOverride ?? ColorUtils.GetRulerColorSet(axisType, correctionType).Color;
 
             UpdateDataDisplayAxis(newAxis, startBinding, rangeBinding, color: rulerColours, direction: direction);
@@ -411,7 +412,7 @@ namespace Minoza.Model.Layout.Scans
                                                      () => 10000,
                                                      () => 10000,
                                                      () => _paletteZoomPan != null && !_paletteZoomPan.IsZoomable,
-                                                     UnitType.Multiplier,
+                                                     UnitType.None,
                                                      0,
                                                      10,
                                                      new[] { 1d, 10d });
@@ -491,7 +492,7 @@ namespace Minoza.Model.Layout.Scans
         {
             // The matching cursors are copied first, because removing from Cursors while
             // enumerating it would invalidate the enumeration.
-            var filteredCursors = new List<IInternalCursor>(Cursors.Where(c => c.ReferenceAxis == axis.InternalReferenceAxis));
+            var filteredCursors = new List<IInternalCursor>(Cursors.Where<IInternalCursor>(c => c.ReferenceAxis == axis.InternalReferenceAxis));
             foreach (var cursor in filteredCursors)
             {
                 cursor.Dispose();
@@ -513,11 +514,11 @@ namespace Minoza.Model.Layout.Scans
                     return ScanConfiguration.Palettes.CouplingCheckPalettes;
                 case PaletteType.Position:
                     return ScanConfiguration.Palettes.PositionPalettes;
-                case PaletteType.Tofd:
+                case PaletteType.RF:
                     return ScanConfiguration.Palettes.TofdPalettes;
-                case PaletteType.TfmAim:
+                case PaletteType.TFMAim:
                     return ScanConfiguration.Palettes.TfmAimPalettes;
-                case PaletteType.TfmAmplitude:
+                case PaletteType.TFMAmplitude:
                     return ScanConfiguration.Palettes.TFMAmplitudePalettes;
                 case PaletteType.TfmPhaseCoherence:
                     return ScanConfiguration.Palettes.TfmPhaseCoherencePalettes;

@@ -13,6 +13,7 @@ namespace Minoza.Model.Layout.Scans
     using Minoza.BusinessCore.Mechanical;
     using Minoza.Model.Inspection;
     using Minoza.Model.UltrasoundTechnology;
+    using IContext = Minoza.Model.UltrasoundTechnology.IContext;
 
     /// <summary>
     /// Keeps the scan display region as fractions of the merged scan axis, defaulting to the full

@@ -30,6 +30,8 @@ using Minoza.Model.UltrasoundTechnology.Zoom;
 
 namespace Minoza.Model.Layout.Scans
 {
+    using Layout = Minoza.Model.Layout;
+
     /// <summary>
     /// Represents a scan plan.
     /// </summary>
@@ -60,7 +62,7 @@ namespace Minoza.Model.Layout.Scans
         private readonly FormationVisualizations _formationVisualizations = new FormationVisualizations();
         private readonly List<NearField> _nearFields = new List<NearField>();
         private readonly ScanPlanProbesAndGroupsListener _probesAndGroupsListener = new ScanPlanProbesAndGroupsListener();
-        private Perspective _perspective = Layout.Perspective.XY;
+        private Perspective _perspective = Layout.Perspective.End;
         private readonly MultiDeviceCurrentGroupNotifier _multiDeviceCurrentGroupNotifier = new MultiDeviceCurrentGroupNotifier();
         private readonly List<IPolylineCursor> _polylineCursors = new List<IPolylineCursor>();
         private readonly ScanPlanCenterLine _centerLine = new ScanPlanCenterLine();
@@ -268,7 +270,7 @@ namespace Minoza.Model.Layout.Scans
             GetCurrentGroup()?.FormationSettings?.Conventional?.Value?.InspectionTechnique;
 
         private bool IsCustomProbeOrWedgeManager =>
-            SceneType == SceneType.ProbePreview || SceneType == SceneType.ProbeManager;
+            SceneType == SceneType.ProbePreview || SceneType == SceneType.WedgePreview;
 
         /// <summary>
         /// Notifies that palettes has changed.
@@ -330,7 +332,7 @@ namespace Minoza.Model.Layout.Scans
         public void BindToConfiguration(IScanConfigurationFactory scanConfigurationFactory)
         {
             _scanConfiguration = scanConfigurationFactory.CreateNoGroup<IScanPlanConfiguration>();
-            if (SceneType == SceneType.ProbePreview || SceneType == SceneType.ProbeManager)
+            if (SceneType == SceneType.ProbePreview || SceneType == SceneType.WedgePreview)
             {
                 BindToConfigurationForProbePreview();
             }
@@ -365,7 +367,7 @@ namespace Minoza.Model.Layout.Scans
             _verticalIndexAxis.InternalReferenceAxis.BindAll(_scanPlanAxis.IndexAxisStart, _scanPlanAxis.IndexAxisRange);
             _horizontalScanAxis.InternalReferenceAxis.BindAll(_scanPlanAxis.ScanAxisStart, _scanPlanAxis.ScanAxisRange);
             _verticalScanAxis.InternalReferenceAxis.BindAll(_scanPlanAxis.ScanAxisStart, _scanPlanAxis.ScanAxisRange);
-            DisplayAxes.InternalDataAxes[AxisType.Depth].InternalReferenceAxis.BindAll(_scanPlanAxis.DepthAxisStart, _scanPlanAxis.DepthAxisRange);
+            DisplayAxes.InternalDataAxes[AxisType.ScanPlanVolumetricDepth].InternalReferenceAxis.BindAll(_scanPlanAxis.DepthAxisStart, _scanPlanAxis.DepthAxisRange);
         }
 
         private void BindToConfigurationForScanPlan()
@@ -377,7 +379,7 @@ namespace Minoza.Model.Layout.Scans
 
             if (_displayFormationsVisualizations)
             {
-                CreatePaletteAxis(PaletteType.TfmAimAmplitude);
+                CreatePaletteAxis(PaletteType.TFMAim);
             }
 
             WeldSolid = GetWeldSolid();
@@ -505,7 +507,7 @@ namespace Minoza.Model.Layout.Scans
 
             UnbindAxes();
 
-            if (DisplayAxes.InternalPaletteAxes.TryGetValue(PaletteType.TfmAimAmplitude, out var paletteAxis))
+            if (DisplayAxes.InternalPaletteAxes.TryGetValue(PaletteType.TFMAim, out var paletteAxis))
             {
                 paletteAxis.InternalReferenceAxis.UnbindAll();
             }
@@ -676,8 +678,8 @@ namespace Minoza.Model.Layout.Scans
 
         private void UpdateAxisZoomBindings(IInternalGroup currentGroup)
         {
-            var id = ZoomPanIdentifier.Create(currentGroup.ID, AxisType.Depth);
-            var zoomPan = currentGroup.Zooms.GetZoomPan(AxisType.Depth);
+            var id = ZoomPanIdentifier.Create(currentGroup.ID, AxisType.ScanPlanVolumetricDepth);
+            var zoomPan = currentGroup.Zooms.GetZoomPan(AxisType.ScanPlanVolumetricDepth);
             _depthAxis.InternalZoom.UpdateReferenceZoomPan(id, zoomPan);
             id = ZoomPanIdentifier.Create(currentGroup.ID, AxisType.Scan);
             zoomPan = currentGroup.Zooms.GetZoomPan(AxisType.Scan);
@@ -738,7 +740,7 @@ namespace Minoza.Model.Layout.Scans
         private void UpdateAimPaletteVisibility()
         {
             bool shouldDisplayAimPalette = GetShouldDisplayAimPalette();
-            if (DisplayAxes.InternalPaletteAxes.TryGetValue(PaletteType.TfmAimAmplitude, out var paletteAxis))
+            if (DisplayAxes.InternalPaletteAxes.TryGetValue(PaletteType.TFMAim, out var paletteAxis))
             {
                 if (shouldDisplayAimPalette)
                 {
@@ -809,7 +811,7 @@ namespace Minoza.Model.Layout.Scans
                 return 5;
             }
 
-            if (probeData.ProbeKey.ProbeKeyType == ProbeKeyType.WedgeProbe && _perspective == Layout.Perspective.Entry)
+            if (probeData.ProbeKey.ProbeKeyType == ProbeKeyType.WedgeProbe && _perspective == Layout.Perspective.ThreeDimensional)
             {
                 return 80;
             }
@@ -839,22 +841,22 @@ namespace Minoza.Model.Layout.Scans
         {
             switch (SceneType)
             {
-                case SceneType.ProbeManager:
-                    SetPerspective(Layout.Perspective.Isometric);
+                case SceneType.WedgePreview:
+                    SetPerspective(Layout.Perspective.TopAxisReversed);
                     break;
                 case SceneType.ProbePreview:
-                case SceneType.ProbeChart:
-                    SetPerspective(Layout.Perspective.XY);
+                case SceneType.None:
+                    SetPerspective(Layout.Perspective.End);
                     break;
-                case SceneType.BeamCalculations:
-                case SceneType.ElementBrowser:
-                case SceneType.BoundaryReflection:
-                    SetPerspective(Layout.Perspective.Entry);
+                case SceneType.PartAndWeld:
+                case SceneType.ProbeAndWedge:
+                case SceneType.Scanning:
+                    SetPerspective(Layout.Perspective.ThreeDimensional);
                     break;
-                case SceneType.BeamSimulation:
-                case SceneType.DistanceCorrection:
-                case SceneType.FormationLaw:
-                    SetPerspective(Layout.Perspective.XY);
+                case SceneType.FocalLaw:
+                case SceneType.CalibrationGroups:
+                case SceneType.Report:
+                    SetPerspective(Layout.Perspective.End);
                     break;
             }
 
@@ -950,17 +952,17 @@ namespace Minoza.Model.Layout.Scans
             UpdateAxisColor();
             switch (perspective)
             {
-                case Layout.Perspective.XY:
+                case Layout.Perspective.End:
                     ActivateAxis(_horizontalIndexAxis, _depthAxis);
                     break;
-                case Layout.Perspective.XZ:
+                case Layout.Perspective.Side:
                     ActivateAxis(_horizontalScanAxis, _depthAxis);
                     break;
-                case Layout.Perspective.YZ:
-                case Layout.Perspective.Isometric:
+                case Layout.Perspective.Top:
+                case Layout.Perspective.TopAxisReversed:
                     ActivateAxis(_horizontalIndexAxis, _verticalScanAxis);
                     break;
-                case Layout.Perspective.Entry:
+                case Layout.Perspective.ThreeDimensional:
                     DeactivateAllAxis();
                     break;
                 default:
@@ -971,11 +973,11 @@ namespace Minoza.Model.Layout.Scans
         private void UpdateAxisColor()
         {
             var isProbeManager = SceneType == SceneType.ProbePreview ||
-                                 SceneType == SceneType.ProbeManager;
+                                 SceneType == SceneType.WedgePreview;
             var isHorz = _scanConfiguration.Inspection.Patch.IsScanAxisHorizontal || isProbeManager;
             switch (_perspective)
             {
-                case Layout.Perspective.XY:
+                case Layout.Perspective.End:
                     if (isHorz)
                     {
                         _horizontalIndexAxis.SetRulerColor(UltrasoundColors.PartIndexRulerColor);
@@ -986,7 +988,7 @@ namespace Minoza.Model.Layout.Scans
                     }
 
                     break;
-                case Layout.Perspective.XZ:
+                case Layout.Perspective.Side:
                     if (isHorz)
                     {
                         _horizontalScanAxis.SetRulerColor(UltrasoundColors.PartScanRulerColor);
@@ -997,7 +999,7 @@ namespace Minoza.Model.Layout.Scans
                     }
 
                     break;
-                case Layout.Perspective.YZ:
+                case Layout.Perspective.Top:
                     if (isHorz)
                     {
                         _verticalScanAxis.SetRulerColor(UltrasoundColors.PartScanRulerColor);
@@ -1010,11 +1012,11 @@ namespace Minoza.Model.Layout.Scans
                     }
 
                     break;
-                case Layout.Perspective.Isometric:
+                case Layout.Perspective.TopAxisReversed:
                     _verticalScanAxis.SetRulerColor(UltrasoundColors.PartIndexRulerColor);
                     _horizontalIndexAxis.SetRulerColor(UltrasoundColors.PartScanRulerColor);
                     break;
-                case Layout.Perspective.Entry:
+                case Layout.Perspective.ThreeDimensional:
                     break;
             }
         }
@@ -1032,13 +1034,13 @@ namespace Minoza.Model.Layout.Scans
         private void CreateDepthAxis()
         {
             var currentGroup = GetCurrentGroup();
-            var zoomPan = currentGroup.Zooms.GetZoomPan(AxisType.Depth);
+            var zoomPan = currentGroup.Zooms.GetZoomPan(AxisType.ScanPlanVolumetricDepth);
             uint deviceId = currentGroup.ID;
-            _depthAxis = _displayAxisFactory.Create(AxisType.Depth, deviceId, zoomPan);
+            _depthAxis = _displayAxisFactory.Create(AxisType.ScanPlanVolumetricDepth, deviceId, zoomPan);
             _depthAxis.DockPosition = DockPosition.Bottom;
             _depthAxis.Direction = Direction.BottomToTop;
             _depthAxis.InternalZoom.IsZoomable = true;
-            DisplayAxes.InternalDataAxes.Add(AxisType.Depth, _depthAxis);
+            DisplayAxes.InternalDataAxes.Add(AxisType.ScanPlanVolumetricDepth, _depthAxis);
         }
 
         private void CreateScanAxes()

@@ -214,7 +214,7 @@ namespace Minoza.Model.Layout.Scans {
 			// axis start
 			_indexStartBounded = new BoundedValueBuilder<double>(nameof(InitializeProperties))
 				.SetValue(() => _indexStartValue, SetIndexStart)
-				.SetUnitType(UnitType.Distance)
+				.SetUnitType(UnitType.Millimeter)
 				.SetFullBoundary(MinimumLimit, MaximumLimit)
 				.BuildResult();
 
@@ -223,79 +223,79 @@ namespace Minoza.Model.Layout.Scans {
 			_indexAxisStart = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(InitializeProperties))
 				.SetSourceValue(_indexStartBounded)
 				.SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-				.AddUnitParameters(UnitType.Distance, discreteFineStepIndex, 1.0, 2)
-				.AddUnitParameters(UnitType.DistanceCoarse, discreteFineStepDepth, 0.5, 3)
+				.AddUnitParameters(UnitType.Millimeter, discreteFineStepIndex, 1.0, 2)
+				.AddUnitParameters(UnitType.Inch, discreteFineStepDepth, 0.5, 3)
 				.BuildResult();
 
 
             // axis range
             _indexRangeBounded = new BoundedValueBuilder<double>(nameof(InitializeProperties))
 				.SetValue(() => _indexRangeValue, SetIndexRange)
-				.SetUnitType(UnitType.Distance)
+				.SetUnitType(UnitType.Millimeter)
 				.SetFullBoundary(MinimumLimit, MaximumLimit)
 				.BuildResult();
 
 			_indexAxisRange = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(InitializeProperties))
 				.SetSourceValue(_indexRangeBounded)
 				.SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-				.AddUnitParameters(UnitType.Distance, discreteFineStepIndex, 1.0, 2)
-				.AddUnitParameters(UnitType.DistanceCoarse, discreteFineStepDepth, 0.5, 3)
+				.AddUnitParameters(UnitType.Millimeter, discreteFineStepIndex, 1.0, 2)
+				.AddUnitParameters(UnitType.Inch, discreteFineStepDepth, 0.5, 3)
 				.BuildResult();
 
             // depth start
             _depthStartBounded = new BoundedValueBuilder<double>(nameof(InitializeProperties))
 				.SetValue(() => _depthStartValue, SetDepthStart)
-				.SetUnitType(UnitType.Distance)
+				.SetUnitType(UnitType.Millimeter)
 				.SetFullBoundary(MinimumLimit, MaximumLimit)
 				.BuildResult();
 
 			_depthAxisStart = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(InitializeProperties))
 				.SetSourceValue(_depthStartBounded)
 				.SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-				.AddUnitParameters(UnitType.Distance, discreteFineStepIndex, 1.0, 2)
-				.AddUnitParameters(UnitType.DistanceCoarse, discreteFineStepDepth, 0.5, 3)
+				.AddUnitParameters(UnitType.Millimeter, discreteFineStepIndex, 1.0, 2)
+				.AddUnitParameters(UnitType.Inch, discreteFineStepDepth, 0.5, 3)
 				.BuildResult();
 
 			// depth range
 			_depthRangeBounded = new BoundedValueBuilder<double>(nameof(InitializeProperties))
 				.SetValue(() => _depthRangeValue, SetDepthRange)
-				.SetUnitType(UnitType.Distance)
+				.SetUnitType(UnitType.Millimeter)
 				.SetFullBoundary(MinimumLimit, MaximumLimit)
 				.BuildResult();
 
 			_depthAxisRange = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(InitializeProperties))
 				.SetSourceValue(_depthRangeBounded)
 				.SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-				.AddUnitParameters(UnitType.Distance, discreteFineStepIndex, 1.0, 2)
-				.AddUnitParameters(UnitType.DistanceCoarse, discreteFineStepDepth, 0.5, 3)
+				.AddUnitParameters(UnitType.Millimeter, discreteFineStepIndex, 1.0, 2)
+				.AddUnitParameters(UnitType.Inch, discreteFineStepDepth, 0.5, 3)
 				.BuildResult();
 
 			// scan start
 			_scanStartBounded = new BoundedValueBuilder<double>(nameof(InitializeProperties))
 				.SetValue(() => _scanStartValue, SetScanStart)
-				.SetUnitType(UnitType.Distance)
+				.SetUnitType(UnitType.Millimeter)
 				.SetFullBoundary(MinimumLimit, MaximumLimit)
 				.BuildResult();
 
 			_scanAxisStart = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(InitializeProperties))
 				.SetSourceValue(_scanStartBounded)
 				.SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-				.AddUnitParameters(UnitType.Distance, discreteFineStepIndex, 1.0, 2)
-				.AddUnitParameters(UnitType.DistanceCoarse, discreteFineStepDepth, 0.5, 3)
+				.AddUnitParameters(UnitType.Millimeter, discreteFineStepIndex, 1.0, 2)
+				.AddUnitParameters(UnitType.Inch, discreteFineStepDepth, 0.5, 3)
 				.BuildResult();
 
 			// scan range
 			_scanRangeBounded = new BoundedValueBuilder<double>(nameof(InitializeProperties))
 				.SetValue(() => _scanRangeValue, SetScanRange)
-				.SetUnitType(UnitType.Distance)
+				.SetUnitType(UnitType.Millimeter)
 				.SetFullBoundary(MinimumLimit, MaximumLimit)
 				.BuildResult();
 
 			_scanAxisRange = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(InitializeProperties))
 				.SetSourceValue(_scanRangeBounded)
 				.SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-				.AddUnitParameters(UnitType.Distance, discreteFineStepIndex, 1.0, 2)
-				.AddUnitParameters(UnitType.DistanceCoarse, discreteFineStepDepth, 0.5, 3)
+				.AddUnitParameters(UnitType.Millimeter, discreteFineStepIndex, 1.0, 2)
+				.AddUnitParameters(UnitType.Inch, discreteFineStepDepth, 0.5, 3)
 				.BuildResult();
 		}
 
@@ -343,7 +343,7 @@ namespace Minoza.Model.Layout.Scans {
 
 		private void Weld_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			if (e.PropertyName != nameof(BoundedValue<object>.Value)) {
+			if (e.PropertyName != nameof(BoundedValue<double>.Value)) {
                 return;
             }
             Update();
@@ -505,7 +505,7 @@ namespace Minoza.Model.Layout.Scans {
             var boundingBoxLowerCap = CalculateWeldLowerCapAreaBoundingBox();
 
             // Configure box objects with unit type
-            var conversionRatio = UnitUtils.GetConversionFactor(UnitType.Distance, Units.Instance.DistanceUnitType.Value);
+            var conversionRatio = UnitUtils.GetConversionFactor(UnitType.Millimeter, Units.Instance.DistanceUnitType.Value);
 			// Only the side boxes are converted here. The cap boxes are already converted inside
 			// their own helpers.
 			boundingBoxLeft.ApplyConversionFactor(conversionRatio);
@@ -574,7 +574,7 @@ namespace Minoza.Model.Layout.Scans {
 			}
 
 			weldBoundingBox = BoundingBox.FromSegments(_weld.UpperCapSideSegments);
-			var conversionRatio = UnitUtils.GetConversionFactor(UnitType.Distance, Units.Instance.DistanceUnitType.Value);
+			var conversionRatio = UnitUtils.GetConversionFactor(UnitType.Millimeter, Units.Instance.DistanceUnitType.Value);
 			weldBoundingBox.ApplyConversionFactor(conversionRatio);
 
 			return weldBoundingBox;
@@ -588,7 +588,7 @@ namespace Minoza.Model.Layout.Scans {
 			}
 
 			weldBoundingBox = BoundingBox.FromSegments(_weld.LowerCapSideSegments);
-			var conversionRatio = UnitUtils.GetConversionFactor(UnitType.Distance, Units.Instance.DistanceUnitType.Value);
+			var conversionRatio = UnitUtils.GetConversionFactor(UnitType.Millimeter, Units.Instance.DistanceUnitType.Value);
 			weldBoundingBox.ApplyConversionFactor(conversionRatio);
 
 			return weldBoundingBox;
@@ -783,13 +783,13 @@ namespace Minoza.Model.Layout.Scans {
 			switch (Perspective) {
 				case Perspective.Top:
 					return box.Width > 0 && box.ScanLength > 0;
-				case Perspective.Section:
+				case Perspective.TopAxisReversed:
 					return box.Width > 0 && box.ScanLength > 0;
 				case Perspective.Side:
 					return box.ScanLength > 0 && box.Depth > 0;
-				case Perspective.Front:
+				case Perspective.End:
 					return box.Width > 0 && box.Depth > 0;
-				case Perspective.Perspective:
+				case Perspective.ThreeDimensional:
 					return true;
 				default:
 					return false;

@@ -94,8 +94,8 @@ namespace Minoza.Model.Layout.Scans
 
             switch (sceneType)
             {
-                case SceneType.CustomProbeWedgeManager:
-                case SceneType.CustomWedgeManager:
+                case SceneType.ProbePreview:
+                case SceneType.WedgePreview:
                     // A null probe list returns before any axis is touched, so the axes keep their
                     // previous limits. The custom manager scenes are also the only ones never
                     // shifted by the specimen or patch origin.
@@ -103,21 +103,21 @@ namespace Minoza.Model.Layout.Scans
                         return;
                     break;
 
-                case SceneType.PartAndWeldTab:
+                case SceneType.PartAndWeld:
                 {
                     ConfigureAxesPartAndWeldTab(specimen, box);
                     OffsetBoundingBoxForSpecimenOrigin(specimen, globalPatch, IndexAxisStart.Unit, box);
                     break;
                 }
 
-                case SceneType.ProbesAndWedgesTab:
+                case SceneType.ProbeAndWedge:
                 {
                     ConfigureAxesProbesAndWedgesTab(specimen, probeSolidsScanPlan, box);
                     OffsetBoundingBoxForSpecimenOrigin(specimen, globalPatch, IndexAxisStart.Unit, box);
                     break;
                 }
 
-                case SceneType.ScanningTab:
+                case SceneType.Scanning:
                 {
                     ConfigureAxesScanningTab(specimen, box);
                     OffsetBoundingBoxForSpecimenOrigin(specimen, globalPatch, IndexAxisStart.Unit, box);
@@ -176,7 +176,7 @@ namespace Minoza.Model.Layout.Scans
             var secondaryAxisReference = globalPatch.SecondaryAxisReference;
             // Patch references are in mm. The secondary reference becomes the index offset and the
             // primary becomes the scan offset. Example: with inch axes, 25.4 mm gives 1.
-            var conversionFactor = UnitUtils.GetConversionFactor(UnitType.mm, unitType);
+            var conversionFactor = UnitUtils.GetConversionFactor(UnitType.Millimeter, unitType);
             var index = secondaryAxisReference * conversionFactor;
             var scan = primaryAxisReference * conversionFactor;
             return new VolumePosition(0, index, scan);
@@ -237,19 +237,19 @@ namespace Minoza.Model.Layout.Scans
             // This is 30 mm expressed in the axis unit, not a ratio. Points below are (scan,
             // index, depth). For a plate in mm, the box spans scan 0..60, index 0..60 and depth
             // -30..30+thickness.
-            var conversionFactor = UnitUtils.Convert(30, UnitType.mm, ScanAxisStart.Unit);
+            var conversionFactor = UnitUtils.Convert(30, UnitType.Millimeter, ScanAxisStart.Unit);
             if (partType == PartType.Plate)
             {
                 var thickness = specimen.Plate.Thickness.Value;
                 box.AddPoint(0d, 0d, -conversionFactor);
                 box.AddPoint(conversionFactor * 2, conversionFactor * 2, conversionFactor + thickness);
             }
-            else if (partType == PartType.SingleCrown)
+            else if (partType == PartType.Bar)
             {
                 box.AddPoint(-conversionFactor, -conversionFactor, -conversionFactor);
                 box.AddPoint(conversionFactor, conversionFactor, conversionFactor);
             }
-            else if (partType == PartType.Pipe || partType == PartType.Elbow)
+            else if (partType == PartType.Pipe || partType == PartType.CurvedPlate)
             {
                 var scanOrientation = specimen.Pipe.ScanOrientation.Value;
                 var thickness = specimen.Pipe.Thickness.Value;
@@ -276,7 +276,7 @@ namespace Minoza.Model.Layout.Scans
             var weld = specimen.WeldGeometry;
             if (weld == null)
                 return;
-            var conversionFactor = UnitUtils.Convert(30, UnitType.mm, ScanAxisStart.Unit);
+            var conversionFactor = UnitUtils.Convert(30, UnitType.Millimeter, ScanAxisStart.Unit);
             // A weld with no solid and no side or upper cap segments is bounded like a part
             // without a weld.
             if (weld.Solid.Value == null && !weld.LeftSideSegments.Any() && !weld.RightSideSegments.Any() && !weld.UpperCapSideSegments.Any())
@@ -291,7 +291,7 @@ namespace Minoza.Model.Layout.Scans
             var weldRightSideBoundingBox = BoundingBox.FromSegments(weld.RightSideSegments);
             var weldUpperCapAreaBoundingBox = CalculateWeldUpperCapAreaBoundingBox(weld);
             var weldLowerCapAreaBoundingBox = CalculateWeldLowerCapAreaBoundingBox(weld);
-            var conversionUnitFactor = UnitUtils.GetConversionFactor(UnitType.mm, Units.Instance.DistanceUnitType.Value);
+            var conversionUnitFactor = UnitUtils.GetConversionFactor(UnitType.Millimeter, Units.Instance.DistanceUnitType.Value);
 
             weldLeftSideBoundingBox.ApplyConversionFactor(conversionUnitFactor);
             weldRightSideBoundingBox.ApplyConversionFactor(conversionUnitFactor);
@@ -351,7 +351,7 @@ namespace Minoza.Model.Layout.Scans
 
             weldLowerCapAreaBoundingBox = BoundingBox.FromSegments(weld.LowerCapSideSegments);
 
-            double conversionUnit = UnitUtils.GetConversionFactor(UnitType.mm, Units.Instance.DistanceUnitType.Value);
+            double conversionUnit = UnitUtils.GetConversionFactor(UnitType.Millimeter, Units.Instance.DistanceUnitType.Value);
             weldLowerCapAreaBoundingBox.ApplyConversionFactor(conversionUnit);
 
             return weldLowerCapAreaBoundingBox;
@@ -371,7 +371,7 @@ namespace Minoza.Model.Layout.Scans
 
             weldUpperCapAreaBoundingBox = BoundingBox.FromSegments(weld.UpperCapSideSegments);
 
-            double conversionUnit = UnitUtils.GetConversionFactor(UnitType.mm, ScanAxisStart.Unit);
+            double conversionUnit = UnitUtils.GetConversionFactor(UnitType.Millimeter, ScanAxisStart.Unit);
             weldUpperCapAreaBoundingBox.ApplyConversionFactor(conversionUnit);
 
             return weldUpperCapAreaBoundingBox;

@@ -221,11 +221,11 @@ namespace Minoza.Model.Layout.Scans
 
         private bool AreProbesDisplayed()
         {
-            return _sceneType == SceneType.JunkyWedgeCoupling || 
-                  _sceneType == SceneType.JunkyPartType || 
-                  _sceneType == SceneType.JunkyProbeAssembly || 
-                  _sceneType == SceneType.JunkyMechanicalConfiguration || 
-                  _sceneType == SceneType.JunkyPartFront;
+            return _sceneType == SceneType.WedgePreview || 
+                  _sceneType == SceneType.PartAndWeld || 
+                  _sceneType == SceneType.ProbeAndWedge || 
+                  _sceneType == SceneType.Scanning || 
+                  _sceneType == SceneType.CalibrationGroups;
         }
 
         private void OnAxisChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -321,12 +321,12 @@ namespace Minoza.Model.Layout.Scans
         private bool AreElementsVisible(bool areSolidsVisible)
         {
             PartType partType = _specimen.PartType.Value;
-            if ((partType == PartType.CircularPipe || partType == PartType.PlanarPipe) && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.PartScan)
+            if ((partType == PartType.Pipe || partType == PartType.CurvedPlate) && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.PartScan)
             {
                 return false;
             }
 
-            if (partType == PartType.PlanarPipe && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.PartScan)
+            if (partType == PartType.CurvedPlate && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.PartScan)
             {
                 return false;
             }
@@ -345,7 +345,7 @@ namespace Minoza.Model.Layout.Scans
             }
 
             ProbeConfigurationType probeConfiguration = probeAssembly.Pulser.ProbeConfiguration;
-            if (probeConfiguration == ProbeConfigurationType.TRL || probeConfiguration == ProbeConfigurationType.ThroughTransmission)
+            if (probeConfiguration == ProbeConfigurationType.DualElement || probeConfiguration == ProbeConfigurationType.DualLinearArray)
             {
                 return false;
             }
@@ -421,10 +421,10 @@ namespace Minoza.Model.Layout.Scans
             // Setting a value from the UI changes only the highlighted solid. It does not change
             // the device's selected assembly, and it only refreshes visibility in current-only
             // mode.
-            return new SimpleChoiceProperty<IProbeSolids>(getter: () => _currentProbeSolid,
-                                                          setter: value => { _currentProbeSolid = value; if (_displayCurrentProbeOnly) { UpdateProbeSolidsVisibility(); } },
+            return new SimpleChoiceProperty<IProbeSolids>(getValue: () => _currentProbeSolid,
+                                                          setValue: value => { _currentProbeSolid = value; if (_displayCurrentProbeOnly) { UpdateProbeSolidsVisibility(); } },
                                                           availableValues: _allProbeSolids,
-                                                          isReadOnly: () => false);
+                                                          isReadonly: () => false);
         }
     }
 }

@@ -115,11 +115,11 @@ namespace Minoza.Model.Layout.Scans
 
             _tfmAimAmplitudeAxisStartValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>()
                                                                       .SetMaximumBoundary(0)
-                                                                      .SetUnitType(UnitType.Angle)
+                                                                      .SetUnitType(UnitType.Degree)
                                                                       .SetValue(TfmAimAmplitudeAxisStartDefault)
                                                                       .BuildResult();
             _tfmAimAmplitudeAxisStart = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>()
-                                                                      .SetUnit(UnitType.Angle)
+                                                                      .SetUnit(UnitType.Degree)
                                                                       .SetSourceValue(_tfmAimAmplitudeAxisStartValue)
                                                                       .BuildResult();
 
@@ -127,11 +127,11 @@ namespace Minoza.Model.Layout.Scans
             // is rejected.
             _tfmAimAmplitudeAxisRangeValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>()
                                                                       .SetMinimumBoundary(double.Epsilon)
-                                                                      .SetUnitType(UnitType.Angle)
+                                                                      .SetUnitType(UnitType.Degree)
                                                                       .SetValue(TfmAimAmplitudeAxisRangeDefault)
                                                                       .BuildResult();
             _tfmAimAmplitudeAxisRange = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>()
-                                                                      .SetUnit(UnitType.Angle)
+                                                                      .SetUnit(UnitType.Degree)
                                                                       .SetSourceValue(_tfmAimAmplitudeAxisRangeValue)
                                                                       .BuildResult();
         }
@@ -240,7 +240,7 @@ namespace Minoza.Model.Layout.Scans
                     startGetterInMillimeter = () => 0.0;
                     return specimen.Plate.Thickness;
                 case PartType.Pipe:
-                case PartType.PipeComponent:
+                case PartType.CurvedPlate:
                     // A pipe unrolled as a plate uses wall thickness as depth. Otherwise the full
                     // outer diameter is used.
                     if (specimen.IsPlateForPipe)
@@ -291,16 +291,16 @@ namespace Minoza.Model.Layout.Scans
             {
                 case PartType.Plate:
                     var width = specimen.Plate.Width;
-                    startGetterInMillimeter = () => UnitUtils.Convert(-(width.Value / 2.0), width.Unit, UnitType.Distance);
+                    startGetterInMillimeter = () => UnitUtils.Convert(-(width.Value / 2.0), width.Unit, UnitType.Millimeter);
                     return width;
                 case PartType.Pipe:
-                case PartType.PipeComponent:
+                case PartType.CurvedPlate:
                     var outerDiameter = specimen.Pipe.OuterDiameter;
-                    startGetterInMillimeter = () => UnitUtils.Convert(-(outerDiameter.Value / 2.0), outerDiameter.Unit, UnitType.Distance);
+                    startGetterInMillimeter = () => UnitUtils.Convert(-(outerDiameter.Value / 2.0), outerDiameter.Unit, UnitType.Millimeter);
                     return outerDiameter;
                 case PartType.Bar:
                     var diameter = specimen.Bar.Diameter;
-                    startGetterInMillimeter = () => UnitUtils.Convert(-(diameter.Value / 2.0), diameter.Unit, UnitType.Distance);
+                    startGetterInMillimeter = () => UnitUtils.Convert(-(diameter.Value / 2.0), diameter.Unit, UnitType.Millimeter);
                     return diameter;
                 default:
                     throw new ArgumentException("Invalid part type");
@@ -338,16 +338,16 @@ namespace Minoza.Model.Layout.Scans
             {
                 case PartType.Plate:
                     var plateLength = specimen.Plate.Length;
-                    startGetterInMillimeter = () => UnitUtils.Convert(-(plateLength.Value / 2.0), plateLength.Unit, UnitType.Distance);
+                    startGetterInMillimeter = () => UnitUtils.Convert(-(plateLength.Value / 2.0), plateLength.Unit, UnitType.Millimeter);
                     return plateLength;
                 case PartType.Pipe:
-                case PartType.PipeComponent:
+                case PartType.CurvedPlate:
                     var pipeLength = specimen.Pipe.Length;
-                    startGetterInMillimeter = () => UnitUtils.Convert(-(pipeLength.Value / 2.0), pipeLength.Unit, UnitType.Distance);
+                    startGetterInMillimeter = () => UnitUtils.Convert(-(pipeLength.Value / 2.0), pipeLength.Unit, UnitType.Millimeter);
                     return pipeLength;
                 case PartType.Bar:
                     var barLength = specimen.Bar.Length;
-                    startGetterInMillimeter = () => UnitUtils.Convert(-(barLength.Value / 2.0), barLength.Unit, UnitType.Distance);
+                    startGetterInMillimeter = () => UnitUtils.Convert(-(barLength.Value / 2.0), barLength.Unit, UnitType.Millimeter);
                     return barLength;
                 default:
                     throw new ArgumentException("Invalid part type");
@@ -373,7 +373,7 @@ namespace Minoza.Model.Layout.Scans
 
         private static double GetValueInMillimeter(INumericProperty<double> property)
         {
-            return UnitUtils.Convert(property.Value, property.Unit, UnitType.Distance);
+            return UnitUtils.Convert(property.Value, property.Unit, UnitType.Millimeter);
         }
 
         /// <summary>
@@ -404,7 +404,7 @@ namespace Minoza.Model.Layout.Scans
                 .SetValue(getterInMillimeter)
                 .SetFixedResolution(DistanceResolution)
                 .SetReadOnly(true)
-                .SetUnitType(UnitType.Distance)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult(propertyName + "_Value");
 
             var sourceProperty_ = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(logger)
@@ -440,7 +440,7 @@ namespace Minoza.Model.Layout.Scans
                 case PartType.Plate:
                     return ScanOrientation.Longitudinal;
                 case PartType.Pipe:
-                case PartType.PipeComponent:
+                case PartType.CurvedPlate:
                     return specimen.Pipe.ScanOrientation.Value;
                 case PartType.Bar:
                     return specimen.Bar.ScanOrientation.Value;

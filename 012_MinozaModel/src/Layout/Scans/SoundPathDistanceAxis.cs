@@ -135,7 +135,7 @@ namespace Minoza.Model.Layout.Scans
         {
             // The limits span the full double range and the getter always reports true, so these
             // properties place no bound on the value.
-            return new SimpleNumericProperty<double>(businessProgrammedValueGetter, null, () => double.MinValue, () => double.MaxValue, () => true, new UnitParameters<double>(UnitType.Undefined));
+            return new SimpleNumericProperty<double>(businessProgrammedValueGetter, null, () => double.MinValue, () => double.MaxValue, () => true, new UnitParameters<double>(UnitType.None));
         }
 
         /// <summary>
@@ -165,13 +165,15 @@ namespace Minoza.Model.Layout.Scans
                 return ConversionUtils.Convert(
                      value,
                      _businessTimeUnit,
-                     PathCorrectionType.TimeOfFlight,
+                     PathCorrectionType.Full,
                      AngleCorrectionType.None,
                      _modelDistanceUnitAccessor.Value,
-                     PathCorrectionType.None,
+                     PathCorrectionType.Half,
                      AngleCorrectionType.None,
                      _velocityAccessor.Value,
-                     _velocityAccessor.Unit);
+                     _velocityAccessor.Unit,
+                     0.0,
+                     UnitType.Degree);
             }
 
             private readonly IBoundedValue<double> _velocityAccessor;

@@ -138,9 +138,9 @@ namespace Minoza.Model.Layout.Scans
         private UnitType GetDisplayUnit()
         {
             if (_unitSystem is null)
-                return UnitType.MilliMeter;
+                return UnitType.Millimeter;
 
-            return _unitSystem.Value == UnitSystem.Metric ? UnitType.MilliMeter : UnitType.Inch;
+            return _unitSystem.Value == UnitSystem.Metric ? UnitType.Millimeter : UnitType.Inch;
         }
 
         private double GetIndexOffset()
@@ -193,6 +193,6 @@ namespace Minoza.Model.Layout.Scans
         private IReadOnlyAxis _businessProbeAxis;
         private IInternalInspection _inspection;
         private IObservableValue<long> _playbackIndexPosition;
-        private readonly SimpleAxis _indexAxis = new SimpleAxis(UnitType.Undefined);
+        private readonly SimpleAxis _indexAxis = new SimpleAxis(UnitType.None);
     }
 }

@@ -25,6 +25,7 @@ using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Calibration.Tofd;
 using Minoza.Model.UltrasoundTechnology.Zoom;
+using IContext = Minoza.Model.UltrasoundTechnology.IContext;
 
 namespace Minoza.Model.Layout.Scans
 {
@@ -32,7 +33,7 @@ namespace Minoza.Model.Layout.Scans
     /// Base for surface views: owns the cursors, polyline cursors, palette ruler axis, compression
     /// and per-group scan offset, and releases them on dispose.
     /// </summary>
-    internal abstract class SurfaceScanBase : Scan, ISurfaceScan
+    internal abstract class SurfaceScanBase : Scan, ISurfaceScan, IScanBase
     {
         private readonly Compression _compression;
         private readonly SimpleValueProperty<bool> _isZoomingModeEnabled;
@@ -191,14 +192,14 @@ namespace Minoza.Model.Layout.Scans
             {
                 // An ultrasound X source falls back to the long-encoder X axis when the view has
                 // no ultrasound X axis; Z follows the same rule.
-                case AxisType.UltrasoundDataX:
+                case AxisType.VolumetricScan:
                     return
-                        DisplayAxes.DataAxes.TryGetValue(AxisType.UltrasoundDataX, out displayAxis) ||
-                        DisplayAxes.DataAxes.TryGetValue(AxisType.LongEncoderDataX, out displayAxis);
-                case AxisType.UltrasoundDataZ:
+                        DisplayAxes.DataAxes.TryGetValue(AxisType.VolumetricScan, out displayAxis) ||
+                        DisplayAxes.DataAxes.TryGetValue(AxisType.Scan, out displayAxis);
+                case AxisType.VolumetricIndex:
                     return
-                        DisplayAxes.DataAxes.TryGetValue(AxisType.UltrasoundDataZ, out displayAxis) ||
-                        DisplayAxes.DataAxes.TryGetValue(AxisType.LongEncoderDataZ, out displayAxis);
+                        DisplayAxes.DataAxes.TryGetValue(AxisType.VolumetricIndex, out displayAxis) ||
+                        DisplayAxes.DataAxes.TryGetValue(AxisType.Index, out displayAxis);
                 default:
                     return DisplayAxes.DataAxes.TryGetValue(positionSourceAxisType, out displayAxis);
             }

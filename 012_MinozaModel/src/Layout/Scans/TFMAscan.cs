@@ -28,7 +28,7 @@ using Minoza.Model.Layout.Scans;
 
 namespace Minoza.Model.Layout.Scans
 {
-    class TFMAscan : PolylineScanBase, ITFMAscan
+    class TFMAscan : PolylineScanBase, ITFMAscan, IConfigurableScan
     {
         #region Model Members
 
@@ -80,7 +80,7 @@ namespace Minoza.Model.Layout.Scans
 
         public TFMAscan(IDisplayAxisFactory displayAxisFactory, ICursorFactory cursorFactory,
             IZoomCommand zoomCommand) : base(displayAxisFactory,
-            cursorFactory, zoomCommand)
+            cursorFactory, zoomCommand, null)
         {
             _tfmGates.Add(_tfmGateA);
             _tfmGates.Add(_tfmGateB);
@@ -140,8 +140,8 @@ namespace Minoza.Model.Layout.Scans
             UnsubscribeFromEvents();
 
             // Amp and Volume are the only axes this scan adds, matching IsUsing.
-            UnLinkAndRemoveAxisThenRemoveCursors(AxisType.Amp);
-            UnLinkAndRemoveAxisThenRemoveCursors(AxisType.Volume);
+            UnLinkAndRemoveAxisThenRemoveCursors(AxisType.Amplitude);
+            UnLinkAndRemoveAxisThenRemoveCursors(AxisType.VolumetricDepth);
 
             DisplayAxes.ClearAndDisposeElements();
 
@@ -165,7 +165,7 @@ namespace Minoza.Model.Layout.Scans
         public override bool IsUsing(AxisType type)
         {
             //Only amplitude and volumetric axes are relevant
-            return type == AxisType.Amp || type == AxisType.Volume;
+            return type == AxisType.Amplitude || type == AxisType.VolumetricDepth;
         }
 
         public void OnPixelSizeChanged()
@@ -199,17 +199,17 @@ namespace Minoza.Model.Layout.Scans
 
         private void CreateAmplitudeAxis()
         {
-            AddDataDisplayAxis(AxisType.Amp);
+            AddDataDisplayAxis(AxisType.Amplitude);
 
             // A null pair means no amplitude cursors are configured; the axis is still shown
             // without them.
-            var pair = _modelConfiguration.CreateCursorPositionPair(AxisType.Amp);
+            var pair = _modelConfiguration.CreateCursorPositionPair(AxisType.Amplitude);
 
             if (pair == null)
                 return;
 
             _configurationBoundDisposables.Add(pair);
-            CreateCursors(AxisType.Amp, pair.Measure, pair.Reference);
+            CreateCursors(AxisType.Amplitude, pair.Measure, pair.Reference);
         }
 
         private void CreateDepthAxis()
@@ -220,17 +220,17 @@ namespace Minoza.Model.Layout.Scans
 
             // The depth axis start and range come from the business computation zone, so the
             // Volume axis matches the computed depth span.
-            AddDataDisplayAxis(AxisType.Volume, _depthAxis.Start, _depthAxis.Range);
+            AddDataDisplayAxis(AxisType.VolumetricDepth, _depthAxis.Start, _depthAxis.Range);
 
             // The depth cursors are stored in the configuration under the Width axis type but
             // drawn on the Volume axis.
-            var pair = _modelConfiguration.CreateCursorPositionPair(AxisType.Width);
+            var pair = _modelConfiguration.CreateCursorPositionPair(AxisType.VolumetricDepth);
 
             if (pair == null)
                 return;
 
             _configurationBoundDisposables.Add(pair);
-            CreateCursors(AxisType.Volume, pair.Measure, pair.Reference);
+            CreateCursors(AxisType.VolumetricDepth, pair.Measure, pair.Reference);
         }
 
         private void InitializeGrid()
@@ -238,8 +238,8 @@ namespace Minoza.Model.Layout.Scans
             // Without both data axes there is nothing to anchor the grid lines to, so the grid
             // stays unconfigured.
             if (_grid == null ||
-                !DisplayAxes.DataAxes.TryGetValue(AxisType.Volume, out var horizontalDisplayaxis) ||
-                !DisplayAxes.DataAxes.TryGetValue(AxisType.Amp, out var verticalDisplayAxis))
+                !DisplayAxes.DataAxes.TryGetValue(AxisType.VolumetricDepth, out var horizontalDisplayaxis) ||
+                !DisplayAxes.DataAxes.TryGetValue(AxisType.Amplitude, out var verticalDisplayAxis))
             {
                 return;
             }
@@ -394,7 +394,7 @@ namespace Minoza.Model.Layout.Scans
             if (!AreReferenceAmplitudeIndicatorsVisible.Value)
                 return;
 
-            var amplitudeAxis = DisplayAxes.DataAxes[AxisType.Amp];
+            var amplitudeAxis = DisplayAxes.DataAxes[AxisType.Amplitude];
 
             if (_modelConfiguration.ReferenceAmplitudeTolerance != null)
             {

@@ -82,7 +82,7 @@ namespace Minoza.Model.Layout.Scans
         }
 
         private readonly ITotalFocusingMethodComputationZone _computationZone;
-        private readonly SimpleAxis _depthAxis = new SimpleAxis(UnitType.Undefined);
+        private readonly SimpleAxis _depthAxis = new SimpleAxis(UnitType.None);
         private readonly IReadOnlyValueProperty<UnitSystem> _unitSystem;
     }
 }

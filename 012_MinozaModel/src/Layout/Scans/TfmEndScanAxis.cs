@@ -13,6 +13,7 @@ using Minoza.Model.Data;
 using Minoza.Model.Display;
 using Minoza.Model.Specimen;
 using Minoza.Model.Tool;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 
 namespace Minoza.Model.Layout.Scans
 {
@@ -156,7 +157,7 @@ namespace Minoza.Model.Layout.Scans
         private ITotalFocusingMethodComputationZone _zone;
         private double _encoderIndexOffsetInMeter;
         private IReadOnlyValueProperty<UnitSystem> _unitSystem;
-        private readonly SimpleAxis _horizontalAxis = new SimpleAxis(UnitType.MilliMeter);
-        private readonly SimpleAxis _verticalAxis = new SimpleAxis(UnitType.MilliMeter);
+        private readonly SimpleAxis _horizontalAxis = new SimpleAxis(UnitType.Millimeter);
+        private readonly SimpleAxis _verticalAxis = new SimpleAxis(UnitType.Millimeter);
     }
 }

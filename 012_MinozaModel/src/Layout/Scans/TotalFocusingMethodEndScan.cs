@@ -28,10 +28,11 @@ using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Calibration;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 using Minoza.Model.UltrasoundTechnology.Zoom;
+using UncalibratedArea = Minoza.Model.Layout.Overlays.UncalibratedArea;
 
 namespace Minoza.Model.Layout.Scans
 {
-    internal sealed class TotalFocusingMethodEndScan : SurfaceScanBase, ITotalFocusingMethodEndScan
+    internal sealed class TotalFocusingMethodEndScan : SurfaceScanBase, ITotalFocusingMethodEndScan, IConfigurableScan
     {
         private IBusinessPipelineConfigurator _businessPipelineConfigurator;
         private ITotalFocusingMethodEndScanConfiguration _currentScanConfiguration;
@@ -105,7 +106,7 @@ namespace Minoza.Model.Layout.Scans
             // The state-change handler is attached only when the state is not CONTINUE at bind
             // time; UnbindConfiguration checks the same condition to detach it, so both checks
             // must stay in step.
-            if (_currentScanConfiguration.CurrentState != State.CONTINUE) _currentScanConfiguration.StateMachine.StateChanged += OnStateChanged;
+            if (_currentScanConfiguration.CurrentState != State.Acquisition) _currentScanConfiguration.StateMachine.StateChanged += OnStateChanged;
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_currentScanConfiguration.ZoomingModeStatus, OnZoomingModeStatusChanged));
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_currentScanConfiguration.ShowCursors, UpdateCursorsVisibility));
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_currentScanConfiguration.ShowCursorValues, UpdateCursorLabelsVisibility));
@@ -155,16 +156,16 @@ namespace Minoza.Model.Layout.Scans
         {
             // The palette zoom start follows the white-noise threshold only when the filter is on
             // and an AI_RESIN palette axis exists; otherwise the zoom is left as it is.
-            if (isWhiteNoiseFilterEnabled && DisplayAxes.PaletteAxes.ContainsKey(PaletteType.AI_RESIN))
+            if (isWhiteNoiseFilterEnabled && DisplayAxes.PaletteAxes.ContainsKey(PaletteType.TfmPciWhiteNoiseFiltering))
             {
                 // Zoomability is switched on just long enough to write ZoomStart, then switched
                 // off again, so the palette stays locked at the threshold and cannot be zoomed by
                 // the user.
-                DisplayAxes.PaletteAxes[PaletteType.AI_RESIN].Zoom.IsZoomable = true;
+                DisplayAxes.PaletteAxes[PaletteType.TfmPciWhiteNoiseFiltering].Zoom.IsZoomable = true;
                 // The threshold is scaled by 100 onto the palette axis, e.g. a threshold of 0.35
                 // places the zoom start at 35.
-                DisplayAxes.PaletteAxes[PaletteType.AI_RESIN].Zoom.ZoomStart.Value = value * 100;
-                DisplayAxes.PaletteAxes[PaletteType.AI_RESIN].Zoom.IsZoomable = false;
+                DisplayAxes.PaletteAxes[PaletteType.TfmPciWhiteNoiseFiltering].Zoom.ZoomStart.Value = value * 100;
+                DisplayAxes.PaletteAxes[PaletteType.TfmPciWhiteNoiseFiltering].Zoom.IsZoomable = false;
             }
         }
 
@@ -194,7 +195,7 @@ namespace Minoza.Model.Layout.Scans
         {
             // While the state is CONTINUE the raster index position is ignored, so the axis,
             // cursors and gate keep their last offset.
-            if (_currentScanConfiguration is { CurrentState: State.CONTINUE }) return;
+            if (_currentScanConfiguration is { CurrentState: State.Acquisition }) return;
 
             _currentIndexPosition = indexPosition;
             var positionInMm = ConvertIndexPositionToMillimeter(indexPosition);
@@ -220,7 +221,7 @@ namespace Minoza.Model.Layout.Scans
         {
             // Only on entering FREEZE is the playback context moved to the last raster index
             // received, which is the one stored by UpdateRasterPositionAtIndex.
-            if (_currentScanConfiguration.StateMachine.CurrentState == State.FREEZE)
+            if (_currentScanConfiguration.StateMachine.CurrentState == State.Analysis)
                 _playbackCommandManager.OnCurrentContextChanged((int)TargetGroup.ID, (uint)_currentIndexPosition);
         }
 
@@ -270,7 +271,7 @@ namespace Minoza.Model.Layout.Scans
             // Mirrors the condition used when subscribing in BindToConfiguration; if the state
             // changed to or from CONTINUE in between, the subscribe and unsubscribe no longer
             // match.
-            if (_currentScanConfiguration.CurrentState != State.CONTINUE) _currentScanConfiguration.StateMachine.StateChanged -= OnStateChanged;
+            if (_currentScanConfiguration.CurrentState != State.Acquisition) _currentScanConfiguration.StateMachine.StateChanged -= OnStateChanged;
 
             base.UnbindConfiguration();
         }
@@ -337,7 +338,7 @@ namespace Minoza.Model.Layout.Scans
         private void MoveRasterScanDataCursor(double position)
         {
             // The raster index position can only be set by the cursor while frozen.
-            if (_currentScanConfiguration.CurrentState != State.FREEZE) return;
+            if (_currentScanConfiguration.CurrentState != State.Analysis) return;
             _currentScanConfiguration.Inspection.IndexPosition.Value = position;
         }
 
@@ -444,7 +445,7 @@ namespace Minoza.Model.Layout.Scans
             var computationZoneLocation = GetBusinessComputationZone();
             var specimen = _currentScanConfiguration.InternalSpecimen.BusinessSpecimen.Value;
             // Uses the first original index position of the group.
-            var indexPositionOnBusiness = TargetGroup.PositionList.GetPositions(AxisType.Index, PositionType.Original)[0];
+            var indexPositionOnBusiness = TargetGroup.PositionList.GetPositions(AxisType.Index, PositionType.Data)[0];
             _tfmEndScanDataCursor.BindToConfiguration(_volumetricIndexCursor.Position, indexPositionOnBusiness, specimen,
                 computationZoneLocation, _tfmEndScanAxis);
         }
@@ -554,12 +555,12 @@ namespace Minoza.Model.Layout.Scans
             if (TargetGroup.TfmMode == TfmMode.PCI)
             {
                 if (!TargetGroup.BusinessTotalFocusingMethodGroup.PciWhiteNoiseFilter.IsEnabled)
-                    return PaletteType.PCI;
+                    return PaletteType.TfmPhaseCoherence;
 
-                return PaletteType.AI_RESIN;
+                return PaletteType.TfmPciWhiteNoiseFiltering;
             }
 
-            return PaletteType.TFM;
+            return PaletteType.TFMAmplitude;
         }
     }
 }

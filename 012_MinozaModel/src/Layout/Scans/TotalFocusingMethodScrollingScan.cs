@@ -23,10 +23,11 @@ using Minoza.Model.Position;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 using Minoza.Model.UltrasoundTechnology.Zoom;
+using DataCursor = Minoza.Model.Layout.Overlays.Cursors.DataCursor;
 
 namespace Minoza.Model.Layout.Scans
 {
-    internal abstract class TotalFocusingMethodScrollingScan : SurfaceScanBase, ITotalFocusingMethodScrollingScan
+    internal abstract class TotalFocusingMethodScrollingScan : SurfaceScanBase, ITotalFocusingMethodScrollingScan, IConfigurableScan
     {
         public TotalFocusingMethodProjectionType ProjectionType { get; }
 
@@ -54,11 +55,11 @@ namespace Minoza.Model.Layout.Scans
                 {
                     if (!TargetGroup.BusinessTotalFocusingMethodGroup.PciWhiteNoiseFilter.IsEnabled)
                     {
-                        return PaletteType.TotalFocusingMethod;
+                        return PaletteType.TfmPhaseCoherence;
                     }
                     else
                     {
-                        return PaletteType.TotalFocusingMethodWhiteNoiseFilter;
+                        return PaletteType.TfmPciWhiteNoiseFiltering;
                     }
                 }
                 else
@@ -141,7 +142,7 @@ namespace Minoza.Model.Layout.Scans
 
             CreatePaletteAxis(CurrentScanConfiguration.PalettesState);
 
-            _weldOverlayHelper.BindToConfiguration(position: _scanAxis.Start, range: _scanAxis.Range, dataAxis,
+            _weldOverlayHelper.BindToConfiguration(horizontalAxisStart: _scanAxis.Start, horizontalAxisRange: _scanAxis.Range, dataAxis,
                 CurrentScanConfiguration.WeldSolid,CurrentScanConfiguration.CustomWeldOverlay, TargetGroup,
                 CurrentScanConfiguration.ShowWeld, CurrentScanConfiguration.ShowCenterLine, CurrentScanConfiguration.UnitSystem.Value);
 
@@ -162,12 +163,12 @@ namespace Minoza.Model.Layout.Scans
             // UnbindConfiguration detaches the handlers from the business group. Without this, the
             // group would keep calling into a scan that has been unbound.
             var tfmModeDisposable = new ScopeWrapper(
-                onSubscribe: () => TargetGroup.BusinessTotalFocusingMethodGroup.TfmModeChanged += OnTfmModeChanged,
-                onUnsubscribe: () => TargetGroup.BusinessTotalFocusingMethodGroup.TfmModeChanged -= OnTfmModeChanged);
+                enterScope: () => TargetGroup.BusinessTotalFocusingMethodGroup.TfmModeChanged += OnTfmModeChanged,
+                exitScope: () => TargetGroup.BusinessTotalFocusingMethodGroup.TfmModeChanged -= OnTfmModeChanged);
 
             var whiteNoiseFilterDisposable = new ScopeWrapper(
-               onSubscribe: () => TargetGroup.BusinessTotalFocusingMethodGroup.PciWhiteNoiseFilter.OnWhiteNoiseFilterChanged += OnWhiteNoiseFilterChanged,
-               onUnsubscribe: () => TargetGroup.BusinessTotalFocusingMethodGroup.PciWhiteNoiseFilter.OnWhiteNoiseFilterChanged -= OnWhiteNoiseFilterChanged);
+               enterScope: () => TargetGroup.BusinessTotalFocusingMethodGroup.PciWhiteNoiseFilter.OnWhiteNoiseFilterChanged += OnWhiteNoiseFilterChanged,
+               exitScope: () => TargetGroup.BusinessTotalFocusingMethodGroup.PciWhiteNoiseFilter.OnWhiteNoiseFilterChanged -= OnWhiteNoiseFilterChanged);
                                                                           
             // This must run after base.BindToConfiguration so the palette axes already exist. The
             // palette created by CreatePaletteAxis picks up the threshold immediately instead of
@@ -212,11 +213,11 @@ namespace Minoza.Model.Layout.Scans
             // This does nothing when the filter is off or when the white-noise palette axis has
             // not been created. Both the call during binding and the filter-change handler depend
             // on that check.
-            if (isWhiteNoiseFilterEnabled && DisplayAxes.PaletteAxes.ContainsKey(PaletteType.TotalFocusingMethodWhiteNoiseFilter))
+            if (isWhiteNoiseFilterEnabled && DisplayAxes.PaletteAxes.ContainsKey(PaletteType.TfmPciWhiteNoiseFiltering))
             {
-                DisplayAxes.PaletteAxes[PaletteType.TotalFocusingMethodWhiteNoiseFilter].Zoom.IsZoomable = true;
-                DisplayAxes.PaletteAxes[PaletteType.TotalFocusingMethodWhiteNoiseFilter].Zoom.ZoomStart.Value = value * 100;
-                DisplayAxes.PaletteAxes[PaletteType.TotalFocusingMethodWhiteNoiseFilter].Zoom.IsZoomable = false;
+                DisplayAxes.PaletteAxes[PaletteType.TfmPciWhiteNoiseFiltering].Zoom.IsZoomable = true;
+                DisplayAxes.PaletteAxes[PaletteType.TfmPciWhiteNoiseFiltering].Zoom.ZoomStart.Value = value * 100;
+                DisplayAxes.PaletteAxes[PaletteType.TfmPciWhiteNoiseFiltering].Zoom.IsZoomable = false;
             }
         }
 
@@ -248,15 +249,15 @@ namespace Minoza.Model.Layout.Scans
 
         private void InitializeDataCursor(IAxis scanAxis, IAxis verticalAxis)
         {
-            IPositionAccessor verticalAxisPositionAccessor = CurrentScanConfiguration.CreateDataCursorPosition(AxisType.SurfaceProjection);
+            IPositionAccessor verticalAxisPositionAccessor = CurrentScanConfiguration.CreateDataCursorPosition(AxisType.Index);
             if (_dataCursor == null)
             {
                 _dataCursor = new DataCursor(scanAxis, verticalAxis, Orientation.Vertical,
-                    verticalAxisPositionAccessor.Position, verticalAxis, AxisType.SurfaceProjection);
+                    verticalAxisPositionAccessor.Position, verticalAxis, AxisType.Index);
             }
             else
             {
-                _dataCursor.Update(scanAxis, verticalAxis, verticalAxisPositionAccessor.Position, verticalAxis, AxisType.SurfaceProjection);
+                _dataCursor.Update(scanAxis, verticalAxis, verticalAxisPositionAccessor.Position, verticalAxis, AxisType.Index);
             }
 
             AddTwoDimensionalCursor(_dataCursor.TwoDimensionalCursor);
@@ -421,7 +422,7 @@ namespace Minoza.Model.Layout.Scans
 
         private void InitializeDataCursors()
         {
-            IAxis sideAxis = DisplayAxes.DataAxes[AxisType.Side].ReferenceAxis;
+            IAxis sideAxis = DisplayAxes.DataAxes[AxisType.Scan].ReferenceAxis;
             IAxis verticalAxis = DisplayAxes.DataAxes[_verticalAxisType].ReferenceAxis;
             
             // All two-dimensional cursors are rebuilt together, so the scan cursor is recreated
@@ -440,7 +441,7 @@ namespace Minoza.Model.Layout.Scans
         {
             // Scroll-follow applies only in the Live state. Position changes during analysis or
             // other states must not move the zoom window.
-            if (CurrentScanConfiguration.StateMachine.CurrentState != State.Live)
+            if (CurrentScanConfiguration.StateMachine.CurrentState != State.Acquisition)
             {
                 return;
             }
@@ -454,7 +455,7 @@ namespace Minoza.Model.Layout.Scans
             // This only runs while the index axis is zoomed and the index position is measured in
             // a distance unit. Otherwise the block arithmetic below would mix units.
             if (CurrentScanConfiguration.PatchAxisContainer.Index.Zoom.IsZoomed() &&
-                CurrentScanConfiguration.IndexPosition.Unit.GetUnitTypeCategory() == UnitCategory.Distance)
+                UnitUtils.GetUnitTypeCategory(CurrentScanConfiguration.IndexPosition.Unit) == UnitCategory.Length)
             {
                 double pitch = CurrentScanConfiguration.Inspection.Patch.IndexResolution.Value;
                 int numColumns = TargetGroup.FormationSettings.TotalFocusingMethod.Value.Columns.Count;
@@ -480,7 +481,7 @@ namespace Minoza.Model.Layout.Scans
             // position is measured in a distance unit. An unzoomed axis already shows the whole
             // range.
             if (CurrentScanConfiguration.PatchAxisContainer.Scan.Zoom.IsZoomed() &&
-                CurrentScanConfiguration.ScanPosition.Unit.GetUnitTypeCategory() == UnitCategory.Distance)
+                UnitUtils.GetUnitTypeCategory(CurrentScanConfiguration.ScanPosition.Unit) == UnitCategory.Length)
             {
                 double scanOffset = TargetGroup.SourceProbeAssembly.Value.MechanicalSettings.ScanOffset.Value;
                 // The scan offset moves the live position into axis coordinates before the zoom is
@@ -511,8 +512,8 @@ namespace Minoza.Model.Layout.Scans
             // The handler is attached directly above, so the wrapper only needs to carry the
             // detach step. Disposing the configuration-bound set then removes it.
             var disposable = new ScopeWrapper(
-                onSubscribe: () => {},
-                onUnsubscribe: () => businessGroup.DataSourceChanged -= OnDataSourceChanged);
+                enterScope: () => {},
+                exitScope: () => businessGroup.DataSourceChanged -= OnDataSourceChanged);
             
             _configurationBoundDisposables.Add(disposable);
         }
@@ -579,7 +580,7 @@ namespace Minoza.Model.Layout.Scans
             _configurationBoundDisposables.Add(scanPositionProperty);
 
             CreateAndAddCursor(displayAxis, CursorUsage.Reference, scanPositionProperty.Reference);
-            CreateAndAddCursor(displayAxis, CursorUsage.Measurement, scanPositionProperty.Measure);
+            CreateAndAddCursor(displayAxis, CursorUsage.Measure, scanPositionProperty.Measure);
         }
 
         private IInternalDisplayAxis CreateScanDisplayAxis()
@@ -593,7 +594,7 @@ namespace Minoza.Model.Layout.Scans
 
             // The scan data is registered under AxisType.Side, so the horizontal display axis is
             // looked up with that key in InitializeDataCursors.
-            return AddDataDisplayAxis(AxisType.Side, scanNumericAxisProperty.Start,
+            return AddDataDisplayAxis(AxisType.Scan, scanNumericAxisProperty.Start,
                 scanNumericAxisProperty.Range, scanAxis.Zoom);
         }
 
@@ -618,7 +619,7 @@ namespace Minoza.Model.Layout.Scans
                 ChooseVerticalCursorSources(out var reference, out var measure);
 
                 CreateAndAddCursor(indexDataAxis, CursorUsage.Reference, reference);
-                CreateAndAddCursor(indexDataAxis, CursorUsage.Measurement, measure);
+                CreateAndAddCursor(indexDataAxis, CursorUsage.Measure, measure);
             }
             else
             {
@@ -629,7 +630,7 @@ namespace Minoza.Model.Layout.Scans
                 ChooseVerticalCursorSources(out var reference, out var measure);
 
                 CreateAndAddCursor(verticalDataAxis, CursorUsage.Reference, reference);
-                CreateAndAddCursor(verticalDataAxis, CursorUsage.Measurement, measure);
+                CreateAndAddCursor(verticalDataAxis, CursorUsage.Measure, measure);
             }
 
             OverrideIndexAxisColor();
@@ -641,7 +642,7 @@ namespace Minoza.Model.Layout.Scans
             // keep their default colours.
             if(_verticalAxisType != AxisType.Index) return;
             
-            var rulerColor = ColorUtils.GetRulerColorSet(AxisType.SurfaceProjection, UltrasoundCorrectionType.None);
+            var rulerColor = ColorUtils.GetRulerColorSet(AxisType.Index, UltrasoundCorrectionType.FullPath);
             var color = rulerColor.Color;
             UpdateDataDisplayAxis(_verticalAxisType, color: color);
         }

@@ -27,7 +27,7 @@ namespace Minoza.Model.Layout.Scans
         /// </summary>
         protected override AxisType GetVerticalAxisType()
         {
-            return AxisType.Horizontal;
+            return AxisType.VolumetricDepth;
         }
 
         private readonly DisposableComposite _configurationBoundDisposables = new DisposableComposite();

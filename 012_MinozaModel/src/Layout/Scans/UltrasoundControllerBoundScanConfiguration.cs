@@ -17,6 +17,8 @@ using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 using System;
 using System.Collections.Generic;
 using Minoza.BusinessCore;
+using UltrasoundCorrectionType = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType;
+using IContext = Minoza.Model.UltrasoundTechnology.IContext;
 
 namespace Minoza.Model.Layout.Scans
 {

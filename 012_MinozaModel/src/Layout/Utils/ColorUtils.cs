@@ -36,7 +36,7 @@ namespace Minoza.Model.Layout.Utils
         /// <param name="axisType">One of the ruler types.</param>
         /// <param name="ultrasoundCorrectionType">Ultrasound correction type.</param>
         /// <returns>Returns the color set of the ruler corresponding to the input axis type.</returns>
-        public static RulerColorSet GetRulerColorSet(AxisType axisType, UltrasoundCorrectionType ultrasoundCorrectionType)
+        public static RulerColorSet GetRulerColorSet(AxisType axisType, UltrasoundCorrectionType ultrasoundCorrectionType = default)
         {
             // Part axes pair their ruler color with the dark-ruler text color; every other fixed
             // axis uses the light-ruler text color.
@@ -51,7 +51,7 @@ namespace Minoza.Model.Layout.Utils
                 case AxisType.VolumetricDepth:
                     return new RulerColorSet(UltrasoundColors.VolumetricDepthRulerColor, UltrasoundColors.TextColorForLightRulerColor);
 
-                case AxisType.PartDepth:
+                case AxisType.ScanPlanVolumetricDepth:
                     return new RulerColorSet(UltrasoundColors.PartDepthRulerColor, UltrasoundColors.TextColorForDarkRulerColor);
 
                 case AxisType.Index:
@@ -62,12 +62,12 @@ namespace Minoza.Model.Layout.Utils
 
                 // Only the Pa ruler follows the caller's correction type, so its color changes
                 // with the true depth, full path or half path setting.
-                case AxisType.Pa:
+                case AxisType.Ultrasound:
                     return GetUltrasoundAxisColor(ultrasoundCorrectionType);
 
                 // The Wedge ruler always uses the full path color, whatever correction type is
                 // passed in.
-                case AxisType.Wedge:
+                case AxisType.UncorrectedUltrasound:
                     return GetUltrasoundAxisColor(UltrasoundCorrectionType.FullPath);
 
                 case AxisType.Vpa:
@@ -76,13 +76,13 @@ namespace Minoza.Model.Layout.Utils
                 case AxisType.VolumetricIndex:
                     return new RulerColorSet(UltrasoundColors.VolumetricIndexRulerColor, UltrasoundColors.TextColorForLightRulerColor);
 
-                case AxisType.PartIndex:
+                case AxisType.ScanPlanVolumetricIndex:
                     return new RulerColorSet(UltrasoundColors.PartIndexRulerColor, UltrasoundColors.TextColorForDarkRulerColor);
 
                 case AxisType.VolumetricScan:
                     return new RulerColorSet(UltrasoundColors.VolumetricScanRulerColor, UltrasoundColors.TextColorForLightRulerColor);
 
-                case AxisType.PartScan:
+                case AxisType.ScanPlanVolumetricScan:
                     return new RulerColorSet(UltrasoundColors.PartScanRulerColor, UltrasoundColors.TextColorForDarkRulerColor);
 
                 // Any axis type without a case here, including values added to AxisType later,

@@ -145,7 +145,7 @@ namespace Minoza.Model.Layout.Utils
         /// <param name="polygon">The polygon to add the segment to.</param>
         /// <param name="indexOffset">The index offset within the TFM computation zone.</param>
         public static void CreateAxialDepthSegment(double indexStart, double indexEnd, double depth, [NotNull] ISpecimen specimen,
-            [NotNull] ITotalFocusingMethodComputationZone zone, double indexAxisStart, double indexAxisEnd, double depthAxisStart, double depthAxisEnd, [NotNull] TwoDimensionalPolygon polygon, double indexOffset)
+            [NotNull] ITotalFocusingMethodComputationZone zone, double indexAxisStart, double indexAxisEnd, double depthAxisStart, double depthAxisEnd, [NotNull] TwoDimensionalPolygon polygon, double indexOffset = 0)
         {
             CreateAxialDepthSegment(indexStart, indexEnd, depth, specimen, zone, indexAxisStart, indexAxisEnd, depthAxisStart, depthAxisEnd,
                 indexOffset, point => polygon.AddLinePoint(point));

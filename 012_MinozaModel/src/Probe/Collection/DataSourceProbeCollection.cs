@@ -395,8 +395,8 @@ namespace Minoza.Model.Probe.Collection
         {
             switch (probeKey.ProbeConfigurationType)
             {
-                case ProbeConfigurationType.PhasedArrayProbe:
-                case ProbeConfigurationType.PhasedArrayDirectContact:
+                case ProbeConfigurationType.SingleLinearArray:
+                case ProbeConfigurationType.SingleMatrixArray:
                     switch (probeKey.ProbeKeyType)
                     {
                         case ProbeKeyType.Transducer:
@@ -409,9 +409,9 @@ namespace Minoza.Model.Probe.Collection
 
                 // These configurations build their wedges with the dual-wedge adapter. Transducers
                 // use the same adapter as the other phased-array entries.
-                case ProbeConfigurationType.PhasedArrayDualWedge:
-                case ProbeConfigurationType.PhasedArrayPitchCatch:
-                case ProbeConfigurationType.PhasedArrayTandem:
+                case ProbeConfigurationType.DualLinearArray:
+                case ProbeConfigurationType.DualLinearCorrosion:
+                case ProbeConfigurationType.DualMatrixArray:
                     switch (probeKey.ProbeKeyType)
                     {
                         case ProbeKeyType.Transducer:
@@ -422,8 +422,8 @@ namespace Minoza.Model.Probe.Collection
                             throw new ArgumentOutOfRangeException(nameof(probeKey));
                     }
 
-                case ProbeConfigurationType.Conventional:
-                case ProbeConfigurationType.FlawDetectorTransducer:
+                case ProbeConfigurationType.SingleElement:
+                case ProbeConfigurationType.DualElement:
                     switch (probeKey.ProbeKeyType)
                     {
                         case ProbeKeyType.Transducer:
@@ -440,12 +440,12 @@ namespace Minoza.Model.Probe.Collection
 
         private IProbeData ConventionalProbeToProbeData(ProbeKey probeKey, Func<ConventionalProbe> probeGetter)
         {
-            return new SingleElementProbeAdapter(_conventionalEquipmentBuilderFactory, probeGetter, probeKey, true);
+            return new SingleElementProbeAdapter(_conventionalEquipmentBuilderFactory, probeGetter, probeKey, true, null, false, Units.Instance.CurrentUnitSystem.Value);
         }
 
         private IProbeData ConventionalWedgeToProbeData(ProbeKey probeKey, Func<ConventionalProbe> probeGetter)
         {
-            return new SingleElementWedgeAdapter(_conventionalEquipmentBuilderFactory, () => probeGetter().Wedge, probeKey, true);
+            return new SingleElementWedgeAdapter(_conventionalEquipmentBuilderFactory, () => probeGetter().Wedge, probeKey, true, null);
         }
 
         private IProbeData PhasedArrayProbeToProbeData(ProbeKey probeKey, Func<PhasedArrayProbe> probeGetter)
@@ -511,11 +511,11 @@ namespace Minoza.Model.Probe.Collection
         {
             switch (probeKey.ProbeConfigurationType)
             {
-                case ProbeConfigurationType.PhasedArrayProbe:
-                case ProbeConfigurationType.PhasedArrayDirectContact:
-                case ProbeConfigurationType.PhasedArrayDualWedge:
-                case ProbeConfigurationType.PhasedArrayPitchCatch:
-                case ProbeConfigurationType.PhasedArrayTandem:
+                case ProbeConfigurationType.SingleLinearArray:
+                case ProbeConfigurationType.SingleMatrixArray:
+                case ProbeConfigurationType.DualLinearArray:
+                case ProbeConfigurationType.DualLinearCorrosion:
+                case ProbeConfigurationType.DualMatrixArray:
                     switch (probeKey.ProbeKeyType)
                     {
                         case ProbeKeyType.Transducer:
@@ -529,8 +529,8 @@ namespace Minoza.Model.Probe.Collection
                     }
 
                     break;
-                case ProbeConfigurationType.Conventional:
-                case ProbeConfigurationType.FlawDetectorTransducer:
+                case ProbeConfigurationType.SingleElement:
+                case ProbeConfigurationType.DualElement:
                     switch (probeKey.ProbeKeyType)
                     {
                         case ProbeKeyType.Transducer:

@@ -120,7 +120,7 @@ namespace Minoza.Model.Probe.Conventional
             // later edits to this adapter do not reach it.
             var conventionalProbeBuilt = _conventionalProbeBuilder.Value.BuildResult();
             return new SingleElementProbeAdapter(equipmentBuilderFactory, () => conventionalProbeBuilt,
-                ProbeKey, isReadOnly, validateProbeKey, limitToDeviceCapability, UnitSystem.English);
+                ProbeKey, isReadOnly, validateProbeKey, limitToDeviceCapability, UnitSystem.Imperial);
         }
 
         protected override void SetModel(string model)

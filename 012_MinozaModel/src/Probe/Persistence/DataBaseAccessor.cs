@@ -5,6 +5,7 @@ using System.Linq;
 using Minoza.Foundation;
 using Minoza.Model.Diagnostic;
 using ProbeWedge.IO;
+using static Minoza.BusinessCore.PhasedArray.ProbeConfigurationTypeExtensions;
 
 namespace Minoza.Model.Probe.Persistence
 {
@@ -289,7 +290,7 @@ namespace Minoza.Model.Probe.Persistence
             var path = GetFilePath(identifier);
             if (path != null)
             {
-                File.Delete(path);
+                System.IO.File.Delete(path);
             }
         }
 
@@ -462,16 +463,16 @@ namespace Minoza.Model.Probe.Persistence
                 // Conventional probe files are deserialized to tell dual transducers apart;
                 // conventional wedge files never count as dual.
                 var configurationType = IsUTProbeDual_Deserialize(filePath)
-                    ? ProbeConfigurationType.UtProbeDual
-                    : ProbeConfigurationType.UtProbe;
-                probeId = new ProbeIdentifier(new ProbePartIdentifier(transducerSerie, transducerModel), new ProbePartIdentifier(wedgeSerie, wedgeModel), configurationType, id);
+                    ? ProbeConfigurationType.DualElement
+                    : ProbeConfigurationType.SingleElement;
+                probeId = new ProbeIdentifier(new ProbePartIdentifier(transducerSerie, transducerModel, false), new ProbePartIdentifier(wedgeSerie, wedgeModel, false), configurationType, id);
             }
             else
             {
                 var configurationType = IsPhasedArrayProbeSingleMatrixFile(filePath)
-                    ? ProbeConfigurationType.PhasedArrayProbeSingleMatrix
-                    : ProbeConfigurationType.PhasedArrayProbe;
-                probeId = new ProbeIdentifier(new ProbePartIdentifier(transducerSerie, transducerModel), new ProbePartIdentifier(wedgeSerie, wedgeModel), configurationType, id);
+                    ? ProbeConfigurationType.SingleMatrixArray
+                    : ProbeConfigurationType.SingleLinearArray;
+                probeId = new ProbeIdentifier(new ProbePartIdentifier(transducerSerie, transducerModel, false), new ProbePartIdentifier(wedgeSerie, wedgeModel, false), configurationType, id);
             }
 
             return true;
@@ -502,7 +503,7 @@ namespace Minoza.Model.Probe.Persistence
             var configuration = GetProbeConfigurationTypeFromDualWedge(dualWedge);
             // Dual wedge files have no transducer, so the transducer part is left empty and
             // GetSerie falls back to the wedge serie.
-            var transducerIdentifier = new ProbePartIdentifier("", "");
+            var transducerIdentifier = new ProbePartIdentifier("", "", false);
             var wedgeTransducerIdentifier = new ProbePartIdentifier(dualWedge.Serie, dualWedge.Model, true);
             var serialNumber = dualWedge.SerialNumber;
             return new ProbeIdentifier(transducerIdentifier, wedgeTransducerIdentifier, configuration, serialNumber);
@@ -511,7 +512,7 @@ namespace Minoza.Model.Probe.Persistence
         private static bool IsUTProbeDual_Deserialize(string filePath)
         {
             return Path.GetExtension(filePath) == ConventionalProbe.Extension && GetProbeConfigurationTypeFromUtProbe(
-                ConventionalProbe.Deserialize(filePath)) == ProbeConfigurationType.UtProbeDual;
+                ConventionalProbe.Deserialize(filePath)) == ProbeConfigurationType.DualElement;
         }
 
         private static bool IsPhasedArrayProbeSingleMatrixFile(string filePath)
@@ -533,14 +534,14 @@ namespace Minoza.Model.Probe.Persistence
         {
             return probe.IntegratedWedge != null
                 ? GetProbeConfigurationTypeFromDualWedgeCategory(probe.IntegratedWedge.Category)
-                : ProbeConfigurationType.PhasedArrayProbeDualMatrix;
+                : ProbeConfigurationType.DualMatrixArray;
         }
 
         private static ProbeConfigurationType GetProbeConfigurationTypeFromUtProbe(ConventionalProbe probe)
         {
             return probe.ProbeType != ConventionalProbeType.DualTransducer
-                ? ProbeConfigurationType.UtProbe
-                : ProbeConfigurationType.UtProbeDual;
+                ? ProbeConfigurationType.SingleElement
+                : ProbeConfigurationType.DualElement;
         }
 
         private static ProbeConfigurationType GetProbeConfigurationTypeFromDualWedgeCategory(
@@ -549,9 +550,9 @@ namespace Minoza.Model.Probe.Persistence
             switch (dualWedgeCategory)
             {
                 case DualMatrixWedgeCategory.ZeroDegree:
-                    return ProbeConfigurationType.PhasedArrayProbeDualMatrixZeroDegree;
+                    return ProbeConfigurationType.DualLinearCorrosion;
                 default:
-                    return ProbeConfigurationType.PhasedArrayProbeDualMatrix;
+                    return ProbeConfigurationType.DualMatrixArray;
             }
         }
 

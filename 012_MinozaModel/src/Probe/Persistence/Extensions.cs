@@ -8,17 +8,17 @@ namespace Minoza.Model.Probe.Persistence
         /// Exact, case-sensitive match on the extension including the leading dot; an upper-case
         /// extension returns false.
         /// </summary>
-        public static bool IsDualProbeExtension(string extension)
+        public static bool IsDualProbeExtension(this string extension)
         {
             return extension == ".xpdpv3" || extension == ".xpdpv2";
         }
 
-        public static bool IsDualWedgeExtension(string extension)
+        public static bool IsDualWedgeExtension(this string extension)
         {
             return extension == ".xpdwv2" || extension == ".xpdw";
         }
 
-        public static bool IsSingleMatrixProbeExtension(string extension)
+        public static bool IsSingleMatrixProbeExtension(this string extension)
         {
             return extension == ".xpmp";
         }

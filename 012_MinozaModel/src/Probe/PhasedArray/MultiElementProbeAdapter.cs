@@ -4,6 +4,7 @@ using Minoza.Model.Probe.PhasedArray.Wedge;
 using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Conventional;
 using Minoza.Model.Display;
+using JetBrains.Annotations;
 
 namespace Minoza.Model.Probe.PhasedArray
 {
@@ -226,7 +227,7 @@ namespace Minoza.Model.Probe.PhasedArray
                 ProbeKey,
                 isReadOnly,
                 validateProbeKey,
-                UnitSystem.METRIC);
+                UnitSystem.Metric);
         }
 
         /// <summary>
@@ -300,7 +301,7 @@ namespace Minoza.Model.Probe.PhasedArray
                 return null;
             }
             
-            return new MultiElementWedge(_phasedArrayProbeBuilder.Value, IsReadOnly);
+            return new MultiElementWedge(_phasedArrayProbeBuilder.Value, IsReadOnly, _unitSystem);
         }
 
         private MultiElementDualWedge InitializeDualWedge()
@@ -310,7 +311,7 @@ namespace Minoza.Model.Probe.PhasedArray
                 return null; 
             }
 
-            return new MultiElementDualWedge(_phasedArrayProbeBuilder.Value, IsReadOnly);
+            return new MultiElementDualWedge(_phasedArrayProbeBuilder.Value, IsReadOnly, _unitSystem);
         }
 
         /// <summary>

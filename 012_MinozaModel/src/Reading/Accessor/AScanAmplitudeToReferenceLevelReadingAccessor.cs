@@ -23,7 +23,7 @@ namespace Minoza.Model.Reading.Accessor
         private const double MillimeterToMeter = 0.001;
         private const double MicrosecondToTenthOfNanosecond = 10000;
         private readonly IGroup _group;
-        private readonly UnitConverter<double> _decibelsToAmplitudeConverter= new UnitConverter<double>(UnitType.Decibel, UnitType.Amplitude);
+        private readonly UnitConverter<double> _decibelsToAmplitudeConverter= new UnitConverter<double>(UnitType.Decibel, UnitType.AmplitudeRatio);
 
         private IReadOnlyList<AScanSamples> AScan => _aScanDataAccessor.GetAScanSample();
         private INumericProperty<double> SoftGain => _group.AmplitudeSettings.SoftGain;
@@ -61,7 +61,7 @@ namespace Minoza.Model.Reading.Accessor
             {
                 return new ReadingValue
                 {
-                    Status = ReadingStatus.NoData,
+                    Status = ReadingStatus.NotApplicable,
                     Value = 0,
                     BackgroundColor = UltrasoundColors.Transparent
                 };
@@ -143,7 +143,7 @@ namespace Minoza.Model.Reading.Accessor
             {
                 return new ReadingValue
                 {
-                    Status = ReadingStatus.NoData,
+                    Status = ReadingStatus.NotApplicable,
                     Value = 0,
                     BackgroundColor = UltrasoundColors.Transparent,
                 };
@@ -152,7 +152,7 @@ namespace Minoza.Model.Reading.Accessor
             // Soft gain in dB becomes a linear factor; for example, 6 dB is about 2.
             var gain = _decibelsToAmplitudeConverter.Convert(SoftGain.Value);
             var amplitude = readingValue.Value * gain;
-            var healthStatus = ReadingStatus.Reliable;
+            var healthStatus = ReadingStatus.Normal;
 
             amplitude = ReadingCalculationsUtils.GetAmplitudeBasedOnPercentageMode(amplitude, _percentMode.Value);
 
@@ -182,7 +182,7 @@ namespace Minoza.Model.Reading.Accessor
             {
                 return new ReadingValue
                 {
-                    Status = ReadingStatus.NoData,
+                    Status = ReadingStatus.NotApplicable,
                     Value = 0,
                     BackgroundColor = UltrasoundColors.Transparent,
                 };
@@ -203,7 +203,7 @@ namespace Minoza.Model.Reading.Accessor
 
             return new ReadingValue
             {
-                Status = ReadingStatus.Reliable,
+                Status = ReadingStatus.Normal,
                 Value = ReadingCalculationsUtils.GetAmplitudeBasedOnPercentageMode(amplitude, _percentMode.Value),
                 BackgroundColor = UltrasoundColors.Transparent,
             };

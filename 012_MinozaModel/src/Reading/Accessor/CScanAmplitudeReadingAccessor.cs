@@ -30,9 +30,9 @@ namespace Minoza.Model.Reading.Accessor
             // also gets the saturation background.
             return new ReadingValue
             { 
-                Status = CScan.Status == ReadingStatus.ValuesOutOfRange ? ReadingStatus.Normal : CScan.Status,
+                Status = CScan.Status == ReadingStatus.OutOfRange ? ReadingStatus.Normal : CScan.Status,
                 Value = ReadingCalculationsUtils.GetAmplitudeBasedOnPercentageMode(CScan.Value, PercentMode.Value),
-                BackgroundColor = CScan.Status == ReadingStatus.Saturation ? SaturationBackgroundColor : UltrasoundColors.Transparent
+                BackgroundColor = CScan.Status == ReadingStatus.Saturated ? SaturationBackgroundColor : UltrasoundColors.Transparent
             };
         }
 
@@ -50,9 +50,9 @@ namespace Minoza.Model.Reading.Accessor
             // A value close to zero reports Zero before any C-scan status is checked.
             if (Comparison.AreApproximatelyEqual(valueToValidate, 0))
             {
-                return ReadingStatus.Zero;
+                return ReadingStatus.NotApplicable;
             }
-            if (cScanDataStatus == ReadingStatus.ValuesOutOfRange)
+            if (cScanDataStatus == ReadingStatus.OutOfRange)
             {
                 return ReadingStatus.Normal;
             }

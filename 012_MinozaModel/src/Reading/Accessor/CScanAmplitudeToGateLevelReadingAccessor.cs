@@ -84,7 +84,7 @@ namespace Minoza.Model.Reading.Accessor
             // displayed value is the decibel comparison of the two.
             readingValue.Status = GetReadingStatus(CScan.Status, _gateLevelPercent * amplitudeValue);
             readingValue.Value = ComputeReadingValueDecibel(amplitudeValue, _gateLevelPercent);
-            readingValue.BackgroundColor = CScan.Status == ReadingStatus.C_Saturation ? ReadingAccessor.SaturationBackgroundColor : UltrasoundColors.Transparent;
+            readingValue.BackgroundColor = CScan.Status == ReadingStatus.Saturated ? ReadingAccessor.SaturationBackgroundColor : UltrasoundColors.Transparent;
             return readingValue;
         }
 

@@ -72,7 +72,7 @@ namespace Minoza.Model.Reading.Accessor
             // affect it.
             readingValue.Status = GetReadingStatus(CScan.Status, cScanAmplitudeValue);
             readingValue.Value = _computeReadingValueMethod(cScanAmplitudeValue, _referenceAmplitude);
-            readingValue.BackgroundColor = CScan.Status == ReadingStatus.C_Saturation ? ReadingAccessor.SaturationBackgroundColor : UltrasoundColors.Transparent;
+            readingValue.BackgroundColor = CScan.Status == ReadingStatus.Saturated ? ReadingAccessor.SaturationBackgroundColor : UltrasoundColors.Transparent;
             return readingValue;
         }
 

@@ -29,9 +29,9 @@ namespace Minoza.Model.Reading.Accessor
             // applied.
             return new ReadingValue
             {
-                Status = CScan.Status == ReadingStatus.C_NotDetected ? ReadingStatus.C_Valid : CScan.Status,
+                Status = CScan.Status == ReadingStatus.SignalNotDetected ? ReadingStatus.Normal : CScan.Status,
                 Value = ApplySoftGain(CScan.Value),
-                BackgroundColor = CScan.Status == ReadingStatus.C_Saturation ? ReadingAccessor.SaturationBackgroundColor : UltrasoundColors.Transparent
+                BackgroundColor = CScan.Status == ReadingStatus.Saturated ? ReadingAccessor.SaturationBackgroundColor : UltrasoundColors.Transparent
             };
         }
 

@@ -25,12 +25,12 @@ namespace Minoza.Model.Reading.Accessor
 
             switch (specimen.PartType.Value)
             {
-                case PartType.C_Plane:
-                case PartType.C_Bend:
+                case PartType.Plate:
+                case PartType.Bar:
                     _thicknessPart = specimen.Plate.Thickness;
                     break;
-                case PartType.C_Pipe:
-                case PartType.C_Variable:
+                case PartType.Pipe:
+                case PartType.CurvedPlate:
                     _thicknessPart = specimen.Pipe.Thickness;
                     break;
                 default: break;
@@ -40,7 +40,7 @@ namespace Minoza.Model.Reading.Accessor
         #region Public Methods
         public override ReadingValue GetReadingValue()
         {
-            ReadingStatus status = ReadingStatus.C_Invalid;
+            ReadingStatus status = ReadingStatus.NotApplicable;
             double thicknessValue = _thicknessPart?.Value ?? 0.0;
             // With no usable thickness, the value is the raw thickness (0) and the status is
             // Invalid.

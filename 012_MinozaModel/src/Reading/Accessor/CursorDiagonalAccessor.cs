@@ -62,10 +62,10 @@ namespace Minoza.Model.Reading.Accessor
         /// </summary>
         protected virtual double GetDiagonal()
         {
-            var p0Y = X0.Position.Value.Convert(X0.Position.Unit, UnitType.Distance);
-            var p1Y = X1.Position.Value.Convert(X1.Position.Unit, UnitType.Distance);
-            var p0Z = Y0.Position.Value.Convert(Y0.Position.Unit, UnitType.Distance);
-            var p1Z = Y1.Position.Value.Convert(Y1.Position.Unit, UnitType.Distance);
+            var p0Y = X0.Position.Value.Convert(X0.Position.Unit, UnitType.Millimeter);
+            var p1Y = X1.Position.Value.Convert(X1.Position.Unit, UnitType.Millimeter);
+            var p0Z = Y0.Position.Value.Convert(Y0.Position.Unit, UnitType.Millimeter);
+            var p1Z = Y1.Position.Value.Convert(Y1.Position.Unit, UnitType.Millimeter);
 
             // The first coordinate is left at 0; only Y and Z take part in the distance.
             var firstPoint = new Point(0, p0Y, p0Z);

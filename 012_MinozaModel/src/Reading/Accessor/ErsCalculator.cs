@@ -343,7 +343,7 @@ namespace Minoza.Model.Reading.Accessor
 
         private static double ConvertMeterToInch(double valueInMeter)
         {
-            return UnitUtils.Convert(valueInMeter, UnitType.MeasurementPoint, UnitType.Inch);
+            return UnitUtils.Convert(valueInMeter, UnitType.Meter, UnitType.Inch);
         }
 
     }

@@ -12,6 +12,9 @@ using Minoza.Model.Specimen;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 using UltrasoundFoundation;
+using IContext = Minoza.BusinessCore.IContext;
+using PathCorrectionType = UltrasoundFoundation.PathCorrectionType;
+using AngleCorrectionType = UltrasoundFoundation.AngleCorrectionType;
 
 namespace Minoza.Model.Reading.Accessor
 {
@@ -28,8 +31,8 @@ namespace Minoza.Model.Reading.Accessor
         }
 
         #region Static Class Members
-        private static readonly ReadingValue NotApplicableReadingValue = new ReadingValue { Value = 0, Status = ReadingStatus.C_Invalid, BackgroundColor = UltrasoundColors.Transparent };
-        private static readonly ReadingValue NotDetectedReadingValue = new ReadingValue { Value = 0, Status = ReadingStatus.C_NotDetected, BackgroundColor = UltrasoundColors.Transparent };
+        private static readonly ReadingValue NotApplicableReadingValue = new ReadingValue { Value = 0, Status = ReadingStatus.NotApplicable, BackgroundColor = UltrasoundColors.Transparent };
+        private static readonly ReadingValue NotDetectedReadingValue = new ReadingValue { Value = 0, Status = ReadingStatus.SignalNotDetected, BackgroundColor = UltrasoundColors.Transparent };
         #endregion
 
         #region Private Members
@@ -91,7 +94,7 @@ namespace Minoza.Model.Reading.Accessor
                 return NotApplicableReadingValue;
             }
 
-            if (CScan.Status == ReadingStatus.C_NotDetected)
+            if (CScan.Status == ReadingStatus.SignalNotDetected)
             {
                 return NotDetectedReadingValue;
             }
@@ -101,7 +104,7 @@ namespace Minoza.Model.Reading.Accessor
             var computedErs = ComputeErs(echoPosition.Value, echoAmplitude);
             return new ReadingValue
             {
-                Status = computedErs.IsValid ? ReadingStatus.C_Valid : ReadingStatus.C_Invalid,
+                Status = computedErs.IsValid ? ReadingStatus.Normal : ReadingStatus.NotApplicable,
                 Value = computedErs.Value,
                 BackgroundColor = UltrasoundColors.Transparent
             };
@@ -134,8 +137,8 @@ namespace Minoza.Model.Reading.Accessor
         /// </summary>
         protected virtual bool ProbeIsDual()
         {
-            return _group.InternalProbeAssembly.InternalPulser.ProbeConfiguration != ProbeConfigurationType.DualSeparated
-                    && _group.InternalProbeAssembly.InternalPulser.ProbeConfiguration != ProbeConfigurationType.C_None;
+            return _group.InternalProbeAssembly.InternalPulser.ProbeConfiguration != ProbeConfigurationType.SingleElement
+                    && _group.InternalProbeAssembly.InternalPulser.ProbeConfiguration != ProbeConfigurationType.SingleLinearArray;
         }
 
         /// <summary>
@@ -215,7 +218,7 @@ namespace Minoza.Model.Reading.Accessor
             bool isValid = false;
             double pointAmplitude;
             var interpolationResult = InterpolateCurveAmplitudeAtEchoPosition(echoPositionHalfPathMeter, out pointAmplitude);
-            if (interpolationResult == SizingCurveInterpolationResult.Ok)
+            if (interpolationResult == SizingCurveInterpolationResult.Valid)
             {
                 isValid = true;
                 // A curve amplitude of zero gives an infinite ratio. The code does not guard
@@ -280,8 +283,8 @@ namespace Minoza.Model.Reading.Accessor
         /// </summary>
         void UpdateConversionFactor()
         {
-            _cscanPositionToSizingPositionFactor = ConversionUtils.GetConversionFactor<double>(UnitType.Meter, PathCorrectionType.NoPath, AngleCorrectionType.NoAngle, UnitType.Millimeter,
-                PathCorrectionType.PathCorrectionToSurface, AngleCorrectionType.NoAngle, _velocity.Value, UnitType.Degree, _businessContext.BeamPositioning.RefractedAngle, UnitType.MeterPerSecond);
+            _cscanPositionToSizingPositionFactor = ConversionUtils.GetConversionFactor<double>(UnitType.Meter, PathCorrectionType.Half, AngleCorrectionType.None, UnitType.Millimeter,
+                PathCorrectionType.Half, AngleCorrectionType.None, _velocity.Value, UnitType.Degree, _businessContext.BeamPositioning.RefractedAngle, UnitType.MeterPerSecond);
         }
 
         #endregion

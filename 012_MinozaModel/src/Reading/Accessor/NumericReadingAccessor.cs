@@ -12,6 +12,13 @@ namespace Minoza.Model.Reading.Accessor
         /// </summary>
         public INumericProperty<double> SourceProperty { get; }
 
+        public NumericReadingAccessor(INumericProperty<double> sourceProperty)
+            : base(() => sourceProperty.Value)
+        {
+            SourceProperty = sourceProperty;
+            SourceProperty.PropertyChanged += OnPropertySourceChanged;
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing)

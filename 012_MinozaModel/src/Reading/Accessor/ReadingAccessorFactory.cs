@@ -11,6 +11,7 @@ using Minoza.Model.Specimen;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
 using Minoza.Model.UltrasoundTechnology.Sizing;
+using UltrasoundCorrectionType = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType;
 
 namespace Minoza.Model.Reading.Accessor
 {
@@ -70,13 +71,13 @@ namespace Minoza.Model.Reading.Accessor
         /// </summary>
         private ReadingAccessor CreateAPercentAccessor()
         {
-            if (_group.GroupTechnology.Value != Technology.FullMatrixCapture) 
+            if (_group.GroupTechnology.Value != Technology.FullMatrixCaptureUltrasound) 
             {
-                return new CScanAmplitudeReadingAccessor(_cScanDataAccessor, ReadingType.CScanAmplitudePercent, _percentageMode);
+                return new CScanAmplitudeReadingAccessor(_cScanDataAccessor, ReadingType.APercent, _percentageMode);
             }
             else
             {
-                return new CScanAmplitudeWithSoftGainReadingAccessor(_cScanDataAccessor, ReadingType.CScanAmplitudePercent, _group.AmplitudeSettings.SoftGain);
+                return new CScanAmplitudeWithSoftGainReadingAccessor(_cScanDataAccessor, ReadingType.APercent, _group.AmplitudeSettings.SoftGain);
             }
         }
 
@@ -84,11 +85,11 @@ namespace Minoza.Model.Reading.Accessor
         {
             // Read once per call, so every branch of one request sees the same technology even if
             // the group's value changes meanwhile.
-            bool isFmc = _group.GroupTechnology.Value == Technology.FullMatrixCapture;
+            bool isFmc = _group.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound;
 
             switch (readingType)
             {
-                case ReadingType.CScanAmplitudePercent:
+                case ReadingType.APercent:
                     return CreateAPercentAccessor();
 
                 case ReadingType.DepthSizing:
@@ -113,7 +114,7 @@ namespace Minoza.Model.Reading.Accessor
                             _cScanDataAccessor, calculator, lookupReadingType, readingType, _percentageMode, numericProperty);
                     }
 
-                case ReadingType.ErsSizing:
+                case ReadingType.ERS:
                     return new ErsReadingAccessor(_cScanDataAccessor, _group, readingType, _percentageMode);
 
                 case ReadingType.InRuleCScanMinAmp:
@@ -199,10 +200,10 @@ namespace Minoza.Model.Reading.Accessor
                 case ReadingType.MaterialLossWithW2:
                     return new CScanMaterialLossReadingAccessor(_cScanDataAccessor, ReadingType.CScanThickness, _thicknessEchoQuantity, _specimen);
 
-                case ReadingType.AmplitudeMeasure:
+                case ReadingType.PercentM:
                     return new CursorPositionAccessor(GetAmplitudeMeasure());
                 
-                case ReadingType.AmplitudeReference:
+                case ReadingType.PercentR:
                     return new CursorPositionAccessor(GetAmplitudeReference());
                 
                 case ReadingType.AmplitudeReferenceToMaxUS:
@@ -210,11 +211,11 @@ namespace Minoza.Model.Reading.Accessor
                         // Starts from time of flight and switches to depth-corrected for
                         // NoCorrection or DepthCorrected groups, so an uncorrected group is still
                         // read depth-corrected here.
-                        UltrasoundCorrectionType correctionType = UltrasoundCorrectionType.TimeOfFlight;
-                        if (_group.UltrasoundCorrectionType.Value == UltrasoundCorrectionType.NoCorrection ||
-                            _group.UltrasoundCorrectionType.Value == UltrasoundCorrectionType.DepthCorrected)
+                        UltrasoundCorrectionType correctionType = UltrasoundCorrectionType.FullPath;
+                        if (_group.UltrasoundCorrectionType.Value == UltrasoundCorrectionType.FullPath ||
+                            _group.UltrasoundCorrectionType.Value == UltrasoundCorrectionType.TrueDepth)
                         {
-                            correctionType = UltrasoundCorrectionType.DepthCorrected;
+                            correctionType = UltrasoundCorrectionType.TrueDepth;
                         }
 
                         CursorPositionAccessor cursorPositionAccessor = new CursorPositionAccessor(GetUltrasoundMeasure(correctionType));
@@ -235,53 +236,53 @@ namespace Minoza.Model.Reading.Accessor
                     }
                 case ReadingType.AmplitudeReferenceToMaxEF:
                     {
-                        UltrasoundCorrectionType correctionType = UltrasoundCorrectionType.TimeOfFlight;
-                        if (_group.UltrasoundCorrectionType.Value == UltrasoundCorrectionType.NoCorrection ||
-                            _group.UltrasoundCorrectionType.Value == UltrasoundCorrectionType.DepthCorrected)
+                        UltrasoundCorrectionType correctionType = UltrasoundCorrectionType.FullPath;
+                        if (_group.UltrasoundCorrectionType.Value == UltrasoundCorrectionType.FullPath ||
+                            _group.UltrasoundCorrectionType.Value == UltrasoundCorrectionType.TrueDepth)
                         {
-                            correctionType = UltrasoundCorrectionType.DepthCorrected;
+                            correctionType = UltrasoundCorrectionType.TrueDepth;
                         }
 
                         CursorPositionAccessor cursorPositionAccessor = new CursorPositionAccessor(GetUltrasoundReference(correctionType));
                         return new AScanAmplitudeToReferenceLevelReadingAccessor(_aScanDataAccessor, cursorPositionAccessor, _percentageMode, _group);
                     }
 
-                case ReadingType.AmplitudeDelta:
+                case ReadingType.PercentMR:
                     return new CursorPairPositionAccessor(GetAmplitudeDelta());
 
-                case ReadingType.UltrasoundMeasure:
-                    return new CursorPositionAccessor(GetUltrasoundMeasure(UltrasoundCorrectionType.TimeOfFlight));
+                case ReadingType.Um:
+                    return new CursorPositionAccessor(GetUltrasoundMeasure(UltrasoundCorrectionType.FullPath));
 
-                case ReadingType.UltrasoundReference:
-                    return new CursorPositionAccessor(GetUltrasoundReference(UltrasoundCorrectionType.TimeOfFlight));
+                case ReadingType.Ur:
+                    return new CursorPositionAccessor(GetUltrasoundReference(UltrasoundCorrectionType.FullPath));
 
-                case ReadingType.UltrasoundDelta:
+                case ReadingType.Umr:
                     return new CursorPairPositionAccessor(GetUltrasoundDelta());
 
-                case ReadingType.ScanMeasure:
+                case ReadingType.Sm:
                 // The fixed-area X readings share the scan-axis cursors, as do the matching
                 // reference and delta cases below.
                 case ReadingType.XMeasureFixedArea:
                     return new CursorPositionAccessor(GetScanMeasure());
                 
-                case ReadingType.ScanReference:
+                case ReadingType.Sr:
                 case ReadingType.XReferenceFixedArea:
                     return new CursorPositionAccessor(GetScanReference());
 
-                case ReadingType.ScanDelta:
+                case ReadingType.Smr:
                 case ReadingType.XDeltaFixedArea:
                     return new CursorPairPositionAccessor(GetScanDelta());
 
-                case ReadingType.IndexMeasure:
+                case ReadingType.Im:
                     return new CursorPositionAccessor(GetIndexMeasure());
 
-                case ReadingType.IndexReference:
+                case ReadingType.Ir:
                     return new CursorPositionAccessor(GetIndexReference());
 
-                case ReadingType.IndexDelta:
+                case ReadingType.Imr:
                     return new CursorPairPositionAccessor(GetIndexDelta());
 
-                case ReadingType.DepthMeasure:
+                case ReadingType.Dm:
                     {
                         // FullMatrixCapture reads depth from the depth axis; other technologies
                         // derive it from the ultrasound axis using the specimen.
@@ -289,13 +290,13 @@ namespace Minoza.Model.Reading.Accessor
                         return new CursorPositionAccessor(positionAccessor);
                     }
 
-                case ReadingType.DepthReference:
+                case ReadingType.Dr:
                     {
                         var positionAccessor = isFmc ? GetDepthReference() : GetUltrasoundPositionAccessorForDepth(PositionType.Reference);
                         return new CursorPositionAccessor(positionAccessor);
                     }
 
-                case ReadingType.DepthDelta:
+                case ReadingType.Dmr:
                     return new CursorPairPositionAccessor(GetDepthDelta());
 
                 case ReadingType.ReverseAmplitudePosition:
@@ -304,8 +305,8 @@ namespace Minoza.Model.Reading.Accessor
                         var indexReference = GetIndexReference();
                         // Both time-of-flight cursors are depth-corrected, unlike the plain
                         // ultrasound readings, which use time of flight.
-                        var tofMeasure = GetUltrasoundMeasure(UltrasoundCorrectionType.DepthCorrected);
-                        var tofReference = GetUltrasoundReference(UltrasoundCorrectionType.DepthCorrected);
+                        var tofMeasure = GetUltrasoundMeasure(UltrasoundCorrectionType.TrueDepth);
+                        var tofReference = GetUltrasoundReference(UltrasoundCorrectionType.TrueDepth);
 
                         // The argument order differs between index and time-of-flight pairs
                         // (reference first for index, measure first for time of flight); keep it
@@ -330,15 +331,15 @@ namespace Minoza.Model.Reading.Accessor
                 case ReadingType.AmplitudeFidelity:
                     return new NumericReadingAccessor(_group.FormationSettings?.TotalFocusingMethod.Value?.AmplitudeFidelity);
                 
-                case ReadingType.TofdMeasure:
+                case ReadingType.TOFDm:
                 case ReadingType.ScanTofdMeasure:
-                    return new TofdCursorPositionAccessor(GetUltrasoundMeasure(UltrasoundCorrectionType.TimeOfFlight), _group);
+                    return new TofdCursorPositionAccessor(GetUltrasoundMeasure(UltrasoundCorrectionType.FullPath), _group);
 
-                case ReadingType.TofdReference:
+                case ReadingType.TOFDr:
                 case ReadingType.ScanTofdReference:
-                    return new TofdCursorPositionAccessor(GetUltrasoundReference(UltrasoundCorrectionType.TimeOfFlight), _group);
+                    return new TofdCursorPositionAccessor(GetUltrasoundReference(UltrasoundCorrectionType.FullPath), _group);
 
-                case ReadingType.TofdDelta:
+                case ReadingType.TOFDmr:
                 case ReadingType.ScanTofdDelta:
                     return new CursorPairPositionAccessor(GetTofdDelta());
 
@@ -357,7 +358,7 @@ namespace Minoza.Model.Reading.Accessor
                             // A direct cast, so a FullMatrixCapture group whose business group
                             // lacks the total focusing context throws InvalidCastException.
                             var gate = ((ITotalFocusingMethodContextGroup)_group.BusinessGroup).GateA;
-                            return new CScanAmplitudeToGateLevelReadingAccessor(_cScanDataAccessor, ReadingType.CScanAmplitudePercent, 
+                            return new CScanAmplitudeToGateLevelReadingAccessor(_cScanDataAccessor, ReadingType.APercent, 
                                 _percentageMode, gate, _group.AmplitudeSettings);
                         }
                         // Uses the threshold of the gate at index 1, so that group must define at
@@ -371,7 +372,7 @@ namespace Minoza.Model.Reading.Accessor
                     {
                         // FullMatrixCapture data is looked up under the percent amplitude type
                         // while the accessor still reports the requested type.
-                        var lookupReadingType = isFmc ? ReadingType.CScanAmplitudePercent : ReadingType.CScanAmplitude;
+                        var lookupReadingType = isFmc ? ReadingType.APercent : ReadingType.CScanAmplitude;
                         return new CScanAmplitudeToReferenceLevelReadingAccessor
                             (_cScanDataAccessor, ReadingType.CScanAmplitude, lookupReadingType, 
                             _percentageMode, _group.AmplitudeSettings, isFmc);
@@ -379,7 +380,7 @@ namespace Minoza.Model.Reading.Accessor
                 
                 case ReadingType.CScanAmplitudeReverseSide:
                     {
-                        var lookupReadingType = isFmc? ReadingType.CScanAmplitudePercent : ReadingType.CScanAmplitudeReverseSide;
+                        var lookupReadingType = isFmc? ReadingType.APercent : ReadingType.CScanAmplitudeReverseSide;
                         return new CScanAmplitudeToReferenceLevelReadingAccessor
                             (_cScanDataAccessor, ReadingType.CScanAmplitudeReverseSide, lookupReadingType, 
                             _percentageMode, _group.AmplitudeSettings, isFmc);
@@ -455,7 +456,7 @@ namespace Minoza.Model.Reading.Accessor
                            readingType == ReadingType.TimeSizingToReference ||
                            readingType == ReadingType.TimeSizingToGate0 ||
                            readingType == ReadingType.TimeSizingBelowLowest
-                ? BaseUtil.Net.Unit.UnitType.MicroSecond
+                ? BaseUtil.Net.Unit.UnitType.Microsecond
                 : BaseUtil.Net.Unit.UnitType.Millimeter;
 
             // Plain and ToReference variants use the depth position; ToGate0 and BelowLowest do
@@ -468,13 +469,13 @@ namespace Minoza.Model.Reading.Accessor
 
             switch (group.Sizing.SizingType.Value)
             {
-                case SizingType.Dac:
+                case SizingType.DistanceAttenuationCorrection:
                     return new DacSizingReadingCalculator(unitType, group, useDepthPosition);
 
-                case SizingType.Tcg:
+                case SizingType.TimeCorrectedGain:
                     return new TcgSizingReadingCalculator(unitType, group, useDepthPosition);
 
-                case SizingType.Dgs:
+                case SizingType.DistanceGainSizing:
                     return new DgsSizingReadingCalculator(unitType, group, useDepthPosition);
 
                 default:
@@ -489,9 +490,9 @@ namespace Minoza.Model.Reading.Accessor
         private TofdDeltaCursorPositionPair GetTofdDelta()
         {
             var measure =
-                GetUltrasoundPositionAccessor(PositionType.Measure, UltrasoundCorrectionType.TimeOfFlight);
+                GetUltrasoundPositionAccessor(PositionType.Measure, UltrasoundCorrectionType.FullPath);
             var reference = GetUltrasoundPositionAccessor(PositionType.Reference,
-                UltrasoundCorrectionType.TimeOfFlight);
+                UltrasoundCorrectionType.FullPath);
 
             return new TofdDeltaCursorPositionPair(
                 new TofdCursorPositionAccessor(measure, _group),
@@ -511,7 +512,7 @@ namespace Minoza.Model.Reading.Accessor
                 .FromCurrentGroup()
                 .FromAxisType(axisType)
                 .FromPositionType(positionType)
-                .WithUnit(BaseUtil.Net.Unit.UnitType.Distance)
+                .WithUnit(BaseUtil.Net.Unit.UnitType.Millimeter)
                 .Build($"{axisType} {positionType} reading accessor");
         }
 
@@ -548,14 +549,14 @@ namespace Minoza.Model.Reading.Accessor
                 .FromCurrentGroup()
                 .FromAxisType(Minoza.Model.Data.AxisType.Ultrasound)
                 .FromPositionType(positionType)
-                .WithUltrasoundCorrectionType(UltrasoundCorrectionType.NoCorrection)
-                .WithUnit(BaseUtil.Net.Unit.UnitType.Distance);
+                .WithUltrasoundCorrectionType(UltrasoundCorrectionType.FullPath)
+                .WithUnit(BaseUtil.Net.Unit.UnitType.Millimeter);
 
             _positionAccessorBuilder.WithObservableSpecimen(_specimen.BusinessSpecimen);
 
             return _positionAccessorBuilder
                 .Build(
-                    $"Ultrasound {UltrasoundCorrectionType.NoCorrection} {positionType} reading accessor");
+                    $"Ultrasound {UltrasoundCorrectionType.FullPath} {positionType} reading accessor");
         }
 
         private IPositionAccessor GetPositionAccessor(AxisType axisType, PositionType positionType)
@@ -608,8 +609,8 @@ namespace Minoza.Model.Reading.Accessor
 
         private SimpleDeltaCursorPositionPair GetUltrasoundDelta()
         {
-            var measure = GetUltrasoundPositionAccessor(PositionType.Measure, UltrasoundCorrectionType.TimeOfFlight);
-            var reference = GetUltrasoundPositionAccessor(PositionType.Reference, UltrasoundCorrectionType.TimeOfFlight);
+            var measure = GetUltrasoundPositionAccessor(PositionType.Measure, UltrasoundCorrectionType.FullPath);
+            var reference = GetUltrasoundPositionAccessor(PositionType.Reference, UltrasoundCorrectionType.FullPath);
 
             return new SimpleDeltaCursorPositionPair(
                 measure,
@@ -642,9 +643,9 @@ namespace Minoza.Model.Reading.Accessor
         /// </summary>
         private AxisType GetIndexAxisForGroup()
         {
-            if (_group.FormationSettings.Type.Value == FormationType.FocusedPaintBrush)
+            if (_group.FormationSettings.Type.Value == FormationType.LinearAtZero)
             {
-                return AxisType.PaintBrush;
+                return AxisType.VolumetricIndex;
             }
 
             return AxisType.Index;
@@ -670,17 +671,17 @@ namespace Minoza.Model.Reading.Accessor
 
         private IPositionAccessor GetDepthMeasure()
         {
-            return GetDistancePositionAccessor(AxisType.Depth, PositionType.Measure);
+            return GetDistancePositionAccessor(AxisType.VolumetricDepth, PositionType.Measure);
         }
 
         private IPositionAccessor GetDepthReference()
         {
-            return GetDistancePositionAccessor(AxisType.Depth, PositionType.Reference);
+            return GetDistancePositionAccessor(AxisType.VolumetricDepth, PositionType.Reference);
         }
 
         private SimpleDeltaCursorPositionPair GetDepthDelta()
         {
-            return GetDistanceDeltaNumericProperty(AxisType.Depth);
+            return GetDistanceDeltaNumericProperty(AxisType.VolumetricDepth);
         }
     }
 }

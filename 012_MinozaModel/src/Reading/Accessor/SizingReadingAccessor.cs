@@ -41,10 +41,10 @@ namespace Minoza.Model.Reading.Accessor
 
             float cscanPos = CScan.Value;
             ReadingStatus status = CScan.Status;
-            if(status == ReadingStatus.C_Valid || status == ReadingStatus.C_Saturation)
+            if(status == ReadingStatus.Normal || status == ReadingStatus.Saturated)
             {
                 _sizingReadingCalculator?.Calculate(cscanPos, cscanAmplitude);
-                status = _sizingReadingCalculator?.ReadingStatus ?? ReadingStatus.C_Invalid;
+                status = _sizingReadingCalculator?.ReadingStatus ?? ReadingStatus.NotApplicable;
             }
 
             // When the status is not Valid or Saturation, the value still comes from the

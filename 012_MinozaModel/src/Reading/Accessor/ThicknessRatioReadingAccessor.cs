@@ -27,7 +27,7 @@ namespace Minoza.Model.Reading.Accessor
 
             return new ReadingValue
             {
-                Status = ReadingStatus.Valid,
+                Status = ReadingStatus.Normal,
                 Value = Math.Abs(Value/Plate.InternalThickness.BoundedValue.Value)
             };
         }

@@ -54,7 +54,7 @@ namespace Minoza.Model.Reading.Accessor
 
             return new ReadingValue
             {
-                Status = isValidValue ? ReadingStatus.Normal : ReadingStatus.NotAvailable, 
+                Status = isValidValue ? ReadingStatus.Normal : ReadingStatus.NotApplicable, 
                 Value = outputValue, 
                 BackgroundColor = Display.Colors.UltrasoundColors.Transparent
             };

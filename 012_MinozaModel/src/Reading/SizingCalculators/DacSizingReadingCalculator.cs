@@ -34,7 +34,7 @@ namespace Minoza.Model.Reading.SizingCalculators
 
             ReadingValue  = CalculateReadingValue(cscanAmplitudePercent, refAmplitudePercent);
             // A result outside the curve's range still yields a value, but it is marked Invalid.
-            ReadingStatus = result == SizingCurveInterpolationResult.Inside ? ReadingStatus.Valid : ReadingStatus.Invalid;
+            ReadingStatus = result == SizingCurveInterpolationResult.Valid ? ReadingStatus.Normal : ReadingStatus.NotApplicable;
         }
 
         protected override void UpdateSizingCurve()

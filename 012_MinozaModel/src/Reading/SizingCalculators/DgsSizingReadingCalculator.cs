@@ -26,7 +26,7 @@ namespace Minoza.Model.Reading.SizingCalculators
 
             // The gain correction applies only to percentage readings, and then to both sides. For
             // dB readings the correction is left out of both sides.
-            if (_readingUnitType == UnitType.Percentage)
+            if (_readingUnitType == UnitType.Percent)
             {
                 cscanAmplitudePercent = ReadingCalculationsUtils.ApplyGainCorrectionToCScanAmplitude(cscanAmplitudePercent, GainCorrection);
 
@@ -34,7 +34,7 @@ namespace Minoza.Model.Reading.SizingCalculators
             }
 
             ReadingValue  = CalculateReadingValue(cscanAmplitudePercent, refGain);
-            ReadingStatus = result == SizingCurveInterpolationResult.Inside ? ReadingStatus.Valid : ReadingStatus.Invalid;
+            ReadingStatus = result == SizingCurveInterpolationResult.Valid ? ReadingStatus.Normal : ReadingStatus.NotApplicable;
         }
 
         protected override void UpdateSizingCurve()

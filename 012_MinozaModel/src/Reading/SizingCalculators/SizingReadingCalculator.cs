@@ -7,6 +7,7 @@ using Minoza.BusinessCore;
 using Minoza.BusinessCore.FullMatrixCapture;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Sizing;
+using IContext = Minoza.BusinessCore.IContext;
 
 namespace Minoza.Model.Reading.SizingCalculators
 {
@@ -27,7 +28,7 @@ namespace Minoza.Model.Reading.SizingCalculators
 
         public double ReadingValue { get; protected set; }
 
-        public ReadingStatus ReadingStatus { get; protected set; } = ReadingStatus.Invalid;
+        public ReadingStatus ReadingStatus { get; protected set; } = ReadingStatus.NotApplicable;
 
         protected IContext BusinessContext { get; private set; }
         protected ITotalFocusingMethodContext TfmContext { get; private set; }
@@ -46,7 +47,7 @@ namespace Minoza.Model.Reading.SizingCalculators
             var technology = group.GroupTechnology.Value;
             // TFM groups use the TFM context list and follow column changes. Other groups use the
             // selected phased-array or conventional context.
-            if (technology == Technology.Tfm)
+            if (technology == Technology.FullMatrixCaptureUltrasound)
             {
                 _contextListTfm = (group.BusinessGroup as ITotalFocusingMethodContextGroup)?.Contexts;
                 _group.FormationSettings.TotalFocusingMethod.Value.CurrentColumnIndexChanged += OnCurrentContextChanged;
@@ -73,7 +74,7 @@ namespace Minoza.Model.Reading.SizingCalculators
 
             // The conversion factor needs a velocity and a refracted angle, so it is computed only
             // when the group is not TFM. With TFM it stays 0.
-            if (technology != Technology.Tfm)
+            if (technology != Technology.FullMatrixCaptureUltrasound)
             {
                 InitializeVelocity(group, out _velocity);
                 UpdateConversionFactor();
@@ -89,7 +90,7 @@ namespace Minoza.Model.Reading.SizingCalculators
                 _selectedContextId.PropertyChanged -= OnContextChanged;
             }
 
-            if (_group.FormationSettings != null && _group.GroupTechnology.Value == Technology.Tfm)
+            if (_group.FormationSettings != null && _group.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound)
 			{
 				_group.FormationSettings.TotalFocusingMethod.Value.CurrentColumnIndexChanged -= OnCurrentContextChanged;
 			}
@@ -110,7 +111,7 @@ namespace Minoza.Model.Reading.SizingCalculators
         {
             // Percentage readings give the difference in points, for example 60 − 40 = 20. All
             // other units give a gain ratio in dB.
-            if (_readingUnitType == UnitType.Percentage)
+            if (_readingUnitType == UnitType.Percent)
             {
                 return amplitudePercent - referenceAmplitudePercent;
             }
@@ -144,14 +145,14 @@ namespace Minoza.Model.Reading.SizingCalculators
 
         private void UpdateConversionFactor()
         {
-            CscanPositionToSizingPositionFactor = UltrasoundFoundation.ConversionUtils.GetConversionFactor(UnitType.Position,
-                UltrasoundFoundation.PathCorrectionType.WithoutWedge,
-                UltrasoundFoundation.AngleCorrectionType.BeamAngle,
-                UnitType.Thickness,
-                UltrasoundFoundation.PathCorrectionType.WithWedge,
-                UltrasoundFoundation.AngleCorrectionType.BeamAngle,
-                _velocity.Value, UnitType.Angle, BusinessContext.BeamPositioning.RefractedAngle,
-                UnitType.Velocity);
+            CscanPositionToSizingPositionFactor = UltrasoundFoundation.ConversionUtils.GetConversionFactor(UnitType.Millimeter,
+                UltrasoundFoundation.PathCorrectionType.Half,
+                UltrasoundFoundation.AngleCorrectionType.None,
+                UnitType.Millimeter,
+                UltrasoundFoundation.PathCorrectionType.Full,
+                UltrasoundFoundation.AngleCorrectionType.None,
+                _velocity.Value, UnitType.MeterPerSecond, BusinessContext.BeamPositioning.RefractedAngle,
+                UnitType.Degree);
         }
 
         private void OnContextChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

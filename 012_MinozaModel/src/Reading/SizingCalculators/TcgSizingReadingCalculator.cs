@@ -26,7 +26,7 @@ namespace Minoza.Model.Reading.SizingCalculators
         /// </summary>
         protected override void UpdateSizingCurve()
         {
-            if (_group.GroupTechnology.Value == Technology.TotalFocusingMethod)
+            if (_group.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound)
             {
                 _sizingCurve = TfmContext.Tcg;
             }
@@ -59,7 +59,7 @@ namespace Minoza.Model.Reading.SizingCalculators
             ReadingValue = CalculateReadingValue(cscanAmplitudePercent, _referenceAmplitude.Value);
             // Defaults to outside-of-curve, so a null or empty curve, or a position at or past the
             // last point, never reports Reliable.
-            ReadingStatus = ReadingStatus.OutsideOfSizingCurve;
+            ReadingStatus = ReadingStatus.OutOfRange;
 
             if (_sizingCurve != null && _sizingCurve.Points.Count > 0)
             {
@@ -69,7 +69,7 @@ namespace Minoza.Model.Reading.SizingCalculators
                 // outside the curve.
                 if (positionReadingValueCurveUnit < lastPointPosition)
                 {
-                    ReadingStatus = ReadingStatus.Reliable;
+                    ReadingStatus = ReadingStatus.Normal;
                 }
             }
         }
@@ -82,7 +82,7 @@ namespace Minoza.Model.Reading.SizingCalculators
         {
             var lastPointPosition = _sizingCurve.Points[_sizingCurve.Points.Count - 1].Position;
 
-            if (_group.GroupTechnology.Value == Technology.TotalFocusingMethod)
+            if (_group.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound)
             {
                 if (_group.BusinessGroup is ITotalFocusingMethodContextGroup fmcGroup)
                 {
@@ -101,7 +101,7 @@ namespace Minoza.Model.Reading.SizingCalculators
         /// </summary>
         private double GetCscanPositionInCurveUnit(double cscanPosition)
         {
-            if (_group.GroupTechnology.Value == Technology.TotalFocusingMethod)
+            if (_group.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound)
             {
                 return cscanPosition;
             }
@@ -111,7 +111,7 @@ namespace Minoza.Model.Reading.SizingCalculators
 
         private void UpdateSizingCurveIfNeeded()
         {
-            if (_group.GroupTechnology.Value != Technology.TotalFocusingMethod)
+            if (_group.GroupTechnology.Value != Technology.FullMatrixCaptureUltrasound)
             {
                 _sizingCurve = BusinessContext.TimeCorrectedGainCurve.Value;
             }

@@ -115,7 +115,7 @@ namespace Minoza.Model.Tool.Converter
         public double Convert(double value)
         {
             // The velocity value and unit are read at each call rather than cached.
-            return value.Convert(_sourceUnit, _targetUnit, _velocity.Value, _velocity.Unit);
+            return ConversionUtils.Convert(value, _sourceUnit, _targetUnit, _velocity.Value, _velocity.Unit);
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace Minoza.Model.Tool.Converter
         public double ConvertBack(double value)
         {
             // The same conversion with source and target swapped.
-            return value.Convert(_targetUnit, _sourceUnit, _velocity.Value, _velocity.Unit);
+            return ConversionUtils.Convert(value, _targetUnit, _sourceUnit, _velocity.Value, _velocity.Unit);
         }
 
         /// <summary>

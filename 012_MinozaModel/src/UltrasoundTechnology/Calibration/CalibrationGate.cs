@@ -157,7 +157,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             // The gate is registered once with the identifier taken from the first gate.
             // UpdateGate does not register it again.
-            _dataId = dataConfigurator.RegisterPositionGate(GateId, _targetGate.EventType.Value, UltrasoundCorrectionType.Effective, AngleCorrectionType.None);
+            _dataId = dataConfigurator.RegisterPositionGate(GateId, _targetGate.EventType.Value, UltrasoundCorrectionType.HalfPath, AngleCorrectionType.None);
             // This applies the initial read-only state to the gate properties and to grab
             // availability.
             UpdateAvailabilityAndReadOnly();
@@ -227,7 +227,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         /// </summary>
         public void SetGeometry(GeometryType geometry)
         {
-            _targetGate.ConfigurationType.Value = geometry == GeometryType.Oblique ? GateConfigurationType.Oblique : GateConfigurationType.Reference;
+            _targetGate.ConfigurationType.Value = geometry == GeometryType.Oblique ? GateConfigurationType.TrueDepth : GateConfigurationType.SoundPath;
         }
 
         /// <summary>
@@ -246,7 +246,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // With absolute I-crossing synchronization, the sample is made relative to the
             // I-crossing time by subtracting it. For example, a sample of 12e-6 s with the
             // crossing at 2e-6 s gives 10e-6 s. The status is carried over unchanged.
-            if (_aScanSynchronization == AScanSynchronizationType.AbsoluteICrossing)
+            if (_aScanSynchronization == AScanSynchronizationType.GateICrossing)
             {
                 float iCrossingTimestampPositionSec = _cScanDataAccessor.GetAbsoluteICrossingPositionInSeconds();
                 GrabbedPosition = new CScanData(cScanDataValue.Value - iCrossingTimestampPositionSec, cScanDataValue.Status);
@@ -364,9 +364,9 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         {
             switch (id)
             {
-                case 0: return GateID.GateA;
-                case 1: return GateID.GateB;
-                case 2: return GateID.GateI;
+                case 0: return GateID.I;
+                case 1: return GateID.A;
+                case 2: return GateID.B;
             }
             throw new ArgumentException("Unknown gate id");
         }

@@ -55,6 +55,8 @@ using IDacCalibration = Minoza.Model.UltrasoundTechnology.Sizing.IDacCalibration
 using IManualDacCalibration = Minoza.Model.UltrasoundTechnology.Sizing.IManualDacCalibration;
 using ITcgCalibration = Minoza.Model.UltrasoundTechnology.Sizing.ITcgCalibration;
 using ITfmTcgCalibration = Minoza.Model.UltrasoundTechnology.Sizing.ITfmTcgCalibration;
+using IGate = Minoza.Model.UltrasoundTechnology.Gate.IGate;
+using InspectionTechnique = Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique;
 
 namespace Minoza.Model.UltrasoundTechnology.Calibration
 {
@@ -284,7 +286,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // model is reactivated.
             _isPositionGateSynchroOnGateI = group?.IsAtLeastOneGateSynchronizedOnICrossing() ?? false;
             _isAScanSynchroOnGateI = firstGroup?.AScanSynchronization is not null &&
-                                     firstGroup.AScanSynchronization.Value == AScanSynchronizationType.OnGateI;
+                                     firstGroup.AScanSynchronization.Value == AScanSynchronizationType.GateICrossing;
         }
 
 
@@ -344,7 +346,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 _stateRestorer = new StateRestorerComposite
                 {
                     _stateBackuper.Backup(),
-                    ToggleGateAndGetRestorer(GateID.GateA),
+                    ToggleGateAndGetRestorer(GateID.A),
                     thicknessSourceRestorer,
                 };
 
@@ -360,7 +362,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
                 // Gate A peak detection is forced to the highest amplitude; this is not among the
                 // restorers built above.
-                ForcePeakTypeToHighest(new[] { GateID.GateA });
+                ForcePeakTypeToHighest(new[] { GateID.A });
 
                 var calibration = new SensitivityCalibration(
                     _groupSelection, _calibrationAcquisitionController, _calibrationBusinessPipelineConfigurator,
@@ -389,7 +391,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 _stateRestorer = new StateRestorerComposite
                 {
                     _stateBackuper.Backup(),
-                    ToggleGateAndGetRestorer(GateID.GateA),
+                    ToggleGateAndGetRestorer(GateID.A),
                     new GainRestorer(_groups.GetCurrentGroup()),
                     thicknessSourceRestorer,
                 };
@@ -428,7 +430,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 _stateRestorer = new StateRestorerComposite
                 {
                     _stateBackuper.Backup(),
-                    ToggleGateAndGetRestorerForVelocity(GateID.GateA, GateID.GateI),
+                    ToggleGateAndGetRestorerForVelocity(GateID.A, GateID.B),
                     new GainRestorer(_groups.GetCurrentGroup()),
                     thicknessSourceRestorer,
                 };
@@ -469,7 +471,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 _stateRestorer = new StateRestorerComposite
                 {
                     _stateBackuper.Backup(),
-                    ToggleGateAndGetRestorer(GateID.GateA, GateID.GateI),
+                    ToggleGateAndGetRestorer(GateID.A, GateID.B),
                     thicknessSourceRestorer,
                 };
 
@@ -547,8 +549,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 _stateRestorer = new StateRestorerComposite
                 {
                     _stateBackuper.Backup(),
-                    ToggleGateAndGetRestorer(GateID.GateA),
-                    ChangeUltrasoundCorrectionTypeAndGetRestorer(UltrasoundCorrectionType.None),
+                    ToggleGateAndGetRestorer(GateID.A),
+                    ChangeUltrasoundCorrectionTypeAndGetRestorer(UltrasoundCorrectionType.FullPath),
                     thicknessSourceRestorer,
                 };
 
@@ -580,7 +582,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             {
                 // The gate id is cast to the accessor's unsigned index, so GateID values must
                 // match accessor gate numbers.
-                cScanGateAccessor.GetGate((uint)gateId).PeakType.Value = GatePeakType.HighestAmplitude;
+                cScanGateAccessor.GetGate((uint)gateId).PeakType.Value = GatePeakType.Highest;
             }
         }
 
@@ -603,7 +605,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
                 InitializeSizingCalibration();
 
-                ForcePeakTypeToHighest(new[] { GateID.GateA });
+                ForcePeakTypeToHighest(new[] { GateID.A });
 
                 var tcgCalibration = new TcgCalibration(_groupSelection, _calibrationAcquisitionController,
                     _calibrationBusinessPipelineConfigurator, _readingConfiguratorFactory,
@@ -663,7 +665,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 }
 
                 var isPulserEcho = group.SourceProbeAssembly.Value.Pulser.ProbeConfiguration ==
-                                   Probe.ProbeConfigurationType.PulserEcho;
+                                   Probe.ProbeConfigurationType.SingleElement;
                 if (transceiverMode == TransceiverMode.Pulse && !isPulserEcho)
                 {
                     // Pulse mode require pulser/echo probe
@@ -683,7 +685,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         private GateSynchronizationType GetGateSynchronization(GateID gateId)
         {
             var group = _groupSelection.Value;
-            if (group.GroupTechnology.Value == Technology.TotalFocusingMethod)
+            if (group.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound)
             {
                 return GateSynchronizationType.Pulse;
             }
@@ -715,8 +717,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             _stateRestorer = new StateRestorerComposite
             {
                 _stateBackuper.Backup(),
-                ToggleGateAndGetRestorer(GateID.GateA),
-                ChangeUltrasoundCorrectionTypeAndGetRestorer(UltrasoundCorrectionType.None),
+                ToggleGateAndGetRestorer(GateID.A),
+                ChangeUltrasoundCorrectionTypeAndGetRestorer(UltrasoundCorrectionType.FullPath),
                 thicknessSourceRestorer,
             };
 
@@ -733,7 +735,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             EnsureNotCalibrating();
             EnsureCalibrationIsAvailable(CalibrationType.Sizing);
 
-            if (!_availableSizingCalibrationTypes.Contains(SizingType.DistanceAmplitudeCorrection))
+            if (!_availableSizingCalibrationTypes.Contains(SizingType.DistanceAttenuationCorrection))
             {
                 throw new InvalidOperationException(
                     $"Distance Attenuation Correction calibration is not available for the selected group.");
@@ -770,7 +772,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             EnsureNotCalibrating();
             EnsureCalibrationIsAvailable(CalibrationType.Sizing);
 
-            if (!_availableSizingCalibrationTypes.Contains(SizingType.DistanceAmplitudeCorrection))
+            if (!_availableSizingCalibrationTypes.Contains(SizingType.DistanceAttenuationCorrection))
             {
                 throw new InvalidOperationException(
                     $"Distance Attenuation Correction calibration is not available for the selected group.");
@@ -879,7 +881,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             // Gate A of context 0 becomes value based for DAC, and no restorer here records its
             // old type.
-            GetCurrentGroup().GetGate(0, GateID.GateA).ConfigurationType.Value = GateConfigurationType.ValueBased;
+            GetCurrentGroup().GetGate(0, GateID.A).ConfigurationType.Value = GateConfigurationType.SoundPath;
 
             InitializeReadingsForDacCalibration(isManagePoints);
         }
@@ -895,22 +897,22 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             var groupChannels = _groupSelection.Value.FormationSettings.Contexts.Value.ContextSelector
                 .Contexts.AvailableValues.Select(ctx => ctx.ID).ToArray();
 
-            var sourceKey = PipelineConfigurationKey.Create(20u, groupId, (uint)GateID.GateA);
+            var sourceKey = PipelineConfigurationKey.Create(20u, groupId, (uint)GateID.A);
             var firstEnvelopeConfigurator = _calibrationBusinessPipelineConfigurator.MultiContextEnvelopeCScanData[sourceKey];
 
             firstEnvelopeConfigurator.SetDataType(DataType.Envelope);
-            firstEnvelopeConfigurator.SetSourceGate(GateID.GateA);
-            firstEnvelopeConfigurator.SetGateEventType(GateEventType.IntGate);
+            firstEnvelopeConfigurator.SetSourceGate(GateID.A);
+            firstEnvelopeConfigurator.SetGateEventType(GateEventType.Peak);
             firstEnvelopeConfigurator.SetContexts(groupChannels);
             var firstEnvelopeDataAccessor = firstEnvelopeConfigurator.RegisterCycleDataHandler(_calibrationAcquisitionController.WriteData);
             _calibrationAcquisitionController.SetFirstEnvelopeGroupDataAccessor(firstEnvelopeDataAccessor);
 
-            var sourceKey2 = PipelineConfigurationKey.Create(20u, groupId, (uint)GateID.GateI);
+            var sourceKey2 = PipelineConfigurationKey.Create(20u, groupId, (uint)GateID.B);
             var secondEnvelopeConfigurator = _calibrationBusinessPipelineConfigurator.MultiContextEnvelopeCScanData[sourceKey2];
 
-            secondEnvelopeConfigurator.SetDataType(DataType.Echo, EchoType.RF);
-            secondEnvelopeConfigurator.SetSourceGate(GateID.GateA);
-            secondEnvelopeConfigurator.SetGateEventType(GateEventType.IntGate);
+            secondEnvelopeConfigurator.SetDataType(DataType.Echo, EchoType.Radius);
+            secondEnvelopeConfigurator.SetSourceGate(GateID.A);
+            secondEnvelopeConfigurator.SetGateEventType(GateEventType.Peak);
             secondEnvelopeConfigurator.SetContexts(groupChannels);
             var secondEnvelopeDataAccessor = secondEnvelopeConfigurator.RegisterCycleDataHandler(_calibrationAcquisitionController.WriteData);
             _calibrationAcquisitionController.SetSecondEnvelopeGroupDataAccessor(secondEnvelopeDataAccessor);
@@ -947,7 +949,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             ICalibrationContextSelection? calibrationContextSelection, IContextSelector? calibrationContextSelector, IInternalSpecimen specimen, 
             INumericProperty<double>? firstAngle, INumericProperty<double>? lastAngle, bool isManagePoints)
         {
-            bool isUtTechnology = groupSelector.Value.GroupTechnology.Value == Technology.PhasedArray;
+            bool isUtTechnology = groupSelector.Value.GroupTechnology.Value == Technology.PhasedArrayUltrasound;
             CalibrationScanConfigurationFactory configurationFactory;
 
             // Phased array groups use the group's own context selector; manual UT uses the
@@ -1127,7 +1129,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             var sourceKey2 = PipelineConfigurationKey.Create(20u, group.ID, 1);
             var secondEnvelopeConfigurator =
                 _calibrationBusinessPipelineConfigurator.MultiContextEnvelopeCScanData[sourceKey2];
-            secondEnvelopeConfigurator.SetDataType(DataType.Echo, EchoType.RF);
+            secondEnvelopeConfigurator.SetDataType(DataType.Echo, EchoType.Radius);
             secondEnvelopeConfigurator.SetContexts(tfmColumnIds);
             var secondEnvelopeDataAccessor =
                 secondEnvelopeConfigurator.RegisterCycleDataHandler(_calibrationAcquisitionController.WriteData);
@@ -1147,7 +1149,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             //Update wedge delay for the tfm when WedgeDelayDynamic is enabled.
             var wedgeDelayPosition =
-                trackedGroup.PositionList.GetPositions(AxisType.Second, PositionType.WedgeDelayDynamic)
+                trackedGroup.PositionList.GetPositions(AxisType.Ultrasound, PositionType.Measure)
                     .FirstOrDefault();
             // Without a dynamic wedge delay position on the second axis, column tracking does
             // nothing.
@@ -1337,14 +1339,14 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             {
                 switch (technology.Value)
                 {
-                    case Technology.PhasedArray:
+                    case Technology.PhasedArrayUltrasound:
                         availableTypes.Add(CalibrationType.Velocity);
                         availableTypes.Add(CalibrationType.Sizing);
                         break;
-                    case Technology.UltraSonics:
+                    case Technology.ConventionalUltrasound:
                         // Combinable and wedge delay are left out when the A-scan follows gate I;
                         // sensitivity, sizing and wedge profiler remain.
-                        if (group.AScanSynchronization.Value != AScanSynchronizationType.OnGateI)
+                        if (group.AScanSynchronization.Value != AScanSynchronizationType.GateICrossing)
                         {
                             availableTypes.Add(CalibrationType.Combinable);
                             availableTypes.Add(CalibrationType.WedgeDelay);
@@ -1354,7 +1356,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                         availableTypes.Add(CalibrationType.Sizing);
                         availableTypes.Add(CalibrationType.WedgeProfiler);
                         break;
-                    case Technology.TotalFocusingMethod:
+                    case Technology.FullMatrixCaptureUltrasound:
                         availableTypes.Add(CalibrationType.Sizing);
                         break;
                 }
@@ -1403,7 +1405,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 .GetCurrentGateSelector().AvailableValues;
             // Computed after the synchronization adjustments made by the callers, so a gate just
             // forced to OnI or Pulse already counts here.
-            var anyGateOnIPosition = allGates.Any(gate => gate.SynchronizationType.Value == GateSynchronizationType.OnI);
+            var anyGateOnIPosition = allGates.Any(gate => gate.SynchronizationType.Value == GateSynchronizationType.GateICrossing);
             foreach (var gate in allGates)
             {
                 if (!gate.IsEnabled.IsReadOnly)
@@ -1426,10 +1428,10 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             }
 
             var isAScanSynchronizationOnI =
-                _groupSelection.Value.AScanSynchronization.Value == AScanSynchronizationType.OnGateI;
+                _groupSelection.Value.AScanSynchronization.Value == AScanSynchronizationType.GateICrossing;
             if (isAScanSynchronizationOnI)
             {
-                gate.SynchronizationType.Value = GateSynchronizationType.OnI;
+                gate.SynchronizationType.Value = GateSynchronizationType.GateICrossing;
             }
         }
 

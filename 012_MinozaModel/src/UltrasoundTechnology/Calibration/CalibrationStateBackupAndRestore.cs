@@ -24,7 +24,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // instead of an empty composite.
             if (currentSelection.Value == null) return null;
 
-            var isStaticGateFormationType = (currentSelection.Value.FormationSettings.Type.Value == FormationType.Static);
+            var isStaticGateFormationType = (currentSelection.Value.FormationSettings.Type.Value == FormationType.Linear);
             var isConventionnalAndTofd = (currentSelection.Value.FormationSettings.Type.Value == FormationType.Conventional && currentSelection.Value.FormationSettings.Conventional.Value.InspectionTechnique.Value == InspectionTechnique.Tofd);
 
             var stateRestorer = new StateRestorerComposite

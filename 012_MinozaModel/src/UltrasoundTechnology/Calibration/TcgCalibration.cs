@@ -1,3 +1,4 @@
+using PipelineId = Minoza.Model.Layout.Configuration.PipelineId;
 namespace Minoza.Model.UltrasoundTechnology.Calibration
 {
     #region Import
@@ -19,8 +20,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
     using BaseUtil.Net.Value.Presentation.Builder;
     using BusinessCore.Calibration;
     using BusinessCore.Data;
-    using BusinessCore.Pipeline.DataConfiguration;
-    using BusinessCore.Pipeline.SourceContextConfiguration;
+    using static BusinessCore.Pipeline.DataConfiguration;
+    using static BusinessCore.Pipeline.SourceContextConfiguration;
     using Data;
     using Diagnostic;
     using Display;
@@ -41,6 +42,14 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
     using UltrasoundFoundation;
     using Zoom;
     using Gate;
+    using Comparison = BaseUtil.Net.Math.Comparison;
+    using IGate = Minoza.Model.UltrasoundTechnology.Gate.IGate;
+    using DataType = Minoza.Model.Data.DataType;
+    using GateConfigurationType = Minoza.Model.UltrasoundTechnology.Gate.GateConfigurationType;
+    using GateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
+    using AngleCorrectionType = UltrasoundFoundation.AngleCorrectionType;
+    using PathCorrectionType = UltrasoundFoundation.PathCorrectionType;
+    using IContext = Minoza.BusinessCore.IContext;
 
     #endregion
 
@@ -446,7 +455,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             var ultrasoundCorrectionTypeValueBuilder = ValueBuilderPool.Instance.GetChoiceValueBuilderInstance<UltrasoundCorrectionType>(DiagnosticSingleton.HandlePropertyLogging);
             this._ultrasoundCorrectionTypeValue = ultrasoundCorrectionTypeValueBuilder
                                .SetValue(
-                                   () => this._targetGroup.UltrasoundCorrectionType?.Value ?? UltrasoundCorrectionType.Path,
+                                   () => this._targetGroup.UltrasoundCorrectionType?.Value ?? UltrasoundCorrectionType.HalfPath,
                                    false)
                                .SetAvailableItemsExternal(
                                    new LocalObservableList<UltrasoundCorrectionType>(
@@ -497,16 +506,16 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             this.SetReferenceAmplitudeToleranceValue(5);
 
             var unitParameters = new UnitParameters<double>(
-                unitType: UnitType.Percent,
-                incrementValues: new[] { 0.1, 1, 10 },
-                incrementDefaultValue: 1,
-                decimalDigit: 0);
+                unit: UnitType.Percent,
+                increments: new[] { 0.1, 1, 10 },
+                defaultIncrement: 1,
+                decimalDigits: 0);
             return new SimpleNumericProperty<double>(
-                getterFunction: () => this._referenceAmplitudeToleranceValue,
-                setterFunction: this.SetReferenceAmplitudeToleranceValue,
-                minimumFunction: () => ReferenceAmplitudeToleranceMinimumValue,
-                maximumFunction: this.CalculateToleranceMaximum,
-                isReadOnlyFunction: () => this.IsCalibrated.Value,
+                getValue: () => this._referenceAmplitudeToleranceValue,
+                setValue: this.SetReferenceAmplitudeToleranceValue,
+                getMinimum: () => ReferenceAmplitudeToleranceMinimumValue,
+                getMaximum: this.CalculateToleranceMaximum,
+                isReadonly: () => this.IsCalibrated.Value,
                 unitParameters: unitParameters);
         }
 
@@ -528,11 +537,11 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             {
                 // Manual calibration is only using the starting point for dot
                 // display, and corrects its size later
-                gateA.ConfigurationType.Value = GateConfigurationType.ByStartAndWidth;
+                gateA.ConfigurationType.Value = GateConfigurationType.TrueDepth;
             }
             else
             {
-                gateA.ConfigurationType.Value = GateConfigurationType.ByCenterAndWidth;
+                gateA.ConfigurationType.Value = GateConfigurationType.SoundPath;
                 gateA.Start.Value = DefaultValues.AutoTcgGateAStartInMillimeter
                     .Convert(UnitType.Millimeter, Units.Instance.DistanceUnitType.Value);
                 gateA.Width.Value = DefaultValues.AutoTcgGateAWidthInMillimeter
@@ -554,13 +563,13 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                                      .ToArray();
 
                 // Create the slice by depth pipeline for envelope.
-                var configurationKey = PipelineConfigurationKey.Create(PipelineId.MultiContextGateEnvelopeCscanView, this._targetGroup.ID, (uint)GateID.GateA);
+                var configurationKey = PipelineConfigurationKey.Create(PipelineId.MultiContextGateEnvelopeCscanView, this._targetGroup.ID, (uint)GateID.A);
                 var multiContextCScan = this._businessPipelineConfigurator.MultiContextEnvelopeCScanData[configurationKey];
                 // The first-pass envelope uses IF signal data from gate A at the I+ event across
                 // all contexts of the group. Its accessor becomes the second envelope source.
-                multiContextCScan.SetDataType(DataType.IF, EchoType.Signal);
-                multiContextCScan.SetSourceGate(GateID.GateA);
-                multiContextCScan.SetGateEventType(GateEventType.IPlus);
+                multiContextCScan.SetDataType(DataType.IF, EchoType.Radius);
+                multiContextCScan.SetSourceGate(GateID.A);
+                multiContextCScan.SetGateEventType(GateEventType.Peak);
                 multiContextCScan.SetContexts(contextIds);
                 multiContextCScan.SetAScanSynchronization(this._targetGroup.AScanSynchronization.Value);
                 var accessor = multiContextCScan.RegisterCycleDataHandler(this._calibrationAcquisitionController.WriteData);
@@ -579,13 +588,13 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 }
                 else
                 {
-                    cScanData.SetAmplitudeContextTracking(GateID.GateA, SourceCondition.ContextKept);
+                    cScanData.SetAmplitudeContextTracking(GateID.A, SourceCondition.ContextKept);
 
                     var configKey = PipelineConfigurationKey.Create(PipelineId.MultiContextGateEnvelopeCscanView, this._targetGroup.ID);
                     var multiContext = this._businessPipelineConfigurator.MultiContextEnvelopeCScanData[configKey];
                     multiContext.SetDataType(DataType.RF);
-                    multiContext.SetSourceGate(GateID.GateA);
-                    multiContext.SetGateEventType(GateEventType.IPlus);
+                    multiContext.SetSourceGate(GateID.A);
+                    multiContext.SetGateEventType(GateEventType.Peak);
                     multiContext.SetContexts(contextIds);
                     multiContext.SetAScanSynchronization(this._targetGroup.AScanSynchronization.Value);
                     var groupDataAccessor = multiContext.RegisterCycleDataHandler(this._calibrationAcquisitionController.WriteData);
@@ -612,7 +621,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 {
                     var gateWindowConfigurator = this._businessPipelineConfigurator.GateWindows[PipelineId.GateIEnvelopeCscanView, this._targetGroup.ID];
                     gateWindowConfigurator.SwapGateIds(new ushort[] { 1 });
-                    gateWindowConfigurator.SetUltrasoundCorrectionType(UltrasoundPositionCorrectionType.Position);
+                    gateWindowConfigurator.SetUltrasoundCorrectionType(UltrasoundPositionCorrectionType.SoundPathTime);
                     var groupDataAccessor = gateWindowConfigurator.RegisterCycleDataHandler(this._calibrationAcquisitionController.WriteData);
                     this._calibrationAcquisitionController.SetGateSynchronizationGroupDataAccessor(groupDataAccessor);
                 }
@@ -644,9 +653,9 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         {
             // A gate placed by centre and width works in sound path. Any other configuration, or
             // no gate A, works in position.
-            return this._gateA?.ConfigurationType.Value == GateConfigurationType.ByCenterAndWidth
-                ? UltrasoundCorrectionType.Path
-                : UltrasoundCorrectionType.Position;
+            return this._gateA?.ConfigurationType.Value == GateConfigurationType.SoundPath
+                ? UltrasoundCorrectionType.HalfPath
+                : UltrasoundCorrectionType.TrueDepth;
         }
 
         private void InitializeUnitConverter()
@@ -667,7 +676,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                     correctionTypeValue,
                     totalVelocityValue,
                     Units.Instance.DistanceUnitType.Value,
-                    PathCorrectionType.WaveGeneration,
+                    PathCorrectionType.Half,
                     AngleCorrectionType.TrueDepth,
                     refractedAngle);
             }
@@ -676,8 +685,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 this._ultrasoundCorrectionTypeValue,
                 totalVelocityValue,
                 UnitType.Nanosecond,
-                PathCorrectionType.SoundPath,
-                AngleCorrectionType.NoCorrection,
+                PathCorrectionType.Full,
+                AngleCorrectionType.None,
                 refractedAngle);
         }
 
@@ -702,7 +711,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             if (this._gainOffset == null)
             {
                 this._gainOffset = numericBuilder.Reset()
-                .SetUnit(UnitType.DecibelAttenuation)
+                .SetUnit(UnitType.Decibel)
                 .SetSourceValue(this._subProcessBusinessCalibration.TCGGain)
                 .SetIncrementPreDefined(predefined)
                 .SetDecimalDigits(1)
@@ -720,7 +729,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             if (this._gain == null)
             {
                 this._gain = numericBuilder.Reset()
-                    .SetUnit(UnitType.DecibelAttenuation)
+                    .SetUnit(UnitType.Decibel)
                     .SetSourceValue(this._subProcessBusinessCalibration.BaseGain)
                     .SetIncrementPreDefined(predefined)
                     .SetDecimalDigits(1)
@@ -782,14 +791,14 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             foreach (var context in this._targetGroup.BusinessPhasedArrayConventionalGroup.Contexts)
             {
                 var businessDefaultCurve = this._businessTimeCorrectedGainFactory.CreateDefaultCurve(this._isPositionGateSynchroOnGateI);
-                var curveEditor = this._businessTimeCorrectedGainFactory.CreateEditor(businessDefaultCurve, this._targetGroup.ID, context.ID);                
+                var curveEditor = this._businessTimeCorrectedGainFactory.CreateEditor(businessDefaultCurve, this._targetGroup.ID, context.ID, SpecimenAttenuationFactor);                
                 this._businessCurveEditors.Add(context.ID, curveEditor);
             }
         }
 
         private void UpdateBusinessCurveEditorsFromBusinessContexts()
         {
-            this._businessCurveEditors = this._businessTimeCorrectedGainFactory.CreateEditors(this._targetGroup.BusinessPhasedArrayConventionalGroup.Contexts, this._targetGroup.ID);
+            this._businessCurveEditors = this._businessTimeCorrectedGainFactory.CreateEditors(this._targetGroup.BusinessPhasedArrayConventionalGroup.Contexts, this._targetGroup.ID, SpecimenAttenuationFactor);
         }
 
         private void SynchronizeBusinessCurveEditorsWithSubProcessCalibrationCurves(IReadOnlyList<IContext> contexts)
@@ -805,7 +814,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             foreach (var context in contexts)
             {
-                var curveEditor = this._businessTimeCorrectedGainFactory.CreateEditor(this._subProcessBusinessCalibration.CurrentResult.Value.Curves[context.ID], this._targetGroup.ID, context.ID);                
+                var curveEditor = this._businessTimeCorrectedGainFactory.CreateEditor(this._subProcessBusinessCalibration.CurrentResult.Value.Curves[context.ID], this._targetGroup.ID, context.ID, SpecimenAttenuationFactor);                
                 this._businessCurveEditors.Add(context.ID, curveEditor);
             }
 
@@ -1183,7 +1192,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             // Gate displacement on a context switch happens only in manual mode and not for PAUT
             // formations.
-            if (this._isManual && this._targetGroup.FormationSettings?.Type?.Value != FormationType.PAUT)
+            if (this._isManual && this._targetGroup.FormationSettings?.Type?.Value != FormationType.Sectorial)
             {
                 this.UpdateGateDisplacement(this._curveData.CurrentSelection);
             }
@@ -1200,24 +1209,24 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         private IInternalLayout CreateLayout()
         {
             var calibrationLayoutDisposition = this._isManual ? SetupLayoutDispositionConverter.Convert(LayoutDispositionDatabase.TcgCalibration) : SetupLayoutDispositionConverter.Convert(LayoutDispositionDatabase.TcgAutomaticCalibration);
-            var isConventionalUltrasound = this._targetGroup.GroupTechnology.Value == Technology.Ultrasound;
+            var isConventionalUltrasound = this._targetGroup.GroupTechnology.Value == Technology.ConventionalUltrasound;
             // Conventional ultrasound always uses the UT disposition in manual form, whatever the
             // mode.
             var layoutDisposition = isConventionalUltrasound 
-                ? SetupLayoutDispositionConverter.Convert(LayoutDispositionDatabase.CreateDacTcgCalibrationUt(isManual: true)) 
+                ? SetupLayoutDispositionConverter.Convert(LayoutDispositionDatabase.CreateDacTcgCalibrationUt(showReferenceAmplitudeIndicators: true)) 
                 : calibrationLayoutDisposition;
 
             var layout = LayoutBuilder.CreateLayout(
-                layoutScanConfigurationFactory: this.CreateCalibrationScanConfigurationFactory(isConventionalUltrasound),
+                scanConfigurationFactory: this.CreateCalibrationScanConfigurationFactory(isConventionalUltrasound),
                 mergedAxisUpdater: this._mergedAxisUpdater,
-                configurator: this._businessPipelineConfigurator,
-                stream: null,
-                mergedAxisX: null,
+                businessPipelineConfigurator: this._businessPipelineConfigurator,
+                configureGlobalPipelineThings: null,
+                playbackCommandManager: null,
                 zoomCommand: new NullZoomCommand(),
-                isCurrentCycleContainsDefect: () => false,
-                solvimexColorCodes: null,
-                one: null,
-                layoutDisposition: layoutDisposition);
+                showCursors: () => false,
+                gpuDestinationAccessor: null,
+                applicationSequencesHelper: null,
+                layoutRoot: layoutDisposition);
             return layout;
         }
 
@@ -1229,17 +1238,16 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             if (this._isManual || isConventionalUltrasound)
             {
                 return new CalibrationScanConfigurationFactory(
-                    contextSelector: this._contextSelector,
+                    calibrationContextSelector: this._contextSelector,
                     groupSelector: this._groupSelector,
                     displaySettings: this._displaySettings,
                     palettes: this._palettes,
                     emptyCyclePublisher: this._emptyCyclePublisher,
-                    startAngle: this._tcgSectionEditor.StartAngle,
-                    endAngle: this._tcgSectionEditor.EndAngle,
+                    firstAngle: this._tcgSectionEditor.StartAngle,
+                    lastAngle: this._tcgSectionEditor.EndAngle,
                     specimen: this._specimen,
-                    shouldDisplayIGate: true,
-                    shouldDisplayOnlyEnvelope: this._isPositionGateSynchroOnGateI,
-                    contextWaverEditor: null);
+                    isGateDisplayedOnDataCursor: true,
+                    isTcgSynchroWithGateI: this._isPositionGateSynchroOnGateI);
             }
 
             return new CalibrationScanConfigurationFactory(
@@ -1334,7 +1342,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 throw new ArgumentException("Remove point is not available");
             }
 
-            IReadOnlyList<int> rowIndexes = new List<int>();
+            List<int> rowIndexes = new List<int>();
 
             // Indexes will be the same for each editor, so we may use only one of it
             if (this._isManual)
@@ -1779,7 +1787,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             {
                 return 0;
             }
-            return this._calibrationAcquisitionController.GetAbsoluteICrossingPosition().Convert(UnitType.Microsecond, UnitType.Millimeter);
+            return ((double)this._calibrationAcquisitionController.GetAbsoluteICrossingPosition()).Convert(UnitType.Microsecond, UnitType.Millimeter);
         }
 
         private double GetSynchronizedPositionOffsetInSeconds()
@@ -1921,7 +1929,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
         private void UpdateGateAMedian()
         {
-            if (this._gateA?.ConfigurationType.Value == GateConfigurationType.ByCenterAndWidth)
+            if (this._gateA?.ConfigurationType.Value == GateConfigurationType.SoundPath)
             {
                 // The median is kept only for a gate placed by centre and width. It is the start
                 // plus half the width, for example 10 + 4 / 2 = 12.

@@ -76,7 +76,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         }
 
         /// <inheritdoc />
-        public event Action<(int firstContextVpa, int lastContextVpa)> ContextRangeChanged;
+        public event Action<(int firstId, int lastId)> ContextRangeChanged;
 
         /// <inheritdoc />
         public event Action IndexChanged;

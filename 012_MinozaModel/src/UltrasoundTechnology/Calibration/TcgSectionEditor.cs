@@ -67,7 +67,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             // A probe skewed to 270° mirrors the index axis, so the start index drives the end
             // angle and the other way round.
-            _isProbeFlippedOnIndexAxis = targetGroup.SourceProbeAssembly.Value.MechanicalSettings.SkewAngle.Value.IsSkew270();
+            _isProbeFlippedOnIndexAxis = SkewUtils.IsSkew270(targetGroup.SourceProbeAssembly.Value.MechanicalSettings.SkewAngle.Value);
 
             var ultrasoundFormation = targetGroup.FormationSettings.UltrasoundFormation.Value;
             _beamPositioningProvider = ultrasoundFormation.AngleCorrectedBeamFormationPositioningProvider;

@@ -37,9 +37,16 @@ using UltrasoundFoundation.Unit;
 using AngleCorrectionType = UltrasoundFoundation.AngleCorrectionType;
 using UltrasoundCorrectionType = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType;
 using PathCorrectionType = UltrasoundFoundation.PathCorrectionType;
+using Comparison = BaseUtil.Net.Math.Comparison;
+using IGate = Minoza.Model.UltrasoundTechnology.Gate.IGate;
+using GateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 
 namespace Minoza.Model.UltrasoundTechnology.Calibration
 {
+    using AngleCorrectionType = UltrasoundFoundation.AngleCorrectionType;
+    using PathCorrectionType = UltrasoundFoundation.PathCorrectionType;
+
     /// <summary>
     /// Velocity calibration session for one group. The constructor captures the group's velocity,
     /// takes over gates 1 and 2 and builds the display. Leave undoes this and puts the original
@@ -434,12 +441,12 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             // With common A-scan synchronization, position correction is turned off on the gate
             // window and gate ids 1 and 2 are swapped.
-            if (_targetGroup.AScanSynchronization.Value == AScanSynchronizationType.Common)
+            if (_targetGroup.AScanSynchronization.Value == AScanSynchronizationType.GateICrossing)
             {
                 IGateWindowConfigurator gateWindowConfigurator =
                     _businessPipelineConfigurator.GateWindows[5, _targetGroup.ID];
 
-                gateWindowConfigurator.SetUltrasoundCorrectionType(UltrasoundPositionCorrectionType.Disabled);
+                gateWindowConfigurator.SetUltrasoundCorrectionType(UltrasoundPositionCorrectionType.None);
                 gateWindowConfigurator.SwapGateIds(new ushort[] {1, 2});
             }
 
@@ -468,13 +475,13 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // correction on the output side: the depth one applies the inverse angle and the
             // half-path one applies none. Their angle is kept in step through
             // _converterAngleSynchronizer.
-            _modelDepthToBusinessTimeConverter = new UltrasoundUnitConverter<double>(UnitType.AscanPosition,
-                PathCorrectionType.InvHalf, AngleCorrectionType.None, Units.Instance.DistanceUnitType.ChoiceValue.Value, PathCorrectionType.None, AngleCorrectionType.Inverse,
+            _modelDepthToBusinessTimeConverter = new UltrasoundUnitConverter<double>(UnitType.Millimeter,
+                PathCorrectionType.Full, AngleCorrectionType.None, Units.Instance.DistanceUnitType.ChoiceValue.Value, PathCorrectionType.Half, AngleCorrectionType.TrueDepth,
                 _currentVelocityProperty.Value, _currentVelocityProperty.Unit,
                 _contextSelector.CurrentContextAngle.Value, _contextSelector.CurrentContextAngle.Unit);
 
-            _modelHalfPathToBusinessTimeConverter = new UltrasoundUnitConverter<double>(UnitType.AscanPosition,
-                PathCorrectionType.InvHalf, AngleCorrectionType.None, Units.Instance.DistanceUnitType.ChoiceValue.Value, PathCorrectionType.None, AngleCorrectionType.None,
+            _modelHalfPathToBusinessTimeConverter = new UltrasoundUnitConverter<double>(UnitType.Millimeter,
+                PathCorrectionType.Full, AngleCorrectionType.None, Units.Instance.DistanceUnitType.ChoiceValue.Value, PathCorrectionType.Half, AngleCorrectionType.None,
                 _currentVelocityProperty.Value, _currentVelocityProperty.Unit,
                 _contextSelector.CurrentContextAngle.Value, _contextSelector.CurrentContextAngle.Unit);
 
@@ -523,7 +530,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             // Both calibration gates start with the geometry that matches the initial echo type.
             // SetEchoType below sets it again.
-            GeometryType currentGeometry = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.DepthPath ? Model.UltrasoundTechnology.Calibration.GeometryType.TrueDepth : Model.UltrasoundTechnology.Calibration.GeometryType.HalfPath;
+            GeometryType currentGeometry = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.Depth ? Model.UltrasoundTechnology.Calibration.GeometryType.TrueDepth : Model.UltrasoundTechnology.Calibration.GeometryType.HalfPath;
             _velocityCalibationGateA = new CalibrationGate(
                 gateA,
                 false,
@@ -623,7 +630,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // The echo is stored as an A-scan position whose bounds follow the group's A-scan
             // window. It starts at the window start.
             firstEchoValue = doubleBoundedValueBuilder
-                .SetUnitType(UnitType.AscanPosition)
+                .SetUnitType(UnitType.Millimeter)
                 .SetUnlimitedResolution()
                 .SetDelegatedBoundary(GetGroupFullPathDistanceStart, GetGroupFullPathDistanceEnd)
                 .SetValue(GetGroupFullPathDistanceStart())
@@ -633,9 +640,9 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 .Reset()
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue.Value, _modelDepthToBusinessTimeConverter)
                 .SetColor(GetUltrasoundColorFromEchoType(_echoType))
-                .AddUnitParameters(UnitType.Mm, MetricIncrements, defaultDecimalDigitCount: 2)
-                .AddUnitParameters(UnitType.Inchs, ImperialIncrements, defaultDecimalDigitCount: 3)
-                .AddUnitParameters(UnitType.MicroSeconds, TimeIncrements, defaultDecimalDigitCount: 2)
+                .AddUnitParameters(UnitType.Millimeter, MetricIncrements, defaultDecimalDigitCount: 2)
+                .AddUnitParameters(UnitType.Inch, ImperialIncrements, defaultDecimalDigitCount: 3)
+                .AddUnitParameters(UnitType.Microsecond, TimeIncrements, defaultDecimalDigitCount: 2)
                 .SetSourceValue(_firstEchoValue)
                 .BuildResult("FirstEcho_Property");
 
@@ -649,7 +656,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         {
             // A beam set that includes 0° is calibrated on true depth. Any other beam set is
             // calibrated on half path.
-            _echoType = HaveZeroDegreeAngle.Value ? Model.UltrasoundTechnology.Calibration.EchoType.DepthPath : Model.UltrasoundTechnology.Calibration.EchoType.HalfPath;
+            _echoType = HaveZeroDegreeAngle.Value ? Model.UltrasoundTechnology.Calibration.EchoType.Depth : Model.UltrasoundTechnology.Calibration.EchoType.Radius;
             echoTypeValue = valueBuilderPool.GetChoiceValueBuilderInstance<EchoType>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitializeEchoType))
                 .SetAvailableItemsLocal((EchoType[]) Enum.GetValues(typeof(EchoType)))
                 .SetValue(() => _echoType, SetEchoType)
@@ -716,7 +723,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             bool result = false;
 
-            if (_groupSelector.Value.GroupTechnology.Value == Technology.PhasedArray)
+            if (_groupSelector.Value.GroupTechnology.Value == Technology.PhasedArrayUltrasound)
             {
                 FormationType formationType = _groupSelector.Value.FormationSettings.Type.Value;
 
@@ -740,9 +747,9 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                         result = HasZeroDegreeAngle(firstBeamAngle2, lastBeamAngle2);
                         break;
                     // These formation types all read the beam angle from the Linear settings.
-                    case FormationType.Raster:
+                    case FormationType.LinearAtZero:
                     case FormationType.Linear:
-                    case FormationType.FocalPlan:
+                    case FormationType.CouplingCheck:
                         double refractedAngle =
                             _groupSelector.Value.FormationSettings.Linear.Value.BeamRefractedAngle.Value;
 
@@ -751,7 +758,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                         break;
                 }
             }
-            else if (_groupSelector.Value.GroupTechnology.Value == Technology.Conventional)
+            else if (_groupSelector.Value.GroupTechnology.Value == Technology.ConventionalUltrasound)
             {
                 double refractedAngle =
                     _groupSelector.Value.FormationSettings.Conventional.Value.RefractedAngle.Value;
@@ -848,7 +855,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 // on the resulting velocity.
                 _businessCalibration
                     .CreateResetCalibrationResult(
-                        _targetGroup.BusinessPhasedArrayConventionalGroup, CalibrationType.Velocity)
+                        _targetGroup.BusinessPhasedArrayConventionalGroup, Minoza.BusinessCore.Calibration.CalibrationType.Velocity)
                     .Apply(null, false);
 
                 EnsureInitialized();
@@ -856,7 +863,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 _calibratedVelocity.SetValue(CurrentVelocity.Value);
                 // The new baseline is stored in m/s. A later Leave without acceptance returns to
                 // this value, not to the velocity at construction.
-                _baseVelocityBeforeCalibration = UnitUtils.Convert(CurrentVelocity.Value, CurrentVelocity.Unit, UnitType.MetersPerSecond);
+                _baseVelocityBeforeCalibration = UnitUtils.Convert(CurrentVelocity.Value, CurrentVelocity.Unit, UnitType.MeterPerSecond);
                 // Without a result, AcceptCalibration throws until both echoes are grabbed again.
                 _lastCalibrationResult = null;
                 _velocityCalibationGateA.Reset();
@@ -1073,8 +1080,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         {
             boundedValue = ValueBuilderPool.Instance
                 .GetBoundedValueBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitializeCalibratedVelocity))
-                .SetUnitType(UnitType.MetersPerSecond)
-                .SetReadOnly(isReadOnly: true)
+                .SetUnitType(UnitType.MeterPerSecond)
+                .SetReadOnly(true)
                 .SetMinimumBoundary(0.0)
                 .SetValue(CurrentVelocity.Value)
                 .BuildResult("CalibratedVelocity_Value");
@@ -1099,8 +1106,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // It does not follow later changes to the material.
             boundedValue = ValueBuilderPool.Instance
                 .GetBoundedValueBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitializeMaterialVelocity))
-                .SetUnitType(UnitType.MetersPerSecond)
-                .SetReadOnly(isReadOnly: true)
+                .SetUnitType(UnitType.MeterPerSecond)
+                .SetReadOnly(true)
                 .SetMinimumBoundary(0.0)
                 .SetValue(GetSourceMaterialVelocity().Value)
                 .BuildResult("MaterialVelocity_Value");
@@ -1244,7 +1251,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         {
             _echoType = echoType;
 
-            if (echoType == Model.UltrasoundTechnology.Calibration.EchoType.HalfPath)
+            if (echoType == Model.UltrasoundTechnology.Calibration.EchoType.Radius)
             {
                 SetSoundPathEchoType();
             }
@@ -1262,7 +1269,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // switches to angle correction.
             _firstEchoProperty.UnitConverter = _modelHalfPathToBusinessTimeConverter;
             _secondEchoProperty.UnitConverter = _modelHalfPathToBusinessTimeConverter;
-            _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.AngleCorrection;
+            _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.HalfPath;
             _velocityCalibationGateA.SetGeometry(Model.UltrasoundTechnology.Calibration.GeometryType.HalfPath);
 
             // While gate B is disabled, its geometry and the second echo are left unchanged.
@@ -1278,13 +1285,13 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // metric, or becomes about 1.969 in inches before conversion back.
             _firstEchoValue.Value = _modelHalfPathToBusinessTimeConverter.ConvertBack(
                 UnitUtils.Convert(
-                    DefaultFirstTargetRadius, UnitType.Mm, Units.Instance.DistanceUnitType.ChoiceValue.Value));
+                    DefaultFirstTargetRadius, UnitType.Millimeter, Units.Instance.DistanceUnitType.ChoiceValue.Value));
 
             if (_gateB.IsEnabled.Value)
             {
                 _secondEchoValue.Value = _modelHalfPathToBusinessTimeConverter.ConvertBack(
                     UnitUtils.Convert(
-                        DefaultSecondTargetRadius, UnitType.Mm, Units.Instance.DistanceUnitType.ChoiceValue.Value));
+                        DefaultSecondTargetRadius, UnitType.Millimeter, Units.Instance.DistanceUnitType.ChoiceValue.Value));
             }
         }
 
@@ -1292,10 +1299,10 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         {
             // This is set again here because the method can be reached for any echo type other
             // than HalfPath.
-            _echoType = Model.UltrasoundTechnology.Calibration.EchoType.DepthPath;
+            _echoType = Model.UltrasoundTechnology.Calibration.EchoType.Depth;
             _firstEchoProperty.UnitConverter = _modelDepthToBusinessTimeConverter;
             _secondEchoProperty.UnitConverter = _modelDepthToBusinessTimeConverter;
-            _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.Disabled;
+            _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.TrueDepth;
             _velocityCalibationGateA.SetGeometry(Model.UltrasoundTechnology.Calibration.GeometryType.TrueDepth);
 
             if (_gateB.IsEnabled.Value)
@@ -1309,19 +1316,19 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // radii.
             _firstEchoValue.Value = _modelDepthToBusinessTimeConverter.ConvertBack(
                 UnitUtils.Convert(
-                    DefaultFirstTargetDepth, UnitType.Mm, Units.Instance.DistanceUnitType.ChoiceValue.Value));
+                    DefaultFirstTargetDepth, UnitType.Millimeter, Units.Instance.DistanceUnitType.ChoiceValue.Value));
 
             if (_gateB.IsEnabled.Value)
             {
                 _secondEchoValue.Value = _modelDepthToBusinessTimeConverter.ConvertBack(
                     UnitUtils.Convert(
-                        DefaultSecondTargetDepth, UnitType.Mm, Units.Instance.DistanceUnitType.ChoiceValue.Value));
+                        DefaultSecondTargetDepth, UnitType.Millimeter, Units.Instance.DistanceUnitType.ChoiceValue.Value));
             }
         }
 
         private static Color GetUltrasoundColorFromEchoType(EchoType echoType)
         {
-            return echoType == Model.UltrasoundTechnology.Calibration.EchoType.HalfPath
+            return echoType == Model.UltrasoundTechnology.Calibration.EchoType.Radius
                 ? UltrasoundColors.UltrasoundHalfPathRulerColor
                 : UltrasoundColors.UltrasoundTrueDepthRulerColor;
         }
@@ -1329,7 +1336,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         private IInternalLayout CreateLayout()
         {
             LayoutRoot layoutDisposition = SetupLayoutDispositionConverter.Convert(
-                _targetGroup.GroupTechnology.Value == Technology.Conventional
+                _targetGroup.GroupTechnology.Value == Technology.ConventionalUltrasound
                     ? LayoutDispositionDatabase.VelocityCalibrationUt
                     : LayoutDispositionDatabase.VelocityCalibration);
 
@@ -1346,25 +1353,25 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                     _contextSelector,
                     _groupSelector,
                     echoProperties,
-                    zoomRange: null,
+                    echoTolerance: null,
                     _displaySettings,
                     _palettes,
                     _emptyCyclePublisher,
-                    _gainReferencePosition: null,
-                    _secondGainCenterPosition: null,
+                    firstAngle: null,
+                    lastAngle: null,
                     _specimen,
                     false,
                     false,
-                    dacGain: null
+                    referenceAmplitudeTolerance: null
                 ),
                 _mergedAxisUpdater,
                 _businessPipelineConfigurator,
                 null,
-                envelopeOccupationRatioUpdater: null,
+                playbackCommandManager: null,
                 new NullZoomCommand(),
                 () => false,
-                zoomUpdater: null,
-                specimen: null,
+                gpuDestinationAccessor: null,
+                applicationSequencesHelper: null,
                 layoutDisposition);
         }
 
@@ -1416,7 +1423,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             _modelDepthToBusinessTimeConverter.Angle = newAngle;
             _modelHalfPathToBusinessTimeConverter.Angle = newAngle;
 
-            if (_echoType == Model.UltrasoundTechnology.Calibration.EchoType.HalfPath)
+            if (_echoType == Model.UltrasoundTechnology.Calibration.EchoType.Radius)
             {
                 _firstEchoProperty.UnitConverter = _modelHalfPathToBusinessTimeConverter;
                 _secondEchoProperty.UnitConverter = _modelHalfPathToBusinessTimeConverter;
@@ -1443,30 +1450,30 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         /// </summary>
         private double GetGroupFullPathDistanceStart()
         {
-            double startInPosition = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.DepthPath
+            double startInPosition = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.Depth
                 ? _targetGroup.BusinessPhasedArrayConventionalGroup.AScanWindow.StartInDepth
                 : _targetGroup.BusinessPhasedArrayConventionalGroup.AScanWindow.StartInTime.Value;
 
-            UnitType startInPositionUnit = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.DepthPath
-                ? UnitType.Mm
+            UnitType startInPositionUnit = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.Depth
+                ? UnitType.Millimeter
                 : _targetGroup.BusinessPhasedArrayConventionalGroup.AScanWindow.StartInTime.Unit;
 
             INumericProperty<double> currentContextAngle = _contextSelector.CurrentContextAngle;
-            PathCorrectionType pathCorrectionType = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.HalfPath
-                ? PathCorrectionType.None
-                : PathCorrectionType.InvHalf;
+            PathCorrectionType pathCorrectionType = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.Radius
+                ? PathCorrectionType.Half
+                : PathCorrectionType.Full;
 
-            AngleCorrectionType expectedAngleCorrectionType = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.HalfPath
+            AngleCorrectionType expectedAngleCorrectionType = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.Radius
                 ? AngleCorrectionType.None
-                : AngleCorrectionType.Inverse;
+                : AngleCorrectionType.TrueDepth;
 
             return ConversionUtils.Convert
             (
                 startInPosition,
                 startInPositionUnit,
-                correctFromPath: PathCorrectionType.None,
+                correctFromPath: PathCorrectionType.Half,
                 correctFromAngle: expectedAngleCorrectionType,
-                UnitType.AscanPosition,
+                UnitType.Millimeter,
                 correctToPath: pathCorrectionType,
                 correctToAngle: AngleCorrectionType.None,
                 CurrentVelocity.Value,
@@ -1482,38 +1489,38 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         /// </summary>
         private double GetGroupFullPathDistanceEnd()
         {
-            IAScanWindow ascanWindow = _targetGroup.BusinessPhasedArrayConventionalGroup.AScanWindow;
+            Minoza.BusinessCore.IAScanWindow ascanWindow = _targetGroup.BusinessPhasedArrayConventionalGroup.AScanWindow;
 
-            double startInPosition = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.DepthPath
+            double startInPosition = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.Depth
                 ? ascanWindow.StartInDepth
                 : ascanWindow.StartInTime.Value;
 
-            double rangeValue = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.DepthPath
+            double rangeValue = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.Depth
                 ? ascanWindow.RangeInDepth
                 : ascanWindow.RangeInTime.Value;
 
-            UnitType rangeUnit = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.DepthPath
-                ? UnitType.Mm
+            UnitType rangeUnit = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.Depth
+                ? UnitType.Millimeter
                 : ascanWindow.RangeInTime.Unit;
 
             double endPosition = startInPosition + rangeValue;
 
             INumericProperty<double> currentContextAngle = _contextSelector.CurrentContextAngle;
-            PathCorrectionType pathCorrectionType = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.DepthPath
-                ? PathCorrectionType.InvHalf
-                : PathCorrectionType.None;
+            PathCorrectionType pathCorrectionType = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.Depth
+                ? PathCorrectionType.Full
+                : PathCorrectionType.Half;
 
-            AngleCorrectionType expectedAngleCorrectionType = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.DepthPath
-                ? AngleCorrectionType.Inverse
+            AngleCorrectionType expectedAngleCorrectionType = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.Depth
+                ? AngleCorrectionType.TrueDepth
                 : AngleCorrectionType.None;
 
             return ConversionUtils.Convert
             (
                 endPosition,
                 rangeUnit,
-                correctFromPath: PathCorrectionType.None,
+                correctFromPath: PathCorrectionType.Half,
                 correctFromAngle: expectedAngleCorrectionType,
-                UnitType.AscanPosition,
+                UnitType.Millimeter,
                 correctToPath: pathCorrectionType,
                 correctToAngle: AngleCorrectionType.None,
                 CurrentVelocity.Value,
@@ -1645,8 +1652,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             gate.Threshold.Value = DefaultMovingGateThreshold;
             gate.Start.Value = UnitUtils.Convert(echoValue.Value, echoValue.Unit, gate.Start.Unit) -
-                               UnitUtils.Convert(DefaultMovingGateStartOffset, UnitType.Mm, gate.Start.Unit);
-            gate.Width.Value = UnitUtils.Convert(DefaultMovingGateWidth, UnitType.Mm, gate.Width.Unit);
+                               UnitUtils.Convert(DefaultMovingGateStartOffset, UnitType.Millimeter, gate.Start.Unit);
+            gate.Width.Value = UnitUtils.Convert(DefaultMovingGateWidth, UnitType.Millimeter, gate.Width.Unit);
         }
 
         private void RegisterEchoAndAngleEvents()
@@ -1684,7 +1691,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 case PartType.Bar:
                     return GetSourceMaterialVelocity(specimen.Bar);
                 case PartType.Pipe:
-                case PartType.Weld:
+                case PartType.CurvedPlate:
                     return GetSourceMaterialVelocity(specimen.Pipe);
                 default:
                     return GetSourceMaterialVelocity(specimen.Plate);
@@ -1730,7 +1737,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         /// </summary>
         private static List<ReadingType> GetInitialReadingsList(EchoType echoType)
         {
-            return echoType == Model.UltrasoundTechnology.Calibration.EchoType.DepthPath
+            return echoType == Model.UltrasoundTechnology.Calibration.EchoType.Depth
                 ? new List<ReadingType>(TrueDepthReadingTypes)
                 : new List<ReadingType>(SoundPathReadingTypes);
         }

@@ -33,9 +33,16 @@ using BaseUtil.Net.Value.Presentation;
 using UltrasoundFoundation;
 using UltrasoundFoundation.Unit;
 using Color = BaseUtil.Net.Value.Presentation.Color;
+using IGate = Minoza.Model.UltrasoundTechnology.Gate.IGate;
+using DataType = Minoza.Model.Data.DataType;
+using GateConfigurationType = Minoza.Model.UltrasoundTechnology.Gate.GateConfigurationType;
+using GateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
 
 namespace Minoza.Model.UltrasoundTechnology.Calibration
 {
+    using AngleCorrectionType = UltrasoundFoundation.AngleCorrectionType;
+    using PathCorrectionType = UltrasoundFoundation.PathCorrectionType;
+
     /// <summary>
     /// Wedge-delay calibration session for one phased-array group. It owns the target echo (depth
     /// or radius), its tolerance, the reference amplitude tolerance and the Gate1 placement, and
@@ -241,12 +248,12 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             calibrationState.ValueChanged += OnWedgeDelayCalibrationStateChanged;
 
             var targetGate = _targetGroup.FormationSettings.UltrasoundFormation.Value.CScanGateAccessor.GetCurrentGateSelector()
-                .AvailableValues.First(g => g.ID == GateID.Gate1);
+                .AvailableValues.First(g => g.ID == (uint)GateID.A);
 
             // World-coupling groups get no reading configurator, no pipeline handlers and no
             // layout. _readingsConfigurator, _calibrationReadingSetter and _layoutDisplayed then
             // stay null, which is why Leave uses null-conditional calls on them.
-            if(_targetGroup.GroupTechnology.Value != Technology.PAUTWorldCoupling)
+            if(_targetGroup.GroupTechnology.Value != Technology.FullMatrixCaptureUltrasound)
             {
                 _readingsConfigurator = readingConfiguratorFactory.CreateCalibrationReadingConfigurator(_targetGroup);
                 _calibrationReadingSetter =
@@ -260,18 +267,18 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                     MergedDataAcquisitionType.UTSetup, _targetGroup.ID];
                 // Only these two configurators use null-conditional calls, so either may be
                 // absent. The cycle C-scan configurator below is dereferenced directly.
-                compressedAScanConfigurator?.SetAmplitudeContextTracking(GateID.Gate1,
+                compressedAScanConfigurator?.SetAmplitudeContextTracking(GateID.A,
                     SourceContextConfiguration.SourceCondition.OutOfRange);
-                targetAScanConfigurator?.SetAmplitudeContextTracking(GateID.Gate1,
+                targetAScanConfigurator?.SetAmplitudeContextTracking(GateID.A,
                     SourceContextConfiguration.SourceCondition.OutOfRange);
 
-                targetCycleScanConfigurator.SetAmplitudeContextTracking(GateID.Gate1,
+                targetCycleScanConfigurator.SetAmplitudeContextTracking(GateID.A,
                     SourceContextConfiguration.SourceCondition.OutOfRange);
                 var cycleGroupDataAccessor = targetCycleScanConfigurator.RegisterCycleDataHandler(
                     new BusinessCycleDataHandler(_calibrationAcquisitionController.WriteData));
                 _calibrationAcquisitionController.SetCScanGroupDataAccessor(cycleGroupDataAccessor);
 
-                _referenceAmplitudeGateSourceDataId = targetCycleScanConfigurator.RegisterAmplitudeGate(GateID.Gate1,
+                _referenceAmplitudeGateSourceDataId = targetCycleScanConfigurator.RegisterAmplitudeGate(GateID.A,
                     targetGate.SignalPolarity.Value);
 
 
@@ -299,7 +306,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // stays inside the reference amplitude range. OnReferenceAmplitudeChanged keeps this
             // maximum up to date.
             _amplitudeTolerance = amplitudeValueBuilder.Reset()
-                .SetUnitType(UnitType.Percentage)
+                .SetUnitType(UnitType.Percent)
                 .SetFullBoundary(0, CalculateAmplitudeToleranceMaximum())
                 .SetFixedResolution(contextGroup.ReferenceAmplitude.Resolution)
                 .SetValue(0)
@@ -307,29 +314,31 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             _referenceAmplitudeTolerance = new NumericPropertyDecorator<double>(amplitudePropertyBuilder.Reset()
                 .SetSourceValue(_amplitudeTolerance)
-                .SetUnit(UnitType.Percentage)
-                .AddUnitParameters(UnitType.Percentage, new[] { 1.0, 5.0, 10.0 }, 1, 0)
+                .SetUnit(UnitType.Percent)
+                .AddUnitParameters(UnitType.Percent, new[] { 1.0, 5.0, 10.0 }, 1, 0)
                 .BuildResult($"{nameof(AmplitudeTolerance)}_GroupProperty"));
             _referenceAmplitudeTolerance.OverrideAvailability(!IsCalibrated.Value);
 
+            var contextSelector = _targetGroup.FormationSettings.Contexts.Value.ContextSelector;
             // Get a converter from model depth value to business value
             _modelDepthToBusinessTimeConverter =
-                new UltrasoundUnitConverter<double>(UnitType.DistanceInWater, PathCorrectionType.Superficial, AngleCorrectionType.SoundPath,
-                    Units.Instance.DistanceUnitType.ChoiceValue.Value, PathCorrectionType.Superficial,
+                new UltrasoundUnitConverter<double>(UnitType.Millimeter, PathCorrectionType.Half, AngleCorrectionType.None,
+                    Units.Instance.DistanceUnitType.ChoiceValue.Value, PathCorrectionType.Half,
                     AngleCorrectionType.TrueDepth,
-                    _targetGroup.PhasedArrayConventionalVelocity.TotalVelocityValue.Value, UnitType.VelocityInWater);
+                    _targetGroup.PhasedArrayConventionalVelocity.TotalVelocityValue.Value, UnitType.MeterPerSecond,
+                    contextSelector.CurrentContextAngle.Value, contextSelector.CurrentContextAngle.Unit);
             _modelHalfPathToBusinessTimeConverter =
-                new UltrasoundUnitConverter<double>(UnitType.DistanceInWater, PathCorrectionType.Superficial, AngleCorrectionType.SoundPath,
-                    Units.Instance.DistanceUnitType.ChoiceValue.Value, PathCorrectionType.Superficial,
-                    AngleCorrectionType.SoundPath,
-                    _targetGroup.PhasedArrayConventionalVelocity.TotalVelocityValue.Value, UnitType.VelocityInWater);
+                new UltrasoundUnitConverter<double>(UnitType.Millimeter, PathCorrectionType.Half, AngleCorrectionType.None,
+                    Units.Instance.DistanceUnitType.ChoiceValue.Value, PathCorrectionType.Half,
+                    AngleCorrectionType.None,
+                    _targetGroup.PhasedArrayConventionalVelocity.TotalVelocityValue.Value, UnitType.MeterPerSecond,
+                    contextSelector.CurrentContextAngle.Value, contextSelector.CurrentContextAngle.Unit);
 
-            var contextSelector = _targetGroup.FormationSettings.Contexts.Value.ContextSelector;
             // Converts a true depth into a sound path at the current context angle. It is used to
             // turn the depth bounds of the A-scan window into radius bounds.
             _trueDepthToSoundPathConverter = new UltrasoundUnitConverter<double>(_targetGroup.UnitType.Value,
-                PathCorrectionType.Superficial, AngleCorrectionType.TrueDepth,
-                _targetGroup.UnitType.Value, PathCorrectionType.Superficial, AngleCorrectionType.SoundPath,
+                PathCorrectionType.Half, AngleCorrectionType.TrueDepth,
+                _targetGroup.UnitType.Value, PathCorrectionType.Half, AngleCorrectionType.None,
                 _targetGroup.Velocity.TotalVelocity.Value, _targetGroup.Velocity.TotalVelocity.Unit,
                 contextSelector.CurrentContextAngle.Value, contextSelector.CurrentContextAngle.Unit);
 
@@ -361,13 +370,13 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             _depthEchoValue = amplitudeValueBuilder.Reset()
                 .SetDelegatedBoundary(GetDepthEchoMin, GetDepthEchoMax)
                 .SetValue(() => _targetDepthEcho, SetTargetDepthEcho)
-                .SetUnitType(UnitType.DistanceInWater)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult($"{nameof(DepthEcho)}_Value");
             _depthEchoProperty = amplitudePropertyBuilder.Reset()
                 .SetSourceValue(_depthEchoValue)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue.Value, _modelDepthToBusinessTimeConverter)
-                .AddUnitParameters(UnitType.DistanceInWater, new[] { 0.01, 0.1, 1, 10 }, 1, 2)
-                .AddUnitParameters(UnitType.TimingInWater, new[] { .001, .01, .1, 1, 10 }, .01, 3)
+                .AddUnitParameters(UnitType.Millimeter, new[] { 0.01, 0.1, 1, 10 }, 1, 2)
+                .AddUnitParameters(UnitType.Inch, new[] { .001, .01, .1, 1, 10 }, .01, 3)
                 .BuildResult($"{nameof(DepthEcho)}_Property");
             _depthEchoProperty.UpdateDebugInformation(GetType().FullName);
             _depthEchoProperty.IncrementsChoice.Value = 1;
@@ -376,7 +385,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // later swaps its source value and converter between depth and radius.
             _targetEchoProperty = _depthEchoProperty;
 
-            double defaultRadius = UnitUtils.Convert(DefaultTargetRadius, UnitType.DistanceInWater,
+            double defaultRadius = UnitUtils.Convert(DefaultTargetRadius, UnitType.Millimeter,
                 Units.Instance.DistanceUnitType.ChoiceValue.Value);
             // Same clamp as for depth, done in sound path. Both window edges are converted at the
             // current context angle.
@@ -386,13 +395,13 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             _radiusEchoValue = amplitudeValueBuilder.Reset()
                 .SetValue(() => _targetRadiusEcho, SetTargetRadiusEcho)
                 .SetDelegatedBoundary(GetRadiusEchoMin, GetRadiusEchoMax)
-                .SetUnitType(UnitType.DistanceInWater)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult($"{nameof(RadiusEcho)}_Value");
             _radiusEchoProperty = amplitudePropertyBuilder.Reset()
                 .SetSourceValue(_radiusEchoValue)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue.Value, _modelHalfPathToBusinessTimeConverter)
-                .AddUnitParameters(UnitType.DistanceInWater, new[] { 0.01, 0.1, 1, 10 }, 1, 2)
-                .AddUnitParameters(UnitType.TimingInWater, new[] { .001, .01, .1, 1, 10 }, .01, 3)
+                .AddUnitParameters(UnitType.Millimeter, new[] { 0.01, 0.1, 1, 10 }, 1, 2)
+                .AddUnitParameters(UnitType.Inch, new[] { .001, .01, .1, 1, 10 }, .01, 3)
                 .BuildResult($"{nameof(RadiusEcho)}_Property");
             _radiusEchoProperty.UpdateDebugInformation(GetType().FullName);
             // This assignment goes through the property, so the value is converted from the
@@ -406,13 +415,13 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             _echoToleranceValue = amplitudeValueBuilder.Reset()
                 .SetValue(() => _targetEchoTolerance, SetEchoTolerance)
                 .SetFullBoundary(0, toleranceMaximum)
-                .SetUnitType(UnitType.DistanceInWater)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult($"{nameof(EchoTolerance)}_Value");
             _echoToleranceProperty = amplitudePropertyBuilder.Reset()
                 .SetSourceValue(_echoToleranceValue)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue.Value)
-                .AddUnitParameters(UnitType.DistanceInWater, new[] { 0.01, 0.1, 1, 10 }, 1, 2)
-                .AddUnitParameters(UnitType.TimingInWater, new[] { .001, .01, .1, 1, 10 }, .01, 3)
+                .AddUnitParameters(UnitType.Millimeter, new[] { 0.01, 0.1, 1, 10 }, 1, 2)
+                .AddUnitParameters(UnitType.Inch, new[] { .001, .01, .1, 1, 10 }, .01, 3)
                 .BuildResult($"{nameof(EchoTolerance)}_Property");
             _echoToleranceProperty.UpdateDebugInformation(GetType().FullName);
             _echoToleranceProperty.IncrementsChoice.Value = 1;
@@ -436,7 +445,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             _calibrationContextSelection.SetReadOnly(IsCalibrated.Value);
 
             // With a full-event gate, the threshold is raised to at least 10 and never lowered.
-            if (targetGate.EventType.Value == GateEventType.Full)
+            if (targetGate.EventType.Value == GateEventType.Peak)
             {
                 targetGate.Threshold.Value = Math.Max(DefaultTargetDepth, targetGate.Threshold.Value);
             }
@@ -466,7 +475,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 OnUnitColorValueChanged(unitColor, null);
             }
 
-            if (_targetGroup.GroupTechnology.Value != Technology.PAUTWorldCoupling)
+            if (_targetGroup.GroupTechnology.Value != Technology.FullMatrixCaptureUltrasound)
             {
                 _layoutDisplayed = CreateLayout();
             }
@@ -487,8 +496,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         private static void UpdateGateDisplacement(IGate gate, INumericProperty<double> echoValue)
         {
             gate.Start.Value = UnitUtils.Convert(echoValue.Value, echoValue.Unit, gate.Start.Unit) -
-                               UnitUtils.Convert(DefaultMovingGateStartOffset, UnitType.DistanceInWater, gate.Start.Unit);
-            gate.Width.Value = UnitUtils.Convert(DefaultMovingGateWidth, UnitType.DistanceInWater, gate.Width.Unit);
+                               UnitUtils.Convert(DefaultMovingGateStartOffset, UnitType.Millimeter, gate.Start.Unit);
+            gate.Width.Value = UnitUtils.Convert(DefaultMovingGateWidth, UnitType.Millimeter, gate.Width.Unit);
         }
 
         /// <summary>
@@ -522,7 +531,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         public void ClearEnvelope()
         {
             EnsureInitialized();
-            if (_targetGroup.GroupTechnology.Value == Technology.PAUTWorldCoupling)
+            if (_targetGroup.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound)
             {
                 return;
             }
@@ -543,7 +552,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // Unlike the constructor, this lookup tolerates a missing formation, selector or Gate1
             // and passes a null gate on.
             var targetGate = _targetGroup.FormationSettings.UltrasoundFormation.Value?.CScanGateAccessor
-                .GetCurrentGateSelector()?.AvailableValues.FirstOrDefault(gate => gate.ID == GateID.Gate1);
+                .GetCurrentGateSelector()?.AvailableValues.FirstOrDefault(gate => gate.ID == (uint)GateID.A);
 
             IPhasedArrayConventionalContextGroup businessGroup = _targetGroup.BusinessPhasedArrayConventionalGroup;
             var inputs = new WedgeDelayCalibrationInputs(businessGroup);
@@ -598,7 +607,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             {
                 EnsureInitialized();
                 _calibrationService.CreateResetCalibrationResult(_targetGroup.BusinessPhasedArrayConventionalGroup,
-                        CalibrationType.WedgeDelay)
+                        Minoza.BusinessCore.Calibration.CalibrationType.WedgeDelay)
                     .Apply(null, false);
                 ClearSections();
             }
@@ -872,7 +881,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // The field is updated after the swap because the swap can raise change notifications
             // while the previous type is still recorded.
             _echoType = echoType;
-            if (_targetGroup.GroupTechnology.Value != Technology.PAUTWorldCoupling)
+            if (_targetGroup.GroupTechnology.Value != Technology.FullMatrixCaptureUltrasound)
             {
                 _businessPipelineConfigurator.MultiContextEnvelopeCScanData[
                         MergedDataAcquisitionType.InspectionCalibration_UTSetup_XScan, _targetGroup.ID]
@@ -889,17 +898,17 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         {
             if (gateGeometry == GeometryType.Radius)
             {
-                _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.SoundPath;
+                _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.FullPath;
                 _targetGroup.FormationSettings.UltrasoundFormation.Value.CScanGateAccessor.GetCurrentGateSelector()
-                    .AvailableValues.First(gate => gate.ID == GateID.Gate1).ConfigurationType.Value =
-                    GateConfigurationType.Relative;
+                    .AvailableValues.First(gate => gate.ID == (uint)GateID.A).ConfigurationType.Value =
+                    GateConfigurationType.SoundPath;
             }
             else
             {
-                _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.Standard;
+                _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.TrueDepth;
                 _targetGroup.FormationSettings.UltrasoundFormation.Value.CScanGateAccessor.GetCurrentGateSelector()
-                    .AvailableValues.First(gate => gate.ID == GateID.Gate1).ConfigurationType.Value =
-                    GateConfigurationType.DepthAbsolute;
+                    .AvailableValues.First(gate => gate.ID == (uint)GateID.A).ConfigurationType.Value =
+                    GateConfigurationType.TrueDepth;
             }
             _gateGeometryType = gateGeometry;
         }
@@ -918,7 +927,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                     _displaySettings, null, _businessPipelineConfigurator, false, _palettes,
                     _emptyCyclePublisher, 0, null, null, _specimen, false, false), _mergedAxisUpdater,
                 _businessPipelineConfigurator, ConfigurePipeline,
-                configureAScan: null, new NullZoomCommand(), () => false, null, null, wedgeDelayCalibrationLayoutRoot);
+                playbackCommandManager: null, new NullZoomCommand(), () => false, null, null, wedgeDelayCalibrationLayoutRoot);
         }
 
         private void ConfigurePipeline()
@@ -928,7 +937,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                     MergedDataAcquisitionType.InspectionCalibration_UTSetup_XScan, _targetGroup.ID];
             // The gate event type is read on each pipeline configuration, and null is passed when
             // Gate1 is missing.
-            var targetGate = _targetGroup.InternalGates.FirstOrDefault(g => g.ID == GateID.Gate1);
+            var targetGate = _targetGroup.InternalGates.FirstOrDefault(g => g.ID == (uint)GateID.A);
             targetEnvelopeCycleScanConfigurator.SetGateEventType(targetGate?.EventType.Value);
         }
 

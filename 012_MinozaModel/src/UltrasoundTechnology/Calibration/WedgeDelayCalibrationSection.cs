@@ -15,6 +15,7 @@ using System.ComponentModel;
 using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;
 using BaseUtil.Net;
+using IGate = Minoza.Model.UltrasoundTechnology.Gate.IGate;
 
 namespace Minoza.Model.UltrasoundTechnology.Calibration
 {
@@ -131,7 +132,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             var targetDistance = _targetEcho.Value;
             // Any echo type other than HalfPath is treated as a true depth.
-            if (_echoType.Value == EchoType.HalfPath)
+            if (_echoType.Value == EchoType.Radius)
                 _businessInputs.SetTargetDistancesFromHalfPath(targetDistance, _targetEcho.Unit);
             else
                 _businessInputs.SetTargetDistancesFromTrueDepth(targetDistance, _targetEcho.Unit);

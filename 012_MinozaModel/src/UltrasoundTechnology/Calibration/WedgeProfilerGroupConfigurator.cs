@@ -14,6 +14,10 @@ using UltrasoundFoundation.Unit;
 
 namespace Minoza.Model.UltrasoundTechnology.Calibration
 {
+    using AngleCorrectionType = UltrasoundFoundation.AngleCorrectionType;
+    using PathCorrectionType = UltrasoundFoundation.PathCorrectionType;
+    using IDevice = Minoza.BusinessCore.IDevice;
+
     /// <summary>
     /// This class configures groups for all wedge specified. For now, only linear pa wedges
     /// are check.
@@ -69,7 +73,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         private void CreateWedgeProfilerGroup()
         {
             _internalModelGroupCollection.Add(_probeAssemblyIdentifier,
-                _probeAssembly, Technology.PhasedArray, Technology.PhasedArray);
+                _probeAssembly, Technology.PhasedArrayUltrasound, Technology.PhasedArrayUltrasound);
             // Add makes the new group current, so reading the current group here returns the group
             // just created.
             _wedgeProfilerModelGroup = _internalModelGroupCollection.GetCurrentGroup();
@@ -144,7 +148,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             IPhasedArrayProbe probeToReset = null;
             // The pulser configured before the setup is reapplied is kept so it can be put back
             // afterwards; if the assembly is not found, nothing is reconfigured.
-            if (_businessDevice.TryGetProbeAssembly(_probeAssemblyIdentifier, out var phasedArrayProbeAssembly))
+            if (_businessDevice.TryGetProbeAssembly(_probeAssemblyIdentifier, out IPhasedArrayProbeAssembly phasedArrayProbeAssembly))
             {
                 probeToReset = phasedArrayProbeAssembly.ConfiguredProbePulser.Value;
             }
@@ -171,10 +175,10 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // would let WaitOne return at once.
             waitHandle.Reset();
 
-            void DataPipelineOnStatusChanged(Pipeline.IDataPipeline dataPipeline)
+            void DataPipelineOnStatusChanged(Minoza.BusinessCore.Pipeline.IDataPipeline dataPipeline)
             {
                 // Only the Freeze status ends the wait; every other status change is ignored.
-                if (dataPipeline.Status != Pipeline.PipelineStatus.Freeze)
+                if (dataPipeline.Status != Minoza.BusinessCore.Pipeline.PipelineStatus.Freeze)
                 {
                     return;
                 }
@@ -216,7 +220,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             var specimenType = specimen.PartType.Value;
             switch (specimenType)
             {
-                case Specimen.PartType.CenterDrilledPipe:
+                case Specimen.PartType.CurvedPlate:
                 case Specimen.PartType.Pipe:
                     specimen.Pipe.OuterRadius.Value = radius;
                     break;
@@ -258,10 +262,10 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         {
             // Half round trip, so the time counts the sound path there and back, and each
             // millimetre of depth counts as two millimetres of travel at the wedge velocity.
-            return new UltrasoundUnitConverter<double>(UnitType.Microseconds, PathCorrectionType.HalfRoundTrip, AngleCorrectionType.None,
-                UnitType.Millimeters, PathCorrectionType.None, AngleCorrectionType.None,
-                wedgeVelocity, UnitType.MillimetersPerMicrosecond,
-                0, UnitType.MillimetersTime);
+            return new UltrasoundUnitConverter<double>(UnitType.Microsecond, PathCorrectionType.Full, AngleCorrectionType.None,
+                UnitType.Millimeter, PathCorrectionType.Half, AngleCorrectionType.None,
+                wedgeVelocity, UnitType.MillimeterPerMicrosecond,
+                0, UnitType.Degree);
         }
     }
 }

@@ -20,6 +20,10 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
     using Minoza.Model.UltrasoundTechnology;
     using UltrasoundFoundation;
     using UltrasoundFoundation.Unit;
+    using AngleCorrectionType = UltrasoundFoundation.AngleCorrectionType;
+    using PathCorrectionType = UltrasoundFoundation.PathCorrectionType;
+    using UltrasoundCorrectionType = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType;
+    using UltrasoundUnitType = Minoza.Model.UltrasoundTechnology.UltrasoundUnitType;
 
     public sealed class Gate : IInternalGate
     {
@@ -37,7 +41,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         // For gates in inch or time where you usually need to set resolution smaller than 0.01.
         private static readonly double[] ImperialAndTimeGateRangeIncrements = { 0.001, 0.005, 0.05, 0.5, 1 };
 
-        private readonly IGate _gate;
+        private readonly Minoza.BusinessCore.IGate _gate;
         private readonly UltrasoundUnitConverter<double> _ultrasoundUnitConverter;
         private readonly BoundedValue<double> _thresholdScaledWithPercentageMode;
         private readonly IVelocity _velocity;
@@ -196,7 +200,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         /// playbackCommandManager must not be null. gateSynchronizerSourceUpdater is not checked
         /// here, but the enable callback and the event-type setter call it.
         /// </summary>
-        public Gate(IGate gate, double percentageMode, IVelocity velocity, double refractedAngle,
+        public Gate(Minoza.BusinessCore.IGate gate, double percentageMode, IVelocity velocity, double refractedAngle,
             UltrasoundCorrectionType groupUltrasoundCorrection, UltrasoundUnitType groupUltrasoundUnit, IGateSynchronizerSourceUpdater gateSynchronizerSourceUpdater,
             IPlaybackCommandManager playbackCommandManager, RectificationType rectificationType, AScanSynchronizationType ascanSynchronizationType)
         {
@@ -331,11 +335,11 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         {
             if (groupUltrasoundCorrection == UltrasoundCorrectionType.TrueDepth)
             {
-                _ultrasoundUnitConverter.TargetPathCorrection = PathCorrectionType.PathCorrected;
+                _ultrasoundUnitConverter.TargetPathCorrection = PathCorrectionType.Full;
             }
             else
             {
-                _ultrasoundUnitConverter.TargetPathCorrection = PathCorrectionType.SoundPath;
+                _ultrasoundUnitConverter.TargetPathCorrection = PathCorrectionType.Half;
             }
         }
 
@@ -347,7 +351,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         {
             if (groupUltrasoundUnit == UltrasoundUnitType.Time)
             {
-                _ultrasoundUnitConverter.TargetUnit = UnitType.NanoSecond;
+                _ultrasoundUnitConverter.TargetUnit = UnitType.Nanosecond;
             }
             else
             {
@@ -462,7 +466,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         /// </summary>
         private bool IsGateEnabledReadonly(AScanSynchronizationType ascanSynchronizationType)
         {
-            return (ID == 0 && ascanSynchronizationType == AScanSynchronizationType.Enabled);
+            return (ID == 0 && ascanSynchronizationType == AScanSynchronizationType.GateICrossing);
         }
 
         private void InitializeAScanSynchronizationReadOnly(out ObservableValue<bool> synchronizationReadOnly, out ValueProperty<bool> aScanSynchronizationReadOnly, out ObservableValue<bool> aScanSynchronizationReadOnlyValue)
@@ -501,11 +505,11 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
                 .SetSourceValue(_gate.CscanWindow.StartInDepth)
                 .SetUnit(_ultrasoundUnitConverter.TargetUnit)
                 .AddUnitParameters(UnitType.Millimeter, GateIncrements, 1.0, 2)
-                .AddUnitParameters(UnitType.NanoSecond, ImperialAndTimeGateStartIncrements, 0.05, 3)
+                .AddUnitParameters(UnitType.Nanosecond, ImperialAndTimeGateStartIncrements, 0.05, 3)
                 .AddUnitParameters(UnitType.Inch, ImperialAndTimeGateStartIncrements, 0.05, 3)
                 .SetColor(_gateColor)
                 .SetUnitConverter(_ultrasoundUnitConverter)
-                .SetDelegatedSetter(SetStart, _synchronizationReadOnly, true)
+                .SetDelegatedSetter(SetStart, _synchronizationReadOnly)
                 .SetReadonly(!IsEnabled.Value)
                 .BuildResult(String.Format("{0}_Gate{1}", "Start", ID));
             start.UpdateDebugInformation(GetType().FullName, "InitializeStart");
@@ -517,11 +521,11 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
                 .SetSourceValue(_gate.CscanWindow.RangeInDepth)
                 .SetUnit(_ultrasoundUnitConverter.TargetUnit)
                 .AddUnitParameters(UnitType.Millimeter, GateIncrements, 1.0, 2)
-                .AddUnitParameters(UnitType.NanoSecond, ImperialAndTimeGateRangeIncrements, 0.05, 3)
+                .AddUnitParameters(UnitType.Nanosecond, ImperialAndTimeGateRangeIncrements, 0.05, 3)
                 .AddUnitParameters(UnitType.Inch, ImperialAndTimeGateRangeIncrements, 0.05, 3)
                 .SetColor(_gateColor)
                 .SetUnitConverter(_ultrasoundUnitConverter)
-                .SetDelegatedSetter(SetRange, _synchronizationReadOnly, true)
+                .SetDelegatedSetter(SetRange, _synchronizationReadOnly)
                 .SetReadonly(!IsEnabled.Value)
                 .BuildResult(String.Format("{0}_Gate{1}", "Width", ID));
             range.UpdateDebugInformation(GetType().FullName, "InitializeRange");
@@ -578,7 +582,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         private void InitializeEventType(out SimpleChoiceProperty<GateEventType> eventType)
         {
             // Only these two event types are offered for selection.
-            GateEventType[] availableItems = { GateEventType.FlankTresholdPause, GateEventType.PeakTresholdPause };
+            GateEventType[] availableItems = { GateEventType.Crossing, GateEventType.Peak };
 
             // After the event type changes, the synchronization sources are refreshed first. The
             // synchronization-type event is then raised, and readings and thickness are rebuilt
@@ -711,7 +715,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         private void SetSynchronizationType(GateSynchronizationType synchronizationType)
         {
             // None is stored as a main-bang source rather than passed through the converter.
-            _gate.SynchronizationSource.Value = synchronizationType == GateSynchronizationType.None ?
+            _gate.SynchronizationSource.Value = synchronizationType == GateSynchronizationType.Pulse ?
                 SynchronizationSource.CreateMainBang() : GateSynchronizerSourceUpdater.SynchronizationTypeToSource(synchronizationType);
 
             if (SynchronizationTypeChanged != null)
@@ -738,7 +742,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
             UnitType valueUnitType = GetGateUnitType(groupUltrasoundUnit);
             INumericProperty<double> velocity = GetCurrentVelocity();
             ultrasoundUnitConverter = new UltrasoundUnitConverter<double>(
-                _gate.CscanWindow.StartInDepth.Unit, PathCorrectionType.SoundPath, AngleCorrectionType.AngleCorrected,
+                _gate.CscanWindow.StartInDepth.Unit, PathCorrectionType.Half, AngleCorrectionType.TrueDepth,
                 valueUnitType, pathCorrection, angleCorrection,
                 velocity.Value, velocity.Unit, _refractedAngle, UnitType.Degree);
         }
@@ -811,19 +815,19 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         private static UnitType GetGateUnitType(UltrasoundUnitType groupUltrasoundUnit)
         {
             return (groupUltrasoundUnit == UltrasoundUnitType.Time) ?
-                UnitType.NanoSecond : Minoza.Model.Tool.Units.Instance.DistanceUnitType.Value;
+                UnitType.Nanosecond : Minoza.Model.Tool.Units.Instance.DistanceUnitType.Value;
         }
 
         private static PathCorrectionType GetPathCorrection(UltrasoundCorrectionType groupUltrasoundCorrection)
         {
             return (groupUltrasoundCorrection == UltrasoundCorrectionType.TrueDepth) ?
-                PathCorrectionType.PathCorrected : PathCorrectionType.SoundPath;
+                PathCorrectionType.Full : PathCorrectionType.Half;
         }
 
         private AngleCorrectionType GetAngleCorrection()
         {
-            return (_configurationType == GateConfigurationType.Depth) ?
-                AngleCorrectionType.AngleCorrected : AngleCorrectionType.NoAngle;
+            return (_configurationType == GateConfigurationType.TrueDepth) ?
+                AngleCorrectionType.TrueDepth : AngleCorrectionType.None;
         }
 
         /// <summary>
@@ -832,17 +836,17 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         /// </summary>
         private void GetBusinessProgrammationInfos(out UnitType unit, out PathCorrectionType pathCorrection, out AngleCorrectionType angleCorrection)
         {
-            if (_configurationType == GateConfigurationType.Depth)
+            if (_configurationType == GateConfigurationType.TrueDepth)
             {
                 unit = UnitType.Millimeter;
-                pathCorrection = PathCorrectionType.SoundPath;
-                angleCorrection = AngleCorrectionType.AngleCorrected;
+                pathCorrection = PathCorrectionType.Half;
+                angleCorrection = AngleCorrectionType.TrueDepth;
             }
             else
             {
-                unit = UnitType.PicoSecond;
-                pathCorrection = PathCorrectionType.PathCorrected;
-                angleCorrection = AngleCorrectionType.NoAngle;
+                unit = UnitType.Picosecond;
+                pathCorrection = PathCorrectionType.Full;
+                angleCorrection = AngleCorrectionType.None;
             }
         }
 
@@ -876,7 +880,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
             double startInPhysicalUnit = start * conversionFactor;
             double rangeInPhysicalUnit = range * conversionFactor;
 
-            if (_configurationType == GateConfigurationType.Depth)
+            if (_configurationType == GateConfigurationType.TrueDepth)
             {
                 _gate.CscanWindow.SetInDepth(startInPhysicalUnit, rangeInPhysicalUnit);
             }
@@ -939,7 +943,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         /// </summary>
         private void RaiseSynchronizationTypeChangedWhenGateIEventTypeChangesToPeak()
         {
-            if (ID == 0 && _gate.EventType == GateEventType.PeakTresholdPause)
+            if (ID == 0 && _gate.EventType == GateEventType.Peak)
             {
                 if (SynchronizationTypeChanged != null)
                 {

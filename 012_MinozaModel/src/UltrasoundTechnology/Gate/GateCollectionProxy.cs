@@ -9,11 +9,11 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
     /// <summary>
     /// This class act as a bridge between the GateCollectionModel and the TimeCorrectedGainCurveEditor.GateCollectionModel.
     /// </summary>
-    sealed class GateCollectionProxy: IObservableReadOnlyList<Model.Gate>
+    sealed class GateCollectionProxy: IObservableReadOnlyList<Gate>
     {
-        private LocalObservableList<Model.Gate> _sourceGates;
+        private LocalObservableList<Gate> _sourceGates;
 
-        public Model.Gate this[int index] => _sourceGates[index];
+        public Gate this[int index] => _sourceGates[index];
         public int Count => _sourceGates.Count;
         public event EventHandler Changed
         {
@@ -31,12 +31,12 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;
 
-        public IEnumerator<Model.Gate> GetEnumerator()
+        public IEnumerator<Gate> GetEnumerator()
         {
             return _sourceGates.GetEnumerator();
         }
 
-        public void SetSourceList(LocalObservableList<Model.Gate> sourceGates)
+        public void SetSourceList(LocalObservableList<Gate> sourceGates)
         {
             if (sourceGates == null)
             {

@@ -17,7 +17,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         private readonly IObservableReadOnlyList<IInternalGate> _modelGroupGates;
         private readonly IChoiceProperty<AScanSynchronizationType> _aScanSynchronization;
 
-        public bool IsAScanSynchronizationEnabled => _aScanSynchronization.Value == AScanSynchronizationType.Activated;
+        public bool IsAScanSynchronizationEnabled => _aScanSynchronization.Value == AScanSynchronizationType.GateICrossing;
 
         public GateSynchronizerSourceUpdater(IObservableReadOnlyList<IInternalGate> modelGroupGates, IChoiceProperty<AScanSynchronizationType> aScanSynchronization)
         {
@@ -57,47 +57,47 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
             SynchronizeAllGateSourceAvailableValues();
         }
 
-        public static BusinessCore.SynchronizationSource SynchronizationTypeToSource(GateSynchronizationType gateSynchronizationType)
+        public static Minoza.BusinessCore.SynchronizationSource SynchronizationTypeToSource(GateSynchronizationType gateSynchronizationType)
         {
             switch (gateSynchronizationType)
             {
                 // Gate ids are zero-based here, so gate 2 maps to id 1 and gate 1 maps to id 0.
-                case GateSynchronizationType.OnGate2Ascan:
-                    return BusinessCore.SynchronizationSource.CreateGate(1, GateEventType.OffsetStart);
+                case GateSynchronizationType.GateACrossing:
+                    return Minoza.BusinessCore.SynchronizationSource.CreateGate(1, GateEventType.Crossing);
 
-                case GateSynchronizationType.OnGate2Peak:
-                    return BusinessCore.SynchronizationSource.CreateGate(1, GateEventType.OffsetPeak);
+                case GateSynchronizationType.GateAPeak:
+                    return Minoza.BusinessCore.SynchronizationSource.CreateGate(1, GateEventType.Peak);
 
-                case GateSynchronizationType.OnGate1:
-                    return BusinessCore.SynchronizationSource.CreateGate(0, GateEventType.OffsetStart);
+                case GateSynchronizationType.GateICrossing:
+                    return Minoza.BusinessCore.SynchronizationSource.CreateGate(0, GateEventType.Crossing);
 
                 default:
-                    return BusinessCore.SynchronizationSource.CreateMainBang();
+                    return Minoza.BusinessCore.SynchronizationSource.CreateMainBang();
             }
         }
 
-        public static GateSynchronizationType SynchronizationSourceToType(BusinessCore.SynchronizationSource synchronizationSource)
+        public static GateSynchronizationType SynchronizationSourceToType(Minoza.BusinessCore.SynchronizationSource synchronizationSource)
         {
             var gateEvent = synchronizationSource.GateEvent;
             var gateId = synchronizationSource.GateId;
 
             // A source with no gate id is the main bang.
             if (!gateId.HasValue)
-                return GateSynchronizationType.OnMainBang;
+                return GateSynchronizationType.Pulse;
 
             switch (gateId.Value)
             {
                 case 0:
                     // Gate 1 has no peak synchronization type, so a gate-0 peak source maps back
                     // to main bang and does not round-trip.
-                    return gateEvent == GateEventType.OffsetPeak ? GateSynchronizationType.OnMainBang : GateSynchronizationType.OnGate1;
+                    return gateEvent == GateEventType.Peak ? GateSynchronizationType.Pulse : GateSynchronizationType.GateICrossing;
 
                 case 1:
-                    return gateEvent == GateEventType.OffsetPeak ? GateSynchronizationType.OnGate2Peak : GateSynchronizationType.OnGate2Ascan;
+                    return gateEvent == GateEventType.Peak ? GateSynchronizationType.GateAPeak : GateSynchronizationType.GateACrossing;
 
                 // Sources on gates beyond the second fall back to main bang.
                 default:
-                    return GateSynchronizationType.OnMainBang;
+                    return GateSynchronizationType.Pulse;
             }
         }
 
@@ -105,14 +105,14 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         {
             switch (gateId)
             {
-                case GateID.One:
-                    return gateEventType == GateEventType.OffsetPeak ? GateSynchronizationType.OnMainBang : GateSynchronizationType.OnGate1;
+                case GateID.I:
+                    return gateEventType == GateEventType.Peak ? GateSynchronizationType.Pulse : GateSynchronizationType.GateICrossing;
 
-                case GateID.Two:
-                    return gateEventType == GateEventType.OffsetPeak ? GateSynchronizationType.OnGate2Peak : GateSynchronizationType.OnGate2Ascan;
+                case GateID.A:
+                    return gateEventType == GateEventType.Peak ? GateSynchronizationType.GateAPeak : GateSynchronizationType.GateACrossing;
 
                 default:
-                    return GateSynchronizationType.OnMainBang;
+                    return GateSynchronizationType.Pulse;
             }
         }
 

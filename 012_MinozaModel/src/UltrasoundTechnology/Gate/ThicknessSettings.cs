@@ -6,6 +6,7 @@ using BaseUtil.Net.Math;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value;
+using BaseUtil.Net.Value.Presentation;
 using BaseUtil.Net.Value.Presentation.Builder;
 using Minoza.BusinessCore.Specimen;
 using Minoza.Model.File;
@@ -14,6 +15,9 @@ using Minoza.Model.Setup.Enums;
 using Minoza.Model.Specimen;
 using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology.Sizing;
+using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
+using Comparison = BaseUtil.Net.Math.Comparison;
+using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 
 namespace Minoza.Model.UltrasoundTechnology.Gate
 {
@@ -63,11 +67,11 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
                 switch (_specimen.Value.PartType.Value)
                 {
                     case PartType.Pipe:
-                    case PartType.Weld:
+                    case PartType.CurvedPlate:
                         return _specimen.Value.Pipe.Thickness;
                     case PartType.Plate:
                         return _specimen.Value.Plate.Thickness;
-                    case PartType.Bolt:
+                    case PartType.Bar:
                     default:
                         return null;
                 }
@@ -134,13 +138,13 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
             _minimumThicknessValue = boundedValueBuilder
                 .SetValue(() => _thicknessMinValue, SetMinThickness)
                 .SetFullBoundary(MinimumMinMaxThicknessInMillimeters, MaximumMinMaxThicknessInMillimeters)
-                .SetUnitType(UnitType.Distance)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult();
 
             _thicknessMinimum = numericPropertyBuilder
                 .SetSourceValue(_minimumThicknessValue)
                 .SetUnit(Tool.Units.Instance.DistanceUnitType.ChoiceValue)
-                .AddUnitParameters(UnitType.Distance,
+                .AddUnitParameters(UnitType.Millimeter,
                     new List<double>
                     {
                         MinimumMinMaxThicknessDeltaInMillimeters,
@@ -148,7 +152,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
                         1.0,
                         10.0
                     }, MinimumMinMaxThicknessDeltaInMillimeters, 2)
-                .AddUnitParameters(UnitType.Time,
+                .AddUnitParameters(UnitType.Inch,
                     new List<double>
                     {
                         0.001,
@@ -164,7 +168,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
             _maximumThicknessValue = boundedValueBuilder
                 .SetValue(() => _thicknessMaxValue, SetMaxThickness)
                 .SetFullBoundary(MinimumMinMaxThicknessInMillimeters, MaximumMinMaxThicknessInMillimeters)
-                .SetUnitType(UnitType.Distance)
+                .SetUnitType(UnitType.Millimeter)
                 .BuildResult();
 
             // Reset clears the settings left from building the minimum property, so the maximum
@@ -173,7 +177,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
                 .Reset()
                 .SetSourceValue(_maximumThicknessValue)
                 .SetUnit(Tool.Units.Instance.DistanceUnitType.ChoiceValue)
-                .AddUnitParameters(UnitType.Distance,
+                .AddUnitParameters(UnitType.Millimeter,
                     new List<double>
                     {
                         MinimumMinMaxThicknessDeltaInMillimeters,
@@ -181,7 +185,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
                         1.0,
                         10.0
                     }, MinimumMinMaxThicknessDeltaInMillimeters, 2)
-                .AddUnitParameters(UnitType.Time,
+                .AddUnitParameters(UnitType.Inch,
                     new List<double>
                     {
                         0.001,

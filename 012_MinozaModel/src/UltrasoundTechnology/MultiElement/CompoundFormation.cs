@@ -10,6 +10,7 @@ using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;
 using System;
 using System.Collections.Generic;
+using IProbe = Minoza.Model.Probe.IProbe;
 
 namespace Minoza.Model.UltrasoundTechnology.MultiElement
 {

@@ -68,7 +68,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
                                                      value => _beamGenerationParameters.SkewAngle = value,
                                                      () => _beamGenerationParameters.MinimumSkewAngle,
                                                      () => _beamGenerationParameters.MaximumSkewAngle,
-                                                     () => State == State.Running || _beamGenerationParameters.IsSkewAngleReadonly,
+                                                     () => State == State.Acquisition || _beamGenerationParameters.IsSkewAngleReadonly,
                                                      DefaultUnitParameters.GetStandardDegreeParameters());
         }
 
@@ -84,7 +84,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
                                                                     _focusAngle.NotifyValuePropertyChanged();
                                                                 },
                                                           _beamGenerationParameters.AvailableFocusingDepthTypes,
-                                                          () => State == State.Running || _beamGenerationParameters.AvailableFocusingDepthTypes.Count == 1);
+                                                          () => State == State.Acquisition || _beamGenerationParameters.AvailableFocusingDepthTypes.Count == 1);
         }
 
         private SimpleNumericProperty<double> InitializeFocusDistance()
@@ -100,7 +100,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
                                                      value => _beamGenerationParameters.FocusDistance = value,
                                                      () => unitFactor * _beamGenerationParameters.FocusDepth.Minimum,
                                                      () => unitFactor * _beamGenerationParameters.FocusDepth.Maximum,
-                                                     () => State == State.Running,
+                                                     () => State == State.Acquisition,
                                                      defaultUnitParameters);
         }
 
@@ -110,7 +110,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
                                                      value => _beamGenerationParameters.FocusAngle = value,
                                                      () => _beamGenerationParameters.MinimumFocusAngle,
                                                      () => _beamGenerationParameters.MaximumFocusAngle,
-                                                     () => State == State.Running,
+                                                     () => State == State.Acquisition,
                                                      DefaultUnitParameters.GetStandardDegreeParameters());
         }
 

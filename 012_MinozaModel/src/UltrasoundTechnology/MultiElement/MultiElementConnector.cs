@@ -81,8 +81,8 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
         {
             // The startup default is one assembly with no legs, no receiver and not centered, on
             // connector identifier 1009.
-            const uint defaultConnectorIdentifier = 1009;
-            const uint defaultLegCount = 0;
+            const int defaultConnectorIdentifier = 1009;
+            const int defaultLegCount = 0;
             const bool defaultHasReceiver = false;
             const bool defaultIsCentered = false;
 
@@ -268,7 +268,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
         {
             // The default probe is built with ProbeConfigurationType.Default; element offsets are
             // reset afterwards so old offsets are not kept with the new probe.
-            IPhasedArrayProbeBuilder probeBuilder = BusinessConnectors[probeAssemblyIdentifier].EquipmentBuilderFactory.CreateProbeBuilder(ProbeConfigurationType.Default, true);
+            IPhasedArrayProbeBuilder probeBuilder = BusinessConnectors[probeAssemblyIdentifier].EquipmentBuilderFactory.CreateProbeBuilder(ProbeConfigurationType.SingleLinearArray, true);
             PhasedArrayProbe businessProbe = probeBuilder.BuildResult();
 
             ConfigureProbeInBusinessConnector(probeAssemblyIdentifier, businessProbe, isPulserProbe);
@@ -417,9 +417,9 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
             ProbeConfigurationType configurationType = probe.ProbeConfigurationType;
             // Only when the debug option is on, a matrix phased-array probe's wedge is keyed as
             // Conventional; otherwise the probe's own type is kept.
-            if (DebugOptions.SupportSingleMatrixProbe && probe.ProbeConfigurationType == ProbeConfigurationType.MatrixPhasedArray)
+            if (DebugOptions.SupportSingleMatrixProbe && probe.ProbeConfigurationType == ProbeConfigurationType.SingleMatrixArray)
             {
-                configurationType = ProbeConfigurationType.Conventional;
+                configurationType = ProbeConfigurationType.SingleElement;
             }
             return configurationType;
         }

@@ -11,6 +11,7 @@ using Minoza.Model.Layout.Configuration;
 using Minoza.Model.Playback;
 using Minoza.Model.Probe;
 using Minoza.Model.UltrasoundTechnology.Gate;
+using IGateCollection = Minoza.Model.UltrasoundTechnology.Gate.IGateCollection;
 
 namespace Minoza.Model.UltrasoundTechnology.MultiElement
 {
@@ -68,7 +69,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
             _sectorialBeamGenerationParameters = defaultParameterFactory.CreateSectorialBeamGenerationParameters();
             SectorialFormation = new SectorialFormation(_businessGroup, _sectorialBeamGenerationParameters, _aScanWindow, 
                 _dataFilteringConfiguration, _contextAndGates, _rayTracingAccessor, probe, GetPauseAutoBeamGenerationScopeWrapper);
-            _linearBeamGenerationParameters = defaultParameterFactory.CreateLinearBeamGenerationParameters(FormationType.LinearLinear);
+            _linearBeamGenerationParameters = defaultParameterFactory.CreateLinearBeamGenerationParameters(FormationType.Linear);
             LinearFormation = new LinearFormation(_businessGroup, _linearBeamGenerationParameters, _aScanWindow, 
                 _dataFilteringConfiguration, _contextAndGates, _rayTracingAccessor, probe, GetPauseAutoBeamGenerationScopeWrapper);
             _compoundBeamGenerationParameters = defaultParameterFactory.CreateCompoundBeamGenerationParameters();
@@ -135,7 +136,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
 
         private static bool IsFormationPhasedArray(FormationType formationType)
         {
-            return formationType == FormationType.LinearLinear || formationType == FormationType.LinearSteering || formationType == FormationType.LinearToZero
+            return formationType == FormationType.Linear || formationType == FormationType.CouplingCheck || formationType == FormationType.LinearAtZero
                    || formationType == FormationType.Sectorial || formationType == FormationType.LateralSectorial || formationType == FormationType.Compound
                    || formationType == FormationType.Conventional;
         }
@@ -191,7 +192,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
             UpdateFormationNumericProperties();
             // Gates need to know about LinearToZero separately; every other formation clears the
             // flag.
-            _contextAndGates.SetIsLinearAtZero(_formationType == FormationType.LinearToZero);
+            _contextAndGates.SetIsLinearAtZero(_formationType == FormationType.LinearAtZero);
         }
 
         private void UpdateFormationNumericProperties()
@@ -227,9 +228,9 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
                     UpdateSectorialProperties();
                     break;
 
-                case FormationType.LinearLinear:
-                case FormationType.LinearSteering:
-                case FormationType.LinearToZero:
+                case FormationType.Linear:
+                case FormationType.CouplingCheck:
+                case FormationType.LinearAtZero:
                     if (!ReferenceEquals(_linearBeamGenerationParameters, _businessGroup.BeamGenerationParameters))
                     {
                         _linearBeamGenerationParameters.Dispose();
@@ -287,7 +288,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
             // accepts them.
             switch (parameters.BeamFormationType)
             {
-                case FormationType.LinearLinear:
+                case FormationType.Linear:
                     // Unhooking first stops each of the three assignments from triggering a new
                     // generation with a half-restored set.
                     UnregisterFromLinearEvents();
@@ -338,9 +339,9 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
         {
             switch (_formationType)
             {
-                case FormationType.LinearLinear:
-                case FormationType.LinearSteering:
-                case FormationType.LinearToZero: return _linearBeamGenerationParameters;
+                case FormationType.Linear:
+                case FormationType.CouplingCheck:
+                case FormationType.LinearAtZero: return _linearBeamGenerationParameters;
                 case FormationType.Sectorial:
                 case FormationType.LateralSectorial: return _sectorialBeamGenerationParameters;
                 case FormationType.Compound: return _compoundBeamGenerationParameters;

@@ -140,7 +140,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
         /// </summary>
         public bool CanCreateGroup(Technology groupTechnology, IProbeAssembly probeAssembly = null)
         {
-            return groupTechnology == Technology.UltrasoundOnlyForAcquisitionOnly
+            return groupTechnology == Technology.ConventionalUltrasound
                 ? ((IInternalConnectorBase) InternalSingleElementConnector).RaiseCanAddGroup(probeAssembly)
                 : ((IInternalConnectorBase) InternalMultiElementConnector).RaiseCanAddGroup(probeAssembly);
         }
@@ -250,8 +250,8 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
         {
             // Connector types other than these two are never compatible, whatever the group
             // technology.
-            return (probeAssemblyConnectorType == ConnectorType.LemoOneElement && groupTechnology == Technology.UltrasoundOnlyForAcquisitionOnly)
-                   || (probeAssemblyConnectorType == ConnectorType.PhasedArray && groupTechnology != Technology.UltrasoundOnlyForAcquisitionOnly);
+            return (probeAssemblyConnectorType == ConnectorType.LemoOneElement && groupTechnology == Technology.ConventionalUltrasound)
+                   || (probeAssemblyConnectorType == ConnectorType.PhasedArray && groupTechnology != Technology.ConventionalUltrasound);
         }
 
         public IGroup CloneGroup(IGroup sourceGroup, IProbeAssembly newProbeAssembly)

@@ -6,7 +6,7 @@ using Minoza.Model.Display.RayTracing;
 using Minoza.Model.Inspection.Increments;
 using Minoza.Model.Probe;
 using Minoza.Model.Tool;
-using Minoza.Model.Tool.Units;
+using static Minoza.Model.Tool.Units;
 using Minoza.Model.UltrasoundTechnology;
 using BaseUtil.Net.Utilities;
 using static BaseUtil.Net.Unit.UnitConstant;
@@ -15,6 +15,7 @@ using BaseUtil.Net;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;
+using IProbe = Minoza.Model.Probe.IProbe;
 
 // ReSharper disable once CheckNamespace
 namespace Minoza.Model.UltrasoundTechnology.MultiElement
@@ -370,8 +371,8 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
 
         private bool IsProbeDual()
         {
-            return InternalPulserProbe.ProbeConfiguration == ProbeConfigurationType.DualLinearLinear ||
-                   InternalPulserProbe.ProbeConfiguration == ProbeConfigurationType.DualLinearMatrix;
+            return InternalPulserProbe.ProbeConfiguration == ProbeConfigurationType.DualLinearArray ||
+                   InternalPulserProbe.ProbeConfiguration == ProbeConfigurationType.DualMatrixArray;
         }
 
         #endregion

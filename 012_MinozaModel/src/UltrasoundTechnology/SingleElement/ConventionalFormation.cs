@@ -54,7 +54,7 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
             get { return _tofdTargetBackwallDistance; }
         }
 
-        IAScanWindow IUltrasoundFormation.AScanWindow
+        Minoza.Model.UltrasoundTechnology.IAScanWindow IUltrasoundFormation.AScanWindow
         {
             get { return InternalAScanWindow; }
         }
@@ -104,15 +104,15 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
                                 .SetMinimumBoundary(0.0)
                                 .SetValue(() => _tofdTargetEntryPointDistanceValue,
                                           v => _tofdTargetEntryPointDistanceValue = v)
-                                .SetUnitType(UnitType.Distance)
+                                .SetUnitType(UnitType.Millimeter)
                                 .BuildResult();
 
             _tofdTargetEntryPointDistance =
                 PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>()
                                    .SetSourceValue(tofdTargetEntryPointDistanceBoundedValue)
                                    .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-                                   .AddUnitParameters(UnitType.DistanceInInch, new List<double> { 0.01, 0.1, 1.0 }, 1.0, 2)
-                                   .AddUnitParameters(UnitType.DistanceInMillimeter,
+                                   .AddUnitParameters(UnitType.Inch, new List<double> { 0.01, 0.1, 1.0 }, 1.0, 2)
+                                   .AddUnitParameters(UnitType.Millimeter,
                                                       new List<double> { 0.001, 0.01, 0.1, 1.0 }, 1.0, 3)
                                    .BuildResult(string.Format("TofdTargetEntryPointDistance_Group{0}", businessGroup.ID));
 
@@ -123,7 +123,7 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
                                 .SetMinimumBoundary(0.0)
                                 .SetValue(() => _tofdTargetBackWallDistanceValue,
                                           v => _tofdTargetBackWallDistanceValue = v)
-                                .SetUnitType(UnitType.Distance)
+                                .SetUnitType(UnitType.Millimeter)
                                 .BuildResult();
 
             // The property is registered under the same "TofdTargetEntryPointDistance_Group{ID}"
@@ -132,8 +132,8 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
                 PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>()
                                    .SetSourceValue(tofdTargetBackWallDistanceBoundedValue)
                                    .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-                                   .AddUnitParameters(UnitType.DistanceInInch, new List<double> { 0.01, 0.1, 1.0 }, 1.0, 2)
-                                   .AddUnitParameters(UnitType.DistanceInMillimeter,
+                                   .AddUnitParameters(UnitType.Inch, new List<double> { 0.01, 0.1, 1.0 }, 1.0, 2)
+                                   .AddUnitParameters(UnitType.Millimeter,
                                                       new List<double> { 0.001, 0.01, 0.1, 1.0 }, 1.0, 3)
                                    .BuildResult(string.Format("TofdTargetEntryPointDistance_Group{0}", businessGroup.ID));
 
@@ -142,8 +142,8 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
             _indexOffset = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>()
                                               .SetSourceValue(conventionalBeamGenerationParameters.BeamIndexOffset)
                                               .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-                                              .AddUnitParameters(UnitType.DistanceInInch, new List<double> { 0.01, 0.1, 1.0 }, 1.0, 2)
-                                              .AddUnitParameters(UnitType.DistanceInMillimeter, 
+                                              .AddUnitParameters(UnitType.Inch, new List<double> { 0.01, 0.1, 1.0 }, 1.0, 2)
+                                              .AddUnitParameters(UnitType.Millimeter, 
                                                                  new List<double> {0.001, 0.01, 0.1, 1.0}, 1.0, 3)
                                               .BuildResult(string.Format("IndexOffset_Group{0}", businessGroup.ID));
             _indexOffset.UpdateDebugInformation(GetType().FullName, ".ctor");
@@ -151,8 +151,8 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
             _scanOffset = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>()
                                              .SetSourceValue(conventionalBeamGenerationParameters.BeamScanOffset)
                                              .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
-                                             .AddUnitParameters(UnitType.DistanceInInch, new List<double> { 0.01, 0.1, 1.0 }, 1.0, 2)
-                                             .AddUnitParameters(UnitType.DistanceInMillimeter, 
+                                             .AddUnitParameters(UnitType.Inch, new List<double> { 0.01, 0.1, 1.0 }, 1.0, 2)
+                                             .AddUnitParameters(UnitType.Millimeter, 
                                                                 new List<double> { 0.001, 0.01, 0.1, 1.0 }, 1.0, 3)
                                              .BuildResult(string.Format("ScanOffset_Group{0}", businessGroup.ID));
             _scanOffset.UpdateDebugInformation(GetType().FullName, ".ctor");

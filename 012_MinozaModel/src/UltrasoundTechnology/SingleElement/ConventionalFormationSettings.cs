@@ -3,10 +3,12 @@ using BaseUtil.Net;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.FocalLaws;
 using Minoza.Model.Display.RayTracing;
+using Minoza.Model.Inspection;
 using Minoza.Model.Layout.Configuration;
 using Minoza.Model.Playback;
 using Minoza.Model.Probe;
 using Minoza.Model.UltrasoundTechnology.Gate;
+using IGateCollection = Minoza.Model.UltrasoundTechnology.Gate.IGateCollection;
 
 namespace Minoza.Model.UltrasoundTechnology.SingleElement
 {
@@ -44,7 +46,8 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
             AScanWindow aScanWindow,
             IInternalProbe probe,
             IPlaybackCommandManager playbackCommandManager,
-            IBusinessPipelineConfigurator businessPipelineConfigurator)
+            IBusinessPipelineConfigurator businessPipelineConfigurator,
+            IInternalInspection inspection)
         {
             _businessGroup = businessGroup;
             _aScanWindow = aScanWindow;
@@ -53,7 +56,7 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
                 _aScanWindow.UltrasoundCorrectionType, _aScanWindow.UltrasoundUnitType,
                 playbackCommandManager);
             _contextsAndGates = new SynchronizedBusinessContextAndGateList(_businessGroup, gateFactory,
-                _aScanWindow, playbackCommandManager, businessPipelineConfigurator);
+                _aScanWindow, playbackCommandManager, businessPipelineConfigurator, inspection);
 
             _dataFilteringConfiguration = new DataFilteringConfiguration(
                 _businessGroup,
@@ -130,7 +133,7 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
         {
             // Regenerates with the cached parameters, which are refreshed only when ray tracing
             // lines change.
-            _businessGroup.CalculateAndConfigureBeams(_generationParameters);
+            _businessGroup.CalculateAndConfigureBeams(_generationParameters, true);
         }
 
         public void OnGateCollectionChanged()

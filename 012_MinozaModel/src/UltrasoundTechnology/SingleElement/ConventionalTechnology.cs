@@ -171,7 +171,7 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
             // Any null source group or non-conventional group is refused before asking the
             // connector.
             if (sourceGroup == null ||
-                sourceGroup.GroupTechnology.Value != Technology.Conventional)
+                sourceGroup.GroupTechnology.Value != Technology.ConventionalUltrasound)
             {
                 return false;
             }

@@ -242,12 +242,12 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
 
         // The default probe is Twin; the editable unknown probe and wedge come from the data
         // sources and may be null.
-        ProbeAdapter probe = ProbeDataSources.GetEditableUnknownProbe(probeAssemblyIdentifier.Identifier, ProbeConfigurationType.Twin);
+        ProbeAdapter probe = ProbeDataSources.GetEditableUnknownProbe(probeAssemblyIdentifier.Identifier, ProbeConfigurationType.DualElement);
         ProbeAdapter wedge = ProbeDataSources.GetEditableUnknownWedge(probeAssemblyIdentifier.Identifier);
 
         // Resets the editable unknowns first, so the builder below reads the default values rather
         // than earlier user edits.
-        ResetUnknownEditableProbeToDefault(probeAssemblyIdentifier, InspectionTechnique.Contact, ProbeConfigurationType.Twin);
+        ResetUnknownEditableProbeToDefault(probeAssemblyIdentifier, InspectionTechnique.Contact, ProbeConfigurationType.DualElement);
 
         IBusinessProbeBuilder builder = probeAssembly.EquipmentBuilderFactory.CreateDualProbeBuilder();
 
@@ -487,7 +487,7 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
     {
         // Only the first pitch-catch assembly whose transducer is not unknown is switched to the
         // editable unknown probe.
-        IProbeAssembly pitchCatchProbeAssembly = ProbeAssemblies.FirstOrDefault(p => p.Pulser.ProbeConfiguration == ProbeConfigurationType.PitchCatch && p.Pulser.ConfiguredTransducer.Value.ProbeKey.IsUnknown() == false);
+        IProbeAssembly pitchCatchProbeAssembly = ProbeAssemblies.FirstOrDefault(p => p.Pulser.ProbeConfiguration == ProbeConfigurationType.DualElement && p.Pulser.ConfiguredTransducer.Value.ProbeKey.IsUnknown() == false);
 
         if (pitchCatchProbeAssembly != null)
         {

@@ -68,9 +68,9 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing
         {
             return new ModelUltrasoundUnitConverter(_ultrasoundCorrectionTypeValue,
                                                     _velocity,
-                                                    UnitType.SizingCorrectionPercentage,
-                                                    PathCorrectionType.Sizing,
-                                                    AngleCorrectionType.Shear,
+                                                    UnitType.Microsecond,
+                                                    UltrasoundFoundation.PathCorrectionType.Full,
+                                                    UltrasoundFoundation.AngleCorrectionType.None,
                                                     _angle);
         }
 

@@ -10,6 +10,7 @@ using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation.Builder;
 using Minoza.BusinessCore.Calibration;
+using Comparison = BaseUtil.Net.Math.Comparison;
 
 namespace Minoza.Model.UltrasoundTechnology.Sizing
 {
@@ -148,9 +149,9 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing
             return new Minoza.Model.UltrasoundTechnology.ModelUltrasoundUnitConverter(
                 _ultrasoundCorrectionTypeValue,
                 _velocity,
-                UnitType.UltrasoundTime,
-                UltrasoundFoundation.PathCorrectionType.NoPathCorrection,
-                UltrasoundFoundation.AngleCorrectionType.NoAngleCorrection,
+                UnitType.Microsecond,
+                UltrasoundFoundation.PathCorrectionType.Full,
+                UltrasoundFoundation.AngleCorrectionType.None,
                 _angle);
         }
 

@@ -174,7 +174,7 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing
                 .SetSourceValue(_positionValue)
                 .SetUnit(positionModelToBusinessConverter.TargetUnit)
                 .AddUnitParameters(UnitType.Microsecond, ImperialIncrements, 0.05, 3)
-                .AddUnitParameters(UnitType.Centimeter, Increments, 1.0, 2)
+                .AddUnitParameters(UnitType.Millimeter, Increments, 1.0, 2)
                 .AddUnitParameters(UnitType.Inch, ImperialIncrements, 0.05, 3)
                 .SetUnitConverter(positionModelToBusinessConverter)
                 .BuildResult(nameof(Position) + "_Property");

@@ -126,13 +126,13 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing
                                                                           curveEditor.CurrentPointGain.Value = gain;
                                                                           PointPropertiesChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(nameof(Value)));
                                                                       })
-                                 .SetUnitType(UnitType.DecibelGain)
+                                 .SetUnitType(UnitType.Decibel)
                                  .BuildResult(nameof(Value));
 
             _value = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>().Reset()
                                   .SetReadonly(true == !IsAvailable.Value).SetSourceValue(_gainValue)
                                   .SetDecimalDigits(1)
-                                  .SetUnit(UnitType.DecibelGain)
+                                  .SetUnit(UnitType.Decibel)
                                   .SetIncrementPreDefined(new[] { 0.1, 0.5, 1.0, 5.0, 10.0 })
                                   .BuildResult("Gain_Property");
             _value.UpdateDebugInformation(GetType().FullName);
@@ -160,15 +160,15 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing
                               curveEditor.CurrentPointPosition.Value = time;
                               PointPropertiesChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(nameof(Position)));
                           })
-                .SetUnitType(UnitType.Time)
+                .SetUnitType(UnitType.Microsecond)
                 .BuildResult(nameof(Position));
 
             _position = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging).Reset()
                                   .SetReadonly(true == !IsAvailable.Value).SetSourceValue(_positionValue)
                                   .SetUnit(positionModelToBusinessConverter.TargetUnit)
-                                  .AddUnitParameters(UnitType.TimeNanoseconds, ImperialIncrements, 0.05, decimalDigit: 3)
+                                  .AddUnitParameters(UnitType.Nanosecond, ImperialIncrements, 0.05, decimalDigit: 3)
                                   .AddUnitParameters(UnitType.Millimeter, Increments, 1.0, decimalDigit: 2)
-                                  .AddUnitParameters(UnitType.TimeMicroseconds, ImperialIncrements, 0.05, decimalDigit: 3)
+                                  .AddUnitParameters(UnitType.Microsecond, ImperialIncrements, 0.05, decimalDigit: 3)
                                   .SetUnitConverter(positionModelToBusinessConverter)
                                   .BuildResult($"{nameof(Position)}_Property");
             _position.UpdateDebugInformation(GetType().FullName);
@@ -185,13 +185,13 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing
                                  .SetValue(() => businessPoint.Value)
                                  .SetFixedResolution(0.1)
                                  .SetReadOnly(true)
-                                 .SetUnitType(UnitType.DecibelGain)
+                                 .SetUnitType(UnitType.Decibel)
                                  .BuildResult(nameof(Value));
 
             _value = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>().Reset()
                                   .SetReadonly(true).SetSourceValue(_gainValue)
                                   .SetDecimalDigits(1)
-                                  .SetUnit(UnitType.DecibelGain)
+                                  .SetUnit(UnitType.Decibel)
                                   .BuildResult($"{nameof(Value)}_Property");
 
             _positionValue = new BoundedValueBuilder<double>()
@@ -199,16 +199,16 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing
                 .SetDelegatedBoundary(() => double.MinValue, () => double.MaxValue)
                 .SetValue(() => businessPoint.Position)
                 .SetReadOnly(true)
-                .SetUnitType(UnitType.Time)
+                .SetUnitType(UnitType.Microsecond)
                 .BuildResult(nameof(Position));
 
 
             _position = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>().Reset()
                                   .SetReadonly(true).SetSourceValue(_positionValue)
                                   .SetUnit(positionModelToBusinessConverter.TargetUnit)
-                                  .AddUnitParameters(UnitType.TimeNanoseconds, ImperialIncrements, 0.05, decimalDigit: 3)
+                                  .AddUnitParameters(UnitType.Nanosecond, ImperialIncrements, 0.05, decimalDigit: 3)
                                   .AddUnitParameters(UnitType.Millimeter, Increments, 1.0, decimalDigit: 2)
-                                  .AddUnitParameters(UnitType.TimeMicroseconds, ImperialIncrements, 0.05, decimalDigit: 3)
+                                  .AddUnitParameters(UnitType.Microsecond, ImperialIncrements, 0.05, decimalDigit: 3)
                                   .SetUnitConverter(positionModelToBusinessConverter)
                                   .BuildResult($"{nameof(Position)}_Property");
         }

@@ -17,7 +17,7 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
   /// Wraps the business computation zone as unit-aware numeric properties and offers maths that
   /// maps between column indices and index positions.
   /// </summary>
-  internal sealed class ComputationZone : IComputationZone
+  internal sealed class ComputationZone : IComputationZone, IDisposable
   {
     #region Members
 

@@ -23,6 +23,7 @@ using Minoza.Model.Probe;
 using Minoza.Model.Tool.Converter;
 using Minoza.Model.UltrasoundTechnology.Calibration;
 using Minoza.Model.UltrasoundTechnology.Gate;
+using static Minoza.BusinessCore.PhasedArray.ProbeConfigurationTypeExtensions;
 
 namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
 {
@@ -236,7 +237,7 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
         public bool IsFilterReadOnly
         {
             // The filter can only be changed while acquisition is not stopped.
-            get { return _currentState == State.Stopped; }
+            get { return _currentState == State.Setup; }
         }
 
         public ITotalFocusingMethodComputationZone SourceComputationZone
@@ -299,12 +300,12 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
             _aim = new Aim(businessGroup.Aim);
             ScattererAngle = CreateScattererAngle();
             InspectionTechnique = CreateInspectionTechnique();
-            _pulserFrequencyAvailability = new PulserFrequencyAvailability(businessGroup.GroupTechnology, (IProbe)probe);
+            _pulserFrequencyAvailability = new PulserFrequencyAvailability(businessGroup.GroupTechnology, probe);
             _pulserFrequency = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, ".ctor")
                                                 .SetReadonly()
                                                 .SetSourceValue(_businessGroup.FullMatrixCaptureSettings.PulserFrequency)
                                                 .SetIncrementPreDefined(1)
-                                                .SetUnit(UnitType.Mhz)
+                                                .SetUnit(UnitType.Megahertz)
                                                 .SetDecimalDigits(2)
                                                 .BuildResult($"{PulserFrequency}_Property");
             ((PresenterProperty) _pulserFrequency).UpdateDebugInformation(GetType().FullName, ".ctor");
@@ -322,22 +323,22 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
             NumberOfPointsPerTransverseWavelength = CreateNumberOfPointsPerTransverseWavelength();
             AmplitudeFidelity = CreateAmplitudeFidelity();
             InitializeTxMatrixSparsity(out _txMatrixSparsity);
-            _firstPulser = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<int>(logAction: null, currentLocation: ".ctor")
+            _firstPulser = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<int>(null, ".ctor")
                                               .SetSourceValue(businessGroup.FirstPulser)
                                               .SetIncrementPreDefined(indexIncrement)
                                               .BuildResult("FirstPulserElement_Group" + businessGroup.ID);
             ((PresenterProperty) _firstPulser).UpdateDebugInformation(GetType().FullName, ".ctor");
-            _pulserAperture = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<int>(logAction: null, currentLocation: ".ctor")
+            _pulserAperture = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<int>(null, ".ctor")
                                                  .SetSourceValue(businessGroup.PulserAperture)
                                                  .SetIncrementPreDefined(indexIncrement)
                                                  .BuildResult("PulserElementAperture_Group" + businessGroup.ID);
             ((PresenterProperty) _pulserAperture).UpdateDebugInformation(GetType().FullName, ".ctor");
-            _firstReceiver = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<int>(logAction: null, currentLocation: ".ctor")
+            _firstReceiver = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<int>(null, ".ctor")
                                                 .SetSourceValue(businessGroup.FirstReceiver)
                                                 .SetIncrementPreDefined(indexIncrement)
                                                 .BuildResult("FirstPulserElement_Group" + businessGroup.ID);
             ((PresenterProperty) _firstReceiver).UpdateDebugInformation(GetType().FullName, ".ctor");
-            _receiverAperture = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<int>(logAction: null, currentLocation: ".ctor")
+            _receiverAperture = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<int>(null, ".ctor")
                                                    .SetSourceValue(businessGroup.ReceiverAperture)
                                                    .SetIncrementPreDefined(indexIncrement)
                                                    .BuildResult("ReceiverElementAperture_Group" + businessGroup.ID);
@@ -345,13 +346,13 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
             
             // The last pulser and the last receiver are displayed but never edited here; they
             // follow the business values.
-            _lastPulser  = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<int>(logAction: null, currentLocation: ".ctor")
+            _lastPulser  = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<int>(null, ".ctor")
                                              .SetSourceValue(businessGroup.LastPulser)
                                              .SetIncrementPreDefined(indexIncrement)
                                              .SetReadonly()
                                              .BuildResult("LastElementPulser_Group" + businessGroup.ID);
             ((PresenterProperty) _lastPulser).UpdateDebugInformation(GetType().FullName, ".ctor");
-            _lastReceiver = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<int>(logAction: null, currentLocation: ".ctor")
+            _lastReceiver = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<int>(null, ".ctor")
                                                .SetSourceValue(businessGroup.LastReceiver)
                                                .SetIncrementPreDefined(indexIncrement)
                                                .SetReadonly()
@@ -392,7 +393,7 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
 
         private void InitializeTxMatrixSparsity(out ChoiceProperty<TxMatrixSparsityType> txMatrixSparsity)
         {
-            txMatrixSparsity = PropertyBuilderPool.Instance.GetChoicePropertyBuilderInstance<TxMatrixSparsityType>(logAction: null, currentLocation: nameof(InitializeTxMatrixSparsity))
+            txMatrixSparsity = PropertyBuilderPool.Instance.GetChoicePropertyBuilderInstance<TxMatrixSparsityType>(null, nameof(InitializeTxMatrixSparsity))
                                                   .SetSourceValue(_businessGroup.FullMatrixCaptureSettings.TxMatrixSparsity)
                                                   .BuildResult("TxMatrixSparsity_Property");
             ((PresenterProperty) txMatrixSparsity).UpdateDebugInformation(GetType().FullName, nameof(InitializeTxMatrixSparsity));
@@ -411,7 +412,7 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
 
         private IChoiceProperty<WaveTypeSets> CreateWaveSets()
         {
-            var property = PropertyBuilderPool.Instance.GetChoicePropertyBuilderInstance<WaveTypeSets>(logAction: null, currentLocation: nameof(CreateWaveSets))
+            var property = PropertyBuilderPool.Instance.GetChoicePropertyBuilderInstance<WaveTypeSets>(null, nameof(CreateWaveSets))
                                               .SetSourceValue(_waveTypeSetsValue)
                                               .BuildResult();
             _disposables.Add(property);
@@ -490,7 +491,7 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
 
         private INumericProperty<double> CreateNumberOfPointsPerLongitudinalWavelength()
         {
-            var property = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(logAction: null, currentLocation: nameof(CreateNumberOfPointsPerLongitudinalWavelength))
+            var property = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(CreateNumberOfPointsPerLongitudinalWavelength))
                                               .SetSourceValue(_businessGroup.NumberOfPointsPerLongitudinalWavelength)
                                               .SetUnit(UnitType.None)
                                               .SetIncrementPreDefined(0.1)
@@ -504,7 +505,7 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
 
         private INumericProperty<double> CreateNumberOfPointsPerTransverseWavelength()
         {
-            var property = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(logAction: null, currentLocation: nameof(CreateNumberOfPointsPerTransverseWavelength))
+            var property = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(CreateNumberOfPointsPerTransverseWavelength))
                                               .SetSourceValue(_businessGroup.NumberOfPointsPerTransverseWavelength)
                                               .SetUnit(UnitType.None)
                                               .SetIncrementPreDefined(0.1)
@@ -538,10 +539,10 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
             // The list is attached as an external source, so later Swap calls on _waveTypeSetsList
             // change the offered items without rebuilding this value. The choice can only be
             // edited while calibrating.
-            choiceValue = ValueBuilderPool.Instance.GetChoiceValueBuilderInstance<WaveTypeSets>(logAction: null, currentLocation: nameof(InitializeTypeWaveSets))
+            choiceValue = ValueBuilderPool.Instance.GetChoiceValueBuilderInstance<WaveTypeSets>(null, nameof(InitializeTypeWaveSets))
                                           .SetAvailableItemsExternal(_waveTypeSetsList)
                                           .SetValue(() => _waveTypeSets, value => _waveTypeSets = value)
-                                          .SetReadOnly(() => _currentState != State.Calibrating)
+                                          .SetReadOnly(() => _currentState != State.Calibration)
                                           .BuildResult();
         }
 

@@ -36,8 +36,8 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
             _zoomCommand = zoomCommand;
 
             _isZoomingModeEnabledProperty = CreateIsZoomingModeEnabledProperty();
-            _horizontalAxis = new MappableAxis(Direction.Right);
-            _verticalAxis = new MappableAxis(Direction.Up);
+            _horizontalAxis = new MappableAxis(Direction.LeftToRight);
+            _verticalAxis = new MappableAxis(Direction.BottomToTop);
         }
 
         #endregion Constructors
@@ -254,9 +254,9 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
             // The writable check always returns false, so this property reports itself as
             // read-only and stays false unless its setter is called directly.
             return new SimpleValueProperty<bool>(
-                getter: () => isZoomingModeEnabled,
-                setter: value => { isZoomingModeEnabled = value; },
-                isWritableChecker: () => false);
+                getValue: () => isZoomingModeEnabled,
+                setValue: value => { isZoomingModeEnabled = value; },
+                isReadonly: () => true);
         }
 
         #endregion Private Static Methods

@@ -42,12 +42,12 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
       {
          var zoomableAxisTypes = new Dictionary<State, ICollection<AxisType>>()
          {
-            [State.StandBy] = EnumUtils.GetAllValuesBut(AxisType.Z, AxisType.Zd),
-            [State.Scan] = EnumUtils.GetAllValuesBut(AxisType.Zd, AxisType.Z, AxisType.AScan),
-            [State.Compare] =
+            [State.Setup] = EnumUtils.GetAllValuesBut(AxisType.ScanPlanVolumetricDepth, AxisType.ScanPlanVolumetricIndex),
+            [State.Acquisition] = EnumUtils.GetAllValuesBut(AxisType.ScanPlanVolumetricIndex, AxisType.ScanPlanVolumetricDepth, AxisType.VolumetricDepth),
+            [State.Analysis] =
                new List<AxisType>()
                {
-                  AxisType.LiveB, AxisType.PostB, AxisType.Ent, AxisType.Cup, AxisType.DecayCupLine, AxisType.DecayPostLine
+                  AxisType.Scan, AxisType.Index, AxisType.Ultrasound, AxisType.Amplitude, AxisType.VolumetricScan, AxisType.VolumetricIndex
                }
          };
 
@@ -59,8 +59,8 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
          // Compare has no entry, so no palette can zoom in that state.
          var zoomablePaletteType = new Dictionary<State, ICollection<PaletteType>>()
          {
-            [State.StandBy] = EnumUtils.GetAllValues<PaletteType>(),
-            [State.Scan] = EnumUtils.GetAllValues<PaletteType>()
+            [State.Setup] = EnumUtils.GetAllValues<PaletteType>(),
+            [State.Acquisition] = EnumUtils.GetAllValues<PaletteType>()
          };
 
          return zoomablePaletteType;

@@ -10,10 +10,10 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
         /// </summary>
         private static readonly AxisType[] AxisTypesToLink =
         {
-            AxisType.HORIZONTAL,
-            AxisType.VERTICAL,
-            AxisType.GATE,
-            AxisType.CURRENT_A_SCAN
+            AxisType.Scan,
+            AxisType.Index,
+            AxisType.Ultrasound,
+            AxisType.Amplitude
         };
 
         #region Static Methods

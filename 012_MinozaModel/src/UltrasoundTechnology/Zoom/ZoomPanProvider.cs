@@ -43,9 +43,9 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 			// Zooms hold no TotalFocusing entry.
 			_externalInstances = new Dictionary<AxisType, IZoomPan>
 			{
-				[AxisType.TotalFocusing] = patchAxisContainer.Scan.Zoom
-				, [AxisType.Phased] = patchAxisContainer.Scan.Zoom
-				, [AxisType.SFormer] = patchAxisContainer.Index.Zoom
+				[AxisType.Scan] = patchAxisContainer.Scan.Zoom
+				, [AxisType.VolumetricScan] = patchAxisContainer.Scan.Zoom
+				, [AxisType.Index] = patchAxisContainer.Index.Zoom
 			};
 		}
 
@@ -130,7 +130,7 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 			}
 
 			// An unknown group id yields null rather than an exception.
-			if (!_groupsQueries.TryGetById(identifier.GroupIdentifier, out var group))
+			if (!_groupsQueries.TryGetById(identifier.GroupIdentifier, out IInternalGroup group))
 			{
 				return null;
 			}
@@ -142,7 +142,7 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 		private bool GetCheckForExternalZoomPan(ZoomPanIdentifier identifier)
 		{
 			if (identifier.AxisType.HasValue
-				&& identifier.AxisType.Value == AxisType.SFormer
+				&& identifier.AxisType.Value == AxisType.Index
 				&& _inspectionType.Value == InspectionType.InteractiveLevelSetup)
 			{
 				return false;

@@ -9,6 +9,7 @@ using Minoza.Model.Setup.Layout.Scan.Descriptors;
 using Minoza.Model.Tool;
 using PaletteType = Minoza.Model.Display.Palette.PaletteType;
 using SetupPaletteType = Minoza.Model.Setup.Layout.Scan.Descriptors.PaletteType;
+using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
 
 namespace Minoza.Model.UltrasoundTechnology.Zoom
 {
@@ -49,7 +50,7 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 		private static Dictionary<AxisType, IZoomPan> CreateZoomPanDictionary(IZoomAvailabilityRules zoomAvailabilityRules)
 		{
 			var dictionary = new Dictionary<AxisType, IZoomPan>();
-			foreach (var axisType in EnumUtils.GetAllValuesBut(AxisType.TotalFocusing))
+			foreach (var axisType in EnumUtils.GetAllValuesBut(AxisType.Scan))
 			{
 				// Zoomability is taken from the rules once, here. Later changes go through
 				// ZoomAvailabilityUpdater.

@@ -6,6 +6,7 @@ using Minoza.Model.DigitalInput;
 using Minoza.Model.File;
 using Minoza.Model.Inspection.Encoder;
 using System.Text;
+using EncoderPresetId = Minoza.Model.Setup.Enums.EncoderPresetId;
 
 namespace Minoza.Model.Inspection.Encoder.Preset
 {

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Minoza.Model.Setup;
+using EncoderPresetId = Minoza.Model.Setup.Enums.EncoderPresetId;
 
 namespace Minoza.Model.Inspection.Encoder.Preset
 {
@@ -110,13 +111,13 @@ namespace Minoza.Model.Inspection.Encoder.Preset
             {
                 var scanResolutionPerStepValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(scanValue)
-                    .SetUnitType(UnitType.DistancePerEncoderCount)
+                    .SetUnitType(UnitType.Millimeter)
                     .SetReadOnly()
                     .BuildResult();
                 scanResolutionPerStep = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "BuildPreset")
                     .SetSourceValue(scanResolutionPerStepValue)
                     .SetUnit(scanResolutionPerStepValue.Unit)
-                    .AddUnitParameters(UnitType.DistancePerEncoderCount, new List<double>() { 1 }, 1, 1)
+                    .AddUnitParameters(UnitType.Millimeter, new List<double>() { 1 }, 1, 1)
                     .AddUnitParameters(UnitType.Micrometer, new List<double>() { 1 }, 1, 1)
                     .BuildResult("ScanResolutionPerStep_Value");
             }
@@ -129,14 +130,14 @@ namespace Minoza.Model.Inspection.Encoder.Preset
             {
                 var scanResolutionValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(scanValue)
-                    .SetUnitType(UnitType.FrequencyStep)
+                    .SetUnitType(UnitType.Hertz)
                     .SetReadOnly()
                     .BuildResult();
                 scanResolution = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "BuildPreset")
                     .SetSourceValue(scanResolutionValue)
                     .SetUnit(scanResolutionValue.Unit)
-                    .AddUnitParameters(UnitType.FrequencyStep, new List<double>() { 1 }, 1, 1)
-                    .AddUnitParameters(UnitType.OscillatorFrequencyKiloHertz, new List<double>() { 1 }, 1, 1)
+                    .AddUnitParameters(UnitType.Hertz, new List<double>() { 1 }, 1, 1)
+                    .AddUnitParameters(UnitType.Kilohertz, new List<double>() { 1 }, 1, 1)
                     .BuildResult("ScanResolutionValue");
             }
 
@@ -147,13 +148,13 @@ namespace Minoza.Model.Inspection.Encoder.Preset
             {
                 var scanEndValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(scanEnd)
-                    .SetUnitType(UnitType.DistancePerEncoderCount)
+                    .SetUnitType(UnitType.Millimeter)
                     .SetReadOnly()
                     .BuildResult();
                 scanEndNum = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "BuildPreset")
                     .SetSourceValue(scanEndValue)
                     .SetUnit(scanEndValue.Unit)
-                    .AddUnitParameters(UnitType.DistancePerEncoderCount, new List<double>() { 1 }, 1, 1)
+                    .AddUnitParameters(UnitType.Millimeter, new List<double>() { 1 }, 1, 1)
                     .AddUnitParameters(UnitType.Micrometer, new List<double>() { 1 }, 1, 1)
                     .BuildResult("ScanEnd_Value");
             }
@@ -165,13 +166,13 @@ namespace Minoza.Model.Inspection.Encoder.Preset
             {
                 var indexResolutionPerStepValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(indexValue)
-                    .SetUnitType(UnitType.DistancePerEncoderCount)
+                    .SetUnitType(UnitType.Millimeter)
                     .SetReadOnly()
                     .BuildResult();
                 indexResolutionPerStep = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "BuildPreset")
                     .SetSourceValue(indexResolutionPerStepValue)
                     .SetUnit(indexResolutionPerStepValue.Unit)
-                    .AddUnitParameters(UnitType.DistancePerEncoderCount, new List<double>() { 1 }, 1, 1)
+                    .AddUnitParameters(UnitType.Millimeter, new List<double>() { 1 }, 1, 1)
                     .AddUnitParameters(UnitType.Micrometer, new List<double>() { 1 }, 1, 1)
                     .BuildResult("IndexResolutionPerStep_Value");
             }
@@ -181,14 +182,14 @@ namespace Minoza.Model.Inspection.Encoder.Preset
             {
                 var indexResolutionValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(indexValue)
-                    .SetUnitType(UnitType.FrequencyStep)
+                    .SetUnitType(UnitType.Hertz)
                     .SetReadOnly()
                     .BuildResult();
                 indexResolution = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "BuildPreset")
                     .SetSourceValue(indexResolutionValue)
                     .SetUnit(indexResolutionValue.Unit)
-                    .AddUnitParameters(UnitType.FrequencyStep, new List<double>() { 1 }, 1, 1)
-                    .AddUnitParameters(UnitType.OscillatorFrequencyKiloHertz, new List<double>() { 1 }, 1, 1)
+                    .AddUnitParameters(UnitType.Hertz, new List<double>() { 1 }, 1, 1)
+                    .AddUnitParameters(UnitType.Kilohertz, new List<double>() { 1 }, 1, 1)
                     .BuildResult("IndexResolution_Value");
             }
 
@@ -198,13 +199,13 @@ namespace Minoza.Model.Inspection.Encoder.Preset
             {
                 var indexEndValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(indexEnd)
-                    .SetUnitType(UnitType.DistancePerEncoderCount)
+                    .SetUnitType(UnitType.Millimeter)
                     .SetReadOnly()
                     .BuildResult();
                 indexEndNum = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "BuildPreset")
                     .SetSourceValue(indexEndValue)
                     .SetUnit(indexEndValue.Unit)
-                    .AddUnitParameters(UnitType.DistancePerEncoderCount, new List<double>() { 1 }, 1, 1)
+                    .AddUnitParameters(UnitType.Millimeter, new List<double>() { 1 }, 1, 1)
                     .AddUnitParameters(UnitType.Micrometer, new List<double>() { 1 }, 1, 1)
                     .BuildResult("IndexEnd_Value");
             }

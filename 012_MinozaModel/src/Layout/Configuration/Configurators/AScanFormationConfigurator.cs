@@ -6,7 +6,7 @@ using System;
 
 namespace Minoza.Model.Layout.Configuration.Configurators
 {
-    internal sealed class AScanFormationConfigurator : IAScanFormationConfigurator
+    internal sealed class AScanFormationConfigurator : IAScanFormationConfigurator, IDisposable
     {
         private readonly PipelineConfigurationKey _configurationKey;
 

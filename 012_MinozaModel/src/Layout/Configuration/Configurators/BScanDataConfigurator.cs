@@ -9,7 +9,7 @@ using System;
 
 namespace Minoza.Model.Layout.Configuration.Configurators
 {
-    internal sealed class BScanDataConfigurator : IBScanDataConfigurator
+    internal sealed class BScanDataConfigurator : IBScanDataConfigurator, IDisposable
     {
         public GroupDataAccessor GroupDataAccessor { get; } = new GroupDataAccessor();
 

@@ -4,10 +4,11 @@ using Minoza.Model.Reading;
 using Minoza.Model.UltrasoundTechnology;
 using System;
 using System.Collections.Generic;
+using BaseUtil.Net.Unit;
 
 namespace Minoza.Model.Layout.Configuration.Configurators
 {
-    internal sealed class BoxGateDataConfigurator : IBoxGateDataConfigurator, IReadingsDataConfigurator
+    internal sealed class BoxGateDataConfigurator : IBoxGateDataConfigurator, IReadingsDataConfigurator, IDisposable
     {
         private readonly GroupDataAccessor _groupDataAccessor = new GroupDataAccessor();
         private readonly PipelineConfigurationKey _configurationKey;

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace Minoza.Model.Layout.Configuration.Configurators
 {
-    internal sealed class GateWindowConfigurator : IGateWindowConfigurator
+    internal sealed class GateWindowConfigurator : IGateWindowConfigurator, IDisposable
     {
         private readonly PipelineConfigurationKey _configurationKey;
 

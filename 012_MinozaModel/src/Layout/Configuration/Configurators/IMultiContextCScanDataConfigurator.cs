@@ -4,6 +4,7 @@ using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.Data;
 using System;
 using GateId = Minoza.Model.UltrasoundTechnology.Gate.GateID;
+using GateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
 
 namespace Minoza.Model.Layout.Configuration.Configurators
 {

@@ -6,6 +6,8 @@ using Minoza.Model.UltrasoundTechnology.Gate;
 using System;
 using System.Collections.Generic;
 using GateId = Minoza.Model.UltrasoundTechnology.Gate.GateID;
+using DataType = Minoza.Model.Data.DataType;
+using GateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
 
 namespace Minoza.Model.Layout.Configuration.Configurators
 {

@@ -6,6 +6,7 @@ using Minoza.DataComponent;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
 using Debug = System.Diagnostics.Debug;
+using GateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
 
 namespace Minoza.Model.Layout.Configuration.Configurators
 {
@@ -14,7 +15,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
     /// source choices into it. The configuration object is created once in the constructor and is
     /// then only mutated, never replaced.
     /// </summary>
-    internal sealed class MultiContextCScanDataConfigurator : IMultiContextCScanDataConfigurator
+    internal sealed class MultiContextCScanDataConfigurator : IMultiContextCScanDataConfigurator, IDisposable
     {
         private IGpuDestination _gpuDestination;
 
@@ -87,11 +88,11 @@ namespace Minoza.Model.Layout.Configuration.Configurators
             // path.
             if (measure2 == null)
             {
-                BusinessConfiguration.SetCScanTimeConfiguration(dataSourceIndex, (ushort)measure1.Gate, measure1.Event, UltrasoundPositionCorrectionType.CorrectedAbsoluteTwoWay, minimumThicknessInMillimeters, maximumThicknessInMillimeters);
+                BusinessConfiguration.SetCScanTimeConfiguration(dataSourceIndex, (ushort)measure1.Gate, measure1.Event, UltrasoundPositionCorrectionType.SoundPathTime, minimumThicknessInMillimeters, maximumThicknessInMillimeters);
             }
             else
             {
-                BusinessConfiguration.SetCScanSpanConfiguration(dataSourceIndex, (ushort)measure2.Gate, measure2.Event, (ushort)measure1.Gate, measure1.Event, UltrasoundPositionCorrectionType.CorrectedAbsoluteTwoWay, minimumThicknessInMillimeters, maximumThicknessInMillimeters);
+                BusinessConfiguration.SetCScanSpanConfiguration(dataSourceIndex, (ushort)measure2.Gate, measure2.Event, (ushort)measure1.Gate, measure1.Event, UltrasoundPositionCorrectionType.SoundPathTime, minimumThicknessInMillimeters, maximumThicknessInMillimeters);
             }
                   
             if (!UseDirectToGpu && _onConfigurationChanged != null)
@@ -179,12 +180,12 @@ namespace Minoza.Model.Layout.Configuration.Configurators
             // uncorrected absolute. Any other value throws.
             switch (correctionType)
             {
-                case UltrasoundCorrectionType.SoundPath:
-                    return UltrasoundPositionCorrectionType.CorrectedAbsoluteTwoWay;
-                case UltrasoundCorrectionType.SoundPathDividedByTwo:
-                    return UltrasoundPositionCorrectionType.CorrectedAbsoluteOneWay;
-                case UltrasoundCorrectionType.None:
-                    return UltrasoundPositionCorrectionType.Absolute;
+                case UltrasoundCorrectionType.FullPath:
+                    return UltrasoundPositionCorrectionType.SoundPathTime;
+                case UltrasoundCorrectionType.HalfPath:
+                    return UltrasoundPositionCorrectionType.HalfPathDistance;
+                case UltrasoundCorrectionType.TrueDepth:
+                    return UltrasoundPositionCorrectionType.SoundPathTime;
                 default:
                     throw new NotSupportedException(string.Format("Invalid or unsupported correction type {0}.", correctionType));
             }

@@ -14,7 +14,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
     /// configuration from the stored fields, so any change made directly on the previous object,
     /// such as a GroupDataID set through SetGroupDataId, is lost.
     /// </summary>
-    internal sealed class MultiContextCScanEnvelopeConfigurator : IMultiContextCScanEnvelopeConfigurator
+    internal sealed class MultiContextCScanEnvelopeConfigurator : IMultiContextCScanEnvelopeConfigurator, IDisposable
     {
         private readonly List<uint> _contextIds = new List<uint>();
 
@@ -42,7 +42,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
             BusinessConfiguration = CreateNewConfiguration();
             // Assigned after CreateNewConfiguration has run, so the first configuration is built
             // with a null event type. The IFG default only applies from the next rebuild.
-            _gateEventType = GateEventType.IFG;
+            _gateEventType = GateEventType.Crossing;
         }
 
         public void SetSourceGate(GateID gateId)
@@ -145,7 +145,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
 
         private MultiContextCScanEnvelopeConfiguration CreateNewConfiguration()
         {
-            var useRfAscan = _aScanSynchronization == AScanSynchronizationType.Rf;
+            var useRfAscan = _aScanSynchronization == AScanSynchronizationType.GateICrossing;
 
             MultiContextCScanEnvelopeConfiguration newConfiguration;
             // If SetDataType was never called, _dataType keeps its default value. If that default
@@ -163,7 +163,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
                     {
                         switch (_echoType.Value)
                         {
-                            case EchoType.TrueDepth:
+                            case EchoType.Depth:
                                 newConfiguration = MultiContextCScanEnvelopeConfiguration.Factory.CreateForTrueDepthDistance(
                                     new List<uint>
                                     {
@@ -171,7 +171,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
                                     }, _contextIds, (ushort)_sourceGateId, useRfAscan, _gateEventType);
                                 break;
 
-                            case EchoType.HalfPath:
+                            case EchoType.Radius:
                                 newConfiguration = MultiContextCScanEnvelopeConfiguration.Factory.CreateForHalfPathDistance(new List<uint>
                                 {
                                     _configurationKey.GroupId

@@ -10,7 +10,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
     /// Configures a single-context A-scan view for one group. The configuration object is created
     /// once and only mutated afterwards.
     /// </summary>
-    internal sealed class SingleContextAScanConfigurator : ISingleContextAScanConfigurator
+    internal sealed class SingleContextAScanConfigurator : ISingleContextAScanConfigurator, IDisposable
     {
         private readonly PipelineConfigurationKey _configurationKey;
         private readonly BusinessPipelineConfigurator.ConfigurationChangedDelegate _onConfigurationChanged;
@@ -29,7 +29,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
             _onConfigurationChanged = onConfigurationChanged ?? throw new ArgumentNullException("onConfigurationChanged");
             // The configuration starts at GroupAdjusted. SetPositionCorrectionLevel may change
             // this only before the configuration is applied.
-            BusinessConfiguration = CreateNewConfiguration(UltrasoundPositionCorrectionLevel.GroupAdjusted);
+            BusinessConfiguration = CreateNewConfiguration(UltrasoundPositionCorrectionLevel.SoundPath);
         }
 
         public void SetPositionCorrectionLevel(UltrasoundPositionCorrectionLevel correctionLevel)

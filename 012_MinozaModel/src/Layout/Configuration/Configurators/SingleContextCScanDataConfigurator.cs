@@ -13,7 +13,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
    /// Collects the data one context group contributes to a C-scan pipeline. Gate registrations and
    /// data handlers are accepted only until IsConfigurationApplied is set.
    /// </summary>
-   internal sealed class SingleContextCScanDataConfigurator : ISingleContextCScanDataConfigurator
+   internal sealed class SingleContextCScanDataConfigurator : ISingleContextCScanDataConfigurator, IDisposable
    {
       private readonly PipelineConfigurationKey _configurationKey;
       private readonly BusinessPipelineConfigurator.ConfigurationChangedDelegate _onConfigurationChanged;
@@ -119,7 +119,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
 
          // Reported as not a readings change, while the thickness and position source setters
          // report true.
-         _onConfigurationChanged(isReadingsConfigurationChange: false);
+         _onConfigurationChanged(false);
       }
 
       /// <summary>
@@ -138,13 +138,13 @@ namespace Minoza.Model.Layout.Configuration.Configurators
       public void SetThicknessSource(GateID secondGateId, GateEventType secondGateEventType, GateID firstGateId, GateEventType firstGateEventType, SourceContextConfiguration.SourceCondition condition)
       {
          BusinessConfiguration.Source.Context.SetThicknessSource((ushort)secondGateId, secondGateEventType, (ushort)firstGateId, firstGateEventType, condition);
-         _onConfigurationChanged(isReadingsConfigurationChange: true);
+         _onConfigurationChanged(true);
       }
 
       public void SetPositionSource(GateID gateId, GateEventType gateEventType, SourceContextConfiguration.SourceCondition condition)
       {
          BusinessConfiguration.Source.Context.SetPositionSource((ushort)gateId, gateEventType, condition);
-         _onConfigurationChanged(isReadingsConfigurationChange: true);
+         _onConfigurationChanged(true);
       }
 
       /// <summary>
@@ -237,12 +237,12 @@ namespace Minoza.Model.Layout.Configuration.Configurators
       {
          switch (ultrasoundCorrectionType)
          {
-            case UltrasoundCorrectionType.DistanceCorrectedOnly:
-               return angleCorrectionType == AngleCorrectionType.None ? UltrasoundPositionCorrectionType.Distance : UltrasoundPositionCorrectionType.DistanceAngle;
-            case UltrasoundCorrectionType.SoundPathCorrectedOnly:
-               return angleCorrectionType == AngleCorrectionType.None ? UltrasoundPositionCorrectionType.SoundPath : UltrasoundPositionCorrectionType.DistanceAngle;
-            case UltrasoundCorrectionType.Uncorrected:
-               return UltrasoundPositionCorrectionType.DistanceAngle;
+            case UltrasoundCorrectionType.HalfPath:
+               return angleCorrectionType == AngleCorrectionType.None ? UltrasoundPositionCorrectionType.HalfPathDistance : UltrasoundPositionCorrectionType.AngleCorrectedDepth;
+            case UltrasoundCorrectionType.FullPath:
+               return angleCorrectionType == AngleCorrectionType.None ? UltrasoundPositionCorrectionType.SoundPathTime : UltrasoundPositionCorrectionType.AngleCorrectedDepth;
+            case UltrasoundCorrectionType.TrueDepth:
+               return UltrasoundPositionCorrectionType.AngleCorrectedDepth;
             default:
                throw new NotSupportedException($"Invalid or unsupported {nameof(UltrasoundCorrectionType)} '{ultrasoundCorrectionType}'");
          }

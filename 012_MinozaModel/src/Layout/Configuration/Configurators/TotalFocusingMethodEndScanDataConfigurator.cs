@@ -9,7 +9,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
    /// Configures the total focusing method end-scan data for one context group, including its GPU
    /// destination and column source.
    /// </summary>
-   internal sealed class TotalFocusingMethodEndScanDataConfigurator : ITotalFocusingMethodEndScanDataConfigurator
+   internal sealed class TotalFocusingMethodEndScanDataConfigurator : ITotalFocusingMethodEndScanDataConfigurator, IDisposable
    {
       private readonly PipelineConfigurationKey _configurationKey;
 

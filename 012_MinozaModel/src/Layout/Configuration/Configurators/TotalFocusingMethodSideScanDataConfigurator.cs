@@ -8,7 +8,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
    /// Configures total focusing method side-scan data for one context group. It takes no cycle data
    /// handler.
    /// </summary>
-   internal sealed class TotalFocusingMethodSideScanDataConfigurator : ITotalFocusingMethodSideScanDataConfigurator
+   internal sealed class TotalFocusingMethodSideScanDataConfigurator : ITotalFocusingMethodSideScanDataConfigurator, System.IDisposable
    {
       private readonly PipelineConfigurationKey _configurationKey;
 

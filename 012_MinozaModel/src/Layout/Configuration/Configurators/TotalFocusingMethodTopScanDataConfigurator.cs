@@ -8,7 +8,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
    /// Configures total focusing method top-scan data for one context group. It takes no cycle data
    /// handler.
    /// </summary>
-   internal sealed class TotalFocusingMethodTopScanDataConfigurator : ITotalFocusingMethodTopScanDataConfigurator
+   internal sealed class TotalFocusingMethodTopScanDataConfigurator : ITotalFocusingMethodTopScanDataConfigurator, System.IDisposable
    {
       private readonly PipelineConfigurationKey _configurationKey;
 

@@ -9,6 +9,7 @@ using Minoza.Model.Layout.Axes;
 using Minoza.Model.Layout.Cursors;
 using Minoza.Model.Position;
 using Minoza.Model.Tool;
+using Minoza.Model.Data;
 
 namespace Minoza.Model.Layout.Overlays.Cursors
 {
@@ -164,7 +165,7 @@ namespace Minoza.Model.Layout.Overlays.Cursors
         {
             _labelTextValue = GetLabelText();
 
-            return new SimpleValueProperty<String>(() => _labelTextValue, value => _labelTextValue = value, () => true, UnitType.NoUnit, Color);
+            return new SimpleValueProperty<String>(() => _labelTextValue, value => _labelTextValue = value, () => true, UnitType.None, Color);
         }
 
         private String GetLabelText()

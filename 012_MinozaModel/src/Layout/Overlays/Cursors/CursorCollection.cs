@@ -48,7 +48,7 @@ internal class CursorCollection : LocalObservableList<IInternalCursor>, IObserva
             _playbackCommandManager.EnableCursorChangesEvent();
 
             // Update playback data if first or second cursor was moved...
-            if (usage == CursorUsage.First || usage == CursorUsage.Second)
+            if (usage == CursorUsage.Reference || usage == CursorUsage.Measure)
             {
                 // Only first and second cursors trigger a replay of minimum thickness readings.
                 _playbackCommandManager.PlayAllWithMinimumThicknessReadings();

@@ -8,7 +8,7 @@ namespace Minoza.Model.Layout.Overlays.Cursors
     /// Adds label conversion to a cursor. The state source decides when the success color is
     /// applied.
     /// </summary>
-    internal interface IInternalCursor : ICursor
+    internal interface IInternalCursor : ICursor, System.IDisposable
     {
         void SetLabelValueConverter (ILimitedValueConverter<double> converter, Color conversionSuccessColor,
                                      IReadOnlyValueProperty<bool> conversionStateSource);

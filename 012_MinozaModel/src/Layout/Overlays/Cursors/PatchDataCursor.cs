@@ -1,3 +1,4 @@
+using BaseUtil.Net.Value.Presentation;
 namespace Minoza.Model.Layout.Overlays.Cursors
 {
 using System;
@@ -130,8 +131,8 @@ internal class PatchDataCursor : DataCursor
 
     private static bool IsPatchAxis(AxisType positionSourceAxisType)
     {
-        return (positionSourceAxisType == AxisType.PatchInspectionX) ||
-               (positionSourceAxisType == AxisType.PatchInspectionY);
+        return (positionSourceAxisType == AxisType.Scan) ||
+               (positionSourceAxisType == AxisType.Index);
     }
 
     private void OnConfiguredEncodersCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -188,14 +189,14 @@ internal class PatchDataCursor : DataCursor
     /// </summary>
     private bool GetVisibleState()
     {
-        if (_stateMachine.CurrentState == State.Inspecting)
+        if (_stateMachine.CurrentState == State.Acquisition)
         {
             // While inspecting, the X cursor hides when the scan is time encoded.
-            if (this.Cursor.PositionSourceAxisType == AxisType.PatchInspectionX && this.IsEncoderTime())
+            if (this.Cursor.PositionSourceAxisType == AxisType.Scan && this.IsEncoderTime())
             {
                 return false;
             }
-            else if (this.Cursor.PositionSourceAxisType == AxisType.PatchInspectionY &&
+            else if (this.Cursor.PositionSourceAxisType == AxisType.Index &&
                      _inspection.Type.Value != InspectionType.MultiFiles)
             {
                 // While inspecting, the Y cursor shows only for multi-file inspections.

@@ -83,7 +83,7 @@ namespace Minoza.Model.Layout.Overlays.Mesh
             ResetMeshConfig();
             // Only the AcquisitionObject perspective with an index span of at least 1 gets a mesh.
             // Otherwise Changed fires with a null mesh so that the old indicator disappears.
-            if (_currentPerspective == Perspective.AcquisitionObject && _dataArea != null && _dataArea.IndexEnd.Value - _dataArea.IndexStart.Value >= 1)
+            if (_currentPerspective == Perspective.Top && _dataArea != null && _dataArea.IndexEnd.Value - _dataArea.IndexStart.Value >= 1)
             {
                 var (scanStart, indexStart, scanEnd, indexEnd) = GetPatchLimits();
                 double indexLength = indexEnd - indexStart;
@@ -348,7 +348,7 @@ namespace Minoza.Model.Layout.Overlays.Mesh
         private void SetUnitConversionFactor(UnitSystem unitSystem)
         {
             // Any unit system other than Inch keeps millimetres.
-            _unitConversionFactor = unitSystem == UnitSystem.Inch ? UnitUtils.GetConversionFactor(UnitType.Millimeter, UnitType.Inch) : 1;
+            _unitConversionFactor = unitSystem == UnitSystem.Imperial ? UnitUtils.GetConversionFactor(UnitType.Millimeter, UnitType.Inch) : 1;
         }
     }
 }

@@ -79,7 +79,7 @@ namespace Minoza.Model.Layout.Overlays.Mesh
             // A mesh is built only in acquisition mode, with a bound specimen and data area, and
             // an index span of at least 1. Otherwise both properties stay null, and Changed still
             // fires so that listeners drop the previous mesh.
-            if (_sceneType == SceneType.AcquisitionMode && _specimen != null && _dataArea != null && _dataArea.IndexEnd.Value - _dataArea.IndexStart.Value >= 1)
+            if (_sceneType == SceneType.Scanning && _specimen != null && _dataArea != null && _dataArea.IndexEnd.Value - _dataArea.IndexStart.Value >= 1)
             {
                 MeshParameters = GetMeshParameters();
                 TransformationMatrix = _specimen.Geometry.TransformationMatrix.Value;
@@ -93,7 +93,7 @@ namespace Minoza.Model.Layout.Overlays.Mesh
             {
                 case PartType.Plate:
                     return new SolidParameters(GenerateRectangularPrism());
-                case var part when part == PartType.PipeOD || part == PartType.PipeID:
+                case var part when part == PartType.Pipe || part == PartType.CurvedPlate:
                     // Pipe parts flagged IsPlateForPipe are drawn as a flat prism instead of a
                     // curved sector.
                     return _specimen.IsPlateForPipe ? new SolidParameters(GenerateRectangularPrism()) : new SolidParameters(GenerateCurvedScanArea());

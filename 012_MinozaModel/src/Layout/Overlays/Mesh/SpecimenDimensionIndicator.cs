@@ -73,7 +73,7 @@ namespace Minoza.Model.Layout.Overlays.Mesh
             ResetMeshParameters();
 
             // A box is only built in the global perspective and while a specimen is bound.
-            if (_currentPerspective != Perspective.Global || _specimen == null)
+            if (_currentPerspective != Perspective.ThreeDimensional || _specimen == null)
             {
                 RaiseChangedEvent();
                 return;
@@ -81,7 +81,7 @@ namespace Minoza.Model.Layout.Overlays.Mesh
 
             bool welded = _specimen.HasWeld;
             PartType partType = _specimen.PartType.Value;
-            bool isCurved = partType is PartType.Pipe or PartType.Tube;
+            bool isCurved = partType is PartType.Pipe or PartType.CurvedPlate;
             FoundationCLI.Geometry3D.Vector orientation;
             double dimension;
 
@@ -150,13 +150,13 @@ namespace Minoza.Model.Layout.Overlays.Mesh
         /// Welded, non-axial tubes and pipes centre at 0; every other case uses half the dimension.
         /// </summary>
         private static double GetLengthOffset(PartType partType, bool isAxial, double dimension, bool hasWeld) =>
-            partType is PartType.Tube or PartType.Pipe && hasWeld && !isAxial ? 0 : dimension / 2;
+            partType is PartType.CurvedPlate or PartType.Pipe && hasWeld && !isAxial ? 0 : dimension / 2;
 
         private static double GetThicknessAxisOffset(ISpecimen specimen)
         {
             // Tubes use the pipe length and other parts the plate width; a weld halves it, e.g. 80
             // becomes 40.
-            double dimensionOffset = specimen.PartType.Value == PartType.Tube ? specimen.Pipe.Length.Value : specimen.Plate.Width.Value;
+            double dimensionOffset = specimen.PartType.Value == PartType.CurvedPlate ? specimen.Pipe.Length.Value : specimen.Plate.Width.Value;
             return specimen.HasWeld ? dimensionOffset / 2 : dimensionOffset;
         }
 
@@ -203,7 +203,7 @@ namespace Minoza.Model.Layout.Overlays.Mesh
                 double radius = _specimen.Pipe.OuterDiameter.Value / 2;
 
                 // Degrees × π/360 is half the opening in radians, e.g. 60 gives π/6 ≈ 0.524.
-                double angle = (_specimen.PartType.Value == PartType.Tube ? PipeOffsetAngle2 : _specimen.Pipe.AngularOpening.Value) * Math.PI / 360;
+                double angle = (_specimen.PartType.Value == PartType.CurvedPlate ? PipeOffsetAngle2 : _specimen.Pipe.AngularOpening.Value) * Math.PI / 360;
                 matrix *= GetCurvedTranslationMatrix(radius, angle, orientation, isThickness);
             }
             else
@@ -263,6 +263,6 @@ namespace Minoza.Model.Layout.Overlays.Mesh
         /// English units scale SegmentWidth by the library's length conversion factor; metric keeps
         /// 1.
         /// </summary>
-        private void SetUnitConversionFactor(UnitSystem unitSystem) => _unitConversionFactor = unitSystem == UnitSystem.English ? UnitUtils.GetConversionFactor(UnitType.Length, UnitType.MetricLength) : 1;
+        private void SetUnitConversionFactor(UnitSystem unitSystem) => _unitConversionFactor = unitSystem == UnitSystem.Imperial ? UnitUtils.GetConversionFactor(UnitType.Millimeter, UnitType.Inch) : 1;
     }
 }

@@ -11,6 +11,8 @@ using ValueProperty = BaseUtil.Net.Value.Presentation;
 
 namespace Minoza.Model.Layout.Overlays.PointsIndicator
 {
+    using Layout = Minoza.Model.Layout;
+
     /// <summary>
     /// Marks the last position of each near-field segment as a point on a two-axis view.
     /// </summary>
@@ -30,7 +32,7 @@ namespace Minoza.Model.Layout.Overlays.PointsIndicator
         /// Points appear only in the longitudinal perspective, with a near field present and
         /// visible.
         /// </summary>
-        public bool IsVisible => _nearField != null && _nearField.IsVisible && _perspective == Perspective.Longitudinal;
+        public bool IsVisible => _nearField != null && _nearField.IsVisible && _perspective == Perspective.Side;
 
         public Color Color => UltrasoundColors.Red;
 
@@ -51,7 +53,7 @@ namespace Minoza.Model.Layout.Overlays.PointsIndicator
             // The factor is 1 for the default unit system, otherwise 0.0393701 (inches per
             // millimetre). It scales only the secondary axis reference; segment indices and depths
             // are used as given.
-            _displayUnitConversionFactor = displaySettingsUnitSystem == UnitSystem.Default ? 1 : 0.0393701;
+            _displayUnitConversionFactor = displaySettingsUnitSystem == UnitSystem.Metric ? 1 : 0.0393701;
 
             SubscribeToEvents();
             Update();
@@ -157,7 +159,7 @@ namespace Minoza.Model.Layout.Overlays.PointsIndicator
 
             if (IsVisible)
             {
-                foreach (IReadOnlyList<Data.VolumePosition> segment in _nearField.SegmentPositions)
+                foreach (IReadOnlyList<Model.Data.VolumePosition> segment in _nearField.SegmentPositions)
                 {
                     // Empty segments are skipped, so there can be fewer points than segments.
                     if (segment.Count == 0)
@@ -165,7 +167,7 @@ namespace Minoza.Model.Layout.Overlays.PointsIndicator
                         continue;
                     }
 
-                    Data.VolumePosition endPoint = segment[segment.Count - 1];
+                    Model.Data.VolumePosition endPoint = segment[segment.Count - 1];
 
                     // The segment index is shifted by the secondary axis reference before
                     // conversion to a horizontal ratio.

@@ -12,6 +12,7 @@ using System.Windows.Media.Media3D;
 using Math = System.Math;
 using PartType = Minoza.Model.Specimen.PartType;
 using UnitSystem = Minoza.Model.Display.UnitSystem;
+using Vector3D = System.Windows.Media.Media3D.Vector3D;
 
 namespace Minoza.Model.Layout.Overlays.PolylineCursor
 {
@@ -193,7 +194,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
                 ? 1.0
                 : 0.0393701;
 
-            if (_perspective == Perspective.ProjectedThreeDimensional)
+            if (_perspective == Perspective.ThreeDimensional)
             {
                 // In 3D the label is placed by the anchor point. The two coincident points that
                 // follow only keep the segment non-empty.
@@ -259,7 +260,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
                 // A curved secondary axis bends in the x-y plane, so z stays 0.
                 var outerRadius = _specimen.GetOuterRadius();
 
-                if (_specimen.PartType.Value == PartType.WeldTandem && !_specimen.HasWeld)
+                if (_specimen.PartType.Value == PartType.Plate && !_specimen.HasWeld)
                 {
                     // The angle covered by 50 mm of surface is capped at a quarter turn. It is
                     // then shifted back by half the pipe's angular opening, so it can become
@@ -284,7 +285,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
             // The flat secondary axis lies along x. On a welded tandem part the label is lifted to
             // the surface point at half the angular opening, and the helper's (x, y) is remapped
             // to (-x, z).
-            if (_specimen.PartType.Value == PartType.WeldTandem && _specimen.HasWeld)
+            if (_specimen.PartType.Value == PartType.Plate && _specimen.HasWeld)
             {
                 var (x, z) = GetLabelPositionFromAngle(
                     _specimen.GetOuterRadius(),
@@ -303,7 +304,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
             // and x stays 0.
             if (IsPrimaryAxisCurved())
             {
-                if (_specimen.PartType.Value == PartType.WeldTandem && _specimen.HasWeld)
+                if (_specimen.PartType.Value == PartType.Plate && _specimen.HasWeld)
                 {
                     var outerRadius = _specimen.GetOuterRadius();
                     var angleInDegrees = AxialUtils.GetAngleInDegrees(outerRadius, AxisLengthInMillimeter);
@@ -329,7 +330,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
             {
                 // On a tandem part with no weld, the straight primary-axis label moves sideways to
                 // the surface point at half the angular opening.
-                if (_specimen.PartType.Value == PartType.WeldTandem && !_specimen.HasWeld)
+                if (_specimen.PartType.Value == PartType.Plate && !_specimen.HasWeld)
                 {
                     var (x, y) = GetLabelPositionFromAngle(
                         _specimen.GetOuterRadius(),
@@ -353,9 +354,9 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
         {
             return _perspective switch
             {
-                Perspective.SoundPath12P => !_isPrimaryAxis,
-                Perspective.ProjectedTwoDimensional => _isPrimaryAxis,
-                Perspective.TwoDimensional => !_isPrimaryAxis,
+                Perspective.Side => !_isPrimaryAxis,
+                Perspective.End => _isPrimaryAxis,
+                Perspective.Top => !_isPrimaryAxis,
                 _ => false
             };
         }
@@ -364,9 +365,9 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
         {
             return _perspective switch
             {
-                Perspective.SoundPath12P => false,
-                Perspective.ProjectedTwoDimensional => false,
-                Perspective.TwoDimensional => _isPrimaryAxis,
+                Perspective.Side => false,
+                Perspective.End => false,
+                Perspective.Top => _isPrimaryAxis,
                 _ => false
             };
         }

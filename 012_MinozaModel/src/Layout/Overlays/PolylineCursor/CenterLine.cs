@@ -14,6 +14,8 @@ using BaseUtil.Net.Utilities;
 
 namespace Minoza.Model.Layout.Overlays.PolylineCursor
 {
+    using Layout = Minoza.Model.Layout;
+
     /// <summary>
     /// Overlay that draws the centre line as one polyline segment, cleared and rebuilt on every
     /// update.
@@ -99,16 +101,16 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
                 _partType = _specimen.PartType;
                 switch (_partType.Value)
                 {
-                    case PartType.Stratified:
+                    case PartType.Plate:
                         _partThickness = specimen.Plate.Thickness;
                         break;
 
-                    case PartType.PipeLayer:
-                    case PartType.PipeKeyhole:
+                    case PartType.Pipe:
+                    case PartType.CurvedPlate:
                         _partThickness = specimen.Pipe.Thickness;
                         break;
 
-                    case PartType.StructureComposite:
+                    case PartType.Bar:
                         // Composite specimens return before the first update and before
                         // subscribing, so the line stays empty and never reacts to axis or probe
                         // changes.
@@ -230,7 +232,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
             }
 
             // Pipe line is drawn only if this is not the skewed axial scan orientation
-            if (_partType != null && (_partType.Value == PartType.PipeLayer || _partType.Value == PartType.PipeKeyhole) && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.Axial)
+            if (_partType != null && (_partType.Value == PartType.Pipe || _partType.Value == PartType.CurvedPlate) && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.Axial)
             {
                 UpdatePipeAxialCenterLine();
             }
@@ -245,7 +247,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
         private void UpdateCenterLineLabel()
         {
             // A freeze formation shows the line without a label.
-            if (_formationSettings.Type.Value == FormationType.Freeze)
+            if (_formationSettings.Type.Value == FormationType.TotalFocusingMethod)
             {
                 _label = string.Empty;
                 return;
@@ -297,7 +299,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
             // Segment from the origin along z, as long as the pipe wall thickness.
             var tfm = new FoundationCLI.Geometry3D.LineSegment(new FoundationCLI.Geometry3D.Point(0, 0, 0), new FoundationCLI.Geometry3D.Point(0, 0, _specimen.Pipe.Thickness.Value));
             // Output units per metre: 39.3701 inches for Custom1, 1000 millimetres otherwise.
-            double scale = _unitSystem == UnitSystem.Custom1 ? 39.3701 : 1000;
+            double scale = _unitSystem == UnitSystem.Imperial ? 39.3701 : 1000;
 
             List<TwoDimensionalPoint> codPoints = overlayCodComputer.GetOverlayCod(_contexts.Value, rayPrecision, pipeRadius, _partThickness.Value, _angleCorrectedBeamFormationPositioningProvider, tfm, scale);
 

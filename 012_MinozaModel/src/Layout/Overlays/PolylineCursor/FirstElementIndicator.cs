@@ -243,8 +243,8 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
         private static bool AreElementsViewedFromBackOrFront(Perspective perspective, double probeSkew)
         {
             return SkewUtils.IsSkew0Or180(probeSkew)
-                ? perspective != Perspective.Back
-                : perspective != Perspective.Front;
+                ? perspective != Perspective.End
+                : perspective != Perspective.Side;
         }
 
         /// <summary>
@@ -258,7 +258,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
                 return false;
             }
 
-            if (probe.ProbeConfiguration != ProbeConfigurationType.Normal && probe.ProbeConfiguration != ProbeConfigurationType.Tandem)
+            if (probe.ProbeConfiguration != ProbeConfigurationType.SingleLinearArray && probe.ProbeConfiguration != ProbeConfigurationType.DualLinearArray)
             {
                 return false;
             }

@@ -10,6 +10,7 @@ using Minoza.Model.Layout.Controls;
 using Minoza.Model.Layout.Utils;
 using System.Windows.Media.Media3D;
 using Minoza.BusinessCore.Specimen;
+using Vector3D = System.Windows.Media.Media3D.Vector3D;
 
 namespace Minoza.Model.Layout.Overlays.PolylineCursor
 {
@@ -80,7 +81,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
         {
             get
             {
-                bool isMillimeters = _unitSystem == UnitSystem.Millimeter;
+                bool isMillimeters = _unitSystem == UnitSystem.Metric;
                 // Converts millimetres to inches. Example: a primary reference of 12.6 mm shows as
                 // "13" in millimetres, and as 0.496 in, printed "0.5", in inches.
                 double factor = isMillimeters ? 1 : 0.0393701;
@@ -206,7 +207,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
                 return;
             }
 
-            if (_perspective != Perspective.Active)
+            if (_perspective != Perspective.Top)
             {
                 return;
             }
@@ -255,7 +256,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
         private Vector3D GetOriginPosition()
         {
             VolumePosition originOffsets = _specimen.GetOriginOffsets3d();
-            double factor = _unitSystem == UnitSystem.Millimeter ? 1 : 0.0393701;
+            double factor = _unitSystem == UnitSystem.Metric ? 1 : 0.0393701;
 
             // For offsets within tolerance of zero, this gives the same vector as the general
             // formula at zero. The branch only snaps near-zero offsets to it.

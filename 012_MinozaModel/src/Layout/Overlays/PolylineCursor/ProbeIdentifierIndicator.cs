@@ -113,7 +113,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
                 return;
             }
 
-            if (_perspective != Perspective.ProjectedThreeDimensional)
+            if (_perspective != Perspective.ThreeDimensional)
             {
                 return;
             }

@@ -172,17 +172,17 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
             _points.Clear();
 
             // The line is never shown in part-scan result scenes, whichever perspective is active.
-            if (_sceneType == SceneType.PartScanImportResult)
+            if (_sceneType == SceneType.PartAndWeld)
             {
                 return;
             }
 
-            if (_sceneType == SceneType.PartScanResult)
+            if (_sceneType == SceneType.Scanning)
             {
                 return;
             }
 
-            if (_perspective != Perspective.SoundPath12P)
+            if (_perspective != Perspective.Side)
             {
                 return;
             }
@@ -226,7 +226,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
 
             // The patch's secondary-axis reference is in fractional millimetres. It is converted
             // to the axis start's unit so the subtraction above mixes no units.
-            return UnitUtils.Convert(_patch.SecondaryAxisReference, UnitType.FractionalMillimeter, _volumetricIndexAxis.Start.Unit);
+            return UnitUtils.Convert(_patch.SecondaryAxisReference, UnitType.Millimeter, _volumetricIndexAxis.Start.Unit);
         }
 
         private void UpdateCenterLineLabel()
@@ -249,7 +249,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
             {
                 foreach (var group in device.Groups)
                 {
-                    if (group.FormationSettings.Type.Value == FormationType.TmfmT)
+                    if (group.FormationSettings.Type.Value == FormationType.TotalFocusingMethod)
                     {
                         return string.Empty;
                     }

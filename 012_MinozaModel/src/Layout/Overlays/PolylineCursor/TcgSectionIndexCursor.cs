@@ -82,7 +82,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
 
       // With no gate A the null-conditional comparison is false, so the segments stay empty. When
       // the gate is Fixed, the section and x axis must be set.
-      if (_gateA?.ConfigurationType.Value == GateConfigurationType.Fixed)
+      if (_gateA?.ConfigurationType.Value == GateConfigurationType.SoundPath)
       {
         // Maps the index onto the x axis. For example, Start 10, Range 100 and StartIndex 35 give
         // 0.25. Results outside 0..1 are not clamped.

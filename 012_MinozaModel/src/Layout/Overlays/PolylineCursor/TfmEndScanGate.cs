@@ -12,6 +12,7 @@ using Minoza.DataComponent.Extension;
 using BaseUtil.Net.Value.Presentation;
 using BaseUtil.Net.Math;
 using System.Runtime.CompilerServices;
+using Minoza.Model.Layout.Controls;
 
 namespace Minoza.Model.Layout.Overlays.PolylineCursor
 {
@@ -189,7 +190,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
       }
 
       // In steering verification only gate A is shown.
-      if (_boxGate.Id != GateID.GateA && _state == State.SteeringVerification)
+      if (_boxGate.Id != GateID.A && _state == State.Calibration)
       {
         return false;
       }

@@ -1,3 +1,4 @@
+using static Minoza.BusinessCore.PhasedArray.ProbeConfigurationTypeExtensions;
 namespace Minoza.Model.Layout.Overlays.ThreeDimensionalSegment
 {
     using System;
@@ -68,7 +69,7 @@ namespace Minoza.Model.Layout.Overlays.ThreeDimensionalSegment
             _specimen = specimen;
             _sceneType = sceneType;
             // Forcer l'affichage à True si c'est une formation supportée et visualization est une inspection principale
-            if (IsConfigurationCompatible() && sceneType == SceneType.MainAcquisition)
+            if (IsConfigurationCompatible() && sceneType == SceneType.Scanning)
             {
                 // The shared option is written before SubscribeToEvents, so
                 // OnNearFieldDisplayChanged does not run for it. IsVisible below reads the forced
@@ -76,11 +77,11 @@ namespace Minoza.Model.Layout.Overlays.ThreeDimensionalSegment
                 showNearField.Value = true;
             }
 
-            IsVisible = visualization.IsVisible && showNearField.Value && (_sceneType != SceneType.Sunburst);
+            IsVisible = visualization.IsVisible && showNearField.Value && (_sceneType != SceneType.Report);
 
             // Factor from meters to display units: 1000 for millimeters, otherwise 39.3701 for
             // inches. So 0.025 m becomes 25 mm or about 0.98 in.
-            _displayUnitConversionFactor = displaySettingsUnitSystem == MinozaBaseModel.Display.UnitSystem.MillimeterNewton ? 1000 : 39.3701;
+            _displayUnitConversionFactor = displaySettingsUnitSystem == MinozaBaseModel.Display.UnitSystem.Metric ? 1000 : 39.3701;
 
             _beams = visualization!.InternalGroup.BusinessPhasedArrayConventionalGroup?.RayTracing.Lines;
 
@@ -357,7 +358,7 @@ namespace Minoza.Model.Layout.Overlays.ThreeDimensionalSegment
             // without a dual phased-array probe and outside tandem mode.
             return _formationType.Value switch
             {
-                FormationType.LinearPhasedArray or FormationType.LinearSweep or FormationType.Beamsteering or FormationType.Sectorial
+                FormationType.Linear or FormationType.LinearAtZero or FormationType.Compound or FormationType.Sectorial
                 => _visualization.CurrentType == VisualizationType.Typical &&
                    !_visualization.InternalGroup.InternalProbeAssembly.InternalPulser.ProbeConfiguration.IsDualPhasedArray() &&
                    _visualization.InternalGroup.TransceiverMode.Value != MinozaUltrasoundTechnology.TransceiverMode.Tandem
@@ -372,7 +373,7 @@ namespace Minoza.Model.Layout.Overlays.ThreeDimensionalSegment
             // circumferential scan orientation. The is-pattern binds tighter than &&, so the
             // orientation test covers both of those types.
             return _specimen.PartType.Value == MinozaModelsSpecimen.PartType.Pipe
-                   || (_specimen.PartType.Value is MinozaModelsSpecimen.PartType.PipeSmooth or MinozaModelsSpecimen.PartType.PipeWeld
+                   || (_specimen.PartType.Value is MinozaModelsSpecimen.PartType.Pipe or MinozaModelsSpecimen.PartType.CurvedPlate
                        && _specimen.Pipe.ScanOrientation.Value == MinozaModelsSpecimen.ScanOrientation.Circumferential);
         }
 
@@ -394,7 +395,7 @@ namespace Minoza.Model.Layout.Overlays.ThreeDimensionalSegment
         private void UpdateVisibility()
         {
             // Compatibility is not checked here, because Update checks it before drawing.
-            IsVisible = _visualization.IsVisible && _showNearField.Value && _sceneType != SceneType.Sunburst;
+            IsVisible = _visualization.IsVisible && _showNearField.Value && _sceneType != SceneType.Report;
             Update();
             RaiseChangedEvent();
         }

@@ -61,7 +61,7 @@ namespace Minoza.Model.Layout.Overlays.ThreeDimensionalSegment
             // Without a context selector the reference beam index defaults to 0.
             _referenceBeamId = _contextSelector?.SelectedContextID.Value ?? 0;
 
-            _unitSystemConverter = new UnitSystemConverter(UnitType.Acceleration);
+            _unitSystemConverter = new UnitSystemConverter(UnitType.Millimeter);
             _volumePositionUnitConverter = new VolumePositionUnitConverter(_unitSystemConverter);
 
             // IsVisible is computed first because both updates after it read it. SetBeams must
@@ -121,7 +121,7 @@ namespace Minoza.Model.Layout.Overlays.ThreeDimensionalSegment
         {
             // Shown only in the main acquisition scene, with the visualization visible, the
             // reference-beam display enabled and a compatible formation.
-            IsVisible = _sceneType == SceneType.MainAcquisition &&
+            IsVisible = _sceneType == SceneType.Scanning &&
                         _visualization.IsVisible &&
                         _visualization.InternalGroup.DisplayReferenceBeam &&
                         IsFormationCompatible();
@@ -179,6 +179,16 @@ namespace Minoza.Model.Layout.Overlays.ThreeDimensionalSegment
         private void RaiseChangedEvent()
         {
             Changed?.Invoke();
+        }
+
+        /// <summary>
+        /// The same phased-array formations as the near field: linear, linear at zero, compound
+        /// and sectorial.
+        /// </summary>
+        private bool IsFormationCompatible()
+        {
+            return _formationType.Value is FormationType.Linear or FormationType.LinearAtZero
+                or FormationType.Compound or FormationType.Sectorial;
         }
 
         #endregion

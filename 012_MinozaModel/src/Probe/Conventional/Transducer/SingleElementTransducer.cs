@@ -91,6 +91,12 @@ namespace Minoza.Model.Probe.Conventional.Transducer
     /// </summary>
     public INumericProperty<double> SideTwoLength => _sideTwoLength;
 
+    /// <summary>
+    /// Gets the one element of the transducer: enabled, number 0, at index 0 on both axes.
+    /// </summary>
+    public ITransducerElement Element { get; } =
+      new PhasedArray.Transducer.TransducerElement(new Minoza.BusinessCore.PhasedArray.PhasedArrayElement(true, 0, 0, 0));
+
     #endregion
 
     #region IProbe
@@ -117,11 +123,11 @@ namespace Minoza.Model.Probe.Conventional.Transducer
     /// </summary>
     private static UnitParameters<double> GetUnitParameters(UnitSystem unitSystem)
     {
-      return (unitSystem == UnitSystem.English
-        ? new UnitParameters<double>(UnitType.Distance,
+      return (unitSystem == UnitSystem.Imperial
+        ? new UnitParameters<double>(UnitType.Inch,
           new[] { 0.001, 0.05, 0.5, 1.0 },
           0.50, 3, Converters.InchToMeter)
-        : new UnitParameters<double>(UnitType.SmallDistance,
+        : new UnitParameters<double>(UnitType.Millimeter,
           new[] { 0.01, 0.1, 1.0, 10.0 },
           1.0, 2, Converters.MillimeterToMeter));
     }

@@ -26,7 +26,7 @@ namespace Minoza.Model.Probe.Conventional.Wedge
       // The wedge is always created in locked metric units regardless of any later unit choice
       // passed elsewhere.
       _singleElementWedge = new Lazy<SingleElementWedge>(() => new SingleElementWedge(_conventionalContactProbeBuilder.Value.WedgeBuilder,
-        IsReadOnly, UnitSystem.LockedMetric));
+        IsReadOnly, UnitSystem.Metric));
     }
     #endregion
 

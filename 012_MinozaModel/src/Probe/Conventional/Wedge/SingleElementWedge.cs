@@ -67,7 +67,7 @@ namespace Minoza.Model.Probe.Conventional.Wedge
     {
       Func<WaveType> getValue = () => _conventionalWedgeBuilder.WaveType.Value;
       Action<WaveType> setValue = value => _conventionalWedgeBuilder.WaveType.Value = value;
-      var choices = new[] { WaveType.ShearS0, WaveType.Longitudinal };
+      var choices = new[] { UltrasoundTechnology.WaveType.ShearS0, UltrasoundTechnology.WaveType.Longitudinal };
 
       return new SimpleChoiceProperty<WaveType>(getValue,
         setValue,
@@ -105,7 +105,7 @@ namespace Minoza.Model.Probe.Conventional.Wedge
     {
       // Delay is shown in microseconds with one decimal and stored in seconds, e.g. 2.5 µs is
       // stored as 0.0000025 s.
-      var unitParameters = new UnitParameters<double>(UnitType.Time, new[] { 0.1, 1.0, 10.0, 20.0 }, 1.0, 1,
+      var unitParameters = new UnitParameters<double>(UnitType.Microsecond, new[] { 0.1, 1.0, 10.0, 20.0 }, 1.0, 1,
         Converters.MicrosecondToSecond);
 
       Func<double> getValue = () => _conventionalWedgeBuilder.Delay.Value;

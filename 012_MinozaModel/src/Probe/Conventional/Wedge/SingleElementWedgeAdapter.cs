@@ -40,7 +40,7 @@ namespace Minoza.Model.Probe.Conventional.Wedge
             _conventionalWedgeBuilder = new Lazy<IConventionalWedgeBuilder>( () => InitializeBuilder( wedgeGetter ) );
             // The wedge view always starts in metric units; UpdateUnitSystem changes it
             // afterwards.
-            _singleElementWedge = new Lazy<SingleElementWedge>( () => InitializeWedge( UnitSystem.MetricUnitSystem ) );
+            _singleElementWedge = new Lazy<SingleElementWedge>( () => InitializeWedge( UnitSystem.Metric ) );
             }
 
         internal override void UpdateBuilderFromBusiness( IConventionalProbe probe )
@@ -53,7 +53,7 @@ namespace Minoza.Model.Probe.Conventional.Wedge
             return new ConventionalProbe
                 {
                 Wedge = _conventionalWedgeBuilder.Value.BuildResult(),
-                ProbeConfigurationType = ProbeConfigurationType.Single
+                ProbeConfigurationType = ProbeConfigurationType.SingleLinearArray
                 };
             }
 

@@ -329,7 +329,7 @@ namespace Minoza.Model.Probe.Persistence.Conventional
             {
                 Pulser = null,
                 Wedge = wedge,
-                ProbeConfigurationType = ProbeConfigurationType.C3
+                ProbeConfigurationType = ProbeConfigurationType.SingleElement
             };
         }
 
@@ -342,9 +342,9 @@ namespace Minoza.Model.Probe.Persistence.Conventional
             switch (type)
             {
                 case ProbeWedge.IO.ConventionalProbeType.Contact:
-                    return ProbeConfigurationType.C3;
+                    return ProbeConfigurationType.SingleElement;
                 case ProbeWedge.IO.ConventionalProbeType.Dual:
-                    return ProbeConfigurationType.C4;
+                    return ProbeConfigurationType.DualElement;
                 default:
                     throw new System.Exception("Unknown conventional probe type");
             }
@@ -354,9 +354,9 @@ namespace Minoza.Model.Probe.Persistence.Conventional
         {
             switch (type)
             {
-                case ProbeConfigurationType.C3:
+                case ProbeConfigurationType.SingleElement:
                     return ProbeWedge.IO.ConventionalProbeType.Contact;
-                case ProbeConfigurationType.C4:
+                case ProbeConfigurationType.DualElement:
                     return ProbeWedge.IO.ConventionalProbeType.Dual;
                 default:
                     throw new System.Exception("Unknown conventional probe type");

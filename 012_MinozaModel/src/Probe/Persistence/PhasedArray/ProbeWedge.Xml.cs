@@ -284,7 +284,7 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
           ElementQuantity = 1,
           WiringDirection = WiringDirection.Unknown,
         },
-        ProbeConfigurationType = ProbeConfigurationType.Linear,
+        ProbeConfigurationType = ProbeConfigurationType.SingleLinearArray,
         Elements = elements,
       };
       return phasedArrayTransducer;
@@ -535,7 +535,7 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
     {
       // A single-matrix probe is always read as Matrix2D with type DualMatrix2D and no wedge.
       // Pulser and receiver share one instance.
-      var transducer = GetPhasedArrayTransducer(singleMatrixProbe.Transducer, ProbeConfigurationType.Matrix2D);
+      var transducer = GetPhasedArrayTransducer(singleMatrixProbe.Transducer, ProbeConfigurationType.SingleMatrixArray);
       return new PhasedArrayProbe
       {
         Pulser = transducer,
@@ -559,10 +559,10 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
 
       if (probe?.PulsingTransducer.SecondaryAxisLayout.ElementQuantity > 1)
       {
-        return ProbeConfigurationType.Dual;
+        return ProbeConfigurationType.DualMatrixArray;
       }
 
-      return ProbeConfigurationType.DualLinear;
+      return ProbeConfigurationType.DualLinearArray;
     }
 
     private static PhasedArrayProbe GetPhasedArrayProbe(ProbeWedge.IO.PhasedArrayDualWedge dualWedge)
@@ -617,19 +617,19 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
       switch (category)
       {
         case global::ProbeWedge.IO.DualMatrixWedgeCategory.Matrix2D:
-          return ProbeConfigurationType.Dual;
+          return ProbeConfigurationType.DualMatrixArray;
 
         case global::ProbeWedge.IO.DualMatrixWedgeCategory.LinearPitchCatch:
-          return ProbeConfigurationType.DualLinear;
+          return ProbeConfigurationType.DualLinearArray;
 
         case global::ProbeWedge.IO.DualMatrixWedgeCategory.Matrix2DPitchCatch:
-          return ProbeConfigurationType.Dual;
+          return ProbeConfigurationType.DualMatrixArray;
 
         case global::ProbeWedge.IO.DualMatrixWedgeCategory.ZeroDegreeHighCatch:
-          return ProbeConfigurationType.PitchCatch;
+          return ProbeConfigurationType.DualLinearCorrosion;
 
         default:
-          return ProbeConfigurationType.Unknown;
+          return ProbeConfigurationType.None;
       }
     }
 

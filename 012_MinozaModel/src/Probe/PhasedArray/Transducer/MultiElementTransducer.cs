@@ -171,7 +171,7 @@ namespace Minoza.Model.Probe.PhasedArray.Transducer
                 () => _phasedArrayTransducerBuilder.TotalElementQuantity.Minimum,
                 () => _phasedArrayTransducerBuilder.TotalElementQuantity.Maximum,
                 () => true,
-                UnitType.Other, 0, 1, new[] { 1, 10, 20 });
+                UnitType.None, 0, 1, new[] { 1, 10, 20 });
         }
 
         private SimpleChoiceProperty<WiringAxis> InitializeWiringAxis()
@@ -209,7 +209,7 @@ namespace Minoza.Model.Probe.PhasedArray.Transducer
                 () => _phasedArrayTransducerBuilder.FirstElementNumber.Minimum,
                 () => _phasedArrayTransducerBuilder.FirstElementNumber.Maximum,
                 IsReadonly,
-                UnitType.Other, 0, 1, new[] { 1 });
+                UnitType.None, 0, 1, new[] { 1 });
         }
 
         private bool IsReadonly()

@@ -116,7 +116,7 @@ namespace Minoza.Model.Probe.PhasedArray.Transducer
             Func<bool> isReadOnly = IsReadOnly;
             // Integer count with no unit conversion, zero decimals, step 1 and coarse steps of 1,
             // 10 and 20.
-            return new SimpleNumericProperty<int>(getElementQuantity, setElementQuantity, getNumberOfElementsMin, getNumberOfElementsMax, isReadOnly, UnitType.Other, 0, 1, new[] { 1, 10, 20 });
+            return new SimpleNumericProperty<int>(getElementQuantity, setElementQuantity, getNumberOfElementsMin, getNumberOfElementsMax, isReadOnly, UnitType.None, 0, 1, new[] { 1, 10, 20 });
         }
 
         private bool IsReadOnly()

@@ -88,7 +88,7 @@ namespace Minoza.Model.Probe.PhasedArray.Wedge
         }
 
         /// <inheritdoc />
-        internal override ProbeAdapter Clone(Predicate<ProbeKey> validateProbeKey, Conventional.IConventionalEquipmentBuilderFactory equipmentBuilderFactory, bool isReadOnly, bool limitToDeviceCapability)
+        internal override ProbeAdapter Clone(Predicate<ProbeKey> validateProbeKey, BusinessCore.Conventional.IConventionalEquipmentBuilderFactory equipmentBuilderFactory, bool isReadOnly, bool limitToDeviceCapability)
         {
             //copy constructor with connector passed not allowed
             throw new InvalidOperationException("Cannot clone phased array probe with conventional factory.");

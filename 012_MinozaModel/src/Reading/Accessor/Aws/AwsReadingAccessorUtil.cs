@@ -10,7 +10,7 @@ namespace Minoza.Model.Reading.Accessor.Aws
         /// <returns></returns>
         public static ReadingStatus GetStatus(ReadingStatus status, bool isReferenceGainActivated)
         {
-            return isReferenceGainActivated ? status : ReadingStatus.Invalid;
+            return isReferenceGainActivated ? status : ReadingStatus.NotApplicable;
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Minoza.Model.Reading.Accessor.Aws
             _isReferenceGainActivated = isReferenceGainActivated;
             // The converter maps US metric to US imperial, so the scan position arrives in metres
             // and leaves in inches.
-            _ultrasoundImperialConverter = new UnitConverter<double>(UnitType.UsMetric, UnitType.UsImperial);
+            _ultrasoundImperialConverter = new UnitConverter<double>(UnitType.Meter, UnitType.Inch);
 
             // Methode "ReferenceAmplitudePropertyChanged" is the callback for the isReferenceGainActivated valueProperty
             _isReferenceGainActivated.PropertyChanged += ReferenceAmplitudePropertyChanged;

@@ -24,7 +24,7 @@ namespace Minoza.Model.Reading.Accessor.Aws
         {
             return new ReadingValue
             {
-                Status = AwsReadingAccessorUtil.GetStatus(ReadingStatus.Ok, _isReferenceGainActivated.Value),
+                Status = AwsReadingAccessorUtil.GetStatus(ReadingStatus.Normal, _isReferenceGainActivated.Value),
                 Value = Value,
                 BackgroundColor = UltrasoundColors.Transparent
             };

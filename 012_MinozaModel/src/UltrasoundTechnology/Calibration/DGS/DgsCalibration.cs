@@ -37,13 +37,14 @@ using Minoza.Model.UltrasoundTechnology.Zoom;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using IGate = Minoza.Model.UltrasoundTechnology.Gate.IGate;
 
 namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
 {
     /// <summary>
     /// Manage the presentation of DGS calibration
     /// </summary>
-    internal sealed class DgsCalibration : IDgsCalibration
+    internal sealed class DgsCalibration : IDgsCalibration, ILeavable
     {
         /// <summary>
         /// Reading types shown while calibrating; they are restored to an empty list when the
@@ -258,7 +259,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
 
             // The editor owns the sizing curves, reflector settings and warning curves that many
             // properties below forward to.
-            _dgsEditor = new DgsEditor(businessCalibration, targetGroup, _targetGroup.CurveCompliance, false, State.Normal);
+            _dgsEditor = new DgsEditor(businessCalibration, targetGroup, _targetGroup.CurveCompliance, false, State.Calibration);
 
             IsModificationByContext = _targetGroup.TimeCorrectedGainIsModificationByContext;
 
@@ -282,7 +283,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             // 0..100 gives min(80, 20) = 20, so a later reference change does not move the bound.
             _amplitudeTolerance = ValueBuilderPool.Instance
                 .GetBoundedValueBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging)
-                .SetUnitType(UnitType.Percentage)
+                .SetUnitType(UnitType.Percent)
                 .SetFullBoundary(0, CalculateToleranceMaximum())
                 .SetFixedResolution(targetGroup.ReferenceAmplitude.Resolution)
                 .SetValue(5)
@@ -290,8 +291,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
 
             var sourceAmplitudeTolerance = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging)
                 .SetSourceValue(_amplitudeTolerance)
-                .SetUnit(UnitType.Percentage)
-                .AddUnitParameters(UnitType.Percentage, new[] {0.1, 1, 10}, 1, 0)
+                .SetUnit(UnitType.Percent)
+                .AddUnitParameters(UnitType.Percent, new[] {0.1, 1, 10}, 1, 0)
                 .BuildResult("AmplitudeTolerance_GroupProperty");
 
             _referenceAmplitudeTolerance = new NumericPropertyDecorator<double>(sourceAmplitudeTolerance);
@@ -299,17 +300,17 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             // Selects the middle entry of the increments {0.1, 1, 10}.
             _referenceAmplitudeTolerance.IncrementsChoice.Value = 1;
 
-            _contextSelector = new CalibrationContextSelector(_targetGroup.FormationSettings.Contexts.Value.ContextSelector, _businessPipelineConfigurator, _targetGroup.ID)
+            _contextSelector = new CalibrationContextSelector(_targetGroup.FormationSettings.Contexts.Value.ContextSelector, _businessPipelineConfigurator, _targetGroup.ID, false)
                 { CanUpdateSource = isEditableContextSelector };
 
             _contextSelector.SelectedContextID.PropertyChanged += OnSelectedContextIdPropertyChanged;
 
             // These two selectors are pinned to the first and last context; GetContextIds uses
             // them to build the inclusive context range fed to the envelope pipelines.
-            _firstContextSelector = new CalibrationContextSelector(_targetGroup.FormationSettings.Contexts.Value.ContextSelector, businessPipelineConfigurator, _targetGroup.ID);
+            _firstContextSelector = new CalibrationContextSelector(_targetGroup.FormationSettings.Contexts.Value.ContextSelector, businessPipelineConfigurator, _targetGroup.ID, false);
             _firstContextSelector.Contexts.SelectFirst();
 
-            _lastContextSelector = new CalibrationContextSelector(_targetGroup.FormationSettings.Contexts.Value.ContextSelector, businessPipelineConfigurator, _targetGroup.ID);
+            _lastContextSelector = new CalibrationContextSelector(_targetGroup.FormationSettings.Contexts.Value.ContextSelector, businessPipelineConfigurator, _targetGroup.ID, false);
             _lastContextSelector.Contexts.SelectLast();
       
             _partialContextSelector = new CalibrationContextSelection(_targetGroup.FormationSettings.Contexts.Value, businessPipelineConfigurator, _targetGroup.ID);
@@ -331,7 +332,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
 
                 // Overwritten immediately by SetUltrasoundCorrectionType in the constructor, which
                 // sets String or Time from the reflector type.
-                _gateA.ConfigurationType.Value = GateConfigurationType.String;
+                _gateA.ConfigurationType.Value = GateConfigurationType.TrueDepth;
                 GateAStart = _gateA.Start;
                 GateAWidth = _gateA.Width;
                 GateAThreshold = _gateA.Threshold;
@@ -342,8 +343,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             var configurator = businessPipelineConfigurator.SingleContextCScanData[5, _targetGroup.ID];
             // The position is taken in true depth with phasor angle correction; the UT calculation
             // subtracts the beam delay from it.
-            _dataIdPosition = configurator.RegisterPositionGate(GateID.GateI, _gateA.EventType.Value, UltrasoundCorrectionType.TrueDepth, AngleCorrectionType.Phasor);
-            _dataIdAmplitude = configurator.RegisterAmplitudeGate(GateID.GateI, _gateA.SignalPolarity.Value);
+            _dataIdPosition = configurator.RegisterPositionGate(GateID.A, _gateA.EventType.Value, UltrasoundCorrectionType.TrueDepth, AngleCorrectionType.TrueDepth);
+            _dataIdAmplitude = configurator.RegisterAmplitudeGate(GateID.A, _gateA.SignalPolarity.Value);
 
             _isPositionGateSynchroOnGateI = isPositionGateSynchro;
             _isAScanSynchroOnGateI = isAScanSynchro;
@@ -359,7 +360,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             ConfigurePipeline(false);
 
             _ultrasoundCorrectionTypeValue = ValueBuilderPool.Instance.GetChoiceValueBuilderInstance<UltrasoundCorrectionType>(DiagnosticSingleton.HandlePropertyLogging)
-                .SetValue(() => _targetGroup.UltrasoundCorrectionType?.Value ?? UltrasoundCorrectionType.None)
+                .SetValue(() => _targetGroup.UltrasoundCorrectionType?.Value ?? UltrasoundCorrectionType.HalfPath)
                 .SetAvailableItemsExternal(new LocalObservableList<UltrasoundCorrectionType>(_targetGroup.UltrasoundCorrectionType.AvailableValues))
                 .SetReadOnly(true)
                 .BuildResult();
@@ -400,7 +401,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         private static UltrasoundCorrectionType GetAppropriateUltrasoundCorrectionType(
             Minoza.Model.UltrasoundTechnology.Sizing.Dgs.DistanceGainSizingReflectorType reflector)
         {
-            return reflector is DistanceGainSizingReflectorType.Planar or DistanceGainSizingReflectorType.Merged ? UltrasoundCorrectionType.FocalPathWater : UltrasoundCorrectionType.None;
+            return reflector is DistanceGainSizingReflectorType.Backwall or DistanceGainSizingReflectorType.FBH ? UltrasoundCorrectionType.TrueDepth : UltrasoundCorrectionType.HalfPath;
         }
 
         private void ConfigurePipeline(bool isManual)
@@ -419,14 +420,14 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             var gateIi = PipelineConfigurationKey.Create(
                 20,
                 _targetGroup.ID,
-                (uint)GateID.GateI);
+                (uint)GateID.A);
 
             var gateSingle = _businessPipelineConfigurator.MultiContextEnvelopeCScanData[gateIi];
-            gateSingle.SetDataType(DataType.Merged, EchoType.Positive);
-            gateSingle.SetSourceGate(GateID.GateI);
+            gateSingle.SetDataType(DataType.Merged, EchoType.Depth);
+            gateSingle.SetSourceGate(GateID.A);
             // Minimum event type: the gate event reports its earliest crossing for every context
             // in the first-to-last range.
-            gateSingle.SetGateEventType(GateEventType.Minimum);
+            gateSingle.SetGateEventType(GateEventType.Crossing);
             gateSingle.SetContexts(contextIds);
             gateSingle.SetAScanSynchronization(_targetGroup.AScanSynchronization.Value);
             var dataAccessorSecond = gateSingle.RegisterCycleDataHandler(_calibrationAcquisitionController.WriteData);
@@ -445,7 +446,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             }
             else
             {
-                configuratorCScan.SetAmplitudeContextTracking(GateID.GateI, SourceContextConfiguration.SourceCondition.GreaterThanInhibEcho);
+                configuratorCScan.SetAmplitudeContextTracking(GateID.A, SourceContextConfiguration.SourceCondition.GreaterThanInhibEcho);
 
                 var gateI = PipelineConfigurationKey.Create(
                     20,
@@ -453,8 +454,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
 
                 var configurator = _businessPipelineConfigurator.MultiContextEnvelopeCScanData[gateI];
                 configurator.SetDataType(DataType.Envelope, null);
-                configurator.SetSourceGate(GateID.GateI);
-                configurator.SetGateEventType(GateEventType.Minimum);
+                configurator.SetSourceGate(GateID.A);
+                configurator.SetGateEventType(GateEventType.Crossing);
                 configurator.SetContexts(contextIds);
                 configurator.SetAScanSynchronization(_targetGroup.AScanSynchronization.Value);
               
@@ -486,7 +487,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             }
 
             var configurator = _businessPipelineConfigurator.GateWindows[5, _targetGroup.ID];
-            configurator.SwapGateIds(new ushort[] { (ushort)GateID.GateI });
+            configurator.SwapGateIds(new ushort[] { (ushort)GateID.A });
             configurator.SetUltrasoundCorrectionType(UltrasoundPositionCorrectionType.None);
 
             var dataAccessor = configurator.RegisterCycleDataHandler(_calibrationAcquisitionController.WriteData);
@@ -544,9 +545,9 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         {
             // With no gate A the result is FocalPathWater, although the only caller checks for
             // null first.
-            return _gateA?.ConfigurationType.Value == GateConfigurationType.Time
-                ? UltrasoundCorrectionType.None
-                : UltrasoundCorrectionType.FocalPathWater;
+            return _gateA?.ConfigurationType.Value == GateConfigurationType.SoundPath
+                ? UltrasoundCorrectionType.HalfPath
+                : UltrasoundCorrectionType.TrueDepth;
         }
 
         /// <summary>
@@ -567,12 +568,12 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                 var correctionTypeValue = ValueBuilderPool.Instance.GetObservableValueBuilderInstance<UltrasoundCorrectionType>()
                     .SetValue(correctionType).BuildResult();
 
-                _trueDepthToSoundPathConverter = new ModelUltrasoundUnitConverter(correctionTypeValue, totalVelocity, UnitType.TrueDepth, UltrasoundFoundation.PathCorrectionType.None, UltrasoundFoundation.AngleCorrectionType.Angle, refractedAngle);
+                _trueDepthToSoundPathConverter = new ModelUltrasoundUnitConverter(correctionTypeValue, totalVelocity, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, refractedAngle);
             }
 
             // Tied to the read-only choice value, whose getter reads the group correction type
             // each time, so it tracks later changes made by SetUltrasoundCorrectionType.
-            _positionModelToBusinessConverter = new ModelUltrasoundUnitConverter(_ultrasoundCorrectionTypeValue, totalVelocity, UnitType.Time, UltrasoundFoundation.PathCorrectionType.Path, UltrasoundFoundation.AngleCorrectionType.None, refractedAngle);
+            _positionModelToBusinessConverter = new ModelUltrasoundUnitConverter(_ultrasoundCorrectionTypeValue, totalVelocity, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, refractedAngle);
         }
 
         private void OnGainPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -604,7 +605,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             var layoutRoot = SetupLayoutDispositionConverter.Convert(LayoutDispositionDatabase.TcgAutomaticCalibration);
             // UT groups get the dedicated DGS layout; others reuse the automatic TCG calibration
             // layout.
-            var layoutRootForDgst = _targetGroup.GroupTechnology.Value == Technology.Ut
+            var layoutRootForDgst = _targetGroup.GroupTechnology.Value == Technology.ConventionalUltrasound
                 ? SetupLayoutDispositionConverter.Convert(LayoutDispositionDatabase.DgsCalibrationUt)
                 : layoutRoot;
 
@@ -633,19 +634,19 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
 
         private void SetUltrasoundCorrectionType(UltrasoundCorrectionType ultrasoundCorrectionType)
         {
-            if (ultrasoundCorrectionType == UltrasoundCorrectionType.FocalPathWater)
+            if (ultrasoundCorrectionType == UltrasoundCorrectionType.TrueDepth)
             {
-                _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.FocalPathWater;
+                _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.TrueDepth;
                 // The gate is looked up again rather than taken from _gateA, so this also works
                 // when _gateA was never set.
                 _targetGroup.FormationSettings.UltrasoundFormation.Value.CScanGateAccessor.GetCurrentGateSelector().AvailableValues.First(gate => gate.ID == 1)
-                    .ConfigurationType.Value = GateConfigurationType.String;
+                    .ConfigurationType.Value = GateConfigurationType.TrueDepth;
             }
             else
             {
-                _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.None;
+                _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.HalfPath;
                 _targetGroup.FormationSettings.UltrasoundFormation.Value.CScanGateAccessor.GetCurrentGateSelector().AvailableValues.First(gate => gate.ID == 1)
-                    .ConfigurationType.Value = GateConfigurationType.Time;
+                    .ConfigurationType.Value = GateConfigurationType.SoundPath;
 
             }
         }
@@ -662,7 +663,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         {
             // UT applies to one C-scan sample; phased array adjusts every context. Either way the
             // old envelope no longer matches the new gain and is cleared.
-            if (_targetGroup.GroupTechnology.Value == Technology.Ut)
+            if (_targetGroup.GroupTechnology.Value == Technology.ConventionalUltrasound)
             {
                 _calibrationAcquisitionController.SetToReference(_dataIdAmplitude);
             }
@@ -760,7 +761,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         /// </summary>
         private bool InternalCalculateDgs(double? echoPosition = null, double? echoAmplitude = null)
         {
-            if (_targetGroup.GroupTechnology.Value == Technology.Ut)
+            if (_targetGroup.GroupTechnology.Value == Technology.ConventionalUltrasound)
             {
                 return CalculateDgsUt(echoPosition, echoAmplitude);
             }
@@ -783,7 +784,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                 // The beam delay is converted from microseconds to time units and subtracted, so
                 // the echo position is measured from the probe exit. Note that the delay comes
                 // from the selected context, not from each context.
-                var echoPosition = envelopeSecond[indexer].Value - _contextSelector.Contexts.Value.BeamDelay.Convert(UnitType.Microseconds, UnitType.Time);
+                var echoPosition = envelopeSecond[indexer].Value - _contextSelector.Contexts.Value.BeamDelay.Convert(UnitType.Microsecond, UnitType.Microsecond);
                 var echoAmplitude = converter.Convert(envelope[indexer].Value);
                 // Stops at the first context the editor rejects, leaving earlier contexts already
                 // calculated. The tolerance check applies only to UT.
@@ -809,7 +810,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             }
             else
             {
-                var beamDelay = _contextSelector.Contexts.Value.BeamDelay.Convert(UnitType.Microseconds, UnitType.Time);
+                var beamDelay = _contextSelector.Contexts.Value.BeamDelay.Convert(UnitType.Microsecond, UnitType.Microsecond);
                 var position = _calibrationAcquisitionController.GetCScanSample(_dataIdPosition).Value;
                 
                 input.EchoFullPathPositionInSecond = position - beamDelay;

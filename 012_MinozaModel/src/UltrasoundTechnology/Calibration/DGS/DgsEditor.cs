@@ -23,6 +23,7 @@ using Minoza.Model.UltrasoundTechnology.Sizing.Dgs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Comparison = BaseUtil.Net.Math.Comparison;
 
 #endregion
 
@@ -90,7 +91,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         /// <param name="compliance">Compliance settings for warning curve.</param>
         /// <param name="isLive">Is this for live edit or not.</param>
         /// <param name="currentState">Current state. </param>
-        public DgsEditor(ICalibrationService calibrationService, IPhasedArrayConventionalContextGroup group, ICompliance compliance = null, bool isLive = false, State currentState = State.None)
+        public DgsEditor(ICalibrationService calibrationService, IPhasedArrayConventionalContextGroup group, ICompliance compliance = null, bool isLive = false, State currentState = State.Unknown)
         {
             this.BusinessGroup = group;
             this._isLive = isLive;
@@ -101,7 +102,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             if (this.BusinessGroup.BeamGenerationParameters.BeamFormationType == FormationType.Linear)
             {
                 IConventionalBeamGenerationParameters beamGenerationParameters = (IConventionalBeamGenerationParameters)this.BusinessGroup.BeamGenerationParameters;
-                this.IsProbeDual = beamGenerationParameters.Probe.ProbeConfigurationType == ProbeConfigurationType.Dual;
+                this.IsProbeDual = beamGenerationParameters.Probe.ProbeConfigurationType == ProbeConfigurationType.DualElement;
             }
 
             // One entry per context: the per-angle tables are indexed by context.
@@ -166,7 +167,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             else
             {
                 this._reflectorType.IsReadOnly = false;
-                this._deltaV.IsReadOnly = this._currentState == State.SingleFlawDefectCharacterization;
+                this._deltaV.IsReadOnly = this._currentState == State.Analysis;
                 // Example: a sectorial group with no reference angle in its range keeps both
                 // attenuations read-only.
                 this._calibrationBlockAttenuation.IsReadOnly = !isAngleAvailable && !isSpecimenAttenuationAvailable;
@@ -221,7 +222,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         {
             get
             {
-                var unitConverter = new UnitConverter<double>(this.ReflectorDiameter.Unit, UnitType.Distance_mm);
+                var unitConverter = new UnitConverter<double>(this.ReflectorDiameter.Unit, UnitType.Millimeter);
                 return ReflectorDiametersForProbeDualInMillimeters.Select(x => unitConverter.Convert(x));
             }
         }
@@ -234,7 +235,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         {
             get
             {
-                var unitConverter = new UnitConverter<double>(this.RegistrationLevel.Unit, UnitType.Distance_mm);
+                var unitConverter = new UnitConverter<double>(this.RegistrationLevel.Unit, UnitType.Millimeter);
                 return RegistrationLevelsForProbeDualInMillimeters.Select(x => unitConverter.Convert(x));
             }
         }
@@ -245,7 +246,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         /// <inheritdoc/>
         public IChoiceProperty<AttenuationType> SpecimenAttenuationType => this._specimenAttenuationType;
 
-        public AttenuationType EditSpecimenAttenuationItem => AttenuationType.Edit;
+        public AttenuationType EditSpecimenAttenuationItem => AttenuationType.UserDefined;
 
         /// <inheritdoc/>
         public INumericProperty<double> SpecimenAttenuation => this._specimenAttenuation;
@@ -253,7 +254,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         /// <inheritdoc/>
         public IChoiceProperty<AttenuationType> CalibrationBlockAttenuationType => this._calibrationBlockAttenuationType;
 
-        public AttenuationType EditCalibrationBlockAttenuationItem => AttenuationType.Edit;
+        public AttenuationType EditCalibrationBlockAttenuationItem => AttenuationType.UserDefined;
 
         /// <inheritdoc/>
         public INumericProperty<double> CalibrationBlockAttenuation => this._calibrationBlockAttenuation;
@@ -261,7 +262,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         /// <inheritdoc/>
         public IChoiceProperty<AttenuationType> DeltaVkType => this._deltaVkType;
 
-        public AttenuationType EditDeltaVkTypeItem => AttenuationType.Edit;
+        public AttenuationType EditDeltaVkTypeItem => AttenuationType.UserDefined;
 
         /// <inheritdoc/>
         public INumericProperty<double> DeltaVk => this._deltaVk;
@@ -343,7 +344,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             {
                 // Exceeding the maximum gain raises only GainMaximumExceeded, not
                 // CalibrationFailed.
-                if (output.Status == DistanceGainSizingStatus.RequestedGainMaximumReached)
+                if (output.Status == DistanceGainSizingStatus.GainMaximumExceeded)
                 {
                     this.GainMaximumExceeded?.Invoke();
                     return;
@@ -369,7 +370,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         public void UpdateSscanFactors()
         {
             // Only S-scan groups get factor updates and DGS correction.
-            if (this.BusinessGroup.GroupTechnology != Technology.Sscan)
+            if (this.BusinessGroup.GroupTechnology != Technology.PhasedArrayUltrasound)
             {
                 return;
             }
@@ -455,7 +456,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                 DeltaVIndB = 0,
                 SpecimenAttenuationIndBPerMeter = SpecimenAttenuationDefaultValue,
                 RegistrationLevelInMeter = 3e-3,
-                ReflectorType = isDual ? DistanceGainSizingReflectorType.SideDrilledHoleDistanceGainSizing : DistanceGainSizingReflectorType.FlatBottomHoleDistanceGainSizing,
+                ReflectorType = isDual ? DistanceGainSizingReflectorType.SDH : DistanceGainSizingReflectorType.FBH,
                 DeltaVkIndB = 0,
             };
             // Default deltaVk anchors are -2 dB at 45°, 0 dB at 60° and 2 dB at 70°. All other
@@ -496,16 +497,16 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                                     .SetValue(this._input.ReflectorDiameterInMeter)
                                     .SetCallback((value, previousValue) => { this._input.ReflectorDiameterInMeter = value; })
                                     .SetBoundary(RegistrationLevelMinimumInMeter, 0.1)
-                                    .SetReadOnly(!(this._reflectorType.Value == DistanceGainSizingReflectorType.FlatBottomHoleDistanceGainSizing) && !(this._reflectorType.Value == DistanceGainSizingReflectorType.SideDrilledHoleDistanceGainSizing))
+                                    .SetReadOnly(!(this._reflectorType.Value == DistanceGainSizingReflectorType.FBH) && !(this._reflectorType.Value == DistanceGainSizingReflectorType.SDH))
                                     .SetUnit(UnitType.Meter, Units.Instance.DistanceUnitType.ChoiceValue)
-                                    .AddUnitParameters(UnitType.Distance_mm,
-                                        UnitProperties.GetDefaultIncrementList(UnitType.Distance_mm),
-                                        UnitProperties.GetDefaultIncrement(UnitType.Distance_mm),
-                                        UnitProperties.GetDefaultDecimalDigitCount(UnitType.Distance_mm))
-                                    .AddUnitParameters(UnitType.Distance_inch,
-                                        UnitProperties.GetDefaultIncrementList(UnitType.Distance_inch),
-                                        UnitProperties.GetDefaultIncrement(UnitType.Distance_inch),
-                                        UnitProperties.GetDefaultDecimalDigitCount(UnitType.Distance_inch))
+                                    .AddUnitParameters(UnitType.Millimeter,
+                                        UnitProperties.GetDefaultIncrementList(UnitType.Millimeter),
+                                        UnitProperties.GetDefaultIncrement(UnitType.Millimeter),
+                                        UnitProperties.GetDefaultDecimalDigitCount(UnitType.Millimeter))
+                                    .AddUnitParameters(UnitType.Inch,
+                                        UnitProperties.GetDefaultIncrementList(UnitType.Inch),
+                                        UnitProperties.GetDefaultIncrement(UnitType.Inch),
+                                        UnitProperties.GetDefaultDecimalDigitCount(UnitType.Inch))
                                     .BuildResult(nameof(this.ReflectorDiameter));
         }
 
@@ -516,23 +517,23 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                                     .GetLocalNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitCalibrationBlockAttenuation))
                                     .SetValue(this.GetCalibrationBlockAttenuationIndBPerMeterValue, this.SetCalibrationBlockAttenuationIndBPerMeterValue)
                                     .SetBoundary(0, 500)
-                                    .SetUnit(UnitType.AttenuationPerDistance_dBPerM, Units.Instance.AttenuationPerDistanceUnitType.ChoiceValue)
-                                    .AddUnitParameters(UnitType.AttenuationPerDistance_dBPerM,
-                                        UnitProperties.GetDefaultIncrementList(UnitType.AttenuationPerDistance_dBPerM),
-                                        UnitProperties.GetDefaultIncrement(UnitType.AttenuationPerDistance_dBPerM),
-                                        UnitProperties.GetDefaultDecimalDigitCount(UnitType.AttenuationPerDistance_dBPerM))
-                                    .AddUnitParameters(UnitType.AttenuationPerDistance_dBPerFt,
-                                        UnitProperties.GetDefaultIncrementList(UnitType.AttenuationPerDistance_dBPerFt),
-                                        UnitProperties.GetDefaultIncrement(UnitType.AttenuationPerDistance_dBPerFt),
-                                        UnitProperties.GetDefaultDecimalDigitCount(UnitType.AttenuationPerDistance_dBPerFt))
+                                    .SetUnit(UnitType.DecibelPerMeter, Units.Instance.AttenuationPerDistanceUnitType.ChoiceValue)
+                                    .AddUnitParameters(UnitType.DecibelPerMeter,
+                                        UnitProperties.GetDefaultIncrementList(UnitType.DecibelPerMeter),
+                                        UnitProperties.GetDefaultIncrement(UnitType.DecibelPerMeter),
+                                        UnitProperties.GetDefaultDecimalDigitCount(UnitType.DecibelPerMeter))
+                                    .AddUnitParameters(UnitType.DecibelPerInch,
+                                        UnitProperties.GetDefaultIncrementList(UnitType.DecibelPerInch),
+                                        UnitProperties.GetDefaultIncrement(UnitType.DecibelPerInch),
+                                        UnitProperties.GetDefaultDecimalDigitCount(UnitType.DecibelPerInch))
                                     .BuildResult(nameof(this._calibrationBlockAttenuation));
 
             calibrationBlockAttenuationType =
                 new SimpleChoiceProperty<AttenuationType>(
                     this.GetCalibrationBlockAttenuationTypeValue,
                     this.SetCalibrationBlockAttenuationTypeValue,
-                    availableValues: new AttenuationType[] { AttenuationType.Table, AttenuationType.Edit },
-                    isReadonlyCallback: () => !this._availableAngles.Any());
+                    availableValues: new AttenuationType[] { AttenuationType.Auto, AttenuationType.UserDefined },
+                    isReadonly: () => !this._availableAngles.Any());
         }
 
         /// <summary>
@@ -543,10 +544,10 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         {
             if (!this._calibrationBlockAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
             {
-                return AttenuationType.Edit;
+                return AttenuationType.UserDefined;
             }
 
-            return AttenuationType.Table;
+            return AttenuationType.Auto;
         }
 
         /// <summary>
@@ -555,11 +556,11 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         /// </summary>
         private void SetCalibrationBlockAttenuationTypeValue(AttenuationType value)
         {
-            if (value == AttenuationType.Table && !this._calibrationBlockAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
+            if (value == AttenuationType.Auto && !this._calibrationBlockAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
             {
                 this._calibrationBlockAttenuationIgnoreList.Add(this.SelectedAngle.Value);
             }
-            else if (value == AttenuationType.Edit && this._calibrationBlockAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
+            else if (value == AttenuationType.UserDefined && this._calibrationBlockAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
             {
                 this._calibrationBlockAttenuationIgnoreList.Remove(this.SelectedAngle.Value);
             }
@@ -575,11 +576,11 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                                          .SetValue(this._input.DeltaVIndB)
                                          .SetCallback(this.SetDeltaVtCallback)
                                          .SetBoundary(this.GetMinimumDeltaVt, this.GetMaximumDeltaVt)
-                                         .SetUnit(UnitType.Gain_dB)
-                                         .AddUnitParameters(UnitType.Gain_dB,
-                                                            UnitProperties.GetDefaultIncrementList(UnitType.Gain_dB),
-                                                            UnitProperties.GetDefaultIncrement(UnitType.Gain_dB),
-                                                            UnitProperties.GetDefaultDecimalDigitCount(UnitType.Gain_dB))
+                                         .SetUnit(UnitType.Decibel)
+                                         .AddUnitParameters(UnitType.Decibel,
+                                                            UnitProperties.GetDefaultIncrementList(UnitType.Decibel),
+                                                            UnitProperties.GetDefaultIncrement(UnitType.Decibel),
+                                                            UnitProperties.GetDefaultDecimalDigitCount(UnitType.Decibel))
                                          .BuildResult(nameof(this.DeltaVt));
         }
 
@@ -612,19 +613,19 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                                     .GetLocalNumericPropertyBuilderInstance<double>(null, nameof(InitDeltaVk))
                                     .SetBoundary(-20f, 20f)
                                     .SetValue(this.GetDeltaVkValue, this.SetDeltaVkValue)
-                                    .SetReadOnly(!(this._reflectorType.Value == DistanceGainSizingReflectorType.NaturalReflector) && !(this._reflectorType.Value == DistanceGainSizingReflectorType.DepthCorrectionReflector))
-                                    .SetUnit(UnitType.Gain_dB)
-                                    .AddUnitParameters(UnitType.Gain_dB,
-                                                       UnitProperties.GetDefaultIncrementList(UnitType.Gain_dB),
-                                                       UnitProperties.GetDefaultIncrement(UnitType.Gain_dB),
-                                                       UnitProperties.GetDefaultDecimalDigitCount(UnitType.Gain_dB))
+                                    .SetReadOnly(!(this._reflectorType.Value == DistanceGainSizingReflectorType.K1) && !(this._reflectorType.Value == DistanceGainSizingReflectorType.K2))
+                                    .SetUnit(UnitType.Decibel)
+                                    .AddUnitParameters(UnitType.Decibel,
+                                                       UnitProperties.GetDefaultIncrementList(UnitType.Decibel),
+                                                       UnitProperties.GetDefaultIncrement(UnitType.Decibel),
+                                                       UnitProperties.GetDefaultDecimalDigitCount(UnitType.Decibel))
                                    .BuildResult(nameof(this._deltaVk));
 
             deltaVkType = new SimpleChoiceProperty<AttenuationType>(
                                         this.GetDeltaVkTypeValue,
                                         this.SetDeltaVkTypeValue,
-                                        availableValues: new AttenuationType[] { AttenuationType.Table, AttenuationType.Edit },
-                                        isReadonlyCallback: () => !this._availableAngles.Any());
+                                        availableValues: new AttenuationType[] { AttenuationType.Auto, AttenuationType.UserDefined },
+                                        isReadonly: () => !this._availableAngles.Any());
         }
 
         private double GetDeltaVkValue()
@@ -658,8 +659,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             this.ExtrapolateForEachContext(this._deltaVkIndB, extrapolationIndexList);
         }
 
-        private static bool IsValidReflectorTypeForDeltaVk(DistanceGainSizingReflectorType reflectorType) => reflectorType == DistanceGainSizingReflectorType.NaturalReflector ||
-                   reflectorType == DistanceGainSizingReflectorType.DepthCorrectionReflector;
+        private static bool IsValidReflectorTypeForDeltaVk(DistanceGainSizingReflectorType reflectorType) => reflectorType == DistanceGainSizingReflectorType.K1 ||
+                   reflectorType == DistanceGainSizingReflectorType.K2;
 
         private double GetCalibrationBlockAttenuationIndBPerMeterValue()
         {
@@ -818,7 +819,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                 this.SetSelectedAngle,
                 this._availableAngles,
                 () => false,
-                UnitType.Angle_deg);
+                UnitType.Degree);
         }
 
         /// <summary>
@@ -897,42 +898,42 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                                     .GetLocalNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitSpecimenAttenuation))
                                     .SetValue(this.GetSpecimenAttenuationIndBPerMeterValue, this.SetSpecimenAttenuationIndBPerMeterValue)
                                     .SetBoundary(0, 500)
-                                    .SetUnit(UnitType.AttenuationPerDistance_dBPerM, Units.Instance.AttenuationPerDistanceUnitType.ChoiceValue)
-                                    .AddUnitParameters(UnitType.AttenuationPerDistance_dBPerM,
-                                        UnitProperties.GetDefaultIncrementList(UnitType.AttenuationPerDistance_dBPerM),
-                                        UnitProperties.GetDefaultIncrement(UnitType.AttenuationPerDistance_dBPerM),
-                                        UnitProperties.GetDefaultDecimalDigitCount(UnitType.AttenuationPerDistance_dBPerM))
-                                    .AddUnitParameters(UnitType.AttenuationPerDistance_dBPerFt,
-                                        UnitProperties.GetDefaultIncrementList(UnitType.AttenuationPerDistance_dBPerFt),
-                                        UnitProperties.GetDefaultIncrement(UnitType.AttenuationPerDistance_dBPerFt),
-                                        UnitProperties.GetDefaultDecimalDigitCount(UnitType.AttenuationPerDistance_dBPerFt))
+                                    .SetUnit(UnitType.DecibelPerMeter, Units.Instance.AttenuationPerDistanceUnitType.ChoiceValue)
+                                    .AddUnitParameters(UnitType.DecibelPerMeter,
+                                        UnitProperties.GetDefaultIncrementList(UnitType.DecibelPerMeter),
+                                        UnitProperties.GetDefaultIncrement(UnitType.DecibelPerMeter),
+                                        UnitProperties.GetDefaultDecimalDigitCount(UnitType.DecibelPerMeter))
+                                    .AddUnitParameters(UnitType.DecibelPerInch,
+                                        UnitProperties.GetDefaultIncrementList(UnitType.DecibelPerInch),
+                                        UnitProperties.GetDefaultIncrement(UnitType.DecibelPerInch),
+                                        UnitProperties.GetDefaultDecimalDigitCount(UnitType.DecibelPerInch))
                                     .BuildResult(nameof(this.SpecimenAttenuation));
 
             specimenAttenuationType = 
                 new SimpleChoiceProperty<AttenuationType>(
                     this.GetSpecimenAttenuationTypeValue, 
                     this.SetSpecimenAttenuationTypeValue, 
-                    availableValues: new AttenuationType[] { AttenuationType.Table, AttenuationType.Edit },
-                    isReadonlyCallback: () => !this._availableAngles.Any());
+                    availableValues: new AttenuationType[] { AttenuationType.Auto, AttenuationType.UserDefined },
+                    isReadonly: () => !this._availableAngles.Any());
         }
 
         private AttenuationType GetSpecimenAttenuationTypeValue()
         {
             if (!this._specimenAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
             {
-                return AttenuationType.Edit;
+                return AttenuationType.UserDefined;
             }
 
-            return AttenuationType.Table;
+            return AttenuationType.Auto;
         }
 
         private void SetSpecimenAttenuationTypeValue(AttenuationType value)
         {
-            if (value == AttenuationType.Table && !this._specimenAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
+            if (value == AttenuationType.Auto && !this._specimenAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
             {
                 this._specimenAttenuationIgnoreList.Add(this.SelectedAngle.Value);
             }
-            else if (value == AttenuationType.Edit && this._specimenAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
+            else if (value == AttenuationType.UserDefined && this._specimenAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
             {
                 this._specimenAttenuationIgnoreList.Remove(this.SelectedAngle.Value);
             }
@@ -945,19 +946,19 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         {
             if (!this._deltaVkIgnoreList.Contains(this.SelectedAngle.Value))
             {
-                return AttenuationType.Edit;
+                return AttenuationType.UserDefined;
             }
 
-            return AttenuationType.Table;
+            return AttenuationType.Auto;
         }
 
         private void SetDeltaVkTypeValue(AttenuationType value)
         {
-            if (value == AttenuationType.Table && !this._deltaVkIgnoreList.Contains(this.SelectedAngle.Value))
+            if (value == AttenuationType.Auto && !this._deltaVkIgnoreList.Contains(this.SelectedAngle.Value))
             {
                 this._deltaVkIgnoreList.Add(this.SelectedAngle.Value);
             }
-            else if (value == AttenuationType.Edit && this._deltaVkIgnoreList.Contains(this.SelectedAngle.Value))
+            else if (value == AttenuationType.UserDefined && this._deltaVkIgnoreList.Contains(this.SelectedAngle.Value))
             {
                 this._deltaVkIgnoreList.Remove(this.SelectedAngle.Value);
             }
@@ -1000,11 +1001,11 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             warningCurve =
                 PropertyBuilderPool.Instance
                                     .GetLocalNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitializeWarningCurve))
-                                    .SetUnit(UnitType.Gain_dB)
+                                    .SetUnit(UnitType.Decibel)
                                     .SetCallback(setter)
                                     .SetBoundary(min, max)
                                     .SetValue(this._curveCompliance.Offsets[curveIndex])
-                                    .AddUnitParameters(UnitType.Gain_dB, availableValues, increment, 1)
+                                    .AddUnitParameters(UnitType.Decibel, availableValues, increment, 1)
                                     .BuildResult("WaringCurve");
         }
 
@@ -1014,10 +1015,10 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             {
                 IConventionalBeamGenerationParameters beamGenerationParameters = (IConventionalBeamGenerationParameters)this.BusinessGroup.BeamGenerationParameters;
 
-                if (beamGenerationParameters.Probe.ProbeConfigurationType == ProbeConfigurationType.Dual)
+                if (beamGenerationParameters.Probe.ProbeConfigurationType == ProbeConfigurationType.DualElement)
                 {
-                    this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.SideDrilledHoleDistanceGainSizing);
-                    this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.AsmeReferenceReflector);
+                    this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.SDH);
+                    this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.Backwall);
                 }
                 else
                 {
@@ -1025,36 +1026,36 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                     // depth-correction reflector.
                     if (Math.Abs(beamGenerationParameters.Probe.Wedge.Angle) < double.Epsilon)
                     {
-                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.FlatBottomHoleDistanceGainSizing);
-                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.SideDrilledHoleDistanceGainSizing);
-                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.AsmeReferenceReflector);
+                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.FBH);
+                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.SDH);
+                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.Backwall);
                     }
                     else
                     {
-                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.FlatBottomHoleDistanceGainSizing);
-                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.SideDrilledHoleDistanceGainSizing);
-                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.NaturalReflector);
-                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.DepthCorrectionReflector);
+                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.FBH);
+                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.SDH);
+                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.K1);
+                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.K2);
                     }
                 }
             }
             else
             {
-                this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.FlatBottomHoleDistanceGainSizing);
-                this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.SideDrilledHoleDistanceGainSizing);
+                this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.FBH);
+                this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.SDH);
                 // A context at 0° refraction offers the ASME reflector. Otherwise, only TFM
                 // formations add natural and depth-correction reflectors.
                 if (this.BusinessGroup.Contexts.Any(x => x.BeamPositioning.RefractedAngle < double.Epsilon))
                 {
-                    this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.AsmeReferenceReflector);
+                    this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.Backwall);
                 }
                 else
                 {
-                    if (this.BusinessGroup.FormationType == FormationType.TfmLinear ||
-                        this.BusinessGroup.FormationType == FormationType.TfmSectorial)
+                    if (this.BusinessGroup.FormationType == FormationType.Linear ||
+                        this.BusinessGroup.FormationType == FormationType.Sectorial)
                     {
-                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.NaturalReflector);
-                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.DepthCorrectionReflector);
+                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.K1);
+                        this._availableReflectorTypes.Add(DistanceGainSizingReflectorType.K2);
                     }
                 }
             }
@@ -1092,8 +1093,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         {
             if (this._deltaVk != null)
             {
-                if (this._input.ReflectorType == DistanceGainSizingReflectorType.NaturalReflector ||
-                    this._input.ReflectorType == DistanceGainSizingReflectorType.DepthCorrectionReflector)
+                if (this._input.ReflectorType == DistanceGainSizingReflectorType.K1 ||
+                    this._input.ReflectorType == DistanceGainSizingReflectorType.K2)
                 {
                     // Editable only when at least one reference angle falls in the beam range.
                     this._deltaVk.IsReadOnly = !this._selectedAngle.AvailableValues.Any();
@@ -1109,8 +1110,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
 
             if (this._reflectorDiameter != null)
             {
-                if (this._input.ReflectorType == DistanceGainSizingReflectorType.FlatBottomHoleDistanceGainSizing ||
-                    this._input.ReflectorType == DistanceGainSizingReflectorType.SideDrilledHoleDistanceGainSizing)
+                if (this._input.ReflectorType == DistanceGainSizingReflectorType.FBH ||
+                    this._input.ReflectorType == DistanceGainSizingReflectorType.SDH)
                 {
                     this._reflectorDiameter.IsReadOnly = false;
                 }

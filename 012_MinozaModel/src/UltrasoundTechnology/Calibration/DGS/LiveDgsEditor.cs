@@ -25,7 +25,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         {
             // Only conventional groups recalculate the DGS as soon as the specimen attenuation
             // changes; other technologies wait for ApplyAttenuations.
-            _applySpecimenAttenuationImmediately = group.GroupTechnology == Technology.Conventional; // legacy behavior for conventional
+            _applySpecimenAttenuationImmediately = group.GroupTechnology == Technology.ConventionalUltrasound; // legacy behavior for conventional
             // Snapshot taken at construction so ResetAttenuations has a baseline before any apply
             // succeeds.
             _attenuationsForReset = GetCurrentAttenuations();

@@ -2,6 +2,7 @@ using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.Model.Tool;
 using System;
+using InspectionType = Minoza.Model.Inspection.InspectionType;
 
 namespace Minoza.Model.UltrasoundTechnology.Calibration.StateRestorer
 {

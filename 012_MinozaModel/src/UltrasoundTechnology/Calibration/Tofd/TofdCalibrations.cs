@@ -9,6 +9,8 @@ using System.Linq;
 
 namespace Minoza.Model.UltrasoundTechnology.Calibration.Tofd
 {
+    using IDevice = Minoza.BusinessCore.IDevice;
+
     /// <summary>
     /// Runs TOFD calibrations and lateral-wave processing for one group, acting as its own reporter
     /// so that cursors are shifted before the outer reporter is told.
@@ -236,8 +238,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.Tofd
         /// </summary>
         private double GetActualBackwallPosition()
         {
-            var backwall = GetUltrasoundPositionInMicrosecond(PositionType.Backwall);
-            var lateralWave = GetUltrasoundPositionInMicrosecond(PositionType.LateralWave);
+            var backwall = GetUltrasoundPositionInMicrosecond(PositionType.Measure);
+            var lateralWave = GetUltrasoundPositionInMicrosecond(PositionType.Reference);
             return Math.Max(backwall, lateralWave);
         }
 
@@ -252,14 +254,14 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.Tofd
         /// </summary>
         private double GetActualEntryPointPosition()
         {
-            var backwall = GetUltrasoundPositionInMicrosecond(PositionType.Backwall);
-            var lateralWave = GetUltrasoundPositionInMicrosecond(PositionType.LateralWave);
+            var backwall = GetUltrasoundPositionInMicrosecond(PositionType.Measure);
+            var lateralWave = GetUltrasoundPositionInMicrosecond(PositionType.Reference);
             return Math.Min(backwall, lateralWave);
         }
 
         private double GetReferencePosition()
         {
-            return GetUltrasoundPositionInMicrosecond(PositionType.Backwall);
+            return GetUltrasoundPositionInMicrosecond(PositionType.Measure);
         }
 
         /// <summary>
@@ -290,13 +292,13 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.Tofd
         private double GetUltrasoundPositionInMicrosecond(PositionType positionType)
         {
             var position = GetUltrasoundPosition(positionType);
-            return BaseUtil.Net.Unit.UnitUtils.Convert(position.Value, position.Unit, BaseUtil.Net.Unit.UnitType.MicroSecond);
+            return BaseUtil.Net.Unit.UnitUtils.Convert(position.Value, position.Unit, BaseUtil.Net.Unit.UnitType.Microsecond);
         }
 
         private static double ConvertDelayDifference(double delayDifference)
         {
             return BaseUtil.Net.Unit.UnitUtils.Convert(delayDifference,
-                                                   BaseUtil.Net.Unit.UnitType.MicroSecond,
+                                                   BaseUtil.Net.Unit.UnitType.Microsecond,
                                                    Tool.Units.Instance.TimeUnitType.Value);
         }
 
@@ -306,7 +308,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.Tofd
         private static double ConvertVelocity(double velocityInMeterPerSeconds)
         {
             return BaseUtil.Net.Unit.UnitUtils.Convert(velocityInMeterPerSeconds,
-                                                   BaseUtil.Net.Unit.UnitType.VelocityMeterPerSecond,
+                                                   BaseUtil.Net.Unit.UnitType.MeterPerSecond,
                                                    Tool.Units.Instance.VelocityUnitType.Value);
         }
     }

@@ -28,7 +28,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.Tofd
             _pcsSource = pcsSource;
 
             var velocityUnit = _velocitySource.Unit;
-            _velocityUnitConverter = new BaseUtil.Net.Unit.UnitConverter<double>(BaseUtil.Net.Unit.UnitType.VelocityMillimeterPerMicroSecond, velocityUnit);
+            _velocityUnitConverter = new BaseUtil.Net.Unit.UnitConverter<double>(BaseUtil.Net.Unit.UnitType.MillimeterPerMicrosecond, velocityUnit);
 
             var distanceUnit = _pcsSource.Unit;
             _distanceUnitConverter = new BaseUtil.Net.Unit.UnitConverter<double>(BaseUtil.Net.Unit.UnitType.Millimeter, distanceUnit);

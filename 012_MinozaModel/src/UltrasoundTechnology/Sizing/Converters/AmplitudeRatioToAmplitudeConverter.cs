@@ -25,10 +25,10 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing.Converters
         }
 
         /// <inheritdoc />
-        public UnitType SourceUnit { get; set; } = UnitType.Percentage;
+        public UnitType SourceUnit { get; set; } = UnitType.Percent;
 
         /// <inheritdoc />
-        public UnitType TargetUnit { get; set; } = UnitType.Volt;
+        public UnitType TargetUnit { get; set; } = UnitType.Voltage;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="AmplitudeRatioToAmplitudeConverter"/> class.
@@ -67,8 +67,8 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing.Converters
 
         private static bool IsUnitSupported(UnitType unit)
         {
-            return unit == UnitType.Percentage ||
-                   unit == UnitType.Volt;
+            return unit == UnitType.Percent ||
+                   unit == UnitType.Voltage;
         }
     }
 }
