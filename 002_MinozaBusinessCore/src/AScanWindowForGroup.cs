@@ -460,8 +460,8 @@ namespace Minoza.BusinessCore
             if(_group.InspectionTechnique.Value == InspectionTechnique.Tofd)
                 return;
             
-            var frequencyInMHz = UnitUtils.Convert(_group.PulserFrequency.Value, _group.PulserFrequency.Unit, UnitType.Megahertz);
-            ScaleFactor = (int)Rounding.FloorToResolution(1 / frequencyInMHz / 5 / _deviceCapabilities.AscanTimeResolution, 1);
+            var frequencyInHz = UnitUtils.Convert(_group.PulserFrequency.Value, _group.PulserFrequency.Unit, UnitType.Hertz);
+            ScaleFactor = (int)Rounding.FloorToResolution(1 / frequencyInHz / 5 / _deviceCapabilities.AscanTimeResolution, 1);
         }
 
         /// <summary>

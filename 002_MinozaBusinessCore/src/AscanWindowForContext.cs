@@ -68,7 +68,7 @@ namespace Minoza.BusinessCore
 
             var builder = new BoundedValueBuilder<double>();
 
-            _unitConverterTime = new UnitConverter<double>(UnitType.Nanosecond, UnitType.TenthOfNanosecond);
+            _unitConverterTime = new UnitConverter<double>(UnitType.TenthOfNanosecond, UnitType.Second);
 
             // Updates to the configuration are deferred while the bounded values are built, and
             // re-enabled once all six exist.

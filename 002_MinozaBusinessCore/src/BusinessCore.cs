@@ -366,7 +366,7 @@ public sealed class BusinessCore : IBusinessCore, IDisposable, IInspectionTypeCh
         // A plate or parallel plates scanned circumferentially is flagged as a plate standing in
         // for a pipe; every other combination clears the flag.
         _specimenValue.IsPlateForPipe = (_specimenValue.PartType.Value == PartType.Plate || _specimenValue.PartType.Value == PartType.CurvedPlate)
-            && _specimenValue.Pipe.ScanOrientation.Value == ScanOrientation.Circumferential;
+            && _specimenValue.Pipe?.ScanOrientation.Value == ScanOrientation.Circumferential;
         // The specimen field was replaced directly without the setter, so listeners are notified
         // here by hand.
         _specimen.NotifyValuePropertyChanged();

@@ -68,7 +68,7 @@ namespace Minoza.BusinessCore
         public ISoftwareCapabilities SoftwareCapabilities => _softwareCapabilities;
 
         internal IReadOnlyList<Device> InternalDevices => _devices;
-        internal Device FirstDevice => _devices[0];
+        internal Device FirstDevice => _devices.FirstOrDefault();
 
         public Devices(IDeviceFactory deviceFactory, ISoftwareCapabilities softwareCapabilities)
         {

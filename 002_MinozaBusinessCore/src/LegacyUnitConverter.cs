@@ -78,12 +78,12 @@ namespace Minoza.BusinessCore
 
         static double ConvertDepthMillimeterToMicrosecond(double valueInmm, double refractedAngle, double velocity)
         {
-            return ConversionUtils.Convert<double>(valueInmm, UnitType.Millimeter, PathCorrectionType.Half, AngleCorrectionType.TrueDepth, UnitType.Microsecond, PathCorrectionType.Full, AngleCorrectionType.None, velocity, UnitType.MillimeterPerMicrosecond, refractedAngle, UnitType.Degree);
+            return ConversionUtils.Convert<double>(valueInmm, UnitType.Millimeter, PathCorrectionType.Half, AngleCorrectionType.TrueDepth, UnitType.Microsecond, PathCorrectionType.Full, AngleCorrectionType.None, velocity, UnitType.MeterPerSecond, refractedAngle, UnitType.Degree);
         }
 
         static double ConvertMicrosecondToDepthMillimeter(double valueInMicrosec, double refractedAngle, double velocity)
         {
-            return ConversionUtils.Convert<double>(valueInMicrosec, UnitType.Microsecond, PathCorrectionType.Full, AngleCorrectionType.None, UnitType.Millimeter, PathCorrectionType.Half, AngleCorrectionType.TrueDepth, velocity, UnitType.MillimeterPerMicrosecond, refractedAngle, UnitType.Degree);
+            return ConversionUtils.Convert<double>(valueInMicrosec, UnitType.Microsecond, PathCorrectionType.Full, AngleCorrectionType.None, UnitType.Millimeter, PathCorrectionType.Half, AngleCorrectionType.TrueDepth, velocity, UnitType.MeterPerSecond, refractedAngle, UnitType.Degree);
         }
 
         static double ConvertMicrosecondToTenthOfNanosecond(double valueInMicrosec)

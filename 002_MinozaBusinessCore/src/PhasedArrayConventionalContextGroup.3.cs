@@ -318,6 +318,7 @@ namespace Minoza.BusinessCore
             setup.Filter.Type = SetupEnumsConverter.Convert(filter.Type);
             setup.Filter.LowerCutoffFrequency = filter.LowerCutoffFrequency;
             setup.Filter.UpperCutoffFrequency = filter.UpperCutoffFrequency;
+            setup.Filter.CenterFreq = filter.CenterFreq;
             setup.Filter.HasTofdCustomization = filter.HasTofdCustomization;
             // Automatic formation is saved as the formation the calculator actually applied.
             setup.BeamFormationType = SetupEnumsConverter.Convert(BeamFormationType.Value == FormationType.Custom ? calculatorLaw.FormationType : BeamFormationType.Value);

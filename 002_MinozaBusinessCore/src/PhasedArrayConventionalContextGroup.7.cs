@@ -497,18 +497,11 @@ namespace Minoza.BusinessCore
             SingleElement.InspectionTechnique inspectionTechnique,
             Minoza.Model.UltrasoundTechnology.Sizing.SizingType sizingType)
         {
-            // LAMB inspection allows only RF rectification. Delta 6 dB sizing allows every type
-            // except RF. Any other combination allows all types.
+            // LAMB inspection allows only RF rectification; any other combination allows all types
+            // (the model has no Delta 6 dB sizing, whose types excluded RF).
             if (inspectionTechnique == SingleElement.InspectionTechnique.Tofd)
             {
                 return new[] {Minoza.Model.UltrasoundTechnology.RectificationType.NoRectification};
-            }
-            if (sizingType == Minoza.Model.UltrasoundTechnology.Sizing.SizingType.None)
-            {
-                return Enum
-                    .GetValues(typeof(RectificationType))
-                    .Cast<RectificationType>()
-                    .Except(new[] {Minoza.Model.UltrasoundTechnology.RectificationType.NoRectification});
             }
             return Enum.GetValues(typeof(RectificationType)).Cast<RectificationType>();
         }

@@ -159,6 +159,11 @@ namespace BaseUtil.Net.Collections
 
 		protected void RaiseCollectionChanged(NotifyCollectionChangedEventArgs args) => _lockable.RaiseCollectionChanged(args);
 
+		/// <summary>
+		/// The change notifier of the dictionary, for derived collections that hold notices back.
+		/// </summary>
+		protected CollectionChangedLockable CollectionChangedLockable => _lockable;
+
 		protected virtual void Dispose(bool disposing)
 		{
 			if (disposing)

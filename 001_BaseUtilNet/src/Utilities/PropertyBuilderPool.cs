@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using BaseUtil.Net.Lock;
 using BaseUtil.Net.Value.Presentation.Builder;
 
 namespace BaseUtil.Net.Utilities
@@ -16,6 +17,64 @@ namespace BaseUtil.Net.Utilities
         private readonly GenericTypePool _pool = new GenericTypePool();
 
         public static PropertyBuilderPool Instance => _instance ?? (_instance = new PropertyBuilderPool());
+
+        /// <summary>
+        /// The notification lock given to the builders handed out (none unless set).
+        /// </summary>
+        public INotificationLock NotificationLock { get; set; }
+
+        /// <summary>
+        /// The pooled builder of a value property over an existing observable value, reset, with
+        /// the given log handler, the caller as owner name and the pool's notification lock.
+        /// </summary>
+        public ValuePropertyBuilder<T> GetValuePropertyBuilderInstance<T>(Action<string> logHandler = null, [CallerMemberName] string message = null)
+        {
+            var builder = _pool.Get(() => new ValuePropertyBuilder<T>()).Reset();
+            builder.LogHandler = logHandler;
+            builder.OwnerName = message;
+            builder.NotificationLock = NotificationLock;
+            return builder;
+        }
+
+        /// <summary>
+        /// The pooled builder of a numeric property over an existing bounded value, prepared as
+        /// GetValuePropertyBuilderInstance does.
+        /// </summary>
+        public NumericPropertyBuilder<T> GetNumericPropertyBuilderInstance<T>(Action<string> logHandler = null, [CallerMemberName] string message = null)
+            where T : IComparable
+        {
+            var builder = _pool.Get(() => new NumericPropertyBuilder<T>()).Reset();
+            builder.LogHandler = logHandler;
+            builder.OwnerName = message;
+            builder.NotificationLock = NotificationLock;
+            return builder;
+        }
+
+        /// <summary>
+        /// The pooled builder of a choice property over an existing choice value, prepared as
+        /// GetValuePropertyBuilderInstance does.
+        /// </summary>
+        public ChoicePropertyBuilder<T> GetChoicePropertyBuilderInstance<T>(Action<string> logHandler = null, [CallerMemberName] string message = null)
+        {
+            var builder = _pool.Get(() => new ChoicePropertyBuilder<T>()).Reset();
+            builder.LogHandler = logHandler;
+            builder.OwnerName = message;
+            builder.NotificationLock = NotificationLock;
+            return builder;
+        }
+
+        /// <summary>
+        /// The pooled builder of a choice property presenting a T1 choice value as T2, prepared as
+        /// GetValuePropertyBuilderInstance does.
+        /// </summary>
+        public ConvertibleChoicePropertyBuilder<T1, T2> GetConvertibleChoicePropertyBuilderInstance<T1, T2>(Action<string> logHandler = null, [CallerMemberName] string message = null)
+        {
+            var builder = _pool.Get(() => new ConvertibleChoicePropertyBuilder<T1, T2>()).Reset();
+            builder.LogHandler = logHandler;
+            builder.OwnerName = message;
+            builder.NotificationLock = NotificationLock;
+            return builder;
+        }
 
         /// <summary>
         /// The pooled builder of a value property and its observable value, reset, with the given

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using BaseUtil.Net.Lock;
 using BaseUtil.Net.Value.Builder;
 
 namespace BaseUtil.Net.Utilities
@@ -16,6 +17,11 @@ namespace BaseUtil.Net.Utilities
         private readonly GenericTypePool _pool = new GenericTypePool();
 
         public static ValueBuilderPool Instance => _instance ?? (_instance = new ValueBuilderPool());
+
+        /// <summary>
+        /// The notification lock given to the choice value builders handed out (none unless set).
+        /// </summary>
+        public INotificationLock NotificationLock { get; set; }
 
         /// <summary>
         /// The pooled bounded value builder of T, reset, with the given log handler and the caller
@@ -39,6 +45,19 @@ namespace BaseUtil.Net.Utilities
             var builder = _pool.Get(() => new ObservableValueBuilder<T>()).Reset().SetValueComparer(null).SetNotificationLock(null);
             builder.LogHandler = logHandler;
             builder.OwnerName = message;
+            return builder;
+        }
+
+        /// <summary>
+        /// The pooled choice value builder of T, reset, with the given log handler, the caller as
+        /// owner name and the pool's notification lock.
+        /// </summary>
+        public ChoiceValueBuilder<T> GetChoiceValueBuilderInstance<T>(Action<string> logHandler = null, [CallerMemberName] string message = null)
+        {
+            var builder = _pool.Get(() => new ChoiceValueBuilder<T>()).Reset();
+            builder.LogHandler = logHandler;
+            builder.OwnerName = message;
+            builder.NotificationLock = NotificationLock;
             return builder;
         }
     }

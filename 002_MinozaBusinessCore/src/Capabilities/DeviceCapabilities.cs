@@ -21,7 +21,7 @@ namespace Minoza.BusinessCore.Capabilities
         /// <summary>
         /// Contains the conversion factor from millihertz to hertz
         /// </summary>
-        private readonly UnitConverter<double> _converterMillihertzToHertz = new UnitConverter<double>(UnitType.Millihertz, UnitType.Hertz);
+        private readonly UnitConverter<double> _converterMillihertzToHertz = new UnitConverter<double>(UnitType.Hertz, UnitType.Millihertz);
 
         /// <summary>
         /// Contains the conversion factor from nanosecond to second

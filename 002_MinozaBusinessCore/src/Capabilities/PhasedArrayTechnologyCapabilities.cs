@@ -120,7 +120,7 @@ namespace Minoza.BusinessCore.Capabilities
         public PhasedArrayTechnologyCapabilities(IPhasedArrayCapability hsgPhasedArrayCapability, IReadOnlyList<PulserPolarityType> supportedPulserPolarities, IEnumerable<ProbeConfigurationType> supportedProbeConfigurationTypes, bool adjustToDeviceCapabilities)
         {
             AdjustToDeviceCapabilities = adjustToDeviceCapabilities;
-            var pulserWidthHardwareToModelConverter = new UnitConverter<double>(UnitType.Nanosecond, UnitType.Second);
+            var pulserWidthHardwareToModelConverter = new UnitConverter<double>(UnitType.Second, UnitType.Nanosecond);
             // Pulse width converts to Seconds while this delay converts to Second; both are kept
             // as written.
             var txToRxDelayHardwareToModelConverter = new UnitConverter<double>(UnitType.Nanosecond, UnitType.Second);

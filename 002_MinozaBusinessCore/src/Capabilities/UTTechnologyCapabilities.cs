@@ -294,7 +294,7 @@ namespace Minoza.BusinessCore.Capabilities
 
         private void CreateUnitConverters()
         {
-            _nsToSecConverter = new UnitConverter<double>(UnitType.Nanosecond, UnitType.Second);
+            _nsToSecConverter = new UnitConverter<double>(UnitType.Second, UnitType.Nanosecond);
             _nsToMicroSecondConverter = new UnitConverter<double>(UnitType.Microsecond, UnitType.Second);
             _tenthOfDecibelToDecibelConverter = new UnitConverter<double>(UnitType.TenthOfDecibel, UnitType.Decibel);
         }

@@ -2,7 +2,7 @@ using Minoza.Model.Probe;
 
 namespace Minoza.BusinessCore.PhasedArray
 {
-    internal static class ProbeConfigurationTypeExtensions
+    public static class ProbeConfigurationTypeExtensions
     {
         /// <summary>
         /// A dual configuration has a separate pulser and receiver.

@@ -6,6 +6,7 @@ using Minoza.Model.Inspection;
 using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.Inspection.Encoder.Preset;
 using EncoderPresetId = Minoza.Model.Setup.Enums.EncoderPresetId;
+using EncoderIdentifier = Minoza.BusinessCore.Mechanical.EncoderIdentifier;
 
 namespace Minoza.BusinessCore.Pipeline
 {

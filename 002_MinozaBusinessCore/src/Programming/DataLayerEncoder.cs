@@ -2,6 +2,7 @@ using System;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.Model.Inspection.Encoder;
 using BaseUtil.Net.Math;
+using EncoderIdentifier = Minoza.BusinessCore.Mechanical.EncoderIdentifier;
 
 namespace Minoza.BusinessCore.Programming
 {

@@ -25,7 +25,7 @@ namespace Minoza.BusinessCore.Setup
     /// directions read the same table and stay consistent. PartType is the exception: it is mapped
     /// with explicit switches.
     /// </summary>
-    internal static class SetupEnumsConverter
+    public static class SetupEnumsConverter
     {
         #region Conversion dictionaries
         /// <summary>

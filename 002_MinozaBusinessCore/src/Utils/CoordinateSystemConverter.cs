@@ -14,7 +14,7 @@ namespace Minoza.BusinessCore.Utils
     /// offsets and the skew last set for that probe. The rotation is the one of
     /// <see cref="FocalLaws.BeamOffsetCalculator"/>.
     /// </summary>
-    internal static class CoordinateSystemConverter
+    public static class CoordinateSystemConverter
     {
         private static readonly object Lock = new object();
         private static readonly Dictionary<ProbeAssemblyIdentifier, ProbeSkewAngle> ProbeSkewAngles = new Dictionary<ProbeAssemblyIdentifier, ProbeSkewAngle>();

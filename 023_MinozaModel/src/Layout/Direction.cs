@@ -5,5 +5,9 @@ namespace Minoza.Model.Layout
     /// </summary>
     public enum Direction
     {
+        LeftToRight,
+        RightToLeft,
+        TopToBottom,
+        BottomToTop,
     }
 }

@@ -18,6 +18,8 @@ namespace Minoza.Model.Probe
         SingleElement,
         DualElement,
         SingleMatrixArray,
+        /// <summary>No configuration: the catalogue skips it and unknown wedge categories map to it.</summary>
+        None,
     }
 
     public enum ProbeElementType

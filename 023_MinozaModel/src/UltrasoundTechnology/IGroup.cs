@@ -35,6 +35,17 @@ namespace Minoza.Model.UltrasoundTechnology {
 		VolumeDepth = 5,
 		VolumeScan = 6,
 		VolumeIndex = 7,
+		/// <summary>
+		/// Position references that the implementation's reading descriptors name.
+		/// </summary>
+		RearSurface = 8,
+		AdaptedThickness = 9,
+		AdaptedPositionWithInterfaceEcho = 10,
+		Adapted = 11,
+		Curved = 12,
+		Parallel = 13,
+		Real = 14,
+		CorrectedVelocity = 15,
 	}
 
 	public enum WaveType {

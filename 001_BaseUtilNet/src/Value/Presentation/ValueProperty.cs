@@ -12,6 +12,7 @@ namespace BaseUtil.Net.Value.Presentation
     public class ValueProperty<T> : PresenterProperty, IValueProperty<T>
     {
         private IObservableValue<T> _observableValue;
+        private IValueConverter<T> _converter;
 
         public ValueProperty(IObservableValue<T> observableValue, INotificationLock notificationLock = null,
             [CallerMemberName] string callerName = null)
@@ -21,16 +22,29 @@ namespace BaseUtil.Net.Value.Presentation
             _observableValue.PropertyChanged += OnObservableValuePropertyChanged;
         }
 
+        /// <summary>
+        /// Presents the observable value through converter: Value is the converted value, and a
+        /// write is converted back.
+        /// </summary>
+        public ValueProperty(IObservableValue<T> observableValue, IValueConverter<T> converter, INotificationLock notificationLock = null,
+            [CallerMemberName] string callerName = null)
+            : this(observableValue, notificationLock, callerName)
+        {
+            _converter = converter;
+            if (_converter != null)
+                _converter.Changed += OnConverterChanged;
+        }
+
         public IObservableValue<T> ObservableValue => _observableValue;
 
         public T Value
         {
-            get => _observableValue == null ? default(T) : _observableValue.Value;
+            get => _observableValue == null ? default(T) : Convert(_observableValue.Value);
             set
             {
                 if (IsReadOnly)
                     throw new InvalidOperationException($"The value property \"{DebugInformation?.FullName}\" is read-only.");
-                _observableValue.Value = value;
+                _observableValue.Value = _converter == null ? value : _converter.ConvertBack(value);
             }
         }
 
@@ -41,12 +55,24 @@ namespace BaseUtil.Net.Value.Presentation
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && _converter != null)
+            {
+                _converter.Changed -= OnConverterChanged;
+                _converter = null;
+            }
             if (disposing && _observableValue != null)
             {
                 _observableValue.PropertyChanged -= OnObservableValuePropertyChanged;
                 _observableValue = null;
             }
             base.Dispose(disposing);
+        }
+
+        private T Convert(T value) => _converter == null ? value : _converter.Convert(value);
+
+        private void OnConverterChanged(object sender, EventArgs e)
+        {
+            RaisePropertyChanged(nameof(Value));
         }
 
         private void OnObservableValuePropertyChanged(object sender, PropertyChangedEventArgs e)

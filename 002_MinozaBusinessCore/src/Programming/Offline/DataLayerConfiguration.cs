@@ -99,12 +99,12 @@ namespace Minoza.BusinessCore.Programming.Offline
 					// lookup throws KeyNotFoundException.
 					var legacyGroupId = legacyGroupIndexMap[group.ID];
 
-					// The A-scan start and range are converted from millimeters to microseconds
-					// through UnitUtils.
+					// The A-scan start and range are converted to microseconds from the tenths of a
+					// nanosecond that the contexts' ExtractOutputSetup writes.
 					var programmedAScanStart =
-						UnitUtils.Convert(context.ProgrammedAScanStart, UnitType.Millimeter, UnitType.Microsecond);
+						UnitUtils.Convert(context.ProgrammedAScanStart, UnitType.TenthOfNanosecond, UnitType.Microsecond);
 					var programmedAScanRange =
-						UnitUtils.Convert(context.ProgrammedAScanRange, UnitType.Millimeter, UnitType.Microsecond);
+						UnitUtils.Convert(context.ProgrammedAScanRange, UnitType.TenthOfNanosecond, UnitType.Microsecond);
 
 					AScan.SetProgrammedAScanStart(new GroupIdentifier(group.ID, legacyGroupId), context.ID,
 						programmedAScanStart);

@@ -38,13 +38,13 @@ namespace Minoza.BusinessCore.Programming.Offline
             {
                 // The cache keeps the frequency in one unit and callers get the other, so the
                 // value is converted on every read.
-                var inspectionFrequencyMHz = UnitUtils.Convert(connector.PhasedArrayPulser.Value.Pulser.InspectionFrequency, UnitType.Megahertz, UnitType.Hertz);
+                var inspectionFrequencyMHz = UnitUtils.Convert(connector.PhasedArrayPulser.Value.Pulser.InspectionFrequency, UnitType.Hertz, UnitType.Megahertz);
                 return inspectionFrequencyMHz;
             }
 
             if (connector?.ConventionalPulser != null)
             {
-                var inspectionFrequencyMHz = UnitUtils.Convert(connector.ConventionalPulser.Value.Pulser.InspectionFrequency, UnitType.Megahertz, UnitType.Hertz);
+                var inspectionFrequencyMHz = UnitUtils.Convert(connector.ConventionalPulser.Value.Pulser.InspectionFrequency, UnitType.Hertz, UnitType.Megahertz);
                 return inspectionFrequencyMHz;
             }
 
@@ -63,11 +63,11 @@ namespace Minoza.BusinessCore.Programming.Offline
             {
                 // The reverse of the conversion in GetPulserFrequency, so a value set and read
                 // back round-trips.
-                connector.PhasedArrayPulser.Value.Pulser.InspectionFrequency = UnitUtils.Convert(frequencyMHz, UnitType.Hertz, UnitType.Megahertz);
+                connector.PhasedArrayPulser.Value.Pulser.InspectionFrequency = UnitUtils.Convert(frequencyMHz, UnitType.Megahertz, UnitType.Hertz);
             }
             else if (connector?.ConventionalPulser != null)
             {
-                connector.ConventionalPulser.Value.Pulser.InspectionFrequency = UnitUtils.Convert(frequencyMHz, UnitType.Hertz, UnitType.Megahertz);
+                connector.ConventionalPulser.Value.Pulser.InspectionFrequency = UnitUtils.Convert(frequencyMHz, UnitType.Megahertz, UnitType.Hertz);
             }
         }
 

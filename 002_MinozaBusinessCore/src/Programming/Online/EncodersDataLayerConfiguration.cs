@@ -8,6 +8,7 @@ using Minoza.BusinessCore.Mechanical;
 using Minoza.Model.Inspection.Encoder;
 
 using EncoderType = Minoza.Model.Inspection.Encoder.EncoderType;
+using EncoderIdentifier = Minoza.BusinessCore.Mechanical.EncoderIdentifier;
 
 namespace Minoza.BusinessCore.Programming.Online {
 

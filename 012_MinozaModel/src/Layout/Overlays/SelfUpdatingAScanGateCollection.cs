@@ -63,7 +63,7 @@ namespace Minoza.Model.Layout.Overlays
     {
       get
       {
-        IFormationSetting formationSettings = _targetGroup.FormationSettings;
+        IFormationSettings formationSettings = _targetGroup.FormationSettings;
 
         switch (formationSettings.Type.Value)
         {
@@ -87,7 +87,7 @@ namespace Minoza.Model.Layout.Overlays
     {
       get
       {
-        IFormationSetting formationSettings = _targetGroup.FormationSettings;
+        IFormationSettings formationSettings = _targetGroup.FormationSettings;
 
         switch (formationSettings.Type.Value)
         {

@@ -731,7 +731,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // First throws if the gate dictionary has no Gate1 entry. The null check only covers a
             // missing formation.
             IGate gate = _targetGroup.FormationSettings.UltrasoundFormation.Value?.CScanGateAccessor.ByGroupGates
-                .First(x => x.Key == GateID.Gate1).Value;
+                .First(x => x.Key == GateID.A).Value;
             if (gate != null)
             {
                 UpdateGateDisplacement(gate, _depthEchoProperty);
@@ -745,7 +745,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 return;
             }
             IGate gate = _targetGroup.FormationSettings.UltrasoundFormation.Value?.CScanGateAccessor.ByGroupGates
-                .First(x => x.Key == GateID.Gate1).Value;
+                .First(x => x.Key == GateID.A).Value;
             if (gate != null)
             {
                 UpdateGateDisplacement(gate, _radiusEchoProperty);

@@ -7,7 +7,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
     /// Interface for accessing a group of gates.
     /// </summary>
     /// <typeparam name="TKey">The key type used to access gate in collection.</typeparam>
-    public interface IObservableReadOnlyGateCollection<TKey> : IReadOnlyGateCollection<TKey>
+    public interface IObservableReadOnlyGateCollection<TKey> : IReadOnlyGateCollection<TKey>, IObservableReadOnlyDictionary<TKey, IGate>
     {
         /// <summary>
         /// This member is mandatory for WPF but not used anymore.

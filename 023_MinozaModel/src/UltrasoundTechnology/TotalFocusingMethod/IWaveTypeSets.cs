@@ -41,7 +41,12 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
         /// <summary>
         /// ShearShearShear wave configuration.
         /// </summary>
-        ShearShearShear
+        ShearShearShear,
+
+        /// <summary>
+        /// Longitudinal on all three legs (tandem).
+        /// </summary>
+        LongitudinalLongitudinalLongitudinal
     }
 
     /// <summary>

@@ -57,6 +57,8 @@ namespace BaseUtil.Net.Value.Presentation.Builder
 
         public IObservableValue<bool> ExternalReadOnly { get; private set; }
 
+        public Action ValueChangedCallback { get; private set; }
+
         public bool IsSourceNull => ChoiceValue == null;
 
         #endregion
@@ -67,6 +69,7 @@ namespace BaseUtil.Net.Value.Presentation.Builder
         {
             ChoiceValue = null;
             ExternalReadOnly = null;
+            ValueChangedCallback = null;
             _basePropertyBuilder.Reset();
             return this;
         }
@@ -92,6 +95,15 @@ namespace BaseUtil.Net.Value.Presentation.Builder
         public ChoicePropertyBuilder<T> SetColor(Color color)
         {
             _basePropertyBuilder.Color = color;
+            return this;
+        }
+
+        /// <summary>
+        /// callback runs after each change of the property's value.
+        /// </summary>
+        public ChoicePropertyBuilder<T> SetValueChangedCallback(Action callback)
+        {
+            ValueChangedCallback = callback;
             return this;
         }
 
@@ -130,12 +142,24 @@ namespace BaseUtil.Net.Value.Presentation.Builder
                 _logHandlerBuilder.Log(details.ToString());
             }
 
-            return new ChoiceProperty<T>(ChoiceValue, NotificationLock, OwnerName, ExternalReadOnly)
+            var property = new ChoiceProperty<T>(ChoiceValue, NotificationLock, OwnerName, ExternalReadOnly)
             {
                 Color = _basePropertyBuilder.Color,
                 IsReadOnly = _basePropertyBuilder.IsReadOnly,
                 DebugInformation = debugInformation
             };
+
+            var callback = ValueChangedCallback;
+            if (callback != null)
+            {
+                property.PropertyChanged += (sender, e) =>
+                {
+                    if (e.PropertyName == nameof(ChoiceProperty<T>.Value))
+                        callback();
+                };
+            }
+
+            return property;
         }
 
         #endregion

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Minoza.Model.Inspection.Encoder.Preset
 {
     /// <summary>
@@ -5,5 +7,13 @@ namespace Minoza.Model.Inspection.Encoder.Preset
     /// </summary>
     public interface IEncoderPresets
     {
+        IEncoderPreset DefaultPreset { get; }
+
+        IEnumerable<IEncoderPreset> Presets { get; }
+
+        /// <summary>
+        /// The preset in use; null means none was chosen (the default applies).
+        /// </summary>
+        IEncoderPreset CurrentPreset { get; set; }
     }
 }
