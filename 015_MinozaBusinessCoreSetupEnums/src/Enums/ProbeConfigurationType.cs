@@ -12,6 +12,8 @@ namespace Minoza.BusinessCore.Setup.Enums
         DualMatrixArray,
         SingleElement,
         DualElement,
-        SingleMatrixArray
+        SingleMatrixArray,
+        /// <summary>No configuration (the model's counterpart, which the setup conversion pairs by name).</summary>
+        None
     }
 }

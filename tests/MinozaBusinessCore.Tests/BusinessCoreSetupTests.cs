@@ -1,0 +1,176 @@
+using System.Collections.Generic;
+using System.Linq;
+using Minoza.BusinessCore;
+using Minoza.BusinessCore.Capabilities;
+using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator;
+using Minoza.BusinessCore.Setup;
+using Minoza.BusinessCore.Setup.Calibration;
+using Minoza.BusinessCore.Setup.Conventional;
+using Minoza.BusinessCore.Setup.Enums;
+using Minoza.BusinessCore.Setup.Outputs;
+using Minoza.DataComponent;
+using Minoza.Model;
+using Minoza.Model.Validation;
+using Minoza.Model.Version;
+using Xunit;
+
+namespace MinozaBusinessCore.Tests
+{
+    public class BusinessCoreSetupTests
+    {
+        private const ModuleType Module = ModuleType.Freedom_32x128;
+
+        // The instrument's first conventional connector (P1/R1).
+        private const uint ConventionalConnector = 1;
+
+        private static BusinessCore CreateBusinessCore()
+        {
+            var factory = new OfflineDeviceParametersFactory();
+            var deviceParameters = factory.CreateDeviceParameters(factory.CreateDeviceCapabilities(Module), new DeviceInformation((ulong)Module, 0, "MX-0"));
+            var softwareCapabilities = new SoftwareCapabilities(false, false, 1, false);
+            return new BusinessCore(deviceParameters, new TfmCalculatorFactory(), State.Setup, new DataComponentStandIn(), false, softwareCapabilities, factory);
+        }
+
+        [Fact]
+        public void BusinessCoreIsCreatedOfflineWithADeviceAndItsContextGroups()
+        {
+            using (var core = CreateBusinessCore())
+            {
+                var device = Assert.Single(core.Devices.Items);
+                Assert.NotEmpty(device.ContextGroups);
+                Assert.False(device.GroupConfigurationParameter.IsProgrammingModeOnline());
+                Assert.Equal((ulong)Module, device.ModuleId);
+            }
+        }
+
+        [Fact]
+        public void APlateAndAConventionalGroupAreValidatedAppliedAndExtracted_ARejectedSetupIsReportedNotApplied()
+        {
+            using (var core = CreateBusinessCore())
+            {
+                var setup = CreateSetup(core, thickness: 12.5, frequency: 5e6, gain: 32);
+
+                Assert.Empty(core.ValidateSetup(setup, false));
+                HashSet<AdjustmentType> adjustments = core.ApplySetup(setup);
+                Assert.DoesNotContain(AdjustmentType.GroupGain, adjustments);
+                Assert.DoesNotContain(AdjustmentType.ConventionalTransducer, adjustments);
+
+                var extracted = core.ExtractSetup();
+                Assert.Equal(12.5, extracted.SpecimenSetup.Plate.Thickness, 6);
+                var device = Assert.Single(extracted.DeviceSetups);
+                var group = Assert.Single(device.ContextGroupSetups);
+                Assert.Equal(Technology.ConventionalUltrasound, group.GroupTechnology);
+                Assert.Equal(32, group.Gain, 6);
+                var probe = device.ConventionalTechnology.ProbeAssemblies.Single(p => p.Identifier == group.ConnectorIdentifier);
+                Assert.Equal(5e6, probe.ProbePulser.Pulser.Frequency, 0);
+
+                // A group without a context breaks one of Validation's rules: the application reports
+                // it and does not apply the setup, so the core keeps what was applied before.
+                var rejected = CreateSetup(core, thickness: 40, frequency: 5e6, gain: 10);
+                rejected.DeviceSetups[0].ContextGroupSetups[0].ContextSetups.Clear();
+                Assert.Contains(ValidationType.GroupWithoutContext, core.ValidateSetup(rejected, false));
+                Assert.Equal(12.5, core.ExtractSetup().SpecimenSetup.Plate.Thickness, 6);
+            }
+        }
+
+        /// <summary>
+        /// A current setup built in code: the core's own encoding, data area and acquisition
+        /// settings, a steel plate of the given thickness and one pulse-echo conventional group on a
+        /// single-element contact probe.
+        /// </summary>
+        private static BusinessSetup CreateSetup(BusinessCore core, double thickness, double frequency, double gain)
+        {
+            var setup = core.ExtractSetup();
+            setup.SpecimenSetup = new SpecimenSetup
+            {
+                PartType = PartType.Plate,
+                Plate = new PlateSetup
+                {
+                    Thickness = thickness, // mm
+                    Length = 300,
+                    Width = 300,
+                    Material = new MaterialSetup { Key = "Steel_Mild", LongitudinalWaveVelocity = 5890, ShearWaveVelocity = 3240, Density = 7.8 },
+                },
+            };
+
+            var device = setup.DeviceSetups[0];
+            device.OutputSetup = new OutputSetup();
+            var contactProbe = new ConventionalProbeSetup
+            {
+                ProbeConfigurationType = ProbeConfigurationType.SingleElement,
+                Pulser = new ConventionalTransducerSetup
+                {
+                    ModelName = "C543",
+                    Frequency = frequency, // Hz
+                    RoundElement = new ConventionalRoundElementSetup { Diameter = 0.00635 }, // m
+                },
+                // A contact probe carries the "Contact" wedge: no angle, no height, no delay.
+                Wedge = new ConventionalWedgeSetup
+                {
+                    ModelName = "Contact",
+                    Velocity = 25,
+                    WaveType = WaveType.Longitudinal,
+                    Offset = new ConventionalWedgeOffsetSetup(),
+                },
+            };
+            device.ConventionalTechnology.ProbeAssemblies = new List<ConventionalProbeAssemblySetup>
+            {
+                new ConventionalProbeAssemblySetup
+                {
+                    Identifier = ConventionalConnector,
+                    ProbePulser = contactProbe,
+                    ProbeReceiver = contactProbe,
+                    PulserIndex = 1,
+                    ReceiverIndex = 1,
+                    PulserPositioningSetup = new ProbePositioningSetup(),
+                    ReceiverPositioningSetup = new ProbePositioningSetup(),
+                },
+            };
+
+            device.ContextGroupSetups = new List<ContextGroupSetup>
+            {
+                new ContextGroupSetup
+                {
+                    ID = 0,
+                    GroupTechnology = Technology.ConventionalUltrasound,
+                    ConnectorTechnology = Technology.ConventionalUltrasound,
+                    ConnectorIdentifier = ConventionalConnector,
+                    BeamFormationType = BeamFormationType.Conventional,
+                    ConventionalBeamSetup = new ConventionalBeamSetup(),
+                    TransceiverMode = TransceiverMode.PulseEcho,
+                    InspectionTechnique = InspectionTechnique.Standard,
+                    WaveType = WaveType.Longitudinal,
+                    SoundVelocity = 5890, // m/s
+                    Gain = gain, // dB
+                    ReferenceAmplitude = 80, // %
+                    AScanStart = 0, // tenths of a nanosecond
+                    AScanRange = 200000,
+                    ProgrammedAScanRange = 200000,
+                    AScanScaleFactor = 1,
+                    AScanPointQuantity = 2000,
+                    PulseWidthType = PulseWidthType.Auto,
+                    PulseWidth = 1e-7, // s
+                    RectificationType = RectificationType.Absolute,
+                    AveragingFactor = 1,
+                    Filter = new FilterSetup { Type = FilterType.BandPass, LowerCutoffFrequency = 2e6, UpperCutoffFrequency = 8.5e6, CenterFreq = 5e6 },
+                    SizingType = SizingType.None,
+                    ComplianceSetup = new ComplianceSetup { CurveFamily = CurveFamilyType.None, Offsets = { 0 } },
+                    CalibrationState = new CalibrationStateSetup(),
+                    ContextSetups = { CreateContext() },
+                },
+            };
+            return setup;
+        }
+
+        private static ContextSetup CreateContext()
+        {
+            var context = new ContextSetup { ID = 0 };
+            for (uint gate = 0; gate < 3; gate++)
+            {
+                context.GateSetups.Add(new GateSetup { ID = gate, Start = 10000, Width = 50000, Threshold = 20 });
+            }
+
+            return context;
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using System.Linq;
+using Minoza.BusinessCore;
+using Minoza.BusinessCore.Capabilities;
+using Minoza.BusinessCore.DigitalInput;
+using Minoza.BusinessCore.Programming;
+using Minoza.Model.Version;
+
+namespace MinozaBusinessCore.Tests
+{
+    /// <summary>
+    /// The application's side of BusinessCore's construction, in the setup state: the device's
+    /// capabilities come from what the instrument advertises, and its data programming from
+    /// DataProgrammingDefaultBuilders.CreateForSetupState, the Offline builder (no hardware touched).
+    /// No acquisition runs, so the acquisition configuration is NoAcquisitionConfiguration and
+    /// there are no digital inputs.
+    /// </summary>
+    internal sealed class OfflineDeviceParametersFactory : IDeviceParametersFactory
+    {
+        public DeviceCapabilities CreateDeviceCapabilities(ModuleType moduleType)
+        {
+            var fullMatrixCapture = new FullMatrixCaptureCapabilities();
+            return new DeviceCapabilities(ModuleCapabilitiesFactory.Create((ulong)moduleType), new PhasedArrayCapability(),
+                new UltrasoundCapability(), fullMatrixCapture, fullMatrixCapture, fullMatrixCapture, fullMatrixCapture);
+        }
+
+        public DeviceParameters CreateDeviceParameters(DeviceCapabilities deviceCapabilities, DeviceInformation deviceInformation)
+        {
+            var dataProgramming = DataProgrammingDefaultBuilders.CreateForSetupState(deviceCapabilities).CreateDataProgramming();
+            var configuration = new ConfigurationParameter(dataProgramming, () => 0UL, () => 0UL);
+            return new DeviceParameters(configuration, deviceCapabilities, new List<DigitalInputConfig>(), new NoAcquisitionConfiguration(), deviceInformation);
+        }
+
+        public List<DeviceParameters> CreateMultipleDeviceParameters(int quantity, ModuleType moduleType)
+        {
+            return Enumerable.Range(0, quantity)
+                .Select(i => CreateDeviceParameters(CreateDeviceCapabilities(moduleType), new DeviceInformation((ulong)moduleType, 0, "MX-" + i)))
+                .ToList();
+        }
+
+        public bool IsModuleTypeSupported(ModuleType moduleType) => true;
+    }
+}
