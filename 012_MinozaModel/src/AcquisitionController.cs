@@ -136,8 +136,8 @@ namespace Minoza.Model
             _isContextTracking = ValueBuilderPool.Instance
                                        .GetObservableValueBuilderInstance<bool>(DiagnosticSingleton.HandlePropertyLogging)
                                        .Reset()
-                                       .SetValue(() => _dataSourceType.Value == Data.DataSourceType.Gate
-                                                       || _dataSourceType.Value == Data.DataSourceType.Group,
+                                       .SetValue(() => _dataSourceType.Value == Data.DataSourceType.Highest
+                                                       || _dataSourceType.Value == Data.DataSourceType.Thinnest,
                                                  v => { })
                                        .BuildResult(null);
             _isContextTrackingProperty = PropertyBuilderPool.Instance
@@ -533,7 +533,7 @@ namespace Minoza.Model
                 NotificationLockProvider.Instance.PropertyChangedLock);
             _configuredEncoders.CollectionChanged += OnConfiguredEncodersCollectionChanged;
             // Only axis 1 drives the maximum scan speed, so only its encoder choice is watched.
-            _configuredEncoders[EncoderAxis.Axis1].PropertyChanged += ConfiguredEncodersChanged;
+            _configuredEncoders[EncoderAxis.Scan].PropertyChanged += ConfiguredEncodersChanged;
 
             _maxScanSpeedValue = ValueBuilderPool.Instance
                                  .GetBoundedValueBuilderInstance<double>()
@@ -610,7 +610,7 @@ namespace Minoza.Model
             {
                 // On any other change the axis 1 entry may be new, so the handler is hooked to it
                 // if it is present.
-                if (_configuredEncoders.TryGetValue(EncoderAxis.Axis1, out var value))
+                if (_configuredEncoders.TryGetValue(EncoderAxis.Scan, out var value))
                 {
                     value.PropertyChanged += ConfiguredEncodersChanged;
                 }
@@ -670,7 +670,7 @@ namespace Minoza.Model
 
         private void UpdateMaxScanSpeed()
         {
-            var encoderId = _configuredEncoders[EncoderAxis.Axis1].Value;
+            var encoderId = _configuredEncoders[EncoderAxis.Scan].Value;
             // An encoder identifier of 0 means no encoder is configured on axis 1, and scan speed
             // cannot be derived without one.
             IsMaxScanSpeedAvailable.Value = encoderId.ToUint() != 0;
@@ -735,7 +735,7 @@ namespace Minoza.Model
             // Every transition into Running raises AcquisitionRestarted, including the first
             // start. AcquisitionStarted is raised only when the controller had recorded
             // acquisition as stopped.
-            if (_businessPipeline.Status == PipelineStatus.Running)
+            if (_businessPipeline.Status == PipelineStatus.Activated)
             {
                 if (!IsAcquisitionStarted)
                 {

@@ -345,9 +345,9 @@ namespace Minoza.Model
             // UpdateDigitalInputActions supplies real ones.
             return new Dictionary<DigitalInputCommand, Action>
             {
-                { DigitalInputCommand.Freeze, () => { } },
-                { DigitalInputCommand.PauseResume, () => { } },
-                { DigitalInputCommand.Trigger, () => { } },
+                { DigitalInputCommand.ToggleAcquisitionAnalysisState, () => { } },
+                { DigitalInputCommand.ClearData, () => { } },
+                { DigitalInputCommand.SaveData, () => { } },
             };
         }
 
@@ -820,7 +820,7 @@ namespace Minoza.Model
 
             // The business device is set up before the model, and only the first device setup of
             // each list is used.
-            BusinessDevice.ApplySetup(defaultSetup.Business.DeviceSetups[0], _inspection.Type.Value);
+            BusinessDevice.ApplySetup(defaultSetup.Business.DeviceSetups[0], _inspection.Type.Value, UltrasoundController.GetHasReceiverMaps(defaultSetup.Model.DeviceSetups)?[0]);
             ApplySetup(defaultSetup.Model.DeviceSetups[0], defaultSetup.Model.Cursors.MovingMode);
         }
 
@@ -844,7 +844,7 @@ namespace Minoza.Model
 
             // C-scan groups keep their data source; only other sources are reconfigured for
             // tracking.
-            if (group.DataSource.Value == DataSourceType.CScan)
+            if (group.DataSource.Value == DataSourceType.Normal)
             {
                 return;
             }

@@ -580,7 +580,7 @@ namespace Minoza.Model
         /// receiver. Phased-array and conventional entries share one map, so a connector id used in
         /// both throws in Dictionary.Add. A null list gives null, not an empty list.
         /// </summary>
-        private static IReadOnlyList<IReadOnlyDictionary<int, bool>> GetHasReceiverMaps(IReadOnlyList<Setup.DeviceSetup> devicesSetups)
+        internal static IReadOnlyList<IReadOnlyDictionary<int, bool>> GetHasReceiverMaps(IReadOnlyList<Setup.DeviceSetup> devicesSetups)
         {
             var result = new List<Dictionary<int, bool>>();
             if (devicesSetups == null)
@@ -779,20 +779,20 @@ namespace Minoza.Model
             // missing model part is not reported alongside it.
             if (setup == null)
             {
-                validationResult.Add(ValidationType.MissingBusinessSetup);
-                validationResult.Add(ValidationType.MissingModelSetup);
+                validationResult.Add(ValidationType.EmptyBusinessSection);
+                validationResult.Add(ValidationType.EmptyModelSection);
                 return validationResult;
             }
 
             if (setup.Business == null)
             {
-                validationResult.Add(ValidationType.MissingBusinessSetup);
+                validationResult.Add(ValidationType.EmptyBusinessSection);
                 return validationResult;
             }
 
             if (setup.Model == null)
             {
-                validationResult.Add(ValidationType.MissingModelSetup);
+                validationResult.Add(ValidationType.EmptyModelSection);
                 return validationResult;
             }
 
@@ -800,7 +800,7 @@ namespace Minoza.Model
             DeviceCapabilities deviceCapabilities = GetDeviceCapabilitiesForValidation(setup.Model);
             if (deviceCapabilities == null)
             {
-                validationResult.Add(ValidationType.UnsupportedSetupModuleType);
+                validationResult.Add(ValidationType.ModuleNotSupported);
                 return validationResult;
             }
 

@@ -31,7 +31,7 @@ namespace Minoza.Model.Alarm
         private bool _isEnabled;
         private AlarmConditionType _firstCondition;
         private AlarmConditionType _secondCondition;
-        private Tool.BooleanOperator _operator = Tool.BooleanOperator.NoOperator;
+        private Tool.BooleanOperator _operator = Tool.BooleanOperator.None;
         private AlarmDigitalOutputType _digitalOutput;
         private bool _isDigitalOutputEnabled;
         private int _countToRaise = 1;
@@ -80,7 +80,7 @@ namespace Minoza.Model.Alarm
             {
                 // Without an operator there is no second condition, so changes are ignored rather
                 // than stored.
-                if (_operator == Tool.BooleanOperator.NoOperator)
+                if (_operator == Tool.BooleanOperator.None)
                     return;
 
                 if (_secondCondition == value)
@@ -300,7 +300,7 @@ namespace Minoza.Model.Alarm
             // joins them, so the list holds 1 or 2 entries.
             var alarmConditions = new List<Setup.Enums.AlarmConditionType> { SetupEnumsConverter.Convert(_firstCondition) };
 
-            if (_operator != Tool.BooleanOperator.NoOperator)
+            if (_operator != Tool.BooleanOperator.None)
             {
                 Setup.Enums.AlarmConditionType secondCondition = SetupEnumsConverter.Convert(_secondCondition);
                 alarmConditions.Add(secondCondition);
@@ -357,7 +357,7 @@ namespace Minoza.Model.Alarm
                 Index,
                 _firstCondition,
                 _operator,
-                _operator == Tool.BooleanOperator.NoOperator ? null : (AlarmConditionType?)_secondCondition);
+                _operator == Tool.BooleanOperator.None ? null : (AlarmConditionType?)_secondCondition);
         }
 
         private void UpdateGroupId()

@@ -185,7 +185,7 @@ namespace Minoza.Model.Alarm
 			{
 				BooleanOperator.Or,
 				BooleanOperator.And,
-				BooleanOperator.AndNot
+				BooleanOperator.None
 			};
 			Func<BooleanOperator> value = () => _alarm.Operator;
 			Action<BooleanOperator> set = delegate(BooleanOperator booleanOperator)
@@ -212,7 +212,7 @@ namespace Minoza.Model.Alarm
 				{
 					return true;
 				}
-				if (_alarm.Operator == BooleanOperator.AndNot)
+				if (_alarm.Operator == BooleanOperator.None)
 				{
 					return true;
 				}

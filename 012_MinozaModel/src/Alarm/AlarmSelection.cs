@@ -101,9 +101,9 @@ namespace Minoza.Model.Alarm
             var availableDigitalOutputList = new List<AlarmDigitalOutputType>
             {
                 AlarmDigitalOutputType.None,
-                AlarmDigitalOutputType.DigitalOutput0,
-                AlarmDigitalOutputType.DigitalOutput1,
-                AlarmDigitalOutputType.DigitalOutput2
+                AlarmDigitalOutputType.Dout1,
+                AlarmDigitalOutputType.Dout2,
+                AlarmDigitalOutputType.Dout3
             };
 
             foreach (var alarm in _alarms)

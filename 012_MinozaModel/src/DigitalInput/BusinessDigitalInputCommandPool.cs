@@ -21,9 +21,9 @@ namespace Minoza.Model.DigitalInput
         /// </summary>
         private static readonly IDictionary<DigitalInputCommand, Action> DefaultCustomActions = new Dictionary<DigitalInputCommand, Action>
                                                                                                {
-                                                                                                   { DigitalInputCommand.Custom0, DefaultAction },
-                                                                                                   { DigitalInputCommand.Custom1, DefaultAction },
-                                                                                                   { DigitalInputCommand.Custom2, DefaultAction },
+                                                                                                   { DigitalInputCommand.ToggleAcquisitionAnalysisState, DefaultAction },
+                                                                                                   { DigitalInputCommand.SaveData, DefaultAction },
+                                                                                                   { DigitalInputCommand.ClearData, DefaultAction },
                                                                                                };
 
         internal BusinessDigitalInputCommandPool(IDigitalInputCommandFactory digitalInputCommandFactory, IDictionary<DigitalInputCommand, Action> customActions = null)
@@ -75,12 +75,12 @@ namespace Minoza.Model.DigitalInput
         {
             switch (value)
             {
-                case DigitalInputCommand.Stop:
-                    return BuiltinActionType.FreezeTheInstrument;
-                case DigitalInputCommand.Calibration:
-                    return BuiltinActionType.StartCalibration;
-                case DigitalInputCommand.Cartography:
-                    return BuiltinActionType.StartCartography;
+                case DigitalInputCommand.PresetEncoder1:
+                    return BuiltinActionType.PresetEncoder1;
+                case DigitalInputCommand.PresetEncoder2:
+                    return BuiltinActionType.PresetEncoder2;
+                case DigitalInputCommand.EnableFiring:
+                    return BuiltinActionType.EnableFiring;
                 default:
                     throw new NotImplementedException();
             }

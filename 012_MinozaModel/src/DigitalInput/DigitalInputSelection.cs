@@ -30,25 +30,25 @@ namespace Minoza.Model.DigitalInput
             {
                 1, new List<DigitalInputCommand>
                 {
-                    DigitalInputCommand.Freeze, DigitalInputCommand.ReturnToWork, DigitalInputCommand.CloseActiveDialog
+                    DigitalInputCommand.ToggleAcquisitionAnalysisState, DigitalInputCommand.PresetEncoder1, DigitalInputCommand.PresetEncoder2
                 }
             },
             {
                 2, new List<DigitalInputCommand>
                 {
-                    DigitalInputCommand.Freeze, DigitalInputCommand.ReturnToWork, DigitalInputCommand.CloseActiveDialog
+                    DigitalInputCommand.ToggleAcquisitionAnalysisState, DigitalInputCommand.PresetEncoder1, DigitalInputCommand.PresetEncoder2
                 }
             },
             {
                 3, new List<DigitalInputCommand>
                 {
-                    DigitalInputCommand.Save, DigitalInputCommand.Freeze, DigitalInputCommand.ReturnToWork, DigitalInputCommand.CloseActiveDialog
+                    DigitalInputCommand.SaveData, DigitalInputCommand.ToggleAcquisitionAnalysisState, DigitalInputCommand.PresetEncoder1, DigitalInputCommand.PresetEncoder2
                 }
             },
             {
                 4, new List<DigitalInputCommand>
                 {
-                    DigitalInputCommand.Freeze, DigitalInputCommand.ReturnToWork, DigitalInputCommand.CloseActiveDialog
+                    DigitalInputCommand.ToggleAcquisitionAnalysisState, DigitalInputCommand.PresetEncoder1, DigitalInputCommand.PresetEncoder2
                 }
             },
         };
@@ -65,10 +65,10 @@ namespace Minoza.Model.DigitalInput
 
             // The defaults follow the allowed lists: inputs 1, 2 and 4 start on Freeze, and input
             // 3 starts on Save, the only input whose list allows Save.
-            CreateDigitalInput(mechanical, 1, DigitalInputCommand.Freeze);
-            CreateDigitalInput(mechanical, 2, DigitalInputCommand.Freeze);
-            CreateDigitalInput(mechanical, 3, DigitalInputCommand.Save);
-            CreateDigitalInput(mechanical, 4, DigitalInputCommand.Freeze);
+            CreateDigitalInput(mechanical, 1, DigitalInputCommand.ToggleAcquisitionAnalysisState);
+            CreateDigitalInput(mechanical, 2, DigitalInputCommand.ToggleAcquisitionAnalysisState);
+            CreateDigitalInput(mechanical, 3, DigitalInputCommand.SaveData);
+            CreateDigitalInput(mechanical, 4, DigitalInputCommand.ToggleAcquisitionAnalysisState);
 
             // This runs last because the choice value reads _digitalInputs, which must already
             // hold all four inputs.

@@ -85,7 +85,7 @@ namespace Minoza.Model.Inspection
             {
                 switch ( _type.Value )
                 {
-                    case InspectionType.Linear:
+                    case InspectionType.OneLineScan:
                         if ( _inAnalysis )
                         {
                             _indexPositionValue.Minimum = -9999999999999;
@@ -121,7 +121,7 @@ namespace Minoza.Model.Inspection
 
             bool hasLinearAtZero = HasLinearAtZero( );
 
-            if ( hasLinearAtZero && _type.Value == InspectionType.Linear ) // MXU-3704
+            if ( hasLinearAtZero && _type.Value == InspectionType.OneLineScan ) // MXU-3704
             {
                 return false;
             }

@@ -607,7 +607,7 @@ namespace Minoza.Model.Inspection
         {
             // A pipeline that is still activating is completed first, so the analysis state sees a
             // pipeline that is fully active.
-            if ( _dataPipeline.Status == PipelineStatus.Activating )
+            if ( _dataPipeline.Status == PipelineStatus.Activated )
             {
                 _dataPipeline.Activate( );
             }
@@ -1002,7 +1002,7 @@ namespace Minoza.Model.Inspection
         /// </summary>
         public void Start( )
         {
-            if ( _dataPipeline.Status == PipelineStatus.Activating )
+            if ( _dataPipeline.Status == PipelineStatus.Activated )
             {
                 _dataPipeline.Activate( );
             }
@@ -1019,7 +1019,7 @@ namespace Minoza.Model.Inspection
         /// </summary>
         public void Resume( )
         {
-            if ( _dataPipeline.Status == PipelineStatus.Activating )
+            if ( _dataPipeline.Status == PipelineStatus.Activated )
             {
                 _dataPipeline.Activate( );
             }

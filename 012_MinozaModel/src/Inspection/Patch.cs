@@ -208,7 +208,7 @@ namespace Minoza.Model.Inspection
         {
             // Only a resolution change alters the increments that are derived from it; value
             // changes are ignored.
-            if (e.PropertyName != nameof(INumericProperty<double>.Resolution))
+            if (e.PropertyName != nameof(IBoundedValue<double>.Resolution))
                 return;
 
             UpdateIndexStartIncrements();

@@ -1854,7 +1854,7 @@ namespace Minoza.Model.Layout
         /// <param name="useSmallReadingSize">Use small reading size. (Fit a little bit more readings in the same vertical space).</param>
         private static LayoutItemDispositionScan CreateReadingsNode(int nbReadings = 0, bool useSmallReadingSize = false)
         {
-            var readingsNode = CreateCustomScanNode(DefaultReadingsNodeId /* Not important, arbitrarily selected to an constant value*/, "ReadingsNode", ScanType.ReadingScan, minWidth: 140, maxWidth: 140, heightProportion: 1);
+            var readingsNode = CreateCustomScanNode(DefaultReadingsNodeId /* Not important, arbitrarily selected to an constant value*/, "ReadingsNode", ScanType.Readings, minWidth: 140, maxWidth: 140, heightProportion: 1);
             if (nbReadings > 0)
             {
                 readingsNode.Height.MinimumPixels = nbReadings * (useSmallReadingSize ? 55 : 90);
@@ -1991,7 +1991,7 @@ namespace Minoza.Model.Layout
             LayoutItemDispositionScan scanNode = CreateScanNode(widthProportion, minWidth, maxWidth, heightProportion, minHeight, maxHeight);
             scanNode.CustomScanDescriptor = new LayoutCustomScanDescriptor
             {
-                ShowReadings = scanType == ScanType.ReadingScan,
+                ShowReadings = scanType == ScanType.Readings,
                 ScanID = scanId,
                 Name = scanName
             };

@@ -10,7 +10,7 @@ namespace Minoza.Model.Layout
         /// If <see cref="Controls.IControlInteraction"/> needs to be overriden as well, <see cref="LabelStackAnchor.ControlHandle"/>
         /// is the most likely good value.
         /// </summary>
-        public virtual LabelStackAnchor LabelStackAnchor => LabelStackAnchor.Cursor;
+        public virtual LabelStackAnchor LabelStackAnchor => LabelStackAnchor.TopLeft;
 
         /// <summary>
         /// Override this property to make the polyline supports click and/or drag operation from the user.

@@ -197,7 +197,7 @@ public class Battery : IBattery
     /// </summary>
     private ChargingStatus GetChargingStatusFromBusiness()
     {
-        if (_businessBattery.IsCharging.Value && _businessBattery.ChargingEventLevel.Value == EventLevel.Error)
+        if (_businessBattery.IsCharging.Value && _businessBattery.ChargingEventLevel.Value == EventLevel.Warning)
         {
             return PlatformAccess.ChargingStatus.PluggedNotCharging;
         }

@@ -85,25 +85,25 @@ public class Platform : IPlatform
     private void OnDeviceTemperatureEventLevelChanged(object sender, EventArgs e)
     {
         // Only a change to Alert raises an alert; going back to a lower level raises nothing.
-        if (_businessPlatform.DeviceTemperature.DeviceTemperatureEventLevel.Value == EventLevel.Alert)
+        if (_businessPlatform.DeviceTemperature.DeviceTemperatureEventLevel.Value == EventLevel.Warning)
         {
-            OnPlatformAlert?.Invoke(this, new PlatformErrorEventArgs(PlatformError.AppTemperatureIsTooHigh));
+            OnPlatformAlert?.Invoke(this, new PlatformErrorEventArgs(PlatformError.DeviceTemperatureTooHigh));
         }
     }
 
     private void OnChargeEventLevelChanged(object sender, EventArgs e)
     {
-        if (_businessPlatform.PowerSource.ChargeEventLevel.Value == EventLevel.Alert)
+        if (_businessPlatform.PowerSource.ChargeEventLevel.Value == EventLevel.Warning)
         {
-            OnPlatformAlert?.Invoke(this, new PlatformErrorEventArgs(PlatformError.BatteriesNotCharging));
+            OnPlatformAlert?.Invoke(this, new PlatformErrorEventArgs(PlatformError.BatteryChargeTooLow));
         }
     }
     
     private void OnBatteriesOperatingTemperatureEventLevelChanged(object sender, EventArgs e)
     {
-        if (_businessPlatform.PowerSource.OperatingTemperatureEventLevel.Value == EventLevel.Alert)
+        if (_businessPlatform.PowerSource.OperatingTemperatureEventLevel.Value == EventLevel.Warning)
         {
-            OnPlatformAlert?.Invoke(this, new PlatformErrorEventArgs(PlatformError.BatteriesOperatingTemperatureIsTooHigh));
+            OnPlatformAlert?.Invoke(this, new PlatformErrorEventArgs(PlatformError.BatteryTooHotToOperate));
         }
     }
 
@@ -113,9 +113,9 @@ public class Platform : IPlatform
         // so a new business error needs a case here.
         return businessError switch
                {
-                   Minoza.BusinessCore.PlatformAccess.Interface.PlatformError.AppTemperatureIsTooHigh                => PlatformError.AppTemperatureIsTooHigh,
-                   Minoza.BusinessCore.PlatformAccess.Interface.PlatformError.BatteriesOperatingTemperatureIsTooHigh => PlatformError.BatteriesOperatingTemperatureIsTooHigh,
-                   Minoza.BusinessCore.PlatformAccess.Interface.PlatformError.BatteriesNotCharging                   => PlatformError.BatteriesNotCharging,
+                   Minoza.BusinessCore.PlatformAccess.Interface.PlatformError.HotDevice                => PlatformError.DeviceTemperatureTooHigh,
+                   Minoza.BusinessCore.PlatformAccess.Interface.PlatformError.HotBattery => PlatformError.BatteryTooHotToOperate,
+                   Minoza.BusinessCore.PlatformAccess.Interface.PlatformError.LowBattery                   => PlatformError.BatteryChargeTooLow,
                    _                                                                                          => throw new ArgumentOutOfRangeException(nameof(businessError), businessError, null)
                };
     }

@@ -69,7 +69,7 @@ namespace Minoza.Model.PlatformAccess
         {
             // If the sender is not an ObservableValue of EventLevel, the level is logged as
             // Critical rather than skipped, so an unexpected sender still produces a warning.
-            BusinessCore.PlatformAccess.Interface.EventLevel eventLevel = (sender as ObservableValue<BusinessCore.PlatformAccess.Interface.EventLevel>)?.Value ?? BusinessCore.PlatformAccess.Interface.EventLevel.Critical;
+            BusinessCore.PlatformAccess.Interface.EventLevel eventLevel = (sender as ObservableValue<BusinessCore.PlatformAccess.Interface.EventLevel>)?.Value ?? BusinessCore.PlatformAccess.Interface.EventLevel.Warning;
             DiagnosticSingleton.Instance.Logger.LogWarning($"Batteries operating Event Level: {eventLevel}", $"{nameof(OnOperatingEventLevelChanged)}");
         }
 
@@ -77,7 +77,7 @@ namespace Minoza.Model.PlatformAccess
         {
             // Same fallback as the operating handler: an unreadable sender is reported as
             // Critical.
-            BusinessCore.PlatformAccess.Interface.EventLevel eventLevel = (sender as ObservableValue<BusinessCore.PlatformAccess.Interface.EventLevel>)?.Value ?? BusinessCore.PlatformAccess.Interface.EventLevel.Critical;
+            BusinessCore.PlatformAccess.Interface.EventLevel eventLevel = (sender as ObservableValue<BusinessCore.PlatformAccess.Interface.EventLevel>)?.Value ?? BusinessCore.PlatformAccess.Interface.EventLevel.Warning;
             DiagnosticSingleton.Instance.Logger.LogWarning($"Batteries charging Event Level: {eventLevel}", $"{nameof(OnChargingEventLevelChanged)}");
         }
 
@@ -85,7 +85,7 @@ namespace Minoza.Model.PlatformAccess
         {
             // Same fallback: an unreadable sender is reported as Critical so the warning is never
             // lost.
-            BusinessCore.PlatformAccess.Interface.EventLevel eventLevel = (sender as ObservableValue<BusinessCore.PlatformAccess.Interface.EventLevel>)?.Value ?? BusinessCore.PlatformAccess.Interface.EventLevel.Critical;
+            BusinessCore.PlatformAccess.Interface.EventLevel eventLevel = (sender as ObservableValue<BusinessCore.PlatformAccess.Interface.EventLevel>)?.Value ?? BusinessCore.PlatformAccess.Interface.EventLevel.Warning;
             DiagnosticSingleton.Instance.Logger.LogWarning($"Batteries charge Event Level: {eventLevel}", $"{nameof(OnChargeEventLevelChanged)}");
         }
         #endregion

@@ -98,7 +98,7 @@ namespace Minoza.Model.Playback
                     var dataInGroup = DataInGroups[groupId];
                     // Only a B-scan clear invalidates the stored index; other data types leave it
                     // untouched.
-                    if (gpuClear.ClearDataType.HasFlag(GpuDataType.Bscan))
+                    if (gpuClear.ClearDataType.HasFlag(GpuDataType.BscanData))
                         dataInGroup.BscanIndex = double.NaN;
                 }
             }

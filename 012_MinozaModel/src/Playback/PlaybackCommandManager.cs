@@ -334,7 +334,7 @@ namespace Minoza.Model.Playback
                     _playbackFilters.EditableBscanPlaybackFilter.UseFastBscan = false;
                     _playbackFilters.EditableBscanPlaybackFilter.EnableOnlyForGroupId(groupId);
                     if (ShouldClearBscan())
-                        _gpuClearConfiguration.SetClear(GpuDataType.Bscan, _currentGroup.ID);
+                        _gpuClearConfiguration.SetClear(GpuDataType.BscanData, _currentGroup.ID);
                     historicalViewEnabled = true;
                 }
                 if (SetupParamsChangedInAcquisitions[groupId].HasFlag(SetupParamChangedInAcquisition.BscanMerged))
@@ -377,7 +377,7 @@ namespace Minoza.Model.Playback
             _playbackFilters.EditableBscanPlaybackFilter.UseFastBscan = false;
             ClearMinimumThickness();
             if (ShouldClearBscan())
-                _gpuClearConfiguration.SetClear(GpuDataType.Bscan, _currentGroup.ID);
+                _gpuClearConfiguration.SetClear(GpuDataType.BscanData, _currentGroup.ID);
 
             PopulateHistoricalViews();
         }
@@ -919,7 +919,7 @@ namespace Minoza.Model.Playback
                     _playbackFilters.DisableForAllGroups();
                     _playbackFilters.EditableBscanPlaybackFilter.EnableForAllGroups();
                     if (ShouldClearBscan())
-                        _gpuClearConfiguration.SetClear(GpuDataType.Bscan, _currentGroup.ID);
+                        _gpuClearConfiguration.SetClear(GpuDataType.BscanData, _currentGroup.ID);
                     PopulateHistoricalViews();
                 }
             }
@@ -954,13 +954,13 @@ namespace Minoza.Model.Playback
                 // A scan-axis change clears the B-scan only for a raster inspection that has a
                 // B-scan in the layout. An index-axis change below always clears it.
                 if (ShouldClearBscan())
-                    _gpuClearConfiguration.SetClear(GpuDataType.Bscan, _currentGroup.ID);
+                    _gpuClearConfiguration.SetClear(GpuDataType.BscanData, _currentGroup.ID);
             }
             if (CursorChanged.HasFlag(CursorChanges.MovedInIndexAxis) && ShouldPlayAllOnIndexDataCursorMove())
             {
                 _playbackFilters.EditableBscanPlaybackFilter.UseFastBscan = false;
                 _playbackFilters.EditableBscanPlaybackFilter.EnableForAllGroups();
-                _gpuClearConfiguration.SetClear(GpuDataType.Bscan, _currentGroup.ID);
+                _gpuClearConfiguration.SetClear(GpuDataType.BscanData, _currentGroup.ID);
             }
             PopulateHistoricalViews();
             // Reset after the replay so changes made during the replay are not lost before it
@@ -974,7 +974,7 @@ namespace Minoza.Model.Playback
             {
                 _playbackFilters.DisableForAllGroups();
                 _playbackFilters.EditableBscanPlaybackFilter.EnableForAllGroups();
-                _gpuClearConfiguration.SetClear(GpuDataType.Bscan, _currentGroup.ID);
+                _gpuClearConfiguration.SetClear(GpuDataType.BscanData, _currentGroup.ID);
                 PopulateHistoricalViews();
             }
             if (CanPlaybackAt())

@@ -301,12 +301,12 @@ namespace Minoza.Model.Playback
             if (_dataSourceHasChangedInAcquisition)
             {
                 _playbackFilters.EditableCscanPlaybackFilter.EnableForAllGroups();
-                gpuDataType |= GpuDataType.Cscan;
+                gpuDataType |= GpuDataType.CscanData;
             }
 
             if (_inspection.IsScanEncoderTime())
             {
-                _gpuClearConfiguration.SetResetScrolling(gpuDataType | GpuDataType.Bscan);
+                _gpuClearConfiguration.SetResetScrolling(gpuDataType | GpuDataType.BscanData);
             }
 
             PopulateHistoricalViews();
@@ -326,7 +326,7 @@ namespace Minoza.Model.Playback
 
             if (_inspection.IsScanEncoderTime())
             {
-                _gpuClearConfiguration.SetResetScrolling(GpuDataType.Bscan | GpuDataType.Cscan | GpuDataType.Readings | GpuDataType.PointReadings);
+                _gpuClearConfiguration.SetResetScrolling(GpuDataType.BscanData | GpuDataType.CscanData | GpuDataType.Readings | GpuDataType.MinThicknessReadings);
             }
 
             PopulateHistoricalViews();
@@ -380,7 +380,7 @@ namespace Minoza.Model.Playback
 
             // For inspections other than TFT, the S-scan and TFM end-scan snapshot filters are
             // turned off.
-            if (_inspection.Type.Value != InspectionType.Tft)
+            if (_inspection.Type.Value != InspectionType.Raster)
             {
                 // This call is specific to TFT BScans, hence should not be executed in inspection other than TFT
                 _playbackFilters.EditableSScanPlaybackFilter.DisableForAllGroups();
@@ -434,7 +434,7 @@ namespace Minoza.Model.Playback
 
             if (_inspection.IsScanEncoderTime())
             {
-                _gpuClearConfiguration.SetResetScrolling(GpuDataType.Cscan);
+                _gpuClearConfiguration.SetResetScrolling(GpuDataType.CscanData);
             }
 
             PopulateHistoricalViews();
@@ -534,7 +534,7 @@ namespace Minoza.Model.Playback
 
             if (_inspection.IsScanEncoderTime())
             {
-                _gpuClearConfiguration.SetResetScrolling(GpuDataType.Cscan);
+                _gpuClearConfiguration.SetResetScrolling(GpuDataType.CscanData);
             }
 
             PopulateHistoricalViews();
@@ -576,7 +576,7 @@ namespace Minoza.Model.Playback
 
             if (_inspection.IsScanEncoderTime())
             {
-                _gpuClearConfiguration.SetResetScrolling(GpuDataType.Cscan);
+                _gpuClearConfiguration.SetResetScrolling(GpuDataType.CscanData);
             }
 
             PopulateHistoricalViews();
@@ -930,12 +930,12 @@ namespace Minoza.Model.Playback
             if (ShouldClearBscan())
             {
                 // Clear the BScan history at the current group if the inspection type is TFT
-                _gpuClearConfiguration.SetClear(GpuDataType.Bscan, _currentGroup.ID);
+                _gpuClearConfiguration.SetClear(GpuDataType.BscanData, _currentGroup.ID);
             }
 
             if (_inspection.IsScanEncoderTime())
             {
-                _gpuClearConfiguration.SetResetScrolling(GpuDataType.Bscan);
+                _gpuClearConfiguration.SetResetScrolling(GpuDataType.BscanData);
             }
 
             PopulateHistoricalViews();
@@ -967,11 +967,11 @@ namespace Minoza.Model.Playback
                 // position.
                 _playbackFilters.EnableHistoricalViewsOnly();
 
-                _gpuClearConfiguration.SetClear(GpuDataType.Bscan, _currentGroup.ID);
+                _gpuClearConfiguration.SetClear(GpuDataType.BscanData, _currentGroup.ID);
 
                 if (_inspection.IsScanEncoderTime())
                 {
-                    _gpuClearConfiguration.SetResetScrolling(GpuDataType.Bscan);
+                    _gpuClearConfiguration.SetResetScrolling(GpuDataType.BscanData);
                 }
 
                 PopulateHistoricalViews();
@@ -1070,7 +1070,7 @@ namespace Minoza.Model.Playback
             {
                 return false;
             }
-            return _inspection.Type.Value == InspectionType.Tft;
+            return _inspection.Type.Value == InspectionType.Raster;
         }
 
         private static double ConvertModelToBusinessPosition(double modelValue, UnitType sourceUnit)

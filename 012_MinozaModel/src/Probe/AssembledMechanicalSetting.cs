@@ -40,7 +40,7 @@ namespace Minoza.Model.Probe
 			_isProbeIndexAxisOrientedValue = true;
 			var observableValue = ValueBuilderPool.Instance.GetObservableValueBuilderInstance<Boolean>().SetValue(() => _isProbeIndexAxisOrientedValue, true).BuildResult("AssembledMechanicalSetting::CreateIsProbeIndexAxisOriented");
 			_disposables.Add(observableValue);
-			var presenterProperty = new ValueProperty<Boolean>(observableValue, new NotificationLock());
+			var presenterProperty = new ValueProperty<Boolean>(observableValue, new BaseUtil.Net.Lock.NotificationLock());
 			_disposables.Add(presenterProperty);
 			return presenterProperty;
 		}
@@ -197,14 +197,14 @@ namespace Minoza.Model.Probe
 		{
 			if (includeAngles0And180)
 			{
-				availableProbeSkewSelection.Add(ProbeSkewAngle.Angle0);
+				availableProbeSkewSelection.Add(ProbeSkewAngle.Skew0);
 			}
-			availableProbeSkewSelection.Add(ProbeSkewAngle.Angle90);
+			availableProbeSkewSelection.Add(ProbeSkewAngle.Skew90);
 			if (includeAngles0And180)
 			{
-				availableProbeSkewSelection.Add(ProbeSkewAngle.Angle180);
+				availableProbeSkewSelection.Add(ProbeSkewAngle.Skew180);
 			}
-			availableProbeSkewSelection.Add(ProbeSkewAngle.Angle270);
+			availableProbeSkewSelection.Add(ProbeSkewAngle.Skew270);
 		}
 
 		private readonly DisposableComposite _disposables;

@@ -28,7 +28,7 @@ namespace Minoza.Model.Probe
             // a PhasedArrayWedgeBase ends up null.
             var databaseProbe = new PhasedArrayProbe
                                     {
-                                        ProbeType = ProbeType.Phased,
+                                        ProbeType = ProbeType.Contact,
                                         IsIntegratedWedge = false,
                                         Orientation = businessProbe.Orientation,
                                         Pulser = null,
@@ -38,9 +38,9 @@ namespace Minoza.Model.Probe
 
             // Every other probe type is saved as Phased; only bidirectional longitudinal keeps its
             // own type.
-            if (businessProbe.ProbeType == Minoza.BusinessCore.PhasedArray.ProbeType.BiDirectionalLongitudinal)
+            if (businessProbe.ProbeType == Minoza.BusinessCore.PhasedArray.ProbeType.Immersion3)
             {
-                databaseProbe.ProbeType = Minoza.BusinessCore.PhasedArray.ProbeType.BiDirectionalLongitudinal;
+                databaseProbe.ProbeType = Minoza.BusinessCore.PhasedArray.ProbeType.Immersion3;
             }
 
             return databaseProbe;

@@ -305,7 +305,7 @@ namespace Minoza.Model.Probe
 
         private void ResetProbeWedgeToDefault()
         {
-            var defaultTransducerKey = GetDefaultProbeKey(ProbeKeyType.Transducer, _probeConfigurationTypeValue);
+            var defaultTransducerKey = GetDefaultProbeKey(ProbeKeyType.Probe, _probeConfigurationTypeValue);
             var transducer = _compatibleTransducers.FirstOrDefault(probeData => probeData.ProbeKey == defaultTransducerKey);
             // If there is no default transducer or wedge for the new type, the current selection
             // is left as it is.
@@ -319,7 +319,7 @@ namespace Minoza.Model.Probe
             // paired with the default single element EMAT wedge rather than a phased array EMAT
             // wedge.
             if (_probeConfigurationTypeValue == ProbeConfigurationType.SingleMatrixArray
-                && transducer.ProbeKey == GetDefaultProbeKey(ProbeKeyType.Transducer, ProbeConfigurationType.SingleMatrixArray))
+                && transducer.ProbeKey == GetDefaultProbeKey(ProbeKeyType.Probe, ProbeConfigurationType.SingleMatrixArray))
             {
                 defaultWedgeKey = GetDefaultProbeKey(ProbeKeyType.Wedge,
                     ProbeConfigurationType.SingleElement);
@@ -429,7 +429,7 @@ namespace Minoza.Model.Probe
 
         private bool IsTransducerCompatible(ProbeKey probeKey)
         {
-            return probeKey.ProbeKeyType == ProbeKeyType.Transducer
+            return probeKey.ProbeKeyType == ProbeKeyType.Probe
                    && _isProbeCompatibleWithConnector(probeKey)
                    && IsProbeConfigurationTypeCondition(probeKey);
         }

@@ -358,11 +358,11 @@ namespace Minoza.Model.Probe
             // Entries are added in ascending angle order, 0, 90, 180, 270, with 0 and 180 only
             // when requested.
             if (includeAngles0And180)
-                availableProbeSkewSelection.Add(ProbeSkewAngle.Angle0Degrees);
-            availableProbeSkewSelection.Add(ProbeSkewAngle.Angle90Degrees);
+                availableProbeSkewSelection.Add(ProbeSkewAngle.Skew0);
+            availableProbeSkewSelection.Add(ProbeSkewAngle.Skew90);
             if (includeAngles0And180)
-                availableProbeSkewSelection.Add(ProbeSkewAngle.Angle180Degrees);
-            availableProbeSkewSelection.Add(ProbeSkewAngle.Angle270Degrees);
+                availableProbeSkewSelection.Add(ProbeSkewAngle.Skew180);
+            availableProbeSkewSelection.Add(ProbeSkewAngle.Skew270);
         }
 
         private ProbeSkewAngle GetProbeSkewAngle()

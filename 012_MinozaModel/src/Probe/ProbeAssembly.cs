@@ -276,13 +276,13 @@ namespace Minoza.Model.Probe
 
         private bool CanCreateConventionalPitchCatchProbeAssembly()
         {
-            return ProbeIdentifier.ConnectorType == ConnectorType.Conventional
+            return ProbeIdentifier.ConnectorType == ConnectorType.SingleElementConnector
                    && InternalReceiver != null;
         }
 
         private bool CanCreatePhasedArrayPitchCatchProbeAssembly()
         {
-            return ProbeIdentifier.ConnectorType == ConnectorType.PhasedArray
+            return ProbeIdentifier.ConnectorType == ConnectorType.MultiElementConnector
                    && InternalReceiver != null;
         }
 

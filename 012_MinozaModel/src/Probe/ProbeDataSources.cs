@@ -375,7 +375,7 @@ namespace Minoza.Model.Probe
                     // part with the 0.00002 diameter, the factory part type and diameter are
                     // copied onto both the copy and the returned probe.
                     if(_factoryDataSource.PhasedArray.WedgeRepository.TryGet(wedgeIdentifier, out var databaseFactoryPhasedArrayWedgeData, out _) &&
-                       validatedProbe.Wedge.WedgePart == WedgePartType.MediumVelocity &&
+                       validatedProbe.Wedge.WedgePart == WedgePartType.CircumferentialOutsideDiameter &&
                        BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(validatedProbe.Wedge.PartDiameter, 0.00002))
                     {
                         // The chained assignment also writes into returnProbe, which may be the
@@ -449,7 +449,7 @@ namespace Minoza.Model.Probe
             databaseProbe.Receiver.ProgrammationDate = DateTime.MinValue;
 
             // define element max quantities to 1 for other probe type
-            if(businessProbe.ProbeType != ProbeType.Matrix)
+            if(businessProbe.ProbeType != ProbeType.Dual)
             {
                 // For non-matrix probes the secondary axis is reset to one element with zero
                 // lengths, so differing unused values do not make a probe look new.
@@ -476,7 +476,7 @@ namespace Minoza.Model.Probe
             phasedArrayAxisLayout.ReferencePoint = 0;
             phasedArrayAxisLayout.ElementQuantity = 1;
             phasedArrayAxisLayout.Type = PhasedArrayAxisLayoutType.Linear;
-            phasedArrayAxisLayout.WiringDirection = WiringDirection.Direct;
+            phasedArrayAxisLayout.WiringDirection = WiringDirection.Normal;
         }
 
         /// <summary>
@@ -676,14 +676,14 @@ namespace Minoza.Model.Probe
 
         private void AddConventionalContactWedge()
         {
-            var contactWedge = _probeFactory.CreateContactWedge(ProbeElementType.Conventional);
+            var contactWedge = _probeFactory.CreateContactWedge(ProbeElementType.SingleElement);
             // InternalAdd is used for the built-in entries instead of Add.
             _specialProbes.InternalAdd(contactWedge);
         }
 
         private void AddPhasedArrayContactWedge()
         {
-            var contactWedge = _probeFactory.CreateContactWedge(ProbeElementType.PhasedArray);
+            var contactWedge = _probeFactory.CreateContactWedge(ProbeElementType.MultiElements);
             _specialProbes.InternalAdd(contactWedge);
         }
 

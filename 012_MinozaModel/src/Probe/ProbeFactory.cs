@@ -194,7 +194,7 @@ namespace Minoza.Model.Probe
         {
             // Serie, user identifier and the sixth key field are left empty, so IsProbeKeyValid
             // rejects this key and it can never be saved as a user probe.
-            var probe = type == ProbeElementType.ContactConventional
+            var probe = type == ProbeElementType.SingleElement
                 ? new ProbeKey(ProbeKeyType.Wedge, "Default", "Contact", "", "", "", ProbeConfigurationType.SingleElement)
                 : new ProbeKey(ProbeKeyType.Wedge, "Default", "Contact", "", "", "", ProbeConfigurationType.SingleLinearArray);
             return CreateContactWedge(probe);
@@ -258,7 +258,7 @@ namespace Minoza.Model.Probe
             wedge.Angle.Value = 45;
             wedge.Velocity.Value = 2750;
             wedge.Delay.Value = 0.0000017;
-            wedge.WaveType.Value = WaveType.Primary;
+            wedge.WaveType.Value = WaveType.Longitudinal;
             wedge.OffsetBuilder.Primary.Value = -0.00587;
 
 
@@ -358,7 +358,7 @@ namespace Minoza.Model.Probe
             wedge.OffsetBuilder.Primary.Value = -0.02847;
             // A single-part wedge; the secondary offset of 0 centers the array across the 0.04 m
             // width.
-            wedge.WedgePart = WedgePartType.Single;
+            wedge.WedgePart = WedgePartType.Flat;
             wedge.Width.Value = 0.04;
             wedge.OffsetBuilder.Secondary.Value = 0;
 
@@ -383,7 +383,7 @@ namespace Minoza.Model.Probe
             wedge.Length.Value = 0.032600000000000004;
             wedge.OffsetBuilder.Tertiary.Value = 1.0660000000000001E-2;
             wedge.OffsetBuilder.Primary.Value = -2.41200000000000029E-2;
-            wedge.WedgePart = WedgePartType.Single;
+            wedge.WedgePart = WedgePartType.Flat;
             wedge.Width.Value = 0.05;
             // The secondary offset and a transducer separation of 0.0257 m place the two arrays
             // side by side across the 0.05 m width.

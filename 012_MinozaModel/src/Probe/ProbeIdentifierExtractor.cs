@@ -12,7 +12,7 @@ namespace Minoza.Model.Probe
         {
             // For this key type the series and model describe the wedge, so they fill the wedge
             // slot and the transducer part stays empty.
-            if (probeKey.ProbeKeyType == ProbeKeyType.SerieAndModelAndConfigType)
+            if (probeKey.ProbeKeyType == ProbeKeyType.Wedge)
             {
                 return new ProbeIdentifier(
                     new ProbePartIdentifier(string.Empty, string.Empty, false),
@@ -76,7 +76,7 @@ namespace Minoza.Model.Probe
                     new ProbePartIdentifier(
                         probeData.Pulser.Serie,
                         probeData.Pulser.Model,
-                        probeData.ProbeType == ProbeType.DualLinearArray),
+                        probeData.ProbeType == ProbeType.Dual),
                     new ProbePartIdentifier(string.Empty, string.Empty, false),
                     probeData.ProbeConfigurationType,
                     probeData.Pulser.UserDefinedIdentifier ?? string.Empty);
@@ -89,7 +89,7 @@ namespace Minoza.Model.Probe
             return new ProbeIdentifier(new ProbePartIdentifier(
                     probeData.Pulser.Serie,
                     probeData.Pulser.Model,
-                    probeData.ProbeType == ProbeType.DualLinearArray),
+                    probeData.ProbeType == ProbeType.Dual),
                 wedgeIdentifer,
                 probeData.ProbeConfigurationType,
                 probeData.Pulser.UserDefinedIdentifier);

@@ -291,7 +291,7 @@ namespace Minoza.Model.Reading
             // Only Raw mode cannot produce FMC_TFM readings. In Raw mode every such reading in
             // every list, not only the selected list, is replaced by the default, and each
             // replacement calls the setup-changed callback.
-            if (tfmMode != TfmMode.Raw)
+            if (tfmMode != TfmMode.Pci)
             {
                 return;
             }

@@ -184,7 +184,7 @@ namespace Minoza.Model.Reading
                 case ReadingType.TomographyBeamNumber:
                 {
                     var tfmMode = GetTfmMode();
-                    if (tfmMode == TfmMode.Gate)
+                    if (tfmMode == TfmMode.DelayAndSum)
                     {
                         return _readingSource.GetReadingDefinition(reading, tfmMode);
                     }
@@ -274,7 +274,7 @@ namespace Minoza.Model.Reading
         private void AdjustReadingsForTfmModeIfNeeded(IList<ReadingType> readingTypes)
         {
             var tfmMode = GetTfmMode();
-            if (tfmMode != TfmMode.Gate)
+            if (tfmMode != TfmMode.DelayAndSum)
             {
                 return;
             }

@@ -167,7 +167,7 @@ namespace Minoza.Model.Reading
                     _businessPipelineConfigurator.ClearReadOnlyFlags();
                 }
 
-                ISingleContextAScanDataConfigurator singleContextDataConfigurator = GetSingleContextAScanDataConfigurator();
+                ISingleContextAScanConfigurator singleContextDataConfigurator = GetSingleContextAScanDataConfigurator();
                 singleContextDataConfigurator.SetContextSource(configurator.GetContextSource());
             }
             else
@@ -250,7 +250,7 @@ namespace Minoza.Model.Reading
 
         private bool MustAddHiddenAPercentReading()
         {
-            return Group.BusinessTotalFocusingMethodGroup.GateA.Enabled && Group.TfmMode != TfmMode.ClosestWedgeDelay;
+            return Group.BusinessTotalFocusingMethodGroup.GateA.Enabled && Group.TfmMode != TfmMode.Pci;
         }
 
         private static void AddGateAPercentReading(ICollection<ReadingDescriptor> descriptors)

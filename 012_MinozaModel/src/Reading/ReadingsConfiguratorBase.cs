@@ -94,18 +94,18 @@ namespace Minoza.Model.Reading
 
             List<InspectionTechnique> pulseEchoAndTransmission = new List<InspectionTechnique>
             {
-                InspectionTechnique.ContactPulseEcho,
-                InspectionTechnique.Transmission
+                InspectionTechnique.Standard,
+                InspectionTechnique.PitchCatch
             };
 
             List<InspectionTechnique> pulseEchoOnly = new List<InspectionTechnique>
             {
-                InspectionTechnique.ContactPulseEcho
+                InspectionTechnique.Standard
             };
 
             List<InspectionTechnique> transmission = new List<InspectionTechnique>
             {
-                InspectionTechnique.Transmission
+                InspectionTechnique.PitchCatch
             };
 
             // Columns are gate (null when no gate is needed), technologies, techniques, two flags,
@@ -117,7 +117,7 @@ namespace Minoza.Model.Reading
                 { ReadingType.GateIDepth,                    new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.GateIProbeDistance,            new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.GateIAmplitudeDb,              new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
-                { ReadingType.TfmAmplitude,                  new ReadingRequirement(null,          tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.None, TfmMode.PulseEcho) },
+                { ReadingType.TfmAmplitude,                  new ReadingRequirement(null,          tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.None, TfmMode.DelayAndSum) },
                 { ReadingType.CScanMinimumScanPosition,      new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.PlayAll) },
                 { ReadingType.CScanMinimumIndexPosition,     new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, true,  false, PlaybackType.PlayAll) },
                 { ReadingType.GateIAmplitudeToReference,     new ReadingRequirement(GateID.A,  pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.PlayAt) },
@@ -153,7 +153,7 @@ namespace Minoza.Model.Reading
                 { ReadingType.GateIFlawIndexStart,           new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.GateIFlawLength,               new ReadingRequirement(GateID.A,  conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.PulseRepetitionFrequency,      new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, false, PlaybackType.None) },
-                { ReadingType.TfmGateIAmplitude,             new ReadingRequirement(GateID.A,  tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.None, TfmMode.SelfTandem) },
+                { ReadingType.TfmGateIAmplitude,             new ReadingRequirement(GateID.A,  tfmOnly,                      pulseEchoAndTransmission, false, false, PlaybackType.None, TfmMode.Pci) },
                 { ReadingType.InterfaceTimeOfFlight,         new ReadingRequirement(null,          conventionAndSingleElement,   pulseEchoAndTransmission, false, true,  PlaybackType.None) },
                 { ReadingType.SoundVelocity,                 new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },
                 { ReadingType.ThicknessMinimum,              new ReadingRequirement(null,          pahtTransmissionAndPulseEcho, pulseEchoAndTransmission, false, false, PlaybackType.None) },

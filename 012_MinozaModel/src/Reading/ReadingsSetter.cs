@@ -163,7 +163,7 @@ namespace Minoza.Model.Reading
             {
                 case Technology.ConventionalUltrasound:
                     // Any conventional technique other than pulse-echo is treated as TOFD.
-                    if (group.FormationSettings.Conventional.Value.InspectionTechnique.Value != UltrasoundTechnology.SingleElement.InspectionTechnique.Pulseecho)
+                    if (group.FormationSettings.Conventional.Value.InspectionTechnique.Value != UltrasoundTechnology.SingleElement.InspectionTechnique.Standard)
                     {
                         return GroupCategory.TOFD;
                     }
@@ -172,7 +172,7 @@ namespace Minoza.Model.Reading
                 case Technology.FullMatrixCaptureUltrasound:
                     // A TFM group with any mode other than Off counts as PCI, so PCI and plain TFM
                     // groups do not share readings.
-                    if (group.TfmMode != UltrasoundTechnology.TotalFocusingMethod.TfmMode.Off)
+                    if (group.TfmMode != UltrasoundTechnology.TotalFocusingMethod.TfmMode.DelayAndSum)
                     {
                         return GroupCategory.PCI;
                     }

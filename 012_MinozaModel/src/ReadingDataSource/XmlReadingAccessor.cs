@@ -181,7 +181,7 @@ namespace Minoza.Model.ReadingDataSource
 
         private string GetFormattedReadingName(ReadingType reading, TfmMode tfmMode)
         {
-            if (tfmMode == TfmMode.Amplitude)
+            if (tfmMode == TfmMode.DelayAndSum)
             {
                 return _readings[reading].Name;
             }

@@ -22,7 +22,7 @@ namespace Minoza.Model.Specimen
         private readonly DisposableComposite _disposables = new DisposableComposite();
         private readonly SimpleNumericProperty<double> _outerDiameter;
         private const double CircumferentialAngleOpening = 360;
-        internal const WeldTemplateType DefaultWeldTemplateType = WeldTemplateType.WeldSet;
+        internal const WeldTemplateType DefaultWeldTemplateType = WeldTemplateType.V;
         private static readonly double[] MetricIncrements = { 0.01, 0.1, 1, 10 };
         private static readonly double[] ImperialIncrements = { 0.001, 0.05, 0.5, 1 };
         private static readonly double[] ImperialIncrementsThicknessAndOutsideDiameter = { 0.001, 0.01, 0.05, .125 };

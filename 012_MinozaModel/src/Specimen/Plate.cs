@@ -16,7 +16,7 @@ namespace Minoza.Model.Specimen
     {
         #region Constants
 
-        internal const WeldTemplateType DefaultWeldTemplateType = WeldTemplateType.FixPart;
+        internal const WeldTemplateType DefaultWeldTemplateType = WeldTemplateType.V;
 
         #endregion
 

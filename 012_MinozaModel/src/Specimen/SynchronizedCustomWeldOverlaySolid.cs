@@ -400,7 +400,7 @@ namespace Minoza.Model.Specimen
                 // already cleared the segments.
                 if (!segments.Any())
                 {
-                    return new DxfResult(DxfResult.ResultType.NotTrustWorthyEmptyData);
+                    return new DxfResult(DxfResult.ResultType.Fail);
                 }
 
                 _widthValue.SetValue(_dimensions.Width);
@@ -416,7 +416,7 @@ namespace Minoza.Model.Specimen
 
             // Built after the locked scope, so notifications are released first. A drawing larger
             // than 5000 in either direction still loads; the caller only gets a warning result.
-            return new DxfResult((_dimensions.Width > 5000 || _dimensions.Height > 5000) ? DxfResult.ResultType.DxfDimensionTooLarge : DxfResult.ResultType.Ok);
+            return new DxfResult((_dimensions.Width > 5000 || _dimensions.Height > 5000) ? DxfResult.ResultType.LargeGeometry : DxfResult.ResultType.Ok);
         }
 
         public void FlipHorizontal()

@@ -188,7 +188,7 @@ namespace Minoza.Model.Specimen
             this.RegisterToEvents();
 
             // Update read only status of fields
-            this.UpdateReadOnly(_weldTemplateType == WeldTemplateType.PipeScan);
+            this.UpdateReadOnly(_weldTemplateType == WeldTemplateType.Erw);
         }
 
         internal event Action ConfigurationChanged;
@@ -227,18 +227,18 @@ namespace Minoza.Model.Specimen
         {
             // Update template list content
             if (_businessWeld.PipeScanOriention.HasValue == false ||
-                _businessWeld.PipeScanOriention.Value != ScanOrientation.Transveral)
+                _businessWeld.PipeScanOriention.Value != ScanOrientation.Circumferential)
             {
-                if (_templates.Contains(WeldTemplateType.PipeScan))
+                if (_templates.Contains(WeldTemplateType.Erw))
                 {
-                    _templates.Remove(WeldTemplateType.PipeScan);
+                    _templates.Remove(WeldTemplateType.Erw);
                 }
             }
             else
             {
-                if (_templates.Contains(WeldTemplateType.PipeScan) == false)
+                if (_templates.Contains(WeldTemplateType.Erw) == false)
                 {
-                    _templates.Add(WeldTemplateType.PipeScan);
+                    _templates.Add(WeldTemplateType.Erw);
                 }
             }
         }
@@ -308,7 +308,7 @@ namespace Minoza.Model.Specimen
             }
 
             // Runs last so the PipeScan lock overrides the per-flag read-only states set above.
-            this.UpdateReadOnly(_weldTemplateType == WeldTemplateType.PipeScan);
+            this.UpdateReadOnly(_weldTemplateType == WeldTemplateType.Erw);
         }
 
         internal WeldSetup ExtractSetup()
@@ -388,7 +388,7 @@ namespace Minoza.Model.Specimen
             this.SetDefaultUpperCapWidth();
             this.SetDefaultLowerCapWidth();
 
-            this.UpdateReadOnly(_weldTemplateType == WeldTemplateType.PipeScan);
+            this.UpdateReadOnly(_weldTemplateType == WeldTemplateType.Erw);
         }
 
         /// <summary>
@@ -657,16 +657,16 @@ namespace Minoza.Model.Specimen
         {
             switch (this.Type.Value)
             {
-                case WeldType.Butt:
+                case WeldType.VShape:
                     // With offset the choice is by root; without it PipeScan is kept if currently
                     // selected, otherwise chosen by root.
                     _weldTemplateType = this.HasOffset.Value
-                                            ? this.HasRoot.Value ? WeldTemplateType.FakeLookAlikeLwm : WeldTemplateType.FakeLookAlike
-                                            : _template.Value == WeldTemplateType.PipeScan ? WeldTemplateType.PipeScan : this.HasRoot.Value ? WeldTemplateType.SingleVee : WeldTemplateType.Single;
+                                            ? this.HasRoot.Value ? WeldTemplateType.DoubleVOffset : WeldTemplateType.VOffset
+                                            : _template.Value == WeldTemplateType.Erw ? WeldTemplateType.Erw : this.HasRoot.Value ? WeldTemplateType.DoubleV : WeldTemplateType.V;
                     break;
 
-                case WeldType.Tofd:
-                    _weldTemplateType = this.HasRoot.Value ? WeldTemplateType.Lwm : WeldTemplateType.Multipass;
+                case WeldType.UShape:
+                    _weldTemplateType = this.HasRoot.Value ? WeldTemplateType.J : WeldTemplateType.U;
                     break;
             }
         }

@@ -43,7 +43,7 @@ internal static class WeldTemplateCollection
 	/// </summary>
 	private static readonly List<WeldTemplate> Templates = new()
 	{
-		new WeldTemplate(WeldTemplateType.V, WeldType.Conventional)
+		new WeldTemplate(WeldTemplateType.V, WeldType.VShape)
 		{
 			// Ratios are fractions of the weld height, so 1.0 means the hot pass fills the whole
 			// height.
@@ -53,7 +53,7 @@ internal static class WeldTemplateCollection
 			LandForCrossPenetrationHeight = 2.0,
 			CapHeight = 2.0
 		},
-		new WeldTemplate(WeldTemplateType.V2, WeldType.Conventional)
+		new WeldTemplate(WeldTemplateType.DoubleV, WeldType.VShape)
 		{
 			FillAngle = 0.0,
 			HotPassAngle = 30.0,
@@ -63,7 +63,7 @@ internal static class WeldTemplateCollection
 			RootHeightRatio = 0.5,
 			CapHeight = 2.0
 		},
-		new WeldTemplate(WeldTemplateType.VOffset, WeldType.Conventional)
+		new WeldTemplate(WeldTemplateType.VOffset, WeldType.VShape)
 		{
 			FillAngle = 0.0,
 			HotPassAngle = 30.0,
@@ -74,7 +74,7 @@ internal static class WeldTemplateCollection
 			Offset = 2.0,
 			CapHeight = 2.0
 		},
-		new WeldTemplate(WeldTemplateType.VOffset2, WeldType.Conventional)
+		new WeldTemplate(WeldTemplateType.DoubleVOffset, WeldType.VShape)
 		{
 			FillAngle = 0.0,
 			HotPassAngle = 30.0,
@@ -85,14 +85,14 @@ internal static class WeldTemplateCollection
 			Offset = 2.0,
 			CapHeight = 2.0
 		},
-		new WeldTemplate(WeldTemplateType.UT, WeldType.TOFD_PE)
+		new WeldTemplate(WeldTemplateType.U, WeldType.UShape)
 		{
 			FillAngle = 0.0,
 			HotPassHeightRatio = 0.230769,
 			LandForCrossPenetrationHeight = 2.0,
 			CapHeight = 2.0
 		},
-		new WeldTemplate(WeldTemplateType.UT2, WeldType.TOFD_PE)
+		new WeldTemplate(WeldTemplateType.J, WeldType.UShape)
 		{
 			FillAngle = 0.0,
 			HotPassHeightRatio = 0.230769,
@@ -101,7 +101,7 @@ internal static class WeldTemplateCollection
 			RootHeightRatio = 0.153846,
 			CapHeight = 2.0
 		},
-		new WeldTemplate(WeldTemplateType.Default, WeldType.Conventional)
+		new WeldTemplate(WeldTemplateType.Erw, WeldType.VShape)
 		{
 			FillAngle = 0.0,
 			HotPassHeightRatio = 0.0,

@@ -58,7 +58,7 @@ namespace Minoza.Model.Tool
         {
             // The Conventional value may be null for non-conventional formations, in which case
             // TOFD counts as false.
-            var isFormationTofd = formationSettings?.Conventional.Value?.InspectionTechnique.Value == InspectionTechnique.TOFD;
+            var isFormationTofd = formationSettings?.Conventional.Value?.InspectionTechnique.Value == InspectionTechnique.Tofd;
             var isFormationTfm = formationSettings?.Type.Value == FormationType.TotalFocusingMethod;
             // Only the StandardElectronicScanning type sets the linear-at-zero flag. Any other
             // value, or null settings, leaves it false.

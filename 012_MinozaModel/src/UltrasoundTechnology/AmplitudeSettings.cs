@@ -557,7 +557,7 @@ namespace Minoza.Model.UltrasoundTechnology
             // conventional technology only in pulse-echo; a TFM group is always read-only.
             return _businessPaUtGroup == null || _businessPaUtGroup.RectificationType.IsReadOnly ||
                    _businessPaUtGroup.GroupTechnology == Technology.ConventionalUltrasound &&
-                   _businessPaUtGroup.InspectionTechnique.Value != InspectionTechnique.PulseEcho;
+                   _businessPaUtGroup.InspectionTechnique.Value != InspectionTechnique.Standard;
         }
 
         public void SetIsReferenceGainActivated(bool value)

@@ -147,8 +147,8 @@ namespace Minoza.Model.UltrasoundTechnology
                 return new[]
                 {
                     DataSourceType.Normal,
-                    DataSourceType.Tofd,
-                    DataSourceType.ThicknessCursor,
+                    DataSourceType.Highest,
+                    DataSourceType.Thinnest,
                 };
             }
 
@@ -214,17 +214,17 @@ namespace Minoza.Model.UltrasoundTechnology
 
             switch (dataSourceValue)
             {
-                case DataSourceType.Tofd:
+                case DataSourceType.Highest:
                 {
                     singleContextCscanAscanConfigurator?.SetAmplitudeContextTracking(
-                        Gate.GateID.A, BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Tofd);
+                        Gate.GateID.A, BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Maximum);
                     singleContextBScanConfigurator?.SetAmplitudeContextTracking(
-                        Gate.GateID.A, BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Tofd);
+                        Gate.GateID.A, BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Maximum);
                     singleContextCscanConfigurator.SetAmplitudeContextTracking(
-                        Gate.GateID.A, BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Tofd);
+                        Gate.GateID.A, BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Maximum);
                     break;
                 }
-                case DataSourceType.ThicknessCursor:
+                case DataSourceType.Thinnest:
                 {
                     // With no thickness source chosen, the pipeline keeps its previous source
                     // setting.
@@ -240,33 +240,33 @@ namespace Minoza.Model.UltrasoundTechnology
                                                                              _thicknessSourceProperty.Value.Measure1.Event,
                                                                              _thicknessSourceProperty.Value.Measure2.Gate,
                                                                              _thicknessSourceProperty.Value.Measure2.Event,
-                                                                             BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Thickness);
+                                                                             BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Minimum);
 
                         singleContextBScanConfigurator?.SetThicknessSource(_thicknessSourceProperty.Value.Measure1.Gate,
                                                                            _thicknessSourceProperty.Value.Measure1.Event,
                                                                            _thicknessSourceProperty.Value.Measure2.Gate,
                                                                            _thicknessSourceProperty.Value.Measure2.Event,
-                                                                           BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Thickness);
+                                                                           BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Minimum);
 
                         singleContextCscanConfigurator.SetThicknessSource(_thicknessSourceProperty.Value.Measure1.Gate,
                                                                           _thicknessSourceProperty.Value.Measure1.Event,
                                                                           _thicknessSourceProperty.Value.Measure2.Gate,
                                                                           _thicknessSourceProperty.Value.Measure2.Event,
-                                                                          BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Thickness);
+                                                                          BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Minimum);
                     }
                     else
                     {
                         singleContextCscanAscanConfigurator?.SetPositionSource(_thicknessSourceProperty.Value.Measure1.Gate,
                                                                             _thicknessSourceProperty.Value.Measure1.Event,
-                                                                            BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Thickness);
+                                                                            BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Minimum);
 
                         singleContextBScanConfigurator?.SetPositionSource(_thicknessSourceProperty.Value.Measure1.Gate,
                                                                           _thicknessSourceProperty.Value.Measure1.Event,
-                                                                          BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Thickness);
+                                                                          BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Minimum);
 
                         singleContextCscanConfigurator.SetPositionSource(_thicknessSourceProperty.Value.Measure1.Gate,
                                                                          _thicknessSourceProperty.Value.Measure1.Event,
-                                                                         BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Thickness);
+                                                                         BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Minimum);
                     }
 
                     break;

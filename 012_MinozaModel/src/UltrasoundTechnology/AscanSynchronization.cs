@@ -175,7 +175,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             var probeData = _probe.ConfiguredWedge.Value;
 
-            if (probeData.ElementType.Value == ProbeElementType.SingleCrystal)
+            if (probeData.ElementType.Value == ProbeElementType.SingleElement)
             {
                 return !Comparison.AreApproximatelyEqual(probeData.SingleElementWedge.Angle.Value, 0);
             }

@@ -458,7 +458,7 @@ namespace Minoza.Model.UltrasoundTechnology
             // A mono probe whose model is "Unknown" is replaced by an editable adapter tied to the
             // target connector identifier, so the copy is not the source connector's instance.
             // Every other probe data is shared as is.
-            if ((source.Model.Value == "Unknown") && (source.ElementType.Value == ProbeElementType.Mono))
+            if ((source.Model.Value == "Unknown") && (source.ElementType.Value == ProbeElementType.SingleElement))
             {
                 return ProbeDataSources.CreateUnknownEditableProbeAdapter(source, "Unknown", probeAssemblyIdentifier.Identifier);
             }
@@ -767,12 +767,12 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             if (businessConnector is IConventionalProbeAssembly)
             {
-                return ConnectorType.Conventional;
+                return ConnectorType.SingleElementConnector;
             }
 
             if (businessConnector is IPhasedArrayProbeAssembly)
             {
-                return ConnectorType.PhasedArray;
+                return ConnectorType.MultiElementConnector;
             }
 
             // Only conventional and phased-array connectors are supported. Any other connector
@@ -820,7 +820,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 // For conventional connectors, the editable unknown dual probe, immersion probe
                 // and wedge are requested for this connector identifier before the assembly is
                 // built. Their return values are not kept.
-                if (GetConnectorType(connector.Value) == ConnectorType.Conventional)
+                if (GetConnectorType(connector.Value) == ConnectorType.SingleElementConnector)
                 {
                     ProbeDataSources.GetEditableUnknownProbe(connector.Key.Identifier, ProbeConfigurationType.DualElement);
                     ProbeDataSources.GetEditableUnknownProbe(connector.Key.Identifier, ProbeConfigurationType.SingleElement);

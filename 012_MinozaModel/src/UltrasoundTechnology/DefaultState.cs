@@ -87,7 +87,7 @@ namespace Minoza.Model.UltrasoundTechnology {
 
         CurrentGateID = 1,
 
-        ReadingSetup = GetReadingSetup(groupTechnology, InspectionTechnique.PulseEcho),
+        ReadingSetup = GetReadingSetup(groupTechnology, InspectionTechnique.Standard),
 
         ThicknessSettings = new ThicknessSettingsSetup {
           MinimumThickness = 3.75,
@@ -168,7 +168,7 @@ namespace Minoza.Model.UltrasoundTechnology {
     /// non-TFM combination falls back to the phased-array lists.
     /// </summary>
     private static List<List<ReadingType>> GetReadingLists(Technology groupTechnology, InspectionTechnique inspectionTechnique, TfmMode? tfmMode = null) {
-      if (groupTechnology == Technology.ConventionalUltrasound && inspectionTechnique == InspectionTechnique.TofdTransmissionBackWallReflection) {
+      if (groupTechnology == Technology.ConventionalUltrasound && inspectionTechnique == InspectionTechnique.Tofd) {
         return ConventionalTimeOfFlightDiffractionReadingLists;
       }
       if (groupTechnology == Technology.FullMatrixCaptureUltrasound) {

@@ -931,7 +931,7 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </summary>
         private void AddTfmFormation(ICollection<FormationType> choices)
         {
-            if (_probe.PhasedArrayBusinessProbe.Orientation == TransducerOrientation.Perpendicular)
+            if (_probe.PhasedArrayBusinessProbe.Orientation == TransducerOrientation.Reverse)
             {
                 return;
             }

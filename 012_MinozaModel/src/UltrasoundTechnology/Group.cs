@@ -354,7 +354,7 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </summary>
         public TotalFocusingMethod.TfmMode TfmMode
         {
-            get => BusinessTotalFocusingMethodGroup == null ? TfmMode.TrueFocusingMethod : BusinessTotalFocusingMethodGroup.TfmMode;
+            get => BusinessTotalFocusingMethodGroup == null ? TfmMode.DelayAndSum : BusinessTotalFocusingMethodGroup.TfmMode;
             set
             {
                 if (BusinessTotalFocusingMethodGroup == null)
@@ -561,7 +561,7 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </summary>
         private double GetMinimumPalette()
         {
-            if (AmplitudeSettings.RectificationType.Value != UltrasoundTechnology.RectificationType.RF)
+            if (AmplitudeSettings.RectificationType.Value != UltrasoundTechnology.RectificationType.NoRectification)
             {
                 return 0;
             }
@@ -695,7 +695,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 // TOFD or TFM, the technique is forced to pulse-echo.
                 if (NeedToUpdateReading(previousGroupTechnology, newGroupTechnology))
                 {
-                    InspectionTechnique inspectionTechnique = BusinessPhasedArrayConventionalGroup != null && newGroupTechnology != Technology.ConventionalUltrasound ? BusinessPhasedArrayConventionalGroup.InspectionTechnique.Value : InspectionTechnique.PulseEcho;
+                    InspectionTechnique inspectionTechnique = BusinessPhasedArrayConventionalGroup != null && newGroupTechnology != Technology.ConventionalUltrasound ? BusinessPhasedArrayConventionalGroup.InspectionTechnique.Value : InspectionTechnique.Standard;
 
                     UpdateReadings(newGroupTechnology, inspectionTechnique, GetTfmMode());
                 }
@@ -1508,7 +1508,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
         private void OnTfmModeChanged()
         {
-            UpdateReadings(BusinessGroup.GroupTechnology, InspectionTechnique.PulseEcho, GetTfmMode());
+            UpdateReadings(BusinessGroup.GroupTechnology, InspectionTechnique.Standard, GetTfmMode());
         }
 
         /// <summary>

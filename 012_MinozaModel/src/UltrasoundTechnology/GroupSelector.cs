@@ -32,7 +32,7 @@ namespace Minoza.Model.UltrasoundTechnology
             builder.NotificationLock = notificationLock;
             _choiceValue = builder
                 .SetAvailableItemsExternal(_availableGroups)
-                .SetValue(null)
+                .SetValue((IGroup)null)
                 .BuildResult("GroupSelector_Value");
             _choiceValue.IsUnlimited = true;
         }

@@ -285,7 +285,7 @@ namespace Minoza.Model.UltrasoundTechnology {
         private void UpdateCorrectionTypesAvailability() {
             // TRL allows only true depth. This list decides which values the correction choice can
             // offer.
-            if (_businessContextGroup.InspectionTechnique.Value == InspectionTechnique.TRL) {
+            if (_businessContextGroup.InspectionTechnique.Value == InspectionTechnique.PitchCatch) {
                 _availableCorrectionTypes.Swap(new[] { CorrectionTypeEnum.TrueDepth });
                 return;
             }
@@ -328,7 +328,7 @@ namespace Minoza.Model.UltrasoundTechnology {
             if (DebugOptions.EnableUltrasoundMode) { return false; }
             // Editable only for the Ultrasound technique, and then only while the group is not
             // read-only.
-            return _businessContextGroup.InspectionTechnique.Value != InspectionTechnique.Ultrasound || _isReadOnly.Value;
+            return _businessContextGroup.InspectionTechnique.Value != InspectionTechnique.Standard || _isReadOnly.Value;
         }
         
         /// <summary>

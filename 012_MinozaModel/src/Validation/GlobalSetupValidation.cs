@@ -24,7 +24,7 @@ namespace Minoza.Model.Validation
 
             if (businessDeviceQuantity != modelDeviceQuantity)
             {
-                validationResult.Add(ValidationType.SetupNotCompatible);
+                validationResult.Add(ValidationType.DeviceQuantityMismatch);
             }
         }
 

@@ -24,7 +24,7 @@ namespace Minoza.Model.Validation
             // NoData.
             if (setup == null || setup.Cursors == null || setup.Ascan == null || setup.GeneralDisplay == null || setup.SoftwareInformation == null || setup.SoftwareInformation.ApplicationName == null || setup.Specimen == null || setup.EncoderPresetSetup == null)
             {
-                result.Add(ValidationType.NoData);
+                result.Add(ValidationType.InvalidSetup);
                 return;
             }
 
@@ -39,7 +39,7 @@ namespace Minoza.Model.Validation
             // once.
             if (VersionIsSupported(setup.SoftwareInformation, validationInformation.SupportedApplications) == false)
             {
-                result.Add(ValidationType.SoftwareVersionIncompatible);
+                result.Add(ValidationType.ApplicationVersionNotSupported);
             }
         }
 
@@ -51,24 +51,24 @@ namespace Minoza.Model.Validation
         {
             if (groupSetup.GatesByContext == true)
             {
-                result.Add(ValidationType.GatesNotSupported);
+                result.Add(ValidationType.UnsupportedGateMode);
             }
 
             if (groupSetup.ReadingSetup.Readings == null ||
                 groupSetup.CScanSources == null)
             {
-                result.Add(ValidationType.NoData);
+                result.Add(ValidationType.InvalidSetup);
             }
 
             if (groupSetup.PaletteZoomSetups == null)
             {
-                result.Add(ValidationType.NoData);
+                result.Add(ValidationType.InvalidSetup);
             }
 
             var type = groupSetup.DataSource;
             if (type == DataSourceType.Demonstration)
             {
-                result.Add(ValidationType.DataSourceNotSupported);
+                result.Add(ValidationType.UnsupportedDataSourceType);
             }
         }
 
@@ -77,7 +77,7 @@ namespace Minoza.Model.Validation
             if (groupsSetup.GroupSetupList == null ||
                 groupsSetup.GroupSetupList.Count == 0)
             {
-                result.Add(ValidationType.NoGroups);
+                result.Add(ValidationType.InvalidGroupCount);
                 return;
             }
             
@@ -98,7 +98,7 @@ namespace Minoza.Model.Validation
                 deviceSetup.PhasedArrayTechnologySetup?.MultiElementConnectorSetup?.ProbeAssembliesSetup == null ||
                 deviceSetup.ConventionalTechnologySetup?.SingleElementConnectorSetup?.ProbeAssembliesSetup == null)
             {
-                result.Add(ValidationType.NoData);
+                result.Add(ValidationType.InvalidSetup);
                 return;
             }
 
@@ -106,29 +106,29 @@ namespace Minoza.Model.Validation
             // treated as missing data.
             if(HaveAlarmsInvalidArguments(deviceSetup.Alarms))
             {
-                result.Add(ValidationType.NoData);
+                result.Add(ValidationType.InvalidSetup);
                 return;
             }
 
             if(validationInformation.SupportedPlatforms.Contains(deviceSetup.HardwareInformation.PlatformId.Convert()) == false)
             {
-                result.Add(ValidationType.InvalidDevicePlatform);
+                result.Add(ValidationType.PlatformNotSupported);
             }
             var convertedModuleId = deviceSetup.HardwareInformation.ModuleId.Convert();
             if (validationInformation.SupportedModulesForSetup.Contains(convertedModuleId) == false)
             {
-                result.Add(ValidationType.DeviceModuleNotSupported);
+                result.Add(ValidationType.ModuleNotSupported);
             }
             // Replay support is checked only when recorded data is being loaded, on top of the
             // setup support check.
             if (isLoadingData == true && validationInformation.SupportedModulesForData.Contains(convertedModuleId) == false)
             {
-                result.Add(ValidationType.DeviceModuleNotSupportedForReplay);
+                result.Add(ValidationType.ModuleNotSupported);
             }
             // Exactly three alarms are expected per device.
             if (deviceSetup.Alarms.Count != 3)
             {
-                result.Add(ValidationType.NumberAlarmsNotSupported);
+                result.Add(ValidationType.InvalidAlarmCount);
             }
             ValidateGroupSetups(deviceSetup.GroupSetups, result);
         }
@@ -139,7 +139,7 @@ namespace Minoza.Model.Validation
             var deviceQuantity = deviceSetups?.Count ?? 0;
             if (deviceSetups == null || deviceQuantity == 0)
             {
-                validationResult.Add(ValidationType.NoDevice);
+                validationResult.Add(ValidationType.InvalidDeviceQuantity);
                 return;
             }
 
@@ -176,7 +176,7 @@ namespace Minoza.Model.Validation
                 var secondaryDeviceModuleType = deviceSetups[i].HardwareInformation.ModuleId;
                 if (mainDeviceModuleType != secondaryDeviceModuleType)
                 {
-                    validationResult.Add(ValidationType.MultipleModuleType);
+                    validationResult.Add(ValidationType.UnsupportedMultiDeviceType);
                     break;
                 }
             }
@@ -214,7 +214,7 @@ namespace Minoza.Model.Validation
         {
             if (palette != null && palette.MainColors.Count == 0)
             {
-                result.Add(ValidationType.InvalidPalette);
+                result.Add(ValidationType.InvalidPaletteMainColorQuantity);
             }
         }
     }

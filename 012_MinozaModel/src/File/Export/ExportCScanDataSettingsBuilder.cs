@@ -38,26 +38,26 @@ namespace Minoza.Model.File.Export
             if (cscanDataSource.IsThickness)
             {
                 var measure1 = CurrentGroup.ThicknessSource.Value.Measure1;
-                settings.FirstGate = new GateSettings(measure1.Gate, measure1.Event, DataType.Time);
+                settings.FirstGate = new GateSettings(measure1.Gate, measure1.Event, DataType.Position);
                 if (CurrentGroup.ThicknessSource.Value.Measure2 != null)
                 {
                     var measure2 = CurrentGroup.ThicknessSource.Value.Measure2;
                     if (settings.FirstGate.GateId > measure2.Gate)
                     {
                         settings.SecondGate = settings.FirstGate;
-                        settings.FirstGate = new GateSettings(measure2.Gate, measure2.Event, DataType.Time);
+                        settings.FirstGate = new GateSettings(measure2.Gate, measure2.Event, DataType.Position);
 
                     }
                     else
                     {
-                        settings.SecondGate = new GateSettings(measure2.Gate, measure2.Event, DataType.Time);
+                        settings.SecondGate = new GateSettings(measure2.Gate, measure2.Event, DataType.Position);
                     }
                 }
                 return;
             }
 
             // A source that is neither amplitude nor thickness is exported as time data.
-            var dataType = cscanDataSource.IsAmplitude ? DataType.Amplitude : DataType.Time;
+            var dataType = cscanDataSource.IsAmplitude ? DataType.Amplitude : DataType.Position;
 
             var gateId = cscanDataSource.Gate.Value;
             // This throws if the source's gate ID is not among the group's C-scan gates.

@@ -109,7 +109,7 @@ namespace Minoza.Model.File.Export
             var amplitudeMaximum = ExportSettings.AmplitudeMultiplier * 100;
 
             // With Hw rectification the range is symmetric, e.g. -100 to 100 %.
-            if (Group.RectificationType.Value == Minoza.Model.UltrasoundTechnology.RectificationType.Hw)
+            if (Group.RectificationType.Value == Minoza.Model.UltrasoundTechnology.RectificationType.PositiveHalfWave)
             {
                 amplitudeMinimum = -amplitudeMaximum;
             }

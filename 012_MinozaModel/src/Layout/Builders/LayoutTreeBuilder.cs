@@ -178,7 +178,7 @@ namespace Minoza.Model.Layout.Builders
             AreaNode areaNode;
             // Custom 2D and 3D areas become plain CustomNodes with no scan attached and no
             // Selected flag; every other type gets a scan through AssignScan.
-            if (layoutRegion.ScanDescriptor.Type == ScanType.Custom2d || layoutRegion.ScanDescriptor.Type == ScanType.Custom3d)
+            if (layoutRegion.ScanDescriptor.Type == ScanType.Custom || layoutRegion.ScanDescriptor.Type == ScanType.Readings)
             {
                 areaNode = new CustomNode(layoutRegion.ScanDescriptor.Type)
                 {
@@ -219,7 +219,7 @@ namespace Minoza.Model.Layout.Builders
             // whose type does not agree with its class fails with an InvalidCastException.
             switch (scanDescriptor.Type)
             {
-                case ScanType.AScan:
+                case ScanType.A:
                 {
                     var descriptor = (LayoutAScanDescriptor)scanDescriptor;
                     scanNode.RotationAngle = descriptor.GraphicConfiguration.RotationAngle;
@@ -228,7 +228,7 @@ namespace Minoza.Model.Layout.Builders
                     break;
                 }
 
-                case ScanType.CycleScan:
+                case ScanType.B:
                 {
                     var descriptor = (LayoutBScanDescriptor)scanDescriptor;
                     scanNode.RotationAngle = descriptor.GraphicConfiguration.RotationAngle;
@@ -237,7 +237,7 @@ namespace Minoza.Model.Layout.Builders
                     break;
                 }
 
-                case ScanType.CScan:
+                case ScanType.C:
                 {
                     var descriptor = (LayoutCScanDescriptor)scanDescriptor;
                     scanNode.RotationAngle = descriptor.GraphicConfiguration.RotationAngle;
@@ -246,7 +246,7 @@ namespace Minoza.Model.Layout.Builders
                     break;
                 }
 
-                case ScanType.SScan:
+                case ScanType.S:
                 {
                     var descriptor = (LayoutSScanDescriptor)scanDescriptor;
                     scanNode.RotationAngle = descriptor.GraphicConfiguration.RotationAngle;
@@ -255,7 +255,7 @@ namespace Minoza.Model.Layout.Builders
                     break;
                 }
 
-                case ScanType.TFMAScan:
+                case ScanType.TotalFocusingMethodA:
                 {
                     var descriptor = (LayoutTotalFocusingMethodAScanDescriptor)scanDescriptor;
                     scanNode.RotationAngle = descriptor.GraphicConfiguration.RotationAngle;
@@ -264,7 +264,7 @@ namespace Minoza.Model.Layout.Builders
                     break;
                 }
 
-                case ScanType.TFMEndScan:
+                case ScanType.TotalFocusingMethodEnd:
                 {
                     var descriptor = (LayoutTotalFocusingMethodEndScanDescriptor)scanDescriptor;
                     scanNode.RotationAngle = descriptor.GraphicConfiguration.RotationAngle;
@@ -277,8 +277,8 @@ namespace Minoza.Model.Layout.Builders
 
                 // The paused and running TFM scrolling types share one descriptor class and one
                 // factory.
-                case ScanType.TFMScrollingPauseScan:
-                case ScanType.TFMScrollingScan:
+                case ScanType.TotalFocusingMethodTop:
+                case ScanType.TotalFocusingMethodSide:
                 {
                     var descriptor = (LayoutTotalFocusingMethodScrollingScanDescriptor)scanDescriptor;
                     scanNode.RotationAngle = descriptor.GraphicConfiguration.RotationAngle;

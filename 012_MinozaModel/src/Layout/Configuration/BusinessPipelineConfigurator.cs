@@ -383,7 +383,7 @@ namespace Minoza.Model.Layout.Configuration {
     public void DeactivatePipeline() {
       // The status is checked first, so calling this twice, or on a pipeline in another state,
       // does nothing.
-      if (_businessCore.DataPipeline.Status == PipelineStatus.Active) {
+      if (_businessCore.DataPipeline.Status == PipelineStatus.Activated) {
         _businessCore.DataPipeline.Deactivate();
       }
     }
@@ -393,7 +393,7 @@ namespace Minoza.Model.Layout.Configuration {
     /// </summary>
     public void ActivatePipeline() {
       // Only an inactive pipeline is started. Any other status leaves the pipeline as it is.
-      if (_businessCore.DataPipeline.Status == PipelineStatus.Inactive) {
+      if (_businessCore.DataPipeline.Status == PipelineStatus.Deactivated) {
         _businessCore.DataPipeline.Activate();
       }
     }

@@ -27,7 +27,7 @@ namespace Minoza.Model.Layout.Data
 
         public int DashSize => 10;
 
-        public LineStyle DashStyle => LineStyle.Dash;
+        public LineStyle DashStyle => LineStyle.Dashed;
 
         public int Thickness => 2;
 
@@ -163,7 +163,7 @@ namespace Minoza.Model.Layout.Data
 
             // Only an axial pipe scanned parallel gets the curved line. Other orientations fall
             // through to the straight vertical line.
-            if (_partType != null && _partType.Value == PartType.Pipe && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.Parallel)
+            if (_partType != null && _partType.Value == PartType.Pipe && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.Axial)
             {
                 // Pipe owns X axis so calls will be routed into Pipe.
                 UpdatePipeAxialCenterLine();

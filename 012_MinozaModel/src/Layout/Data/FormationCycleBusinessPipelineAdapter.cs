@@ -242,7 +242,7 @@ namespace Minoza.Model.Layout.Data
                 {
                     // Throws NullReferenceException if no group accessor has been set, while the
                     // GPU destination may still be null.
-                    _gpuDestination?.Clear(new List<uint>() {(uint) _formationGroupDataAccessor.GroupDataId},  GpuDataType.BscanFormation);
+                    _gpuDestination?.Clear(new List<uint>() {(uint) _formationGroupDataAccessor.GroupDataId},  GpuDataType.BscanData);
                     return;
                 }
 

@@ -41,7 +41,7 @@ namespace Minoza.Model.Layout.Data
 		public Color ContrastColor { get { return UltrasoundColors.GateAColor; } }
 
 		public int DashSize { get { return 4; } }
-		public LineStyle DashStyle { get { return LineStyle.Dash; } }
+		public LineStyle DashStyle { get { return LineStyle.Dashed; } }
 		public int Thickness { get { return 2; } }
 		public bool IsBlinking { get { return false; } }
 		public string Label { get { return null; } }

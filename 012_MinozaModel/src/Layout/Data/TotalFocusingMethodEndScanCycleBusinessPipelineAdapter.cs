@@ -181,7 +181,7 @@ namespace Minoza.Model.Layout.Data
             {
                 // Only the GPU destination is cleared; handlers are not called, and with no
                 // destination this does nothing.
-                _gpuDestination?.Clear(null, GpuDataType.TfmFormation);
+                _gpuDestination?.Clear(null, GpuDataType.TfmEndData);
             }
         }
 

@@ -395,7 +395,7 @@ namespace Minoza.Model.Layout.Disposition
             scanDescriptor.Name = setupScanDescriptor.Name;
             // The custom scan type comes from a single flag: ShowReadings true gives a readings
             // table, and false gives a measure input.
-            scanDescriptor.Type = (setupScanDescriptor.ShowReadings ? ScanType.ReadingsTable : ScanType.MeasureInput);
+            scanDescriptor.Type = (setupScanDescriptor.ShowReadings ? ScanType.Readings : ScanType.Custom);
         }
 
         private static void WriteDataDescriptor(

@@ -179,7 +179,7 @@ namespace Minoza.Model.Layout.Factories
             var color = GetColorFromCursorUsage(usage);
             var cursorOrientation = AxisToCursorOrientation(orientation);
 
-            var cursor = new Cursor(referenceAxis, LabelPosition.InsideAxis, color, source);
+            var cursor = new Cursor(referenceAxis, LabelPosition.SameSideAsReferenceAxisRuler, color, source);
             SetProperties(cursor, usage, cursorOrientation, isVisible);
 
             return cursor;
@@ -191,7 +191,7 @@ namespace Minoza.Model.Layout.Factories
             var color = GetColorFromCursorUsage(usage);
             var cursorOrientation = AxisToCursorOrientation(orientation);
 
-            var cursor = new Cursor(referenceAxis, LabelPosition.InsideAxis, color, source, takeAccessorOwnership);
+            var cursor = new Cursor(referenceAxis, LabelPosition.SameSideAsReferenceAxisRuler, color, source, takeAccessorOwnership);
             SetProperties(cursor, usage, cursorOrientation, isVisible);
 
             return cursor;

@@ -33,7 +33,7 @@ namespace Minoza.Model.Layout.Factories
             TotalFocusingMethodScrollingScan scan = null;
             switch (scanDescriptor.Type)
             {
-                case ScanType.TFMTop:
+                case ScanType.TotalFocusingMethodTop:
                     // Both branches set the same properties; only the concrete class differs.
                     scan = new TotalFocusingMethodTopScan(axisFactory, cursorFactory, zoomCommand)
                     {
@@ -44,7 +44,7 @@ namespace Minoza.Model.Layout.Factories
                     };
                     break;
 
-                case ScanType.TFMSide:
+                case ScanType.TotalFocusingMethodSide:
                     scan = new TotalFocusingMethodSideScan(axisFactory, cursorFactory, zoomCommand)
                     {
                         GroupId = (uint) scanDescriptor.DataDescriptor.GroupId,

@@ -147,7 +147,7 @@ namespace Minoza.Model.Layout.Overlays
             // Unbinding nulls the snapshot, so the first update after a bind always rebuilds.
             if (_lastUpdateValues == null) _lastUpdateValues = new LastUpdateValues();
             _lastUpdateValues.SetValues(_partType.Value,
-                (_specimen.PartType.Value == PartType.Pipe || _specimen.PartType.Value == PartType.CurvedPlate) ? _specimen.Pipe.ScanOrientation.Value : ScanOrientation.NormalToLongitudinal,
+                (_specimen.PartType.Value == PartType.Pipe || _specimen.PartType.Value == PartType.CurvedPlate) ? _specimen.Pipe.ScanOrientation.Value : ScanOrientation.Axial,
                 _partThickness.Value,
                 _referenceAxis.Start.Value, _referenceAxis.End.Value,
                 _showLegs.Value,
@@ -163,7 +163,7 @@ namespace Minoza.Model.Layout.Overlays
             // The scan orientation only matters for pipe and pipeline; every other part type
             // compares as NormalToLongitudinal, so a change to the pipe orientation on a plate
             // triggers no rebuild.
-            var orientation = (_specimen.PartType.Value == PartType.Pipe || _specimen.PartType.Value == PartType.CurvedPlate) ? _specimen.Pipe.ScanOrientation.Value : ScanOrientation.NormalToLongitudinal;
+            var orientation = (_specimen.PartType.Value == PartType.Pipe || _specimen.PartType.Value == PartType.CurvedPlate) ? _specimen.Pipe.ScanOrientation.Value : ScanOrientation.Axial;
             return _lastUpdateValues == null || _lastUpdateValues.NeedToUpdate(_partType.Value, orientation,
                 _partThickness.Value, _referenceAxis.Start.Value, _referenceAxis.End.Value,
                 _showLegs.Value, _showMultipleLegs.Value, _context.Value.BeamPositioning.RefractedAngle,
@@ -264,7 +264,7 @@ namespace Minoza.Model.Layout.Overlays
 
             //Will be override only when the part type is pipe/pipeline and the scan orientation is clock wise or counter-clock wise
             double firstLeg = 0.0;
-            var labelPosition = LabelPosition.Below;
+            var labelPosition = LabelPosition.SameSideAsReferenceAxisRuler;
             var legCount = 0;
             var legIndex = 0;
             #endregion
@@ -335,7 +335,7 @@ namespace Minoza.Model.Layout.Overlays
 
         private static LabelPosition InvertLabelPosition(LabelPosition labelPosition)
         {
-            return labelPosition == LabelPosition.Below ? LabelPosition.Above : LabelPosition.Below;
+            return labelPosition == LabelPosition.SameSideAsReferenceAxisRuler ? LabelPosition.OppositeSideFromReferenceAxisRuler : LabelPosition.SameSideAsReferenceAxisRuler;
         }
         /// <summary>
         /// These codes are added because the distance between two touches of the refracted not normal to the surface
@@ -375,7 +375,7 @@ namespace Minoza.Model.Layout.Overlays
         [SuppressMessage("Microsoft.Globalization", "CA1303:DoNotPassLiteralsAsLocalizedParameters", MessageId = "System.Diagnostics.Debug.WriteLine(System.String)")]
         private static string DetermineLabelText(LabelPosition labelPosition, int legCount)
         {
-            var text = labelPosition == LabelPosition.Below ? string.Format("B {0}", legCount) : string.Format("T {0}", legCount);
+            var text = labelPosition == LabelPosition.SameSideAsReferenceAxisRuler ? string.Format("B {0}", legCount) : string.Format("T {0}", legCount);
             Debug.WriteLine(text);
             return text;
         }

@@ -117,7 +117,7 @@ namespace Minoza.Model.Layout.Overlays
             var newGainRefs = new List<GainReferenceOverlay>();
             // The lines are hidden when the overlays are off or when rectification is Off; the
             // list then empties.
-            if (!_showGainReferenceOverlays.Value || _rectificationType.Value == RectificationType.Off)
+            if (!_showGainReferenceOverlays.Value || _rectificationType.Value == RectificationType.NoRectification)
             {
                 return newGainRefs;
             }
@@ -127,12 +127,12 @@ namespace Minoza.Model.Layout.Overlays
             var refValue = (float)(_amplitudeSettings.ReferenceAmplitude.Value) / 100;
 
             var label = "Ref.";
-            newGainRefs.Add(new GainReferenceOverlay(_referenceAxis, _segmentOrientation, refValue, LabelPosition.Start, label));
+            newGainRefs.Add(new GainReferenceOverlay(_referenceAxis, _segmentOrientation, refValue, LabelPosition.SameSideAsReferenceAxisRuler, label));
 
             label = "-6dB";
             // Halving the amplitude is about -6 dB, which is why the second line sits at refValue
             // / 2.
-            newGainRefs.Add(new GainReferenceOverlay(_referenceAxis, _segmentOrientation, refValue / 2, LabelPosition.Start, label));
+            newGainRefs.Add(new GainReferenceOverlay(_referenceAxis, _segmentOrientation, refValue / 2, LabelPosition.SameSideAsReferenceAxisRuler, label));
 
             return newGainRefs;
         }

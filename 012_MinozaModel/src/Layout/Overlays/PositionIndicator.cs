@@ -33,7 +33,7 @@ internal sealed class PositionIndicator : ILineIndicator
 
     public Orientation LineOrientation { get; }
 
-    public LabelPosition LabelPosition => LabelPosition.ZeroDegrees;
+    public LabelPosition LabelPosition => LabelPosition.SameSideAsReferenceAxisRuler;
 
     public INumericProperty<double> Value { get; set; }
 

@@ -13,7 +13,7 @@ namespace Minoza.Model.Layout.Overlays
     {
         public IAxis ReferenceAxis { get; }
         public Orientation LineOrientation => Orientation.Vertical;
-        public LabelPosition LabelPosition => LabelPosition.Below;
+        public LabelPosition LabelPosition => LabelPosition.SameSideAsReferenceAxisRuler;
         private readonly ValueProperty<string> _labelText;
         private readonly ValueProperty<bool> _isVisible;
         private readonly ValueProperty<bool> _isLabelVisible;

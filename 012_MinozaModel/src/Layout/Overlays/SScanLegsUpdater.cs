@@ -382,7 +382,7 @@ namespace Minoza.Model.Layout.Overlays
             double pos = thickness;
 
             int i = 0;
-            LabelPosition labelPosition = LabelPosition.Right;
+            LabelPosition labelPosition = LabelPosition.OppositeSideFromReferenceAxisRuler;
 
             // Legs sit at whole multiples of the thickness, starting at one thickness. For
             // example, thickness 10 on an axis from 15 to 45 gives lines at 20, 30 and 40.
@@ -437,7 +437,7 @@ namespace Minoza.Model.Layout.Overlays
         {
             // Any value other than Right maps to Right, so the result only alternates between
             // Right and Left.
-            return labelPosition != LabelPosition.Right ? LabelPosition.Right : LabelPosition.Left;
+            return labelPosition != LabelPosition.OppositeSideFromReferenceAxisRuler ? LabelPosition.OppositeSideFromReferenceAxisRuler : LabelPosition.SameSideAsReferenceAxisRuler;
         }
 
         #endregion

@@ -172,7 +172,7 @@ namespace Minoza.Model.Layout.Scans
                     return PaletteType.TFMAmplitude;
                 }
 
-                return RectificationTypeValue == RectificationType.RF
+                return RectificationTypeValue == RectificationType.NoRectification
                     ? PaletteType.RF
                     : PaletteType.Amplitude;
             }
@@ -529,7 +529,7 @@ namespace Minoza.Model.Layout.Scans
 
         private void UpdateAmplitudeAxisLimits()
         {
-            (double start, double range) = TargetGroup.AmplitudeSettings.RectificationType.Value == RectificationType.RF
+            (double start, double range) = TargetGroup.AmplitudeSettings.RectificationType.Value == RectificationType.NoRectification
                 ? (-100, 200)
                 : (0, AmplitudeAxisRange);
 
@@ -656,8 +656,8 @@ namespace Minoza.Model.Layout.Scans
                 AxisReference = ultrasoundAxis,
                 Start = ultrasoundAxis.Start,
                 End = ultrasoundAxis.End,
-                LineStyle = LineStyle.DottedLine,
-                BoundaryLineStyle = LineStyle.SolidLine
+                LineStyle = LineStyle.Dot,
+                BoundaryLineStyle = LineStyle.Solid
             };
 
             IAxis amplitudeAxis = DisplayAxes.DataAxes[AxisType.Amplitude].ReferenceAxis;
@@ -667,8 +667,8 @@ namespace Minoza.Model.Layout.Scans
                 AxisReference = amplitudeAxis,
                 Start = amplitudeAxis.Start,
                 End = amplitudeAxis.End,
-                LineStyle = LineStyle.DottedLine,
-                BoundaryLineStyle = LineStyle.SolidLine
+                LineStyle = LineStyle.Dot,
+                BoundaryLineStyle = LineStyle.Solid
             };
 
             grid.BindVisibility(_modelConfiguration.ShowGrid);
@@ -812,7 +812,7 @@ namespace Minoza.Model.Layout.Scans
         private void OnSkewChanged(double skew)
         {
             // Skew affects the calibration curves only during a calibration inspection.
-            if (_modelConfiguration.Inspection.Type.Value == InspectionType.Calibration)
+            if (_modelConfiguration.Inspection.Type.Value == InspectionType.OneLineScan)
             {
                 UpdateCalibrationCurves();
             }

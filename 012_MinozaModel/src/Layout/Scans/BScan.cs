@@ -343,7 +343,7 @@ namespace Minoza.Model.Layout.Scans
                     return PaletteType.RF;
                 }
 
-                if (RectificationTypeValue == RectificationType.Rf)
+                if (RectificationTypeValue == RectificationType.NoRectification)
                 {
                     return PaletteType.RF;
                 }

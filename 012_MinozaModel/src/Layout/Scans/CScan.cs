@@ -316,7 +316,7 @@ namespace Minoza.Model.Layout.Scans
 				}
 
 				// If rectification is none, use the RF amplitude palette.
-				if (this.RectificationTypeValue == RectificationType.None)
+				if (this.RectificationTypeValue == RectificationType.NoRectification)
 				{
 					return PaletteType.RF;
 				}
@@ -601,7 +601,7 @@ namespace Minoza.Model.Layout.Scans
 			// new data source has been set and replay requested.
 			if (this._currentScanConfiguration.StateMachine.CurrentState == State.Acquisition)
 			{
-				this._currentScanConfiguration.GpuDestination.Clear(new List<uint> { this.TargetGroup.ID }, GpuDataType.Cscan);
+				this._currentScanConfiguration.GpuDestination.Clear(new List<uint> { this.TargetGroup.ID }, GpuDataType.CscanData);
 			}
 		}
 

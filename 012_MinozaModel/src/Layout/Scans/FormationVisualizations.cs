@@ -63,7 +63,7 @@ namespace Minoza.Model.Layout.Scans
                 var isCurrentGroup = (currentGroup == formationGroup);
 
                 // A null anywhere in the chain counts as not conventional.
-                var isConventional = formationGroup?.FormationSettings?.Conventional?.Value?.InspectionTechnique?.Value == InspectionTechnique.PulseEcho;
+                var isConventional = formationGroup?.FormationSettings?.Conventional?.Value?.InspectionTechnique?.Value == InspectionTechnique.Standard;
 
                 // A group is shown if formations are displayed, or if it is pulse-echo
                 // conventional and ray tracing is on. It must also be the current group unless all

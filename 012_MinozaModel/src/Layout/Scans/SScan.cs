@@ -144,7 +144,7 @@ namespace Minoza.Model.Layout.Scans
             {
                 // Full wave rectification gets its own palette; every other rectification uses the
                 // display output palette.
-                if (RectificationTypeValue == RectificationType.FullWave)
+                if (RectificationTypeValue == RectificationType.Absolute)
                 {
                     return PaletteType.Amplitude;
                 }

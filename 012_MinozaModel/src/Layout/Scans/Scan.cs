@@ -609,7 +609,7 @@ namespace Minoza.Model.Layout.Scans
 
             // Unrectified signals go from -100 to +100, so the start is -100 and the range is 200.
             // Rectified signals give a start of 0 and a range of 100.
-            var valueRangeMin = TargetGroup.AmplitudeSettings.RectificationType.Value == RectificationType.None ? -100 : 0;
+            var valueRangeMin = TargetGroup.AmplitudeSettings.RectificationType.Value == RectificationType.NoRectification ? -100 : 0;
             var valueRangeMax = 100 - valueRangeMin;
             axis.ReferenceAxis.Start.Value = valueRangeMin;
             axis.ReferenceAxis.Range.Value = valueRangeMax;

@@ -261,7 +261,7 @@ namespace Minoza.Model.Layout.Scans
         /// <summary>
         /// Gets the scan orientation.
         /// </summary>
-        public ScanOrientation ScanOrientation => _scanConfiguration?.ScanOrientation ?? ScanOrientation.Row;
+        public ScanOrientation ScanOrientation => _scanConfiguration?.ScanOrientation ?? ScanOrientation.Axial;
 
         /// <summary>
         /// Gets teh conventional inspection technique property.
@@ -718,7 +718,7 @@ namespace Minoza.Model.Layout.Scans
         private void OnProbeAssemblyCrossingDepthPercentageChanged()
         {
             if (_displayFormationsVisualizations ||
-                (ConventionalInspectionTechnique?.Value == InspectionTechnique.XPattern
+                (ConventionalInspectionTechnique?.Value == InspectionTechnique.PitchCatch
                 && _displayConventionalRayTracing))
             {
                 UpdateFormationVisualizationVisibility();
@@ -811,16 +811,16 @@ namespace Minoza.Model.Layout.Scans
                 return 5;
             }
 
-            if (probeData.ProbeKey.ProbeKeyType == ProbeKeyType.WedgeProbe && _perspective == Layout.Perspective.ThreeDimensional)
+            if (probeData.ProbeKey.ProbeKeyType == ProbeKeyType.Wedge && _perspective == Layout.Perspective.ThreeDimensional)
             {
                 return 80;
             }
 
             switch (probeData.ProbeKey.ProbeKeyType)
             {
-                case ProbeKeyType.SimpleProbe:
+                case ProbeKeyType.Probe:
                     return 15;
-                case ProbeKeyType.WedgeProbe:
+                case ProbeKeyType.Wedge:
                     return 15;
                 case ProbeKeyType.ProbeAssembly:
                     return 15;

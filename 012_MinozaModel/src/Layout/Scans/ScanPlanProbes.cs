@@ -321,12 +321,12 @@ namespace Minoza.Model.Layout.Scans
         private bool AreElementsVisible(bool areSolidsVisible)
         {
             PartType partType = _specimen.PartType.Value;
-            if ((partType == PartType.Pipe || partType == PartType.CurvedPlate) && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.PartScan)
+            if ((partType == PartType.Pipe || partType == PartType.CurvedPlate) && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.Circumferential)
             {
                 return false;
             }
 
-            if (partType == PartType.CurvedPlate && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.PartScan)
+            if (partType == PartType.CurvedPlate && _specimen.Pipe.ScanOrientation.Value == ScanOrientation.Circumferential)
             {
                 return false;
             }

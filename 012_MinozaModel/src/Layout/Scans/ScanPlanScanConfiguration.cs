@@ -438,7 +438,7 @@ namespace Minoza.Model.Layout.Scans
             switch (specimen.PartType.Value)
             {
                 case PartType.Plate:
-                    return ScanOrientation.Longitudinal;
+                    return ScanOrientation.Axial;
                 case PartType.Pipe:
                 case PartType.CurvedPlate:
                     return specimen.Pipe.ScanOrientation.Value;

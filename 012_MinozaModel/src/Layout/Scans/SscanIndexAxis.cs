@@ -153,7 +153,7 @@ namespace Minoza.Model.Layout.Scans
         private double GetEncoderPosition()
         {
             // A manual inspection never adds an encoder shift.
-            if (_inspection?.Type != null && _inspection.Type.Value == InspectionType.Manual)
+            if (_inspection?.Type != null && _inspection.Type.Value == InspectionType.OneLineScan)
                 return 0.0;
 
             if (_playbackIndexPosition is not null && _indexResolution is not null)

@@ -319,7 +319,7 @@ namespace Minoza.Model.Layout.Scans
 
             // In a TFM raster inspection the cursor follows the inspection's index position,
             // otherwise the column data cursor is moved directly.
-            if (_currentScanConfiguration.Inspection.Type.Value == InspectionType.TOTAL_FOCUSING_METHOD)
+            if (_currentScanConfiguration.Inspection.Type.Value == InspectionType.Raster)
             {
                 MoveRasterScanDataCursor(position);
                 return;
@@ -552,7 +552,7 @@ namespace Minoza.Model.Layout.Scans
         {
             // In PCI mode the palette depends on the white-noise filter: PCI when it is off,
             // AI_RESIN when it is on. Every other mode uses TFM.
-            if (TargetGroup.TfmMode == TfmMode.PCI)
+            if (TargetGroup.TfmMode == TfmMode.Pci)
             {
                 if (!TargetGroup.BusinessTotalFocusingMethodGroup.PciWhiteNoiseFilter.IsEnabled)
                     return PaletteType.TfmPhaseCoherence;

@@ -51,7 +51,7 @@ namespace Minoza.Model.Layout.Scans
             {
                 // Any mode other than Normal uses the focusing-method palettes. Which one is
                 // chosen depends on whether the white-noise filter is on.
-                if (TargetGroup.TfmMode != TfmMode.Normal)
+                if (TargetGroup.TfmMode != TfmMode.DelayAndSum)
                 {
                     if (!TargetGroup.BusinessTotalFocusingMethodGroup.PciWhiteNoiseFilter.IsEnabled)
                     {

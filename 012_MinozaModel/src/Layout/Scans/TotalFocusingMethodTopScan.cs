@@ -21,7 +21,7 @@ namespace Minoza.Model.Layout.Scans
         /// </summary>
         protected override AxisType GetVerticalAxisType()
         {
-            return CurrentScanConfiguration.Inspection.Type.Value == InspectionType.PrimAx ? AxisType.Index : AxisType.VolumetricIndex;
+            return CurrentScanConfiguration.Inspection.Type.Value == InspectionType.OneLineScan ? AxisType.Index : AxisType.VolumetricIndex;
         }
     }
 }

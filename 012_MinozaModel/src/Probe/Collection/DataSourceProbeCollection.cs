@@ -324,7 +324,7 @@ namespace Minoza.Model.Probe.Collection
             var isConventional = !probeConfigurationType.HasValue || probeConfigurationType.Value.IsConventional();
             var isPhasedArray = !probeConfigurationType.HasValue || probeConfigurationType.Value.IsPhasedArray();
 
-            var isTransducer = !probeType.HasValue || probeType.Value == ProbeKeyType.Transducer;
+            var isTransducer = !probeType.HasValue || probeType.Value == ProbeKeyType.Probe;
             var isWedge = !probeType.HasValue || probeType.Value == ProbeKeyType.Wedge;
 
             if (isConventional && isTransducer)
@@ -399,7 +399,7 @@ namespace Minoza.Model.Probe.Collection
                 case ProbeConfigurationType.SingleMatrixArray:
                     switch (probeKey.ProbeKeyType)
                     {
-                        case ProbeKeyType.Transducer:
+                        case ProbeKeyType.Probe:
                             return GetProbeFromDataSource(probeKey, _probeDataSource.PhasedArray.TransducerRepository, PhasedArrayProbeToProbeData, throwIfNotFound);
                         case ProbeKeyType.Wedge:
                             return GetProbeFromDataSource(probeKey, _probeDataSource.PhasedArray.WedgeRepository, PhasedArrayWedgeToProbeData, throwIfNotFound);
@@ -414,7 +414,7 @@ namespace Minoza.Model.Probe.Collection
                 case ProbeConfigurationType.DualMatrixArray:
                     switch (probeKey.ProbeKeyType)
                     {
-                        case ProbeKeyType.Transducer:
+                        case ProbeKeyType.Probe:
                             return GetProbeFromDataSource(probeKey, _probeDataSource.PhasedArray.TransducerRepository, PhasedArrayProbeToProbeData, throwIfNotFound);
                         case ProbeKeyType.Wedge:
                             return GetProbeFromDataSource(probeKey, _probeDataSource.PhasedArray.WedgeRepository, PhasedArrayDualWedgeToProbeData, throwIfNotFound);
@@ -426,7 +426,7 @@ namespace Minoza.Model.Probe.Collection
                 case ProbeConfigurationType.DualElement:
                     switch (probeKey.ProbeKeyType)
                     {
-                        case ProbeKeyType.Transducer:
+                        case ProbeKeyType.Probe:
                             return GetProbeFromDataSource(probeKey, _probeDataSource.Conventional.TransducerRepository, ConventionalProbeToProbeData, throwIfNotFound);
                         case ProbeKeyType.Wedge:
                             return GetProbeFromDataSource(probeKey, _probeDataSource.Conventional.WedgeRepository, ConventionalWedgeToProbeData, throwIfNotFound);
@@ -518,7 +518,7 @@ namespace Minoza.Model.Probe.Collection
                 case ProbeConfigurationType.DualMatrixArray:
                     switch (probeKey.ProbeKeyType)
                     {
-                        case ProbeKeyType.Transducer:
+                        case ProbeKeyType.Probe:
                             _probeDataSource.PhasedArray.TransducerRepository.Remove(ProbeIdentifierExtractor.GetIdentifier(probeKey));
                             break;
                         case ProbeKeyType.Wedge:
@@ -533,7 +533,7 @@ namespace Minoza.Model.Probe.Collection
                 case ProbeConfigurationType.DualElement:
                     switch (probeKey.ProbeKeyType)
                     {
-                        case ProbeKeyType.Transducer:
+                        case ProbeKeyType.Probe:
                             _probeDataSource.Conventional.TransducerRepository.Remove(ProbeIdentifierExtractor.GetIdentifier(probeKey));
                             break;
                         case ProbeKeyType.Wedge:
@@ -588,7 +588,7 @@ namespace Minoza.Model.Probe.Collection
                     }
 
                     break;
-                case ProbeElementType.MultiElement:
+                case ProbeElementType.MultiElements:
                     if (probe.MultiElementTransducer != null)
                     {
                         if (probeKey.UserDefinedIdentifier != probe.MultiElementTransducer.SerialNumber.Value)

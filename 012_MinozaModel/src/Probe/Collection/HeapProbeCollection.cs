@@ -217,7 +217,7 @@ namespace Minoza.Model.Probe.Collection
             var keysToRemove = new List<ProbeKey>();
             foreach ( var key in Keys )
                 {
-                if ( !key.IsDefaultUserDefinedIdentifier() && !key.IsDefaultSerie() && key.ProbeKeyType == ProbeKeyType.Catalog && !wedgeInGroupsKeys.Contains( key ) )
+                if ( !key.IsDefaultUserDefinedIdentifier() && !key.IsDefaultSerie() && key.ProbeKeyType == ProbeKeyType.Wedge && !wedgeInGroupsKeys.Contains( key ) )
                     {
                     keysToRemove.Add( key );
                     }

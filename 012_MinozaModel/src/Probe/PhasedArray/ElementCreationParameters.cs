@@ -78,7 +78,7 @@ namespace Minoza.Model.Probe.PhasedArray
         {
             WiringDirection transducerPrimaryWiringDirection = _transducerBuilder.PrimaryAxisBuilder.WiringDirection.Value;
             
-            return transducerPrimaryWiringDirection == WiringDirection.TO_MICRON;
+            return transducerPrimaryWiringDirection == WiringDirection.Reversed;
         }
         
         /// <summary>
@@ -87,7 +87,7 @@ namespace Minoza.Model.Probe.PhasedArray
         /// </summary>
         private void SetIsPrimaxyAxisFlipped(bool isAxisFlipped)
         {
-            WiringDirection newWiringDirection = isAxisFlipped ? WiringDirection.TO_MICRON : WiringDirection.FROM_MICRON;
+            WiringDirection newWiringDirection = isAxisFlipped ? WiringDirection.Reversed : WiringDirection.Normal;
             
             _transducerBuilder.PrimaryAxisBuilder.WiringDirection.Value = newWiringDirection;
 
@@ -101,7 +101,7 @@ namespace Minoza.Model.Probe.PhasedArray
         {
             WiringDirection transducerSecondaryWiringDirection = _transducerBuilder.SecondaryAxisBuilder.WiringDirection.Value;
             
-            return transducerSecondaryWiringDirection == WiringDirection.TO_MICRON;
+            return transducerSecondaryWiringDirection == WiringDirection.Reversed;
         }
         
         /// <summary>
@@ -115,7 +115,7 @@ namespace Minoza.Model.Probe.PhasedArray
         {
             bool wasReceiverMirrored = _receiverBuilderOrNull != null && GetIsReceiverMirrored();
             
-            WiringDirection newWiringDirection = isAxisFlipped ? WiringDirection.TO_MICRON : WiringDirection.FROM_MICRON;
+            WiringDirection newWiringDirection = isAxisFlipped ? WiringDirection.Reversed : WiringDirection.Normal;
             
             _transducerBuilder.SecondaryAxisBuilder.WiringDirection.Value = newWiringDirection;
 
@@ -135,7 +135,7 @@ namespace Minoza.Model.Probe.PhasedArray
         /// </summary>
         private static WiringDirection GetInvertedWiringDirection(WiringDirection wiringDirection)
         {
-            return wiringDirection == WiringDirection.FROM_MICRON ? WiringDirection.TO_MICRON : WiringDirection.FROM_MICRON;
+            return wiringDirection == WiringDirection.Normal ? WiringDirection.Reversed : WiringDirection.Normal;
         }
     }
 }

@@ -95,7 +95,7 @@ namespace Minoza.Model.Probe.PhasedArray
             
             // Only a DUAL_LINEAR_1x1 probe has receiver geometry that affects the solids, so only
             // then do receiver changes also rebuild them.
-            if (_phasedArrayProbeBuilder.Value.Type.Value == ProbeType.DUAL_LINEAR_1x1)
+            if (_phasedArrayProbeBuilder.Value.Type.Value == ProbeType.Dual)
             {
                 _multiElementReceiver.Value.Changed += OnTransducerChanged;
             }
@@ -360,7 +360,7 @@ namespace Minoza.Model.Probe.PhasedArray
 
             IPhasedArrayTransducer phasedArrayReceiver = null;
 
-            if (phasedArrayProbeBuilder.Type.Value == ProbeType.DUAL_LINEAR_1x1)
+            if (phasedArrayProbeBuilder.Type.Value == ProbeType.Dual)
             {
                 IPhasedArrayAxisLayoutBuilder secondaryAxisLayoutBuilder = transducerBuilder.SecondaryAxisBuilder;
                 

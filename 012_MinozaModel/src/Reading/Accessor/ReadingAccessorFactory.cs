@@ -429,7 +429,7 @@ namespace Minoza.Model.Reading.Accessor
             // Only helicoidal PaDa pipes pass the specimen and context selector; all other parts
             // get the accessor without them.
             if(_specimen.PartType.Value == PartType.Pipe &&
-               _specimen.Pipe.ScanOrientation.Value == ScanOrientation.HelicoidalPaDa)
+               _specimen.Pipe.ScanOrientation.Value == ScanOrientation.Circumferential)
             {
                 return new CScanPositionReadingAccessor(_cScanDataAccessor, ReadingType.CScanDamagePositionWithEchoPositionAsCoordinateReference, _specimen.BusinessSpecimen, contextSelector);
             }

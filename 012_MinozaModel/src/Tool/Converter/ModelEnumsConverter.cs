@@ -27,18 +27,18 @@ namespace Minoza.Model.Tool.Converter
             // keys.
             WaveTypeSetsConverter =
                 new BidirectionalDictionaryBuilder<WaveTypeSets, WaveTypeSetsTuple>()
-                    .Add(WaveTypeSets.SMM, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.S, WaveTypeSet.S))
-                    .Add(WaveTypeSets.MM1, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.M, WaveTypeSet.M))
-                    .Add(WaveTypeSets.LL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.L, WaveTypeSet.L))
-                    .Add(WaveTypeSets.LS, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.L, WaveTypeSet.M))
-                    .Add(WaveTypeSets.LCS, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.LCS, WaveTypeSet.M))
-                    .Add(WaveTypeSets.LCM_1, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.LCS, WaveTypeSet.S))
-                    .Add(WaveTypeSets.SCL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.CR, WaveTypeSet.S))
-                    .Add(WaveTypeSets.LW, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.SCL, WaveTypeSet.M))
-                    .Add(WaveTypeSets.CR, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.L, WaveTypeSet.S))
-                    .Add(WaveTypeSets.CL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.L, WaveTypeSet.LW))
-                    .Add(WaveTypeSets.CSCR, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.CR, WaveTypeSet.CR))
-                    .Add(WaveTypeSets.CSCR_3, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.CR, WaveTypeSet.M))
+                    .Add(WaveTypeSets.TT, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.Shear, WaveTypeSet.Shear))
+                    .Add(WaveTypeSets.TTTT, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.ShearShear, WaveTypeSet.ShearShear))
+                    .Add(WaveTypeSets.LL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.Longitudinal, WaveTypeSet.Longitudinal))
+                    .Add(WaveTypeSets.LTT, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.Longitudinal, WaveTypeSet.ShearShear))
+                    .Add(WaveTypeSets.TTL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.ShearLongitudinal, WaveTypeSet.ShearShear))
+                    .Add(WaveTypeSets.TLT, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.ShearLongitudinal, WaveTypeSet.Shear))
+                    .Add(WaveTypeSets.LLT, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.LongitudinalLongitudinal, WaveTypeSet.Shear))
+                    .Add(WaveTypeSets.TLL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.LongitudinalShear, WaveTypeSet.ShearShear))
+                    .Add(WaveTypeSets.LLL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.Longitudinal, WaveTypeSet.Shear))
+                    .Add(WaveTypeSets.TTTTT, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.Longitudinal, WaveTypeSet.ShearShearShear))
+                    .Add(WaveTypeSets.LLLL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.LongitudinalLongitudinal, WaveTypeSet.LongitudinalLongitudinal))
+                    .Add(WaveTypeSets.TTT, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.LongitudinalLongitudinal, WaveTypeSet.ShearShear))
                     .BuildBidirectionalDictionary();
         }
     }

@@ -227,7 +227,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         /// </summary>
         public void SetGeometry(GeometryType geometry)
         {
-            _targetGate.ConfigurationType.Value = geometry == GeometryType.Oblique ? GateConfigurationType.TrueDepth : GateConfigurationType.SoundPath;
+            _targetGate.ConfigurationType.Value = geometry == GeometryType.TrueDepth ? GateConfigurationType.TrueDepth : GateConfigurationType.SoundPath;
         }
 
         /// <summary>
@@ -292,7 +292,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             {
                 return new VelocityCalibrationResult
                        {
-                           Type = VelocityCalibrationResult.ResultType.NoUtValue
+                           Type = VelocityCalibrationResult.ResultType.InvalidGatePositionGrabbed
                        };
             }
 
@@ -300,8 +300,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             // A successful material-velocity or all-velocities calibration locks out further
             // captures until Reset clears the lock.
-            if (result.Type == VelocityCalibrationResult.ResultType.MaterialVelocity
-                || result.Type == VelocityCalibrationResult.ResultType.AllVelocities)
+            if (result.Type == VelocityCalibrationResult.ResultType.Valid
+                || result.Type == VelocityCalibrationResult.ResultType.Valid)
             {
                 _isPositionGrabAvailable.SetValue(false);
             }
@@ -324,14 +324,14 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             {
                 return new WedgeDelayCalibrationResult
                 {
-                    Type = WedgeDelayCalibrationResult.ResultType.NoUtValue
+                    Type = WedgeDelayCalibrationResult.ResultType.NotAllGatePositionGrabbed
                 };
             }
 
             var result = _calibrateWedgeDelayAction.Invoke();
 
             // A successful wedge-delay calibration also locks out further captures until Reset.
-            if (result.Type == Calibration.WedgeDelayCalibrationResult.ResultType.Success)
+            if (result.Type == Calibration.WedgeDelayCalibrationResult.ResultType.Valid)
             {
                 IsPositionGrabAvailable.Value = false;
             }
@@ -400,50 +400,50 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
            // outcome, and a wedge-delay success alone is not enough for Success. If no branch
            // matches (for example velocity skipped while wedge delay succeeded), the
            // default-constructed result is returned.
-           if (velocityResult.Type == VelocityCalibrationResult.ResultType.AllVelocities
-                && wedgeDelayResult.Type == WedgeDelayCalibrationResult.ResultType.Success)
+           if (velocityResult.Type == VelocityCalibrationResult.ResultType.Valid
+                && wedgeDelayResult.Type == WedgeDelayCalibrationResult.ResultType.Valid)
             {
                 result = new CalibrationResults
                 {
-                    Type = CalibrationResults.ResultType.Success
+                    Type = CalibrationResults.ResultType.Valid
                 };
             }
-            else if (velocityResult.Type == VelocityCalibrationResult.ResultType.VelocitiesAreNotConsistent)
+            else if (velocityResult.Type == VelocityCalibrationResult.ResultType.InvalidComputedVelocity)
             {
                 result = new CalibrationResults
                 {
-                    Type = CalibrationResults.ResultType.VelocitiesAreNotConsistent
-                };
-            }
-
-            else if (velocityResult.Type == VelocityCalibrationResult.ResultType.AllVelocities
-                     && wedgeDelayResult.Type == WedgeDelayCalibrationResult.ResultType.NoUtValue)
-            {
-                result = new CalibrationResults
-                {
-                    Type = CalibrationResults.ResultType.VelocityOnly
-                };
-            }
-            else if (velocityResult.Type == VelocityCalibrationResult.ResultType.NoUtValue)
-            {
-                result = new CalibrationResults
-                {
-                    Type = CalibrationResults.ResultType.InvalidPositionData
+                    Type = CalibrationResults.ResultType.InvalidComputedVelocity
                 };
             }
 
-            else if (velocityResult.Type == VelocityCalibrationResult.ResultType.WedgeVelocity)
+            else if (velocityResult.Type == VelocityCalibrationResult.ResultType.Valid
+                     && wedgeDelayResult.Type == WedgeDelayCalibrationResult.ResultType.NotAllGatePositionGrabbed)
             {
                 result = new CalibrationResults
                 {
-                    Type = CalibrationResults.ResultType.UnsuccessfulAllVelocityCalibration
+                    Type = CalibrationResults.ResultType.InvalidComputedDelay
                 };
             }
-            else if (wedgeDelayResult.Type == WedgeDelayCalibrationResult.ResultType.NoUtValue)
+            else if (velocityResult.Type == VelocityCalibrationResult.ResultType.InvalidGatePositionGrabbed)
             {
                 result = new CalibrationResults
                 {
-                    Type = CalibrationResults.ResultType.VelocityOnly
+                    Type = CalibrationResults.ResultType.InvalidGatePositionGrabbed
+                };
+            }
+
+            else if (velocityResult.Type == VelocityCalibrationResult.ResultType.NotAllGatePositionGrabbed)
+            {
+                result = new CalibrationResults
+                {
+                    Type = CalibrationResults.ResultType.NotAllGatePositionGrabbed
+                };
+            }
+            else if (wedgeDelayResult.Type == WedgeDelayCalibrationResult.ResultType.NotAllGatePositionGrabbed)
+            {
+                result = new CalibrationResults
+                {
+                    Type = CalibrationResults.ResultType.InvalidComputedDelay
                 };
             }
 

@@ -644,7 +644,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         private static bool IsGroupCalibratable(IInternalGroup group)
         {
             // We don't support TFM calibration.
-            if (group.TfmMode == TotalFocusingMethod.TfmMode.Enabled)
+            if (group.TfmMode == TotalFocusingMethod.TfmMode.Pci)
             {
                 return false;
             }
@@ -652,7 +652,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             var businessGroup = group.BusinessPhasedArrayConventionalGroup;
             if (businessGroup is not null)
             {
-                if (businessGroup.InspectionTechnique.Value == InspectionTechnique.Ndt)
+                if (businessGroup.InspectionTechnique.Value == InspectionTechnique.Tofd)
                 {
                     return false;
                 }
@@ -900,7 +900,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             var sourceKey = PipelineConfigurationKey.Create(20u, groupId, (uint)GateID.A);
             var firstEnvelopeConfigurator = _calibrationBusinessPipelineConfigurator.MultiContextEnvelopeCScanData[sourceKey];
 
-            firstEnvelopeConfigurator.SetDataType(DataType.Envelope);
+            firstEnvelopeConfigurator.SetDataType(DataType.Amplitude);
             firstEnvelopeConfigurator.SetSourceGate(GateID.A);
             firstEnvelopeConfigurator.SetGateEventType(GateEventType.Peak);
             firstEnvelopeConfigurator.SetContexts(groupChannels);
@@ -910,7 +910,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             var sourceKey2 = PipelineConfigurationKey.Create(20u, groupId, (uint)GateID.B);
             var secondEnvelopeConfigurator = _calibrationBusinessPipelineConfigurator.MultiContextEnvelopeCScanData[sourceKey2];
 
-            secondEnvelopeConfigurator.SetDataType(DataType.Echo, EchoType.Radius);
+            secondEnvelopeConfigurator.SetDataType(DataType.Position, EchoType.Radius);
             secondEnvelopeConfigurator.SetSourceGate(GateID.A);
             secondEnvelopeConfigurator.SetGateEventType(GateEventType.Peak);
             secondEnvelopeConfigurator.SetContexts(groupChannels);
@@ -1119,7 +1119,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             var sourceKey = PipelineConfigurationKey.Create(20u, group.ID);
             var firstEnvelopeConfigurator =
                 _calibrationBusinessPipelineConfigurator.MultiContextEnvelopeCScanData[sourceKey];
-            firstEnvelopeConfigurator.SetDataType(DataType.Envelope);
+            firstEnvelopeConfigurator.SetDataType(DataType.Amplitude);
             firstEnvelopeConfigurator.SetContexts(tfmColumnIds);
             var firstEnvelopeDataAccessor =
                 firstEnvelopeConfigurator.RegisterCycleDataHandler(_calibrationAcquisitionController.WriteData);
@@ -1129,7 +1129,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             var sourceKey2 = PipelineConfigurationKey.Create(20u, group.ID, 1);
             var secondEnvelopeConfigurator =
                 _calibrationBusinessPipelineConfigurator.MultiContextEnvelopeCScanData[sourceKey2];
-            secondEnvelopeConfigurator.SetDataType(DataType.Echo, EchoType.Radius);
+            secondEnvelopeConfigurator.SetDataType(DataType.Position, EchoType.Radius);
             secondEnvelopeConfigurator.SetContexts(tfmColumnIds);
             var secondEnvelopeDataAccessor =
                 secondEnvelopeConfigurator.RegisterCycleDataHandler(_calibrationAcquisitionController.WriteData);

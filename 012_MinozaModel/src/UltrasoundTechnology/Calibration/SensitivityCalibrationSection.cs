@@ -168,13 +168,13 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
                 // An invalid result is reported as Error, while a thrown exception is reported as
                 // Exception with the exception kept in LastError.
-                result.Type = LastCalibratedResults.IsValid ? SensitivityCalibrationResult.ResultType.Success : SensitivityCalibrationResult.ResultType.Error;
+                result.Type = LastCalibratedResults.IsValid ? SensitivityCalibrationResult.ResultType.Valid : SensitivityCalibrationResult.ResultType.Invalid;
 
             }
             catch (Exception ex)
             {
                 result.LastError = ex;
-                result.Type = SensitivityCalibrationResult.ResultType.Exception;
+                result.Type = SensitivityCalibrationResult.ResultType.Invalid;
             }
 
             return result;

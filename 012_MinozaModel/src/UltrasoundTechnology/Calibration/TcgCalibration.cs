@@ -567,7 +567,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 var multiContextCScan = this._businessPipelineConfigurator.MultiContextEnvelopeCScanData[configurationKey];
                 // The first-pass envelope uses IF signal data from gate A at the I+ event across
                 // all contexts of the group. Its accessor becomes the second envelope source.
-                multiContextCScan.SetDataType(DataType.IF, EchoType.Radius);
+                multiContextCScan.SetDataType(DataType.Amplitude, EchoType.Radius);
                 multiContextCScan.SetSourceGate(GateID.A);
                 multiContextCScan.SetGateEventType(GateEventType.Peak);
                 multiContextCScan.SetContexts(contextIds);
@@ -588,11 +588,11 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 }
                 else
                 {
-                    cScanData.SetAmplitudeContextTracking(GateID.A, SourceCondition.ContextKept);
+                    cScanData.SetAmplitudeContextTracking(GateID.A, SourceCondition.Maximum);
 
                     var configKey = PipelineConfigurationKey.Create(PipelineId.MultiContextGateEnvelopeCscanView, this._targetGroup.ID);
                     var multiContext = this._businessPipelineConfigurator.MultiContextEnvelopeCScanData[configKey];
-                    multiContext.SetDataType(DataType.RF);
+                    multiContext.SetDataType(DataType.Amplitude);
                     multiContext.SetSourceGate(GateID.A);
                     multiContext.SetGateEventType(GateEventType.Peak);
                     multiContext.SetContexts(contextIds);
@@ -1578,20 +1578,20 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                     // An exception thrown inside this try is caught below and wrapped with the
                     // result type set just before it, so callers always get a result object and
                     // never an exception.
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.Error);
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.AddPointNotAvailable);
                     throw new ArgumentException("Calibration is readonly");
                 }
 
                 if (!this._subProcessBusinessCalibration.CurrentResult.Value.IsValid)
                 {
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.InvalidSignalSize);
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.InvalidCalibration);
                     // An invalid current result is reported as a status without an exception.
                     return result;
                 }
 
                 if (!this.IsAddPointAvailable.Value)
                 {
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.Error);
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.AddPointNotAvailable);
                     throw new ArgumentException("Add point is not available");
                 }
 
@@ -1614,13 +1614,13 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
                     if (IsPositionConflicted(curve, proposedPositionInMicroseconds))
                     {
-                        result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.ConflictedPosition);
+                        result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.ResultConflictingPosition);
                         throw new ArgumentException("Conflicted position");
                     }
 
                     if (IsSlopeInvalid(curve, proposedGain, curve.Points.Count, this._businessTimeCorrectedGain.Caps[0]))
                     {
-                        result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.InvalidSlope);
+                        result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.ResultInvalidSlope);
                         throw new ArgumentException("Slope is not valid");
                     }
                 }
@@ -1667,19 +1667,19 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             {
                 if (this._isReadOnly)
                 {
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.Error);
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.AddPointNotAvailable);
                     throw new ArgumentException("Calibration is readonly");
                 }
 
                 if (!this._subProcessBusinessCalibration.CurrentResult.Value.IsValid)
                 {
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.InvalidSignalSize);
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.InvalidCalibration);
                     return result;
                 }
 
                 if (!this.IsAddPointAvailable.Value)
                 {
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.Error);
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.AddPointNotAvailable);
                     throw new ArgumentException("Add point is not available");
                 }
 
@@ -1697,7 +1697,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 var status = addResult.Item1;
                 var checkIndexes = addResult.Item2;
                 var operationContexts = this._subProcessBusinessCalibration.CurrentResult.Value.Contexts;
-                isPointsAdded = status == TimeCorrectedGainAddPointStatus.Success;
+                isPointsAdded = status == TimeCorrectedGainAddPointStatus.NoError;
 
                 // The editors must be rebuilt from the subprocess result before the model curves
                 // are rebuilt, because UpdateModelCurves reads each editor's curve.
@@ -1740,36 +1740,36 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             SignalCorrectionByPositionAddPointResult result;
             switch (status)
             {
-                case TimeCorrectedGainAddPointStatus.MinimumTimeStepReached:
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.MinimumTimeStepReached);
+                case TimeCorrectedGainAddPointStatus.MaximumPointCountReached:
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.MaximumPointCountReached);
                     break;
-                case TimeCorrectedGainAddPointStatus.MinimumTimeStepNotReached:
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.MinimumTimeStepNotReached);
+                case TimeCorrectedGainAddPointStatus.ResultGainTooLow:
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.ResultGainTooLow);
                     break;
-                case TimeCorrectedGainAddPointStatus.SlopeIsNotValid:
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.InvalidSlope);
+                case TimeCorrectedGainAddPointStatus.ResultInvalidSlop:
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.ResultInvalidSlope);
                     break;
-                case TimeCorrectedGainAddPointStatus.SignalIsOverThreshold:
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.SignalOverThreshold);
+                case TimeCorrectedGainAddPointStatus.SignalTooHigh:
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.SignalTooHigh);
                     break;
-                case TimeCorrectedGainAddPointStatus.SignalIsSaturated:
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.SignalSaturation);
+                case TimeCorrectedGainAddPointStatus.ResultGainTooHigh:
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.ResultGainTooHigh);
                     break;
-                case TimeCorrectedGainAddPointStatus.PositionTooEarly:
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.InvalidPositionTooEarly);
+                case TimeCorrectedGainAddPointStatus.CannotAddPointBeforeFirst:
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.CannotAddBeforeFirstPoint);
                     break;
-                case TimeCorrectedGainAddPointStatus.PositionTooLate:
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.InvalidPositionTooLate);
+                case TimeCorrectedGainAddPointStatus.AmplitudeGreaterThanMaximum:
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.AmplitudeGreaterThanMaximum);
                     break;
-                case TimeCorrectedGainAddPointStatus.PositionUnreachable:
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.InvalidPositionUnreachable);
+                case TimeCorrectedGainAddPointStatus.AmplitudeLessThanMinimum:
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.AmplitudeLessThanMinimum);
                     // Unmapped statuses are reported as InvalidSignalSize.
                     break;
-                case TimeCorrectedGainAddPointStatus.PositionConflicted:
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.ConflictedPosition);
+                case TimeCorrectedGainAddPointStatus.SignalTooLow:
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.ResultConflictingPosition);
                     break;
                 default:
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.InvalidSignalSize);
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.InvalidCalibration);
                     break;
             }
 

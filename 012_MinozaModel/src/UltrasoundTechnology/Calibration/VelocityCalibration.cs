@@ -530,7 +530,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             // Both calibration gates start with the geometry that matches the initial echo type.
             // SetEchoType below sets it again.
-            GeometryType currentGeometry = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.Depth ? Model.UltrasoundTechnology.Calibration.GeometryType.TrueDepth : Model.UltrasoundTechnology.Calibration.GeometryType.HalfPath;
+            GeometryType currentGeometry = _echoType == Model.UltrasoundTechnology.Calibration.EchoType.Depth ? Model.UltrasoundTechnology.Calibration.GeometryType.TrueDepth : Model.UltrasoundTechnology.Calibration.GeometryType.SoundPath;
             _velocityCalibationGateA = new CalibrationGate(
                 gateA,
                 false,
@@ -970,13 +970,13 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
                     if (_lastCalibrationResult.IsValid)
                     {
-                        result.Type = VelocityCalibrationResult.ResultType.Success;
+                        result.Type = VelocityCalibrationResult.ResultType.Valid;
                         _calibratedVelocity.SetValue(_lastCalibrationResult.Velocity);
                         _lastCalibrationResult.Apply(null, false);
                     }
                     else
                     {
-                        result.Type = VelocityCalibrationResult.ResultType.GenericError;
+                        result.Type = VelocityCalibrationResult.ResultType.InvalidComputedVelocity;
                     }
                 }
             }
@@ -1006,7 +1006,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             if (!_velocityCalibationGateA.PositionGrabbed.Value || !_velocityCalibationGateB.PositionGrabbed.Value)
             {
-                result.Type = VelocityCalibrationResult.ResultType.EchoRequired;
+                result.Type = VelocityCalibrationResult.ResultType.NotAllGatePositionGrabbed;
                 return result;
             }
 
@@ -1270,12 +1270,12 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             _firstEchoProperty.UnitConverter = _modelHalfPathToBusinessTimeConverter;
             _secondEchoProperty.UnitConverter = _modelHalfPathToBusinessTimeConverter;
             _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.HalfPath;
-            _velocityCalibationGateA.SetGeometry(Model.UltrasoundTechnology.Calibration.GeometryType.HalfPath);
+            _velocityCalibationGateA.SetGeometry(Model.UltrasoundTechnology.Calibration.GeometryType.SoundPath);
 
             // While gate B is disabled, its geometry and the second echo are left unchanged.
             if (_gateB.IsEnabled.Value)
             {
-                _velocityCalibationGateB.SetGeometry(Model.UltrasoundTechnology.Calibration.GeometryType.HalfPath);
+                _velocityCalibationGateB.SetGeometry(Model.UltrasoundTechnology.Calibration.GeometryType.SoundPath);
             }
 
             _calibrationReadingSetter.SetCurrentReadings(new List<ReadingType>(SoundPathReadingTypes));
@@ -1701,7 +1701,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         private IBoundedValue<double> GetSourceMaterialVelocity(IPart part)
         {
             IMaterialClass materialClass = part.MaterialClass;
-            return _targetGroup.Velocity.WaveType.Value != WaveType.Sh
+            return _targetGroup.Velocity.WaveType.Value != WaveType.Shear
                 ? materialClass.ShearWaveVelocity
                 : materialClass.LongitudinalVelocity;
         }
@@ -1717,17 +1717,17 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             if (Comparison.AreApproximatelyEqual(inputs.FirstTargetEchoFullpathDistance,
                 inputs.SecondTargetEchoFullpathDistance))
             {
-                type = VelocityCalibrationResult.ResultType.InvalidEchoValues;
+                type = VelocityCalibrationResult.ResultType.TargetPositionsAreTheSame;
                 return true;
             }
 
             if (Comparison.AreApproximatelyEqual(inputs.FirstMeasuredEchoTime, inputs.SecondMeasuredEchoTime))
             {
-                type = VelocityCalibrationResult.ResultType.IdenticalEchoPosition;
+                type = VelocityCalibrationResult.ResultType.GrabbedPositionsAreTheSame;
                 return true;
             }
 
-            type = VelocityCalibrationResult.ResultType.Success;
+            type = VelocityCalibrationResult.ResultType.Valid;
             return outputs.IsValid;
         }
 

@@ -268,12 +268,12 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 // Only these two configurators use null-conditional calls, so either may be
                 // absent. The cycle C-scan configurator below is dereferenced directly.
                 compressedAScanConfigurator?.SetAmplitudeContextTracking(GateID.A,
-                    SourceContextConfiguration.SourceCondition.OutOfRange);
+                    SourceContextConfiguration.SourceCondition.Maximum);
                 targetAScanConfigurator?.SetAmplitudeContextTracking(GateID.A,
-                    SourceContextConfiguration.SourceCondition.OutOfRange);
+                    SourceContextConfiguration.SourceCondition.Maximum);
 
                 targetCycleScanConfigurator.SetAmplitudeContextTracking(GateID.A,
-                    SourceContextConfiguration.SourceCondition.OutOfRange);
+                    SourceContextConfiguration.SourceCondition.Maximum);
                 var cycleGroupDataAccessor = targetCycleScanConfigurator.RegisterCycleDataHandler(
                     new BusinessCycleDataHandler(_calibrationAcquisitionController.WriteData));
                 _calibrationAcquisitionController.SetCScanGroupDataAccessor(cycleGroupDataAccessor);
@@ -428,7 +428,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             // The default geometry is Radius, to match the Radius echo type set above. SetEchoType
             // keeps the two in step.
-            _gateGeometryType = GeometryType.Radius;
+            _gateGeometryType = GeometryType.SoundPath;
             var geometryTypeValue = valueBuilderPool
                 .GetChoiceValueBuilderInstance<GeometryType>(DiagnosticSingleton.HandlePropertyLogging)
                 .SetAvailableItemsLocal(Enum.GetValues(typeof(GeometryType)).Cast<GeometryType>())
@@ -870,12 +870,12 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         {
             if (echoType == Minoza.Model.UltrasoundTechnology.Calibration.EchoType.Depth)
             {
-                SetGateGeometryType(GeometryType.Depth);
+                SetGateGeometryType(GeometryType.TrueDepth);
                 _targetEchoProperty.Swap(_depthEchoValue, _modelDepthToBusinessTimeConverter);
             }
             else
             {
-                SetGateGeometryType(GeometryType.Radius);
+                SetGateGeometryType(GeometryType.SoundPath);
                 _targetEchoProperty.Swap(_radiusEchoValue, _modelHalfPathToBusinessTimeConverter);
             }
             // The field is updated after the swap because the swap can raise change notifications
@@ -896,7 +896,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         /// </summary>
         private void SetGateGeometryType(GeometryType gateGeometry)
         {
-            if (gateGeometry == GeometryType.Radius)
+            if (gateGeometry == GeometryType.SoundPath)
             {
                 _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.FullPath;
                 _targetGroup.FormationSettings.UltrasoundFormation.Value.CScanGateAccessor.GetCurrentGateSelector()

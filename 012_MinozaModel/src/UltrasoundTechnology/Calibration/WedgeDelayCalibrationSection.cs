@@ -126,7 +126,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // check because Any is false.
             if (_businessInputs.PositionEnvelope.Values.Any(v => !v.IsDetected))
             {
-                returnResult.Type = WedgeDelayCalibrationResult.ResultType.NoEnvelope;
+                returnResult.Type = WedgeDelayCalibrationResult.ResultType.NotAllGatePositionGrabbed;
                 return returnResult;
             }
 
@@ -150,13 +150,13 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                     if (LastCalibratedResults.IsValid)
                         LastCalibratedResults.Apply();
 
-                    returnResult.Type = LastCalibratedResults.IsValid ? WedgeDelayCalibrationResult.ResultType.Success : WedgeDelayCalibrationResult.ResultType.InvalidResult;
+                    returnResult.Type = LastCalibratedResults.IsValid ? WedgeDelayCalibrationResult.ResultType.Valid : WedgeDelayCalibrationResult.ResultType.InvalidComputedDelay;
                 }
             }
             catch (Exception e)
             {
                 returnResult.LastError = e;
-                returnResult.Type = WedgeDelayCalibrationResult.ResultType.InvalidResult;
+                returnResult.Type = WedgeDelayCalibrationResult.ResultType.InvalidComputedDelay;
             }
 
             return returnResult;

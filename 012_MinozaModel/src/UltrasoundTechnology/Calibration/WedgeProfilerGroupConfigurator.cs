@@ -178,7 +178,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             void DataPipelineOnStatusChanged(Minoza.BusinessCore.Pipeline.IDataPipeline dataPipeline)
             {
                 // Only the Freeze status ends the wait; every other status change is ignored.
-                if (dataPipeline.Status != Minoza.BusinessCore.Pipeline.PipelineStatus.Freeze)
+                if (dataPipeline.Status != Minoza.BusinessCore.Pipeline.PipelineStatus.Deactivated)
                 {
                     return;
                 }

@@ -158,7 +158,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
             string wedgeSerie = probe.IsIntegratedWedge ? GetSafeWedgeSerie(probe) : string.Empty;
             string wedgeModel = probe.IsIntegratedWedge ? probe.Wedge.Model : string.Empty;
 
-            return new ProbeKey(ProbeKeyType.Transducer, GetSafeTransducerSerie(probe.Pulser), probe.Pulser.Model, probe.Pulser.UserDefinedIdentifier, wedgeSerie, wedgeModel, probe.Pulser.ProbeConfigurationType);
+            return new ProbeKey(ProbeKeyType.Probe, GetSafeTransducerSerie(probe.Pulser), probe.Pulser.Model, probe.Pulser.UserDefinedIdentifier, wedgeSerie, wedgeModel, probe.Pulser.ProbeConfigurationType);
         }
 
         protected override ProbeKey GetWedgeProbeKey(IPhasedArrayProbe probe)

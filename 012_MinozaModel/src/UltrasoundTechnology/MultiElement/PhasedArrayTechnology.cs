@@ -164,7 +164,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
             // GetConnectorIdentifierFromProbeAssembly and CloneGroup.
             switch (connectorProbeAssembly.ProbeIdentifier.ConnectorType)
             {
-                case ConnectorType.LemoOneElement:
+                case ConnectorType.SingleElementConnector:
                     return ((IInternalConnectorBase) InternalSingleElementConnector).RaiseAddNewGroupEvent(probeAssemblyIdentifierInConnector,
                         connectorProbeAssembly);
                 default:
@@ -182,7 +182,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
             ProbeAssemblyIdentifier probeAssemblyIdentifier;
             switch (probeAssembly.ProbeIdentifier.ConnectorType)
             {
-                case ConnectorType.LemoOneElement:
+                case ConnectorType.SingleElementConnector:
                     if (!_singleElementConnector.GetConnectorIdentifierFromProbeAssembly(probeAssembly, out probeAssemblyIdentifier))
                     {
                         throw new ArgumentException("This probe does not exists in our list.");
@@ -250,8 +250,8 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
         {
             // Connector types other than these two are never compatible, whatever the group
             // technology.
-            return (probeAssemblyConnectorType == ConnectorType.LemoOneElement && groupTechnology == Technology.ConventionalUltrasound)
-                   || (probeAssemblyConnectorType == ConnectorType.PhasedArray && groupTechnology != Technology.ConventionalUltrasound);
+            return (probeAssemblyConnectorType == ConnectorType.SingleElementConnector && groupTechnology == Technology.ConventionalUltrasound)
+                   || (probeAssemblyConnectorType == ConnectorType.MultiElementConnector && groupTechnology != Technology.ConventionalUltrasound);
         }
 
         public IGroup CloneGroup(IGroup sourceGroup, IProbeAssembly newProbeAssembly)
@@ -268,7 +268,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
             IInternalProbeAssembly modelProbeAssembly;
             switch (newProbeAssembly.ProbeIdentifier.ConnectorType)
             {
-                case ConnectorType.LemoOneElement:
+                case ConnectorType.SingleElementConnector:
                     modelProbeAssembly = ((IInternalConnectorBase) InternalSingleElementConnector).GetProbeAssemblyFromConnectorIndex(probeAssemblyIdentifierInConnector);
                     return ((IInternalConnectorBase) InternalSingleElementConnector).RaiseAddGroupEvent(sourceGroup,
                         probeAssemblyIdentifierInConnector, modelProbeAssembly);

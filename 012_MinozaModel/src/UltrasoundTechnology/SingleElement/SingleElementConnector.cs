@@ -145,7 +145,7 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
         string wedgeModel = probe.IsIntegratedWedge ? probe.Wedge.Model : String.Empty;
         // Unknown transducers get the serie "Default", so every unknown transducer with the same
         // model and identifier maps to the same key.
-        return new ProbeKey(ProbeKeyType.Transducer, GetSafeTransducerSerie(probe.Pulser), probe.Pulser.Model, probe.Pulser.UserDefinedIdentifier, wedgeSerie, wedgeModel, probe.ProbeConfigurationType);
+        return new ProbeKey(ProbeKeyType.Probe, GetSafeTransducerSerie(probe.Pulser), probe.Pulser.Model, probe.Pulser.UserDefinedIdentifier, wedgeSerie, wedgeModel, probe.ProbeConfigurationType);
     }
 
     protected override ProbeKey GetWedgeProbeKey(IBusinessProbe probe)
@@ -247,7 +247,7 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
 
         // Resets the editable unknowns first, so the builder below reads the default values rather
         // than earlier user edits.
-        ResetUnknownEditableProbeToDefault(probeAssemblyIdentifier, InspectionTechnique.Contact, ProbeConfigurationType.DualElement);
+        ResetUnknownEditableProbeToDefault(probeAssemblyIdentifier, InspectionTechnique.Standard, ProbeConfigurationType.DualElement);
 
         IBusinessProbeBuilder builder = probeAssembly.EquipmentBuilderFactory.CreateDualProbeBuilder();
 
@@ -446,7 +446,7 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
                 Angle = 70,
                 Velocity = 2330,
                 Delay = 2.4592e-6,
-                WaveType = WaveType.Pressure,
+                WaveType = WaveType.Longitudinal,
                 Inset = 0.00381,
                 Offset = new ConventionalWedgeOffset
                 {
@@ -460,7 +460,7 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
         };
         // For contact inspection the wedge is overwritten with its default values, replacing the
         // angled wedge set above.
-        if (inspectionTechnique == InspectionTechnique.Contact)
+        if (inspectionTechnique == InspectionTechnique.Standard)
         {
             probeToConfigure.Wedge.SetDefaultValues();
         }

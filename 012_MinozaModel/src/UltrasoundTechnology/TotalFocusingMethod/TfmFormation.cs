@@ -36,32 +36,32 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
         /// them directly to become list contents.
         /// </summary>
         internal static readonly WaveTypeSets[] PulseEchoWaveSets = {
-            WaveTypeSets.LongitudinalInTransmissionLongitudinalInReception,
-            WaveTypeSets.LongitudinalInTransmissionShearInReception,
-            WaveTypeSets.ShearInTransmissionLongitudinalInReception,
-            WaveTypeSets.ShearInTransmissionShearInReception
+            WaveTypeSets.LL,
+            WaveTypeSets.LTT,
+            WaveTypeSets.TLL,
+            WaveTypeSets.TT
         };
 
         internal static readonly WaveTypeSets[] PwiWaveSets = {
-            WaveTypeSets.LongitudinalInTransmissionLongitudinalInReception,
-            WaveTypeSets.LongitudinalInTransmissionShearInReception
+            WaveTypeSets.LL,
+            WaveTypeSets.LTT
         };
 
         internal static readonly WaveTypeSets[] TandemWaveSets = {
-            WaveTypeSets.LongitudinalInTransmissionLongitudinalInReception,
-            WaveTypeSets.LongitudinalInTransmissionShearInReception,
-            WaveTypeSets.ShearInTransmissionLongitudinalInReception,
-            WaveTypeSets.ShearInTransmissionShearInReception,
-            WaveTypeSets.LongitudinalInTransmissionLongitudinalInTransmissionLongitudinalInReception
+            WaveTypeSets.LL,
+            WaveTypeSets.LTT,
+            WaveTypeSets.TLL,
+            WaveTypeSets.TT,
+            WaveTypeSets.LLL
         };
 
         internal static readonly WaveTypeSets[] DmaDlaPulseEchoWaveSets = {
-            WaveTypeSets.LongitudinalInTransmissionLongitudinalInReception
+            WaveTypeSets.LL
         };
 
         internal static readonly WaveTypeSets[] DmaDlaTandemWaveSets = {
-            WaveTypeSets.LongitudinalInTransmissionLongitudinalInReception,
-            WaveTypeSets.LongitudinalInTransmissionLongitudinalInTransmissionLongitudinalInReception,
+            WaveTypeSets.LL,
+            WaveTypeSets.LLL,
         };
 
         #endregion
@@ -608,12 +608,12 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
         {
             switch (waveTypeSet)
             {
-                case WaveTypeSets.LongitudinalInTransmissionLongitudinalInReception:
-                case WaveTypeSets.LongitudinalInTransmissionLongitudinalInTransmissionLongitudinalInReception:
+                case WaveTypeSets.LL:
+                case WaveTypeSets.LLL:
                     return true;
 
                 default:
-                    return waveTypeSet == WaveTypeSets.LongitudinalInTransmissionLongitudinalInReceptionInSecondChannel;
+                    return waveTypeSet == WaveTypeSets.LLLL;
             }
         }
         #endregion
@@ -787,7 +787,7 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
                     _waveTypeSetsList.Swap(waveTypeSets);
                     // If the current set is not allowed, the fallback is the
                     // longitudinal–longitudinal set, which every list contains.
-                    UpdateWaveTypeSets(WaveTypeSets.LongitudinalInTransmissionLongitudinalInReception);
+                    UpdateWaveTypeSets(WaveTypeSets.LL);
                     _waveTypeSetsValue.NotifyValuePropertyChanged();
                 }
                 else if (InspectionTechnique.Value != Inspection.InspectionTechnique.PulseEcho)
@@ -948,7 +948,7 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
         /// </summary>
         private bool CanAutoAdjustGainToReferenceAmplitudeInTfm()
         {
-            return _businessGroup.TfmMode != TfmMode.PAUT && IsTfmGateAVisible();
+            return _businessGroup.TfmMode != TfmMode.Pci && IsTfmGateAVisible();
         }
 
         private bool IsTfmGateAVisible()

@@ -143,7 +143,7 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 		{
 			if (identifier.AxisType.HasValue
 				&& identifier.AxisType.Value == AxisType.Index
-				&& _inspectionType.Value == InspectionType.InteractiveLevelSetup)
+				&& _inspectionType.Value == InspectionType.Raster)
 			{
 				return false;
 			}

@@ -31,8 +31,8 @@ namespace Minoza.Model.Inspection.Encoder.Preset
         public EncoderPresets()
         {
             // Default entry
-            this.DefaultPreset = BuildPreset(EncoderPresetId.Default, string.Empty, EncoderType.QuadCounterEncoder, Polarity.A_Fwd,
-                12, 1, double.NaN, EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 12, 2, double.NaN, false);
+            this.DefaultPreset = BuildPreset(EncoderPresetId.Default, string.Empty, EncoderType.Quad, Polarity.Normal,
+                12, 1, double.NaN, EncoderType.Quad, Polarity.Normal, 12, 2, double.NaN, false);
             // The current choice starts as the default until ApplySetup is called.
             CurrentPreset = DefaultPreset;
 
@@ -42,53 +42,53 @@ namespace Minoza.Model.Inspection.Encoder.Preset
             // Arguments per axis are type, polarity, resolution value, input number and end limit.
             // NaN means the value is absent, and the matching property is left null. Scan axes use
             // input 1 and index axes use input 2 throughout.
-            this._presets.Add(BuildPreset(EncoderPresetId.AxSEAM, "AxSEAM", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 32, 1, double.NaN,
-                EncoderType.UltraSoundStart, Polarity.A_Fwd, double.NaN, 2, double.NaN, false, DigitalInputCommand.Start));
-            this._presets.Add(BuildPreset(EncoderPresetId.ChainSCANNER, "ChainSCANNER", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 19.20, 1, double.NaN,
-                EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 226.8, 2, 480, false));
-            this._presets.Add(BuildPreset(EncoderPresetId.Cobra, "COBRA", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 32.08, 1, double.NaN,
-                EncoderType.UltraSoundStart, Polarity.A_Fwd, double.NaN, 2, double.NaN, false));
+            this._presets.Add(BuildPreset(EncoderPresetId.AxSEAM, "AxSEAM", EncoderType.Quad, Polarity.Normal, 32, 1, double.NaN,
+                EncoderType.Time, Polarity.Normal, double.NaN, 2, double.NaN, false, DigitalInputCommand.PresetEncoder1));
+            this._presets.Add(BuildPreset(EncoderPresetId.Chain, "ChainSCANNER", EncoderType.Quad, Polarity.Normal, 19.20, 1, double.NaN,
+                EncoderType.Quad, Polarity.Normal, 226.8, 2, 480, false));
+            this._presets.Add(BuildPreset(EncoderPresetId.Cobra, "COBRA", EncoderType.Quad, Polarity.Normal, 32.08, 1, double.NaN,
+                EncoderType.Time, Polarity.Normal, double.NaN, 2, double.NaN, false));
             // FlexoFORM gives its command as the third argument, so it lands on DigitalInput3
             // while inputs 1 and 2 stay empty.
-            this._presets.Add(BuildPreset(EncoderPresetId.FlexoForm, "FlexoFORM", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 12, 1, double.NaN,
-                EncoderType.UltraSoundStart, Polarity.A_Fwd, 55, 2, double.NaN, true, null, null, DigitalInputCommand.ColorControlLock));
-            this._presets.Add(BuildPreset(EncoderPresetId.Glider, "GLIDER", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 13, 1, 500,
-                EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 13, 2, 500, false));
-            this._presets.Add(BuildPreset(EncoderPresetId.HSMT_Compact, "HSMT-Compact", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 12, 1, double.NaN,
-                EncoderType.UltraSoundStart, Polarity.A_Fwd, double.NaN, 2, double.NaN, false));
-            this._presets.Add(BuildPreset(EncoderPresetId.HSMT_Flex, "HSMT-Flex", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 12, 1, double.NaN,
-                EncoderType.UltraSoundStart, Polarity.A_Fwd, double.NaN, 2, double.NaN, false));
-            this._presets.Add(BuildPreset(EncoderPresetId.HSTLite, "HST-Lite", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 9, 1, double.NaN,
-                EncoderType.UltraSoundStart, Polarity.A_Fwd, double.NaN, 2, double.NaN, false));
-            this._presets.Add(BuildPreset(EncoderPresetId.HSTX04, "HST-X04", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 12, 1, 510,
-                EncoderType.UltraSoundStart, Polarity.A_Fwd, double.NaN, 2, double.NaN, false));
-            this._presets.Add(BuildPreset(EncoderPresetId.HydroFORM, "HydroFORM", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 8, 1, double.NaN,
-                EncoderType.UltraSoundStart, Polarity.A_Fwd, 55, 2, double.NaN, false));
-            this._presets.Add(BuildPreset(EncoderPresetId.MapRover, "MapROVER", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 1354, 1, double.NaN,
-                EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 240.2, 2, 640, false));
-            this._presets.Add(BuildPreset(EncoderPresetId.MapScanner, "MapSCANNER", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 16.32, 1, double.NaN,
-                EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 40.31, 2, 620, false));
-            this._presets.Add(BuildPreset(EncoderPresetId.MiniWheel, "Mini-Wheel", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 12, 1, 510,
-                EncoderType.UltraSoundStart, Polarity.A_Fwd, double.NaN, 2, double.NaN, false));
-            this._presets.Add(BuildPreset(EncoderPresetId.RollerFORM, "RollerFORM", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 12, 1, double.NaN,
-                EncoderType.UltraSoundStart, Polarity.A_Fwd, 48, 2, double.NaN, true, DigitalInputCommand.Start));
-            this._presets.Add(BuildPreset(EncoderPresetId.RollerFormXl, "RollerFORM XL", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 12, 1, double.NaN,
-                EncoderType.UltraSoundStart, Polarity.A_Fwd, 120, 2, double.NaN, true, DigitalInputCommand.Start));
-            this._presets.Add(BuildPreset(EncoderPresetId.SteerRover, "SteerROVER", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 13.78, 1, double.NaN,
-                EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 240.2, 2, 640, false));
-            this._presets.Add(BuildPreset(EncoderPresetId.VersaMouse, "VersaMOUSE", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 8.4, 1, double.NaN,
-                EncoderType.UltraSoundStart, Polarity.A_Fwd, double.NaN, 2, double.NaN, false));
-            this._presets.Add(BuildPreset(EncoderPresetId.WeldRover, "WeldROVER", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 2100, 1, double.NaN,
-                EncoderType.UltraSoundStart, Polarity.A_Fwd, double.NaN, 2, double.NaN, false));
-            this._presets.Add(BuildPreset(EncoderPresetId.WireEncoder, "Wire encoder", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 49.5, 1, double.NaN,
-                EncoderType.QuadCounterEncoder, Polarity.A_Fwd, double.NaN, 2, double.NaN, false));
+            this._presets.Add(BuildPreset(EncoderPresetId.FlexoForm, "FlexoFORM", EncoderType.Quad, Polarity.Normal, 12, 1, double.NaN,
+                EncoderType.Time, Polarity.Normal, 55, 2, double.NaN, true, null, null, DigitalInputCommand.PresetEncoder2));
+            this._presets.Add(BuildPreset(EncoderPresetId.Glider, "GLIDER", EncoderType.Quad, Polarity.Normal, 13, 1, 500,
+                EncoderType.Quad, Polarity.Normal, 13, 2, 500, false));
+            this._presets.Add(BuildPreset(EncoderPresetId.HSMT_Compact, "HSMT-Compact", EncoderType.Quad, Polarity.Normal, 12, 1, double.NaN,
+                EncoderType.Time, Polarity.Normal, double.NaN, 2, double.NaN, false));
+            this._presets.Add(BuildPreset(EncoderPresetId.HSMT_Flex, "HSMT-Flex", EncoderType.Quad, Polarity.Normal, 12, 1, double.NaN,
+                EncoderType.Time, Polarity.Normal, double.NaN, 2, double.NaN, false));
+            this._presets.Add(BuildPreset(EncoderPresetId.HST_Lite, "HST-Lite", EncoderType.Quad, Polarity.Normal, 9, 1, double.NaN,
+                EncoderType.Time, Polarity.Normal, double.NaN, 2, double.NaN, false));
+            this._presets.Add(BuildPreset(EncoderPresetId.HST_X04, "HST-X04", EncoderType.Quad, Polarity.Normal, 12, 1, 510,
+                EncoderType.Time, Polarity.Normal, double.NaN, 2, double.NaN, false));
+            this._presets.Add(BuildPreset(EncoderPresetId.HydroFORM, "HydroFORM", EncoderType.Quad, Polarity.Normal, 8, 1, double.NaN,
+                EncoderType.Time, Polarity.Normal, 55, 2, double.NaN, false));
+            this._presets.Add(BuildPreset(EncoderPresetId.MapROVER, "MapROVER", EncoderType.Quad, Polarity.Normal, 1354, 1, double.NaN,
+                EncoderType.Quad, Polarity.Normal, 240.2, 2, 640, false));
+            this._presets.Add(BuildPreset(EncoderPresetId.MapScanner, "MapSCANNER", EncoderType.Quad, Polarity.Normal, 16.32, 1, double.NaN,
+                EncoderType.Quad, Polarity.Normal, 40.31, 2, 620, false));
+            this._presets.Add(BuildPreset(EncoderPresetId.Mini_Wheel, "Mini-Wheel", EncoderType.Quad, Polarity.Normal, 12, 1, 510,
+                EncoderType.Time, Polarity.Normal, double.NaN, 2, double.NaN, false));
+            this._presets.Add(BuildPreset(EncoderPresetId.RollerFORM, "RollerFORM", EncoderType.Quad, Polarity.Normal, 12, 1, double.NaN,
+                EncoderType.Time, Polarity.Normal, 48, 2, double.NaN, true, DigitalInputCommand.PresetEncoder1));
+            this._presets.Add(BuildPreset(EncoderPresetId.RollerFORM_XL, "RollerFORM XL", EncoderType.Quad, Polarity.Normal, 12, 1, double.NaN,
+                EncoderType.Time, Polarity.Normal, 120, 2, double.NaN, true, DigitalInputCommand.PresetEncoder1));
+            this._presets.Add(BuildPreset(EncoderPresetId.SteerROVER, "SteerROVER", EncoderType.Quad, Polarity.Normal, 13.78, 1, double.NaN,
+                EncoderType.Quad, Polarity.Normal, 240.2, 2, 640, false));
+            this._presets.Add(BuildPreset(EncoderPresetId.VersaMOUSE, "VersaMOUSE", EncoderType.Quad, Polarity.Normal, 8.4, 1, double.NaN,
+                EncoderType.Time, Polarity.Normal, double.NaN, 2, double.NaN, false));
+            this._presets.Add(BuildPreset(EncoderPresetId.Weld_Rover, "WeldROVER", EncoderType.Quad, Polarity.Normal, 2100, 1, double.NaN,
+                EncoderType.Time, Polarity.Normal, double.NaN, 2, double.NaN, false));
+            this._presets.Add(BuildPreset(EncoderPresetId.Wire_Encoder, "Wire encoder", EncoderType.Quad, Polarity.Normal, 49.5, 1, double.NaN,
+                EncoderType.Quad, Polarity.Normal, double.NaN, 2, double.NaN, false));
 
             // HydroFORM2 goes straight after HydroFORM, so Presets lists the two together whatever
             // position HydroFORM has above. FindIndex returns -1 if HydroFORM is absent, and the
             // insert then lands at index 0 rather than failing.
             var hydroformIndex = this._presets.FindIndex(preset => preset.Identifier == EncoderPresetId.HydroFORM);
-            this._presets.Insert(hydroformIndex + 1, BuildPreset(EncoderPresetId.Hydro2, "HydroFORM2", EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 37.5, 1, double.NaN,
-                EncoderType.QuadCounterEncoder, Polarity.A_Fwd, 32, 2, double.NaN, false, DigitalInputCommand.Start));
+            this._presets.Insert(hydroformIndex + 1, BuildPreset(EncoderPresetId.HydroFORM2, "HydroFORM2", EncoderType.Quad, Polarity.Normal, 37.5, 1, double.NaN,
+                EncoderType.Quad, Polarity.Normal, 32, 2, double.NaN, false, DigitalInputCommand.PresetEncoder1));
         }
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace Minoza.Model.Inspection.Encoder.Preset
             // UltraSoundStart axis gets a distance-per-count value here; any other type gets a
             // step value in the next block. When scanValue is NaN, neither is built and both stay
             // null.
-            if ((scanType == EncoderType.UltraSoundStart) && !double.IsNaN(scanValue))
+            if ((scanType == EncoderType.Time) && !double.IsNaN(scanValue))
             {
                 var scanResolutionPerStepValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(scanValue)
@@ -126,7 +126,7 @@ namespace Minoza.Model.Inspection.Encoder.Preset
             // than UltraSoundStart and stores the value as a step count with a kilohertz
             // alternative unit.
             INumericProperty<double> scanResolution = null;
-            if ((scanType != EncoderType.UltraSoundStart) && !double.IsNaN(scanValue))
+            if ((scanType != EncoderType.Time) && !double.IsNaN(scanValue))
             {
                 var scanResolutionValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(scanValue)
@@ -162,7 +162,7 @@ namespace Minoza.Model.Inspection.Encoder.Preset
             // The index axis follows the same rule as the scan axis: UltraSoundStart selects the
             // per-step distance property, and other types use the block below.
             INumericProperty<double> indexResolutionPerStep = null;
-            if (indexType == EncoderType.UltraSoundStart && !double.IsNaN(indexValue))
+            if (indexType == EncoderType.Time && !double.IsNaN(indexValue))
             {
                 var indexResolutionPerStepValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(indexValue)
@@ -178,7 +178,7 @@ namespace Minoza.Model.Inspection.Encoder.Preset
             }
 
             INumericProperty<double> indexResolution = null;
-            if (indexType != EncoderType.UltraSoundStart && !double.IsNaN(indexValue))
+            if (indexType != EncoderType.Time && !double.IsNaN(indexValue))
             {
                 var indexResolutionValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(indexValue)

@@ -107,14 +107,14 @@ namespace Minoza.Model.Layout.Configuration.Configurators
             return conditionType switch
             {
                 null => (ConditionType?)null,
-                AlarmConditionType.None => ConditionType.None,
-                AlarmConditionType.FiringTooLow => ConditionType.FiringTooLow,
-                AlarmConditionType.FiringTooHigh => ConditionType.FiringTooHigh,
-                AlarmConditionType.ReadingAmplitudeBelow => ConditionType.ReadingAmplitudeBelow,
-                AlarmConditionType.ReadingAmplitudeAbove => ConditionType.ReadingAmplitudeAbove,
-                AlarmConditionType.ReadingExceedsDeviation => ConditionType.ReadingExceedsDeviation,
-                AlarmConditionType.ReadingDelayBelow => ConditionType.ReadingDelayBelow,
-                AlarmConditionType.ReadingDelayAbove => ConditionType.ReadingDelayAbove,
+                AlarmConditionType.UnderMinimumThickness => ConditionType.None,
+                AlarmConditionType.NotGateI => ConditionType.FiringTooLow,
+                AlarmConditionType.GateI => ConditionType.FiringTooHigh,
+                AlarmConditionType.NotGateA => ConditionType.ReadingAmplitudeBelow,
+                AlarmConditionType.GateA => ConditionType.ReadingAmplitudeAbove,
+                AlarmConditionType.AboveMaximumThickness => ConditionType.ReadingExceedsDeviation,
+                AlarmConditionType.NotGateB => ConditionType.ReadingDelayBelow,
+                AlarmConditionType.GateB => ConditionType.ReadingDelayAbove,
                 _ => throw new NotSupportedException($"Invalid or unsupported {nameof(AlarmConditionType)} '{conditionType}'.")
             };
         }
@@ -127,7 +127,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
             {
                 BooleanOperator.Or => AlarmOperator.Or,
                 BooleanOperator.And => AlarmOperator.And,
-                BooleanOperator.No => AlarmOperator.No,
+                BooleanOperator.None => AlarmOperator.No,
                 _ => throw new NotSupportedException($"Invalid or unsupported {nameof(BooleanOperator)} '{@operator}'.")
             };
         }
@@ -138,9 +138,9 @@ namespace Minoza.Model.Layout.Configuration.Configurators
             // throws.
             return outputType switch
             {
-                AlarmDigitalOutputType.AlarmRelay1 => OutputType.Relay1,
-                AlarmDigitalOutputType.AlarmRelay2 => OutputType.Relay2,
-                AlarmDigitalOutputType.AlarmRelay3 => OutputType.Relay3,
+                AlarmDigitalOutputType.Dout1 => OutputType.Dout1,
+                AlarmDigitalOutputType.Dout2 => OutputType.Dout2,
+                AlarmDigitalOutputType.Dout3 => OutputType.Dout3,
                 AlarmDigitalOutputType.None => OutputType.None,
                 _ => throw new NotSupportedException($"Invalid or unsupported AlarmOutputType '{outputType}'.")
             };

@@ -33,7 +33,7 @@ namespace Minoza.Model.Layout.Disposition.Descriptors
 
         public LayoutAScanDescriptor()
         {
-            Type = ScanType.AScan;
+            Type = ScanType.A;
         }
     }
 }

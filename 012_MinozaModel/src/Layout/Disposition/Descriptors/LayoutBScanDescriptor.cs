@@ -15,7 +15,7 @@ namespace Minoza.Model.Layout.Disposition.Descriptors
 
         public LayoutBScanDescriptor()
         {
-            Type = ScanType.BScan;
+            Type = ScanType.B;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Minoza.Model.Layout.Disposition.Descriptors
 
         public LayoutCScanDescriptor()
         {
-            Type = ScanType.CScan;
+            Type = ScanType.C;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Minoza.Model.Layout.Disposition.Descriptors
 
         public LayoutSScanDescriptor()
         {
-            Type = ScanType.SScan;
+            Type = ScanType.S;
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Minoza.Model.Layout.Disposition.Descriptors
 
         public LayoutTotalFocusingMethodAScanDescriptor()
         {
-            Type = ScanType.TotalFocusingMethodAScan;
+            Type = ScanType.TotalFocusingMethodA;
         }
     }
 }

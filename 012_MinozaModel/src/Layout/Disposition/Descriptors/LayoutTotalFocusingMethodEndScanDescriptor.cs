@@ -15,7 +15,7 @@ namespace Minoza.Model.Layout.Disposition.Descriptors
 
         public LayoutTotalFocusingMethodEndScanDescriptor()
         {
-            Type = ScanType.TotalFocusingMethodBScan;
+            Type = ScanType.TotalFocusingMethodEnd;
         }
     }
 }

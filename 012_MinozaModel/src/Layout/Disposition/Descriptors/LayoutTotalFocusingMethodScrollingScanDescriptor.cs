@@ -17,7 +17,7 @@ namespace Minoza.Model.Layout.Disposition.Descriptors
         public LayoutTotalFocusingMethodScrollingScanDescriptor(bool isTopScan)
         {
             // True gives the leading-edge type and false the trailing-edge type.
-            Type = isTopScan ? ScanType.TotalFocusingMethodScrollingScanLeadingEdge : ScanType.TotalFocusingMethodScrollingScanTrailingEdge;
+            Type = isTopScan ? ScanType.TotalFocusingMethodTop : ScanType.TotalFocusingMethodSide;
         }
     }
 }

@@ -1,5 +1,6 @@
 using BaseUtil.Net.Value.Presentation;
 
+using Minoza.Model.Layout.Axes;
 using Minoza.Model.Layout.Cursors;
 
 namespace Minoza.Model.Layout.Overlays.Cursors
@@ -10,6 +11,8 @@ namespace Minoza.Model.Layout.Overlays.Cursors
     /// </summary>
     internal interface IInternalCursor : ICursor, System.IDisposable
     {
+        IAxis ReferenceAxis { get; }
+
         void SetLabelValueConverter (ILimitedValueConverter<double> converter, Color conversionSuccessColor,
                                      IReadOnlyValueProperty<bool> conversionStateSource);
     }

@@ -197,7 +197,7 @@ internal class PatchDataCursor : DataCursor
                 return false;
             }
             else if (this.Cursor.PositionSourceAxisType == AxisType.Index &&
-                     _inspection.Type.Value != InspectionType.MultiFiles)
+                     _inspection.Type.Value != InspectionType.Raster)
             {
                 // While inspecting, the Y cursor shows only for multi-file inspections.
                 return false;

@@ -55,7 +55,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
 
         public int DashSize => 0;
 
-        public LineStyle DashStyle => LineStyle.Continuous;
+        public LineStyle DashStyle => LineStyle.Solid;
 
         public int Thickness => 0;
 
@@ -74,7 +74,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
             }
         }
 
-        public override LabelStackAnchor LabelStackAnchor => LabelStackAnchor.End;
+        public override LabelStackAnchor LabelStackAnchor => LabelStackAnchor.BottomRight;
 
         public int FontSize => 12;
 

@@ -43,7 +43,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
         public event Action Changed;
 
         public int DashSize => 10;
-        public Layout.LineStyle DashStyle => Layout.LineStyle.Dotted;
+        public Layout.LineStyle DashStyle => Layout.LineStyle.Dot;
         public int Thickness { get; } = 2;
         public Color Color { get; } = new Color(255, 0, 255, 0);
         public Color ContrastColor { get; } = new Color(255, 0, 255, 0);

@@ -233,7 +233,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
             _points.Add(new TwoDimensionalPoint(ratioX, ratioY));
             _points.Add(new TwoDimensionalPoint(ratioX, ratioY));
             // An inverted probe flips the label anchor.
-            _labelStackAnchor = SkewUtils.IsProbeInverted(probeSkew) ? LabelStackAnchor.LeftFlipped : LabelStackAnchor.Straight;
+            _labelStackAnchor = SkewUtils.IsProbeInverted(probeSkew) ? LabelStackAnchor.TopRight : LabelStackAnchor.TopLeft;
         }
 
         /// <summary>

@@ -95,7 +95,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
         }
 
         /// <inheritdoc />
-        public override LabelStackAnchor LabelStackAnchor => LabelStackAnchor.Straight;
+        public override LabelStackAnchor LabelStackAnchor => LabelStackAnchor.TopLeft;
 
         /// <inheritdoc />
         public int FontSize => 12;

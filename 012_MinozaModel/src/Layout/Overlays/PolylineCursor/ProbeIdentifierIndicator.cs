@@ -33,7 +33,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
 
         public int DashSize => 0;
 
-        public LineStyle DashStyle => LineStyle.Continuous;
+        public LineStyle DashStyle => LineStyle.Solid;
 
         public int Thickness => 0;
 
@@ -41,7 +41,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
 
         public string Label => _probeAssembly.UserName.Value;
 
-        public override LabelStackAnchor LabelStackAnchor => LabelStackAnchor.End;
+        public override LabelStackAnchor LabelStackAnchor => LabelStackAnchor.BottomRight;
 
         public int FontSize => 12;
 

@@ -35,7 +35,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
         public Color Color => UltrasoundColors.Red;
         public Color ContrastColor => UltrasoundColors.Red;
         public int DashSize => 0;
-        public LineStyle DashStyle => LineStyle.Full;
+        public LineStyle DashStyle => LineStyle.Solid;
         public int Thickness => 1;
         public bool IsBlinking => false;
         public string Label => null;

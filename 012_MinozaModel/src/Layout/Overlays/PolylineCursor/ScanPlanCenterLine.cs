@@ -33,7 +33,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
         public Color Color { get; } = new Color(255, 0, 255, 0);
         public Color ContrastColor { get; } = new Color(255, 0, 255, 0);
         public int DashSize => 10;
-        public LineStyle DashStyle => LineStyle.Dotted;
+        public LineStyle DashStyle => LineStyle.Dot;
         public int Thickness => 2;
         public bool IsBlinking => false;
         public string Label => _label;

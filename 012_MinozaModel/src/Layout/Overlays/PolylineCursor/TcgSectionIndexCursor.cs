@@ -26,7 +26,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
     public Color Color => UltrasoundColors.GateAColor;
     public Color ContrastColor => Color;
     public int DashSize => 10;
-    public LineStyle DashStyle => LineStyle.Dash;
+    public LineStyle DashStyle => LineStyle.Dashed;
     public int Thickness => 2;
     public bool IsBlinking => false;
     public string Label => null;

@@ -39,7 +39,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
     public bool IsBlinking => false;
     public string Label => null;
     public override LabelStackAnchor LabelStackAnchor {
-      get { return LabelStackAnchor.LeftTop; }
+      get { return LabelStackAnchor.TopLeft; }
     }
     public int FontSize => default;
     public IReadOnlyList<IReadOnlyList<TwoDimensionalPoint>> Segments => _segments;

@@ -43,7 +43,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
     public Color Color => _boxGate == null ? UltrasoundColors.GateAColor : UltrasoundColors.GetGateColor(_boxGate.Id);
     public Color ContrastColor => Color;
     public int DashSize => 4;
-    public LineStyle DashStyle => LineStyle.Dash;
+    public LineStyle DashStyle => LineStyle.Dashed;
     public int Thickness => 2;
     public bool IsBlinking => false;
     public string Label => null;

@@ -18,7 +18,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
     public Color Color => UltrasoundColors.Green;
     public Color ContrastColor => UltrasoundColors.Green;
     public int DashSize => 10;
-    public LineStyle DashStyle => LineStyle.Dash;
+    public LineStyle DashStyle => LineStyle.Dashed;
     public int Thickness => 2;
     public bool IsBlinking => false;
     public string Label => null;

@@ -67,7 +67,7 @@ namespace Minoza.Model.Probe.Conventional.Wedge
     {
       Func<WaveType> getValue = () => _conventionalWedgeBuilder.WaveType.Value;
       Action<WaveType> setValue = value => _conventionalWedgeBuilder.WaveType.Value = value;
-      var choices = new[] { UltrasoundTechnology.WaveType.ShearS0, UltrasoundTechnology.WaveType.Longitudinal };
+      var choices = new[] { UltrasoundTechnology.WaveType.Shear, UltrasoundTechnology.WaveType.Longitudinal };
 
       return new SimpleChoiceProperty<WaveType>(getValue,
         setValue,

@@ -46,7 +46,7 @@ namespace Minoza.Model.Probe.Persistence.Conventional
             if (probe.Wedge != null && probe.IsIntegratedWedge)
             {
                 var waveType = ProbeWedge.IO.WaveType.LongitudinalWave;
-                if (probe.Wedge.WaveType == UltrasoundTechnology.WaveType.ShearWave)
+                if (probe.Wedge.WaveType == UltrasoundTechnology.WaveType.Shear)
                 {
                     waveType = ProbeWedge.IO.WaveType.ShearWave;
                 }
@@ -100,7 +100,7 @@ namespace Minoza.Model.Probe.Persistence.Conventional
             var wedge = probe.Wedge;
             var waveType = ProbeWedge.IO.WaveType.LongitudinalWave;
             // Any wave type other than shear is written as longitudinal.
-            if (probe.Wedge.WaveType == UltrasoundTechnology.WaveType.ShearWave)
+            if (probe.Wedge.WaveType == UltrasoundTechnology.WaveType.Shear)
             {
                 waveType = ProbeWedge.IO.WaveType.ShearWave;
             }
@@ -177,10 +177,10 @@ namespace Minoza.Model.Probe.Persistence.Conventional
                 Tertiary = wedge.TertiaryOffset.Convert(UnitType.Meter, UnitType.Millimeter),
             };
 
-            var waveType = UltrasoundTechnology.WaveType.LongitudinalWave;
+            var waveType = UltrasoundTechnology.WaveType.Longitudinal;
             if (wedge.WaveType == ProbeWedge.IO.WaveType.ShearWave)
             {
-                waveType = UltrasoundTechnology.WaveType.ShearWave;
+                waveType = UltrasoundTechnology.WaveType.Shear;
             }
 
             var wedgeAngle = GetWedgeAngle(waveType, wedge);
@@ -271,7 +271,7 @@ namespace Minoza.Model.Probe.Persistence.Conventional
         /// </summary>
         private static double GetWedgeAngle(UltrasoundTechnology.WaveType waveType, ProbeWedge.IO.ConventionalIntegratedWedge wedge)
         {
-            return Round(waveType == UltrasoundTechnology.WaveType.LongitudinalWave
+            return Round(waveType == UltrasoundTechnology.WaveType.Longitudinal
                     ? Asin(wedge.Velocity * Sin(((wedge.Angle * PI) / 180)) / 5890) * 180 / PI
                     : Asin(wedge.Velocity * Sin(((wedge.Angle * PI) / 180)) / 3240) * 180 / PI
                 , 1);
@@ -302,10 +302,10 @@ namespace Minoza.Model.Probe.Persistence.Conventional
                 Tertiary = conventionalWedge.TertiaryOffset.Convert(UnitType.Meter, UnitType.Millimeter),
             };
 
-            var waveType = UltrasoundTechnology.WaveType.LongitudinalWave;
+            var waveType = UltrasoundTechnology.WaveType.Longitudinal;
             if (conventionalWedge.WaveType == ProbeWedge.IO.WaveType.ShearWave)
             {
-                waveType = UltrasoundTechnology.WaveType.ShearWave;
+                waveType = UltrasoundTechnology.WaveType.Shear;
             }
 
             var wedge = new BusinessCore.Conventional.ConventionalWedge

@@ -36,7 +36,7 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
         {
             // Dual matrix probes need their own file layout, so they are written with a different
             // serializer than every other probe type.
-            if (item.ProbeType == ProbeType.DualMatrixArray)
+            if (item.ProbeType == ProbeType.Dual)
             {
                 var probe = PhasedArrayProbeWedgeXmlFile.GetDualMatrixProbe(item);
                 Parser.Save(filePath, probe);

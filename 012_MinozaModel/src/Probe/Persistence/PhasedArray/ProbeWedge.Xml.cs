@@ -118,7 +118,7 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
             TertiaryOffset = UnitUtils.Convert(probe.Wedge.Offset.Tertiary, UnitType.Meter, UnitType.Millimeter),
             Velocity = probe.Wedge.Velocity,
             Width = UnitUtils.Convert(probe.Wedge.Width, UnitType.Meter, UnitType.Millimeter),
-            Orientation = probe.Orientation == TransducerOrientation.Left
+            Orientation = probe.Orientation == TransducerOrientation.Normal
               ? WedgeOrientationType.Right
               : WedgeOrientationType.Left,
           };
@@ -151,7 +151,7 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
           PrimaryOffset = UnitUtils.Convert(asSingle.Offset.Primary, UnitType.Meter, UnitType.Millimeter),
           SecondaryOffset = UnitUtils.Convert(asSingle.Offset.Secondary, UnitType.Meter, UnitType.Millimeter),
           TertiaryOffset = UnitUtils.Convert(asSingle.Offset.Tertiary, UnitType.Meter, UnitType.Millimeter),
-          Orientation = probe.Orientation == TransducerOrientation.Left
+          Orientation = probe.Orientation == TransducerOrientation.Normal
             ? WedgeOrientationType.Right
             : WedgeOrientationType.Left,
         };
@@ -236,7 +236,7 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
           PrimaryOffset = UnitUtils.Convert(dualWedge.Offset.Primary, UnitType.Meter, UnitType.Millimeter),
           SecondaryOffset = UnitUtils.Convert(dualWedge.Offset.Secondary, UnitType.Meter, UnitType.Millimeter),
           TertiaryOffset = UnitUtils.Convert(dualWedge.Offset.Tertiary, UnitType.Meter, UnitType.Millimeter),
-          PartDiameter = dualWedge.WedgePart == WedgePartType.None ? default(double?) : UnitUtils.Convert(dualWedge.PartDiameter, UnitType.Meter, UnitType.Inch),
+          PartDiameter = dualWedge.WedgePart == WedgePartType.Flat ? default(double?) : UnitUtils.Convert(dualWedge.PartDiameter, UnitType.Meter, UnitType.Inch),
           Geometry = ConvertBackGeometry(dualWedge.WedgePart)
         };
         return phasedArrayDualWedge;
@@ -282,7 +282,7 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
         {
           Type = PhasedArrayAxisLayoutType.Secondary,
           ElementQuantity = 1,
-          WiringDirection = WiringDirection.Unknown,
+          WiringDirection = WiringDirection.Normal,
         },
         ProbeConfigurationType = ProbeConfigurationType.SingleLinearArray,
         Elements = elements,
@@ -459,8 +459,8 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
     private static TransducerOrientation GetTransducerOrientation(ProbeWedge.IO.WedgeOrientationType wedgeOrientation)
     {
       return wedgeOrientation == ProbeWedge.IO.WedgeOrientationType.Left
-        ? TransducerOrientation.Right
-        : TransducerOrientation.Left;
+        ? TransducerOrientation.Reverse
+        : TransducerOrientation.Normal;
     }
 
     private static PhasedArrayProbe GetPhasedArrayProbe(ProbeWedge.IO.PhasedArrayProbe phasedArrayProbe)
@@ -473,7 +473,7 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
       {
         Pulser = phasedArrayTransducer,
         Receiver = phasedArrayTransducer,
-        Orientation = TransducerOrientation.Left,
+        Orientation = TransducerOrientation.Normal,
         Wedge = GetPhasedArrayWedge(phasedArrayProbe),
         ProbeType = ConvertProbeType(phasedArrayProbe.Type),
         IsIntegratedWedge = phasedArrayProbe.IntegratedWedge != null
@@ -524,7 +524,7 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
       {
         Pulser = pulsingTransducer,
         Receiver = receivingTransducer,
-        Orientation = TransducerOrientation.Left,
+        Orientation = TransducerOrientation.Normal,
         Wedge = wedge,
         ProbeType = ProbeType.Dual,
         IsIntegratedWedge = wedge != null
@@ -540,9 +540,9 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
       {
         Pulser = transducer,
         Receiver = transducer,
-        Orientation = TransducerOrientation.Left,
+        Orientation = TransducerOrientation.Normal,
         Wedge = null,
-        ProbeType = ProbeType.DualMatrix2D,
+        ProbeType = ProbeType.Dual,
         IsIntegratedWedge = false
       };
     }
@@ -602,7 +602,7 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
         Pulser = null,
         Receiver = null,
         Wedge = phasedArrayDualWedge,
-        Orientation = TransducerOrientation.Left,
+        Orientation = TransducerOrientation.Normal,
         ProbeType = ProbeType.Dual,
         IsIntegratedWedge = false
       };
@@ -642,19 +642,19 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
       switch (category)
       {
         case WedgePartGeometry.Cylinder:
-          return WedgePartType.Cylinder;
+          return WedgePartType.AxialOutsideDiameter;
 
         case WedgePartGeometry.Elbow:
-          return WedgePartType.Elbow;
+          return WedgePartType.CircumferentialOutsideDiameter;
 
         case WedgePartGeometry.Flat:
           return WedgePartType.Flat;
 
         case WedgePartGeometry.StraightPipe:
-          return WedgePartType.StraightPipe;
+          return WedgePartType.AxialInsideDiameter;
 
         default:
-          return WedgePartType.None;
+          return WedgePartType.Flat;
       }
     }
 
@@ -662,16 +662,16 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
     {
       switch (category)
       {
-        case WedgePartType.Cylinder:
+        case WedgePartType.AxialOutsideDiameter:
           return WedgePartGeometry.Cylinder;
 
-        case WedgePartType.Elbow:
+        case WedgePartType.CircumferentialOutsideDiameter:
           return WedgePartGeometry.Elbow;
 
         case WedgePartType.Flat:
           return WedgePartGeometry.Flat;
 
-        case WedgePartType.StraightPipe:
+        case WedgePartType.AxialInsideDiameter:
           return WedgePartGeometry.StraightPipe;
 
         default:
@@ -689,23 +689,23 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
     {
       switch (type)
       {
-        case ProbeType.DualMatrix2D:
-        case ProbeType.DualLinearMatrix2D:
+        case ProbeType.Dual:
+        case ProbeType.AngleBeam2:
           return ProbeWedge.IO.PhasedArrayProbeType.DualMatrix2D;
 
-        case ProbeType.LinearMatrix2D:
+        case ProbeType.Custom:
           return ProbeWedge.IO.PhasedArrayProbeType.LinearMatrix2D;
 
-        case ProbeType.Linear:
+        case ProbeType.Contact:
           return ProbeWedge.IO.PhasedArrayProbeType.Linear;
 
-        case ProbeType.LineScan:
-        case ProbeType.Spot:
-        case ProbeType.AreaScan:
+        case ProbeType.Immersion1:
+        case ProbeType.SpotWeld:
+        case ProbeType.Immersion2:
           //Should be save does not exist in the probe/wedge xml. Previoulsy => Linear with 1 element with Line-Scanning/Spot/AreaScan
           return ProbeWedge.IO.PhasedArrayProbeType.Capture;
 
-        case ProbeType.DualLinear:
+        case ProbeType.AngleBeam1:
           return ProbeWedge.IO.PhasedArrayProbeType.DualLinear;
 
         default:
@@ -721,22 +721,22 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
       switch (type)
       {
         case ProbeWedge.IO.PhasedArrayProbeType.DualMatrix2D:
-          return ProbeType.DualMatrix2D;
+          return ProbeType.Dual;
 
         case ProbeWedge.IO.PhasedArrayProbeType.LinearMatrix2D:
-          return ProbeType.LinearMatrix2D;
+          return ProbeType.Custom;
 
         case ProbeWedge.IO.PhasedArrayProbeType.Linear:
-          return ProbeType.Linear;
+          return ProbeType.Contact;
 
         case ProbeWedge.IO.PhasedArrayProbeType.Capture:
-          return ProbeType.LineScan;
+          return ProbeType.Immersion1;
 
         case ProbeWedge.IO.PhasedArrayProbeType.DualLinear:
-          return ProbeType.DualLinear;
+          return ProbeType.AngleBeam1;
 
         default:
-          return ProbeType.Linear;
+          return ProbeType.Contact;
       }
     }
   }

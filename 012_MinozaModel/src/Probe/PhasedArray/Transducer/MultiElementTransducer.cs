@@ -263,7 +263,7 @@ namespace Minoza.Model.Probe.PhasedArray.Transducer
             // For this probe type the secondary axis element length stands in for the elevation,
             // and the primary line is shifted by half a primary element length; the other types
             // draw elevation, pitch and reference point instead.
-            if (probeType == ProbeType.swScanning)
+            if (probeType == ProbeType.IntegratedWedge)
             {
                 var primaryLength = _phasedArrayTransducerBuilder.SecondaryAxisBuilder.ElementLength.Value;
                 var primaryOffsetInMeter = _phasedArrayTransducerBuilder.PrimaryAxisBuilder.ElementLength.Value / 2.0;

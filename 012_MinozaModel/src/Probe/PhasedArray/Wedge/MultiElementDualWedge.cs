@@ -172,7 +172,7 @@ namespace Minoza.Model.Probe.PhasedArray.Wedge
 
 			var remainingOffset = height - lineEnd - heightOfRoofPeak;
 
-			if (this.WedgePart.Value == WedgePartType.PartCylinder)
+			if (this.WedgePart.Value == WedgePartType.AxialOutsideDiameter)
 			{
 				// This is half of PartDiameter, which makes it the part radius despite the
 				// variable name. If 0.5 * width is greater than this radius, Asin has no real

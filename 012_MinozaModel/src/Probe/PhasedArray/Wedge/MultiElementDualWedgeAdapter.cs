@@ -69,7 +69,7 @@ namespace Minoza.Model.Probe.PhasedArray.Wedge
             // DualArlWedge, so other probe fields do not reach comparisons.
             return new PhasedArrayProbe
             {
-                ProbeType = ProbeType.DualArlWedge,
+                ProbeType = ProbeType.Dual,
                 Wedge = _phasedArrayProbeBuilder.Value.BuildResult().Wedge,
                 Orientation = _phasedArrayProbeBuilder.Value.Orientation.Value
             };
@@ -141,7 +141,7 @@ namespace Minoza.Model.Probe.PhasedArray.Wedge
             // Dual flag and type are forced so the builder always describes a dual probe, whatever
             // the source held.
             builder.IsDualWedge.Value = true;
-            builder.Type.Value = ProbeType.DualArlWedge;
+            builder.Type.Value = ProbeType.Dual;
 
             return builder;
         }

@@ -206,9 +206,9 @@ namespace Minoza.Model.Probe.PhasedArray.Wedge
         {
             return new List<WedgePartType>
                        {
-                           WedgePartType.Default,
-                           WedgePartType.FiftyPercentPart,
-                           WedgePartType.TwoThirdsPart
+                           WedgePartType.Flat,
+                           WedgePartType.AxialOutsideDiameter,
+                           WedgePartType.CircumferentialOutsideDiameter
                        };
         }
 

@@ -423,7 +423,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                 (uint)GateID.A);
 
             var gateSingle = _businessPipelineConfigurator.MultiContextEnvelopeCScanData[gateIi];
-            gateSingle.SetDataType(DataType.Merged, EchoType.Depth);
+            gateSingle.SetDataType(DataType.Position, EchoType.Depth);
             gateSingle.SetSourceGate(GateID.A);
             // Minimum event type: the gate event reports its earliest crossing for every context
             // in the first-to-last range.
@@ -446,14 +446,14 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             }
             else
             {
-                configuratorCScan.SetAmplitudeContextTracking(GateID.A, SourceContextConfiguration.SourceCondition.GreaterThanInhibEcho);
+                configuratorCScan.SetAmplitudeContextTracking(GateID.A, SourceContextConfiguration.SourceCondition.Maximum);
 
                 var gateI = PipelineConfigurationKey.Create(
                     20,
                     _targetGroup.ID);
 
                 var configurator = _businessPipelineConfigurator.MultiContextEnvelopeCScanData[gateI];
-                configurator.SetDataType(DataType.Envelope, null);
+                configurator.SetDataType(DataType.Amplitude, null);
                 configurator.SetSourceGate(GateID.A);
                 configurator.SetGateEventType(GateEventType.Crossing);
                 configurator.SetContexts(contextIds);
