@@ -278,7 +278,7 @@ namespace Minoza.Model
         public void SetMaximalRate()
         {
             VerifyState();
-            _acquisitionSettings.RateType = AcquisitionRateType.Max;
+            _acquisitionSettings.RateType = AcquisitionRateType.Maximum;
         }
 
         public void SetDefaultRate()

@@ -232,7 +232,7 @@ namespace Minoza.Model
         /// Also used to guard InternalSetDeviceType, so a type missing from this list can never be
         /// applied.
         /// </summary>
-        private static readonly List<ModuleType> AvailableDeviceTypeList = new List<ModuleType>() { ModuleType.HydraulicSupport, ModuleType.PeSupport, ModuleType.ElectronicScanning, ModuleType.Phasor, ModuleType.Tofd };
+        private static readonly List<ModuleType> AvailableDeviceTypeList = new List<ModuleType>() { ModuleType.Freedom_32x128, ModuleType.Freedom_16x128, ModuleType.Freedom_16x64, ModuleType.Freedom_64x128, ModuleType.UTG3_2C_EQUG108 };
 
         /// <summary>
         /// Returns a value indicating if the user can add a new device.

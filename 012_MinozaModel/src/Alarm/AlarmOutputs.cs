@@ -51,7 +51,7 @@ namespace Minoza.Model.Alarm
             {
                 // Out-of-range counts are clamped rather than rejected. For example, 0 becomes 1
                 // and 250 becomes 100.
-                int clip = value.Clip(CountToRaiseMinimum, CountToRaiseMaximum);
+                int clip = Clipping.Clip(value, CountToRaiseMinimum, CountToRaiseMaximum);
                 if (_countToRaise == clip)
                     return;
 
@@ -83,7 +83,7 @@ namespace Minoza.Model.Alarm
                 // Rounding comes before clipping so the stored value stays a multiple of 100
                 // within 0 to 5000. For example, 5049 rounds to 5000 and 7000 clips to 5000.
                 int rounded = value.RoundToResolution(100);
-                rounded = rounded.Clip(DelayMinimum, DelayMaximum);
+                rounded = Clipping.Clip(rounded, DelayMinimum, DelayMaximum);
                 if (rounded.AreApproximatelyEqual(_delay))
                     return;
 
@@ -114,7 +114,7 @@ namespace Minoza.Model.Alarm
             {
                 // A minimum of 100 means a requested 0 or 40 is stored as 100.
                 int rounded = value.RoundToResolution(100);
-                rounded = rounded.Clip(HoldTimeMinimum, HoldTimeMaximum);
+                rounded = Clipping.Clip(rounded, HoldTimeMinimum, HoldTimeMaximum);
                 if (rounded.AreApproximatelyEqual(_holdTime))
                     return;
 

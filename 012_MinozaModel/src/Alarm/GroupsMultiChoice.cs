@@ -49,7 +49,7 @@ namespace Minoza.Model.Alarm
             {
                 _items.Add(
                     new MultiChoiceOption<IGroup>(
-                        MultiChoiceOptionType.Single,
+                        MultiChoiceOptionType.SingleItem,
                         group,
                         OnSingleItemSelectionChanges));
             }

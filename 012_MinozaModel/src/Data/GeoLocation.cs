@@ -84,7 +84,7 @@ namespace Minoza.Model.Data
             // The service counts as activated only when a matching GPS driver is found and the
             // debug switch does not disable it; this is fixed for the instance's lifetime.
             bool canActivateService = GetIsDeviceDriverEnabled() && !DebugOptions.DisableGeoLocationServices;
-            _isServiceActivatedProperty = PropertyBuilderPool.Instance.GetLocalValuePropertyBuilderInstance<bool>().SetValue(canActivateService).SetReadOnly().BuildResult();
+            _isServiceActivatedProperty = PropertyBuilderPool.Instance.GetLocalValuePropertyBuilderInstance<bool>().SetValue(canActivateService).SetReadOnly(true).BuildResult();
             // The saved user choice only takes effect when the service can be activated, so a
             // saved true on a machine without the driver still reads false.
             _isEnabledValue = canActivateService && localSettings.IsGeoLocationEnabled;
@@ -94,7 +94,7 @@ namespace Minoza.Model.Data
             _locationProperty = PropertyBuilderPool.Instance.GetLocalValuePropertyBuilderInstance<GeoCoordinate>().SetValue((GeoCoordinate)null).BuildResult();
             _setupLocationProperty = PropertyBuilderPool.Instance.GetLocalValuePropertyBuilderInstance<GeoCoordinate>().SetValue((GeoCoordinate)null).BuildResult();
             _statusProperty = PropertyBuilderPool.Instance.GetLocalValuePropertyBuilderInstance<GeoPositionStatus>().SetValue(GeoPositionStatus.NoData).BuildResult();
-            _connectionStatusProperty = PropertyBuilderPool.Instance.GetLocalValuePropertyBuilderInstance<GeoLocationConnectionStatus>().SetValue(GeoLocationConnectionStatus.NoConnection).BuildResult();
+            _connectionStatusProperty = PropertyBuilderPool.Instance.GetLocalValuePropertyBuilderInstance<GeoLocationConnectionStatus>().SetValue(GeoLocationConnectionStatus.NotConnected).BuildResult();
             // Starts a background fix at construction so a location may be available before the
             // first setup extraction.
             if (canActivateService && localSettings.IsGeoLocationEnabled)
@@ -132,7 +132,7 @@ namespace Minoza.Model.Data
                 // Status and connection are reset by hand because the watcher's handlers are
                 // already detached and will not report the stop.
                 Status.Value = GeoPositionStatus.NoData;
-                ConnectionStatus.Value = GeoLocationConnectionStatus.NoConnection;
+                ConnectionStatus.Value = GeoLocationConnectionStatus.NotConnected;
             }
         }
 
@@ -172,7 +172,7 @@ namespace Minoza.Model.Data
 
         private void StartGeoService()
         {
-            ConnectionStatus.Value = GeoLocationConnectionStatus.Searching;
+            ConnectionStatus.Value = GeoLocationConnectionStatus.Connecting;
             _watcher = new GeoCoordinateWatcher();
             Status.Value = _watcher.Status;
             // Polls every 200 ms until the platform resolves permission, because starting before
@@ -195,7 +195,7 @@ namespace Minoza.Model.Data
                 StopGeoService();
                 Location.Value = null;
                 _signal?.Set();
-                ConnectionStatus.Value = GeoLocationConnectionStatus.Error;
+                ConnectionStatus.Value = GeoLocationConnectionStatus.Disabled;
             }
         }
 
@@ -230,7 +230,7 @@ namespace Minoza.Model.Data
             // Every other status, including Initializing and NoData, clears the location and
             // reports an error.
             Location.Value = null;
-            ConnectionStatus.Value = GeoLocationConnectionStatus.Error;
+            ConnectionStatus.Value = GeoLocationConnectionStatus.Disabled;
             _signal?.Set();
         }
 

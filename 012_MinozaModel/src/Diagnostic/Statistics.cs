@@ -141,10 +141,10 @@ namespace Minoza.Model.Diagnostic
 				// Any other status is ignored.
 				switch (status)
 				{
-					case HardDiskSpaceStatus.LowDiskSpace:
+					case HardDiskSpaceStatus.Low:
 						_lowDiskSpace.Add(1.0);
 						break;
-					case HardDiskSpaceStatus.OutOfDiskSpace:
+					case HardDiskSpaceStatus.Critical:
 						_outOfDiskSpace.Add(1.0);
 						break;
 				}

@@ -53,7 +53,7 @@ namespace Minoza.Model.Display
                 System.Enum.GetValues(typeof(ThemeType)).Cast<ThemeType>());
             
             // SciChart is the default theme until changed.
-            choiceValueBuilder.SetValue(ThemeType.SciChart);
+            choiceValueBuilder.SetValue(ThemeType.Indoor);
             
             BaseUtil.Net.Value.Presentation.Builder.ChoicePropertyBuilder<ThemeType> choicePropertyBuilder =
                 PropertyBuilderPool.Instance.GetChoicePropertyBuilderInstance<ThemeType>(

@@ -207,7 +207,7 @@ namespace Minoza.Model.Display
             Units.Instance.CurrentUnitSystem.Value = Display.UnitSystem.Metric;
             _displayFileName = new FileName(defaultFileName, isDefaultSetup, setupFilePath);
             ApplicationDisplaySettings = applicationDisplaySettings;
-            ApplicationDisplaySettings.Theme.Value = ThemeType.Dark;
+            ApplicationDisplaySettings.Theme.Value = ThemeType.Indoor;
             IsProbeDetectionAvailable = !isScanPlanApp;
 
             _showGates = InitializeShowGates();
@@ -224,7 +224,7 @@ namespace Minoza.Model.Display
             var availableAppearances = new LocalObservableList<SignalAppearanceType>(
                 ((SignalAppearanceType[]) Enum.GetValues(typeof(SignalAppearanceType))).Cast<SignalAppearanceType>(), null);
 
-            SignalAppearanceType initialAppearance = SignalAppearanceType.Fullwave;
+            SignalAppearanceType initialAppearance = SignalAppearanceType.Fill;
             var appearanceChoiceValue = valueBuilderPool.GetChoiceValueBuilderInstance<SignalAppearanceType>()
                 .SetAvailableItemsExternal(availableAppearances)
                 .SetValue(() => { return initialAppearance; }, value =>
@@ -320,7 +320,7 @@ namespace Minoza.Model.Display
             var availableColors = new List<AscanGridColorType>
             {
                 AscanGridColorType.Black,
-                AscanGridColorType.White,
+                AscanGridColorType.Yellow,
                 AscanGridColorType.Red,
                 AscanGridColorType.Green,
                 AscanGridColorType.Blue

@@ -143,7 +143,7 @@ namespace Minoza.Model.Display
             // Contexts are detached from the scan-plot view before the full-matrix view updates,
             // and reattached only after it has updated, so the two never hold the group's contexts
             // while the full-matrix one is switching.
-            if (visualizationType == VisualizationType.Planar)
+            if (visualizationType == VisualizationType.TotalFocusingMethod)
             {
                 PhasedArrayConventionalVisualization.UpdateContexts(null);
                 _totalFocusingMethodVisualization.UpdateFormationType();
@@ -175,9 +175,9 @@ namespace Minoza.Model.Display
                 case FormationType.LinearAtZero:
                 case FormationType.Compound:
                 case FormationType.LateralSectorial:
-                    return VisualizationType.AScan;
+                    return VisualizationType.PhasedArrayConventional;
                 case FormationType.TotalFocusingMethod:
-                    return VisualizationType.Planar;
+                    return VisualizationType.TotalFocusingMethod;
                 default:
                     throw new ArgumentOutOfRangeException("formationType");
             }

@@ -271,7 +271,7 @@ namespace Minoza.Model.Display
 
         private SimpleChoiceProperty<LayoutScreenMode> InitializeLayoutScreenMode()
         {
-            var screenModes = new[] { Display.LayoutScreenMode.Normal, Display.LayoutScreenMode.FullScreen };
+            var screenModes = new[] { Display.LayoutScreenMode.NormalScreen, Display.LayoutScreenMode.FullScreen };
             return new SimpleChoiceProperty<LayoutScreenMode>(
                 () => _layoutScreenModeValue,
                 value =>

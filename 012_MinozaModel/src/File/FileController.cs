@@ -230,7 +230,7 @@ namespace Minoza.Model.File
             // The warning is raised only after a successful save, because an exception from
             // SaveData skips it.
             if (IsDiskIsRunningLow())
-                HardDiskSpaceStatusChanged?.Invoke(HardDiskSpaceStatus.Last);
+                HardDiskSpaceStatusChanged?.Invoke(HardDiskSpaceStatus.Critical);
 
         }
 
@@ -337,7 +337,7 @@ namespace Minoza.Model.File
             _displaySettings.DisplayFileName.SetSetupFileName(fileName);
 
             if (IsDiskIsRunningLow())
-                HardDiskSpaceStatusChanged?.Invoke(HardDiskSpaceStatus.Last);
+                HardDiskSpaceStatusChanged?.Invoke(HardDiskSpaceStatus.Critical);
         }
 
         public OpenResult ResetToDefaultSetupOdat()

@@ -45,11 +45,11 @@ namespace Minoza.Model.File {
         .BuildResult();
       _checksumProperty = PropertyBuilderPool.Instance.GetLocalValuePropertyBuilderInstance<string>(null, ".ctor")
         .SetValue((string)null)
-        .SetReadOnly()
+        .SetReadOnly(true)
         .BuildResult();
       _status = PropertyBuilderPool.Instance.GetLocalValuePropertyBuilderInstance<TraceabilityStatus>(null, ".ctor")
         .SetValue(TraceabilityStatus.NotSet)
-        .SetReadOnly()
+        .SetReadOnly(true)
         .BuildResult();
       _traceabilityParamsProperty = PropertyBuilderPool.Instance.GetLocalValuePropertyBuilderInstance<Dictionary<string, string>>(null, ".ctor")
         .SetValue(new Dictionary<string, string>())

@@ -391,8 +391,8 @@ namespace Minoza.Model.Inspection
 
             // The range value is computed on read and cached by nobody here, so these triggers are
             // the only way it raises change notifications when start or end moves.
-            _actionTriggers.Add(start.CreateValueActionTrigger(value => { rangeValue.NotifyValuePropertyChanged(); }));
-            _actionTriggers.Add(end.CreateValueActionTrigger(value => { rangeValue.NotifyValuePropertyChanged(); }));
+            _actionTriggers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(start, value => { rangeValue.NotifyValuePropertyChanged(); }));
+            _actionTriggers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(end, value => { rangeValue.NotifyValuePropertyChanged(); }));
 
             // Wraps the computed range in a numeric property that follows the system distance
             // unit.

@@ -2030,12 +2030,12 @@ namespace Minoza.Model.Layout
             {
                 cursors.Add(new LayoutItemCursor
                 {
-                    Type = CursorType.Stop,
+                    Type = CursorType.Measure,
                     Show = true,
                 });
                 cursors.Add(new LayoutItemCursor
                 {
-                    Type = CursorType.Start,
+                    Type = CursorType.Reference,
                     Show = true,
                 });
             }

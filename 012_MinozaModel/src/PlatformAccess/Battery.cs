@@ -199,17 +199,17 @@ public class Battery : IBattery
     {
         if (_businessBattery.IsCharging.Value && _businessBattery.ChargingEventLevel.Value == EventLevel.Warning)
         {
-            return PlatformAccess.ChargingStatus.PluggedNotCharging;
+            return PlatformAccess.ChargingStatus.TooHotToCharge;
         }
 
         // When not charging the status is always Plugged; the charging event level is only checked
         // while charging.
-        return _businessBattery.IsCharging.Value ? PlatformAccess.ChargingStatus.PluggedCharging : PlatformAccess.ChargingStatus.Plugged;
+        return _businessBattery.IsCharging.Value ? PlatformAccess.ChargingStatus.Charging : PlatformAccess.ChargingStatus.NotCharging;
     }
 
     private PoweringStatus GetPoweringStatusFromBusiness()
     {
         // Only IsPowering decides On or Off; the operating event level does not change the result.
-        return _businessBattery.IsPowering.Value ? PlatformAccess.PoweringStatus.On : PlatformAccess.PoweringStatus.Off;
+        return _businessBattery.IsPowering.Value ? PlatformAccess.PoweringStatus.Powering : PlatformAccess.PoweringStatus.NotPowering;
     }
 }

@@ -270,7 +270,7 @@ namespace Minoza.Model.Playback
 
             // Cancellation is only requested for a command still in progress. Completed commands
             // still count as cancelled.
-            if (playbackCommand.Status == CommandStatus.InProgress)
+            if (playbackCommand.Status == CommandStatus.Running)
                 playbackCommand.RequestCancel();
 
             return true;

@@ -68,7 +68,7 @@ internal sealed class TfmZoneCursorUpdater : IDisposable
         // The previous observer is disposed first so cursor events from the old group stop
         // arriving.
         _positionObserver?.Dispose();
-        _positionObserver = new PositionObserver(positionAccessorBuilder, Time);
+        _positionObserver = new PositionObserver(positionAccessorBuilder, Microsecond);
         _positionObserver.InitializeWithGroup(group, OnCursorsZoneChanged);
 
         // The zone is captured once per group; later cursor moves push this cached object rather

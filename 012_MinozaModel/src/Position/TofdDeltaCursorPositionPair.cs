@@ -156,7 +156,7 @@ namespace Minoza.Model.Position
 
         private bool CanConvertBoundedValueUnitType()
         {
-            return _measureAccessor.BoundedValue.Unit.GetUnitTypeCategory() == UnitCategory.Length;
+            return UnitUtils.GetUnitTypeCategory(_measureAccessor.BoundedValue.Unit) == UnitCategory.Length;
         }
 
         private void Subscribe()

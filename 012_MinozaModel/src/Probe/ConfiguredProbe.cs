@@ -459,7 +459,7 @@ namespace Minoza.Model.Probe
                         return _probeConfigurationTypeValue == probeKey.ProbeConfigurationType;
                     }
 
-                    return _probeConfigurationTypeValue.IsCompatibleWith(WedgeConfigurationType.Ematulsonic);
+                    return _probeConfigurationTypeValue.IsCompatibleWith(WedgeConfigurationType.Conventional);
                 case ProbeConfigurationType.SingleLinearArray:
                     if (probeKey.ProbeKeyType != ProbeKeyType.Wedge)
                     {

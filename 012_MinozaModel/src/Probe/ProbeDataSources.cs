@@ -475,7 +475,7 @@ namespace Minoza.Model.Probe
             phasedArrayAxisLayout.ElementLength = 0;
             phasedArrayAxisLayout.ReferencePoint = 0;
             phasedArrayAxisLayout.ElementQuantity = 1;
-            phasedArrayAxisLayout.Type = PhasedArrayAxisLayoutType.Linear;
+            phasedArrayAxisLayout.Type = PhasedArrayAxisLayoutType.Primary;
             phasedArrayAxisLayout.WiringDirection = WiringDirection.Normal;
         }
 

@@ -79,7 +79,7 @@ namespace Minoza.Model.Reading
 
         public static bool IsPhaseFmcMode(FmcMode fmcMode)
         {
-            return fmcMode == FmcMode.Phase;
+            return fmcMode == FmcMode.FMC_Mode_Phase;
         }
 
         private static Dictionary<bool, ReadingType[]> CreateReadingPairsByFmcMode()

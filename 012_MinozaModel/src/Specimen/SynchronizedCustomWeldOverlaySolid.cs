@@ -107,7 +107,7 @@ namespace Minoza.Model.Specimen
 
             using (BuilderUtils.CreateObservableValueBuilder(out ObservableValueBuilder<TransformationMatrix> builder, NotificationLock))
             {
-                _transformationMatrix = builder.SetValue(new TransformationMatrix()).SetReadOnly().BuildResult("TransformationMatrix_Value");
+                _transformationMatrix = builder.SetValue(new TransformationMatrix()).SetReadOnly(true).BuildResult("TransformationMatrix_Value");
             }
 
             using (BuilderUtils.CreateValuePropertyBuilder(out ValuePropertyBuilder<TransformationMatrix> presenterPropertyBuilder, NotificationLock))
@@ -117,7 +117,7 @@ namespace Minoza.Model.Specimen
 
             using (BuilderUtils.CreateObservableValueBuilder(out ObservableValueBuilder<bool> observableBuilder, NotificationLock))
             {
-                _isValid = observableBuilder.SetValue(false).SetReadOnly().BuildResult("IsValid_Value");
+                _isValid = observableBuilder.SetValue(false).SetReadOnly(true).BuildResult("IsValid_Value");
             }
 
             using (BuilderUtils.CreateValuePropertyBuilder(out ValuePropertyBuilder<bool> presenterPropertyBuilder, NotificationLock))
@@ -149,7 +149,7 @@ namespace Minoza.Model.Specimen
             boundedValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, nameof(CreateWidthProperty))
                 .SetValue(0)
                 .SetUnitType(UnitType.Millimeter)
-                .SetReadOnly()
+                .SetReadOnly(true)
                 .BuildResult();
 
             NumericProperty<double> result = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(CreateWidthProperty))
@@ -167,7 +167,7 @@ namespace Minoza.Model.Specimen
             boundedValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, nameof(CreateThicknessProperty))
                 .SetValue(0)
                 .SetUnitType(UnitType.Millimeter)
-                .SetReadOnly()
+                .SetReadOnly(true)
                 .BuildResult();
 
             NumericProperty<double> result = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(CreateThicknessProperty))
@@ -189,7 +189,7 @@ namespace Minoza.Model.Specimen
             boundedValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, nameof(CreateTranslationProperty))
                 .SetValue(valueGetter, valueSetter)
                 .SetUnitType(UnitType.Millimeter)
-                .SetReadOnly()
+                .SetReadOnly(true)
                 .BuildResult();
 
             NumericProperty<double> result = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(CreateTranslationProperty))
@@ -212,7 +212,7 @@ namespace Minoza.Model.Specimen
                 .SetUnitType(UnitType.Degree)
                 .SetMinimumBoundary(-360)
                 .SetMaximumBoundary(360)
-                .SetReadOnly()
+                .SetReadOnly(true)
                 .BuildResult();
 
             NumericProperty<double> result = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(CreateRotationAngleProperty))
@@ -237,7 +237,7 @@ namespace Minoza.Model.Specimen
                 .SetUnitType(UnitType.Percent)
                 .SetMinimumBoundary(0)
                 .SetMaximumBoundary(1000)
-                .SetReadOnly()
+                .SetReadOnly(true)
                 .BuildResult();
 
             NumericProperty<double> result = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, nameof(CreateScaleProperty))

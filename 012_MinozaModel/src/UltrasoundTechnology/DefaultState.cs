@@ -82,8 +82,8 @@ namespace Minoza.Model.UltrasoundTechnology {
     internal static GroupSetup GetGroupSetup(Technology groupTechnology) {
       return new GroupSetup {
 
-        UltrasoundCorrectionType = UltrasoundCorrectionType.TrueDepth,
-        UltrasoundUnitType = UltrasoundUnitType.Millimeters,
+        UltrasoundCorrectionType = Setup.Enums.UltrasoundCorrectionType.TrueDepth,
+        UltrasoundUnitType = Setup.Enums.UltrasoundUnitType.Distance,
 
         CurrentGateID = 1,
 

@@ -483,7 +483,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 return;
             }
 
-            if (CalculationBeamErrors.Contains(DelayCalculatorError.ElementOutOfLawRange))
+            if (CalculationBeamErrors.Contains(DelayCalculatorError.UnknownCalculatorError))
             {
                 ((IPhasedArrayConventionalContextGroup)_businessGroup)?.CalculateAndConfigureBeams(true, true);
             }
@@ -1044,7 +1044,7 @@ namespace Minoza.Model.UltrasoundTechnology
             if (_currentFormationType == FormationType.TotalFocusingMethod)
             {
                 correctionType = UltrasoundCorrectionType.TrueDepth;
-                unitType = UltrasoundUnitType.Amplitude;
+                unitType = UltrasoundUnitType.Distance;
                 return;
             }
 

@@ -1304,7 +1304,7 @@ namespace Minoza.Model.UltrasoundTechnology
                         {
                             ID = ID,
                             UltrasoundCorrectionType = Minoza.Model.Setup.Enums.UltrasoundCorrectionType.FullPath,
-                            UltrasoundUnitType = Minoza.Model.Setup.Enums.UltrasoundUnitType.Metal_Range,
+                            UltrasoundUnitType = Minoza.Model.Setup.Enums.UltrasoundUnitType.Distance,
                             TimeCorrectedGainIsModificationByContext = false,
                             DataSource = SetupEnumsConverter.Convert(DataSource.Value),
                             GatesByContext = false,
@@ -1519,7 +1519,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             if (InternalProbeAssembly.HasReceiver &&
                 !InternalProbeAssembly.IsCentered.Value &&
-                TransceiverMode.Value == UltrasoundTechnology.TransceiverMode.Linear &&
+                TransceiverMode.Value == UltrasoundTechnology.TransceiverMode.PulseEcho &&
                 InternalFormationSettings.Type.Value == FormationType.Conventional)
             {
                 InternalFormationSettings.Conventional.Value.RayTracing.LegQuantity = InternalProbeAssembly.LegCount.Value;

@@ -1101,7 +1101,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             // Once any FullMatrixCapture group exists, new multi-element groups are FMC too.
             // Otherwise they are Pa.
-            var hasFmcGroups = _groupCollection.Any(group => group.GroupTechnology.Value == Technology.FullMatrixCapture);
+            var hasFmcGroups = _groupCollection.Any(group => group.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound);
             var groupTechnology = hasFmcGroups ? Technology.FullMatrixCaptureUltrasound : Technology.PhasedArrayUltrasound;
             return Add(probeAssemblyIdentifier, probeAssembly, groupTechnology, Technology.PhasedArrayUltrasound);
         }
@@ -1119,7 +1119,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
         internal bool OnCanAddOneDefaultPhasedArrayGroup(IProbeAssembly probeAssembly)
         {
-            var groupTechnology = _groupCollection.Any(group => group.GroupTechnology.Value == Technology.FullMatrixCapture)
+            var groupTechnology = _groupCollection.Any(group => group.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound)
                 ? Technology.FullMatrixCaptureUltrasound
                 : Technology.PhasedArrayUltrasound;
 

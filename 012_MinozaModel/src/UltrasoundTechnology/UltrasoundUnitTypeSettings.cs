@@ -307,7 +307,7 @@ namespace Minoza.Model.UltrasoundTechnology {
                 // True depth always maps to Distance, and every other correction maps to
                 // TimeOfFlight. For example, choosing ViaCorrection switches the unit type to
                 // TimeOfFlight.
-                _ultrasoundUnitTypeValue.SetValue(newType == CorrectionTypeEnum.TrueDepth ? UltrasoundUnitTypeEnum.Distance : UltrasoundUnitTypeEnum.TimeOfFlight);
+                _ultrasoundUnitTypeValue.SetValue(newType == CorrectionTypeEnum.TrueDepth ? UltrasoundUnitTypeEnum.Distance : UltrasoundUnitTypeEnum.Time);
                 _needUpdate = true;
             }
 

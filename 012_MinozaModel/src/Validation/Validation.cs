@@ -66,7 +66,7 @@ namespace Minoza.Model.Validation
             }
 
             var type = groupSetup.DataSource;
-            if (type == DataSourceType.Demonstration)
+            if (type == DataSourceType.AllLaws)
             {
                 result.Add(ValidationType.UnsupportedDataSourceType);
             }

@@ -215,7 +215,7 @@ internal sealed class PalettesState : IPalettesState, IDisposable
 
 	private static ChoiceProperty<CScanPaletteMode> CreateDistancePaletteMode()
 	{
-		ChoiceValue<CScanPaletteMode> sourceValue = new ChoiceValueBuilder<CScanPaletteMode>("CreateDistancePaletteMode").SetValue(CScanPaletteMode.Equalized).SetAvailableItemsLocal(new List<CScanPaletteMode> { CScanPaletteMode.Equalized, CScanPaletteMode.Preserving }).BuildResult();
+		ChoiceValue<CScanPaletteMode> sourceValue = new ChoiceValueBuilder<CScanPaletteMode>("CreateDistancePaletteMode").SetValue(CScanPaletteMode.Compression).SetAvailableItemsLocal(new List<CScanPaletteMode> { CScanPaletteMode.Compression, CScanPaletteMode.Exclusion }).BuildResult();
 		return new ChoicePropertyBuilder<CScanPaletteMode>("CreateDistancePaletteMode").SetSourceValue(sourceValue).BuildResult();
 	}
 

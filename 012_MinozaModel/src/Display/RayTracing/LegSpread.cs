@@ -49,7 +49,7 @@ internal class LegSpread : ILegSpread
 		IReadOnlyList<LineSegment> lineSegments = contour2!.LineSegments;
 		if (lineSegments != null && lineSegments!.Count > 0)
 		{
-			contour2 = contour2!.Sort(lineSegments![0]!.FirstPoint, WindingDirection.Right);
+			contour2 = contour2!.Sort(lineSegments![0]!.FirstPoint, WindingDirection.Clockwise);
 		}
 		return contour2;
 	}

@@ -195,11 +195,11 @@ namespace Minoza.Model.Inspection.Encoder
         {
             // Only the out-of-range results reach this point. Invalid-input results already set
             // CanCalibrate to false, and Calibrate rejects those calls first.
-            if (result.Type == BusinessCore.Mechanical.EncoderCalibrateResultType.ResolutionTooBig)
+            if (result.Type == BusinessCore.Mechanical.EncoderCalibrateResultType.ResultingResolutionTooHigh)
             {
                 return CreateModelError(Calibration.EncoderCalibrateResultType.ResolutionTooBig, result.MinimumResolution, result.MaximumResolution);
             }
-            if (result.Type == BusinessCore.Mechanical.EncoderCalibrateResultType.ResolutionTooSmall)
+            if (result.Type == BusinessCore.Mechanical.EncoderCalibrateResultType.ResultingResolutionTooLow)
             {
                 return CreateModelError(Calibration.EncoderCalibrateResultType.ResolutionTooSmall, result.MinimumResolution, result.MaximumResolution);
             }
@@ -288,8 +288,8 @@ namespace Minoza.Model.Inspection.Encoder
 
         private static bool IsInvalidInputResultType(BusinessCore.Mechanical.EncoderCalibrateResultType resultType)
         {
-            return resultType == BusinessCore.Mechanical.EncoderCalibrateResultType.CurrentResolutionIsZero ||
-                   resultType == BusinessCore.Mechanical.EncoderCalibrateResultType.InvalidTargetPosition;
+            return resultType == BusinessCore.Mechanical.EncoderCalibrateResultType.InvalidTraveledRawDistance ||
+                   resultType == BusinessCore.Mechanical.EncoderCalibrateResultType.InvalidExpectedDistance;
         }
 
         private static IStateRestorer GetOriginalSettingsRestorer(BusinessCore.Mechanical.IEncoder businessEncoder)

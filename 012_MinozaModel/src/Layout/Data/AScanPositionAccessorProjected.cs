@@ -153,8 +153,8 @@ namespace Minoza.Model.Layout.Data
             // The correction type is read once, when the accessor is built. Later changes to that
             // property are not followed, because no trigger watches it.
             UltrasoundCorrectionType correction = correctionType.Value;
-            _pathCorrectionType = correction == UltrasoundCorrectionType.HalfPath ? Unity : Primary;
-            _angleCorrectionType = correction == UltrasoundCorrectionType.TrueDepth ? Refracted : Zero;
+            _pathCorrectionType = correction == UltrasoundCorrectionType.HalfPath ? PathCorrectionType.Half : PathCorrectionType.Full;
+            _angleCorrectionType = correction == UltrasoundCorrectionType.TrueDepth ? AngleCorrectionType.TrueDepth : AngleCorrectionType.None;
 
             _lastRefractedAngle = businessAscan.RefractedAngle;
             // Relative values are converted lazily through ConvertToRatio, so they always use the
@@ -231,8 +231,8 @@ namespace Minoza.Model.Layout.Data
                 _pathCorrectionType,
                 _angleCorrectionType,
                 Meter,
-                Primary,
-                Refracted,
+                PathCorrectionType.Full,
+                AngleCorrectionType.TrueDepth,
                 velocity,
                 _velocityUnit,
                 refractedAngle,

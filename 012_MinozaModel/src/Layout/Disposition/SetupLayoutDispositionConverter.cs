@@ -259,7 +259,7 @@ namespace Minoza.Model.Layout.Disposition
             // projection passes false.
             var modelTotalFocusingMethodScrollingScanDescriptor = new LayoutTotalFocusingMethodScrollingScanDescriptor
                 (setupTotalFocusingMethodScrollingScanDescriptor.ProjectionType ==
-                 SetupDescriptors.TotalFocusingMethodProjectionType.Surface);
+                 SetupDescriptors.TotalFocusingMethodProjectionType.Top);
 
             WriteScanDescriptor(modelTotalFocusingMethodScrollingScanDescriptor,
                 setupTotalFocusingMethodScrollingScanDescriptor);

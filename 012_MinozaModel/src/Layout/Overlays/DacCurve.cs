@@ -31,7 +31,7 @@ namespace Minoza.Model.Layout.Overlays
         /// <summary>
         /// Hidden for the AdHoc curve family.
         /// </summary>
-        public bool IsVisible => Compliance.CurveFamily.Value != CurveFamilyType.AdHoc;
+        public bool IsVisible => Compliance.CurveFamily.Value != CurveFamilyType.None;
         public bool NeedToExtendCurve => false;
         public IReadOnlyList<double> RatioOfXAxisValues { get; private set; } =new List<double>();
 

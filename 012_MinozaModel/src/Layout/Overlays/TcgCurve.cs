@@ -35,7 +35,7 @@ namespace Minoza.Model.Layout.Overlays
         /// <summary>
         /// The curve is hidden for a default TCG model and for the ScaleCm curve family.
         /// </summary>
-        public bool IsVisible => !_curveModel.IsDefault && Compliance.CurveFamily.Value != CurveFamilyType.ScaleCm;
+        public bool IsVisible => !_curveModel.IsDefault && Compliance.CurveFamily.Value != CurveFamilyType.None;
 
         public bool NeedToExtendCurve => true;
 

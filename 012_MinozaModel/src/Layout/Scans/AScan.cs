@@ -483,7 +483,7 @@ namespace Minoza.Model.Layout.Scans
                 isConventional = false;
             }
 
-            isPositiveOffset = TargetGroup.Sizing.Compliance.CurveFamily.Value != CurveFamilyType.DmOffset;
+            isPositiveOffset = TargetGroup.Sizing.Compliance.CurveFamily.Value != CurveFamilyType.JIS;
             
             if (_timeCorrectedGainCurveModel != null && !_timeCorrectedGainCurveModel.IsDefault)
             {

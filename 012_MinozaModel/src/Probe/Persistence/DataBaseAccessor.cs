@@ -539,7 +539,7 @@ namespace Minoza.Model.Probe.Persistence
 
         private static ProbeConfigurationType GetProbeConfigurationTypeFromUtProbe(ConventionalProbe probe)
         {
-            return probe.ProbeType != ConventionalProbeType.DualTransducer
+            return probe.ProbeType != ConventionalProbeType.Dual
                 ? ProbeConfigurationType.SingleElement
                 : ProbeConfigurationType.DualElement;
         }

@@ -147,7 +147,7 @@ namespace Minoza.Model.Reading.Accessor
         /// </summary>
         protected virtual SizingCurveInterpolationResult InterpolateCurveAmplitudeAtEchoPosition(double echoPositionHalfPathMeter, out double pointAmplitudeInterpolated)
         {
-            return _sizingCurve.Interpolate(_cscanPositionToSizingPositionFactor * echoPositionHalfPathMeter, CurveType.AmpE, out pointAmplitudeInterpolated);
+            return _sizingCurve.Interpolate(_cscanPositionToSizingPositionFactor * echoPositionHalfPathMeter, CurveType.Polynomial, out pointAmplitudeInterpolated);
         }
 
         protected virtual double SpecimenWedgeEquivalentHalfPathInMeter()

@@ -659,14 +659,14 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
                 var transceiverMode = group.TransceiverMode.Value;
 
-                if (transceiverMode == TransceiverMode.Pitch)
+                if (transceiverMode == TransceiverMode.PitchCatch)
                 {
                     return false;
                 }
 
                 var isPulserEcho = group.SourceProbeAssembly.Value.Pulser.ProbeConfiguration ==
                                    Probe.ProbeConfigurationType.SingleElement;
-                if (transceiverMode == TransceiverMode.Pulse && !isPulserEcho)
+                if (transceiverMode == TransceiverMode.PulseEcho && !isPulserEcho)
                 {
                     // Pulse mode require pulser/echo probe
                     return false;

@@ -1878,7 +1878,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         {
             this._businessCalibration.CreateResetCalibrationResult(
                     this._targetGroup.BusinessPhasedArrayConventionalGroup,
-                    CalibrationType.TimeCorrectedGain)
+                    CalibrationType.Sizing)
                 .Apply(null, true);
             ((SimpleValueProperty<double>)this._referenceAmplitudeTolerance).NotifyIsReadonlyPropertyChanged();
         }

@@ -9,8 +9,6 @@ using Minoza.Model.Tool;
 using static Minoza.Model.Tool.Units;
 using Minoza.Model.UltrasoundTechnology;
 using BaseUtil.Net.Utilities;
-using static BaseUtil.Net.Unit.UnitConstant;
-using static BaseUtil.Net.Value.Constraint.MinimalStep;
 using BaseUtil.Net;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
@@ -117,8 +115,8 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
             // Each unit has its own increment list, default step and decimal places: metres use
             // 1.0 with 2 digits, inches use the finer list with 0.1 and 3 digits.
             _focusDepth = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>().SetSourceValue(sectorialBeamGenerationParameters.FocusDepth)
-                .AddUnitParameters(METER, beamFocusing, 1.0, 2)
-                .AddUnitParameters(INCH, beamFocusingSmallScale, 0.1, 3)
+                .AddUnitParameters(UnitType.Millimeter, beamFocusing, 1.0, 2)
+                .AddUnitParameters(UnitType.Inch, beamFocusingSmallScale, 0.1, 3)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
                 .BuildResult($"FocusDepth_Group{businessGroup.ID}");
             _focusDepth.UpdateDebugInformation(GetType().FullName);

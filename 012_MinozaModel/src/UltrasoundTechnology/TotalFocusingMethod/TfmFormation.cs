@@ -560,7 +560,7 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
                 case Inspection.InspectionTechnique.PulseEcho:
                     // Plane-wave capture offers only the two longitudinal-transmission pulse-echo
                     // sets.
-                    var pwiMode = _businessGroup.FullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.Plane;
+                    var pwiMode = _businessGroup.FullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging;
 
                     if (shearVelocity)
                     {
@@ -776,7 +776,7 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
         /// </summary>
         private void OnMatrixCaptureTypeChanged()
         {
-            if (_businessGroup.FullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.Plane)
+            if (_businessGroup.FullMatrixCaptureSettings.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging)
             {
                 // For plane-wave capture the aim is flagged as not needing a refresh.
                 _businessGroup.Aim.NeedToRefresh = false;
@@ -923,12 +923,12 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
         /// </summary>
         private bool GetAutomaticPulser()
         {
-            return _businessGroup.PulseWidthType.Value == PulseWidthType.Large;
+            return _businessGroup.PulseWidthType.Value == PulseWidthType.Custom;
         }
 
         private void SetAutomaticPulser(bool value)
         {
-            _businessGroup.PulseWidthType.Value = value ? PulseWidthType.Large : PulseWidthType.Normal;
+            _businessGroup.PulseWidthType.Value = value ? PulseWidthType.Custom : PulseWidthType.Auto;
         }
 
         /// <summary>

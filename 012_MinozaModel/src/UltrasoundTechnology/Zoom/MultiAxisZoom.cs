@@ -3,6 +3,7 @@ using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value.Presentation;
 using Minoza.Model.Layout;
 using Minoza.Model.Layout.Axes;
+using Minoza.Model.Layout.Scans;
 using Minoza.Model.Tool;
 using System;
 using System.Collections.Generic;

@@ -112,7 +112,7 @@ namespace Minoza.Model.Inspection.Encoder.Preset
                 var scanResolutionPerStepValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(scanValue)
                     .SetUnitType(UnitType.Millimeter)
-                    .SetReadOnly()
+                    .SetReadOnly(true)
                     .BuildResult();
                 scanResolutionPerStep = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "BuildPreset")
                     .SetSourceValue(scanResolutionPerStepValue)
@@ -131,7 +131,7 @@ namespace Minoza.Model.Inspection.Encoder.Preset
                 var scanResolutionValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(scanValue)
                     .SetUnitType(UnitType.Hertz)
-                    .SetReadOnly()
+                    .SetReadOnly(true)
                     .BuildResult();
                 scanResolution = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "BuildPreset")
                     .SetSourceValue(scanResolutionValue)
@@ -149,7 +149,7 @@ namespace Minoza.Model.Inspection.Encoder.Preset
                 var scanEndValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(scanEnd)
                     .SetUnitType(UnitType.Millimeter)
-                    .SetReadOnly()
+                    .SetReadOnly(true)
                     .BuildResult();
                 scanEndNum = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "BuildPreset")
                     .SetSourceValue(scanEndValue)
@@ -167,7 +167,7 @@ namespace Minoza.Model.Inspection.Encoder.Preset
                 var indexResolutionPerStepValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(indexValue)
                     .SetUnitType(UnitType.Millimeter)
-                    .SetReadOnly()
+                    .SetReadOnly(true)
                     .BuildResult();
                 indexResolutionPerStep = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "BuildPreset")
                     .SetSourceValue(indexResolutionPerStepValue)
@@ -183,7 +183,7 @@ namespace Minoza.Model.Inspection.Encoder.Preset
                 var indexResolutionValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(indexValue)
                     .SetUnitType(UnitType.Hertz)
-                    .SetReadOnly()
+                    .SetReadOnly(true)
                     .BuildResult();
                 indexResolution = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "BuildPreset")
                     .SetSourceValue(indexResolutionValue)
@@ -200,7 +200,7 @@ namespace Minoza.Model.Inspection.Encoder.Preset
                 var indexEndValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, "BuildPreset")
                     .SetValue(indexEnd)
                     .SetUnitType(UnitType.Millimeter)
-                    .SetReadOnly()
+                    .SetReadOnly(true)
                     .BuildResult();
                 indexEndNum = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "BuildPreset")
                     .SetSourceValue(indexEndValue)

@@ -107,7 +107,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
         public void SetSoftGain(double softGain) {
             // The gain is given as a plain multiplier and converted to the business multiplier
             // unit before it is stored.
-            double convertedSoftGain = UnitUtils.Convert(softGain, UnitType.None, UnitType.BusinessMultiplier);
+            double convertedSoftGain = UnitUtils.Convert(softGain, UnitType.None, UnitType.None);
             BusinessConfiguration.SoftGainFactor = convertedSoftGain;
         }
 

@@ -42,7 +42,7 @@ namespace Minoza.Model.Layout.Overlays.Cursors
         public IValueProperty<String> LabelText { get; }
         public IValueProperty<Boolean> IsLabelVisible { get; }
 
-        public Controls.InteractionCaptionType InteractionCaption => Controls.InteractionCaptionType.Default;
+        public Controls.InteractionCaptionType InteractionCaption => Controls.InteractionCaptionType.Undefined;
 
         public ObservableDictionary<Int32, TwoDimensionalSegment> SegmentsInternal { get; } = new
             ObservableDictionary<Int32, TwoDimensionalSegment>();

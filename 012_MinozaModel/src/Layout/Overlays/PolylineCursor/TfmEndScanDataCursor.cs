@@ -49,7 +49,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
 
     public TfmEndScanDataCursor() : base()
     {
-      _controlInteraction = new ControlInteraction(InteractionCaptionType.ValueAndUnit);
+      _controlInteraction = new ControlInteraction(InteractionCaptionType.IndexSection);
       // The segment holds exactly two points. UpdatePoints overwrites them by index, so this list
       // must never shrink.
       _segments.Add(new List<TwoDimensionalPoint>() { default, default });

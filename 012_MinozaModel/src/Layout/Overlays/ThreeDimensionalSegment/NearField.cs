@@ -359,9 +359,9 @@ namespace Minoza.Model.Layout.Overlays.ThreeDimensionalSegment
             return _formationType.Value switch
             {
                 FormationType.Linear or FormationType.LinearAtZero or FormationType.Compound or FormationType.Sectorial
-                => _visualization.CurrentType == VisualizationType.Typical &&
+                => _visualization.CurrentType == VisualizationType.PhasedArrayConventional &&
                    !_visualization.InternalGroup.InternalProbeAssembly.InternalPulser.ProbeConfiguration.IsDualPhasedArray() &&
-                   _visualization.InternalGroup.TransceiverMode.Value != MinozaUltrasoundTechnology.TransceiverMode.Tandem
+                   _visualization.InternalGroup.TransceiverMode.Value != MinozaUltrasoundTechnology.TransceiverMode.PitchCatch
                 ,
                 _ => false
             };

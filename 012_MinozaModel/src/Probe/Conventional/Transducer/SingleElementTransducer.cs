@@ -139,7 +139,7 @@ namespace Minoza.Model.Probe.Conventional.Transducer
     {
       Func<GeometryType> getValue = () => _conventionalTransducerBuilder.ElementShape.Value;
       Action<GeometryType> setValue = value => _conventionalTransducerBuilder.ElementShape.Value = value;
-      var geometryTypes = new[] { GeometryType.Rectangle, GeometryType.Ellipse };
+      var geometryTypes = new[] { GeometryType.Rectangular, GeometryType.Round };
 
       return new SimpleChoiceProperty<GeometryType>(getValue,
         setValue,

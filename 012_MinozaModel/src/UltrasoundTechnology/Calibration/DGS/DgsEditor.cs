@@ -61,9 +61,9 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         private readonly SimpleNumericProperty<double> _registrationLevel;
         private readonly NumericProperty<double> _deltaV;
         private readonly NumericProperty<double> _specimenAttenuation;
-        private readonly SimpleChoiceProperty<AttenuationType> _deltaVkType;
-        private readonly SimpleChoiceProperty<AttenuationType> _specimenAttenuationType;
-        private readonly SimpleChoiceProperty<AttenuationType> _calibrationBlockAttenuationType;
+        private readonly SimpleChoiceProperty<Calibration.AttenuationType> _deltaVkType;
+        private readonly SimpleChoiceProperty<Calibration.AttenuationType> _specimenAttenuationType;
+        private readonly SimpleChoiceProperty<Calibration.AttenuationType> _calibrationBlockAttenuationType;
         private readonly DistanceGainSizingInput _input;
         private readonly double[] _deltaVkIndB;
         private readonly double[] _calibrationBlockAttenuationIndBPerMeter;
@@ -244,25 +244,25 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         public INumericProperty<double> DeltaVt => this._deltaV;
 
         /// <inheritdoc/>
-        public IChoiceProperty<AttenuationType> SpecimenAttenuationType => this._specimenAttenuationType;
+        public IChoiceProperty<Calibration.AttenuationType> SpecimenAttenuationType => this._specimenAttenuationType;
 
-        public AttenuationType EditSpecimenAttenuationItem => AttenuationType.UserDefined;
+        public Calibration.AttenuationType EditSpecimenAttenuationItem => Calibration.AttenuationType.UserDefined;
 
         /// <inheritdoc/>
         public INumericProperty<double> SpecimenAttenuation => this._specimenAttenuation;
 
         /// <inheritdoc/>
-        public IChoiceProperty<AttenuationType> CalibrationBlockAttenuationType => this._calibrationBlockAttenuationType;
+        public IChoiceProperty<Calibration.AttenuationType> CalibrationBlockAttenuationType => this._calibrationBlockAttenuationType;
 
-        public AttenuationType EditCalibrationBlockAttenuationItem => AttenuationType.UserDefined;
+        public Calibration.AttenuationType EditCalibrationBlockAttenuationItem => Calibration.AttenuationType.UserDefined;
 
         /// <inheritdoc/>
         public INumericProperty<double> CalibrationBlockAttenuation => this._calibrationBlockAttenuation;
 
         /// <inheritdoc/>
-        public IChoiceProperty<AttenuationType> DeltaVkType => this._deltaVkType;
+        public IChoiceProperty<Calibration.AttenuationType> DeltaVkType => this._deltaVkType;
 
-        public AttenuationType EditDeltaVkTypeItem => AttenuationType.UserDefined;
+        public Calibration.AttenuationType EditDeltaVkTypeItem => Calibration.AttenuationType.UserDefined;
 
         /// <inheritdoc/>
         public INumericProperty<double> DeltaVk => this._deltaVk;
@@ -510,7 +510,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                                     .BuildResult(nameof(this.ReflectorDiameter));
         }
 
-        private void InitCalibrationBlockAttenuation(out NumericProperty<double> calibrationBlockAttenuation, out SimpleChoiceProperty<AttenuationType> calibrationBlockAttenuationType)
+        private void InitCalibrationBlockAttenuation(out NumericProperty<double> calibrationBlockAttenuation, out SimpleChoiceProperty<Calibration.AttenuationType> calibrationBlockAttenuationType)
         {
             calibrationBlockAttenuation =
                 PropertyBuilderPool.Instance
@@ -529,10 +529,10 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                                     .BuildResult(nameof(this._calibrationBlockAttenuation));
 
             calibrationBlockAttenuationType =
-                new SimpleChoiceProperty<AttenuationType>(
+                new SimpleChoiceProperty<Calibration.AttenuationType>(
                     this.GetCalibrationBlockAttenuationTypeValue,
                     this.SetCalibrationBlockAttenuationTypeValue,
-                    availableValues: new AttenuationType[] { AttenuationType.Auto, AttenuationType.UserDefined },
+                    availableValues: new Calibration.AttenuationType[] { Calibration.AttenuationType.Auto, Calibration.AttenuationType.UserDefined },
                     isReadonly: () => !this._availableAngles.Any());
         }
 
@@ -540,27 +540,27 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
         /// Edit unless the selected angle is in the ignore list. The same rule applies to the
         /// specimen and deltaVk types.
         /// </summary>
-        private AttenuationType GetCalibrationBlockAttenuationTypeValue()
+        private Calibration.AttenuationType GetCalibrationBlockAttenuationTypeValue()
         {
             if (!this._calibrationBlockAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
             {
-                return AttenuationType.UserDefined;
+                return Calibration.AttenuationType.UserDefined;
             }
 
-            return AttenuationType.Auto;
+            return Calibration.AttenuationType.Auto;
         }
 
         /// <summary>
         /// Switching to Table hands the selected angle's value over to interpolation. Switching to
         /// Edit makes it an anchor again. Either way, the whole table is recomputed straight away.
         /// </summary>
-        private void SetCalibrationBlockAttenuationTypeValue(AttenuationType value)
+        private void SetCalibrationBlockAttenuationTypeValue(Calibration.AttenuationType value)
         {
-            if (value == AttenuationType.Auto && !this._calibrationBlockAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
+            if (value == Calibration.AttenuationType.Auto && !this._calibrationBlockAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
             {
                 this._calibrationBlockAttenuationIgnoreList.Add(this.SelectedAngle.Value);
             }
-            else if (value == AttenuationType.UserDefined && this._calibrationBlockAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
+            else if (value == Calibration.AttenuationType.UserDefined && this._calibrationBlockAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
             {
                 this._calibrationBlockAttenuationIgnoreList.Remove(this.SelectedAngle.Value);
             }
@@ -606,7 +606,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             return boundedValue > 60 ? 60f : boundedValue;
         }
 
-        private void InitDeltaVk(out NumericProperty<double> deltaVk, out SimpleChoiceProperty<AttenuationType> deltaVkType)
+        private void InitDeltaVk(out NumericProperty<double> deltaVk, out SimpleChoiceProperty<Calibration.AttenuationType> deltaVkType)
         {
             deltaVk =
                 PropertyBuilderPool.Instance
@@ -621,10 +621,10 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                                                        UnitProperties.GetDefaultDecimalDigitCount(UnitType.Decibel))
                                    .BuildResult(nameof(this._deltaVk));
 
-            deltaVkType = new SimpleChoiceProperty<AttenuationType>(
+            deltaVkType = new SimpleChoiceProperty<Calibration.AttenuationType>(
                                         this.GetDeltaVkTypeValue,
                                         this.SetDeltaVkTypeValue,
-                                        availableValues: new AttenuationType[] { AttenuationType.Auto, AttenuationType.UserDefined },
+                                        availableValues: new Calibration.AttenuationType[] { Calibration.AttenuationType.Auto, Calibration.AttenuationType.UserDefined },
                                         isReadonly: () => !this._availableAngles.Any());
         }
 
@@ -891,7 +891,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             }
         }
 
-        private void InitSpecimenAttenuation(out NumericProperty<double> specimenAttenuation, out SimpleChoiceProperty<AttenuationType> specimenAttenuationType)
+        private void InitSpecimenAttenuation(out NumericProperty<double> specimenAttenuation, out SimpleChoiceProperty<Calibration.AttenuationType> specimenAttenuationType)
         {
             specimenAttenuation =
                 PropertyBuilderPool.Instance
@@ -910,30 +910,30 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                                     .BuildResult(nameof(this.SpecimenAttenuation));
 
             specimenAttenuationType = 
-                new SimpleChoiceProperty<AttenuationType>(
+                new SimpleChoiceProperty<Calibration.AttenuationType>(
                     this.GetSpecimenAttenuationTypeValue, 
                     this.SetSpecimenAttenuationTypeValue, 
-                    availableValues: new AttenuationType[] { AttenuationType.Auto, AttenuationType.UserDefined },
+                    availableValues: new Calibration.AttenuationType[] { Calibration.AttenuationType.Auto, Calibration.AttenuationType.UserDefined },
                     isReadonly: () => !this._availableAngles.Any());
         }
 
-        private AttenuationType GetSpecimenAttenuationTypeValue()
+        private Calibration.AttenuationType GetSpecimenAttenuationTypeValue()
         {
             if (!this._specimenAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
             {
-                return AttenuationType.UserDefined;
+                return Calibration.AttenuationType.UserDefined;
             }
 
-            return AttenuationType.Auto;
+            return Calibration.AttenuationType.Auto;
         }
 
-        private void SetSpecimenAttenuationTypeValue(AttenuationType value)
+        private void SetSpecimenAttenuationTypeValue(Calibration.AttenuationType value)
         {
-            if (value == AttenuationType.Auto && !this._specimenAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
+            if (value == Calibration.AttenuationType.Auto && !this._specimenAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
             {
                 this._specimenAttenuationIgnoreList.Add(this.SelectedAngle.Value);
             }
-            else if (value == AttenuationType.UserDefined && this._specimenAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
+            else if (value == Calibration.AttenuationType.UserDefined && this._specimenAttenuationIgnoreList.Contains(this.SelectedAngle.Value))
             {
                 this._specimenAttenuationIgnoreList.Remove(this.SelectedAngle.Value);
             }
@@ -942,23 +942,23 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             this.ExtrapolateForEachContext(this._specimenAttenuationIndBPerMeter, extrapolationIndexList);
         }
 
-        private AttenuationType GetDeltaVkTypeValue()
+        private Calibration.AttenuationType GetDeltaVkTypeValue()
         {
             if (!this._deltaVkIgnoreList.Contains(this.SelectedAngle.Value))
             {
-                return AttenuationType.UserDefined;
+                return Calibration.AttenuationType.UserDefined;
             }
 
-            return AttenuationType.Auto;
+            return Calibration.AttenuationType.Auto;
         }
 
-        private void SetDeltaVkTypeValue(AttenuationType value)
+        private void SetDeltaVkTypeValue(Calibration.AttenuationType value)
         {
-            if (value == AttenuationType.Auto && !this._deltaVkIgnoreList.Contains(this.SelectedAngle.Value))
+            if (value == Calibration.AttenuationType.Auto && !this._deltaVkIgnoreList.Contains(this.SelectedAngle.Value))
             {
                 this._deltaVkIgnoreList.Add(this.SelectedAngle.Value);
             }
-            else if (value == AttenuationType.UserDefined && this._deltaVkIgnoreList.Contains(this.SelectedAngle.Value))
+            else if (value == Calibration.AttenuationType.UserDefined && this._deltaVkIgnoreList.Contains(this.SelectedAngle.Value))
             {
                 this._deltaVkIgnoreList.Remove(this.SelectedAngle.Value);
             }
