@@ -304,13 +304,13 @@ namespace Minoza.Model.Display
             // Values outside 1..20 are clamped rather than rejected. For example, 0 becomes 1 and
             // 25 becomes 20. The bounds delegates report the same range to the UI.
             return new SimpleNumericProperty<int>(() => _ascanGridUltrasoundCellQuantityValue,
-                value => { _ascanGridUltrasoundCellQuantityValue = Clipping.Clip(value, 1, 20); }, () => 1,  () => 20, () => false);
+                value => { _ascanGridUltrasoundCellQuantityValue = Clipping.Clip(value, 1, 20); }, () => 1,  () => 20, () => false, new UnitParameters<int>());
         }
 
         private SimpleNumericProperty<int> InitializeAscanGridAmplitudeCellQuantity()
         {
             return new SimpleNumericProperty<int>(() => _ascanGridAmplitudeCellQuantityValue,
-                value => { _ascanGridAmplitudeCellQuantityValue = Clipping.Clip(value, 1, 20); }, () => 1,  () => 20, () => false);
+                value => { _ascanGridAmplitudeCellQuantityValue = Clipping.Clip(value, 1, 20); }, () => 1,  () => 20, () => false, new UnitParameters<int>());
         }
 
         private SimpleChoiceProperty<AscanGridColorType> InitializeAscanGridColor()

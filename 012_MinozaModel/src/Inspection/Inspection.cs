@@ -29,6 +29,7 @@ using Minoza.Model.Tool.Property;
 using Minoza.Model.Data;
 using Minoza.Model.Position;
 using EncoderSimulation = Minoza.Model.Inspection.Encoder.EncoderSimulation;
+using IEncoderSimulation = Minoza.Model.Inspection.Encoder.IEncoderSimulation;
 using EncoderIdentifier = Minoza.Model.Inspection.Encoder.EncoderIdentifier;
 using IEncoder = Minoza.Model.Inspection.Encoder.IEncoder;
 using EncoderIdentifierConverter = Minoza.Model.Inspection.Encoder.EncoderIdentifierConverter;

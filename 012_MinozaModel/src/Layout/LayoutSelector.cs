@@ -198,21 +198,21 @@ namespace Minoza.Model.Layout
         /// </summary>
         private void BuildSelected(out ObservableValue<IInternalLayout> selectedValue, out ValueProperty<IInternalLayout> selectedProperty)
         {
-            using (_valueNotificationLock.CreateObservableValueBuilder(out var valueBuilder))
+            using (BuilderUtils.CreateObservableValueBuilder(out BaseUtil.Net.Value.Builder.ObservableValueBuilder<IInternalLayout> valueBuilder, _valueNotificationLock))
             {
                 // The first entry of the layout list is the initial selection. First() throws if
                 // the list is empty, so the list must hold at least one layout.
                 selectedValue = valueBuilder.Reset()
                                             .SetValue(_layoutList.First())
-                                            .BuildResult(nameof(Selected) + BaseUtil.Net.IO.Constants.UnderscoreSeparator + nameof(Selected.Value));
+                                            .BuildResult(nameof(Selected) + "_" + nameof(Selected.Value));
             }
 
-            using (_propertyNotificationLock.CreateValuePropertyBuilder(out var valueBuilder))
+            using (BuilderUtils.CreateValuePropertyBuilder(out BaseUtil.Net.Value.Presentation.Builder.ValuePropertyBuilder<IInternalLayout> valueBuilder, _propertyNotificationLock))
             {
                 selectedProperty = valueBuilder.Reset()
                                             .SetReadOnly(true)
                                             .SetSourceValue(selectedValue)
-                                            .BuildResult(nameof(Selected) + BaseUtil.Net.IO.Constants.UnderscoreSeparator + "Property");
+                                            .BuildResult(nameof(Selected) + "_" + "Property");
             }
         }
 

@@ -84,7 +84,7 @@ namespace Minoza.Model.Playback
         public event PlaybackTrackerEventHandler PlayBackTracker;
 
         private static readonly TimeSpan PlayAllDelay = TimeSpan.FromMilliseconds(500);
-        private static readonly RawCycleFile.VersionInfo FastBscanMinVersion = new RawCycleFile.VersionInfo("5.13.0.943");
+        private static readonly RAWCycleDataFile.RawCycleFile.VersionInfo FastBscanMinVersion = new RAWCycleDataFile.RawCycleFile.VersionInfo("5.13.0.943");
 
         private readonly Atomic<IPlaybackCommand> _currentCommand = new Atomic<IPlaybackCommand>(null);
         private readonly IDataAreaWithPlayback _businessDataArea;
@@ -1165,7 +1165,7 @@ namespace Minoza.Model.Playback
         {
             // Files whose original version is older than FastBscanMinVersion cannot use fast
             // B-scan when they have more than one group.
-            return new RawCycleFile.VersionInfo(file.FileOriginalMXUVersion) < FastBscanMinVersion;
+            return new RAWCycleDataFile.RawCycleFile.VersionInfo(file.FileOriginalMXUVersion) < FastBscanMinVersion;
         }
 
         static double ConvertModelToBusinessPosition(double modelValue, UnitType sourceUnit)

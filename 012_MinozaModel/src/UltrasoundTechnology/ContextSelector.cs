@@ -621,7 +621,7 @@ namespace Minoza.Model.UltrasoundTechnology
         private void OnFiringContextNeedUpdate(object sender, PropertyChangedEventArgs e)
         {
             // Only changes to the numeric Value property trigger an update.
-            if (e.PropertyName != nameof(BaseUtil.Net.Value.INumericValue<int>.Value))
+            if (e.PropertyName != nameof(BaseUtil.Net.Value.IBoundedValue<int>.Value))
             {
                 return;
             }

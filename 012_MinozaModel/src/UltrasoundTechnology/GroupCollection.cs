@@ -45,9 +45,9 @@ namespace Minoza.Model.UltrasoundTechnology
         /// <summary>
         /// The position of the group, -1 when it is not in the collection.
         /// </summary>
-        public int GetGroupIndex(Group group)
+        public int GetGroupIndex(IGroup group)
         {
-            return IndexOf(group);
+            return group is Group modelGroup ? IndexOf(modelGroup) : -1;
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ namespace Minoza.Model.UltrasoundTechnology
     /// <summary>
     /// Sets the device whose formation changes are reported.
     /// </summary>
-    internal interface IMultiDeviceFormationNotifier
+    internal interface IMultiDeviceFormationNotifier : ICurrentFormationNotifier
     {
         void SetCurrentDevice(IInternalDevice currentDevice);
     }

@@ -17,6 +17,7 @@ namespace Minoza.Model.UltrasoundTechnology
     {
         private readonly IObservableValue<UltrasoundCorrectionType> _ultrasoundCorrectionType;
         private readonly IObservableValue<double> _velocity;
+        private IObservableValue<double> _angle;
 
         public ModelUltrasoundUnitConverter(IObservableValue<UltrasoundCorrectionType> ultrasoundCorrectionType,
             IObservableValue<double> velocity, UnitType sourceUnit, UltrasoundFoundation.PathCorrectionType sourcePathCorrection,
@@ -32,6 +33,19 @@ namespace Minoza.Model.UltrasoundTechnology
             _ultrasoundCorrectionType.ValueChanged += OnTargetChanged;
             _velocity.ValueChanged += OnVelocityChanged;
             Units.Instance.DistanceUnitType.PropertyChanged += OnDistanceUnitTypeChanged;
+        }
+
+        /// <summary>
+        /// The angle follows angle.
+        /// </summary>
+        public ModelUltrasoundUnitConverter(IObservableValue<UltrasoundCorrectionType> ultrasoundCorrectionType,
+            IObservableValue<double> velocity, UnitType sourceUnit, UltrasoundFoundation.PathCorrectionType sourcePathCorrection,
+            UltrasoundFoundation.AngleCorrectionType sourceAngleCorrection, IObservableValue<double> angle)
+            : this(ultrasoundCorrectionType, velocity, sourceUnit, sourcePathCorrection, sourceAngleCorrection,
+                (angle ?? throw new ArgumentNullException(nameof(angle))).Value)
+        {
+            _angle = angle;
+            _angle.ValueChanged += OnAngleChanged;
         }
 
         /// <summary>
@@ -82,6 +96,11 @@ namespace Minoza.Model.UltrasoundTechnology
             _ultrasoundCorrectionType.ValueChanged -= OnTargetChanged;
             _velocity.ValueChanged -= OnVelocityChanged;
             Units.Instance.DistanceUnitType.PropertyChanged -= OnDistanceUnitTypeChanged;
+            if (_angle != null)
+            {
+                _angle.ValueChanged -= OnAngleChanged;
+                _angle = null;
+            }
         }
 
         /// <summary>
@@ -133,6 +152,11 @@ namespace Minoza.Model.UltrasoundTechnology
         private void OnVelocityChanged(object sender, EventArgs e)
         {
             UltrasoundUnitConverter.Velocity = _velocity.Value;
+        }
+
+        private void OnAngleChanged(object sender, EventArgs e)
+        {
+            UltrasoundUnitConverter.Angle = _angle.Value;
         }
     }
 }

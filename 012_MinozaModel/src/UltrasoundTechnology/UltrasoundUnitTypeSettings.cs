@@ -133,7 +133,7 @@ namespace Minoza.Model.UltrasoundTechnology {
 
             ObservableValueBuilder<Color> unitColorBuilder = valueBuilderPool.GetObservableValueBuilderInstance<Color>(logger);
             // Read-only to outside callers. Only UpdateColor changes it, through SetValue.
-            _unitColor = unitColorBuilder.SetReadOnly().SetValue(GetUnitColor(ultrasoundCorrectionType)).BuildResult("UnitColor_Value");
+            _unitColor = unitColorBuilder.SetReadOnly(true).SetValue(GetUnitColor(ultrasoundCorrectionType)).BuildResult("UnitColor_Value");
 
             InitializeUnitConverters(out _ascanWindowUnitConverter,
                                      out _readingUnitConverter,
@@ -171,7 +171,7 @@ namespace Minoza.Model.UltrasoundTechnology {
                                                               .SetUnitType(UnitTypeEnum.Degree)
                                                               .SetValue(0)
                                                               .SetFullBoundary(0, 0)
-                                                              .SetReadOnly().BuildResult();
+                                                              .SetReadOnly(true).BuildResult();
 
             // All four converters share the correction choice value and the total group velocity,
             // so they follow correction changes together.

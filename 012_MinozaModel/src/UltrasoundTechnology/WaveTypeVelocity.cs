@@ -88,7 +88,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 ?? CreateTotalVelocityBoundedValue(GetSourceMaterialVelocity());
 
             _totalVelocityReadOnly = new ObservableValueBuilder<bool>()
-                .SetReadOnly()
+                .SetReadOnly(true)
                 .SetValue(() => StateMachineAccessor.Instance.IsInAnalysisState.Value
                     || aScanSynchronizationOrNull?.Value.IsMainBang != true
                     || _beamFormationType?.Value == FormationType.TotalFocusingMethod)
@@ -254,7 +254,7 @@ namespace Minoza.Model.UltrasoundTechnology
             var isCustomObservableValue = ValueBuilderPool.Instance.GetObservableValueBuilderInstance<bool>()
                 .Reset()
                 .SetValue(() => !Comparison.AreApproximatelyEqual(offset.Value, 0.0))
-                .SetReadOnly()
+                .SetReadOnly(true)
                 .BuildResult(nameof(IsCustomVelocity));
 
             void onOffsetValueChanged(object _, EventArgs __) => isCustomObservableValue.NotifyValuePropertyChanged();

@@ -24,7 +24,8 @@ namespace Minoza.Model.Layout.Axes
                 value => _positionValue = value,
                 null,
                 null,
-                () => false);
+                () => false,
+                new UnitParameters<double>());
         }
 
         /// <inheritdoc />

@@ -345,7 +345,7 @@ namespace Minoza.Model.Layout.Configuration {
     /// <param name="groupId"> The group configured at its index </param>
     /// <returns> The configurator for this reading, or null if the configuration is applied and it does not exist </returns>
     public ISingleContextCScanDataConfigurator GetSingleContextCScanDataConfigurator(UInt32 groupId) {
-      var key = PipelineConfigurationKey.Create(ReadingType.SingleContextCscan, groupId);
+      var key = PipelineConfigurationKey.Create(MergedDataAcquisitionType.InspectionCalibration_UTSetup, groupId);
 
       // Once applied, the selector is read-only, and indexing a missing key could not create one.
       // Null is returned for that case instead. Before apply, indexing may create the
@@ -363,7 +363,7 @@ namespace Minoza.Model.Layout.Configuration {
     /// <param name="groupId"> The group configured at its index </param>
     /// <returns> The configurator for this box gate reading </returns>
     public IBoxGateDataConfigurator GetBoxGateDataConfigurator(UInt32 groupId) {
-      var key = PipelineConfigurationKey.Create(ReadingType.SingleContextCscan, groupId);
+      var key = PipelineConfigurationKey.Create(MergedDataAcquisitionType.InspectionCalibration_UTSetup, groupId);
       return BoxGateData[key];
     }
 
@@ -373,7 +373,7 @@ namespace Minoza.Model.Layout.Configuration {
     /// <param name="groupId"> The group configurated at its index </param>
     /// <returns> The configurator for this A-scan </returns>
     public ISingleContextAScanConfigurator GetReadingAScanConfigurator(UInt32 groupId) {
-      var key = PipelineConfigurationKey.Create(ReadingType.SingleContextCscan, groupId);
+      var key = PipelineConfigurationKey.Create(MergedDataAcquisitionType.InspectionCalibration_UTSetup, groupId);
       return SingleContextAScan[key];
     }
 
@@ -403,7 +403,7 @@ namespace Minoza.Model.Layout.Configuration {
 
       // Checked first so that asking for the reading A-scan configurator does not create an entry.
       // Only existing configurators get the new context source.
-      if (SingleContextAScan.ContainsKey(PipelineConfigurationKey.Create(ReadingType.SingleContextCscan, groupId))) {
+      if (SingleContextAScan.ContainsKey(PipelineConfigurationKey.Create(MergedDataAcquisitionType.InspectionCalibration_UTSetup, groupId))) {
         GetReadingAScanConfigurator(groupId)?.SetContextSource(contextId);
       }
 
@@ -418,7 +418,7 @@ namespace Minoza.Model.Layout.Configuration {
     }
 
     public void RemoveReadingAscanConfigurator(UInt32 groupId) {
-      var key = PipelineConfigurationKey.Create(ReadingType.SingleContextCscan, groupId);
+      var key = PipelineConfigurationKey.Create(MergedDataAcquisitionType.InspectionCalibration_UTSetup, groupId);
 
       if (_singleContextAScan.ContainsKey(key)) {
         SingleContextAScan.Remove(key);
@@ -426,7 +426,7 @@ namespace Minoza.Model.Layout.Configuration {
     }
 
     public Boolean HasSingleAScanReadingConfigured(UInt32 groupId) {
-      var key = PipelineConfigurationKey.Create(ReadingType.SingleContextCscan, groupId);
+      var key = PipelineConfigurationKey.Create(MergedDataAcquisitionType.InspectionCalibration_UTSetup, groupId);
       return (_singleContextAScan.ContainsKey(key));
     }
 
@@ -451,24 +451,24 @@ namespace Minoza.Model.Layout.Configuration {
     }
 
     private ISingleContextAScanConfigurator GetAscanConfigurator(UInt32 groupId) {
-      var key = PipelineConfigurationKey.Create(ReadingType.BoxAScan, groupId);
+      var key = PipelineConfigurationKey.Create(MergedDataAcquisitionType.UTSetup, groupId);
       return SingleContextAScan.ContainsKey(key) ? SingleContextAScan[key] : null;
     }
 
     // BusinessType.CScan
     private ISingleContextCScanDataConfigurator GetReadingsConfigurator(UInt32 groupId) {
-      var key = PipelineConfigurationKey.Create(ReadingType.SingleContextCscan, groupId);
+      var key = PipelineConfigurationKey.Create(MergedDataAcquisitionType.InspectionCalibration_UTSetup, groupId);
       return SingleContextCScanData.ContainsKey(key) ? SingleContextCScanData[key] : null;
     }
 
     private IBoxGateDataConfigurator GetBoxGateReadingsConfigurator(UInt32 groupId) {
-      var key = PipelineConfigurationKey.Create(ReadingType.SingleContextCscan, groupId);
+      var key = PipelineConfigurationKey.Create(MergedDataAcquisitionType.InspectionCalibration_UTSetup, groupId);
       return BoxGateData.ContainsKey(key) ? BoxGateData[key] : null;
     }
 
     // BusinessType.BScan
     private IBScanDataConfigurator GetBscanConfigurator(UInt32 groupId) {
-      var key = PipelineConfigurationKey.Create(ReadingType.Bscan, groupId);
+      var key = PipelineConfigurationKey.Create(MergedDataAcquisitionType.InspectionCalibration_UTSetup_XScan, groupId);
       return BScanDatas.ContainsKey(key) ? BScanDatas[key] : null;
     }
 
@@ -638,7 +638,7 @@ namespace Minoza.Model.Layout.Configuration {
         return;
       }
 
-      var dataConfiguration = GetOrCreateDataConfiguration(configurationCollection, (UInt32)ReadingType.Bscan);
+      var dataConfiguration = GetOrCreateDataConfiguration(configurationCollection, MergedDataAcquisitionType.InspectionCalibration_UTSetup_XScan);
       dataConfiguration.AlarmConfigurations.AddRange(_alarms.BusinessConfigurations);
     }
 
@@ -682,7 +682,7 @@ namespace Minoza.Model.Layout.Configuration {
     /// </summary>
     private void AddAllEncodersReadings(IDataConfigurationCollection destination) {
       var dataConfIsNew = false;
-      var dataConfiguration = GetOrCreateDataConfiguration(destination, (UInt32)ReadingType.SingleContextCscan, out dataConfIsNew);
+      var dataConfiguration = GetOrCreateDataConfiguration(destination, MergedDataAcquisitionType.InspectionCalibration_UTSetup, out dataConfIsNew);
       dataConfiguration.EncoderConfiguration.IsCalibrationEncoder = true;
 
       // A configuration created by another Add method already has its data area, encoding and

@@ -199,7 +199,7 @@ namespace Minoza.Model.Layout.Data
         /// <summary>
         ///     Sets the correction level accessor in this instance.
         /// </summary>
-        private static void CreateCorrectionLevelAccessor(UltrasoundPositionCorrectionLevel correctionLevel, out Func<Positions, float> yFromPositionsAccessor)
+        internal static void CreateCorrectionLevelAccessor(UltrasoundPositionCorrectionLevel correctionLevel, out Func<Positions, float> yFromPositionsAccessor)
         {
             switch (correctionLevel)
             {

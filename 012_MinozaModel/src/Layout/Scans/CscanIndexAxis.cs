@@ -144,7 +144,7 @@ namespace Minoza.Model.Layout.Scans
             if (_encoding?.InspectionType.Value != InspectionType.OneLineScan)
                 return;
 
-            if (_stateMachine?.CurrentState != StateMachineState.Standby)
+            if (_stateMachine?.CurrentState != Model.State.Setup)
                 return;
 
             //Skew changes requires index offset update

@@ -822,8 +822,6 @@ namespace Minoza.Model.Layout.Scans
                     return 15;
                 case ProbeKeyType.Wedge:
                     return 15;
-                case ProbeKeyType.ProbeAssembly:
-                    return 15;
                 default:
                     return 15;
             }

@@ -77,12 +77,8 @@ namespace Minoza.Model.Layout.Scans
 
         private static SimpleNumericProperty<double> CreateSimpleNumericProperty(UnitType unit, Func<double> getter)
         {
-            return new SimpleNumericProperty<double>(getter: getter,
-                                                     isReadOnly: () => true,
-#pragma warning disable RCS1163 // Unused parameter.
-                                                     converter: null,
-#pragma warning restore RCS1163 // Unused parameter.
-                                                     unit: unit);
+            return new SimpleNumericProperty<double>(getter, null, null, null, () => true,
+                                                     new UnitParameters<double>(unit));
         }
 
         private double GetStart()

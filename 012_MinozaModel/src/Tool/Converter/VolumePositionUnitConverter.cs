@@ -19,7 +19,7 @@ namespace Minoza.Model.Tool.Converter
         /// Uses the unit current at call time, so positions converted earlier are not updated when
         /// the unit changes.
         /// </summary>
-        public VolumePosition Convert(VolumePosition businessVolumePosition)
+        public VolumePosition Convert(BusinessCore.Data.VolumePosition businessVolumePosition)
         {
             return new VolumePosition
             {

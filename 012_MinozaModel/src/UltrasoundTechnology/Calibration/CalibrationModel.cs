@@ -886,6 +886,32 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             InitializeReadingsForDacCalibration(isManagePoints);
         }
 
+        /// <summary>
+        /// DAC shows the gate A amplitude and location, read from the gate C-scan of the group. With
+        /// points managed by hand the C-scan follows the selected context; otherwise it follows the
+        /// context with the highest gate A amplitude.
+        /// </summary>
+        private void InitializeReadingsForDacCalibration(bool isManagePoints)
+        {
+            _readingsConfigurator = _readingConfiguratorFactory.CreateCalibrationReadingConfigurator(GetCurrentGroup());
+            _readingsConfigurator.SetCalibrationReadingTypeList(new[] { ReadingType.GatedAmplitude, ReadingType.GatedLocation });
+            _readingsConfigurator.ConfigureCurrentReadings();
+
+            var cScanData = _calibrationBusinessPipelineConfigurator
+                .SingleContextCScanData[PipelineId.GateIEnvelopeCscanView, _groupSelection.Value.ID];
+            if (isManagePoints)
+            {
+                cScanData.SetContextSourceNormal(GetCurrentGroup().FormationSettings.Contexts.Value.ContextSelector.Contexts.Value.ID);
+            }
+            else
+            {
+                cScanData.SetAmplitudeContextTracking(GateID.A, Minoza.BusinessCore.Pipeline.SourceContextConfiguration.SourceCondition.Maximum);
+            }
+
+            var dataAccessor = cScanData.RegisterCycleDataHandler(_calibrationAcquisitionController.WriteData);
+            _calibrationAcquisitionController.SetCScanGroupDataAccessor(dataAccessor);
+        }
+
         private IInternalGroup GetCurrentGroup()
         {
             return _groupSelection.Value as IInternalGroup;

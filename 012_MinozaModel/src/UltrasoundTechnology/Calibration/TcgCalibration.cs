@@ -1878,7 +1878,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         {
             this._businessCalibration.CreateResetCalibrationResult(
                     this._targetGroup.BusinessPhasedArrayConventionalGroup,
-                    CalibrationType.Sizing)
+                    Minoza.BusinessCore.Calibration.CalibrationType.TimeCorrectedGain)
                 .Apply(null, true);
             ((SimpleValueProperty<double>)this._referenceAmplitudeTolerance).NotifyIsReadonlyPropertyChanged();
         }

@@ -638,11 +638,11 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             firstEchoProperty = doubleNumericPropertyBuilder
                 .Reset()
-                .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue.Value, _modelDepthToBusinessTimeConverter)
+                .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue.Value).SetUnitConverter(_modelDepthToBusinessTimeConverter)
                 .SetColor(GetUltrasoundColorFromEchoType(_echoType))
-                .AddUnitParameters(UnitType.Millimeter, MetricIncrements, defaultDecimalDigitCount: 2)
-                .AddUnitParameters(UnitType.Inch, ImperialIncrements, defaultDecimalDigitCount: 3)
-                .AddUnitParameters(UnitType.Microsecond, TimeIncrements, defaultDecimalDigitCount: 2)
+                .AddUnitParameters(UnitType.Millimeter, MetricIncrements, 1, 2)
+                .AddUnitParameters(UnitType.Inch, ImperialIncrements, 1, 3)
+                .AddUnitParameters(UnitType.Microsecond, TimeIncrements, 1, 2)
                 .SetSourceValue(_firstEchoValue)
                 .BuildResult("FirstEcho_Property");
 
@@ -1471,11 +1471,11 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             (
                 startInPosition,
                 startInPositionUnit,
-                correctFromPath: PathCorrectionType.Half,
-                correctFromAngle: expectedAngleCorrectionType,
+                pathCorrectionFrom: PathCorrectionType.Half,
+                angleCorrectionFrom: expectedAngleCorrectionType,
                 UnitType.Millimeter,
-                correctToPath: pathCorrectionType,
-                correctToAngle: AngleCorrectionType.None,
+                pathCorrectionTo: pathCorrectionType,
+                angleCorrectionTo: AngleCorrectionType.None,
                 CurrentVelocity.Value,
                 CurrentVelocity.Unit,
                 currentContextAngle.Value,
@@ -1518,11 +1518,11 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             (
                 endPosition,
                 rangeUnit,
-                correctFromPath: PathCorrectionType.Half,
-                correctFromAngle: expectedAngleCorrectionType,
+                pathCorrectionFrom: PathCorrectionType.Half,
+                angleCorrectionFrom: expectedAngleCorrectionType,
                 UnitType.Millimeter,
-                correctToPath: pathCorrectionType,
-                correctToAngle: AngleCorrectionType.None,
+                pathCorrectionTo: pathCorrectionType,
+                angleCorrectionTo: AngleCorrectionType.None,
                 CurrentVelocity.Value,
                 CurrentVelocity.Unit,
                 currentContextAngle.Value,

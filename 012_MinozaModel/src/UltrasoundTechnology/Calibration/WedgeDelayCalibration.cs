@@ -374,7 +374,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 .BuildResult($"{nameof(DepthEcho)}_Value");
             _depthEchoProperty = amplitudePropertyBuilder.Reset()
                 .SetSourceValue(_depthEchoValue)
-                .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue.Value, _modelDepthToBusinessTimeConverter)
+                .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue.Value).SetUnitConverter(_modelDepthToBusinessTimeConverter)
                 .AddUnitParameters(UnitType.Millimeter, new[] { 0.01, 0.1, 1, 10 }, 1, 2)
                 .AddUnitParameters(UnitType.Inch, new[] { .001, .01, .1, 1, 10 }, .01, 3)
                 .BuildResult($"{nameof(DepthEcho)}_Property");
@@ -399,7 +399,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 .BuildResult($"{nameof(RadiusEcho)}_Value");
             _radiusEchoProperty = amplitudePropertyBuilder.Reset()
                 .SetSourceValue(_radiusEchoValue)
-                .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue.Value, _modelHalfPathToBusinessTimeConverter)
+                .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue.Value).SetUnitConverter(_modelHalfPathToBusinessTimeConverter)
                 .AddUnitParameters(UnitType.Millimeter, new[] { 0.01, 0.1, 1, 10 }, 1, 2)
                 .AddUnitParameters(UnitType.Inch, new[] { .001, .01, .1, 1, 10 }, .01, 3)
                 .BuildResult($"{nameof(RadiusEcho)}_Property");

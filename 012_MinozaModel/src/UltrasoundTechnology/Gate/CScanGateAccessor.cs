@@ -109,17 +109,17 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
             var propertyChangedLock = BaseUtil.Net.Utilities.NotificationLockProvider.Instance.PropertyChangedLock;
             _selectorLock = new BaseUtil.Net.Lock.NotificationLock(propertyChangedLock);
 
-            using (Minoza.Model.Tool.BuilderUtils.CreateChoiceValueBuilder(out var valueBuilder, _selectorLock))
+            using (Minoza.Model.Tool.BuilderUtils.CreateChoiceValueBuilder<IGate>(out var valueBuilder, _selectorLock))
             {
                 _selectorAllValues = new BaseUtil.Net.Collections.LocalObservableList<IGate>(_selectorLock);
 
                 _selectorValue = valueBuilder
-                    .SetValue(null)
+                    .SetValue((IGate)null)
                     .SetAvailableItemsExternal(_selectorAllValues)
                     .BuildResult("Selector_Value");
             }
 
-            using (Minoza.Model.Tool.BuilderUtils.CreateChoicePropertyBuilder(out var propertyBuilder, _selectorLock))
+            using (Minoza.Model.Tool.BuilderUtils.CreateChoicePropertyBuilder<IGate>(out var propertyBuilder, _selectorLock))
             {
                 _selector = propertyBuilder
                     .SetSourceValue(_selectorValue)

@@ -899,7 +899,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
 
         private Color GetGateColor()
         {
-            return GateUtils.GetGateColor(ID);
+            return Display.Colors.UltrasoundColors.GetGateColor((GateID)ID);
         }
 
         /// <summary>

@@ -355,7 +355,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
         /// </summary>
         private void OnSectorialElementConfigurationChanged(object sender, EventArgs e)
         {
-            SectorialFormation.LastElement.BoundedValue.NotifyValuePropertyChanged();
+            SectorialFormation.LastElementBoundedValue.NotifyValuePropertyChanged();
         }
 
         //Remove events to avoid multiple trigger

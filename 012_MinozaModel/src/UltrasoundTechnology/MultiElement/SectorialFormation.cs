@@ -59,6 +59,12 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
 
         public INumericProperty<int> LastElement => _lastElement;
 
+        /// <summary>
+        /// The bounded value under LastElement; its valid range follows the first element and the
+        /// aperture.
+        /// </summary>
+        internal BoundedValue<int> LastElementBoundedValue => _lastElementBoundedValue;
+
         #endregion
 
         #region Constructor & Destructor

@@ -249,7 +249,7 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
         // than earlier user edits.
         ResetUnknownEditableProbeToDefault(probeAssemblyIdentifier, InspectionTechnique.Standard, ProbeConfigurationType.DualElement);
 
-        IBusinessProbeBuilder builder = probeAssembly.EquipmentBuilderFactory.CreateDualProbeBuilder();
+        IBusinessProbeBuilder builder = probeAssembly.EquipmentBuilderFactory.CreateDualProbeBuilder(true);
 
         // If either editable part is missing, the dual builder's own initial state produces the
         // default probe.
@@ -334,7 +334,7 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
         // through the dual builder.
         if (configuredReceiverWedgeBusinessProbe.Wedge.Model == "Unknown" && !isTransducerIntegratedWedge)
         {
-            IBusinessProbeBuilder wedgeOnlyBuilder = businessConnector.EquipmentBuilderFactory.CreateDualProbeBuilder();
+            IBusinessProbeBuilder wedgeOnlyBuilder = businessConnector.EquipmentBuilderFactory.CreateDualProbeBuilder(true);
             wedgeOnlyBuilder.Reset();
             wedgeOnlyBuilder.Initialize(configuredPulserTransducerBusinessProbe.Pulser, configuredReceiverWedgeBusinessProbe.Wedge);
 
@@ -350,7 +350,7 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
         }
         else
         {
-            IBusinessProbeBuilder builder = businessConnector.EquipmentBuilderFactory.CreateDualProbeBuilder();
+            IBusinessProbeBuilder builder = businessConnector.EquipmentBuilderFactory.CreateDualProbeBuilder(true);
             builder.Reset();
             // An integrated wedge comes from the transducer's own probe, never from the separately
             // selected wedge.

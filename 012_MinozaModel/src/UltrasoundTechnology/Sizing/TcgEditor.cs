@@ -65,6 +65,13 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing
                    Comparison.AreApproximatelyEqual(curve.Points[0].Value.Value, 0d);
         }
 
+        public static bool IsDefaultCurve(ISignalCorrectionByPositionCurve curve)
+        {
+            return curve.Count == 1 &&
+                   Comparison.AreApproximatelyEqual(curve[0].Position.Value, 0d) &&
+                   Comparison.AreApproximatelyEqual(curve[0].Value.Value, 0d);
+        }
+
         public static bool IsDefaultCurve(IReadonlyTcg curve)
         {
             return curve.Points.Count == 1 &&

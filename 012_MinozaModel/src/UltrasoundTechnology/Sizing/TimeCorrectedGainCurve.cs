@@ -216,7 +216,7 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing
             {
                 return;
             }
-            _businessCurveEditor.AddPoint(position: _positionModelToBusinessConverter.ConvertBack(position), value: gain);
+            _businessCurveEditor.AddPoint(time: _positionModelToBusinessConverter.ConvertBack(position), gain: gain);
             var point = new TimeCorrectedGainPoint();
             // The new business point is taken at index Count, which holds only if AddPoint appends
             // at the end; UpdateOrder realigns the list when positions come out of order.

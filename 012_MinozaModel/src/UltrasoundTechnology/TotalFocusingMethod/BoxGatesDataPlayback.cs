@@ -53,8 +53,8 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
 		{
 			// Y and Inner are reported separately. For example, Y|Inner gives (true, true), and
 			// any other flag alone gives (false, false).
-			var gateYChanged = gateComponents.HasFlag(BoxGateComponents.Y);
-			var gatesInnerChanged = gateComponents.HasFlag(BoxGateComponents.Inner);
+			var gateYChanged = gateComponents.HasFlag(BoxGateComponents.Depth);
+			var gatesInnerChanged = gateComponents.HasFlag(BoxGateComponents.Index);
 
 			_playbackCommandManager.OnTfmGateParametersChanged(_groupId, gateYChanged, gatesInnerChanged);
 		}

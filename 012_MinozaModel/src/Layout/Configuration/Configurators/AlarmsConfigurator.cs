@@ -5,6 +5,7 @@ using Minoza.DataComponent.ProcessConfiguration.DigitalOutput.AlarmAndOutput;
 using Minoza.Model.Alarm;
 using Minoza.Model.Tool;
 using System;
+using AlarmOperator = Minoza.DataComponent.ProcessConfiguration.AlarmOperator;
 
 namespace Minoza.Model.Layout.Configuration.Configurators
 {

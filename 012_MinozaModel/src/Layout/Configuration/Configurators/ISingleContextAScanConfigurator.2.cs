@@ -8,13 +8,8 @@ namespace Minoza.Model.Layout.Configuration.Configurators
     /// <summary>
     /// Configures the data pipeline of an A-scan that follows a single context at a time.
     /// </summary>
-    internal interface ISingleContextAScanConfigurator
+    internal partial interface ISingleContextAScanConfigurator
     {
-        /// <summary>
-        /// Callers can check this before relying on data from RegisterCycleDataHandler.
-        /// </summary>
-        bool IsConfigurationApplied { get; }
-
         /// <summary>
         /// Selects how ultrasound positions are corrected before they reach the A-scan.
         /// </summary>

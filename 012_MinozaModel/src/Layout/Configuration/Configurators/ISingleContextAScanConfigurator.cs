@@ -6,7 +6,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
     /// <summary>
     /// Single-context A-scan configurator.
     /// </summary>
-    interface ISingleContextAScanConfigurator : IConfigurator
+    internal partial interface ISingleContextAScanConfigurator : IConfigurator
     {
         /// <summary>
         /// Sets how the A-scan is synchronized.

@@ -11,10 +11,8 @@ namespace Minoza.Model.Layout.Configuration.Configurators
     /// Configures the data pipeline of a C-scan that follows a single context; reading descriptors
     /// come from the base interface.
     /// </summary>
-    internal interface ISingleContextCScanDataConfigurator : IReadingsDataConfigurator
+    internal partial interface ISingleContextCScanDataConfigurator : IReadingsDataConfigurator
     {
-        bool IsConfigurationApplied { get; }
-
         /// <summary>
         /// Each registration returns a new identifier, and that identifier is what maps back to the
         /// gate in RegisteredGateDataIds.

@@ -5,6 +5,6 @@ namespace Minoza.Model.Layout.Configuration.Configurators
     /// <summary>
     /// Single-context C-scan configurator; it adds no members.
     /// </summary>
-    interface ISingleContextCScanDataConfigurator : ICScanDataConfigurator
+    internal partial interface ISingleContextCScanDataConfigurator : ICScanDataConfigurator
     { }
 }

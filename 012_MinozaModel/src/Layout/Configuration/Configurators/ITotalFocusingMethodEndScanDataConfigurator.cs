@@ -3,6 +3,6 @@ namespace Minoza.Model.Layout.Configuration.Configurators
     /// <summary>
     /// End-scan variant; it adds no members.
     /// </summary>
-    interface ITotalFocusingMethodEndScanDataConfigurator : ITotalFocusingMethodScanDataConfigurator
+    internal partial interface ITotalFocusingMethodEndScanDataConfigurator : ITotalFocusingMethodScanDataConfigurator
     { }
 }

@@ -3,6 +3,7 @@ using Minoza.Model.Data;
 using Minoza.Model.UltrasoundTechnology.Gate;
 using Minoza.BusinessCore.Pipeline;
 using System;
+using GateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
 
 namespace Minoza.Model.Layout.Configuration.Configurators
 {

@@ -5,10 +5,7 @@ namespace Minoza.Model.Layout.Configuration.Configurators
     /// <summary>
     /// Configures the TFM top view; it has no column choice, only a GPU destination.
     /// </summary>
-    internal interface ITotalFocusingMethodTopScanDataConfigurator
+    internal partial interface ITotalFocusingMethodTopScanDataConfigurator
     {
-        bool IsConfigurationApplied { get; }
-
-        void SetGpuDestination (IGpuDestination gpu);
     }
 }

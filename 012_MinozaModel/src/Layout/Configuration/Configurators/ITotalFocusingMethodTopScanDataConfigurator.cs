@@ -5,6 +5,6 @@ namespace Minoza.Model.Layout.Configuration.Configurators
     /// <summary>
     /// Top-scan variant; it adds no members.
     /// </summary>
-    interface ITotalFocusingMethodTopScanDataConfigurator : ITotalFocusingMethodScanDataConfigurator
+    internal partial interface ITotalFocusingMethodTopScanDataConfigurator : ITotalFocusingMethodScanDataConfigurator
     { }
 }

@@ -2,6 +2,7 @@ using System;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Pipeline;
 using static Minoza.BusinessCore.Pipeline.DataConfiguration;
+using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
 
 namespace Minoza.Model.Layout.Configuration.Configurators
@@ -22,6 +23,11 @@ namespace Minoza.Model.Layout.Configuration.Configurators
         public bool IsConfigurationApplied { get; set; }
 
         public GroupDataAccessor GroupDataAccessor { get; } = new GroupDataAccessor();
+
+        /// <summary>
+        /// The business A-scan configuration has no synchronization setting; the choice is kept here.
+        /// </summary>
+        public AScanSynchronizationType AScanSynchronization { get; private set; }
 
         public SingleContextAScanConfigurator(PipelineConfigurationKey configurationKey, BusinessPipelineConfigurator.ConfigurationChangedDelegate onConfigurationChanged)
         {
@@ -45,6 +51,11 @@ namespace Minoza.Model.Layout.Configuration.Configurators
             }
 
             BusinessConfiguration.PositionCorrectionLevel = correctionLevel;
+        }
+
+        public void SetAScanSynchronization(AScanSynchronizationType aScanSynchronization)
+        {
+            AScanSynchronization = aScanSynchronization;
         }
 
         public void SetEnvelopeEnabled(bool isEnvelopeEnabled)

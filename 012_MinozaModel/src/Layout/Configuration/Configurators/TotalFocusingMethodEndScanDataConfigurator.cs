@@ -2,6 +2,7 @@ using System;
 using Minoza.BusinessCore.Pipeline;
 using static Minoza.BusinessCore.Pipeline.DataConfiguration;
 using Minoza.DataComponent;
+using GateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
 
 namespace Minoza.Model.Layout.Configuration.Configurators
 {
@@ -17,6 +18,13 @@ namespace Minoza.Model.Layout.Configuration.Configurators
       public TotalFocusingMethodEndScanDataConfiguration BusinessConfiguration { get; }
       public bool IsConfigurationApplied { get; set; }
       public GroupDataAccessor GroupDataAccessor { get; } = new GroupDataAccessor();
+
+      /// <summary>
+      /// The business TFM configuration takes its gates from the group; these settings are kept here.
+      /// </summary>
+      public uint ContextId { get; private set; }
+      public GateEventType GateEventType { get; private set; }
+      public IndexDepthZoneParameters IndexZone { get; private set; }
 
       public TotalFocusingMethodEndScanDataConfigurator(PipelineConfigurationKey configurationKey)
       {
@@ -75,6 +83,21 @@ namespace Minoza.Model.Layout.Configuration.Configurators
       public void SetGpuDestination(IGpuDestination gpu)
       {
          BusinessConfiguration.Gpu = gpu;
+      }
+
+      public void SetContextId(uint contextId)
+      {
+         ContextId = contextId;
+      }
+
+      public void SetGateEventType(GateEventType gateEventType)
+      {
+         GateEventType = gateEventType;
+      }
+
+      public void SetIndexZone(IndexDepthZoneParameters indexZoneParameters)
+      {
+         IndexZone = indexZoneParameters;
       }
 
       private int GenerateGroupDataId()

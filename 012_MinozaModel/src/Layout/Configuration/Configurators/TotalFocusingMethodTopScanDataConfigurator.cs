@@ -1,6 +1,7 @@
 using Minoza.BusinessCore.Pipeline;
 using static Minoza.BusinessCore.Pipeline.DataConfiguration;
 using Minoza.DataComponent;
+using GateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
 
 namespace Minoza.Model.Layout.Configuration.Configurators
 {
@@ -16,6 +17,13 @@ namespace Minoza.Model.Layout.Configuration.Configurators
       public bool IsConfigurationApplied { get; set; }
       public GroupDataAccessor GroupDataAccessor { get; } = new GroupDataAccessor();
 
+      /// <summary>
+      /// The business TFM configuration takes its gates from the group; these settings are kept here.
+      /// </summary>
+      public uint ContextId { get; private set; }
+      public GateEventType GateEventType { get; private set; }
+      public IndexDepthZoneParameters IndexZone { get; private set; }
+
       public TotalFocusingMethodTopScanDataConfigurator(PipelineConfigurationKey configurationKey)
       {
          _configurationKey = configurationKey;
@@ -25,6 +33,21 @@ namespace Minoza.Model.Layout.Configuration.Configurators
       public void SetGpuDestination(IGpuDestination gpu)
       {
          BusinessConfiguration.Gpu = gpu;
+      }
+
+      public void SetContextId(uint contextId)
+      {
+         ContextId = contextId;
+      }
+
+      public void SetGateEventType(GateEventType gateEventType)
+      {
+         GateEventType = gateEventType;
+      }
+
+      public void SetIndexZone(IndexDepthZoneParameters indexZoneParameters)
+      {
+         IndexZone = indexZoneParameters;
       }
 
       public void SetGroupDataId(int groupDataId)

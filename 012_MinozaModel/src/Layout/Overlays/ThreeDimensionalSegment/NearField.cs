@@ -28,6 +28,7 @@ namespace Minoza.Model.Layout.Overlays.ThreeDimensionalSegment
     using BaseUtil.Net.Collections;
     using BaseUtil.Net.Unit;
     using BaseUtil.Net.Value.Presentation;
+    using WinUtil.Net.Linq;
 
     using static System.Math;
 
@@ -380,6 +381,11 @@ namespace Minoza.Model.Layout.Overlays.ThreeDimensionalSegment
         private bool IsConfigurationCompatible()
         {
             return IsFormationCompatible() && IsSpecimenCompatible();
+        }
+
+        private VolumePosition ConvertMeterToDisplayUnit(MinozaBusinessCoreData.VolumePosition point)
+        {
+            return ConvertMeterToDisplayUnit(new VolumePosition(point.Depth, point.Index, point.Scan));
         }
 
         private VolumePosition ConvertMeterToDisplayUnit(VolumePosition point)

@@ -653,7 +653,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
 
         private IContext GetClosestContextToZeroDegree()
         {
-            return _internalGroups.CurrentSelection.Value.FindClosestToAngleContext(0);
+            return ClosestToAngleContextHelper.FindClosestToAngleContext(_internalGroups.CurrentSelection.Value, 0);
         }
 
         /// <summary>
