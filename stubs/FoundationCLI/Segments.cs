@@ -1,6 +1,6 @@
 // Stand-in for the maker's native geometry library FoundationCLI (namespace
 // FoundationCLI.Geometry3D): straight and circular segments, infinite lines, planes and the
-// points where they meet.
+// points where they meet (line with line, line with arc, arc with arc).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -197,11 +197,12 @@ namespace FoundationCLI.Geometry3D
         /// </summary>
         public Intersection CalculateIntersection(ISegment other)
         {
-            if (!(other is LineSegment line))
+            if (other is ArcSegment arc)
             {
-                throw new NotSupportedException("computed by issue 21");
+                return CalculateIntersection(arc);
             }
 
+            var line = (LineSegment)other;
             Point a = line.FirstPoint;
             Vector d = line.SecondPoint - a;
             double length = d.Length;
@@ -239,7 +240,81 @@ namespace FoundationCLI.Geometry3D
             return new Intersection(points);
         }
 
-        private Point PointAt(double angleInRadians)
+        /// <summary>
+        /// The points two arcs have in common: where this circle crosses the other's plane (or,
+        /// in one plane, where the two circles cross), kept when they lie on both arcs.
+        /// </summary>
+        private Intersection CalculateIntersection(ArcSegment other)
+        {
+            var candidates = new List<Point>();
+            Vector x = RadialOrientation;
+            Vector y = PlaneNormal.CrossProductWith(x);
+            if (PlaneNormal.CrossProductWith(other.PlaneNormal).Length <= Point.Tolerance)
+            {
+                Vector between = other.Centroid - Centroid;
+                double distance = between.Length;
+                // Parallel planes apart, or concentric circles, have no single crossing points.
+                if (Math.Abs(between.DotProductWith(PlaneNormal)) > Point.Tolerance || distance <= Point.Tolerance)
+                {
+                    return new Intersection(Enumerable.Empty<Point>());
+                }
+                // The chord of the two circles is at a from this centre, half as long as 2 h.
+                double along = (distance * distance + Radius * Radius - other.Radius * other.Radius) / (2 * distance);
+                double squaredHalfChord = Radius * Radius - along * along;
+                if (squaredHalfChord < -Point.Tolerance * Math.Max(1, Radius * Radius))
+                {
+                    return new Intersection(Enumerable.Empty<Point>());
+                }
+                double halfChord = Math.Sqrt(Math.Max(0, squaredHalfChord));
+                Vector toOther = between * (1 / distance);
+                Vector across = PlaneNormal.CrossProductWith(toOther);
+                candidates.Add(Centroid + toOther * along + across * halfChord);
+                candidates.Add(Centroid + toOther * along - across * halfChord);
+            }
+            else
+            {
+                // The height of c + R (cos a x + sin a y) above the other plane is
+                // A cos a + B sin a + D; it is zero where cos(a - phase) = -D / sqrt(A^2 + B^2).
+                double heightA = Radius * x.DotProductWith(other.PlaneNormal);
+                double heightB = Radius * y.DotProductWith(other.PlaneNormal);
+                double heightD = (Centroid - other.Centroid).DotProductWith(other.PlaneNormal);
+                double amplitude = Math.Sqrt(heightA * heightA + heightB * heightB);
+                double ratio = -heightD / amplitude;
+                if (amplitude <= Point.Tolerance || Math.Abs(ratio) > 1 + Point.Tolerance)
+                {
+                    return new Intersection(Enumerable.Empty<Point>());
+                }
+                double phase = Math.Atan2(heightB, heightA);
+                double spread = Math.Acos(Math.Max(-1, Math.Min(1, ratio)));
+                candidates.Add(PointAt(phase + spread));
+                candidates.Add(PointAt(phase - spread));
+            }
+
+            var points = new List<Point>();
+            foreach (Point candidate in candidates)
+            {
+                bool onOtherCircle = Math.Abs(candidate.CalculateDistance(other.Centroid) - other.Radius) <= Point.Tolerance * Math.Max(1, other.Radius);
+                if (onOtherCircle && IsOnArc(candidate) && other.IsOnArc(candidate) && !points.Any(point => point.IsApproximatelyEqualTo(candidate)))
+                {
+                    points.Add(candidate);
+                }
+            }
+            return new Intersection(points);
+        }
+
+        /// <summary>
+        /// The unit direction in which the arc runs (from its first point to its second) as it
+        /// passes the direction of <paramref name="point"/> from the centre.
+        /// </summary>
+        public Vector GetTangent(Point point)
+        {
+            double angle = AngleOf(point);
+            Vector y = PlaneNormal.CrossProductWith(RadialOrientation);
+            Vector tangent = RadialOrientation * -Math.Sin(angle) + y * Math.Cos(angle);
+            return LastAngle.Radians < FirstAngle.Radians ? -tangent : tangent;
+        }
+
+        internal Point PointAt(double angleInRadians)
         {
             Vector y = PlaneNormal.CrossProductWith(RadialOrientation);
             return Centroid + (RadialOrientation * Math.Cos(angleInRadians) + y * Math.Sin(angleInRadians)) * Radius;
@@ -248,7 +323,7 @@ namespace FoundationCLI.Geometry3D
         /// <summary>
         /// The angle of a point's direction from the centre, in [0, 2 pi).
         /// </summary>
-        private double AngleOf(Point point)
+        internal double AngleOf(Point point)
         {
             Vector radial = point - Centroid;
             Vector y = PlaneNormal.CrossProductWith(RadialOrientation);
@@ -258,11 +333,25 @@ namespace FoundationCLI.Geometry3D
 
         private bool IsOnArc(Point point)
         {
-            double start = Math.Min(FirstAngle.Radians, LastAngle.Radians);
-            double sweep = Math.Abs(LastAngle.Radians - FirstAngle.Radians);
-            double offset = AngleOf(point) - start;
+            return AngleRange.Contains(AngleOf(point), FirstAngle.Radians, LastAngle.Radians, Point.Tolerance / Math.Max(Radius, Point.Tolerance));
+        }
+    }
+
+    /// <summary>
+    /// Angles swept from a first to a last one, in either order.
+    /// </summary>
+    internal static class AngleRange
+    {
+        /// <summary>
+        /// Whether the angle (any turn) lies between the two, within the margin; a sweep of a
+        /// full turn contains every angle.
+        /// </summary>
+        internal static bool Contains(double angle, double first, double last, double margin)
+        {
+            double start = Math.Min(first, last);
+            double sweep = Math.Abs(last - first);
+            double offset = angle - start;
             offset -= 2 * Math.PI * Math.Floor(offset / (2 * Math.PI));
-            double margin = Point.Tolerance / Math.Max(Radius, Point.Tolerance);
             return sweep >= 2 * Math.PI - margin || offset <= sweep + margin || offset >= 2 * Math.PI - margin;
         }
     }

@@ -45,9 +45,12 @@ namespace FoundationCLI.Geometry3D
             _surfaces = surfaces.ToList();
         }
 
+        /// <summary>
+        /// The outlines of all its surfaces together (unordered, without a plane).
+        /// </summary>
         public IContour GetContour()
         {
-            throw new NotSupportedException("computed by issue 21");
+            return new Contour(_surfaces.SelectMany(surface => surface.GetContour().Segments));
         }
 
         public object Clone()

@@ -77,7 +77,7 @@ namespace Minoza.BusinessCore.Calibration
                 {
                     double refractedAngle = context.BeamPositioning.RefractedAngle;
                     return ConversionUtils.Convert(depth, unit, PathCorrectionType.Half, AngleCorrectionType.TrueDepth,
-                        UnitType.Millimeter,
+                        UnitType.Second,
                         PathCorrectionType.Full, AngleCorrectionType.None, groupVelocity.Value,
                         groupVelocity.Unit, refractedAngle, UnitType.Degree);
                 });
@@ -100,10 +100,10 @@ namespace Minoza.BusinessCore.Calibration
 
             IEnumerable<uint> contextIds = ContextIds ?? TargetContextGroup.ContextCollection.Keys;
             IBoundedValue<double> groupVelocity = TargetContextGroup.Velocity.TotalVelocity;
-            // The half path is doubled into a full path, for example 25 mm half path gives 50 mm,
+            // The half path is doubled into a full-path time (s), for example 25 mm at 5000 m/s gives 10 µs,
             // so all targets share one value regardless of angle.
             double soundFullPath =
-                ConversionUtils.Convert(distance, unit, UnitType.Millimeter, groupVelocity.Value,
+                ConversionUtils.Convert(distance, unit, UnitType.Second, groupVelocity.Value,
                     groupVelocity.Unit) * 2.0;
 
             TargetEchoDistances = contextIds.ToDictionary(contextId => contextId, contextId => soundFullPath);
@@ -133,10 +133,10 @@ namespace Minoza.BusinessCore.Calibration
             MeasuredEchoTime = measuredEchoFullPathTime;
             IEnumerable<uint> contextIds = ContextIds ?? TargetContextGroup.ContextCollection.Keys;
             IBoundedValue<double> groupVelocity = TargetContextGroup.Velocity.TotalVelocity;
-            // The target distance is converted from microseconds to millimetres using the group
+            // The target distance is converted from millimetres to a time (s) using the group
             // velocity; no doubling is applied, unlike the half-path mode.
             double soundFullPath =
-                ConversionUtils.Convert(targetEchoDistance, UnitType.Microsecond, UnitType.Millimeter, groupVelocity.Value,
+                ConversionUtils.Convert(targetEchoDistance, UnitType.Millimeter, UnitType.Second, groupVelocity.Value,
                     groupVelocity.Unit);
 
             TargetEchoDistances = contextIds.ToDictionary(contextId => contextId, contextId => soundFullPath);
@@ -181,7 +181,7 @@ namespace Minoza.BusinessCore.Calibration
         public IPhasedArrayConventionalContextGroup TargetGroup { get; }
 
         /// <summary>
-        /// Contains the computed beam delays. Usually the key is the context ID and the value is the computed beam delay value, in nanoseconds.
+        /// Contains the computed beam delays. Usually the key is the context ID and the value is the computed beam delay value, in seconds.
         /// </summary>
         public IReadOnlyDictionary<uint, double> BeamDelays { get; }
 
@@ -205,7 +205,7 @@ namespace Minoza.BusinessCore.Calibration
             // Wedge delay is reset to false before writing the delays, so a caller passing
             // setCalibrationState false leaves the group uncalibrated rather than keeping an
             // earlier true.
-            TargetGroup.SetMultipleBeamDelays(BeamDelays, UnitType.Nanosecond);
+            TargetGroup.SetMultipleBeamDelays(BeamDelays, UnitType.Second);
             if (setCalibrationState)
                 state.SetWedgeDelayCalibrated(true);
         }

@@ -129,8 +129,7 @@ namespace Minoza.BusinessCore.Calibration
 		/// </summary>
 		public IDistanceGainSizingOutput CalculateDistanceGainSizingCurve(uint contextIndex, DistanceGainSizingInput input)
 		{
-			var mToMmFactor = UnitUtils.GetConversionFactor(UnitType.Meter, UnitType.Millimeter);
-			var secToUsFactor = UnitUtils.GetConversionFactor(UnitType.Second, UnitType.Microsecond);
+			var timeToSecondFactor = UnitUtils.GetConversionFactor(input.TargetGroup.AScanWindow.ProgrammedStartInTime.Unit, UnitType.Second);
 			var isUt = input.TargetGroup.GroupTechnology is Technology.ConventionalUltrasound;
 			var foundConventionalProbe = FindGroupConventionalProbe(input);
 			var foundPhasedArrayProbe = FindGroupPhasedArrayProbe(input);
@@ -145,12 +144,12 @@ namespace Minoza.BusinessCore.Calibration
 			// connector technology instead.
 			var maxGain = isUt ? _caps.ConventionalCapabilities.Gain.UpperBoundary : _caps.PhasedArrayCapabilities.UTChainGainLimits.UpperBoundary;
 
-			var beamDelayInM = UnitUtils.Convert(input.TargetGroup.Contexts[(int)contextIndex].BeamDelay, UnitType.Microsecond, UnitType.Second);
+			var beamDelayInM = UnitUtils.Convert(input.TargetGroup.Contexts[(int)contextIndex].BeamDelay, UnitType.Nanosecond, UnitType.Second);
 			var dgsInput = new DGSInput(input.DeltaVkIndB, maxGain, 0, input.DeltaVIndB, materialVelocity, wedgeVelocity,
 				new DGSRegistrationLevel(input.RegistrationLevelInMeter), input.CalibrationBlockAttenuationIndBPerMeter,
 				input.SpecimenAttenuationIndBPerMeter, input.TargetGroup.GroupGain.TotalGain.Value + input.TargetGroup.Contexts[(int)contextIndex].GainOffset.Value,
 				ConvertReflectorType(input.ReflectorType), input.ReflectorDiameterInMeter, input.EchoAmplitudeInPercent,
-				input.EchoFullPathPositionInSecond, beamDelayInM + input.TargetGroup.WedgeDelay.ValueIn(UnitType.Second), startAmplitudeTime * mToMmFactor * materialVelocity * secToUsFactor / 2, stopAmplitudeTime * mToMmFactor * materialVelocity * secToUsFactor / 2, 0);
+				input.EchoFullPathPositionInSecond, beamDelayInM + input.TargetGroup.WedgeDelay.ValueIn(UnitType.Second), startAmplitudeTime * timeToSecondFactor * materialVelocity / 2, stopAmplitudeTime * timeToSecondFactor * materialVelocity / 2, 0);
 			// Gain is never updated when computing a new curve; only ModifyDistanceGainSizing
 			// passes the caller's choice.
 			var dgsResult = GetDgsResult(input, dgsInput, foundConventionalProbe, foundPhasedArrayProbe, updateGain: false, isUt, (int)contextIndex, GetElementQuantity(input.TargetGroup));
@@ -234,8 +233,7 @@ namespace Minoza.BusinessCore.Calibration
 		/// </summary>
 		public IDistanceGainSizingOutput ModifyDistanceGainSizing(uint contextIndex, DistanceGainSizingInput input, bool updateGain = false)
 		{
-			var mToMmFactor = UnitUtils.GetConversionFactor(UnitType.Meter, UnitType.Millimeter);
-			var secToUsFactor = UnitUtils.GetConversionFactor(UnitType.Second, UnitType.Microsecond);
+			var timeToSecondFactor = UnitUtils.GetConversionFactor(input.TargetGroup.AScanWindow.ProgrammedStartInTime.Unit, UnitType.Second);
 			var isUt = input.TargetGroup.GroupTechnology is Technology.ConventionalUltrasound;
 			var foundConventionalProbe = FindGroupConventionalProbe(input);
 			var foundPhasedArrayProbe = FindGroupPhasedArrayProbe(input);
@@ -251,12 +249,12 @@ namespace Minoza.BusinessCore.Calibration
 			var dgsGroupInfo = input.TargetGroup.DgsInfo;
 
 			var gainForModify = dgsContextInfo.GainUsedForCalibration;
-			var beamDelayInM = UnitUtils.Convert(input.TargetGroup.Contexts[(int)contextIndex].BeamDelay, UnitType.Microsecond, UnitType.Second);
+			var beamDelayInM = UnitUtils.Convert(input.TargetGroup.Contexts[(int)contextIndex].BeamDelay, UnitType.Nanosecond, UnitType.Second);
 			var dgsInput = new DGSInput(input.DeltaVkIndB, maxGain, 0, input.DeltaVIndB, materialVelocity, wedgeVelocity,
 				new DGSRegistrationLevel(input.RegistrationLevelInMeter), dgsContextInfo.CalibrationBlockAttenuation,
 				input.SpecimenAttenuationIndBPerMeter, gainForModify, ConvertReflectorType(input.ReflectorType),
 				dgsGroupInfo.ReflectorDiameter, dgsContextInfo.EchoAmplitude, dgsContextInfo.EchoPosition,
-				beamDelayInM + input.TargetGroup.WedgeDelay.ValueIn(UnitType.Second), startAmplitudeTime * mToMmFactor * materialVelocity * secToUsFactor / 2, stopAmplitudeTime * mToMmFactor * materialVelocity * secToUsFactor / 2, 0);
+				beamDelayInM + input.TargetGroup.WedgeDelay.ValueIn(UnitType.Second), startAmplitudeTime * timeToSecondFactor * materialVelocity / 2, stopAmplitudeTime * timeToSecondFactor * materialVelocity / 2, 0);
 
 			var dgsResult = GetDgsResult(input, dgsInput, foundConventionalProbe, foundPhasedArrayProbe, updateGain, isUt, (int)contextIndex, GetElementQuantity(input.TargetGroup));
 			var output = new ModifiedDistanceGainSizingOutput(contextIndex, input, dgsResult, updateGain) { };

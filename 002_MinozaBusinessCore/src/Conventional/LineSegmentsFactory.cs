@@ -40,7 +40,7 @@ namespace Minoza.BusinessCore.Conventional
             var entryPoint = BeamLegsGenerator.GetEntryPoint(beamPositioning, specimen);
             // Refracted angles are kept in degrees but the specimen works in radians, e.g. 45
             // degrees becomes about 0.785.
-            var refractedAngle = new UnitConverter<double>(UnitType.Degree, UnitType.Radian).Convert(beamPositioning.RefractedAngle);
+            var refractedAngle = new UnitConverter<double>(UnitType.Radian, UnitType.Degree).Convert(beamPositioning.RefractedAngle);
 
             return specimen.CalculateBeamLegs(entryPoint, 0d, refractedAngle, segmentQuantity);
         }
@@ -53,7 +53,7 @@ namespace Minoza.BusinessCore.Conventional
         {
             var specimen = _specimenGetter();
             var entryPoint = BeamLegsGenerator.GetEntryPoint(beamPositioning, specimen);
-            var refractedAngle = new UnitConverter<double>(UnitType.Degree, UnitType.Radian).Convert(beamPositioning.RefractedAngle);
+            var refractedAngle = new UnitConverter<double>(UnitType.Radian, UnitType.Degree).Convert(beamPositioning.RefractedAngle);
 
             return specimen.CalculateBeamLegs(entryPoint, 0d, refractedAngle, totalLegsHalfPathLengthInMeters, 0u);
         }
@@ -67,7 +67,7 @@ namespace Minoza.BusinessCore.Conventional
                                            ISpecimen specimen,
                                            ISetupChangedEventRaiser setupChangedEventRaiser)
         {
-            var converter = new UnitConverter<double>(UnitType.Degree, UnitType.Radian);
+            var converter = new UnitConverter<double>(UnitType.Radian, UnitType.Degree);
             var beamPositioning = GetBeamPositioning(probePositioning, conventionalProbe.Wedge.Angle, conventionalProbe.Wedge.Offset.Primary, setupChangedEventRaiser);
             var entryPoint = BeamLegsGenerator.GetEntryPoint(beamPositioning, specimen); 
             

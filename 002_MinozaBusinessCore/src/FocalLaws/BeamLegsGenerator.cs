@@ -42,14 +42,14 @@ namespace Minoza.BusinessCore.FocalLaws
 
             // Converts the leg time budget to a path length using the refracted angle and
             // velocity.
-            double totalLegsLengthInMillimeter = ConversionUtils.Convert(totalLegsLengthInSeconds, UnitType.Second,
-                PathCorrectionType.Full, AngleCorrectionType.None, UnitType.Millimeter, PathCorrectionType.Half, AngleCorrectionType.None,
+            double totalLegsLengthInMeter = ConversionUtils.Convert(totalLegsLengthInSeconds, UnitType.Second,
+                PathCorrectionType.Full, AngleCorrectionType.None, UnitType.Meter, PathCorrectionType.Half, AngleCorrectionType.None,
                 velocityInMeterPerSecond, UnitType.MeterPerSecond, beamPositioning.RefractedAngle, UnitType.Degree);
 
             double beamSkewAngleInRadian = AngleConversion.ConvertDegreesToRadians(beamPositioning.SkewRelativeToMechanical);
 
             IReadOnlyList<LineSegment> legs = specimen.CalculateBeamLegs(entryPoint, beamSkewAngleInRadian, beamRefractedAngleInRadian,
-                totalLegsLengthInMillimeter, minimumLegCount);
+                totalLegsLengthInMeter, minimumLegCount);
 
             return legs;
         }
@@ -74,14 +74,14 @@ namespace Minoza.BusinessCore.FocalLaws
                         }
                         double radius = UnitUtils.Convert(specimen.Pipe.OuterRadius.Value,
                                                             specimen.Pipe.OuterRadius.Unit,
-                                                            UnitType.Millimeter);
+                                                            UnitType.Meter);
                         return GetEntryPointForCurvedSurface(beamPositioning, radius, specimen.Pipe.ScanOrientation.Value, specimen);
                     }
                 case PartType.Bar:
                 {
                         double radius = UnitUtils.Convert(specimen.Bar.Radius.Value,
                                                             specimen.Bar.Radius.Unit,
-                                                            UnitType.Millimeter);
+                                                            UnitType.Meter);
                         return GetEntryPointForCurvedSurface(beamPositioning, radius, specimen.Bar.ScanOrientation.Value, specimen);
                     }
                 default:

@@ -602,8 +602,8 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
             // wedge velocity v, d = v·t/2. For example, 2 µs at 2330 m/s gives about 2.33 mm.
             return new UltrasoundUnitConverter<double>
             (
-                UnitType.Microsecond, PathCorrectionType.Full, AngleCorrectionType.None,
-                UnitType.Millimeter, PathCorrectionType.Half, AngleCorrectionType.None, wedgeVelocity, UnitType.MeterPerSecond, 0, UnitType.Degree
+                UnitType.Second, PathCorrectionType.Full, AngleCorrectionType.None,
+                UnitType.Meter, PathCorrectionType.Half, AngleCorrectionType.None, wedgeVelocity, UnitType.MeterPerSecond, 0, UnitType.Degree
             );
         }
 

@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using BaseUtil.Net.Lock;
+using FoundationCLI.Geometry3D;
+using Minoza.BusinessCore;
+using Minoza.BusinessCore.Capabilities;
+using Minoza.BusinessCore.Conventional;
+using Minoza.BusinessCore.FocalLaws;
+using Minoza.BusinessCore.Mechanical;
+using Minoza.BusinessCore.RayTracing;
+using Minoza.BusinessCore.Specimen;
+using Minoza.BusinessCore.Volumetry;
+using Minoza.Model.UltrasoundTechnology;
+using Xunit;
+
+namespace MinozaBusinessCore.Tests
+{
+    /// <summary>
+    /// Specimen geometry, ray tracing, beam spread and volumetry, run through the specimens the
+    /// factory makes (their volumetry shapes are in metres, the depth axis pointing into the part).
+    /// </summary>
+    public class GeometryTests
+    {
+        private const double Angle45 = Math.PI / 4;
+
+        // Skew 90 degrees sends the beam along the index axis (+Y).
+        private const double IndexSkew = Math.PI / 2;
+
+        [Fact]
+        public void Plate_A45DegreeShearWaveSkipsAt50MillimetresIndex()
+        {
+            var plate = (Specimen)new SpecimenFactory().CreateDefaultPlate();
+            Assert.Equal(25, plate.Plate.Thickness.Value, 6); // mm, mild steel
+            double shearVelocity = plate.GetPart().MaterialClass.ShearWaveVelocity.Value; // m/s
+
+            // The echo of a full skip comes back after the time the shear wave takes over both legs,
+            // out and back; half of that path bounds the trace.
+            double timeOfFlight = 2 * (2 * 0.025 / Math.Cos(Angle45)) / shearVelocity;
+            IReadOnlyList<LineSegment> legs = plate.CalculateBeamLegs(new Point(0, 0, 0), IndexSkew, Angle45, timeOfFlight * shearVelocity / 2, 1u);
+
+            Assert.Equal(2, legs.Count);
+            AssertPoint(0, 0.025, 0.025, legs[0].SecondPoint); // back wall at 25 mm index
+            AssertPoint(0, 0.050, 0, legs[1].SecondPoint); // skip at 50 mm index
+        }
+
+        [Fact]
+        public void Pipe_ARayFromTheOuterSurfaceMeetsTheInnerWallWhereTheCircleGeometrySays()
+        {
+            // The default pipe: outer diameter 300 mm, wall 10 mm, its axis along Y through
+            // (0, y, R), so its top line is x = 0, z = 0.
+            var pipe = (Specimen)new SpecimenFactory().CreateDefaultPipe();
+            double outer = pipe.Pipe.OuterRadius.Value / 1000;
+            double inner = pipe.Pipe.InnerRadius.Value / 1000;
+
+            IReadOnlyList<LineSegment> legs = pipe.CalculateBeamLegs(new Point(0, 0, 0), 0, Angle45, 1u);
+
+            // From a point of the outer circle at angle a to the normal, the chord meets the inner
+            // circle after R cos a - sqrt(r^2 - R^2 sin^2 a).
+            double sine = Math.Sin(Angle45);
+            double toInnerWall = outer * Math.Cos(Angle45) - Math.Sqrt(inner * inner - outer * outer * sine * sine);
+            LineSegment leg = Assert.Single(legs);
+            Assert.Equal(toInnerWall, leg.Length, 9);
+            AssertPoint(toInnerWall * sine, 0, toInnerWall * Math.Cos(Angle45), leg.SecondPoint);
+            Assert.Equal(inner, Math.Sqrt(Math.Pow(leg.SecondPoint.X, 2) + Math.Pow(leg.SecondPoint.Z - outer, 2)), 9);
+        }
+
+        [Fact]
+        public void PlateCScan_AnASampleIsPlacedAtTheDepthAndIndexOfTheRay()
+        {
+            var plate = (Specimen)new SpecimenFactory().CreateDefaultPlate();
+            IReadOnlyList<LineSegment> legs = plate.CalculateBeamLegs(new Point(0, 0, 0), IndexSkew, Angle45, 2u);
+            var velocities = new Velocities { Wedge = 2330, Specimen = plate.GetPart().MaterialClass.ShearWaveVelocity.Value };
+
+            // A sample one and a half legs down the sound path: half way up the second leg.
+            double halfPath = 1.5 * 0.025 / Math.Cos(Angle45);
+            float time = (float)(2 * halfPath / velocities.Specimen);
+
+            float depth = CreateCScanGenerator(legs, velocities, UltrasoundPositionCorrectionType.VolumeDepth).ConvertValue(time);
+            float index = CreateCScanGenerator(legs, velocities, UltrasoundPositionCorrectionType.VolumeIndex).ConvertValue(time);
+            float straightDepth = CreateCScanGenerator(legs, velocities, UltrasoundPositionCorrectionType.AngleCorrectedDepth).ConvertValue(time);
+
+            Assert.Equal(0.0125, depth, 5);
+            Assert.Equal(0.0375, index, 5);
+            Assert.Equal(0.0375, straightDepth, 5); // the depth a straight beam would give
+        }
+
+        [Fact]
+        public void BeamSpreadUpdater_TheTofdSpreadWidensWithDepth()
+        {
+            // A TOFD pair of 5 MHz probes with 6.35 mm round elements on 45 degree longitudinal wedges,
+            // 34 mm apart on the default 25 mm plate (crossing at 17 mm), the pulser facing +index.
+            var plate = (Specimen)new SpecimenFactory().CreateDefaultPlate();
+            var probe = new ConventionalProbe
+            {
+                Pulser = new ConventionalTransducer { InspectionFrequency = 5e6, RoundElement = new ConventionalRoundElement { Diameter = 0.00635 } },
+                Wedge = new ConventionalWedge { Angle = 45, Velocity = 2330, Delay = 5e-6, WaveType = WaveType.Longitudinal, Offset = new ConventionalWedgeOffset() },
+            };
+            var identifier = new ProbeAssemblyIdentifier(1);
+            var pulserPositioning = new ProbePositioning(identifier, false, new NotificationLock(null));
+            var receiverPositioning = new ProbePositioning(identifier, true, new NotificationLock(null));
+            pulserPositioning.SetIndexOffset(-0.017); // m
+            receiverPositioning.SetIndexOffset(0.017);
+            var beamPositioningFactory = new BeamPositioningFactory(null);
+            var lineSegmentsFactory = new LineSegmentsFactory(() => plate, () => beamPositioningFactory);
+            var assembly = new ConventionalProbeAssemblyParameters(probe, pulserPositioning, probe, receiverPositioning, lineSegmentsFactory, plate, null);
+            assembly.SetHasReceiver(true);
+
+            // The central ray of the pulser, traced and handed to the spread the way the group does.
+            var beamPositioning = beamPositioningFactory.CreateConventionalBeamPositioning(pulserPositioning, probe.Wedge.Angle, 0, probe.Wedge.Offset.Primary, null);
+            Beam beam = BeamLegsGenerator.GenerateBeam(beamPositioning, plate, 0, plate.GetPart().MaterialClass.LongitudinalVelocity.Value, 2);
+            var rayTracing = new RayTracingAccessor();
+            rayTracing.Update(new BeamFormation(new[] { beam }), FormationType.Sectorial, plate, null, null, pulserPositioning);
+            var updater = new BeamSpreadUpdater(new ConventionalTransducerBuilder(new FrequencyCapabilities(1e5, 2e7, 1e3)));
+            rayTracing.BeamSpreadUpdater = updater;
+            updater.SetSpecimen(plate, plate);
+            updater.SetWaveType(WaveType.Longitudinal);
+            updater.SetBeamSpreadCalculator(TofdBeamSpreadCalculator.CalculateSpread);
+            updater.SetProbeAssembly(assembly, pulserPositioning);
+
+            // The two edges leave the surface a little apart and are far apart where the centre ray
+            // reaches the crossing depth; the outline between them stops at the back wall.
+            ILegSpread pulser = rayTracing.BeamSpread.Value.Spreads[0];
+            Assert.Equal(0.017, pulser.CenterSpread.SecondPoint.Z, 6);
+            double atSurface = pulser.NegativeSpread.FirstPoint.CalculateDistance(pulser.PositiveSpread.FirstPoint);
+            double atCrossingDepth = pulser.NegativeSpread.SecondPoint.CalculateDistance(pulser.PositiveSpread.SecondPoint);
+            Assert.True(atCrossingDepth > 5 * atSurface, $"spread {atSurface} m at the surface, {atCrossingDepth} m at the crossing depth");
+            Assert.All(pulser.Contour.Segments, segment => Assert.InRange(segment.SecondPoint.Z, 0, 0.025 + 1e-9));
+        }
+
+        private static VolumetricPlateCScanGenerator CreateCScanGenerator(IReadOnlyList<LineSegment> legs, Velocities velocities, UltrasoundPositionCorrectionType correctionType)
+        {
+            return new VolumetricPlateCScanGenerator(45, 90, legs, velocities, 0, new Point(), false, correctionType);
+        }
+
+        private static void AssertPoint(double x, double y, double z, Point point)
+        {
+            Assert.Equal(x, point.X, 9);
+            Assert.Equal(y, point.Y, 9);
+            Assert.Equal(z, point.Z, 9);
+        }
+    }
+}
