@@ -34,6 +34,7 @@ namespace Minoza.DataComponent
         Nde,
         ODAT,
         RawCycleDataFileIndexedCycles,
+        Ovd,
     }
 
     /// <summary>
@@ -74,6 +75,11 @@ namespace Minoza.DataComponent
         RawCycleStreamMode StreamMode { get; }
         RawCycleDataPlacementType DataPlacement { get; }
         string FileFormatVersion { get; }
+        RawCycleDataFileType FileType { get; }
+        bool UseCache { get; }
+        event Action UseCacheChanged;
+        string FileMXUVersion { get; }
+        string FileOriginalMXUVersion { get; }
 
         void Create(string fullFilePathName, FileMode fileMode, RawCycleDataPlacementType placementType, Size dataAreaPatchSize, string ndeVersion = null);
         bool Open(string fullFilePathName, RawCycleStreamMode mode, FileMode fileMode, bool deleteFileOnClose, FileShare fileShare = FileShare.None);

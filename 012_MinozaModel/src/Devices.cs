@@ -11,7 +11,7 @@ using Minoza.Model.Version;
 using BusinessIDevices = global::Minoza.BusinessCore.IDevices;
 using BusinessISetupChangedEventRaiser = Minoza.BusinessCore.Setup.ISetupChangedEventRaiser;
 using BaseUtilMath = global::BaseUtil.Net.Math;
-using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
+using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 using ModuleType = Minoza.Model.Version.ModuleType;
 
 namespace Minoza.Model

@@ -1,4 +1,3 @@
-using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
 namespace Minoza.Model
 {
     #region Using Directives
@@ -20,6 +19,7 @@ namespace Minoza.Model
     using Minoza.Model.StateMachine;
     using Minoza.Model.UltrasoundTechnology.Zoom;
     using Minoza.Model.Validation;
+    using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 
     #endregion
 

@@ -104,7 +104,10 @@ namespace FoundationCLI.Geometry3D
         public RectangularPrism(Point centroid, Vector axisX, Vector axisY, Vector axisZ, double lengthX, double lengthY, double lengthZ)
             : base(CreateFaces(centroid, axisX.Normalized * (lengthX / 2), axisY.Normalized * (lengthY / 2), axisZ.Normalized * (lengthZ / 2)))
         {
+            Centroid = centroid;
         }
+
+        public Point Centroid { get; }
 
         /// <summary>
         /// A box along the X, Y and Z axes.

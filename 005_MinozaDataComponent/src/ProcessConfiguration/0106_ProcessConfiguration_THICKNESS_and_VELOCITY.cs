@@ -6,7 +6,11 @@ namespace Minoza.DataComponent.ProcessConfiguration
     public enum AlarmOperator
     {
         Or,
-        And
+        And,
+        /// <summary>
+        /// No operator: only the first condition is evaluated.
+        /// </summary>
+        No
     }
 
     public enum AlarmOutput

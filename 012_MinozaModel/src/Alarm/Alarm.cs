@@ -10,6 +10,7 @@ using Minoza.Model.Layout.Configuration.Configurators;
 using Minoza.Model.Setup;
 using Minoza.Model.UltrasoundTechnology;
 using WinUtil.Net.Linq;
+using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 
 namespace Minoza.Model.Alarm
 {

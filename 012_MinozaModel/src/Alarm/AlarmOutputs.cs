@@ -4,6 +4,7 @@ using Minoza.Model.File;
 using Minoza.Model.Layout.Configuration.Configurators;
 using Minoza.Model.Setup;
 using System;
+using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 
 namespace Minoza.Model.Alarm
 {

@@ -24,6 +24,7 @@ using System.Linq;
 namespace Minoza.Model.Display
 {
     using Probe;
+    using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 
     public class DisplaySettings : IInternalDisplaySettings, IDisplaySettings, IDebugDisplaySettings, ISetupChangedEventRaiser, IDisposable
     {

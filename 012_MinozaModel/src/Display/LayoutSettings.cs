@@ -22,7 +22,7 @@ using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
-using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
+using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 using InspectionTechnique = Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique;
 
 namespace Minoza.Model.Display

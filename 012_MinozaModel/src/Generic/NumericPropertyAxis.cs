@@ -13,7 +13,7 @@ namespace Minoza.Model.Generic
     /// Wraps an axis's start, end and range as numeric properties for display, optionally converted
     /// into a changeable target unit.
     /// </summary>
-    internal sealed class NumericPropertyAxis : INumericPropertyAxis
+    internal sealed class NumericPropertyAxis : INumericPropertyAxis, IDisposable
     {
         private readonly IBoundedValueAxis _sourceAxis;
         /// <summary>

@@ -7,7 +7,7 @@ using Minoza.Model.Data;
 using Minoza.Model.File;
 using Minoza.Model.Setup;
 using Minoza.Model.UltrasoundTechnology;
-using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
+using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 using IAScanWindow = Minoza.Model.UltrasoundTechnology.IAScanWindow;
 
 namespace Minoza.Model.Position {

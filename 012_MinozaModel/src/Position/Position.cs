@@ -3,7 +3,7 @@ using BaseUtil.Net.Extensions;
 using BaseUtil.Net.Unit;
 using Minoza.Model.Data;
 using PositionSetup = Minoza.Model.Setup.PositionSetup;
-using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
+using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 
 namespace Minoza.Model.Position {
   /// <summary>

@@ -7,7 +7,7 @@ namespace Minoza.Model.Reading
 	/// <summary>
 	/// Reading selection used during calibration, limited to the reading types given to it.
 	/// </summary>
-	internal interface ICalibrationReadingConfigurator : IReadingSelection
+	internal interface ICalibrationReadingConfigurator : IReadingSelection, System.IDisposable
     {
 	    bool IsExecutingTests { get; set; }
 	    

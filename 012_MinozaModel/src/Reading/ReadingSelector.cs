@@ -9,7 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Enums = Minoza.Model.Setup.Enums;
-using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
+using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 
 namespace Minoza.Model.Reading
 {

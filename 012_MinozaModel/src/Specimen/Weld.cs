@@ -1,4 +1,3 @@
-using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
 namespace Minoza.Model.Specimen
 {
     using System;
@@ -21,6 +20,7 @@ namespace Minoza.Model.Specimen
     using Minoza.Model.Setup.Enums;
     using Minoza.Model.Tool;
     using Comparison = global::BaseUtil.Net.Math.Comparison;
+    using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 
     /// <summary>
     /// Presentation wrapper over a business weld: exposes its values as unit-aware properties,

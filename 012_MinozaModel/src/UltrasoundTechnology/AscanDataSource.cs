@@ -7,7 +7,7 @@ using Minoza.Model.Data;
 using Minoza.Model.Layout.Configuration;
 using System;
 using System.Collections.Generic;
-using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
+using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 
 namespace Minoza.Model.UltrasoundTechnology
 {

@@ -1,4 +1,3 @@
-using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
 namespace Minoza.Model.UltrasoundTechnology
 {
     using System;
@@ -65,6 +64,7 @@ namespace Minoza.Model.UltrasoundTechnology
     using GatePeakType = Minoza.Model.UltrasoundTechnology.Gate.GatePeakType;
     using ICalibrationState = Minoza.Model.UltrasoundTechnology.Calibration.ICalibrationState;
     using UnitSystem = Minoza.Model.Display.UnitSystem;
+    using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 
     /// <summary>
     /// One inspection group of the instrument. It wraps a business context group, which is either

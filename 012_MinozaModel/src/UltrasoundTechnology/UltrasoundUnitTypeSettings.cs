@@ -1,4 +1,3 @@
-using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
 namespace Minoza.Model.UltrasoundTechnology {
     using BaseUtil.Net.Collections;
     using BaseUtil.Net.Lock;
@@ -22,6 +21,7 @@ namespace Minoza.Model.UltrasoundTechnology {
     using CorrectionTypeEnum = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType;
     using UltrasoundUnitTypeEnum = Minoza.Model.UltrasoundTechnology.UltrasoundUnitType;
     using UnitTypeEnum = BaseUtil.Net.Unit.UnitType;
+    using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 
     internal sealed class UltrasoundUnitTypeSettings : IInternalUltrasoundUnitTypeSettings {
         private readonly IPhasedArrayConventionalContextGroup _businessContextGroup;

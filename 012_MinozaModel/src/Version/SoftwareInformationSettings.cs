@@ -2,6 +2,7 @@ using Minoza.BusinessCore;
 using Minoza.Model.Setup;
 using Minoza.Model.Setup.Enums;
 using Minoza.Model.Version;
+using static Minoza.Model.File.SetupEnumsConverter;
 
 namespace Minoza.Model.Version
 {

@@ -41,23 +41,23 @@ internal sealed class AScanLayoutGate : Data.IGate
         this._gate = gate ?? throw new ArgumentNullException(nameof(gate));
         this._currentContext = currentContext ?? throw new ArgumentNullException(nameof(currentContext));
         // A half-path gate is treated as deviated. The target is deviated only for surface-wave
-        // correction, otherwise angle-corrected. Thickness 1 mm is a fixed argument of the
-        // converter.
+        // correction, otherwise angle-corrected. Both sides are times, so the velocity (a fixed
+        // 1 m/s) does not change the result.
         this._gateToAxisPathConverter = new UltrasoundUnitConverter<double>(
-            fromType: UnitType.Second,
-            fromPathCorrectionType: PathCorrectionType.Half,
-            fromAngleCorrectionType: gate.ConfigurationType.Value == GateConfigurationType.SoundPath
+            sourceUnit: UnitType.Second,
+            sourcePathCorrection: PathCorrectionType.Half,
+            sourceAngleCorrection: gate.ConfigurationType.Value == GateConfigurationType.SoundPath
                 ? AngleCorrectionType.None
                 : AngleCorrectionType.TrueDepth,
-            toType: UnitType.Second,
-            toPathCorrectionType: PathCorrectionType.Half,
-            toAngleCorrectionType: ultrasoundCorrectionType == UltrasoundCorrectionType.HalfPath
+            targetUnit: UnitType.Second,
+            targetPathCorrection: PathCorrectionType.Half,
+            targetAngleCorrection: ultrasoundCorrectionType == UltrasoundCorrectionType.HalfPath
                 ? AngleCorrectionType.None
                 : AngleCorrectionType.TrueDepth,
-            thickness: 1,
-            thicknessUnitType: UnitType.Millimeter,
-            refractedAngle: currentContext.Value!.BeamPositioning.RefractedAngle,
-            refractedAngleUnitType: UnitType.Degree);
+            velocity: 1,
+            velocityUnit: UnitType.MeterPerSecond,
+            angle: currentContext.Value!.BeamPositioning.RefractedAngle,
+            angleUnit: UnitType.Degree);
 
         this._ultrasoundAxis = ultrasoundAxis ?? throw new ArgumentNullException(nameof(ultrasoundAxis));
         this._amplitudeAxis = amplitudeAxis ?? throw new ArgumentNullException(nameof(amplitudeAxis));

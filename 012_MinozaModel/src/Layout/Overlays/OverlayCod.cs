@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BaseUtil.Net.Math;
 using FoundationCLI.Geometry3D;
-using IPoint = FoundationCLI.Geometry3D.IPoint;
 
 namespace Minoza.Model.Layout.Overlays
 {
@@ -79,7 +78,7 @@ namespace Minoza.Model.Layout.Overlays
                     listPoints.Add(new Point(listPoints[i].X+ lenOfFirstRay * vrComputeNewSkipDistance[i].X ,listPoints[i].Y+ lenOfFirstRay * vrComputeNewSkipDistance[i].Y,0));
                     // Normal at the hit point, pointing to the centre, used to reflect the ray.
                     var a = new Vector(0.0 - listPoints[i + 1].X, radius - listPoints[i+1].Y,0);
-                    a.Normalize();
+                    a = a.Normalized;
                     var angle = a.AngleBetween(vrComputeNewSkipDistance[i]);
                     // Reflection turns the ray by pi minus twice the incidence angle; the sign is
                     // reversed for the mirrored skew.

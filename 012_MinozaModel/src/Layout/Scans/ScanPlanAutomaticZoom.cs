@@ -698,7 +698,7 @@ namespace Minoza.Model.Layout.Scans {
 			}
 			foreach (var surface in solid.Solid.Value.Transform(solid.TransformationMatrix.Value).Surfaces) {
 				if (surface is Rectangle rectangle) {
-					foreach (var point in rectangle.Points) {
+					foreach (var point in rectangle.Corners) {
 						box.AddPoint(point);
 					}
 					continue;
@@ -706,7 +706,7 @@ namespace Minoza.Model.Layout.Scans {
 				// A cylinder contributes a box from its radius in index and scan and from half its
 				// height in depth. The centroid's Y maps to index, Z to depth and X to scan.
 				if (surface is CylindricalSurface cylindrical) {
-					var halfHeight = cylindrical.Height / 2;
+					var halfHeight = cylindrical.Length / 2;
 					box.AddIndexMin(cylindrical.Centroid.Y - cylindrical.Radius);
 					box.AddIndexMax(cylindrical.Centroid.Y + cylindrical.Radius);
 					box.AddDepthMin(cylindrical.Centroid.Z - halfHeight);

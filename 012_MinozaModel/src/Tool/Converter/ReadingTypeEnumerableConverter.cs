@@ -1,7 +1,7 @@
 using Minoza.Model.File;
 using Minoza.Model.Reading;
 using SetupReadingType = Minoza.Model.Setup.Enums.ReadingType;
-using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
+using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 
 namespace Minoza.Model.Tool.Converter
 {

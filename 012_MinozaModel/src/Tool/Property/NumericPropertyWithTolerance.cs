@@ -9,7 +9,7 @@ namespace Minoza.Model.Tool.Property
     /// Wraps a numeric property and reports its value shifted by a tolerance scaled by a fixed
     /// factor; every other member and each write goes straight to the source.
     /// </summary>
-    internal sealed class NumericPropertyWithTolerance : INumericProperty<double>
+    internal sealed class NumericPropertyWithTolerance : INumericProperty<double>, IDisposable
     {
         private readonly INumericProperty<double> _sourceProperty;
         private readonly INumericProperty<double> _toleranceProperty;

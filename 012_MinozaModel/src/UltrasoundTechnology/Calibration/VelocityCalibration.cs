@@ -53,13 +53,13 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
     /// velocity back unless the calibration was accepted. Most members return null once Leave has
     /// run, and before the constructor marks the session initialized.
     /// </summary>
-    internal sealed class VelocityCalibration : IVelocityCalibration, ILeavable, IDisposable
+    internal class VelocityCalibration : IVelocityCalibration, ILeavable, IDisposable
     {
-        private static readonly double[] TimeIncrements;
-        private static readonly double[] MetricIncrements;
-        private static readonly double[] ImperialIncrements;
-        private static readonly ReadingType[] SoundPathReadingTypes;
-        private static readonly ReadingType[] TrueDepthReadingTypes;
+        private static readonly double[] TimeIncrements = Minoza.Model.Inspection.Increments.DefaultIncrements.MicrosecondIncrements.ToArray();
+        private static readonly double[] MetricIncrements = Minoza.Model.Inspection.Increments.DefaultIncrements.MillimeterIncrements.ToArray();
+        private static readonly double[] ImperialIncrements = Minoza.Model.Inspection.Increments.DefaultIncrements.InchesIncrements.ToArray();
+        private static readonly ReadingType[] SoundPathReadingTypes = { ReadingType.Amplitude, ReadingType.SoundPath };
+        private static readonly ReadingType[] TrueDepthReadingTypes = { ReadingType.Amplitude, ReadingType.Depth };
 
         private const double DefaultFirstTargetDepth = 10;
         private const double DefaultSecondTargetDepth = 20;
@@ -343,6 +343,14 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             }
         }
 
+        /// <summary>
+        /// Whether grabbing an echo calibrates the velocity (on by default) and the wedge delay
+        /// (off by default).
+        /// </summary>
+        public IValueProperty<bool> PerformVelocity => _isInitialized ? _performVelocityProperty : null;
+
+        public IValueProperty<bool> PerformWedgeDelay => _isInitialized ? _performWedgeDelayProperty : null;
+
         public IValueProperty<bool> HaveZeroDegreeAngle
         {
             get { return _haveZeroDegreeAngleProperty; }
@@ -537,7 +545,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 cScanDataConfigurator,
                 calibrationAcquisitionController,
                 CalibrateVelocity,
-                null,
+                () => CalibrateWedgeDelay(_velocityCalibationGateA, _firstEchoValue),
                 currentGeometry,
                 _performVelocityProperty,
                 _performWedgeDelayProperty,
@@ -549,7 +557,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 cScanDataConfigurator,
                 calibrationAcquisitionController,
                 CalibrateVelocity,
-                null,
+                () => CalibrateWedgeDelay(_velocityCalibationGateB, _secondEchoValue),
                 currentGeometry,
                 _performVelocityProperty,
                 _performWedgeDelayProperty,
@@ -807,7 +815,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         /// Acceptance requires an uncalibrated group and a valid last result. The result is applied
         /// again with the flag set to true, and the gates are then refreshed.
         /// </summary>
-        public void AcceptCalibration()
+        public virtual void AcceptCalibration()
         {
             EnsureInitialized();
 
@@ -846,7 +854,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         /// <summary>
         /// Runs inside a pipeline configuration scope so that all the changes are applied together.
         /// </summary>
-        public void Reset()
+        public virtual void Reset()
         {
             using (_businessPipelineConfigurator.GetPipelineConfigurationScope())
             {
@@ -878,7 +886,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         /// Tears down the session. After this, the public getters return null and EnsureInitialized
         /// throws.
         /// </summary>
-        public void Leave()
+        public virtual void Leave()
         {
             EnsureInitialized();
 
@@ -1020,6 +1028,15 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             };
 
             return CalibrateVelocity(velocityCalibrationInputs);
+        }
+
+        /// <summary>
+        /// A velocity calibration calibrates no wedge delay: the result is the one a switched-off
+        /// calibration gives.
+        /// </summary>
+        protected virtual WedgeDelayCalibrationResult CalibrateWedgeDelay(CalibrationGate gate, IBoundedValue<double> targetEcho)
+        {
+            return new WedgeDelayCalibrationResult();
         }
 
         /// <summary>

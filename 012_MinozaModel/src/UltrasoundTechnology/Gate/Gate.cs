@@ -935,7 +935,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         private void OnConfigurationTypeValueChanged(object sender, EventArgs e)
         {
             _configurationType = _gate.ConfigurationType.Value;
-            _configurationTypeProperty.NotifyValuePropertyChanged();
+            _configurationTypeValue.NotifyValuePropertyChanged();
         }
 
         /// <summary>

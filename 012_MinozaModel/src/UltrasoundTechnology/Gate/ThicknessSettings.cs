@@ -15,7 +15,7 @@ using Minoza.Model.Setup.Enums;
 using Minoza.Model.Specimen;
 using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology.Sizing;
-using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
+using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 using Comparison = BaseUtil.Net.Math.Comparison;
 using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 

@@ -9,7 +9,7 @@ using Minoza.Model.Setup.Layout.Scan.Descriptors;
 using Minoza.Model.Tool;
 using PaletteType = Minoza.Model.Display.Palette.PaletteType;
 using SetupPaletteType = Minoza.Model.Setup.Layout.Scan.Descriptors.PaletteType;
-using SetupEnumsConverter = Minoza.BusinessCore.Setup.SetupEnumsConverter;
+using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 
 namespace Minoza.Model.UltrasoundTechnology.Zoom
 {

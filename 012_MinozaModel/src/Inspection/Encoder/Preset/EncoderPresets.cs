@@ -237,9 +237,8 @@ namespace Minoza.Model.Inspection.Encoder.Preset
                 return;
             }
 
-            // The stored id is converted to EncoderPresetId before matching, because the setup
-            // keeps its own representation.
-            var setupPresetId = encoderPresetSetup.PresetId.Convert();
+            // The setup stores the same EncoderPresetId the presets carry.
+            var setupPresetId = encoderPresetSetup.PresetId;
 
             // The lookup searches only Presets. DefaultPreset is not in that list, so an
             // identifier that is Default or unknown finds nothing here and falls back to
@@ -253,7 +252,7 @@ namespace Minoza.Model.Inspection.Encoder.Preset
         /// </summary>
         public EncoderPresetSetup ExtractSetup() => new EncoderPresetSetup()
         {
-            PresetId = (CurrentPreset?.Identifier ?? EncoderPresetId.Default).Convert(),
+            PresetId = CurrentPreset?.Identifier ?? EncoderPresetId.Default,
         };
     }
 }

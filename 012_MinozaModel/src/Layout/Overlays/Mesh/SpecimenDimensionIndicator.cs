@@ -29,7 +29,7 @@ namespace Minoza.Model.Layout.Overlays.Mesh
         private double _unitConversionFactor;
         private Perspective _currentPerspective;
 
-        public IMeshParameters MeshParameters { get; private set; }
+        public FoundationCLI.Geometry3D.IMeshParameters MeshParameters { get; private set; }
 
         public Color Color => UltrasoundColors.Red;
 
@@ -246,7 +246,7 @@ namespace Minoza.Model.Layout.Overlays.Mesh
         /// </summary>
         /// <param name="dimension">length, width or thickness of the object</param>
         /// <param name="orientation">Mesh orientation</param>
-        private BoxParameters GetMeshParameters(double dimension, FoundationCLI.Geometry3D.Vector orientation) => new(
+        private FoundationCLI.Geometry3D.BoxParameters GetMeshParameters(double dimension, FoundationCLI.Geometry3D.Vector orientation) => new(
              (float)Math.Max(SegmentWidth * _unitConversionFactor, dimension * orientation.X),
              (float)Math.Max(SegmentWidth * _unitConversionFactor, dimension * orientation.Z),
              (float)Math.Max(SegmentWidth * _unitConversionFactor, dimension * orientation.Y));
