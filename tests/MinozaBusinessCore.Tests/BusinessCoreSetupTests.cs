@@ -78,7 +78,7 @@ namespace MinozaBusinessCore.Tests
         /// settings, a steel plate of the given thickness and one pulse-echo conventional group on a
         /// single-element contact probe.
         /// </summary>
-        private static BusinessSetup CreateSetup(BusinessCore core, double thickness, double frequency, double gain)
+        internal static BusinessSetup CreateSetup(BusinessCore core, double thickness, double frequency, double gain)
         {
             var setup = core.ExtractSetup();
             setup.SpecimenSetup = new SpecimenSetup

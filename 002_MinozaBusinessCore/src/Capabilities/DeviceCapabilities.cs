@@ -26,7 +26,7 @@ namespace Minoza.BusinessCore.Capabilities
         /// <summary>
         /// Contains the conversion factor from nanosecond to second
         /// </summary>
-        private readonly UnitConverter<double> _converterNanoSecondsToSeconds = new UnitConverter<double>(UnitType.Nanosecond, UnitType.Second);
+        private readonly UnitConverter<double> _converterNanoSecondsToSeconds = new UnitConverter<double>(UnitType.Second, UnitType.Nanosecond);
 
         /// <summary>
         /// Supported technologies

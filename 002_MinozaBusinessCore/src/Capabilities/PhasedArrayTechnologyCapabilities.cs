@@ -121,9 +121,8 @@ namespace Minoza.BusinessCore.Capabilities
         {
             AdjustToDeviceCapabilities = adjustToDeviceCapabilities;
             var pulserWidthHardwareToModelConverter = new UnitConverter<double>(UnitType.Second, UnitType.Nanosecond);
-            // Pulse width converts to Seconds while this delay converts to Second; both are kept
-            // as written.
-            var txToRxDelayHardwareToModelConverter = new UnitConverter<double>(UnitType.Nanosecond, UnitType.Second);
+            // Pulse width and this delay both go from the hardware's nanoseconds to seconds.
+            var txToRxDelayHardwareToModelConverter = new UnitConverter<double>(UnitType.Second, UnitType.Nanosecond);
             // Hardware gains are in dB; the model unit is dB10, so TCG maximum gain below goes
             // through this converter.
             var gainHardwareToModelConverter = new UnitConverter<double>(UnitType.Decibel, UnitType.TenthOfDecibel);

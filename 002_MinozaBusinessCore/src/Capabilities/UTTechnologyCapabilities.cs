@@ -295,8 +295,8 @@ namespace Minoza.BusinessCore.Capabilities
         private void CreateUnitConverters()
         {
             _nsToSecConverter = new UnitConverter<double>(UnitType.Second, UnitType.Nanosecond);
-            _nsToMicroSecondConverter = new UnitConverter<double>(UnitType.Microsecond, UnitType.Second);
-            _tenthOfDecibelToDecibelConverter = new UnitConverter<double>(UnitType.TenthOfDecibel, UnitType.Decibel);
+            _nsToMicroSecondConverter = new UnitConverter<double>(UnitType.Microsecond, UnitType.Nanosecond);
+            _tenthOfDecibelToDecibelConverter = new UnitConverter<double>(UnitType.Decibel, UnitType.TenthOfDecibel);
         }
     }
 }
