@@ -33,6 +33,11 @@ namespace Minoza.Model
         public static bool DisableInterruptibleProcess { get; set; }
         public static bool DebugApplySetup { get; set; }
         /// <summary>
+        /// Whether the formation data are cleared on the GPU by the new B-C-S pipeline (off: the
+        /// legacy empty cycle).
+        /// </summary>
+        public static bool UseNewBCSPipeline { get; set; }
+        /// <summary>
         /// Settable only from the settings file, like the other private-setter switches here.
         /// </summary>
         public static bool SupportLegacyDataFiles { get; private set; }

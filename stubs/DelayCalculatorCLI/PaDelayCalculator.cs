@@ -1,5 +1,6 @@
 // Stand-in for the maker's native delay calculator (DelayCalculatorCLI.dll): the phased array
-// facade, its beam formation input and the focal laws it returns.
+// facade, its beam formation input and the focal laws it returns (PaLawCalculation.cs computes
+// them).
 using System;
 using System.Collections.Generic;
 
@@ -105,7 +106,7 @@ namespace DelayCalculatorCLI
         public List<LawInformation> CalculateDelays(PaFormation formation, RayInformation rayInformation)
         {
             _validationErrors.Clear();
-            throw new NotSupportedException("computed by issue 20");
+            return PaLawCalculation.Calculate(_setup, formation, rayInformation, _validationErrors);
         }
 
         public List<ValidationError> GetValidationErrors()

@@ -1,5 +1,6 @@
 // Stand-in for the maker's native delay calculator (DelayCalculatorCLI.dll): the total focusing
-// method facade, its grids, the virtual source aperture setup and the results it returns.
+// method facade, its grids, the virtual source aperture setup and the results it returns
+// (TfmCalculation.cs computes the delays; the zone of influence is not written yet).
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
@@ -183,23 +184,23 @@ namespace DelayCalculatorCLI
         public IPairCoefficients CalculateCoefficientsTFMDelays(GridInformation grid, PairRayInformation pairRayInformation, PairActiveElements pairActiveElements,
             out PairReachableStatus pairReachableStatus)
         {
-            throw new NotSupportedException("computed by issue 20");
+            return TfmCalculation.CalculateTfmDelays(_setup, grid, pairRayInformation, pairActiveElements, out pairReachableStatus);
         }
 
         public IPairCoefficients CalculateCoefficientsVsaDelays(GridInformation grid, PairRayInformation pairRayInformation, VirtualSourceApertureSetup vsaSetup,
             out PairReachableStatus pairReachableStatus)
         {
-            throw new NotSupportedException("computed by issue 20");
+            return TfmCalculation.CalculateVsaDelays(_setup, grid, pairRayInformation, vsaSetup, out pairReachableStatus);
         }
 
         public PairBoundsDelays CalculateMinMaxDelaysFromCoefficients(IPairCoefficients pairCoefficients, GridInformation grid)
         {
-            throw new NotSupportedException("computed by issue 20");
+            return TfmCalculation.CalculateBounds(pairCoefficients);
         }
 
         public VirtualSourceApertureLaw[] CalculateVSADelays(VirtualSourceApertureSetup vsaSetup)
         {
-            throw new NotSupportedException("computed by issue 20");
+            return TfmCalculation.CalculateVsaLaws(_setup, vsaSetup);
         }
 
         public double[,] CalculateZoneOfInfluence(GridInformation grid, PairRayInformation pairRayInformation, PairActiveElements pairActiveElements,

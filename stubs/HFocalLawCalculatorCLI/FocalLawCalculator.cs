@@ -1,7 +1,7 @@
 // Stand-in for the maker's native older focal law calculator (HFocalLawCalculatorCLI.dll): its
 // input (probe, wedge, specimen, beam formation) and the focal laws it returns, nested in
-// FocalLawCalculator as the callers name them. Lengths in meters, velocities in m/s, angles in
-// degrees.
+// FocalLawCalculator as the callers name them (FocalLawCalculation.cs computes the laws). Lengths
+// in meters, velocities in m/s, angles in degrees.
 using System;
 using System.Collections.Generic;
 
@@ -153,7 +153,7 @@ namespace HFocalLawCalculatorCLI
         {
             public static List<LawInformation> Calculate(InputInformations input)
             {
-                throw new NotSupportedException("computed by issue 20");
+                return FocalLawCalculation.Calculate(input);
             }
         }
     }

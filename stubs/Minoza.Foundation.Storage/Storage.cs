@@ -2,6 +2,7 @@
 // where files are stored, as the model and the file access use them.
 using System;
 using System.IO;
+using System.Linq;
 
 namespace Minoza.Foundation.Storage
 {
@@ -28,6 +29,40 @@ namespace Minoza.Foundation.Storage
     /// </summary>
     public interface INameGenerator
     {
+        /// <summary>
+        /// The first name of the series, from start, that no file of destination has (whatever
+        /// its extension).
+        /// </summary>
+        string GetNextName(IStorageLocation destination, string prefix, uint start);
+    }
+
+    /// <summary>
+    /// Names numbered after the prefix: "Scan1", "Scan2", …
+    /// </summary>
+    public sealed class NumberNameGenerator : INameGenerator
+    {
+        public string GetNextName(IStorageLocation destination, string prefix, uint start)
+        {
+            prefix = prefix ?? string.Empty;
+            for (var number = start; ; number++)
+            {
+                var name = prefix + number;
+                if (!IsNameUsed(destination, name) || number == uint.MaxValue)
+                    return name;
+            }
+        }
+
+        /// <summary>
+        /// Whether a file of destination has this name, whatever its extension.
+        /// </summary>
+        public static bool IsNameUsed(IStorageLocation destination, string name)
+        {
+            var directory = destination?.FullPath;
+            if (string.IsNullOrEmpty(directory) || !Directory.Exists(directory))
+                return false;
+            return Directory.EnumerateFiles(directory, name + ".*").Any()
+                || System.IO.File.Exists(System.IO.Path.Combine(directory, name));
+        }
     }
 
     public enum AccessRights

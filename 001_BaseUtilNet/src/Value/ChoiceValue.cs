@@ -167,6 +167,14 @@ namespace BaseUtil.Net.Value
 			: this(valueAccessor, valueAccessor.Value, items, readOnlyAccessor, unitType, debugInformation, isUnlimited, notificationLock) { }
 
 
+		/// <summary>
+		/// A writable choice among items, starting on value (which must be among them unless they
+		/// are empty).
+		/// </summary>
+		public ChoiceValue(T value, ObservableList<T> items, INotificationLock notificationLock = null)
+			: this(new LocalValueAccessor<T>(value), value, items, new LocalValueAccessor<bool>(false), UnitType.None,
+				new DebugInformation(ValueIDGeneratorSingleton.Instance.GetNext()), false, notificationLock) { }
+
 		internal ChoiceValue(IValueAccessor<T> valueAccessor, T defaultValue, ObservableList<T> items, IValueAccessor<bool> readOnlyAccessor, UnitType unitType, DebugInformation debugInformation, bool isUnlimited = false, INotificationLock notificationLock = null)
 			: base(valueAccessor, readOnlyAccessor, unitType, debugInformation, notificationLock)
 		{

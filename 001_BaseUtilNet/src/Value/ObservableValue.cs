@@ -109,7 +109,7 @@ namespace BaseUtil.Net.Value
             }
         }
 
-        public DebugInformation DebugInformation { get; }
+        public DebugInformation DebugInformation { get; set; }
 
         /// <summary>
         /// The lock given at construction (null when none was given), shared with values that are

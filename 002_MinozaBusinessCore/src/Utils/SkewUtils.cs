@@ -59,6 +59,15 @@ namespace Minoza.BusinessCore.Utils
         /// <summary>
         /// 0 and 180 are members of <see cref="ProbeSkewAngle"/> like 90 and 270.
         /// </summary>
+        /// <summary>
+        /// The probe skew may change outside analysis, and only for a formation that is neither TOFD,
+        /// TFM nor linear at zero (each of which is tied to its skew).
+        /// </summary>
+        public static bool DoesConfigurationAllowSkewChanges(bool isFormationTofd, bool isFormationTfm, bool isFormationLinearAtZero, bool isInAnalysis)
+        {
+            return !isFormationTofd && !isFormationTfm && !isFormationLinearAtZero && !isInAnalysis;
+        }
+
         public static bool IsSkew0Or180Supported()
         {
             return true;

@@ -9,5 +9,15 @@ namespace Minoza.Model.File
     public class OpenResult
     {
         public List<ValidationType> Validation { get; } = new List<ValidationType>();
+
+        /// <summary>
+        /// The changes made to the setup to apply it.
+        /// </summary>
+        public List<AdjustmentType> Adjustment { get; } = new List<AdjustmentType>();
+
+        /// <summary>
+        /// Whether opening the file reported a validation or an adjustment.
+        /// </summary>
+        public bool AnyValidation => Validation.Count > 0 || Adjustment.Count > 0;
     }
 }

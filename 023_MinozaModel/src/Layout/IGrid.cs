@@ -1,3 +1,6 @@
+using BaseUtil.Net.Value.Presentation;
+using Minoza.Model.Display.Colors;
+
 namespace Minoza.Model.Layout
 {
     /// <summary>
@@ -5,5 +8,12 @@ namespace Minoza.Model.Layout
     /// </summary>
     public interface IGrid
     {
+        IValueProperty<bool> IsVisible { get; }
+
+        IValueProperty<AscanGridColorType> Color { get; }
+
+        AxisGridDefinition HorizontalAxisDefinition { get; }
+
+        AxisGridDefinition VerticalAxisDefinition { get; }
     }
 }

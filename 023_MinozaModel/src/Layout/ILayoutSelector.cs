@@ -1,3 +1,5 @@
+using BaseUtil.Net.Value.Presentation;
+
 namespace Minoza.Model.Layout
 {
     /// <summary>
@@ -5,5 +7,6 @@ namespace Minoza.Model.Layout
     /// </summary>
     public interface ILayoutSelector
     {
+        IReadOnlyValueProperty<ILayout> Selected { get; }
     }
 }

@@ -103,7 +103,9 @@ namespace Minoza.Model.Probe
         DualLinearArray,
         DualLinearCorrosion,
         DualMatrixArray,
-        Conventional
+        Conventional,
+        /// <summary>No configuration: the catalogue skips it.</summary>
+        None
     }
 
     public enum WedgePartType

@@ -24,5 +24,6 @@ namespace Minoza.Model.Reading
         TFMAmplitude,
         TFMSizing,
         TFM,
+        PhasedArray,
     }
 }

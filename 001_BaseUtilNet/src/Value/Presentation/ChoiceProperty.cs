@@ -55,6 +55,21 @@ namespace BaseUtil.Net.Value.Presentation
             }
         }
 
+        /// <summary>
+        /// Writes the choice value whether or not the property is read-only.
+        /// </summary>
+        public void SetValue(T value)
+        {
+            if (_choiceValue is ObservableValue<T> observableValue)
+                observableValue.SetValue(value);
+            else
+                _choiceValue.Value = value;
+        }
+
+        public void NotifyValuePropertyChanged() => RaisePropertyChanged(nameof(Value));
+
+        public void NotifyReadOnlyPropertyChanged() => RaiseReadOnlyPropertyChanged();
+
         public IObservableReadOnlyList<T> AvailableValues => _choiceValue?.AvailableValues ?? NullChoiceProperty<T>.EmptyChoiceProperty.AvailableValues;
 
         public UnitType Unit => _choiceValue?.Unit ?? UnitType.None;

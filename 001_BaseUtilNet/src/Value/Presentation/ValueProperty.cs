@@ -35,7 +35,38 @@ namespace BaseUtil.Net.Value.Presentation
                 _converter.Changed += OnConverterChanged;
         }
 
-        public IObservableValue<T> ObservableValue => _observableValue;
+        /// <summary>
+        /// The presented value. Replacing it (null presents no value) announces the value and the
+        /// read-only state.
+        /// </summary>
+        public IObservableValue<T> ObservableValue
+        {
+            get => _observableValue;
+            set
+            {
+                if (ReferenceEquals(_observableValue, value))
+                    return;
+                if (_observableValue != null)
+                    _observableValue.PropertyChanged -= OnObservableValuePropertyChanged;
+                _observableValue = value;
+                if (_observableValue != null)
+                    _observableValue.PropertyChanged += OnObservableValuePropertyChanged;
+                RaisePropertyChanged(nameof(Value));
+                RaiseReadOnlyPropertyChanged();
+            }
+        }
+
+        /// <summary>
+        /// Writes the observable value whether or not the property is read-only.
+        /// </summary>
+        public void SetValue(T value)
+        {
+            var sourceValue = _converter == null ? value : _converter.ConvertBack(value);
+            if (_observableValue is ObservableValue<T> observableValue)
+                observableValue.SetValue(sourceValue);
+            else
+                _observableValue.Value = sourceValue;
+        }
 
         public T Value
         {

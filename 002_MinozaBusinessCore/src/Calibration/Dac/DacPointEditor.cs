@@ -234,7 +234,7 @@ namespace Minoza.BusinessCore.Calibration.Dac
                                                                                                     .SetValue(GetAmplitudeRatio, SetAmplitudeRatio)
                                                                                                     .SetReadOnly(readOnlyAccessor)
                                                                                                     .AddUnitParameters(UnitType.Percent, DefaultIncrements.PercentIncrements, 1, 1)
-                                                                                                    .SetUnit(UnitType.Decibel, UnitType.Percent)
+                                                                                                    .SetUnit(UnitType.Percent, UnitType.Percent)
                                                                                                     .SetUnitConverter(_amplitudeRatioToAmplitudeConverter)
                                                                                                     .BuildResult("Value_Property");
             return result;

@@ -73,9 +73,9 @@ namespace Minoza.BusinessCore.Calibration.Dac
             // Positions that pass the step check differ by at least MinimumTimeStep, so the
             // divisor is non-zero when the checks run in this order.
             double slope = (y2 - y1) / (x2 - x1);
-            UnitType amplitudeUnit = UnitType.Decibel;
+            UnitType amplitudeUnit = UnitType.DecibelPerSecond; // positions are in seconds
             // Only a rising slope is limited; any falling slope passes.
-            double maximumSlopeInDb = UnitUtils.Convert(_tcgCapabilities.MaximumSlope, UnitType.DecibelPerMicrosecond, amplitudeUnit);
+            double maximumSlopeInDb = UnitUtils.Convert(_tcgCapabilities.MaximumSlope, UnitType.DecibelPerSecond, amplitudeUnit);
             return slope <= maximumSlopeInDb;
         }
 

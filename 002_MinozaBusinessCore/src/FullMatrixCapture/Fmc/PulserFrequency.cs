@@ -26,7 +26,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
         {
             _fmcCapabilities = fmcCapabilities;
             _isLimitedByCaps = isLimitedByCaps;
-            var hertzToMicroSecondUnitConverter = new UnitConverter<double>(UnitType.Hertz, UnitType.Microsecond);
+            var hertzToMicroSecondUnitConverter = new UnitConverter<double>(UnitType.Microsecond, UnitType.Second);
             var pulseWidthIntervalCapability = _fmcCapabilities.PulseWidthInterval;
             // The frequency bounds are the half-inverse of the pulse width bounds, so the shortest
             // width gives the highest frequency.
@@ -59,7 +59,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
 
         private void SetPulseWidthToHalfInverseOfProbeFrequency()
         {
-            var hertzToMicroSecondUnitConverter = new UnitConverter<double>(UnitType.Hertz, UnitType.Microsecond);
+            var hertzToMicroSecondUnitConverter = new UnitConverter<double>(UnitType.Microsecond, UnitType.Second);
             // Width is half of one period, rounded to the capability resolution. For example, 5
             // MHz gives 1 / 5e6 / 2 = 0.1 µs.
             _pulseWidth.SetValue(Rounding.RoundToResolutionLikeMXU42(hertzToMicroSecondUnitConverter.Convert(1d / _pulserFrequency.Value / 2d), hertzToMicroSecondUnitConverter.Convert(_fmcCapabilities.PulseWidthResolution)));

@@ -25,5 +25,10 @@ namespace Minoza.Model.Inspection.Encoder
         /// Whether a preset on this encoder also presets the other encoder.
         /// </summary>
         IValueProperty<bool> DoesPresetOnOtherEncoder { get; }
+
+        /// <summary>
+        /// The resolution the encoder returns to, taken from the encoder preset.
+        /// </summary>
+        void SetDefaultResolution(double resolution);
     }
 }

@@ -30,5 +30,20 @@ namespace Minoza.Model.Inspection.Increments
         public static IReadOnlyList<double> MillisecondIncrements { get; } = new[] { 1.0, 10.0, 100.0, 1000.0 };
 
         public static IReadOnlyList<double> SecondIncrements { get; } = new[] { 0.1, 1.0, 10.0, 60.0 };
+
+        /// <summary>
+        /// Inserts the value into the list, which is then sorted, smallest first; a value already
+        /// in the list is not added twice.
+        /// </summary>
+        public static List<double> GetSortedListWithValue(List<double> increments, double value)
+        {
+            if (!increments.Contains(value))
+            {
+                increments.Add(value);
+            }
+
+            increments.Sort();
+            return increments;
+        }
     }
 }

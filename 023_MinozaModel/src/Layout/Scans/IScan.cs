@@ -20,6 +20,10 @@ namespace Minoza.Model.Layout.Scans
         /// </summary>
         UInt32 GroupIndex { get; }
         UInt32 GroupId { get; }
+        /// <summary>
+        /// Whether the scan shows the current group rather than a fixed one.
+        /// </summary>
+        bool UseCurrentGroup { get; }
         IDisplayAxisCollection DisplayAxes { get; }
         IMultiAxisZoom Zoom { get; }
 

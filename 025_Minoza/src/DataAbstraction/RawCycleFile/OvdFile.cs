@@ -637,6 +637,17 @@ namespace Minoza.DataAbstraction.RawCycleFile
 
         public string FileFormatVersion => Minoza.RAWCycleDataFile.RawCycleFile.RawCycleFileVersion.UnknownVersion;
 
+        public RawCycleDataFileType FileType => RawCycleDataFileType.Ovd;
+
+        // The cycles are always read from the file: there is no cache to turn on.
+        public bool UseCache => false;
+
+        public event Action UseCacheChanged { add { } remove { } }
+
+        public string FileMXUVersion => Minoza.RAWCycleDataFile.RawCycleFile.RawCycleFileVersion.UnknownVersion;
+
+        public string FileOriginalMXUVersion => Minoza.RAWCycleDataFile.RawCycleFile.RawCycleFileVersion.UnknownVersion;
+
         public void Create(string fullFilePathName, FileMode fileMode, RawCycleDataPlacementType placementType, Size dataAreaPatchSize, string ndeVersion = null)
         {
             Create(fullFilePathName, fileMode, placementType);

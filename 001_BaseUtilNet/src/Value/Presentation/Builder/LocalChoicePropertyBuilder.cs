@@ -83,11 +83,38 @@ namespace BaseUtil.Net.Value.Presentation.Builder
         }
 
         /// <summary>
+        /// The value is read and written through valueAccessor.
+        /// </summary>
+        public LocalChoicePropertyBuilder<T> SetValue(IValueAccessor<T> valueAccessor)
+        {
+            _valueBuilder.SetValue(valueAccessor);
+            return this;
+        }
+
+        /// <summary>
         /// The callback gets (new value, old value) after each write.
         /// </summary>
         public LocalChoicePropertyBuilder<T> SetCallback(Action<T, T> callback)
         {
             _valueBuilder.SetCallback(callback);
+            return this;
+        }
+
+        public LocalChoicePropertyBuilder<T> SetReadOnly(bool value)
+        {
+            _valueBuilder.SetReadOnly(value);
+            return this;
+        }
+
+        public LocalChoicePropertyBuilder<T> SetReadOnly(IValueAccessor<bool> readOnlyAccessor)
+        {
+            _valueBuilder.SetReadOnly(readOnlyAccessor);
+            return this;
+        }
+
+        public LocalChoicePropertyBuilder<T> SetColor(Color color)
+        {
+            _propertyBuilder.SetColor(color);
             return this;
         }
 

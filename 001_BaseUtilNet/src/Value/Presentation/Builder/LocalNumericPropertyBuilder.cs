@@ -20,6 +20,8 @@ namespace BaseUtil.Net.Value.Presentation.Builder
         private UnitType _sourceUnit;
         private UnitType _targetUnit;
         private IUnitConverter<T> _unitConverter;
+        private IObservableValue<UnitType> _targetUnitSource;
+        private Color _color;
 
         public LocalNumericPropertyBuilder([CallerMemberName] string ownerName = null)
         {
@@ -52,6 +54,8 @@ namespace BaseUtil.Net.Value.Presentation.Builder
             _sourceUnit = UnitType.None;
             _targetUnit = UnitType.None;
             _unitConverter = null;
+            _targetUnitSource = null;
+            _color = new Color();
             return this;
         }
 
@@ -112,6 +116,34 @@ namespace BaseUtil.Net.Value.Presentation.Builder
         {
             _sourceUnit = sourceUnit;
             _targetUnit = targetUnit;
+            _targetUnitSource = null;
+            return this;
+        }
+
+        /// <summary>
+        /// The value is kept in sourceUnit and shown in the unit of targetUnitSource, which the
+        /// property follows when it changes.
+        /// </summary>
+        public LocalNumericPropertyBuilder<T> SetUnit(UnitType sourceUnit, IObservableValue<UnitType> targetUnitSource)
+        {
+            _sourceUnit = sourceUnit;
+            _targetUnitSource = targetUnitSource ?? throw new ArgumentNullException(nameof(targetUnitSource));
+            _targetUnit = targetUnitSource.Value;
+            return this;
+        }
+
+        /// <summary>
+        /// The value moves by steps of resolution.
+        /// </summary>
+        public LocalNumericPropertyBuilder<T> SetResolution(T resolution)
+        {
+            _valueBuilder.SetFixedResolution(resolution);
+            return this;
+        }
+
+        public LocalNumericPropertyBuilder<T> SetColor(Color color)
+        {
+            _color = color;
             return this;
         }
 
@@ -137,11 +169,17 @@ namespace BaseUtil.Net.Value.Presentation.Builder
         public NumericProperty<T> BuildResult(string debugName = null)
         {
             var value = _valueBuilder.SetUnitType(_sourceUnit).BuildResult(debugName);
-            var converter = _unitConverter ?? new UnitConverter<T>(_targetUnit, _sourceUnit);
+            var targetUnit = _targetUnitSource?.Value ?? _targetUnit;
+            var converter = _unitConverter ?? new UnitConverter<T>(targetUnit, _sourceUnit);
             var property = new NumericProperty<T>(value, converter, null, NotificationLock, OwnerName)
             {
-                DebugInformation = value.DebugInformation
+                DebugInformation = value.DebugInformation,
+                Color = _color
             };
+
+            var targetUnitSource = _targetUnitSource;
+            if (targetUnitSource != null)
+                targetUnitSource.ValueChanged += (sender, e) => property.Unit = targetUnitSource.Value;
 
             var unitParameters = _unitParameters.ToList();
             ApplyUnitParameters(property, unitParameters);

@@ -53,7 +53,16 @@ namespace BaseUtil.Net.Value.Presentation.Builder
             return this;
         }
 
-        public LocalValuePropertyBuilder<T> SetReadOnly(bool value)
+        /// <summary>
+        /// The callback gets (new value, old value) after each write.
+        /// </summary>
+        public LocalValuePropertyBuilder<T> SetCallback(Action<T, T> callback)
+        {
+            _valueBuilder.SetCallback(callback);
+            return this;
+        }
+
+        public LocalValuePropertyBuilder<T> SetReadOnly(bool value = true)
         {
             _valueBuilder.SetReadOnly(value);
             return this;

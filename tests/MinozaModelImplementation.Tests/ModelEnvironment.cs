@@ -1,0 +1,168 @@
+using System;
+using System.IO;
+using System.Linq;
+using BaseUtil.Net.Utilities;
+using Minoza.BusinessCore;
+using Minoza.BusinessCore.Capabilities;
+using Minoza.BusinessCore.FiniteStateMachine;
+using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator;
+using Minoza.BusinessCore.Programming;
+using Minoza.BusinessCore.Programming.StateConstraints;
+using Minoza.DataComponent;
+using Minoza.Foundation.Storage;
+using Minoza.Model;
+using Minoza.Model.Display;
+using Minoza.Model.File;
+using Minoza.Model.Probe;
+using Minoza.Model.Probe.Persistence;
+using Minoza.Model.Probe.Persistence.Conventional;
+using Minoza.Model.Probe.Persistence.PhasedArray;
+using Minoza.Model.ReadingDataSource;
+using Minoza.Model.Version;
+using MinozaBusinessCore.Tests;
+
+namespace MinozaModelImplementation.Tests
+{
+    /// <summary>
+    /// The application's start over the offline stand-in instrument: a BusinessCore, its state
+    /// machine with the four states the model's state machine names, the UltrasoundController and
+    /// the model state machine, with catalogs in a temporary folder.
+    /// </summary>
+    internal sealed class ModelEnvironment : IDisposable
+    {
+        private const ModuleType Module = ModuleType.Freedom_32x128;
+
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "MinozaModel-" + Guid.NewGuid().ToString("N"));
+        public readonly BusinessCore Core;
+        public readonly IBusinessStateMachine BusinessStateMachine;
+        public readonly UltrasoundController Controller;
+        public readonly ModelStateMachine StateMachine;
+
+        public ModelEnvironment()
+        {
+            Directory.CreateDirectory(Folder);
+            var factory = new OfflineDeviceParametersFactory();
+            var capabilities = factory.CreateDeviceCapabilities(Module);
+            var deviceParameters = factory.CreateDeviceParameters(capabilities, new DeviceInformation((ulong)Module, 0, "MX-0"));
+            var dataComponent = new DataComponentStandIn();
+            Core = new BusinessCore(deviceParameters, new TfmCalculatorFactory(), State.Setup, dataComponent, false, new SoftwareCapabilities(false, false, 1, false), factory);
+
+            // Without hardware every state is programmed by the Offline builder, each with its state's constraints.
+            var acquisitionConfiguration = new AcquisitionConfigurationStandIn();
+            Action<string> fail = message => throw new InvalidOperationException(message);
+            BusinessStateMachine = new StateMachineBuilder(Core)
+                .AddSetupState(Programming(capabilities, new SetupStateConstraints()))
+                .AddAcquisitionState(dataComponent, null, acquisitionConfiguration, Programming(capabilities, new AcquisitionConstraints()), fail, fail)
+                .AddAnalysisState(dataComponent, acquisitionConfiguration, Programming(capabilities, new AnalysisStateConstraints()), DataStream.Instance(null, null), fail)
+                .AddCalibrationState(dataComponent, null, acquisitionConfiguration, Programming(capabilities, new CalibrationConstraints()), fail)
+                .Build();
+            BusinessStateMachine.GoToSetup();
+
+            var device = Core.Devices.Items[0];
+            var phasedArrayFactory = device.PhasedArrayTechnology.Connectors.Values.First().EquipmentBuilderFactory;
+            var conventionalFactory = device.ConventionalTechnology.ProbeAssemblies.Values.First().EquipmentBuilderFactory;
+            var probeDataSources = new ProbeDataSources(conventionalFactory, conventionalFactory, phasedArrayFactory,
+                CreateProbeDataSource("Factory", true), CreateProbeDataSource("User", false), 128);
+
+            var storage = new ModelStorageLocations(new StorageLocation(new StorageDevice(Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File)));
+            Controller = new UltrasoundController(storage, probeDataSources, BusinessStateMachine, ReadingSourceFactory(),
+                new ApplicationDisplaySettings(NotificationLockProvider.Instance.PropertyChangedLock), new LocalSettings(),
+                Path.Combine(Folder, "Default.setup"), true, false, "Default", true, new SystemInformation());
+
+            StateMachine = new ModelStateMachine(Core, State.Setup, new[] { State.Setup, State.Acquisition, State.Analysis, State.Calibration }, fail);
+            Controller.InitializeStateMachine(StateMachine);
+        }
+
+        // 012's ReadingSource reads its catalog from the embedded resource Readings.xml, which the
+        // model project does not carry yet; until then an empty catalog stands in.
+        private static Minoza.Model.Reading.IReadingSource ReadingSourceFactory()
+        {
+            try { return new ReadingSource(); }
+            catch (System.ArgumentNullException) { return new EmptyReadingSource(); }
+        }
+
+        private sealed class EmptyReadingSource : Minoza.Model.Reading.IReadingSource
+        {
+#pragma warning disable 0618
+            public System.Collections.Generic.IDictionary<Minoza.Model.Reading.MeasurementModeDefinition, System.Collections.Generic.IEnumerable<Minoza.Model.Reading.ReadingDefinition>> GetReadingDefinitionsByMeasurementMode() => new System.Collections.Generic.Dictionary<Minoza.Model.Reading.MeasurementModeDefinition, System.Collections.Generic.IEnumerable<Minoza.Model.Reading.ReadingDefinition>>();
+            public System.Collections.Generic.IDictionary<Minoza.Model.Reading.ReadingCategoryDefinition, System.Collections.Generic.IEnumerable<Minoza.Model.Reading.ReadingDefinition>> GetReadingDefinitionsByCategory() => new System.Collections.Generic.Dictionary<Minoza.Model.Reading.ReadingCategoryDefinition, System.Collections.Generic.IEnumerable<Minoza.Model.Reading.ReadingDefinition>>();
+#pragma warning restore 0618
+            public System.Collections.Generic.ICollection<string> MeasurementModes { get; } = new string[0];
+            public System.Collections.Generic.ICollection<string> ReadingCategories { get; } = new string[0];
+            public System.Collections.Generic.ICollection<Minoza.Model.Reading.ReadingType> Readings { get; } = new Minoza.Model.Reading.ReadingType[0];
+            public System.Collections.Generic.ICollection<Minoza.Model.Reading.ReadingType> GetReadingsByMeasurementMode(string measurementMode) => new Minoza.Model.Reading.ReadingType[0];
+            public System.Collections.Generic.ICollection<Minoza.Model.Reading.ReadingType> GetReadingsByCategory(string readingCategory) => new Minoza.Model.Reading.ReadingType[0];
+            public Minoza.Model.Reading.MeasurementModeDefinition GetMeasurementModeDefinition(string measurementMode) => null;
+            public Minoza.Model.Reading.ReadingCategoryDefinition GetReadingCategoryDefinition(string readingCategory) => null;
+            public Minoza.Model.Reading.ReadingDefinition GetReadingDefinition(Minoza.Model.Reading.ReadingType reading, Minoza.Model.UltrasoundTechnology.Gate.IThicknessSource thicknessSource = null, Minoza.Model.UltrasoundTechnology.Technology technology = Minoza.Model.UltrasoundTechnology.Technology.PhasedArrayUltrasound) => null;
+            public Minoza.Model.Reading.ReadingDefinition GetReadingDefinition(Minoza.Model.Reading.ReadingType reading, Minoza.Model.UltrasoundTechnology.TotalFocusingMethod.TfmMode tfmMode) => null;
+            public string GetReadingName(Minoza.Model.Reading.ReadingType reading, Minoza.Model.UltrasoundTechnology.Gate.IThicknessSource thicknessSource = null, Minoza.Model.UltrasoundTechnology.Technology technology = Minoza.Model.UltrasoundTechnology.Technology.PhasedArrayUltrasound) => reading.ToString();
+            public string GetReadingName(Minoza.Model.Reading.ReadingType reading, Minoza.Model.UltrasoundTechnology.TotalFocusingMethod.TfmMode tfmMode) => reading.ToString();
+        }
+
+        private static ConfigurationParameter Programming(DeviceCapabilities capabilities, IStateConstraints constraints)
+        {
+            return new ConfigurationParameter(DataProgrammingDefaultBuilders.CreateForSetupState(capabilities, constraints).CreateDataProgramming(), () => 0UL, () => 0UL);
+        }
+
+        private ProbeDataSource CreateProbeDataSource(string name, bool isReadOnly)
+        {
+            string folder = Path.Combine(Folder, name);
+            Directory.CreateDirectory(folder);
+            return new ProbeDataSource(
+                new XmlConventionalDataBase(ProbeSourceFactory.CreateConventionalTransducerSource(folder, isReadOnly), ProbeSourceFactory.CreateConventionalWedgeSource(folder, isReadOnly)),
+                new XmlPhasedArrayDataBase(ProbeSourceFactory.CreatePhasedArrayTransducerSource(folder, isReadOnly), ProbeSourceFactory.CreatePhasedArrayWedgeSource(folder, isReadOnly)));
+        }
+
+        public void Dispose()
+        {
+            Controller.Dispose();
+            BusinessStateMachine.Dispose();
+            DataStream.Reset();
+            Directory.Delete(Folder, true);
+        }
+
+        private sealed class ModelStorageLocations : IModelStorageLocations
+        {
+            public ModelStorageLocations(IStorageLocation data) { Data = data; }
+            public IStorageLocation Data { get; }
+        }
+
+        private sealed class ProbeDataSource : IProbeDataSource
+        {
+            public ProbeDataSource(IConventionalProbeSource conventional, IPhasedArrayProbeSource phasedArray)
+            {
+                Conventional = conventional;
+                PhasedArray = phasedArray;
+            }
+
+            public IConventionalProbeSource Conventional { get; }
+            public IPhasedArrayProbeSource PhasedArray { get; }
+            public string Export(string destinationPath) => destinationPath;
+            public void Import(string sourcePath, bool merge) { }
+            public void Update() { }
+        }
+
+        private sealed class LocalSettings : ILocalSettings
+        {
+            public bool IsGeoLocationEnabled { get; set; }
+            public string LastTraceabilityForm { get; set; }
+            public void Save() { }
+        }
+
+        private sealed class SystemInformation : ISystemInformation
+        {
+            public ApplicationType ApplicationType => ApplicationType.Unknown;
+            public string ApplicationName => "Tests";
+            public IVersionInformation VersionInformation { get; } = Minoza.Model.Version.VersionInformation.FromFullSoftwareVersionString("1.0.0.0");
+        }
+
+        private sealed class AcquisitionConfigurationStandIn : Minoza.DataComponent.IAcquisitionConfiguration
+        {
+            public PaceSource PaceSource { get; set; }
+            public double Rate { get; set; } = 60;
+            public uint MaxThroughput => 100000000;
+            public event RateChangedHandler RateChanged { add { } remove { } }
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System.Linq;
+using Minoza.Model;
+using Minoza.Model.File;
+using Minoza.Model.Validation;
+using Xunit;
+
+namespace MinozaModelImplementation.Tests
+{
+    public class UltrasoundControllerTests
+    {
+        [Fact]
+        public void TheControllerBuiltOverTheBusinessCoreHoldsTheDeviceAndItsGroups()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var device = Assert.Single(environment.Controller.Devices.Items);
+                Assert.Equal(environment.Core.Devices.Items[0].ContextGroups.Count, device.Groups.Count);
+            }
+        }
+
+        [Fact]
+        public void AChangedGainIsAppliedAnInvalidSetupIsReportedAndTheComparerTellsThemApart()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var controller = environment.Controller;
+                var comparer = (SetupComparer)controller.SetupComparer;
+                var setup = controller.ExtractFullSetup();
+                comparer.SetLastLoadedSetup(setup.Model, setup.Business);
+                Assert.False(comparer.HasSetupChange());
+
+                var group = setup.Business.DeviceSetups[0].ContextGroupSetups[0];
+                group.Gain += 6;
+                Assert.Empty(controller.ValidateSetup(setup, false).Validations);
+                var adjustments = controller.ApplySetup(setup);
+                Assert.NotNull(adjustments);
+                Assert.Equal(group.Gain, controller.ExtractFullSetup().Business.DeviceSetups[0].ContextGroupSetups[0].Gain, 6);
+
+                var invalid = controller.ExtractFullSetup();
+                Assert.True(comparer.HasSetupChange());
+                invalid.Business.DeviceSetups[0].ContextGroupSetups[0].ContextSetups.Clear();
+                Assert.Contains(ValidationType.GroupWithoutContext, controller.ValidateSetup(invalid, false).Validations);
+            }
+        }
+
+        [Fact]
+        public void TheModelStateMachineGoesThroughAcquisitionAnalysisCalibrationAndSetup()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var machine = environment.StateMachine;
+                Assert.Equal(State.Setup, machine.CurrentState);
+                Assert.False(machine.IsReachable(State.Analysis));
+
+                machine.StartAcquisition(true);
+                Assert.Equal(State.Acquisition, machine.CurrentState);
+                Assert.Equal(State.Acquisition, environment.BusinessStateMachine.CurrentState);
+
+                machine.PauseOrResume();
+                Assert.Equal(State.Analysis, machine.CurrentState);
+                machine.PauseOrResume();
+                Assert.Equal(State.Acquisition, machine.CurrentState);
+
+                machine.GoToAnalysis();
+                Assert.Equal(State.Analysis, machine.CurrentState);
+                Assert.False(machine.IsReachable(State.Calibration));
+                machine.StartAcquisition(true);
+
+                machine.GoToCalibration();
+                Assert.Equal(State.Calibration, machine.CurrentState);
+                machine.GoToSetup();
+                Assert.Equal(State.Setup, machine.CurrentState);
+                Assert.Equal(State.Setup, environment.BusinessStateMachine.CurrentState);
+            }
+        }
+    }
+}
