@@ -1,0 +1,431 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Minoza.BusinessCore;
+using Minoza.BusinessCore.Capabilities;
+using Minoza.BusinessCore.FocalLaws;
+using Minoza.BusinessCore.FullMatrixCapture.Tfm;
+using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator;
+using Minoza.BusinessCore.PhasedArray;
+using Minoza.BusinessCore.Setup;
+using Minoza.DataComponent;
+using Minoza.Model;
+using Minoza.Model.File;
+using Minoza.Model.Probe;
+using Minoza.Model.UltrasoundTechnology;
+using Minoza.Model.UltrasoundTechnology.MultiElement;
+using Minoza.Model.Validation;
+using Minoza.Model.Version;
+using Xunit;
+using IDevice = Minoza.BusinessCore.IDevice;
+
+namespace MinozaBusinessCore.Tests
+{
+    /// <summary>
+    /// Focal laws, TFM delays and law files, computed through a BusinessCore built offline, from the
+    /// context groups and the law-file classes as the model calls them.
+    /// </summary>
+    public class FocalLawTests
+    {
+        private const double Pitch = 0.0006; // m
+        private const double WedgeAngle = 36; // degrees
+        private const double WedgeVelocity = 2330; // m/s, a polystyrene wedge
+        private const double ShearVelocityInSteel = 3240; // m/s, the default of the phased array group
+        private const double LongitudinalVelocityInSteel = 5890; // m/s
+
+        private static BusinessCore CreateBusinessCore()
+        {
+            const ModuleType module = ModuleType.Freedom_32x128;
+            var factory = new OfflineDeviceParametersFactory();
+            var deviceParameters = factory.CreateDeviceParameters(factory.CreateDeviceCapabilities(module), new DeviceInformation((ulong)module, 0, "MX-0"));
+            return new BusinessCore(deviceParameters, new TfmCalculatorFactory(), State.Setup, new DataComponentStandIn(), false,
+                                    new SoftwareCapabilities(false, false, 1, false), factory);
+        }
+
+        /// <summary>
+        /// The default phased array group of the core, its probe replaced by a 16-element, 0.6 mm
+        /// pitch linear probe, on a 36° wedge or in contact.
+        /// </summary>
+        private static IPhasedArrayConventionalContextGroup ConfigureProbe(IDevice device, bool onWedge, out IPhasedArrayProbeAssembly assembly)
+        {
+            var group = device.ContextGroups.OfType<IPhasedArrayConventionalContextGroup>().First();
+            Assert.True(device.TryGetProbeAssembly(group, out assembly));
+
+            IPhasedArrayTransducerBuilder transducer;
+            Func<PhasedArrayProbe> build;
+            if (onWedge)
+            {
+                var builder = assembly.EquipmentBuilderFactory.CreateProbeBuilder(ProbeConfigurationType.SingleLinearArray, true);
+                transducer = builder.TransducerBuilder;
+                var wedge = builder.WedgeBuilder;
+                wedge.Model.Value = "SA-N55S";
+                wedge.Angle.Value = WedgeAngle;
+                wedge.Velocity.Value = WedgeVelocity;
+                wedge.Length.Value = 0.04;
+                wedge.Width.Value = 0.03;
+                wedge.Height.Value = 0.02;
+                build = builder.BuildResult;
+            }
+            else
+            {
+                var builder = assembly.EquipmentBuilderFactory.CreateContactProbeBuilder();
+                transducer = builder.TransducerBuilder;
+                build = builder.BuildResult;
+            }
+
+            transducer.PrimaryAxisBuilder.ElementQuantity.Value = 16;
+            transducer.PrimaryAxisBuilder.ElementGap.Value = 0.0001;
+            transducer.PrimaryAxisBuilder.ElementLength.Value = Pitch - 0.0001;
+            assembly.ConfigurePulserOnly(build());
+            return group;
+        }
+
+        private static ICommonBeamGenerationParameters CreateParameters(IDevice device, IPhasedArrayConventionalContextGroup group, FormationType formationType)
+        {
+            var factory = device.PhasedArrayTechnology.GroupBeamParametersFactory;
+            factory.SetContextGroup(group);
+            return factory.CreatePaBeamGenerationParameters(formationType);
+        }
+
+        /// <summary>
+        /// The group's laws as the setup keeps them, one context a law, by context id.
+        /// </summary>
+        private static List<ContextSetup> ExtractLaws(BusinessCore core, IContextGroup group)
+        {
+            return core.ExtractSetup().DeviceSetups[0].ContextGroupSetups.Single(g => g.ID == group.ID)
+                       .ContextSetups.OrderBy(c => c.ID).ToList();
+        }
+
+        private static double[] Delays(ContextSetup law) => law.EmitterElementOutputSetups.OrderBy(e => e.Index).Select(e => e.Delay).ToArray();
+
+        private static double Spread(ContextSetup law) => Delays(law).Max() - Delays(law).Min();
+
+        /// <summary>
+        /// Delays equal to the femtosecond.
+        /// </summary>
+        private class DelayComparer : IEqualityComparer<double>
+        {
+            public bool Equals(double x, double y) => Math.Abs(x - y) < 1e-15;
+
+            public int GetHashCode(double obj) => 0;
+        }
+
+        private static bool IsMonotonic(double[] values, int direction)
+        {
+            for (int i = 1; i < values.Length; i++)
+            {
+                if (direction * (values[i] - values[i - 1]) <= 0)
+                {
+                    return false;
+                }
+            }
+
+            return true;
+        }
+
+        [Fact]
+        public void ASectorialScanGivesOneLawPerAngle_DelaysSteerTheBeamAndTheExitPointMovesAlongTheWedge()
+        {
+            using (var core = CreateBusinessCore())
+            {
+                var device = core.Devices.Items[0];
+                var group = ConfigureProbe(device, onWedge: true, out _);
+                Assert.Equal(WaveType.Shear, group.Velocity.WaveType.Value);
+                Assert.Equal(ShearVelocityInSteel, group.Velocity.TotalVelocity.Value, 6);
+
+                var parameters = (ISectorialBeamGenerationParameters)CreateParameters(device, group, FormationType.Sectorial);
+                parameters.FirstElement.Value = 1;
+                parameters.ElementAperture.Value = 16;
+                parameters.FirstBeamRefractedAngle.Value = 40;
+                parameters.LastBeamRefractedAngle.Value = 70;
+                parameters.BeamRefractedAngleStep.Value = 1;
+                parameters.FocusingDepthType = FocusingType.TrueDepthFocusing;
+                parameters.FocusDepth.Value = 50; // mm
+                group.CalculateAndConfigureBeams(parameters, true);
+
+                Assert.Empty(group.CalculationBeamErrors ?? new List<DelayCalculatorError>());
+                var laws = ExtractLaws(core, group);
+                Assert.Equal(31, laws.Count);
+                Assert.Equal(Enumerable.Range(40, 31).Select(a => (double)a), laws.Select(l => Math.Round(l.RefractedAngle, 6)));
+
+                // The wedge's natural angle: the refracted angle of the wave that leaves the probe
+                // face square (Snell's law), about 54.8°. Below it the beam is steered back (the first
+                // element fires last), above it forward (the first element fires first); close to it
+                // the focusing alone shapes the delays.
+                double naturalAngle = Math.Asin(ShearVelocityInSteel / WedgeVelocity * Math.Sin(WedgeAngle * Math.PI / 180)) * 180 / Math.PI;
+                foreach (var law in laws)
+                {
+                    double[] delays = Delays(law);
+                    Assert.Equal(16, delays.Length);
+                    Assert.All(delays, d => Assert.True(d >= 0));
+                    Assert.Equal(0, delays.Min());
+                    Assert.Equal(0.05, law.FocusingDepth, 9);
+                    if (law.RefractedAngle <= naturalAngle - 3)
+                    {
+                        Assert.True(IsMonotonic(delays, -1), $"delays at {law.RefractedAngle}°");
+                    }
+                    else if (law.RefractedAngle >= naturalAngle + 3)
+                    {
+                        Assert.True(IsMonotonic(delays, 1), $"delays at {law.RefractedAngle}°");
+                    }
+                }
+
+                // The farther the angle from the natural angle, the larger the delay spread.
+                var below = laws.Where(l => l.RefractedAngle <= naturalAngle - 3).ToList();
+                var above = laws.Where(l => l.RefractedAngle >= naturalAngle + 3).ToList();
+                Assert.True(IsMonotonic(below.Select(Spread).ToArray(), -1));
+                Assert.True(IsMonotonic(above.Select(Spread).ToArray(), 1));
+
+                // The central ray meets the part farther along the wedge at a larger angle.
+                Assert.True(IsMonotonic(laws.Select(l => l.IndexOffset).ToArray(), 1));
+
+                // A lateral sector at 60° (beams skewed from -10° to 10°) goes to the newer
+                // calculator: on this one-row probe its laws are symmetric in the skew, and its
+                // unskewed law is the sectorial scan's law at 60°.
+                var lateral = (ISectorialBeamGenerationParameters)CreateParameters(device, group, FormationType.LateralSectorial);
+                lateral.FirstElement.Value = 1;
+                lateral.ElementAperture.Value = 16;
+                lateral.FirstBeamRefractedAngle.Value = 60;
+                lateral.LastBeamRefractedAngle.Value = 60;
+                lateral.FirstBeamSkewAngle = -10;
+                lateral.LastBeamSkewAngle = 10;
+                lateral.BeamSkewAngleStep = 5;
+                lateral.FocusingDepthType = FocusingType.TrueDepthFocusing;
+                lateral.FocusDepth.Value = 50;
+                group.CalculateAndConfigureBeams(lateral, true);
+                Assert.Empty(group.CalculationBeamErrors ?? new List<DelayCalculatorError>());
+                var skewed = ExtractLaws(core, group);
+                Assert.Equal(5, skewed.Count);
+                for (int i = 0; i < 5; i++)
+                {
+                    Assert.Equal(60, skewed[i].RefractedAngle, 6);
+                    Assert.Equal(Delays(skewed[4 - i]), Delays(skewed[i]), new DelayComparer());
+                    Assert.Equal(-skewed[4 - i].ScanOffset, skewed[i].ScanOffset, 9);
+                }
+
+                Assert.Equal(20, skewed[4].SkewAngle - skewed[0].SkewAngle, 6);
+                Assert.Equal(Delays(laws.Single(l => Math.Round(l.RefractedAngle) == 60)), Delays(skewed[2]), new DelayComparer());
+            }
+        }
+
+        [Fact]
+        public void ALinearScanGivesEqualLawsShiftedByOnePitch()
+        {
+            using (var core = CreateBusinessCore())
+            {
+                var device = core.Devices.Items[0];
+                var group = ConfigureProbe(device, onWedge: false, out _);
+
+                var parameters = (ILinearBeamGenerationParameters)CreateParameters(device, group, FormationType.Linear);
+                parameters.FirstElement.Value = 1;
+                parameters.LastElement.Value = 16;
+                parameters.ElementAperture.Value = 8;
+                parameters.ElementStep.Value = 1;
+                parameters.BeamRefractedAngle.Value = 0;
+                parameters.FocusingDepthType = FocusingType.TrueDepthFocusing;
+                parameters.FocusDepth.Value = 20; // mm
+                group.CalculateAndConfigureBeams(parameters, true);
+
+                var laws = ExtractLaws(core, group);
+                Assert.Equal(9, laws.Count);
+                double[] first = Delays(laws[0]);
+                Assert.Equal(8, first.Length);
+                // Focused straight down from the aperture's center: the middle elements fire last.
+                Assert.Equal(0, first[0]);
+                Assert.Equal(0, first[7]);
+                Assert.True(first[3] > first[1]);
+                for (int i = 0; i < laws.Count; i++)
+                {
+                    Assert.Equal((uint)i, laws[i].EmitterElementOutputSetups.Min(e => e.Index) - laws[0].EmitterElementOutputSetups.Min(e => e.Index));
+                    double[] delays = Delays(laws[i]);
+                    for (int e = 0; e < delays.Length; e++)
+                    {
+                        Assert.Equal(first[e], delays[e], 15);
+                    }
+
+                    Assert.Equal(laws[0].IndexOffset + i * Pitch, laws[i].IndexOffset, 9);
+                }
+
+                // The largest delay is the difference of the paths from the outer and the middle
+                // elements to the focal point 20 mm below the aperture's center.
+                double outer = Math.Sqrt(Math.Pow(3.5 * Pitch, 2) + 0.02 * 0.02);
+                double middle = Math.Sqrt(Math.Pow(0.5 * Pitch, 2) + 0.02 * 0.02);
+                Assert.Equal((outer - middle) / group.Velocity.TotalVelocity.Value, first.Max(), 12);
+            }
+        }
+
+        [Fact]
+        public void ATotalFocusingMethodGroupGetsTheTimeOfFlightOfEveryElementToEveryPixel()
+        {
+            using (var core = CreateBusinessCore())
+            {
+                var device = core.Devices.Items[0];
+                var paGroup = ConfigureProbe(device, onWedge: true, out _);
+                var probeAssembly = paGroup.ProbeAssemblyIdentifier;
+                // A TFM group does not coexist with a phased array group.
+                device.ContextGroups.RemoveGroup(paGroup.ID);
+                var group = (TotalFocusingMethodContextGroup)device.ContextGroups.CreateContextGroup(1, probeAssembly, Technology.FullMatrixCaptureUltrasound);
+
+                var zone = group.ComputationZone;
+                zone.IndexOffsetMinimum.Value = 0.005;
+                zone.IndexOffsetMaximum.Value = 0.015;
+                zone.DepthOffsetMinimum.Value = 0.005;
+                zone.DepthOffsetMaximum.Value = 0.015;
+                group.CalculateCoefficientsDelays();
+
+                Assert.True(group.PairCoefficients.AreCoefficientsValid(), group.PairCoefficients.Status.ErrorMessage);
+                var setup = group.CalculatorParameters.TfmSetup;
+                var grid = (DelayCalculatorCLI.GridInformationParallel)group.CalculatorParameters.GridInfoForDelays;
+                Assert.Equal((uint)zone.IndexOffsetCount.Value, grid.ResolutionIndex);
+                Assert.Equal((uint)zone.DepthOffsetCount.Value, grid.ResolutionDepth);
+                // The instrument's smallest zone has more pixels than a test can check one by one:
+                // 3 x 3 of them are, its corners, edge middles and center.
+                uint[] columns = { 0, grid.ResolutionIndex / 2, grid.ResolutionIndex - 1 };
+                int[] rows = { 0, (int)grid.ResolutionDepth / 2, (int)grid.ResolutionDepth - 1 };
+                double wedgeVelocity = setup.WedgeInformations.LongitudinalVelocity;
+                double partVelocity = group.WaveTypesInReception.Single() == WaveType.Shear
+                    ? setup.SpecimenInformations.TransverseVelocity
+                    : setup.SpecimenInformations.LongitudinalVelocity;
+                double tilt = setup.WedgeInformations.Angle * Math.PI / 180;
+
+                var allDelays = new List<double>();
+                foreach (uint receiver in group.Receivers)
+                {
+                    // The element on the wedge: along the probe at its pitch, tilted by the wedge angle.
+                    double along = receiver * setup.ProbeInformations.SpacingOnPrimaryAxis;
+                    double elementX = setup.WedgeInformations.PrimaryOffset + along * Math.Cos(tilt);
+                    double elementHeight = setup.WedgeInformations.HeightOffset + along * Math.Sin(tilt);
+                    var byRow = rows.ToDictionary(row => row, row => new List<Tuple<double, double>>());
+                    foreach (uint column in columns)
+                    {
+                        double[] delays = group.PairCoefficients.GetReceptionCoefficients(receiver, column);
+                        Assert.Equal(delays, group.PairCoefficients.GetTransmissionCoefficients(receiver, column));
+                        Assert.Equal((int)grid.ResolutionDepth, delays.Length);
+                        // Down a column the pixel moves away from the element: later and later.
+                        Assert.True(IsMonotonic(delays, 1));
+                        double pixelX = grid.MinIndex + column * (grid.MaxIndex - grid.MinIndex) / (grid.ResolutionIndex - 1);
+                        foreach (int row in rows)
+                        {
+                            double depth = grid.MinDepth + row * (grid.MaxDepth - grid.MinDepth) / (grid.ResolutionDepth - 1);
+                            // The least time over the crossing points of the surface, sampled every µm.
+                            double least = double.MaxValue;
+                            for (double x = Math.Min(elementX, pixelX); x <= Math.Max(elementX, pixelX); x += 1e-6)
+                            {
+                                least = Math.Min(least, Math.Sqrt(Math.Pow(x - elementX, 2) + elementHeight * elementHeight) / wedgeVelocity
+                                                        + Math.Sqrt(Math.Pow(pixelX - x, 2) + depth * depth) / partVelocity);
+                            }
+
+                            Assert.Equal(least, delays[row], 11);
+                            byRow[row].Add(Tuple.Create(pixelX - elementX, delays[row]));
+                        }
+                    }
+
+                    // Along a row too: the farther ahead of (or behind) the element, the later.
+                    foreach (var row in byRow.Values)
+                    {
+                        Assert.True(IsMonotonic(row.Where(p => p.Item1 >= 0).Select(p => p.Item2).ToArray(), 1));
+                        Assert.True(IsMonotonic(row.Where(p => p.Item1 <= 0).Select(p => p.Item2).ToArray(), -1));
+                    }
+                }
+
+                // The group keeps the bounds of all its delays.
+                for (uint column = 0; column < grid.ResolutionIndex; column++)
+                {
+                    allDelays.AddRange(group.Receivers.SelectMany(receiver => group.PairCoefficients.GetReceptionCoefficients(receiver, column)));
+                }
+
+                Assert.Equal(allDelays.Min(), group.IntervalTimeOfFlightInReception.LowerBoundary, 15);
+                Assert.Equal(allDelays.Max(), group.IntervalTimeOfFlightInReception.UpperBoundary, 15);
+            }
+        }
+
+        [Fact]
+        public void ALawFileReadsBackWithTheSameLaws_OneWithMoreElementsThanTheProbeIsRefused()
+        {
+            using (var core = CreateBusinessCore())
+            {
+                var device = core.Devices.Items[0];
+                var group = ConfigureProbe(device, onWedge: true, out var probeAssembly);
+                var parameters = (ISectorialBeamGenerationParameters)CreateParameters(device, group, FormationType.Sectorial);
+                parameters.FirstElement.Value = 1;
+                parameters.ElementAperture.Value = 16;
+                parameters.FirstBeamRefractedAngle.Value = 45;
+                parameters.LastBeamRefractedAngle.Value = 65;
+                parameters.BeamRefractedAngleStep.Value = 5;
+                group.CalculateAndConfigureBeams(parameters, true);
+                var computed = ExtractLaws(core, group);
+                Assert.Equal(5, computed.Count);
+
+                string path = Path.Combine(Path.GetTempPath(), $"focal-laws-{Guid.NewGuid():N}.law");
+                try
+                {
+                    // The laws as the law-file format stores them: delays in µs, lengths in mm,
+                    // angles in tenths of a degree, elements numbered from 1.
+                    File.WriteAllText(path, WriteLawFile(computed, group.Velocity.TotalVelocity.Value, elementCount: 16));
+                    var read = new LawFileSerializer.LawFile().Read(path);
+                    var results = new OpenResult();
+                    var validator = device.GetLawFileValidator();
+                    validator.Validate(read, results);
+                    var lawsConfiguration = LawFileConverter.ConvertFromLawFile(read, group, device.PhasedArrayTechnology);
+                    validator.Validate(lawsConfiguration, probeAssembly, device.ContextGroups, results);
+                    Assert.Empty(results.Validation);
+
+                    new LawFileConfigurator(group, probeAssembly).ConfigureLawsFromLawFile(lawsConfiguration);
+                    var loaded = ExtractLaws(core, group);
+                    Assert.Equal(computed.Count, loaded.Count);
+                    for (int i = 0; i < computed.Count; i++)
+                    {
+                        Assert.Equal(computed[i].RefractedAngle, loaded[i].RefractedAngle, 6);
+                        Assert.Equal(computed[i].FocusingDepth, loaded[i].FocusingDepth, 9);
+                        Assert.Equal(computed[i].EmitterElementOutputSetups.Select(e => e.Index), loaded[i].EmitterElementOutputSetups.Select(e => e.Index));
+                        Assert.Equal(Delays(computed[i]).Select(d => Math.Round(d, 15)), Delays(loaded[i]).Select(d => Math.Round(d, 15)));
+                    }
+
+                    // Seventeen elements a law on a sixteen-element probe.
+                    File.WriteAllText(path, WriteLawFile(computed, group.Velocity.TotalVelocity.Value, elementCount: 17));
+                    read = new LawFileSerializer.LawFile().Read(path);
+                    results = new OpenResult();
+                    validator.Validate(read, results);
+                    validator.Validate(LawFileConverter.ConvertFromLawFile(read, group, device.PhasedArrayTechnology), probeAssembly, device.ContextGroups, results);
+                    Assert.Contains(ValidationType.UnsupportedElementQuantity, results.Validation);
+                }
+                finally
+                {
+                    File.Delete(path);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A law file (see <see cref="LawFileSerializer"/>) of the given laws, each with the given
+        /// number of elements (the law's own delays, the missing ones as the last).
+        /// </summary>
+        private static string WriteLawFile(IReadOnlyList<ContextSetup> laws, double velocity, int elementCount)
+        {
+            var text = new StringBuilder();
+            text.AppendLine("5.3");
+            text.AppendLine(laws.Count.ToString(CultureInfo.InvariantCulture));
+            foreach (var law in laws)
+            {
+                var emitters = law.EmitterElementOutputSetups.OrderBy(e => e.Index).ToList();
+                var receivers = law.ReceiverElementOutputSetups.OrderBy(e => e.Index).ToList();
+                text.AppendLine(string.Join(" ", elementCount, emitters[0].Index + 1, receivers[0].Index + 1,
+                                            (int)Math.Round(law.RefractedAngle * 10), (int)Math.Round(law.SkewAngle * 10),
+                                            Number(velocity), Number(law.BeamDelay), Number(law.IndexOffset * 1000),
+                                            Number(law.ScanOffset * 1000), Number(law.FocusingDepth * 1000)));
+                for (int e = 0; e < elementCount; e++)
+                {
+                    int i = Math.Min(e, emitters.Count - 1);
+                    text.AppendLine(string.Join(" ", e + 1, Number(emitters[i].Delay * 1e6), Number(receivers[i].Delay * 1e6)));
+                }
+            }
+
+            return text.ToString();
+        }
+
+        private static string Number(double value) => value.ToString("R", CultureInfo.InvariantCulture);
+    }
+}
