@@ -65,39 +65,14 @@ namespace MinozaModelImplementation.Tests
                 CreateProbeDataSource("Factory", true), CreateProbeDataSource("User", false), 128);
 
             var storage = new ModelStorageLocations(new StorageLocation(new StorageDevice(Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File)));
-            Controller = new UltrasoundController(storage, probeDataSources, BusinessStateMachine, ReadingSourceFactory(),
+            // No GPS receiver here, and Mono has no device query (WMI) to look for one.
+            DebugOptions.DisableGeoLocationServices = true;
+            Controller = new UltrasoundController(storage, probeDataSources, BusinessStateMachine, new ReadingSource(),
                 new ApplicationDisplaySettings(NotificationLockProvider.Instance.PropertyChangedLock), new LocalSettings(),
                 Path.Combine(Folder, "Default.setup"), true, false, "Default", true, new SystemInformation());
 
             StateMachine = new ModelStateMachine(Core, State.Setup, new[] { State.Setup, State.Acquisition, State.Analysis, State.Calibration }, fail);
             Controller.InitializeStateMachine(StateMachine);
-        }
-
-        // 012's ReadingSource reads its catalog from the embedded resource Readings.xml, which the
-        // model project does not carry yet; until then an empty catalog stands in.
-        private static Minoza.Model.Reading.IReadingSource ReadingSourceFactory()
-        {
-            try { return new ReadingSource(); }
-            catch (System.ArgumentNullException) { return new EmptyReadingSource(); }
-        }
-
-        private sealed class EmptyReadingSource : Minoza.Model.Reading.IReadingSource
-        {
-#pragma warning disable 0618
-            public System.Collections.Generic.IDictionary<Minoza.Model.Reading.MeasurementModeDefinition, System.Collections.Generic.IEnumerable<Minoza.Model.Reading.ReadingDefinition>> GetReadingDefinitionsByMeasurementMode() => new System.Collections.Generic.Dictionary<Minoza.Model.Reading.MeasurementModeDefinition, System.Collections.Generic.IEnumerable<Minoza.Model.Reading.ReadingDefinition>>();
-            public System.Collections.Generic.IDictionary<Minoza.Model.Reading.ReadingCategoryDefinition, System.Collections.Generic.IEnumerable<Minoza.Model.Reading.ReadingDefinition>> GetReadingDefinitionsByCategory() => new System.Collections.Generic.Dictionary<Minoza.Model.Reading.ReadingCategoryDefinition, System.Collections.Generic.IEnumerable<Minoza.Model.Reading.ReadingDefinition>>();
-#pragma warning restore 0618
-            public System.Collections.Generic.ICollection<string> MeasurementModes { get; } = new string[0];
-            public System.Collections.Generic.ICollection<string> ReadingCategories { get; } = new string[0];
-            public System.Collections.Generic.ICollection<Minoza.Model.Reading.ReadingType> Readings { get; } = new Minoza.Model.Reading.ReadingType[0];
-            public System.Collections.Generic.ICollection<Minoza.Model.Reading.ReadingType> GetReadingsByMeasurementMode(string measurementMode) => new Minoza.Model.Reading.ReadingType[0];
-            public System.Collections.Generic.ICollection<Minoza.Model.Reading.ReadingType> GetReadingsByCategory(string readingCategory) => new Minoza.Model.Reading.ReadingType[0];
-            public Minoza.Model.Reading.MeasurementModeDefinition GetMeasurementModeDefinition(string measurementMode) => null;
-            public Minoza.Model.Reading.ReadingCategoryDefinition GetReadingCategoryDefinition(string readingCategory) => null;
-            public Minoza.Model.Reading.ReadingDefinition GetReadingDefinition(Minoza.Model.Reading.ReadingType reading, Minoza.Model.UltrasoundTechnology.Gate.IThicknessSource thicknessSource = null, Minoza.Model.UltrasoundTechnology.Technology technology = Minoza.Model.UltrasoundTechnology.Technology.PhasedArrayUltrasound) => null;
-            public Minoza.Model.Reading.ReadingDefinition GetReadingDefinition(Minoza.Model.Reading.ReadingType reading, Minoza.Model.UltrasoundTechnology.TotalFocusingMethod.TfmMode tfmMode) => null;
-            public string GetReadingName(Minoza.Model.Reading.ReadingType reading, Minoza.Model.UltrasoundTechnology.Gate.IThicknessSource thicknessSource = null, Minoza.Model.UltrasoundTechnology.Technology technology = Minoza.Model.UltrasoundTechnology.Technology.PhasedArrayUltrasound) => reading.ToString();
-            public string GetReadingName(Minoza.Model.Reading.ReadingType reading, Minoza.Model.UltrasoundTechnology.TotalFocusingMethod.TfmMode tfmMode) => reading.ToString();
         }
 
         private static ConfigurationParameter Programming(DeviceCapabilities capabilities, IStateConstraints constraints)

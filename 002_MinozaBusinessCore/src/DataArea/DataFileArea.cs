@@ -893,7 +893,7 @@ namespace Minoza.BusinessCore.DataArea
             return new ObservableValueBuilder<double>(nameof(InitializeIndexCellResolution))
                             .SetValue(GetIndexCellResolution, false)
                             .SetReadOnly(true)
-                            .SetUnitType(_patch.IndexAxis.Unit)
+                            .SetUnitType(UnitType.Millimeter)
                             .BuildResult();
         }
 

@@ -83,7 +83,7 @@ namespace Minoza.Model.Data
             _localSettings = localSettings;
             // The service counts as activated only when a matching GPS driver is found and the
             // debug switch does not disable it; this is fixed for the instance's lifetime.
-            bool canActivateService = GetIsDeviceDriverEnabled() && !DebugOptions.DisableGeoLocationServices;
+            bool canActivateService = !DebugOptions.DisableGeoLocationServices && GetIsDeviceDriverEnabled();
             _isServiceActivatedProperty = PropertyBuilderPool.Instance.GetLocalValuePropertyBuilderInstance<bool>().SetValue(canActivateService).SetReadOnly(true).BuildResult();
             // The saved user choice only takes effect when the service can be activated, so a
             // saved true on a machine without the driver still reads false.

@@ -188,7 +188,7 @@ namespace Minoza.Model.Specimen
         {
             length = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitializeLength))
                 .SetSourceValue(_businessSpecimen.Pipe.Length)
-                .AddUnitParameters(UnitType.Meter, metricIncrements, 1, 2)
+                .AddUnitParameters(UnitType.Millimeter, metricIncrements, 1, 2)
                 .AddUnitParameters(UnitType.Inch, imperialIncrements, 0.5, 3)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue).BuildResult("Length");
             length.UpdateDebugInformation(GetType().FullName, "InitializeLength");
@@ -253,7 +253,7 @@ namespace Minoza.Model.Specimen
         {
             thickness = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, nameof(InitializeThickness))
                 .SetSourceValue(_businessSpecimen.Pipe.Thickness)
-                .AddUnitParameters(UnitType.Meter, metricIncrements, 1, 2)
+                .AddUnitParameters(UnitType.Millimeter, metricIncrements, 1, 2)
                 .AddUnitParameters(UnitType.Inch, imperialIncrements, 0.05, 3)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
                 .BuildResult("Thickness");
