@@ -1,11 +1,14 @@
 // Stands in for a pipeline of the maker's acquisition and processing engine (hardware): plain,
-// no processing. It keeps its configuration tree and switches between deactivated and activated.
+// no processing. It keeps its configuration tree and switches between deactivated and activated;
+// while activated it takes the cycles its tree's file source plays and keeps them.
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
+using Minoza.DataComponent.RawData;
 
 namespace Minoza.DataComponent
 {
-    public sealed class PipelineStandIn : IPipeline
+    public sealed class PipelineStandIn : IPipeline, IRawCycleDataSourceCallBack
     {
         private readonly DataComponentStandIn _owner;
 
@@ -19,6 +22,13 @@ namespace Minoza.DataComponent
         public event PipelineEventHandler StatusChanged;
 
         public ConfigurationTree ConfigurationTree { get; }
+
+        /// <summary>
+        /// The cycles pushed by the source since the last activation, in their order.
+        /// </summary>
+        public List<IRawCycleData> PushedCycles { get; } = new List<IRawCycleData>();
+
+        private IRawCycleDataSource FileSource => ConfigurationTree?.Source.DataSource?.RawCycleDataSource;
 
         public int PipelineLayoutId { get; }
 
@@ -43,12 +53,25 @@ namespace Minoza.DataComponent
 
         public Task Activate()
         {
+            if (!IsActivated && FileSource != null)
+            {
+                PushedCycles.Clear();
+                FileSource.SetCallBack(this);
+                FileSource.Start();
+            }
+
             ChangeStatus(PipelineStatus.Activated);
             return Task.CompletedTask;
         }
 
         public Task Deactivate()
         {
+            if (IsActivated && FileSource != null)
+            {
+                FileSource.Stop();
+                FileSource.SetCallBack(null);
+            }
+
             ChangeStatus(PipelineStatus.Deactivated);
             return Task.CompletedTask;
         }
@@ -57,9 +80,17 @@ namespace Minoza.DataComponent
         {
         }
 
+        public void Push(PushParameter parameters, IRawCycleData rawCycle)
+        {
+            lock (PushedCycles)
+            {
+                PushedCycles.Add(rawCycle);
+            }
+        }
+
         public void Dispose()
         {
-            ChangeStatus(PipelineStatus.Deactivated);
+            Deactivate();
             _owner.Remove(this);
         }
 

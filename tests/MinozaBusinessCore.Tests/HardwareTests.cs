@@ -13,6 +13,14 @@ using Minoza.BusinessCore.Pipeline;
 using Minoza.BusinessCore.Programming.StateConstraints;
 using Minoza.BusinessCore.Setup;
 using Minoza.DataComponent;
+using Minoza.DataComponent.ProcessConfiguration;
+using Minoza.DataComponent.RawCycleStream;
+using Minoza.DataComponent.RawData;
+using Minoza.DataLayerToolbox.RawCycleData;
+using Minoza.BusinessCore.Pipeline.Factory;
+using Minoza.BusinessCore.Playback;
+using Minoza.RAWCycleDataFile.RawCycleFile;
+using Minoza.RAWCycleDataFile.RawCycleFile.OdatFile;
 using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.Version;
 using Xunit;
@@ -168,6 +176,168 @@ namespace MinozaBusinessCore.Tests
             // The Offline pulser takes the voltage and keeps none: it is read back from the technologies.
             Assert.Equal(115, _core.Device.ConventionalTechnology.PulserVoltage.Value, 6);
             Assert.Equal(80, _core.Device.PhasedArrayTechnology.PulserVoltage.Value, 6);
+        }
+
+        // Job 2: pipeline.
+
+        [Fact]
+        public void TheAcquisitionPipelineBuildsOneBranchAGroup_AndTheDataPipelineStartsAndStopsIt()
+        {
+            var phasedArray = _core.Core.ExtractSetup().DeviceSetups[0].ContextGroupSetups[0];
+            var setup = BusinessCoreSetupTests.CreateSetup(_core.Core, thickness: 20, frequency: 5e6, gain: 32);
+            phasedArray.ID = 1;
+            setup.DeviceSetups[0].ContextGroupSetups.Add(phasedArray);
+            _core.Core.ApplySetup(setup);
+            var groupIds = _core.Device.ContextGroups.Select(g => g.ID).ToList();
+            Assert.Equal(2, groupIds.Count);
+
+            var dataComponent = new DataComponentStandIn();
+            IBusinessCore core = _core.Core;
+            var configuration = new DataConfiguration { CycleFrequencyInHertz = 60, CycleHandler = data => { } };
+            foreach (var id in groupIds)
+            {
+                configuration.SingleContextAScans.Add(new SingleContextAScanConfiguration(UltrasoundPositionCorrectionLevel.SoundPath) { GroupDataID = (int)id });
+            }
+
+            var collection = core.DataPipeline.CreateDataConfigurationCollection();
+            collection.Add(configuration);
+            _core.Core.PipelineFactory = Minoza.BusinessCore.FiniteStateMachine.AcquisitionPipelineHelper.CreatePipelineFactory(
+                _core.Core, dataComponent, new AcquisitionUnit(), new AcquisitionRate(), false);
+            core.DataPipeline.SetConfigurationCollection(collection);
+            core.DataPipeline.Activate();
+            Assert.Equal(Minoza.BusinessCore.Pipeline.PipelineStatus.Activated, core.DataPipeline.Status);
+            var pipelines = dataComponent.Pipelines.Cast<PipelineStandIn>().ToList();
+            Assert.Contains(pipelines, p => p.PipelineName.StartsWith("60Hz, Single context"));
+            Assert.All(pipelines, p => Assert.True(p.IsActivated));
+
+            // The acquisition tree holds one id filter a group, passing the context its A-scan picks.
+            var acquisition = pipelines.Single(p => p.PipelineName == "Business acquisition data Pipeline").ConfigurationTree;
+            var filters = acquisition.FindAll<IdFilterConfiguration>().Select(n => ((IdFilterConfiguration)n.Configuration).IDs).ToList();
+            Assert.Equal(2, filters.Count);
+            foreach (var group in _core.Device.ContextGroups.Cast<IPhasedArrayConventionalContextGroup>())
+            {
+                var ids = Minoza.BusinessCore.Extensions.ContextGroupExtensions.CreateDataComponentContextIdSet(group, _core.Core.ContextIdConverter);
+                var filter = Assert.Single(filters, f => f.Contains(ids.First));
+                Assert.Equal(1, filter.Count);
+            }
+
+            core.DataPipeline.Deactivate();
+            Assert.Equal(Minoza.BusinessCore.Pipeline.PipelineStatus.Deactivated, core.DataPipeline.Status);
+            Assert.All(pipelines, p => Assert.False(p.IsActivated));
+        }
+
+        // Job 3: playback.
+
+        [Fact]
+        public void ARecordedFilePlaysBackThroughTheDataArea_AllItsPositionsAndThePickedCycle()
+        {
+            const int CycleCount = 10;
+            var factory = new OfflineDeviceParametersFactory();
+            var capabilities = factory.CreateDeviceCapabilities(ModuleType.Freedom_32x128);
+            var parameters = factory.CreateDeviceParameters(capabilities, new DeviceInformation((ulong)ModuleType.Freedom_32x128, 0, "MX-0"));
+            var dataComponent = new DataComponentStandIn();
+            using (var core = new BusinessCore(parameters, new TfmCalculatorFactory(), State.Setup, dataComponent, false,
+                new SoftwareCapabilities(false, false, 1, false), factory))
+            {
+                IBusinessCore businessCore = core;
+                // Entering analysis as the state machine does: the analysis state's data programming,
+                // whose constraints allow playback, is swapped in.
+                var analysisParameter = new ConfigurationParameter(
+                    Minoza.BusinessCore.Programming.DataProgrammingDefaultBuilders.CreateForAnalysisState(capabilities).CreateDataProgramming(), () => 0UL, () => 0UL);
+                analysisParameter.DataProgramming.CreateUpdater().UpdateFrom(core.InternalDevices[0].GroupConfigurationParameter.DataProgramming, core);
+                core.InternalDevices[0].GroupConfigurationParameter.CopyFrom(analysisParameter);
+                core.OnDataProgrammingChanged(State.Analysis);
+                core.OnStateChanged(State.Analysis);
+                var groups = FactoryUtilities.CreateDataLayerGroups(core.InternalDevices[0].ContextGroups);
+                string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".odat");
+                var written = new List<short[]>();
+                var recorder = new OdatFile();
+                var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
+                recorder.Create(path, System.IO.FileMode.Create, RawCycleDataPlacementType.Positional, new Size(CycleCount), Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.NdeVersion.Current);
+                recorder.Initialize(cycle, groups, null);
+                for (int i = 0; i < CycleCount; i++)
+                {
+                    RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(i + 1));
+                    written.Add(Samples(cycle));
+                    recorder.WriteAt(new Position(i), cycle);
+                }
+                recorder.SaveAndClose();
+
+                var file = new OdatFile();
+                try
+                {
+                    Assert.True(file.Open(path, RawCycleStreamMode.ReadOnly, System.IO.FileMode.Open, false));
+                    core.RawCycleFile = file;
+                    var configuration = new DataConfiguration { CycleFrequencyInHertz = 60, CycleHandler = data => { } };
+                    configuration.SingleContextAScans.Add(new SingleContextAScanConfiguration(UltrasoundPositionCorrectionLevel.SoundPath) { GroupDataID = (int)core.InternalDevices[0].ContextGroups[0].ID });
+                    var collection = businessCore.DataPipeline.CreateDataConfigurationCollection();
+                    collection.Add(configuration);
+                    var analysis = Minoza.BusinessCore.FiniteStateMachine.AnalysisPipelineHelper.CreatePipelineFactory(
+                        core, dataComponent, new AcquisitionRate(), DataStream.Instance(null, null), core.DataArea);
+                    analysis.RawCycleFile = file;
+                    core.PipelineFactory = analysis;
+                    businessCore.DataPipeline.SetConfigurationCollection(collection);
+                    businessCore.DataPipeline.Activate();
+                    var pipeline = dataComponent.Pipelines.Cast<PipelineStandIn>().Single(p => p.ConfigurationTree.Source is RawCycleDataSourceConfiguration);
+
+                    Assert.True(businessCore.DataArea.CanPlayback.Value);
+                    using (var playback = businessCore.DataArea.CreatePlayback(new PlaybackFilters()))
+                    {
+                        using (var command = playback.ReplayAll())
+                        {
+                            Assert.True(command.Wait());
+                        }
+                        Assert.Equal(CycleCount, pipeline.PushedCycles.Count);
+
+                        pipeline.PushedCycles.Clear();
+                        Assert.True(playback.ReplayAtPosition(3, 0, null, new[] { core.InternalDevices[0].ContextGroups[0].ID }));
+                        Assert.Equal(written[3], Samples(Assert.Single(pipeline.PushedCycles)));
+                    }
+                    businessCore.DataPipeline.Deactivate();
+                }
+                finally
+                {
+                    file.Dispose();
+                    System.IO.File.Delete(path);
+                }
+            }
+        }
+
+        private static short[] Samples(IRawCycleData cycle)
+        {
+            var samples = new short[cycle.AscanAmplitude16.TotalCount];
+            cycle.AscanAmplitude16.CopyTo(samples);
+            return samples;
+        }
+
+        private sealed class AcquisitionUnit : IAcquisitionUnit
+        {
+            public event AcquisitionUnitEventHandler Connected { add { } remove { } }
+            public event AcquisitionUnitEventHandler Disconnected { add { } remove { } }
+            public event AcquisitionUnitErrorHandler ErrorOccured { add { } remove { } }
+            public string SerialNumber => "MX-0";
+            public int DeviceId => 0;
+            public AcquisitionUnitStatus Status => AcquisitionUnitStatus.Connected;
+            public void Connect() { }
+            public void Disconnect() { }
+            public IAcquisitionUnitSource CreateDataSource() => new AcquisitionSource();
+            public void Dispose() { }
+        }
+
+        private sealed class AcquisitionSource : IAcquisitionUnitSource
+        {
+            public IAcquisition Acquisition => null;
+            public IRawCycleDataSource RawCycleDataSource => null;
+            public ISerializableDescription GetDescription() => null;
+            public void Dispose() { }
+        }
+
+        private sealed class AcquisitionRate : Minoza.DataComponent.IAcquisitionConfiguration
+        {
+            public PaceSource PaceSource { get; set; }
+            public double Rate { get; set; } = 60;
+            public uint MaxThroughput => 100000000;
+            public event RateChangedHandler RateChanged { add { } remove { } }
         }
 
         /// <summary>

@@ -187,17 +187,17 @@ namespace Minoza.BusinessCore.Pipeline.Factory
 
         /// <summary>
         /// Returns true at the first source found to produce data: enabled GPU buffer groups first,
-        /// then any activated cycle or buffer switch. GpuBufferConfiguration must be set before
-        /// calling, as it is dereferenced directly.
+        /// then any activated cycle or buffer switch. Without a GPU branch GpuBufferConfiguration is
+        /// null and only the switches count.
         /// </summary>
         internal virtual bool WillAnyDataBeProduced()
         {
-            if (WillConfigurationProduceAnyData(GpuBufferConfiguration.PaBufferDefinition))
+            if (WillConfigurationProduceAnyData(GpuBufferConfiguration?.PaBufferDefinition))
             {
                 return true;
             }
 
-            if (WillConfigurationProduceAnyData(GpuBufferConfiguration.TfmBufferDefinition))
+            if (WillConfigurationProduceAnyData(GpuBufferConfiguration?.TfmBufferDefinition))
             {
                 return true;
             }
