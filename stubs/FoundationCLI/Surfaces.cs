@@ -363,9 +363,10 @@ namespace FoundationCLI.Geometry3D
         }
     }
 
-    public sealed class Polygon : PrimitiveFlatSurface
+    /// <summary>A flat surface bounded by its corners, in order.</summary>
+    public abstract class CornerFlatSurface : PrimitiveFlatSurface
     {
-        public Polygon(IEnumerable<Point> corners)
+        protected CornerFlatSurface(IEnumerable<Point> corners)
         {
             Corners = corners.ToList();
         }
@@ -383,6 +384,13 @@ namespace FoundationCLI.Geometry3D
         public override IContour GetContour()
         {
             return CornerContour(Corners);
+        }
+    }
+
+    public sealed class Polygon : CornerFlatSurface
+    {
+        public Polygon(IEnumerable<Point> corners) : base(corners)
+        {
         }
 
         public override Surface Transform(TransformationMatrix matrix)
@@ -391,26 +399,10 @@ namespace FoundationCLI.Geometry3D
         }
     }
 
-    public sealed class Rectangle : PrimitiveFlatSurface
+    public sealed class Rectangle : CornerFlatSurface
     {
-        public Rectangle(IEnumerable<Point> corners)
+        public Rectangle(IEnumerable<Point> corners) : base(corners)
         {
-            Corners = corners.ToList();
-        }
-
-        public IReadOnlyList<Point> Corners { get; }
-
-        internal override Vector PlaneNormal => CornerNormal(Corners);
-        internal override Point PlanePoint => Corners[0];
-
-        internal override bool ContainsInPlane(Point point)
-        {
-            return IsInsideCorners(Corners, PlaneNormal, point);
-        }
-
-        public override IContour GetContour()
-        {
-            return CornerContour(Corners);
         }
 
         public override Surface Transform(TransformationMatrix matrix)
