@@ -256,7 +256,7 @@ namespace Minoza.FileAccess
             {
                 // The location type is compared to the enum member name, so "Temporary" writes
                 // TemporarySetup.xml and any other value writes LastSetup.xml.
-                var lastSetupinformationFilePath = locationType == nameof(StorageLocationType.Temporary)
+                var lastSetupinformationFilePath = locationType == nameof(LocationTypes.Temporary)
                     ? Path.Combine(storageLocationFullPath, TemporarySetupInformationFileName)
                     : Path.Combine(storageLocationFullPath, LastSetupInformationFileName);
 
@@ -280,7 +280,7 @@ namespace Minoza.FileAccess
             // Only top-level files are scanned; subfolders are left alone.
             foreach (string filePath in Directory.EnumerateFiles(directoryFullPath))
             {
-                if (Path.GetExtension(filePath).IsTemporaryDataFile())
+                if (Minoza.Model.File.FileExtensions.IsTemporaryDataFile(Path.GetExtension(filePath)))
                     TryDeleteFile(filePath);
             }
         }
@@ -351,27 +351,27 @@ namespace Minoza.FileAccess
             // Module enum to display name; unmapped values give an empty string.
             switch (moduleType)
             {
-                case ModuleType.PA32128_Monolithic:
+                case ModuleType.Freedom_32x128:
                     return "OMNIX3-PA32128PR";
-                case ModuleType.PA1664_Monolithic:
+                case ModuleType.Freedom_16x64:
                     return "OMNIX3-PA1664PR";
-                case ModuleType.PA16128_Monolithic:
+                case ModuleType.Freedom_16x128:
                     return "OMNIX3-PA16128PR";
-                case ModuleType.PA3264_Monolithic:
+                case ModuleType.Freedom_32x64:
                     return "OMNIX3-PA3264PR";
-                case ModuleType.PA6464_Monolithic:
+                case ModuleType.Freedom_64x128:
                     return "OMNIX3-PA64-128PR";
-                case ModuleType.PA1664:
+                case ModuleType.Orion_16x64:
                     return "OMNIX4-PA16-64PR";
-                case ModuleType.PA16128:
+                case ModuleType.Orion_16x128:
                     return "OMNIX4-PA16-128PR";
-                case ModuleType.PA3264:
+                case ModuleType.Orion_32x64:
                     return "OMNIX4-PA32-64PR";
-                case ModuleType.PA32128:
+                case ModuleType.Orion_32x128:
                     return "OMNIX4-PA32-128PR";
-                case ModuleType.PA64128:
+                case ModuleType.Orion_64x128:
                     return "OMNIX4-PA64-128PR";
-                case ModuleType.UT2:
+                case ModuleType.Freedom_UT:
                     return "UT";
                 default:
                     return "";

@@ -20,7 +20,7 @@ namespace Minoza.FileAccess
             Trace.WriteLine(message);
         }
 
-        public static void InvokeFileError(FileErrorType fileError, string fileName, Exception e)
+        public static void InvokeFileError(FileErrorType fileError, string fileName = null, Exception e = null)
         {
             FileErrorEvent?.Invoke(fileError, fileName, e);
         }
@@ -38,7 +38,7 @@ namespace Minoza.FileAccess
             DiagnosticSingleton.LogError(message, e);
 
             InvokeDebugNotification(message);
-            InvokeFileError(FileErrorType.FileCorrupted, null, e);
+            InvokeFileError(FileErrorType.SaveError, null, e);
         }
 
         internal static void LogExportCScanDataErrorAndNotifyClient(Exception e)

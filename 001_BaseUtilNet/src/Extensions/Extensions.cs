@@ -20,6 +20,14 @@ namespace BaseUtil.Net.Extensions
             return sourceObject;
         }
 
+        /// <summary>
+        /// True when the value is not null; a non-nullable value type is never null.
+        /// </summary>
+        public static bool IsNotNull<T>(this T sourceObject)
+        {
+            return sourceObject != null;
+        }
+
         #endregion
     }
 }

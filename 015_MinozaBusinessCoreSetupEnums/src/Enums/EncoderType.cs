@@ -8,6 +8,7 @@ namespace Minoza.BusinessCore.Setup.Enums
         Time,
         ClockDirection,
         Quad,
-        Clicker
+        Clicker,
+        Absolute
     }
 }

@@ -8,6 +8,7 @@ namespace Minoza.BusinessCore.Setup.Enums
         None,
         LowPass,
         BandPass,
-        HighPass
+        HighPass,
+        Notch
     }
 }

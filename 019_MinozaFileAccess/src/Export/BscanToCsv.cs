@@ -35,7 +35,7 @@ namespace Minoza.FileAccess.Export
 
         private static float ConvertDecibelsToAmplitudeRatio(double softGainInDecibels)
         {
-            var converter = new UnitConverter<double>(UnitType.Percent, UnitType.Dbfs);
+            var converter = new UnitConverter<double>(UnitType.AmplitudeRatio, UnitType.Decibel);
             return (float)converter.Convert(softGainInDecibels);
         }
 
@@ -71,7 +71,7 @@ namespace Minoza.FileAccess.Export
             var position = new Position(scanaxis);
             var positionStatus = sourceFile.ReadAt(position, out cycle);
 
-            if(positionStatus == PositionStatus.IsSameAsCurrentCycleDataIndex)
+            if(positionStatus == PositionStatus.PositionInUse)
             {
                 ExportOneContext(destinationFile, vpa, cycle);
     
@@ -165,7 +165,7 @@ namespace Minoza.FileAccess.Export
             var position = new Position(scanaxis, indexaxis);
             var positionStatus = sourceFile.ReadAt(position, out cycle);
 
-            if(positionStatus == PositionStatus.IsSameAsCurrentCycleDataIndex)
+            if(positionStatus == PositionStatus.PositionInUse)
             {
                 ExportOneContext(destinationFile, vpa, cycle);
             }

@@ -63,7 +63,7 @@ namespace Minoza.FileAccess.Export
 
                     IRawCycleData cycle;
                     var positionStatus = sourceFile.ReadAt(position, out cycle);
-                    if(positionStatus == PositionStatus.IsSameAsCurrentCycleDataIndex)
+                    if(positionStatus == PositionStatus.PositionInUse)
                     {
                         ExportOneContext(destinationFile, contextId, cycle);
                     }
@@ -119,7 +119,7 @@ namespace Minoza.FileAccess.Export
 
                     IRawCycleData cycle;
                     var positionStatus = sourceFile.ReadAt(position, out cycle);
-                    if(positionStatus == PositionStatus.IsSameAsCurrentCycleDataIndex)
+                    if(positionStatus == PositionStatus.PositionInUse)
                     {
                         ExportOneContext(destinationFile, contextId, cycle);
                     }

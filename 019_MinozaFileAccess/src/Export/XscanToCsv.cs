@@ -173,11 +173,11 @@ namespace Minoza.FileAccess.Export
             var indexMin = sourceFile.GetPositionMin();
             // Only the dimension of the minimum position is checked; the whole file is assumed to
             // share it.
-            if(indexMin.Dimension == PositionDimension.OneD)
+            if(indexMin.Dimension == PositionDimension.OneDimension)
             {
                 OnExport1DData(sourceFile, destinationFile);
             }
-            else if(indexMin.Dimension == PositionDimension.TwoD)
+            else if(indexMin.Dimension == PositionDimension.TwoDimension)
             {
                 OnExport2DData(sourceFile, destinationFile);
             }

@@ -46,7 +46,7 @@ namespace Minoza.FileAccess.FreedomFile
                 {
                     return _dataPlacementType;
                 }
-                return IsBusinessDataPlacementTypeHistorical() ? RawCycleDataPlacementType.Time : RawCycleDataPlacementType.Spatial;
+                return IsBusinessDataPlacementTypeHistorical() ? RawCycleDataPlacementType.Historical : RawCycleDataPlacementType.Positional;
             }
         }
 
@@ -113,7 +113,7 @@ namespace Minoza.FileAccess.FreedomFile
         /// </summary>
         internal bool IsBusinessDataPlacementTypeHistorical()
         {
-            return Encoding.AxisToEncoderMapping[EncoderAxis.Primary].Value == EncoderIdentifier.TimeEncoderIdentifier;
+            return Encoding.AxisToEncoderMapping[EncoderAxis.Scan].Value == EncoderIdentifier.TimeEncoderIdentifier;
         }
 
         /// <summary>

@@ -25,6 +25,6 @@ namespace Minoza.FileAccess.FreedomFile
         /// Returns a destination and source stream pair on the temporary storage location; read
         /// mode unless another is given.
         /// </summary>
-        Tuple<IRawCycleDestinationStream, IRawCycleSourceStream> CreateStreams(IStorageLocation temporaryStorageLocation, RawCycleStreamMode openMode = RawCycleStreamMode.Read);
+        Tuple<IRawCycleDestinationStream, IRawCycleSourceStream> CreateStreams(IStorageLocation temporaryStorageLocation, RawCycleStreamMode openMode = RawCycleStreamMode.ReadOnly);
     }
 }

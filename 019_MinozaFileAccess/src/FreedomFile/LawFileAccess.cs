@@ -80,7 +80,7 @@ namespace Minoza.FileAccess.FreedomFile
 
             // The file is read a second time here, after a successful parse, so the stored bytes
             // match what was validated unless the file changed in between.
-            var lawFileBytes = File.ReadAllBytes(lawFilePath);
+            var lawFileBytes = System.IO.File.ReadAllBytes(lawFilePath);
 
             // A group that is not phased-array conventional would already have failed
             // ValidateParameters, so this check only guards the cast.
@@ -96,7 +96,7 @@ namespace Minoza.FileAccess.FreedomFile
         {
             if (!phasedArrayTechnology.TryGetProbeAssembly(businessGroup.ProbeAssemblyIdentifier, out probeAssembly))
             {
-                results.Validation.Add(ValidationType.InvalidProbeAssemblyIdentifier);
+                results.Validation.Add(ValidationType.ConnectorIdentifierNotFound);
                 return false;
             }
 
@@ -105,9 +105,9 @@ namespace Minoza.FileAccess.FreedomFile
 
         private static bool ValidateFilePath(string lawFilePath, OpenResult results)
         {
-            if (!File.Exists(lawFilePath))
+            if (!System.IO.File.Exists(lawFilePath))
             {
-                results.OpenError.Add(FileErrorType.FileNotFound);
+                results.OpenError.Add(FileErrorType.FileDoesNotExist);
                 return false;
             }
 

@@ -10,16 +10,14 @@ using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.Foundation;
 using Minoza.Foundation.Storage;
 using Minoza.FileAccess.Diagnostic;
-using Minoza.FileAccess.DomainSetup;
 using Minoza.FileAccess.Export;
 using Minoza.FileAccess.Helper;
-using Minoza.FileAccess.Helper.FileErrorHandling;
+using static Minoza.FileAccess.Helper.FileErrorHandling;
 using Minoza.FileAccess.LegacyFile;
 using Minoza.FileAccess.Serializers;
 using Minoza.FileAccess.Serializers.DomainSetup;
 using Minoza.FileAccess.X3File;
 using Minoza.Model;
-using Minoza.Model.Deserializer;
 using Minoza.Model.File;
 using Minoza.Model.File.Export;
 using Minoza.Model.Setup;
@@ -196,9 +194,9 @@ namespace Minoza.FileAccess.FreedomFile
             _isSeekEnabled = true;
             _isLoadingSetup = false;
             _canChangeInspectionMode = true; 
-            // The stack starts with permanent raw-cycle placement. The working file is later
+            // The stack starts with positional raw-cycle placement. The working file is later
             // created with whatever placement the helper reports.
-            _freedomStackHelper = new FreedomStackHelper(RawCycleDataPlacementType.Permanent);
+            _freedomStackHelper = new FreedomStackHelper(RawCycleDataPlacementType.Positional);
             _legacyFileConverter = legacyFileConverter;
             _directory = directory;
             _file = file;
@@ -260,7 +258,7 @@ namespace Minoza.FileAccess.FreedomFile
             }
             catch (Exception ex)
             {
-                FileAccessHelper.InvokeFileError(FileErrorType.ReadingFailure);
+                FileAccessHelper.InvokeFileError(FileErrorType.PreviewError);
                 DiagnosticSingleton.LogError("PreviewFile error : " + fullPath + " \n " + ex.Message + " \n " + ex.StackTrace, ex);
                 return new FilePreviewInfo();
             }
@@ -438,7 +436,8 @@ namespace Minoza.FileAccess.FreedomFile
                     using (IX3File x3File = _x3FileFactory.Create(FileType.Hdf5,
                                                                 DebugOptions.FileOptionNDENextVersion))
                     {
-                        x3File.Create(destinationFile, FileMode.Create, RawCycleDataPlacementType.Temporary);
+                        // A setup file has no data section, so its placement is left unset.
+                        x3File.Create(destinationFile, FileMode.Create, RawCycleDataPlacementType.Unknown);
                         x3File.Initialize();
                         x3File.WriteSetupAndPreview(setup);
                     }
@@ -454,7 +453,7 @@ namespace Minoza.FileAccess.FreedomFile
 
                 // The displayed name follows a saved setup only while the stack is idle. During an
                 // acquisition, the name keeps referring to the data.
-                if(_freedomStackHelper.CurrentState == State.Idle)
+                if(_freedomStackHelper.CurrentState == State.Setup)
                     CurrentFileName = fileName;
             }
             catch (Exception ex)
@@ -624,7 +623,7 @@ namespace Minoza.FileAccess.FreedomFile
 
             if (test737)
                 if (contextGroupSetups.SelectMany(cgs => cgs.ContextSetups).Any(cs => cs.ScanOffset != 0))
-                    validations.Add(ValidationType.LinearVersionMismatch);
+                    validations.Add(ValidationType.UnsupportedMultiUtVersion);
 
             return validations;
         }
@@ -747,7 +746,7 @@ namespace Minoza.FileAccess.FreedomFile
                         break;
 
                     case -2147024784:
-                        FileAccessHelper.InvokeFileError(FileErrorType.FileDiskFull, destinationFile);
+                        FileAccessHelper.InvokeFileError(FileErrorType.NoSpaceLeftOnDevice, destinationFile);
                         break;
 
                     case -2147024463:
@@ -919,7 +918,7 @@ namespace Minoza.FileAccess.FreedomFile
                 throw new CopyDataFileException(copyFileException);
             }
             // The type follows the source content (HDF5 or not), not the working file's name.
-            InitializeX3File(_workingFileFullPath, X3FilePreview.IsValidHdf5(sourceFile) ? FileType.Hdf5 : FileType.X3);
+            InitializeX3File(_workingFileFullPath, X3FilePreview.IsValidHdf5(sourceFile) ? FileType.Hdf5 : FileType.ExtensibleFile);
         }
 
         private static void RemoveUnwantedLegacyAdjustments(ICollection<AdjustmentType> adjustments)
@@ -1051,15 +1050,15 @@ namespace Minoza.FileAccess.FreedomFile
         {
             if (!_file.Exists(sourceFile))
             {
-                FileAccessHelper.InvokeFileError(FileErrorType.FileNotFound, sourceFile);
-                results.OpenError.Add(FileErrorType.FileNotFound);
+                FileAccessHelper.InvokeFileError(FileErrorType.FileDoesNotExist, sourceFile);
+                results.OpenError.Add(FileErrorType.FileDoesNotExist);
                 return false;
             }
 
             if (!IsExtensionSupported(sourceFile, isSetupFile))
             {
-                FileAccessHelper.InvokeFileError(FileErrorType.UnsupportedExtension, sourceFile);
-                results.OpenError.Add(FileErrorType.UnsupportedExtension);
+                FileAccessHelper.InvokeFileError(FileErrorType.UnsupportedType, sourceFile);
+                results.OpenError.Add(FileErrorType.UnsupportedType);
                 return false;
             }
 
@@ -1079,7 +1078,7 @@ namespace Minoza.FileAccess.FreedomFile
 
             if (!IsExtensionSupported(sourceFile, isSetupFile))
             {
-                FileAccessHelper.InvokeFileError(FileErrorType.UnsupportedExtension, sourceFile);
+                FileAccessHelper.InvokeFileError(FileErrorType.UnsupportedType, sourceFile);
                 return false;
             }
 
@@ -1228,7 +1227,7 @@ namespace Minoza.FileAccess.FreedomFile
                 return null;
 
             // A null gate is passed on as null, so the exporter gets no gate for that slot.
-            return new GateParameters((ushort)gateInfo.GateId, gateInfo.EventType, gateInfo.DataType);
+            return new GateParameters((ushort)gateInfo.GateId, (DataComponent.GateEventType)gateInfo.EventType, (DataComponent.DataType)gateInfo.DataType);
         }
 
         private static bool IsExtensionSupported(string sourceFile, bool isSetupFile)
@@ -1236,9 +1235,9 @@ namespace Minoza.FileAccess.FreedomFile
             var extension = Path.GetExtension(sourceFile);
 
             if (!isSetupFile)
-                return FileExtensions.IsDataFile(extension);
+                return Model.File.FileExtensions.IsDataFile(extension);
 
-            return FileExtensions.IsSetupFile(extension);
+            return Model.File.FileExtensions.IsSetupFile(extension);
         }
     }
 }

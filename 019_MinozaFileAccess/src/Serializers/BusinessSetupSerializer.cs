@@ -41,10 +41,10 @@ namespace Minoza.FileAccess.Serializers
         /// </summary>
         private static readonly Dictionary<Version.BuildType, VersionQualifier> BusinessQualifiers = new Dictionary<Version.BuildType, VersionQualifier>
         {
-            {Version.BuildType.Release, VersionQualifier.Release}, 
-            {Version.BuildType.Alpha, VersionQualifier.Alpha}, 
-            {Version.BuildType.Beta, VersionQualifier.Beta}, 
-            {Version.BuildType.UM, VersionQualifier.UM}, 
+            {Version.BuildType.R, VersionQualifier.Release}, 
+            {Version.BuildType.A, VersionQualifier.Alpha}, 
+            {Version.BuildType.B, VersionQualifier.Beta}, 
+            {Version.BuildType.D, VersionQualifier.Developement}, 
         };
 
         internal static Foundation.ExtensibleFile.Version ToVersion(Version version)
@@ -54,10 +54,10 @@ namespace Minoza.FileAccess.Serializers
 
         private static readonly Dictionary<VersionQualifier, Version.BuildType> BusinessQualifiersInverse = new Dictionary<VersionQualifier, Version.BuildType>
         {
-            {VersionQualifier.Release, Version.BuildType.Release}, 
-            {VersionQualifier.Alpha, Version.BuildType.Alpha}, 
-            {VersionQualifier.Beta, Version.BuildType.Beta}, 
-            {VersionQualifier.UM, Version.BuildType.UM}, 
+            {VersionQualifier.Release, Version.BuildType.R}, 
+            {VersionQualifier.Alpha, Version.BuildType.A}, 
+            {VersionQualifier.Beta, Version.BuildType.B}, 
+            {VersionQualifier.Developement, Version.BuildType.D}, 
         };
 
         internal static Version FromVersion(Foundation.ExtensibleFile.Version version)

@@ -25,18 +25,18 @@ namespace Minoza.FileAccess.Serializers
         /// </summary>
         private static readonly Dictionary<VersionModel.BuildType, VersionQualifier> ModelQualifiers = new Dictionary<Minoza.Model.Setup.Version.BuildType, VersionQualifier>
         {
-            { VersionModel.BuildType.Alpha, VersionQualifier.Alpha },
-            { VersionModel.BuildType.Beta, VersionQualifier.Beta },
-            { VersionModel.BuildType.ReleaseCandidate, VersionQualifier.RC },
-            { VersionModel.BuildType.Released, VersionQualifier.Released },
+            { VersionModel.BuildType.A, VersionQualifier.Alpha },
+            { VersionModel.BuildType.B, VersionQualifier.Beta },
+            { VersionModel.BuildType.D, VersionQualifier.Developement },
+            { VersionModel.BuildType.R, VersionQualifier.Release },
         };
 
         private static readonly Dictionary<VersionQualifier, VersionModel.BuildType> ModelQualifiersInverse = new Dictionary<VersionQualifier, VersionModel.BuildType>
         {
-            { VersionQualifier.Alpha, VersionModel.BuildType.Alpha },
-            { VersionQualifier.Beta, VersionModel.BuildType.Beta },
-            { VersionQualifier.RC, VersionModel.BuildType.ReleaseCandidate },
-            { VersionQualifier.Released, VersionModel.BuildType.Released },
+            { VersionQualifier.Alpha, VersionModel.BuildType.A },
+            { VersionQualifier.Beta, VersionModel.BuildType.B },
+            { VersionQualifier.Developement, VersionModel.BuildType.D },
+            { VersionQualifier.Release, VersionModel.BuildType.R },
         };
 
         internal static ModelSetup Deserialize(byte[] buffer, Version version, out List<string> conversions)

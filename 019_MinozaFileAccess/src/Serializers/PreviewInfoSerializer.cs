@@ -17,8 +17,8 @@ namespace Minoza.FileAccess.Serializers
     /// </summary>
     internal static class PreviewInfoSerializer
     {
-        public static readonly Version CurrentVersion = RawCycleFile.DataFileDefinition.PreviewSection.Version;
-        public static readonly Version Version_1_1_R_1 = new Version(1, 1, VersionQualifier.Released, 1);
+        public static readonly Version CurrentVersion = RAWCycleDataFile.RawCycleFile.DataFileDefinition.PreviewSection.Version;
+        public static readonly Version Version_1_1_R_1 = new Version(1, 1, VersionQualifier.Release, 1);
 
         internal static X3Preview Deserialize(byte[] previewBuffer, Version version)
         {

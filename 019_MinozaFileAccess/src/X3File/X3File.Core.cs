@@ -229,7 +229,7 @@ namespace Minoza.FileAccess.X3File
         public PositionStatus WriteAt(Position position, IRawCycleData rawCycleData)
         {
             RawCycleFile.WriteAt(position, rawCycleData);
-            return PositionStatus.Success;
+            return PositionStatus.PositionInUse;
         }
 
         public PositionStatus OverwriteRawCscanAt(Position position, IRawCycleData rawCycleData)

@@ -29,7 +29,7 @@ namespace Minoza.FileAccess.X3File
                 Version version = default;
                 byte[] serializedPreview = null;
                 // Version and bytes are filled only on success and are then deserialized together.
-                if (PreviewNdeFile.ReadPreview(fullPath, ref version, ref serializedPreview))
+                if (PreviewNdeFile.ReadPreview(fullPath, ref version, out serializedPreview))
                 {
                     x3Preview = PreviewInfoSerializer.Deserialize(serializedPreview, version);
                     return true;

@@ -54,7 +54,42 @@ namespace Minoza.Model.File
         /// <summary>
         /// See also: FileErrorCode.ERROR_INVALID_FORMAT
         /// </summary>
-        InvalidFormat
+        InvalidFormat,
+
+        /// <summary>
+        /// Reading, copying or writing the file failed part way.
+        /// </summary>
+        ProcessFailure,
+
+        /// <summary>
+        /// The file could not be opened as any known kind of file.
+        /// </summary>
+        FileTypeUnknown,
+
+        /// <summary>
+        /// There is no group to apply the file to.
+        /// </summary>
+        NoFileGroup,
+
+        /// <summary>
+        /// The file name or path is too long.
+        /// </summary>
+        InvalidFilenameLength,
+
+        /// <summary>
+        /// A file of that name already exists and may not be overwritten.
+        /// </summary>
+        FileAlreadyExisting,
+
+        /// <summary>
+        /// The phased-array law file could not be parsed.
+        /// </summary>
+        PhasedArrayLawReadInvalidStructure,
+
+        /// <summary>
+        /// The file holds no readable setup: it is invalid or corrupted.
+        /// </summary>
+        FileInvalidOrCorrupted
     }
 
 }

@@ -1,3 +1,5 @@
+using BaseUtil.Net.Value.Presentation;
+
 namespace Minoza.Model.File
 {
     /// <summary>
@@ -5,5 +7,11 @@ namespace Minoza.Model.File
     /// </summary>
     public interface IFileTraceability
     {
+        IValueProperty<bool> IsActive { get; }
+
+        /// <summary>
+        /// The checksum of the file's data, part of the traceability checksum.
+        /// </summary>
+        uint DataCrc { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using Minoza.Foundation.Storage;
+
 namespace Minoza.Model.File
 {
     /// <summary>
@@ -5,5 +7,9 @@ namespace Minoza.Model.File
     /// </summary>
     public interface IModelStorageLocations
     {
+        /// <summary>
+        /// Where setups and the last-setup information are kept.
+        /// </summary>
+        IStorageLocation GetSetupStorageLocation();
     }
 }

@@ -1,3 +1,6 @@
+using Minoza.BusinessCore.Setup;
+using Minoza.Model.Setup;
+
 namespace Minoza.Model.File
 {
     /// <summary>
@@ -5,5 +8,9 @@ namespace Minoza.Model.File
     /// </summary>
     public interface ISetupComparer
     {
+        /// <summary>
+        /// The setup later changes are detected against.
+        /// </summary>
+        void SetLastLoadedSetup(ModelSetup modelSetup, BusinessSetup businessSetup);
     }
 }

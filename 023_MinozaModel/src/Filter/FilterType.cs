@@ -8,6 +8,7 @@ namespace Minoza.Model.Filter
         None,
         LowPass,
         BandPass,
-        HighPass
+        HighPass,
+        Notch
     }
 }

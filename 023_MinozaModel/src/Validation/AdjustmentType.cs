@@ -138,6 +138,8 @@ namespace Minoza.Model.Validation
         /// </summary>
         TotalFocusingMethodComputationZone,
         TotalFocusingMethodInspectionTechnique,
-        UncalibratedArea
+        UncalibratedArea,
+        NoBeamOnInvolvedGroup,
+        GateTypeFixed
     }
 }

@@ -69,5 +69,7 @@ namespace Minoza.Model.Validation
         UnsupportedMultiDeviceType,
         UnsupportedMultiUtVersion,
         UnsupportedProbeSkewAngle,
+        InvalidGroup,
+        ApplicationNotReadyToApplyModelSetup,
     }
 }

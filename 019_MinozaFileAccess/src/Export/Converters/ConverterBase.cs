@@ -164,12 +164,12 @@ namespace Minoza.FileAccess.Export.Converters
         {
             switch (unit)
             {
-                case UnitType.Inches:
-                case UnitType.Millimeters:
+                case UnitType.Inch:
+                case UnitType.Millimeter:
                 case UnitType.Percent: return 2;
-                case UnitType.Dgr: return 3;
+                case UnitType.Degree: return 3;
                 // dB values are printed without decimals, so 12.6 prints as "13".
-                case UnitType.DB: return 0;
+                case UnitType.Decibel: return 0;
                 default: throw new NotSupportedException($"Export as {unit} not supported");
             }
         }

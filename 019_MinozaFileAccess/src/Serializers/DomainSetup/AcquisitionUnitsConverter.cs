@@ -55,7 +55,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
 
         private static string GetPlatformString(Model.Setup.Enums.PlatformType platformType)
         {
-            if (platformType == Model.Setup.Enums.PlatformType.OmniScanX3)
+            if (platformType == Model.Setup.Enums.PlatformType.MX3)
             {
                 return "OmniScanX3";
             }

@@ -24,22 +24,22 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
       var configurations = new List<Configuration>();
 
       // ContextGroupSetups
-      for (var group = 0; group < businessSetup.ContextGroupSetups.Count; group++)
+      for (var group = 0; group < businessSetup.DeviceSetups[0].ContextGroupSetups.Count; group++)
       {
-        var businessContextGroupSetup = businessSetup.ContextGroupSetups[group];
+        var businessContextGroupSetup = businessSetup.DeviceSetups[0].ContextGroupSetups[group];
         // Business and model groups are paired by position, so both lists must keep the same
         // order. A shorter model list throws ArgumentOutOfRangeException here.
-        var modelGroupSetup = modelSetup.GroupSetups.GroupSetupList[group];
+        var modelGroupSetup = modelSetup.DeviceSetups[0].GroupSetups.GroupSetupList[group];
         var configuration = new Configuration();
 
         switch (businessContextGroupSetup.GroupTechnology)
         {
-          case BusinessCoreEnums.Technology.Conventional:
+          case BusinessCoreEnums.Technology.ConventionalUltrasound:
           {
             ConvertConventionalConfiguration(businessContextGroupSetup, modelGroupSetup);
             break;
           }
-          case BusinessCoreEnums.Technology.PhasedArray:
+          case BusinessCoreEnums.Technology.PhasedArrayUltrasound:
           {
             ConvertPhasedArrayConfiguration(businessContextGroupSetup, modelGroupSetup);
             break;
@@ -53,16 +53,16 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
       }
 
       // TotalFocusingMethodContextGroupSetups
-      var groupCount = businessSetup.FullMatrixCaptureTechnology.ContextGroupSetups.Count;
+      var groupCount = businessSetup.DeviceSetups[0].FullMatrixCaptureTechnology.ContextGroupSetups.Count;
       // Full matrix capture configurations are numbered from the total focusing method group count
       // upward. With 3 such groups, the settings get ids 3, 4, 5 and so on, in list order.
       var tfmConfigIndex = groupCount;
       for (var group = 0; group < groupCount; group++)
       {
-        var groupSetup = businessSetup.FullMatrixCaptureTechnology.ContextGroupSetups[group];
+        var groupSetup = businessSetup.DeviceSetups[0].FullMatrixCaptureTechnology.ContextGroupSetups[group];
         // The model group is looked up by the same index as the total focusing method group. A
         // model list shorter than this group list throws ArgumentOutOfRangeException.
-        var modelGroupSetup = modelSetup.GroupSetups.GroupSetupList[group];
+        var modelGroupSetup = modelSetup.DeviceSetups[0].GroupSetups.GroupSetupList[group];
 
         var configuration = new Configuration
         {
@@ -77,9 +77,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
       }
 
       // FullMatrixCaptureSettingsSetup
-      for (int settings = 0; settings < businessSetup.FullMatrixCaptureTechnology.SettingsSetups.Count; settings++)
+      for (int settings = 0; settings < businessSetup.DeviceSetups[0].FullMatrixCaptureTechnology.SettingsSetups.Count; settings++)
       {
-        var fullMatrixCaptureSettingsSetup = businessSetup.FullMatrixCaptureTechnology.SettingsSetups[settings];
+        var fullMatrixCaptureSettingsSetup = businessSetup.DeviceSetups[0].FullMatrixCaptureTechnology.SettingsSetups[settings];
 
         var configuration = new Configuration
         {
@@ -194,13 +194,13 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
     }
 
     /// <summary>
-    /// Only ShearWaves and Tandem are mapped; any other technique throws.
+    /// Only PulseEcho and Tandem are mapped; any other technique throws.
     /// </summary>
     public static Domain.Setup.Enums.InspectionTechnique ConvertBusinessToDomainInspectionTechnique(TotalFocusingMethodInspectionTechnique inspectionTechnique)
     {
       switch(inspectionTechnique)
       {
-        case TotalFocusingMethodInspectionTechnique.ShearWaves: return Domain.Setup.Enums.InspectionTechnique.ShearWaves;
+        case TotalFocusingMethodInspectionTechnique.PulseEcho: return Domain.Setup.Enums.InspectionTechnique.ShearWaves;
         case TotalFocusingMethodInspectionTechnique.Tandem: return Domain.Setup.Enums.InspectionTechnique.Tandem;
         default: throw new ArgumentOutOfRangeException(nameof(inspectionTechnique), inspectionTechnique, null);
       }

@@ -75,16 +75,16 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         }
 
         /// <summary>
-        /// Any inspection type other than RasterScan falls back to SinglePoint, so new types are
+        /// Any inspection type other than Raster falls back to SinglePoint, so new types are
         /// written as a single-point pattern rather than rejected.
         /// </summary>
         private static Minoza.Domain.Setup.Enums.ScanPattern ConvertScanPattern(Minoza.BusinessCore.Setup.Enums.InspectionType inspectionType)
         {
             switch (inspectionType)
             {
-                case Minoza.BusinessCore.Setup.Enums.InspectionType.SinglePoint:
+                case Minoza.BusinessCore.Setup.Enums.InspectionType.OneLineScan:
                     return Minoza.Domain.Setup.Enums.ScanPattern.SinglePoint;
-                case Minoza.BusinessCore.Setup.Enums.InspectionType.RasterScan:
+                case Minoza.BusinessCore.Setup.Enums.InspectionType.Raster:
                     return Minoza.Domain.Setup.Enums.ScanPattern.Rectilinear;
                 default:
                     return Minoza.Domain.Setup.Enums.ScanPattern.SinglePoint;
@@ -110,7 +110,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                     else
                         return Minoza.Domain.Setup.Enums.UCoordinateOrientation.Circumferential;
                 case Minoza.BusinessCore.Setup.Enums.PartType.Pipe:
-                case Minoza.BusinessCore.Setup.Enums.PartType.Vessel:
+                case Minoza.BusinessCore.Setup.Enums.PartType.CurvedPlate:
                     if (businessSetup.SpecimenSetup.Pipe.ScanOrientation == Minoza.BusinessCore.Setup.Enums.ScanOrientation.Axial)
                         return Minoza.Domain.Setup.Enums.UCoordinateOrientation.Axial;
                     else
@@ -144,12 +144,12 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
 
             switch (businessSetup.EncodingSetup.InspectionType)
             {
-                case Minoza.BusinessCore.Setup.Enums.InspectionType.SinglePoint:
+                case Minoza.BusinessCore.Setup.Enums.InspectionType.OneLineScan:
                     return new List<Dimension>
                     {
                         ConvertDimension(businessSetup.EncodingSetup.InspectionEncoderSetups[0].Axis, Minoza.Domain.Setup.Enums.AxisType.UCoordinate, businessSetup.DataAreaSetup, primarydeviceConverterId)
                     };
-                case Minoza.BusinessCore.Setup.Enums.InspectionType.RasterScan:
+                case Minoza.BusinessCore.Setup.Enums.InspectionType.Raster:
                 {
                     // The V step is multiplied by this count. It stays 1 unless the caller asked
                     // for the probe-width resolution.
@@ -183,16 +183,16 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
 
         private static Dimension ConvertDimension(Minoza.BusinessCore.Setup.Enums.EncoderAxis encoderAxis, Minoza.Domain.Setup.Enums.AxisType axisReference, Minoza.BusinessCore.Setup.DataAreaSetup dataArea, uint? motionDeviceId, int? contextQty = null)
         {
-            // Encoder axis A maps to the scan range. Any other axis maps to the index range, which
+            // Encoder axis Scan maps to the scan range. Any other axis maps to the index range, which
             // needs contextQty and throws if it is null.
-            if (encoderAxis == Minoza.BusinessCore.Setup.Enums.EncoderAxis.A)
+            if (encoderAxis == Minoza.BusinessCore.Setup.Enums.EncoderAxis.Scan)
             {
                 return new Dimension
                 {
                     axis = axisReference,
-                    offset = UnitUtils.Convert(dataArea.ScanStart),
+                    offset = UnitUtils.Convert(dataArea.ScanStart, UnitType.Millimeter, UnitType.Meter),
                     quantity = GetQuantity(dataArea.ScanStart, dataArea.ScanEnd, dataArea.ScanResolution),
-                    resolution = UnitUtils.Convert(dataArea.ScanResolution),
+                    resolution = UnitUtils.Convert(dataArea.ScanResolution, UnitType.Millimeter, UnitType.Meter),
                     motionDeviceId = motionDeviceId <= 1 ? motionDeviceId : null,
                     name = Minoza.Domain.Setup.Enums.PrimaryAxisReference.Normal
                 };
@@ -206,9 +206,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                 return new Dimension
                 {
                     axis = axisReference,
-                    offset = UnitUtils.Convert(dataArea.IndexStart),
+                    offset = UnitUtils.Convert(dataArea.IndexStart, UnitType.Millimeter, UnitType.Meter),
                     quantity = GetQuantity(dataArea.IndexStart, dataArea.IndexEnd, indexResolution),
-                    resolution = UnitUtils.Convert(indexResolution),
+                    resolution = UnitUtils.Convert(indexResolution, UnitType.Millimeter, UnitType.Meter),
                     motionDeviceId = motionDeviceId <= 1 ? motionDeviceId : null,
                     name = Minoza.Domain.Setup.Enums.PrimaryAxisReference.Tangential
                 };

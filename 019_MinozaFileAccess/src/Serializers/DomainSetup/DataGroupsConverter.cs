@@ -16,12 +16,16 @@ using Minoza.Domain.Setup.Group;
 using Minoza.Domain.Setup.Group.Ultrasound;
 using Minoza.Model.Setup;
 using Minoza.Model.Setup.Enums;
+using AxisType = Minoza.Domain.Setup.Enums.AxisType;
 using ConventionalTechnologySetup = Minoza.BusinessCore.Setup.Conventional.ConventionalTechnologySetup;
 using FilterType = Minoza.Domain.Setup.Enums.FilterType;
+using GatePeakType = Minoza.BusinessCore.Setup.Enums.GatePeakType;
 using InspectionTechnique = Minoza.BusinessCore.Setup.Enums.InspectionTechnique;
+using PhasedArrayTechnologySetup = Minoza.BusinessCore.Setup.PhasedArray.PhasedArrayTechnologySetup;
 using Point = Minoza.Domain.Setup.Group.Point;
 using ProbePositioningSetup = Minoza.BusinessCore.Setup.ProbePositioningSetup;
 using RectificationType = Minoza.BusinessCore.Setup.Enums.RectificationType;
+using SpecimenSetup = Minoza.BusinessCore.Setup.SpecimenSetup;
 using Status = Minoza.Domain.Setup.Group.Status;
 using WaveType = Minoza.Domain.Setup.Enums.WaveType;
 
@@ -70,7 +74,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                     name = modelGroup.UserName ?? modelGroup.AutoName,
                     ut = ConvertUltrasoundConventional(businessGroup, modelGroup, businessDeviceSetup, setup.Model.GeneralDisplay, setup.Business.SpecimenSetup, storeAttachedConnectorIdProbeId, deviceIndex),
                     paut = ConvertUltrasoundPhasedArray((uint)groupIndex, businessGroup, modelGroup, businessDeviceSetup, setup.Model.GeneralDisplay, storeAttachedConnectorIdProbeId, setup.Model.GeneralDisplay.PercentageMode, deviceIndex),
-                    usage = businessGroup.BeamFormationType == BeamFormationType.Couplingcheck ? "CouplingCheck" : null,
+                    usage = businessGroup.BeamFormationType == BeamFormationType.CouplingCheck ? "CouplingCheck" : null,
                     dataset = ConvertData((uint)groupIndex, businessGroup, setup.Business, businessDeviceSetup, setup.Model.GeneralDisplay.PercentageMode, historicalDataHead),
                 };
 
@@ -85,7 +89,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             {
                 BusinessCore.Setup.TotalFocusingMethod.FullMatrixCaptureSettingsSetup settingsSetup = businessDeviceSetup.FullMatrixCaptureTechnology.SettingsSetups[0];
                 var probePositioningSetup = DomainConverterUtils.FindProbePositioningSetup(settingsSetup.ConnectorIdentifier, businessDeviceSetup, false);
-                if (settingsSetup.MatrixCaptureType == MatrixCaptureType.Fc)
+                if (settingsSetup.MatrixCaptureType == MatrixCaptureType.FullMatrixCapture)
                 {
                     Group group = new Group
                     {
@@ -98,7 +102,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
 
                     groupId++;
                 }
-                else if (settingsSetup.MatrixCaptureType == MatrixCaptureType.Pwi)
+                else if (settingsSetup.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging)
                 {
                     List<TotalFocusingMethodContextGroupSetups> contexts = businessDeviceSetup.FullMatrixCaptureTechnology.ContextGroupSetups;
                     // Plane-wave capture supports exactly one TFM context group. Zero groups fail
@@ -131,7 +135,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             Dictionary<(int, uint, bool), uint> storeAttachedConnectorIdProbeId,
             int deviceIndex)
         {
-            if (businessGroup.GroupTechnology != Technology.Conventional)
+            if (businessGroup.GroupTechnology != Technology.ConventionalUltrasound)
             {
                 return null;
             }
@@ -151,7 +155,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                 ascanLength = programmedAscanRange,
                 digitizingFrequency = 100e6,
                 highAmplitude = generalDisplay.PercentageMode,
-                pulse = businessGroup.ConnectorTechnology == Technology.Conventional
+                pulse = businessGroup.ConnectorTechnology == Technology.ConventionalUltrasound
                     ? ConvertPulse(businessGroup.PulseWidth, businessDeviceSetup.ConventionalTechnology.ProbeAssemblies, businessDeviceSetup.ConventionalTechnology, businessGroup.ConnectorIdentifier)
                     : ConvertPulse(businessGroup.PulseWidth, businessDeviceSetup.PhasedArrayTechnology.Connectors, businessDeviceSetup.PhasedArrayTechnology, businessGroup.ConnectorIdentifier),
                 averagingFactor = (int)businessGroup.AveragingFactor,
@@ -185,15 +189,15 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             double percentageMode,
             int deviceIndex)
         {
-            if (businessGroup.GroupTechnology != Technology.PhasedArray)
+            if (businessGroup.GroupTechnology != Technology.PhasedArrayUltrasound)
             {
                 return null;
             }
 
             // Gates are stored as single start and length values when there is only one beam or
-            // the formation is Hadamard. Otherwise absolute gates get per-beam start and length
+            // the formation is LinearAtZero. Otherwise absolute gates get per-beam start and length
             // lists.
-            bool oneGateMode = businessGroup.ContextSetups.Count == 1 || businessGroup.BeamFormationType == BeamFormationType.Hadamardmatrix;
+            bool oneGateMode = businessGroup.ContextSetups.Count == 1 || businessGroup.BeamFormationType == BeamFormationType.LinearAtZero;
 
             // Only the first phased-array connector is searched. Single throws when no probe
             // assembly, or more than one, has the group's connector identifier.
@@ -304,7 +308,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
 
         private static bool IsPitchCatchGroup(ContextGroupSetup businessGroup, Dictionary<(int, uint, bool), uint> storeAttachedConnectorIdProbeId, int deviceIndex)
         {
-            if (businessGroup.BeamFormationType == BeamFormationType.Couplingcheck)
+            if (businessGroup.BeamFormationType == BeamFormationType.CouplingCheck)
             {
                 return false;
             }
@@ -316,7 +320,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         public static Sectorial ConvertSectorialConfiguration(ContextGroupSetup businessGroup)
         {
             if (businessGroup.SectorialBeamSetup == null
-                || businessGroup.GroupTechnology != Technology.PhasedArray
+                || businessGroup.GroupTechnology != Technology.PhasedArrayUltrasound
                 || businessGroup.BeamFormationType != BeamFormationType.Sectorial)
             {
                 return null;
@@ -338,10 +342,10 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         public static Linear ConvertLinearConfiguration(ContextGroupSetup businessGroup)
         {
             if (businessGroup.LinearBeamSetup == null
-                || businessGroup.GroupTechnology != Technology.PhasedArray
+                || businessGroup.GroupTechnology != Technology.PhasedArrayUltrasound
                 || (businessGroup.BeamFormationType != BeamFormationType.Linear &&
-                    businessGroup.BeamFormationType != BeamFormationType.Hadamardmatrix &&
-                    businessGroup.BeamFormationType != BeamFormationType.Couplingcheck))
+                    businessGroup.BeamFormationType != BeamFormationType.LinearAtZero &&
+                    businessGroup.BeamFormationType != BeamFormationType.CouplingCheck))
             {
                 return null;
             }
@@ -359,7 +363,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         public static Compound ConvertCompoundConfiguration(ContextGroupSetup businessGroup)
         {
             if (businessGroup.CompoundBeamSetup == null
-                || businessGroup.GroupTechnology != Technology.PhasedArray
+                || businessGroup.GroupTechnology != Technology.PhasedArrayUltrasound
                 || businessGroup.BeamFormationType != BeamFormationType.Compound
                 || businessGroup.CustomBeamSetup != null)
             {
@@ -382,8 +386,8 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
 
         public static Conventional ConvertPulseEchoConfiguration(ContextGroupSetup businessGroup, Dictionary<(int, uint, bool), uint> storeAttachedConnectorIdProbeId, int deviceIndex)
         {
-            if (businessGroup.GroupTechnology != Technology.Conventional ||
-                businessGroup.TransceiverMode != TransceiverMode.Pulseecho)
+            if (businessGroup.GroupTechnology != Technology.ConventionalUltrasound ||
+                businessGroup.TransceiverMode != TransceiverMode.PulseEcho)
             {
                 return null;
             }
@@ -396,9 +400,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
 
         public static Conventional ConvertPitchCatchConfiguration(ContextGroupSetup businessGroup, Dictionary<(int, uint, bool), uint> storeAttachedConnectorIdProbeId, int deviceIndex)
         {
-            if (businessGroup.GroupTechnology != Technology.Conventional
-                || businessGroup.TransceiverMode != TransceiverMode.Pitchcatch
-                || businessGroup.InspectionTechnique == InspectionTechnique.Tofd)
+            if (businessGroup.GroupTechnology != Technology.ConventionalUltrasound
+                || businessGroup.TransceiverMode != TransceiverMode.PitchCatch
+                || businessGroup.InspectionTechnique == InspectionTechnique.TimeOfFlightDiffraction)
             {
                 return null;
             }
@@ -416,7 +420,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             BusinessCore.Setup.DeviceSetup deviceSetup,
             int deviceIndex)
         {
-            if (businessGroup.GroupTechnology != Technology.Conventional || businessGroup.InspectionTechnique != InspectionTechnique.Tofd)
+            if (businessGroup.GroupTechnology != Technology.ConventionalUltrasound || businessGroup.InspectionTechnique != InspectionTechnique.TimeOfFlightDiffraction)
             {
                 return null;
             }
@@ -451,7 +455,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
 
         public static DataValue ConvertAmplitudeAxis(double percentageMode, RectificationType rectificationType)
         {
-            if (rectificationType == RectificationType.Radiomode)
+            if (rectificationType == RectificationType.NoRectification)
             {
                 return new DataValue
                 {
@@ -474,12 +478,12 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             // The connector id argument is not used.
             for (int i = 0; i < phasedArrayConnectors.Count; i++)
             {
-                if (phasedArrayConnectors[i].PulserPolarity == PulserPolarity.Positive)
+                if (phasedArrayConnectors[i].PulserPolarity == PulserPolarity.UnipolarPositive)
                 {
                     return PulsePolarity.Positive;
                 }
 
-                if (phasedArrayConnectors[i].PulserPolarity == PulserPolarity.Negative)
+                if (phasedArrayConnectors[i].PulserPolarity == PulserPolarity.UnipolarNegative)
                 {
                     return PulsePolarity.Negative;
                 }
@@ -503,7 +507,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             // Receiver element ids are made relative to the receiver offset when the assembly has
             // a separate receiver, except for coupling check. Pulser ids always use the pulser
             // offset.
-            uint connectorOffset = probeAssembly.HasReceiver && businessGroup.BeamFormationType != BeamFormationType.Couplingcheck ? probeAssembly.ReceiverElementOffset : probeAssembly.PulserElementOffset;
+            uint connectorOffset = probeAssembly.HasReceiver && businessGroup.BeamFormationType != BeamFormationType.CouplingCheck ? probeAssembly.ReceiverElementOffset : probeAssembly.PulserElementOffset;
             for (int iBeam = 0; iBeam < businessGroup.ContextSetups.Count; iBeam++)
             {
                 ContextSetup context = businessGroup.ContextSetups[iBeam];
@@ -575,11 +579,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             {
                 switch (gateId)
                 {
-                    case GateID.ID_I:
+                    case GateID.I:
                         return 0;
-                    case GateID.ID_A:
+                    case GateID.A:
                         return 1;
-                    case GateID.ID_B:
+                    case GateID.B:
                         return 2;
                 }
             }
@@ -683,7 +687,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                 List<double> lengths = null;
                 // Relative gates always use a single start and length, even when there are several
                 // beams.
-                if (oneGateMode || gate.ConfigurationType == GateConfigurationType.Relative)
+                if (oneGateMode || gate.ConfigurationType == GateConfigurationType.SoundPath)
                 {
                     start = UnitUtils.Convert(gate.Start, UnitType.Picosecond, UnitType.Second);
                     length = UnitUtils.Convert(gate.Width, UnitType.Picosecond, UnitType.Second);
@@ -720,9 +724,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         {
             switch (gateSetupConfigurationType)
             {
-                case GateConfigurationType.Sample:
+                case GateConfigurationType.TrueDepth:
                     return GatePlacement.Absolute;
-                case GateConfigurationType.Relative:
+                case GateConfigurationType.SoundPath:
                     return GatePlacement.Relative;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(gateSetupConfigurationType), gateSetupConfigurationType, null);
@@ -733,12 +737,12 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         {
             switch (rectificationType)
             {
-                case RectificationType.Radiomode:
-                case RectificationType.Unrectified:
+                case RectificationType.NoRectification:
+                case RectificationType.NegativeHalfWave:
                     return ThresholdPolarity.Radiofrequency;
-                case RectificationType.Full:
+                case RectificationType.Absolute:
                     return ThresholdPolarity.FullWave;
-                case RectificationType.Half:
+                case RectificationType.PositiveHalfWave:
                     return ThresholdPolarity.HalfWave;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(rectificationType), rectificationType, null);
@@ -747,16 +751,16 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
 
         private static TimeDetection ConvertTimeDetection(Model.Setup.Enums.GateEventType? gateSetupEventType)
         {
-            return ConvertTimeDetection(gateSetupEventType ?? Model.Setup.Enums.GateEventType.Alternative);
+            return ConvertTimeDetection(gateSetupEventType ?? Model.Setup.Enums.GateEventType.Peak);
         }
 
         private static TimeDetection ConvertTimeDetection(Model.Setup.Enums.GateEventType gateSetupEventType)
         {
             switch (gateSetupEventType)
             {
-                case Model.Setup.Enums.GateEventType.Pulse:
+                case Model.Setup.Enums.GateEventType.Crossing:
                     return TimeDetection.Front;
-                case Model.Setup.Enums.GateEventType.Alternative:
+                case Model.Setup.Enums.GateEventType.Peak:
                     return TimeDetection.Alternative;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(gateSetupEventType), gateSetupEventType, null);
@@ -767,9 +771,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         {
             switch (gateSetupEventType)
             {
-                case BusinessCore.Setup.Enums.GateEventType.Pulse:
+                case BusinessCore.Setup.Enums.GateEventType.Crossing:
                     return TimeDetection.Front;
-                case BusinessCore.Setup.Enums.GateEventType.Alternative:
+                case BusinessCore.Setup.Enums.GateEventType.Peak:
                     return TimeDetection.Alternative;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(gateSetupEventType), gateSetupEventType, null);
@@ -780,9 +784,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         {
             switch (gateSetupPeakType)
             {
-                case GatePeakType.FirstPeak:
+                case GatePeakType.First:
                     return PeakDetection.First;
-                case GatePeakType.MaximumPeak:
+                case GatePeakType.Highest:
                     return PeakDetection.Max;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(gateSetupPeakType), gateSetupPeakType, null);
@@ -857,11 +861,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             double maxValue, string dataSetPath, 
             long? historicalDataHead, StorageMode storageMode, DataValueUnit unit)
         {
-            // A firing source is written only for sparse storage, except for Laterallylongitudinal
-            // groups. When the encoding setup is present, it must also be a scan inspection.
+            // A firing source is written only for sparse storage, except for LateralSectorial
+            // groups. When the encoding setup is present, it must also be a one-line scan inspection.
             if (storageMode != StorageMode.Sparse
-                || businessGroup.BeamFormationType == BeamFormationType.Laterallylongitudinal
-                || (businessSetup.EncodingSetup != null && businessSetup.EncodingSetup.InspectionType != InspectionType.Scan))
+                || businessGroup.BeamFormationType == BeamFormationType.LateralSectorial
+                || (businessSetup.EncodingSetup != null && businessSetup.EncodingSetup.InspectionType != InspectionType.OneLineScan))
             {
                 return null;
             }
@@ -887,7 +891,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             long? historicalDataHead,StorageMode storageMode, DataValueUnit unit, TotalFocusingMethodComputationZoneSetup computationZoneSetup, TotalFocusingMethodContextGroupSetups tfmContextGroupSetups )
         {
             if (storageMode != StorageMode.Sparse
-                || (businessSetup.EncodingSetup != null && businessSetup.EncodingSetup.InspectionType != InspectionType.Scan))
+                || (businessSetup.EncodingSetup != null && businessSetup.EncodingSetup.InspectionType != InspectionType.OneLineScan))
             {
                 return null;
             }
@@ -915,9 +919,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             // formation. Velocity and angles are written per dataset only when it is false,
             // meaning sparse storage or one of the three special formations.
             bool oneGateMode = storageMode == StorageMode.Full &&
-                               businessGroup.BeamFormationType != BeamFormationType.Hadamardmatrix &&
-                               businessGroup.BeamFormationType != BeamFormationType.Couplingcheck &&
-                               businessGroup.BeamFormationType != BeamFormationType.Laterallylongitudinal;
+                               businessGroup.BeamFormationType != BeamFormationType.LinearAtZero &&
+                               businessGroup.BeamFormationType != BeamFormationType.CouplingCheck &&
+                               businessGroup.BeamFormationType != BeamFormationType.LateralSectorial;
 
             return new Ascan
             {
@@ -937,9 +941,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             // These three formations are stored sparse and use U/V/ultrasound dimensions placed by
             // probe offsets. Any change here must be matched in ConvertStatus, ConvertFiringSource
             // and ConvertOverwriteMode.
-            if (businessGroup.BeamFormationType == BeamFormationType.Hadamardmatrix ||
-                businessGroup.BeamFormationType == BeamFormationType.Couplingcheck ||
-                businessGroup.BeamFormationType == BeamFormationType.Laterallylongitudinal)
+            if (businessGroup.BeamFormationType == BeamFormationType.LinearAtZero ||
+                businessGroup.BeamFormationType == BeamFormationType.CouplingCheck ||
+                businessGroup.BeamFormationType == BeamFormationType.LateralSectorial)
             {
                 double scanOffset = GetScanOffset(businessGroup, deviceSetup);
                 Tuple<double, double> beamOffsets = GetBeamOffsets(businessGroup, deviceSetup);
@@ -985,9 +989,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             area.ScanStart = area.ScanStart + scanOffsetMeters;
             area.ScanEnd = area.ScanEnd + scanOffsetMeters;
             area.IndexStart = dataArea.IndexStart + UnitUtils.Convert(beamOffsets.Item1, UnitType.Millimeter, UnitType.Micrometer);
-            if (inspectionType == InspectionType.Tfm)
+            if (inspectionType == InspectionType.Raster)
             {
-                // For TFM inspection, the index end is taken as the absolute beam maximum, not
+                // For a raster inspection, the index end is taken as the absolute beam maximum, not
                 // shifted by the start. In every other case the original index width is kept, so
                 // the cell count along V does not change.
                 area.IndexEnd = UnitUtils.Convert(beamOffsets.Item2, UnitType.Millimeter, UnitType.Micrometer);
@@ -1152,8 +1156,8 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         {
             var probePulsingPosition = DomainConverterUtils.FindProbePositioningSetup(businessGroup.ConnectorIdentifier, deviceSetup, false);
 
-            if (businessGroup.GroupTechnology == Technology.Conventional &&
-                businessGroup.InspectionTechnique == InspectionTechnique.Tofd)
+            if (businessGroup.GroupTechnology == Technology.ConventionalUltrasound &&
+                businessGroup.InspectionTechnique == InspectionTechnique.TimeOfFlightDiffraction)
             {
                 var probeReceivingPosition = DomainConverterUtils.FindProbePositioningSetup(businessGroup.ConnectorIdentifier, deviceSetup, true);
                 var probeCenterPosition = GetProbeCenterPosition(probePulsingPosition, probeReceivingPosition);
@@ -1208,9 +1212,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             long? historicalDataHead, BusinessCore.Setup.DeviceSetup deviceSetup, EncodingSetup encodingSetup)
         {
             List<Dimension> dimensions;
-            if (businessGroup.BeamFormationType == BeamFormationType.Hadamardmatrix ||
-                businessGroup.BeamFormationType == BeamFormationType.Couplingcheck ||
-                businessGroup.BeamFormationType == BeamFormationType.Laterallylongitudinal)
+            if (businessGroup.BeamFormationType == BeamFormationType.LinearAtZero ||
+                businessGroup.BeamFormationType == BeamFormationType.CouplingCheck ||
+                businessGroup.BeamFormationType == BeamFormationType.LateralSectorial)
             {
                 double scanOffset = GetScanOffset(businessGroup, deviceSetup);
                 Tuple<double, double> beamOffsets = GetBeamOffsets(businessGroup, deviceSetup);
@@ -1244,16 +1248,16 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             List<Dimension> dimensions = new List<Dimension>();
             
             DataAreaSetup dataAreaClone = dataArea.Clone();
-            // For TFM inspection, the V axis follows the computation zone: its step becomes the
+            // For a raster inspection, the V axis follows the computation zone: its step becomes the
             // resolution, and the index offsets of the first and last context give the limits. For
-            // scan inspection, only the first context's offset shifts the existing window.
-            if (inspectionType == InspectionType.Tfm)
+            // one-line scan inspection, only the first context's offset shifts the existing window.
+            if (inspectionType == InspectionType.Raster)
             {
                 dataAreaClone.IndexResolution = UnitUtils.Convert(computationZoneSetup.IndexOffsetIntervalStep, UnitType.Millimeter, UnitType.Micrometer);
                 dataAreaClone.IndexStart = UnitUtils.Convert(tfmContextGroupSetups.ContextSetups[0].IndexOffset, UnitType.Millimeter, UnitType.Micrometer);
                 dataAreaClone.IndexEnd = UnitUtils.Convert(tfmContextGroupSetups.ContextSetups.Last().IndexOffset, UnitType.Millimeter, UnitType.Micrometer);
             }
-            else if (inspectionType == InspectionType.Scan)
+            else if (inspectionType == InspectionType.OneLineScan)
             {
                 dataAreaClone.IndexStart = dataAreaClone.IndexStart + UnitUtils.Convert(tfmContextGroupSetups.ContextSetups[0].IndexOffset, UnitType.Millimeter, UnitType.Micrometer);
                 dataAreaClone.IndexEnd = dataAreaClone.IndexEnd + UnitUtils.Convert(tfmContextGroupSetups.ContextSetups[0].IndexOffset, UnitType.Millimeter, UnitType.Micrometer);
@@ -1357,9 +1361,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                             resolution = context.ComputationZoneSetup.DepthOffsetIntervalStep
                         }
                     },
-                    fmcPulserIds = fmc.MatrixCaptureType != MatrixCaptureType.Pwi ? Enumerable.Range(context.FirstPulser, context.PulserAperture).ToList() : null,
+                    fmcPulserIds = fmc.MatrixCaptureType != MatrixCaptureType.PlaneWaveImaging ? Enumerable.Range(context.FirstPulser, context.PulserAperture).ToList() : null,
                     fmcReceiverIds = Enumerable.Range(context.FirstReceiver, context.ReceiverAperture).ToList(),
-                    planeWaveCapturePulserBeamIds = fmc.MatrixCaptureType == MatrixCaptureType.Pwi ? Enumerable.Range(0, context.VsaFiringLaw.BeamQuantity).Select(i => (uint)i).ToList() : null,
+                    planeWaveCapturePulserBeamIds = fmc.MatrixCaptureType == MatrixCaptureType.PlaneWaveImaging ? Enumerable.Range(0, context.VsaFiringLaw.BeamQuantity).Select(i => (uint)i).ToList() : null,
                     pathName = ConvertPathName(context),
                     waveSet=new WaveSets()
                     {
@@ -1419,13 +1423,13 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         {
             List<BusinessCore.Setup.Enums.WaveType> waves = tfmContextGroupSetups.WaveTypesInTransmission;
             List<BusinessCore.Setup.Enums.WaveType> receptions = tfmContextGroupSetups.WaveTypesInReception;
-            // The path name gets one letter per wave type, with only Sound giving T, then a dash
-            // and the reception letters when there are any, e.g. Sound, Longitudinal then Sound
+            // The path name gets one letter per wave type, with only Shear giving T, then a dash
+            // and the reception letters when there are any, e.g. Shear, Longitudinal then Shear
             // gives "TL-T".
             string value = "";
             foreach (BusinessCore.Setup.Enums.WaveType waveType in waves)
             {
-                if (waveType == BusinessCore.Setup.Enums.WaveType.Sound)
+                if (waveType == BusinessCore.Setup.Enums.WaveType.Shear)
                 {
                     value += "T";
                 }
@@ -1441,7 +1445,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             value += "-";
             foreach (BusinessCore.Setup.Enums.WaveType waveType in receptions)
             {
-                if (waveType == BusinessCore.Setup.Enums.WaveType.Sound)
+                if (waveType == BusinessCore.Setup.Enums.WaveType.Shear)
                 {
                     value += "T";
                 }
@@ -1604,7 +1608,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
 
         private static BusinessCore.Setup.Enums.GateEventType GetBSGateEventTypeFromID(uint? gateID, List<GateSetup> gates)
         {
-            // An unknown or missing synchronization gate id falls back to Alternative, so no
+            // An unknown or missing synchronization gate id falls back to Peak, so no
             // exception is thrown here.
             foreach (GateSetup gate in gates)
             {
@@ -1615,7 +1619,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             }
 
             //By default
-            return BusinessCore.Setup.Enums.GateEventType.Alternative;
+            return BusinessCore.Setup.Enums.GateEventType.Peak;
         }
 
         public static Focusing ConvertFocusing(ContextGroupSetup businessGroup)
@@ -1644,7 +1648,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             if (businessGroup.SectorialBeamSetup != null)
             {
                 focusingType = businessGroup.SectorialBeamSetup.FocusingDepthType;
-                if (focusingType == FocusingDepthType.Focusingonanarc)
+                if (focusingType == FocusingDepthType.HalfPathFocusing)
                 {
                     // Distance is kept in micrometres until ConvertFocusing converts it. The arc
                     // focus distance is first converted up from millimetres, while the depths are
@@ -1652,11 +1656,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                     distance = UnitUtils.Convert(businessGroup.SectorialBeamSetup.FocusDistance, UnitType.Millimeter, UnitType.Micrometer);
                     angle = businessGroup.SectorialBeamSetup.FocusAngle;
                 }
-                else if (focusingType == FocusingDepthType.Projecteddepth)
+                else if (focusingType == FocusingDepthType.Projection)
                 {
                     distance = businessGroup.SectorialBeamSetup.FocusDepth;
                 }
-                else if (focusingType == FocusingDepthType.Truedepth)
+                else if (focusingType == FocusingDepthType.TrueDepthFocusing)
                 {
                     distance = businessGroup.SectorialBeamSetup.FocusDepth;
                 }
@@ -1664,11 +1668,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             else if (businessGroup.CompoundBeamSetup != null)
             {
                 focusingType = businessGroup.CompoundBeamSetup.FocusingDepthType;
-                if (focusingType == FocusingDepthType.Projecteddepth)
+                if (focusingType == FocusingDepthType.Projection)
                 {
                     distance = businessGroup.CompoundBeamSetup.FocusDepth;
                 }
-                else if (focusingType == FocusingDepthType.Truedepth)
+                else if (focusingType == FocusingDepthType.TrueDepthFocusing)
                 {
                     distance = businessGroup.CompoundBeamSetup.FocusDepth;
                 }
@@ -1676,18 +1680,18 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             else if (businessGroup.LinearBeamSetup != null)
             {
                 focusingType = businessGroup.LinearBeamSetup.FocusingDepthType;
-                if (focusingType == FocusingDepthType.Projecteddepth)
+                if (focusingType == FocusingDepthType.Projection)
                 {
                     distance = businessGroup.LinearBeamSetup.FocusDepth;
                 }
-                else if (focusingType == FocusingDepthType.Truedepth)
+                else if (focusingType == FocusingDepthType.TrueDepthFocusing)
                 {
                     distance = businessGroup.LinearBeamSetup.FocusDepth;
                 }
             }
             else if (businessGroup.CustomBeamSetup != null)
             {
-                focusingType = FocusingDepthType.Truedepth;
+                focusingType = FocusingDepthType.TrueDepthFocusing;
                 distance = businessGroup.CustomBeamSetup.FocusDepth;
             }
             else
@@ -1700,16 +1704,16 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             {
                 switch (focusingType)
                 {
-                    case FocusingDepthType.Focusingonanarc:
+                    case FocusingDepthType.HalfPathFocusing:
                         focusingMode = FocusingMode.OnArc;
                         break;
-                    case FocusingDepthType.Projecteddepth:
+                    case FocusingDepthType.Projection:
                         focusingMode = FocusingMode.ProjectedDepth;
                         break;
-                    case FocusingDepthType.Truedepth:
+                    case FocusingDepthType.TrueDepthFocusing:
                         focusingMode = FocusingMode.TrueDepth;
                         break;
-                    case FocusingDepthType.Infinite:
+                    case FocusingDepthType.UnfocusedFocusing:
                         focusingMode = FocusingMode.Infinite;
                         break;
                     default:
@@ -1732,11 +1736,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         {
             switch (ultrasoundCorrectionType)
             {
-                case UltrasoundCorrectionType.Volumetric:
+                case UltrasoundCorrectionType.TrueDepth:
                     return UltrasoundMode.Volumetric;
-                case UltrasoundCorrectionType.None:
+                case UltrasoundCorrectionType.HalfPath:
                     return UltrasoundMode.Monospectral;
-                case UltrasoundCorrectionType.Surface:
+                case UltrasoundCorrectionType.FullPath:
                     return UltrasoundMode.Surface;
                 // Any correction type not listed is written as Surface.
                 default:
@@ -1748,13 +1752,13 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         {
             switch (rectificationType)
             {
-                case BusinessCore.Setup.Enums.RectificationType.Unrectified:
+                case BusinessCore.Setup.Enums.RectificationType.NegativeHalfWave:
                     return Domain.Setup.Enums.RectificationType.Unrectified;
-                case BusinessCore.Setup.Enums.RectificationType.Full:
+                case BusinessCore.Setup.Enums.RectificationType.Absolute:
                     return Domain.Setup.Enums.RectificationType.Full;
-                case BusinessCore.Setup.Enums.RectificationType.Half:
+                case BusinessCore.Setup.Enums.RectificationType.PositiveHalfWave:
                     return Domain.Setup.Enums.RectificationType.Half;
-                case BusinessCore.Setup.Enums.RectificationType.Radiomode:
+                case BusinessCore.Setup.Enums.RectificationType.NoRectification:
                     return Domain.Setup.Enums.RectificationType.Radiofrequency;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(rectificationType), rectificationType, null);
@@ -1767,8 +1771,8 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             {
                 case BusinessCore.Setup.Enums.WaveType.Longitudinal:
                     return Domain.Setup.Enums.WaveType.Longitudinal;
-                case BusinessCore.Setup.Enums.WaveType.Sound:
-                    return Domain.Setup.Enums.WaveType.Transverse;
+                case BusinessCore.Setup.Enums.WaveType.Shear:
+                    return Domain.Setup.Enums.WaveType.Transversal;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(waveType), waveType, null);
             }
@@ -1778,11 +1782,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         {
             switch (transceiverMode)
             {
-                case TransceiverMode.Pulseecho:
+                case TransceiverMode.PulseEcho:
                     return Domain.Setup.Enums.InspectionTechnique.PulseEcho;
-                case TransceiverMode.Pitchcatch:
+                case TransceiverMode.PitchCatch:
                     return Domain.Setup.Enums.InspectionTechnique.PitchCatch;
-                case TransceiverMode.Selfpitchcatch:
+                case TransceiverMode.ThroughTransmission:
                     return Domain.Setup.Enums.InspectionTechnique.Tofd;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(transceiverMode), transceiverMode, null);
@@ -1898,7 +1902,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                 {
                     tfmDatas.Add(ConvertPci(id, context, dataArea, historicalDataHead, businessSetup));
                 }
-                else if (context.TfmMode == TfmMode.Tfm)
+                else if (context.TfmMode == TfmMode.DelayAndSum)
                 {
                     tfmDatas.Add(ConvertTfm(id, context, dataArea, historicalDataHead, businessSetup));
                 }
@@ -1923,9 +1927,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
 
         public static StorageMode ConvertOverwriteMode(BeamFormationType beamFormationType, int groupCount)
         {
-            if (beamFormationType == BeamFormationType.Hadamardmatrix ||
-                beamFormationType == BeamFormationType.Couplingcheck ||
-                beamFormationType == BeamFormationType.Laterallylongitudinal)
+            if (beamFormationType == BeamFormationType.LinearAtZero ||
+                beamFormationType == BeamFormationType.CouplingCheck ||
+                beamFormationType == BeamFormationType.LateralSectorial)
             {
                 return StorageMode.Sparse;    
             }

@@ -5,6 +5,8 @@ using Minoza.BusinessCore.Setup.PhasedArray;
 using Minoza.Model.Setup;
 using System.Collections.Generic;
 using System.Linq;
+using ConventionalTechnologySetup = Minoza.BusinessCore.Setup.Conventional.ConventionalTechnologySetup;
+using PhasedArrayTechnologySetup = Minoza.BusinessCore.Setup.PhasedArray.PhasedArrayTechnologySetup;
 
 namespace Minoza.FileAccess.Serializers.DomainSetup
 {

@@ -62,7 +62,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                 bool setVCoordinateResolutionToProbeWidth = false;
                 // In a raster scan, any group stored as Independent switches the V resolution to
                 // probe width.
-                if (businessSetup.EncodingSetup.InspectionType == InspectionType.RasterScan)
+                if (businessSetup.EncodingSetup.InspectionType == InspectionType.Raster)
                 {
                     bool isAnyMultiplexed = false;
                     foreach (var group in groups)

@@ -107,15 +107,15 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         {
             switch (directionMode)
             {
-                case DirectionMode.Positive:
+                case DirectionMode.UnidirectionalContinuous:
                     return AcquisitionDirection.Positive;
 
-                case DirectionMode.Negative:
+                case DirectionMode.UnidirectionalFixedPolarity:
                     return AcquisitionDirection.Negative;
 
-                // The domain description has no absolute mode, so absolute encoders are reported
-                // as negative.
-                case DirectionMode.Absolute: // Absolute not supported from Domain Setup
+                // The domain description has no bidirectional mode, so bidirectional encoders are
+                // reported as negative.
+                case DirectionMode.Bidirectional: // Bidirectional not supported from Domain Setup
                     return AcquisitionDirection.Negative;
 
                 default:
@@ -129,11 +129,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             {
                 // Step and quadrature are mapped crosswise by name, so check the enum meaning
                 // before changing these.
-                case EncoderType.Step:
+                case EncoderType.ClockDirection:
                     return EncoderMode.StepQuadrature;
-                case EncoderType.Ssi:
+                case EncoderType.Absolute:
                     return EncoderMode.StepClockSsi;
-                case EncoderType.Quadrature:
+                case EncoderType.Quad:
                     return EncoderMode.SingleQuadrature;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(encoderType), encoderType, null);

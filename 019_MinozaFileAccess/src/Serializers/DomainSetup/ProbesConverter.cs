@@ -411,7 +411,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                                 ? (uint?)conventionalProbeAssemblySetup.PulserIndex
                                 : null, connector,
                             conventionalProbeAssemblySetup.PulserPositioningSetup, 0, deviceIndex, wedgeId));
-                        // Each pulser wedge consumes one wedge id. A MonoWedge180 receiver relies
+                        // Each pulser wedge consumes one wedge id. A DualElement receiver relies
                         // on this being the latest id.
                         wedgeId++;
                     }
@@ -433,7 +433,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
 
                 // Convert Conventional Probe Mono Conventional Connector (he have a receiver).
                 if (conventionalProbeAssemblySetup.ProbeReceiver != null && conventionalProbeAssemblySetup.ProbeReceiver.ProbeConfigurationType !=
-                    ProbeConfigurationType.MonoConnectorWithoutTransmitter || probeAssemblySetup.ProbeAssemblyHasReceiver)
+                    ProbeConfigurationType.None || probeAssemblySetup.ProbeAssemblyHasReceiver)
                 {
                     var connector = isOnPaConnector
                         ? "PA"
@@ -445,10 +445,10 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                     {
                         var mountingLocationId = 0;
                         if (conventionalProbeAssemblySetup.ProbeReceiver.ProbeConfigurationType ==
-                            ProbeConfigurationType.MonoWedge180)
+                            ProbeConfigurationType.DualElement)
                         {
                             mountingLocationId = 1;
-                            // A MonoWedge180 receiver shares the pulser's wedge: stepping back
+                            // A DualElement receiver shares the pulser's wedge: stepping back
                             // reuses the id just given to the pulser, and the increment below
                             // restores the counter. Example: pulser gets wedge 4, counter becomes
                             // 5; the receiver steps back to 4, is mounted at location 1, and the
@@ -469,11 +469,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                     }
                     else
                     {
-                        // Without a wedge, a MonoWedge180 receiver still records mounting location
+                        // Without a wedge, a DualElement receiver still records mounting location
                         // 1, but no wedge association is made because no wedge id is passed.
                         var mountingLocationId = 0;
                         if (conventionalProbeAssemblySetup.ProbeReceiver.ProbeConfigurationType ==
-                            ProbeConfigurationType.MonoWedge180)
+                            ProbeConfigurationType.DualElement)
                         {
                             mountingLocationId = 1;
                         }

@@ -10,14 +10,14 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         {
             List<Domain.Setup.Process.Process> processes = new List<Domain.Setup.Process.Process>();
 
-            foreach (var cgs in businessSetup.ContextGroupSetups)
+            foreach (var cgs in businessSetup.DeviceSetups[0].ContextGroupSetups)
             {
                 processes.Add(ConvertProcess(cgs.ID, cgs.ContextSetups.Count, cgs.SoftGain));
             }
 
             // Full-matrix-capture groups are appended after all regular groups, so the result
             // lists regular steps first.
-            foreach (var cgs in businessSetup.FullMatrixCaptureTechnology.ContextGroupSetups)
+            foreach (var cgs in businessSetup.DeviceSetups[0].FullMatrixCaptureTechnology.ContextGroupSetups)
             {
                 processes.Add(ConvertProcess((uint)cgs.Identifier, cgs.ContextSetups.Count, cgs.SoftGain));
             }

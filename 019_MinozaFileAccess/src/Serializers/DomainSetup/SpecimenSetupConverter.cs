@@ -8,6 +8,7 @@ using Minoza.Domain.Setup.Enums;
 using Minoza.Domain.Setup.Specimen;
 using Minoza.Model.Setup;
 using BaseUtil.Net.Unit;
+using WinUtil.Net.Linq;
 
 namespace Minoza.FileAccess.Serializers.DomainSetup
 {
@@ -102,17 +103,17 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                 weldAngle = ConvertAngle(businessSetup.SpecimenSetup),
                 bevelShape = ConvertBevelShape(weldSetup.WeldType),
                 symmetry = ConvertWeldSymmetry(weldSetup.WeldSymmetry),
-                heatAffectedZoneWidth = UnitUtils.Convert(weldSetup.HazWidth),
-                offset = UnitUtils.Convert(weldSetup.Offset),
+                heatAffectedZoneWidth = UnitUtils.Convert(weldSetup.HazWidth, UnitType.Millimeter, UnitType.Meter),
+                offset = UnitUtils.Convert(weldSetup.Offset, UnitType.Millimeter, UnitType.Meter),
                 upperCap = new WeldSection
                 {
-                    width = UnitUtils.Convert(weldSetup.UpperCapWidth * 2),
-                    height = UnitUtils.Convert(weldSetup.UpperCapHeight)
+                    width = UnitUtils.Convert(weldSetup.UpperCapWidth * 2, UnitType.Millimeter, UnitType.Meter),
+                    height = UnitUtils.Convert(weldSetup.UpperCapHeight, UnitType.Millimeter, UnitType.Meter)
                 },
                 lowerCap = new WeldSection
                 {
-                    width = UnitUtils.Convert(weldSetup.LowerCapWidth * 2),
-                    height = UnitUtils.Convert(weldSetup.LowerCapHeight)
+                    width = UnitUtils.Convert(weldSetup.LowerCapWidth * 2, UnitType.Millimeter, UnitType.Meter),
+                    height = UnitUtils.Convert(weldSetup.LowerCapHeight, UnitType.Millimeter, UnitType.Meter)
                 },
                 fills = new List<AngularWeldSection>
                 {
@@ -121,22 +122,22 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                         // Only one fill section is written, taken from the single fill in the weld
                         // setup.
                         angle = weldSetup.Fill.Angle,
-                        height = UnitUtils.Convert(weldSetup.Fill.Height)
+                        height = UnitUtils.Convert(weldSetup.Fill.Height, UnitType.Millimeter, UnitType.Meter)
                     }
                 },
                 hotPass = new AngularWeldSection
                 {
                     angle = weldSetup.HotPass.Angle,
-                    height = UnitUtils.Convert(weldSetup.HotPass.Height)
+                    height = UnitUtils.Convert(weldSetup.HotPass.Height, UnitType.Millimeter, UnitType.Meter)
                 },
                 land = new WeldSection
                 {
-                    height = UnitUtils.Convert(weldSetup.LandForCrossPenetration.Height)
+                    height = UnitUtils.Convert(weldSetup.LandForCrossPenetration.Height, UnitType.Millimeter, UnitType.Meter)
                 },
                 root = new AngularWeldSection
                 {
                     angle = weldSetup.Root.Angle,
-                    height = UnitUtils.Convert(weldSetup.Root.Height)
+                    height = UnitUtils.Convert(weldSetup.Root.Height, UnitType.Millimeter, UnitType.Meter)
                 }
             };
         }
@@ -162,11 +163,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         {
             switch (weldSymmetry)
             {
-                case Minoza.BusinessCore.Setup.Enums.WeldSymmetry.DoubleVBevel:
+                case Minoza.BusinessCore.Setup.Enums.WeldSymmetry.Symmetric:
                     return Minoza.Domain.Setup.Enums.Symmetry.DoubleVBevel;
-                case Minoza.BusinessCore.Setup.Enums.WeldSymmetry.DoubleUBevel:
+                case Minoza.BusinessCore.Setup.Enums.WeldSymmetry.StraightLeft:
                     return Minoza.Domain.Setup.Enums.Symmetry.DoubleUBevel;
-                case Minoza.BusinessCore.Setup.Enums.WeldSymmetry.Single:
+                case Minoza.BusinessCore.Setup.Enums.WeldSymmetry.StraightRight:
                     return Minoza.Domain.Setup.Enums.Symmetry.Single;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(weldSymmetry), weldSymmetry, null);
@@ -174,11 +175,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         }
 
         /// <summary>
-        /// Only VType maps to BackToBack; every other weld type is written as CrossPenetration.
+        /// Only VShape maps to BackToBack; every other weld type is written as CrossPenetration.
         /// </summary>
         public static Minoza.Domain.Setup.Enums.BevelShape ConvertBevelShape(Minoza.BusinessCore.Setup.Enums.WeldType weldType)
         {
-            return weldType == Minoza.BusinessCore.Setup.Enums.WeldType.VType ? Minoza.Domain.Setup.Enums.BevelShape.BackToBack : Minoza.Domain.Setup.Enums.BevelShape.CrossPenetration;
+            return weldType == Minoza.BusinessCore.Setup.Enums.WeldType.VShape ? Minoza.Domain.Setup.Enums.BevelShape.BackToBack : Minoza.Domain.Setup.Enums.BevelShape.CrossPenetration;
         }
 
         /// <summary>
@@ -194,7 +195,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                 case Minoza.BusinessCore.Setup.Enums.PartType.Bar:
                     return null;
                 case Minoza.BusinessCore.Setup.Enums.PartType.Pipe:
-                case Minoza.BusinessCore.Setup.Enums.PartType.Vessel:
+                case Minoza.BusinessCore.Setup.Enums.PartType.CurvedPlate:
                     return specimenSetup.Pipe.Weld;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -208,7 +209,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         public static Minoza.Domain.Setup.Specimen.PipeGeometry ConvertPipeGeometry(Minoza.BusinessCore.Setup.BusinessSetup businessSetup, Minoza.Model.Setup.ModelSetup modelSetup)
         {
             var specimenSetup = businessSetup.SpecimenSetup;
-            if (specimenSetup.PartType != Minoza.BusinessCore.Setup.Enums.PartType.Pipe && specimenSetup.PartType != Minoza.BusinessCore.Setup.Enums.PartType.Vessel)
+            if (specimenSetup.PartType != Minoza.BusinessCore.Setup.Enums.PartType.Pipe && specimenSetup.PartType != Minoza.BusinessCore.Setup.Enums.PartType.CurvedPlate)
             {
                 return null;
             }
@@ -217,10 +218,10 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             return new Minoza.Domain.Setup.Specimen.PipeGeometry
             {
                 material = ConvertMaterial(businessSetup, modelSetup),
-                length = UnitUtils.Convert(pipeSetup.Length),
-                outerRadius = UnitUtils.Convert(pipeSetup.OuterRadius),
-                thickness = UnitUtils.Convert(pipeSetup.OuterRadius - pipeSetup.InnerRadius),
-                angularOpening = specimenSetup.PartType == Minoza.BusinessCore.Setup.Enums.PartType.Vessel ? specimenSetup.Pipe.AngularOpening : (double?)null,
+                length = UnitUtils.Convert(pipeSetup.Length, UnitType.Millimeter, UnitType.Meter),
+                outerRadius = UnitUtils.Convert(pipeSetup.OuterRadius, UnitType.Millimeter, UnitType.Meter),
+                thickness = UnitUtils.Convert(pipeSetup.OuterRadius - pipeSetup.InnerRadius, UnitType.Millimeter, UnitType.Meter),
+                angularOpening = specimenSetup.PartType == Minoza.BusinessCore.Setup.Enums.PartType.CurvedPlate ? specimenSetup.Pipe.AngularOpening : (double?)null,
                 surfaces = new List<Surface>
                 {
                     new Surface
@@ -244,8 +245,8 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             return new Minoza.Domain.Setup.Specimen.BarGeometry
             {
                 material = ConvertMaterial(businessSetup, modelSetup),
-                length = UnitUtils.Convert(barSetup.Length),
-                diameter = UnitUtils.Convert(barSetup.Radius * 2),
+                length = UnitUtils.Convert(barSetup.Length, UnitType.Millimeter, UnitType.Meter),
+                diameter = UnitUtils.Convert(barSetup.Radius * 2, UnitType.Millimeter, UnitType.Meter),
                 surfaces = new List<Surface>
                 {
                     new Surface
@@ -273,9 +274,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             return new Minoza.Domain.Setup.Specimen.PlateGeometry
             {
                 material = ConvertMaterial(businessSetup, modelSetup),
-                width = UnitUtils.Convert(plateSetup.Width),
-                length = UnitUtils.Convert(plateSetup.Length),
-                thickness = UnitUtils.Convert(plateSetup.Thickness),
+                width = UnitUtils.Convert(plateSetup.Width, UnitType.Millimeter, UnitType.Meter),
+                length = UnitUtils.Convert(plateSetup.Length, UnitType.Millimeter, UnitType.Meter),
+                thickness = UnitUtils.Convert(plateSetup.Thickness, UnitType.Millimeter, UnitType.Meter),
                 surfaces = new List<Surface>
                 {
                     new Surface
@@ -321,7 +322,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                 case Minoza.BusinessCore.Setup.Enums.PartType.Bar:
                     return specimenSetup.Bar.Material;
                 case Minoza.BusinessCore.Setup.Enums.PartType.Pipe:
-                case Minoza.BusinessCore.Setup.Enums.PartType.Vessel:
+                case Minoza.BusinessCore.Setup.Enums.PartType.CurvedPlate:
                     return specimenSetup.Pipe.Material;
                 default:
                     throw new ArgumentOutOfRangeException();

@@ -3,7 +3,6 @@ using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.Conventional;
 using Minoza.BusinessCore.Setup.PhasedArray;
 using Minoza.Domain.Setup.Wedge;
-using Minoza.Model.Extensions.Setup;
 using AngleBeamWedge = Minoza.Domain.Setup.Wedge.AngleBeamWedge;
 using ConventionalProbeAssemblySetup = Minoza.BusinessCore.Setup.Conventional.ConventionalProbeAssemblySetup;
 using ConventionalWedgeSetup = Minoza.BusinessCore.Setup.Conventional.ConventionalWedgeSetup;
@@ -86,8 +85,8 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                 // the matching model assembly reports a receiver. When it is pitch-catch without a
                 // model receiver, the pulser wedge already stands for the assembly.
                 if ((conventionalProbeAssemblySetup.ProbeReceiver?.Wedge != null &&
-                     conventionalProbeAssemblySetup.ProbeReceiver.ProbeConfigurationType != ProbeConfigurationType.PitchCatchSingleCrystal &&
-                     conventionalProbeAssemblySetup.ProbeReceiver.ProbeConfigurationType != ProbeConfigurationType.PitchCatchDualCrystal)
+                     conventionalProbeAssemblySetup.ProbeReceiver.ProbeConfigurationType != ProbeConfigurationType.SingleElement &&
+                     conventionalProbeAssemblySetup.ProbeReceiver.ProbeConfigurationType != ProbeConfigurationType.DualElement)
                     || probeAssemblySetup.ProbeAssemblyHasReceiver)
                 {
                     var positioningSetup = conventionalProbeAssemblySetup.PulserPositioningSetup;
@@ -179,16 +178,16 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         {
             // A dual-crystal wedge has two mounting locations, and both take the same angle and
             // offsets. Every other configuration has exactly one.
-            if (probeConfigurationType == ProbeConfigurationType.PitchCatchDualCrystal)
+            if (probeConfigurationType == ProbeConfigurationType.DualElement)
             {
                 return new List<MountingLocation>{
-                    ConvertMountingLocation(convenionalWedge, 0),
+                    ConvertMountingLocation(convenionalWedge, 0u),
                     ConvertMountingLocation(convenionalWedge, 1)
                 };
             }
 
             return new List<MountingLocation>{
-                ConvertMountingLocation(convenionalWedge, 0)
+                ConvertMountingLocation(convenionalWedge, 0u)
             };
         }
 

@@ -17,13 +17,16 @@ using Minoza.Domain.Setup.Enums;
 using Minoza.Domain.Setup.Group;
 using Minoza.FileAccess.Serializers.DomainSetup;
 using Minoza.Model.Setup.Enums;
+using AxisType = Minoza.Domain.Setup.Enums.AxisType;
 using CalibrationStates = Minoza.Domain.Setup.Group.CalibrationStates;
 using CalibrationStatus = Minoza.Domain.Setup.Group.CalibrationStatus;
 using Columns = Minoza.Domain.Setup.Group.Ultrasound.Columns;
 using Compound = Minoza.Domain.Setup.Group.Compound;
 using Conventional = Minoza.Domain.Setup.Group.Conventional;
 using DataBeam = Minoza.Domain.Setup.DataEncoding.DataBeam;
+using Dataset = Minoza.Domain.Setup40.Group.Dataset;
 using DataValue = Minoza.Domain.Setup40.Group.DataValue;
+using DataValueBitfield = Minoza.Domain.Setup40.Group.DataValueBitfield;
 using DeviceSetup = Minoza.BusinessCore.Setup.DeviceSetup;
 using Dimension = Minoza.Domain.Setup.DataEncoding.Dimension;
 using Filter = Minoza.Domain.Setup.Group.Filter;
@@ -32,6 +35,7 @@ using Focusing = Minoza.Domain.Setup.Group.Focusing;
 using GainMap = Minoza.Domain.Setup.Group.GainMap;
 using GainMapPoint = Minoza.Domain.Setup.Group.GainMapPoint;
 using GateEventType = Minoza.BusinessCore.Setup.Enums.GateEventType;
+using GatePeakType = Minoza.BusinessCore.Setup.Enums.GatePeakType;
 using GateSetup = Minoza.BusinessCore.Setup.GateSetup;
 using GainProcessParameters = Minoza.Domain.Setup40.Process.GainProcessParameters;
 using Group = Minoza.Domain.Setup40.Group.Group;
@@ -166,7 +170,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                     paut = ConvertUltrasoundPhasedArray((uint)i, bsGroup, msGroup, businessDeviceSetup,
                         setup.Model.GeneralDisplay, storeAttachedConnectorIdProbeId,
                         setup.Model.GeneralDisplay.PercentageMode, deviceIndex),
-                    usage = bsGroup.BeamFormationType == BeamFormationType.CustomFormationLaw ? "CouplingCheck" : null,
+                    usage = bsGroup.BeamFormationType == BeamFormationType.CouplingCheck ? "CouplingCheck" : null,
                     datasets = ConvertData((uint)i, bsGroup, setup.Business, businessDeviceSetup,
                         setup.Model.GeneralDisplay.PercentageMode, historicalDataHead),
                     processes = ConvertSoftwareProcesses(bsGroup, msGroup)
@@ -193,14 +197,14 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         public static Ut ConvertUltrasoundConventional(ContextGroupSetup businessGroup, Model.Setup.GroupSetup modelGroup, DeviceSetup businessDeviceSetup, Model.Setup.GeneralDisplaySetup generalDisplay, SpecimenSetup specimenSetup, Dictionary<(int, uint, bool), uint> storeAttachedConnectorIdProbeId, int deviceIndex)
         {
             // Non-conventional groups yield null, which leaves the ut section absent.
-            if (businessGroup.GroupTechnology != Technology.Conventional)
+            if (businessGroup.GroupTechnology != Technology.ConventionalUltrasound)
             {
                 return null;
             }
 
-            // The programmed range is stored in microseconds and written in seconds. For example,
-            // 50 µs becomes 5E-05 s.
-            double programmAScanRange = UnitUtils.Convert(businessGroup.ProgrammedAScanRange, UnitType.TimeInMicroSecond, UnitType.TimeInSeconds);
+            // The programmed range is stored in picoseconds and written in seconds. For example,
+            // 50 µs (5E+07 ps) becomes 5E-05 s.
+            double programmAScanRange = UnitUtils.Convert(businessGroup.ProgrammedAScanRange, UnitType.Picosecond, UnitType.Second);
 
             var ut = new Ut
             {
@@ -210,17 +214,17 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                 waveMode = ConvertWaveType(businessGroup.WaveType),
                 velocity = businessGroup.SoundVelocity,
                 refractedAngle = businessGroup.ContextSetups[0].RefractedAngle,
-                ascanStart = UnitUtils.Convert(businessGroup.ProgrammedAScanStart, UnitType.TimeInMicroSecond, UnitType.TimeInSeconds),
+                ascanStart = UnitUtils.Convert(businessGroup.ProgrammedAScanStart, UnitType.Picosecond, UnitType.Second),
                 ascanLength = programmAScanRange,
                 digitizingFrequency = 100E6, // Input 5: hard-coded to 100.0 MHz
                 highAmplitude = generalDisplay.PercentageMode,
                 gates = ConvertGates(businessGroup.ContextSetups, businessGroup.RectificationType, generalDisplay.PercentageMode, true),
                 gain = businessGroup.Gain,
-                wedgeDelay = UnitUtils.Convert(businessGroup.ContextSetups[0].BeamDelay, UnitType.MicroSecond, UnitType.TimeInSeconds),
+                wedgeDelay = UnitUtils.Convert(businessGroup.ContextSetups[0].BeamDelay, UnitType.Microsecond, UnitType.Second),
                 referenceAmplitude = businessGroup.ReferenceAmplitude * GetThresholdFactor(generalDisplay.PercentageMode),
                 referenceGain = businessGroup.ReferenceGain,
                 rectification = ConvertRectification(businessGroup.RectificationType),
-                pulse = businessGroup.ConnectorTechnology == Technology.Conventional
+                pulse = businessGroup.ConnectorTechnology == Technology.ConventionalUltrasound
                     ? ConvertPulse(businessGroup.PulseWidth, businessDeviceSetup.ConventionalTechnology.ProbeAssemblies,
                         businessDeviceSetup.ConventionalTechnology, businessGroup.ConnectorIdentifier)
                     : ConvertPulse(businessGroup.PulseWidth, businessDeviceSetup.PhasedArrayTechnology.Connectors,
@@ -256,7 +260,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         public static PaUt ConvertUltrasoundPhasedArray(uint iGroupId, ContextGroupSetup businessGroup, Model.Setup.GroupSetup modelGroup, DeviceSetup businessDeviceSetup, Model.Setup.GeneralDisplaySetup generalDisplay, Dictionary<(int, uint, bool), uint> storeAttachedConnectorIdProbeId, double percentageMode, int deviceIndex)
         {
             // Non phased-array groups yield null, which leaves the paut section absent.
-            if (businessGroup.GroupTechnology != Technology.PhasedArray)
+            if (businessGroup.GroupTechnology != Technology.PhasedArrayUltrasound)
             {
                 return null;
             }
@@ -264,7 +268,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             // A single beam or a TFM group writes each gate as one start and length. Otherwise
             // relative gates get one value per beam.
             var usePulserOffset = businessGroup.ContextSetups.Count == 1 ||
-                                  businessGroup.BeamFormationType == BeamFormationType.TFM;
+                                  businessGroup.BeamFormationType == BeamFormationType.LinearAtZero;
 
             // The probe assembly is looked up only on the first phased-array connector. Single
             // throws if no assembly, or more than one, carries the group's connector identifier.
@@ -280,7 +284,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                 beams = ConvertBeams(businessGroup, phasedArray),
                 gates = ConvertGates(businessGroup.ContextSetups, businessGroup.RectificationType, percentageMode, usePulserOffset),
                 gain = businessGroup.Gain,
-                wedgeDelay = UnitUtils.Convert(businessGroup.WedgeDelay, UnitType.MicroSecond, UnitType.TimeInSeconds),
+                wedgeDelay = UnitUtils.Convert(businessGroup.WedgeDelay, UnitType.Microsecond, UnitType.Second),
                 referenceAmplitude = businessGroup.ReferenceAmplitude * GetThresholdFactor(generalDisplay.PercentageMode),
                 referenceGain = businessGroup.ReferenceGain,
                 pulse = ConvertPulse(businessGroup.PulseWidth, businessDeviceSetup.PhasedArrayTechnology.Connectors, businessDeviceSetup.PhasedArrayTechnology, businessGroup.ConnectorIdentifier),
@@ -360,7 +364,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
 
             // The firing source's maximum value is the number of beams (contexts) in the group.
             var firingSourceDataset = CreateFiringSourceDataset(2, businessSetup, businessDeviceSetup, businessGroup, businessGroup.ContextSetups.Count,
-                GroupsPath + groupID + AscanFiringSourcePath, historicalDataHead, storageOverWrite, DataValueUnit.Bit);
+                GroupsPath + groupID + AscanFiringSourcePath, historicalDataHead, storageOverWrite, DataValueUnit.Ordinal);
             
             if (firingSourceDataset != null)
             {
@@ -430,7 +434,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             // Custom-law groups always count as pulse echo, even when a receiver probe is
             // registered for the connector.
-            if (businessGroup.BeamFormationType == BeamFormationType.CustomFormationLaw)
+            if (businessGroup.BeamFormationType == BeamFormationType.CouplingCheck)
             {
                 return false;
             }
@@ -451,7 +455,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             // This applies only to phased-array groups in sectorial formation. A sectorial setup
             // left on another formation type is ignored.
-            if (businessGroup.SectorialBeamSetup == null || businessGroup.GroupTechnology != Technology.PhasedArray || businessGroup.BeamFormationType != BeamFormationType.Sectorial)
+            if (businessGroup.SectorialBeamSetup == null || businessGroup.GroupTechnology != Technology.PhasedArrayUltrasound || businessGroup.BeamFormationType != BeamFormationType.Sectorial)
             {
                 return null;
             }
@@ -478,7 +482,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             // Linear settings are also written for TFM and custom-law groups, which use a linear
             // element range.
-            if (businessGroup.LinearBeamSetup == null || businessGroup.GroupTechnology != Technology.PhasedArray || (businessGroup.BeamFormationType != BeamFormationType.Linear && businessGroup.BeamFormationType != BeamFormationType.TFM && businessGroup.BeamFormationType != BeamFormationType.CustomFormationLaw))
+            if (businessGroup.LinearBeamSetup == null || businessGroup.GroupTechnology != Technology.PhasedArrayUltrasound || (businessGroup.BeamFormationType != BeamFormationType.Linear && businessGroup.BeamFormationType != BeamFormationType.LinearAtZero && businessGroup.BeamFormationType != BeamFormationType.CouplingCheck))
             {
                 return null;
             }
@@ -502,7 +506,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             // A compound group that also carries a custom beam setup is written without compound
             // settings.
-            if (businessGroup.CompoundBeamSetup == null || businessGroup.GroupTechnology != Technology.PhasedArray ||
+            if (businessGroup.CompoundBeamSetup == null || businessGroup.GroupTechnology != Technology.PhasedArrayUltrasound ||
                 businessGroup.BeamFormationType != BeamFormationType.Compound || businessGroup.CustomBeamSetup != null)
             {
                 return null;
@@ -532,7 +536,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         public static Conventional ConvertPulseEchoConfiguration(ContextGroupSetup businessGroup, Dictionary<(int, uint, bool), uint> storeAttachedConnectorIdProbeId, int deviceIndex)
         {
             // Conventional pulse echo uses a single probe, keyed with the receiver flag false.
-            if (businessGroup.GroupTechnology != Technology.Conventional ||
+            if (businessGroup.GroupTechnology != Technology.ConventionalUltrasound ||
                 businessGroup.TransceiverMode != TransceiverMode.PulseEcho)
             {
                 return null;
@@ -555,9 +559,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             // TOFD is excluded here because the specialized TOFD pair is written by
             // ConvertTofdConfiguration instead.
-            if (businessGroup.GroupTechnology != Technology.Conventional ||
-                businessGroup.TransceiverMode != TransceiverMode.Specialized ||
-                businessGroup.InspectionTechnique == InspectionTechnique.Tofd)
+            if (businessGroup.GroupTechnology != Technology.ConventionalUltrasound ||
+                businessGroup.TransceiverMode != TransceiverMode.PitchCatch ||
+                businessGroup.InspectionTechnique == InspectionTechnique.TimeOfFlightDiffraction)
             {
                 return null;
             }
@@ -581,8 +585,8 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         public static Conventional ConvertTofdConfiguration(ContextGroupSetup businessGroup, Dictionary<(int, uint, bool), uint> storeAttachedConnectorIdProbeId, DeviceSetup deviceSetup, int deviceIndex)
         {
             // This applies to any conventional TOFD group, whatever its transceiver mode.
-            if (businessGroup.GroupTechnology != Technology.Conventional ||
-                businessGroup.InspectionTechnique != InspectionTechnique.Tofd)
+            if (businessGroup.GroupTechnology != Technology.ConventionalUltrasound ||
+                businessGroup.InspectionTechnique != InspectionTechnique.TimeOfFlightDiffraction)
             {
                 return null;
             }
@@ -661,19 +665,19 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             // connectorId argument does not narrow the search.
             for (var i = 0; i < phasedArrayConnectors.Count; i++)
             {
-                if (phasedArrayConnectors[i].PulserPolarity == PulserPolarity.Positive)
+                if (phasedArrayConnectors[i].PulserPolarity == PulserPolarity.UnipolarPositive)
                 {
                     return PulsePolarity.Positive;
                 }
 
-                if (phasedArrayConnectors[i].PulserPolarity == PulserPolarity.Negative)
+                if (phasedArrayConnectors[i].PulserPolarity == PulserPolarity.UnipolarNegative)
                 {
                     return PulsePolarity.Negative;
                 }
             }
 
             // This is reached for an empty list or when no connector has a single polarity.
-            return PulsePolarity.PositiveAndNegative;
+            return PulsePolarity.Actual;
         }
 
         /// <summary>
@@ -685,7 +689,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         public static PulsePolarity ConvertPhasedArrayPulsePolarity(List<ConventionalProbeAssemblySetup> conventionalConnectors, uint connectorId)
         {
             // Conventional connectors are always reported as having both polarities.
-            return PulsePolarity.PositiveAndNegative;
+            return PulsePolarity.Actual;
         }
 
         /// <summary>
@@ -699,7 +703,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             var beams = new List<Beam>();
             // Receiver element ids are made relative to the receiver offset only for a probe with
             // its own receiver and not a custom law. Otherwise the pulser offset applies to both.
-            var receiveOffset = probeAssembly.HasReceiver && businessGroup.BeamFormationType != BeamFormationType.CustomFormationLaw
+            var receiveOffset = probeAssembly.HasReceiver && businessGroup.BeamFormationType != BeamFormationType.CouplingCheck
                 ? probeAssembly.ReceiverElementOffset
                 : probeAssembly.PulserElementOffset;
 
@@ -714,9 +718,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                     id = setupBeam.ID,
                     skewAngle = setupBeam.SkewAngle,
                     refractedAngle = setupBeam.RefractedAngle,
-                    ascanStart = UnitUtils.Convert(businessGroup.ProgrammedAScanStart, UnitType.TimeInMicroSecond, UnitType.TimeInSeconds),
-                    ascanLength = UnitUtils.Convert(businessGroup.ProgrammedAScanRange, UnitType.TimeInMicroSecond, UnitType.TimeInSeconds),
-                    beamDelay = UnitUtils.Convert(setupBeam.BeamDelay, UnitType.MicroSecond, UnitType.TimeInSeconds),
+                    ascanStart = UnitUtils.Convert(businessGroup.ProgrammedAScanStart, UnitType.Picosecond, UnitType.Second),
+                    ascanLength = UnitUtils.Convert(businessGroup.ProgrammedAScanRange, UnitType.Picosecond, UnitType.Second),
+                    beamDelay = UnitUtils.Convert(setupBeam.BeamDelay, UnitType.Microsecond, UnitType.Second),
                     gainOffset = setupBeam.GainOffset,
                     sumGain = setupBeam.SumGain,
                     pulsers = ConvertPulses(setupBeam.EmitterElementOutputSetups, probeAssembly.PulserElementOffset),
@@ -777,8 +781,8 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                         id = (uint) processes.Count,
                         parameters = new ThicknessGateProcessParameters
                         {
-                            min = UnitUtils.Convert(modelGroup.ThicknessSettings.MinimumThickness, UnitType.MicroMeter, UnitType.MilliMeter),
-                            max = UnitUtils.Convert(modelGroup.ThicknessSettings.MaximumThickness, UnitType.MicroMeter, UnitType.MilliMeter),
+                            min = UnitUtils.Convert(modelGroup.ThicknessSettings.MinimumThickness, UnitType.Micrometer, UnitType.Millimeter),
+                            max = UnitUtils.Convert(modelGroup.ThicknessSettings.MaximumThickness, UnitType.Micrometer, UnitType.Millimeter),
                             gates = gateSelections
                         }
                     });
@@ -798,15 +802,15 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             {
                 switch (gateId)
                 {
-                    case GateID.Gate1:
+                    case GateID.I:
                     {
                         return 0;
                     }
-                    case GateID.Gate2:
+                    case GateID.A:
                     {
                         return 1;
                     }
-                    case GateID.Gate3:
+                    case GateID.B:
                     {
                         return 2;
                     }
@@ -839,7 +843,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             {
                 // Every context must have at least gateIndex + 1 gates. The index is taken from
                 // the first context's gate count.
-                gateStarts.Add(UnitUtils.Convert(contextSetups[cntxIndex].GateSetups[gateIndex].Start, UnitType.TimeInMicroSecond, UnitType.TimeInSeconds));
+                gateStarts.Add(UnitUtils.Convert(contextSetups[cntxIndex].GateSetups[gateIndex].Start, UnitType.Picosecond, UnitType.Second));
             }
 
             return gateStarts;
@@ -856,7 +860,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             var gateLengths = new List<double>();
             for (var cntxIndex = 0; cntxIndex < contextSetups.Count; cntxIndex++)
             {
-                gateLengths.Add(UnitUtils.Convert(contextSetups[cntxIndex].GateSetups[gateIndex].Width, UnitType.TimeInMicroSecond, UnitType.TimeInSeconds));
+                gateLengths.Add(UnitUtils.Convert(contextSetups[cntxIndex].GateSetups[gateIndex].Width, UnitType.Picosecond, UnitType.Second));
             }
 
             return gateLengths;
@@ -890,10 +894,10 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
 
                 // Absolute gates, and all gates in single-gate mode, take the first context's
                 // values as the one start and length.
-                if (oneGateMode || gate.ConfigurationType == GateConfigurationType.Absolute)
+                if (oneGateMode || gate.ConfigurationType == GateConfigurationType.SoundPath)
                 {
-                    start = UnitUtils.Convert(gate.Start, UnitType.TimeInMicroSecond, UnitType.TimeInSeconds);
-                    length = UnitUtils.Convert(gate.Width, UnitType.TimeInMicroSecond, UnitType.TimeInSeconds);
+                    start = UnitUtils.Convert(gate.Start, UnitType.Picosecond, UnitType.Second);
+                    length = UnitUtils.Convert(gate.Width, UnitType.Picosecond, UnitType.Second);
                 }
                 else
                 {
@@ -931,11 +935,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             switch (gateSetupConfigurationType)
             {
-                case GateConfigurationType.Relative:
+                case GateConfigurationType.TrueDepth:
                 {
                     return GatePlacement.Relative;
                 }
-                case GateConfigurationType.Absolute:
+                case GateConfigurationType.SoundPath:
                 {
                     return GatePlacement.Absolute;
                 }
@@ -960,15 +964,15 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                 // With no rectification or full-wave rectification, the threshold triggers on
                 // crossing in either direction.
                 case RectificationType.NoRectification:
-                case RectificationType.FullWave:
+                case RectificationType.Absolute:
                 {
                     return ThresholdPolarity.Crossing;
                 }
-                case RectificationType.NegativeHalf:
+                case RectificationType.NegativeHalfWave:
                 {
                     return ThresholdPolarity.Negative;
                 }
-                case RectificationType.PositiveHalf:
+                case RectificationType.PositiveHalfWave:
                 {
                     return ThresholdPolarity.Positive;
                 }
@@ -994,7 +998,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                 return ConvertTimeDetection(gateSetupEventType.Value);
             }
 
-            return TimeDetection.FirstEvent;
+            return TimeDetection.Alternative;
         }
         
         /// <summary>
@@ -1006,14 +1010,14 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             switch (gateSetupEventType)
             {
-                case Model.Setup.Enums.GateEventType.Filtered:
+                case Model.Setup.Enums.GateEventType.Crossing:
                 {
-                    return TimeDetection.FilteredPeak;
+                    return TimeDetection.Front;
                 }
                 // Unfiltered events map to first event, not to an unfiltered peak.
-                case Model.Setup.Enums.GateEventType.Unfiltered:
+                case Model.Setup.Enums.GateEventType.Peak:
                 {
-                    return TimeDetection.FirstEvent;
+                    return TimeDetection.Alternative;
                 }
                 default:
                 {
@@ -1026,13 +1030,13 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             switch (gateSetupEventType)
             {
-                case GateEventType.Filtered:
+                case GateEventType.Crossing:
                 {
-                    return TimeDetection.FilteredPeak;
+                    return TimeDetection.Front;
                 }
-                case GateEventType.Unfiltered:
+                case GateEventType.Peak:
                 {
-                    return TimeDetection.FirstEvent;
+                    return TimeDetection.Alternative;
                 }
                 default:
                 {
@@ -1050,13 +1054,13 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             switch (gateSetupPeakType)
             {
-                case GatePeakType.FirstPeak:
+                case GatePeakType.First:
                 {
-                    return PeakDetection.FirstPeak;
+                    return PeakDetection.First;
                 }
-                case GatePeakType.MaximumPeak:
+                case GatePeakType.Highest:
                 {
-                    return PeakDetection.MaximumPeak;
+                    return PeakDetection.Max;
                 }
                 default:
                 {
@@ -1179,8 +1183,8 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             // This is written only for A-scan storage, never for TOFD scans, and only when there
             // is no encoding setup or the inspection type is TOFD.
-            if (storageMode != StorageMode.Ascan || businessGroup.BeamFormationType == BeamFormationType.TOFDScan
-                || businessSetup.EncodingSetup != null && businessSetup.EncodingSetup.InspectionType != InspectionType.Tofd)
+            if (storageMode != StorageMode.Sparse || businessGroup.BeamFormationType == BeamFormationType.LateralSectorial
+                || businessSetup.EncodingSetup != null && businessSetup.EncodingSetup.InspectionType != InspectionType.OneLineScan)
             {
                 return null;
             }
@@ -1222,9 +1226,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             // ConvertData gives A-scan storage exactly for TFM, custom-law and TOFD-scan groups,
             // so this flag is true only for those types. They have one beam set described on the
             // dataset itself.
-            var isAscanStorage = storageMode != StorageMode.PreProcessUt || businessGroup.BeamFormationType == BeamFormationType.TFM
-                                     || businessGroup.BeamFormationType == BeamFormationType.CustomFormationLaw
-                                     || businessGroup.BeamFormationType == BeamFormationType.TOFDScan;
+            var isAscanStorage = storageMode != StorageMode.Full || businessGroup.BeamFormationType == BeamFormationType.LinearAtZero
+                                     || businessGroup.BeamFormationType == BeamFormationType.CouplingCheck
+                                     || businessGroup.BeamFormationType == BeamFormationType.LateralSectorial;
             // min and max are the raw sample range. unitMin and unitMax give the percentage those
             // samples represent, which is symmetric only without rectification.
             var dataValue = new DataValue
@@ -1268,15 +1272,15 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             // A-scan types use the U, V and ultrasound-time axes. Pre-processed storage uses U,
             // beam and ultrasound time.
-            if (businessGroup.BeamFormationType == BeamFormationType.TFM ||
-                businessGroup.BeamFormationType == BeamFormationType.CustomFormationLaw ||
-                businessGroup.BeamFormationType == BeamFormationType.TOFDScan)
+            if (businessGroup.BeamFormationType == BeamFormationType.LinearAtZero ||
+                businessGroup.BeamFormationType == BeamFormationType.CouplingCheck ||
+                businessGroup.BeamFormationType == BeamFormationType.LateralSectorial)
             {
                 var scanOffset = GetScanOffset(businessGroup, deviceSetup);
                 var beamOffsets = GetBeamOffsets(businessGroup, deviceSetup);
                 return Get3DimensionsUVUT(businessGroup, dataArea, encodingSetup.InspectionType, scanOffset, beamOffsets, historicalDataHead);
             }
-            else if (storageMode == StorageMode.PreProcessUt)
+            else if (storageMode == StorageMode.Full)
             {
                 return Get3DimensionsUBeamUT(businessGroup, dataArea, historicalDataHead, deviceSetup);
             }
@@ -1306,17 +1310,17 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             var dataAreaClone = dataArea.Clone();
 
             // Adjust dimensions in terms of group offset
-            var scanOffsetMeter = UnitUtils.Convert(scanOffset, UnitType.MilliMeter, UnitType.MicroMeter);
+            var scanOffsetMeter = UnitUtils.Convert(scanOffset, UnitType.Millimeter, UnitType.Micrometer);
             dataAreaClone.ScanStart += scanOffsetMeter;
             dataAreaClone.ScanEnd += scanOffsetMeter;
 
             // only override the v coordinate for specialized inspection
-            dataAreaClone.IndexStart = UnitUtils.Convert(beamOffsets.Item1, UnitType.MilliMeter, UnitType.MicroMeter);
+            dataAreaClone.IndexStart = UnitUtils.Convert(beamOffsets.Item1, UnitType.Millimeter, UnitType.Micrometer);
             // Pulse echo spans the beam offsets. Other inspection types keep the data area's
             // original index width, moved to the new start.
-            if (inspectionType == InspectionType.PulseEcho)
+            if (inspectionType == InspectionType.Raster)
             {
-                dataAreaClone.IndexEnd = UnitUtils.Convert(beamOffsets.Item2, UnitType.MilliMeter, UnitType.MicroMeter);
+                dataAreaClone.IndexEnd = UnitUtils.Convert(beamOffsets.Item2, UnitType.Millimeter, UnitType.Micrometer);
             }
             else
             {
@@ -1363,10 +1367,10 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             uint uQuantity = GetQuantity(dataArea.ScanStart, dataArea.ScanEnd, dataArea.ScanResolution);
             dimensions.Add(new Dimension
             {
-                axis = AxisType.Scan,
+                axis = AxisType.U,
                 quantity = uQuantity,
-                resolution = UnitUtils.Convert(dataArea.ScanResolution, UnitType.MicroMeter, UnitType.MilliMeter),
-                offset = UnitUtils.Convert(dataArea.ScanStart, UnitType.MicroMeter, UnitType.MilliMeter),
+                resolution = UnitUtils.Convert(dataArea.ScanResolution, UnitType.Micrometer, UnitType.Millimeter),
+                offset = UnitUtils.Convert(dataArea.ScanStart, UnitType.Micrometer, UnitType.Millimeter),
                 lastCellRewrited = historicalDataHead
             });
 
@@ -1375,10 +1379,10 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             // The index axis is built the same way, but without a rewrite marker.
             dimensions.Add(new Dimension
             {
-                axis = AxisType.Index,
+                axis = AxisType.V,
                 quantity = vQuantity,
-                resolution = UnitUtils.Convert(dataArea.IndexResolution, UnitType.MicroMeter, UnitType.MilliMeter),
-                offset = UnitUtils.Convert(dataArea.IndexStart, UnitType.MicroMeter, UnitType.MilliMeter),
+                resolution = UnitUtils.Convert(dataArea.IndexResolution, UnitType.Micrometer, UnitType.Millimeter),
+                offset = UnitUtils.Convert(dataArea.IndexStart, UnitType.Micrometer, UnitType.Millimeter),
             });
 
             return dimensions;
@@ -1398,15 +1402,15 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             // because its per-beam ultrasound offset carries the start.
             if (aScanStart != null)
             {
-                aScanStartValue = UnitUtils.Convert(aScanStart.Value, UnitType.TimeInMicroSecond, UnitType.TimeInSeconds);
+                aScanStartValue = UnitUtils.Convert(aScanStart.Value, UnitType.Picosecond, UnitType.Second);
             }
 
             return new Dimension
             {
-                axis = AxisType.UltrasoundTime,
+                axis = AxisType.Ultrasound,
                 quantity = pointQty,
                 offset = aScanStartValue,
-                resolution = UnitUtils.Convert(ascanResolution, UnitType.TimeInMicroSecond, UnitType.TimeInSeconds)
+                resolution = UnitUtils.Convert(ascanResolution, UnitType.Picosecond, UnitType.Second)
             };
         }
 
@@ -1425,18 +1429,18 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             var uQuantity = GetQuantity(dataArea.ScanStart, dataArea.ScanEnd, dataArea.ScanResolution);
             // The scan start is not set as the axis offset. It is added into each beam's U
             // coordinate offset instead.
-            var uOffset = UnitUtils.Convert(dataArea.ScanStart, UnitType.MicroMeter, UnitType.MilliMeter);
+            var uOffset = UnitUtils.Convert(dataArea.ScanStart, UnitType.Micrometer, UnitType.Millimeter);
             dimensions.Add(new Dimension
             {
-                axis = AxisType.Scan,
+                axis = AxisType.U,
                 quantity = uQuantity,
-                resolution = UnitUtils.Convert(dataArea.ScanResolution, UnitType.MicroMeter, UnitType.MilliMeter),
+                resolution = UnitUtils.Convert(dataArea.ScanResolution, UnitType.Micrometer, UnitType.Millimeter),
                 lastCellRewrited = historicalDataHead
             });
 
             dimensions.Add(new Dimension
             {
-                axis = AxisType.Beam,
+                axis = AxisType.UBeam,
                 beams = GetBeams(businessGroup, deviceSetup, uOffset)
             });
 
@@ -1486,7 +1490,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                     refractedAngle = context.RefractedAngle,
                     uCoordinateOffset = baseUOffset + context.ScanOffset + probePos.ScanOffset,
                     vCoordinateOffset = sign * context.IndexOffset + probePos.IndexOffset,
-                    ultrasoundOffset = UnitUtils.Convert(businessGroup.ProgrammedAScanStart, UnitType.TimeInMicroSecond, UnitType.TimeInSeconds)
+                    ultrasoundOffset = UnitUtils.Convert(businessGroup.ProgrammedAScanStart, UnitType.Picosecond, UnitType.Second)
                 });
             }
 
@@ -1561,7 +1565,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             double beamStopOffset;
 
             // Specific Pitch Catch di1 compute
-            if (businessGroup.GroupTechnology == Technology.Conventional && businessGroup.InspectionTechnique == InspectionTechnique.Tofd)
+            if (businessGroup.GroupTechnology == Technology.ConventionalUltrasound && businessGroup.InspectionTechnique == InspectionTechnique.TimeOfFlightDiffraction)
             {
                 var probeReceivingPos = DomainConverterUtils.FindProbePositioningSetup(businessGroup.ConnectorIdentifier, deviceSetup, true);
                 var probeCenterPosition = GetProbeCenterPosition(probePos, probeReceivingPos);
@@ -1640,16 +1644,16 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             List<Dimension> dimensions;
             // Status uses the same layout rules as amplitude but without the ultrasound-time axis:
             // U and V, or U and beam.
-            if (businessGroup.BeamFormationType == BeamFormationType.TFM
-                || businessGroup.BeamFormationType == BeamFormationType.CustomFormationLaw
-                || businessGroup.BeamFormationType == BeamFormationType.TOFDScan)
+            if (businessGroup.BeamFormationType == BeamFormationType.LinearAtZero
+                || businessGroup.BeamFormationType == BeamFormationType.CouplingCheck
+                || businessGroup.BeamFormationType == BeamFormationType.LateralSectorial)
             {
                 var scanOffset = GetScanOffset(businessGroup, deviceSetup);
                 var beamOffsets = GetBeamOffsets(businessGroup, deviceSetup);
                 dimensions = GetAdjustedUVDimensions(dataArea, encodingSetup.InspectionType,
                     scanOffset, beamOffsets, historicalDataHead);
             }
-            else if (storageMode == StorageMode.PreProcessUt)
+            else if (storageMode == StorageMode.Full)
             {
                 dimensions = GetUBeamDimensions(businessGroup, dataArea, historicalDataHead, deviceSetup);
             }
@@ -1689,16 +1693,16 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             // Pulse echo replaces the index axis with the TFM grid: the first and last context
             // offsets, stepped at the zone's index step. Values in mm become µm, so 0.5 mm becomes
             // 500 µm.
-            if (inspectionType == InspectionType.PulseEcho)
+            if (inspectionType == InspectionType.Raster)
             {
-                dataAreaClone.IndexResolution = UnitUtils.Convert(computationZoneSetup.IndexOffsetIntervalStep, UnitType.MilliMeter, UnitType.MicroMeter);
-                dataAreaClone.IndexStart = UnitUtils.Convert(tfmContextGroupSetups.ContextSetups[0].IndexOffset, UnitType.MilliMeter, UnitType.MicroMeter);
-                dataAreaClone.IndexEnd = UnitUtils.Convert(tfmContextGroupSetups.ContextSetups.Last().IndexOffset, UnitType.MilliMeter, UnitType.MicroMeter);
+                dataAreaClone.IndexResolution = UnitUtils.Convert(computationZoneSetup.IndexOffsetIntervalStep, UnitType.Millimeter, UnitType.Micrometer);
+                dataAreaClone.IndexStart = UnitUtils.Convert(tfmContextGroupSetups.ContextSetups[0].IndexOffset, UnitType.Millimeter, UnitType.Micrometer);
+                dataAreaClone.IndexEnd = UnitUtils.Convert(tfmContextGroupSetups.ContextSetups.Last().IndexOffset, UnitType.Millimeter, UnitType.Micrometer);
             }
-            else if (inspectionType == InspectionType.Tofd)
+            else if (inspectionType == InspectionType.OneLineScan)
             {
-                dataAreaClone.IndexStart += UnitUtils.Convert(tfmContextGroupSetups.ContextSetups[0].IndexOffset, UnitType.MilliMeter, UnitType.MicroMeter);
-                dataAreaClone.IndexEnd += UnitUtils.Convert(tfmContextGroupSetups.ContextSetups[0].IndexOffset, UnitType.MilliMeter, UnitType.MicroMeter);
+                dataAreaClone.IndexStart += UnitUtils.Convert(tfmContextGroupSetups.ContextSetups[0].IndexOffset, UnitType.Millimeter, UnitType.Micrometer);
+                dataAreaClone.IndexEnd += UnitUtils.Convert(tfmContextGroupSetups.ContextSetups[0].IndexOffset, UnitType.Millimeter, UnitType.Micrometer);
             }
 
             dimensions.AddRange(GetUVDimensions(dataAreaClone, historicalDataHead));
@@ -1728,7 +1732,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
 
             dimensions.Add(new Dimension
             {
-                axis = AxisType.Depth,
+                axis = AxisType.W,
                 quantity = zQuantity,
                 resolution = computationZoneSetup.DepthOffsetIntervalStep,
                 offset = computationZoneSetup.DepthOffsetIntervalMin
@@ -1887,7 +1891,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             return new utPulse()
             {
-                width = UnitUtils.Convert(pulseWidth, UnitType.TimeInNanoSecond, UnitType.TimeInSeconds),
+                width = UnitUtils.Convert(pulseWidth, UnitType.Nanosecond, UnitType.Second),
                 voltage = conventionalTechnologySetup.PulserVoltage,
                 polarity = ConvertPhasedArrayPulsePolarity(conventionalConnectors, connectorIdentifier)
             };
@@ -1906,7 +1910,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             return new utPulse()
             {
-                width = UnitUtils.Convert(pulseWidth, UnitType.TimeInNanoSecond, UnitType.TimeInSeconds),
+                width = UnitUtils.Convert(pulseWidth, UnitType.Nanosecond, UnitType.Second),
                 voltage = phasedArrayTechnologySetup.PulserVoltage,
                 polarity = ConvertPhasedArrayPulsePolarity(phasedArrayConnectors, connectorIdentifier)
             };
@@ -1937,21 +1941,21 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             switch (filterType)
             {
-                case Minoza.BusinessCore.Setup.Enums.FilterType.Bypass:
+                case Minoza.BusinessCore.Setup.Enums.FilterType.None:
                 {
                     return FilterType.None;
                 }
-                case Minoza.BusinessCore.Setup.Enums.FilterType.Bandpass:
+                case Minoza.BusinessCore.Setup.Enums.FilterType.BandPass:
                 {
-                    return FilterType.BandPass;
+                    return FilterType.Bandpass;
                 }
-                case Minoza.BusinessCore.Setup.Enums.FilterType.Highpass:
+                case Minoza.BusinessCore.Setup.Enums.FilterType.HighPass:
                 {
-                    return FilterType.HighPass;
+                    return FilterType.Highpass;
                 }
-                case Minoza.BusinessCore.Setup.Enums.FilterType.Lowpass:
+                case Minoza.BusinessCore.Setup.Enums.FilterType.LowPass:
                 {
-                    return FilterType.LowPass;
+                    return FilterType.Lowpass;
                 }
                 default:
                 {
@@ -1971,7 +1975,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             // running.
             return new Synchronization
             {
-                mode = aScanSynchronization == null ? SynchronizationMode.Free : SynchronizationMode.GateUt,
+                mode = aScanSynchronization == null ? SynchronizationMode.None : SynchronizationMode.SourceGate,
                 gateId = aScanSynchronization
             };
         }
@@ -1994,7 +1998,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
 
             return new Synchronization
             {
-                mode = synchronization == null ? SynchronizationMode.Free : SynchronizationMode.Gate,
+                mode = synchronization == null ? SynchronizationMode.None : SynchronizationMode.Gate,
                 gateId = synchronization,
                 triggeringEvent = gateSetupEventType
             };
@@ -2009,7 +2013,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                     return gate.EventType;
                 }
             }
-            return GateEventType.Unfiltered;
+            return GateEventType.Peak;
         }
 
         /// <summary>
@@ -2027,8 +2031,8 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             {
                 // The distance is taken in micrometres and written in millimetres. For example,
                 // 25000 becomes 25.
-                relativeDistance = UnitUtils.Convert(distance.Value, UnitType.MicroMeter,
-                    UnitType.MilliMeter);
+                relativeDistance = UnitUtils.Convert(distance.Value, UnitType.Micrometer,
+                    UnitType.Millimeter);
             }
 
             return new Focusing
@@ -2058,18 +2062,18 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             if (businessGroup.SectorialBeamSetup != null)
             {
                 focusingDepthType = businessGroup.SectorialBeamSetup.FocusingDepthType;
-                if (focusingDepthType == FocusingDepthType.Angle)
+                if (focusingDepthType == FocusingDepthType.HalfPathFocusing)
                 {
                     // For angle focusing the distance is multiplied by 1000 here and divided by
                     // 1000 in ConvertFocusing. A value of 0.05 ends as 0.05.
                     distance = businessGroup.SectorialBeamSetup.FocusDistance * 1000; // Convert from Meter to Millimeter
                     angle = businessGroup.SectorialBeamSetup.FocusAngle;
                 }
-                else if (focusingDepthType == FocusingDepthType.Depth)
+                else if (focusingDepthType == FocusingDepthType.Projection)
                 {
                     distance = businessGroup.SectorialBeamSetup.FocusDepth;
                 }
-                else if (focusingDepthType == FocusingDepthType.End)
+                else if (focusingDepthType == FocusingDepthType.TrueDepthFocusing)
                 {
                     distance = businessGroup.SectorialBeamSetup.FocusDepth;
                 }
@@ -2077,11 +2081,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             else if (businessGroup.CompoundBeamSetup != null)
             {
                 focusingDepthType = businessGroup.CompoundBeamSetup.FocusingDepthType;
-                if (focusingDepthType == FocusingDepthType.Depth)
+                if (focusingDepthType == FocusingDepthType.Projection)
                 {
                     distance = businessGroup.CompoundBeamSetup.FocusDepth;
                 }
-                else if (focusingDepthType == FocusingDepthType.End)
+                else if (focusingDepthType == FocusingDepthType.TrueDepthFocusing)
                 {
                     distance = businessGroup.CompoundBeamSetup.FocusDepth;
                 }
@@ -2089,11 +2093,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             else if (businessGroup.LinearBeamSetup != null)
             {
                 focusingDepthType = businessGroup.LinearBeamSetup.FocusingDepthType;
-                if (focusingDepthType == FocusingDepthType.Depth)
+                if (focusingDepthType == FocusingDepthType.Projection)
                 {
                     distance = businessGroup.LinearBeamSetup.FocusDepth;
                 }
-                else if (focusingDepthType == FocusingDepthType.End)
+                else if (focusingDepthType == FocusingDepthType.TrueDepthFocusing)
                 {
                     distance = businessGroup.LinearBeamSetup.FocusDepth;
                 }
@@ -2101,7 +2105,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             else if (businessGroup.CustomBeamSetup != null)
             {
                 // Custom laws always report end focusing with their focus depth.
-                focusingDepthType = FocusingDepthType.End;
+                focusingDepthType = FocusingDepthType.TrueDepthFocusing;
                 distance = businessGroup.CustomBeamSetup.FocusDepth;
             }
             else
@@ -2114,24 +2118,24 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             if (focusingDepthType != null)
                 switch (focusingDepthType)
                 {
-                    case FocusingDepthType.Depth:
+                    case FocusingDepthType.Projection:
                         {
-                            focusingMode = FocusingMode.Depth;
+                            focusingMode = FocusingMode.ProjectedDepth;
                             return;
                         }
-                    case FocusingDepthType.End:
+                    case FocusingDepthType.TrueDepthFocusing:
                         {
-                            focusingMode = FocusingMode.End;
+                            focusingMode = FocusingMode.TrueDepth;
                             return;
                         }
-                    case FocusingDepthType.Middle:
+                    case FocusingDepthType.UnfocusedFocusing:
                         {
-                            focusingMode = FocusingMode.Middle;
+                            focusingMode = FocusingMode.Infinite;
                             return;
                         }
-                    case FocusingDepthType.Angle:
+                    case FocusingDepthType.HalfPathFocusing:
                         {
-                            focusingMode = FocusingMode.Angle;
+                            focusingMode = FocusingMode.OnArc;
                             return;
                         }
                 }
@@ -2155,7 +2159,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             }
             else
             {
-                return UnitUtils.Convert(smoothingFilter, UnitType.KHz, UnitType.MicroSecond);
+                return UnitUtils.Convert(smoothingFilter, UnitType.Hertz, UnitType.Megahertz);
             }
         }
 
@@ -2172,22 +2176,22 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             switch (ultrasoundCorrectionType)
             {
-                case UltrasoundCorrectionType.Target:
+                case UltrasoundCorrectionType.TrueDepth:
                 {
-                    return UltrasoundMode.Target;
+                    return UltrasoundMode.Volumetric;
                 }
-                case UltrasoundCorrectionType.Sensitivity:
+                case UltrasoundCorrectionType.FullPath:
                 {
-                    return UltrasoundMode.Sensitivity;
+                    return UltrasoundMode.Surface;
                 }
-                case UltrasoundCorrectionType.None:
+                case UltrasoundCorrectionType.HalfPath:
                 {
-                    return UltrasoundMode.None;
+                    return UltrasoundMode.Monospectral;
                 }
                 // Unknown correction types fall back to None instead of throwing.
                 default:
                 {
-                    return UltrasoundMode.None;
+                    return UltrasoundMode.Monospectral;
                 }
             }
         }
@@ -2198,19 +2202,19 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             {
                 case Minoza.BusinessCore.Setup.Enums.RectificationType.NoRectification:
                 {
-                    return Domain.Setup.Enums.RectificationType.None;
+                    return Domain.Setup.Enums.RectificationType.Radiofrequency;
                 }
-                case Minoza.BusinessCore.Setup.Enums.RectificationType.FullWave:
+                case Minoza.BusinessCore.Setup.Enums.RectificationType.Absolute:
                 {
-                    return Domain.Setup.Enums.RectificationType.FullWave;
+                    return Domain.Setup.Enums.RectificationType.Full;
                 }
-                case Minoza.BusinessCore.Setup.Enums.RectificationType.PositiveHalf:
+                case Minoza.BusinessCore.Setup.Enums.RectificationType.PositiveHalfWave:
                 {
-                    return Domain.Setup.Enums.RectificationType.HalfWavePositive;
+                    return Domain.Setup.Enums.RectificationType.Half;
                 }
-                case Minoza.BusinessCore.Setup.Enums.RectificationType.NegativeHalf:
+                case Minoza.BusinessCore.Setup.Enums.RectificationType.NegativeHalfWave:
                 {
-                    return Domain.Setup.Enums.RectificationType.HalfWaveNegative;
+                    return Domain.Setup.Enums.RectificationType.Unrectified;
                 }
                 default:
                 {
@@ -2229,7 +2233,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                 }
                 case SetupWaveType.Shear:
                 {
-                    return WaveType.Shear;
+                    return WaveType.Transversal;
                 }
                 default:
                 {
@@ -2252,11 +2256,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                     return Domain.Setup.Enums.InspectionTechnique.PulseEcho;
                 }
                 // The specialized transceiver mode is written as pitch catch.
-                case TransceiverMode.Specialized:
+                case TransceiverMode.PitchCatch:
                 {
                     return Domain.Setup.Enums.InspectionTechnique.PitchCatch;
                 }
-                case TransceiverMode.Tofd:
+                case TransceiverMode.ThroughTransmission:
                 {
                     return Domain.Setup.Enums.InspectionTechnique.Tofd;
                 }
@@ -2365,15 +2369,15 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             // pre-processed. The group count does not affect the result.
             switch (beamFormationType)
             {
-                case BeamFormationType.TOFDScan:
-                case BeamFormationType.TFM:
-                case BeamFormationType.CustomFormationLaw:
+                case BeamFormationType.LateralSectorial:
+                case BeamFormationType.LinearAtZero:
+                case BeamFormationType.CouplingCheck:
                 {
-                    return StorageMode.Ascan;
+                    return StorageMode.Sparse;
                 }
                 default:
                 {
-                    return StorageMode.PreProcessUt;
+                    return StorageMode.Full;
                 }
             }
         }

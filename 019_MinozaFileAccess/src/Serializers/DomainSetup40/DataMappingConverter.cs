@@ -72,13 +72,13 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             switch (inspectionType)
             {
-                case InspectionType.Onedscan:
-                    return ScanPattern.OneDScan;
-                case InspectionType.Twodscan:
-                    return ScanPattern.RasterScan;
+                case InspectionType.OneLineScan:
+                    return ScanPattern.SinglePoint;
+                case InspectionType.Raster:
+                    return ScanPattern.Rectilinear;
             }
             // Any inspection type other than a 2D scan falls back to a 1D scan pattern.
-            return ScanPattern.OneDScan;
+            return ScanPattern.SinglePoint;
         }
 
         /// <summary>
@@ -90,17 +90,17 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             switch (businessSetup.SpecimenSetup.PartType)
             {
-                case PartType.Weld:
-                    return UCoordinateOrientation.AxisReference;
+                case PartType.Plate:
+                    return UCoordinateOrientation.NotApplicable;
                 case PartType.Bar:
                     return businessSetup.SpecimenSetup.Bar.ScanOrientation == ScanOrientation.Circumferential 
-                        ? UCoordinateOrientation.Around 
-                        : UCoordinateOrientation.Along;
-                case PartType.PipeOd:
-                case PartType.PipeId:
+                        ? UCoordinateOrientation.Circumferential 
+                        : UCoordinateOrientation.Axial;
+                case PartType.Pipe:
+                case PartType.CurvedPlate:
                     return businessSetup.SpecimenSetup.Pipe.ScanOrientation == ScanOrientation.Circumferential
-                        ? UCoordinateOrientation.Around 
-                        : UCoordinateOrientation.Along;
+                        ? UCoordinateOrientation.Circumferential 
+                        : UCoordinateOrientation.Axial;
 
                 // Part types other than weld, bar and pipe have no orientation mapping and make
                 // the conversion fail.
@@ -134,14 +134,14 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             var inspectionType = businessSetup.EncodingSetup.InspectionType;
             switch (inspectionType)
             {
-                case InspectionType.Onedscan:
+                case InspectionType.OneLineScan:
                     return new List<Dimension>
                     {
                         // The axis is X on a 1D scan.
-                        ConvertDimension(businessSetup.EncodingSetup.InspectionEncoderSetups[0].Axis, AxisType.X, businessSetup.DataAreaSetup, motionDevice1)
+                        ConvertDimension(businessSetup.EncodingSetup.InspectionEncoderSetups[0].Axis, AxisType.UCoordinate, businessSetup.DataAreaSetup, motionDevice1)
                     };
 
-                case InspectionType.Twodscan:
+                case InspectionType.Raster:
                     // Stays 1 unless the V resolution is widened to the probe width, so the index
                     // resolution is then the user value unchanged.
                     var contextQuantity = 1;
@@ -165,12 +165,12 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                         // The axis is X on a 2D scan.
                         ConvertDimension(businessSetup.EncodingSetup
                             .InspectionEncoderSetups[0].Axis,
-                            AxisType.X,
+                            AxisType.UCoordinate,
                             businessSetup.DataAreaSetup, motionDevice1),
 
                         ConvertDimension(businessSetup.EncodingSetup
                             .InspectionEncoderSetups[1].Axis,
-                            AxisType.Y,
+                            AxisType.VCoordinate,
                             businessSetup.DataAreaSetup, motionDevice2, contextQuantity)
                     };
             }
@@ -192,17 +192,17 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
         {
             // Any non-primary encoder axis is treated as the index axis, which requires contextQty
             // to have a value.
-            if (encoderAxis == EncoderAxis.PrimaryScanAxis)
+            if (encoderAxis == EncoderAxis.Scan)
             {
                 //Based on the axisReference, get the following params.
                 var scanDimension =  new Dimension
                 {
                     axis = axisReference,
-                    offset = UnitUtils.Convert(dataArea.ScanStart, UnitType.Mm, UnitType.Meter), //convert to meters
+                    offset = UnitUtils.Convert(dataArea.ScanStart, UnitType.Millimeter, UnitType.Meter), //convert to meters
                     quantity = GetQuantity(dataArea.ScanStart, dataArea.ScanEnd, dataArea.ScanResolution),
-                    resolution = UnitUtils.Convert(dataArea.ScanResolution, UnitType.Mm, UnitType.Meter), //convert to meters
+                    resolution = UnitUtils.Convert(dataArea.ScanResolution, UnitType.Millimeter, UnitType.Meter), //convert to meters
                     motionDeviceId = motionDeviceId <= 1 ? motionDeviceId : null,
-                    name = PrimaryAxisReference.x
+                    name = PrimaryAxisReference.Normal
                 };
 
                 return scanDimension; 
@@ -216,11 +216,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             var indexDimension = new Dimension
             {
                 axis = axisReference,
-                offset = UnitUtils.Convert(dataArea.IndexStart, UnitType.Mm, UnitType.Meter), //convert to meters
+                offset = UnitUtils.Convert(dataArea.IndexStart, UnitType.Millimeter, UnitType.Meter), //convert to meters
                 quantity = GetQuantity(dataArea.IndexStart, dataArea.IndexEnd, indexResolution),
-                resolution = UnitUtils.Convert(indexResolution, UnitType.Mm, UnitType.Meter), //convert to meters
+                resolution = UnitUtils.Convert(indexResolution, UnitType.Millimeter, UnitType.Meter), //convert to meters
                 motionDeviceId = motionDeviceId <= 1 ? motionDeviceId : null,
-                name = PrimaryAxisReference.y
+                name = PrimaryAxisReference.Tangential
             };
 
             return indexDimension;

@@ -71,15 +71,15 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                 var groups = DataGroupsConverter.ConvertDataGroups(setup, gatePipeline, originalFileVersion, historicalDataHead);
                 // Set only for a 2D scan whose groups contain at least one raw-storage dataset.
                 bool setVCoordinateResolutionToProbeWidth = false;
-                if (businessSetup.EncodingSetup.InspectionType == InspectionType.Twodscan)
+                if (businessSetup.EncodingSetup.InspectionType == InspectionType.Raster)
                 {
                     var datasetHasIndependentChannel = false;
                     foreach (var group in groups)
                     {
                         foreach (var dataset in group.datasets)
                         {
-                            datasetHasIndependentChannel |= dataset.storageMode == StorageMode.Raw;
-                            if (dataset.storageMode == StorageMode.Raw)
+                            datasetHasIndependentChannel |= dataset.storageMode == StorageMode.Independent;
+                            if (dataset.storageMode == StorageMode.Independent)
                             {
                                 setVCoordinateResolutionToProbeWidth = true;
                             }

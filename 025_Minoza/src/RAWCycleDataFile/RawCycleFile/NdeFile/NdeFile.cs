@@ -24,7 +24,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
     /// UseCache is true. Placement is either Positional, indexed by scan and index cells, or
     /// Historical, where scan cells wrap around a ring buffer with a head and a tail.
     /// </summary>
-    public class NdeFile : IRawCycleFile
+    public class NdeFile : IRawCycleFile, IDisposable
     {
         public string FileMXUVersion { get; internal set; }
         public string FileOriginalMXUVersion { get; internal set; }

@@ -1,4 +1,4 @@
-namespace Minoza.Domain.Setup.Probe
+namespace Minoza.Domain.Setup.Wedge
 {
     /// <summary>
     /// Places a probe on one surface of one specimen by the ids it holds.
@@ -8,7 +8,7 @@ namespace Minoza.Domain.Setup.Probe
         public uint specimenId { get; set; }
         public uint surfaceId { get; set; }
         public double skewAngle { get; set; }
-        public double scanOffset { get; set; }
-        public double indexOffset { get; set; }
+        public double uCoordinateOffset { get; set; }
+        public double vCoordinateOffset { get; set; }
     }
 }

@@ -1,0 +1,10 @@
+namespace Minoza.Domain.Setup.Enums
+{
+    public enum DataValueUnit
+    {
+        Percentage,
+        Ordinal,
+        DbRelative,
+        Unitless
+    }
+}

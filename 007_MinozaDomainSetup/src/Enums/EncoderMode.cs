@@ -1,0 +1,9 @@
+namespace Minoza.Domain.Setup.Enums
+{
+    public enum EncoderMode
+    {
+        StepQuadrature,
+        StepClockSsi,
+        SingleQuadrature
+    }
+}

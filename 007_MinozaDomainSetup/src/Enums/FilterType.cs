@@ -1,0 +1,11 @@
+namespace Minoza.Domain.Setup.Enums
+{
+    public enum FilterType
+    {
+        Bandpass,
+        Highpass,
+        Lowpass,
+        Notch,
+        None
+    }
+}

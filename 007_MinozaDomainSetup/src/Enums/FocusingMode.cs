@@ -1,0 +1,10 @@
+namespace Minoza.Domain.Setup.Enums
+{
+    public enum FocusingMode
+    {
+        OnArc,
+        ProjectedDepth,
+        TrueDepth,
+        Infinite
+    }
+}

@@ -1,0 +1,11 @@
+namespace Minoza.Domain.Setup.Enums
+{
+    public enum InspectionTechnique
+    {
+        ShearWaves,
+        Tandem,
+        PulseEcho,
+        PitchCatch,
+        Tofd
+    }
+}

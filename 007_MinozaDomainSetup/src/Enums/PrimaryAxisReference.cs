@@ -1,0 +1,8 @@
+namespace Minoza.Domain.Setup.Enums
+{
+    public enum PrimaryAxisReference
+    {
+        Normal,
+        Tangential
+    }
+}

@@ -1,0 +1,10 @@
+namespace Minoza.Domain.Setup.Enums
+{
+    public enum RectificationType
+    {
+        Unrectified,
+        Full,
+        Half,
+        Radiofrequency
+    }
+}

@@ -1,0 +1,12 @@
+namespace Minoza.Domain.Setup.Enums
+{
+    public enum ThresholdPolarity
+    {
+        Radiofrequency,
+        FullWave,
+        HalfWave,
+        Crossing,
+        Negative,
+        Positive
+    }
+}

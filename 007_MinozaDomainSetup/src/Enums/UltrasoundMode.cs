@@ -1,0 +1,9 @@
+namespace Minoza.Domain.Setup.Enums
+{
+    public enum UltrasoundMode
+    {
+        Volumetric,
+        Monospectral,
+        Surface
+    }
+}

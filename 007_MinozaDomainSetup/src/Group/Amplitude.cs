@@ -1,0 +1,13 @@
+using Minoza.Domain.Setup.DataEncoding;
+using System.Collections.Generic;
+
+namespace Minoza.Domain.Setup.Group
+{
+    public class Amplitude
+    {
+        public DataSampling dataSampling { get; set; }
+        public DataValue dataValue { get; set; }
+        public List<Dimension> dimensions { get; set; }
+        public string path { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Minoza.Domain.Setup.Group
+{
+    public class CalibrationStatus
+    {
+        public bool calibrated { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Minoza.Domain.Setup.Group
+{
+    public class DataValueBitfield
+    {
+    }
+}

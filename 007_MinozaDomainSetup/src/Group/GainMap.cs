@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Minoza.Domain.Setup.Group
+{
+    public class GainMap
+    {
+        public List<GainMapPoint> points { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace Minoza.Domain.Setup.Group.Ultrasound
+{
+    public class TfmSoftwareProcess
+    {
+        public double? gain { get; set; }
+        public List<TfmBoxGate> boxGates { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Minoza.Domain.Setup40.Enums
+{
+    public enum DataType
+    {
+        Amplitude,
+        Status
+    }
+}

@@ -1,0 +1,8 @@
+namespace Minoza.Domain.Setup40.Enums
+{
+    public enum DatasetFormat
+    {
+        Raw,
+        BitDepthCompression
+    }
+}
