@@ -71,12 +71,12 @@ internal sealed class RayTracingAccessor : IRayTracingAccessor, IDisposable
 			throw new ArgumentNullException("rayTracingAccessor");
 		}
 		_rayTracingAccessor = rayTracingAccessor;
-		_unitSystemConverter = new UnitSystemConverter(UnitType.Millimeter);
+		_unitSystemConverter = new UnitSystemConverter(UnitType.Meter);
 		_volumePositionUnitConverter = new VolumePositionUnitConverter(_unitSystemConverter);
 		_unitSystemConverter.UnitSystemChanged += HandleUnitSystemChange;
 		_linesObservable = new LocalObservableList<IReadOnlyList<IAScanLeg>>();
 		_beamSpreadProperty = CreateBeamSpreadProperty();
-		_distanceMatrixUnitConverter = new DistanceTransformationMatrixConverter(UnitType.Millimeter);
+		_distanceMatrixUnitConverter = new DistanceTransformationMatrixConverter(UnitType.Meter);
 		_distanceMatrixUnitConverter.Changed += OnDistanceUnitChanged;
 		// Initial values are built before subscribing to business events; UpdateAll does not
 		// include the beam spread, so it is updated separately.

@@ -61,7 +61,7 @@ namespace Minoza.Model.Layout.Overlays.ThreeDimensionalSegment
             // Without a context selector the reference beam index defaults to 0.
             _referenceBeamId = _contextSelector?.SelectedContextID.Value ?? 0;
 
-            _unitSystemConverter = new UnitSystemConverter(UnitType.Millimeter);
+            _unitSystemConverter = new UnitSystemConverter(UnitType.Meter);
             _volumePositionUnitConverter = new VolumePositionUnitConverter(_unitSystemConverter);
 
             // IsVisible is computed first because both updates after it read it. SetBeams must

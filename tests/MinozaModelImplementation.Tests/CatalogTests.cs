@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Linq;
+using BaseUtil.Net.Value.Builder;
+using BaseUtil.Net.Value.Presentation.Builder;
+using Minoza.Model.DefectTypeDataSource;
+using Minoza.Model.MaterialDataSource;
+using Minoza.Model.Probe.Persistence;
+using Minoza.Model.Reading;
+using Minoza.Model.ReadingDataSource;
+using Minoza.Model.UltrasoundTechnology;
+using Minoza.Model.UltrasoundTechnology.Gate;
+using Xunit;
+
+namespace MinozaModelImplementation.Tests
+{
+    public class CatalogTests
+    {
+        [Fact]
+        public void AProbeFolderListsItsProbeAndWedgeGivesTheProbeAndAReadOnlySourceRefusesASave()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "Probes-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(folder, "S1"));
+            Directory.CreateDirectory(Path.Combine(folder, "W1"));
+            System.IO.File.WriteAllText(Path.Combine(folder, "S1", "S1;P1;;;7.xup"),
+                "<ConventionalProbe><Model>P1</Model><Serie>S1</Serie><SerialNumber>7</SerialNumber><Frequency>5000000</Frequency><ElementDiameter>0.00635</ElementDiameter></ConventionalProbe>");
+            System.IO.File.WriteAllText(Path.Combine(folder, "W1", ";;W1;PW1;2.xpw"), "<PhasedArrayWedge />");
+            try
+            {
+                var probes = ProbeSourceFactory.CreateConventionalTransducerSource(folder, true);
+                var wedges = ProbeSourceFactory.CreatePhasedArrayWedgeSource(folder, true);
+
+                var probeId = Assert.Single(probes.GetIdentifiers());
+                Assert.Equal("PW1", Assert.Single(wedges.GetIdentifiers()).WedgeIdentifier.Model);
+                Assert.True(probes.TryGet(probeId, out var probe, out _));
+                Assert.Equal("P1", probe.Pulser.Model);
+                Assert.Equal(5.0, probe.Pulser.InspectionFrequency, 6);
+                Assert.Throws<NotSupportedException>(() => probes.Add(probe, true));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void TheReadingsCatalogDefinesItsReadingsAndTheServiceGroupsThemByCategory()
+        {
+            var source = new ReadingSource();
+            Assert.Equal(1u, source.GetReadingDefinition(ReadingType.APercent).DecimalDigits);
+#pragma warning disable 618
+            Assert.Equal(4, source.GetReadingDefinitionsByCategory().Single().Value.Count());
+#pragma warning restore 618
+
+            // The catalogue's readings have no requirement, so grouping them by category reads no group.
+            var noGroup = new ChoicePropertyBuilder<IGroup>().SetSourceValue(new ChoiceValueBuilder<IGroup>().SetValue((IGroup)null).BuildResult("Group")).BuildResult("Group");
+            var service = new ReadingService(source, () => null, gate => null, gate => GateSynchronizationType.Pulse, noGroup);
+
+            var category = Assert.Single(service.GetReadingDefinitionsByCategory());
+            Assert.Equal(new[] { ReadingType.APercent, ReadingType.APosition, ReadingType.BPercent, ReadingType.BPosition }, category.Value.Select(definition => definition.Type).ToArray());
+        }
+
+        [Fact]
+        public void TheMaterialsCatalogGivesVelocitiesAndTheDefectTypesCatalogItsKeys()
+        {
+            var materials = new MaterialSource();
+            Assert.True(materials.TryGet("Steel_Mild", out var steel, out _));
+            Assert.Equal(5890, steel.Item1.LongitudinalWaveVelocity, 6);
+            Assert.Equal(3240, steel.Item1.ShearWaveVelocity, 6);
+            Assert.False(materials.TryGet("Unobtainium", out _, out var error));
+            Assert.Equal("Key not found in file", error);
+
+            Assert.Contains("Porosity", new DefectTypeSource().GetKeys());
+        }
+    }
+}
