@@ -19,7 +19,10 @@ namespace Minoza.DataComponent
 
         public DataComponentStatus Status { get; private set; } = DataComponentStatus.Offline;
 
-        public IEnumerable<IAcquisitionUnit> AcquisitionUnits => Enumerable.Empty<IAcquisitionUnit>();
+        /// <summary>
+        /// The one acquisition unit of the stand-in instrument.
+        /// </summary>
+        public IEnumerable<IAcquisitionUnit> AcquisitionUnits { get; } = new IAcquisitionUnit[] { new AcquisitionUnitStandIn("MX-0", 0) };
 
         public IEnumerable<IPipeline> Pipelines
         {

@@ -202,7 +202,7 @@ namespace MinozaBusinessCore.Tests
             var collection = core.DataPipeline.CreateDataConfigurationCollection();
             collection.Add(configuration);
             _core.Core.PipelineFactory = Minoza.BusinessCore.FiniteStateMachine.AcquisitionPipelineHelper.CreatePipelineFactory(
-                _core.Core, dataComponent, new AcquisitionUnit(), new AcquisitionRate(), false);
+                _core.Core, dataComponent, dataComponent.AcquisitionUnits.First(), new AcquisitionRate(), false);
             core.DataPipeline.SetConfigurationCollection(collection);
             core.DataPipeline.Activate();
             Assert.Equal(Minoza.BusinessCore.Pipeline.PipelineStatus.Activated, core.DataPipeline.Status);
@@ -308,28 +308,6 @@ namespace MinozaBusinessCore.Tests
             var samples = new short[cycle.AscanAmplitude16.TotalCount];
             cycle.AscanAmplitude16.CopyTo(samples);
             return samples;
-        }
-
-        private sealed class AcquisitionUnit : IAcquisitionUnit
-        {
-            public event AcquisitionUnitEventHandler Connected { add { } remove { } }
-            public event AcquisitionUnitEventHandler Disconnected { add { } remove { } }
-            public event AcquisitionUnitErrorHandler ErrorOccured { add { } remove { } }
-            public string SerialNumber => "MX-0";
-            public int DeviceId => 0;
-            public AcquisitionUnitStatus Status => AcquisitionUnitStatus.Connected;
-            public void Connect() { }
-            public void Disconnect() { }
-            public IAcquisitionUnitSource CreateDataSource() => new AcquisitionSource();
-            public void Dispose() { }
-        }
-
-        private sealed class AcquisitionSource : IAcquisitionUnitSource
-        {
-            public IAcquisition Acquisition => null;
-            public IRawCycleDataSource RawCycleDataSource => null;
-            public ISerializableDescription GetDescription() => null;
-            public void Dispose() { }
         }
 
         private sealed class AcquisitionRate : Minoza.DataComponent.IAcquisitionConfiguration

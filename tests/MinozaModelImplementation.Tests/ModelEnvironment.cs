@@ -9,6 +9,7 @@ using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator;
 using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Programming.StateConstraints;
 using Minoza.DataComponent;
+using X3FileAccess = Minoza.FileAccess.FreedomFile.X3FileAccess;
 using Minoza.Foundation.Storage;
 using Minoza.Model;
 using Minoza.Model.Display;
@@ -34,6 +35,7 @@ namespace MinozaModelImplementation.Tests
 
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "MinozaModel-" + Guid.NewGuid().ToString("N"));
         public readonly BusinessCore Core;
+        public readonly X3FileAccess FileAccess;
         public readonly IBusinessStateMachine BusinessStateMachine;
         public readonly UltrasoundController Controller;
         public readonly ModelStateMachine StateMachine;
@@ -43,18 +45,19 @@ namespace MinozaModelImplementation.Tests
             Directory.CreateDirectory(Folder);
             var factory = new OfflineDeviceParametersFactory();
             var capabilities = factory.CreateDeviceCapabilities(Module);
-            var deviceParameters = factory.CreateDeviceParameters(capabilities, new DeviceInformation((ulong)Module, 0, "MX-0"));
+            var deviceParameters = factory.CreateDeviceParameters(capabilities, new DeviceInformation((ulong)Module, (ulong)PlatformType.MX, "MX-0"));
             var dataComponent = new DataComponentStandIn();
             Core = new BusinessCore(deviceParameters, new TfmCalculatorFactory(), State.Setup, dataComponent, false, new SoftwareCapabilities(false, false, 1, false), factory);
 
-            // Without hardware every state is programmed by the Offline builder, each with its state's constraints.
+            // Without hardware every state is programmed by the Offline builder, each with its state's constraints;
+            // acquisition keeps the programming the device started with, as an instrument does.
             var acquisitionConfiguration = new AcquisitionConfigurationStandIn();
             Action<string> fail = message => throw new InvalidOperationException(message);
             BusinessStateMachine = new StateMachineBuilder(Core)
                 .AddSetupState(Programming(capabilities, new SetupStateConstraints()))
-                .AddAcquisitionState(dataComponent, null, acquisitionConfiguration, Programming(capabilities, new AcquisitionConstraints()), fail, fail)
+                .AddAcquisitionState(dataComponent, dataComponent.AcquisitionUnits.First(), acquisitionConfiguration, Core.InternalDevices[0].GroupConfigurationParameter, fail, fail)
                 .AddAnalysisState(dataComponent, acquisitionConfiguration, Programming(capabilities, new AnalysisStateConstraints()), DataStream.Instance(null, null), fail)
-                .AddCalibrationState(dataComponent, null, acquisitionConfiguration, Programming(capabilities, new CalibrationConstraints()), fail)
+                .AddCalibrationState(dataComponent, dataComponent.AcquisitionUnits.First(), acquisitionConfiguration, Programming(capabilities, new CalibrationConstraints()), fail)
                 .Build();
             BusinessStateMachine.GoToSetup();
 
@@ -70,6 +73,12 @@ namespace MinozaModelImplementation.Tests
             Controller = new UltrasoundController(storage, probeDataSources, BusinessStateMachine, new ReadingSource(),
                 new ApplicationDisplaySettings(NotificationLockProvider.Instance.PropertyChangedLock), new LocalSettings(),
                 Path.Combine(Folder, "Default.setup"), true, false, "Default", true, new SystemInformation());
+
+            // The file service works the controller's files in a temporary folder.
+            FileAccess = new X3FileAccess(Minoza.FileAccess.FreedomFile.ApplicationType.MXU, "Default", null) { BusinessCore = Core, UltrasoundController = Controller };
+            Controller.DelegatedFileAccess = FileAccess;
+            Directory.CreateDirectory(Path.Combine(Folder, "Temp"));
+            FileAccess.CreateStreams(new StorageLocation(new StorageDevice(Folder), "Temp", AccessRights.ReadOnly, nameof(LocationTypes.Temporary)));
 
             StateMachine = new ModelStateMachine(Core, State.Setup, new[] { State.Setup, State.Acquisition, State.Analysis, State.Calibration }, fail);
             Controller.InitializeStateMachine(StateMachine);
@@ -92,6 +101,7 @@ namespace MinozaModelImplementation.Tests
         public void Dispose()
         {
             Controller.Dispose();
+            FileAccess.Dispose();
             BusinessStateMachine.Dispose();
             DataStream.Reset();
             Directory.Delete(Folder, true);
@@ -101,6 +111,7 @@ namespace MinozaModelImplementation.Tests
         {
             public ModelStorageLocations(IStorageLocation data) { Data = data; }
             public IStorageLocation Data { get; }
+            public IStorageLocation GetSetupStorageLocation() => Data;
         }
 
         private sealed class ProbeDataSource : IProbeDataSource
@@ -127,9 +138,10 @@ namespace MinozaModelImplementation.Tests
 
         private sealed class SystemInformation : ISystemInformation
         {
-            public ApplicationType ApplicationType => ApplicationType.Unknown;
+            public ApplicationType ApplicationType => ApplicationType.MXU;
             public string ApplicationName => "Tests";
-            public IVersionInformation VersionInformation { get; } = Minoza.Model.Version.VersionInformation.FromFullSoftwareVersionString("1.0.0.0");
+            public IVersionInformation VersionInformation { get; } = Minoza.Model.Version.VersionInformation.FromSoftwareInformationSetup(
+                new Minoza.Model.Setup.SoftwareInformationSetup { MajorVersion = 1, FullSoftwareVersion = "1.0.0-release.0" });
         }
 
         private sealed class AcquisitionConfigurationStandIn : Minoza.DataComponent.IAcquisitionConfiguration

@@ -230,7 +230,7 @@ namespace BaseUtil.Net.Value
         {
             if (_valueAccessor is DelegatedValueAccessor<T>)
                 return;
-            SetValue(Value, default(T));
+            SetValue(_valueAccessor.Value, default(T));
         }
 
         internal virtual IEnumerable<Delegate> GetEventInvocationList(string eventName)

@@ -59,13 +59,30 @@ namespace Minoza.Model.File
             return ConvertByName<Display.Colors.AscanGridColorType, Setup.Enums.AscanGridColorType>(value);
         }
 
+        /// <summary>
+        /// The setup names the angle and VPA axes by their long names; the others match by name.
+        /// </summary>
         public static Data.AxisType Convert(this Setup.Enums.AxisType value)
         {
+            switch (value)
+            {
+                case Setup.Enums.AxisType.ContextRefractedAnglesAngle:
+                    return Data.AxisType.Angle;
+                case Setup.Enums.AxisType.VirtualProbeApperture:
+                    return Data.AxisType.Vpa;
+            }
             return ConvertByName<Setup.Enums.AxisType, Data.AxisType>(value);
         }
 
         public static Setup.Enums.AxisType Convert(this Data.AxisType value)
         {
+            switch (value)
+            {
+                case Data.AxisType.Angle:
+                    return Setup.Enums.AxisType.ContextRefractedAnglesAngle;
+                case Data.AxisType.Vpa:
+                    return Setup.Enums.AxisType.VirtualProbeApperture;
+            }
             return ConvertByName<Data.AxisType, Setup.Enums.AxisType>(value);
         }
 

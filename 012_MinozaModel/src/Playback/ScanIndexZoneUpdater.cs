@@ -54,9 +54,9 @@ internal sealed class ScanIndexZoneUpdater : IDisposable
             return;
         }
 
-        // Phased-array groups are handled by the TFM zone updater, so this updater only takes the
+        // Total focusing groups are handled by the TFM zone updater, so this updater only takes the
         // other technologies and keeps the previous group unchanged.
-        if (group.GroupTechnology.Value == Technology.PhasedArrayUltrasound)
+        if (group.GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound)
         {
             return;
         }

@@ -54,9 +54,9 @@ internal sealed class TfmZoneCursorUpdater : IDisposable
             return;
         }
 
-        // Only phased-array groups are handled here; other groups are left to the scan/index zone
+        // Only total focusing (full matrix capture) groups are handled here; other groups are left to the scan/index zone
         // updater, and the previous group is kept.
-        if (group.GroupTechnology.Value != Technology.PhasedArrayUltrasound)
+        if (group.GroupTechnology.Value != Technology.FullMatrixCaptureUltrasound)
         {
             return;
         }
@@ -75,8 +75,8 @@ internal sealed class TfmZoneCursorUpdater : IDisposable
         // than reading positions again.
         _zoneParams = new ZoneParams(_positionObserver.FindPosition(AxisType.VolumetricIndex, PositionType.Measure),
                                      _positionObserver.FindPosition(AxisType.VolumetricIndex, PositionType.Reference),
-                                     _positionObserver.FindPosition(AxisType.VolumetricDepth, PositionType.Measure),
-                                     _positionObserver.FindPosition(AxisType.VolumetricDepth, PositionType.Reference));
+                                     _positionObserver.FindPosition(AxisType.Ultrasound, PositionType.Measure),
+                                     _positionObserver.FindPosition(AxisType.Ultrasound, PositionType.Reference));
         // Pushes the zone without replaying data, because only the group changed; it does nothing
         // unless updating on cursor changes is enabled.
         OnCursorsZoneChanged(false);

@@ -436,11 +436,11 @@ namespace Minoza.Model.Position
                 case AxisType.UncorrectedUltrasound:
                 case AxisType.ScanPlanVolumetricDepth:
                     SetPropertyBuilderUnit(doublePropertyBuilder);
-                    // Wedge delays use a coarser nanosecond default increment (0.04) and 3
+                    // Wedge delays use a coarser inch default increment (0.04) and 3
                     // decimals, instead of the library defaults.
-                    doublePropertyBuilder.AddUnitParameters(UnitType.Microsecond, UnitProperties.GetDefaultIncrementList(UnitType.Microsecond), 1, 2)
+                    doublePropertyBuilder.AddUnitParameters(UnitType.Millimeter, UnitProperties.GetDefaultIncrementList(UnitType.Millimeter), 1, 2)
                         .AddUnitParameters(
-                            UnitType.Nanosecond,
+                            UnitType.Inch,
                             new List<double>
                             {
                                 0.001,
@@ -457,14 +457,14 @@ namespace Minoza.Model.Position
                 case AxisType.Vpa:
                 case AxisType.VolumetricScan:
                     SetPropertyBuilderUnit(doublePropertyBuilder);
-                    doublePropertyBuilder.AddUnitParameters(UnitType.Microsecond, UnitProperties.GetDefaultIncrementList(UnitType.Microsecond), .1, 2).AddUnitParameters(UnitType.Nanosecond, UnitProperties.GetDefaultIncrementList(UnitType.Nanosecond), 0.005, 3);
+                    doublePropertyBuilder.AddUnitParameters(UnitType.Millimeter, UnitProperties.GetDefaultIncrementList(UnitType.Millimeter), .1, 2).AddUnitParameters(UnitType.Inch, UnitProperties.GetDefaultIncrementList(UnitType.Inch), 0.005, 3);
                     break;
                 case AxisType.VolumetricIndex:
                 case AxisType.Amplitude:
                 case AxisType.VolumetricDepth:
                 case AxisType.Index:
                     SetPropertyBuilderUnit(doublePropertyBuilder);
-                    doublePropertyBuilder.AddDefaultUnitParameters(UnitType.Microsecond).AddDefaultUnitParameters(UnitType.Nanosecond);
+                    doublePropertyBuilder.AddDefaultUnitParameters(UnitType.Millimeter).AddDefaultUnitParameters(UnitType.Inch);
                     break;
             }
 
@@ -486,9 +486,9 @@ namespace Minoza.Model.Position
             {
                 doublePropertyBuilder.SetUnitConverter(unitConverter)
                     .SetUnit(unitConverter.TargetUnit)
-                    .AddDefaultUnitParameters(UnitType.Micrometer)
-                    .AddUnitParameters(UnitType.Microsecond, UnitProperties.GetDefaultIncrementList(UnitType.Microsecond), .1, 2)
-                    .AddUnitParameters(UnitType.Nanosecond, UnitProperties.GetDefaultIncrementList(UnitType.Nanosecond), 0.005, 3);
+                    .AddDefaultUnitParameters(UnitType.Microsecond)
+                    .AddUnitParameters(UnitType.Millimeter, UnitProperties.GetDefaultIncrementList(UnitType.Millimeter), .1, 2)
+                    .AddUnitParameters(UnitType.Inch, UnitProperties.GetDefaultIncrementList(UnitType.Inch), 0.005, 3);
 
                 // An identity conversion is not reported as a converter, so the accessor treats
                 // the value as already in its target unit.
@@ -499,17 +499,17 @@ namespace Minoza.Model.Position
             }
             else
             {
-                // Without correction, a distance stays in microns and gets no extra unit
+                // Without correction, the sound path stays in microseconds and gets no extra unit
                 // parameters or converter.
                 if (_correctionType == UltrasoundCorrectionType.FullPath)
                 {
-                    doublePropertyBuilder.SetUnit(UnitType.Micrometer);
+                    doublePropertyBuilder.SetUnit(UnitType.Microsecond);
                     return;
                 }
                 else
                 {
                     SetPropertyBuilderUnit(doublePropertyBuilder);
-                    doublePropertyBuilder.AddUnitParameters(UnitType.Microsecond, UnitProperties.GetDefaultIncrementList(UnitType.Microsecond), .1, 2).AddUnitParameters(UnitType.Nanosecond, UnitProperties.GetDefaultIncrementList(UnitType.Nanosecond), 0.005, 3);
+                    doublePropertyBuilder.AddUnitParameters(UnitType.Millimeter, UnitProperties.GetDefaultIncrementList(UnitType.Millimeter), .1, 2).AddUnitParameters(UnitType.Inch, UnitProperties.GetDefaultIncrementList(UnitType.Inch), 0.005, 3);
                 }
 
                 if (_correctionType == UltrasoundCorrectionType.TrueDepth)

@@ -70,8 +70,8 @@ namespace Minoza.Model.Position
             InitializeCursorPosition(AxisType.Index, PositionType.Measure, onPositionChangedAction);
             InitializeCursorPosition(AxisType.VolumetricIndex, PositionType.Measure, onPositionChangedAction);
             InitializeCursorPosition(AxisType.VolumetricIndex, PositionType.Reference, onPositionChangedAction);
-            InitializeCursorPosition(AxisType.VolumetricDepth, PositionType.Measure, onPositionChangedAction);
-            InitializeCursorPosition(AxisType.VolumetricDepth, PositionType.Reference, onPositionChangedAction);
+            InitializeCursorPosition(AxisType.Ultrasound, PositionType.Measure, onPositionChangedAction);
+            InitializeCursorPosition(AxisType.Ultrasound, PositionType.Reference, onPositionChangedAction);
         }
 
         private void ClearDisposables()

@@ -164,7 +164,7 @@ namespace Minoza.Model.Reading
                     // set the TFM mode.
                     if (isTfm)
                     {
-                        return CreateGate(ReadingType.AmplitudePercentage, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth, GateSynchronizationType.Pulse);
+                        return CreateGate(ReadingType.APercent, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth, GateSynchronizationType.Pulse);
                     }
                     return CreateGate(type, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth, GateSynchronizationType.Pulse);
                 case ReadingType.AmplitudeEcho:
@@ -173,7 +173,7 @@ namespace Minoza.Model.Reading
                 case ReadingType.TofdNegativeAmp:
                 case ReadingType.MinWallMichelson:
                     return CreateGate(type, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth, GateSynchronizationType.Pulse);
-                case ReadingType.AmplitudePercentage:
+                case ReadingType.APercent:
                     return CreateAPercent();
                 case ReadingType.DepthEcho:
                 case ReadingType.DepthForEcho:
@@ -288,7 +288,7 @@ namespace Minoza.Model.Reading
 
         private ReadingDescriptor CreateAPercent()
         {
-            var descriptor = CreateGate(ReadingType.AmplitudePercentage, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth, GateSynchronizationType.Pulse);
+            var descriptor = CreateGate(ReadingType.APercent, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth, GateSynchronizationType.Pulse);
             // The TFM mode is set after the descriptor is built because CreateGate does not carry
             // it.
             descriptor.TfmMode = GetTfmMode();

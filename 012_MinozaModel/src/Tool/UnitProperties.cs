@@ -20,6 +20,7 @@ namespace Minoza.Model.Tool
                 case UnitType.Millimeter:
                     return new List<double> { 0.01, 0.1, 1, 10 };
                 case UnitType.Microsecond:
+                case UnitType.Inch:
                     return new List<double> { 0.001, 0.005, 0.05, 0.5, 1, 10 };
                 case UnitType.MeterPerSecond:
                 case UnitType.InchPerSecond:
@@ -64,6 +65,7 @@ namespace Minoza.Model.Tool
                     // Meter is, but Millimeter's 1 is.
                     return 1;
                 case UnitType.Microsecond:
+                case UnitType.Inch:
                     return 0.05;
                 case UnitType.MeterPerSecond:
                 case UnitType.InchPerSecond:
@@ -93,6 +95,7 @@ namespace Minoza.Model.Tool
                 case UnitType.Millimeter:
                     return 2;
                 case UnitType.Microsecond:
+                case UnitType.Inch:
                     return 3;
                 case UnitType.MeterPerSecond:
                 case UnitType.InchPerSecond:

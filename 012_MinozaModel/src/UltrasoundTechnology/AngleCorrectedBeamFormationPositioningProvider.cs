@@ -27,7 +27,7 @@ namespace Minoza.Model.UltrasoundTechnology
         public event EventHandler FormationChanged;
 
         private readonly Axis _horizontalAxisInMetricUnit = new Axis(AxisType.VolumetricIndex, UnitType.Meter);
-        private readonly Axis _verticalAxisInMetricUnit = new Axis(AxisType.VolumetricDepth, UnitType.Meter);
+        private readonly Axis _verticalAxisInMetricUnit = new Axis(AxisType.Ultrasound, UnitType.Meter);
 
         private UnitType ModelDistanceUnit => _units.DistanceUnitType.Value;
 
@@ -50,7 +50,7 @@ namespace Minoza.Model.UltrasoundTechnology
             _units = units;
 
             _horizontalAxis = new Axis(AxisType.VolumetricIndex, _units.DistanceUnitType.Value);
-            _verticalAxis = new Axis(AxisType.VolumetricDepth, _units.DistanceUnitType.Value);
+            _verticalAxis = new Axis(AxisType.Ultrasound, _units.DistanceUnitType.Value);
 
             // Axes are filled before subscribing, so the first values do not wait for an event.
             UpdateAxes();

@@ -126,7 +126,7 @@ namespace Minoza.Model.UltrasoundTechnology
         private bool _isAngleReadOnly;
         private bool _isVpaReadOnly;
         private IContext _oldFiringContext;
-        private State _state;
+        private State _state = State.Unknown;
         private bool _isLinearAtZero;
 
         /// <summary>

@@ -41,7 +41,7 @@ namespace Minoza.Model.UltrasoundTechnology
      * The call of SetBusinessGroup method destroys all fields, which specific to current formation type
      * and create new ones according to new business group.
      */
-    internal sealed class FormationSettings : IInternalFormationSettings
+    internal sealed class FormationSettings : IInternalFormationSettings, IDisposable
     {
         private const int CouplingCheckGateDefaultThreshold = 40;
         private const int UltrasoundFormationGateADefaultThreshold = 25;

@@ -381,9 +381,13 @@ namespace BaseUtil.Net.Value.Presentation
                 throw new NotSupportedException($"Cannot convert {boundedValue.Unit} to {unitConverter.TargetUnit}.");
         }
 
+        /// <summary>
+        /// A null bounded value unbinds the property, which then reads default(T).
+        /// </summary>
         private void InternalSwap(IBoundedValue<T> boundedValue, IUnitConverter<T> converter)
         {
-            ValidateCompatibility(converter, boundedValue);
+            if (boundedValue != null)
+                ValidateCompatibility(converter, boundedValue);
             if (!ReferenceEquals(converter, _unitConverter))
             {
                 DetachUnitConverter();
@@ -392,7 +396,8 @@ namespace BaseUtil.Net.Value.Presentation
             if (!ReferenceEquals(boundedValue, _boundedValue))
             {
                 DetachBoundedValue();
-                AttachBoundedValue(boundedValue);
+                if (boundedValue != null)
+                    AttachBoundedValue(boundedValue);
             }
         }
 

@@ -289,9 +289,13 @@ namespace Minoza.BusinessCore.Programming.Offline
 			((CScanGateConfiguration) CScanGate).AttachSoftProcessConfiguration(softProcessConfiguration, converter);
 		}
 
+		/// <summary>
+		/// Entering acquisition copies the encoders into the acquisition configuration; with no
+		/// instrument, that configuration is an Offline one too.
+		/// </summary>
 		public void FastCopyEncoders(IDataLayerConfiguration source)
 		{
-			throw new NotSupportedException("Only occurs in Acquisition state");
+			Encoders = source.Encoders;
 		}
 	}
 }

@@ -235,9 +235,9 @@ namespace Minoza.Model.Inspection.Encoder
                 return;
             }
 
-            // A scan position in microseconds is time-based and cannot be turned into millimetres,
+            // A scan position in seconds is time-based and cannot be turned into millimetres,
             // so the first encoder keeps its last value.
-            if(_inspection.ScanPosition.Unit == BaseUtil.Net.Unit.UnitType.Microsecond)
+            if(_inspection.ScanPosition.Unit == BaseUtil.Net.Unit.UnitType.Second)
             {
                 return;
             }

@@ -664,8 +664,9 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                     return false;
                 }
 
-                var isPulserEcho = group.SourceProbeAssembly.Value.Pulser.ProbeConfiguration ==
-                                   Probe.ProbeConfigurationType.SingleElement;
+                // A single probe (element, linear or matrix array) both pulses and receives.
+                var isPulserEcho = group.SourceProbeAssembly.Value.Pulser.ProbeConfiguration is
+                                   Probe.ProbeConfigurationType.SingleElement or Probe.ProbeConfigurationType.SingleLinearArray or Probe.ProbeConfigurationType.SingleMatrixArray;
                 if (transceiverMode == TransceiverMode.PulseEcho && !isPulserEcho)
                 {
                     // Pulse mode require pulser/echo probe

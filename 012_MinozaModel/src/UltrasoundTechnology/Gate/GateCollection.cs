@@ -22,7 +22,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
 
         IEnumerator<IInternalGate> IEnumerable<IInternalGate>.GetEnumerator()
         {
-            return this.Cast<IInternalGate>().GetEnumerator();
+            return this.Select<Gate, IInternalGate>(gate => gate).GetEnumerator();
         }
     }
 }

@@ -252,12 +252,11 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
         private static SimpleValueProperty<bool> CreateIsZoomingModeEnabledProperty() {
             // The value lives in a captured local, so each instance has its own state.
             bool isZoomingModeEnabled = false;
-            // The writable check always returns false, so this property reports itself as
-            // read-only and stays false unless its setter is called directly.
+            // The scans set it from their configuration's zooming mode status.
             return new SimpleValueProperty<bool>(
                 getValue: () => isZoomingModeEnabled,
                 setValue: value => { isZoomingModeEnabled = value; },
-                isReadonly: () => true);
+                isReadonly: () => false);
         }
 
         #endregion Private Static Methods

@@ -69,7 +69,7 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 		{
 			var zooms = group.Zooms;
 			// TotalFocusing is skipped because group Zooms hold no entry for it.
-			foreach (var axisType in EnumUtils.GetAllValuesBut(AxisType.Scan))
+			foreach (var axisType in EnumUtils.GetAllValuesBut(AxisType.ScanPlanVolumetricScan))
 			{
 				var isAvailable = _zoomAvailabilityRules.IsAvailable(axisType);
 				var zoomPan = zooms.GetZoomPan(axisType);

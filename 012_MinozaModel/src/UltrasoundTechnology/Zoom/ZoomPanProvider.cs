@@ -43,7 +43,7 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 			// Zooms hold no TotalFocusing entry.
 			_externalInstances = new Dictionary<AxisType, IZoomPan>
 			{
-				[AxisType.Scan] = patchAxisContainer.Scan.Zoom
+				[AxisType.ScanPlanVolumetricScan] = patchAxisContainer.Scan.Zoom
 				, [AxisType.VolumetricScan] = patchAxisContainer.Scan.Zoom
 				, [AxisType.Index] = patchAxisContainer.Index.Zoom
 			};

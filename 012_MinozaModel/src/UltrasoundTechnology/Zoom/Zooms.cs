@@ -50,7 +50,7 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 		private static Dictionary<AxisType, IZoomPan> CreateZoomPanDictionary(IZoomAvailabilityRules zoomAvailabilityRules)
 		{
 			var dictionary = new Dictionary<AxisType, IZoomPan>();
-			foreach (var axisType in EnumUtils.GetAllValuesBut(AxisType.Scan))
+			foreach (var axisType in EnumUtils.GetAllValuesBut(AxisType.ScanPlanVolumetricScan))
 			{
 				// Zoomability is taken from the rules once, here. Later changes go through
 				// ZoomAvailabilityUpdater.

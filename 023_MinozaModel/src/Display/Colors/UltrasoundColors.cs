@@ -1,5 +1,6 @@
 namespace Minoza.Model.Display.Colors 
 {
+    using System.Linq;
     using System.Windows;
     using BaseUtil.Net.Value.Presentation;
     using UltrasoundTechnology.Gate;
@@ -177,9 +178,17 @@ namespace Minoza.Model.Display.Colors
 
         /// <summary>
         /// Falls back to the default colour when no WPF application exists, for example in tests or
-        /// tools, and when the key is absent.
+        /// tools, and when the key is absent. Where WPF is not even loaded (Mono has none), the
+        /// resources are not looked at, so that their types are never needed.
         /// </summary>
         static Color OverrideFromResources(this Color color, string resourceKey)
+        {
+            return System.AppDomain.CurrentDomain.GetAssemblies().Any(assembly => assembly.GetName().Name == "PresentationFramework")
+                ? color.OverrideFromApplicationResources(resourceKey)
+                : color;
+        }
+
+        static Color OverrideFromApplicationResources(this Color color, string resourceKey)
         {
             if (Application.Current == null)
             {

@@ -137,7 +137,7 @@ namespace BaseUtil.Net.Value.Presentation.Builder
                 details.AppendLine(_logHandlerBuilder.GetLogPrefix(nameof(BuildResult)));
                 DiagnosticBuilder.AppendCreationalDetails(details, debugInformation);
                 _basePropertyBuilder.AppendCreationDetails(details);
-                details.AppendLine($"Value is : \"{ChoiceValue}\"");
+                details.AppendLine(ChoiceValue.IsEmpty ? "Value is : none, no value available" : $"Value is : \"{ChoiceValue}\"");
                 details.AppendLine($"NotificationLock : \"{NotificationLock}\"");
                 _logHandlerBuilder.Log(details.ToString());
             }
