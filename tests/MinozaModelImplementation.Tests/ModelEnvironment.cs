@@ -74,14 +74,14 @@ namespace MinozaModelImplementation.Tests
                 new ApplicationDisplaySettings(NotificationLockProvider.Instance.PropertyChangedLock), new LocalSettings(),
                 Path.Combine(Folder, "Default.setup"), true, false, "Default", true, new SystemInformation());
 
+            StateMachine = new ModelStateMachine(Core, State.Setup, new[] { State.Setup, State.Acquisition, State.Analysis, State.Calibration }, fail);
+            Controller.InitializeStateMachine(StateMachine);
+
             // The file service works the controller's files in a temporary folder.
             FileAccess = new X3FileAccess(Minoza.FileAccess.FreedomFile.ApplicationType.MXU, "Default", null) { BusinessCore = Core, UltrasoundController = Controller };
             Controller.DelegatedFileAccess = FileAccess;
             Directory.CreateDirectory(Path.Combine(Folder, "Temp"));
             FileAccess.CreateStreams(new StorageLocation(new StorageDevice(Folder), "Temp", AccessRights.ReadOnly, nameof(LocationTypes.Temporary)));
-
-            StateMachine = new ModelStateMachine(Core, State.Setup, new[] { State.Setup, State.Acquisition, State.Analysis, State.Calibration }, fail);
-            Controller.InitializeStateMachine(StateMachine);
         }
 
         private static ConfigurationParameter Programming(DeviceCapabilities capabilities, IStateConstraints constraints)

@@ -2,6 +2,7 @@ using System;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value.Builder;
 using FoundationCLI.Geometry3D;
+using Minoza.DataLayerToolbox.Tools;
 using Minoza.Model.Tool;
 using Minoza.Model.Tool.Converter;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
@@ -34,6 +35,25 @@ namespace MinozaModelImplementation.Tests
 
             Assert.Equal(Tuple.Create(WaveTypeSet.Longitudinal, WaveTypeSet.Longitudinal), ModelEnumsConverter.WaveTypeSetsConverter.Convert(WaveTypeSets.LL));
             Assert.Equal(WaveTypeSets.TT, ModelEnumsConverter.WaveTypeSetsConverter.ConvertBack(Tuple.Create(WaveTypeSet.Shear, WaveTypeSet.Shear)));
+        }
+
+        /// <summary>
+        /// The file access timings (019's Statistics) are kept in these statistics; its instance
+        /// exists only when an ini beside the running executable enables it.
+        /// </summary>
+        [Fact]
+        public void ThreeValuesAddedGiveTheirMinimumMaximumAndMean()
+        {
+            var stats = new SimpleStats("LoadSetup");
+            stats.Add(4.0);
+            stats.Add(1.0);
+            stats.Add(7.0);
+
+            var value = stats.Get();
+            Assert.Equal(3, value.GlobalCount);
+            Assert.Equal(1.0, value.GlobalMin, 6);
+            Assert.Equal(7.0, value.GlobalMax, 6);
+            Assert.Equal(4.0, value.GlobalMean, 6);
         }
     }
 }

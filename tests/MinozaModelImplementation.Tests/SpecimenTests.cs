@@ -1,3 +1,4 @@
+using System.IO;
 using BaseUtil.Net.Value.Builder;
 using Minoza.BusinessCore.Specimen;
 using Minoza.Model.Specimen;
@@ -34,6 +35,30 @@ namespace MinozaModelImplementation.Tests
             }
             finally
             {
+                specimen.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ADxfProfileOfOneLineGivesOneSegment()
+        {
+            var factory = new SpecimenFactory();
+            var business = new ObservableValueBuilder<ISpecimen>().SetValue(factory.CreateDefaultPlate()).BuildResult("Specimen");
+            var specimen = new ModelSpecimen(factory, business);
+            var path = Path.Combine(Path.GetTempPath(), "Profile-" + System.Guid.NewGuid().ToString("N") + ".dxf");
+            try
+            {
+                File.WriteAllLines(path, new[] { "0", "SECTION", "2", "ENTITIES", "0", "LINE", "10", "0", "20", "0", "30", "0", "11", "10", "21", "5", "31", "0", "0", "ENDSEC", "0", "EOF" });
+
+                var result = specimen.CustomWeldOverlay.TryBuildFromDxfFile(path);
+
+                Assert.Equal(DxfResult.ResultType.Ok, result.Result);
+                Assert.Single(specimen.CustomWeldOverlay.Segments);
+                Assert.True(specimen.CustomWeldOverlay.IsValid.Value);
+            }
+            finally
+            {
+                File.Delete(path);
                 specimen.Dispose();
             }
         }

@@ -40,6 +40,13 @@ namespace MinozaModelImplementation.Tests
                 Assert.True(comparer.HasSetupChange());
                 invalid.Business.DeviceSetups[0].ContextGroupSetups[0].ContextSetups.Clear();
                 Assert.Contains(ValidationType.GroupWithoutContext, controller.ValidateSetup(invalid, false).Validations);
+
+                var folder = new Minoza.Foundation.Storage.StorageLocation(new Minoza.Foundation.Storage.StorageDevice(environment.Folder), "",
+                    Minoza.Foundation.Storage.AccessRights.ReadOnly, nameof(Minoza.Foundation.Storage.LocationTypes.File));
+                environment.FileAccess.SaveSetup(folder, "Saved" + FileExtensions.FreedomSetupExtension, false);
+                var read = controller.ReadSetup(System.IO.Path.Combine(environment.Folder, "Saved" + FileExtensions.FreedomSetupExtension));
+                Assert.Contains("Gain", read[2]);
+                Assert.Equal(controller.GetCurrentSetup()[2], read[2]);
             }
         }
 

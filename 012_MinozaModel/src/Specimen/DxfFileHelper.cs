@@ -110,66 +110,7 @@ namespace Minoza.Model.Specimen
                             var ellipse = (DxfEllipse)entity;
                             if (ellipse.IsVisible)
                             {
-                                var MajorAxisLength = ellipse.MajorAxis.Length;
-                                var MinorAxisLength = MajorAxisLength * ellipse.MinorAxisRatio;
-
-                                // The major axis angle is in radians for Atan2 and is converted to
-                                // degrees for RotateTransform.
-                                var angle = Math.Atan2(ellipse.MajorAxis.Y, ellipse.MajorAxis.X);
-                                var theta = angle * 180.0 / Math.PI;
-
-                                // 1) Make the arc path from EllipseLowX to EllipseHighX
-                                var g = new PathGeometry();
-                                var path = new PathFigure();
-                                g.Figures.Add(path);
-
-                                var pt1 = ellipse.GetPointFromAngle(ellipse.StartParameter);
-                                var pt2 = ellipse.GetPointFromAngle(ellipse.EndParameter);
-
-                                // set start and end point
-                                path.StartPoint = new System.Windows.Point(pt1.X, pt1.Y);
-                                path.Segments.Add(new System.Windows.Media.ArcSegment(new System.Windows.Point(pt2.X, pt2.Y), new Size(MajorAxisLength, MinorAxisLength), Math.Abs(angle), false, SweepDirection.Clockwise, isStroked: true));
-
-                                // 2) Rotate the path around EllipseCenter by the major axis's angle
-                                var rotateTransform = new RotateTransform(theta, ellipse.Center.X, ellipse.Center.Y);
-                                // The rotated start point is the target of the closing line, so
-                                // each ellipse outline ends where its rotated start lies.
-                                var ptVerify = rotateTransform.Transform(new System.Windows.Point(pt1.X, pt1.Y));
-
-                                // apply transform
-                                g.Transform = rotateTransform;
-
-                                // 3) Flatten the path to a 2D point list
-                                PathGeometry flat = g.GetFlattenedPathGeometry();
-                                foreach (PathFigure figure in flat.Figures)
-                                {
-                                    foreach (PathSegment seg in figure.Segments)
-                                    {
-                                        PolyLineSegment poly = seg as PolyLineSegment;
-                                        if (poly == null)
-                                        {
-                                            continue;
-                                        }
-
-                                        // reverse the points order 
-                                        var myPoints = poly.Points.Reverse().ToArray();
-                                        for (var i = 0; i < myPoints.Length; ++i)
-                                        {
-                                            // at the final point make it a line to the start
-                                            if (i + 1 == myPoints.Length)
-                                            {
-                                                var pt = myPoints[i];
-                                                segments.Add(new LineSegment(new Point(0, pt.X, pt.Y), new Point(0, ptVerify.X, ptVerify.Y)));
-                                                break;
-                                            }
-
-                                            var ptA = myPoints[i];
-                                            var ptB = myPoints[i + 1];
-
-                                            segments.Add(new LineSegment(new Point(0, ptA.X, ptA.Y), new Point(0, ptB.X, ptB.Y)));
-                                        }
-                                    }
-                                }
+                                AddEllipseSegments(ellipse, segments);
                             }
 
                             break;
@@ -296,6 +237,74 @@ namespace Minoza.Model.Specimen
 
             segments.Clear();
             return segments;
+        }
+
+        /// <summary>
+        /// The ellipse is flattened to lines with the WPF geometry types, which are kept in this
+        /// method so that the rest of the conversion runs where WPF is absent (Mono has none).
+        /// </summary>
+        private static void AddEllipseSegments(DxfEllipse ellipse, List<ISegment> segments)
+        {
+            var MajorAxisLength = ellipse.MajorAxis.Length;
+            var MinorAxisLength = MajorAxisLength * ellipse.MinorAxisRatio;
+
+            // The major axis angle is in radians for Atan2 and is converted to
+            // degrees for RotateTransform.
+            var angle = Math.Atan2(ellipse.MajorAxis.Y, ellipse.MajorAxis.X);
+            var theta = angle * 180.0 / Math.PI;
+
+            // 1) Make the arc path from EllipseLowX to EllipseHighX
+            var g = new PathGeometry();
+            var path = new PathFigure();
+            g.Figures.Add(path);
+
+            var pt1 = ellipse.GetPointFromAngle(ellipse.StartParameter);
+            var pt2 = ellipse.GetPointFromAngle(ellipse.EndParameter);
+
+            // set start and end point
+            path.StartPoint = new System.Windows.Point(pt1.X, pt1.Y);
+            path.Segments.Add(new System.Windows.Media.ArcSegment(new System.Windows.Point(pt2.X, pt2.Y), new Size(MajorAxisLength, MinorAxisLength), Math.Abs(angle), false, SweepDirection.Clockwise, isStroked: true));
+
+            // 2) Rotate the path around EllipseCenter by the major axis's angle
+            var rotateTransform = new RotateTransform(theta, ellipse.Center.X, ellipse.Center.Y);
+            // The rotated start point is the target of the closing line, so
+            // each ellipse outline ends where its rotated start lies.
+            var ptVerify = rotateTransform.Transform(new System.Windows.Point(pt1.X, pt1.Y));
+
+            // apply transform
+            g.Transform = rotateTransform;
+
+            // 3) Flatten the path to a 2D point list
+            PathGeometry flat = g.GetFlattenedPathGeometry();
+            foreach (PathFigure figure in flat.Figures)
+            {
+                foreach (PathSegment seg in figure.Segments)
+                {
+                    PolyLineSegment poly = seg as PolyLineSegment;
+                    if (poly == null)
+                    {
+                        continue;
+                    }
+
+                    // reverse the points order 
+                    var myPoints = poly.Points.Reverse().ToArray();
+                    for (var i = 0; i < myPoints.Length; ++i)
+                    {
+                        // at the final point make it a line to the start
+                        if (i + 1 == myPoints.Length)
+                        {
+                            var pt = myPoints[i];
+                            segments.Add(new LineSegment(new Point(0, pt.X, pt.Y), new Point(0, ptVerify.X, ptVerify.Y)));
+                            break;
+                        }
+
+                        var ptA = myPoints[i];
+                        var ptB = myPoints[i + 1];
+
+                        segments.Add(new LineSegment(new Point(0, ptA.X, ptA.Y), new Point(0, ptB.X, ptB.Y)));
+                    }
+                }
+            }
         }
 
         private static Point ToPoint(DxfLwPolylineVertex vertex)
