@@ -27,7 +27,7 @@ namespace Minoza.Ultrasound
         public BusinessCore.Setup.Version FileVersion { get; set; }
         public IReadOnlyList<Position> Positions { get; }
         public IReadOnlyList<IRawCycleDescriptor> Descriptors { get; }
-        public RawCycleStream.Size PatchSize { get; }
+        public DataComponent.RawCycleStream.Size PatchSize { get; }
 
         public ExtensibleFileReader(string filePath)
         {
@@ -60,7 +60,7 @@ namespace Minoza.Ultrasound
                 filePath = _tempFilePath;
             }
 
-            _x3File = new X3File(Path.GetExtension(filePath) == ".nde" ? FileType.NdeFile : FileType.ODatFile, false);
+            _x3File = new X3File(Path.GetExtension(filePath) == ".nde" ? FileType.Hdf5 : FileType.ExtensibleFile, false);
             _x3File.OpenExisting(filePath, true, FileMode.Open, FileShare.None);
 
             // The setup is read twice, and the business and model parts are each taken from a
@@ -90,15 +90,15 @@ namespace Minoza.Ultrasound
         public bool ReadRawCycleData(int col)
         {
             var pos = new Position(col);
-            // The cycle is only usable when the status is Ok. On any other status the return is
+            // The cycle is only usable when the status is PositionInUse. On any other status the return is
             // false, and the held cycle is whatever ReadAt put into the out parameter.
-            return _x3File.ReadAt(pos, out _rawCycleData) == PositionStatus.Ok;
+            return _x3File.ReadAt(pos, out _rawCycleData) == PositionStatus.PositionInUse;
         }
 
         public bool ReadRawCycleData(int row, int col)
         {
-            var pos = new Position(row, col, PositionUnitType.Default);
-            return _x3File.ReadAt(pos, out _rawCycleData) == PositionStatus.Ok;
+            var pos = new Position(row, col, PositionUnitType.PositionIndex);
+            return _x3File.ReadAt(pos, out _rawCycleData) == PositionStatus.PositionInUse;
         }
 
         public IMemoryZone<short> ReadAscanData(int contextId)

@@ -1,6 +1,4 @@
 using Minoza.BusinessCore.Setup;
-using Minoza.BusinessSetup;
-using Minoza.BusinessSetupHistory;
 using Minoza.DataComponent;
 using Minoza.DataComponent.RawCycleStream;
 using Minoza.DataLayerToolbox.RAWCycleData.File;
@@ -8,8 +6,6 @@ using Minoza.FileAccess.X3File;
 using Minoza.Model.File;
 using Minoza.Model.Setup;
 using Minoza.Model.Tool;
-using Minoza.ModelSetup;
-using Minoza.ModelSetupHistory;
 using Minoza.BusinessCore.Model;
 using Minoza.FileAccess.LegacyFile;
 

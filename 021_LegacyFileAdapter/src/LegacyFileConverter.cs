@@ -1,5 +1,5 @@
 using Minoza.FileAccess;
-using Minoza.FileAccess.File;
+using static Minoza.FileAccess.File;
 using Minoza.FileAccess.LegacyFile;
 using Minoza.Model.File;
 using RFileOpenResult = Minoza.FileAccess.LegacyFile.LegacyFileOpenResult;

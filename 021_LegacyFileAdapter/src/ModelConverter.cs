@@ -1,10 +1,5 @@
 using Minoza.BusinessCore.Setup;
-using Minoza.BusinessSetup;
 using Minoza.Model.Setup;
-using Minoza.ModelSetup;
-using Minoza.BusinessSetupHistory;
-using Minoza.ModelSetupHistory;
-using BusinessSetupError = Minoza.BusinessSetupHistory.BusinessSetupError;
 using ErrorCode = Minoza.Model.File.LegacyConversionErrorCode;
 
 

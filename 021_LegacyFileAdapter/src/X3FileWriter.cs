@@ -31,11 +31,11 @@ namespace LegacyFileAdapter
                 // Same inclusive count as the scan axis, but rounded rather than truncated.
                 index = index / scan.IndexResolution + 1;
                 var indexSize = (long)Math.Round(index);
-                destinationX3File.SetPatchSize(new RawCycleStream.Size(scanSize, indexSize));
+                destinationX3File.SetPatchSize(new Size(scanSize, indexSize));
             }
             else
             {
-                destinationX3File.SetPatchSize(new RawCycleStream.Size(scanSize));
+                destinationX3File.SetPatchSize(new Size(scanSize));
             }
 
             // The raw-data reader is opened here and must be closed after the loop; an exception
@@ -75,13 +75,13 @@ namespace LegacyFileAdapter
                 {
                     int firstDimPosition = ConversionTools.GetDimensionPosition(descriptor, 0);
                     int secondDimPosition = ConversionTools.GetDimensionPosition(descriptor, 1);
-                    Position position = new Position(firstDimPosition, secondDimPosition, PositionUnitType.BinNumber);
+                    Position position = new Position(firstDimPosition, secondDimPosition, PositionUnitType.PositionIndex);
                     destinationX3File.WriteAt(position,descriptor);
                 }
                 else if (numberOfDimensions == 1)
                 {
                     int firstDimPosition = ConversionTools.GetDimensionPosition(descriptor, 0);
-                    Position position = new Position(firstDimPosition, PositionUnitType.BinNumber);
+                    Position position = new Position(firstDimPosition, PositionUnitType.PositionIndex);
                     destinationX3File.WriteAt(position,descriptor);
                 }
                 else

@@ -6,5 +6,7 @@ namespace Minoza.Model.File
     /// </summary>
     public enum LegacyConversionErrorCode
     {
+        FileNotFound,
+        UnsupportedFile,
     }
 }
