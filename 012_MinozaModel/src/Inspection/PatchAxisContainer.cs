@@ -19,11 +19,11 @@ namespace Minoza.Model.Inspection
 #pragma warning restore 1591
 	{
 		/// <summary>
-		/// Both merged axes use time units, and the ModelAxis wrappers built on them add zoom and
-		/// pan.
+		/// Both merged axes are in millimetres, as the groups' data-area patches are, and the
+		/// ModelAxis wrappers built on them add zoom and pan.
 		/// </summary>
-		readonly MergedAxis _mergedScanAxis = new MergedAxis(UnitType.Microsecond);
-		readonly MergedAxis _mergedIndexAxis = new MergedAxis(UnitType.Microsecond);
+		readonly MergedAxis _mergedScanAxis = new MergedAxis(UnitType.Millimeter);
+		readonly MergedAxis _mergedIndexAxis = new MergedAxis(UnitType.Millimeter);
 		private readonly ModelAxis _modelScanAxis;
 		private readonly ModelAxis _modelIndexAxis;
 		private readonly IGroupCollectionQueries _groupCollectionQueries;
