@@ -323,20 +323,19 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing
         }
 
         /// <summary>
-        /// The new editor is tied to the business point at the old count. This assumes the business
-        /// editor appended the point at the end.
+        /// The new editor is tied to the business point just inserted and appended to the list.
         /// </summary>
         public void Add(double position, double gain)
         {
             if (_businessCurveEditor == null)
                 return;
 
-            _businessCurveEditor.AddPoint(_positionModelToBusinessConverter.ConvertBack(position), gain);
+            var businessPoint = _businessCurveEditor.AddPoint(_positionModelToBusinessConverter.ConvertBack(position), gain);
 
             TcgPointEditor tcgEditor = new TcgPointEditor();
-            // Uses the list count before the new editor is added, which is the index of the
-            // appended point.
-            tcgEditor.InitializeContextSource(_businessCurveEditor.Curve.Points.ElementAt(_pointsList.Count), _businessCurveEditor, _positionModelToBusinessConverter);
+            // Tied to the point the business editor inserted, wherever its time put it; UpdateOrder
+            // realigns the list when it comes out of order.
+            tcgEditor.InitializeContextSource(businessPoint, _businessCurveEditor, _positionModelToBusinessConverter);
             _pointsList.Add(tcgEditor);
 
             CurrentSelection = _pointsList.LastOrDefault();

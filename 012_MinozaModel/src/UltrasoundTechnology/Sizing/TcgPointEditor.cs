@@ -163,7 +163,7 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing
 
                         curveEditor.CurrentPointPosition.Value = time;
                         PointPropertiesChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Position)));
-                    }).SetUnitType(UnitType.Millimeter)
+                    }).SetUnitType(UnitType.Second)
                 .BuildResult(nameof(Position));
 
             // The converter's target unit sets the displayed unit. Per-unit steps and digits apply

@@ -216,11 +216,11 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing
             {
                 return;
             }
-            _businessCurveEditor.AddPoint(time: _positionModelToBusinessConverter.ConvertBack(position), gain: gain);
+            var businessPoint = _businessCurveEditor.AddPoint(time: _positionModelToBusinessConverter.ConvertBack(position), gain: gain);
             var point = new TimeCorrectedGainPoint();
-            // The new business point is taken at index Count, which holds only if AddPoint appends
-            // at the end; UpdateOrder realigns the list when positions come out of order.
-            point.InitializeContextSource(_businessCurveEditor.Curve.Points.ElementAt(_pointsList.Count), _businessCurveEditor, _positionModelToBusinessConverter);
+            // Tied to the point the business editor inserted, wherever its time put it; UpdateOrder
+            // realigns the list when positions come out of order.
+            point.InitializeContextSource(businessPoint, _businessCurveEditor, _positionModelToBusinessConverter);
             _pointsList.Add(point);
             CurrentSelection.SelectLast();
         }

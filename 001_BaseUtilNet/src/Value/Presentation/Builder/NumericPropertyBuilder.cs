@@ -292,7 +292,8 @@ namespace BaseUtil.Net.Value.Presentation.Builder
         {
             property.IsReadOnly = isReadOnly || (externalReadOnly?.Value ?? false);
             if (externalReadOnly != null)
-                externalReadOnly.ValueChanged += (sender, e) => property.IsReadOnly = isReadOnly || externalReadOnly.Value;
+                // The built read-only state holds only until the owner lifts it (a gate enabled later).
+                externalReadOnly.ValueChanged += (sender, e) => property.IsReadOnly = (isReadOnly && property.IsReadOnly) || externalReadOnly.Value;
         }
 
         private static void AttachValueChangedCallback(INotifyPropertyChanged property, Action callback)

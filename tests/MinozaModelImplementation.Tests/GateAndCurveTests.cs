@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Unit;
+using Minoza.BusinessCore;
+using Minoza.BusinessCore.Capabilities;
+using Minoza.Model;
+using Minoza.Model.Data;
+using Minoza.Model.Tool;
+using Minoza.Model.UltrasoundTechnology;
+using Minoza.Model.UltrasoundTechnology.Gate;
+using Minoza.Model.UltrasoundTechnology.Sizing;
+using Minoza.Model.UltrasoundTechnology.Zoom;
+using Xunit;
+
+namespace MinozaModelImplementation.Tests
+{
+    public class GateAndCurveTests
+    {
+        [Fact]
+        public void GateBEnabledThroughTheHelperTakesAStartAndWidthAndTheIndexAxisZooms()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var group = environment.Controller.Devices.Items[0].Groups[0];
+                var gateA = GateHelper.GetGate(group, GateID.A);
+                var gateB = GateHelper.GetGate(group, GateID.B);
+                Assert.True(gateA.IsEnabled.Value);
+                Assert.False(gateB.IsEnabled.Value);
+                Assert.True(gateB.Start.IsReadOnly);
+                Assert.True(GateHelper.IsAnyGateEnabledOnGroup(group));
+
+                // A gate enabled later takes its start and width.
+                gateB.IsEnabled.Value = true;
+                Assert.False(gateB.Start.IsReadOnly);
+                gateB.Start.Value = 12;
+                gateB.Width.Value = 6;
+                Assert.Equal(12, gateB.Start.Value, 6);
+                Assert.Equal(6, gateB.Width.Value, 6);
+                gateB.IsEnabled.Value = false;
+                Assert.True(gateB.Start.IsReadOnly);
+
+                var zoomCommand = ((IInternalDevice)environment.Controller.Devices.Items[0]).NoPlaybackZoomCommand;
+                var zoomPan = ((IInternalGroup)group).Zooms.GetZoomPan(AxisType.Ultrasound);
+                zoomCommand.SetZoomAndPan(ZoomPanIdentifier.Create(group.ID, AxisType.Ultrasound), 2, 0.25);
+                Assert.Equal(2, zoomPan.ZoomFactor, 6);
+                Assert.Equal(0.25, zoomPan.PanFactor.Value, 6);
+                Assert.True(zoomPan.IsZoomed());
+                zoomCommand.ResetZoomAndPan(ZoomPanIdentifier.Create(group.ID, AxisType.Ultrasound));
+                Assert.False(zoomPan.IsZoomed());
+            }
+        }
+
+        [Fact]
+        public void TcgPointsAt10And20MicrosecondsStayOrderedAndARefusedPointIsRefused()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var device = environment.Core.Devices.Items[0];
+                var group = (IPhasedArrayConventionalContextGroup)device.ContextGroups.First();
+                var context = group.Contexts[0];
+                var timeCorrectedGain = device.PhasedArrayTechnology.TimeCorrectedGain;
+                // Point gains from 0 to 40 dB, as BusinessCore's own TCG test asks of the editor.
+                var factory = timeCorrectedGain.CreateFactory(new TimeCorrectedGainCapabilities(0, 0, 40, 0, 80, 32, 40e9, 30e-9, false, false));
+                // The model edits in microseconds what BusinessCore keeps in seconds.
+                var microseconds = new UnitConverter<double>(UnitType.Microsecond, UnitType.Second);
+
+                var editor = new TcgEditor(1);
+                editor.InitializeContextSource(factory.CreateEditor(context.TimeCorrectedGainCurve.Value, group.ID, context.ID, 0), microseconds);
+                // Added out of order, the points come out ordered.
+                editor.Add(20, 12);
+                editor.Add(10, 6);
+                editor.UpdateOrder();
+                Assert.Equal(new[] { 0.0, 10.0, 20.0 }, editor.Points.Select(p => Math.Round(p.Position.Value, 6)).ToArray());
+                Assert.Equal(new[] { 0.0, 6.0, 12.0 }, editor.Points.Select(p => Math.Round(p.Value.Value, 6)).ToArray());
+                // A point before the start of time is refused by the business editor.
+                Assert.Throws<ArgumentException>(() => editor.Add(-1, 6));
+                Assert.Equal(3, editor.Points.Count);
+                editor.RemovePoint(new List<int> { 1 });
+                Assert.Equal(new[] { 0.0, 20.0 }, editor.Points.Select(p => Math.Round(p.Position.Value, 6)).ToArray());
+
+                var curve = new TimeCorrectedGainCurve(1);
+                curve.InitializeContextSource(factory.CreateEditor(context.TimeCorrectedGainCurve.Value, group.ID, context.ID, 0), microseconds);
+                curve.Add(20, 12);
+                curve.Add(10, 6);
+                curve.UpdateOrder();
+                Assert.Equal(new[] { 0.0, 10.0, 20.0 }, curve.Select(p => Math.Round(p.Position.Value, 6)).ToArray());
+                Assert.Equal(new[] { 0.0, 6.0, 12.0 }, curve.Select(p => Math.Round(p.Value.Value, 6)).ToArray());
+                Assert.Throws<ArgumentException>(() => curve.Add(-1, 6));
+                curve.RemovePoint(new List<int> { 2 });
+                Assert.Equal(new[] { 0.0, 10.0 }, curve.Select(p => Math.Round(p.Position.Value, 6)).ToArray());
+            }
+        }
+    }
+}
