@@ -13,6 +13,7 @@ using Minoza.Model;
 using Minoza.Model.Validation;
 using Minoza.Model.Version;
 using Xunit;
+using Minoza.Start;
 
 namespace MinozaBusinessCore.Tests
 {

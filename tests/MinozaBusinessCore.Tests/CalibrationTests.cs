@@ -21,6 +21,7 @@ using State = Minoza.Model.State;
 using Minoza.Model.Version;
 using TimeStamps = UltrasoundFoundation.Data.TimeStamps;
 using Xunit;
+using Minoza.Start;
 
 namespace MinozaBusinessCore.Tests
 {

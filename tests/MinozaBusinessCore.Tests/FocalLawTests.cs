@@ -21,6 +21,7 @@ using Minoza.Model.Validation;
 using Minoza.Model.Version;
 using Xunit;
 using IDevice = Minoza.BusinessCore.IDevice;
+using Minoza.Start;
 
 namespace MinozaBusinessCore.Tests
 {

@@ -26,6 +26,7 @@ using Minoza.Model.Version;
 using Xunit;
 using AlarmId = Minoza.DataComponent.ProcessConfiguration.DigitalOutput.AlarmAndOutput.AlarmId;
 using State = Minoza.Model.State;
+using Minoza.Start;
 
 namespace MinozaBusinessCore.Tests
 {
@@ -202,7 +203,7 @@ namespace MinozaBusinessCore.Tests
             var collection = core.DataPipeline.CreateDataConfigurationCollection();
             collection.Add(configuration);
             _core.Core.PipelineFactory = Minoza.BusinessCore.FiniteStateMachine.AcquisitionPipelineHelper.CreatePipelineFactory(
-                _core.Core, dataComponent, dataComponent.AcquisitionUnits.First(), new AcquisitionRate(), false);
+                _core.Core, dataComponent, dataComponent.AcquisitionUnits.First(), new AcquisitionConfigurationStandIn(), false);
             core.DataPipeline.SetConfigurationCollection(collection);
             core.DataPipeline.Activate();
             Assert.Equal(Minoza.BusinessCore.Pipeline.PipelineStatus.Activated, core.DataPipeline.Status);
@@ -273,7 +274,7 @@ namespace MinozaBusinessCore.Tests
                     var collection = businessCore.DataPipeline.CreateDataConfigurationCollection();
                     collection.Add(configuration);
                     var analysis = Minoza.BusinessCore.FiniteStateMachine.AnalysisPipelineHelper.CreatePipelineFactory(
-                        core, dataComponent, new AcquisitionRate(), DataStream.Instance(null, null), core.DataArea);
+                        core, dataComponent, new AcquisitionConfigurationStandIn(), DataStream.Instance(null, null), core.DataArea);
                     analysis.RawCycleFile = file;
                     core.PipelineFactory = analysis;
                     businessCore.DataPipeline.SetConfigurationCollection(collection);
@@ -308,14 +309,6 @@ namespace MinozaBusinessCore.Tests
             var samples = new short[cycle.AscanAmplitude16.TotalCount];
             cycle.AscanAmplitude16.CopyTo(samples);
             return samples;
-        }
-
-        private sealed class AcquisitionRate : Minoza.DataComponent.IAcquisitionConfiguration
-        {
-            public PaceSource PaceSource { get; set; }
-            public double Rate { get; set; } = 60;
-            public uint MaxThroughput => 100000000;
-            public event RateChangedHandler RateChanged { add { } remove { } }
         }
 
         /// <summary>

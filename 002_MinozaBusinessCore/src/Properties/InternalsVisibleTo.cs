@@ -7,8 +7,5 @@ using System.Runtime.CompilerServices;
 // The model tests program each state of the business state machine with its state's constraints.
 [assembly: InternalsVisibleTo("MinozaModelImplementation.Tests")]
 
-// The file-access tests start the same model environment to get full setups.
-[assembly: InternalsVisibleTo("MinozaFileAccess.Tests")]
-
 // The instrument program's start programs each state with that state's constraints, as the tests do.
 [assembly: InternalsVisibleTo("MinozaStart")]

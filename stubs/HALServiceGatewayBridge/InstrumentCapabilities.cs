@@ -2,11 +2,10 @@
 // application before it builds BusinessCore's DeviceCapabilities: plain values in the hardware's
 // units (nanoseconds, tenths of a decibel, millihertz, hertz, volts).
 using System.Collections.Generic;
-using HALServiceGatewayBridge;
 
-namespace MinozaBusinessCore.Tests
+namespace HALServiceGatewayBridge
 {
-    internal sealed class UltrasoundCapability : IUltrasoundCapability, IAScanInfo, ICScanInfo, IRangeInfo, IPulsersInfo,
+    public sealed class UltrasoundCapability : IUltrasoundCapability, IAScanInfo, ICScanInfo, IRangeInfo, IPulsersInfo,
         IVoltageMap, IAverageInfo, IFiltersInfo, ITCGInfo, IPrfLimits, IEncodersInfo
     {
         private static readonly double[] VoltageValues = { 40, 80, 115 };
@@ -58,7 +57,7 @@ namespace MinozaBusinessCore.Tests
         public IEnumerable<double> DebounceFilterValue() => new double[] { 0, 156250, 1250000 };
     }
 
-    internal sealed class BandPass : IUTBandPassInfo
+    public sealed class BandPass : IUTBandPassInfo
     {
         public bool IsSupported() => true;
 
@@ -69,7 +68,7 @@ namespace MinozaBusinessCore.Tests
         };
     }
 
-    internal sealed class BandPassFilter : IFilterInfo
+    public sealed class BandPassFilter : IFilterInfo
     {
         private readonly double _lower;
         private readonly double _upper;
@@ -90,7 +89,7 @@ namespace MinozaBusinessCore.Tests
         public IReadOnlyCollection<FilterCharacterization> Characterization() => new FilterCharacterization[0];
     }
 
-    internal sealed class TcgDefinition : ITCGDefInfo
+    public sealed class TcgDefinition : ITCGDefInfo
     {
         public uint UniqueId() => 0;
         public double MaxGain() => 40;
@@ -105,7 +104,7 @@ namespace MinozaBusinessCore.Tests
         public double DelayOnMainBangMin() => 0;
     }
 
-    internal sealed class PhasedArrayCapability : IPhasedArrayCapability, IReceiversInfo, IPAGainLimits, IPhasedArrayConnectorCapability
+    public sealed class PhasedArrayCapability : IPhasedArrayCapability, IReceiversInfo, IPAGainLimits, IPhasedArrayConnectorCapability
     {
         private readonly UltrasoundCapability _ultrasound = new UltrasoundCapability();
 
@@ -124,7 +123,7 @@ namespace MinozaBusinessCore.Tests
         public PhasedArrayConnectorMode GetMode() => PhasedArrayConnectorMode.ConventionalAndPhasedArray;
     }
 
-    internal sealed class FullMatrixCaptureCapabilities : IFullMatrixCaptureCapabilities, IFullMatrixCaptureVsaCapabilities,
+    public sealed class FullMatrixCaptureCapabilities : IFullMatrixCaptureCapabilities, IFullMatrixCaptureVsaCapabilities,
         IFullMatrixCaptureFilterCapabilities, ITotalFocusingMethodCapabilities
     {
         public IReadOnlyList<FullMatrixCaptureVoltage> AvailableVoltages { get; } = new[] { new FullMatrixCaptureVoltage { VoltageValue = 40 }, new FullMatrixCaptureVoltage { VoltageValue = 80 } };

@@ -4,9 +4,10 @@ using Minoza.BusinessCore;
 using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.DigitalInput;
 using Minoza.BusinessCore.Programming;
+using HALServiceGatewayBridge;
 using Minoza.Model.Version;
 
-namespace MinozaBusinessCore.Tests
+namespace Minoza.Start
 {
     /// <summary>
     /// The application's side of BusinessCore's construction, in the setup state: the device's
@@ -15,7 +16,7 @@ namespace MinozaBusinessCore.Tests
     /// No acquisition runs, so the acquisition configuration is NoAcquisitionConfiguration and
     /// there are no digital inputs.
     /// </summary>
-    internal sealed class OfflineDeviceParametersFactory : IDeviceParametersFactory
+    public sealed class OfflineDeviceParametersFactory : IDeviceParametersFactory
     {
         public DeviceCapabilities CreateDeviceCapabilities(ModuleType moduleType)
         {

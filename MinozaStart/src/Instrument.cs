@@ -1,0 +1,114 @@
+using System;
+using System.IO;
+using System.Linq;
+using BaseUtil.Net.Utilities;
+using Minoza.BusinessCore;
+using Minoza.BusinessCore.Capabilities;
+using Minoza.BusinessCore.FiniteStateMachine;
+using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator;
+using Minoza.BusinessCore.Programming;
+using Minoza.BusinessCore.Programming.StateConstraints;
+using Minoza.DataComponent;
+using Minoza.Foundation.Storage;
+using Minoza.Model;
+using Minoza.Model.Display;
+using Minoza.Model.Probe;
+using Minoza.Model.Probe.Persistence;
+using Minoza.Model.Probe.Persistence.Conventional;
+using Minoza.Model.Probe.Persistence.PhasedArray;
+using Minoza.Model.ReadingDataSource;
+using Minoza.Model.Version;
+using X3FileAccess = Minoza.FileAccess.FreedomFile.X3FileAccess;
+
+namespace Minoza.Start
+{
+    /// <summary>
+    /// The instrument as the program joins it: BusinessCore on its Offline programming path over the
+    /// stand-in hardware, its state machine with the four states the model names, the
+    /// UltrasoundController with its state machine, and 019's file service; catalogs and working
+    /// files in a folder.
+    /// </summary>
+    public sealed class Instrument : IDisposable
+    {
+        private const ModuleType Module = ModuleType.Freedom_32x128;
+
+        public readonly string Folder;
+        public readonly BusinessCore.BusinessCore Core;
+        public readonly IBusinessStateMachine BusinessStateMachine;
+        public readonly UltrasoundController Controller;
+        public readonly ModelStateMachine StateMachine;
+        public readonly X3FileAccess FileAccess;
+
+        /// <summary>
+        /// With no setup file, the controller starts on its default setup.
+        /// </summary>
+        public Instrument(string folder, string setupFilePath)
+        {
+            Folder = folder;
+            Directory.CreateDirectory(Folder);
+            var factory = new OfflineDeviceParametersFactory();
+            var capabilities = factory.CreateDeviceCapabilities(Module);
+            var deviceParameters = factory.CreateDeviceParameters(capabilities, new DeviceInformation((ulong)Module, (ulong)PlatformType.MX, "MX-0"));
+            var dataComponent = new DataComponentStandIn();
+            Core = new BusinessCore.BusinessCore(deviceParameters, new TfmCalculatorFactory(), State.Setup, dataComponent, false, new SoftwareCapabilities(false, false, 1, false), factory);
+
+            // Without hardware every state is programmed by the Offline builder, each with its
+            // state's constraints; acquisition keeps the programming the device started with.
+            var acquisitionConfiguration = new AcquisitionConfigurationStandIn();
+            var acquisitionUnit = dataComponent.AcquisitionUnits.First();
+            Action<string> fail = message => throw new InvalidOperationException(message);
+            BusinessStateMachine = new StateMachineBuilder(Core)
+                .AddSetupState(Programming(capabilities, new SetupStateConstraints()))
+                .AddAcquisitionState(dataComponent, acquisitionUnit, acquisitionConfiguration, deviceParameters.ConfigurationParameters, fail, fail)
+                .AddAnalysisState(dataComponent, acquisitionConfiguration, Programming(capabilities, new AnalysisStateConstraints()), DataStream.Instance(null, null), fail)
+                .AddCalibrationState(dataComponent, acquisitionUnit, acquisitionConfiguration, Programming(capabilities, new CalibrationConstraints()), fail)
+                .Build();
+            BusinessStateMachine.GoToSetup();
+
+            var device = Core.Devices.Items[0];
+            var phasedArrayFactory = device.PhasedArrayTechnology.Connectors.Values.First().EquipmentBuilderFactory;
+            var conventionalFactory = device.ConventionalTechnology.ProbeAssemblies.Values.First().EquipmentBuilderFactory;
+            var probeDataSources = new ProbeDataSources(conventionalFactory, conventionalFactory, phasedArrayFactory,
+                CreateProbeDataSource("Factory", true), CreateProbeDataSource("User", false), 128);
+
+            Directory.CreateDirectory(Path.Combine(Folder, "Data"));
+            var storage = new ModelStorageLocations(new StorageLocation(new StorageDevice(Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File)));
+            // No GPS receiver here, and Mono has no device query (WMI) to look for one.
+            DebugOptions.DisableGeoLocationServices = true;
+            Controller = new UltrasoundController(storage, probeDataSources, BusinessStateMachine, new ReadingSource(),
+                new ApplicationDisplaySettings(NotificationLockProvider.Instance.PropertyChangedLock), new LocalSettings(),
+                setupFilePath ?? Path.Combine(Folder, "Default.oset"), setupFilePath == null, false, "Default", false, new SystemInformation());
+
+            StateMachine = new ModelStateMachine(Core, State.Setup, new[] { State.Setup, State.Acquisition, State.Analysis, State.Calibration }, fail);
+            Controller.InitializeStateMachine(StateMachine);
+
+            // The file service (with 021 for the older files) works the controller's files in a temporary folder.
+            FileAccess = new X3FileAccess(Minoza.FileAccess.FreedomFile.ApplicationType.MXU, "Default", new LegacyFileAdapter.LegacyFileConverter()) { BusinessCore = Core, UltrasoundController = Controller };
+            Controller.DelegatedFileAccess = FileAccess;
+            Directory.CreateDirectory(Path.Combine(Folder, "Temp"));
+            FileAccess.CreateStreams(new StorageLocation(new StorageDevice(Folder), "Temp", AccessRights.ReadOnly, nameof(LocationTypes.Temporary)));
+        }
+
+        public void Dispose()
+        {
+            Controller.Dispose();
+            FileAccess.Dispose();
+            BusinessStateMachine.Dispose();
+            DataStream.Reset();
+        }
+
+        private static ConfigurationParameter Programming(DeviceCapabilities capabilities, IStateConstraints constraints)
+        {
+            return new ConfigurationParameter(DataProgrammingDefaultBuilders.CreateForSetupState(capabilities, constraints).CreateDataProgramming(), () => 0UL, () => 0UL);
+        }
+
+        private ProbeDataSource CreateProbeDataSource(string name, bool isReadOnly)
+        {
+            string folder = Path.Combine(Folder, name);
+            Directory.CreateDirectory(folder);
+            return new ProbeDataSource(
+                new XmlConventionalDataBase(ProbeSourceFactory.CreateConventionalTransducerSource(folder, isReadOnly), ProbeSourceFactory.CreateConventionalWedgeSource(folder, isReadOnly)),
+                new XmlPhasedArrayDataBase(ProbeSourceFactory.CreatePhasedArrayTransducerSource(folder, isReadOnly), ProbeSourceFactory.CreatePhasedArrayWedgeSource(folder, isReadOnly)));
+        }
+    }
+}

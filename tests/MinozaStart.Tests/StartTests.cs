@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using Minoza.Foundation.Storage;
+using Minoza.Model.File;
+using Minoza.Start;
+using Xunit;
+
+namespace MinozaStart.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void TheStartGoesIntoAcquisitionOnASavedSetupAndRefusesAMissingOne()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "MinozaStart-" + Guid.NewGuid().ToString("N"));
+            string setupFile = Path.Combine(folder, "Two" + FileExtensions.FreedomSetupExtension);
+            var input = Console.In;
+            var output = Console.Out;
+            try
+            {
+                using (var instrument = new Instrument(Path.Combine(folder, "Saving"), null))
+                {
+                    var device = instrument.Controller.Devices.Items[0];
+                    device.PhasedArrayTechnology.CreateGroup(Minoza.Model.UltrasoundTechnology.Technology.PhasedArrayUltrasound, device.Groups[0].SourceProbeAssembly.Value);
+                    // A saved setup carries its palettes; this instrument has none until one is applied.
+                    var setup = instrument.Controller.ExtractFullSetup();
+                    var colors = new Minoza.Model.Setup.PaletteSetup { MainColors = { "000000", "ffffff" } };
+                    setup.Model.GeneralDisplay.PalettesSetup = new Minoza.Model.Setup.PalettesSetup { AmplitudePalettes = colors, PositionPalettes = colors, TofdPalettes = colors };
+                    instrument.Controller.ApplySetup(setup);
+                    instrument.FileAccess.SaveSetup(new StorageLocation(new StorageDevice(folder), "", AccessRights.ReadOnly, nameof(LocationTypes.File)),
+                        Path.GetFileName(setupFile), false);
+                }
+
+                var printed = new StringWriter();
+                Console.SetIn(new StringReader(Environment.NewLine));
+                Console.SetOut(printed);
+                Assert.Equal(0, Program.Main(new[] { setupFile }));
+                Assert.StartsWith("Acquisition: DEVICE-1, groups GR-1, GR-2", printed.ToString());
+
+                printed.GetStringBuilder().Clear();
+                Assert.Equal(1, Program.Main(new[] { Path.Combine(folder, "Missing" + FileExtensions.FreedomSetupExtension) }));
+                Assert.Contains(nameof(FileErrorType.FileDoesNotExist), printed.ToString());
+            }
+            finally
+            {
+                Console.SetIn(input);
+                Console.SetOut(output);
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
