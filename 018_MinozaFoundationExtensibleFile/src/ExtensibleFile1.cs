@@ -170,7 +170,9 @@ namespace Minoza.Foundation.ExtensibleFile
 
       // A mode that creates or truncates the file needs write access.
       var writable = !readOnly || fileMode == FileMode.Create || fileMode == FileMode.CreateNew || fileMode == FileMode.Truncate;
-      var stream = new FileStream(path, fileMode, writable ? FileAccess.ReadWrite : FileAccess.Read, fileShare, 4096,
+      // Append opens the file to add sections after its last one; the sections are read first, so
+      // the stream opens it as OpenOrCreate (FileStream allows Append only write-only).
+      var stream = new FileStream(path, fileMode == FileMode.Append ? FileMode.OpenOrCreate : fileMode, writable ? FileAccess.ReadWrite : FileAccess.Read, fileShare, 4096,
         deleteFileOnClose ? FileOptions.DeleteOnClose : FileOptions.None);
 
       lock (_sync)

@@ -428,12 +428,13 @@ namespace Minoza.Model.File
         }
         
         /// <summary>
-        /// Data operations are allowed only in the two scan plan states. Any other state throws.
+        /// Data operations are allowed only while there is a scan: in acquisition and in analysis.
+        /// Any other state throws.
         /// </summary>
         private void ValidateStateData()
         {
             var businessState = _businessStateMachine.CurrentState;
-            if (businessState == State.Setup || businessState == State.Analysis)
+            if (businessState == State.Acquisition || businessState == State.Analysis)
                 return;
 
             throw new InvalidOperationException();

@@ -110,7 +110,7 @@ namespace Minoza.Model.File.Export
         {
             return CurrentGroup.FormationSettings.Contexts.Value.ToDictionary(
                 k => (int)k.ID+ firstContextId,
-                v => v.BeamDelay.Convert(UnitType.Degree, UnitType.Microsecond));
+                v => v.BeamDelay.Convert(UnitType.Microsecond, UnitType.Microsecond));
         }
     }
 }

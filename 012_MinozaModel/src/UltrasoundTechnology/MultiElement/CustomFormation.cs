@@ -49,12 +49,12 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
     }
 
     /// <summary>
-    /// Does nothing unless the group uses conventional formation. Otherwise the A-scan window
+    /// Does nothing unless the group uses custom formation. Otherwise the A-scan window
     /// follows the currently selected context ID.
     /// </summary>
     public void UpdateCurrentContext()
     {
-      if(InternalBusinessGroup.BeamFormationType.Value != FormationType.Conventional)
+      if(InternalBusinessGroup.BeamFormationType.Value != FormationType.Custom)
       {
         return;
       }

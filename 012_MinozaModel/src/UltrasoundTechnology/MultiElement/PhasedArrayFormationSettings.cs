@@ -113,9 +113,9 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
 
         public void SetFormationType(FormationType formationType)
         {
-            // Conventional counts as accepted here although GetEditingBeamGenerationParameters
-            // throws for it; callers that then trigger generation in Conventional mode get
-            // NotSupportedException.
+            // Custom (laws from a law file) counts as accepted here although
+            // GetEditingBeamGenerationParameters throws for it; callers that then trigger
+            // generation in Custom mode get NotSupportedException.
             if (!IsFormationPhasedArray(formationType))
             {
                 throw new NotSupportedException(formationType.ToString());
@@ -125,9 +125,9 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
             // to choose which parameters to rebuild.
             _formationType = formationType;
             _businessGroup.ConfigureBeamFormation(formationType);
-            // In Conventional mode A-scan synchronization is made read-only; every other
-            // phased-array formation makes it editable again.
-            _aScanWindow.SetAscanSynchronizationReadOnly(formationType == FormationType.Conventional);
+            // In Custom mode A-scan synchronization is made read-only; every other phased-array
+            // formation makes it editable again.
+            _aScanWindow.SetAscanSynchronizationReadOnly(formationType == FormationType.Custom);
             UpdateOnFormationChanged();
             // The gate list learns the new type only after the parameters are rebuilt, matching
             // the constructor's order.
@@ -138,7 +138,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
         {
             return formationType == FormationType.Linear || formationType == FormationType.CouplingCheck || formationType == FormationType.LinearAtZero
                    || formationType == FormationType.Sectorial || formationType == FormationType.LateralSectorial || formationType == FormationType.Compound
-                   || formationType == FormationType.Conventional;
+                   || formationType == FormationType.Custom;
         }
 
         public void TriggerBeamGeneration()

@@ -106,9 +106,13 @@ namespace BaseUtil.Net.Value.Presentation.Builder
             return this;
         }
 
+        /// <summary>
+        /// The accessor makes the property read-only to its users; the owner still writes through
+        /// the choice value, and raises the property's read-only change itself.
+        /// </summary>
         public LocalChoicePropertyBuilder<T> SetReadOnly(IValueAccessor<bool> readOnlyAccessor)
         {
-            _valueBuilder.SetReadOnly(readOnlyAccessor);
+            _propertyBuilder.SetExternalReadOnly(new ObservableValueBuilder<bool>().SetValue(() => readOnlyAccessor.Value, true).BuildResult());
             return this;
         }
 

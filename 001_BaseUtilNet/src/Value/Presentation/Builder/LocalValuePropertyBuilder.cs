@@ -11,6 +11,7 @@ namespace BaseUtil.Net.Value.Presentation.Builder
     public class LocalValuePropertyBuilder<T>
     {
         private readonly ObservableValueBuilder<T> _valueBuilder;
+        private bool _isReadOnly;
 
         public LocalValuePropertyBuilder([CallerMemberName] string ownerName = null)
         {
@@ -38,6 +39,7 @@ namespace BaseUtil.Net.Value.Presentation.Builder
         public LocalValuePropertyBuilder<T> Reset()
         {
             _valueBuilder.Reset();
+            _isReadOnly = false;
             return this;
         }
 
@@ -62,9 +64,13 @@ namespace BaseUtil.Net.Value.Presentation.Builder
             return this;
         }
 
+        /// <summary>
+        /// The property is read-only to its users; the owner still writes through its observable
+        /// value.
+        /// </summary>
         public LocalValuePropertyBuilder<T> SetReadOnly(bool value = true)
         {
-            _valueBuilder.SetReadOnly(value);
+            _isReadOnly = value;
             return this;
         }
 
@@ -82,7 +88,8 @@ namespace BaseUtil.Net.Value.Presentation.Builder
             var value = _valueBuilder.BuildResult(debugName);
             return new ValueProperty<T>(value, NotificationLock, OwnerName)
             {
-                DebugInformation = value.DebugInformation
+                DebugInformation = value.DebugInformation,
+                IsReadOnly = _isReadOnly
             };
         }
     }

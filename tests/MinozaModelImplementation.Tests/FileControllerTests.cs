@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Minoza.BusinessCore.Pipeline.Factory;
+using Minoza.DataComponent;
+using Minoza.DataComponent.RawData;
+using Minoza.DataLayerToolbox.Data;
+using Minoza.DataLayerToolbox.RawCycleData;
+using Minoza.Foundation.Storage;
+using Minoza.Model;
+using Minoza.Model.File;
+using Minoza.Model.Setup;
+using Minoza.Model.UltrasoundTechnology;
+using Minoza.RAWCycleDataFile.RawCycleFile.OdatFile;
+using Xunit;
+
+namespace MinozaModelImplementation.Tests
+{
+    public class FileControllerTests
+    {
+        private const int CycleCount = 4;
+
+        private static short[] Samples(IRawCycleData cycle)
+        {
+            var samples = new short[cycle.AscanAmplitude16.TotalCount];
+            cycle.AscanAmplitude16.CopyTo(samples);
+            return samples;
+        }
+
+        private static string[] DataRows(string csvPath, string firstRowStart)
+        {
+            var lines = File.ReadAllLines(csvPath);
+            int header = Array.FindIndex(lines, line => line.StartsWith(firstRowStart, StringComparison.Ordinal));
+            Assert.True(header >= 0);
+            return lines.Skip(header + 1).Where(line => line.Length != 0).ToArray();
+        }
+
+        [Fact]
+        public void TheScanIsSavedToADataFileLoadedBackPreviewedAndExportedToCsv()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var files = (FileController)environment.Controller.FileController;
+                // A data file carries its palettes; this instrument has none until one is applied.
+                var setup = environment.Controller.ExtractFullSetup();
+                var colors = new PaletteSetup { MainColors = { "000000", "ffffff" } };
+                setup.Model.GeneralDisplay.PalettesSetup = new PalettesSetup { AmplitudePalettes = colors, PositionPalettes = colors, TofdPalettes = colors };
+                environment.Controller.ApplySetup(setup);
+                environment.StateMachine.StartAcquisition(true);
+                Assert.Equal(State.Acquisition, environment.StateMachine.CurrentState);
+
+                // The stand-in engine acquires nothing: the scan's cycles are written into the
+                // working file as the acquisition does, one per scan position, for the device's groups.
+                var groups = FactoryUtilities.CreateDataLayerGroups(environment.Core.InternalDevices[0].ContextGroups);
+                var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
+                var written = new List<short[]>();
+                var scan = (OdatFile)environment.FileAccess.RawCycleFile;
+                scan.Initialize(cycle, groups, null);
+                for (int i = 0; i < CycleCount; i++)
+                {
+                    RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(i + 1));
+                    written.Add(Samples(cycle));
+                    Assert.Equal(PositionStatus.PositionInUse, scan.WriteAt(new Position(i), cycle));
+                }
+                Assert.True(files.EstimateFileSize() > 0);
+
+                var data = new StorageLocation(new StorageDevice(environment.Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File));
+                string name = "Scan" + files.DataFileExtension();
+                files.SaveData(data, name);
+                string path = Path.Combine(data.FullPath, name);
+                Assert.True(File.Exists(path));
+                Assert.Equal(State.Analysis, environment.StateMachine.CurrentState);
+                var preview = files.PreviewFile(path);
+                Assert.Equal((name, new FileInfo(path).Length), (preview.FileName, preview.Size));
+
+                var opened = files.LoadData(data, name, false);
+                Assert.Empty(opened.OpenError);
+                Assert.Empty(opened.Validation);
+                Assert.True(files.IsDataFileLoaded);
+                var loaded = environment.FileAccess.RawCycleFile;
+                Assert.Equal(CycleCount, loaded.GetAllPositions().Count);
+                Assert.Equal(PositionStatus.PositionInUse, loaded.ReadAt(new Position(2), out var back));
+                Assert.Equal(written[2], Samples(back));
+
+                string exports = Path.Combine(environment.Folder, "Export");
+                Directory.CreateDirectory(exports);
+                int contexts = groups[0].AscanCount;
+
+                // C-scan: one row per context (highest first), one column per scan position; the
+                // positions written hold a value, the others none.
+                var cscanRows = DataRows(files.ExportCScanData(exports, 0), "Deg / mm");
+                Assert.Equal(contexts, cscanRows.Length);
+                Assert.All(cscanRows, row =>
+                {
+                    var cells = row.Split('\t');
+                    Assert.All(cells.Skip(1).Take(CycleCount), cell => double.Parse(cell, CultureInfo.InvariantCulture));
+                    Assert.All(cells.Skip(1 + CycleCount), cell => Assert.Equal("---", cell));
+                });
+
+                // B-scan: one line of A-scan samples per context (highest first) and scan
+                // position; the written samples, as amplitudes.
+                var bscanRows = DataRows(files.ExportBScanData(exports), "Values are displayed in amplitude (%).").Skip(1).ToArray();
+                int multiplier = (int)(environment.Controller.DisplaySettings.PercentageMode.Value / 100.0);
+                var gain = Math.Pow(10, environment.Controller.Devices.Items[0].Groups[0].AmplitudeSettings.SoftGain.Value / 20);
+                var format = new NumberFormatInfo { NumberDecimalSeparator = ".", NumberDecimalDigits = 2, NumberGroupSeparator = "" };
+                for (int i = 0; i < CycleCount; i++)
+                {
+                    Assert.Equal(PositionStatus.PositionInUse, loaded.ReadAt(new Position(i), out var recorded));
+                    var converter = SampleConverter.CreateNewFromDescriptor(recorded.Descriptor.AscanDescriptors.DiscreteMemoryZones[contexts - 1][0], multiplier);
+                    var samples = recorded.AscanAmplitude16.DiscreteReadOnlyMemoryZones[contexts - 1];
+                    var expected = Enumerable.Range(0, samples.Count).Select(s => (converter.ToFloat(samples[s]) * (float)gain).ToString("N", format));
+                    Assert.Equal(string.Join("\t", expected), bscanRows[i]);
+                }
+                Assert.StartsWith("---", bscanRows[CycleCount]);
+
+                // Raw cycles: the descriptors of the first cycle, one file per kind in a folder
+                // named after the export; one A-scan descriptor per context.
+                files.ExportRawCycleData(Path.Combine(exports, "Raw.csv"));
+                var ascanDescriptors = File.ReadAllLines(Path.Combine(exports, "Raw", "AscanDescriptor.csv")).Skip(1).Where(line => line.Length != 0).ToArray();
+                Assert.Equal(contexts, ascanDescriptors.Length);
+                Assert.All(ascanDescriptors, line => Assert.Equal(groups[0].AscanPointCount.ToString(CultureInfo.InvariantCulture), line.Split(';')[1]));
+            }
+        }
+
+        [Fact]
+        public void ALawFileWrittenInItsFormatIsLoadedIntoTheGroup()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var files = (FileController)environment.Controller.FileController;
+                var group = environment.Controller.Devices.Items[0].Groups[0];
+                // Two laws of eight elements, in the format LawFileSerializer reads: angles in
+                // tenths of a degree, the velocity in m/s, delays in microseconds, lengths in mm.
+                var text = new StringBuilder("5.3\n2\n");
+                foreach (int angle in new[] { 450, 550 })
+                {
+                    text.Append("8 1 1 " + angle + " 0 3240 0 0 0 20\n");
+                    for (int element = 1; element <= 8; element++)
+                        text.Append(element + " " + (0.01 * element).ToString(CultureInfo.InvariantCulture) + " 0.02\n");
+                }
+                string path = Path.Combine(environment.Folder, "Custom" + FileExtensions.Law);
+                File.WriteAllText(path, text.ToString());
+
+                var opened = files.LoadLawFile(path, group.ID);
+                Assert.Empty(opened.OpenError);
+                Assert.Empty(opened.Validation);
+                Assert.Equal(FormationType.Custom, group.FormationSettings.Type.Value);
+                Assert.Equal("Custom" + FileExtensions.Law, group.FormationSettings.Custom.Value.LawFilename.Value);
+                var businessGroup = (Minoza.BusinessCore.IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups[0];
+                Assert.Equal(2, businessGroup.ContextsCount);
+                Assert.Equal(File.ReadAllBytes(path), businessGroup.LawFile);
+            }
+        }
+    }
+}
