@@ -6,7 +6,6 @@ using Minoza.BusinessCore;
 using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.FiniteStateMachine;
 using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator;
-using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Programming.StateConstraints;
 using Minoza.DataComponent;
 using Minoza.Foundation.Storage;
@@ -58,10 +57,10 @@ namespace Minoza.Start
             var acquisitionUnit = dataComponent.AcquisitionUnits.First();
             Action<string> fail = message => throw new InvalidOperationException(message);
             BusinessStateMachine = new StateMachineBuilder(Core)
-                .AddSetupState(Programming(capabilities, new SetupStateConstraints()))
+                .AddSetupState(OfflineDeviceParametersFactory.CreateProgramming(capabilities, new SetupStateConstraints()))
                 .AddAcquisitionState(dataComponent, acquisitionUnit, acquisitionConfiguration, deviceParameters.ConfigurationParameters, fail, fail)
-                .AddAnalysisState(dataComponent, acquisitionConfiguration, Programming(capabilities, new AnalysisStateConstraints()), DataStream.Instance(null, null), fail)
-                .AddCalibrationState(dataComponent, acquisitionUnit, acquisitionConfiguration, Programming(capabilities, new CalibrationConstraints()), fail)
+                .AddAnalysisState(dataComponent, acquisitionConfiguration, OfflineDeviceParametersFactory.CreateProgramming(capabilities, new AnalysisStateConstraints()), DataStream.Instance(null, null), fail)
+                .AddCalibrationState(dataComponent, acquisitionUnit, acquisitionConfiguration, OfflineDeviceParametersFactory.CreateProgramming(capabilities, new CalibrationConstraints()), fail)
                 .Build();
             BusinessStateMachine.GoToSetup();
 
@@ -95,11 +94,6 @@ namespace Minoza.Start
             FileAccess.Dispose();
             BusinessStateMachine.Dispose();
             DataStream.Reset();
-        }
-
-        private static ConfigurationParameter Programming(DeviceCapabilities capabilities, IStateConstraints constraints)
-        {
-            return new ConfigurationParameter(DataProgrammingDefaultBuilders.CreateForSetupState(capabilities, constraints).CreateDataProgramming(), () => 0UL, () => 0UL);
         }
 
         private ProbeDataSource CreateProbeDataSource(string name, bool isReadOnly)

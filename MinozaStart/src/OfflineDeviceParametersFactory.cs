@@ -4,6 +4,7 @@ using Minoza.BusinessCore;
 using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.DigitalInput;
 using Minoza.BusinessCore.Programming;
+using Minoza.BusinessCore.Programming.StateConstraints;
 using HALServiceGatewayBridge;
 using Minoza.Model.Version;
 
@@ -13,8 +14,8 @@ namespace Minoza.Start
     /// The application's side of BusinessCore's construction, in the setup state: the device's
     /// capabilities come from what the instrument advertises, and its data programming from
     /// DataProgrammingDefaultBuilders.CreateForSetupState, the Offline builder (no hardware touched).
-    /// No acquisition runs, so the acquisition configuration is NoAcquisitionConfiguration and
-    /// there are no digital inputs.
+    /// The device's own acquisition configuration is NoAcquisitionConfiguration (the start hands
+    /// the engine's to the state machine) and there are no digital inputs.
     /// </summary>
     public sealed class OfflineDeviceParametersFactory : IDeviceParametersFactory
     {
@@ -27,9 +28,16 @@ namespace Minoza.Start
 
         public DeviceParameters CreateDeviceParameters(DeviceCapabilities deviceCapabilities, DeviceInformation deviceInformation)
         {
-            var dataProgramming = DataProgrammingDefaultBuilders.CreateForSetupState(deviceCapabilities).CreateDataProgramming();
-            var configuration = new ConfigurationParameter(dataProgramming, () => 0UL, () => 0UL);
-            return new DeviceParameters(configuration, deviceCapabilities, new List<DigitalInputConfig>(), new NoAcquisitionConfiguration(), deviceInformation);
+            return new DeviceParameters(CreateProgramming(deviceCapabilities), deviceCapabilities, new List<DigitalInputConfig>(), new NoAcquisitionConfiguration(), deviceInformation);
+        }
+
+        /// <summary>
+        /// An Offline data programming with the given state's constraints (the setup state's when
+        /// none are given).
+        /// </summary>
+        internal static ConfigurationParameter CreateProgramming(DeviceCapabilities deviceCapabilities, IStateConstraints constraints = null)
+        {
+            return new ConfigurationParameter(DataProgrammingDefaultBuilders.CreateForSetupState(deviceCapabilities, constraints).CreateDataProgramming(), () => 0UL, () => 0UL);
         }
 
         public List<DeviceParameters> CreateMultipleDeviceParameters(int quantity, ModuleType moduleType)

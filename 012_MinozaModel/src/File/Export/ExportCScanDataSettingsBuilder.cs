@@ -110,7 +110,8 @@ namespace Minoza.Model.File.Export
         {
             return CurrentGroup.FormationSettings.Contexts.Value.ToDictionary(
                 k => (int)k.ID+ firstContextId,
-                v => v.BeamDelay.Convert(UnitType.Microsecond, UnitType.Microsecond));
+                // The model keeps beam delays in microseconds, the unit of the export.
+                v => v.BeamDelay);
         }
     }
 }

@@ -183,10 +183,15 @@ namespace Minoza.Model.Display.Colors
         /// </summary>
         static Color OverrideFromResources(this Color color, string resourceKey)
         {
-            return System.AppDomain.CurrentDomain.GetAssemblies().Any(assembly => assembly.GetName().Name == "PresentationFramework")
-                ? color.OverrideFromApplicationResources(resourceKey)
-                : color;
+            // A loaded assembly stays loaded, so the search stops once WPF has been found.
+            if (!_isWpfLoaded)
+            {
+                _isWpfLoaded = System.AppDomain.CurrentDomain.GetAssemblies().Any(assembly => assembly.GetName().Name == "PresentationFramework");
+            }
+            return _isWpfLoaded ? color.OverrideFromApplicationResources(resourceKey) : color;
         }
+
+        static bool _isWpfLoaded;
 
         static Color OverrideFromApplicationResources(this Color color, string resourceKey)
         {
