@@ -11,6 +11,7 @@ using Minoza.DataComponent;
 using Minoza.Foundation.Storage;
 using Minoza.Model;
 using Minoza.Model.Display;
+using Minoza.Model.Layout;
 using Minoza.Model.Probe;
 using Minoza.Model.Probe.Persistence;
 using Minoza.Model.Probe.Persistence.Conventional;
@@ -77,6 +78,9 @@ namespace Minoza.Start
             Controller = new UltrasoundController(storage, probeDataSources, BusinessStateMachine, new ReadingSource(),
                 new ApplicationDisplaySettings(NotificationLockProvider.Instance.PropertyChangedLock), new LocalSettings(),
                 setupFilePath ?? Path.Combine(Folder, "Default.oset"), setupFilePath == null, false, "Default", false, new SystemInformation());
+
+            // The display hands its GPU destination to the controller and to the calibration layouts.
+            Controller.GpuDestination = GpuLayoutSource.GpuDestination = new GpuDestinationStandIn();
 
             StateMachine = new ModelStateMachine(Core, State.Setup, new[] { State.Setup, State.Acquisition, State.Analysis, State.Calibration }, fail);
             Controller.InitializeStateMachine(StateMachine);

@@ -238,9 +238,9 @@ namespace Minoza.Model.UltrasoundTechnology {
         /// Updates the distance unit.
         /// </summary>
         public void UpdateDistanceUnit() {
-            // In Distance mode the unit stays fixed. Otherwise the unit follows the A-scan
+            // In Time mode the unit stays fixed. Otherwise the unit follows the A-scan
             // converter's current target unit.
-            if (_ultrasoundUnitType == UltrasoundUnitTypeEnum.Distance) { return; }
+            if (_ultrasoundUnitType == UltrasoundUnitTypeEnum.Time) { return; }
             _unitType.Value = _ascanWindowUnitConverter.UltrasoundUnitConverter.TargetUnit;
         }
 
@@ -250,7 +250,7 @@ namespace Minoza.Model.UltrasoundTechnology {
         public void ApplySetup(GroupSetup groupSetup) {
             // The correction is set first. Its handler then sets a matching unit type, and the
             // explicit unit type write that follows can replace it. For example, a setup with
-            // ViaCorrection and Distance ends as true depth with Distance.
+            // full path and Distance ends as true depth with Distance.
             _ultrasoundCorrectionType.ChoiceValue.Value = SetupEnumsConverter.Convert(groupSetup.UltrasoundCorrectionType);
             _ultrasoundUnitTypeValue.Value = SetupEnumsConverter.Convert(groupSetup.UltrasoundUnitType);
         }
@@ -283,16 +283,16 @@ namespace Minoza.Model.UltrasoundTechnology {
         /// Updates the available correction types based on the current mode.
         /// </summary>
         private void UpdateCorrectionTypesAvailability() {
-            // TRL allows only true depth. This list decides which values the correction choice can
-            // offer.
+            // Pitch-catch allows only full path. This list decides which values the correction
+            // choice can offer.
             if (_businessContextGroup.InspectionTechnique.Value == InspectionTechnique.PitchCatch) {
-                _availableCorrectionTypes.Swap(new[] { CorrectionTypeEnum.TrueDepth });
+                _availableCorrectionTypes.Swap(new[] { CorrectionTypeEnum.FullPath });
                 return;
             }
             
-            _availableCorrectionTypes.Swap(new[] { CorrectionTypeEnum.FullPath,
+            _availableCorrectionTypes.Swap(new[] { CorrectionTypeEnum.TrueDepth,
                                                    CorrectionTypeEnum.HalfPath,
-                                                   CorrectionTypeEnum.TrueDepth });
+                                                   CorrectionTypeEnum.FullPath });
         }
 
         /// <summary>
@@ -304,10 +304,9 @@ namespace Minoza.Model.UltrasoundTechnology {
             // update runs and the other side is left as set here.
             if ((_needUpdate)) {
                 _needUpdate = false;
-                // True depth always maps to Distance, and every other correction maps to
-                // TimeOfFlight. For example, choosing ViaCorrection switches the unit type to
-                // TimeOfFlight.
-                _ultrasoundUnitTypeValue.SetValue(newType == CorrectionTypeEnum.TrueDepth ? UltrasoundUnitTypeEnum.Distance : UltrasoundUnitTypeEnum.Time);
+                // Full path always maps to Time, and every other correction maps to Distance. For
+                // example, choosing half path switches the unit type to Distance.
+                _ultrasoundUnitTypeValue.SetValue(newType == CorrectionTypeEnum.FullPath ? UltrasoundUnitTypeEnum.Time : UltrasoundUnitTypeEnum.Distance);
                 _needUpdate = true;
             }
 
@@ -342,12 +341,12 @@ namespace Minoza.Model.UltrasoundTechnology {
             // setters through one flag keeps a user change on either side from bouncing back.
             if (_needUpdate) {
                 _needUpdate = false;
-                // Distance forces true depth. A time unit only clears true depth, back to
-                // NoCorrection, and leaves NoCorrection or ViaCorrection as they are.
-                if (ultrasoundUnitType == UltrasoundUnitTypeEnum.Distance) {
-                    _ultrasoundCorrectionType.ChoiceValue.Value = CorrectionTypeEnum.TrueDepth;
-                } else if (_ultrasoundCorrectionType.Value == CorrectionTypeEnum.TrueDepth) {
+                // Time forces full path. A distance unit only clears full path, back to true
+                // depth, and leaves true depth or half path as they are.
+                if (ultrasoundUnitType == UltrasoundUnitTypeEnum.Time) {
                     _ultrasoundCorrectionType.ChoiceValue.Value = CorrectionTypeEnum.FullPath;
+                } else if (_ultrasoundCorrectionType.Value == CorrectionTypeEnum.FullPath) {
+                    _ultrasoundCorrectionType.ChoiceValue.Value = CorrectionTypeEnum.TrueDepth;
                 }
                 _needUpdate = true;
             }
@@ -362,8 +361,8 @@ namespace Minoza.Model.UltrasoundTechnology {
         private UnitType GetUnitType() {
             // Reads through the property, so _ultrasoundCorrectionType must already be built
             // before this is called.
-            if (this.UltrasoundCorrectionType.Value == CorrectionTypeEnum.TrueDepth) {
-                return UnitTypeEnum.Millimeter;
+            if (this.UltrasoundCorrectionType.Value == CorrectionTypeEnum.FullPath) {
+                return UnitTypeEnum.Microsecond;
             }
 
             return Units.Instance.DistanceUnitType.Value;
@@ -391,14 +390,12 @@ namespace Minoza.Model.UltrasoundTechnology {
         /// </summary>
         private Color GetUnitColor(UltrasoundCorrectionType utType) {
             switch (utType) {
-                case CorrectionTypeEnum.FullPath:
-                    // The names do not match here: NoCorrection uses the true-depth ruler color,
-                    // and true depth uses the full-path color.
+                case CorrectionTypeEnum.TrueDepth:
                     return UltrasoundColors.UltrasoundTrueDepthRulerColor;
                 case CorrectionTypeEnum.HalfPath:
                     return UltrasoundColors.UltrasoundHalfPathRulerColor;
-                case CorrectionTypeEnum.TrueDepth:
-                // An unknown value falls back to the true-depth color.
+                case CorrectionTypeEnum.FullPath:
+                // An unknown value falls back to the full-path color.
                 default:
                     return UltrasoundColors.UltrasoundFullPathRulerColor;
             }

@@ -36,7 +36,7 @@ namespace Minoza.Model.Layout.Utils
         {
             // ContextIdle queues Show after pending layout and render work on the calling thread's
             // dispatcher, so the call returns before the layout is shown.
-            Dispatcher.CurrentDispatcher.BeginInvoke(new Action(() => layoutToDisplay.Show()), DispatcherPriority.ContextIdle, null);
+            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action(() => layoutToDisplay.Show()));
         }
     }
 }
