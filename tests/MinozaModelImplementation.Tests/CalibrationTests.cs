@@ -1,5 +1,7 @@
 using System.Linq;
 using Minoza.BusinessCore;
+using Minoza.Model.Inspection.Encoder;
+using Minoza.Model.Inspection.Encoder.Calibration;
 using Minoza.Model.UltrasoundTechnology.Calibration;
 using Xunit;
 using VelocityCalibrationInputs = Minoza.BusinessCore.Calibration.VelocityCalibrationInputs;
@@ -27,6 +29,30 @@ namespace MinozaModelImplementation.Tests
                 });
                 Assert.Equal(VelocityCalibrationResult.ResultType.Valid, result.Type);
                 Assert.Equal(5900, calibration.CalibratedVelocity.Value, 0);
+            }
+        }
+
+        [Fact]
+        public void EncoderCalibrationOn5000CountsOver200MillimetresGives25StepsPerMillimetre()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                environment.StateMachine.StartAcquisition(true);
+                environment.StateMachine.GoToCalibration();
+                var calibrationModel = environment.Controller.CalibrationModel;
+                var calibrations = (EncodersCalibration)calibrationModel.StartEncodersCalibration();
+                var calibration = (EncoderCalibration)calibrations.EncoderCalibrations.First();
+                calibration.SetBusinessEncoderData(200, 5000);
+                calibration.TargetPosition.Value = 200;
+                Assert.True(calibration.CanCalibrate.Value);
+                Assert.Equal(EncoderCalibrateResultType.Success, calibration.Calibrate().Type);
+                Assert.Equal(25, calibration.Encoder.Resolution.Value, 6);
+                var businessIdentifier = new EncoderIdentifierConverter().Convert(calibration.Encoder.Identifier);
+                calibrations.Leave();
+                Assert.False(calibrationModel.IsCalibrating.Value);
+                environment.StateMachine.StartAcquisition(true);
+                Assert.Equal(Minoza.Model.State.Acquisition, environment.StateMachine.CurrentState);
+                Assert.Equal(25, environment.Core.Encoding.Encoders[businessIdentifier].Resolution.Value, 6);
             }
         }
     }
