@@ -1,9 +1,15 @@
 using System.Linq;
+using BaseUtil.Net.Unit;
 using Minoza.BusinessCore;
+using Minoza.BusinessCore.Data;
+using Minoza.BusinessCore.Pipeline;
+using Minoza.DataComponent;
 using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.Inspection.Encoder.Calibration;
 using Minoza.Model.UltrasoundTechnology.Calibration;
 using Xunit;
+using DataType = Minoza.Model.Data.DataType;
+using TimeStamps = UltrasoundFoundation.Data.TimeStamps;
 using VelocityCalibrationInputs = Minoza.BusinessCore.Calibration.VelocityCalibrationInputs;
 
 namespace MinozaModelImplementation.Tests
@@ -54,6 +60,69 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(Minoza.Model.State.Acquisition, environment.StateMachine.CurrentState);
                 Assert.Equal(25, environment.Core.Encoding.Encoders[businessIdentifier].Resolution.Value, 6);
             }
+        }
+
+        [Fact]
+        public void WedgeDelayCalibrationOnEchoes100NanosecondsLateAddsThemToEveryBeamDelayAndCalibratesTheGroup()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                environment.StateMachine.StartAcquisition(true);
+                environment.StateMachine.GoToCalibration();
+                var calibration = (WedgeDelayCalibration)environment.Controller.CalibrationModel.StartWedgeDelay();
+                var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
+                var section = calibration.GetFirstSection();
+
+                // Every beam sees the target (the radius echo, a half path) 100 ns later than its
+                // wedge and beam delays (nanoseconds) put it, as a full-path time in seconds.
+                double targetTime = 2 * UnitUtils.Convert(calibration.RadiusEcho.Value, calibration.RadiusEcho.Unit, UnitType.Meter)
+                    / UnitUtils.Convert(group.Velocity.TotalVelocity.Value, group.Velocity.TotalVelocity.Unit, UnitType.MeterPerSecond);
+                double wedgeDelay = UnitUtils.Convert(group.WedgeDelay.Value, group.WedgeDelay.Unit, UnitType.Second);
+                var beamDelays = group.Contexts.ToDictionary(context => context.ID, context => context.BeamDelay);
+
+                // The pipeline hands its cycles to the handlers the calibration registered: here one
+                // cycle carrying the gate A position envelope of the group's beams.
+                var configuration = environment.Core.DataPipeline.DataConfigurationCollection.Single(c => c.MultiContextEnvelopeCScanDatas.Count > 0);
+                var envelope = new BunchedCScanDataCollectionByContext(new EnvelopeSource(), UnitType.Second, DataType.Position,
+                    configuration.MultiContextEnvelopeCScanDatas.Single().GroupDataID);
+                foreach (var context in group.Contexts)
+                {
+                    envelope.Add(new CScanDataIdentifier(context.ID));
+                }
+                envelope.UpdateSharedMemory();
+                foreach (var context in group.Contexts)
+                {
+                    var position = envelope.GetConcreteElement(new CScanDataIdentifier(context.ID));
+                    position.IsDetected = true;
+                    position.Value = (float)(wedgeDelay + context.BeamDelay * 1e-9 + targetTime + 1e-7);
+                }
+                var cycle = new BusinessCycleData();
+                cycle.MultiContextCScanDataEnvelopes.Add(new MultiContextCScanEnvelopeData { EnvelopeData = envelope });
+                configuration.CycleHandler(cycle);
+
+                var result = section.Calibrate();
+                Assert.Equal(WedgeDelayCalibrationResult.ResultType.Valid, result.Type);
+                foreach (var context in group.Contexts)
+                {
+                    Assert.Equal(beamDelays[context.ID] + 100, context.BeamDelay, 0);
+                }
+
+                calibration.AcceptCalibration();
+                Assert.True(group.CalibrationState.WedgeDelayCalibrated.Value);
+                Assert.True(calibration.IsCalibrated.Value);
+            }
+        }
+
+        /// <summary>
+        /// The acquisition cycle an envelope comes from.
+        /// </summary>
+        private sealed class EnvelopeSource : Minoza.DataComponent.IUltrasoundData
+        {
+            public IConfigId ConfigurationNumber { get; } = new ConfigurationId(1, 1);
+
+            public ulong CycleID => 1;
+
+            public TimeStamps PublishedTimeStamps => null;
         }
     }
 }

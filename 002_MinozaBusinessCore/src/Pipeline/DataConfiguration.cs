@@ -63,8 +63,9 @@ namespace Minoza.BusinessCore.Pipeline
         public bool IsMultiContextCScanPresent() => MultiContextCScanDatas.Count > 0;
 
         /// <summary>
-        /// Sorts every configuration under the group its GroupDataID names. Each group found gets
-        /// all its lists, empty where it has no configuration of that kind.
+        /// Sorts every configuration under the group its GroupDataID names (an envelope, whose
+        /// GroupDataID is its data id, under its source groups). Each group found gets all its
+        /// lists, empty where it has no configuration of that kind.
         /// </summary>
         internal IReadOnlyDictionary<uint, ByGroupConfigurations> MergeConfigurationsByGroup()
         {
@@ -74,7 +75,7 @@ namespace Minoza.BusinessCore.Pipeline
                 .Concat(BScans.Select(c => c.GroupDataID))
                 .Concat(AScanFormations.Select(c => c.GroupDataID))
                 .Concat(MultiContextCScanDatas.Select(c => c.GroupDataID))
-                .Concat(MultiContextEnvelopeCScanDatas.Select(c => (uint)c.GroupDataID))
+                .Concat(MultiContextEnvelopeCScanDatas.SelectMany(c => c.SourceContextGroups))
                 .Concat(TotalFocusingMethodEndScanDatas.Select(c => (uint)c.GroupDataID))
                 .Concat(TotalFocusingMethodTopScanDatas.Select(c => (uint)c.GroupDataID))
                 .Concat(TotalFocusingMethodSideScanDatas.Select(c => (uint)c.GroupDataID))
@@ -90,7 +91,7 @@ namespace Minoza.BusinessCore.Pipeline
                 SingleContextBScans = BScans.Where(c => c.GroupDataID == groupId).ToList(),
                 AScanFormations = AScanFormations.Where(c => c.GroupDataID == groupId).ToList(),
                 MultiContextCScanDatas = MultiContextCScanDatas.Where(c => c.GroupDataID == groupId).ToList(),
-                MultiContextEnvelopeCScanDatas = MultiContextEnvelopeCScanDatas.Where(c => (uint)c.GroupDataID == groupId).ToList(),
+                MultiContextEnvelopeCScanDatas = MultiContextEnvelopeCScanDatas.Where(c => c.SourceContextGroups.Contains(groupId)).ToList(),
                 TotalFocusingMethodEndScanDatas = TotalFocusingMethodEndScanDatas.Where(c => (uint)c.GroupDataID == groupId).ToList(),
                 TotalFocusingMethodTopScanDatas = TotalFocusingMethodTopScanDatas.Where(c => (uint)c.GroupDataID == groupId).ToList(),
                 TotalFocusingMethodSideScanDatas = TotalFocusingMethodSideScanDatas.Where(c => (uint)c.GroupDataID == groupId).ToList(),

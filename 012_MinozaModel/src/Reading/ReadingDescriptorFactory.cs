@@ -168,6 +168,7 @@ namespace Minoza.Model.Reading
                     }
                     return CreateGate(type, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth, GateSynchronizationType.Pulse);
                 case ReadingType.AmplitudeEcho:
+                case ReadingType.Depth:
                 case ReadingType.TofdPeakToPeak:
                 case ReadingType.TofdPositiveAmp:
                 case ReadingType.TofdNegativeAmp:
@@ -268,6 +269,8 @@ namespace Minoza.Model.Reading
                 case ReadingType.TimeOfFlightFlaw:
                 case ReadingType.SoundPath:
                 case ReadingType.SoundPathFlaw:
+                case ReadingType.Material_Path:
+                case ReadingType.IW:
                 case ReadingType.Gain:
                     // These readings always use pulse-echo technology, the first event, the first
                     // peak and no correction, whatever the group's technology or gate settings

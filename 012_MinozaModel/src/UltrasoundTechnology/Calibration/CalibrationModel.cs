@@ -1366,11 +1366,11 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             {
                 switch (technology.Value)
                 {
-                    case Technology.PhasedArrayUltrasound:
+                    case Technology.ConventionalUltrasound:
                         availableTypes.Add(CalibrationType.Velocity);
                         availableTypes.Add(CalibrationType.Sizing);
                         break;
-                    case Technology.ConventionalUltrasound:
+                    case Technology.PhasedArrayUltrasound:
                         // Combinable and wedge delay are left out when the A-scan follows gate I;
                         // sensitivity, sizing and wedge profiler remain.
                         if (group.AScanSynchronization.Value != AScanSynchronizationType.GateICrossing)

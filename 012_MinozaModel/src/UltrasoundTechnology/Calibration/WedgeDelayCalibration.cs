@@ -284,7 +284,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
                 var targetEnvelopeCycleScanConfigurator = _businessPipelineConfigurator.MultiContextEnvelopeCScanData[
                     MergedDataAcquisitionType.InspectionCalibration_UTSetup_XScan, _targetGroup.ID];
-                targetEnvelopeCycleScanConfigurator.SetDataType(DataType.Amplitude, Minoza.Model.UltrasoundTechnology.Calibration.EchoType.Depth);
+                targetEnvelopeCycleScanConfigurator.SetDataType(DataType.Position, Minoza.Model.UltrasoundTechnology.Calibration.EchoType.Depth);
                 targetEnvelopeCycleScanConfigurator.SetAScanSynchronization(_targetGroup.AScanSynchronization.Value);
                 var envelopeGroupDataAccessor = targetEnvelopeCycleScanConfigurator.RegisterCycleDataHandler(
                     new BusinessCycleDataHandler(_calibrationAcquisitionController.WriteData));
@@ -885,7 +885,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             {
                 _businessPipelineConfigurator.MultiContextEnvelopeCScanData[
                         MergedDataAcquisitionType.InspectionCalibration_UTSetup_XScan, _targetGroup.ID]
-                    .SetDataType(DataType.Amplitude, echoType);
+                    .SetDataType(DataType.Position, echoType);
             }
             UpdateAvailabilityAndReadOnly();
         }
@@ -898,7 +898,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         {
             if (gateGeometry == GeometryType.SoundPath)
             {
-                _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.FullPath;
+                _targetGroup.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.HalfPath;
                 _targetGroup.FormationSettings.UltrasoundFormation.Value.CScanGateAccessor.GetCurrentGateSelector()
                     .AvailableValues.First(gate => gate.ID == (uint)GateID.A).ConfigurationType.Value =
                     GateConfigurationType.SoundPath;

@@ -6,7 +6,8 @@ using Minoza.Model.UltrasoundTechnology.Gate;
 namespace Minoza.Model.UltrasoundTechnology.Calibration.StateRestorer
 {
     /// <summary>
-    /// Keeps the thickness source of a group at construction and writes it back on Restore.
+    /// Keeps the thickness source of a group at construction and writes it back on Restore,
+    /// unless the group left it read-only (a single source to choose from).
     /// </summary>
     internal sealed class ThicknessSourceRestorer : IStateRestorer
     {
@@ -21,7 +22,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.StateRestorer
 
         public void Restore()
         {
-            _thicknessSource.Value = _thicknessSourceToRestore;
+            if (!_thicknessSource.IsReadOnly)
+                _thicknessSource.Value = _thicknessSourceToRestore;
         }
     }
 }
