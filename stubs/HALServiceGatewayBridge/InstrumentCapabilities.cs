@@ -1,6 +1,7 @@
 // What a 32:128 phased array instrument advertises through the hardware service gateway, read by the
 // application before it builds BusinessCore's DeviceCapabilities: plain values in the hardware's
-// units (nanoseconds, tenths of a decibel, millihertz, hertz, volts).
+// units (nanoseconds, tenths of a decibel, millidecibels for the TCG point gains, millihertz, hertz,
+// volts).
 using System.Collections.Generic;
 
 namespace HALServiceGatewayBridge
@@ -92,8 +93,8 @@ namespace HALServiceGatewayBridge
     public sealed class TcgDefinition : ITCGDefInfo
     {
         public uint UniqueId() => 0;
-        public double MaxGain() => 40;
-        public double MinGain() => -40;
+        public double MaxGain() => 40000;
+        public double MinGain() => -40000;
         public int DriverPointsQty() => 32;
         public int HardwarePointsQty() => 32;
         public double SlopeMax() => 40;

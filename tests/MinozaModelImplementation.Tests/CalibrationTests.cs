@@ -7,6 +7,7 @@ using Minoza.DataComponent;
 using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.Inspection.Encoder.Calibration;
 using Minoza.Model.UltrasoundTechnology.Calibration;
+using Minoza.Model.UltrasoundTechnology.Sizing;
 using Xunit;
 using DataType = Minoza.Model.Data.DataType;
 using TimeStamps = UltrasoundFoundation.Data.TimeStamps;
@@ -123,6 +124,34 @@ namespace MinozaModelImplementation.Tests
             public ulong CycleID => 1;
 
             public TimeStamps PublishedTimeStamps => null;
+        }
+
+        [Fact]
+        public void TcgManualCalibrationWithAPointAt20MicrosecondsAnd12DecibelsReachesTheGroupCurves()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                environment.StateMachine.StartAcquisition(true);
+                environment.StateMachine.GoToCalibration();
+                var calibration = (TcgCalibration)environment.Controller.CalibrationModel.StartTimeCorrectedGainManualCalibration();
+                var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
+                var added = calibration.TryAddPoint();
+                Assert.Equal(SignalCorrectionByPositionAddPointResult.ResultType.Success, added.Type);
+                // The point as the operator edits it: 20 microseconds of full path, as the calibration shows
+                // positions, and 12 dB; BusinessCore keeps the time in seconds.
+                var point = calibration.CurveData.Points.Last();
+                point.Position.Value = 20;
+                point.Value.Value = 12;
+                calibration.AcceptCalibration();
+                Assert.True(group.CalibrationState.TimeCorrectedGainCalibrated.Value);
+                Assert.All(group.Contexts, context =>
+                {
+                    var curve = context.TimeCorrectedGainCurve.Value;
+                    Assert.Equal(2, curve.Points.Count);
+                    Assert.Equal(20e-6, curve.Points[1].Position, 12);
+                    Assert.Equal(12, curve.Points[1].Value, 1);
+                });
+            }
         }
     }
 }

@@ -169,6 +169,8 @@ namespace Minoza.Model.Reading
                     return CreateGate(type, GateID.A, UltrasoundPositionCorrectionType.AngleCorrectedDepth, GateSynchronizationType.Pulse);
                 case ReadingType.AmplitudeEcho:
                 case ReadingType.Depth:
+                case ReadingType.GatedAmplitude:
+                case ReadingType.GatedLocation:
                 case ReadingType.TofdPeakToPeak:
                 case ReadingType.TofdPositiveAmp:
                 case ReadingType.TofdNegativeAmp:

@@ -565,9 +565,9 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 // Create the slice by depth pipeline for envelope.
                 var configurationKey = PipelineConfigurationKey.Create(PipelineId.MultiContextGateEnvelopeCscanView, this._targetGroup.ID, (uint)GateID.A);
                 var multiContextCScan = this._businessPipelineConfigurator.MultiContextEnvelopeCScanData[configurationKey];
-                // The first-pass envelope uses IF signal data from gate A at the I+ event across
-                // all contexts of the group. Its accessor becomes the second envelope source.
-                multiContextCScan.SetDataType(DataType.Amplitude, EchoType.Radius);
+                // The envelope of the gate A peak positions across all contexts of the group. Its
+                // accessor becomes the second envelope source, the positions of the added points.
+                multiContextCScan.SetDataType(DataType.Position, EchoType.Radius);
                 multiContextCScan.SetSourceGate(GateID.A);
                 multiContextCScan.SetGateEventType(GateEventType.Peak);
                 multiContextCScan.SetContexts(contextIds);
@@ -684,7 +684,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             this._positionModelToBusinessConverter = new ModelUltrasoundUnitConverter(
                 this._ultrasoundCorrectionTypeValue,
                 totalVelocityValue,
-                UnitType.Nanosecond,
+                UnitType.Second,
                 PathCorrectionType.Full,
                 AngleCorrectionType.None,
                 refractedAngle);

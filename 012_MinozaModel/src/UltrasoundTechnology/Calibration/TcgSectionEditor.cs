@@ -86,8 +86,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             // Both intersection points are reset here, then filled in as X from the indexes and Y
             // from the gate depth.
-            _firstIntersectionPoint = default;
-            _lastIntersectionPoint = default;
+            _firstIntersectionPoint = new TwoDimensionalPoint();
+            _lastIntersectionPoint = new TwoDimensionalPoint();
 
             UpdateIntersectionStartIndex(_tcgSection.StartIndex);
             UpdateIntersectionEndIndex(_tcgSection.EndIndex);
