@@ -8,6 +8,7 @@ using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.Inspection.Encoder.Calibration;
 using Minoza.Model.UltrasoundTechnology.Calibration;
 using Minoza.Model.UltrasoundTechnology.Sizing;
+using Minoza.Model.UltrasoundTechnology.Sizing.Dgs;
 using Xunit;
 using DataType = Minoza.Model.Data.DataType;
 using TimeStamps = UltrasoundFoundation.Data.TimeStamps;
@@ -127,7 +128,7 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void TcgManualCalibrationWithAPointAt20MicrosecondsAnd12DecibelsReachesTheGroupCurves()
+        public void TcgManualCalibrationWithAPointAt20MillimetresAnd12DecibelsReachesTheGroupCurves()
         {
             using (var environment = new ModelEnvironment())
             {
@@ -137,8 +138,8 @@ namespace MinozaModelImplementation.Tests
                 var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
                 var added = calibration.TryAddPoint();
                 Assert.Equal(SignalCorrectionByPositionAddPointResult.ResultType.Success, added.Type);
-                // The point as the operator edits it: 20 microseconds of full path, as the calibration shows
-                // positions, and 12 dB; BusinessCore keeps the time in seconds.
+                // The point as the operator edits it: 20 mm of half path, as the sizing calibrations show
+                // positions, and 12 dB; BusinessCore keeps the full-path time in seconds.
                 var point = calibration.CurveData.Points.Last();
                 point.Position.Value = 20;
                 point.Value.Value = 12;
@@ -148,9 +149,67 @@ namespace MinozaModelImplementation.Tests
                 {
                     var curve = context.TimeCorrectedGainCurve.Value;
                     Assert.Equal(2, curve.Points.Count);
-                    Assert.Equal(20e-6, curve.Points[1].Position, 12);
+                    Assert.Equal(2 * 0.02 / group.Velocity.TotalVelocity.Value, curve.Points[1].Position, 9);
                     Assert.Equal(12, curve.Points[1].Value, 1);
                 });
+            }
+        }
+
+        [Fact]
+        public void ManualDacPointsAt20And40MillimetresReachTheGroupCurveAsRatiosOfTheReference()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                environment.StateMachine.StartAcquisition(true);
+                var modelGroup = environment.Controller.Devices.Items[0].Groups[0];
+                Assert.Equal(SizingTypeChangeResult.Success, modelGroup.Sizing.SetSizingType(SizingType.DistanceAttenuationCorrection));
+                environment.StateMachine.GoToCalibration();
+                var calibration = environment.Controller.CalibrationModel.StartManualDacCalibration();
+                var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
+                var editor = calibration.DacEditor;
+                // Two points after the reference: 20 mm at 40 % and 40 mm at 20 % of the screen,
+                // as the editor shows them (half path, percent of screen).
+                editor.AppendPoint();
+                editor.AppendPoint();
+                editor.Points[2].Position.Value = 40;
+                editor.Points[2].Value.Value = 20;
+                editor.Points[1].Position.Value = 20;
+                editor.Points[1].Value.Value = 40;
+                Assert.True(calibration.CanAcceptCalibration.Value);
+                calibration.AcceptCalibration();
+
+                var curve = group.Contexts[0].DistanceAmplitudeCorrection;
+                var reference = modelGroup.AmplitudeSettings.ReferenceAmplitude.Value;
+                Assert.Equal(3, curve.Points.Count);
+                Assert.Equal(2 * 0.02 / group.Velocity.TotalVelocity.Value, curve.Points[1].Position, 9);
+                Assert.Equal(40 / reference, curve.Points[1].Value, 4);
+                Assert.Equal(20 / reference, curve.Points[2].Value, 4);
+                Assert.True(modelGroup.CalibrationStates.DistanceAttenuationCorrectionCalibrated.Value);
+            }
+        }
+
+        [Fact]
+        public void DgsOnABackWallEchoAt50MillimetresGivesEveryContextACurveAndCalibratesTheGroup()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                environment.StateMachine.StartAcquisition(true);
+                var modelGroup = environment.Controller.Devices.Items[0].Groups[0];
+                Assert.Equal(SizingTypeChangeResult.Success, modelGroup.Sizing.SetSizingType(SizingType.DistanceGainSizing));
+                environment.StateMachine.GoToCalibration();
+                var calibration = environment.Controller.CalibrationModel.StartDistanceGainSizingCalibration();
+                var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
+                calibration.ReflectorType.Value = DistanceGainSizingReflectorType.Backwall;
+                // A back-wall echo at 50 mm half path (full path in seconds), 80 % of the screen.
+                var echoTime = 2 * 0.05 / group.Velocity.TotalVelocity.Value;
+                foreach (var context in group.Contexts)
+                {
+                    Assert.True(calibration.DgsEditor.CalculateDgs(context.ID, echoTime, 80));
+                }
+
+                calibration.AcceptCalibration();
+                Assert.All(group.Contexts, c => Assert.True(c.DistanceGainSizing.Points.Count > 1));
+                Assert.True(modelGroup.CalibrationStates.DistanceGainSizingCalibrated.Value);
             }
         }
     }

@@ -273,6 +273,10 @@ namespace Minoza.Model.Reading
                 case ReadingType.SoundPathFlaw:
                 case ReadingType.Material_Path:
                 case ReadingType.IW:
+                case ReadingType.SelectedAngle:
+                case ReadingType.CScanX:
+                case ReadingType.CScanY:
+                case ReadingType.CScanZ:
                 case ReadingType.Gain:
                     // These readings always use pulse-echo technology, the first event, the first
                     // peak and no correction, whatever the group's technology or gate settings

@@ -17,6 +17,7 @@ namespace Minoza.Model.Tool
                     return new List<double> { 0.1, 1, 10 };
                 case UnitType.Megahertz:
                 case UnitType.DecibelPerMeter:
+                case UnitType.DecibelPerInch:
                 case UnitType.Millimeter:
                     return new List<double> { 0.01, 0.1, 1, 10 };
                 case UnitType.Microsecond:
@@ -60,6 +61,7 @@ namespace Minoza.Model.Tool
                     return 0.1;
                 case UnitType.Megahertz:
                 case UnitType.DecibelPerMeter:
+                case UnitType.DecibelPerInch:
                 case UnitType.Millimeter:
                     // Not every default increment is in its increment list: 5 for these speeds and
                     // Meter is, but Millimeter's 1 is.
@@ -92,6 +94,7 @@ namespace Minoza.Model.Tool
                     return 1;
                 case UnitType.Megahertz:
                 case UnitType.DecibelPerMeter:
+                case UnitType.DecibelPerInch:
                 case UnitType.Millimeter:
                     return 2;
                 case UnitType.Microsecond:

@@ -510,8 +510,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             {
                 ForceTimeEncoder();
 
-                // Backs up state, enables gate A, sets the correction type to None and builds a
-                // fresh reading factory.
+                // Backs up state, enables gate A, sets the correction type to half path and builds
+                // a fresh reading factory.
                 InitializeSizingCalibration();
 
                 var tcgCalibration = new TcgCalibration(_groupSelection, _calibrationAcquisitionController,
@@ -719,7 +719,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             {
                 _stateBackuper.Backup(),
                 ToggleGateAndGetRestorer(GateID.A),
-                ChangeUltrasoundCorrectionTypeAndGetRestorer(UltrasoundCorrectionType.FullPath),
+                ChangeUltrasoundCorrectionTypeAndGetRestorer(UltrasoundCorrectionType.HalfPath),
                 thicknessSourceRestorer,
             };
 
