@@ -1,14 +1,19 @@
-using System.Linq;
 using BaseUtil.Net.Unit;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Data;
 using Minoza.BusinessCore.Pipeline;
 using Minoza.DataComponent;
+using Minoza.Model;
+using Minoza.Model.Data;
 using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.Inspection.Encoder.Calibration;
+using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Calibration;
+using Minoza.Model.UltrasoundTechnology.SingleElement;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 using Minoza.Model.UltrasoundTechnology.Sizing.Dgs;
+using System;
+using System.Linq;
 using Xunit;
 using DataType = Minoza.Model.Data.DataType;
 using TimeStamps = UltrasoundFoundation.Data.TimeStamps;
@@ -210,6 +215,64 @@ namespace MinozaModelImplementation.Tests
                 calibration.AcceptCalibration();
                 Assert.All(group.Contexts, c => Assert.True(c.DistanceGainSizing.Points.Count > 1));
                 Assert.True(modelGroup.CalibrationStates.DistanceGainSizingCalibrated.Value);
+            }
+        }
+
+        private sealed class TofdReporter : ITofdCalibrationReporter
+        {
+            public string Report;
+            public double DelayDifference;
+            public void ReportWedgeDelayCalibrationSuccess(double delayDifference) { Report = "delay"; DelayDifference = delayDifference; }
+            public void ReportWedgeDelayCalibrationFailure() => Report = "delay failed";
+            public void ReportWedgeDelayAndPcsCalibrationSuccess(double delayDifference) { Report = "delay and PCS"; DelayDifference = delayDifference; }
+            public void ReportWedgeDelayAndPcsCalibrationFailure() => Report = "delay and PCS failed";
+            public void ReportWedgeDelayAndVelocityCalibrationSuccess(double delayDifference, double calculatedVelocity) => Report = "delay and velocity";
+            public void ReportWedgeDelayAndVelocityCalibrationFailure() => Report = "delay and velocity failed";
+            public void ReportLateralWaveProcessingSuccess() => Report = "lateral wave";
+            public void ReportLateralWaveProcessingFailure(LateralWaveProcessingFailureType failureType, Exception exception = null) => Report = "lateral wave failed";
+        }
+
+        [Fact]
+        public void TofdCalibrationOnTheLateralWaveAndBackWallGivesTheGroupItsProbeSeparationAndWedgeDelay()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // A conventional probe assembly with a receiver, its group in time of flight and
+                // switched to TOFD, as the setup screens make one.
+                var device = environment.Controller.Devices.Items[0];
+                var probeAssembly = device.ConventionalTechnology.Connector.AddProbeAssembly();
+                probeAssembly.HasReceiver = true;
+                var group = device.Groups.Last();
+                group.UltrasoundCorrectionType.Value = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType.FullPath;
+                var formation = group.FormationSettings.Conventional.Value;
+                formation.InspectionTechnique.Value = InspectionTechnique.Tofd;
+                var separation = probeAssembly.ProbeSeparation;
+                separation.Value = UnitUtils.Convert(0.05, UnitType.Meter, separation.Unit);
+
+                environment.StateMachine.StartAcquisition(true);
+                environment.StateMachine.GoToCalibration();
+                var businessGroup = ((IInternalGroup)group).BusinessPhasedArrayConventionalGroup;
+                Assert.True(businessGroup.IsTofd);
+                double velocity = businessGroup.Velocity.TotalVelocity.Value;
+                double initialDelay = businessGroup.Contexts.First().BeamDelay;
+                formation.TofdTargetEntryPointDistance.Value = 0;
+                formation.TofdTargetBackwallDistance.Value = UnitUtils.Convert(0.025, UnitType.Meter, formation.TofdTargetBackwallDistance.Unit);
+
+                // Probes 60 mm apart (50 mm given) on a 25 mm plate, 0.2 µs more wedge: the lateral
+                // wave comes after 60 mm of path, the back wall echo after 2·√(30² + 25²) mm.
+                using (var cursors = device.CursorPositions.CreateAccessorPair(AxisType.Ultrasound, group.ID))
+                {
+                    cursors.Reference.Value = UnitUtils.Convert(0.06 / velocity + 0.2e-6, UnitType.Second, cursors.Reference.Unit);
+                    cursors.Measure.Value = UnitUtils.Convert(2 * Math.Sqrt(0.03 * 0.03 + 0.025 * 0.025) / velocity + 0.2e-6, UnitType.Second, cursors.Measure.Unit);
+                }
+
+                var reporter = new TofdReporter();
+                environment.Controller.CalibrationModel.CreateTofdCalibrations(group, reporter).CalibrateWedgeDelayAndPcs();
+
+                Assert.Equal("delay and PCS", reporter.Report);
+                Assert.Equal(0.2, UnitUtils.Convert(reporter.DelayDifference, Minoza.Model.Tool.Units.Instance.TimeUnitType.Value, UnitType.Microsecond), 6);
+                Assert.Equal(initialDelay + 0.2, businessGroup.Contexts.First().BeamDelay, 6);
+                Assert.Equal(0.06, UnitUtils.Convert(separation.Value, separation.Unit, UnitType.Meter), 6);
             }
         }
     }

@@ -97,15 +97,15 @@ namespace Minoza.Model.Position {
       IEnumerable<double> increments, double defaultIncrement, int decimalDigits, IUnitConverter<double> converter, string debugName) {
 
       NumericProperty<double> numericProperty;
-      // A supplied converter takes priority and adds the Inch unit; without one, distance units
-      // fall back to mm/in only.
+      // A supplied converter takes priority and adds the microsecond unit (a time display);
+      // without one, distance units fall back to mm/in only.
       if (_isCursorUse && converter != null) {
         numericProperty = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(null, "CreateDeltaProperty")
           .SetSourceValue(value)
           .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
           .AddUnitParameters(UnitType.Millimeter, increments, defaultIncrement, decimalDigits)
           .AddUnitParameters(UnitType.Inch, increments, defaultIncrement, decimalDigits)
-          .AddUnitParameters(UnitType.Inch, increments, defaultIncrement, decimalDigits)
+          .AddUnitParameters(UnitType.Microsecond, increments, defaultIncrement, decimalDigits)
           .SetUnitConverter(converter)
           .BuildResult($"{debugName}_Property");
       }

@@ -532,7 +532,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
         private void OnInspectionTechniqueChanged(object? sender, EventArgs e)
         {
-            if (_businessContextGroup.InspectionTechnique.Value == SingleElement.InspectionTechnique.Tofd)
+            if (_businessContextGroup.InspectionTechnique.Value == SingleElement.InspectionTechnique.Standard)
             {
                 // The compliance scale factor is set first because the following SetInTime call
                 // reads the scale factor back from the business window.

@@ -1772,7 +1772,7 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </summary>
         public void ConfigurePipeline(IGpuDestination gpuDestination)
         {
-            if (GroupTechnology.Value == Technology.ConventionalUltrasound)
+            if (GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound)
             {
                 ConfigureTfmGroup(gpuDestination);
             }

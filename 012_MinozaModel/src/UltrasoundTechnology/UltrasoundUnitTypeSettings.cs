@@ -179,7 +179,7 @@ namespace Minoza.Model.UltrasoundTechnology {
             readingUnitConverter = new ModelUltrasoundUnitConverter(_ultrasoundCorrectionType.ChoiceValue, velocity, UnitTypeEnum.Microsecond, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, refractedAngle);
             // The depth cursor converter is created with a zero angle and is left out of
             // ContextRefractedAngle, so a change of beam angle never reaches it.
-            depthCursorUnitConverter = new ModelUltrasoundUnitConverter(_ultrasoundCorrectionType.ChoiceValue, velocity, UnitTypeEnum.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.None, 0);
+            depthCursorUnitConverter = new ModelUltrasoundUnitConverter(_ultrasoundCorrectionType.ChoiceValue, velocity, UnitTypeEnum.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, 0);
             sizingUnitConverter = new ModelUltrasoundUnitConverter(_ultrasoundCorrectionType.ChoiceValue, velocity, UnitTypeEnum.Second, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, refractedAngle);
         }
 

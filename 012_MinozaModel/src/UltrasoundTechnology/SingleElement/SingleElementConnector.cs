@@ -244,6 +244,9 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
         // sources and may be null.
         ProbeAdapter probe = ProbeDataSources.GetEditableUnknownProbe(probeAssemblyIdentifier.Identifier, ProbeConfigurationType.DualElement);
         ProbeAdapter wedge = ProbeDataSources.GetEditableUnknownWedge(probeAssemblyIdentifier.Identifier);
+        // The builder below keeps its single element type, so the connector's editable unknown
+        // single element probe is requested too, as when assemblies are built from a setup.
+        ProbeDataSources.GetEditableUnknownProbe(probeAssemblyIdentifier.Identifier, ProbeConfigurationType.SingleElement);
 
         // Resets the editable unknowns first, so the builder below reads the default values rather
         // than earlier user edits.
