@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using BaseUtil.Net.Unit;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Data;
@@ -7,13 +9,12 @@ using Minoza.Model;
 using Minoza.Model.Data;
 using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.Inspection.Encoder.Calibration;
+using Minoza.Model.Layout.Utils;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Calibration;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 using Minoza.Model.UltrasoundTechnology.Sizing.Dgs;
-using System;
-using System.Linq;
 using Xunit;
 using DataType = Minoza.Model.Data.DataType;
 using TimeStamps = UltrasoundFoundation.Data.TimeStamps;
@@ -87,25 +88,9 @@ namespace MinozaModelImplementation.Tests
                 double wedgeDelay = UnitUtils.Convert(group.WedgeDelay.Value, group.WedgeDelay.Unit, UnitType.Second);
                 var beamDelays = group.Contexts.ToDictionary(context => context.ID, context => context.BeamDelay);
 
-                // The pipeline hands its cycles to the handlers the calibration registered: here one
-                // cycle carrying the gate A position envelope of the group's beams.
-                var configuration = environment.Core.DataPipeline.DataConfigurationCollection.Single(c => c.MultiContextEnvelopeCScanDatas.Count > 0);
-                var envelope = new BunchedCScanDataCollectionByContext(new EnvelopeSource(), UnitType.Second, DataType.Position,
-                    configuration.MultiContextEnvelopeCScanDatas.Single().GroupDataID);
-                foreach (var context in group.Contexts)
-                {
-                    envelope.Add(new CScanDataIdentifier(context.ID));
-                }
-                envelope.UpdateSharedMemory();
-                foreach (var context in group.Contexts)
-                {
-                    var position = envelope.GetConcreteElement(new CScanDataIdentifier(context.ID));
-                    position.IsDetected = true;
-                    position.Value = (float)(wedgeDelay + context.BeamDelay * 1e-9 + targetTime + 1e-7);
-                }
-                var cycle = new BusinessCycleData();
-                cycle.MultiContextCScanDataEnvelopes.Add(new MultiContextCScanEnvelopeData { EnvelopeData = envelope });
-                configuration.CycleHandler(cycle);
+                // One cycle carrying the gate A position envelope of the group's beams.
+                WriteEnvelopeCycle(environment, group, UnitType.Second, DataType.Position,
+                    context => wedgeDelay + context.BeamDelay * 1e-9 + targetTime + 1e-7);
 
                 var result = section.Calibrate();
                 Assert.Equal(WedgeDelayCalibrationResult.ResultType.Valid, result.Type);
@@ -118,6 +103,32 @@ namespace MinozaModelImplementation.Tests
                 Assert.True(group.CalibrationState.WedgeDelayCalibrated.Value);
                 Assert.True(calibration.IsCalibrated.Value);
             }
+        }
+
+        /// <summary>
+        /// Hands the calibration's data handler one cycle of a gate A envelope over the group's
+        /// beams, as the pipeline hands it.
+        /// </summary>
+        private static void WriteEnvelopeCycle(ModelEnvironment environment, IPhasedArrayConventionalContextGroup group,
+            UnitType unit, DataType dataType, Func<Minoza.BusinessCore.IContext, double> value)
+        {
+            var configuration = environment.Core.DataPipeline.DataConfigurationCollection.Single(c => c.MultiContextEnvelopeCScanDatas.Count > 0);
+            var envelope = new BunchedCScanDataCollectionByContext(new EnvelopeSource(), unit, dataType,
+                configuration.MultiContextEnvelopeCScanDatas.Single().GroupDataID);
+            foreach (var context in group.Contexts)
+            {
+                envelope.Add(new CScanDataIdentifier(context.ID));
+            }
+            envelope.UpdateSharedMemory();
+            foreach (var context in group.Contexts)
+            {
+                var element = envelope.GetConcreteElement(new CScanDataIdentifier(context.ID));
+                element.IsDetected = true;
+                element.Value = (float)value(context);
+            }
+            var cycle = new BusinessCycleData();
+            cycle.MultiContextCScanDataEnvelopes.Add(new MultiContextCScanEnvelopeData { EnvelopeData = envelope });
+            configuration.CycleHandler(cycle);
         }
 
         /// <summary>
@@ -273,6 +284,40 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(0.2, UnitUtils.Convert(reporter.DelayDifference, Minoza.Model.Tool.Units.Instance.TimeUnitType.Value, UnitType.Microsecond), 6);
                 Assert.Equal(initialDelay + 0.2, businessGroup.Contexts.First().BeamDelay, 6);
                 Assert.Equal(0.06, UnitUtils.Convert(separation.Value, separation.Unit, UnitType.Meter), 6);
+            }
+        }
+
+        [Fact]
+        public void SensitivityCalibrationBringsEveryBeamToTheReferenceAmplitude()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                environment.StateMachine.StartAcquisition(true);
+                environment.StateMachine.GoToCalibration();
+                var calibration = (SensitivityCalibration)environment.Controller.CalibrationModel.StartSensitivity();
+                var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
+                double gain = group.GroupGain.AcquisitionGain.Value;
+
+                // The layout is shown as the display shows it, which applies the calibration's
+                // pipeline configuration to BusinessCore.
+                LayoutUtils.ShowLayout(calibration.LayoutDisplayed.Value);
+
+                // One cycle of the gate A envelope: beam i peaks 6 + 0.1·i dB under the 80 % reference.
+                WriteEnvelopeCycle(environment, group, UnitType.Percent, DataType.Amplitude,
+                    context => 80 / Math.Pow(10, (6 + 0.1 * context.ID) / 20));
+
+                var section = (SensitivityCalibrationSection)calibration.Section.Value;
+                Assert.Equal(SensitivityCalibrationResult.ResultType.Valid, section.Calibrate().Type);
+                uint lastId = group.Contexts.Last().ID;
+                Assert.Equal(gain + 6, section.LastCalibratedResults.Gain, 4);
+                Assert.Equal(0.1 * lastId, section.LastCalibratedResults.GainOffsets[lastId], 4);
+                Assert.Equal(SensitivityCalibrationResult.ResultType.Valid, calibration.FinishCalibration().Type);
+                calibration.AcceptCalibration();
+
+                Assert.Equal(gain + 6, group.GroupGain.AcquisitionGain.Value, 1);
+                Assert.Equal(0.1 * lastId, group.ContextCollection[lastId].GainOffset.Value, 1);
+                Assert.True(group.CalibrationState.SensitivityCalibrated.Value);
+                Assert.True(calibration.IsCalibrated.Value);
             }
         }
     }

@@ -49,7 +49,7 @@ namespace MinozaModelImplementation.Tests
             var source = new ReadingSource();
             Assert.Equal(1u, source.GetReadingDefinition(ReadingType.APercent).DecimalDigits);
 #pragma warning disable 618
-            Assert.Equal(15, source.GetReadingDefinitionsByCategory().Single().Value.Count());
+            Assert.Equal(16, source.GetReadingDefinitionsByCategory().Single().Value.Count());
 #pragma warning restore 618
 
             // The catalogue's readings have no requirement, so grouping them by category reads no group.
@@ -57,7 +57,7 @@ namespace MinozaModelImplementation.Tests
             var service = new ReadingService(source, () => null, gate => null, gate => GateSynchronizationType.Pulse, noGroup);
 
             var category = Assert.Single(service.GetReadingDefinitionsByCategory());
-            Assert.Equal(new[] { ReadingType.APercent, ReadingType.APosition, ReadingType.BPercent, ReadingType.BPosition, ReadingType.Amplitude, ReadingType.SoundPath, ReadingType.Depth, ReadingType.Material_Path, ReadingType.IW, ReadingType.GatedAmplitude, ReadingType.GatedLocation, ReadingType.SelectedAngle, ReadingType.CScanX, ReadingType.CScanY, ReadingType.CScanZ }, category.Value.Select(definition => definition.Type).ToArray());
+            Assert.Equal(new[] { ReadingType.APercent, ReadingType.APosition, ReadingType.BPercent, ReadingType.BPosition, ReadingType.Amplitude, ReadingType.SoundPath, ReadingType.Depth, ReadingType.Material_Path, ReadingType.IW, ReadingType.GatedAmplitude, ReadingType.GatedLocation, ReadingType.SelectedAngle, ReadingType.CScanX, ReadingType.CScanY, ReadingType.CScanZ, ReadingType.ReferenceAmplitude }, category.Value.Select(definition => definition.Type).ToArray());
         }
 
         [Fact]

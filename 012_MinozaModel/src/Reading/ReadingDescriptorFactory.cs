@@ -278,6 +278,7 @@ namespace Minoza.Model.Reading
                 case ReadingType.CScanY:
                 case ReadingType.CScanZ:
                 case ReadingType.Gain:
+                case ReadingType.ReferenceAmplitude:
                     // These readings always use pulse-echo technology, the first event, the first
                     // peak and no correction, whatever the group's technology or gate settings
                     // are.

@@ -691,26 +691,26 @@ namespace Minoza.Model.UltrasoundTechnology
                 InternalFormationSettings.SetBusinessGroup(newBusinessGroup);
                 InternalFormationSettings.SetTfmCanAutoAdjustGainUpdater(_amplitudeSettings);
 
-                // Readings are reset only when entering or leaving TOFD. When the new group is
-                // TOFD or TFM, the technique is forced to pulse-echo.
+                // Readings are reset only when entering or leaving TFM. When the new group is TFM,
+                // the technique is forced to pulse-echo.
                 if (NeedToUpdateReading(previousGroupTechnology, newGroupTechnology))
                 {
-                    InspectionTechnique inspectionTechnique = BusinessPhasedArrayConventionalGroup != null && newGroupTechnology != Technology.ConventionalUltrasound ? BusinessPhasedArrayConventionalGroup.InspectionTechnique.Value : InspectionTechnique.Standard;
+                    InspectionTechnique inspectionTechnique = BusinessPhasedArrayConventionalGroup != null && newGroupTechnology != Technology.FullMatrixCaptureUltrasound ? BusinessPhasedArrayConventionalGroup.InspectionTechnique.Value : InspectionTechnique.Standard;
 
                     UpdateReadings(newGroupTechnology, inspectionTechnique, GetTfmMode());
                 }
 
                 InitializeCalibrationStates();
 
-                // Leaving TOFD restores the PA/UT-only properties with default thickness settings.
+                // Leaving TFM restores the PA/UT-only properties with default thickness settings.
                 // The TCG-by-context flag starts false.
-                if (previousGroupTechnology == Technology.ConventionalUltrasound && newGroupTechnology != Technology.ConventionalUltrasound)
+                if (previousGroupTechnology == Technology.FullMatrixCaptureUltrasound && newGroupTechnology != Technology.FullMatrixCaptureUltrasound)
                 {
                     InitializePhasedArrayConventionalGroupProperties(false);
                     InitializeThicknessSettings(DefaultState.DefaultThicknessSettings);
                     _palettesState.SetThicknessSettings(_thicknessSettings, Units.Instance.CurrentUnitSystem.Value);
                 }
-                else if (previousGroupTechnology != Technology.ConventionalUltrasound && newGroupTechnology == Technology.ConventionalUltrasound)
+                else if (previousGroupTechnology != Technology.FullMatrixCaptureUltrasound && newGroupTechnology == Technology.FullMatrixCaptureUltrasound)
                 {
                     RemovePhasedArrayConventionalGroupProperties();
                     _thicknessSettings?.Dispose();
@@ -824,12 +824,12 @@ namespace Minoza.Model.UltrasoundTechnology
         }
 
         /// <summary>
-        /// True only when TOFD is entered or left. Changes between non-TOFD technologies keep the
+        /// True only when TFM is entered or left. Changes between other technologies keep the
         /// current readings.
         /// </summary>
         private static bool NeedToUpdateReading(Technology oldTechnology, Technology newTechnology)
         {
-            return oldTechnology != Technology.ConventionalUltrasound && newTechnology == Technology.ConventionalUltrasound || oldTechnology == Technology.ConventionalUltrasound && newTechnology != Technology.ConventionalUltrasound;
+            return oldTechnology != Technology.FullMatrixCaptureUltrasound && newTechnology == Technology.FullMatrixCaptureUltrasound || oldTechnology == Technology.FullMatrixCaptureUltrasound && newTechnology != Technology.FullMatrixCaptureUltrasound;
         }
 
         private void UpdateReadings(Technology technology, InspectionTechnique inspectionTechnique, TfmMode? tfmMode = null)
@@ -1291,14 +1291,14 @@ namespace Minoza.Model.UltrasoundTechnology
         }
 
         /// <summary>
-        /// TOFD setups store fixed correction, unit and gate values, with empty thickness settings.
+        /// TFM setups store fixed correction, unit and gate values, with empty thickness settings.
         /// Every other technology reads them from the A-scan window.
         /// </summary>
         public GroupSetup ExtractSetup()
         {
             GroupSetup setup;
             List<PaletteZoomSetup> paletteZoomSetup = _zooms.ExtractPaletteZoomSetup();
-            if (GroupTechnology.Value == Technology.ConventionalUltrasound)
+            if (GroupTechnology.Value == Technology.FullMatrixCaptureUltrasound)
             {
                 setup = new GroupSetup
                         {
@@ -1767,7 +1767,7 @@ namespace Minoza.Model.UltrasoundTechnology
         }
 
         /// <summary>
-        /// TOFD is sent to the TFM end-scan configurator. Every other technology is configured as a
+        /// TFM is sent to the TFM end-scan configurator. Every other technology is configured as a
         /// B-scan plus C-scan group.
         /// </summary>
         public void ConfigurePipeline(IGpuDestination gpuDestination)

@@ -976,11 +976,11 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             ICalibrationContextSelection? calibrationContextSelection, IContextSelector? calibrationContextSelector, IInternalSpecimen specimen, 
             INumericProperty<double>? firstAngle, INumericProperty<double>? lastAngle, bool isManagePoints)
         {
-            bool isUtTechnology = groupSelector.Value.GroupTechnology.Value == Technology.PhasedArrayUltrasound;
+            bool isUtTechnology = groupSelector.Value.GroupTechnology.Value == Technology.ConventionalUltrasound;
             CalibrationScanConfigurationFactory configurationFactory;
 
-            // Phased array groups use the group's own context selector; manual UT uses the
-            // calibration selector, which must then be non-null.
+            // Conventional groups use the group's own context selector; manual phased array uses
+            // the calibration selector, which must then be non-null.
             if (isUtTechnology || isManagePoints)
             {
                 configurationFactory = new CalibrationScanConfigurationFactory(
@@ -997,7 +997,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             }
 
             // Manual point management uses the TCG calibration disposition, otherwise the
-            // automatic one; phased array always gets its own UT disposition.
+            // automatic one; conventional always gets its own UT disposition.
             var layoutDispositionId = isManagePoints ?
                 LayoutDispositionDatabase.TcgCalibration :
                 LayoutDispositionDatabase.TcgAutomaticCalibration;

@@ -149,7 +149,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             var envelopeConfigurator = _businessPipelineConfigurator.MultiContextEnvelopeCScanData[
                 MergedDataAcquisitionType.InspectionCalibration_UTSetup_XScan, _targetGroup.ID];
-            envelopeConfigurator.SetDataType(DataType.Amplitude, EchoType.Depth);
+            envelopeConfigurator.SetDataType(DataType.Amplitude);
             envelopeConfigurator.SetAScanSynchronization(_targetGroup.AScanSynchronization.Value);
             var envelopeGroupDataAccessor = envelopeConfigurator.RegisterCycleDataHandler(
                 new BusinessCycleDataHandler(_calibrationAcquisitionController.WriteData));
