@@ -1,6 +1,5 @@
 // Stands in for the display's GPU destination, which the rendering host hands to the model
-// (a renderer, not rebuilt here): plain, it draws nothing. It takes the buffers the GPU branch
-// writes and keeps the last layout it was initialized with.
+// (a renderer, not rebuilt here): plain, it takes what the GPU branch writes and draws nothing.
 using System;
 using System.Collections.Generic;
 using BaseUtil.Net;
@@ -14,17 +13,12 @@ namespace Minoza.DataComponent
     {
         public event EventHandler<AmplitudeMultiplierEventArgs> AmplitudeMultiplierChanged;
 
-        public GpuBufferDescriptors Descriptors { get; private set; }
-
-        public int WrittenBunchCount { get; private set; }
-
         public ISerializableDescription GetDescription() => null;
 
         public IDirectedGraph<PipelineNode> GetTreeStructure() => null;
 
         public void Initialize(GpuBufferDescriptors descriptors, bool scrolling)
         {
-            Descriptors = descriptors;
         }
 
         public void Clear(IReadOnlyList<uint> modelGroupIds, GpuDataType dataTypeMask)
@@ -37,12 +31,10 @@ namespace Minoza.DataComponent
 
         public void ClearAndResetAll()
         {
-            WrittenBunchCount = 0;
         }
 
         public void Write(IGpuBufferHeader bunchInfo, IGpuBufferData gpuBufferToTransfert)
         {
-            WrittenBunchCount++;
         }
 
         public void ResetScrolling(GpuDataType resetScrollingDataMask)
@@ -70,7 +62,6 @@ namespace Minoza.DataComponent
         /// </summary>
         public void Dispose()
         {
-            Descriptors = null;
         }
     }
 }
