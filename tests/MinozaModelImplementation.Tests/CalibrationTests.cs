@@ -106,15 +106,17 @@ namespace MinozaModelImplementation.Tests
         }
 
         /// <summary>
-        /// Hands the calibration's data handler one cycle of a gate A envelope over the group's
-        /// beams, as the pipeline hands it.
+        /// Hands the calibration's data handler one cycle of a gate A envelope (the one of the given
+        /// data type) over the group's beams, as the pipeline hands it. Envelopes of one data type
+        /// in one group share their group data id, so the first one of the type serves.
         /// </summary>
         private static void WriteEnvelopeCycle(ModelEnvironment environment, IPhasedArrayConventionalContextGroup group,
             UnitType unit, DataType dataType, Func<Minoza.BusinessCore.IContext, double> value)
         {
-            var configuration = environment.Core.DataPipeline.DataConfigurationCollection.Single(c => c.MultiContextEnvelopeCScanDatas.Count > 0);
+            var configuration = environment.Core.DataPipeline.DataConfigurationCollection
+                .Single(c => c.MultiContextEnvelopeCScanDatas.Any(e => e.OutputDataType == dataType));
             var envelope = new BunchedCScanDataCollectionByContext(new EnvelopeSource(), unit, dataType,
-                configuration.MultiContextEnvelopeCScanDatas.Single().GroupDataID);
+                configuration.MultiContextEnvelopeCScanDatas.First(e => e.OutputDataType == dataType).GroupDataID);
             foreach (var context in group.Contexts)
             {
                 envelope.Add(new CScanDataIdentifier(context.ID));
@@ -205,6 +207,47 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void DacCalibrationOnAnEchoAt20MillimetresAddsItToEveryContextCurveAsARatioOfTheReference()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                environment.StateMachine.StartAcquisition(true);
+                var modelGroup = environment.Controller.Devices.Items[0].Groups[0];
+                Assert.Equal(SizingTypeChangeResult.Success, modelGroup.Sizing.SetSizingType(SizingType.DistanceAttenuationCorrection));
+                environment.StateMachine.GoToCalibration();
+                var calibrationModel = environment.Controller.CalibrationModel;
+                var calibration = calibrationModel.StartDacCalibration();
+                var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
+                // The layout is shown as the display shows it, which applies the calibration's
+                // pipeline configuration to BusinessCore.
+                LayoutUtils.ShowLayout(calibrationModel.Layout);
+
+                // Every beam sees the echo 20 mm of half path into the part, at an amplitude of 40 %
+                // as BusinessCore keeps it (the unit of its reference amplitude): the gate A
+                // envelopes of amplitude and of position (the full-path time after the main bang,
+                // wedge and beam delays included).
+                double echoTime = 2 * 0.02 / group.Velocity.TotalVelocity.Value;
+                double wedgeDelay = UnitUtils.Convert(group.WedgeDelay.Value, group.WedgeDelay.Unit, UnitType.Second);
+                WriteEnvelopeCycle(environment, group, UnitType.Percent, DataType.Amplitude, context => 40);
+                WriteEnvelopeCycle(environment, group, UnitType.Second, DataType.Position,
+                    context => wedgeDelay + context.BeamDelay * 1e-9 + echoTime);
+
+                Assert.Equal(SignalCorrectionByPositionAddPointResult.ResultType.Success, calibration.AddPoint());
+                Assert.True(calibration.CanAcceptCalibration.Value);
+                calibration.AcceptCalibration();
+
+                Assert.All(group.Contexts, context =>
+                {
+                    var curve = context.DistanceAmplitudeCorrection;
+                    Assert.Equal(2, curve.Points.Count);
+                    Assert.Equal(echoTime, curve.Points[1].Position, 9);
+                    Assert.Equal(40 / group.ReferenceAmplitude.Value, curve.Points[1].Value, 4);
+                });
+                Assert.True(modelGroup.CalibrationStates.DistanceAttenuationCorrectionCalibrated.Value);
+            }
+        }
+
+        [Fact]
         public void DgsOnABackWallEchoAt50MillimetresGivesEveryContextACurveAndCalibratesTheGroup()
         {
             using (var environment = new ModelEnvironment())
@@ -223,6 +266,35 @@ namespace MinozaModelImplementation.Tests
                     Assert.True(calibration.DgsEditor.CalculateDgs(context.ID, echoTime, 80));
                 }
 
+                calibration.AcceptCalibration();
+                Assert.All(group.Contexts, c => Assert.True(c.DistanceGainSizing.Points.Count > 1));
+                Assert.True(modelGroup.CalibrationStates.DistanceGainSizingCalibrated.Value);
+            }
+        }
+
+        [Fact]
+        public void DgsFromTheEnvelopesOfABackWallEchoAt50MillimetresGivesEveryContextACurveAndCalibratesTheGroup()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                environment.StateMachine.StartAcquisition(true);
+                var modelGroup = environment.Controller.Devices.Items[0].Groups[0];
+                Assert.Equal(SizingTypeChangeResult.Success, modelGroup.Sizing.SetSizingType(SizingType.DistanceGainSizing));
+                environment.StateMachine.GoToCalibration();
+                var calibration = environment.Controller.CalibrationModel.StartDistanceGainSizingCalibration();
+                var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
+                calibration.ReflectorType.Value = DistanceGainSizingReflectorType.Backwall;
+
+                // Every beam sees the back wall 50 mm of half path into the part at an amplitude of
+                // 40 % as BusinessCore keeps it: the gate A envelopes of amplitude and of position
+                // (the full-path time, wedge corrected, the selected beam's delay included).
+                var echoTime = 2 * 0.05 / group.Velocity.TotalVelocity.Value;
+                var beamDelay = group.ContextCollection[calibration.ContextSelector.Contexts.Value.ID].BeamDelay * 1e-9;
+                WriteEnvelopeCycle(environment, group, UnitType.Percent, DataType.Amplitude, context => 40);
+                WriteEnvelopeCycle(environment, group, UnitType.Second, DataType.Position, context => echoTime + beamDelay);
+
+                calibration.CalculateDgs();
+                Assert.True(calibration.IsAcceptCalibrationAvailable.Value);
                 calibration.AcceptCalibration();
                 Assert.All(group.Contexts, c => Assert.True(c.DistanceGainSizing.Points.Count > 1));
                 Assert.True(modelGroup.CalibrationStates.DistanceGainSizingCalibrated.Value);
