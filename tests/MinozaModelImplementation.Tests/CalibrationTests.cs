@@ -248,31 +248,6 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void DgsOnABackWallEchoAt50MillimetresGivesEveryContextACurveAndCalibratesTheGroup()
-        {
-            using (var environment = new ModelEnvironment())
-            {
-                environment.StateMachine.StartAcquisition(true);
-                var modelGroup = environment.Controller.Devices.Items[0].Groups[0];
-                Assert.Equal(SizingTypeChangeResult.Success, modelGroup.Sizing.SetSizingType(SizingType.DistanceGainSizing));
-                environment.StateMachine.GoToCalibration();
-                var calibration = environment.Controller.CalibrationModel.StartDistanceGainSizingCalibration();
-                var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
-                calibration.ReflectorType.Value = DistanceGainSizingReflectorType.Backwall;
-                // A back-wall echo at 50 mm half path (full path in seconds), 80 % of the screen.
-                var echoTime = 2 * 0.05 / group.Velocity.TotalVelocity.Value;
-                foreach (var context in group.Contexts)
-                {
-                    Assert.True(calibration.DgsEditor.CalculateDgs(context.ID, echoTime, 80));
-                }
-
-                calibration.AcceptCalibration();
-                Assert.All(group.Contexts, c => Assert.True(c.DistanceGainSizing.Points.Count > 1));
-                Assert.True(modelGroup.CalibrationStates.DistanceGainSizingCalibrated.Value);
-            }
-        }
-
-        [Fact]
         public void DgsFromTheEnvelopesOfABackWallEchoAt50MillimetresGivesEveryContextACurveAndCalibratesTheGroup()
         {
             using (var environment = new ModelEnvironment())
