@@ -106,17 +106,31 @@ namespace MinozaModelImplementation.Tests
         }
 
         /// <summary>
-        /// Hands the calibration's data handler one cycle of a gate A envelope (the one of the given
-        /// data type) over the group's beams, as the pipeline hands it. Envelopes of one data type
-        /// in one group share their group data id, so the first one of the type serves.
+        /// Hands the calibration's data handler one cycle of the gate A envelope of the given data
+        /// type over the group's beams, as the pipeline hands it: the readings as the engine gives
+        /// them (the uncorrected envelope) and, where the pipeline corrects positions, what it makes
+        /// of them (the envelope; the readings themselves where none is given). Envelopes of one data
+        /// type in one group share their group data id, so the first one of the type serves.
         /// </summary>
         private static void WriteEnvelopeCycle(ModelEnvironment environment, IPhasedArrayConventionalContextGroup group,
-            UnitType unit, DataType dataType, Func<Minoza.BusinessCore.IContext, double> value)
+            UnitType unit, DataType dataType, Func<Minoza.BusinessCore.IContext, double> value,
+            Func<Minoza.BusinessCore.IContext, double> correctedValue = null)
         {
-            var configuration = environment.Core.DataPipeline.DataConfigurationCollection
-                .Single(c => c.MultiContextEnvelopeCScanDatas.Any(e => e.OutputDataType == dataType));
-            var envelope = new BunchedCScanDataCollectionByContext(new EnvelopeSource(), unit, dataType,
-                configuration.MultiContextEnvelopeCScanDatas.First(e => e.OutputDataType == dataType).GroupDataID);
+            var configuration = environment.Core.DataPipeline.DataConfigurationCollection.Single(c => c.MultiContextEnvelopeCScanDatas.Any(e => e.OutputDataType == dataType));
+            int groupDataId = configuration.MultiContextEnvelopeCScanDatas.First(e => e.OutputDataType == dataType).GroupDataID;
+            var cycle = new BusinessCycleData();
+            cycle.MultiContextCScanDataEnvelopes.Add(new MultiContextCScanEnvelopeData
+            {
+                EnvelopeData = CreateEnvelope(group, unit, dataType, groupDataId, correctedValue ?? value),
+                UncorrectedEnvelopeData = CreateEnvelope(group, unit, dataType, groupDataId, value),
+            });
+            configuration.CycleHandler(cycle);
+        }
+
+        private static BunchedCScanDataCollectionByContext CreateEnvelope(IPhasedArrayConventionalContextGroup group,
+            UnitType unit, DataType dataType, int groupDataId, Func<Minoza.BusinessCore.IContext, double> value)
+        {
+            var envelope = new BunchedCScanDataCollectionByContext(new EnvelopeSource(), unit, dataType, groupDataId);
             foreach (var context in group.Contexts)
             {
                 envelope.Add(new CScanDataIdentifier(context.ID));
@@ -128,9 +142,7 @@ namespace MinozaModelImplementation.Tests
                 element.IsDetected = true;
                 element.Value = (float)value(context);
             }
-            var cycle = new BusinessCycleData();
-            cycle.MultiContextCScanDataEnvelopes.Add(new MultiContextCScanEnvelopeData { EnvelopeData = envelope });
-            configuration.CycleHandler(cycle);
+            return envelope;
         }
 
         /// <summary>
@@ -169,6 +181,48 @@ namespace MinozaModelImplementation.Tests
                     Assert.Equal(2, curve.Points.Count);
                     Assert.Equal(2 * 0.02 / group.Velocity.TotalVelocity.Value, curve.Points[1].Position, 9);
                     Assert.Equal(12, curve.Points[1].Value, 1);
+                });
+            }
+        }
+
+        [Fact]
+        public void TcgAutomaticCalibrationOnEchoesAt20MillimetresAndHalfTheReferenceAddsA6DecibelPointToTheGroupCurves()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                environment.StateMachine.StartAcquisition(true);
+                environment.StateMachine.GoToCalibration();
+                var calibration = (TcgCalibration)environment.Controller.CalibrationModel.StartTimeCorrectedGainCalibration();
+                var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
+
+                // The section the operator picks: every beam of the sectorial scan.
+                var section = calibration.TcgSectionEditor;
+                section.StartAngle.Value = section.StartAngle.Minimum;
+                section.EndAngle.Value = section.EndAngle.Maximum;
+
+                // One cycle of each gate A envelope: every beam sees its echo at 20 mm of half path
+                // (the engine's reading: the full-path time after the wedge and beam delays), at half
+                // the reference amplitude.
+                double echoTime = 2 * 0.02 / group.Velocity.TotalVelocity.Value;
+                double wedgeDelay = UnitUtils.Convert(group.WedgeDelay.Value, group.WedgeDelay.Unit, UnitType.Second);
+                double reference = group.ReferenceAmplitude.Value;
+                WriteEnvelopeCycle(environment, group, UnitType.Meter, DataType.Position,
+                    context => wedgeDelay + context.BeamDelay * 1e-9 + echoTime, context => 0.02);
+                WriteEnvelopeCycle(environment, group, UnitType.Percent, DataType.Amplitude, context => reference / 2);
+
+                var added = calibration.TryAddPointUsingEnvelope(out bool isPointsAdded);
+                Assert.Null(added.LastError);
+                Assert.Equal(SignalCorrectionByPositionAddPointResult.ResultType.Success, added.Type);
+                Assert.True(isPointsAdded);
+                calibration.AcceptCalibration();
+
+                Assert.True(group.CalibrationState.TimeCorrectedGainCalibrated.Value);
+                Assert.All(group.Contexts, context =>
+                {
+                    var curve = context.TimeCorrectedGainCurve.Value;
+                    Assert.Equal(2, curve.Points.Count);
+                    Assert.Equal(echoTime, curve.Points[1].Position, 9);
+                    Assert.Equal(curve.Points[0].Value + 6, curve.Points[1].Value, 1);
                 });
             }
         }

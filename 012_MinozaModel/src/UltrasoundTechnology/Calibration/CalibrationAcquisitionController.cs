@@ -338,9 +338,12 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 return null;
             }
 
+            // The calibrations read the gate readings as the engine gives them (a position is the
+            // time from the pulse, wedge and beam delays included, in seconds): the uncorrected
+            // envelope. An amplitude is the same in both.
             foreach (var envelope in cycleData.MultiContextCScanDataEnvelopes)
             {
-                var envelopeData = envelope?.EnvelopeData;
+                var envelopeData = envelope?.UncorrectedEnvelopeData;
                 if (envelopeData != null && envelopeData.GroupDataID == accessor.GroupDataId)
                 {
                     return envelopeData;
