@@ -37,6 +37,11 @@ namespace MinozaModelImplementation.Tests
                 gateB.Width.Value = 6;
                 Assert.Equal(12, gateB.Start.Value, 6);
                 Assert.Equal(6, gateB.Width.Value, 6);
+                // Shown in true depth, the gate is the depth BusinessCore's gate window holds.
+                var businessGroup = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
+                var businessGateB = businessGroup.Contexts[0].Gates.First(gate => gate.ID == (uint)GateID.B);
+                Assert.Equal(12, businessGateB.CscanWindow.StartInDepth.Value, 6);
+                Assert.Equal(6, businessGateB.CscanWindow.RangeInDepth.Value, 6);
                 gateB.IsEnabled.Value = false;
                 Assert.True(gateB.Start.IsReadOnly);
 

@@ -328,12 +328,12 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         }
 
         /// <summary>
-        /// Only TrueDepth maps to path-corrected display values. Every other correction type shows
-        /// raw sound path.
+        /// Only full path (the time of flight) shows the round trip. True depth and half path show
+        /// the one-way path.
         /// </summary>
         internal void OnGroupUltrasoundCorrectionTypeChanged(UltrasoundCorrectionType groupUltrasoundCorrection)
         {
-            if (groupUltrasoundCorrection == UltrasoundCorrectionType.TrueDepth)
+            if (groupUltrasoundCorrection == UltrasoundCorrectionType.FullPath)
             {
                 _ultrasoundUnitConverter.TargetPathCorrection = PathCorrectionType.Full;
             }
@@ -820,7 +820,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
 
         private static PathCorrectionType GetPathCorrection(UltrasoundCorrectionType groupUltrasoundCorrection)
         {
-            return (groupUltrasoundCorrection == UltrasoundCorrectionType.TrueDepth) ?
+            return (groupUltrasoundCorrection == UltrasoundCorrectionType.FullPath) ?
                 PathCorrectionType.Full : PathCorrectionType.Half;
         }
 
