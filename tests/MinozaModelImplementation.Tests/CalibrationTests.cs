@@ -175,6 +175,9 @@ namespace MinozaModelImplementation.Tests
                 point.Value.Value = 12;
                 calibration.AcceptCalibration();
                 Assert.True(group.CalibrationState.TimeCorrectedGainCalibrated.Value);
+                // The model's view of the current context's curve shows the point as it was edited.
+                var modelContext = environment.Controller.Devices.Items[0].Groups[0].FormationSettings.Contexts.Value.ContextSelector.Contexts.Value;
+                Assert.Equal(20, modelContext.TimeCorrectedGainCurve.Points[1].Position, 6);
                 Assert.All(group.Contexts, context =>
                 {
                     var curve = context.TimeCorrectedGainCurve.Value;

@@ -68,7 +68,7 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing
         {
             return new ModelUltrasoundUnitConverter(_ultrasoundCorrectionTypeValue,
                                                     _velocity,
-                                                    UnitType.Microsecond,
+                                                    UnitType.Second,
                                                     UltrasoundFoundation.PathCorrectionType.Full,
                                                     UltrasoundFoundation.AngleCorrectionType.None,
                                                     _angle);

@@ -156,7 +156,7 @@ namespace Minoza.Model.UltrasoundTechnology.Sizing
             return new Minoza.Model.UltrasoundTechnology.ModelUltrasoundUnitConverter(
                 _ultrasoundCorrectionTypeValue,
                 _velocity,
-                UnitType.Microsecond,
+                UnitType.Second,
                 UltrasoundFoundation.PathCorrectionType.Full,
                 UltrasoundFoundation.AngleCorrectionType.None,
                 _angle);
