@@ -1763,11 +1763,11 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                     break;
                 case TimeCorrectedGainAddPointStatus.AmplitudeLessThanMinimum:
                     result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.AmplitudeLessThanMinimum);
-                    // Unmapped statuses are reported as InvalidSignalSize.
                     break;
                 case TimeCorrectedGainAddPointStatus.SignalTooLow:
-                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.ResultConflictingPosition);
+                    result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.SignalTooLow);
                     break;
+                // Unmapped statuses are reported as InvalidCalibration.
                 default:
                     result = new SignalCorrectionByPositionAddPointResult(SignalCorrectionByPositionAddPointResult.ResultType.InvalidCalibration);
                     break;
