@@ -811,7 +811,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             }
             else
             {
-                var beamDelay = _contextSelector.Contexts.Value.BeamDelay.Convert(UnitType.Microsecond, UnitType.Microsecond);
+                var beamDelay = _contextSelector.Contexts.Value.BeamDelay.Convert(UnitType.Nanosecond, UnitType.Second);
                 var position = _calibrationAcquisitionController.GetCScanSample(_dataIdPosition).Value;
                 
                 input.EchoFullPathPositionInSecond = position - beamDelay;
