@@ -85,12 +85,11 @@ namespace MinozaModelImplementation.Tests
                 // wedge and beam delays (nanoseconds) put it, as a full-path time in seconds.
                 double targetTime = 2 * UnitUtils.Convert(calibration.RadiusEcho.Value, calibration.RadiusEcho.Unit, UnitType.Meter)
                     / UnitUtils.Convert(group.Velocity.TotalVelocity.Value, group.Velocity.TotalVelocity.Unit, UnitType.MeterPerSecond);
-                double wedgeDelay = UnitUtils.Convert(group.WedgeDelay.Value, group.WedgeDelay.Unit, UnitType.Second);
                 var beamDelays = group.Contexts.ToDictionary(context => context.ID, context => context.BeamDelay);
 
                 // One cycle carrying the gate A position envelope of the group's beams.
                 WriteEnvelopeCycle(environment, group, UnitType.Second, DataType.Position,
-                    context => wedgeDelay + context.BeamDelay * 1e-9 + targetTime + 1e-7);
+                    context => GatePositionReading(group, context, targetTime + 1e-7));
 
                 var result = section.Calibrate();
                 Assert.Equal(WedgeDelayCalibrationResult.ResultType.Valid, result.Type);
@@ -125,6 +124,15 @@ namespace MinozaModelImplementation.Tests
                 UncorrectedEnvelopeData = CreateEnvelope(group, unit, dataType, groupDataId, value),
             });
             configuration.CycleHandler(cycle);
+        }
+
+        /// <summary>
+        /// A gate position as the engine reads it: the full-path time of the echo after the wedge
+        /// delay and the beam's delay (nanoseconds), in seconds.
+        /// </summary>
+        private static double GatePositionReading(IPhasedArrayConventionalContextGroup group, Minoza.BusinessCore.IContext context, double echoTime)
+        {
+            return UnitUtils.Convert(group.WedgeDelay.Value, group.WedgeDelay.Unit, UnitType.Second) + context.BeamDelay * 1e-9 + echoTime;
         }
 
         private static BunchedCScanDataCollectionByContext CreateEnvelope(IPhasedArrayConventionalContextGroup group,
@@ -207,10 +215,9 @@ namespace MinozaModelImplementation.Tests
                 // (the engine's reading: the full-path time after the wedge and beam delays), at half
                 // the reference amplitude.
                 double echoTime = 2 * 0.02 / group.Velocity.TotalVelocity.Value;
-                double wedgeDelay = UnitUtils.Convert(group.WedgeDelay.Value, group.WedgeDelay.Unit, UnitType.Second);
                 double reference = group.ReferenceAmplitude.Value;
                 WriteEnvelopeCycle(environment, group, UnitType.Meter, DataType.Position,
-                    context => wedgeDelay + context.BeamDelay * 1e-9 + echoTime, context => 0.02);
+                    context => GatePositionReading(group, context, echoTime), context => 0.02);
                 WriteEnvelopeCycle(environment, group, UnitType.Percent, DataType.Amplitude, context => reference / 2);
 
                 var added = calibration.TryAddPointUsingEnvelope(out bool isPointsAdded);
@@ -284,10 +291,9 @@ namespace MinozaModelImplementation.Tests
                 // envelopes of amplitude and of position (the full-path time after the main bang,
                 // wedge and beam delays included).
                 double echoTime = 2 * 0.02 / group.Velocity.TotalVelocity.Value;
-                double wedgeDelay = UnitUtils.Convert(group.WedgeDelay.Value, group.WedgeDelay.Unit, UnitType.Second);
                 WriteEnvelopeCycle(environment, group, UnitType.Percent, DataType.Amplitude, context => 40);
                 WriteEnvelopeCycle(environment, group, UnitType.Second, DataType.Position,
-                    context => wedgeDelay + context.BeamDelay * 1e-9 + echoTime);
+                    context => GatePositionReading(group, context, echoTime));
 
                 Assert.Equal(SignalCorrectionByPositionAddPointResult.ResultType.Success, calibration.AddPoint());
                 Assert.True(calibration.CanAcceptCalibration.Value);
