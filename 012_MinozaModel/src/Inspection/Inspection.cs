@@ -1061,7 +1061,7 @@ namespace Minoza.Model.Inspection
 
                 ++_pendingProcessCount;
 
-                _mainThreadDispatcher.InvokeAsync( MainThreadEncoderDataHandler );
+                _mainThreadDispatcher.BeginInvoke( System.Windows.Threading.DispatcherPriority.Normal, new Action( MainThreadEncoderDataHandler ) );
             }
         }
 

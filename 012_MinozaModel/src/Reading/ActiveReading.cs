@@ -123,7 +123,7 @@ namespace Minoza.Model.Reading
                     // Queued rather than run inline, so the event thread never blocks on the
                     // user-interface thread; UpdateValue checks the flag again because disposal
                     // may happen before it runs.
-                    _mainThreadDispatcher.InvokeAsync(UpdateValue);
+                    _mainThreadDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(UpdateValue));
                 }
             }
             else

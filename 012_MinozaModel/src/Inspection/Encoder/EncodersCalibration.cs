@@ -267,7 +267,7 @@ namespace Minoza.Model.Inspection.Encoder
                 Copy(data.EncoderReadings);
             }
 
-            _mainThreadDispatcher.InvokeAsync(MainThreadDataHandler);
+            _mainThreadDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(MainThreadDataHandler));
         }
 
         private void Copy(IReadOnlyDictionary<BusinessCore.Mechanical.EncoderIdentifier, IEncoderData> encoderReadings)
