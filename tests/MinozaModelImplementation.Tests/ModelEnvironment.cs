@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Windows.Threading;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.FiniteStateMachine;
 using Minoza.Model;
@@ -32,6 +33,17 @@ namespace MinozaModelImplementation.Tests
             BusinessStateMachine = _instrument.BusinessStateMachine;
             Controller = _instrument.Controller;
             StateMachine = _instrument.StateMachine;
+        }
+
+        /// <summary>
+        /// Runs what the model queued on this thread's dispatcher (reading values, encoder passes),
+        /// as the user-interface thread would between two events.
+        /// </summary>
+        public static void RunDispatcherQueue()
+        {
+            var frame = new DispatcherFrame();
+            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => frame.Continue = false));
+            Dispatcher.PushFrame(frame);
         }
 
         public void Dispose()
