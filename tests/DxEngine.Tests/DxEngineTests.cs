@@ -33,6 +33,49 @@ namespace DxEngine.Tests
 
             AssertClose(Vector3.UnitZ, back);
             Assert.Equal(new Vector3(4, -2, 9), world.GetPosition());
+
+            // The angles come back from the rotation's cells; position and scale are written
+            // into the caller's matrix.
+            AssertClose(new Vector3(0.6f, -0.25f, 0.4f), Matrix.RotationYawPitchRoll(0.6f, -0.25f, 0.4f).GetYawPitchRoll());
+            var placed = Matrix.Identity;
+            placed.SetPosition(new Vector3(1, 2, 3));
+            placed.SetScale(new Vector3(2, 3, 4));
+            Assert.Equal(Matrix.Scaling(2, 3, 4) * Matrix.Translation(1, 2, 3), placed);
+        }
+
+        [Fact]
+        public void EachVisibleSceneNodeIsDrawnOnceAndAHiddenSubtreeNotAtAll()
+        {
+            // root -> A -> B -> C, and a hidden D with its child E under A. (The 2-D scene node
+            // walks its children the same way; its scene's Direct3D types don't load under Mono.)
+            var root = new SceneNode(null);
+            var a = new CountingNode3D();
+            var b = new CountingNode3D();
+            var c = new CountingNode3D();
+            var d = new CountingNode3D { IsVisible = false };
+            var e = new CountingNode3D();
+            root.AddChild(a);
+            a.AddChild(b);
+            b.AddChild(c);
+            a.AddChild(d);
+            d.AddChild(e);
+
+            root.Render();
+
+            Assert.Equal(new[] { 1, 1, 1, 0, 0 }, new[] { a.Draws, b.Draws, c.Draws, d.Draws, e.Draws });
+        }
+
+        private sealed class CountingNode3D : SceneNode
+        {
+            public int Draws;
+
+            public CountingNode3D() : base(null) { }
+
+            public override void Render()
+            {
+                Draws++;
+                base.Render();
+            }
         }
 
         [Fact]

@@ -61,9 +61,6 @@ namespace DxEngine.Scene2D
                     if (node.IsVisible)
                     {
                         node.Render(); // 부모 Node를 먼저 Rendering하고 자식 Node들을 Rendering (Painters algorithm, Depth sorting)
-                        // After Render, RenderChildren calls Render again on each child, which
-                        // goes through that child's own children.
-                        node.RenderChildren();
                     }
                     node.PostRender();
                 }

@@ -86,8 +86,8 @@ namespace DxEngine.Scene3D
         /// </summary>
         public virtual void Render()
         {
-            // Every child gets PreRender and PostRender even when hidden; visibility skips only
-            // Render and RenderChildren.
+            // Every child gets PreRender and PostRender even when hidden; visibility skips its
+            // Render, which draws the child and, through this method, its own children.
             foreach (var child in Childrens)
             {
                 child.PreRender();
@@ -95,7 +95,6 @@ namespace DxEngine.Scene3D
                 if (child.IsVisible)
                 {
                     child.Render();
-                    child.RenderChildren();
                 }
 
                 child.PostRender();

@@ -10,7 +10,7 @@ namespace DxEngine.Utils
             return matrix.TranslationVector;
         }
 
-        public static void SetPosition(this Matrix matrix, Vector3 pos)
+        public static void SetPosition(ref this Matrix matrix, Vector3 pos)
         {
             matrix.TranslationVector = pos;
         }
@@ -26,7 +26,7 @@ namespace DxEngine.Utils
             return new Vector3(res.X, res.Y, res.Z);
         }
 
-        public static void SetScale(this Matrix matrix, Vector3 scale)
+        public static void SetScale(ref this Matrix matrix, Vector3 scale)
         {
             matrix.M11 = scale.X;
             matrix.M22 = scale.Y;
@@ -38,17 +38,17 @@ namespace DxEngine.Utils
             float yaw, pitch, roll;
             var m = matrix;
 
-            pitch = (float)Math.Asin(-m.M43);
+            pitch = (float)Math.Asin(-m.M32);
             // Near pitch of plus or minus 90 degrees cos(pitch) nears zero and roll and yaw become
             // ambiguous, so yaw is fixed at 0.
             if (Math.Cos(pitch) > 0.001)
             {
-                roll = (float)Math.Atan2(m.M23, m.M33);
-                yaw = (float)Math.Atan2(m.M42, m.M44);
+                roll = (float)Math.Atan2(m.M12, m.M22);
+                yaw = (float)Math.Atan2(m.M31, m.M33);
             }
             else
             {
-                roll = (float)Math.Atan2(-m.M32, m.M22);
+                roll = (float)Math.Atan2(-m.M21, m.M11);
                 yaw = 0;
             }
 
