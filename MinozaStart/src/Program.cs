@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using Minoza.Foundation.Storage;
-using Minoza.Model.File;
 
 namespace Minoza.Start
 {
@@ -22,7 +21,7 @@ namespace Minoza.Start
                 {
                     if (setupFilePath != null)
                     {
-                        var fileController = (FileController)instrument.Controller.InternalFileController;
+                        var fileController = instrument.Controller.FileController;
                         var location = new StorageLocation(new StorageDevice(Path.GetDirectoryName(setupFilePath)), "", AccessRights.ReadOnly, nameof(LocationTypes.File));
                         var result = fileController.LoadSetup(location, Path.GetFileName(setupFilePath), false);
                         // A setup that fails to open or that validation refuses is not applied.

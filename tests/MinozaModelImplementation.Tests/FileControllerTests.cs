@@ -43,7 +43,7 @@ namespace MinozaModelImplementation.Tests
         {
             using (var environment = new ModelEnvironment())
             {
-                var files = (FileController)environment.Controller.FileController;
+                var files = environment.Controller.FileController;
                 // A data file carries its palettes; this instrument has none until one is applied.
                 var setup = environment.Controller.ExtractFullSetup();
                 var colors = new PaletteSetup { MainColors = { "000000", "ffffff" } };
@@ -130,7 +130,7 @@ namespace MinozaModelImplementation.Tests
         {
             using (var environment = new ModelEnvironment())
             {
-                var files = (FileController)environment.Controller.FileController;
+                var files = environment.Controller.FileController;
                 var group = environment.Controller.Devices.Items[0].Groups[0];
                 // Two laws of eight elements, in the format LawFileSerializer reads: angles in
                 // tenths of a degree, the velocity in m/s, delays in microseconds, lengths in mm.

@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using FoundationCLI.Geometry3D;
+
 namespace Minoza.Model.Layout
 {
     /// <summary>
@@ -5,5 +9,24 @@ namespace Minoza.Model.Layout
     /// </summary>
     public interface IWeldOverlay
     {
+        /// <summary>
+        /// Raised when the sections, the custom segments or the axis ranges change.
+        /// </summary>
+        event EventHandler OverlayChanged;
+
+        double AxisXStart { get; }
+
+        double AxisXRange { get; }
+
+        double AxisYStart { get; }
+
+        double AxisYRange { get; }
+
+        IReadOnlyList<IWeldOverlaySection> Sections { get; }
+
+        /// <summary>
+        /// The segments of a custom weld profile.
+        /// </summary>
+        IReadOnlyList<ISegment> CustomWeldOverlaySegments { get; }
     }
 }
