@@ -112,9 +112,10 @@ namespace BusinessSetupHistory.Tests
         {
             var setup = new V1_0R49.Setup.BusinessSetup();
             var device = new V1_0R49.Setup.DeviceSetup();
+            // 20 µs (in tenths of a nanosecond) over 1,000 points: 20 ns a point, two 10 ns samples.
             device.ContextGroupSetups.Add(new V1_0R49.Setup.ContextGroupSetup
             {
-                AScanRange = 20000,
+                AScanRange = 200000,
                 AScanPointQuantity = 1000,
                 AscanSampleInformation = new V1_0R49.Setup.AscanSampleInformation { AscanTimeResolution = 1e-8 },
             });
@@ -122,7 +123,7 @@ namespace BusinessSetupHistory.Tests
 
             var group = Assert.Single(Assert.Single(Upgrade(setup).DeviceSetups).ContextGroupSetups);
 
-            Assert.Equal((2u, 20000L, 1000u), (group.AScanScaleFactor, group.AScanRange, group.AScanPointQuantity));
+            Assert.Equal((2u, 200000L, 1000u), (group.AScanScaleFactor, group.AScanRange, group.AScanPointQuantity));
         }
     }
 }

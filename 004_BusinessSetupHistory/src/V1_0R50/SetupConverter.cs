@@ -11,7 +11,7 @@ namespace BusinessSetupHistory.V1_0R50
     /// </summary>
     internal static class SetupConverter
     {
-        private const double NanosecondsToSeconds = 1e-9;
+        private const double TenthsOfNanosecondToSeconds = 1e-10;
 
         /// <summary>
         /// Everything goes through automaticConvert; the scale factor of each group is then worked
@@ -46,7 +46,7 @@ namespace BusinessSetupHistory.V1_0R50
         }
 
         /// <summary>
-        /// The range (in nanoseconds) spread over the point quantity gives the time between two
+        /// The range (in tenths of a nanosecond) spread over the point quantity gives the time between two
         /// points; divided by the digitizer resolution and rounded to the nearest whole number, it
         /// gives the samples per point. Never less than 1, which is also the answer without points or range.
         /// </summary>
@@ -59,7 +59,7 @@ namespace BusinessSetupHistory.V1_0R50
                 return 1;
             }
 
-            double samplesPerPoint = contextGroupSetup.AScanRange * NanosecondsToSeconds / contextGroupSetup.AScanPointQuantity / resolution;
+            double samplesPerPoint = contextGroupSetup.AScanRange * TenthsOfNanosecondToSeconds / contextGroupSetup.AScanPointQuantity / resolution;
             return (uint)Math.Max(1.0, Math.Round(samplesPerPoint));
         }
     }
