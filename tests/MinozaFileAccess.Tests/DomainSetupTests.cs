@@ -16,6 +16,9 @@ namespace MinozaFileAccess.Tests
                 var setup = environment.Controller.ExtractFullSetup();
                 var business = setup.Business.DeviceSetups[0].ContextGroupSetups;
                 var model = setup.Model.DeviceSetups[0].GroupSetups.GroupSetupList;
+                // Gate A from 5 µs on: the setup keeps times in tenths of a nanosecond.
+                foreach (var context in business.SelectMany(group => group.ContextSetups))
+                    context.GateSetups[1].Start = 50000;
 
                 string json = DomainSetupSerializer.Serialize(DomainSetupConverter.Convert(setup, "3.3.0", false, null, null, null));
 
@@ -35,20 +38,27 @@ namespace MinozaFileAccess.Tests
                     Assert.Contains((uint)paut["pulseEcho"]["probeId"], probeIds);
                     Assert.Equal("Transversal", (string)paut["waveMode"]);
 
-                    // Times are written in seconds, the setup keeps them in picoseconds.
+                    // Times are written in seconds: the A-scan is 849 points of 40 ns, 33.96 µs.
                     var beams = (JArray)paut["beams"];
                     Assert.Equal(business[i].ContextSetups.Count, beams.Count);
-                    Assert.Equal(business[i].ProgrammedAScanRange * 1e-12, (double)beams[0]["ascanLength"], 15);
-                    Assert.True((double)beams[0]["ascanLength"] > 0);
+                    Assert.Equal((849u, 339600L), (business[i].AScanPointQuantity, business[i].ProgrammedAScanRange));
+                    Assert.Equal(3.396e-5, (double)beams[0]["ascanLength"], 15);
                     var gateA = paut["gates"].Single(gate => (string)gate["name"] == "Gate A");
                     Assert.Equal(beams.Count, ((JArray)gateA["starts"]).Count);
-                    Assert.Equal(business[i].ContextSetups[0].GateSetups[(int)(uint)gateA["id"]].Start * 1e-12, (double)gateA["starts"][0], 15);
+                    Assert.Equal(5e-6, (double)gateA["starts"][0], 15);
 
                     var ascan = group["dataset"]["ascan"];
                     Assert.Equal($"/Domain/DataGroups/{i}/Datasets/0/Amplitude", (string)ascan["amplitude"]["path"]);
                     Assert.Equal($"/Domain/DataGroups/{i}/Datasets/0/Status", (string)ascan["status"]["path"]);
                     Assert.Equal(new[] { "U", "UBeam", "Ultrasound" }, ascan["amplitude"]["dimensions"].Select(dimension => (string)dimension["axis"]));
+                    Assert.Equal(4e-8, (double)ascan["amplitude"]["dimensions"][2]["resolution"], 15);
                 }
+
+                // The 4.0 document reads the same times.
+                var domain40 = JObject.Parse(Minoza.FileAccess.Serializers.DomainSetup40.DomainSetupSerializer.Serialize(
+                    Minoza.FileAccess.Serializers.DomainSetup40.DomainSetupConverter.Convert(setup, "4.0.0-Dev", "4.0.0-Dev")));
+                Assert.All(domain40.SelectTokens("$..ascanLength"), length => Assert.Equal(3.396e-5, (double)length, 15));
+                Assert.Equal(5e-6, (double)domain40.SelectTokens("$..gates[?(@.name == 'Gate A')].starts[0]").First(), 15);
             }
         }
     }

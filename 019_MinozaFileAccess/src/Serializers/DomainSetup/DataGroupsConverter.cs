@@ -140,7 +140,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                 return null;
             }
 
-            double programmedAscanRange = UnitUtils.Convert((double)businessGroup.ProgrammedAScanRange, UnitType.Picosecond, UnitType.Second);
+            double programmedAscanRange = UnitUtils.Convert((double)businessGroup.ProgrammedAScanRange, UnitType.TenthOfNanosecond, UnitType.Second);
 
             Ut ut = new Ut
             {
@@ -151,7 +151,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                 waveMode = ConvertWaveType(businessGroup.WaveType),
                 velocity = businessGroup.SoundVelocity,
                 refractedAngle = businessGroup.ContextSetups[0].RefractedAngle,
-                ascanStart = UnitUtils.Convert((double)businessGroup.ProgrammedAScanStart, UnitType.Picosecond, UnitType.Second),
+                ascanStart = UnitUtils.Convert((double)businessGroup.ProgrammedAScanStart, UnitType.TenthOfNanosecond, UnitType.Second),
                 ascanLength = programmedAscanRange,
                 digitizingFrequency = 100e6,
                 highAmplitude = generalDisplay.PercentageMode,
@@ -517,8 +517,8 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                         id = context.ID,
                         skewAngle = context.SkewAngle,
                         refractedAngle = context.RefractedAngle,
-                        ascanStart = UnitUtils.Convert((double)businessGroup.ProgrammedAScanStart, UnitType.Picosecond, UnitType.Second),
-                        ascanLength = UnitUtils.Convert((double)businessGroup.ProgrammedAScanRange, UnitType.Picosecond, UnitType.Second),
+                        ascanStart = UnitUtils.Convert((double)businessGroup.ProgrammedAScanStart, UnitType.TenthOfNanosecond, UnitType.Second),
+                        ascanLength = UnitUtils.Convert((double)businessGroup.ProgrammedAScanRange, UnitType.TenthOfNanosecond, UnitType.Second),
                         beamDelay = UnitUtils.Convert(context.BeamDelay, UnitType.Microsecond, UnitType.Second),
                         gainOffset = context.GainOffset,
                         tcg = businessGroup.CalibrationState.TimeCorrectedGainCalibration.IsCalibrated
@@ -639,7 +639,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             List<double> starts = new List<double>();
             for (int myIndex = 0; myIndex < contextSetups.Count; myIndex++)
             {
-                starts.Add(UnitUtils.Convert((double)contextSetups[myIndex].GateSetups[gateIndex].Start, UnitType.Picosecond, UnitType.Second));
+                starts.Add(UnitUtils.Convert((double)contextSetups[myIndex].GateSetups[gateIndex].Start, UnitType.TenthOfNanosecond, UnitType.Second));
             }
             return starts;
         }
@@ -649,7 +649,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             List<double> lengths = new List<double>();
             for (int myIndex = 0; myIndex < contextSetups.Count; myIndex++)
             {
-                lengths.Add(UnitUtils.Convert((double)contextSetups[myIndex].GateSetups[gateIndex].Width, UnitType.Picosecond, UnitType.Second));
+                lengths.Add(UnitUtils.Convert((double)contextSetups[myIndex].GateSetups[gateIndex].Width, UnitType.TenthOfNanosecond, UnitType.Second));
             }
             return lengths;
         }
@@ -689,8 +689,8 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                 // beams.
                 if (oneGateMode || gate.ConfigurationType == GateConfigurationType.SoundPath)
                 {
-                    start = UnitUtils.Convert((double)gate.Start, UnitType.Picosecond, UnitType.Second);
-                    length = UnitUtils.Convert((double)gate.Width, UnitType.Picosecond, UnitType.Second);
+                    start = UnitUtils.Convert((double)gate.Start, UnitType.TenthOfNanosecond, UnitType.Second);
+                    length = UnitUtils.Convert((double)gate.Width, UnitType.TenthOfNanosecond, UnitType.Second);
                 }
                 else
                 {
@@ -1049,14 +1049,14 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             double? offset = null;
             if (aScanStart != null)
             {
-                offset = UnitUtils.Convert(aScanStart.Value, UnitType.Picosecond, UnitType.Second);
+                offset = UnitUtils.Convert(aScanStart.Value, UnitType.TenthOfNanosecond, UnitType.Second);
             }
             return new Dimension
             {
                 axis = AxisType.Ultrasound,
                 quantity = pointQty,
                 offset = offset,
-                resolution = UnitUtils.Convert(ascanResolution, UnitType.Picosecond, UnitType.Second),
+                resolution = UnitUtils.Convert(ascanResolution, UnitType.TenthOfNanosecond, UnitType.Second),
             };
         }
 
@@ -1109,7 +1109,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                     refractedAngle = context.RefractedAngle,
                     uCoordinateOffset = baseUOffset + context.ScanOffset + probePositioning.ScanOffset,
                     vCoordinateOffset = scanSign * context.IndexOffset + probePositioning.IndexOffset,
-                    ultrasoundOffset = UnitUtils.Convert((double)businessGroup.ProgrammedAScanStart, UnitType.Picosecond, UnitType.Second),
+                    ultrasoundOffset = UnitUtils.Convert((double)businessGroup.ProgrammedAScanStart, UnitType.TenthOfNanosecond, UnitType.Second),
                 };
 
                 dataBeams.Add(dataBeam);

@@ -204,7 +204,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
 
             // The programmed range is stored in picoseconds and written in seconds. For example,
             // 50 µs (5E+07 ps) becomes 5E-05 s.
-            double programmAScanRange = UnitUtils.Convert((double)businessGroup.ProgrammedAScanRange, UnitType.Picosecond, UnitType.Second);
+            double programmAScanRange = UnitUtils.Convert((double)businessGroup.ProgrammedAScanRange, UnitType.TenthOfNanosecond, UnitType.Second);
 
             var ut = new Ut
             {
@@ -214,7 +214,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                 waveMode = ConvertWaveType(businessGroup.WaveType),
                 velocity = businessGroup.SoundVelocity,
                 refractedAngle = businessGroup.ContextSetups[0].RefractedAngle,
-                ascanStart = UnitUtils.Convert((double)businessGroup.ProgrammedAScanStart, UnitType.Picosecond, UnitType.Second),
+                ascanStart = UnitUtils.Convert((double)businessGroup.ProgrammedAScanStart, UnitType.TenthOfNanosecond, UnitType.Second),
                 ascanLength = programmAScanRange,
                 digitizingFrequency = 100E6, // Input 5: hard-coded to 100.0 MHz
                 highAmplitude = generalDisplay.PercentageMode,
@@ -718,8 +718,8 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                     id = setupBeam.ID,
                     skewAngle = setupBeam.SkewAngle,
                     refractedAngle = setupBeam.RefractedAngle,
-                    ascanStart = UnitUtils.Convert((double)businessGroup.ProgrammedAScanStart, UnitType.Picosecond, UnitType.Second),
-                    ascanLength = UnitUtils.Convert((double)businessGroup.ProgrammedAScanRange, UnitType.Picosecond, UnitType.Second),
+                    ascanStart = UnitUtils.Convert((double)businessGroup.ProgrammedAScanStart, UnitType.TenthOfNanosecond, UnitType.Second),
+                    ascanLength = UnitUtils.Convert((double)businessGroup.ProgrammedAScanRange, UnitType.TenthOfNanosecond, UnitType.Second),
                     beamDelay = UnitUtils.Convert(setupBeam.BeamDelay, UnitType.Microsecond, UnitType.Second),
                     gainOffset = setupBeam.GainOffset,
                     sumGain = setupBeam.SumGain,
@@ -843,7 +843,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             {
                 // Every context must have at least gateIndex + 1 gates. The index is taken from
                 // the first context's gate count.
-                gateStarts.Add(UnitUtils.Convert((double)contextSetups[cntxIndex].GateSetups[gateIndex].Start, UnitType.Picosecond, UnitType.Second));
+                gateStarts.Add(UnitUtils.Convert((double)contextSetups[cntxIndex].GateSetups[gateIndex].Start, UnitType.TenthOfNanosecond, UnitType.Second));
             }
 
             return gateStarts;
@@ -860,7 +860,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             var gateLengths = new List<double>();
             for (var cntxIndex = 0; cntxIndex < contextSetups.Count; cntxIndex++)
             {
-                gateLengths.Add(UnitUtils.Convert((double)contextSetups[cntxIndex].GateSetups[gateIndex].Width, UnitType.Picosecond, UnitType.Second));
+                gateLengths.Add(UnitUtils.Convert((double)contextSetups[cntxIndex].GateSetups[gateIndex].Width, UnitType.TenthOfNanosecond, UnitType.Second));
             }
 
             return gateLengths;
@@ -896,8 +896,8 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                 // values as the one start and length.
                 if (oneGateMode || gate.ConfigurationType == GateConfigurationType.SoundPath)
                 {
-                    start = UnitUtils.Convert((double)gate.Start, UnitType.Picosecond, UnitType.Second);
-                    length = UnitUtils.Convert((double)gate.Width, UnitType.Picosecond, UnitType.Second);
+                    start = UnitUtils.Convert((double)gate.Start, UnitType.TenthOfNanosecond, UnitType.Second);
+                    length = UnitUtils.Convert((double)gate.Width, UnitType.TenthOfNanosecond, UnitType.Second);
                 }
                 else
                 {
@@ -1402,7 +1402,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             // because its per-beam ultrasound offset carries the start.
             if (aScanStart != null)
             {
-                aScanStartValue = UnitUtils.Convert(aScanStart.Value, UnitType.Picosecond, UnitType.Second);
+                aScanStartValue = UnitUtils.Convert(aScanStart.Value, UnitType.TenthOfNanosecond, UnitType.Second);
             }
 
             return new Dimension
@@ -1410,7 +1410,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                 axis = AxisType.Ultrasound,
                 quantity = pointQty,
                 offset = aScanStartValue,
-                resolution = UnitUtils.Convert(ascanResolution, UnitType.Picosecond, UnitType.Second)
+                resolution = UnitUtils.Convert(ascanResolution, UnitType.TenthOfNanosecond, UnitType.Second)
             };
         }
 
@@ -1490,7 +1490,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                     refractedAngle = context.RefractedAngle,
                     uCoordinateOffset = baseUOffset + context.ScanOffset + probePos.ScanOffset,
                     vCoordinateOffset = sign * context.IndexOffset + probePos.IndexOffset,
-                    ultrasoundOffset = UnitUtils.Convert((double)businessGroup.ProgrammedAScanStart, UnitType.Picosecond, UnitType.Second)
+                    ultrasoundOffset = UnitUtils.Convert((double)businessGroup.ProgrammedAScanStart, UnitType.TenthOfNanosecond, UnitType.Second)
                 });
             }
 
