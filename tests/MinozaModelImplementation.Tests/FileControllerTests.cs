@@ -49,6 +49,9 @@ namespace MinozaModelImplementation.Tests
                 var colors = new PaletteSetup { MainColors = { "000000", "ffffff" } };
                 setup.Model.GeneralDisplay.PalettesSetup = new PalettesSetup { AmplitudePalettes = colors, PositionPalettes = colors, TofdPalettes = colors };
                 environment.Controller.ApplySetup(setup);
+                // A setup load of a missing file is refused; the scan below is still saved.
+                var data = new StorageLocation(new StorageDevice(environment.Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File));
+                Assert.Equal(FileErrorType.FileDoesNotExist, Assert.Single(files.LoadSetup(data, "Missing" + FileExtensions.FreedomSetupExtension, false).OpenError));
                 environment.StateMachine.StartAcquisition(true);
                 Assert.Equal(State.Acquisition, environment.StateMachine.CurrentState);
 
@@ -67,7 +70,6 @@ namespace MinozaModelImplementation.Tests
                 }
                 Assert.True(files.EstimateFileSize() > 0);
 
-                var data = new StorageLocation(new StorageDevice(environment.Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File));
                 string name = "Scan" + files.DataFileExtension();
                 files.SaveData(data, name);
                 string path = Path.Combine(data.FullPath, name);

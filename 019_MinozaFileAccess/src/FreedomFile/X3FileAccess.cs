@@ -308,6 +308,10 @@ namespace Minoza.FileAccess.FreedomFile
                 if (fileOpenResult.OpenResult.AnyValidation)
                     return;
 
+                // The working path is cleared once the load goes ahead (a refused load keeps it for
+                // the next save), so a failing load never deletes it through the catch handlers.
+                _workingFileFullPath = null;
+
                 using (new BigUglyMessyDeactivatorScope(this))
                 {
                     // Property-changed notifications are suppressed while the setup is applied and
@@ -366,10 +370,6 @@ namespace Minoza.FileAccess.FreedomFile
         public OpenResult LoadSetup(Setup setup, string filePath, string fileName, bool isResettingToDefaultSetup)
         {
             var currentResults = new OpenResult();
-            // The working path is cleared first, so a failing load never deletes the previous
-            // working file through the catch handlers.
-            _workingFileFullPath = null;
-
             var fileFullPath = Path.Combine(filePath, fileName);
             if (!ValidateSourceFile(fileFullPath, currentResults, true))
                 return currentResults;
