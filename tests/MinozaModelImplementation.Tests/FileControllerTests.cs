@@ -87,6 +87,12 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(PositionStatus.PositionInUse, loaded.ReadAt(new Position(2), out var back));
                 Assert.Equal(written[2], Samples(back));
 
+                // A legacy .opd that cannot be converted is refused, and the scan stays open.
+                File.WriteAllBytes(Path.Combine(data.FullPath, "Old.opd"), new byte[] { 5, 6, 7, 8 });
+                Assert.Equal(LegacyConversionErrorCode.UnsupportedFile, files.LoadData(data, "Old.opd", false).LegacyConversionErrorCode);
+                Assert.Equal(PositionStatus.PositionInUse, environment.FileAccess.RawCycleFile.ReadAt(new Position(2), out back));
+                Assert.Equal(written[2], Samples(back));
+
                 string exports = Path.Combine(environment.Folder, "Export");
                 Directory.CreateDirectory(exports);
                 int contexts = groups[0].AscanCount;
@@ -124,6 +130,9 @@ namespace MinozaModelImplementation.Tests
                 var ascanDescriptors = File.ReadAllLines(Path.Combine(exports, "Raw", "AscanDescriptor.csv")).Skip(1).Where(line => line.Length != 0).ToArray();
                 Assert.Equal(contexts, ascanDescriptors.Length);
                 Assert.All(ascanDescriptors, line => Assert.Equal(groups[0].AscanPointCount.ToString(CultureInfo.InvariantCulture), line.Split(';')[1]));
+
+                environment.StateMachine.StartAcquisition(true);
+                Assert.Equal(State.Acquisition, environment.StateMachine.CurrentState);
             }
         }
 

@@ -33,12 +33,13 @@ namespace Minoza.Model.File
         public List<AdjustmentType> Adjustment { get; } = new List<AdjustmentType>();
 
         /// <summary>
-        /// Whether opening the file reported a validation or an adjustment.
+        /// Whether opening the file reported a validation, an adjustment or a legacy conversion error.
         /// </summary>
-        public bool AnyValidation => Validation.Count > 0 || Adjustment.Count > 0;
+        public bool AnyValidation => Validation.Count > 0 || Adjustment.Count > 0 || LegacyConversionErrorCode != null;
 
         /// <summary>
-        /// Whether opening the file reported an error, a validation or an adjustment.
+        /// Whether opening the file reported an error, a validation, an adjustment or a legacy
+        /// conversion error.
         /// </summary>
         public bool Any => OpenError.Count > 0 || AnyValidation;
     }
