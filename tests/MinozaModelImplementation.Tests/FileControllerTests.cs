@@ -7,7 +7,6 @@ using System.Text;
 using Minoza.BusinessCore.Pipeline.Factory;
 using Minoza.DataComponent;
 using Minoza.DataComponent.RawData;
-using Minoza.DataLayerToolbox.Data;
 using Minoza.DataLayerToolbox.RawCycleData;
 using Minoza.Foundation.Storage;
 using Minoza.Model;
@@ -57,7 +56,9 @@ namespace MinozaModelImplementation.Tests
 
                 // The stand-in engine acquires nothing: the scan's cycles are written into the
                 // working file as the acquisition does, one per scan position, for the device's groups.
+                // The highest context's samples are all 31,907.
                 var groups = FactoryUtilities.CreateDataLayerGroups(environment.Core.InternalDevices[0].ContextGroups);
+                int contexts = groups[0].AscanCount;
                 var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
                 var written = new List<short[]>();
                 var scan = (OdatFile)environment.FileAccess.RawCycleFile;
@@ -65,6 +66,7 @@ namespace MinozaModelImplementation.Tests
                 for (int i = 0; i < CycleCount; i++)
                 {
                     RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(i + 1));
+                    cycle.ConcreteAscanAmplitude16.DiscreteMemoryZones[contexts - 1].Fill(31907);
                     written.Add(Samples(cycle));
                     Assert.Equal(PositionStatus.PositionInUse, scan.WriteAt(new Position(i), cycle));
                 }
@@ -95,7 +97,6 @@ namespace MinozaModelImplementation.Tests
 
                 string exports = Path.Combine(environment.Folder, "Export");
                 Directory.CreateDirectory(exports);
-                int contexts = groups[0].AscanCount;
 
                 // C-scan: one row per context (highest first), one column per scan position; the
                 // positions written hold a value, the others none.
@@ -109,19 +110,12 @@ namespace MinozaModelImplementation.Tests
                 });
 
                 // B-scan: one line of A-scan samples per context (highest first) and scan
-                // position; the written samples, as amplitudes.
+                // position, as amplitudes. At 200 % (soft gain 0 dB) the ±100 % samples span ±200 %,
+                // 400 % over 65,536 steps; sample 31,907 is step 31,908 (sample −1 is 0): 194.75 %.
+                Assert.Equal(200, environment.Controller.DisplaySettings.PercentageMode.Value);
                 var bscanRows = DataRows(files.ExportBScanData(exports), "Values are displayed in amplitude (%).").Skip(1).ToArray();
-                int multiplier = (int)(environment.Controller.DisplaySettings.PercentageMode.Value / 100.0);
-                var gain = Math.Pow(10, environment.Controller.Devices.Items[0].Groups[0].AmplitudeSettings.SoftGain.Value / 20);
-                var format = new NumberFormatInfo { NumberDecimalSeparator = ".", NumberDecimalDigits = 2, NumberGroupSeparator = "" };
                 for (int i = 0; i < CycleCount; i++)
-                {
-                    Assert.Equal(PositionStatus.PositionInUse, loaded.ReadAt(new Position(i), out var recorded));
-                    var converter = SampleConverter.CreateNewFromDescriptor(recorded.Descriptor.AscanDescriptors.DiscreteMemoryZones[contexts - 1][0], multiplier);
-                    var samples = recorded.AscanAmplitude16.DiscreteReadOnlyMemoryZones[contexts - 1];
-                    var expected = Enumerable.Range(0, samples.Count).Select(s => (converter.ToFloat(samples[s]) * (float)gain).ToString("N", format));
-                    Assert.Equal(string.Join("\t", expected), bscanRows[i]);
-                }
+                    Assert.Equal(string.Join("\t", Enumerable.Repeat("194.75", groups[0].AscanPointCount)), bscanRows[i]);
                 Assert.StartsWith("---", bscanRows[CycleCount]);
 
                 // Raw cycles: the descriptors of the first cycle, one file per kind in a folder

@@ -79,13 +79,13 @@ namespace Minoza.DataLayerToolbox.Data
             new SampleConverter(sampleInterval, valueInterval);
         
         /// <summary>
-        /// amplitudeMultiplier scales only the upper value bound, not the lower one.
+        /// amplitudeMultiplier scales both value bounds, e.g. ±100 % at 200 % gives ±200 %.
         /// </summary>
         public static SampleConverter CreateNewFromDescriptor(AscanDescriptor descriptor,
                                                               int amplitudeMultiplier = 1) =>
             new SampleConverter(
                 new IntInterval(descriptor.AmplitudeSampleMin, descriptor.AmplitudeSampleMax),
-                new FloatInterval(descriptor.AmplitudeValueMin, descriptor.AmplitudeValueMax * amplitudeMultiplier)
+                new FloatInterval(descriptor.AmplitudeValueMin * amplitudeMultiplier, descriptor.AmplitudeValueMax * amplitudeMultiplier)
             );
     }
 }
