@@ -56,7 +56,7 @@ namespace MinozaModelImplementation.Tests
 
                 // The stand-in engine acquires nothing: the scan's cycles are written into the
                 // working file as the acquisition does, one per scan position, for the device's groups.
-                // The highest context's samples are all 31,907.
+                // The highest context's samples are all 31,907, every gate's echo at 12.64 µs.
                 var groups = FactoryUtilities.CreateDataLayerGroups(environment.Core.InternalDevices[0].ContextGroups);
                 int contexts = groups[0].AscanCount;
                 var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
@@ -67,6 +67,8 @@ namespace MinozaModelImplementation.Tests
                 {
                     RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(i + 1));
                     cycle.ConcreteAscanAmplitude16.DiscreteMemoryZones[contexts - 1].Fill(31907);
+                    foreach (var cscans in cycle.ConcreteCscanData.DiscreteMemoryZones)
+                        cscans.Fill(new RawCScan { Peak = i + 1, AbsolutePositionPeak = 12.64e-6f, AbsolutePositionCrossing = 12.64e-6f });
                     written.Add(Samples(cycle));
                     Assert.Equal(PositionStatus.PositionInUse, scan.WriteAt(new Position(i), cycle));
                 }
@@ -108,6 +110,14 @@ namespace MinozaModelImplementation.Tests
                     Assert.All(cells.Skip(1).Take(CycleCount), cell => double.Parse(cell, CultureInfo.InvariantCulture));
                     Assert.All(cells.Skip(1 + CycleCount), cell => Assert.Equal("---", cell));
                 });
+
+                // Gate A's position: each row the true depth of its own beam, v·(t − beam delay)/2·cos(angle)
+                // at 3,240 m/s, e.g. 70° (9.04 µs): 3240 × 3.60 µs / 2 × cos 70° = 1.99 mm.
+                var group = environment.Controller.Devices.Items[0].Groups[0];
+                group.CScanDataSources[0].Value = CScanDataSource.CreatePositionDataSource(Minoza.Model.UltrasoundTechnology.Gate.GateID.A);
+                var depthRows = DataRows(files.ExportCScanData(exports, 0), "Deg / mm");
+                foreach (var (row, angle, depth) in new[] { (0, "70.000", "1.99"), (1, "69.000", "2.12"), (contexts - 1, "40.000", "7.35") })
+                    Assert.Equal(new[] { angle }.Concat(Enumerable.Repeat(depth, CycleCount)), depthRows[row].Split('\t').Take(1 + CycleCount));
 
                 // B-scan: one line of A-scan samples per context (highest first) and scan
                 // position, as amplitudes. At 200 % (soft gain 0 dB) the ±100 % samples span ±200 %,

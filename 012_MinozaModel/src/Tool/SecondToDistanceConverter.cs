@@ -12,7 +12,7 @@ namespace Minoza.Model.Tool
 
         public SecondToDistanceConverter(UltrasoundUnitConverter<double> converter, double wedgeDelay, Dictionary<int, double> beamDelays)
         {
-            // Mutates the caller's converter: its source unit is forced to meters.
+            // Mutates the caller's converter: its source unit is forced to seconds.
             AdjustSourceUnitIfNeeded(converter);
 
             this._unitConverter = converter;
@@ -21,16 +21,17 @@ namespace Minoza.Model.Tool
         }
 
         /// <summary>
-        /// TFM image linear axis should be in meters in order to set displayed distance/depth value based on CurrentDistanceUnit
+        /// The gate positions are echo times in seconds; the converter takes them through the
+        /// velocity to the displayed distance/depth unit.
         /// </summary>
         private static void AdjustSourceUnitIfNeeded(IUnitConverter<double> converter)
         {
-            if (converter.SourceUnit == UnitType.Meter)
+            if (converter.SourceUnit == UnitType.Second)
             {
                 return;
             }
 
-            converter.SourceUnit = UnitType.Meter;
+            converter.SourceUnit = UnitType.Second;
         }
 
         public float TimePositionToDistance(float timePositionInSecond, int contextId)

@@ -49,13 +49,11 @@ namespace Minoza.FileAccess.Export
             {
                 destinationFile.Write(_converter.IndexAxisToString(indexaxis));
                 destinationFile.Write('\t');
-                // The index value is decremented before the angle is set, so the angle belongs to
-                // the next row rather than the label just written.
-                indexaxis -= IndexAxisResolution;
                 if(IndexAxisUnit == UnitType.Degree)
                 {
                     SecondToDistance?.SetAngle(indexaxis);
                 }
+                indexaxis -= IndexAxisResolution;
 
                 for(var scanaxis = scanaxisHead; scanaxis <= scanaxisTail; ++scanaxis)
                 {

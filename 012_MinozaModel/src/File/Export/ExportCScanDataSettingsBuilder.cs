@@ -103,15 +103,15 @@ namespace Minoza.Model.File.Export
         private static double GetWedgeDelay(
             INumericProperty<double> valueProperty)
         {
-            return valueProperty.Value.Convert(valueProperty.Unit, UnitType.Microsecond);
+            return valueProperty.Value.Convert(valueProperty.Unit, UnitType.Second);
         }
 
         private Dictionary<int, double> GetContextBeamDelays(int firstContextId)
         {
             return CurrentGroup.FormationSettings.Contexts.Value.ToDictionary(
                 k => (int)k.ID+ firstContextId,
-                // The model keeps beam delays in microseconds, the unit of the export.
-                v => v.BeamDelay);
+                // The model keeps beam delays in microseconds; the echo times they come off are in seconds.
+                v => v.BeamDelay.Convert(UnitType.Microsecond, UnitType.Second));
         }
     }
 }
