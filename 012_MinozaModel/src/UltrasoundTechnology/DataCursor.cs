@@ -31,7 +31,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
         private readonly NumericProperty<double> _distanceCursorPositionProperty;
         private IInternalStateMachine _stateMachine;
-        private readonly double _offsetMeterConversionFactor;
+        private readonly double _offsetMillimeterConversionFactor;
         //_______________________________________________________________________
 
         private readonly CustomUnitConverter<double> _unitConverter;
@@ -60,7 +60,7 @@ namespace Minoza.Model.UltrasoundTechnology
             if (probeOffset == null)
                 throw new ArgumentNullException(nameof(probeOffset));
             // Taken once, so a later change of the probe offset unit is not reflected.
-            _offsetMeterConversionFactor = UnitUtils.GetConversionFactor(probeOffset.Unit, UnitType.Meter);
+            _offsetMillimeterConversionFactor = UnitUtils.GetConversionFactor(probeOffset.Unit, UnitType.Millimeter);
             _inspectionEncoderPosition = inspectionEncoderPosition;
             _distanceCursorPositionValue = distanceDataCursor;
             _probeOffsetValue = probeOffset;
@@ -142,9 +142,9 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </param>
         private void InitializeDistanceCursorPosition(out NumericProperty <double> dataCursorPosition, out CustomUnitConverter<double> unitConverter)
         {
-            // Display unit is read once here; the meter side of the converter applies the probe
-            // offset.
-            unitConverter = new CustomUnitConverter<double>(Units.Instance.DistanceUnitType.ChoiceValue.Value, UnitType.Meter,
+            // Display unit is read once here; the millimetre side of the converter (the inspection
+            // keeps its positions in millimetres) applies the probe offset.
+            unitConverter = new CustomUnitConverter<double>(Units.Instance.DistanceUnitType.ChoiceValue.Value, UnitType.Millimeter,
                 ConvertInspectionCursorToGroupCursor, ConvertGroupCursorToInspectionCursor );
 
             dataCursorPosition = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>()
@@ -162,22 +162,22 @@ namespace Minoza.Model.UltrasoundTechnology
         }
         //_______________________________________________________________________
 
-        private double ConvertInspectionCursorToGroupCursor(double valueInMeter)
+        private double ConvertInspectionCursorToGroupCursor(double valueInMillimeter)
         {
-            // Offset is added only without a Pipeline encoder, e.g. 0.5 m with a 20 mm offset
-            // shows 0.52 m.
+            // Offset is added only without a Pipeline encoder, e.g. 500 mm with a 20 mm offset
+            // shows 520 mm.
             return _inspectionEncoderPosition.Unit == UnitType.Meter
-                ? valueInMeter
-                : valueInMeter + _probeOffsetValue.Value * _offsetMeterConversionFactor;
+                ? valueInMillimeter
+                : valueInMillimeter + _probeOffsetValue.Value * _offsetMillimeterConversionFactor;
         }
         //_______________________________________________________________________
 
-        private double ConvertGroupCursorToInspectionCursor(double valueInMeter)
+        private double ConvertGroupCursorToInspectionCursor(double valueInMillimeter)
         {
-            // Inverse of the conversion above, so writing 0.52 m stores 0.5 m with a 20 mm offset.
+            // Inverse of the conversion above, so writing 520 mm stores 500 mm with a 20 mm offset.
             return _inspectionEncoderPosition.Unit == UnitType.Meter
-                ? valueInMeter
-                : valueInMeter - _probeOffsetValue.Value * _offsetMeterConversionFactor;
+                ? valueInMillimeter
+                : valueInMillimeter - _probeOffsetValue.Value * _offsetMillimeterConversionFactor;
         }
         //_______________________________________________________________________
         private void OnProbeScanOffsetValueChanged(object sender, EventArgs args)
