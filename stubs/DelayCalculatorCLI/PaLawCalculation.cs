@@ -155,7 +155,7 @@ namespace DelayCalculatorCLI
                 {
                     FocusingDepth = formation.StartDepth,
                     ProbeSkewAngle = probe.ProbeSkewAngle,
-                    BeamSkewAngle = probe.ProbeSkewAngle + skew,
+                    BeamSkewAngle = skew,
                     RefractedAngle = refractedAngle,
                     PrimaryOffset = exit[0],
                     SecondaryOffset = exit[1],

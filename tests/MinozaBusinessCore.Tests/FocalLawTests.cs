@@ -183,6 +183,16 @@ namespace MinozaBusinessCore.Tests
                 // The central ray meets the part farther along the wedge at a larger angle.
                 Assert.True(IsMonotonic(laws.Select(l => l.IndexOffset).ToArray(), 1));
 
+                // A sector across 0° (-30° to 30° by 10°): relative to the probe, the beams before 0°
+                // are the negative angles, turned 180° (backwards); the others keep the probe's 0°.
+                parameters.FirstBeamRefractedAngle.Value = -30;
+                parameters.LastBeamRefractedAngle.Value = 30;
+                parameters.BeamRefractedAngleStep.Value = 10;
+                group.CalculateAndConfigureBeams(parameters, true);
+                Assert.Empty(group.CalculationBeamErrors ?? new List<DelayCalculatorError>());
+                Assert.Equal(new[] { -30.0, -20, -10, 0, 10, 20, 30 }, group.Contexts.Select(c => Math.Round(c.BeamPositioning.RefractedAngleRelativeToProbe, 6)));
+                Assert.Equal(new[] { 180.0, 180, 180, 0, 0, 0, 0 }, group.Contexts.Select(c => Math.Round(c.BeamPositioning.SkewRelativeToProbe, 6)));
+
                 // A lateral sector at 60° (beams skewed from -10° to 10°) goes to the newer
                 // calculator: on this one-row probe its laws are symmetric in the skew, and its
                 // unskewed law is the sectorial scan's law at 60°.
@@ -208,6 +218,7 @@ namespace MinozaBusinessCore.Tests
                 }
 
                 Assert.Equal(20, skewed[4].SkewAngle - skewed[0].SkewAngle, 6);
+                Assert.Equal(0, skewed[2].SkewAngle, 6);
                 Assert.Equal(Delays(laws.Single(l => Math.Round(l.RefractedAngle) == 60)), Delays(skewed[2]), new DelayComparer());
             }
         }

@@ -42,8 +42,9 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(2, legs.Count);
                 Assert.Equal(25.0, legs[0].End.Depth, 4);
                 Assert.Equal(0.0, legs[1].End.Depth, 4);
-                Assert.Equal(50.0, Math.Abs(legs[1].End.Scan - legs[0].Start.Scan), 4);
-                Assert.Equal(legs[0].Start.Index, legs[1].End.Index, 4);
+                // The default probe is skewed 90°: its in-plane beams run along the index axis.
+                Assert.Equal(50.0, Math.Abs(legs[1].End.Index - legs[0].Start.Index), 4);
+                Assert.Equal(legs[0].Start.Scan, legs[1].End.Scan, 4);
             }
         }
 
