@@ -102,8 +102,7 @@ namespace Minoza.BusinessCore
 
             var surfaceEnd = surfaceStart + surfaceOffset;
 
-            // Surface stays in millimeters while depth is converted to meters, so the two
-            // coordinates are in different units.
+            // Surface and depth are both in meters.
             return new AngleCorrectedPositionAccessor
             {
                 Start = new AngleCorrectedPosition { Surface = (float)surfaceStart, Depth = (float)_millimetersToMetersConverter.Convert(depthStart) },
@@ -183,12 +182,12 @@ namespace Minoza.BusinessCore
             var beamSkewAngleInRad = AngleConversion.ConvertDegreesToRadians(context.BeamPositioning.SkewRelativeToProbe + _probePositioning.Skew.Value - 90);
             var refractedAngle = context.BeamPositioning.RefractedAngle;
 
-            // The programmed A-scan start is read as a plain value in seconds.
-            var scanOrigin = ConvertToSoundPathDistance(context.AscanWindow.ProgrammedStartInTime, UnitType.Second, refractedAngle) * Math.Sin(refractedAngleInRad) * Math.Cos(beamSkewAngleInRad);
+            // The programmed A-scan start is a plain value in tenths of a nanosecond.
+            var scanOrigin = ConvertToSoundPathDistance(context.AscanWindow.ProgrammedStartInTime, UnitType.TenthOfNanosecond, refractedAngle) * Math.Sin(refractedAngleInRad) * Math.Cos(beamSkewAngleInRad);
 
             var surfaceStart = SkewUtils.IsIndexAligned(_probePositioning.Skew.Value) ? context.BeamPositioning.IndexOffsetRelativeToUniverse + scanOrigin : context.BeamPositioning.ScanOffsetRelativeToUniverse + scanOrigin;
 
-            var surfaceOffset = ConvertToSoundPathDistance(context.AscanWindow.ProgrammedRangeInTime, UnitType.Second, refractedAngle) * Math.Sin(refractedAngleInRad) * Math.Cos(beamSkewAngleInRad);
+            var surfaceOffset = ConvertToSoundPathDistance(context.AscanWindow.ProgrammedRangeInTime, UnitType.TenthOfNanosecond, refractedAngle) * Math.Sin(refractedAngleInRad) * Math.Cos(beamSkewAngleInRad);
 
             var surfaceEnd = surfaceStart + surfaceOffset;
 
@@ -233,8 +232,9 @@ namespace Minoza.BusinessCore
         }
 
         /// <summary>
-        /// Converts absolute time to a millimeter sound path using the current velocity, read on
-        /// every call.
+        /// Converts absolute time to a sound path using the current velocity, read on every call.
+        /// The velocity, in m/s, is given as mm/s and the result taken in millimeters, which gives
+        /// the path in meters.
         /// </summary>
         private double ConvertToSoundPathDistance(double valueInTime, UnitType unit, double refractedAngle)
         {
@@ -262,13 +262,10 @@ namespace Minoza.BusinessCore
         private readonly IProbePositioning _probePositioning;
         private readonly Func<double> _velocityAccessor;
 
-        /// <summary>
-        /// Both axes use millimeters although cached depths are converted to meters.
-        /// </summary>
-        private readonly DiscreteAxis _surfaceAxis = new DiscreteAxis(UnitType.Millimeter);
-        private readonly DiscreteAxis _depthAxis = new DiscreteAxis(UnitType.Millimeter);
+        private readonly DiscreteAxis _surfaceAxis = new DiscreteAxis(UnitType.Meter);
+        private readonly DiscreteAxis _depthAxis = new DiscreteAxis(UnitType.Meter);
 
         private readonly Dictionary<int, AngleCorrectedPositionAccessor> _contextPositionCache = new Dictionary<int, AngleCorrectedPositionAccessor>();
-        private readonly UnitConverter<double> _millimetersToMetersConverter = new UnitConverter<double>(UnitType.Millimeter, UnitType.Meter);
+        private readonly UnitConverter<double> _millimetersToMetersConverter = new UnitConverter<double>(UnitType.Meter, UnitType.Millimeter);
     }
 }

@@ -221,7 +221,7 @@ namespace Minoza.BusinessCore
             //                           change it to "refracted + beamDelay", this is
             //                           now the current behavior)
             // round the converted value like the MXU does (4.2)
-            double startInMicroseconds = Math.Max(0, gateStartDelay + Rounding.RoundToResolutionLikeMXU42(ConversionUtils.Convert(startInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, _getVelocity(), UnitType.MillimeterPerMicrosecond, _contextRefractedAngle, UnitType.Degree), 0.001));
+            double startInMicroseconds = Math.Max(0, gateStartDelay + Rounding.RoundToResolutionLikeMXU42(ConversionUtils.Convert(startInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, _getVelocity(), UnitType.MeterPerSecond, _contextRefractedAngle, UnitType.Degree), 0.001));
 
             // The result is already floored at 0 microseconds, so any offset larger than a
             // negative depth is cut off here.
@@ -259,7 +259,7 @@ namespace Minoza.BusinessCore
             //                           but since this difference doesn't make sense, we
             //                           change it to "refracted + beamDelay", this is
             //                           now the current behavior)
-            double width = ConversionUtils.Convert(rangeInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, _getVelocity(), UnitType.MillimeterPerMicrosecond, _contextRefractedAngle, UnitType.Degree);
+            double width = ConversionUtils.Convert(rangeInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, _getVelocity(), UnitType.MeterPerSecond, _contextRefractedAngle, UnitType.Degree);
 
             CScanConfiguration.SetGateWidth(GroupId, _contextId, GateId, width);
         }
@@ -285,21 +285,21 @@ namespace Minoza.BusinessCore
 
         private double GetRangeInDepth()
         {
-            return ConversionUtils.Convert(CScanConfiguration.GetGateWidth(GroupId, _contextId, GateId), UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MillimeterPerMicrosecond, _contextRefractedAngle, UnitType.Degree); // no beam delay to take into account
+            return ConversionUtils.Convert(CScanConfiguration.GetGateWidth(GroupId, _contextId, GateId), UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MeterPerSecond, _contextRefractedAngle, UnitType.Degree); // no beam delay to take into account
         }
 
         private double GetRangeInDepthMaximum()
         {
             double gateRangeMaximumInSeconds = GetMaximalGateRangeInSeconds();
             double velocity = _getVelocity();
-            return ConversionUtils.Convert(gateRangeMaximumInSeconds, UnitType.Second, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, velocity, UnitType.MillimeterPerMicrosecond, _contextRefractedAngle, UnitType.Degree);
+            return ConversionUtils.Convert(gateRangeMaximumInSeconds, UnitType.Second, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, velocity, UnitType.MeterPerSecond, _contextRefractedAngle, UnitType.Degree);
         }
 
         private double GetRangeInDepthMinimum()
         {
             double gateRangeMinimumInSeconds =GetMinimalGateRangeInSeconds();
             double velocity = _getVelocity();
-            return ConversionUtils.Convert(gateRangeMinimumInSeconds, UnitType.Second, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, velocity, UnitType.MillimeterPerMicrosecond, _contextRefractedAngle, UnitType.Degree);
+            return ConversionUtils.Convert(gateRangeMinimumInSeconds, UnitType.Second, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, velocity, UnitType.MeterPerSecond, _contextRefractedAngle, UnitType.Degree);
         }
 
         /// <summary>
@@ -318,7 +318,7 @@ namespace Minoza.BusinessCore
             //                           but since this difference doesn't make sense, we
             //                           change it to "refracted + beamDelay", this is
             //                           now the current behavior)
-            double start = ConversionUtils.Convert(CScanConfiguration.GetGateStart(GroupId, _contextId, GateId) - gateStartDelay, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MillimeterPerMicrosecond, _contextRefractedAngle, UnitType.Degree);
+            double start = ConversionUtils.Convert(CScanConfiguration.GetGateStart(GroupId, _contextId, GateId) - gateStartDelay, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MeterPerSecond, _contextRefractedAngle, UnitType.Degree);
 
             double startInDepthMinimum = GetStartInDepthMinimum();
             double startInDepthMaximum = GetStartInDepthMaximum();
@@ -332,7 +332,7 @@ namespace Minoza.BusinessCore
         {
             double gateStartMaximumInSeconds = GetMaximalGateStartInSeconds();
             double velocity = _getVelocity();
-            return ConversionUtils.Convert(gateStartMaximumInSeconds, UnitType.Second, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, velocity, UnitType.MillimeterPerMicrosecond, _contextRefractedAngle, UnitType.Degree);
+            return ConversionUtils.Convert(gateStartMaximumInSeconds, UnitType.Second, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, velocity, UnitType.MeterPerSecond, _contextRefractedAngle, UnitType.Degree);
         }
 
         private double GetStartInDepthMinimum()
@@ -340,7 +340,7 @@ namespace Minoza.BusinessCore
             double gateStartMinimumInSeconds = GetMinimalGateStartInSeconds();
             double velocity = _getVelocity();
 
-            return ConversionUtils.Convert(gateStartMinimumInSeconds, UnitType.Second, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, velocity, UnitType.MillimeterPerMicrosecond, _contextRefractedAngle, UnitType.Degree);
+            return ConversionUtils.Convert(gateStartMinimumInSeconds, UnitType.Second, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, velocity, UnitType.MeterPerSecond, _contextRefractedAngle, UnitType.Degree);
         }
 
         private double GetRangeInTime()

@@ -9,6 +9,7 @@ using Minoza.Model.Data;
 using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
+using Minoza.Model.UltrasoundTechnology.MultiElement;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 using Minoza.Model.UltrasoundTechnology.Zoom;
 using Xunit;
@@ -42,6 +43,20 @@ namespace MinozaModelImplementation.Tests
                 var businessGateB = businessGroup.Contexts[0].Gates.First(gate => gate.ID == (uint)GateID.B);
                 Assert.Equal(12, businessGateB.CscanWindow.StartInDepth.Value, 6);
                 Assert.Equal(6, businessGateB.CscanWindow.RangeInDepth.Value, 6);
+                // In time, the round trip on the first beam (40°, 3,240 m/s): 2 x 12 mm / (3.24 mm/us
+                // x cos 40°) = 9.66968 us and 2 x 6 mm / (3.24 mm/us x cos 40°) = 4.83484 us, in
+                // tenths of a nanosecond.
+                Assert.Equal(96697, businessGateB.CscanWindow.StartInTime.Value, 0);
+                Assert.Equal(48348, businessGateB.CscanWindow.RangeInTime.Value, 0);
+                // Drawn over the beams, the gate lies from 12 to 18 mm deep and reaches depth x tan 40°
+                // (10.069 and 15.104 mm) past the beam's exit point.
+                var formation = (FormationPhasedArrayConventionalBase)((IInternalGroup)group).InternalFormationSettings.GetInternalUltrasoundFormation();
+                var overlay = ((IContextGatePositioningProvider)formation.AngleCorrectedBeamFormationPositioningProvider).GetContextGatePositions(0, (int)GateID.B).Single();
+                double exitPoint = 1000 * businessGroup.Contexts[0].BeamPositioning.IndexOffsetRelativeToUniverse;
+                Assert.Equal(12, overlay.Start.Y, 3);
+                Assert.Equal(18, overlay.End.Y, 3);
+                Assert.Equal(exitPoint + 10.069, overlay.Start.X, 3);
+                Assert.Equal(exitPoint + 15.104, overlay.End.X, 3);
                 gateB.IsEnabled.Value = false;
                 Assert.True(gateB.Start.IsReadOnly);
 
