@@ -376,8 +376,11 @@ internal class AScanConfiguration : IDataLayerAScanConfiguration
        {
            // Each context uses the entry at its own ID, so the list must hold at least highest ID
            // + 1 entries. The value is multiplied by the nanosecond-to-microsecond factor, so
-           // input is read as nanoseconds despite the variable name.
-           double resultInNs = ascanStart[(int)contextOutputSetup.ID] * _nanosecToMicrosec;
+           // input is read as nanoseconds despite the variable name. The starts come with the
+           // wedge and beam delays (microseconds) added; the programmed start is kept without
+           // them, as the hardware path reads it back.
+           double resultInNs = ascanStart[(int)contextOutputSetup.ID] * _nanosecToMicrosec
+                               - _cachedConfiguration.Groups[groupId].WedgeDelay - contextOutputSetup.BeamDelay;
            SetProgrammedAScanStart(groupId, contextOutputSetup.ID, resultInNs);
        }
     }
