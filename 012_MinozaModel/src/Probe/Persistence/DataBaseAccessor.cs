@@ -575,9 +575,7 @@ namespace Minoza.Model.Probe.Persistence
 
         private string BuildFilePath(string serie, string fileName, string fileExtension)
         {
-            // Concatenates without a separator between RootPath and serie, so RootPath must end
-            // with a backslash for the file to land inside the serie folder.
-            return RootPath + serie + "\\" + fileName + fileExtension;
+            return Path.Combine(RootPath, serie, fileName + fileExtension);
         }
 
         private string BuildFilePath(ProbeIdentifier id)
