@@ -5,11 +5,13 @@ using BaseUtil.Net.Value.Builder;
 using BaseUtil.Net.Value.Presentation.Builder;
 using Minoza.Model.DefectTypeDataSource;
 using Minoza.Model.MaterialDataSource;
+using Minoza.Model.Probe;
 using Minoza.Model.Probe.Persistence;
 using Minoza.Model.Reading;
 using Minoza.Model.ReadingDataSource;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
+using Minoza.Start;
 using Xunit;
 
 namespace MinozaModelImplementation.Tests
@@ -17,11 +19,13 @@ namespace MinozaModelImplementation.Tests
     public class CatalogTests
     {
         [Fact]
-        public void AProbeFolderListsItsProbeAndWedgeGivesTheProbeAndAReadOnlySourceRefusesASave()
+        public void AProbeFolderListsItsProbeAndWedgeAReadOnlySourceRefusesASaveAndAUserProbeIsReadBackAtTheNextStart()
         {
             var folder = Path.Combine(Path.GetTempPath(), "Probes-" + Guid.NewGuid().ToString("N"));
+            var instrumentFolder = Path.Combine(Path.GetTempPath(), "Instrument-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(folder, "S1"));
             Directory.CreateDirectory(Path.Combine(folder, "W1"));
+            Directory.CreateDirectory(instrumentFolder);
             System.IO.File.WriteAllText(Path.Combine(folder, "S1", "S1;P1;;;7.xup"),
                 "<ConventionalProbe><Model>P1</Model><Serie>S1</Serie><SerialNumber>7</SerialNumber><Frequency>5000000</Frequency><ElementDiameter>0.00635</ElementDiameter></ConventionalProbe>");
             System.IO.File.WriteAllText(Path.Combine(folder, "W1", ";;W1;PW1;2.xpw"), "<PhasedArrayWedge />");
@@ -36,10 +40,31 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal("P1", probe.Pulser.Model);
                 Assert.Equal(5.0, probe.Pulser.InspectionFrequency, 6);
                 Assert.Throws<NotSupportedException>(() => probes.Add(probe, true));
+
+                // Through the program's start: a probe saved in the user catalog lands in
+                // User/<serie>/ and the next start on the same folder reads it back; the read-only
+                // factory catalog refuses it and does not keep it either.
+                var key = new ProbeKey(ProbeKeyType.Probe, "V4Cat", "PA32-7M5", "A17", "", "", ProbeConfigurationType.SingleLinearArray);
+                using (var instrument = new Instrument(instrumentFolder, null))
+                {
+                    var sources = instrument.Controller.ProbeSources;
+                    var saved = sources.ProbeFactory.CreateEditable(key);
+                    saved.MultiElementTransducer.ProbeFrequency.Value = 7.5;
+                    sources.UserSource.Add(saved);
+                    Assert.Throws<NotSupportedException>(() => sources.FactorySource.Add(sources.ProbeFactory.CreateEditable(key)));
+                    Assert.False(sources.FactorySource.TryGetValue(key, out _));
+                }
+                Assert.True(System.IO.File.Exists(Path.Combine(instrumentFolder, "User", "V4Cat", "V4Cat;PA32-7M5;;;A17.xpp")));
+                using (var instrument = new Instrument(instrumentFolder, null))
+                {
+                    Assert.True(instrument.Controller.ProbeSources.UserSource.TryGetValue(key, out var readBack));
+                    Assert.Equal(7.5, readBack.MultiElementTransducer.ProbeFrequency.Value, 6);
+                }
             }
             finally
             {
                 Directory.Delete(folder, true);
+                Directory.Delete(instrumentFolder, true);
             }
         }
 

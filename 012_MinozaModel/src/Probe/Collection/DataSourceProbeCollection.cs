@@ -192,13 +192,13 @@ namespace Minoza.Model.Probe.Collection
         }
 
         /// <summary>
-        /// The cache add comes first and throws on a duplicate key before the data source is
-        /// touched. overwrite is passed on to the store.
+        /// The store takes the entry first, so an entry it refuses is never cached. overwrite is
+        /// passed on to the store.
         /// </summary>
         internal void InternalAdd(IProbeData probeData, bool overwrite = false)
         {
-            _probeCache.Add(probeData.ProbeKey, probeData);
             AddProbeToDataSource(probeData.ProbeKey, probeData, overwrite);
+            _probeCache.Add(probeData.ProbeKey, probeData);
             AddKey(probeData.ProbeKey);
         }
 
