@@ -1,8 +1,11 @@
 using System;
+using System.Linq;
 using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value.Builder;
 using FoundationCLI.Geometry3D;
 using Minoza.DataLayerToolbox.Tools;
+using Minoza.Model.Display;
+using Minoza.Model.Inspection;
 using Minoza.Model.Tool;
 using Minoza.Model.Tool.Converter;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
@@ -13,7 +16,7 @@ namespace MinozaModelImplementation.Tests
     public class ModelToolsTests
     {
         [Fact]
-        public void TheUnitAndGeometryToolsConvertTimeScaleZoomSkewAndWaveSets()
+        public void TheUnitAndGeometryToolsConvertTimeScaleZoomSkewAndWaveSetsAndTheImperialSystemShowsInches()
         {
             var velocity = new BoundedValueBuilder<double>().SetValue(5900.0).SetUnitType(UnitType.MeterPerSecond).BuildResult("Velocity");
             var timeToDistance = new TimeToDistanceConverter(UnitType.Millimeter, UnitType.Microsecond, velocity);
@@ -35,6 +38,30 @@ namespace MinozaModelImplementation.Tests
 
             Assert.Equal(Tuple.Create(WaveTypeSet.Longitudinal, WaveTypeSet.Longitudinal), ModelEnumsConverter.WaveTypeSetsConverter.Convert(WaveTypeSets.LL));
             Assert.Equal(WaveTypeSets.TT, ModelEnumsConverter.WaveTypeSetsConverter.ConvertBack(Tuple.Create(WaveTypeSet.Shear, WaveTypeSet.Shear)));
+
+            // The imperial system shows an encoder tolerance of 2.54 mm as 0.1 in and the group's
+            // 3240 m/s (3.24 mm/us) as 3.24 / 25.4 = 0.1276 in/us; metric again gives them back.
+            using (var environment = new ModelEnvironment())
+            {
+                var tolerance = ((Inspection)environment.Controller.Inspection).Encoders.Values.First().Tolerance;
+                var groupVelocity = environment.Controller.Devices.Items[0].Groups[0].Velocity.TotalVelocity;
+                tolerance.Value = 2.54;
+                try
+                {
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Imperial;
+                    Assert.Equal(UnitType.Inch, tolerance.Unit);
+                    Assert.Equal(0.1, tolerance.Value, 6);
+                    Assert.Equal(UnitType.InchPerMicrosecond, groupVelocity.Unit);
+                    Assert.Equal(0.1276, groupVelocity.Value, 4);
+                }
+                finally
+                {
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Metric;
+                }
+                Assert.Equal(2.54, tolerance.Value, 6);
+                Assert.Equal(UnitType.MeterPerSecond, groupVelocity.Unit);
+                Assert.Equal(3240, groupVelocity.Value, 6);
+            }
         }
 
         /// <summary>

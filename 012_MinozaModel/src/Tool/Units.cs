@@ -159,7 +159,7 @@ namespace Minoza.Model.Tool
             new Dictionary<UnitSystem, UnitType>
             {
                 [UnitSystem.Metric] = UnitType.MeterPerSecond,
-                [UnitSystem.Imperial] = UnitType.InchPerSecond
+                [UnitSystem.Imperial] = UnitType.InchPerMicrosecond
             };
 
         private static readonly Dictionary<UnitSystem, UnitType> ScanSpeedUnitTypes =

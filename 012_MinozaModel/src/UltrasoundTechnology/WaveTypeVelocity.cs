@@ -77,8 +77,8 @@ namespace Minoza.Model.UltrasoundTechnology
                 .SetSourceValue(GetSourceMaterialVelocity())
                 .BuildResult(nameof(SourceMaterialVelocity));
 
-            // Step dividers and resolution per velocity unit: millimetres per microsecond uses 1.0
-            // with one decimal, inches per microsecond 0.01 with four decimals.
+            // Step dividers and resolution per velocity unit: metres per second uses 1.0 with one
+            // decimal, inches per microsecond 0.01 with four decimals.
             var minVelocityStepDividers = new List<double> { 0.1, 1.0, 10.0, 100.0 };
             var minOffsetStep = new List<double> { 0.0001, 0.001, 0.01, 0.1 };
 
@@ -98,7 +98,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 .Reset()
                 .SetSourceValue(totalVelocity)
                 .SetUnit(Minoza.Model.Tool.Units.Instance.VelocityUnitType.ChoiceValue)
-                .AddUnitParameters(UnitType.MillimeterPerMicrosecond, minVelocityStepDividers, 1.0, 1)
+                .AddUnitParameters(UnitType.MeterPerSecond, minVelocityStepDividers, 1.0, 1)
                 .AddUnitParameters(UnitType.InchPerMicrosecond, minOffsetStep, 0.01, 4)
                 .SetExternalReadOnly(_totalVelocityReadOnly)
                 .BuildResult(nameof(TotalVelocity));

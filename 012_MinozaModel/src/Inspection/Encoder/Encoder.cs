@@ -88,7 +88,7 @@ namespace Minoza.Model.Inspection.Encoder
                 .SetSourceValue(toleranceProperty)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
                 .AddUnitParameters(UnitType.Millimeter, new[] { 0.01, 0.1, 1.0 }, 0.1, 2)
-                .AddUnitParameters(UnitType.Micrometer, new[] { 0.1, 1.0, 10.0 }, 0.1, 3)
+                .AddUnitParameters(UnitType.Inch, new[] { 0.1, 1.0, 10.0 }, 0.1, 3)
                 .SetExternalReadOnly(StateMachineAccessor.Instance.IsInAnalysisState)
                 .BuildResult($"{nameof(Tolerance)}_Property");
 
@@ -136,7 +136,7 @@ namespace Minoza.Model.Inspection.Encoder
                 .SetSourceValue(resolutionPerStepValue)
                 .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue)
                 .AddUnitParameters(UnitType.Millimeter, new[] { 0.01, 0.1, 1.0 }, 0.1, 2)
-                .AddUnitParameters(UnitType.Micrometer, new[] { 0.1, 1.0, 10.0 }, 0.1, 3)
+                .AddUnitParameters(UnitType.Inch, new[] { 0.1, 1.0, 10.0 }, 0.1, 3)
                 .SetExternalReadOnly(StateMachineAccessor.Instance.IsInAnalysisState)
                 .BuildResult($"{nameof(ResolutionPerStep)}_Property");
 

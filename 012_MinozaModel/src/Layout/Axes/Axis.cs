@@ -223,7 +223,7 @@ namespace Minoza.Model.Layout.Axes
             // choice.
             if (_defaultUnit == UnitType.Meter || _defaultUnit == UnitType.Millimeter) //PRQA S 3358 # for readability.
             {
-                numericPropertyBuilder.AddUnitParameters(UnitType.Meter, new double[] { 1E-2, 1E-1, 1E0, 1E1 }, 1E0, 2).AddUnitParameters(UnitType.Millimeter, new double[] { 1E-3, 5E-2, 5E-1, 1E0 }, 5E-2, 3).SetUnit(Units.Instance.DistanceUnitType.ChoiceValue); //PRQA S 4400, 3358 # literal used for static declaration. / for readability.
+                numericPropertyBuilder.AddUnitParameters(UnitType.Millimeter, new double[] { 1E-2, 1E-1, 1E0, 1E1 }, 1E0, 2).AddUnitParameters(UnitType.Inch, new double[] { 1E-3, 5E-2, 5E-1, 1E0 }, 5E-2, 3).SetUnit(Units.Instance.DistanceUnitType.ChoiceValue); //PRQA S 4400, 3358 # literal used for static declaration. / for readability.
             }
         }
     }
