@@ -95,7 +95,11 @@ namespace MinozaModelImplementation.Tests
             Assert.False(materials.TryGet("Unobtainium", out _, out var error));
             Assert.Equal("Key not found in file", error);
 
-            Assert.Contains("Porosity", new DefectTypeSource().GetKeys());
+            var defectTypes = new DefectTypeSource();
+            Assert.Contains("Porosity", defectTypes.GetKeys());
+            Assert.True(defectTypes.Contains("Porosity"));
+            Assert.True(defectTypes.TryGet("Slag_Inclusion", out var slag, out _));
+            Assert.Equal("Slag inclusion", slag.Item2);
         }
     }
 }
