@@ -1,5 +1,7 @@
+using System.Globalization;
 using System.IO;
 using BaseUtil.Net.Value.Builder;
+using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Specimen;
 using Minoza.Model.Specimen;
 using Xunit;
@@ -40,7 +42,7 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void ADxfProfileOfOneLineGivesOneSegment()
+        public void ADxfProfileOfOneLineGivesOneSegmentAndItsArcsTurnAsDxfSaysInMillimetres()
         {
             var factory = new SpecimenFactory();
             var business = new ObservableValueBuilder<ISpecimen>().SetValue(factory.CreateDefaultPlate()).BuildResult("Specimen");
@@ -55,12 +57,36 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(DxfResult.ResultType.Ok, result.Result);
                 Assert.Single(specimen.CustomWeldOverlay.Segments);
                 Assert.True(specimen.CustomWeldOverlay.IsValid.Value);
+
+                // Two 15 mm lines joined by an arc about (0, 15) of radius 10 mm from 0 to 180
+                // degrees, counter-clockwise as DXF turns: it bulges up to 25 mm, so with the top
+                // edge at depth 0 its apex is at depth 0, 25 mm above the lines' bottom ends.
+                File.WriteAllLines(path, Profile());
+                Assert.Equal(DxfResult.ResultType.Ok, specimen.CustomWeldOverlay.TryBuildFromDxfFile(path).Result);
+                var arc = (ArcSegment)specimen.CustomWeldOverlay.Segments[1];
+                var apex = Assert.Single(arc.CalculateIntersection(new LineSegment(new Point(0, 0, -100), new Point(0, 0, 100))).IntersectionPoints);
+                Assert.Equal(0.0, apex.Z, 6);
+                Assert.Equal(25.0, specimen.CustomWeldOverlay.Segments[0].FirstPoint.Z, 6);
             }
             finally
             {
                 File.Delete(path);
                 specimen.Dispose();
             }
+        }
+
+        /// <summary>
+        /// Lines from (-10, 0) to (-10, 15) and from (10, 15) to (10, 0), joined by an arc about
+        /// (0, 15) of radius 10 from 0 to 180 degrees.
+        /// </summary>
+        private static string[] Profile()
+        {
+            string n(double value) => value.ToString(CultureInfo.InvariantCulture);
+            return new[] { "0", "SECTION", "2", "ENTITIES",
+                "0", "LINE", "10", n(-10), "20", n(0), "30", "0", "11", n(-10), "21", n(15), "31", "0",
+                "0", "ARC", "10", n(0), "20", n(15), "30", "0", "40", n(10), "50", "0", "51", "180",
+                "0", "LINE", "10", n(10), "20", n(15), "30", "0", "11", n(10), "21", n(0), "31", "0",
+                "0", "ENDSEC", "0", "EOF" };
         }
     }
 }

@@ -99,7 +99,7 @@ namespace Minoza.Model.Specimen
                                 segments.Add(new ArcSegment(
                                     startPoint: ToPoint(arc.Center),
                                     radius: arc.Radius,
-                                    normalVector: new Vector(-1, 0, 0),
+                                    normalVector: new Vector(1, 0, 0),
                                     xAxis: new Vector(0, 1, 0),
                                     startAngle: Angle.FromDegrees(arc.StartAngle),
                                     endAngle: Angle.FromDegrees(arc.EndAngle)));
