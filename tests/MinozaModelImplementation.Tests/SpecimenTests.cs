@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using BaseUtil.Net.Value.Builder;
 using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Specimen;
@@ -61,12 +62,24 @@ namespace MinozaModelImplementation.Tests
                 // Two 15 mm lines joined by an arc about (0, 15) of radius 10 mm from 0 to 180
                 // degrees, counter-clockwise as DXF turns: it bulges up to 25 mm, so with the top
                 // edge at depth 0 its apex is at depth 0, 25 mm above the lines' bottom ends.
-                File.WriteAllLines(path, Profile());
+                File.WriteAllLines(path, Profile(1, new string[0]));
                 Assert.Equal(DxfResult.ResultType.Ok, specimen.CustomWeldOverlay.TryBuildFromDxfFile(path).Result);
                 var arc = (ArcSegment)specimen.CustomWeldOverlay.Segments[1];
                 var apex = Assert.Single(arc.CalculateIntersection(new LineSegment(new Point(0, 0, -100), new Point(0, 0, 100))).IntersectionPoints);
                 Assert.Equal(0.0, apex.Z, 6);
                 Assert.Equal(25.0, specimen.CustomWeldOverlay.Segments[0].FirstPoint.Z, 6);
+
+                // The same profile in inches, a tenth of its size: the arc's radius of 1 in is
+                // 25.4 mm, and it meets the lines, 25.4 mm either side of its centre.
+                File.WriteAllLines(path, Profile(0.1, new[] { "0", "SECTION", "2", "HEADER", "9", "$INSUNITS", "70", "1", "0", "ENDSEC" }));
+                Assert.Equal(DxfResult.ResultType.Ok, specimen.CustomWeldOverlay.TryBuildFromDxfFile(path).Result);
+                var segments = specimen.CustomWeldOverlay.Segments;
+                arc = (ArcSegment)segments[1];
+                Assert.Equal(25.4, arc.Radius, 4);
+                Assert.Equal(segments[2].FirstPoint.Y, arc.FirstPoint.Y, 4);
+                Assert.Equal(segments[2].FirstPoint.Z, arc.FirstPoint.Z, 4);
+                Assert.Equal(segments[0].SecondPoint.Y, arc.SecondPoint.Y, 4);
+                Assert.Equal(segments[0].SecondPoint.Z, arc.SecondPoint.Z, 4);
             }
             finally
             {
@@ -77,16 +90,16 @@ namespace MinozaModelImplementation.Tests
 
         /// <summary>
         /// Lines from (-10, 0) to (-10, 15) and from (10, 15) to (10, 0), joined by an arc about
-        /// (0, 15) of radius 10 from 0 to 180 degrees.
+        /// (0, 15) of radius 10 from 0 to 180 degrees, all scaled by the factor.
         /// </summary>
-        private static string[] Profile()
+        private static string[] Profile(double scale, string[] header)
         {
-            string n(double value) => value.ToString(CultureInfo.InvariantCulture);
-            return new[] { "0", "SECTION", "2", "ENTITIES",
+            string n(double value) => (value * scale).ToString(CultureInfo.InvariantCulture);
+            return header.Concat(new[] { "0", "SECTION", "2", "ENTITIES",
                 "0", "LINE", "10", n(-10), "20", n(0), "30", "0", "11", n(-10), "21", n(15), "31", "0",
                 "0", "ARC", "10", n(0), "20", n(15), "30", "0", "40", n(10), "50", "0", "51", "180",
                 "0", "LINE", "10", n(10), "20", n(15), "30", "0", "11", n(10), "21", n(0), "31", "0",
-                "0", "ENDSEC", "0", "EOF" };
+                "0", "ENDSEC", "0", "EOF" }).ToArray();
         }
     }
 }

@@ -79,12 +79,9 @@ namespace Minoza.Model.Specimen
                             var circle = (DxfCircle)entity;
                             if (circle.IsVisible)
                             {
-                                // Circle and ellipse points use the raw file coordinates instead
-                                // of ToPoint, so the radius and those points are not converted
-                                // from inches.
                                 segments.Add(new ArcSegment(
                                     startPoint: ToPoint(circle.Center),
-                                    radius: circle.Radius,
+                                    radius: circle.Radius * _conversionFactor,
                                     normalVector: new Vector(1, 0, 0),
                                     xAxis: new Vector(0, 0, 1),
                                     startAngle: Angle.FromDegrees(0),
@@ -98,7 +95,7 @@ namespace Minoza.Model.Specimen
                             {
                                 segments.Add(new ArcSegment(
                                     startPoint: ToPoint(arc.Center),
-                                    radius: arc.Radius,
+                                    radius: arc.Radius * _conversionFactor,
                                     normalVector: new Vector(1, 0, 0),
                                     xAxis: new Vector(0, 1, 0),
                                     startAngle: Angle.FromDegrees(arc.StartAngle),
