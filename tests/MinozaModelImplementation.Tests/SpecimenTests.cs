@@ -17,13 +17,11 @@ namespace MinozaModelImplementation.Tests
     public class SpecimenTests
     {
         [Fact]
-        public void APlateWithAVWeldGivesItsLeftAndRightSideSegments()
+        public void APlateWithAVWeldGivesItsLeftAndRightSideSegmentsAndAPipeAndAMaterialCanBeChosen()
         {
-            var factory = new SpecimenFactory();
-            var business = new ObservableValueBuilder<ISpecimen>().SetValue(factory.CreateDefaultPlate()).BuildResult("Specimen");
-            var specimen = new ModelSpecimen(factory, business);
-            try
+            using (var environment = new ModelEnvironment())
             {
+                var specimen = environment.Controller.Specimen;
                 specimen.SetSpecimenType(PartType.Plate, ScanOrientation.Axial, true, true);
                 specimen.Plate.Thickness.Value = 25;
 
@@ -35,10 +33,21 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(-left[0].FirstPoint.Y, right[0].FirstPoint.Y, 6);
                 Assert.Equal(25.0, ModelWeld.FindEndSegmentPoint(left).Z, 6);
                 Assert.Equal(25.0, ModelWeld.FindEndSegmentPoint(right).Z, 6);
-            }
-            finally
-            {
-                specimen.Dispose();
+
+                // A 168.3 mm pipe with a 10.97 mm wall: its outer arc is pi x 168.3 = 528.73 mm.
+                specimen.SetSpecimenType(PartType.Pipe, ScanOrientation.Circumferential, false, false);
+                specimen.Pipe.OuterDiameter.Value = 168.3;
+                specimen.Pipe.Thickness.Value = 10.97;
+                Assert.Equal(10.97, specimen.Pipe.Thickness.Value, 6);
+                Assert.Equal(528.73, specimen.Pipe.AngularOpeningCircumference.Value, 2);
+
+                // The shear-wave group takes the chosen material's shear velocity.
+                var groupVelocity = environment.Controller.Devices.Items[0].Groups[0].Velocity.TotalVelocity;
+                Assert.Equal(3240, groupVelocity.Value, 6);
+                specimen.Material.Value = specimen.Material.AvailableValues.Single(material => material.Key.Value == "Aluminium");
+                Assert.Equal(3130, groupVelocity.Value, 6);
+                specimen.Material.Value = specimen.Material.AvailableValues.Single(material => material.Key.Value == "Copper");
+                Assert.Equal(2260, groupVelocity.Value, 6);
             }
         }
 

@@ -6,19 +6,18 @@ namespace Minoza.BusinessCore.Specimen
     {
         public ISpecimen CreateDefaultPlate()
         {
-            // Default parts are built without the allowed-boundaries observer, so a fresh plate,
-            // bar or pipe carries no boundary tracking.
-            return new Specimen(PartType.Plate);
+            // Default parts are editable: the model sets their dimensions and material.
+            return new Specimen(PartType.Plate, false);
         }
 
         public ISpecimen CreateDefaultBar()
         {
-            return new Specimen(PartType.Bar);
+            return new Specimen(PartType.Bar, false);
         }
 
         public ISpecimen CreateDefaultPipe()
         {
-            return new Specimen(PartType.Pipe);
+            return new Specimen(PartType.Pipe, false);
         }
     }
 }
