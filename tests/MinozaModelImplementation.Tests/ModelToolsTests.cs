@@ -46,6 +46,8 @@ namespace MinozaModelImplementation.Tests
                 var tolerance = ((Inspection)environment.Controller.Inspection).Encoders.Values.First().Tolerance;
                 var groupVelocity = environment.Controller.Devices.Items[0].Groups[0].Velocity.TotalVelocity;
                 tolerance.Value = 2.54;
+                // A DGS editor opened and closed before the switch no longer follows the unit.
+                ((IDisposable)environment.Controller.Devices.Items[0].Groups[0].CreateDgsEditor()).Dispose();
                 try
                 {
                     Units.Instance.CurrentUnitSystem.Value = UnitSystem.Imperial;

@@ -171,15 +171,12 @@ namespace BaseUtil.Net.Value.Presentation.Builder
             var value = _valueBuilder.SetUnitType(_sourceUnit).BuildResult(debugName);
             var targetUnit = _targetUnitSource?.Value ?? _targetUnit;
             var converter = _unitConverter ?? new UnitConverter<T>(targetUnit, _sourceUnit);
-            var property = new NumericProperty<T>(value, converter, null, NotificationLock, OwnerName)
+            // With a unit source the property follows it, and stops following it when disposed.
+            var property = new NumericPropertyBuilder<T>.SourceNumericProperty(value, _targetUnitSource, converter, null, NotificationLock, OwnerName)
             {
                 DebugInformation = value.DebugInformation,
                 Color = _color
             };
-
-            var targetUnitSource = _targetUnitSource;
-            if (targetUnitSource != null)
-                targetUnitSource.ValueChanged += (sender, e) => property.Unit = targetUnitSource.Value;
 
             var unitParameters = _unitParameters.ToList();
             ApplyUnitParameters(property, unitParameters);

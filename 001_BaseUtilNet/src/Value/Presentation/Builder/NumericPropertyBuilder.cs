@@ -313,7 +313,7 @@ namespace BaseUtil.Net.Value.Presentation.Builder
         /// The property over the source value, its display unit following the unit source when
         /// there is one.
         /// </summary>
-        private sealed class SourceNumericProperty : NumericProperty<T>
+        internal sealed class SourceNumericProperty : NumericProperty<T>
         {
             public SourceNumericProperty(IBoundedValue<T> boundedValue, IObservableValue<UnitType> unitSource,
                 IUnitConverter<T> unitConverter, IReadOnlyList<T> increments, INotificationLock notificationLock, string ownerName)
