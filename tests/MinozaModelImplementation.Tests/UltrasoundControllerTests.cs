@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Minoza.Model;
 using Minoza.Model.File;
@@ -19,11 +20,17 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void AChangedGainIsAppliedAnInvalidSetupIsReportedAndTheComparerTellsThemApart()
+        public void AChangedGainAndPulseWidthAreAppliedAnInvalidSetupIsReportedAndTheComparerTellsThemApart()
         {
             using (var environment = new ModelEnvironment())
             {
                 var controller = environment.Controller;
+                // The group's pulse width runs from 25 to 500 ns and starts at 25 ns; 100 ns is kept.
+                var pulseWidth = controller.Devices.Items[0].Groups[0].FormationSettings.UltrasoundFormation.Value.DataFiltering.PulseWidth;
+                Assert.Equal(new[] { 25.0, 500, 25 }, new[] { pulseWidth.Minimum, pulseWidth.Maximum, pulseWidth.Value }.Select(ns => Math.Round(ns, 9)));
+                pulseWidth.Value = 100;
+                Assert.Equal(100, controller.ExtractFullSetup().Business.DeviceSetups[0].ContextGroupSetups[0].PulseWidth, 9);
+
                 var comparer = (SetupComparer)controller.SetupComparer;
                 var setup = controller.ExtractFullSetup();
                 comparer.SetLastLoadedSetup(setup.Model, setup.Business);

@@ -85,11 +85,11 @@ namespace Minoza.BusinessCore.Programming.Cache {
             // The wedge delay is clamped at zero even when the device reports a negative lower
             // boundary.
             WedgeDelay = Math.Max(0, capabilities.WedgeDelay.LowerBoundary);
-            // The device reports pulse width in nanoseconds but the group stores microseconds, so
-            // a 50 ns boundary becomes 0.05.
+            // The device capabilities keep pulse width in seconds but the group stores nanoseconds,
+            // so a 2.5e-8 s boundary becomes 25.
             PulseWidth = UnitUtils.Convert(ConnectorTechnology.Value == Technology.ConventionalUltrasound
                 ? deviceCapabilities.ConventionalCapabilities.PulseWidth.LowerBoundary
-                : deviceCapabilities.PhasedArrayCapabilities.PulseWidth.LowerBoundary, UnitType.Nanosecond, UnitType.Microsecond);
+                : deviceCapabilities.PhasedArrayCapabilities.PulseWidth.LowerBoundary, UnitType.Second, UnitType.Nanosecond);
             IsPulseWidthAuto = true;
             RejectionLevel = capabilities.RejectionLevel.LowerBoundary;
             AveragingFactor = capabilities.AveragingFactor.LowerBoundary;

@@ -109,10 +109,10 @@ internal class Capabilities : IDataLayerCapabilities
     /// <returns>The pulse width limits, in nanosecond</returns>
     public SimpleInterval<double> GetPulseWidthLimits(GroupIdentifier groupId)
     {
-       // The device reports pulse width in picoseconds; this scales it to nanoseconds, so 1000 ps
-       // becomes 1 ns.
+       // The device capabilities keep pulse width in seconds; this scales it to nanoseconds, so
+       // 2.5e-8 s becomes 25 ns.
        return GetCommonCapabilities(groupId).PulseWidth
-          .Scale(UnitUtils.GetConversionFactor(UnitType.Picosecond, UnitType.Nanosecond));
+          .Scale(UnitUtils.GetConversionFactor(UnitType.Second, UnitType.Nanosecond));
     }
     
    /// <summary>Gets the pulser frequency limits</summary>
