@@ -11,8 +11,10 @@ using Minoza.DataLayerToolbox.RawCycleData;
 using Minoza.Foundation.Storage;
 using Minoza.Model;
 using Minoza.Model.File;
+using Minoza.Model.Probe;
 using Minoza.Model.Setup;
 using Minoza.Model.UltrasoundTechnology;
+using Minoza.Model.Validation;
 using Minoza.RAWCycleDataFile.RawCycleFile.OdatFile;
 using Xunit;
 
@@ -141,32 +143,56 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void ALawFileWrittenInItsFormatIsLoadedIntoTheGroup()
+        public void ALawFileWrittenInItsFormatIsLoadedIntoTheGroup_OneReachingPastTheProbeIsRefused()
         {
             using (var environment = new ModelEnvironment())
             {
                 var files = environment.Controller.FileController;
                 var group = environment.Controller.Devices.Items[0].Groups[0];
-                // Two laws of eight elements, in the format LawFileSerializer reads: angles in
-                // tenths of a degree, the velocity in m/s, delays in microseconds, lengths in mm.
-                var text = new StringBuilder("5.3\n2\n");
-                foreach (int angle in new[] { 450, 550 })
-                {
-                    text.Append("8 1 1 " + angle + " 0 3240 0 0 0 20\n");
-                    for (int element = 1; element <= 8; element++)
-                        text.Append(element + " " + (0.01 * element).ToString(CultureInfo.InvariantCulture) + " 0.02\n");
-                }
-                string path = Path.Combine(environment.Folder, "Custom" + FileExtensions.Law);
-                File.WriteAllText(path, text.ToString());
+                var businessGroup = (Minoza.BusinessCore.IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups[0];
+                // The group's probe: a sixteen-element linear array added to the user catalog.
+                var catalog = environment.Controller.ProbeSources;
+                var key = new ProbeKey(ProbeKeyType.Probe, "Test", "L16", "1", "", "", ProbeConfigurationType.SingleLinearArray);
+                var transducer = catalog.ProbeFactory.CreateEditable(key);
+                transducer.MultiElementTransducer.PrimaryAxis.ElementQuantity.Value = 16;
+                catalog.UserSource.Add(transducer);
+                group.SourceProbeAssembly.Value.Pulser.ConfiguredTransducer.Value = catalog.UserSource[key];
 
-                var opened = files.LoadLawFile(path, group.ID);
+                // Two laws of eight elements from the given first elements, in the format
+                // LawFileSerializer reads: angles in tenths of a degree, the velocity in m/s, delays
+                // in microseconds, lengths in mm, elements numbered from 1.
+                string WriteLawFile(string name, int firstLawElement, int secondLawElement)
+                {
+                    var text = new StringBuilder("5.3\n2\n");
+                    foreach (var (first, angle) in new[] { (firstLawElement, 450), (secondLawElement, 550) })
+                    {
+                        text.Append("8 " + first + " " + first + " " + angle + " 0 3240 0 0 0 20\n");
+                        for (int element = 1; element <= 8; element++)
+                            text.Append(element + " " + (0.01 * element).ToString(CultureInfo.InvariantCulture) + " 0.02\n");
+                    }
+                    string path = Path.Combine(environment.Folder, name + FileExtensions.Law);
+                    File.WriteAllText(path, text.ToString());
+                    return path;
+                }
+
+                string[] EmitterIndexes() => environment.Core.ExtractSetup().DeviceSetups[0].ContextGroupSetups[0].ContextSetups
+                    .Select(law => string.Join(" ", law.EmitterElementOutputSetups.Select(e => e.Index))).ToArray();
+
+                string custom = WriteLawFile("Custom", 1, 9);
+                var opened = files.LoadLawFile(custom, group.ID);
                 Assert.Empty(opened.OpenError);
                 Assert.Empty(opened.Validation);
                 Assert.Equal(FormationType.Custom, group.FormationSettings.Type.Value);
                 Assert.Equal("Custom" + FileExtensions.Law, group.FormationSettings.Custom.Value.LawFilename.Value);
-                var businessGroup = (Minoza.BusinessCore.IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups[0];
                 Assert.Equal(2, businessGroup.ContextsCount);
-                Assert.Equal(File.ReadAllBytes(path), businessGroup.LawFile);
+                Assert.Equal(File.ReadAllBytes(custom), businessGroup.LawFile);
+                var loaded = new[] { "0 1 2 3 4 5 6 7", "8 9 10 11 12 13 14 15" };
+                Assert.Equal(loaded, EmitterIndexes());
+
+                // Laws on elements 10 to 17 and 16 to 23 reach past the probe's sixteen elements.
+                opened = files.LoadLawFile(WriteLawFile("PastTheProbe", 10, 16), group.ID);
+                Assert.Contains(ValidationType.UnsupportedElementQuantity, opened.Validation);
+                Assert.Equal(loaded, EmitterIndexes());
             }
         }
     }

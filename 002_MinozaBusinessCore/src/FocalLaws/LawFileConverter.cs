@@ -111,8 +111,7 @@ namespace Minoza.BusinessCore.FocalLaws
 
             foreach (var law in laws)
             {
-                var elementConfigurations = CreateElementConfigurations(law.LawElements, law.FirstPulser,
-                                                                        law.FirstReceiver);
+                var elementConfigurations = CreateElementConfigurations(law.LawElements);
                 var lawConfiguration = CreateLawConfiguration(law, elementConfigurations);
                 allLawsConfiguration.Add(lawConfiguration);
             }
@@ -152,32 +151,31 @@ namespace Minoza.BusinessCore.FocalLaws
                                 UnitUtils.Convert(law.IndexExit, UnitType.Millimeter, UnitType.Meter),
                                 UnitUtils.Convert(law.FocusingDepth, UnitType.Millimeter, UnitType.Meter));
 
-            // The first pulser and receiver are left at zero because they are already folded into
-            // each element's number.
-            return new LawConfiguration(0, 0, lawPosition, delay, elementConfigurations);
+            // The file numbers the first pulser and receiver from 1, while configurations use
+            // 0-based numbers; the elements are numbered from there.
+            return new LawConfiguration(law.FirstPulser - 1, law.FirstReceiver - 1, lawPosition, delay, elementConfigurations);
         }
 
         private static List<ElementConfiguration> CreateElementConfigurations(
-            List<LawFileSerializer.LawElement> lawElements, uint firstPulser, uint firstReceiver)
+            List<LawFileSerializer.LawElement> lawElements)
         {
             var elementConfigurations = new List<ElementConfiguration>();
 
             foreach (var element in lawElements)
             {
-                var elementConfiguration = CreateElementConfiguration(element, firstPulser, firstReceiver);
+                var elementConfiguration = CreateElementConfiguration(element);
                 elementConfigurations.Add(elementConfiguration);
             }
 
             return elementConfigurations;
         }
 
-        private static ElementConfiguration CreateElementConfiguration(LawFileSerializer.LawElement element, uint firstPulser, uint firstReceiver)
+        private static ElementConfiguration CreateElementConfiguration(LawFileSerializer.LawElement element)
         {
-            // The file numbers elements and the first pulser from 1, while configurations use
-            // 0-based numbers. For example, element 3 with first pulser 5 gives 2 + 4 = 6. The
-            // uint arithmetic wraps if either value is 0.
-            uint emitterNumber = element.Number - 1 + (firstPulser - 1);
-            uint receiverNumber = element.Number - 1 + (firstReceiver - 1);
+            // The file numbers a law's elements from 1, while configurations number them from 0
+            // after the law's first pulser and receiver. For example, element 3 gives 2.
+            uint emitterNumber = element.Number - 1;
+            uint receiverNumber = element.Number - 1;
             double transmissionDelay = UnitUtils.Convert(element.TransmissionDelay, UnitType.Microsecond, UnitType.Second);
             double receptionDelay = UnitUtils.Convert(element.ReceptionDelay, UnitType.Microsecond, UnitType.Second);
             return new ElementConfiguration(emitterNumber, receiverNumber, transmissionDelay,

@@ -66,8 +66,9 @@ namespace Minoza.BusinessCore.FocalLaws
 																	OpenResult results)
 		{
 			// Throws if the probe assembly has no configured pulser, since Value is read directly.
+			// The highest element reached by any law must be one of the probe's.
 			var configuredElementCount = probeAssembly.ConfiguredProbePulser.Value.Pulser.Elements.Count;
-			if (laws.ElementsPerLaw > configuredElementCount)
+			if (GetHighestElementNumber(laws) > configuredElementCount)
 				results.Validation.Add(ValidationType.UnsupportedElementQuantity);
 		}
 
