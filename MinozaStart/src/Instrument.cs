@@ -50,7 +50,7 @@ namespace Minoza.Start
             var capabilities = factory.CreateDeviceCapabilities(Module);
             var deviceParameters = factory.CreateDeviceParameters(capabilities, new DeviceInformation((ulong)Module, (ulong)PlatformType.MX, "MX-0"));
             var dataComponent = new DataComponentStandIn();
-            Core = new BusinessCore.BusinessCore(deviceParameters, new TfmCalculatorFactory(), State.Setup, dataComponent, false, new SoftwareCapabilities(false, false, 1, false), factory);
+            Core = new BusinessCore.BusinessCore(deviceParameters, new TfmCalculatorFactory(), State.Setup, dataComponent, false, new SoftwareCapabilities(false, true, 1, false), factory);
 
             // Without hardware every state is programmed by the Offline builder, each with its
             // state's constraints; acquisition keeps the programming the device started with.

@@ -189,6 +189,13 @@ namespace MinozaModelImplementation.Tests
                 var loaded = new[] { "0 1 2 3 4 5 6 7", "8 9 10 11 12 13 14 15" };
                 Assert.Equal(loaded, EmitterIndexes());
 
+                // The program's setup with the custom laws is valid and applies again.
+                var setup = environment.Controller.ExtractFullSetup();
+                Assert.Empty(environment.Controller.ValidateSetup(setup, false).Validations);
+                environment.Controller.ApplySetup(setup);
+                Assert.Equal(FormationType.Custom, group.FormationSettings.Type.Value);
+                Assert.Equal(loaded, EmitterIndexes());
+
                 // Laws on elements 10 to 17 and 16 to 23 reach past the probe's sixteen elements.
                 opened = files.LoadLawFile(WriteLawFile("PastTheProbe", 10, 16), group.ID);
                 Assert.Contains(ValidationType.UnsupportedElementQuantity, opened.Validation);
