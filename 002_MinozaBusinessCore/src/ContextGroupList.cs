@@ -1063,7 +1063,7 @@ namespace Minoza.BusinessCore
                 case FormationType.Linear:
                 case FormationType.LinearAtZero:
                 case FormationType.Compound:
-                case FormationType.CouplingCheck:
+                case FormationType.Custom:
                 {
                     return (GetPhasedArrayGroupQuantity(_list) + groupsToAdd <= _deviceCapabilities.MaximumPaGroupQuantity);
                 }

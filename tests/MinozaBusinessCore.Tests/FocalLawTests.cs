@@ -17,6 +17,7 @@ using Minoza.Model.File;
 using Minoza.Model.Probe;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.MultiElement;
+using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 using Minoza.Model.Validation;
 using Minoza.Model.Version;
 using Xunit;
@@ -103,6 +104,25 @@ namespace MinozaBusinessCore.Tests
         private static double[] Delays(ContextSetup law) => law.EmitterElementOutputSetups.OrderBy(e => e.Index).Select(e => e.Delay).ToArray();
 
         private static double Spread(ContextSetup law) => Delays(law).Max() - Delays(law).Min();
+
+        /// <summary>
+        /// The program's instrument, its group's probe taken from the user catalog as a user adds
+        /// it there: a 16-element, 0.6 mm pitch linear array in contact.
+        /// </summary>
+        private static IGroup ConfigureProbeThroughTheProgram(Instrument instrument)
+        {
+            var catalog = instrument.Controller.ProbeSources;
+            var group = instrument.Controller.Devices.Items[0].Groups[0];
+            var transducerKey = new ProbeKey(ProbeKeyType.Probe, "Test", "L16", "1", "", "", ProbeConfigurationType.SingleLinearArray);
+            var transducer = catalog.ProbeFactory.CreateEditable(transducerKey);
+            transducer.MultiElementTransducer.PrimaryAxis.ElementQuantity.Value = 16;
+            transducer.MultiElementTransducer.PrimaryAxis.ElementLength.Value = Pitch * 1000;
+            catalog.UserSource.Add(transducer);
+            group.SourceProbeAssembly.Value.Pulser.ConfiguredTransducer.Value = catalog.UserSource[transducerKey];
+            return group;
+        }
+
+        private static string CreateFolder() => Path.Combine(Path.GetTempPath(), "FocalLaws-" + Guid.NewGuid().ToString("N"));
 
         /// <summary>
         /// Delays equal to the femtosecond.
@@ -352,6 +372,37 @@ namespace MinozaBusinessCore.Tests
                 Assert.Equal(allDelays.Min(), group.IntervalTimeOfFlightInReception.LowerBoundary, 15);
                 Assert.Equal(allDelays.Max(), group.IntervalTimeOfFlightInReception.UpperBoundary, 15);
             }
+
+            // Through the program: on a 16-element contact probe the model offers TFM, and the group
+            // it makes gives every element the straight time of flight to each pixel, √(dx² + z²)/v.
+            string folder = CreateFolder();
+            using (var instrument = new Instrument(folder, null))
+            {
+                var group = ConfigureProbeThroughTheProgram(instrument);
+                Assert.Contains(FormationType.TotalFocusingMethod, group.FormationSettings.Type.AvailableValues);
+                group.FormationSettings.Type.Value = FormationType.TotalFocusingMethod;
+                Assert.Equal(ZoneStatusType.Valid, group.FormationSettings.TotalFocusingMethod.Value.ComputationZone.GetStatus().Type);
+
+                var tfm = (TotalFocusingMethodContextGroup)instrument.Core.Devices.Items[0].ContextGroups[0];
+                var grid = (DelayCalculatorCLI.GridInformationParallel)tfm.CalculatorParameters.GridInfoForDelays;
+                double velocity = instrument.Controller.Specimen.CurrentMaterial.LongitudinalWaveVelocity.Value;
+                Assert.Equal(Enumerable.Range(0, 16).Select(e => (uint)e), tfm.Receivers);
+                foreach (uint receiver in new uint[] { 0, 15 })
+                {
+                    foreach (uint column in new[] { 0u, grid.ResolutionIndex / 2, grid.ResolutionIndex - 1 })
+                    {
+                        double dx = grid.MinIndex + column * (grid.MaxIndex - grid.MinIndex) / (grid.ResolutionIndex - 1) - receiver * Pitch;
+                        double[] delays = tfm.PairCoefficients.GetReceptionCoefficients(receiver, column);
+                        foreach (int row in new[] { 0, (int)grid.ResolutionDepth / 2, (int)grid.ResolutionDepth - 1 })
+                        {
+                            double z = grid.MinDepth + row * (grid.MaxDepth - grid.MinDepth) / (grid.ResolutionDepth - 1);
+                            Assert.Equal(Math.Sqrt(dx * dx + z * z) / velocity, delays[row], 14);
+                        }
+                    }
+                }
+            }
+
+            Directory.Delete(folder, true);
         }
 
         [Fact]

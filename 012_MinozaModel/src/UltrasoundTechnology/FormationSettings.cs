@@ -825,7 +825,7 @@ namespace Minoza.Model.UltrasoundTechnology
             {
                 AddPhasedArrayFormation(FormationType.LinearAtZero, choices);
             }
-            else if (availableProbeKeys.ProbeConfigurationType == ProbeConfigurationType.SingleLinearArray)
+            else if (availableProbeKeys.ProbeConfigurationType == ProbeConfigurationType.SingleMatrixArray)
             {
                 AddPhasedArrayFormation(FormationType.Sectorial, choices);
 

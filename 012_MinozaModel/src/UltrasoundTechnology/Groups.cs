@@ -704,12 +704,12 @@ namespace Minoza.Model.UltrasoundTechnology
                 throw new KeyNotFoundException("No group with such id " + groupId);
             }
 
-            if (newFormationType == FormationType.TotalFocusingMethod)
+            if (newFormationType == FormationType.Conventional)
             {
                 throw new InvalidOperationException("Cannot change group formation to " + newFormationType);
             }
 
-            // Every formation type other than TotalFocusingMethod maps to Pa. NoControl is
+            // Every formation type other than TotalFocusingMethod maps to Pa. Conventional is
             // rejected just above.
             var newTechnology = newFormationType == FormationType.TotalFocusingMethod
                 ? Technology.FullMatrixCaptureUltrasound

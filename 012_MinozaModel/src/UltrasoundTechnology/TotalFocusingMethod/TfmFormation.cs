@@ -446,6 +446,7 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
             pulseWidth = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, nameof(CreatePulseWidth))
                                                 .SetReadonly()
                                                 .SetSourceValue(_businessGroup.FullMatrixCaptureSettings.PulseWidth)
+                                                .SetIncrementPreDefined(2.5)
                                                 .BuildResult($"{PulseWidth}_Property");
             ((PresenterProperty) pulseWidth).UpdateDebugInformation(GetType().FullName, nameof(CreatePulseWidth));
             // Pulse width steps by 2.5 in its display unit.
