@@ -106,19 +106,46 @@ namespace MinozaBusinessCore.Tests
         private static double Spread(ContextSetup law) => Delays(law).Max() - Delays(law).Min();
 
         /// <summary>
-        /// The program's instrument, its group's probe taken from the user catalog as a user adds
-        /// it there: a 16-element, 0.6 mm pitch linear array in contact.
+        /// The least time from a point at the given height above the part surface to a point at the
+        /// given depth below it, over the crossing points of the surface sampled every µm.
         /// </summary>
-        private static IGroup ConfigureProbeThroughTheProgram(Instrument instrument)
+        private static double LeastTime(double fromX, double height, double toX, double depth, double wedgeVelocity, double partVelocity)
+        {
+            double least = double.MaxValue;
+            for (double x = Math.Min(fromX, toX); x <= Math.Max(fromX, toX); x += 1e-6)
+            {
+                least = Math.Min(least, Math.Sqrt(Math.Pow(x - fromX, 2) + height * height) / wedgeVelocity
+                                        + Math.Sqrt(Math.Pow(toX - x, 2) + depth * depth) / partVelocity);
+            }
+
+            return least;
+        }
+
+        /// <summary>
+        /// The program's instrument, its group's probe taken from the user catalog as a user adds
+        /// it there: a 16-element, 0.6 mm pitch linear array, in contact or on the wedge the given
+        /// action edits (a new catalog wedge, in mm and degrees).
+        /// </summary>
+        private static IGroup ConfigureProbeThroughTheProgram(Instrument instrument, Action<IMultiElementWedge> editWedge)
         {
             var catalog = instrument.Controller.ProbeSources;
             var group = instrument.Controller.Devices.Items[0].Groups[0];
+            var probe = group.SourceProbeAssembly.Value.Pulser;
             var transducerKey = new ProbeKey(ProbeKeyType.Probe, "Test", "L16", "1", "", "", ProbeConfigurationType.SingleLinearArray);
             var transducer = catalog.ProbeFactory.CreateEditable(transducerKey);
             transducer.MultiElementTransducer.PrimaryAxis.ElementQuantity.Value = 16;
             transducer.MultiElementTransducer.PrimaryAxis.ElementLength.Value = Pitch * 1000;
             catalog.UserSource.Add(transducer);
-            group.SourceProbeAssembly.Value.Pulser.ConfiguredTransducer.Value = catalog.UserSource[transducerKey];
+            probe.ConfiguredTransducer.Value = catalog.UserSource[transducerKey];
+            if (editWedge != null)
+            {
+                var wedgeKey = new ProbeKey(ProbeKeyType.Wedge, "Test", "W30", "1", "", "", ProbeConfigurationType.SingleLinearArray);
+                var wedge = catalog.ProbeFactory.CreateEditable(wedgeKey);
+                editWedge(wedge.MultiElementWedge);
+                catalog.UserSource.Add(wedge);
+                probe.ConfiguredWedge.Value = catalog.UserSource[wedgeKey];
+            }
+
             return group;
         }
 
@@ -241,6 +268,63 @@ namespace MinozaBusinessCore.Tests
                 Assert.Equal(0, skewed[2].SkewAngle, 6);
                 Assert.Equal(Delays(laws.Single(l => Math.Round(l.RefractedAngle) == 60)), Delays(skewed[2]), new DelayComparer());
             }
+
+            // Through the program: a 30° wedge (2,330 m/s) added to the user catalog with offsets of
+            // -25 mm and 8 mm and its first element 8 mm high keeps them in the catalog and in
+            // BusinessCore, and the 60° law focused 20 mm deep in 3,230 m/s is the least-time law
+            // from its elements.
+            string folder = CreateFolder();
+            using (var instrument = new Instrument(folder, null))
+            {
+                var group = ConfigureProbeThroughTheProgram(instrument, wedge =>
+                {
+                    wedge.Angle.Value = 30;
+                    wedge.Length.Value = 40;
+                    wedge.Width.Value = 30;
+                    wedge.Height.Value = 20;
+                    wedge.PrimaryOffset.Value = -25;
+                    wedge.SecondaryOffset.Value = 8;
+                    wedge.TertiaryOffset.Value = 8;
+                });
+                var catalogWedge = group.SourceProbeAssembly.Value.Pulser.ConfiguredWedge.Value.MultiElementWedge;
+                Assert.Equal(new[] { -25.0, 8, 8 }, new[] { catalogWedge.PrimaryOffset.Value, catalogWedge.SecondaryOffset.Value, catalogWedge.TertiaryOffset.Value });
+                var device = instrument.Core.Devices.Items[0];
+                Assert.True(device.TryGetProbeAssembly(device.ContextGroups[0], out IPhasedArrayProbeAssembly assembly));
+                var offset = ((IPhasedArraySingleWedge)assembly.ConfiguredProbePulser.Value.Wedge).Offset;
+                Assert.Equal(new[] { -0.025, 0.008, 0.008 }, new[] { offset.Primary, offset.Secondary, offset.Tertiary });
+
+                group.Velocity.TotalVelocity.Value = 3230;
+                var sector = group.FormationSettings.Sectorial.Value;
+                sector.FirstElement.Value = 1;
+                sector.ElementAperture.Value = 16;
+                sector.FirstBeamAngle.Value = 40;
+                sector.LastBeamAngle.Value = 70;
+                sector.BeamAngleStep.Value = 5;
+                sector.FocusDepth.Value = 20; // mm, true depth
+                var law = ExtractLaws(instrument.Core, device.ContextGroups[0]).Single(l => Math.Round(l.RefractedAngle) == 60);
+
+                // The aperture's center, 4.5 mm along the wedge from the first element, leaves the
+                // central ray at the incident angle of Snell's law; the focal point lies 20 mm deep on
+                // the refracted ray from where it meets the part.
+                double tilt = 30 * Math.PI / 180, refracted = 60 * Math.PI / 180;
+                double incident = Math.Asin(2330.0 / 3230 * Math.Sin(refracted));
+                double centerX = -0.025 + 7.5 * Pitch * Math.Cos(tilt), centerHeight = 0.008 + 7.5 * Pitch * Math.Sin(tilt);
+                double focusX = centerX + centerHeight * Math.Tan(incident) + 0.02 * Math.Tan(refracted);
+                double[] times = Enumerable.Range(0, 16).Select(e => LeastTime(-0.025 + e * Pitch * Math.Cos(tilt), 0.008 + e * Pitch * Math.Sin(tilt),
+                                                                                 focusX, 0.02, 2330, 3230)).ToArray();
+                double[] delays = Delays(law);
+                for (int e = 0; e < 16; e++)
+                {
+                    Assert.Equal(times.Max() - times[e], delays[e], 12);
+                }
+
+                // The beam delay is twice the time spent in the wedge: the longest time less the
+                // 40 mm sound path in the part, 11.9 µs.
+                Assert.Equal(2 * (times.Max() - 0.04 / 3230) * 1e6, law.BeamDelay, 2);
+                Assert.Equal(11.9, law.BeamDelay, 2);
+            }
+
+            Directory.Delete(folder, true);
         }
 
         [Fact]
@@ -342,15 +426,7 @@ namespace MinozaBusinessCore.Tests
                         foreach (int row in rows)
                         {
                             double depth = grid.MinDepth + row * (grid.MaxDepth - grid.MinDepth) / (grid.ResolutionDepth - 1);
-                            // The least time over the crossing points of the surface, sampled every µm.
-                            double least = double.MaxValue;
-                            for (double x = Math.Min(elementX, pixelX); x <= Math.Max(elementX, pixelX); x += 1e-6)
-                            {
-                                least = Math.Min(least, Math.Sqrt(Math.Pow(x - elementX, 2) + elementHeight * elementHeight) / wedgeVelocity
-                                                        + Math.Sqrt(Math.Pow(pixelX - x, 2) + depth * depth) / partVelocity);
-                            }
-
-                            Assert.Equal(least, delays[row], 11);
+                            Assert.Equal(LeastTime(elementX, elementHeight, pixelX, depth, wedgeVelocity, partVelocity), delays[row], 11);
                             byRow[row].Add(Tuple.Create(pixelX - elementX, delays[row]));
                         }
                     }
@@ -378,7 +454,7 @@ namespace MinozaBusinessCore.Tests
             string folder = CreateFolder();
             using (var instrument = new Instrument(folder, null))
             {
-                var group = ConfigureProbeThroughTheProgram(instrument);
+                var group = ConfigureProbeThroughTheProgram(instrument, null);
                 Assert.Contains(FormationType.TotalFocusingMethod, group.FormationSettings.Type.AvailableValues);
                 group.FormationSettings.Type.Value = FormationType.TotalFocusingMethod;
                 Assert.Equal(ZoneStatusType.Valid, group.FormationSettings.TotalFocusingMethod.Value.ComputationZone.GetStatus().Type);

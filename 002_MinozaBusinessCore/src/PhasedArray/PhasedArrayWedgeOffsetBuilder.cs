@@ -18,17 +18,17 @@ namespace Minoza.BusinessCore.PhasedArray {
         /// </summary>
         internal const double DistanceResolution = 0.000001;
         /// <summary>
-        /// The default primary range runs from -1 mm, converted to the length unit, up to
-        /// -0.000001. Within it the primary offset is always negative and never zero.
+        /// The default primary range runs from -1000 mm, converted to meters, up to -0.000001.
+        /// Within it the primary offset is always negative and never zero.
         /// </summary>
-        internal static readonly double MinimumPrimaryOffset = UnitUtils.Convert(-1d, UnitType.Millimeter, UnitType.Meter);
+        internal static readonly double MinimumPrimaryOffset = UnitUtils.Convert(-1000d, UnitType.Millimeter, UnitType.Meter);
         internal const double MaximumPrimaryOffset = -0.000001;
         /// <summary>
-        /// Secondary and tertiary offsets default to 0 through 1 mm, converted to the length unit.
+        /// Secondary and tertiary offsets default to 0 through 1000 mm, converted to meters.
         /// </summary>
-        internal static readonly double MaximumSecondaryOffset = UnitUtils.Convert(1d, UnitType.Millimeter, UnitType.Meter);
+        internal static readonly double MaximumSecondaryOffset = UnitUtils.Convert(1000d, UnitType.Millimeter, UnitType.Meter);
         internal const double MinimumSecondaryOffset = 0d;
-        internal static readonly double MaximumTertiaryOffset = UnitUtils.Convert(1d, UnitType.Millimeter, UnitType.Meter);
+        internal static readonly double MaximumTertiaryOffset = UnitUtils.Convert(1000d, UnitType.Millimeter, UnitType.Meter);
         internal const double MinimumTertiaryOffset = 0d;
 
         #endregion
