@@ -18,31 +18,43 @@ using Minoza.Model.UltrasoundTechnology.Sizing.Dgs;
 using Xunit;
 using DataType = Minoza.Model.Data.DataType;
 using TimeStamps = UltrasoundFoundation.Data.TimeStamps;
-using VelocityCalibrationInputs = Minoza.BusinessCore.Calibration.VelocityCalibrationInputs;
 
 namespace MinozaModelImplementation.Tests
 {
     public class CalibrationTests
     {
         [Fact]
-        public void VelocityCalibrationOnEchoesAt25And50MillimetresGives5900MetresPerSecond()
+        public void VelocityCalibrationOnEchoesAt12And41MillimetresOfABlockAt2730MetresPerSecondGivesItOnPhasedArrayAndConventionalGroups()
         {
             using (var environment = new ModelEnvironment())
             {
+                // A conventional probe assembly beside the phased-array one, as the setup screens add one.
+                var device = environment.Controller.Devices.Items[0];
+                device.ConventionalTechnology.Connector.AddProbeAssembly();
                 environment.StateMachine.StartAcquisition(true);
                 environment.StateMachine.GoToCalibration();
-                var calibration = (VelocityCalibration)environment.Controller.CalibrationModel.StartVelocity();
-                var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
-                var result = calibration.CalibrateVelocity(new VelocityCalibrationInputs
+                var calibrationModel = environment.Controller.CalibrationModel;
+                foreach (var modelGroup in new[] { device.Groups.First(), device.Groups.Last() })
                 {
-                    TargetContextGroup = group,
-                    FirstMeasuredEchoTime = 0.05 / 5900,
-                    SecondMeasuredEchoTime = 0.1 / 5900,
-                    FirstTargetEchoFullpathDistance = 0.05,
-                    SecondTargetEchoFullpathDistance = 0.1,
-                });
-                Assert.Equal(VelocityCalibrationResult.ResultType.Valid, result.Type);
-                Assert.Equal(5900, calibration.CalibratedVelocity.Value, 0);
+                    calibrationModel.GroupSelection.Value = modelGroup;
+                    var calibration = (VelocityCalibration)calibrationModel.StartVelocity();
+                    var group = ((IInternalGroup)modelGroup).BusinessPhasedArrayConventionalGroup;
+                    var context = group.ContextCollection[calibration.ContextSelector.Contexts.Value.ID];
+                    // The echoes as the operator enters them: 12 and 41 mm of half path.
+                    calibration.FirstEcho.Value = 12;
+                    calibration.SecondEcho.Value = 41;
+
+                    // One cycle of the calibration's C-scan: the block returns the echoes after
+                    // 2·12 and 2·41 mm of path at 2,730 m/s, gates A and B read them as the engine does.
+                    WriteCScanCycle(environment, gateId => GatePositionReading(group, context, 2 * (gateId == (ushort)Minoza.Model.UltrasoundTechnology.Gate.GateID.A ? 0.012 : 0.041) / 2730));
+                    ModelEnvironment.RunDispatcherQueue();
+
+                    calibration.GateA.GrabPosition();
+                    calibration.GateB.GrabPosition();
+                    Assert.True(calibration.GateB.PositionGrabbed.Value);
+                    Assert.Equal(2730, calibration.CalibratedVelocity.Value, 1);
+                    calibration.LeaveCalibrationState();
+                }
             }
         }
 
@@ -133,6 +145,32 @@ namespace MinozaModelImplementation.Tests
         private static double GatePositionReading(IPhasedArrayConventionalContextGroup group, Minoza.BusinessCore.IContext context, double echoTime)
         {
             return UnitUtils.Convert(group.WedgeDelay.Value, group.WedgeDelay.Unit, UnitType.Second) + context.BeamDelay * 1e-9 + echoTime;
+        }
+
+        /// <summary>
+        /// Hands the calibration's C-scan handler one cycle of its single-context C-scan, as the
+        /// pipeline hands it: every gate position kept as a sound-path time (seconds) as the engine
+        /// reads it for the given gate id, every amplitude at 80 %, other positions not detected.
+        /// </summary>
+        private static void WriteCScanCycle(ModelEnvironment environment, Func<ushort, double> soundPathTime)
+        {
+            var configuration = environment.Core.DataPipeline.DataConfigurationCollection.Single(c => c.SingleContextCScanDatas.Any(d => !d.IsEmpty));
+            var cScanData = configuration.SingleContextCScanDatas.Single(d => !d.IsEmpty);
+            var cScans = new BunchedCScanDataCollectionByContext(new EnvelopeSource(), UnitType.Second, DataType.Position, cScanData.GroupDataID);
+            foreach (var dataId in cScanData.Configurations.Keys)
+            {
+                cScans.Add(dataId);
+            }
+            cScans.UpdateSharedMemory();
+            foreach (var selection in cScanData.Configurations)
+            {
+                var element = cScans.GetConcreteElement(selection.Key);
+                element.IsDetected = selection.Value.IsAmplitude || selection.Value.CorrectionType == Minoza.Model.UltrasoundTechnology.UltrasoundPositionCorrectionType.SoundPathTime;
+                element.Value = (float)(selection.Value.IsAmplitude ? 80 : soundPathTime(selection.Value.GateId));
+            }
+            var cycle = new BusinessCycleData();
+            cycle.CScans.Add(cScans);
+            configuration.CycleHandler(cycle);
         }
 
         private static BunchedCScanDataCollectionByContext CreateEnvelope(IPhasedArrayConventionalContextGroup group,

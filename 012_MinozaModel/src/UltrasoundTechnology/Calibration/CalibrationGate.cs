@@ -157,7 +157,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
             // The gate is registered once with the identifier taken from the first gate.
             // UpdateGate does not register it again.
-            _dataId = dataConfigurator.RegisterPositionGate(GateId, _targetGate.EventType.Value, UltrasoundCorrectionType.HalfPath, AngleCorrectionType.None);
+            _dataId = dataConfigurator.RegisterPositionGate(GateId, _targetGate.EventType.Value, UltrasoundCorrectionType.FullPath, AngleCorrectionType.None);
             // This applies the initial read-only state to the gate properties and to grab
             // availability.
             UpdateAvailabilityAndReadOnly();

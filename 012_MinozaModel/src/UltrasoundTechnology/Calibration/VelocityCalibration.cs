@@ -483,12 +483,12 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // correction on the output side: the depth one applies the inverse angle and the
             // half-path one applies none. Their angle is kept in step through
             // _converterAngleSynchronizer.
-            _modelDepthToBusinessTimeConverter = new UltrasoundUnitConverter<double>(UnitType.Millimeter,
+            _modelDepthToBusinessTimeConverter = new UltrasoundUnitConverter<double>(UnitType.Meter,
                 PathCorrectionType.Full, AngleCorrectionType.None, Units.Instance.DistanceUnitType.ChoiceValue.Value, PathCorrectionType.Half, AngleCorrectionType.TrueDepth,
                 _currentVelocityProperty.Value, _currentVelocityProperty.Unit,
                 _contextSelector.CurrentContextAngle.Value, _contextSelector.CurrentContextAngle.Unit);
 
-            _modelHalfPathToBusinessTimeConverter = new UltrasoundUnitConverter<double>(UnitType.Millimeter,
+            _modelHalfPathToBusinessTimeConverter = new UltrasoundUnitConverter<double>(UnitType.Meter,
                 PathCorrectionType.Full, AngleCorrectionType.None, Units.Instance.DistanceUnitType.ChoiceValue.Value, PathCorrectionType.Half, AngleCorrectionType.None,
                 _currentVelocityProperty.Value, _currentVelocityProperty.Unit,
                 _contextSelector.CurrentContextAngle.Value, _contextSelector.CurrentContextAngle.Unit);
@@ -635,10 +635,11 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
         private void InitializeFirstEcho(BoundedValueBuilder<double> doubleBoundedValueBuilder, NumericPropertyBuilder<double> doubleNumericPropertyBuilder, out BoundedValue<double> firstEchoValue, out NumericProperty<double> firstEchoProperty)
         {
-            // The echo is stored as an A-scan position whose bounds follow the group's A-scan
-            // window. It starts at the window start.
+            // The echo is stored as the full-path distance in metres that BusinessCore's
+            // calibrations take, its bounds following the group's A-scan window. It starts at the
+            // window start.
             firstEchoValue = doubleBoundedValueBuilder
-                .SetUnitType(UnitType.Millimeter)
+                .SetUnitType(UnitType.Meter)
                 .SetUnlimitedResolution()
                 .SetDelegatedBoundary(GetGroupFullPathDistanceStart, GetGroupFullPathDistanceEnd)
                 .SetValue(GetGroupFullPathDistanceStart())
@@ -1490,7 +1491,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 startInPositionUnit,
                 pathCorrectionFrom: PathCorrectionType.Half,
                 angleCorrectionFrom: expectedAngleCorrectionType,
-                UnitType.Millimeter,
+                UnitType.Meter,
                 pathCorrectionTo: pathCorrectionType,
                 angleCorrectionTo: AngleCorrectionType.None,
                 CurrentVelocity.Value,
@@ -1537,7 +1538,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 rangeUnit,
                 pathCorrectionFrom: PathCorrectionType.Half,
                 angleCorrectionFrom: expectedAngleCorrectionType,
-                UnitType.Millimeter,
+                UnitType.Meter,
                 pathCorrectionTo: pathCorrectionType,
                 angleCorrectionTo: AngleCorrectionType.None,
                 CurrentVelocity.Value,
