@@ -59,27 +59,66 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void EncoderCalibrationOn5000CountsOver200MillimetresGives25StepsPerMillimetre()
+        public void EncoderCalibrationOn7300CountsOver146MillimetresGives50StepsPerMillimetreAndBackwardsCountsAnInversePolarity()
         {
             using (var environment = new ModelEnvironment())
             {
                 environment.StateMachine.StartAcquisition(true);
                 environment.StateMachine.GoToCalibration();
                 var calibrationModel = environment.Controller.CalibrationModel;
-                var calibrations = (EncodersCalibration)calibrationModel.StartEncodersCalibration();
-                var calibration = (EncoderCalibration)calibrations.EncoderCalibrations.First();
-                calibration.SetBusinessEncoderData(200, 5000);
-                calibration.TargetPosition.Value = 200;
+                IEncodersCalibration calibrations = calibrationModel.StartEncodersCalibration();
+                var calibration = calibrations.EncoderCalibrations.First();
+                var businessIdentifier = new EncoderIdentifierConverter().Convert(calibration.Encoder.Identifier);
+                calibration.TargetPosition.Value = 146;
+
+                // 7,300 counts over 146 mm: 50 steps/mm.
+                WriteEncoderCycle(environment, businessIdentifier, 7300);
                 Assert.True(calibration.CanCalibrate.Value);
                 Assert.Equal(EncoderCalibrateResultType.Success, calibration.Calibrate().Type);
+                Assert.Equal(50, calibration.Encoder.Resolution.Value, 6);
+                Assert.Equal(Polarity.Normal, calibration.Encoder.Polarity.Value);
+
+                // −3,650 counts over the same 146 mm: 25 steps/mm, counted the other way.
+                WriteEncoderCycle(environment, businessIdentifier, -3650);
+                Assert.Equal(EncoderCalibrateResultType.Success, calibration.Calibrate().Type);
                 Assert.Equal(25, calibration.Encoder.Resolution.Value, 6);
-                var businessIdentifier = new EncoderIdentifierConverter().Convert(calibration.Encoder.Identifier);
+                Assert.Equal(Polarity.Inverse, calibration.Encoder.Polarity.Value);
+
+                // No count, or no distance, can't be calibrated.
+                WriteEncoderCycle(environment, businessIdentifier, 0);
+                Assert.False(calibration.CanCalibrate.Value);
+                WriteEncoderCycle(environment, businessIdentifier, 7300);
+                calibration.TargetPosition.Value = 0;
+                Assert.False(calibration.CanCalibrate.Value);
+
                 calibrations.Leave();
                 Assert.False(calibrationModel.IsCalibrating.Value);
                 environment.StateMachine.StartAcquisition(true);
                 Assert.Equal(Minoza.Model.State.Acquisition, environment.StateMachine.CurrentState);
                 Assert.Equal(25, environment.Core.Encoding.Encoders[businessIdentifier].Resolution.Value, 6);
             }
+        }
+
+        /// <summary>
+        /// Hands the encoder calibration's handler one cycle carrying the encoder's reading as the
+        /// engine gives it (its counts, and their distance in metres at the encoder's resolution),
+        /// then runs what the handler queued for the user-interface thread.
+        /// </summary>
+        private static void WriteEncoderCycle(ModelEnvironment environment, Minoza.BusinessCore.Mechanical.EncoderIdentifier identifier, int counts)
+        {
+            var configuration = environment.Core.DataPipeline.DataConfigurationCollection.Single(c => c.EncoderConfiguration.IsCalibrationEncoder);
+            var cycle = new BusinessCycleData();
+            cycle.EncoderReadings[identifier] = new Minoza.BusinessCore.Data.EncoderData
+            {
+                Identifier = identifier,
+                RawEncoderPosition = counts,
+                IsRawEncoderPositionValid = true,
+                Value = counts / environment.Core.Encoding.Encoders[identifier].Resolution.Value * 1e-3,
+                Unit = UnitType.Meter,
+                IsInsideDataArea = true,
+            };
+            configuration.CycleHandler(cycle);
+            ModelEnvironment.RunDispatcherQueue();
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Minoza.Model.Inspection.Encoder.Calibration
 {
     /// <summary>
@@ -5,5 +7,20 @@ namespace Minoza.Model.Inspection.Encoder.Calibration
     /// </summary>
     public interface IEncodersCalibration
     {
+        /// <summary>
+        /// One calibration per encoder of the encoding; null once the session is left.
+        /// </summary>
+        IReadOnlyList<IEncoderCalibration> EncoderCalibrations { get; }
+
+        void ResetAllEncoders();
+
+        /// <summary>
+        /// Puts back the settings each encoder had when the session started.
+        /// </summary>
+        void Cancel();
+
+        void Leave();
+
+        void LeaveCalibrationState();
     }
 }
