@@ -122,7 +122,7 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void WedgeDelayCalibrationOnEchoes100NanosecondsLateAddsThemToEveryBeamDelayAndCalibratesTheGroup()
+        public void WedgeDelayCalibrationOnEchoes350NanosecondsLateAddsThemToEveryBeamDelayCalibratesTheGroupAndAcquisitionResumes()
         {
             using (var environment = new ModelEnvironment())
             {
@@ -132,7 +132,7 @@ namespace MinozaModelImplementation.Tests
                 var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
                 var section = calibration.GetFirstSection();
 
-                // Every beam sees the target (the radius echo, a half path) 100 ns later than its
+                // Every beam sees the target (the radius echo, a half path) 350 ns later than its
                 // wedge and beam delays (nanoseconds) put it, as a full-path time in seconds.
                 double targetTime = 2 * UnitUtils.Convert(calibration.RadiusEcho.Value, calibration.RadiusEcho.Unit, UnitType.Meter)
                     / UnitUtils.Convert(group.Velocity.TotalVelocity.Value, group.Velocity.TotalVelocity.Unit, UnitType.MeterPerSecond);
@@ -140,18 +140,24 @@ namespace MinozaModelImplementation.Tests
 
                 // One cycle carrying the gate A position envelope of the group's beams.
                 WriteEnvelopeCycle(environment, group, UnitType.Second, DataType.Position,
-                    context => GatePositionReading(group, context, targetTime + 1e-7));
+                    context => GatePositionReading(group, context, targetTime + 350e-9));
 
                 var result = section.Calibrate();
                 Assert.Equal(WedgeDelayCalibrationResult.ResultType.Valid, result.Type);
                 foreach (var context in group.Contexts)
                 {
-                    Assert.Equal(beamDelays[context.ID] + 100, context.BeamDelay, 0);
+                    Assert.Equal(beamDelays[context.ID] + 350, context.BeamDelay, 0);
                 }
 
                 calibration.AcceptCalibration();
                 Assert.True(group.CalibrationState.WedgeDelayCalibrated.Value);
                 Assert.True(calibration.IsCalibrated.Value);
+
+                // Leaving sets the acquisition pipeline up again with the new delays.
+                calibration.LeaveCalibrationState();
+                environment.StateMachine.StartAcquisition(true);
+                Assert.Equal(Minoza.Model.State.Acquisition, environment.StateMachine.CurrentState);
+                Assert.All(group.Contexts, context => Assert.Equal(beamDelays[context.ID] + 350, context.BeamDelay, 0));
             }
         }
 

@@ -10,7 +10,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
     {
         private readonly IPhasedArrayConventionalContextGroup _contextGroup;
         private readonly double _velocityInMetersPerSecond;
-        private readonly IUnitConverter<double> _microsecondToSecondConverter;
+        private readonly IUnitConverter<double> _nanosecondToSecondConverter;
 
         /// <summary>
         /// The velocity is read once here, so a later change to the group velocity does not reach
@@ -24,7 +24,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
             }
             _contextGroup = contextGroup;
             _velocityInMetersPerSecond = contextGroup.Velocity.TotalVelocity.Value;
-            _microsecondToSecondConverter = new UnitConverter<double>(UnitType.Microsecond, UnitType.Second);
+            _nanosecondToSecondConverter = new UnitConverter<double>(UnitType.Second, UnitType.Nanosecond);
         }
 
         /// <summary> Converts a thickness to time delay for each contexts. </summary>
@@ -36,8 +36,9 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
             {
                 IContext context = _contextGroup.Contexts[i];
 
-                // Beam and wedge delays are given in microseconds and are turned into seconds
-                // here. For example, a 2 µs beam delay plus a 3 µs wedge delay adds 5e-6 s.
+                // The beam delay is kept in nanoseconds and turned into seconds here, the wedge
+                // delay is kept in seconds. For example, a 2,000 ns beam delay plus a 3 µs wedge
+                // delay adds 5e-6 s.
                 var beamDelayToBeAdded = GetBeamDelayInSecondsToBeAdded(addBeamDelays, context);
                 double refractedAngle = context.BeamPositioning.RefractedAngle;
                 double timeInSeconds = ConvertThicknessToTimeInSeconds(thicknessInMillimeters, refractedAngle);
@@ -58,7 +59,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
                 UnitType.Millimeter,
                 PathCorrectionType.Half,
                 AngleCorrectionType.TrueDepth,
-                UnitType.Microsecond,
+                UnitType.Second,
                 PathCorrectionType.Full,
                 AngleCorrectionType.None,
                 _velocityInMetersPerSecond,
@@ -74,7 +75,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
             {
                 return 0;
             }
-            return _microsecondToSecondConverter.Convert(context.BeamDelay + _contextGroup.WedgeDelay.Value);
+            return _nanosecondToSecondConverter.Convert(context.BeamDelay) + _contextGroup.WedgeDelay.Value;
         }
     }
 }
