@@ -195,7 +195,8 @@ namespace MinozaModelImplementation.Tests
         /// <summary>
         /// Hands the calibration's C-scan handler one cycle of its single-context C-scan, as the
         /// pipeline hands it: every gate position kept as a sound-path time (seconds) as the engine
-        /// reads it for the given gate id, every amplitude at 80 %, other positions not detected.
+        /// reads it for the given gate id, every amplitude at 40 % as BusinessCore keeps it (the
+        /// 80 % reference on screen), other positions not detected.
         /// </summary>
         private static void WriteCScanCycle(ModelEnvironment environment, Func<ushort, double> soundPathTime)
         {
@@ -211,7 +212,7 @@ namespace MinozaModelImplementation.Tests
             {
                 var element = cScans.GetConcreteElement(selection.Key);
                 element.IsDetected = selection.Value.IsAmplitude || selection.Value.CorrectionType == Minoza.Model.UltrasoundTechnology.UltrasoundPositionCorrectionType.SoundPathTime;
-                element.Value = (float)(selection.Value.IsAmplitude ? 80 : soundPathTime(selection.Value.GateId));
+                element.Value = (float)(selection.Value.IsAmplitude ? 40 : soundPathTime(selection.Value.GateId));
             }
             var cycle = new BusinessCycleData();
             cycle.CScans.Add(cScans);
@@ -394,15 +395,22 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void DgsFromTheEnvelopesOfABackWallEchoAt50MillimetresGivesEveryContextACurveAndCalibratesTheGroup()
+        public void DgsFromABackWallEchoGivesEveryPhasedArrayContextACurveAndTheConventionalGroupItsAmplificationFactors()
         {
             using (var environment = new ModelEnvironment())
             {
+                // A conventional probe assembly beside the phased-array one, as the setup screens add one.
+                var device = environment.Controller.Devices.Items[0];
+                device.ConventionalTechnology.Connector.AddProbeAssembly();
                 environment.StateMachine.StartAcquisition(true);
-                var modelGroup = environment.Controller.Devices.Items[0].Groups[0];
+                var modelGroup = device.Groups[0];
+                var utModelGroup = device.Groups.Last();
                 Assert.Equal(SizingTypeChangeResult.Success, modelGroup.Sizing.SetSizingType(SizingType.DistanceGainSizing));
+                Assert.Equal(SizingTypeChangeResult.Success, utModelGroup.Sizing.SetSizingType(SizingType.DistanceGainSizing));
                 environment.StateMachine.GoToCalibration();
-                var calibration = environment.Controller.CalibrationModel.StartDistanceGainSizingCalibration();
+                var calibrationModel = environment.Controller.CalibrationModel;
+                calibrationModel.GroupSelection.Value = modelGroup;
+                var calibration = calibrationModel.StartDistanceGainSizingCalibration();
                 var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
                 calibration.ReflectorType.Value = DistanceGainSizingReflectorType.Backwall;
 
@@ -419,6 +427,28 @@ namespace MinozaModelImplementation.Tests
                 calibration.AcceptCalibration();
                 Assert.All(group.Contexts, c => Assert.True(c.DistanceGainSizing.Points.Count > 1));
                 Assert.True(modelGroup.CalibrationStates.DistanceGainSizingCalibrated.Value);
+                calibration.LeaveCalibrationState();
+
+                // The conventional group (its 6 mm disc at 5 MHz, 3,240 m/s) on a back wall 40 mm
+                // deep, fed by one cycle of the engine's gate A time and amplitude.
+                calibrationModel.GroupSelection.Value = utModelGroup;
+                calibration = calibrationModel.StartDistanceGainSizingCalibration();
+                calibration.ReflectorType.Value = DistanceGainSizingReflectorType.Backwall;
+                var utGroup = ((IInternalGroup)utModelGroup).BusinessPhasedArrayConventionalGroup;
+                var utContext = utGroup.Contexts[0];
+                WriteCScanCycle(environment, gateId => GatePositionReading(utGroup, utContext, 2 * 0.04 / 3240));
+                ModelEnvironment.RunDispatcherQueue();
+                calibration.CalculateDgs();
+                Assert.True(calibration.IsAcceptCalibrationAvailable.Value);
+                calibration.AcceptCalibration();
+
+                // The window's 33.96 µs end is 55.0 mm of half path, 3.96 near fields
+                // (N = 6²·5/(4·3.24) = 13.9 mm); a flat-bottom hole's echo there is sin²(π/(2·3.96))
+                // of its highest, in the near field: a factor of 6.70.
+                var factors = utContext.DgsInfo.AmplificationFactors;
+                Assert.Equal(1, factors[0], 2);
+                Assert.Equal(6.70, factors[factors.Length - 1], 2);
+                Assert.True(utModelGroup.CalibrationStates.DistanceGainSizingCalibrated.Value);
             }
         }
 

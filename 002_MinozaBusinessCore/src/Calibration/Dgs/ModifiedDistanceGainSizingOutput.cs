@@ -100,7 +100,7 @@ namespace Minoza.BusinessCore.Calibration.Dgs
         }
 
         /// <summary>
-        /// Positions are converted from meters to microseconds of first-arrival path using the
+        /// Positions are converted from meters to seconds of full path using the
         /// group's velocity and this context's refracted angle; amplitudes are kept as they are.
         /// </summary>
         public IEnumerable<IReadOnlySizingPoint> FullPathTimeCurve()
@@ -110,7 +110,7 @@ namespace Minoza.BusinessCore.Calibration.Dgs
                         BaseUtil.Net.Unit.UnitType.Meter,
                         UltrasoundFoundation.PathCorrectionType.Half,
                         UltrasoundFoundation.AngleCorrectionType.None,
-                        BaseUtil.Net.Unit.UnitType.Microsecond,
+                        BaseUtil.Net.Unit.UnitType.Second,
                         UltrasoundFoundation.PathCorrectionType.Full,
                         UltrasoundFoundation.AngleCorrectionType.None,
                         _input.TargetGroup.Velocity.TotalVelocity.Value,

@@ -341,9 +341,9 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             // Key 5 is the same single-context C-scan entry that ConfigurePipeline reuses and
             // retargets to the selected context.
             var configurator = businessPipelineConfigurator.SingleContextCScanData[5, _targetGroup.ID];
-            // The position is taken in true depth with phasor angle correction; the UT calculation
-            // subtracts the beam delay from it.
-            _dataIdPosition = configurator.RegisterPositionGate(GateID.A, _gateA.EventType.Value, UltrasoundCorrectionType.TrueDepth, AngleCorrectionType.TrueDepth);
+            // The position is taken as the full-path time in seconds that the UT calculation
+            // takes; it subtracts the beam delay from it.
+            _dataIdPosition = configurator.RegisterPositionGate(GateID.A, _gateA.EventType.Value, UltrasoundCorrectionType.FullPath, AngleCorrectionType.None);
             _dataIdAmplitude = configurator.RegisterAmplitudeGate(GateID.A, _gateA.SignalPolarity.Value);
 
             _isPositionGateSynchroOnGateI = isPositionGateSynchro;
