@@ -481,32 +481,49 @@ namespace MinozaModelImplementation.Tests
                 var formation = group.FormationSettings.Conventional.Value;
                 formation.InspectionTechnique.Value = InspectionTechnique.Tofd;
                 var separation = probeAssembly.ProbeSeparation;
-                separation.Value = UnitUtils.Convert(0.05, UnitType.Meter, separation.Unit);
+                separation.Value = UnitUtils.Convert(0.06, UnitType.Meter, separation.Unit);
 
                 environment.StateMachine.StartAcquisition(true);
                 environment.StateMachine.GoToCalibration();
                 var businessGroup = ((IInternalGroup)group).BusinessPhasedArrayConventionalGroup;
                 Assert.True(businessGroup.IsTofd);
                 double velocity = businessGroup.Velocity.TotalVelocity.Value;
-                double initialDelay = businessGroup.Contexts.First().BeamDelay;
+                // The wedges already delay the beam by 100 ns; the A-scan starts at 2 µs.
+                businessGroup.Contexts.First().BeamDelay = 100;
+                var window = businessGroup.AScanWindow;
+                window.SetInTime(20000, window.RangeInTime.Value, window.ScaleFactor);
+                double start = window.StartInTime.Value;
                 formation.TofdTargetEntryPointDistance.Value = 0;
-                formation.TofdTargetBackwallDistance.Value = UnitUtils.Convert(0.025, UnitType.Meter, formation.TofdTargetBackwallDistance.Unit);
+                formation.TofdTargetBackwallDistance.Value = UnitUtils.Convert(0.03, UnitType.Meter, formation.TofdTargetBackwallDistance.Unit);
 
-                // Probes 60 mm apart (50 mm given) on a 25 mm plate, 0.2 µs more wedge: the lateral
-                // wave comes after 60 mm of path, the back wall echo after 2·√(30² + 25²) mm.
-                using (var cursors = device.CursorPositions.CreateAccessorPair(AxisType.Ultrasound, group.ID))
+                // Probes 70 mm apart (60 mm given) on a 30 mm plate, 0.25 µs more wedge: the lateral
+                // wave comes after 70 mm of path, the back wall echo after 2·√(35² + 30²) mm.
+                void PlaceCursors(double late)
                 {
-                    cursors.Reference.Value = UnitUtils.Convert(0.06 / velocity + 0.2e-6, UnitType.Second, cursors.Reference.Unit);
-                    cursors.Measure.Value = UnitUtils.Convert(2 * Math.Sqrt(0.03 * 0.03 + 0.025 * 0.025) / velocity + 0.2e-6, UnitType.Second, cursors.Measure.Unit);
+                    using (var cursors = device.CursorPositions.CreateAccessorPair(AxisType.Ultrasound, group.ID))
+                    {
+                        cursors.Reference.Value = UnitUtils.Convert(0.07 / velocity + late, UnitType.Second, cursors.Reference.Unit);
+                        cursors.Measure.Value = UnitUtils.Convert(2 * Math.Sqrt(0.035 * 0.035 + 0.03 * 0.03) / velocity + late, UnitType.Second, cursors.Measure.Unit);
+                    }
                 }
+                PlaceCursors(0.25e-6);
 
                 var reporter = new TofdReporter();
                 environment.Controller.CalibrationModel.CreateTofdCalibrations(group, reporter).CalibrateWedgeDelayAndPcs();
 
                 Assert.Equal("delay and PCS", reporter.Report);
-                Assert.Equal(0.2, UnitUtils.Convert(reporter.DelayDifference, Minoza.Model.Tool.Units.Instance.TimeUnitType.Value, UnitType.Microsecond), 6);
-                Assert.Equal(initialDelay + 0.2, businessGroup.Contexts.First().BeamDelay, 6);
-                Assert.Equal(0.06, UnitUtils.Convert(separation.Value, separation.Unit, UnitType.Meter), 6);
+                Assert.Equal(0.25, UnitUtils.Convert(reporter.DelayDifference, Minoza.Model.Tool.Units.Instance.TimeUnitType.Value, UnitType.Microsecond), 6);
+                Assert.Equal(0.07, UnitUtils.Convert(separation.Value, separation.Unit, UnitType.Meter), 6);
+                // The beam delay (nanoseconds) grows by 250 to 350; the A-scan (tenths of a
+                // nanosecond) starts 2,500 earlier, so the echoes keep their place on screen.
+                Assert.Equal(350, businessGroup.Contexts.First().BeamDelay, 3);
+                Assert.Equal(start - 2500, window.StartInTime.Value, 0);
+
+                // 0.1 µs more would take the beam delay to 450 ns, past the instrument's 400 ns: refused.
+                PlaceCursors(0.1e-6);
+                environment.Controller.CalibrationModel.CreateTofdCalibrations(group, reporter).CalibrateWedgeDelayAndPcs();
+                Assert.Equal("delay and PCS failed", reporter.Report);
+                Assert.Equal(350, businessGroup.Contexts.First().BeamDelay, 3);
             }
         }
 

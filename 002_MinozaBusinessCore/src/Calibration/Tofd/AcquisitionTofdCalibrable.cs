@@ -21,7 +21,7 @@ namespace Minoza.BusinessCore.Calibration.Tofd
         /// </summary>
         public void ApplyWedgeDelayCalibration(double delayInMicroseconds, double delayDifferenceInMicroseconds)
         {
-            SetContextBeamDelay(delayInMicroseconds);
+            SetContextBeamDelay(UnitUtils.Convert(delayInMicroseconds, UnitType.Microsecond, UnitType.Nanosecond));
             OffsetAScanStart(delayDifferenceInMicroseconds);
         }
 
@@ -32,10 +32,10 @@ namespace Minoza.BusinessCore.Calibration.Tofd
 
         private void OffsetAScanStart(double offsetInMicroseconds)
         {
-            double offsetInNs = UnitUtils.Convert(offsetInMicroseconds, UnitType.Microsecond, UnitType.Nanosecond);
+            double offsetInTenthOfNs = UnitUtils.Convert(offsetInMicroseconds, UnitType.Microsecond, UnitType.TenthOfNanosecond);
             // Moves the start earlier by the delay difference so the echoes keep their screen
-            // position. The cast to long truncates toward zero, so 1.9 ns becomes 1 ns.
-            _targetGroup.AScanWindow.SetInTime(_targetGroup.AScanWindow.StartInTime.Value - (long)offsetInNs,
+            // position. The cast to long truncates toward zero, so 1.9 tenths of a ns becomes 1.
+            _targetGroup.AScanWindow.SetInTime(_targetGroup.AScanWindow.StartInTime.Value - (long)offsetInTenthOfNs,
                 _targetGroup.AScanWindow.RangeInTime.Value, _targetGroup.AScanWindow.ScaleFactor, null);
         }
 
