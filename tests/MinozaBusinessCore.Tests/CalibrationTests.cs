@@ -514,7 +514,8 @@ namespace MinozaBusinessCore.Tests
             calibrations.CalibrateWedgeDelay(lateral, 0);
             Assert.Equal(new[] { "delay" }, reporter.Reports);
             Assert.Equal(0.2, reporter.DelayDifference, 6);
-            Assert.Equal(initialDelay + 0.2, group.Contexts.First().BeamDelay, 6);
+            // The beam delay is kept in nanoseconds: 0.2 µs more is 200.
+            Assert.Equal(initialDelay + 200, group.Contexts.First().BeamDelay, 6);
 
             // From both echoes, with a wrong separation given: the separation is found again.
             separation.Value = UnitUtils.Convert(0.05, UnitType.Meter, separation.Unit);
@@ -524,7 +525,8 @@ namespace MinozaBusinessCore.Tests
             Assert.Equal(0.06, separation.Value.Convert(separation.Unit, UnitType.Meter), 6);
             Assert.Equal(0.2, reporter.DelayDifference, 6);
 
-            // With the separation known, the two echoes give the velocity.
+            // With the separation known, the two echoes (measured at the initial delay) give the velocity.
+            group.Contexts.First().BeamDelay = initialDelay;
             _core.Device.CreateTofdCalibrations(group, reporter).CalibrateWedgeDelayAndCalculateVelocity(lateral, backWall, 0, 0.05);
             Assert.Equal("delay and velocity", reporter.Reports.Last());
             Assert.Equal(velocity, reporter.Velocity, 3);
