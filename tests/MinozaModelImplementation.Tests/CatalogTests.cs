@@ -69,20 +69,24 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void TheReadingsCatalogDefinesItsReadingsAndTheServiceGroupsThemByCategory()
+        public void TheReadingsCatalogDefinesItsReadingsAndTheServiceOffersThoseTheFactoryDescribes()
         {
             var source = new ReadingSource();
             Assert.Equal(1u, source.GetReadingDefinition(ReadingType.APercent).DecimalDigits);
 #pragma warning disable 618
-            Assert.Equal(16, source.GetReadingDefinitionsByCategory().Single().Value.Count());
+            Assert.Equal(14, source.GetReadingDefinitionsByCategory().Single().Value.Count());
 #pragma warning restore 618
 
-            // The catalogue's readings have no requirement, so grouping them by category reads no group.
-            var noGroup = new ChoicePropertyBuilder<IGroup>().SetSourceValue(new ChoiceValueBuilder<IGroup>().SetValue((IGroup)null).BuildResult("Group")).BuildResult("Group");
-            var service = new ReadingService(source, () => null, gate => null, gate => GateSynchronizationType.Pulse, noGroup);
-
-            var category = Assert.Single(service.GetReadingDefinitionsByCategory());
-            Assert.Equal(new[] { ReadingType.APercent, ReadingType.APosition, ReadingType.BPercent, ReadingType.BPosition, ReadingType.Amplitude, ReadingType.SoundPath, ReadingType.Depth, ReadingType.Material_Path, ReadingType.IW, ReadingType.GatedAmplitude, ReadingType.GatedLocation, ReadingType.SelectedAngle, ReadingType.CScanX, ReadingType.CScanY, ReadingType.CScanZ, ReadingType.ReferenceAmplitude }, category.Value.Select(definition => definition.Type).ToArray());
+            // The default phased-array group is offered every catalogued reading (the thickness
+            // by its requirement, the others having none), and the descriptor factory makes each.
+            using (var environment = new ModelEnvironment())
+            {
+                var settings = (ReadingsSettings)environment.Controller.ReadingsSettings;
+                var category = Assert.Single(settings.ReadingService.GetReadingDefinitionsByCategory());
+                var offered = category.Value.Select(definition => definition.Type).ToArray();
+                Assert.Equal(new[] { ReadingType.APercent, ReadingType.Thickness, ReadingType.Amplitude, ReadingType.SoundPath, ReadingType.Depth, ReadingType.Material_Path, ReadingType.IW, ReadingType.GatedAmplitude, ReadingType.GatedLocation, ReadingType.SelectedAngle, ReadingType.CScanX, ReadingType.CScanY, ReadingType.CScanZ, ReadingType.ReferenceAmplitude }, offered);
+                Assert.All(offered, type => Assert.Equal(type, Assert.Single(settings.ReadingDescriptorFactory.Create(type)).Type));
+            }
         }
 
         [Fact]

@@ -72,14 +72,14 @@ namespace Minoza.Model.Reading
             List<Technology> pahtTransmissionAndPulseEcho = new List<Technology>
             {
                 Technology.ConventionalUltrasound,
-                Technology.ConventionalUltrasound,
+                Technology.PhasedArrayUltrasound,
                 Technology.FullMatrixCaptureUltrasound
             };
 
             List<Technology> conventionAndSingleElement = new List<Technology>
             {
                 Technology.ConventionalUltrasound,
-                Technology.ConventionalUltrasound
+                Technology.PhasedArrayUltrasound
             };
 
             List<Technology> tfmOnly = new List<Technology>
@@ -89,7 +89,7 @@ namespace Minoza.Model.Reading
 
             List<Technology> conventionOnly = new List<Technology>
             {
-                Technology.ConventionalUltrasound
+                Technology.PhasedArrayUltrasound
             };
 
             List<InspectionTechnique> pulseEchoAndTransmission = new List<InspectionTechnique>
