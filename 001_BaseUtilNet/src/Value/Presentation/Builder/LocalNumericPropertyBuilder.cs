@@ -22,6 +22,7 @@ namespace BaseUtil.Net.Value.Presentation.Builder
         private IUnitConverter<T> _unitConverter;
         private IObservableValue<UnitType> _targetUnitSource;
         private Color _color;
+        private bool _isReadOnly;
 
         public LocalNumericPropertyBuilder([CallerMemberName] string ownerName = null)
         {
@@ -56,6 +57,7 @@ namespace BaseUtil.Net.Value.Presentation.Builder
             _unitConverter = null;
             _targetUnitSource = null;
             _color = new Color();
+            _isReadOnly = false;
             return this;
         }
 
@@ -71,9 +73,12 @@ namespace BaseUtil.Net.Value.Presentation.Builder
             return this;
         }
 
+        /// <summary>
+        /// Read-only to the property's users; the value itself stays writable by its owner.
+        /// </summary>
         public LocalNumericPropertyBuilder<T> SetReadOnly(bool value)
         {
-            _valueBuilder.SetReadOnly(value);
+            _isReadOnly = value;
             return this;
         }
 
@@ -175,7 +180,8 @@ namespace BaseUtil.Net.Value.Presentation.Builder
             var property = new NumericPropertyBuilder<T>.SourceNumericProperty(value, _targetUnitSource, converter, null, NotificationLock, OwnerName)
             {
                 DebugInformation = value.DebugInformation,
-                Color = _color
+                Color = _color,
+                IsReadOnly = _isReadOnly
             };
 
             var unitParameters = _unitParameters.ToList();
