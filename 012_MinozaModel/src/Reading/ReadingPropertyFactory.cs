@@ -106,7 +106,15 @@ namespace Minoza.Model.Reading
                 case ReadingType.ProbeIndexOffset:
                 case ReadingType.CirclePositionBy12db:
                 case ReadingType.CirclePositionBy20db:
-                    // These readings are given in seconds and converted to the user's current
+                case ReadingType.Thickness:
+                case ReadingType.SoundPath:
+                case ReadingType.Depth:
+                case ReadingType.Material_Path:
+                case ReadingType.GatedLocation:
+                case ReadingType.CScanX:
+                case ReadingType.CScanY:
+                case ReadingType.CScanZ:
+                    // These readings are given in metres and converted to the user's current
                     // distance unit through SetUnit.
                     return CreatePositionReadingProperty(value, definition, readingLock, UnitType.Meter);
 

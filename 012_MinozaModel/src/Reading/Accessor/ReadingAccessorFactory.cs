@@ -388,6 +388,7 @@ namespace Minoza.Model.Reading.Accessor
 
                 #endregion
 
+                case ReadingType.Thickness:
                 case ReadingType.CScanThicknessFromGateA:
                 case ReadingType.CScanThicknessFromRoofAngle0:
                 case ReadingType.CScanThicknessFromReflectorAngle0:
@@ -415,6 +416,28 @@ namespace Minoza.Model.Reading.Accessor
 
                 case ReadingType.ReferenceHardness:
                     return new HardnessDepthReadingAccessor(_cScanDataAccessor);
+
+                // The gate readings the calibrations show: the amplitude and the positions (metres)
+                // of the echo in the gate, from the cycle's C-scan data of each.
+                case ReadingType.GatedAmplitude:
+                    return new CScanAmplitudeReadingAccessor(_cScanDataAccessor, readingType, _percentageMode);
+
+                case ReadingType.SoundPath:
+                case ReadingType.Depth:
+                case ReadingType.Material_Path:
+                case ReadingType.GatedLocation:
+                case ReadingType.CScanX:
+                case ReadingType.CScanY:
+                case ReadingType.CScanZ:
+                    return new CScanPositionReadingAccessor(_cScanDataAccessor, readingType);
+
+                // The angle of the selected beam and the amplitude the sensitivity is calibrated
+                // to, as the group holds them.
+                case ReadingType.SelectedAngle:
+                    return new NumericReadingAccessor(_group.InternalContexts.ContextSelector.CurrentContextAngle);
+
+                case ReadingType.ReferenceAmplitude:
+                    return new NumericReadingAccessor(_group.AmplitudeSettings.ReferenceAmplitude);
 
                 default:
                     // Unlisted reading types give a constant zero instead of failing.

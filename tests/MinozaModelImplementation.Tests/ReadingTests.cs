@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtil.Net.Unit;
+using Minoza.BusinessCore.Data;
+using Minoza.BusinessCore.Pipeline;
+using Minoza.DataComponent;
+using Minoza.Model.Layout.Utils;
+using Minoza.Model.Reading;
+using Xunit;
+using DataType = Minoza.Model.Data.DataType;
+using TimeStamps = UltrasoundFoundation.Data.TimeStamps;
+
+namespace MinozaModelImplementation.Tests
+{
+    public class ReadingTests
+    {
+        /// <summary>
+        /// The readings chosen on the phased-array group (gate A's threshold 12.5 %, shown at the
+        /// default percentage mode of 200 %, the selected beam at 40°, the reference amplitude 160 %).
+        /// </summary>
+        private static readonly ReadingType[][] Readings =
+        {
+            new[] { ReadingType.APercent, ReadingType.Amplitude, ReadingType.GatedAmplitude, ReadingType.SoundPath, ReadingType.Depth },
+            new[] { ReadingType.Thickness, ReadingType.Material_Path, ReadingType.CScanZ, ReadingType.SelectedAngle, ReadingType.ReferenceAmplitude },
+        };
+
+        [Fact]
+        public void OneCScanCycleReachesTheChosenReadingsInTheUnitsTheyShow()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var settings = ChooseReadingsInAcquisition(environment);
+
+                // The thickness is a reading the acquisition's requirements give a phased-array
+                // group: it is available and reaches the pipeline's C-scan configuration.
+                Assert.True(((ActiveReading)settings.GetReading(ReadingType.Thickness)).IsReadingAvailable);
+                Assert.False(((ActiveReading)settings.GetReading(ReadingType.SoundPath)).IsReadingAvailable);
+                WriteCScanCycle(environment);
+
+                // Gate A at 15.864 %: 31.728 % at 200 %, 20·log10(31.728 / 25) = 2.070 dB over the
+                // 12.5 % (25 % shown) gate level; the positions from metres to millimetres.
+                Assert.Equal(31.728, settings.GetReading(ReadingType.APercent).Value, 3);
+                Assert.Equal(2.070, settings.GetReading(ReadingType.Amplitude).Value, 3);
+                Assert.Equal(31.728, settings.GetReading(ReadingType.GatedAmplitude).Value, 3);
+                Assert.Equal(20.829, settings.GetReading(ReadingType.SoundPath).Value, 3);
+                Assert.Equal(20.829, settings.GetReading(ReadingType.Material_Path).Value, 3);
+                Assert.Equal(15.956, settings.GetReading(ReadingType.Depth).Value, 3);
+                Assert.Equal(15.956, settings.GetReading(ReadingType.CScanZ).Value, 3);
+                Assert.Equal(25.0, settings.GetReading(ReadingType.Thickness).Value, 3);
+                Assert.Equal(ReadingStatus.Normal, settings.GetReading(ReadingType.SoundPath).Status.Value);
+                Assert.Equal(40.0, settings.GetReading(ReadingType.SelectedAngle).Value, 3);
+                Assert.Equal(160.0, settings.GetReading(ReadingType.ReferenceAmplitude).Value, 3);
+            }
+        }
+
+        /// <summary>
+        /// Goes into acquisition, shows the layout as the display does (which configures the
+        /// readings of the current group) and chooses the readings.
+        /// </summary>
+        private static IReadingsSettings ChooseReadingsInAcquisition(ModelEnvironment environment)
+        {
+            environment.StateMachine.StartAcquisition(true);
+            LayoutUtils.ShowLayout(environment.Controller.DisplaySettings.Layout.Selected.Value);
+            ModelEnvironment.RunDispatcherQueue();
+            var settings = environment.Controller.ReadingsSettings;
+            settings.ReadingsSetter.SetCurrentReadings(Readings);
+            return settings;
+        }
+
+        /// <summary>
+        /// Hands the readings' C-scan configuration one cycle, as the pipeline hands it: gate A's
+        /// amplitude at 15.864 % and its echo at 20.829 mm of sound path, 15.956 mm deep on the 40°
+        /// beam (20.829·cos 40°), in a 25 mm thick part; positions in metres. The readings are
+        /// updated on the user-interface thread.
+        /// </summary>
+        private static void WriteCScanCycle(ModelEnvironment environment)
+        {
+            var values = new Dictionary<ReadingType, float>
+            {
+                { ReadingType.APercent, 15.864f }, { ReadingType.Amplitude, 15.864f }, { ReadingType.GatedAmplitude, 15.864f },
+                { ReadingType.SoundPath, 0.020829f }, { ReadingType.Material_Path, 0.020829f },
+                { ReadingType.Depth, 0.015956f }, { ReadingType.CScanZ, 0.015956f }, { ReadingType.Thickness, 0.025f },
+            };
+            var configuration = environment.Core.DataPipeline.DataConfigurationCollection
+                .Single(c => c.SingleContextCScanDatas.Any(d => d.Configurations.ContainsKey(new CScanDataIdentifier(ReadingType.Thickness))));
+            int groupDataId = configuration.SingleContextCScanDatas.First(d => d.Configurations.ContainsKey(new CScanDataIdentifier(ReadingType.Thickness))).GroupDataID;
+
+            var cscans = new BunchedCScanDataCollectionByContext(new CycleSource(), UnitType.None, DataType.Amplitude, groupDataId);
+            foreach (var reading in values.Keys)
+            {
+                cscans.Add(new CScanDataIdentifier(reading));
+            }
+            cscans.UpdateSharedMemory();
+            foreach (var value in values)
+            {
+                var element = cscans.GetConcreteElement(new CScanDataIdentifier(value.Key));
+                element.IsSynchronized = true;
+                element.IsDetected = true;
+                element.Value = value.Value;
+            }
+            var cycle = new BusinessCycleData();
+            cycle.CScans.Add(cscans);
+            configuration.CycleHandler(cycle);
+            ModelEnvironment.RunDispatcherQueue();
+        }
+
+        /// <summary>
+        /// The acquisition cycle the C-scan data comes from.
+        /// </summary>
+        private sealed class CycleSource : Minoza.DataComponent.IUltrasoundData
+        {
+            public IConfigId ConfigurationNumber { get; } = new ConfigurationId(1, 1);
+
+            public ulong CycleID => 1;
+
+            public TimeStamps PublishedTimeStamps => null;
+        }
+    }
+}
