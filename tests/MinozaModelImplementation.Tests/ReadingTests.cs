@@ -5,6 +5,7 @@ using BaseUtil.Net.Unit;
 using Minoza.BusinessCore.Data;
 using Minoza.BusinessCore.Pipeline;
 using Minoza.DataComponent;
+using Minoza.Model.Indication;
 using Minoza.Model.Layout.Utils;
 using Minoza.Model.Reading;
 using Xunit;
@@ -51,6 +52,39 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(ReadingStatus.Normal, settings.GetReading(ReadingType.SoundPath).Status.Value);
                 Assert.Equal(40.0, settings.GetReading(ReadingType.SelectedAngle).Value, 3);
                 Assert.Equal(160.0, settings.GetReading(ReadingType.ReferenceAmplitude).Value, 3);
+            }
+        }
+
+        [Fact]
+        public void IndicationsTakeTheReadingsAreNumberedFromOneAndRefuseAnUnknownGroup()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                ChooseReadingsInAcquisition(environment);
+                WriteCScanCycle(environment);
+                IIndicationTable table = environment.Controller.IndicationTable;
+
+                // One entry per chosen reading, with the cycle's values.
+                var first = table.Add();
+                Assert.Equal(1u, first.Identifier.ToUint());
+                Assert.Equal(environment.Controller.Devices.Items[0].Groups[0].ID, first.GroupInformation.GroupIdentifier);
+                Assert.Equal(10, first.Entries.Count);
+                var soundPath = first.Entries.Single(entry => entry.Type.ReadingType == ReadingType.SoundPath);
+                Assert.Equal(20.829, soundPath.Value, 3);
+                Assert.Equal(ReadingStatus.Normal, soundPath.Status);
+                Assert.Equal(31.728, first.Entries.Single(entry => entry.Type.ReadingType == ReadingType.APercent).Value, 3);
+
+                // 2 and 3, 2 removed; group 99 is refused without taking a number, so the next is 4.
+                table.Add();
+                table.Add();
+                Assert.True(table.Remove(new IndicationIdentifier(2)));
+                Assert.Throws<InvalidOperationException>(() => table.Add(99));
+                Assert.Equal(4u, table.Add().Identifier.ToUint());
+                Assert.Equal(new uint[] { 1, 3, 4 }, table.Indications.Select(indication => indication.Identifier.ToUint()).ToArray());
+
+                table.Clear();
+                Assert.Empty(table.Indications);
+                Assert.Equal(1u, table.Add().Identifier.ToUint());
             }
         }
 

@@ -7,7 +7,7 @@ namespace Minoza.Model.Indication
     /// One recorded indication: its identifier, the group it was recorded on and the readings
     /// copied at that moment. The entries are owned by the indication and disposed with it.
     /// </summary>
-    internal sealed class Indication : IDisposable
+    internal sealed class Indication : IIndication, IDisposable
     {
         private readonly List<IndicationEntry> _entries;
         private bool _isDisposed;

@@ -43,7 +43,7 @@ namespace Minoza.Model.Indication
         /// </summary>
         public Indication Create(IndicationIdentifier id, uint groupIdentifier)
         {
-            var group = _groups.GetGroup(groupIdentifier);
+            var group = _groups.GetGroup(groupIdentifier) ?? throw new InvalidOperationException($"Group id {groupIdentifier} not found.");
             var groupInformation = new GroupInformation(group.ID, group.AutoName.Value, group.UserName);
 
             var currentGroup = _groups.GetCurrentGroup();

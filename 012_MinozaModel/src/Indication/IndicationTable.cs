@@ -15,7 +15,7 @@ namespace Minoza.Model.Indication
         private IndicationIdentifier _lastIdentifier = new IndicationIdentifier(0, "No indication");
         private bool _isDisposed;
 
-        public IObservableReadOnlyList<Indication> Indications => _indications;
+        public IObservableReadOnlyList<IIndication> Indications => _indications;
 
         public IndicationTable(IndicationFactory indicationFactory)
         {
@@ -25,7 +25,7 @@ namespace Minoza.Model.Indication
         /// <summary>
         /// Records an indication on the current group.
         /// </summary>
-        public Indication Add()
+        public IIndication Add()
         {
             return Add(_indicationFactory.Create(NextIdentifier()));
         }
@@ -33,7 +33,7 @@ namespace Minoza.Model.Indication
         /// <summary>
         /// Records an indication on the given group.
         /// </summary>
-        public Indication Add(uint groupIdentifier)
+        public IIndication Add(uint groupIdentifier)
         {
             return Add(_indicationFactory.Create(NextIdentifier(), groupIdentifier));
         }
@@ -80,8 +80,12 @@ namespace Minoza.Model.Indication
             _indications.Dispose();
         }
 
+        /// <summary>
+        /// The identifier is taken once the indication is made, so a refused one takes no number.
+        /// </summary>
         private Indication Add(Indication indication)
         {
+            _lastIdentifier = indication.Identifier;
             _indications.Add(indication);
             return indication;
         }
@@ -89,8 +93,7 @@ namespace Minoza.Model.Indication
         private IndicationIdentifier NextIdentifier()
         {
             ThrowIfDisposed();
-            _lastIdentifier = IndicationIdentifier.Increment(_lastIdentifier);
-            return _lastIdentifier;
+            return IndicationIdentifier.Increment(_lastIdentifier);
         }
 
         private void ThrowIfDisposed()

@@ -1,3 +1,5 @@
+using BaseUtil.Net.Collections;
+
 namespace Minoza.Model.Indication
 {
     /// <summary>
@@ -5,5 +7,26 @@ namespace Minoza.Model.Indication
     /// </summary>
     public interface IIndicationTable
     {
+        /// <summary>
+        /// The indications in recording order.
+        /// </summary>
+        IObservableReadOnlyList<IIndication> Indications { get; }
+
+        /// <summary>
+        /// Records an indication on the current group.
+        /// </summary>
+        IIndication Add();
+
+        /// <summary>
+        /// Records an indication on the given group.
+        /// </summary>
+        IIndication Add(uint groupIdentifier);
+
+        bool Remove(IndicationIdentifier identifier);
+
+        /// <summary>
+        /// Removes every indication; the numbering starts again at 1.
+        /// </summary>
+        void Clear();
     }
 }
