@@ -48,6 +48,9 @@ namespace MinozaModelImplementation.Tests
 
         public void Dispose()
         {
+            // The display drops its layout before the instrument goes; a layout left alive would
+            // follow the process-wide units into the next test.
+            (Controller.DisplaySettings.Layout.Selected.Value as IDisposable)?.Dispose();
             _instrument.Dispose();
             Directory.Delete(Folder, true);
         }
