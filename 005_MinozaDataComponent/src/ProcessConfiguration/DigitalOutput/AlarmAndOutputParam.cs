@@ -147,9 +147,10 @@ namespace Minoza.DataComponent.ProcessConfiguration.DigitalOutput
                 throw new ArgumentOutOfRangeException(nameof(HoldTime), $"{nameof(HoldTime)} must be <= 5 seconds");
             }
 
-            // Only Dout1 to Dout4 pass; any other OutputType value throws.
+            // No output (None) or Dout1 to Dout4 pass; any other OutputType value throws.
             switch (Dout)
             {
+                case OutputType.None:
                 case OutputType.Dout1:
                 case OutputType.Dout2:
                 case OutputType.Dout3:
