@@ -231,6 +231,8 @@ namespace Minoza.Model.Alarm
             _holdTime = HoldTimeMinimum;
             _digitalOutputValidator = digitalOutputValidator;
             Index = alarmIndex;
+            // BusinessCore's alarm starts on no condition; the default ones are sent at once.
+            UpdateConditionsAndOperatorPipelineConfiguration();
         }
 
 
