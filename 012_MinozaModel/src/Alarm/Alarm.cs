@@ -452,8 +452,8 @@ namespace Minoza.Model.Alarm
 
         private void SetDigitalOutput(AlarmDigitalOutputType value)
         {
-            _digitalOutput = value;
             _alarmsConfigurator.SetOutput(Index, value);
+            _digitalOutput = value;
         }
 
         /// <summary>
