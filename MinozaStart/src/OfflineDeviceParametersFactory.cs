@@ -12,7 +12,8 @@ namespace Minoza.Start
 {
     /// <summary>
     /// The application's side of BusinessCore's construction, in the setup state: the device's
-    /// capabilities come from what the instrument advertises, and its data programming from
+    /// capabilities come from what the instrument advertises, and its data programming, under the
+    /// acquisition state's constraints as an instrument's is, from
     /// DataProgrammingDefaultBuilders.CreateForSetupState, the Offline builder (no hardware touched).
     /// The device's own acquisition configuration is NoAcquisitionConfiguration (the start hands
     /// the engine's to the state machine) and there are no digital inputs.
@@ -28,7 +29,7 @@ namespace Minoza.Start
 
         public DeviceParameters CreateDeviceParameters(DeviceCapabilities deviceCapabilities, DeviceInformation deviceInformation)
         {
-            return new DeviceParameters(CreateProgramming(deviceCapabilities), deviceCapabilities, new List<DigitalInputConfig>(), new NoAcquisitionConfiguration(), deviceInformation);
+            return new DeviceParameters(CreateProgramming(deviceCapabilities, new AcquisitionConstraints()), deviceCapabilities, new List<DigitalInputConfig>(), new NoAcquisitionConfiguration(), deviceInformation);
         }
 
         /// <summary>

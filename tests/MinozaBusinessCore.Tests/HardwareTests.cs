@@ -10,7 +10,6 @@ using Minoza.BusinessCore.DigitalInput;
 using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator;
 using Minoza.BusinessCore.Mechanical;
 using Minoza.BusinessCore.Pipeline;
-using Minoza.BusinessCore.Programming.StateConstraints;
 using Minoza.BusinessCore.Setup;
 using Minoza.DataComponent;
 using Minoza.DataComponent.ProcessConfiguration;
@@ -86,25 +85,41 @@ namespace MinozaBusinessCore.Tests
         }
 
         [Fact]
-        public void ADigitalInputEdgeReachesTheCustomCommandsHandler_ABuiltinCommandSetsTheInputsMode()
+        public void ADigitalInputCommandedInAcquisitionReachesTheCustomCommandsHandler_ABuiltinCommandSetsTheInputsMode()
         {
-            var input = new DigitalInputPin();
-            var config = new DigitalInputConfig(new AcquisitionConstraints { ConstraintChangeRegistry = _core.Device.GroupConfigurationParameter }, 0, input);
-            IMechanical mechanical = new Minoza.BusinessCore.Mechanical.Mechanical(new List<DigitalInputConfig> { config });
-            var commands = new DigitalInputCommandFactory(new InlineContext());
-            Assert.Same(config, Assert.Single(mechanical.DigitalInputs));
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "MinozaHardware-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                using (var instrument = new Instrument(folder, null))
+                {
+                    // The input follows the constraints of the programming of the state the
+                    // program is in: digital inputs are not available in setup.
+                    var input = new DigitalInputPin();
+                    var config = new DigitalInputConfig(instrument.Core.InternalDevices[0].GroupConfigurationParameter.DataProgramming.Capabilities.Constraints, 0, input);
+                    IMechanical mechanical = new Minoza.BusinessCore.Mechanical.Mechanical(new List<DigitalInputConfig> { config });
+                    var commands = new DigitalInputCommandFactory(new InlineContext());
+                    Assert.Same(config, Assert.Single(mechanical.DigitalInputs));
 
-            int handled = 0;
-            ((IDigitalInputConfig)config).Command.Value = commands.CreateCustomCommand(7, () => handled++);
-            input.Rising.Raise();
-            input.Falling.Raise();
-            Assert.Equal(1, handled);
+                    int handled = 0;
+                    var custom = commands.CreateCustomCommand(7, () => handled++);
+                    Assert.Throws<InvalidOperationException>(() => ((IDigitalInputConfig)config).Command.Value = custom);
+                    instrument.StateMachine.StartAcquisition(true);
+                    ((IDigitalInputConfig)config).Command.Value = custom;
+                    input.Rising.Raise();
+                    input.Falling.Raise();
+                    Assert.Equal(1, handled);
 
-            ((IDigitalInputConfig)config).Command.Value = commands.GetBuiltinCommand(BuiltinActionType.ExternalPace);
-            input.Rising.Raise();
-            Assert.Equal(1, handled);
-            Assert.Equal(new[] { DigitalInputMode.ExternalPace }, input.CurrentModes);
-            Assert.Equal(1002u, ((IDigitalInputConfig)config).Command.Value.ID);
+                    ((IDigitalInputConfig)config).Command.Value = commands.GetBuiltinCommand(BuiltinActionType.ExternalPace);
+                    input.Rising.Raise();
+                    Assert.Equal(1, handled);
+                    Assert.Equal(new[] { DigitalInputMode.ExternalPace }, input.CurrentModes);
+                    Assert.Equal(1002u, ((IDigitalInputConfig)config).Command.Value.ID);
+                }
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
         }
 
         // Job 4: encoders.
