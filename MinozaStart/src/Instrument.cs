@@ -53,15 +53,15 @@ namespace Minoza.Start
             Core = new BusinessCore.BusinessCore(deviceParameters, new TfmCalculatorFactory(), State.Setup, dataComponent, false, new SoftwareCapabilities(false, true, 1, false), factory);
 
             // Without hardware every state is programmed by the Offline builder, each with its
-            // state's constraints. Acquisition keeps the programming the device started with,
-            // under a parameter of its own: the state machine starts there, and later entries
-            // update it from the state left.
+            // state's constraints. Acquisition, on the stand-in instrument (an emulated device),
+            // keeps the programming the device started with, under a parameter of its own: the
+            // state machine starts there, and later entries update it from the state left.
             var acquisitionConfiguration = new AcquisitionConfigurationStandIn();
             var acquisitionUnit = dataComponent.AcquisitionUnits.First();
             Action<string> fail = message => throw new InvalidOperationException(message);
             BusinessStateMachine = new StateMachineBuilder(Core)
                 .AddSetupState(OfflineDeviceParametersFactory.CreateProgramming(capabilities, new SetupStateConstraints()))
-                .AddAcquisitionState(dataComponent, acquisitionUnit, acquisitionConfiguration, new ConfigurationParameter(deviceParameters.ConfigurationParameters), fail, fail)
+                .AddAcquisitionState(dataComponent, acquisitionUnit, acquisitionConfiguration, new ConfigurationParameter(deviceParameters.ConfigurationParameters), fail, fail, true)
                 .AddAnalysisState(dataComponent, acquisitionConfiguration, OfflineDeviceParametersFactory.CreateProgramming(capabilities, new AnalysisStateConstraints()), DataStream.Instance(null, null), fail)
                 .AddCalibrationState(dataComponent, acquisitionUnit, acquisitionConfiguration, OfflineDeviceParametersFactory.CreateProgramming(capabilities, new CalibrationConstraints()), fail)
                 .Build();
