@@ -1,7 +1,11 @@
 using System;
+using System.Linq;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Pipeline;
+using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.Model;
+using Minoza.Model.Inspection;
+using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.Reading;
 using Minoza.Model.UltrasoundTechnology;
 using Xunit;
@@ -49,6 +53,43 @@ namespace MinozaModelImplementation.Tests
                 acquisition.ClearPipelineData();
                 Assert.Equal(1, cleared);
                 Assert.Equal(PipelineStatus.Activated, pipeline.Status);
+            }
+        }
+
+        [Theory]
+        [InlineData(InspectionType.OneLineScan)]
+        [InlineData(InspectionType.Raster)]
+        public void AnEncodedScanKeepsBothEncodersInAcquisitionWhereTheShownLayoutSimulatesThemAndA50MillimetrePresetIs2000Steps(InspectionType type)
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var inspection = (Inspection)environment.Controller.Inspection;
+                inspection.Type.Value = type;
+                var encoder = inspection.Encoders[new EncoderIdentifier(1)];
+                encoder.Resolution.Value = 40;
+                inspection.ConfiguredEncoders[EncoderAxis.Scan].Value = encoder.Identifier;
+                environment.StateMachine.StartAcquisition(true);
+                var programming = environment.Core.InternalDevices[0].GroupConfigurationParameter.DataProgramming.Configuration;
+                // The stand-in instrument has two encoders.
+                Assert.Equal(2, programming.Encoders.Count);
+
+                // The display shows the selected layout: on the stand-in instrument the encoders
+                // are simulated, and the cycles are kept inside the patch.
+                environment.Controller.DisplaySettings.Layout.Selected.Value.Show();
+                Assert.Equal(PipelineStatus.Activated, environment.Core.DataPipeline.Status);
+                var trees = environment.Core.PipelineFactory.LastCreatedConfigurationTrees.ToList();
+                var simulator = (EncoderSimulatorConfiguration)Assert.Single(trees.SelectMany(tree => tree.FindAll<EncoderSimulatorConfiguration>())).Configuration;
+                Assert.Single(trees.SelectMany(tree => tree.FindAll<OutOfPatchFilterConfiguration>()));
+
+                // 50 mm from the patch start at 0 mm, at 40 steps/mm: 2000 steps.
+                Assert.Equal(0, inspection.Patch.ScanStart.Value, 6);
+                inspection.SetScanPositionPreset(50);
+                Assert.Equal(2000, simulator.ManualPatchPosition.Index[0]);
+
+                environment.StateMachine.PauseOrResume();
+                environment.StateMachine.PauseOrResume();
+                Assert.Equal(State.Acquisition, environment.StateMachine.CurrentState);
+                Assert.Equal(2, programming.Encoders.Count);
             }
         }
     }

@@ -21,11 +21,11 @@ namespace Minoza.BusinessCore.Utils
         {
             // The scan axis is index 0 and the index axis is index 1. With zero counts, the max
             // indices become -1.
-            first = new Position(0, 0);
+            first = new Position(0, 0, PositionUnitType.PatchIndex);
             int scanAxisMaxIndex = scanAxisCount - 1;
             int indexAxisMaxIndex = indexAxisCount - 1;
 
-            last = new Position(scanAxisMaxIndex, indexAxisMaxIndex);
+            last = new Position(scanAxisMaxIndex, indexAxisMaxIndex, PositionUnitType.PatchIndex);
             // The end of the scan axis is pushed past the area by the configured overshoot, 20 by
             // default, and the index axis is left unchanged. For example, a scan count of 100
             // gives a last scan index of 119.
@@ -55,9 +55,9 @@ namespace Minoza.BusinessCore.Utils
         public static void CreatePositionsFromOneLineScanLength(int scanAxisCount,
                                                                    out Position first, out Position last)
         {
-            first = new Position(0);
+            first = new Position(0, PositionUnitType.PatchIndex);
             int scanAxisMaxIndex = scanAxisCount - 1;
-            last = new Position(scanAxisMaxIndex);
+            last = new Position(scanAxisMaxIndex, PositionUnitType.PatchIndex);
         }
 
         private static void EnsureValid(this Position position)
