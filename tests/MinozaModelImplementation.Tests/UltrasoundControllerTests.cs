@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
+using Minoza.BusinessCore.Pipeline;
 using Minoza.Model;
 using Minoza.Model.File;
+using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.Validation;
 using Xunit;
 
@@ -58,7 +60,7 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void TheModelStateMachineGoesThroughAcquisitionAnalysisCalibrationAndSetup()
+        public void TheModelStateMachineGoesThroughAcquisitionAnalysisWithItsSoftGainCalibrationAndSetup()
         {
             using (var environment = new ModelEnvironment())
             {
@@ -69,9 +71,27 @@ namespace MinozaModelImplementation.Tests
                 machine.StartAcquisition(true);
                 Assert.Equal(State.Acquisition, machine.CurrentState);
                 Assert.Equal(State.Acquisition, environment.BusinessStateMachine.CurrentState);
+                var layout = (Minoza.Model.Layout.Layout)environment.Controller.DisplaySettings.Layout.Selected.Value;
+                layout.Show();
 
                 machine.PauseOrResume();
                 Assert.Equal(State.Analysis, machine.CurrentState);
+                // The display shows the layout again over the paused scan, which builds the
+                // analysis tree at the soft gain of 0 dB (an amplitude ratio of 1). Raising the
+                // total gain by 6 dB in analysis is soft gain: a ratio of 10^(6/20) = 1.995.
+                layout.Hide();
+                layout.Show();
+                Assert.Equal(PipelineStatus.Activated, environment.Core.DataPipeline.Status);
+                var gain = (AmplitudeSettings)environment.Controller.Devices.Items[0].Groups[0].AmplitudeSettings;
+                var programming = environment.Core.InternalDevices[0].GroupConfigurationParameter.DataProgramming.Configuration.AScan;
+                Assert.Equal(1, Assert.Single(programming.GetInitialSoftGainsDefinitions(environment.Core.ContextIdConverter)).GainFactorPercent, 6);
+                gain.TotalGain.Value += 6;
+                gain.WaitUntilSoftGainIsFinished();
+                Assert.Equal(6, gain.SoftGain.Value, 6);
+                Assert.Equal(1.995, Assert.Single(programming.GetInitialSoftGainsDefinitions(environment.Core.ContextIdConverter)).GainFactorPercent, 3);
+                gain.TotalGain.Value -= 6;
+                gain.WaitUntilSoftGainIsFinished();
+                Assert.Equal(1, Assert.Single(programming.GetInitialSoftGainsDefinitions(environment.Core.ContextIdConverter)).GainFactorPercent, 6);
                 machine.PauseOrResume();
                 Assert.Equal(State.Acquisition, machine.CurrentState);
 

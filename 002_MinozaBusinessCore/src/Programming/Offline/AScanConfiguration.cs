@@ -33,7 +33,7 @@ internal class AScanConfiguration : IDataLayerAScanConfiguration
       // cache in nanoseconds.
       _microsecToNanosec = UnitUtils.GetConversionFactor(UnitType.Microsecond, UnitType.Nanosecond);
       _nanosecToMicrosec = UnitUtils.GetConversionFactor(UnitType.Nanosecond, UnitType.Microsecond);
-      _decibelsToAmplitudeConverter = new UnitConverter<double>(UnitType.Decibel, UnitType.AmplitudeRatio);
+      _decibelsToAmplitudeConverter = new UnitConverter<double>(UnitType.AmplitudeRatio, UnitType.Decibel);
       // Must stay ascending: GetDeviceSmoothingFilterFromFrequency stops at the first entry above
       // the frequency.
       _smoothingFilterList = BuildSmoothingFilterListOrdered();
