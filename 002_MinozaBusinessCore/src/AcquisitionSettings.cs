@@ -455,6 +455,7 @@ namespace Minoza.BusinessCore
             {
                 _acquisitionConfiguration.Rate = currentRate;
                 ApplyAcquisitionRateChanged();
+                RequestedRateChanged?.Invoke();
             }
         }
 

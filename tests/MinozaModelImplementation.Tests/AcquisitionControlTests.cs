@@ -15,12 +15,20 @@ namespace MinozaModelImplementation.Tests
     public class AcquisitionControlTests
     {
         [Fact]
-        public void AcquisitionPausesResumesRunsAtMaximalRateAndClearsItsData()
+        public void AcquisitionScansAtTheRateTimesTheResolutionPausesResumesRunsAtMaximalRateAndClearsItsData()
         {
             using (var environment = new ModelEnvironment())
             {
-                environment.StateMachine.StartAcquisition(true);
                 var acquisition = (AcquisitionController)environment.Controller.AcquisitionController;
+                var inspection = (Inspection)environment.Controller.Inspection;
+                // The scan speed is the rate times the scan resolution: 80 Hz asked in setup at
+                // 0.75 mm gives 60 mm/s once in acquisition, and 70 Hz there gives 52.5 mm/s.
+                inspection.Patch.ScanResolution.Value = 0.75;
+                acquisition.RequestedAcquisitionRate = 80;
+                environment.StateMachine.StartAcquisition(true);
+                Assert.Equal(60, inspection.Speed.Value, 6);
+                acquisition.RequestedAcquisitionRate = 70;
+                Assert.Equal(52.5, inspection.Speed.Value, 6);
                 IDataPipeline pipeline = environment.Core.DataPipeline;
 
                 // In the program a shown layout configures and starts the pipeline; here one A-scan of
