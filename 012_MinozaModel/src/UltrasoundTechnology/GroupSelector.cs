@@ -40,7 +40,7 @@ namespace Minoza.Model.UltrasoundTechnology
         /// <summary>
         /// The selected group.
         /// </summary>
-        public IInternalGroup Current => (IInternalGroup)_choiceValue.Value;
+        public IInternalGroup Current => (IInternalGroup)Value;
 
         public bool AutoAdjustOnCollectionChange
         {
@@ -48,9 +48,13 @@ namespace Minoza.Model.UltrasoundTechnology
             set => _choiceValue.IsUnlimited = !value;
         }
 
+        /// <summary>
+        /// The selected group, or none while the device has no group (its groups are rebuilt
+        /// under the notification lock, before the choice hears that the list emptied).
+        /// </summary>
         public IGroup Value
         {
-            get => _choiceValue.Value;
+            get => _choiceValue.IsEmpty ? null : _choiceValue.Value;
             set
             {
                 using (_getChangeGroupScopeWrapper?.Invoke())
