@@ -155,11 +155,10 @@ namespace Minoza.Model.Specimen
 
         internal WeldedPartSetup ExtractSetup()
         {
-            // Without a weld there is nothing to save, so callers receive null rather than an
-            // empty setup.
+            // Without a weld the part's setup holds no weld, as a setup read from a file does.
             if (_weld == null)
             {
-                return null;
+                return new WeldedPartSetup();
             }
             
             var setup = new WeldedPartSetup

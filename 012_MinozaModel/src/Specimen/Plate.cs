@@ -152,10 +152,10 @@ namespace Minoza.Model.Specimen
 
         internal WeldedPartSetup ExtractSetup()
         {
-            // Null means no weld setup to save, which ApplySetup also accepts.
+            // Without a weld the part's setup holds no weld, as a setup read from a file does.
             if (_weld == null)
             {
-                return null;
+                return new WeldedPartSetup();
             }
 
             var weldSetup = _weld.ExtractSetup();
