@@ -471,7 +471,7 @@ namespace Minoza.BusinessCore
 
         private bool IsOnline()
         {
-            return _currentState == State.Acquisition || _currentState == State.Acquisition;
+            return _currentState == State.Setup || _currentState == State.Acquisition;
         }
 
         private int TotalPulserFmc()

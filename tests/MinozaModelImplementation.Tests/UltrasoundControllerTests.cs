@@ -22,7 +22,7 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void AChangedGainAndPulseWidthAreAppliedAnInvalidSetupIsReportedAndTheComparerTellsThemApart()
+        public void AChangedGainPulseWidthAndRangeAreAppliedSavedAndLoadedAgainAnInvalidSetupIsReportedAndTheComparerTellsThemApart()
         {
             using (var environment = new ModelEnvironment())
             {
@@ -40,10 +40,18 @@ namespace MinozaModelImplementation.Tests
 
                 var group = setup.Business.DeviceSetups[0].ContextGroupSetups[0];
                 group.Gain += 6;
+                group.AScanRange = 400000; // 40 µs, in tenths of a nanosecond
+                // A saved setup carries its palettes; this instrument has none until one is applied.
+                var colors = new Minoza.Model.Setup.PaletteSetup { MainColors = { "000000", "ffffff" } };
+                setup.Model.GeneralDisplay.PalettesSetup = new Minoza.Model.Setup.PalettesSetup { AmplitudePalettes = colors, PositionPalettes = colors, TofdPalettes = colors };
                 Assert.Empty(controller.ValidateSetup(setup, false).Validations);
                 var adjustments = controller.ApplySetup(setup);
                 Assert.NotNull(adjustments);
-                Assert.Equal(group.Gain, controller.ExtractFullSetup().Business.DeviceSetups[0].ContextGroupSetups[0].Gain, 6);
+                var applied = controller.ExtractFullSetup().Business;
+                Assert.Equal(group.Gain, applied.DeviceSetups[0].ContextGroupSetups[0].Gain, 6);
+                Assert.Equal(400000, applied.DeviceSetups[0].ContextGroupSetups[0].AScanRange);
+                // In setup the rate applied is the 120 Hz asked for, as in acquisition.
+                Assert.Equal(120, applied.AcquisitionSettingsSetup.AppliedRate, 6);
 
                 var invalid = controller.ExtractFullSetup();
                 Assert.True(comparer.HasSetupChange());
@@ -56,6 +64,19 @@ namespace MinozaModelImplementation.Tests
                 var read = controller.ReadSetup(System.IO.Path.Combine(environment.Folder, "Saved" + FileExtensions.FreedomSetupExtension));
                 Assert.Contains("Gain", read[2]);
                 Assert.Equal(controller.GetCurrentSetup()[2], read[2]);
+
+                // Loaded in setup, then again in the acquisition the load goes into, the file gives
+                // back its 40 µs range and the comparer sees no change.
+                var files = controller.FileController;
+                foreach (var state in new[] { State.Setup, State.Acquisition })
+                {
+                    Assert.Equal(state, environment.StateMachine.CurrentState);
+                    var opened = files.LoadSetup(folder, "Saved" + FileExtensions.FreedomSetupExtension, false);
+                    Assert.Empty(opened.OpenError);
+                    Assert.Empty(opened.Validation);
+                    Assert.False(comparer.HasSetupChange());
+                    Assert.Equal(400000, controller.ExtractFullSetup().Business.DeviceSetups[0].ContextGroupSetups[0].AScanRange);
+                }
             }
         }
 
