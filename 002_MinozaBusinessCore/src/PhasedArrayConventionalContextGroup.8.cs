@@ -170,7 +170,7 @@ namespace Minoza.BusinessCore
             var startInTime = UnitUtils.Convert(
                 _configParams.DataProgramming.Configuration.AScan.GetProgrammedAScanStart(GroupIdentifier),
                 UnitType.Microsecond, 
-                UnitType.Nanosecond);
+                UnitType.TenthOfNanosecond);
             
             // The programmed start and range are read before the new velocity is programmed, so
             // the window is restored to the same time span afterwards instead of being rescaled in
@@ -178,7 +178,7 @@ namespace Minoza.BusinessCore
             var rangeInTime = UnitUtils.Convert(
                 _configParams.DataProgramming.Configuration.AScan.GetProgrammedAScanRange(GroupIdentifier),
                 UnitType.Microsecond, 
-                UnitType.Nanosecond);
+                UnitType.TenthOfNanosecond);
 
             var scaleFactor = _configParams.DataProgramming.Configuration.AScan.GetScaleFactor(GroupIdentifier);
 

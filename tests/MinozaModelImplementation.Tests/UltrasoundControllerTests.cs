@@ -81,6 +81,29 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void TheAScanWindowIsReadInHalfPathAndKeepsItsTimeWhenTheVelocityChangesInAcquisition()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var group = environment.Controller.Devices.Items[0].Groups[0];
+                var businessGroup = (Minoza.BusinessCore.IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups[0];
+                var window = businessGroup.AScanWindow;
+                var velocity = businessGroup.Velocity.TotalVelocity;
+                // The default window, 33.96 µs at 3240 m/s: 33.96 × 3.24 / 2 = 55.015 mm of half path.
+                Assert.Equal(339600, window.RangeInTime.Value, 6);
+                Assert.Equal(3240, velocity.Value, 6);
+                Assert.Equal(55.015, group.GetAScanRangeHalfPath(), 3);
+
+                // A velocity change in acquisition keeps the 33.96 µs: 33.96 × 3 / 2 = 50.94 mm.
+                environment.StateMachine.StartAcquisition(true);
+                velocity.Value = 3000;
+                Assert.Equal(339600, window.RangeInTime.Value, 6);
+                Assert.Equal(339600, window.ProgrammedRangeInTime.Value);
+                Assert.Equal(50.94, group.GetAScanRangeHalfPath(), 3);
+            }
+        }
+
+        [Fact]
         public void TheModelStateMachineGoesThroughAcquisitionAnalysisWithItsSoftGainCalibrationAndSetup()
         {
             using (var environment = new ModelEnvironment())

@@ -475,19 +475,20 @@ namespace Minoza.Model.UltrasoundTechnology
 
         private double ConvertTimeToHalfPathInDisplayUnits(double value)
         {
-            // The factor converts a two way time in seconds into a one way length or time in the
-            // display unit using the current total velocity, which is why the result is half path.
+            // The factor converts a two way time in tenths of a nanosecond, as BusinessCore keeps
+            // the window, into a one way length or time in the display unit using the current
+            // total velocity, which is why the result is half path.
             var converterFactor =
-                ConversionUtils.GetConversionFactor(UnitTypes.Second, UltrasoundFoundation.PathCorrectionType.Full,
+                ConversionUtils.GetConversionFactor(UnitTypes.TenthOfNanosecond, UltrasoundFoundation.PathCorrectionType.Full,
                     UltrasoundFoundation.AngleCorrectionType.None,
                     UltrasoundUnitTypeSettings.AscanWindowUnitConverter.TargetUnit, UltrasoundFoundation.PathCorrectionType.Half,
                     UltrasoundFoundation.AngleCorrectionType.None,
                     _businessContextGroup.Velocity.TotalVelocity.Value,
                     _businessContextGroup.Velocity.TotalVelocity.Unit, 0, UnitTypes.Degree);
 
-            // Centimeters round to two digits and any other unit, such as inches or microseconds,
-            // to three, matching the decimal digits used for display.
-            var roundDigit = UltrasoundUnitTypeSettings.AscanWindowUnitConverter.TargetUnit == UnitTypes.Millimeter ? TimeDecimalDigits : 3;
+            // Microseconds round to the two time digits and any other unit, such as millimetres or
+            // inches, to three.
+            var roundDigit = UltrasoundUnitTypeSettings.AscanWindowUnitConverter.TargetUnit == UnitTypes.Microsecond ? TimeDecimalDigits : 3;
 
 
             return Math.Round(value * converterFactor, roundDigit);
