@@ -228,9 +228,8 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
             _playbackCommandManager = playbackCommandManager;
             // The order of these initializers matters. Start and Width take
             // _synchronizationReadOnly for their delegated setters, and most properties read
-            // IsEnabled.Value for their initial read-only state. InitializeConfigurationType must
-            // run before the converter because GetAngleCorrection reads _configurationType. The
-            // converter must exist before Start and Width because they read its TargetUnit.
+            // IsEnabled.Value for their initial read-only state. The converter must exist before
+            // Start and Width because they read its TargetUnit.
             InitializeAScanSynchronizationReadOnly(out _synchronizationReadOnly, out _aScanSynchronizationReadOnly, out _aScanSynchronizationReadOnlyValue);
             InitializeIsEnabled(ascanSynchronizationType, out _isEnabled);
             InitializeConfigurationType(out _configurationTypeProperty, out _configurationTypeExternalReadOnly, out _configurationTypeValue);
@@ -329,7 +328,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
 
         /// <summary>
         /// Only full path (the time of flight) shows the round trip. True depth and half path show
-        /// the one-way path.
+        /// the one-way path, and only true depth corrects it by the angle.
         /// </summary>
         internal void OnGroupUltrasoundCorrectionTypeChanged(UltrasoundCorrectionType groupUltrasoundCorrection)
         {
@@ -341,6 +340,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
             {
                 _ultrasoundUnitConverter.TargetPathCorrection = PathCorrectionType.Half;
             }
+            _ultrasoundUnitConverter.TargetAngleCorrection = GetAngleCorrection(groupUltrasoundCorrection);
         }
 
         /// <summary>
@@ -738,7 +738,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         private void InitializeUltrasoundUnitConverter(out UltrasoundUnitConverter<double> ultrasoundUnitConverter, UltrasoundCorrectionType groupUltrasoundCorrection, UltrasoundUnitType groupUltrasoundUnit)
         {
             PathCorrectionType pathCorrection = GetPathCorrection(groupUltrasoundCorrection);
-            AngleCorrectionType angleCorrection = GetAngleCorrection();
+            AngleCorrectionType angleCorrection = GetAngleCorrection(groupUltrasoundCorrection);
             UnitType valueUnitType = GetGateUnitType(groupUltrasoundUnit);
             INumericProperty<double> velocity = GetCurrentVelocity();
             ultrasoundUnitConverter = new UltrasoundUnitConverter<double>(
@@ -784,15 +784,14 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
 
         /// <summary>
         /// Start and Width are captured in display units before the switch. They are then
-        /// reprogrammed with the new angle correction, so the user keeps the same numbers while the
-        /// hardware window is recomputed in the new mode.
+        /// reprogrammed in the new mode, so the user keeps the same numbers while the hardware
+        /// window is recomputed in the new mode.
         /// </summary>
         private void SetConfigurationType(GateConfigurationType configurationType)
         {
             double currentStart = Start.Value;
             double currentRange = Width.Value;
             _configurationType = configurationType;
-            _ultrasoundUnitConverter.TargetAngleCorrection = GetAngleCorrection();
             RaiseUpdateGateCycleHandler();
             SetCscanWindow(currentStart, currentRange);
         }
@@ -824,9 +823,9 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
                 PathCorrectionType.Full : PathCorrectionType.Half;
         }
 
-        private AngleCorrectionType GetAngleCorrection()
+        private static AngleCorrectionType GetAngleCorrection(UltrasoundCorrectionType groupUltrasoundCorrection)
         {
-            return (_configurationType == GateConfigurationType.TrueDepth) ?
+            return (groupUltrasoundCorrection == UltrasoundCorrectionType.TrueDepth) ?
                 AngleCorrectionType.TrueDepth : AngleCorrectionType.None;
         }
 
