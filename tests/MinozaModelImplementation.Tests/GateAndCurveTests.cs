@@ -6,6 +6,7 @@ using Minoza.BusinessCore;
 using Minoza.BusinessCore.Capabilities;
 using Minoza.Model;
 using Minoza.Model.Data;
+using Minoza.Model.Layout.Axes;
 using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
@@ -78,6 +79,25 @@ namespace MinozaModelImplementation.Tests
                 Assert.True(zoomPan.IsZoomed());
                 zoomCommand.ResetZoomAndPan(ZoomPanIdentifier.Create(group.ID, AxisType.Ultrasound));
                 Assert.False(zoomPan.IsZoomed());
+
+                // The A-scan's ultrasound axis in true depth is scaled on the beam formation's depth:
+                // the first zoom asked of it after a reset is kept, as the same zoom asked again is.
+                var formation = group.FormationSettings.UltrasoundFormation.Value;
+                var ascanAxis = new Axis(AxisType.Ultrasound, UnitType.Millimeter);
+                ascanAxis.BindAll(formation.AScanWindow.Start, formation.AScanWindow.Range);
+                using (var axisZoom = new ScalableAxisZoom(ascanAxis, formation.AngleCorrectedBeamFormationPositioningProvider.VerticalAxis, zoomPan,
+                    ZoomPanIdentifier.Create(group.ID, AxisType.Ultrasound), zoomCommand))
+                {
+                    for (int time = 0; time < 2; time++)
+                    {
+                        axisZoom.SetZoomPan(2, 0.25);
+                        Assert.Equal(2, axisZoom.ZoomFactor, 6);
+                        Assert.Equal(0.25, axisZoom.PanFactor.Value, 6);
+                        Assert.True(zoomPan.IsZoomed());
+                        axisZoom.Reset();
+                        Assert.False(zoomPan.IsZoomed());
+                    }
+                }
             }
         }
 

@@ -155,25 +155,6 @@ namespace Minoza.Model.Layout.Axes
             }
             else
             {
-                var zoomFactorChanged = !Comparison.AreApproximatelyEqual(_zoomFactor, zoomFactor);
-                // Local state is updated and notified before the reference is driven, so listeners
-                // see the requested values even if the reference update later recomputes them.
-                _zoomFactor = zoomFactor;
-
-                var panFactorChanged = !Comparison.AreApproximatelyEqual(_panFactor, panFactor);
-                _panFactor = panFactor;
-
-                if (zoomFactorChanged)
-                {
-                    RaiseZoomFactorChanged();
-                }
-                if (panFactorChanged)
-                {
-                    // Pan changes are published through the bounded value, which refreshes both
-                    // PanFactor and PanPercent.
-                    _panFactorBoundedValue.NotifyValuePropertyChanged();
-                }
-
                 // Convert the proposed zoom pan on the scaling axis to a zoom pan on the reference axis.
                 ZoomPanUtils.CalculateZoomedLimitsFromLimitsAndFactors(
                     _referenceAxis.Start.Value,
@@ -191,8 +172,29 @@ namespace Minoza.Model.Layout.Axes
                     _scalingAxis.Start.Value, _scalingAxis.End.Value, scalingZoomedStart, scalingZoomedEnd);
 
                 // The reference is set to the converted values; its change events then come back
-                // through UpdateZoomAndPanFactors.
+                // through UpdateZoomAndPanFactors, which recomputes this zoom from the reference as
+                // clipped to its limits.
                 base.SetZoomPan(referenceZoomFactor, referencePanFactor);
+
+                // Local state is updated and notified after the reference is driven, so the zoom pan
+                // asked for is kept whether or not the reference changed (a first zoom after a reset
+                // changes it, the same zoom repeated does not).
+                var zoomFactorChanged = !Comparison.AreApproximatelyEqual(_zoomFactor, zoomFactor);
+                _zoomFactor = zoomFactor;
+
+                var panFactorChanged = !Comparison.AreApproximatelyEqual(_panFactor, panFactor);
+                _panFactor = panFactor;
+
+                if (zoomFactorChanged)
+                {
+                    RaiseZoomFactorChanged();
+                }
+                if (panFactorChanged)
+                {
+                    // Pan changes are published through the bounded value, which refreshes both
+                    // PanFactor and PanPercent.
+                    _panFactorBoundedValue.NotifyValuePropertyChanged();
+                }
             }
         }
 
