@@ -102,7 +102,7 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void TcgPointsAt10And20MicrosecondsStayOrderedAndARefusedPointIsRefused()
+        public void TcgPointsAt10And20MicrosecondsStayOrderedARefusedPointIsRefusedAndEachAcceptedCurveShowsInTheContextView()
         {
             using (var environment = new ModelEnvironment())
             {
@@ -115,8 +115,9 @@ namespace MinozaModelImplementation.Tests
                 // The model edits in microseconds what BusinessCore keeps in seconds.
                 var microseconds = new UnitConverter<double>(UnitType.Microsecond, UnitType.Second);
 
+                var businessEditor = factory.CreateEditor(context.TimeCorrectedGainCurve.Value, group.ID, context.ID, 0);
                 var editor = new TcgEditor(1);
-                editor.InitializeContextSource(factory.CreateEditor(context.TimeCorrectedGainCurve.Value, group.ID, context.ID, 0), microseconds);
+                editor.InitializeContextSource(businessEditor, microseconds);
                 // Added out of order, the points come out ordered.
                 editor.Add(20, 12);
                 editor.Add(10, 6);
@@ -139,6 +140,18 @@ namespace MinozaModelImplementation.Tests
                 Assert.Throws<ArgumentException>(() => curve.Add(-1, 6));
                 curve.RemovePoint(new List<int> { 2 });
                 Assert.Equal(new[] { 0.0, 10.0 }, curve.Select(p => Math.Round(p.Position.Value, 6)).ToArray());
+
+                // Accepted on the context, the curve shows in the model's TCG view in true depth: on
+                // the 40° beam at 3240 m/s, 20 µs is 20 × 3.24 / 2 × cos 40° = 24.820 mm. Edited
+                // further and accepted again, the view follows: 10 µs is 12.410 mm.
+                var view = environment.Controller.Devices.Items[0].Groups[0].FormationSettings.Contexts.Value[0].TimeCorrectedGainCurve;
+                context.TimeCorrectedGainCurve.Value = businessEditor.Curve;
+                Assert.Equal(new[] { 0.0, 24.820 }, view.Points.Select(p => Math.Round(p.Position, 3)).ToArray());
+                editor.Add(10, 6);
+                editor.UpdateOrder();
+                context.TimeCorrectedGainCurve.Value = businessEditor.Curve;
+                Assert.Equal(new[] { 0.0, 12.410, 24.820 }, view.Points.Select(p => Math.Round(p.Position, 3)).ToArray());
+                Assert.Equal(new[] { 0.0, 6.0, 12.0 }, view.Points.Select(p => Math.Round(p.Value, 6)).ToArray());
             }
         }
     }

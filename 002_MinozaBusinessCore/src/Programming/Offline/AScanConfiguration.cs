@@ -18,6 +18,7 @@ using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Sizing;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>Implements the IDataLayerAScanConfiguration for the producer application</summary>
 internal class AScanConfiguration : IDataLayerAScanConfiguration
@@ -521,8 +522,11 @@ internal class AScanConfiguration : IDataLayerAScanConfiguration
    /// <param name="isSynchro">true if the gain is synchronous, else, false</param>
    public void SetTimeCorrectedGainCurve(GroupIdentifier groupId, uint contextId, IReadOnlySizingCurve curve, bool isSynchro)
     {
-       // Only the curve is cached; isSynchro is not kept.
-       _cachedConfiguration.GetContext(groupId, contextId).TimeCorrectedGainCurve = curve;
+       // Only the curve is cached; isSynchro is not kept. The points are copied, as the instrument
+       // keeps its own curve: an editor's curve set here and edited further is not the programmed
+       // one, so setting it again is a change.
+       _cachedConfiguration.GetContext(groupId, contextId).TimeCorrectedGainCurve = curve == null ? null :
+          new Calibration.TimeCorrectedGainCurve(curve.CapabilityIndex, curve.Points.Select(p => new Calibration.SizingPoint(p.Position, p.Value)), curve.DelayInNanoseconds);
     }
 
     /// <summary>Gets the device smoothing filter from the probe frequency</summary>
