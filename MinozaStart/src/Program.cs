@@ -34,7 +34,7 @@ namespace Minoza.Start
 
                     instrument.StateMachine.StartAcquisition(true);
                     var device = instrument.Controller.Devices.Items[0];
-                    Console.WriteLine($"{instrument.StateMachine.CurrentState}: {device.UserName}, groups {string.Join(", ", device.Groups.Select(group => group.AutoName.Value))}");
+                    Console.WriteLine($"{instrument.StateMachine.CurrentState}: {device.UserName}, groups {string.Join(", ", device.Groups.Select(group => group.UserName.Value))}");
                     Console.ReadLine();
                 }
                 return 0;

@@ -22,6 +22,8 @@ namespace MinozaStart.Tests
                 {
                     var device = instrument.Controller.Devices.Items[0];
                     device.PhasedArrayTechnology.CreateGroup(Minoza.Model.UltrasoundTechnology.Technology.PhasedArrayUltrasound, device.Groups[0].SourceProbeAssembly.Value);
+                    device.Groups[0].UserName.Value = "North-Weld";
+                    device.Groups[1].UserName.Value = "South-Weld";
                     // A saved setup carries its palettes; this instrument has none until one is applied.
                     var setup = instrument.Controller.ExtractFullSetup();
                     var colors = new Minoza.Model.Setup.PaletteSetup { MainColors = { "000000", "ffffff" } };
@@ -35,7 +37,7 @@ namespace MinozaStart.Tests
                 Console.SetIn(new StringReader(Environment.NewLine));
                 Console.SetOut(printed);
                 Assert.Equal(0, Program.Main(new[] { setupFile }));
-                Assert.StartsWith("Acquisition: DEVICE-1, groups GR-1, GR-2", printed.ToString());
+                Assert.StartsWith("Acquisition: DEVICE-1, groups North-Weld, South-Weld", printed.ToString());
 
                 printed.GetStringBuilder().Clear();
                 Assert.Equal(1, Program.Main(new[] { Path.Combine(folder, "Missing" + FileExtensions.FreedomSetupExtension) }));
