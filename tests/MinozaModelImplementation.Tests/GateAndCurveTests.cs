@@ -82,10 +82,10 @@ namespace MinozaModelImplementation.Tests
 
                 // The A-scan's ultrasound axis in true depth is scaled on the beam formation's depth:
                 // the first zoom asked of it after a reset is kept, as the same zoom asked again is.
-                var formation = group.FormationSettings.UltrasoundFormation.Value;
+                var ultrasoundFormation = group.FormationSettings.UltrasoundFormation.Value;
                 var ascanAxis = new Axis(AxisType.Ultrasound, UnitType.Millimeter);
-                ascanAxis.BindAll(formation.AScanWindow.Start, formation.AScanWindow.Range);
-                using (var axisZoom = new ScalableAxisZoom(ascanAxis, formation.AngleCorrectedBeamFormationPositioningProvider.VerticalAxis, zoomPan,
+                ascanAxis.BindAll(ultrasoundFormation.AScanWindow.Start, ultrasoundFormation.AScanWindow.Range);
+                using (var axisZoom = new ScalableAxisZoom(ascanAxis, ultrasoundFormation.AngleCorrectedBeamFormationPositioningProvider.VerticalAxis, zoomPan,
                     ZoomPanIdentifier.Create(group.ID, AxisType.Ultrasound), zoomCommand))
                 {
                     for (int time = 0; time < 2; time++)
