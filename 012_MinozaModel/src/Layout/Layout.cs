@@ -248,6 +248,7 @@ namespace Minoza.Model.Layout
             _gpuDestinationAccessor?.GpuDestination?.DeactivateLayout();
 
             IsActivated = false;
+            IsVisible = false;
         }
 
         public void UpdatePalettes()
