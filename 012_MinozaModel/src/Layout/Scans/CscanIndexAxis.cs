@@ -141,7 +141,7 @@ namespace Minoza.Model.Layout.Scans
                 return;
 
             //only perpendicular mode activate K to Index offset
-            if (_encoding?.InspectionType.Value != InspectionType.OneLineScan)
+            if (_encoding?.InspectionType.Value != InspectionType.Raster)
                 return;
 
             if (_stateMachine?.CurrentState != Model.State.Setup)
@@ -177,7 +177,7 @@ namespace Minoza.Model.Layout.Scans
             }
 
             //Expressed in distance
-            if (busPhasedArray.FormationType == FormationType.LinearAtZero || _encoding.InspectionType.Value == InspectionType.OneLineScan)
+            if (busPhasedArray.FormationType == FormationType.LinearAtZero || _encoding.InspectionType.Value == InspectionType.Raster)
             {
                 // This path needs the data area to be bound.
                 UpdateDistanceAxis();
