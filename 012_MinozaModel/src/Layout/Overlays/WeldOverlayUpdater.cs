@@ -22,7 +22,7 @@ namespace Minoza.Model.Layout.Overlays
     /// </summary>
     internal sealed class WeldOverlayUpdater
     {
-        private const UnitType WeldSolidUnit = BaseUtil.Net.Unit.UnitType.Inch;
+        private const UnitType WeldSolidUnit = BaseUtil.Net.Unit.UnitType.Millimeter;
 
         private WeldOverlay _overlay;
         private ITransformableWeldSolid _weldSolid;
