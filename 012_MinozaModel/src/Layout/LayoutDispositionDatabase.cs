@@ -1709,8 +1709,8 @@ namespace Minoza.Model.Layout
                     AxesConfiguration = new List<LayoutAxisConfiguration>
                     {
                         CreateAxisConfiguration(AxisType.ScanPlanVolumetricDepth, OrientationType.Vertical, createCursors: false, invertDirection: true, showZoom: true, showRuler: true, showGateIndicators: true),
-                        CreateAxisConfiguration(AxisType.ScanPlanVolumetricScan, OrientationType.Horizontal, createCursors: false, invertDirection: false, showZoom: true, showRuler: true, showGateIndicators: true),
-                        CreateAxisConfiguration(AxisType.ScanPlanVolumetricIndex, OrientationType.Horizontal, createCursors: false, invertDirection: false, showZoom: true, showRuler: true, showGateIndicators: true)
+                        CreateAxisConfiguration(AxisType.Scan, OrientationType.Horizontal, createCursors: false, invertDirection: false, showZoom: true, showRuler: true, showGateIndicators: true),
+                        CreateAxisConfiguration(AxisType.Index, OrientationType.Horizontal, createCursors: false, invertDirection: false, showZoom: true, showRuler: true, showGateIndicators: true)
                     },
                 },
                 DisplayProbesAndWedges = displayProbesAndWedges,

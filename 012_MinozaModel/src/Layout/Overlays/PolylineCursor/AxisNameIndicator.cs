@@ -260,7 +260,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
                 // A curved secondary axis bends in the x-y plane, so z stays 0.
                 var outerRadius = _specimen.GetOuterRadius();
 
-                if (_specimen.PartType.Value == PartType.Plate && !_specimen.HasWeld)
+                if (_specimen.PartType.Value == PartType.CurvedPlate && !_specimen.HasWeld)
                 {
                     // The angle covered by 50 mm of surface is capped at a quarter turn. It is
                     // then shifted back by half the pipe's angular opening, so it can become
@@ -282,10 +282,10 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
                 }
             }
 
-            // The flat secondary axis lies along x. On a welded tandem part the label is lifted to
+            // The flat secondary axis lies along x. On a welded curved plate the label is lifted to
             // the surface point at half the angular opening, and the helper's (x, y) is remapped
             // to (-x, z).
-            if (_specimen.PartType.Value == PartType.Plate && _specimen.HasWeld)
+            if (_specimen.PartType.Value == PartType.CurvedPlate && _specimen.HasWeld)
             {
                 var (x, z) = GetLabelPositionFromAngle(
                     _specimen.GetOuterRadius(),
@@ -304,7 +304,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
             // and x stays 0.
             if (IsPrimaryAxisCurved())
             {
-                if (_specimen.PartType.Value == PartType.Plate && _specimen.HasWeld)
+                if (_specimen.PartType.Value == PartType.CurvedPlate && _specimen.HasWeld)
                 {
                     var outerRadius = _specimen.GetOuterRadius();
                     var angleInDegrees = AxialUtils.GetAngleInDegrees(outerRadius, AxisLengthInMillimeter);
@@ -328,9 +328,9 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
             }
             else
             {
-                // On a tandem part with no weld, the straight primary-axis label moves sideways to
+                // On a curved plate with no weld, the straight primary-axis label moves sideways to
                 // the surface point at half the angular opening.
-                if (_specimen.PartType.Value == PartType.Plate && !_specimen.HasWeld)
+                if (_specimen.PartType.Value == PartType.CurvedPlate && !_specimen.HasWeld)
                 {
                     var (x, y) = GetLabelPositionFromAngle(
                         _specimen.GetOuterRadius(),
