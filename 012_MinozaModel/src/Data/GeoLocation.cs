@@ -392,7 +392,7 @@ namespace Minoza.Model.Data
             switch (axisType)
             {
                 case AxisType.Amplitude:
-                    return UnitType.Degree;
+                    return UnitType.Percent;
                 case AxisType.UncorrectedUltrasound:
                     return UnitType.Degree;
                 case AxisType.Scan:

@@ -426,9 +426,9 @@ namespace Minoza.Model.Position
             var doublePropertyBuilder = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>().SetSourceValue(positionValue);
             switch (_axisType)
             {
-                // Output positions are always presented in inches, whatever the selected unit is.
-                case AxisType.ScanPlanVolumetricScan:
-                    doublePropertyBuilder.SetUnit(UnitType.Inch).AddDefaultUnitParameters(UnitType.Inch);
+                // Amplitude positions are always presented in percent, whatever the distance unit is.
+                case AxisType.Amplitude:
+                    doublePropertyBuilder.SetUnit(UnitType.Percent).AddDefaultUnitParameters(UnitType.Percent);
                     break;
                 case AxisType.Ultrasound:
                     SetBuilderForUltrasoundAxis(positionValue, ref converter, doublePropertyBuilder);
@@ -460,7 +460,7 @@ namespace Minoza.Model.Position
                     doublePropertyBuilder.AddUnitParameters(UnitType.Millimeter, UnitProperties.GetDefaultIncrementList(UnitType.Millimeter), .1, 2).AddUnitParameters(UnitType.Inch, UnitProperties.GetDefaultIncrementList(UnitType.Inch), 0.005, 3);
                     break;
                 case AxisType.VolumetricIndex:
-                case AxisType.Amplitude:
+                case AxisType.ScanPlanVolumetricScan:
                 case AxisType.VolumetricDepth:
                 case AxisType.Index:
                     SetPropertyBuilderUnit(doublePropertyBuilder);
