@@ -68,8 +68,8 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 		private IEnumerable<ZoomPanAvailabilityInfo> EnumerateAxisZoomPanAvailabilityInfos(IInternalGroup group)
 		{
 			var zooms = group.Zooms;
-			// TotalFocusing is skipped because group Zooms hold no entry for it.
-			foreach (var axisType in EnumUtils.GetAllValuesBut(AxisType.ScanPlanVolumetricScan))
+			// VolumetricScan is skipped because group Zooms hold no entry for it.
+			foreach (var axisType in EnumUtils.GetAllValuesBut(AxisType.VolumetricScan))
 			{
 				var isAvailable = _zoomAvailabilityRules.IsAvailable(axisType);
 				var zoomPan = zooms.GetZoomPan(axisType);

@@ -108,7 +108,7 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 		/// </summary>
 		public void ResetAllZoomAndPan()
 		{
-			// The shared Scan instance can appear twice in this list (TotalFocusing and Phased),
+			// The shared Scan instance can appear twice in this list (Scan and VolumetricScan),
 			// so it may be reset twice.
 			foreach (var zoomPan in _zoomPanProvider.GetAll())
 			{

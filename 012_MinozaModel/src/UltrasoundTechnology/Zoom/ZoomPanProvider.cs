@@ -38,12 +38,12 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 			_groupsQueries = groupsQueries;
 			_inspectionType = inspectionType;
 
-			// TotalFocusing and Phased map to the same Scan instance, so that instance appears
-			// twice in Values. TotalFocusing is always resolved here, which matters because group
-			// Zooms hold no TotalFocusing entry.
+			// Scan and VolumetricScan map to the same Scan instance, so that instance appears
+			// twice in Values. VolumetricScan is always resolved here, which matters because group
+			// Zooms hold no VolumetricScan entry.
 			_externalInstances = new Dictionary<AxisType, IZoomPan>
 			{
-				[AxisType.ScanPlanVolumetricScan] = patchAxisContainer.Scan.Zoom
+				[AxisType.Scan] = patchAxisContainer.Scan.Zoom
 				, [AxisType.VolumetricScan] = patchAxisContainer.Scan.Zoom
 				, [AxisType.Index] = patchAxisContainer.Index.Zoom
 			};

@@ -14,7 +14,7 @@ using SetupEnumsConverter = Minoza.Model.File.SetupEnumsConverter;
 namespace Minoza.Model.UltrasoundTechnology.Zoom
 {
 	/// <summary>
-	/// Per-group store holding one ZoomPan per axis type (except TotalFocusing) and one per palette
+	/// Per-group store holding one ZoomPan per axis type (except VolumetricScan) and one per palette
 	/// type. Every instance starts at zoom 1 and pan 0.5.
 	/// </summary>
 	internal class Zooms : IZooms
@@ -38,7 +38,7 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 
 		public IZoomPan GetZoomPan(AxisType axisType)
 		{
-			// Throws KeyNotFoundException for TotalFocusing, because that key is never added.
+			// Throws KeyNotFoundException for VolumetricScan, because that key is never added.
 			return _zoomPans[axisType];
 		}
 
@@ -50,7 +50,7 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 		private static Dictionary<AxisType, IZoomPan> CreateZoomPanDictionary(IZoomAvailabilityRules zoomAvailabilityRules)
 		{
 			var dictionary = new Dictionary<AxisType, IZoomPan>();
-			foreach (var axisType in EnumUtils.GetAllValuesBut(AxisType.ScanPlanVolumetricScan))
+			foreach (var axisType in EnumUtils.GetAllValuesBut(AxisType.VolumetricScan))
 			{
 				// Zoomability is taken from the rules once, here. Later changes go through
 				// ZoomAvailabilityUpdater.
