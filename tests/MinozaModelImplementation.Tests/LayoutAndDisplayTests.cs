@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BaseUtil.Net.Unit;
 using Minoza.BusinessCore;
+using Minoza.BusinessCore.Pipeline;
 using Minoza.Model.Data;
 using Minoza.Model.Display;
 using Minoza.Model.Display.Palette;
@@ -11,6 +13,7 @@ using Minoza.Model.Layout.Disposition;
 using Minoza.Model.Layout.Scans;
 using Minoza.Model.Layout.Utils;
 using Minoza.Model.Setup;
+using Minoza.Model.Specimen;
 using Xunit;
 
 namespace MinozaModelImplementation.Tests
@@ -33,6 +36,115 @@ namespace MinozaModelImplementation.Tests
             Assert.All(split.ChildNodes, node => Assert.Equal(NodeType.Area, node.NodeType));
             Assert.Equal(3, split.ChildNodes[1].Width.MaximumPixels);
             Assert.Equal(2f, split.ChildNodes[2].Width.LayoutProportion);
+        }
+
+        [Fact]
+        public void TheABCSLayoutShownInAcquisitionFollowsItsInputsAndStartsAgainWhenShownAgain()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // The alarms drive outputs, so the pipeline of the layout can start.
+                var setup = environment.Controller.ExtractFullSetup();
+                var alarms = setup.Model.DeviceSetups[0].Alarms;
+                for (int i = 0; i < alarms.Count; i++)
+                {
+                    alarms[i].DigitalOutput = (Minoza.Model.Setup.Enums.AlarmDigitalOutputType)(i + 1);
+                }
+                environment.Controller.ApplySetup(setup);
+
+                var device = environment.Controller.Devices.Items[0];
+                var group = device.Groups[0];
+                var sectorial = group.FormationSettings.Sectorial.Value;
+                sectorial.FirstBeamAngle.Value = 42;
+                sectorial.LastBeamAngle.Value = 60;
+                var specimen = environment.Controller.Specimen;
+                specimen.Plate.Thickness.Value = 20;
+                specimen.SetSpecimenType(PartType.Plate, ScanOrientation.Axial, true, false);
+                var display = environment.Controller.DisplaySettings;
+                display.ShowWeld.Value = true;
+                display.ShowMultipleLegs.Value = true;
+
+                environment.StateMachine.StartAcquisition(true);
+                display.LayoutId.Value = LayoutType.ABCS;
+                var layout = display.Layout.Selected.Value;
+                LayoutUtils.ShowLayout(layout);
+                var pipeline = environment.Core.DataPipeline;
+                Assert.Equal(PipelineStatus.Activated, pipeline.Status);
+
+                // The one-line sectorial C-scan indexes by angle: beams 42° to 60°, half a degree
+                // on each side.
+                var cscan = layout.GetScansOfType<ICScan>().Single();
+                var angleAxis = cscan.DisplayAxes.DataAxes[AxisType.Angle].ReferenceAxis;
+                Assert.Equal(UnitType.Degree, angleAxis.Start.Unit);
+                Assert.Equal(41.5, angleAxis.Start.Value, 6);
+                Assert.Equal(60.5, angleAxis.End.Value, 6);
+
+                // The weld of the 20 mm plate, and its second leg mirrored under the back wall.
+                var sections = layout.GetScansOfType<IFormationScan>().Single().WeldOverlay.Sections;
+                Func<int, double[]> depths = leg => sections[leg].LeftSegments.Concat(sections[leg].RightSegments)
+                    .SelectMany(segment => new[] { segment.FirstPoint.Z, segment.SecondPoint.Z }).ToArray();
+                Assert.Equal(0, depths(0).Min(), 6);
+                Assert.Equal(20, depths(0).Max(), 6);
+                Assert.Equal(20, depths(1).Min(), 6);
+                Assert.Equal(40, depths(1).Max(), 6);
+
+                // Amplitude cursors at 30 % and 80 % are 50 % apart.
+                using (var cursors = device.CursorPositions.CreateAccessorPair(AxisType.Amplitude, group.ID))
+                {
+                    cursors.Reference.Value = 30;
+                    cursors.Measure.Value = 80;
+                    Assert.Equal(UnitType.Percent, cursors.Reference.Unit);
+                    Assert.Equal(UnitType.Percent, cursors.Measure.Unit);
+                    Assert.Equal(UnitType.Percent, cursors.Delta.Unit);
+                    Assert.Equal(50, cursors.Delta.Value, 6);
+                }
+
+                // The scan axis, -0.5 to 300.5 mm (1 mm cells from 0 to 300), zoomed twice at a
+                // quarter pan shows 150.5 mm from -0.5 + 0.25 · (301 - 150.5) = 37.125 mm.
+                var scanAxisZoom = cscan.DisplayAxes.DataAxes[AxisType.Scan].Zoom;
+                scanAxisZoom.SetZoomPan(2, 0.25);
+                Assert.Equal(2, scanAxisZoom.ZoomFactor, 6);
+                Assert.Equal(37.125, scanAxisZoom.ZoomStart.Value, 6);
+                Assert.Equal(187.625, scanAxisZoom.ZoomEnd.Value, 6);
+
+                // Back from setup, the layout shown again (the display's deferred Show) starts its
+                // pipeline; so does a layout deactivated and activated again.
+                environment.StateMachine.GoToSetup();
+                Assert.Equal(PipelineStatus.Deactivated, pipeline.Status);
+                environment.StateMachine.StartAcquisition(true);
+                layout = display.Layout.Selected.Value;
+                layout.Show();
+                Assert.Equal(PipelineStatus.Activated, pipeline.Status);
+                layout.Deactivate();
+                Assert.Equal(PipelineStatus.Deactivated, pipeline.Status);
+                layout.Activate();
+                Assert.True(layout.IsVisible);
+                Assert.Equal(PipelineStatus.Activated, pipeline.Status);
+            }
+        }
+
+        [Fact]
+        public void TheScanPlanOfAWelded20MillimetrePlateSpansThePlateWithAFivePercentMargin()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var specimen = environment.Controller.Specimen;
+                specimen.Plate.Thickness.Value = 20;
+                specimen.SetSpecimenType(PartType.Plate, ScanOrientation.Axial, true, false);
+
+                var layout = environment.Controller.ScanPlanLayouts.CreateLayout(SceneType.PartAndWeld);
+                layout.Activate(true, true, true, SceneType.PartAndWeld);
+
+                // The default plate is 300 mm long and 300 mm wide, centred on the index axis;
+                // each axis grows by 5 % of its extent on both sides.
+                var axes = layout.GetScansOfType<IScanPlan>().Single().DisplayAxes.DataAxes;
+                Assert.Equal(-15, axes[AxisType.Scan].ReferenceAxis.Start.Value, 6);
+                Assert.Equal(315, axes[AxisType.Scan].ReferenceAxis.End.Value, 6);
+                Assert.Equal(-165, axes[AxisType.Index].ReferenceAxis.Start.Value, 6);
+                Assert.Equal(165, axes[AxisType.Index].ReferenceAxis.End.Value, 6);
+                Assert.Equal(-1, axes[AxisType.ScanPlanVolumetricDepth].ReferenceAxis.Start.Value, 6);
+                Assert.Equal(21, axes[AxisType.ScanPlanVolumetricDepth].ReferenceAxis.End.Value, 6);
+            }
         }
 
         [Fact]
