@@ -48,9 +48,10 @@ namespace MinozaModelImplementation.Tests
 
         public void Dispose()
         {
-            // The display drops its layout before the instrument goes; a layout left alive would
+            // The display drops its layouts before the instrument goes; a layout left alive would
             // follow the process-wide units into the next test.
             (Controller.DisplaySettings.Layout.Selected.Value as IDisposable)?.Dispose();
+            Controller.ScanPlanLayouts.DisposeLayout();
             _instrument.Dispose();
             Directory.Delete(Folder, true);
         }
