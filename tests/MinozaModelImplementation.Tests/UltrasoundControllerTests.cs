@@ -94,9 +94,12 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(3240, velocity.Value, 6);
                 Assert.Equal(55.015, group.GetAScanRangeHalfPath(), 3);
 
-                // A velocity change in acquisition keeps the 33.96 µs: 33.96 × 3 / 2 = 50.94 mm.
+                // A velocity change in acquisition keeps the 33.96 µs from the same start:
+                // 33.96 × 3 / 2 = 50.94 mm.
                 environment.StateMachine.StartAcquisition(true);
+                double start = window.StartInTime.Value;
                 velocity.Value = 3000;
+                Assert.Equal(start, window.StartInTime.Value, 6);
                 Assert.Equal(339600, window.RangeInTime.Value, 6);
                 Assert.Equal(339600, window.ProgrammedRangeInTime.Value);
                 Assert.Equal(50.94, group.GetAScanRangeHalfPath(), 3);
