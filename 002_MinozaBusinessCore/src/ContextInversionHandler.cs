@@ -188,7 +188,7 @@ namespace Minoza.BusinessCore
 				dictionary[context.ID] = beamDelay;
 				_invertCalibrationCurve(context, count, i);
 			}
-			_beamsCollections.SetMultipleBeamDelays(dictionary, UnitType.Nanosecond);
+			_beamsCollections.SetMultipleBeamDelays(dictionary, UnitType.Microsecond);
 			// The selection is mirrored too, e.g. with 4 contexts a selected ID of 1 becomes 2.
 			// This treats the selected value as a position.
 			_selectedContextId.Value = count - _backupSelectedContextId - 1;

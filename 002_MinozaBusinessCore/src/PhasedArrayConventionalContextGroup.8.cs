@@ -310,7 +310,7 @@ namespace Minoza.BusinessCore
                 for (int i = 0; i < laws.LawCount; i++)
                 {
                     delaysBySystemId[systemIds[i]] =
-                        UnitUtils.Convert(laws.Laws[i].Delay, UnitType.Nanosecond, UnitType.Microsecond);
+                        UnitUtils.Convert(laws.Laws[i].Delay, UnitType.Second, UnitType.Microsecond);
                 }
             }
             else

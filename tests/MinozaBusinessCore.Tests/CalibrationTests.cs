@@ -168,7 +168,7 @@ namespace MinozaBusinessCore.Tests
                 Assert.Equal(Chosen(context.ID), result.BeamDelays[context.ID], 12);
             }
             result.Apply();
-            Assert.Equal(250, group.Contexts.Last().BeamDelay, 3); // ns
+            Assert.Equal(0.25, group.Contexts.Last().BeamDelay, 6); // µs
 
             // Two calibrations of the ends of the array, joined over the whole group.
             IWedgeDelayCalibrationResult Ends(params uint[] ids)
@@ -217,7 +217,7 @@ namespace MinozaBusinessCore.Tests
             Assert.Equal(1.5, group.ContextCollection[15].GainOffset.Value, 1);
 
             // The compensation gain adds per beam its beam delay above the smallest, times the gain.
-            group.SetMultipleBeamDelays(group.Contexts.ToDictionary(c => c.ID, c => 10.0 + c.ID), UnitType.Nanosecond);
+            group.SetMultipleBeamDelays(group.Contexts.ToDictionary(c => c.ID, c => 10.0 + c.ID), UnitType.Microsecond);
 #pragma warning disable CS0618 // the obsolete entry points are still the service's
             var compensationInputs = service.CreateCompensationGainInputs(group);
             compensationInputs.CompensationGain.Value = 0.1;

@@ -122,7 +122,7 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void WedgeDelayCalibrationOnEchoes350NanosecondsLateAddsThemToEveryBeamDelayCalibratesTheGroupAndAcquisitionResumes()
+        public void WedgeDelayCalibrationOnEchoes100NanosecondsLateAddsThemToEveryBeamDelayCalibratesTheGroupAcquisitionResumesAndAResetGivesTheLawsDelaysBack()
         {
             using (var environment = new ModelEnvironment())
             {
@@ -132,21 +132,21 @@ namespace MinozaModelImplementation.Tests
                 var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
                 var section = calibration.GetFirstSection();
 
-                // Every beam sees the target (the radius echo, a half path) 350 ns later than its
-                // wedge and beam delays (nanoseconds) put it, as a full-path time in seconds.
+                // Every beam sees the target (the radius echo, a half path) 100 ns later than its
+                // wedge and beam delays (microseconds) put it, as a full-path time in seconds.
                 double targetTime = 2 * UnitUtils.Convert(calibration.RadiusEcho.Value, calibration.RadiusEcho.Unit, UnitType.Meter)
                     / UnitUtils.Convert(group.Velocity.TotalVelocity.Value, group.Velocity.TotalVelocity.Unit, UnitType.MeterPerSecond);
                 var beamDelays = group.Contexts.ToDictionary(context => context.ID, context => context.BeamDelay);
 
                 // One cycle carrying the gate A position envelope of the group's beams.
                 WriteEnvelopeCycle(environment, group, UnitType.Second, DataType.Position,
-                    context => GatePositionReading(group, context, targetTime + 350e-9));
+                    context => GatePositionReading(group, context, targetTime + 100e-9));
 
                 var result = section.Calibrate();
                 Assert.Equal(WedgeDelayCalibrationResult.ResultType.Valid, result.Type);
                 foreach (var context in group.Contexts)
                 {
-                    Assert.Equal(beamDelays[context.ID] + 350, context.BeamDelay, 0);
+                    Assert.Equal(beamDelays[context.ID] + 0.1, context.BeamDelay, 3);
                 }
 
                 calibration.AcceptCalibration();
@@ -157,7 +157,26 @@ namespace MinozaModelImplementation.Tests
                 calibration.LeaveCalibrationState();
                 environment.StateMachine.StartAcquisition(true);
                 Assert.Equal(Minoza.Model.State.Acquisition, environment.StateMachine.CurrentState);
-                Assert.All(group.Contexts, context => Assert.Equal(beamDelays[context.ID] + 350, context.BeamDelay, 0));
+                Assert.All(group.Contexts, context => Assert.Equal(beamDelays[context.ID] + 0.1, context.BeamDelay, 3));
+
+                // The GPU's C-scan gate starts each beam at the group's thickness minimum (3.75 mm deep:
+                // 3.02 µs of full path at 40° and 3,240 m/s for the first beam) after the beam's
+                // delay (6.72 + 0.1 µs): 9.84 µs.
+                var thickness = environment.Controller.Devices.Items[0].Groups[0].ThicknessSettings.ThicknessMinimum;
+                double depth = UnitUtils.Convert(thickness.Value, thickness.Unit, UnitType.Meter);
+                var gpuGate = environment.Core.DataPipeline.DataConfigurationCollection.SelectMany(c => c.MultiContextCScanDatas)
+                    .Select(c => c.GetDataGroupConfiguration()).Where(d => d != null).SelectMany(d => d.GateSources)
+                    .Single(g => g.MinimumPositionsForEachContext != null);
+                Assert.All(group.Contexts, context => Assert.Equal(
+                    2 * depth / (group.Velocity.TotalVelocity.Value * Math.Cos(context.BeamPositioning.RefractedAngle * Math.PI / 180)) + context.BeamDelay * 1e-6,
+                    gpuGate.MinimumPositionsForEachContext[(int)context.ID], 1e-11));
+                Assert.Equal(9.84e-6, gpuGate.MinimumPositionsForEachContext[0], 1e-8);
+
+                // A reset gives every beam its law's delay again, within the 0.01 µs the laws were
+                // rounded to when applied.
+                environment.StateMachine.GoToCalibration();
+                ((WedgeDelayCalibration)environment.Controller.CalibrationModel.StartWedgeDelay()).Reset();
+                Assert.All(group.Contexts, context => Assert.Equal(beamDelays[context.ID], context.BeamDelay, 0.005));
             }
         }
 
@@ -185,11 +204,11 @@ namespace MinozaModelImplementation.Tests
 
         /// <summary>
         /// A gate position as the engine reads it: the full-path time of the echo after the wedge
-        /// delay and the beam's delay (nanoseconds), in seconds.
+        /// delay and the beam's delay (microseconds), in seconds.
         /// </summary>
         private static double GatePositionReading(IPhasedArrayConventionalContextGroup group, Minoza.BusinessCore.IContext context, double echoTime)
         {
-            return UnitUtils.Convert(group.WedgeDelay.Value, group.WedgeDelay.Unit, UnitType.Second) + context.BeamDelay * 1e-9 + echoTime;
+            return UnitUtils.Convert(group.WedgeDelay.Value, group.WedgeDelay.Unit, UnitType.Second) + context.BeamDelay * 1e-6 + echoTime;
         }
 
         /// <summary>
@@ -418,7 +437,7 @@ namespace MinozaModelImplementation.Tests
                 // 40 % as BusinessCore keeps it: the gate A envelopes of amplitude and of position
                 // (the full-path time, wedge corrected, the selected beam's delay included).
                 var echoTime = 2 * 0.05 / group.Velocity.TotalVelocity.Value;
-                var beamDelay = group.ContextCollection[calibration.ContextSelector.Contexts.Value.ID].BeamDelay * 1e-9;
+                var beamDelay = group.ContextCollection[calibration.ContextSelector.Contexts.Value.ID].BeamDelay * 1e-6;
                 WriteEnvelopeCycle(environment, group, UnitType.Percent, DataType.Amplitude, context => 40);
                 WriteEnvelopeCycle(environment, group, UnitType.Second, DataType.Position, context => echoTime + beamDelay);
 
@@ -426,6 +445,13 @@ namespace MinozaModelImplementation.Tests
                 Assert.True(calibration.IsAcceptCalibrationAvailable.Value);
                 calibration.AcceptCalibration();
                 Assert.All(group.Contexts, c => Assert.True(c.DistanceGainSizing.Points.Count > 1));
+                // The echo is calibrated at the back wall's 30.86 µs of full path (the selected beam's
+                // delay, in microseconds, taken off), and each beam's delay, half of it spent in the
+                // wedge, counts as c_wedge²/c_part·delay/2 of specimen path.
+                environment.Core.Devices.Items[0].TryGetProbeAssembly(group, out Minoza.BusinessCore.PhasedArray.IPhasedArrayProbeAssembly probeAssembly);
+                double wedgeVelocity = probeAssembly.ConfiguredProbePulser.Value.Wedge.Velocity;
+                Assert.All(group.Contexts, c => Assert.Equal(30.86e-6, c.DgsInfo.EchoPosition, 1e-8));
+                Assert.All(group.Contexts, c => Assert.Equal(wedgeVelocity * wedgeVelocity / 3240 * c.BeamDelay * 1e-6 / 2, c.DgsInfo.SpecimenWedgeEquivalentHalfPathInMeter, 1e-15));
                 Assert.True(modelGroup.CalibrationStates.DistanceGainSizingCalibrated.Value);
                 calibration.LeaveCalibrationState();
 

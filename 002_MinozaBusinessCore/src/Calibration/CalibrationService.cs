@@ -144,7 +144,7 @@ namespace Minoza.BusinessCore.Calibration
 			// connector technology instead.
 			var maxGain = isUt ? _caps.ConventionalCapabilities.Gain.UpperBoundary : _caps.PhasedArrayCapabilities.UTChainGainLimits.UpperBoundary;
 
-			var beamDelayInM = UnitUtils.Convert(input.TargetGroup.Contexts[(int)contextIndex].BeamDelay, UnitType.Nanosecond, UnitType.Second);
+			var beamDelayInM = UnitUtils.Convert(input.TargetGroup.Contexts[(int)contextIndex].BeamDelay, UnitType.Microsecond, UnitType.Second);
 			var dgsInput = new DGSInput(input.DeltaVkIndB, maxGain, 0, input.DeltaVIndB, materialVelocity, wedgeVelocity,
 				new DGSRegistrationLevel(input.RegistrationLevelInMeter), input.CalibrationBlockAttenuationIndBPerMeter,
 				input.SpecimenAttenuationIndBPerMeter, input.TargetGroup.GroupGain.TotalGain.Value + input.TargetGroup.Contexts[(int)contextIndex].GainOffset.Value,
@@ -249,7 +249,7 @@ namespace Minoza.BusinessCore.Calibration
 			var dgsGroupInfo = input.TargetGroup.DgsInfo;
 
 			var gainForModify = dgsContextInfo.GainUsedForCalibration;
-			var beamDelayInM = UnitUtils.Convert(input.TargetGroup.Contexts[(int)contextIndex].BeamDelay, UnitType.Nanosecond, UnitType.Second);
+			var beamDelayInM = UnitUtils.Convert(input.TargetGroup.Contexts[(int)contextIndex].BeamDelay, UnitType.Microsecond, UnitType.Second);
 			var dgsInput = new DGSInput(input.DeltaVkIndB, maxGain, 0, input.DeltaVIndB, materialVelocity, wedgeVelocity,
 				new DGSRegistrationLevel(input.RegistrationLevelInMeter), dgsContextInfo.CalibrationBlockAttenuation,
 				input.SpecimenAttenuationIndBPerMeter, gainForModify, ConvertReflectorType(input.ReflectorType),

@@ -243,7 +243,7 @@ namespace Minoza.BusinessCore.Calibration
             var positions = conts.Select(context =>
                                          {
                                              double wedgeDelayContext =
-                                                 UnitUtils.Convert(context.BeamDelay, UnitType.Nanosecond, UnitType.Second);
+                                                 UnitUtils.Convert(context.BeamDelay, UnitType.Microsecond, UnitType.Second);
                                              double res = positionEnvelope[new CScanDataIdentifier(context.ID, "")].Value;
 
                                              // Times are made relative, either to the I-gate

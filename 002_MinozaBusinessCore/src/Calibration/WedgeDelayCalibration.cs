@@ -52,7 +52,7 @@ namespace Minoza.BusinessCore.Calibration
 					for (var i = 0; i < addendsToVariable.Length; ++i)
 					{
 						var context = contexts[i];
-						addendsToVariable[i] = context.BeamDelay.Convert(UnitType.Nanosecond, UnitType.Second);
+						addendsToVariable[i] = context.BeamDelay.Convert(UnitType.Microsecond, UnitType.Second);
 						// The beam's own delay is taken out before fitting so the line models only
 						// the wedge part, and is added back after.
 						delaySamples[i] -= addendsToVariable[i];
@@ -76,7 +76,7 @@ namespace Minoza.BusinessCore.Calibration
 					for (int i = 0; i < addendsToVariable.Length; i++)
 					{
 						var context = contexts[i];
-						addendsToVariable[i] = context.BeamDelay.Convert(UnitType.Nanosecond, UnitType.Second);
+						addendsToVariable[i] = context.BeamDelay.Convert(UnitType.Microsecond, UnitType.Second);
 						delaySamples[i] -= addendsToVariable[i];
 					}
 				}
@@ -122,7 +122,7 @@ namespace Minoza.BusinessCore.Calibration
 				resultBeamDelays[i] = delaySampleBeamDelayPairs[i] - inputs.TargetEchoDistances[contexts[i].ID];
 			}
 
-			return new WedgeDelayCalibrationResult(contexts.Zip(resultBeamDelays, (context, delay) => RangeChecker.IsInRange(delay.Convert(UnitType.Second, UnitType.Nanosecond), context.BeamDelayMinimum, context.BeamDelayMaximum)).All(b => b), inputs.TargetContextGroup, Enumerable.Range(0, contexts.Count).ToDictionary(i => contexts[i].ID, i => resultBeamDelays[i]));
+			return new WedgeDelayCalibrationResult(contexts.Zip(resultBeamDelays, (context, delay) => RangeChecker.IsInRange(delay.Convert(UnitType.Second, UnitType.Microsecond), context.BeamDelayMinimum, context.BeamDelayMaximum)).All(b => b), inputs.TargetContextGroup, Enumerable.Range(0, contexts.Count).ToDictionary(i => contexts[i].ID, i => resultBeamDelays[i]));
 
 			double GetDelaySample(IContext context)
 			{
@@ -231,7 +231,7 @@ namespace Minoza.BusinessCore.Calibration
 			var outIndices = outContextIds.Select(id => allContextIds.IndexOf(id)).ToList();
 			var resultDelays = Interpolation.InterpolateGainsOrDelays(inputIndices, gains, outIndices);
 			var result = new WedgeDelayCalibrationResult(
-				outContextIds.Select(id => group.ContextCollection[id]).Zip(resultDelays, (context, delay) => RangeChecker.IsInRange(delay.Convert(UnitType.Second, UnitType.Nanosecond), context.BeamDelayMinimum, context.BeamDelayMaximum)).All(b => b),
+				outContextIds.Select(id => group.ContextCollection[id]).Zip(resultDelays, (context, delay) => RangeChecker.IsInRange(delay.Convert(UnitType.Second, UnitType.Microsecond), context.BeamDelayMinimum, context.BeamDelayMaximum)).All(b => b),
 				group,
 				Enumerable.Range(0, outContextIds.Count).ToDictionary(i => outContextIds[i], i => resultDelays[i]));
 			return result;

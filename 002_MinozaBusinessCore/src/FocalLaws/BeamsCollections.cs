@@ -372,7 +372,7 @@ namespace Minoza.BusinessCore.FocalLaws
         }
 
         /// <summary>
-        /// Delays are converted to NanoSecond10 before they are stored. Each key must be an
+        /// Delays are converted to microseconds before they are stored. Each key must be an
         /// existing context index. Per-context start-limit updates are suppressed during the loop,
         /// and one update runs after it.
         /// </summary>
@@ -392,7 +392,7 @@ namespace Minoza.BusinessCore.FocalLaws
                         {
                             var beamIndex = beamDelay.Key;
                             var delay = beamDelay.Value;
-                            var convertedValue = UnitUtils.Convert(delay, unitOfDelays, UnitType.Nanosecond);
+                            var convertedValue = UnitUtils.Convert(delay, unitOfDelays, UnitType.Microsecond);
                             Contexts[beamIndex].BeamDelay = convertedValue;
                         }
                     }
@@ -1083,7 +1083,7 @@ namespace Minoza.BusinessCore.FocalLaws
         /// </summary>
         private BeamConfiguration CreateBeamConfiguration(IContext context)
         {
-            var delaysInSecond = UnitUtils.Convert(context.BeamDelay, UnitType.Nanosecond, UnitType.Second);
+            var delaysInSecond = UnitUtils.Convert(context.BeamDelay, UnitType.Microsecond, UnitType.Second);
             var beam = BeamFormation?.Beams[(int)context.ID];
             var angles = new BeamAngles
             {
@@ -1110,7 +1110,7 @@ namespace Minoza.BusinessCore.FocalLaws
 
             for (uint contextIndex = 0; contextIndex < contextQuantity; contextIndex++)
             {
-                var beamDelayValue = dataprogConfig.GetBeamDelay(_groupId, contextIndex) * locationConversionFactor;
+                var beamDelayValue = UnitUtils.Convert(dataprogConfig.GetBeamDelay(_groupId, contextIndex), UnitType.Microsecond, UnitType.Second);
                 var ascanWindow = Contexts[contextIndex].AscanWindow;
                 var ascanEndInSecondsInElementTime = wedgeDelayValue + beamDelayValue +
                     UnitUtils.Convert(ascanWindow.StartInTime.Value, ascanWindow.StartInTime.Unit, UnitType.Second) +

@@ -112,8 +112,8 @@ namespace Minoza.BusinessCore.FocalLaws
                                                          IDataLayerCapabilities capabilities)
         {
             var beamDelayLimits = capabilities.GetBeamDelayLimits();
-            double minimumDelay = UnitUtils.Convert(beamDelayLimits.LowerBoundary, UnitType.Nanosecond, UnitType.Second);
-            double maximumDelay = UnitUtils.Convert(beamDelayLimits.UpperBoundary, UnitType.Nanosecond, UnitType.Second);
+            double minimumDelay = UnitUtils.Convert(beamDelayLimits.LowerBoundary, UnitType.Microsecond, UnitType.Second);
+            double maximumDelay = UnitUtils.Convert(beamDelayLimits.UpperBoundary, UnitType.Microsecond, UnitType.Second);
 
             var laws = new List<LawConfiguration>(groupSetup.ContextSetups.Count);
             foreach (var contextSetup in groupSetup.ContextSetups.OrderBy(c => c.ID))

@@ -162,7 +162,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
             if (!originalDelays.SequenceEqual(allDelaysSetToCurrent))
             {
-                _businessContextGroup.SetMultipleBeamDelays(allDelaysSetToCurrent, UnitType.Nanosecond);
+                _businessContextGroup.SetMultipleBeamDelays(allDelaysSetToCurrent, UnitType.Microsecond);
                 ShowBeamDelaysResetWarning?.Invoke();
             }
         }

@@ -331,7 +331,7 @@ namespace Minoza.BusinessCore.Calibration.Dac
                     break;
                 }
 
-                var beamDelayInSeconds = UnitUtils.Convert(ctx.BeamDelay, UnitType.Nanosecond, UnitType.Second);
+                var beamDelayInSeconds = UnitUtils.Convert(ctx.BeamDelay, UnitType.Microsecond, UnitType.Second);
                 // The wedge delay and the beam delay are subtracted, so curve positions are
                 // measured from the part surface rather than from the main bang.
                 var pointPosition = secondPointAmplitude - (wedgeDelayInSeconds + beamDelayInSeconds);

@@ -10,7 +10,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
     {
         private readonly IPhasedArrayConventionalContextGroup _contextGroup;
         private readonly double _velocityInMetersPerSecond;
-        private readonly IUnitConverter<double> _nanosecondToSecondConverter;
+        private readonly IUnitConverter<double> _microsecondToSecondConverter;
 
         /// <summary>
         /// The velocity is read once here, so a later change to the group velocity does not reach
@@ -24,7 +24,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
             }
             _contextGroup = contextGroup;
             _velocityInMetersPerSecond = contextGroup.Velocity.TotalVelocity.Value;
-            _nanosecondToSecondConverter = new UnitConverter<double>(UnitType.Second, UnitType.Nanosecond);
+            _microsecondToSecondConverter = new UnitConverter<double>(UnitType.Second, UnitType.Microsecond);
         }
 
         /// <summary> Converts a thickness to time delay for each contexts. </summary>
@@ -36,8 +36,8 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
             {
                 IContext context = _contextGroup.Contexts[i];
 
-                // The beam delay is kept in nanoseconds and turned into seconds here, the wedge
-                // delay is kept in seconds. For example, a 2,000 ns beam delay plus a 3 µs wedge
+                // The beam delay is kept in microseconds and turned into seconds here, the wedge
+                // delay is kept in seconds. For example, a 2 µs beam delay plus a 3 µs wedge
                 // delay adds 5e-6 s.
                 var beamDelayToBeAdded = GetBeamDelayInSecondsToBeAdded(addBeamDelays, context);
                 double refractedAngle = context.BeamPositioning.RefractedAngle;
@@ -75,7 +75,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
             {
                 return 0;
             }
-            return _nanosecondToSecondConverter.Convert(context.BeamDelay) + _contextGroup.WedgeDelay.Value;
+            return _microsecondToSecondConverter.Convert(context.BeamDelay) + _contextGroup.WedgeDelay.Value;
         }
     }
 }

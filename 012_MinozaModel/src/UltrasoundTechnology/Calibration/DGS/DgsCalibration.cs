@@ -781,11 +781,11 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                 var indexer = new CScanDataIdentifier(context.ID);
                 var converter = new PercentageModeUnitConverter(() => _displaySettings.PercentageMode.Value);
                 
-                // The beam delay is converted from nanoseconds, as BusinessCore keeps it, to the
+                // The beam delay is converted from microseconds, as BusinessCore keeps it, to the
                 // envelope's seconds and subtracted, so the echo position is measured from the
                 // probe exit. Note that the delay comes from the selected context, not from each
                 // context.
-                var echoPosition = envelopeSecond[indexer].Value - _contextSelector.Contexts.Value.BeamDelay.Convert(UnitType.Nanosecond, UnitType.Second);
+                var echoPosition = envelopeSecond[indexer].Value - _contextSelector.Contexts.Value.BeamDelay.Convert(UnitType.Microsecond, UnitType.Second);
                 var echoAmplitude = converter.Convert(envelope[indexer].Value);
                 // Stops at the first context the editor rejects, leaving earlier contexts already
                 // calculated. The tolerance check applies only to UT.
@@ -811,7 +811,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             }
             else
             {
-                var beamDelay = _contextSelector.Contexts.Value.BeamDelay.Convert(UnitType.Nanosecond, UnitType.Second);
+                var beamDelay = _contextSelector.Contexts.Value.BeamDelay.Convert(UnitType.Microsecond, UnitType.Second);
                 var position = _calibrationAcquisitionController.GetCScanSample(_dataIdPosition).Value;
                 
                 input.EchoFullPathPositionInSecond = position - beamDelay;
