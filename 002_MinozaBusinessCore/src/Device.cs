@@ -958,7 +958,7 @@ namespace Minoza.BusinessCore
             // array or conventional group.
             ITofdCalibrationReporter validatedReporter = paUtGroup != null ? new TofdCalibrationReporterComposite(reporter, paUtGroup.CalibrationStateInternal) : reporter;
 
-            return new PlateTofdCalibrations(calibrable, targetGroup.Velocity.TotalVelocity.Value, targetGroup.Contexts.First().BeamDelay.Convert(UnitType.Nanosecond, UnitType.Microsecond),
+            return new PlateTofdCalibrations(calibrable, targetGroup.Velocity.TotalVelocity.Value, targetGroup.Contexts.First().BeamDelay,
                 tofdProbeAssembly.ProbeCenterSeparation.ValueIn(UnitType.Meter), tofdCalibrationValidator, validatedReporter);
         }
         #endregion

@@ -514,8 +514,8 @@ namespace MinozaBusinessCore.Tests
             calibrations.CalibrateWedgeDelay(lateral, 0);
             Assert.Equal(new[] { "delay" }, reporter.Reports);
             Assert.Equal(0.2, reporter.DelayDifference, 6);
-            // The beam delay is kept in nanoseconds: 0.2 µs more is 200.
-            Assert.Equal(initialDelay + 200, group.Contexts.First().BeamDelay, 6);
+            // The beam delay is kept in microseconds: 0.2 more.
+            Assert.Equal(initialDelay + 0.2, group.Contexts.First().BeamDelay, 6);
 
             // From both echoes, with a wrong separation given: the separation is found again.
             separation.Value = UnitUtils.Convert(0.05, UnitType.Meter, separation.Unit);

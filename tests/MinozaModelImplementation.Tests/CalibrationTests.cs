@@ -514,15 +514,15 @@ namespace MinozaModelImplementation.Tests
                 var businessGroup = ((IInternalGroup)group).BusinessPhasedArrayConventionalGroup;
                 Assert.True(businessGroup.IsTofd);
                 double velocity = businessGroup.Velocity.TotalVelocity.Value;
-                // The wedges already delay the beam by 100 ns; the A-scan starts at 2 µs.
-                businessGroup.Contexts.First().BeamDelay = 100;
+                // The wedges already delay the beam by 0.1 µs; the A-scan starts at 2 µs.
+                businessGroup.Contexts.First().BeamDelay = 0.1;
                 var window = businessGroup.AScanWindow;
                 window.SetInTime(20000, window.RangeInTime.Value, window.ScaleFactor);
                 double start = window.StartInTime.Value;
                 formation.TofdTargetEntryPointDistance.Value = 0;
                 formation.TofdTargetBackwallDistance.Value = UnitUtils.Convert(0.03, UnitType.Meter, formation.TofdTargetBackwallDistance.Unit);
 
-                // Probes 70 mm apart (60 mm given) on a 30 mm plate, 0.25 µs more wedge: the lateral
+                // Probes 70 mm apart (60 mm given) on a 30 mm plate, 0.45 µs more wedge: the lateral
                 // wave comes after 70 mm of path, the back wall echo after 2·√(35² + 30²) mm.
                 void PlaceCursors(double late)
                 {
@@ -532,24 +532,24 @@ namespace MinozaModelImplementation.Tests
                         cursors.Measure.Value = UnitUtils.Convert(2 * Math.Sqrt(0.035 * 0.035 + 0.03 * 0.03) / velocity + late, UnitType.Second, cursors.Measure.Unit);
                     }
                 }
-                PlaceCursors(0.25e-6);
+                PlaceCursors(0.45e-6);
 
                 var reporter = new TofdReporter();
                 environment.Controller.CalibrationModel.CreateTofdCalibrations(group, reporter).CalibrateWedgeDelayAndPcs();
 
                 Assert.Equal("delay and PCS", reporter.Report);
-                Assert.Equal(0.25, UnitUtils.Convert(reporter.DelayDifference, Minoza.Model.Tool.Units.Instance.TimeUnitType.Value, UnitType.Microsecond), 6);
+                Assert.Equal(0.45, UnitUtils.Convert(reporter.DelayDifference, Minoza.Model.Tool.Units.Instance.TimeUnitType.Value, UnitType.Microsecond), 6);
                 Assert.Equal(0.07, UnitUtils.Convert(separation.Value, separation.Unit, UnitType.Meter), 6);
-                // The beam delay (nanoseconds) grows by 250 to 350; the A-scan (tenths of a
-                // nanosecond) starts 2,500 earlier, so the echoes keep their place on screen.
-                Assert.Equal(350, businessGroup.Contexts.First().BeamDelay, 3);
-                Assert.Equal(start - 2500, window.StartInTime.Value, 0);
+                // The beam delay (microseconds) grows by 0.45 to 0.55; the A-scan (tenths of a
+                // nanosecond) starts 4,500 earlier, so the echoes keep their place on screen.
+                Assert.Equal(0.55, businessGroup.Contexts.First().BeamDelay, 6);
+                Assert.Equal(start - 4500, window.StartInTime.Value, 0);
 
-                // 0.1 µs more would take the beam delay to 450 ns, past the instrument's 400 ns: refused.
-                PlaceCursors(0.1e-6);
+                // Echoes 1 µs earlier would take the beam delay to -0.45 µs, below the instrument's 0: refused.
+                PlaceCursors(-1e-6);
                 environment.Controller.CalibrationModel.CreateTofdCalibrations(group, reporter).CalibrateWedgeDelayAndPcs();
                 Assert.Equal("delay and PCS failed", reporter.Report);
-                Assert.Equal(350, businessGroup.Contexts.First().BeamDelay, 3);
+                Assert.Equal(0.55, businessGroup.Contexts.First().BeamDelay, 6);
             }
         }
 

@@ -21,7 +21,7 @@ namespace Minoza.BusinessCore.Calibration.Tofd
         /// </summary>
         public void ApplyWedgeDelayCalibration(double delayInMicroseconds, double delayDifferenceInMicroseconds)
         {
-            SetContextBeamDelay(UnitUtils.Convert(delayInMicroseconds, UnitType.Microsecond, UnitType.Nanosecond));
+            SetContextBeamDelay(delayInMicroseconds);
             OffsetAScanStart(delayDifferenceInMicroseconds);
         }
 

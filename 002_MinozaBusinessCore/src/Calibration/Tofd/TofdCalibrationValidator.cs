@@ -1,5 +1,4 @@
 using System.Linq;
-using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value;
 using Minoza.BusinessCore.Conventional;
 
@@ -24,9 +23,8 @@ namespace Minoza.BusinessCore.Calibration.Tofd
         public bool IsWedgeDelayValid(double delay)
         {
             IContext context = _targetGroup.Contexts.First();
-            // The delay comes in microseconds, the context's limits in nanoseconds.
-            double minimum = UnitUtils.Convert(context.BeamDelayMinimum, UnitType.Nanosecond, UnitType.Microsecond);
-            double maximum = UnitUtils.Convert(context.BeamDelayMaximum, UnitType.Nanosecond, UnitType.Microsecond);
+            double minimum = context.BeamDelayMinimum;
+            double maximum = context.BeamDelayMaximum;
             if (delay < minimum)
             {
                 return false;
