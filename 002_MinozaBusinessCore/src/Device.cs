@@ -1222,9 +1222,9 @@ namespace Minoza.BusinessCore
             IConventionalBeamGenerationParameters beamParameters = (IConventionalBeamGenerationParameters)group.BeamGenerationParameters;
             beamParameters.Probe = probe;
 
-            // The wedge delay is converted to millimeter round trip time and doubled, e.g. a delay
-            // converting to 5 gives a beam delay of 10.
-            group.Contexts.First().BeamDelay = probe.Wedge.Delay.Convert(UnitType.Nanosecond, UnitType.Nanosecond) * 2;
+            // The wedge delay (one way, in seconds) is converted to microseconds and doubled for the
+            // round trip, e.g. a 5 µs wedge gives a beam delay of 10 µs.
+            group.Contexts.First().BeamDelay = probe.Wedge.Delay.Convert(UnitType.Second, UnitType.Microsecond) * 2;
 
             if (adjustOffsetsFromProbe)
             {

@@ -503,7 +503,14 @@ namespace MinozaBusinessCore.Tests
             _core.Device.TryGetProbeAssembly(group, out Minoza.BusinessCore.Conventional.IConventionalProbeAssembly assembly);
             var separation = assembly.ProbeAssemblyParameters.ProbeCenterSeparation;
             separation.Value = UnitUtils.Convert(0.06, UnitType.Meter, separation.Unit);
+            // A wedge 0.05 µs deep on the pulser (a contact probe has none): the beam goes through
+            // it both ways, 0.1 µs.
+            var probe = new Minoza.BusinessCore.Conventional.ConventionalProbe(assembly.ConfiguredProbePulser.Value);
+            probe.Wedge.Model = "W0";
+            probe.Wedge.Delay = 0.05e-6;
+            assembly.ConfigureProbe(probe);
             double initialDelay = group.Contexts.First().BeamDelay;
+            Assert.Equal(0.1, initialDelay, 6);
 
             // Probes 60 mm apart on a 50 mm plate, 0.2 µs of wedge: the lateral wave comes after
             // 60 mm of path, the back wall echo after 2·√(30² + 50²) mm (times in µs, depths in m).
@@ -514,8 +521,8 @@ namespace MinozaBusinessCore.Tests
             calibrations.CalibrateWedgeDelay(lateral, 0);
             Assert.Equal(new[] { "delay" }, reporter.Reports);
             Assert.Equal(0.2, reporter.DelayDifference, 6);
-            // The beam delay is kept in microseconds: 0.2 more.
-            Assert.Equal(initialDelay + 0.2, group.Contexts.First().BeamDelay, 6);
+            // The beam delay is kept in microseconds: 0.1 + 0.2.
+            Assert.Equal(0.3, group.Contexts.First().BeamDelay, 6);
 
             // From both echoes, with a wrong separation given: the separation is found again.
             separation.Value = UnitUtils.Convert(0.05, UnitType.Meter, separation.Unit);
