@@ -4,7 +4,6 @@ using Minoza.BusinessCore.Pipeline;
 using Minoza.DataComponent.IoDevice;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.DataComponent.ProcessConfiguration.DigitalOutput.AlarmAndOutput;
-using Minoza.Model;
 using Minoza.Model.Alarm;
 using Xunit;
 

@@ -1,16 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
-using BaseUtil.Net.Value.Builder;
-using BaseUtil.Net.Value.Presentation.Builder;
 using Minoza.Model.DefectTypeDataSource;
 using Minoza.Model.MaterialDataSource;
 using Minoza.Model.Probe;
 using Minoza.Model.Probe.Persistence;
 using Minoza.Model.Reading;
 using Minoza.Model.ReadingDataSource;
-using Minoza.Model.UltrasoundTechnology;
-using Minoza.Model.UltrasoundTechnology.Gate;
 using Minoza.Start;
 using Xunit;
 
