@@ -257,9 +257,9 @@ namespace MinozaModelImplementation.Tests
         }
 
         /// <summary>
-        /// The acquisition cycle an envelope comes from.
+        /// The acquisition cycle an envelope or a C-scan comes from.
         /// </summary>
-        private sealed class EnvelopeSource : Minoza.DataComponent.IUltrasoundData
+        internal sealed class EnvelopeSource : Minoza.DataComponent.IUltrasoundData
         {
             public IConfigId ConfigurationNumber { get; } = new ConfigurationId(1, 1);
 

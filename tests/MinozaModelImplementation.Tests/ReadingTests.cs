@@ -4,13 +4,11 @@ using System.Linq;
 using BaseUtil.Net.Unit;
 using Minoza.BusinessCore.Data;
 using Minoza.BusinessCore.Pipeline;
-using Minoza.DataComponent;
 using Minoza.Model.Indication;
 using Minoza.Model.Layout.Utils;
 using Minoza.Model.Reading;
 using Xunit;
 using DataType = Minoza.Model.Data.DataType;
-using TimeStamps = UltrasoundFoundation.Data.TimeStamps;
 
 namespace MinozaModelImplementation.Tests
 {
@@ -120,7 +118,7 @@ namespace MinozaModelImplementation.Tests
                 .Single(c => c.SingleContextCScanDatas.Any(d => d.Configurations.ContainsKey(new CScanDataIdentifier(ReadingType.Thickness))));
             int groupDataId = configuration.SingleContextCScanDatas.First(d => d.Configurations.ContainsKey(new CScanDataIdentifier(ReadingType.Thickness))).GroupDataID;
 
-            var cscans = new BunchedCScanDataCollectionByContext(new CycleSource(), UnitType.None, DataType.Amplitude, groupDataId);
+            var cscans = new BunchedCScanDataCollectionByContext(new CalibrationTests.EnvelopeSource(), UnitType.None, DataType.Amplitude, groupDataId);
             foreach (var reading in values.Keys)
             {
                 cscans.Add(new CScanDataIdentifier(reading));
@@ -137,18 +135,6 @@ namespace MinozaModelImplementation.Tests
             cycle.CScans.Add(cscans);
             configuration.CycleHandler(cycle);
             ModelEnvironment.RunDispatcherQueue();
-        }
-
-        /// <summary>
-        /// The acquisition cycle the C-scan data comes from.
-        /// </summary>
-        private sealed class CycleSource : Minoza.DataComponent.IUltrasoundData
-        {
-            public IConfigId ConfigurationNumber { get; } = new ConfigurationId(1, 1);
-
-            public ulong CycleID => 1;
-
-            public TimeStamps PublishedTimeStamps => null;
         }
     }
 }
