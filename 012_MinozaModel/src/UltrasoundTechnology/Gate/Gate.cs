@@ -657,8 +657,8 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
             _gate.ConfigurationType.ReadOnlyChanged += OnConfigurationTypeReadOnlyChanged;
             _gate.ConfigurationType.ValueChanged += OnConfigurationTypeValueChanged;
             _configurationType = _gate.ConfigurationType.Value;
-            // The local copy _configurationType is what the converter and SetCscanWindow read. It
-            // is kept in sync by OnConfigurationTypeValueChanged and SetConfigurationType.
+            // The local copy _configurationType is what SetCscanWindow reads. It is kept in sync by
+            // OnConfigurationTypeValueChanged and SetConfigurationType.
             configurationTypeChoiceValue = ValueBuilderPool.Instance.GetChoiceValueBuilderInstance<GateConfigurationType>(DiagnosticSingleton.HandlePropertyLogging, "InitializeConfigurationType")
                 .SetValue(() => _configurationType, SetConfigurationType)
                 .SetAvailableItemsLocal(Enum.GetValues(typeof(GateConfigurationType)).Cast<GateConfigurationType>())

@@ -202,8 +202,8 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                 return null;
             }
 
-            // The programmed range is stored in picoseconds and written in seconds. For example,
-            // 50 µs (5E+07 ps) becomes 5E-05 s.
+            // The programmed range is stored in tenths of a nanosecond and written in seconds. For
+            // example, 50 µs (500,000) becomes 5E-05 s.
             double programmAScanRange = UnitUtils.Convert((double)businessGroup.ProgrammedAScanRange, UnitType.TenthOfNanosecond, UnitType.Second);
 
             var ut = new Ut
