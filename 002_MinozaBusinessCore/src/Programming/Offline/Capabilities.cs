@@ -132,7 +132,7 @@ internal class Capabilities : IDataLayerCapabilities
    }
    
    /// <summary>Gets the beam delay limits</summary>
-   /// <returns>The beam delay limits, in nanosecond</returns>
+   /// <returns>The beam delay limits, in microsecond</returns>
    public SimpleInterval<double> GetBeamDelayLimits()
     {
        return new SimpleInterval<double>(0, _deviceCaps.BeamDelayMaximum);
