@@ -13,7 +13,9 @@ using Minoza.Model;
 using Minoza.Model.File;
 using Minoza.Model.Probe;
 using Minoza.Model.Setup;
+using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;
+using Minoza.Model.UltrasoundTechnology.Gate;
 using Minoza.Model.Validation;
 using Minoza.RAWCycleDataFile.RawCycleFile.OdatFile;
 using Xunit;
@@ -88,6 +90,15 @@ namespace MinozaModelImplementation.Tests
                 Assert.Empty(opened.OpenError);
                 Assert.Empty(opened.Validation);
                 Assert.True(files.IsDataFileLoaded);
+                // The loaded scan, gate A's threshold set to 37 % in analysis, is saved again as
+                // Analysed and shown under that name; loaded back, it holds gate A at 37 % and the
+                // scan's cycles.
+                Func<IGate> gateA = () => GateHelper.GetGate(environment.Controller.Devices.Items[0].Groups[0], GateID.A);
+                gateA().Threshold.Value = 37;
+                files.SaveData(data, "Analysed.odat");
+                Assert.Equal("Analysed.odat", environment.Controller.DisplaySettings.FileName.Value);
+                Assert.Empty(files.LoadData(data, "Analysed.odat", false).OpenError);
+                Assert.Equal(37, gateA().Threshold.Value, 6);
                 var loaded = environment.FileAccess.RawCycleFile;
                 Assert.Equal(CycleCount, loaded.GetAllPositions().Count);
                 Assert.Equal(PositionStatus.PositionInUse, loaded.ReadAt(new Position(2), out var back));

@@ -536,13 +536,17 @@ namespace Minoza.FileAccess.FreedomFile
                     // The NDE flag must be decided before the copy, because it selects the working
                     // file's naming and type.
                     UseNde = X3FilePreview.IsValidHdf5(sourceFile);
+                    // Leftover temporary files go before the copy: where an open file can be
+                    // deleted, a delete after it takes the new working copy too. A converted
+                    // legacy file is the copy's source and stays for a later clean-up.
+                    if (!File.IsLegacyDataFile(fileName))
+                        _fileHelper.TryDeleteAllTemporaryDataFile(_temporaryDataFileStorageLocation);
                     OpenEditableFileCopy(sourceFile);
                     _freedomStackHelper.GoToAnalysis();
                     ApplySetup(setup, currentResults, File.IsLegacyDataFile(fileName));
                     if (_x3File != null && setup.Model.FileTraceability != null)
                         _ultrasoundController.FileTraceability.DataCrc = _x3File.ComputeChecksumOnData();
 
-                    _fileHelper.TryDeleteAllTemporaryDataFile(_temporaryDataFileStorageLocation);
                     disablePropertyChangedSubscriptions.Dispose();
                 }
 
