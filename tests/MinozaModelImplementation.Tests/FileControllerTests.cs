@@ -78,6 +78,10 @@ namespace MinozaModelImplementation.Tests
                 }
                 Assert.True(files.EstimateFileSize() > 0);
 
+                // A save as .nde, refused for the .odat working file, writes nothing and leaves
+                // the working file open: the scan is saved right after.
+                files.SaveData(data, "Scan.nde");
+                Assert.False(File.Exists(Path.Combine(data.FullPath, "Scan.nde")));
                 string name = "Scan" + files.DataFileExtension();
                 files.SaveData(data, name);
                 string path = Path.Combine(data.FullPath, name);

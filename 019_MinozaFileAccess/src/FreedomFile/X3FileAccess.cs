@@ -714,7 +714,7 @@ namespace Minoza.FileAccess.FreedomFile
                     RemoveReadOnly(_workingFileFullPath);
 
                     // In every catch handler, the destination is deleted and the working file is
-                    // reopened, so analysis can continue on the unsaved data.
+                    // reopened as its own type, so analysis can continue on the unsaved data.
                     InitializeX3File(_workingFileFullPath, File.FileTypeToUseAccordingToExtension(destinationFile));
                     _freedomStackHelper.GoToAnalysis();
                 }
@@ -724,7 +724,7 @@ namespace Minoza.FileAccess.FreedomFile
                 FlushDrive(destination);
                 FileAccessHelper.InvokeFileError(FileErrorType.DirectoryNotFound, destinationFile);
                 DiagnosticSingleton.LogError("LoadData error : " + fileName + " \n " + directoryNotFoundException.Message + " \n " + directoryNotFoundException.StackTrace, directoryNotFoundException);
-                var fileType = File.FileTypeToUseAccordingToExtension(destinationFile);
+                var fileType = File.FileTypeToUseAccordingToExtension(_workingFileFullPath);
                 _fileHelper.TryDeleteFile(destinationFile);
                 if (_x3File == null)
                     InitializeX3File(_workingFileFullPath, fileType);
@@ -734,7 +734,7 @@ namespace Minoza.FileAccess.FreedomFile
                 FlushDrive(destination);
                 FileAccessHelper.InvokeFileError(FileErrorType.ProcessFailure, fileName);
                 DiagnosticSingleton.LogError("LoadData error : " + fileName + " \n " + copyDataFileException.Message + " \n " + copyDataFileException.StackTrace, copyDataFileException);
-                var fileType = File.FileTypeToUseAccordingToExtension(destinationFile);
+                var fileType = File.FileTypeToUseAccordingToExtension(_workingFileFullPath);
                 _fileHelper.TryDeleteFile(destinationFile);
                 InitializeX3File(_workingFileFullPath, fileType);
             }
@@ -763,7 +763,7 @@ namespace Minoza.FileAccess.FreedomFile
                 }
 
                 DiagnosticSingleton.LogError("LoadData error : " + fileName + " \n " + otherSaveDataException.Message + " \n " + otherSaveDataException.StackTrace, otherSaveDataException);
-                var fileType = File.FileTypeToUseAccordingToExtension(destinationFile);
+                var fileType = File.FileTypeToUseAccordingToExtension(_workingFileFullPath);
                 _fileHelper.TryDeleteFile(destinationFile);
                 InitializeX3File(_workingFileFullPath, fileType);
             }
