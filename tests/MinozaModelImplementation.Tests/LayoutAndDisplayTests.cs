@@ -14,6 +14,8 @@ using Minoza.Model.Layout.Scans;
 using Minoza.Model.Layout.Utils;
 using Minoza.Model.Setup;
 using Minoza.Model.Specimen;
+using Minoza.Model.UltrasoundTechnology;
+using Minoza.Model.UltrasoundTechnology.SingleElement;
 using Xunit;
 
 namespace MinozaModelImplementation.Tests
@@ -144,6 +146,31 @@ namespace MinozaModelImplementation.Tests
                 layout.Activate();
                 Assert.True(layout.IsVisible);
                 Assert.Equal(PipelineStatus.Activated, pipeline.Status);
+            }
+        }
+
+        [Fact]
+        public void ARectifiedConventionalGroupsBScanTakesTheAmplitudePaletteAndATofdOneTheRFPalette()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // The conventional group alone, rectified (absolute), shown in the AB layout.
+                var device = environment.Controller.Devices.Items[0];
+                device.ConventionalTechnology.Connector.AddProbeAssembly().HasReceiver = true;
+                device.Groups.Remove(device.Groups[0]);
+                var group = device.Groups.Single();
+                group.AmplitudeSettings.RectificationType.Value = RectificationType.Absolute;
+                environment.StateMachine.StartAcquisition(true);
+                var display = environment.Controller.DisplaySettings;
+                display.LayoutId.Value = LayoutType.AB;
+                var layout = display.Layout.Selected.Value;
+                LayoutUtils.ShowLayout(layout);
+                var bscan = layout.GetScansOfType<IBScan>().Single();
+                Assert.Equal(PaletteType.Amplitude, bscan.ActivePaletteType);
+
+                // In TOFD the signal is signed: the RF palette.
+                group.FormationSettings.Conventional.Value.InspectionTechnique.Value = InspectionTechnique.Tofd;
+                Assert.Equal(PaletteType.RF, bscan.ActivePaletteType);
             }
         }
 

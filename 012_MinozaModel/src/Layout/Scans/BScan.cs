@@ -338,7 +338,7 @@ namespace Minoza.Model.Layout.Scans
             {
                 // TOFD keeps the palette distribution because its signal is signed; otherwise RF
                 // rectification uses the RF palette and all others use the zero-to-one palette.
-                if (TargetGroup.FormationSettings.Type.Value == FormationType.Conventional)
+                if (IsTofd)
                 {
                     return PaletteType.RF;
                 }
