@@ -125,6 +125,28 @@ namespace MinozaModelImplementation.Tests
                     Assert.Equal(50, cursors.Delta.Value, 6);
                 }
 
+                // Scan cursors at 100 and 123.4 mm follow a switch to imperial, shown to 5 decimals:
+                // 3.93701 and 4.85827 in; a measure typed as 5 in is 5 - 100 / 25.4 = 1.06299 in
+                // from the reference.
+                using (var cursors = device.CursorPositions.CreateAccessorPair(AxisType.Scan, group.ID))
+                {
+                    cursors.Reference.Value = 100;
+                    cursors.Measure.Value = 123.4;
+                    try
+                    {
+                        Minoza.Model.Tool.Units.Instance.CurrentUnitSystem.Value = UnitSystem.Imperial;
+                        Assert.Equal(UnitType.Inch, cursors.Reference.Unit);
+                        Assert.Equal(3.93701, cursors.Reference.Value, 5);
+                        Assert.Equal(4.85827, cursors.Measure.Value, 5);
+                        cursors.Measure.Value = 5;
+                        Assert.Equal(1.06299, cursors.Delta.Value, 5);
+                    }
+                    finally
+                    {
+                        Minoza.Model.Tool.Units.Instance.CurrentUnitSystem.Value = UnitSystem.Metric;
+                    }
+                }
+
                 // The scan axis, -0.5 to 300.5 mm (1 mm cells from 0 to 300), zoomed twice at a
                 // quarter pan shows 150.5 mm from -0.5 + 0.25 · (301 - 150.5) = 37.125 mm.
                 var scanAxisZoom = cscan.DisplayAxes.DataAxes[AxisType.Scan].Zoom;

@@ -461,7 +461,9 @@ namespace Minoza.Model.Position
                     break;
                 case AxisType.VolumetricIndex:
                 case AxisType.ScanPlanVolumetricScan:
+                case AxisType.ScanPlanVolumetricIndex:
                 case AxisType.VolumetricDepth:
+                case AxisType.Scan:
                 case AxisType.Index:
                     SetPropertyBuilderUnit(doublePropertyBuilder);
                     doublePropertyBuilder.AddDefaultUnitParameters(UnitType.Millimeter).AddDefaultUnitParameters(UnitType.Inch);
