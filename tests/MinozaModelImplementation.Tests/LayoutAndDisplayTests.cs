@@ -189,10 +189,12 @@ namespace MinozaModelImplementation.Tests
                 LayoutUtils.ShowLayout(layout);
                 var bscan = layout.GetScansOfType<IBScan>().Single();
                 Assert.Equal(PaletteType.Amplitude, bscan.ActivePaletteType);
+                Assert.True(bscan.AreEnabledGatesVisible.Value);
 
-                // In TOFD the signal is signed: the RF palette.
+                // In TOFD the signal is signed: the RF palette, and no gates.
                 group.FormationSettings.Conventional.Value.InspectionTechnique.Value = InspectionTechnique.Tofd;
                 Assert.Equal(PaletteType.RF, bscan.ActivePaletteType);
+                Assert.False(bscan.AreEnabledGatesVisible.Value);
             }
         }
 

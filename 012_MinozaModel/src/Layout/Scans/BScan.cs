@@ -189,7 +189,7 @@ namespace Minoza.Model.Layout.Scans
 		{
     		return new SimpleValueProperty<bool>(
     			() => _modelConfiguration != null && _modelConfiguration.ShowGates.Value &&
-    			      TargetGroup.FormationSettings.Type.Value != FormationType.Conventional, null, () => true);
+    			      !IsTofd, null, () => true);
 		}
 
 		private void InitializeGatesOverlay()
