@@ -497,13 +497,12 @@ namespace MinozaModelImplementation.Tests
         {
             using (var environment = new ModelEnvironment())
             {
-                // A conventional probe assembly with a receiver, its group in time of flight and
-                // switched to TOFD, as the setup screens make one.
+                // A conventional probe assembly with a receiver, its group (in true depth) switched
+                // to TOFD, as the setup screens make one.
                 var device = environment.Controller.Devices.Items[0];
                 var probeAssembly = device.ConventionalTechnology.Connector.AddProbeAssembly();
                 probeAssembly.HasReceiver = true;
                 var group = device.Groups.Last();
-                group.UltrasoundCorrectionType.Value = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType.FullPath;
                 var formation = group.FormationSettings.Conventional.Value;
                 formation.InspectionTechnique.Value = InspectionTechnique.Tofd;
                 var separation = probeAssembly.ProbeSeparation;
@@ -514,6 +513,14 @@ namespace MinozaModelImplementation.Tests
                 var businessGroup = ((IInternalGroup)group).BusinessPhasedArrayConventionalGroup;
                 Assert.True(businessGroup.IsTofd);
                 double velocity = businessGroup.Velocity.TotalVelocity.Value;
+                double ReferenceCursorInUs()
+                {
+                    using (var cursors = device.CursorPositions.CreateAccessorPair(AxisType.Ultrasound, group.ID))
+                        return UnitUtils.Convert(cursors.Reference.Value, cursors.Reference.Unit, UnitType.Microsecond);
+                }
+                // TOFD is timed in full path; its reference cursor went to the lateral wave, 60 mm of path.
+                Assert.Equal(Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType.FullPath, group.UltrasoundCorrectionType.Value);
+                Assert.Equal(0.06 / velocity * 1e6, ReferenceCursorInUs(), 6);
                 // The wedges already delay the beam by 0.1 µs; the A-scan starts at 2 µs.
                 businessGroup.Contexts.First().BeamDelay = 0.1;
                 var window = businessGroup.AScanWindow;

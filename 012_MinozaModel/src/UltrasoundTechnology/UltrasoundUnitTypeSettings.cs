@@ -283,9 +283,9 @@ namespace Minoza.Model.UltrasoundTechnology {
         /// Updates the available correction types based on the current mode.
         /// </summary>
         private void UpdateCorrectionTypesAvailability() {
-            // Pitch-catch allows only full path. This list decides which values the correction
-            // choice can offer.
-            if (_businessContextGroup.InspectionTechnique.Value == InspectionTechnique.PitchCatch) {
+            // Pitch-catch and TOFD (timed in time of flight) allow only full path. This list
+            // decides which values the correction choice can offer.
+            if (_businessContextGroup.InspectionTechnique.Value != InspectionTechnique.Standard) {
                 _availableCorrectionTypes.Swap(new[] { CorrectionTypeEnum.FullPath });
                 return;
             }
