@@ -551,6 +551,8 @@ namespace MinozaModelImplementation.Tests
                 // nanosecond) starts 4,500 earlier, so the echoes keep their place on screen.
                 Assert.Equal(0.55, businessGroup.Contexts.First().BeamDelay, 6);
                 Assert.Equal(start - 4500, window.StartInTime.Value, 0);
+                // The cursors move 0.45 µs earlier with the echoes: the lateral wave at 70 mm of path.
+                Assert.Equal(0.07 / velocity * 1e6, ReferenceCursorInUs(), 6);
 
                 // Echoes 1 µs earlier would take the beam delay to -0.45 µs, below the instrument's 0: refused.
                 PlaceCursors(-1e-6);

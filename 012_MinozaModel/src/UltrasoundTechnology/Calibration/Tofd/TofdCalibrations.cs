@@ -266,12 +266,14 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.Tofd
 
         /// <summary>
         /// Both ultrasound cursors shift by the same amount, so their spacing is kept; disposing
-        /// the pair commits the change.
+        /// the pair commits the change. The difference comes in the current time unit and is
+        /// converted to the cursors' unit.
         /// </summary>
         private void OffsetUltrasoundCursors(double delayDifference)
         {
             using (IPositionPairWithDelta pair = _cursorPositions.CreateAccessorPair(AxisType.Ultrasound, _targetGroup.ID))
             {
+                delayDifference = BaseUtil.Net.Unit.UnitUtils.Convert(delayDifference, Tool.Units.Instance.TimeUnitType.Value, pair.Reference.Unit);
                 pair.Reference.Value -= delayDifference;
                 pair.Measure.Value -= delayDifference;
             }
