@@ -100,15 +100,15 @@ namespace Minoza.BusinessCore
 
         private bool IsVideoFilterReadOnly()
         {
-            var isSoftwareSetup = _currentState == State.Setup;
+            var isSoftwareSetup = _currentState == State.Analysis;
             // The video filter is editable only when rectification is not RF and the group is
-            // outside software setup.
+            // outside the software-only state (analysis).
             return !(RectificationType.Value != Minoza.Model.UltrasoundTechnology.RectificationType.NoRectification && !isSoftwareSetup);
         }
 
         private bool IsFilterReadonly()
         {
-            return _currentState == State.Setup;
+            return _currentState == State.Analysis;
         }
 
         private double CalculateVideoSmoothingFilter()
@@ -295,9 +295,9 @@ namespace Minoza.BusinessCore
             Dictionary<uint, double> delaysBySystemId;
             if (GroupTechnology == Technology.PhasedArrayUltrasound && _beamGenerationParameters != null)
             {
-                // Beam delays are read-only in software setup, so clearing them there is refused
-                // with an exception.
-                if (_currentState == State.Setup)
+                // Beam delays are read-only in analysis (software only), so clearing them there is
+                // refused with an exception.
+                if (_currentState == State.Analysis)
                     throw new StateConstraintViolationException($"BeamDelay is {Constraint.ReadOnly} in current state");
 
                 var laws = _configParams.DataProgramming.Configuration.GetAppliedLawsConfiguration(GroupIdentifier);

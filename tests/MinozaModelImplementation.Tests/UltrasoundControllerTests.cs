@@ -4,6 +4,7 @@ using Minoza.BusinessCore.Pipeline;
 using Minoza.Model;
 using Minoza.Model.File;
 using Minoza.Model.UltrasoundTechnology;
+using Minoza.Model.UltrasoundTechnology.SingleElement;
 using Minoza.Model.Validation;
 using Xunit;
 
@@ -103,6 +104,30 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(339600, window.RangeInTime.Value, 6);
                 Assert.Equal(339600, window.ProgrammedRangeInTime.Value);
                 Assert.Equal(50.94, group.GetAScanRangeHalfPath(), 3);
+            }
+        }
+
+        [Fact]
+        public void AConventionalGroupInSetupKeepsItsFiltersEditableGoesToTofdAndBack()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // A new conventional group in setup: its filters stay editable, the video filter on.
+                var device = environment.Controller.Devices.Items[0];
+                var probeAssembly = device.ConventionalTechnology.Connector.AddProbeAssembly();
+                probeAssembly.HasReceiver = true;
+                var group = device.Groups.Last();
+                var formation = group.FormationSettings.Conventional.Value;
+                var businessGroup = ((IInternalGroup)group).BusinessPhasedArrayConventionalGroup;
+                Assert.True(formation.DataFiltering.IsVideoFilterEnabled.Value);
+                Assert.False(formation.DataFiltering.IsVideoFilterEnabled.IsReadOnly);
+                Assert.False(formation.DataFiltering.Filters.IsReadOnly);
+
+                // To TOFD and back to standard: 20 dB and a shear wave again.
+                formation.InspectionTechnique.Value = InspectionTechnique.Tofd;
+                formation.InspectionTechnique.Value = InspectionTechnique.Standard;
+                Assert.Equal(20, businessGroup.GroupGain.AcquisitionGain.Value, 6);
+                Assert.Equal(WaveType.Shear, group.Velocity.WaveType.Value);
             }
         }
 
