@@ -425,7 +425,7 @@ namespace Minoza.BusinessCore
             var separationDistance = probeAssembly?.ProbeCenterSeparation;
             if (separationDistance != null)
                 return ConversionUtils.Convert(separationDistance.Value, separationDistance.Unit,
-                    UnitType.Nanosecond, _velocity.TotalVelocity.Value, _velocity.TotalVelocity.Unit);
+                    UnitType.TenthOfNanosecond, _velocity.TotalVelocity.Value, _velocity.TotalVelocity.Unit);
             return null;
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using BaseUtil.Net.Unit;
 using Minoza.BusinessCore.Pipeline;
 using Minoza.Model;
 using Minoza.Model.File;
@@ -123,8 +124,14 @@ namespace MinozaModelImplementation.Tests
                 Assert.False(formation.DataFiltering.IsVideoFilterEnabled.IsReadOnly);
                 Assert.False(formation.DataFiltering.Filters.IsReadOnly);
 
-                // To TOFD and back to standard: 20 dB and a shear wave again.
+                // TOFD with probes 60 mm apart, longitudinal at 5890 m/s: gate A starts 1 µs before
+                // the lateral wave, 0.06 / 5890 s = 101,867.6 tenths of a ns, at 91,867.
+                probeAssembly.ProbeSeparation.Value = UnitUtils.Convert(0.06, UnitType.Meter, probeAssembly.ProbeSeparation.Unit);
                 formation.InspectionTechnique.Value = InspectionTechnique.Tofd;
+                Assert.Equal(5890, businessGroup.Velocity.TotalVelocity.Value, 6);
+                Assert.Equal(91867, businessGroup.Gates[1].CscanWindow.StartInTime.Value, 0);
+
+                // Back to standard: 20 dB and a shear wave again.
                 formation.InspectionTechnique.Value = InspectionTechnique.Standard;
                 Assert.Equal(20, businessGroup.GroupGain.AcquisitionGain.Value, 6);
                 Assert.Equal(WaveType.Shear, group.Velocity.WaveType.Value);
