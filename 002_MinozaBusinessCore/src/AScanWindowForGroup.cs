@@ -1201,9 +1201,9 @@ namespace Minoza.BusinessCore
             uint scaleFactor,
             uint pointQuantity)
         {
-            // The scale factor is forced to at least 1, because 0 would divide by zero in
-            // GetPointQuantityAvailable.
-            SetInTime(newSetupAScanStartInTenthOfNs, newSetupAScanRangeInTenthOfNs, (int)Math.Max(1, scaleFactor));
+            // The programmed range is passed as the requested range. The scale factor is forced to
+            // at least 1, because 0 would divide by zero in GetPointQuantityAvailable.
+            SetInTime(newSetupAScanStartInTenthOfNs, programmedRangeInTenthOfNs, (int)Math.Max(1, scaleFactor));
             _ascanLength.SetPointsQuantity(pointQuantity);
 
             // Converts microseconds to tenth-ns, despite the name. The programmed values are

@@ -42,7 +42,10 @@ namespace MinozaModelImplementation.Tests
 
                 var group = setup.Business.DeviceSetups[0].ContextGroupSetups[0];
                 group.Gain += 6;
-                group.AScanRange = 400000; // 40 µs, in tenths of a nanosecond
+                // 40 µs, in tenths of a nanosecond, in the group and in its contexts, as a saved setup holds it.
+                group.AScanRange = group.ProgrammedAScanRange = 400000;
+                foreach (var context in setup.Business.DeviceSetups[0].OutputSetup.ContextGroupOutputSetups[0].ContextOutputSetups)
+                    context.RequestedAScanRange = context.ProgrammedAScanRange = 400000;
                 // A saved setup carries its palettes; this instrument has none until one is applied.
                 var colors = new Minoza.Model.Setup.PaletteSetup { MainColors = { "000000", "ffffff" } };
                 setup.Model.GeneralDisplay.PalettesSetup = new Minoza.Model.Setup.PalettesSetup { AmplitudePalettes = colors, PositionPalettes = colors, TofdPalettes = colors };
@@ -79,6 +82,13 @@ namespace MinozaModelImplementation.Tests
                     Assert.False(comparer.HasSetupChange());
                     Assert.Equal(400000, controller.ExtractFullSetup().Business.DeviceSetups[0].ContextGroupSetups[0].AScanRange);
                 }
+
+                // A setup that changes only the group's requested range (30 µs) keeps the window at
+                // the 40 µs its contexts are programmed with.
+                var requestedOnly = controller.ExtractFullSetup();
+                requestedOnly.Business.DeviceSetups[0].ContextGroupSetups[0].AScanRange = 300000;
+                controller.ApplySetup(requestedOnly);
+                Assert.Equal(400000, controller.ExtractFullSetup().Business.DeviceSetups[0].ContextGroupSetups[0].AScanRange);
             }
         }
 
