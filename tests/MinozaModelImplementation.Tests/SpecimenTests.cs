@@ -79,8 +79,11 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(25.0, specimen.CustomWeldOverlay.Segments[0].FirstPoint.Z, 6);
 
                 // The same profile in inches, a tenth of its size: the arc's radius of 1 in is
-                // 25.4 mm, and it meets the lines, 25.4 mm either side of its centre.
-                File.WriteAllLines(path, Profile(0.1, new[] { "0", "SECTION", "2", "HEADER", "9", "$INSUNITS", "70", "1", "0", "ENDSEC" }));
+                // 25.4 mm, and it meets the lines, 25.4 mm either side of its centre. A spline from
+                // (1, 1.5) to (-1, 1.5) in joins the lines' top ends: (±25.4, 25.4) mm, 1 in under the apex.
+                var inches = Profile(0.1, new[] { "0", "SECTION", "2", "HEADER", "9", "$INSUNITS", "70", "1", "0", "ENDSEC" }).ToList();
+                inches.InsertRange(inches.Count - 4, new[] { "0", "SPLINE", "10", "1", "20", "1.5", "30", "0", "10", "-1", "20", "1.5", "30", "0" });
+                File.WriteAllLines(path, inches);
                 Assert.Equal(DxfResult.ResultType.Ok, specimen.CustomWeldOverlay.TryBuildFromDxfFile(path).Result);
                 var segments = specimen.CustomWeldOverlay.Segments;
                 arc = (ArcSegment)segments[1];
@@ -89,6 +92,8 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(segments[2].FirstPoint.Z, arc.FirstPoint.Z, 4);
                 Assert.Equal(segments[0].SecondPoint.Y, arc.SecondPoint.Y, 4);
                 Assert.Equal(segments[0].SecondPoint.Z, arc.SecondPoint.Z, 4);
+                var spline = segments[3];
+                Assert.Equal(new[] { 25.4, 25.4, -25.4, 25.4 }, new[] { spline.FirstPoint.Y, spline.FirstPoint.Z, spline.SecondPoint.Y, spline.SecondPoint.Z }.Select(mm => System.Math.Round(mm, 4)));
             }
             finally
             {

@@ -16,7 +16,7 @@ namespace Minoza.Model.Specimen
 {
     /// <summary>
     /// Converts a DXF drawing into 3D segments laid out in the Y and Z plane with X fixed at 0,
-    /// scaled to centimetres, plus the overall width and height.
+    /// scaled to millimetres, plus the overall width and height.
     /// </summary>
     internal static class DxfFileHelper
     {
@@ -52,8 +52,8 @@ namespace Minoza.Model.Specimen
             try
             {
                 var boundingBox = dxfFile.GetBoundingBox();
-                // Any drawing unit other than inches is treated as centimetres, so the factor is
-                // either the inch-to-centimetre factor or 1.
+                // Any drawing unit other than inches is treated as millimetres, so the factor is
+                // either the inch-to-millimetre factor or 1.
                 _conversionFactor = (float)UnitUtils.GetConversionFactor(dxfFile.Header.DefaultDrawingUnits == DxfUnits.Inches ? UnitType.Inch : UnitType.Millimeter, UnitType.Millimeter);
 
                 foreach (var entity in dxfFile.Entities)
@@ -186,7 +186,7 @@ namespace Minoza.Model.Specimen
                                             var pt2 = segments.First().SecondPoint;
 
                                             // add last line loping back to the first point
-                                            segments.Add(new LineSegment(new Point(0, pt1.Point.X, pt1.Point.Y), pt2));
+                                            segments.Add(new LineSegment(ToPoint(pt1.Point), pt2));
                                         }
 
                                         break;
@@ -196,7 +196,7 @@ namespace Minoza.Model.Specimen
                                     var pt01 = spline.ControlPoints[i];
                                     var pt02 = spline.ControlPoints[i + 1];
 
-                                    segments.Add(new LineSegment(new Point(0, pt01.Point.X, pt01.Point.Y), new Point(0, pt02.Point.X, pt02.Point.Y)));
+                                    segments.Add(new LineSegment(ToPoint(pt01.Point), ToPoint(pt02.Point)));
                                 }
                             }
 
@@ -291,14 +291,14 @@ namespace Minoza.Model.Specimen
                         if (i + 1 == myPoints.Length)
                         {
                             var pt = myPoints[i];
-                            segments.Add(new LineSegment(new Point(0, pt.X, pt.Y), new Point(0, ptVerify.X, ptVerify.Y)));
+                            segments.Add(new LineSegment(new Point(0, pt.X * _conversionFactor, pt.Y * _conversionFactor), new Point(0, ptVerify.X * _conversionFactor, ptVerify.Y * _conversionFactor)));
                             break;
                         }
 
                         var ptA = myPoints[i];
                         var ptB = myPoints[i + 1];
 
-                        segments.Add(new LineSegment(new Point(0, ptA.X, ptA.Y), new Point(0, ptB.X, ptB.Y)));
+                        segments.Add(new LineSegment(new Point(0, ptA.X * _conversionFactor, ptA.Y * _conversionFactor), new Point(0, ptB.X * _conversionFactor, ptB.Y * _conversionFactor)));
                     }
                 }
             }
