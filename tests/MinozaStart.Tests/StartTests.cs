@@ -10,7 +10,7 @@ namespace MinozaStart.Tests
     public class StartTests
     {
         [Fact]
-        public void TheStartGoesIntoAcquisitionOnASavedSetupAndRefusesAMissingOne()
+        public void TheStartGoesIntoAcquisitionOnASavedSetupRefusesAMissingOneAndReadsTheSettingsFileBesideIt()
         {
             string folder = Path.Combine(Path.GetTempPath(), "MinozaStart-" + Guid.NewGuid().ToString("N"));
             string setupFile = Path.Combine(folder, "Two" + FileExtensions.FreedomSetupExtension);
@@ -42,9 +42,20 @@ namespace MinozaStart.Tests
                 printed.GetStringBuilder().Clear();
                 Assert.Equal(1, Program.Main(new[] { Path.Combine(folder, "Missing" + FileExtensions.FreedomSetupExtension) }));
                 Assert.Contains(nameof(FileErrorType.FileDoesNotExist), printed.ToString());
+
+                // Run as `mono MinozaStart.exe` runs it (its own domain, entered through the program's
+                // file), the MinozaStart.ini beside MinozaStart.exe switches the live timings on.
+                string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MinozaStart.exe");
+                File.WriteAllText(Path.ChangeExtension(exe, ".ini"), "[LiveTimings]\nEnabled=true\n");
+                var domain = AppDomain.CreateDomain("MinozaStart", null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(exe) });
+                Assert.Equal(1, domain.ExecuteAssembly(exe, new[] { Path.Combine(folder, "Missing" + FileExtensions.FreedomSetupExtension) }));
+                domain.DoCallBack(() => AppDomain.CurrentDomain.SetData("LiveTimings", Minoza.DataLayerToolbox.Tools.AppIni.GetBool("LiveTimings", "Enabled")));
+                Assert.True((bool)domain.GetData("LiveTimings"));
+                AppDomain.Unload(domain);
             }
             finally
             {
+                File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MinozaStart.ini"));
                 Console.SetIn(input);
                 Console.SetOut(output);
                 Directory.Delete(folder, true);

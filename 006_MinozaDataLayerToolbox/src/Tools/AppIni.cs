@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 
 namespace Minoza.DataLayerToolbox.Tools
 {
@@ -10,7 +11,8 @@ namespace Minoza.DataLayerToolbox.Tools
 
         /// <summary>
         /// The path is fixed once per process; the INI sits beside the executable with the same
-        /// base name, e.g. app.exe gives app.ini.
+        /// base name, e.g. app.exe gives app.ini. The entry assembly is the program's file (under
+        /// Mono the main module is the runtime); a domain with none keeps the main module.
         /// </summary>
         static AppIni()
         {
@@ -91,7 +93,7 @@ namespace Minoza.DataLayerToolbox.Tools
 
         private static string GetIniFilename()
         {
-            return Path.ChangeExtension(Process.GetCurrentProcess().MainModule.FileName, ".ini");
+            return Path.ChangeExtension(Assembly.GetEntryAssembly()?.Location ?? Process.GetCurrentProcess().MainModule.FileName, ".ini");
         }
     }
 }
