@@ -242,6 +242,24 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void TheDistancePaletteShowsTheThicknessLimitsInMillimetresAndKeepsItsStartNoFurtherThanItsEnd()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                environment.StateMachine.StartAcquisition(true);
+                var palette = environment.Controller.Devices.Items[0].Groups[0].PalettesState;
+                // The default group's thickness limits, 3.75 and 15.75 mm; an end 8 mm past the
+                // start is a range of 8 mm; a range of 5 mm ends at 8.75 mm, where a start typed past it stops.
+                Assert.Equal(new[] { 3.75, 15.75 }, new[] { palette.DistancePaletteStart.Value, palette.DistancePaletteEnd.Value }.Select(mm => Math.Round(mm, 6)));
+                palette.DistancePaletteEnd.Value = 3.75 + 8;
+                Assert.Equal(8, palette.DistancePaletteRange.Value, 6);
+                palette.DistancePaletteRange.Value = 5;
+                palette.DistancePaletteStart.Value = 20;
+                Assert.Equal(new[] { 8.75, 8.75 }, new[] { palette.DistancePaletteEnd.Value, palette.DistancePaletteStart.Value }.Select(mm => Math.Round(mm, 6)));
+            }
+        }
+
+        [Fact]
         public void APaletteChoiceAppliedFromTheSetupIsExtractedAgain()
         {
             int changes = 0;

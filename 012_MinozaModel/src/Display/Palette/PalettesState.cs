@@ -253,7 +253,7 @@ internal sealed class PalettesState : IPalettesState, IDisposable
 	/// </summary>
 	private double GetConversionFactor()
 	{
-		return UnitUtils.GetConversionFactor(_thicknessSettings!.ThicknessMinimum!.Unit, UnitType.Millimeter);
+		return UnitUtils.GetConversionFactor(_thicknessSettings!.ThicknessMinimum!.Unit, UnitType.Meter);
 	}
 
 	private double ClipToAllowedAmplitudeStart(double value)
