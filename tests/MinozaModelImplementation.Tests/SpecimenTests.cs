@@ -1,10 +1,13 @@
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using BaseUtil.Net.Unit;
 using BaseUtil.Net.Value.Builder;
 using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore.Specimen;
+using Minoza.Model.Display;
 using Minoza.Model.Specimen;
+using Minoza.Model.Tool;
 using Xunit;
 using ISpecimen = Minoza.BusinessCore.Specimen.ISpecimen;
 using ModelSpecimen = Minoza.Model.Specimen.Specimen;
@@ -40,6 +43,18 @@ namespace MinozaModelImplementation.Tests
                 specimen.Pipe.Thickness.Value = 10.97;
                 Assert.Equal(10.97, specimen.Pipe.Thickness.Value, 6);
                 Assert.Equal(528.73, specimen.Pipe.AngularOpeningCircumference.Value, 2);
+                // In imperial its outside diameter is 168.3 / 25.4 = 6.626 in; 7 in typed is 177.8 mm in metric.
+                try
+                {
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Imperial;
+                    Assert.Equal(6.626, specimen.Pipe.OuterDiameter.Value, 3);
+                    specimen.Pipe.OuterDiameter.Value = 7;
+                }
+                finally
+                {
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Metric;
+                }
+                Assert.Equal((UnitType.Millimeter, 177.8), (specimen.Pipe.OuterDiameter.Unit, System.Math.Round(specimen.Pipe.OuterDiameter.Value, 6)));
 
                 // The shear-wave group takes the chosen material's shear velocity.
                 var groupVelocity = environment.Controller.Devices.Items[0].Groups[0].Velocity.TotalVelocity;

@@ -240,12 +240,12 @@ namespace Minoza.Model.Specimen
         {
             if (unitSystem == UnitSystem.Imperial)
             {
-                var converterFromMetricToImperial = new DelegatedConverter<double, double>(value => UnitUtils.Convert(value, UnitType.Meter, UnitType.Inch) * 2,value => UnitUtils.Convert(value, UnitType.Inch, UnitType.Meter) / 2);
+                var converterFromMetricToImperial = new DelegatedConverter<double, double>(value => UnitUtils.Convert(value, UnitType.Millimeter, UnitType.Inch) * 2,value => UnitUtils.Convert(value, UnitType.Inch, UnitType.Millimeter) / 2);
                 return new UnitParameters<double>(UnitType.Inch, ImperialIncrementsThicknessAndOutsideDiameter, 0.05, 3, converterFromMetricToImperial);
             }
 
             var converterFromImperialToMetric = new DelegatedConverter<double, double>(value => value * 2, value => value / 2);
-            return new UnitParameters<double>(UnitType.Meter, MetricIncrements, 1, 2, converterFromImperialToMetric);
+            return new UnitParameters<double>(UnitType.Millimeter, MetricIncrements, 1, 2, converterFromImperialToMetric);
         }
 
         private void InitializeThickness(out NumericProperty<double> thickness, double[] metricIncrements, double[] imperialIncrements)
