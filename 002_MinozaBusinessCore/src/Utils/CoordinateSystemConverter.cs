@@ -92,7 +92,7 @@ namespace Minoza.BusinessCore.Utils
             }
 
             double skewInRadians = AngleConversion.ConvertDegreesToRadians((int)skew);
-            scan = Math.Cos(skewInRadians) * point.X + Math.Sin(skewInRadians) * point.Y;
+            scan = Math.Cos(skewInRadians) * point.X - Math.Sin(skewInRadians) * point.Y;
             index = Math.Sin(skewInRadians) * point.X + Math.Cos(skewInRadians) * point.Y;
         }
 
