@@ -4,9 +4,13 @@ using System.Linq;
 using BaseUtil.Net.Unit;
 using Minoza.BusinessCore.Data;
 using Minoza.BusinessCore.Pipeline;
+using Minoza.Model;
+using Minoza.Model.Data;
 using Minoza.Model.Indication;
 using Minoza.Model.Layout.Utils;
+using Minoza.Model.Position;
 using Minoza.Model.Reading;
+using Minoza.Model.UltrasoundTechnology;
 using Xunit;
 using DataType = Minoza.Model.Data.DataType;
 
@@ -83,6 +87,32 @@ namespace MinozaModelImplementation.Tests
                 table.Clear();
                 Assert.Empty(table.Indications);
                 Assert.Equal(1u, table.Add().Identifier.ToUint());
+            }
+        }
+
+        [Fact]
+        public void TheUltrasoundReferenceCursorReadsInHalfPathAndInTrueDepthFoldedAtTheBackWall()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // The readings' cursor accessors at the default 3240 m/s on the 25 mm plate: 10 µs of
+                // full path is 16.2 mm of half path; 20 µs, 32.4 mm, is 17.6 mm deep after the back wall.
+                var device = (Device)environment.Controller.Devices.Items[0];
+                var builder = new PositionAccessorBuilder(new PositionCollection(device.InternalGroups), device.InternalGroups.GroupSelector);
+                IPositionAccessor Reference(UltrasoundCorrectionType correction)
+                {
+                    builder.Reset().FromCurrentGroup().FromAxisType(AxisType.Ultrasound).FromPositionType(PositionType.Reference).WithUltrasoundCorrectionType(correction);
+                    return builder.WithObservableSpecimen(environment.Core.Specimen).Build();
+                }
+                var time = Reference(UltrasoundCorrectionType.FullPath);
+                var halfPath = Reference(UltrasoundCorrectionType.HalfPath);
+                var trueDepth = Reference(UltrasoundCorrectionType.TrueDepth);
+
+                time.Position.Value = 10; // µs
+                Assert.Equal(16.2, halfPath.Position.Value, 6);
+                time.Position.Value = 20;
+                Assert.Equal(32.4, halfPath.Position.Value, 6);
+                Assert.Equal(17.6, trueDepth.Position.Value, 6);
             }
         }
 

@@ -697,9 +697,9 @@ namespace Minoza.Model.Position
         private static IUnitConverter<double> CreatePathCorrectedConverter(UnitType sourceUnit, UnitType destinationUnit, INumericProperty<double> velocity)
         {
             return new UltrasoundUnitConverter<double>(
-                sourceUnit, PathCorrectionType.Half, AngleCorrectionType.None,
+                sourceUnit, PathCorrectionType.Full, AngleCorrectionType.None,
                 destinationUnit, PathCorrectionType.Half, AngleCorrectionType.None,
-                velocity.Value, velocity.Unit, 0.0, UnitType.MeterPerSecond);
+                velocity.Value, velocity.Unit, 0.0, UnitType.Degree);
         }
 
         /// <summary>
@@ -713,9 +713,9 @@ namespace Minoza.Model.Position
         private static IUnitConverter<double> CreateTrueDepthConverter(UnitType sourceUnit, UnitType destinationUnit, INumericProperty<double> velocity, IObservableValue<ISpecimen> observableSpecimen)
         {
             return new UltrasoundUnitConverterRebounded(
-                sourceUnit, PathCorrectionType.Half, AngleCorrectionType.None,
+                sourceUnit, PathCorrectionType.Full, AngleCorrectionType.None,
                 destinationUnit, PathCorrectionType.Half, AngleCorrectionType.None,
-                velocity.Value, velocity.Unit, 0.0, UnitType.MeterPerSecond, observableSpecimen);
+                velocity.Value, velocity.Unit, 0.0, UnitType.Degree, observableSpecimen);
         }
 
         /// <summary>
