@@ -618,7 +618,7 @@ namespace Minoza.BusinessCore
                 return;
             }
 
-            this.Configure(configurationFromSetup, beamParameters : beamParameters);
+            this.Configure(configurationFromSetup, false, beamParameters);
         }
 
         /// <summary>

@@ -46,6 +46,11 @@ namespace MinozaModelImplementation.Tests
                 group.AScanRange = group.ProgrammedAScanRange = 400000;
                 foreach (var context in setup.Business.DeviceSetups[0].OutputSetup.ContextGroupOutputSetups[0].ContextOutputSetups)
                     context.RequestedAScanRange = context.ProgrammedAScanRange = 400000;
+                // With the setups' own delays used (the settings file's default), element 3 of the
+                // first law, 690.375 ns, 5 ns later is kept and the formation stays sectorial.
+                DebugOptions.UseSetupsDelays = true;
+                double delay = group.ContextSetups[0].EmitterElementOutputSetups.Single(e => e.Index == 3).Delay += 5e-9;
+                Func<Minoza.BusinessCore.Setup.ContextGroupSetup> current = () => controller.ExtractFullSetup().Business.DeviceSetups[0].ContextGroupSetups[0];
                 // A saved setup carries its palettes; this instrument has none until one is applied.
                 var colors = new Minoza.Model.Setup.PaletteSetup { MainColors = { "000000", "ffffff" } };
                 setup.Model.GeneralDisplay.PalettesSetup = new Minoza.Model.Setup.PalettesSetup { AmplitudePalettes = colors, PositionPalettes = colors, TofdPalettes = colors };
@@ -55,6 +60,9 @@ namespace MinozaModelImplementation.Tests
                 var applied = controller.ExtractFullSetup().Business;
                 Assert.Equal(group.Gain, applied.DeviceSetups[0].ContextGroupSetups[0].Gain, 6);
                 Assert.Equal(400000, applied.DeviceSetups[0].ContextGroupSetups[0].AScanRange);
+                Assert.NotNull(current().SectorialBeamSetup);
+                Assert.Equal(6.95375e-7, delay, 12);
+                Assert.Equal(delay, current().ContextSetups[0].EmitterElementOutputSetups.Single(e => e.Index == 3).Delay, 15);
                 // In setup the rate applied is the 120 Hz asked for, as in acquisition.
                 Assert.Equal(120, applied.AcquisitionSettingsSetup.AppliedRate, 6);
 
@@ -81,7 +89,9 @@ namespace MinozaModelImplementation.Tests
                     Assert.Empty(opened.Validation);
                     Assert.False(comparer.HasSetupChange());
                     Assert.Equal(400000, controller.ExtractFullSetup().Business.DeviceSetups[0].ContextGroupSetups[0].AScanRange);
+                    Assert.Equal(delay, current().ContextSetups[0].EmitterElementOutputSetups.Single(e => e.Index == 3).Delay, 15);
                 }
+                DebugOptions.UseSetupsDelays = false;
 
                 // A setup that changes only the group's requested range (30 µs) keeps the window at
                 // the 40 µs its contexts are programmed with.
