@@ -219,6 +219,12 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(165, axes[AxisType.Index].ReferenceAxis.End.Value, 6);
                 Assert.Equal(-1, axes[AxisType.ScanPlanVolumetricDepth].ReferenceAxis.Start.Value, 6);
                 Assert.Equal(21, axes[AxisType.ScanPlanVolumetricDepth].ReferenceAxis.End.Value, 6);
+
+                // The focal-law scene shows with its TFM-aim palette axis.
+                layout = environment.Controller.ScanPlanLayouts.CreateLayout(SceneType.FocalLaw);
+                layout.Activate(true, true, true, SceneType.FocalLaw);
+                var aim = layout.GetScansOfType<IScanPlan>().Single().DisplayAxes.PaletteAxes[PaletteType.TFMAim];
+                Assert.Equal(AxisType.Ultrasound, aim.ReferenceAxis.Type);
             }
         }
 

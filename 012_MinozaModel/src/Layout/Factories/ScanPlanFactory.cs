@@ -8,7 +8,7 @@ using Minoza.Model.UltrasoundTechnology.Zoom;
 namespace Minoza.Model.Layout.Factories
 {
     /// <summary>
-    /// Builds a plan view; it has no cursors and only the wedge-annotations palette.
+    /// Builds a plan view; it has no cursors and only the TFM-aim palette.
     /// </summary>
     internal static class ScanPlanFactory
     {
@@ -30,7 +30,7 @@ namespace Minoza.Model.Layout.Factories
             // The formation-visualization flag also decides whether the palette is shown.
             var axisFactory = DisplayAxisFactoryCreator.CreateDisplayAxisFactory(configuration.AxesConfiguration,
                 configuration.RotationAngle, zoomCommand, scanDescriptor.DisplayFormationsVisualizations,
-                new[] {PaletteType.Amplitude});
+                new[] {PaletteType.TFMAim});
 
             var scan = new ScanPlan(height, width, scanDescriptor.DisplayProbesAndWedges, scanDescriptor
                 .DisplayTimeOfFlightDiffractionVisualization, scanDescriptor.DisplayFormationsVisualizations,
