@@ -476,6 +476,20 @@ namespace MinozaBusinessCore.Tests
                         }
                     }
                 }
+
+                // The pulser fires at the probe's 10 MHz for half a period, 0.05 us, within the
+                // instrument's 25..500 ns, at the top of its 0..80 dB analog gain. In 5890 m/s steel,
+                // envelope on, the Lorentzian's half-width is 5890 ln2 / (2 pi 0.6 10 MHz) =
+                // 0.1083 mm: half the diagonal of a 0.2 mm cell, 0.1414 mm, keeps
+                // 0.1083^2 / (0.1414^2 + 0.1083^2) = 0.3696 of the amplitude, 8.64 dB.
+                var formation = group.FormationSettings.TotalFocusingMethod.Value;
+                Assert.Equal(10, formation.PulserFrequency.Value, 9);
+                Assert.Equal(0.05, formation.PulseWidth.Value, 9);
+                var pulseWidth = tfm.FullMatrixCaptureSettings.PulseWidth;
+                var gain = tfm.FullMatrixCaptureSettings.AnalogGain;
+                Assert.Equal(new[] { 0.025, 0.5, 0, 80, 80 }, new[] { pulseWidth.Minimum, pulseWidth.Maximum, gain.Minimum, gain.Maximum, gain.Value }.Select(v => Math.Round(v, 9)));
+                formation.ComputationZone.Step.Value = 0.2;
+                Assert.Equal(8.64, formation.AmplitudeFidelity.Value, 2);
             }
 
             Directory.Delete(folder, true);

@@ -98,12 +98,12 @@ namespace Minoza.BusinessCore.Capabilities
             }
 
             UnitConverter<double> tenthOfDecibelToDecibelConverter = new UnitConverter<double>(
-                UnitType.TenthOfDecibel,
-                UnitType.Decibel);
+                UnitType.Decibel,
+                UnitType.TenthOfDecibel);
 
             UnitConverter<double> nsToSecConverter = new UnitConverter<double>(
-                UnitType.Nanosecond,
-                UnitType.Second);
+                UnitType.Second,
+                UnitType.Nanosecond);
 
             PulserVoltages = hsgFullMatrixCaptureCapabilities.AvailableVoltages
                                                              .Select(voltage => voltage.VoltageValue)

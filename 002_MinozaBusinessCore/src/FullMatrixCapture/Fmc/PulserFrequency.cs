@@ -30,7 +30,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             var pulseWidthIntervalCapability = _fmcCapabilities.PulseWidthInterval;
             // The frequency bounds are the half-inverse of the pulse width bounds, so the shortest
             // width gives the highest frequency.
-            _pulserFrequency = new BoundedValueBuilder<double>(BuilderText.Constructor).SetUnitType(UnitType.Megahertz).SetFullBoundary(0.5 / pulseWidthIntervalCapability.UpperBoundary, 0.5 / pulseWidthIntervalCapability.LowerBoundary).SetValue(probeFrequencyInHertz).SetReadOnly(true).BuildResult(nameof(_pulserFrequency));
+            _pulserFrequency = new BoundedValueBuilder<double>(BuilderText.Constructor).SetUnitType(UnitType.Hertz).SetFullBoundary(0.5 / pulseWidthIntervalCapability.UpperBoundary, 0.5 / pulseWidthIntervalCapability.LowerBoundary).SetValue(probeFrequencyInHertz).SetReadOnly(true).BuildResult(nameof(_pulserFrequency));
             _pulseWidth = new BoundedValueBuilder<double>(BuilderText.Constructor).SetFullBoundary(hertzToMicroSecondUnitConverter.Convert(pulseWidthIntervalCapability.LowerBoundary), hertzToMicroSecondUnitConverter.Convert(pulseWidthIntervalCapability.UpperBoundary)).SetValue(hertzToMicroSecondUnitConverter.Convert(pulseWidthIntervalCapability.LowerBoundary)).SetUnitType(UnitType.Microsecond).SetFixedResolution(hertzToMicroSecondUnitConverter.Convert(_fmcCapabilities.PulseWidthResolution)).SetReadOnly(true).BuildResult(nameof(_pulseWidth));
 
             SetPulseWidthToHalfInverseOfProbeFrequency();
