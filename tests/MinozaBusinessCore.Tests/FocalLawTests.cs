@@ -13,7 +13,10 @@ using Minoza.BusinessCore.PhasedArray;
 using Minoza.BusinessCore.Setup;
 using Minoza.DataComponent;
 using Minoza.Model;
+using Minoza.Model.Data;
+using Minoza.Model.Display;
 using Minoza.Model.File;
+using Minoza.Model.Layout.Scans;
 using Minoza.Model.Probe;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.MultiElement;
@@ -490,6 +493,21 @@ namespace MinozaBusinessCore.Tests
                 Assert.Equal(new[] { 0.025, 0.5, 0, 80, 80 }, new[] { pulseWidth.Minimum, pulseWidth.Maximum, gain.Minimum, gain.Maximum, gain.Value }.Select(v => Math.Round(v, 9)));
                 formation.ComputationZone.Step.Value = 0.2;
                 Assert.Equal(8.64, formation.AmplitudeFidelity.Value, 2);
+
+                // Now TFM, the group is shown on the TFM end view, which enters acquisition over the
+                // default zone (1..25 mm along the index, 0.01..25 mm deep) and goes back to setup.
+                var display = instrument.Controller.DisplaySettings;
+                Assert.Equal(LayoutType.TFMEnd, display.LayoutId.Value);
+                instrument.StateMachine.StartAcquisition(true);
+                var layout = display.Layout.Selected.Value;
+                layout.Show();
+                Assert.Equal(Minoza.BusinessCore.Pipeline.PipelineStatus.Activated, instrument.Core.DataPipeline.Status);
+                var axes = layout.GetScansOfType<ITotalFocusingMethodEndScan>().Single().DisplayAxes.DataAxes;
+                Assert.Equal(new[] { 1, 25, 0.01, 25 }, new[] { AxisType.Index, AxisType.Scan }
+                    .SelectMany(a => new[] { axes[a].ReferenceAxis.Start.Value, axes[a].ReferenceAxis.End.Value }).Select(v => Math.Round(v, 6)));
+                instrument.StateMachine.GoToSetup();
+                Assert.Equal(State.Setup, instrument.Core.CurrentState);
+                ((IDisposable)layout).Dispose();
             }
 
             Directory.Delete(folder, true);

@@ -57,6 +57,7 @@ namespace Minoza.Model.Display
         private readonly IChoiceValue<InspectionType> _inspectionTypeSource;
         private IChoiceProperty<IThicknessSource> _thicknessSource;
         private IChoiceProperty<DataSourceType> _dataSourceType;
+        private Technology? _groupTechnology;
         private bool _updateLayoutByTechnology;
         private bool _isChangingGroupBecauseLayoutNotSupported;
         private bool _willRestoreGroup;
@@ -83,8 +84,9 @@ namespace Minoza.Model.Display
 
             _supportedLayouts = BuildSupportedLayouts();
 
-            // Subscribes to the current group's thickness source, gate settings and data source
-            // before the layout list is built, so later changes to them re-check the layout.
+            // Subscribes to the current group's thickness source, gate settings, formation type and
+            // data source before the layout list is built, so later changes to them re-check the
+            // layout.
             SetCurrentGroup();
 
             Layout = layoutSelector;
@@ -147,6 +149,7 @@ namespace Minoza.Model.Display
             if (_formationSettings != null)
             {
                 _formationSettings.IsGateEnabledChanged -= OnGateEnabledChanged;
+                _formationSettings.Type.PropertyChanged -= OnFormationTypeChanged;
             }
 
             _groupSelector.PropertyChanged -= OnCurrentGroupChanged;
@@ -171,6 +174,7 @@ namespace Minoza.Model.Display
             SetThicknessSource(group?.ThicknessSource);
             SetFormationSettings(group?.InternalFormationSettings);
             SetDataSource(group?.DataSource);
+            _groupTechnology = group?.GroupTechnology.Value;
         }
 
         private void LayoutIdProperty_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -557,11 +561,13 @@ namespace Minoza.Model.Display
             if (_formationSettings != null)
             {
                 _formationSettings.IsGateEnabledChanged -= OnGateEnabledChanged;
+                _formationSettings.Type.PropertyChanged -= OnFormationTypeChanged;
             }
             _formationSettings = formationSettings;
             if (_formationSettings != null)
             {
                 _formationSettings.IsGateEnabledChanged += OnGateEnabledChanged;
+                _formationSettings.Type.PropertyChanged += OnFormationTypeChanged;
             }
         }
 
@@ -921,6 +927,18 @@ namespace Minoza.Model.Display
                 {
                     Layout.UpdateLayoutIfBscansCountChanged();
                 }
+            }
+        }
+
+        /// <summary>
+        /// A formation of another technology (PA to TFM and back) keeps the group in place and
+        /// changes its technology: once the formation has changed, it is handled as a new group.
+        /// </summary>
+        private void OnFormationTypeChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (_groupSelector.Value?.GroupTechnology.Value != _groupTechnology)
+            {
+                OnCurrentGroupChanged(sender, e);
             }
         }
 

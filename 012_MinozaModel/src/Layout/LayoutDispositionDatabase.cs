@@ -1766,7 +1766,7 @@ namespace Minoza.Model.Layout
                     AxesConfiguration = new List<LayoutAxisConfiguration>
                     {
                         CreateAxisConfiguration(AxisType.Index, OrientationType.Horizontal, createCursors: true, showRuler: true, showZoom: true, showGateIndicators: true),
-                        CreateAxisConfiguration(AxisType.VolumetricDepth, OrientationType.Vertical, createCursors: true, invertDirection: true, showRuler: true, showZoom: true, showGateIndicators: true)
+                        CreateAxisConfiguration(AxisType.Scan, OrientationType.Vertical, createCursors: true, invertDirection: true, showRuler: true, showZoom: true, showGateIndicators: true)
                     },
                     RotationAngle = rotationAngle
                 },
