@@ -12,6 +12,7 @@ using Minoza.Model.Layout.Axes;
 using Minoza.Model.Layout.Disposition;
 using Minoza.Model.Layout.Scans;
 using Minoza.Model.Layout.Utils;
+using Minoza.Model.Reading;
 using Minoza.Model.Setup;
 using Minoza.Model.Specimen;
 using Minoza.Model.UltrasoundTechnology;
@@ -68,11 +69,20 @@ namespace MinozaModelImplementation.Tests
                 var display = environment.Controller.DisplaySettings;
                 display.ShowWeld.Value = true;
                 display.ShowMultipleLegs.Value = true;
+                // A second group, beams 30° to 50°, is chosen in setup, and a conventional group
+                // is added; the first group is chosen again in acquisition, the layout shown.
+                var second = device.PhasedArrayTechnology.CreateGroup(Minoza.Model.UltrasoundTechnology.Technology.PhasedArrayUltrasound, group.SourceProbeAssembly.Value);
+                second.FormationSettings.Sectorial.Value.FirstBeamAngle.Value = 30;
+                second.FormationSettings.Sectorial.Value.LastBeamAngle.Value = 50;
+                device.ConventionalTechnology.Connector.AddProbeAssembly();
+                device.Groups.CurrentSelection.Value = second;
 
                 environment.StateMachine.StartAcquisition(true);
                 display.LayoutId.Value = LayoutType.ABCS;
                 var layout = display.Layout.Selected.Value;
                 LayoutUtils.ShowLayout(layout);
+                device.Groups.CurrentSelection.Value = group;
+                Assert.All(layout.GetScansOfType<IScan>(), scan => Assert.Equal(group.ID, scan.GroupId));
                 var pipeline = environment.Core.DataPipeline;
                 Assert.Equal(PipelineStatus.Activated, pipeline.Status);
 
@@ -168,6 +178,16 @@ namespace MinozaModelImplementation.Tests
                 layout.Activate();
                 Assert.True(layout.IsVisible);
                 Assert.Equal(PipelineStatus.Activated, pipeline.Status);
+
+                // The readings follow the group chosen: the list chosen on the phased-array groups,
+                // then the conventional group's own.
+                var readings = environment.Controller.ReadingsSettings;
+                var chosen = new[] { ReadingType.SoundPath, ReadingType.Depth, ReadingType.APercent, ReadingType.SelectedAngle, ReadingType.Material_Path };
+                readings.ReadingsSetter.SetCurrentReadings(new[] { chosen, chosen });
+                Assert.Equal(chosen, readings.SelectedReadings.Value.Select(reading => reading.Type).ToArray());
+                var conventional = device.Groups.Single(g => g.GroupTechnology.Value == Minoza.Model.UltrasoundTechnology.Technology.ConventionalUltrasound);
+                device.Groups.CurrentSelection.Value = conventional;
+                Assert.Equal(conventional.Readings.ReadingSelection.Value.Select(reading => reading.Value).ToArray(), readings.SelectedReadings.Value.Select(reading => reading.Type).ToArray());
             }
         }
 

@@ -964,9 +964,9 @@ namespace Minoza.Model.Display
                 return;
             }
 
-            // Group changes are handled only while initializing or active. In any other state the
+            // Group changes are handled only in setup and in acquisition. In any other state the
             // layout and subscriptions stay as they were.
-            if (_businessCore.CurrentState != State.Unknown &&
+            if (_businessCore.CurrentState != State.Acquisition &&
                 _businessCore.CurrentState != State.Setup)
             {
                 return;
