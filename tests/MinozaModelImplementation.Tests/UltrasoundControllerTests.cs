@@ -35,6 +35,10 @@ namespace MinozaModelImplementation.Tests
                 pulseWidth.Value = 100;
                 Assert.Equal(100, controller.ExtractFullSetup().Business.DeviceSetups[0].ContextGroupSetups[0].PulseWidth, 9);
 
+                // A second group, the current one, goes with the setup.
+                var device = controller.Devices.Items[0];
+                var second = device.PhasedArrayTechnology.CreateGroup(Technology.PhasedArrayUltrasound, device.Groups[0].SourceProbeAssembly.Value);
+                device.Groups.CurrentSelection.Value = second;
                 var comparer = (SetupComparer)controller.SetupComparer;
                 var setup = controller.ExtractFullSetup();
                 comparer.SetLastLoadedSetup(setup.Model, setup.Business);
@@ -79,7 +83,8 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(controller.GetCurrentSetup()[2], read[2]);
 
                 // Loaded in setup, then again in the acquisition the load goes into, the file gives
-                // back its 40 µs range and the comparer sees no change.
+                // back its 40 µs range and its two groups, the second current, and the comparer
+                // sees no change.
                 var files = controller.FileController;
                 foreach (var state in new[] { State.Setup, State.Acquisition })
                 {
@@ -90,6 +95,8 @@ namespace MinozaModelImplementation.Tests
                     Assert.False(comparer.HasSetupChange());
                     Assert.Equal(400000, controller.ExtractFullSetup().Business.DeviceSetups[0].ContextGroupSetups[0].AScanRange);
                     Assert.Equal(delay, current().ContextSetups[0].EmitterElementOutputSetups.Single(e => e.Index == 3).Delay, 15);
+                    Assert.Equal(2, device.Groups.Count);
+                    Assert.Equal(second.ID, device.Groups.CurrentSelection.Value.ID);
                 }
                 DebugOptions.UseSetupsDelays = false;
 

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using BaseUtil.Net;
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Lock;
@@ -18,6 +19,7 @@ namespace Minoza.Model.UltrasoundTechnology
     internal sealed class GroupSelector : IChoiceValue<IGroup>, IDisposable
     {
         private readonly Func<IDisposable> _getChangeGroupScopeWrapper;
+        private readonly GroupCollection _groups;
         private readonly SynchronizedObservableReadOnlyList<IGroup, IGroup> _availableGroups;
         private readonly ChoiceValue<IGroup> _choiceValue;
 
@@ -25,6 +27,7 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             if (groups == null) throw new ArgumentNullException(nameof(groups));
             _getChangeGroupScopeWrapper = getChangeGroupScopeWrapper;
+            _groups = groups;
 
             // The selector owns the list following the groups, so the builder never disposes it.
             _availableGroups = new SynchronizedObservableReadOnlyList<IGroup, IGroup>(groups, new NullConverter<IGroup>(), notificationLock);
@@ -49,12 +52,12 @@ namespace Minoza.Model.UltrasoundTechnology
         }
 
         /// <summary>
-        /// The selected group, or none while the device has no group (its groups are rebuilt
-        /// under the notification lock, before the choice hears that the list emptied).
+        /// The selected group; while it is not among the device's groups (they are rebuilt under
+        /// the notification lock, before the choice hears of it) the first group, or none.
         /// </summary>
         public IGroup Value
         {
-            get => _choiceValue.IsEmpty ? null : _choiceValue.Value;
+            get => !_choiceValue.IsEmpty && _groups.Contains(_choiceValue.Value as Group) ? _choiceValue.Value : _groups.FirstOrDefault();
             set
             {
                 using (_getChangeGroupScopeWrapper?.Invoke())
