@@ -56,7 +56,7 @@ namespace Minoza.Start
             // state's constraints. Acquisition, on the stand-in instrument (an emulated device),
             // keeps the programming the device started with, under a parameter of its own: the
             // state machine starts there, and later entries update it from the state left.
-            var acquisitionConfiguration = new AcquisitionConfigurationStandIn();
+            var acquisitionConfiguration = factory.EngineConfiguration;
             var acquisitionUnit = dataComponent.AcquisitionUnits.First();
             Action<string> fail = message => throw new InvalidOperationException(message);
             BusinessStateMachine = new StateMachineBuilder(Core)

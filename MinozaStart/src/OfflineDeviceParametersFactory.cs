@@ -5,6 +5,7 @@ using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.DigitalInput;
 using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Programming.StateConstraints;
+using Minoza.DataComponent;
 using HALServiceGatewayBridge;
 using Minoza.Model.Version;
 
@@ -15,11 +16,13 @@ namespace Minoza.Start
     /// capabilities come from what the instrument advertises, and its data programming, under the
     /// acquisition state's constraints as an instrument's is, from
     /// DataProgrammingDefaultBuilders.CreateForSetupState, the Offline builder (no hardware touched).
-    /// The device's own acquisition configuration is NoAcquisitionConfiguration (the start hands
-    /// the engine's to the state machine) and there are no digital inputs.
+    /// The device's acquisition configuration is the engine's, which the start hands to the state
+    /// machine too (its rate changes reach BusinessCore), and there are no digital inputs.
     /// </summary>
     public sealed class OfflineDeviceParametersFactory : IDeviceParametersFactory
     {
+        public readonly AcquisitionConfigurationStandIn EngineConfiguration = new AcquisitionConfigurationStandIn();
+
         public DeviceCapabilities CreateDeviceCapabilities(ModuleType moduleType)
         {
             var fullMatrixCapture = new FullMatrixCaptureCapabilities();
@@ -29,7 +32,7 @@ namespace Minoza.Start
 
         public DeviceParameters CreateDeviceParameters(DeviceCapabilities deviceCapabilities, DeviceInformation deviceInformation)
         {
-            return new DeviceParameters(CreateProgramming(deviceCapabilities, new AcquisitionConstraints()), deviceCapabilities, new List<DigitalInputConfig>(), new NoAcquisitionConfiguration(), deviceInformation);
+            return new DeviceParameters(CreateProgramming(deviceCapabilities, new AcquisitionConstraints()), deviceCapabilities, new List<DigitalInputConfig>(), new AcquisitionConfiguration(EngineConfiguration), deviceInformation);
         }
 
         /// <summary>

@@ -4,7 +4,8 @@ namespace Minoza.DataComponent
 {
     public sealed class AcquisitionConfigurationStandIn : IAcquisitionConfiguration
     {
-        private double _rate = 60;
+        // In millihertz, the unit BusinessCore programs the rate in: 60 Hz.
+        private double _rate = 60000;
 
         public event RateChangedHandler RateChanged;
 

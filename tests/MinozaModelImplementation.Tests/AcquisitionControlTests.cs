@@ -23,12 +23,19 @@ namespace MinozaModelImplementation.Tests
                 var inspection = (Inspection)environment.Controller.Inspection;
                 // The scan speed is the rate times the scan resolution: 80 Hz asked in setup at
                 // 0.75 mm gives 60 mm/s once in acquisition, and 70 Hz there gives 52.5 mm/s.
+                // The 31 beams and a conventional group averaging 4 fire 35 times a cycle: a pulse
+                // repetition frequency of 2.8 kHz at 80 Hz, 2.45 kHz at 70 Hz.
+                var device = environment.Controller.Devices.Items[0];
+                device.ConventionalTechnology.Connector.AddProbeAssembly();
+                device.Groups.Single(group => group.GroupTechnology.Value == Technology.ConventionalUltrasound).AveragingFactors.Value = 4;
                 inspection.Patch.ScanResolution.Value = 0.75;
                 acquisition.RequestedAcquisitionRate = 80;
                 environment.StateMachine.StartAcquisition(true);
                 Assert.Equal(60, inspection.Speed.Value, 6);
+                Assert.Equal(2.8, acquisition.PulseRepetitionFrequency.Value, 6);
                 acquisition.RequestedAcquisitionRate = 70;
                 Assert.Equal(52.5, inspection.Speed.Value, 6);
+                Assert.Equal(2.45, acquisition.PulseRepetitionFrequency.Value, 6);
                 IDataPipeline pipeline = environment.Core.DataPipeline;
 
                 // In the program a shown layout configures and starts the pipeline; here one A-scan of
