@@ -132,6 +132,16 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(339600, window.RangeInTime.Value, 6);
                 Assert.Equal(339600, window.ProgrammedRangeInTime.Value);
                 Assert.Equal(50.94, group.GetAScanRangeHalfPath(), 3);
+
+                // Typed in full path, 3 µs and 40 µs are 30,000 and 400,000 tenths of a nanosecond;
+                // in half path at 3000 m/s, 45 mm are 2 × 45 / 3000 = 30 µs.
+                group.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.FullPath;
+                group.AScanRange.Value = 40;
+                group.AScanStart.Value = 3;
+                Assert.Equal(new[] { 30000.0, 400000 }, new[] { window.StartInTime.Value, window.RangeInTime.Value });
+                group.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.HalfPath;
+                group.AScanRange.Value = 45;
+                Assert.Equal(300000, window.RangeInTime.Value, 6);
             }
         }
 

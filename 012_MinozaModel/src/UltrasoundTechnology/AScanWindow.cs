@@ -433,8 +433,8 @@ namespace Minoza.Model.UltrasoundTechnology
                 .GetUnitConverterConversionFactor(unit, pathCorrection, angleCorrection);
 
             // Start and range arrive in the display unit and are multiplied into the unit the
-            // business layer programs, seconds for half and full path, centimeters with reference
-            // angle correction for true depth.
+            // business layer programs, tenths of a nanosecond for half and full path, millimetres
+            // with reference angle correction for true depth.
             var startToSet = start * conversionFactor;
             var rangeToSet = range * conversionFactor;
 
@@ -506,7 +506,7 @@ namespace Minoza.Model.UltrasoundTechnology
                     break;
                 case CorrectionTypes.HalfPath:
                 case CorrectionTypes.FullPath:
-                    unit = UnitTypes.Second;
+                    unit = UnitTypes.TenthOfNanosecond;
                     pathCorrection = UltrasoundFoundation.PathCorrectionType.Full;
                     angleCorrection = UltrasoundFoundation.AngleCorrectionType.None;
                     break;
