@@ -37,6 +37,13 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(25.0, ModelWeld.FindEndSegmentPoint(left).Z, 6);
                 Assert.Equal(25.0, ModelWeld.FindEndSegmentPoint(right).Z, 6);
 
+                // VOffset on 28 mm: the 2 mm land 2 mm left of the axis, then the 26 mm hot pass
+                // at 30° out to 2 + 26 tan 30° = 17.011 mm.
+                specimen.Plate.Thickness.Value = 28;
+                specimen.Weld.Template.Value = WeldTemplateType.VOffset;
+                Assert.Equal(-2, ModelWeld.FindEndSegmentPoint(specimen.WeldGeometry.LeftSideSegments).Y, 6);
+                Assert.Equal(-17.011, ModelWeld.FindStartSegmentPoint(specimen.WeldGeometry.LeftSideSegments).Y, 3);
+
                 // A 168.3 mm pipe with a 10.97 mm wall: its outer arc is pi x 168.3 = 528.73 mm.
                 specimen.SetSpecimenType(PartType.Pipe, ScanOrientation.Circumferential, false, false);
                 specimen.Pipe.OuterDiameter.Value = 168.3;

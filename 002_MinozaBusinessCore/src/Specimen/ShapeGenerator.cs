@@ -120,8 +120,8 @@ namespace Minoza.BusinessCore.Specimen
         {
             if (weld.Symmetry.Value == WeldSymmetry.StraightLeft)
             {
-                // OFlan welds ignore Offset, so the land sits on the axis at y = 0.
-                double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
+                // The straight side is the land, Offset left of the axis.
+                double landOffset = weld.Offset.Value;
                 return ConvertToGeometrySegments(CreateStraightSegment(weld, 0.0, -landOffset, true), true);
             }
 
@@ -134,7 +134,7 @@ namespace Minoza.BusinessCore.Specimen
         {
             if (weld.Symmetry.Value == WeldSymmetry.StraightRight)
             {
-                double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
+                double landOffset = weld.Offset.Value;
                 return ConvertToGeometrySegments(CreateStraightSegment(weld, 0.0, landOffset, true), true);
             }
 
@@ -153,7 +153,7 @@ namespace Minoza.BusinessCore.Specimen
             IEnumerable<ISideSegment> weldSegments;
             if (weld.Symmetry.Value == WeldSymmetry.StraightLeft)
             {
-                double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
+                double landOffset = weld.Offset.Value;
                 weldSegments = CreateStraightSegment(weld, 0.0, -landOffset, false);
             }
             else
@@ -201,7 +201,7 @@ namespace Minoza.BusinessCore.Specimen
             IEnumerable<ISideSegment> weldSegments;
             if (weld.Symmetry.Value == WeldSymmetry.StraightRight)
             {
-                double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
+                double landOffset = weld.Offset.Value;
                 weldSegments = CreateStraightSegment(weld, 0.0, landOffset, false);
             }
             else
@@ -528,7 +528,7 @@ namespace Minoza.BusinessCore.Specimen
         /// </summary>
         private static IEnumerable<ISegment> ExtractEndContourStraightRight(Weld weld)
         {
-            double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
+            double landOffset = weld.Offset.Value;
             List<ISideSegment> frontLeftSegments = CreateLeftSegments(weld, 0.0).ToList();
             List<ISideSegment> frontRightSegments = CreateStraightSegment(weld, 0.0, landOffset, true).ToList();
             frontLeftSegments.Reverse();
@@ -557,7 +557,7 @@ namespace Minoza.BusinessCore.Specimen
         /// </summary>
         private static IEnumerable<ISegment> ExtractEndContourStraightLeft(Weld weld)
         {
-            double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
+            double landOffset = weld.Offset.Value;
             List<ISideSegment> frontLeftSegments = CreateStraightSegment(weld, 0.0, -landOffset, true).ToList();
             List<ISideSegment> frontRightSegments = CreateRightSegments(weld, 0.0).ToList();
             var linkedSegments = LinkSegments(weld, frontLeftSegments, frontRightSegments);
@@ -579,7 +579,7 @@ namespace Minoza.BusinessCore.Specimen
                 yield return segment;
             }
 
-            var landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
+            var landOffset = weld.Offset.Value;
             // The bottom gap is only bridged when the root or land opening is non-zero; otherwise
             // the two sides meet at one point.
             if ((weld.Root.Angle.Value).IsGreaterThan(0) || landOffset.IsGreaterThan(0))
@@ -712,7 +712,7 @@ namespace Minoza.BusinessCore.Specimen
         private static IEnumerable<ISideSegment> DoCreateLeftSegments(Weld weld, double distanceX)
         {
             double deg2Rad = AngleConversion.ConvertDegreesToRadians(1.0);
-            double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
+            double landOffset = weld.Offset.Value;
             Point lastPoint;
 
             Point currentPoint;
@@ -811,7 +811,7 @@ namespace Minoza.BusinessCore.Specimen
             var frontLeftSegments = CreateLeftSegments(weld, frontXOffset).ToList();
             var frontRightSegments = frontLeftSegments.Select(segment => segment.Reflected(xzPlane)).ToList();
 
-            double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
+            double landOffset = weld.Offset.Value;
             if (weld.Symmetry.Value == WeldSymmetry.StraightLeft)
             {
                 frontLeftSegments =  CreateStraightSegment(weld, frontXOffset, -landOffset, false).ToList();
@@ -890,7 +890,7 @@ namespace Minoza.BusinessCore.Specimen
             var frontLeftSegments = CreateLeftSegments(weld, frontXOffset).ToList();
             var frontRightSegments = frontLeftSegments.Select(segment => segment.Reflected(xzPlane)).ToList();
 
-            double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
+            double landOffset = weld.Offset.Value;
             if (weld.Symmetry.Value == WeldSymmetry.StraightLeft)
             {
                 frontLeftSegments = CreateStraightSegment(weld, frontXOffset, -landOffset, false).ToList();
@@ -967,7 +967,7 @@ namespace Minoza.BusinessCore.Specimen
             var leftSegments = CreateLeftSegments(weld, 0).ToList();
             var rightSegments = leftSegments.Select(segment => segment.Reflected(xzPlane)).ToList();
 
-            double landOffset = weld.Type.Value == WeldType.VShape ? 0.0 : weld.Offset.Value;
+            double landOffset = weld.Offset.Value;
             if (weld.Symmetry.Value == WeldSymmetry.StraightLeft)
             {
                 leftSegments = CreateStraightSegment(weld, 0, -landOffset, false).ToList();
