@@ -43,6 +43,10 @@ namespace MinozaModelImplementation.Tests
                 specimen.Weld.Template.Value = WeldTemplateType.VOffset;
                 Assert.Equal(-2, ModelWeld.FindEndSegmentPoint(specimen.WeldGeometry.LeftSideSegments).Y, 6);
                 Assert.Equal(-17.011, ModelWeld.FindStartSegmentPoint(specimen.WeldGeometry.LeftSideSegments).Y, 3);
+                // U right after it, as from V: no offset, a 0.230769 x 26 = 6 mm rounded hot pass.
+                specimen.Weld.Template.Value = WeldTemplateType.U;
+                Assert.Equal(0, specimen.Weld.Offset.Value, 6);
+                Assert.Equal(-6, ModelWeld.FindStartSegmentPoint(specimen.WeldGeometry.LeftSideSegments).Y, 4);
 
                 // A 168.3 mm pipe with a 10.97 mm wall: its outer arc is pi x 168.3 = 528.73 mm.
                 specimen.SetSpecimenType(PartType.Pipe, ScanOrientation.Circumferential, false, false);

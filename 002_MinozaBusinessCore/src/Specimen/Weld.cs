@@ -13,7 +13,8 @@ namespace Minoza.BusinessCore.Specimen
     /// <summary>
     /// Weld of a plate or a pipe, described in passes from the bottom up: root, land, hot pass and
     /// fill. The weld spans the whole specimen thickness (Height), so the fill height is what the
-    /// other passes leave of it and cannot be set. Every change rebuilds Shape and SideContour.
+    /// other passes leave of it and cannot be set. Every change rebuilds Shape and SideContour,
+    /// unless it leaves a U weld with an offset.
     /// </summary>
     public class Weld : Part, IWeld
     {
@@ -271,11 +272,12 @@ namespace Minoza.BusinessCore.Specimen
         /// <summary>
         /// Sets the fill to what root, land and hot pass leave of the height (never below 0), then
         /// rebuilds the shape and the side contour. The fill change it makes does not start a
-        /// second rebuild.
+        /// second rebuild. A U weld with an offset is not built: its arc must be centred on the
+        /// axis, and a template turning an offset weld into a U clears the offset after the type.
         /// </summary>
         private void UpdateGeometry()
         {
-            if (_isUpdatingGeometry)
+            if (_isUpdatingGeometry || (_typeValue == WeldType.UShape && _offsetValue > 0))
             {
                 return;
             }
