@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BaseUtil.Net.Unit;
+using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Pipeline;
 using Minoza.Model.Data;
@@ -66,6 +67,7 @@ namespace MinozaModelImplementation.Tests
                 var specimen = environment.Controller.Specimen;
                 specimen.Plate.Thickness.Value = 20;
                 specimen.SetSpecimenType(PartType.Plate, ScanOrientation.Axial, true, false);
+                specimen.Weld.Template.Value = WeldTemplateType.J;
                 var display = environment.Controller.DisplaySettings;
                 display.ShowWeld.Value = true;
                 display.ShowMultipleLegs.Value = true;
@@ -123,6 +125,11 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(20, depths(0).Max(), 6);
                 Assert.Equal(20, depths(1).Min(), 6);
                 Assert.Equal(40, depths(1).Max(), 6);
+                // The J weld's hot pass (0.230769 x 18 mm) turns 90° on each side of the weld and of
+                // its HAZ, on the second leg too: pi / 2 x 4.1538 = 6.525 mm.
+                var arcs = sections.Take(2).SelectMany(section => section.LeftSegments.Concat(section.RightSegments)).OfType<ArcSegment>().ToList();
+                Assert.Equal(8, arcs.Count);
+                Assert.All(arcs, arc => Assert.Equal(6.525, arc.Length, 3));
 
                 // Amplitude cursors at 30 % and 80 % are 50 % apart.
                 using (var cursors = device.CursorPositions.CreateAccessorPair(AxisType.Amplitude, group.ID))

@@ -457,9 +457,9 @@ namespace Minoza.Model.Layout.Overlays
         private static IReadOnlyList<ISegment> TransformSegments(IReadOnlyList<ISegment> segments, TransformationMatrix transform)
         {
             var newSegments = new List<ISegment>();
-            // Mirroring is detected when the product of the Y and Z diagonal elements is not
-            // negative. In that case the arc end points are swapped to keep the arc direction.
-            bool mirror = Comparison.IsGreaterThanOrEqual(transform.Elements[5] * transform.Elements[10], 0);
+            // Mirroring is detected when the product of the Y and Z diagonal elements is negative.
+            // The arc keeps its normal, so its end points are swapped to keep it on its side.
+            bool mirror = Comparison.IsSmallerThan(transform.Elements[5] * transform.Elements[10], 0);
             var scales = transform.ExtractScale();
 
             // A zero X scale collapses the outline, so nothing is drawn.
