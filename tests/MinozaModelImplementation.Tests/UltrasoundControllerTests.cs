@@ -176,6 +176,30 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void ACompoundOverElements1To20WithA16ElementApertureAt30To50DegreesSelectsItsAngles()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var formation = environment.Controller.Devices.Items[0].Groups[0].FormationSettings;
+                formation.Type.Value = FormationType.Compound;
+                var compound = formation.Compound.Value;
+                compound.FirstBeamAngle.Value = 30;
+                compound.LastBeamAngle.Value = 50;
+                compound.BeamAngleStep.Value = 10;
+                compound.ElementAperture.Value = 16;
+                compound.LastElement.Value = 20;
+
+                // 20 - 16 + 1 = 5 aperture positions at each of 30, 40 and 50°: 15 laws, one angle
+                // step of 10° between the three angles.
+                var selector = compound.Contexts.ContextSelector;
+                Assert.Equal(15, selector.Contexts.AvailableValues.Count);
+                Assert.Equal(30, selector.CurrentContextAngle.Value, 6);
+                selector.CurrentContextAngle.IncrementValue();
+                Assert.Equal(40, selector.CurrentContextAngle.Value, 6);
+            }
+        }
+
+        [Fact]
         public void TheModelStateMachineGoesThroughAcquisitionAnalysisWithItsSoftGainCalibrationAndSetup()
         {
             using (var environment = new ModelEnvironment())

@@ -31,11 +31,12 @@ namespace Minoza.Model.Extensions
 
         /// <summary>
         /// Computed in decimal so that, e.g., 0.3 - 0.2 gives exactly 0.1. With one or no contexts
-        /// the step defaults to 1.
+        /// the step defaults to 1. A compound repeats each angle once per aperture position, so
+        /// the step is taken to the first context of another angle (0 when all angles are equal).
         /// </summary>
         public static double ExtractRefractedAngleStep(this IReadOnlyList<IContext> contexts)
         {
-            return contexts.Count <= 1 ? 1 : Convert.ToDouble((Convert.ToDecimal(contexts[1].BeamPositioning.RefractedAngle) - Convert.ToDecimal(contexts[0].BeamPositioning.RefractedAngle)));
+            return contexts.Count <= 1 ? 1 : Convert.ToDouble((Convert.ToDecimal((contexts.FirstOrDefault(context => context.BeamPositioning.RefractedAngle != contexts[0].BeamPositioning.RefractedAngle) ?? contexts[1]).BeamPositioning.RefractedAngle) - Convert.ToDecimal(contexts[0].BeamPositioning.RefractedAngle)));
         }
 
         public static SequenceInformations<double> ExtractRefractedAngleRelativeToProbeInformations(this IReadOnlyList<IContext> contexts)
@@ -44,11 +45,12 @@ namespace Minoza.Model.Extensions
         }
 
         /// <summary>
-        /// Steps are compared approximately because the angles are doubles.
+        /// Steps are compared approximately because the angles are doubles. Each angle counts
+        /// once: a compound repeats it once per aperture position.
         /// </summary>
         public static SequenceInformations<double> ExtractRefractedAngleRelativeToProbeInformations(this IEnumerable<IContext> contexts, double defaultAngleResolution)
         {
-            return ExtractRefractedAngleRelativeToProbe(contexts).ExtractInformations(defaultAngleResolution, 
+            return ExtractRefractedAngleRelativeToProbe(contexts).Distinct().ExtractInformations(defaultAngleResolution, 
                                                                                       (first, second) => first - second, 
                                                                                       (first, second) => Comparison.AreApproximatelyEqual(first, second));
         }
