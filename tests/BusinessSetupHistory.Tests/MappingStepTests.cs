@@ -22,6 +22,8 @@ namespace BusinessSetupHistory.Tests
             var encoder = Assert.Single(encoding.EncoderSetups);
             Assert.Equal((1u, 0.5, Current.Enums.EncoderType.Quad), (encoder.Identifier, encoder.Resolution, encoder.EncoderType));
             Assert.Equal(Current.Enums.InspectionType.Raster, encoding.InspectionType);
+            // The data area's index axis comes in with R15, at a resolution of 1 as in a new setup.
+            Assert.Equal(1, Upgrade(setup).DataAreaSetup.IndexResolution);
         }
 
         [Fact]
@@ -82,7 +84,8 @@ namespace BusinessSetupHistory.Tests
             Assert.Equal(100, device.ConventionalTechnology.PulserVoltage);
             Assert.Equal(95, device.PhasedArrayTechnology.PulserVoltage);
             var assembly = Assert.Single(Assert.Single(device.PhasedArrayTechnology.Connectors).PhasedArrayProbeAssemblySetups);
-            Assert.Equal((3u, 4u, 4u, true), (assembly.Identifier, assembly.PulserElementOffset, assembly.ReceiverElementOffset, assembly.HasReceiver));
+            // An R45 probe had no separate receiver (nor a receiver position).
+            Assert.Equal((3u, 4u, 4u, false), (assembly.Identifier, assembly.PulserElementOffset, assembly.ReceiverElementOffset, assembly.HasReceiver));
             Assert.True(Assert.Single(device.FullMatrixCaptureTechnology.ContextGroupSetups).IsEnvelopeEnabled);
             Assert.Equal(9u, Assert.Single(device.ContextGroupSetups).ID);
         }

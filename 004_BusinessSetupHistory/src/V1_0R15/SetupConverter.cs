@@ -6,7 +6,7 @@ namespace BusinessSetupHistory.V1_0R15
     /// <summary>
     /// Upgrades a V1_0R14 setup to V1_0R15. The encoders, the inspection encoders and the
     /// inspection type leave the mechanical setup for the new encoding setup; every other member
-    /// goes through automaticConvert.
+    /// goes through automaticConvert, and the data area's new index resolution is 1.
     /// </summary>
     internal static class SetupConverter
     {
@@ -17,7 +17,7 @@ namespace BusinessSetupHistory.V1_0R15
                 return null;
             }
 
-            return new Setup.BusinessSetup
+            var converted = new Setup.BusinessSetup
             {
                 AcquisitionRate = setup.AcquisitionRate,
                 InterleaveEnabled = setup.InterleaveEnabled,
@@ -33,6 +33,13 @@ namespace BusinessSetupHistory.V1_0R15
                 DataAreaSetup = (Setup.DataAreaSetup)automaticConvert(setup.DataAreaSetup, typeof(V1_0R14.Setup.DataAreaSetup), typeof(Setup.DataAreaSetup)),
                 OutputSetup = (Setup.Outputs.OutputSetup)automaticConvert(setup.OutputSetup, typeof(V1_0R14.Setup.Outputs.OutputSetup), typeof(Setup.Outputs.OutputSetup)),
             };
+
+            if (converted.DataAreaSetup != null)
+            {
+                converted.DataAreaSetup.IndexResolution = 1;
+            }
+
+            return converted;
         }
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace BusinessSetupHistory.V1_0R46
 
         /// <summary>
         /// The single R45 element offset applied to pulsing and receiving alike, and an R45
-        /// connector always received on its own elements.
+        /// connector has no separate receiver (nor a receiver position for R47 to copy).
         /// </summary>
         public static Setup.PhasedArray.PhasedArrayConnectorSetup Convert(V1_0R45.Setup.PhasedArray.PhasedArrayConnectorSetup setup, AutomaticConvertHandler automaticConvert)
         {
@@ -63,7 +63,7 @@ namespace BusinessSetupHistory.V1_0R46
                 PulserPolarity = (Setup.Enums.PulserPolarity)automaticConvert(setup.PulserPolarity, typeof(V1_0R45.Setup.Enums.PulserPolarity), typeof(Setup.Enums.PulserPolarity)),
                 PulserElementOffset = setup.ElementOffset,
                 ReceiverElementOffset = setup.ElementOffset,
-                HasReceiver = true,
+                HasReceiver = false,
             };
         }
 
