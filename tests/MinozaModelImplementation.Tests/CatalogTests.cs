@@ -1,12 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using Minoza.Model;
 using Minoza.Model.DefectTypeDataSource;
 using Minoza.Model.MaterialDataSource;
 using Minoza.Model.Probe;
 using Minoza.Model.Probe.Persistence;
 using Minoza.Model.Reading;
 using Minoza.Model.ReadingDataSource;
+using Minoza.Model.UltrasoundTechnology;
+using Minoza.Model.UltrasoundTechnology.SingleElement;
 using Minoza.Start;
 using Xunit;
 
@@ -61,6 +64,58 @@ namespace MinozaModelImplementation.Tests
             {
                 Directory.Delete(folder, true);
                 Directory.Delete(instrumentFolder, true);
+            }
+        }
+
+        [Fact]
+        public void AUserAngleBeamWedgeFromTheCatalogGoesOnAConventionalAndATofdGroup()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var sources = environment.Controller.ProbeSources;
+                IProbeData Save(ProbeKeyType type, string serie, Action<IProbeData> fill)
+                {
+                    var data = sources.ProbeFactory.CreateEditable(new ProbeKey(type, serie, "W01", "1", "", "", ProbeConfigurationType.SingleElement));
+                    fill(data);
+                    sources.UserSource.Add(data);
+                    return sources.UserSource[data.ProbeKey];
+                }
+                void Wedge(IProbeData data, WaveType wave, double delay)
+                {
+                    data.SingleElementWedge.WaveType.Value = wave;
+                    data.SingleElementWedge.Angle.Value = 60;
+                    data.SingleElementWedge.Velocity.Value = 2337;
+                    data.SingleElementWedge.ProbeDelay.Value = delay;
+                }
+                var probe5 = Save(ProbeKeyType.Probe, "P5", p => { p.SingleElementPulser.ProbeFrequency.Value = 5; p.SingleElementPulser.Diameter.Value = 10; });
+                var probe10 = Save(ProbeKeyType.Probe, "P10", p => p.SingleElementPulser.ProbeFrequency.Value = 10);
+                var shear = Save(ProbeKeyType.Wedge, "SW60-2337", w => Wedge(w, WaveType.Shear, 5));
+                var longitudinal = Save(ProbeKeyType.Wedge, "LW60", w => Wedge(w, WaveType.Longitudinal, 3));
+
+                // Pulse echo: the wedge is crossed twice (2 × 5 µs); then TOFD: the pulser's and
+                // the receiver's wedges once each (3 + 3 µs). The refracted angle is the wedge's 60°.
+                var device = environment.Controller.Devices.Items[0];
+                var assembly = device.ConventionalTechnology.Connector.AddProbeAssembly();
+                var group = device.Groups.Last();
+                Minoza.BusinessCore.IContext Beam() => ((IInternalGroup)group).BusinessPhasedArrayConventionalGroup.Contexts[0];
+                void Put(IProbe probe, IProbeData transducer, IProbeData wedge)
+                {
+                    probe.ConfiguredTransducer.Value = transducer;
+                    probe.ConfiguredWedge.Value = wedge;
+                    Assert.Equal(wedge.ProbeKey, probe.ConfiguredWedge.Value.ProbeKey);
+                }
+                Put(assembly.Pulser, probe5, shear);
+                Assert.Equal(60, Beam().BeamPositioning.RefractedAngle, 6);
+                Assert.Equal(10, Beam().BeamDelay, 6);
+
+                assembly.HasReceiver = true;
+                group.FormationSettings.Conventional.Value.InspectionTechnique.Value = InspectionTechnique.Tofd;
+                Put(assembly.Pulser, probe10, longitudinal);
+                Put(assembly.Receiver.Value, probe10, longitudinal);
+                Assert.Equal(60, Beam().BeamPositioning.RefractedAngle, 6);
+                Assert.Equal(6, Beam().BeamDelay, 6);
+                // My wedges as stored, no renamed copy in the session catalog.
+                Assert.DoesNotContain(sources.SpecialProbes.Keys, key => key.Model == "W01");
             }
         }
 

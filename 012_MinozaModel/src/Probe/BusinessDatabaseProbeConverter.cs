@@ -47,15 +47,15 @@ namespace Minoza.Model.Probe
         }
 
         /// <summary>
-        /// Conventional wedge-only record marked as a dual wedge configuration, with the pulser
-        /// cleared.
+        /// Conventional wedge-only record, single element as a stored wedge reads back, with the
+        /// pulser cleared.
         /// </summary>
         public static ConventionalProbe ConvertBusinessWedgeToDatabaseWedge(IConventionalProbe businessProbe)
         {
             // Split wedge with single element
             var databaseProbe = new ConventionalProbe
             {
-                ProbeConfigurationType = ProbeConfigurationType.DualLinearArray,
+                ProbeConfigurationType = ProbeConfigurationType.SingleElement,
                 IsIntegratedWedge = false,
                 Pulser = null,
                 Wedge = businessProbe.Wedge as ConventionalWedge

@@ -43,7 +43,7 @@ namespace Minoza.Model.Probe
                 wedge.UserDefinedIdentifier,
                 string.Empty,
                 string.Empty,
-                ProbeConfigurationType.SingleLinearArray);
+                ProbeConfigurationType.SingleElement);
         }
 
         /// <summary>Creates the probe key.</summary>
@@ -82,7 +82,7 @@ namespace Minoza.Model.Probe
                 wedge.UserDefinedIdentifier,
                 string.Empty,
                 string.Empty,
-                ProbeConfigurationType.SingleElement);
+                ProbeConfigurationType.SingleLinearArray);
         }
 
         /// <summary>Creates the probe key.</summary>

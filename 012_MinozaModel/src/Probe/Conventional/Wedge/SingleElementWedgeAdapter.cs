@@ -53,7 +53,7 @@ namespace Minoza.Model.Probe.Conventional.Wedge
             return new ConventionalProbe
                 {
                 Wedge = _conventionalWedgeBuilder.Value.BuildResult(),
-                ProbeConfigurationType = ProbeConfigurationType.SingleLinearArray
+                ProbeConfigurationType = ProbeConfigurationType.SingleElement
                 };
             }
 
