@@ -102,6 +102,25 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void GateSynchronizationChoicesFollowAGateSwitchedOnOrOff()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var group = environment.Controller.Devices.Items[0].Groups[0];
+                var gateA = GateHelper.GetGate(group, GateID.A);
+                var gateB = GateHelper.GetGate(group, GateID.B);
+                // Gate I switched on: gate A may follow its crossing, gate B that and gate A's peak.
+                GateHelper.GetGate(group, GateID.I).IsEnabled.Value = true;
+                gateB.IsEnabled.Value = true;
+                Assert.Equal(new[] { GateSynchronizationType.Pulse, GateSynchronizationType.GateICrossing }, gateA.SynchronizationType.AvailableValues.ToArray());
+                Assert.Equal(new[] { GateSynchronizationType.Pulse, GateSynchronizationType.GateICrossing, GateSynchronizationType.GateAPeak }, gateB.SynchronizationType.AvailableValues.ToArray());
+                // Gate A switched off: gate B no longer offers it.
+                gateA.IsEnabled.Value = false;
+                Assert.Equal(new[] { GateSynchronizationType.Pulse, GateSynchronizationType.GateICrossing }, gateB.SynchronizationType.AvailableValues.ToArray());
+            }
+        }
+
+        [Fact]
         public void TcgPointsAt10And20MicrosecondsStayOrderedARefusedPointIsRefusedAndEachAcceptedCurveShowsInTheContextView()
         {
             using (var environment = new ModelEnvironment())

@@ -1123,12 +1123,13 @@ namespace Minoza.BusinessCore.FocalLaws
 
         private void OnGateIsEnabledChanged(uint gateId, bool isEnabled)
         {
+            OnGateEventTypeChanged();
             GatesEnabledChanged?.Invoke(gateId, isEnabled);
         }
 
         /// <summary>
-        /// An event-type change on any gate can change which sources the other gates may
-        /// synchronize to, so all gates are refreshed.
+        /// An event-type change, or a gate switched on or off, can change which sources the other
+        /// gates may synchronize to, so all gates are refreshed.
         /// </summary>
         private void OnGateEventTypeChanged()
         {
