@@ -83,6 +83,7 @@ namespace MinozaModelImplementation.Tests
                 var encoder = inspection.Encoders[new EncoderIdentifier(1)];
                 encoder.Resolution.Value = 40;
                 inspection.ConfiguredEncoders[EncoderAxis.Scan].Value = encoder.Identifier;
+                inspection.Patch.ScanStart.Value = 12.7;
                 environment.StateMachine.StartAcquisition(true);
                 var programming = environment.Core.InternalDevices[0].GroupConfigurationParameter.DataProgramming.Configuration;
                 // The stand-in instrument has two encoders.
@@ -96,10 +97,13 @@ namespace MinozaModelImplementation.Tests
                 var simulator = (EncoderSimulatorConfiguration)Assert.Single(trees.SelectMany(tree => tree.FindAll<EncoderSimulatorConfiguration>())).Configuration;
                 Assert.Single(trees.SelectMany(tree => tree.FindAll<OutOfPatchFilterConfiguration>()));
 
-                // 50 mm from the patch start at 0 mm, at 40 steps/mm: 2000 steps.
-                Assert.Equal(0, inspection.Patch.ScanStart.Value, 6);
-                inspection.SetScanPositionPreset(50);
+                // 50 mm from the patch start at 12.7 mm, at 40 steps/mm: 2000 steps.
+                inspection.SetScanPositionPreset(62.7);
                 Assert.Equal(2000, simulator.ManualPatchPosition.Index[0]);
+                // 1524 raw steps (as a click or a return from analysis presets them) stand at
+                // 12.7 + 1524 / 40 = 50.8 mm, which the simulation takes back as 1524 steps.
+                environment.Core.Encoding.SetRawEncoderPosition(new EncoderIdentifierConverter().Convert(encoder.Identifier), 1524);
+                Assert.Equal(1524, simulator.ManualPatchPosition.Index[0]);
 
                 environment.StateMachine.PauseOrResume();
                 environment.StateMachine.PauseOrResume();

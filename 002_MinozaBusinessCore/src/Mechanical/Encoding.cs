@@ -738,12 +738,12 @@ namespace Minoza.BusinessCore.Mechanical
 
         private int GetEncoderTickFromDistance(EncoderIdentifier identifier, double position)
         {
-            return this.GetEncoderPositionToDistanceConverter(identifier, UnitType.Inch, this._dataArea).ToInt(position);
+            return this.GetEncoderPositionToDistanceConverter(identifier, UnitType.Millimeter, this._dataArea).ToInt(position);
         }
 
         private double GetEncoderDistanceFromTick(EncoderIdentifier identifier, int position)
         {
-            return this.GetEncoderPositionToDistanceConverter(identifier, UnitType.Inch, this._dataArea).ToDouble(position);
+            return this.GetEncoderPositionToDistanceConverter(identifier, UnitType.Millimeter, this._dataArea).ToDouble(position);
         }
 
         private void SetDataLayerEncoderPresets(
