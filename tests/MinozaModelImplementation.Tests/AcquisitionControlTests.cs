@@ -71,6 +71,26 @@ namespace MinozaModelImplementation.Tests
             }
         }
 
+        [Fact]
+        public void AnEncoderTypeChangedInTheInspectionReachesTheProgramming()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var encoder = ((Inspection)environment.Controller.Inspection).Encoders[new EncoderIdentifier(1)];
+                var identifier = new EncoderIdentifierConverter().Convert(encoder.Identifier);
+                var programming = environment.Core.InternalDevices[0].GroupConfigurationParameter.DataProgramming.Configuration;
+                EncoderType Programmed() => programming.Encoders[identifier.ToInt()].Type;
+                // Set up at 40 steps/mm, the encoder is programmed as a quadrature one; its type
+                // then changes the programming both ways, as its resolution does.
+                encoder.Resolution.Value = 40;
+                Assert.Equal(EncoderType.Quad, Programmed());
+                encoder.Type.Value = EncoderType.ClockDirection;
+                Assert.Equal(EncoderType.ClockDirection, Programmed());
+                encoder.Type.Value = EncoderType.Quad;
+                Assert.Equal(EncoderType.Quad, Programmed());
+            }
+        }
+
         [Theory]
         [InlineData(InspectionType.OneLineScan)]
         [InlineData(InspectionType.Raster)]

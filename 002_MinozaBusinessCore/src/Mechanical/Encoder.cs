@@ -282,6 +282,7 @@ namespace Minoza.BusinessCore.Mechanical
             // The list has to be swapped before the read-only notifications below, so listeners
             // see the new choices.
             UpdateAvailableDirectionModes();
+            _configureDataLayerEncodersAction?.Invoke(false, true);
 
             if (!clickerWasInvolved)
             {
