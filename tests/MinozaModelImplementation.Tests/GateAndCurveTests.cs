@@ -59,13 +59,13 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(exitPoint + 10.069, overlay.Start.X, 3);
                 Assert.Equal(exitPoint + 15.104, overlay.End.X, 3);
                 // Shown in half path or full path, the 40° beam still counts: 14 mm of half path is
-                // 14 × cos 40° = 10.7246 mm deep; 9000 ns of full path at 3240 m/s is
+                // 14 × cos 40° = 10.7246 mm deep; 9 µs of full path at 3240 m/s is
                 // 9 × 3.24 / 2 = 14.58 mm of half path, 11.1689 mm deep.
                 group.UltrasoundCorrectionType.Value = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType.HalfPath;
                 gateB.Start.Value = 14;
                 Assert.Equal(10.7246, businessGateB.CscanWindow.StartInDepth.Value, 4);
                 group.UltrasoundCorrectionType.Value = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType.FullPath;
-                gateB.Start.Value = 9000;
+                gateB.Start.Value = 9;
                 Assert.Equal(11.1689, businessGateB.CscanWindow.StartInDepth.Value, 4);
                 group.UltrasoundCorrectionType.Value = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType.TrueDepth;
                 gateB.IsEnabled.Value = false;

@@ -18,6 +18,8 @@ using Minoza.Model.Setup;
 using Minoza.Model.Specimen;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
+using Minoza.Model.Tool;
+using Minoza.Model.UltrasoundTechnology.Gate;
 using Xunit;
 
 namespace MinozaModelImplementation.Tests
@@ -171,6 +173,16 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(2, scanAxisZoom.ZoomFactor, 6);
                 Assert.Equal(37.125, scanAxisZoom.ZoomStart.Value, 6);
                 Assert.Equal(187.625, scanAxisZoom.ZoomEnd.Value, 6);
+
+                // In full path, gate A from 9 to 12 µs lies on the A-scan's 3.45 µs + 31.04 µs axis
+                // from (9 - 3.45) / 31.04 = 0.1788 of it, for 3 / 31.04 = 0.0966.
+                group.UltrasoundCorrectionType.Value = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType.FullPath;
+                var gateA = GateHelper.GetGate(group, GateID.A);
+                gateA.Start.Value = UnitUtils.Convert(9, UnitType.Microsecond, gateA.Start.Unit);
+                gateA.Width.Value = UnitUtils.Convert(3, UnitType.Microsecond, gateA.Width.Unit);
+                var ascanGate = layout.GetScansOfType<IAscan>().Single().LayoutGateCollection.Gates[GateID.A].Value;
+                Assert.Equal(0.1788, ascanGate.RatioOfUltrasoundAxisStart, 4);
+                Assert.Equal(0.0966, ascanGate.RatioOfUltrasoundAxisWidth, 4);
 
                 // Back from setup, the layout shown again (the display's deferred Show) starts its
                 // pipeline; so does a layout deactivated and activated again.

@@ -344,14 +344,14 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         }
 
         /// <summary>
-        /// Time display always uses nanoseconds. Any other unit type follows the global distance
-        /// unit.
+        /// Time display always uses microseconds, as the A-scan window does. Any other unit type
+        /// follows the global distance unit.
         /// </summary>
         internal void OnGroupUltrasoundUnitTypeChanged(UltrasoundUnitType groupUltrasoundUnit)
         {
             if (groupUltrasoundUnit == UltrasoundUnitType.Time)
             {
-                _ultrasoundUnitConverter.TargetUnit = UnitType.Nanosecond;
+                _ultrasoundUnitConverter.TargetUnit = UnitType.Microsecond;
             }
             else
             {
@@ -360,7 +360,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         }
 
         /// <summary>
-        /// Refreshes the distance unit only when the gate is not showing time, so a nanosecond
+        /// Refreshes the distance unit only when the gate is not showing time, so a microsecond
         /// display is left untouched.
         /// </summary>
         internal void OnDistanceUnitChanged()
@@ -505,7 +505,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
                 .SetSourceValue(_gate.CscanWindow.StartInDepth)
                 .SetUnit(_ultrasoundUnitConverter.TargetUnit)
                 .AddUnitParameters(UnitType.Millimeter, GateIncrements, 1.0, 2)
-                .AddUnitParameters(UnitType.Nanosecond, ImperialAndTimeGateStartIncrements, 0.05, 3)
+                .AddUnitParameters(UnitType.Microsecond, ImperialAndTimeGateStartIncrements, 0.05, 3)
                 .AddUnitParameters(UnitType.Inch, ImperialAndTimeGateStartIncrements, 0.05, 3)
                 .SetColor(_gateColor)
                 .SetUnitConverter(_ultrasoundUnitConverter)
@@ -521,7 +521,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
                 .SetSourceValue(_gate.CscanWindow.RangeInDepth)
                 .SetUnit(_ultrasoundUnitConverter.TargetUnit)
                 .AddUnitParameters(UnitType.Millimeter, GateIncrements, 1.0, 2)
-                .AddUnitParameters(UnitType.Nanosecond, ImperialAndTimeGateRangeIncrements, 0.05, 3)
+                .AddUnitParameters(UnitType.Microsecond, ImperialAndTimeGateRangeIncrements, 0.05, 3)
                 .AddUnitParameters(UnitType.Inch, ImperialAndTimeGateRangeIncrements, 0.05, 3)
                 .SetColor(_gateColor)
                 .SetUnitConverter(_ultrasoundUnitConverter)
@@ -814,7 +814,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         private static UnitType GetGateUnitType(UltrasoundUnitType groupUltrasoundUnit)
         {
             return (groupUltrasoundUnit == UltrasoundUnitType.Time) ?
-                UnitType.Nanosecond : Minoza.Model.Tool.Units.Instance.DistanceUnitType.Value;
+                UnitType.Microsecond : Minoza.Model.Tool.Units.Instance.DistanceUnitType.Value;
         }
 
         private static PathCorrectionType GetPathCorrection(UltrasoundCorrectionType groupUltrasoundCorrection)
