@@ -11,7 +11,7 @@ namespace Minoza.BusinessCore
         private readonly IBeamsCollections _beamCollections;
         public event EventHandler FormationChanged;
 
-        private readonly BaseUtil.Net.Unit.UnitConverter<double> _tenthOfNanosecondToMicrosecondConverter = new BaseUtil.Net.Unit.UnitConverter<double>(BaseUtil.Net.Unit.UnitType.TenthOfNanosecond, BaseUtil.Net.Unit.UnitType.Microsecond);
+        private readonly BaseUtil.Net.Unit.UnitConverter<double> _tenthOfNanosecondToMicrosecondConverter = new BaseUtil.Net.Unit.UnitConverter<double>(BaseUtil.Net.Unit.UnitType.Microsecond, BaseUtil.Net.Unit.UnitType.TenthOfNanosecond);
 
         public SoundPathBeamFormationPositioningProvider(IBeamsCollections beamCollections)
         {

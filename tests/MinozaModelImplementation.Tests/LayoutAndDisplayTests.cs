@@ -175,7 +175,8 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(187.625, scanAxisZoom.ZoomEnd.Value, 6);
 
                 // In full path, gate A from 9 to 12 µs lies on the A-scan's 3.45 µs + 31.04 µs axis
-                // from (9 - 3.45) / 31.04 = 0.1788 of it, for 3 / 31.04 = 0.0966.
+                // from (9 - 3.45) / 31.04 = 0.1788 of it, for 3 / 31.04 = 0.0966, and on the B-scan
+                // from 9 to 12 µs.
                 group.UltrasoundCorrectionType.Value = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType.FullPath;
                 var gateA = GateHelper.GetGate(group, GateID.A);
                 gateA.Start.Value = UnitUtils.Convert(9, UnitType.Microsecond, gateA.Start.Unit);
@@ -183,6 +184,9 @@ namespace MinozaModelImplementation.Tests
                 var ascanGate = layout.GetScansOfType<IAscan>().Single().LayoutGateCollection.Gates[GateID.A].Value;
                 Assert.Equal(0.1788, ascanGate.RatioOfUltrasoundAxisStart, 4);
                 Assert.Equal(0.0966, ascanGate.RatioOfUltrasoundAxisWidth, 4);
+                var bscanGate = layout.GetScansOfType<IBScan>().Single().Gates.Single(gate => gate.Id == GateID.A).Segments[0];
+                Assert.Equal(9, bscanGate.Start.Y, 4);
+                Assert.Equal(12, bscanGate.End.Y, 4);
 
                 // Back from setup, the layout shown again (the display's deferred Show) starts its
                 // pipeline; so does a layout deactivated and activated again.
