@@ -67,7 +67,18 @@ namespace MinozaModelImplementation.Tests
                 group.UltrasoundCorrectionType.Value = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType.FullPath;
                 gateB.Start.Value = 9;
                 Assert.Equal(11.1689, businessGateB.CscanWindow.StartInDepth.Value, 4);
+                // A sound-path gate is programmed in time, in tenths of a nanosecond:
+                // 9 µs is 90,000, 14 mm of half path 2 × 14 / 3.24 = 8.64198 µs, 12 mm deep 9.66968 µs.
+                gateB.ConfigurationType.Value = GateConfigurationType.SoundPath;
+                Assert.Equal(90000, businessGateB.CscanWindow.StartInTime.Value, 0);
+                Assert.Equal(9, gateB.Start.Value, 6);
+                group.UltrasoundCorrectionType.Value = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType.HalfPath;
+                gateB.Start.Value = 14;
+                Assert.Equal(86420, businessGateB.CscanWindow.StartInTime.Value, 0);
                 group.UltrasoundCorrectionType.Value = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType.TrueDepth;
+                gateB.Start.Value = 12;
+                Assert.Equal(96697, businessGateB.CscanWindow.StartInTime.Value, 0);
+                Assert.Equal(12, gateB.Start.Value, 3);
                 gateB.IsEnabled.Value = false;
                 Assert.True(gateB.Start.IsReadOnly);
 

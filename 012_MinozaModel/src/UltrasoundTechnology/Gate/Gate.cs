@@ -831,7 +831,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
 
         /// <summary>
         /// Describes the business-side units. Depth mode uses millimetres of sound path, angle
-        /// corrected. Time mode uses picoseconds, path corrected, with no angle.
+        /// corrected. Time mode uses tenths of a nanosecond, path corrected, with no angle.
         /// </summary>
         private void GetBusinessProgrammationInfos(out UnitType unit, out PathCorrectionType pathCorrection, out AngleCorrectionType angleCorrection)
         {
@@ -843,7 +843,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
             }
             else
             {
-                unit = UnitType.Picosecond;
+                unit = UnitType.TenthOfNanosecond;
                 pathCorrection = PathCorrectionType.Full;
                 angleCorrection = AngleCorrectionType.None;
             }
@@ -885,9 +885,9 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
             }
             else
             {
-                // Time is programmed as whole picoseconds. The long cast truncates toward zero, so
-                // 2500.9 becomes 2500.
-                _gate.CscanWindow.SetInTime((long)startInPhysicalUnit, (long)rangeInPhysicalUnit);
+                // Time is programmed as whole tenths of a nanosecond, rounded to the nearest: a
+                // truncation would take 9 us, carried as 89999.99, to 89999.
+                _gate.CscanWindow.SetInTime(Math.Round(startInPhysicalUnit), Math.Round(rangeInPhysicalUnit));
             }
 
             // Reprocessing is limited to this gate's ID.
