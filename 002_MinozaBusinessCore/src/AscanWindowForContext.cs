@@ -80,14 +80,14 @@ namespace Minoza.BusinessCore
             _startInTimeMaximum = GetStartDefaultMaximumTime();
             StartInTime = builder.Reset()
                                  .SetReadOnly(true)
-                                 .SetUnitType(UnitType.Nanosecond)
+                                 .SetUnitType(UnitType.TenthOfNanosecond)
                                  .SetValue(GetStartInTime)
                                  .SetDelegatedBoundary(() => _startInTimeMinimum, () => _startInTimeMaximum)
                                  .BuildResult("StartInTime");
 
             RangeInTime = builder.Reset()
                                  .SetReadOnly(true)
-                                 .SetUnitType(UnitType.Nanosecond)
+                                 .SetUnitType(UnitType.TenthOfNanosecond)
                                  .SetValue(GetRangeInTime)
                                  .SetDelegatedBoundary(GetRangeMinimumTime, GetRangeMaximumTime)
                                  .BuildResult("RangeInTime");

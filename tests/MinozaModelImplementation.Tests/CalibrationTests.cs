@@ -474,6 +474,11 @@ namespace MinozaModelImplementation.Tests
                 var factors = utContext.DgsInfo.AmplificationFactors;
                 Assert.Equal(1, factors[0], 2);
                 Assert.Equal(6.70, factors[factors.Length - 1], 2);
+                // Within the window's 849 points, 5.09 µs (8.2 mm) is in the near field, a factor of 1;
+                // 16.98 µs (27.5 mm, 1.98 N) is 1/sin²(π/(2·1.98)) = 1.970, 25.47 µs (2.97 N) 3.930.
+                Assert.Equal(1.000, factors[127], 3);
+                Assert.Equal(1.970, factors[424], 3);
+                Assert.Equal(3.930, factors[636], 3);
                 Assert.True(utModelGroup.CalibrationStates.DistanceGainSizingCalibrated.Value);
             }
         }

@@ -279,6 +279,10 @@ namespace MinozaModelImplementation.Tests
                 var sectorial = environment.Controller.Devices.Items[0].Groups[0].FormationSettings.Sectorial.Value;
                 Assert.Equal(40.0, sectorial.FirstBeamAngle.Value, 6);
                 Assert.Equal(1.0, sectorial.BeamAngleStep.Value, 6);
+                // The legs are drawn as far as the longest A-scan end: the default 33.96 µs window
+                // reaches 69.7 mm of path, short of the 2 × 25 / cos 45° = 70.7 mm of both legs; a
+                // 50 mm window reaches past them.
+                environment.Controller.Devices.Items[0].Groups[0].AScanRange.Value = 50;
 
                 var legs = sectorial.RayTracing.Lines[5];
                 Assert.Equal(2, legs.Count);
