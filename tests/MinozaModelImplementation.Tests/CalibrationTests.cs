@@ -9,6 +9,7 @@ using Minoza.Model;
 using Minoza.Model.Data;
 using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.Inspection.Encoder.Calibration;
+using Minoza.Model.Layout.Scans;
 using Minoza.Model.Layout.Utils;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Calibration;
@@ -479,6 +480,10 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(1.000, factors[127], 3);
                 Assert.Equal(1.970, factors[424], 3);
                 Assert.Equal(3.930, factors[636], 3);
+                // The calibration's A-scan draws the curve across its window, from 0 to 1 of it.
+                var curve = calibration.LayoutDisplayed.GetScansOfType<IAscan>().Single().DgsSizingCurves[0].Points;
+                Assert.Equal(0, curve.First().X, 6);
+                Assert.Equal(1, curve.Last().X, 6);
                 Assert.True(utModelGroup.CalibrationStates.DistanceGainSizingCalibrated.Value);
             }
         }

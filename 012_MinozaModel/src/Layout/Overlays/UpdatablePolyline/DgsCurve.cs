@@ -176,11 +176,11 @@ namespace Minoza.Model.Layout.Overlays.UpdatablePolyline
             Double offsetRatio = Math.Pow(10.0, offsetInDb / 20.0);
 
             // The factor comes from the start's unit and is also applied to the range, so both
-            // must share a unit.
-            Double conversionFactor = UnitUtils.GetConversionFactor(_ascanWindowReader.StartInTime.Unit, UnitType.Microsecond);
+            // must share a unit. The curve's positions are seconds of full path.
+            Double conversionFactor = UnitUtils.GetConversionFactor(_ascanWindowReader.StartInTime.Unit, UnitType.Second);
 
-            Double startInMicroseconds = _ascanWindowReader.StartInTime.Value * conversionFactor;
-            Double rangeInMicroseconds = _ascanWindowReader.RangeInTime.Value * conversionFactor;
+            Double startInSeconds = _ascanWindowReader.StartInTime.Value * conversionFactor;
+            Double rangeInSeconds = _ascanWindowReader.RangeInTime.Value * conversionFactor;
 
             Double amplitudeRange = _amplitudeAxis.Range.Value;
 
@@ -188,7 +188,7 @@ namespace Minoza.Model.Layout.Overlays.UpdatablePolyline
             {
                 // u is the fraction of the time window. With start 10 µs, range 40 µs and position
                 // 30 µs, u = 0.5. v with value 40, amplitude range 100 and +6 dB is about 0.8.
-                Double u = (sizingPoint.Position - startInMicroseconds) / rangeInMicroseconds;
+                Double u = (sizingPoint.Position - startInSeconds) / rangeInSeconds;
                 Double v = (sizingPoint.Value / amplitudeRange) * offsetRatio;
 
                 _points.Add(new TwoDimensionalPoint(u, v));
