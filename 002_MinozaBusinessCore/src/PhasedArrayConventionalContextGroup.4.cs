@@ -430,12 +430,12 @@ namespace Minoza.BusinessCore
             _groupBeamParametersFactory.Mechanical.TryGetProbePositioning(
                 ProbeAssemblyIdentifier, ofReceiver: false, out var probePositioning);
 
-            // The stored wedge delay is in nanoseconds and the positions expect microseconds; for
-            // example 5000 ns becomes 5 µs. Conventional groups use zero.
-            var wedgeDelayMicroseconds = UnitUtils.Convert(
+            // The stored wedge delay is in microseconds and the positions add it to the beams'
+            // delays in seconds; for example 5 µs becomes 5e-6 s. Conventional groups use zero.
+            var wedgeDelaySeconds = UnitUtils.Convert(
                 GroupTechnology == Technology.ConventionalUltrasound ? 0 : _configParams.DataProgramming.GetWedgeDelay(GroupIdentifier),
-                UnitType.Nanosecond,
-                UnitType.Microsecond);
+                UnitType.Microsecond,
+                UnitType.Second);
             var totalVelocityMetersPerSecond = _velocity.TotalVelocity.Value;
             // Specimen and wedge receive the same total velocity here.
             var velocities = new Velocities
@@ -444,7 +444,7 @@ namespace Minoza.BusinessCore
                 Wedge = totalVelocityMetersPerSecond,
             };
 
-            var positionsToUse = new PositionsConfiguration (wedgeDelayMicroseconds, 90d,  velocities, beamConfigPerContextIndex)
+            var positionsToUse = new PositionsConfiguration (wedgeDelaySeconds, 90d,  velocities, beamConfigPerContextIndex)
             {
                 WedgeFrontFaceOffset = GetWedgeFrontFaceOffsetPositioning(probePositioning)
                

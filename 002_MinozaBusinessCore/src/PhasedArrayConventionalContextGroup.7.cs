@@ -55,7 +55,7 @@ namespace Minoza.BusinessCore
                         _configParams.DataProgramming.Capabilities.GetWedgeDelayLimits(GroupIdentifier).UpperBoundary)
                 .SetValue(_wedgeDelayCalibrationStateWrapper)
                 .SetReadOnly(GroupTechnology == Technology.ConventionalUltrasound)
-                .SetUnitType(UnitType.Second)
+                .SetUnitType(UnitType.Microsecond)
                 .BuildResult("WedgeDelay");
 
             // The state constraint is registered only for non-conventional groups, since

@@ -127,10 +127,21 @@ namespace MinozaModelImplementation.Tests
         {
             using (var environment = new ModelEnvironment())
             {
+                // The A-scan window's wedge delay is in microseconds: 5 set in setup takes the first
+                // beam's position delay to 6.72 + 5 = 11.72 µs and the longest A-scan end 5 µs later.
+                var businessGroup = (PhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
+                double end = businessGroup.BeamCollection.GetWorstCaseConfiguredEnd();
+                var wedgeDelay = environment.Controller.Devices.Items[0].Groups[0].FormationSettings.UltrasoundFormation.Value.AScanWindow.Delay;
+                wedgeDelay.Value = 5;
+                Assert.Equal(UnitType.Microsecond, wedgeDelay.Unit);
+                var positions = businessGroup.CreatePipelineConfiguration().PositionsConfiguration;
+                Assert.Equal(11.72e-6, positions.Beams[0].Delay + positions.WedgeDelay, 1e-8);
+                Assert.Equal(end + 5e-6, businessGroup.BeamCollection.GetWorstCaseConfiguredEnd(), 1e-12);
+
                 environment.StateMachine.StartAcquisition(true);
                 environment.StateMachine.GoToCalibration();
                 var calibration = (WedgeDelayCalibration)environment.Controller.CalibrationModel.StartWedgeDelay();
-                var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
+                var group = (IPhasedArrayConventionalContextGroup)businessGroup;
                 var section = calibration.GetFirstSection();
 
                 // Every beam sees the target (the radius echo, a half path) 100 ns later than its
@@ -161,17 +172,17 @@ namespace MinozaModelImplementation.Tests
                 Assert.All(group.Contexts, context => Assert.Equal(beamDelays[context.ID] + 0.1, context.BeamDelay, 3));
 
                 // The GPU's C-scan gate starts each beam at the group's thickness minimum (3.75 mm deep:
-                // 3.02 µs of full path at 40° and 3,240 m/s for the first beam) after the beam's
-                // delay (6.72 + 0.1 µs): 9.84 µs.
+                // 3.02 µs of full path at 40° and 3,240 m/s for the first beam) after the wedge's 5 µs
+                // and the beam's delay (6.72 + 0.1 µs): 14.84 µs.
                 var thickness = environment.Controller.Devices.Items[0].Groups[0].ThicknessSettings.ThicknessMinimum;
                 double depth = UnitUtils.Convert(thickness.Value, thickness.Unit, UnitType.Meter);
                 var gpuGate = environment.Core.DataPipeline.DataConfigurationCollection.SelectMany(c => c.MultiContextCScanDatas)
                     .Select(c => c.GetDataGroupConfiguration()).Where(d => d != null).SelectMany(d => d.GateSources)
                     .Single(g => g.MinimumPositionsForEachContext != null);
                 Assert.All(group.Contexts, context => Assert.Equal(
-                    2 * depth / (group.Velocity.TotalVelocity.Value * Math.Cos(context.BeamPositioning.RefractedAngle * Math.PI / 180)) + context.BeamDelay * 1e-6,
+                    2 * depth / (group.Velocity.TotalVelocity.Value * Math.Cos(context.BeamPositioning.RefractedAngle * Math.PI / 180)) + (5 + context.BeamDelay) * 1e-6,
                     gpuGate.MinimumPositionsForEachContext[(int)context.ID], 1e-11));
-                Assert.Equal(9.84e-6, gpuGate.MinimumPositionsForEachContext[0], 1e-8);
+                Assert.Equal(14.84e-6, gpuGate.MinimumPositionsForEachContext[0], 1e-8);
 
                 // A reset gives every beam its law's delay again, within the 0.01 µs the laws were
                 // rounded to when applied.

@@ -1105,7 +1105,7 @@ namespace Minoza.BusinessCore.FocalLaws
             var contextQuantity = Contexts.Count;
             var longestEndInSecondInElementTime = double.MinValue;
             var dataprogConfig = _configParams.DataProgramming;
-            var locationConversionFactor = UnitUtils.GetConversionFactor(BaseUtil.Net.Unit.UnitType.Nanosecond, BaseUtil.Net.Unit.UnitType.Second);
+            var locationConversionFactor = UnitUtils.GetConversionFactor(BaseUtil.Net.Unit.UnitType.Microsecond, BaseUtil.Net.Unit.UnitType.Second);
             var wedgeDelayValue = dataprogConfig.GetWedgeDelay(_groupId) * locationConversionFactor;
 
             for (uint contextIndex = 0; contextIndex < contextQuantity; contextIndex++)

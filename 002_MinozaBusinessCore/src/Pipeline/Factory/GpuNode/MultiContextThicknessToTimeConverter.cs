@@ -36,9 +36,8 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
             {
                 IContext context = _contextGroup.Contexts[i];
 
-                // The beam delay is kept in microseconds and turned into seconds here, the wedge
-                // delay is kept in seconds. For example, a 2 µs beam delay plus a 3 µs wedge
-                // delay adds 5e-6 s.
+                // The beam and wedge delays are kept in microseconds and turned into seconds here.
+                // For example, a 2 µs beam delay plus a 3 µs wedge delay adds 5e-6 s.
                 var beamDelayToBeAdded = GetBeamDelayInSecondsToBeAdded(addBeamDelays, context);
                 double refractedAngle = context.BeamPositioning.RefractedAngle;
                 double timeInSeconds = ConvertThicknessToTimeInSeconds(thicknessInMillimeters, refractedAngle);
@@ -75,7 +74,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
             {
                 return 0;
             }
-            return _microsecondToSecondConverter.Convert(context.BeamDelay) + _contextGroup.WedgeDelay.Value;
+            return _microsecondToSecondConverter.Convert(context.BeamDelay + _contextGroup.WedgeDelay.Value);
         }
     }
 }
