@@ -439,11 +439,11 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
                .ToList()
                .ConvertAll(element => (byte)element);
             byte tfmRxAScanDecimationFactor = ((byte)_elementaryAScanDecimationFactor.Value);
-            double tfmRxElemScanStartOffsetNano = _elementaryAScanStart.Value.Convert(UnitType.Microsecond, UnitType.Nanosecond);
+            double tfmRxElemScanStartOffsetNano = _elementaryAScanStart.Value.Convert(UnitType.Second, UnitType.Nanosecond);
             // The A-scan length is recomputed from the time-of-flight bounds just before it is
             // converted, so the value sent matches the last configured laws.
             UpdateAScanLength();
-            double tfmRxElemScanLengthNano = _elementaryAScanLength.Value.Convert(UnitType.Microsecond, UnitType.Nanosecond);
+            double tfmRxElemScanLengthNano = _elementaryAScanLength.Value.Convert(UnitType.Second, UnitType.Nanosecond);
             // Decibel gain becomes centi-decibels narrowed to ushort. For example, 40 dB becomes
             // 4000.
             ushort analogGainCentiDecibel = (ushort)_analogGain.Value.Convert(UnitType.Decibel, UnitType.CentiDecibel);
@@ -609,14 +609,14 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
                 //From Device Capabilities
                 SimpleInterval<double> aScanLengthInterval = fullMatrixCaptureTechnologyCapabilities.ElementaryAScanLengthInterval;
                 _elementaryAScanLength = new BoundedValueBuilder<double>(nameof(InitializeFullMatrixCaptureSettingsWithCapabilities))
-                    .SetUnitType(UnitType.Microsecond)
+                    .SetUnitType(UnitType.Second)
                     .SetFullBoundary(aScanLengthInterval.LowerBoundary, aScanLengthInterval.UpperBoundary)
                     .SetValue(aScanLengthInterval.UpperBoundary)
                     .SetFixedResolution(fullMatrixCaptureTechnologyCapabilities.ElementaryAScanLengthResolution)
                     .BuildResult(fullName + "." + nameof(_elementaryAScanLength));
                 SimpleInterval<double> aScanStartOffsetInterval = fullMatrixCaptureTechnologyCapabilities.ElementaryAScanStartInterval;
                 _elementaryAScanStart = new BoundedValueBuilder<double>(nameof(InitializeFullMatrixCaptureSettingsWithCapabilities))
-                    .SetUnitType(UnitType.Microsecond)
+                    .SetUnitType(UnitType.Second)
                     .SetFullBoundary(aScanStartOffsetInterval.LowerBoundary, aScanStartOffsetInterval.UpperBoundary)
                     .SetValue(aScanLengthInterval.LowerBoundary)
                     .SetFixedResolution(fullMatrixCaptureTechnologyCapabilities.ElementaryAScanStartResolution)
@@ -816,8 +816,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             double trTime = IntervalTimeOfFlightInReception.UpperBoundary;
 
             // The A-scan length equals the largest transmit time of flight plus the largest
-            // receive time of flight, plus this constant. For example, 20 + 25 gives 45.000001 in
-            // microseconds. The BoundedValue may clamp the result to its bounds.
+            // receive time of flight, plus this constant, in seconds. For example, 20 us + 25 us gives
+            // 46 us. The BoundedValue may clamp the result to its bounds.
             const double shortStandByEndDelay = 1e-06;
 
             double aScanDuration = tsTime + trTime + shortStandByEndDelay;

@@ -4,11 +4,17 @@ using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 namespace Minoza.BusinessCore.Programming.Offline
 {
     /// <summary>
-    /// Offline total focusing method settings: every setter is a no-op and every getter returns an
-    /// empty or zero value, so callers can run without an instrument.
+    /// Offline total focusing method settings: every setter but the elementary A-scan window's is a
+    /// no-op and every getter returns an empty or zero value, so callers can run without an instrument.
     /// </summary>
     class TotalFocusingMethodConfiguration : IDataLayerTotalFocusingMethodConfiguration
     {
+        /// <summary>
+        /// The elementary A-scan start and length last programmed, in nanoseconds.
+        /// </summary>
+        internal double ElementaryAScanStart { get; private set; }
+        internal double ElementaryAScanLength { get; private set; }
+
         public void InitializeContextConverter(IContextIdConverter contextIdConverter)
         {
         }
@@ -23,6 +29,8 @@ namespace Minoza.BusinessCore.Programming.Offline
             double elementaryAScanLength, ushort inputGain, double pulseWidth, bool tfmMethod, 
             FmcMode fmcMode, IReadOnlyList<IReadOnlyList<double>> vsaDelays, IVsaFiringLaw vsaFiringLaw)
         {
+            ElementaryAScanStart = elementaryAScanStart;
+            ElementaryAScanLength = elementaryAScanLength;
         }
         public void AddTotalFocusingMethodColumn(uint columnID, HALServiceGatewayBridge.TotalFocusingMethodColumn hsgBridgeColumn)
         {
