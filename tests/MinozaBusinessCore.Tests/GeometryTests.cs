@@ -90,12 +90,11 @@ namespace MinozaBusinessCore.Tests
             // The probe at scan 100 mm, index 50 mm; a focal point 20 mm along its primary axis,
             // 4 mm along its secondary axis, 10 mm deep. At skew 90 the primary axis points along
             // +index and the secondary along -scan: (96, 70, 10) mm; at skew 270, (104, 30, 10) mm.
-            // The probe starts at skew 90 (setting it again changes nothing), so 270 comes first.
             var plate = (Specimen)new SpecimenFactory().CreateDefaultPlate();
             var beam = new Beam(45, 90, plate.CalculateBeamLegs(new Point(0, 0, 0), IndexSkew, Angle45, 2u));
             var positioning = new ProbePositioning(new ProbeAssemblyIdentifier(53), false, new NotificationLock(null));
             var rayTracing = new RayTracingAccessor();
-            foreach (var (skew, scan, index) in new[] { (270, 0.104, 0.030), (90, 0.096, 0.070) })
+            foreach (var (skew, scan, index) in new[] { (90, 0.096, 0.070), (270, 0.104, 0.030) })
             {
                 positioning.SetSkewAngle(skew);
                 positioning.SetScanOffset(0.1);

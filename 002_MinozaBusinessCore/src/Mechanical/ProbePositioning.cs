@@ -319,6 +319,9 @@ namespace Minoza.BusinessCore.Mechanical
         {
             double skewValue = GetDefaultSkew();
             Skew.SetValue(skewValue);
+            // A pulser already holds its default, so the setter did not run: the shared coordinate
+            // system learns the skew here.
+            UpdateCoordinateSystem(skewValue);
     }
 
     #region Apply setup
