@@ -16,10 +16,10 @@ using Minoza.Model.Layout.Utils;
 using Minoza.Model.Reading;
 using Minoza.Model.Setup;
 using Minoza.Model.Specimen;
-using Minoza.Model.UltrasoundTechnology;
-using Minoza.Model.UltrasoundTechnology.SingleElement;
 using Minoza.Model.Tool;
+using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
+using Minoza.Model.UltrasoundTechnology.SingleElement;
 using Xunit;
 
 namespace MinozaModelImplementation.Tests
