@@ -80,9 +80,8 @@ namespace MinozaModelImplementation.Tests
                 var identifier = new EncoderIdentifierConverter().Convert(encoder.Identifier);
                 var programming = environment.Core.InternalDevices[0].GroupConfigurationParameter.DataProgramming.Configuration;
                 EncoderType Programmed() => programming.Encoders[identifier.ToInt()].Type;
-                // Set up at 40 steps/mm, the encoder is programmed as a quadrature one; its type
-                // then changes the programming both ways, as its resolution does.
-                encoder.Resolution.Value = 40;
+                // The start programs the encoder as a quadrature one; its type then changes the
+                // programming both ways, as its resolution does.
                 Assert.Equal(EncoderType.Quad, Programmed());
                 encoder.Type.Value = EncoderType.ClockDirection;
                 Assert.Equal(EncoderType.ClockDirection, Programmed());

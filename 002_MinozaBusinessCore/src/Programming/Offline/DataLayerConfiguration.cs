@@ -291,11 +291,12 @@ namespace Minoza.BusinessCore.Programming.Offline
 
 		/// <summary>
 		/// Entering acquisition copies the encoders into the acquisition configuration; with no
-		/// instrument, that configuration is an Offline one too.
+		/// instrument, that configuration is an Offline one too. The source may be this very
+		/// configuration, whose list the setter clears first, so a copy is handed over.
 		/// </summary>
 		public void FastCopyEncoders(IDataLayerConfiguration source)
 		{
-			Encoders = source.Encoders;
+			Encoders = source.Encoders.ToList();
 		}
 	}
 }
