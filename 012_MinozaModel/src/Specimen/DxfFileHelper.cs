@@ -291,14 +291,14 @@ namespace Minoza.Model.Specimen
                         if (i + 1 == myPoints.Length)
                         {
                             var pt = myPoints[i];
-                            segments.Add(new LineSegment(new Point(0, pt.X * _conversionFactor, pt.Y * _conversionFactor), new Point(0, ptVerify.X * _conversionFactor, ptVerify.Y * _conversionFactor)));
+                            segments.Add(new LineSegment(ToPoint(pt), ToPoint(ptVerify)));
                             break;
                         }
 
                         var ptA = myPoints[i];
                         var ptB = myPoints[i + 1];
 
-                        segments.Add(new LineSegment(new Point(0, ptA.X * _conversionFactor, ptA.Y * _conversionFactor), new Point(0, ptB.X * _conversionFactor, ptB.Y * _conversionFactor)));
+                        segments.Add(new LineSegment(ToPoint(ptA), ToPoint(ptB)));
                     }
                 }
             }
@@ -315,6 +315,11 @@ namespace Minoza.Model.Specimen
         }
 
         private static Point ToPoint(DxfPoint pt)
+        {
+            return new Point(0, pt.X * _conversionFactor, pt.Y * _conversionFactor);
+        }
+
+        private static Point ToPoint(System.Windows.Point pt)
         {
             return new Point(0, pt.X * _conversionFactor, pt.Y * _conversionFactor);
         }
