@@ -36,7 +36,14 @@ namespace Minoza.Model.Extensions
         /// </summary>
         public static double ExtractRefractedAngleStep(this IReadOnlyList<IContext> contexts)
         {
-            return contexts.Count <= 1 ? 1 : Convert.ToDouble((Convert.ToDecimal((contexts.FirstOrDefault(context => context.BeamPositioning.RefractedAngle != contexts[0].BeamPositioning.RefractedAngle) ?? contexts[1]).BeamPositioning.RefractedAngle) - Convert.ToDecimal(contexts[0].BeamPositioning.RefractedAngle)));
+            if (contexts.Count <= 1)
+            {
+                return 1;
+            }
+
+            double first = contexts[0].BeamPositioning.RefractedAngle;
+            double next = contexts.Select(context => context.BeamPositioning.RefractedAngle).Where(angle => angle != first).DefaultIfEmpty(first).First();
+            return Convert.ToDouble(Convert.ToDecimal(next) - Convert.ToDecimal(first));
         }
 
         public static SequenceInformations<double> ExtractRefractedAngleRelativeToProbeInformations(this IReadOnlyList<IContext> contexts)
