@@ -91,6 +91,7 @@ namespace MinozaModelImplementation.Tests
                 var probe10 = Save(ProbeKeyType.Probe, "P10", p => p.SingleElementPulser.ProbeFrequency.Value = 10);
                 var shear = Save(ProbeKeyType.Wedge, "SW60-2337", w => Wedge(w, WaveType.Shear, 5));
                 var longitudinal = Save(ProbeKeyType.Wedge, "LW60", w => Wedge(w, WaveType.Longitudinal, 3));
+                var receiving = Save(ProbeKeyType.Wedge, "LW60R", w => { Wedge(w, WaveType.Longitudinal, 4); w.SingleElementWedge.ReferencePoint.Value = -12; });
 
                 // Pulse echo: the wedge is crossed twice (2 × 5 µs); then TOFD: the pulser's and
                 // the receiver's wedges once each (3 + 3 µs). The refracted angle is the wedge's 60°.
@@ -116,6 +117,16 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(6, Beam().BeamDelay, 6);
                 // My wedges as stored, no renamed copy in the session catalog.
                 Assert.DoesNotContain(sources.SpecialProbes.Keys, key => key.Model == "W01");
+
+                // My 5 MHz receiver on its own wedge reaches BusinessCore: 5 MHz = 5e6 Hz, its
+                // 4 µs = 4e-6 s, its reference -12 mm = -0.012 m.
+                Put(assembly.Receiver.Value, probe5, receiving);
+                var businessGroup = ((IInternalGroup)group).BusinessPhasedArrayConventionalGroup;
+                environment.Core.Devices.Items[0].TryGetProbeAssembly(businessGroup, out Minoza.BusinessCore.Conventional.IConventionalProbeAssembly businessAssembly);
+                var receiver = businessAssembly.ConfiguredProbeReceiver.Value;
+                Assert.Equal(5e6, receiver.Pulser.ProbeFrequency, 3);
+                Assert.Equal(4e-6, receiver.Wedge.Delay, 12);
+                Assert.Equal(-0.012, receiver.Wedge.Offset.Primary, 9);
             }
         }
 

@@ -887,9 +887,9 @@ namespace Minoza.Model.UltrasoundTechnology
         private static void RegisterAssembly(IInternalProbeAssembly probeAssembly, ProbeAssemblyInformation probeAssemblyInformation)
         {
             probeAssembly.InternalPulser.ProbeWedgeChanged += probeAssemblyInformation.OnPulserChangedHandler;
-            // The receiver handler is attached only when the receiver exists and HasReceiver is
-            // set. UnregisterAssembly checks the same condition.
-            if (probeAssembly.InternalReceiver != null && probeAssembly.HasReceiver)
+            // The receiver handler is attached whenever the receiver exists: HasReceiver may be
+            // switched on after registration. UnregisterAssembly checks the same condition.
+            if (probeAssembly.InternalReceiver != null)
             {
                 probeAssembly.InternalReceiver.ProbeWedgeChanged += probeAssemblyInformation.OnReceiverChangedHandler;
             }
@@ -910,7 +910,7 @@ namespace Minoza.Model.UltrasoundTechnology
         private static void UnregisterAssembly(IInternalProbeAssembly probeAssembly, ProbeAssemblyInformation probeAssemblyInformation)
         {
             probeAssembly.InternalPulser.ProbeWedgeChanged -= probeAssemblyInformation.OnPulserChangedHandler;
-            if (probeAssembly.InternalReceiver != null && probeAssembly.HasReceiver)
+            if (probeAssembly.InternalReceiver != null)
             {
                 probeAssembly.InternalReceiver.ProbeWedgeChanged -= probeAssemblyInformation.OnReceiverChangedHandler;
             }
