@@ -127,6 +127,9 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(5e6, receiver.Pulser.ProbeFrequency, 3);
                 Assert.Equal(4e-6, receiver.Wedge.Delay, 12);
                 Assert.Equal(-0.012, receiver.Wedge.Offset.Primary, 9);
+                // The pulser stays my 10 MHz probe on its 3 µs wedge: 10e6 Hz, 3e-6 s.
+                Assert.Equal(10e6, businessAssembly.ConfiguredProbePulser.Value.Pulser.ProbeFrequency, 3);
+                Assert.Equal(3e-6, businessAssembly.ConfiguredProbePulser.Value.Wedge.Delay, 12);
             }
         }
 

@@ -336,7 +336,7 @@ namespace Minoza.BusinessCore.Conventional
                 throw new NotSupportedException("Cannot configure dual probe on receiver.");
             }
 
-            ConfigureProbe(probe, true);
+            ConfigureProbe(probe, true, true, true, true);
         }
 
         public ConventionalProbeAssemblySetup ExtractSetup()
