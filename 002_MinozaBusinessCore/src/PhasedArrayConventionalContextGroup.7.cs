@@ -523,10 +523,12 @@ namespace Minoza.BusinessCore
 
         private void UpdateTransceiverModeFromBeamGenerationParameters(ICommonBeamGenerationParameters beamGenerationParameters)
         {
-            // Pitch-catch is chosen only for phased-array parameters that have a receiver and a
-            // formation other than Compound. Every other case falls back to pulse-echo. Both paths
-            // go through SetTransceiverMode, so the index limits are recomputed either way.
-            if (beamGenerationParameters is IPhasedArrayBeamGenerationParameters paParameters && paParameters.HasReceiver && BeamFormationType.Value != FormationType.Compound)
+            // Pitch-catch is chosen for phased-array parameters that have a receiver and a
+            // formation other than Compound, and for conventional parameters in TOFD or
+            // pitch-catch. Every other case falls back to pulse-echo. Both paths go through
+            // SetTransceiverMode, so the index limits are recomputed either way.
+            if (beamGenerationParameters is IPhasedArrayBeamGenerationParameters paParameters && paParameters.HasReceiver && BeamFormationType.Value != FormationType.Compound
+                || beamGenerationParameters is IConventionalBeamGenerationParameters && _inspectionTechniqueValue != SingleElement.InspectionTechnique.Standard)
             {
                 SetTransceiverMode(Minoza.Model.UltrasoundTechnology.TransceiverMode.PitchCatch);
             }

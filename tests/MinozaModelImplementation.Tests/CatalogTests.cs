@@ -130,6 +130,8 @@ namespace MinozaModelImplementation.Tests
                 // The pulser stays my 10 MHz probe on its 3 µs wedge: 10e6 Hz, 3e-6 s.
                 Assert.Equal(10e6, businessAssembly.ConfiguredProbePulser.Value.Pulser.ProbeFrequency, 3);
                 Assert.Equal(3e-6, businessAssembly.ConfiguredProbePulser.Value.Wedge.Delay, 12);
+                // With its probes and wedges on, the TOFD group's UT channel stays in pitch-catch.
+                Assert.Equal(TransceiverMode.PitchCatch, businessGroup.TransceiverMode.Value);
             }
         }
 
