@@ -344,6 +344,9 @@ namespace Minoza.BusinessCore
         {            
             var currentTechnique = _inspectionTechniqueValue;
             _inspectionTechniqueValue = newTechnique;
+            // Leaving pitch-catch unlocks the transceiver mode it locked, as leaving TOFD does.
+            if (currentTechnique == Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.PitchCatch)
+                _transceiverMode.IsReadOnly = false;
             if (newTechnique == Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Tofd)
             {
                 // When a setup is applied, the wave type and defaults come from the setup, so only

@@ -172,6 +172,13 @@ namespace MinozaModelImplementation.Tests
                 formation.InspectionTechnique.Value = InspectionTechnique.Standard;
                 Assert.Equal(20, businessGroup.GroupGain.AcquisitionGain.Value, 6);
                 Assert.Equal(WaveType.Shear, group.Velocity.WaveType.Value);
+
+                // Pitch-catch a second time, after standard, offers only full path again.
+                formation.InspectionTechnique.Value = InspectionTechnique.PitchCatch;
+                formation.InspectionTechnique.Value = InspectionTechnique.Standard;
+                formation.InspectionTechnique.Value = InspectionTechnique.PitchCatch;
+                Assert.Equal(UltrasoundCorrectionType.FullPath, Assert.Single(group.UltrasoundCorrectionType.AvailableValues));
+                Assert.True(group.UltrasoundCorrectionType.IsReadOnly);
             }
         }
 
