@@ -207,6 +207,30 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void ALinearFormationIsEditedWithTheAScanStartBelowZero()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var group = environment.Controller.Devices.Items[0].Groups[0];
+                var businessGroup = ((IInternalGroup)group).BusinessPhasedArrayConventionalGroup;
+                group.FormationSettings.Type.Value = FormationType.Linear;
+                Assert.True(businessGroup.AScanWindow.StartInTime.Value < 0);
+
+                // 16 elements stepped by 4 over elements 1 to 64: (64 - 16) / 4 + 1 = 13 laws, their
+                // first elements 1, 5, ..., 49 (0, 4, ..., 48 counted from 0).
+                var linear = group.FormationSettings.Linear.Value;
+                linear.ElementAperture.Value = 16;
+                linear.FirstElement.Value = 1;
+                linear.LastElement.Value = 64;
+                linear.ElementStep.Value = 4;
+                linear.BeamRefractedAngle.Value = 45;
+                var laws = environment.Core.ExtractSetup().DeviceSetups[0].ContextGroupSetups[0].ContextSetups.OrderBy(c => c.ID);
+                Assert.Equal(13, businessGroup.ContextCollection.Count);
+                Assert.Equal(Enumerable.Range(0, 13).Select(i => 4u * (uint)i), laws.Select(law => law.EmitterElementOutputSetups.Min(e => e.Index)));
+            }
+        }
+
+        [Fact]
         public void TheModelStateMachineGoesThroughAcquisitionAnalysisWithItsSoftGainCalibrationAndSetup()
         {
             using (var environment = new ModelEnvironment())

@@ -4,7 +4,8 @@ namespace BaseUtil.Net.Value
 {
     /// <summary>
     /// Accessor that reads and writes the value through delegates owned by someone else. Without a
-    /// setter the value can only be read.
+    /// setter a write is dropped: the value stays what its owner's getter reads (a read-only
+    /// bounded value still clamps its first reading into its limits and writes it back).
     /// </summary>
     public class DelegatedValueAccessor<T> : IValueAccessor<T>
     {
@@ -16,12 +17,7 @@ namespace BaseUtil.Net.Value
         public T Value
         {
             get => _getter();
-            set
-            {
-                if (_setter == null)
-                    throw new NotSupportedException("The delegated value has no setter.");
-                _setter(value);
-            }
+            set => _setter?.Invoke(value);
         }
 
         public DelegatedValueAccessor(Func<T> getter, Action<T> setter = null)
