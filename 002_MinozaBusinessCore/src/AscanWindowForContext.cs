@@ -137,8 +137,8 @@ namespace Minoza.BusinessCore
         public void SetAScanStartLimits(double lowerIn10ThNanosec, double upperIn10ThNanosec)
         {
             // These values are stored as given and later read as the StartInTime bounds, which are
-            // reported in nanoseconds. No ordering or range check is made, so a lower value above
-            // the upper value reaches StartInTime as given.
+            // reported in tenths of a nanosecond. No ordering or range check is made, so a lower
+            // value above the upper value reaches StartInTime as given.
             _startInTimeMinimum = lowerIn10ThNanosec;
             _startInTimeMaximum = upperIn10ThNanosec;
             // Only change notifications are raised here. The bounds are delegates, so readers pick
@@ -204,10 +204,10 @@ namespace Minoza.BusinessCore
 
         private double GetRangeMaximumTime()
         {
-            // Upper range limit in nanoseconds: the device's maximum range, minus the current
-            // requested start, minus a fixed 5000 ns margin, so start plus range stays under the
-            // device ceiling. Because it reads StartInTime.Value, the result follows the current
-            // start rather than being fixed.
+            // Upper range limit in tenths of a nanosecond: the device's maximum range, minus the
+            // current requested start, minus a fixed margin of 5000 tenths (500 ns), so start plus
+            // range stays under the device ceiling. Because it reads StartInTime.Value, the result
+            // follows the current start rather than being fixed.
             double rangeTimeMaximum = _unitConverterTime.Convert(_deviceCapabilities.ConventionalCapabilities.AScanRange.UpperBoundary) - StartInTime.Value - MaxTimeErrorMargin;
             // The compression limit depends on rectification: unrectified signals use their own
             // capability, all other rectification types share the general one.
@@ -226,12 +226,12 @@ namespace Minoza.BusinessCore
         /// </summary>
         private double GetStartMinimumDepth()
         {
-            return UltrasoundFoundation.ConversionUtils.Convert(StartInTime.Minimum, UnitType.Nanosecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MeterPerSecond, _refractedAngle, UnitType.Degree);
+            return UltrasoundFoundation.ConversionUtils.Convert(StartInTime.Minimum, UnitType.TenthOfNanosecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MeterPerSecond, _refractedAngle, UnitType.Degree);
         }
 
         private double GetStartMaximumDepth()
         {
-            return UltrasoundFoundation.ConversionUtils.Convert(StartInTime.Maximum, UnitType.Nanosecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MeterPerSecond, _refractedAngle, UnitType.Degree);
+            return UltrasoundFoundation.ConversionUtils.Convert(StartInTime.Maximum, UnitType.TenthOfNanosecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MeterPerSecond, _refractedAngle, UnitType.Degree);
         }
 
         /// <summary>
@@ -240,12 +240,12 @@ namespace Minoza.BusinessCore
         /// </summary>
         private double GetRangeMinimumDepth()
         {
-            return UltrasoundFoundation.ConversionUtils.Convert(RangeInTime.Minimum, UnitType.Nanosecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MeterPerSecond, _refractedAngle, UnitType.Degree);
+            return UltrasoundFoundation.ConversionUtils.Convert(RangeInTime.Minimum, UnitType.TenthOfNanosecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MeterPerSecond, _refractedAngle, UnitType.Degree);
         }
 
         private double GetRangeMaximumDepth()
         {
-            return UltrasoundFoundation.ConversionUtils.Convert(RangeInTime.Maximum, UnitType.Nanosecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MeterPerSecond, _refractedAngle, UnitType.Degree);
+            return UltrasoundFoundation.ConversionUtils.Convert(RangeInTime.Maximum, UnitType.TenthOfNanosecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, _getVelocity(), UnitType.MeterPerSecond, _refractedAngle, UnitType.Degree);
         }
 
         /// <summary>

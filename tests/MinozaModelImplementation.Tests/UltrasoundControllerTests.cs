@@ -122,6 +122,12 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(339600, window.RangeInTime.Value, 6);
                 Assert.Equal(3240, velocity.Value, 6);
                 Assert.Equal(55.015, group.GetAScanRangeHalfPath(), 3);
+                // Its limits, at 1.62 mm of half path a µs: a range of 0.01 µs to 64 × 849 points ×
+                // 10 ns = 543.36 µs (0.0162 to 880.2432 mm), a start of minus the smallest beam delay,
+                // -6.72 µs, to 1000 - 33.96 - 9.04 (the largest delay) = 957 µs (-10.8864 to 1550.34).
+                group.UltrasoundCorrectionType.Value = UltrasoundCorrectionType.HalfPath;
+                Assert.Equal(new[] { 0.0162, 880.2432, -10.8864, 1550.34 },
+                             new[] { group.AScanRange.Minimum, group.AScanRange.Maximum, group.AScanStart.Minimum, group.AScanStart.Maximum }.Select(mm => Math.Round(mm, 6)));
 
                 // A velocity change in acquisition keeps the 33.96 µs from the same start:
                 // 33.96 × 3 / 2 = 50.94 mm.
