@@ -291,6 +291,30 @@ namespace MinozaModelImplementation.Tests
                 // The default probe is skewed 90°: its in-plane beams run along the index axis.
                 Assert.Equal(50.0, Math.Abs(legs[1].End.Index - legs[0].Start.Index), 4);
                 Assert.Equal(legs[0].Start.Scan, legs[1].End.Scan, 4);
+
+                // A circumferential pipe, OD 160 mm, wall 12 mm, the probe at scan 30, index 10 mm:
+                // the scan axis wraps round the pipe, so the 40° beam enters 30 / 80 = 0.375 rad
+                // round it, at (80 sin 0.375, exit point, 80 - 80 cos 0.375) = (29.302, ., 5.559) mm,
+                // and meets the bore 12 mm further in along that radius, 12 tan 40° = 10.069 mm on.
+                var specimen = environment.Controller.Specimen;
+                specimen.SetSpecimenType(PartType.Pipe, ScanOrientation.Circumferential, false, false);
+                specimen.Pipe.OuterDiameter.Value = 160;
+                specimen.Pipe.Thickness.Value = 12;
+                var mechanical = environment.Controller.Devices.Items[0].Groups[0].SourceProbeAssembly.Value.MechanicalSettings;
+                mechanical.ScanOffset.Value = 30;
+                mechanical.IndexOffset.Value = 10;
+                var context = ((IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First()).Contexts[0];
+                double exitPoint = Math.Round(1000 * context.BeamPositioning.IndexOffsetRelativeToUniverse, 3);
+                var leg = sectorial.RayTracing.Lines[0][0];
+                Assert.Equal(new[] { 29.302, exitPoint, 5.559 }, new[] { leg.Start.Scan, leg.Start.Index, leg.Start.Depth }.Select(mm => Math.Round(mm, 3)));
+                Assert.Equal(new[] { 24.907, exitPoint + 10.069, 16.725 }, new[] { leg.End.Scan, leg.End.Index, leg.End.Depth }.Select(mm => Math.Round(mm, 3)));
+                // On an axial pipe the index axis wraps instead: the beam enters on the outer wall,
+                // 80 mm from the axis (y 0, z 80), and meets the 68 mm bore after
+                // 80 cos 40° - sqrt(68² - 80² sin² 40°) = 61.284 - 44.494 = 16.790 mm.
+                specimen.SetSpecimenType(PartType.Pipe, ScanOrientation.Axial, false, false);
+                leg = sectorial.RayTracing.Lines[0][0];
+                Assert.Equal(80, Math.Sqrt(Math.Pow(leg.Start.Index, 2) + Math.Pow(leg.Start.Depth - 80, 2)), 3);
+                Assert.Equal(16.790, Math.Sqrt(Math.Pow(leg.End.Scan - leg.Start.Scan, 2) + Math.Pow(leg.End.Index - leg.Start.Index, 2) + Math.Pow(leg.End.Depth - leg.Start.Depth, 2)), 3);
             }
         }
 

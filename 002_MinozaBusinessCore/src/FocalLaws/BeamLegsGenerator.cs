@@ -107,7 +107,7 @@ namespace Minoza.BusinessCore.FocalLaws
             // Arc length along the surface maps to angle: one perimeter is 2π radians.
             double perimeter = 2 * Math.PI * radius;
             double Θ;
-            if (orientation == ScanOrientation.Axial)
+            if (orientation == ScanOrientation.Circumferential)
             {
                 double origin = specimen.GetOriginScanOffsetInMeter();
                 var distanceXFromCenterOfPipe = x + origin;
@@ -121,10 +121,10 @@ namespace Minoza.BusinessCore.FocalLaws
                 // coordinate, so the top point has z 0.
                 return new Point(coordsFromCenterOfPipe.Item1, y, radius - coordsFromCenterOfPipe.Item2);
             }
-            else if (orientation == ScanOrientation.Circumferential)
+            else if (orientation == ScanOrientation.Axial)
             {
                 double originY = specimen.GetOriginIndexOffsetInMeter();
-                // For circumferential scanning the index axis runs around the circumference, so
+                // For axial scanning the index axis runs around the circumference, so
                 // the index origin shifts y before wrapping.
                 y += originY;
                 Θ = Math.PI / 2 - 2 * Math.PI * y / perimeter;
