@@ -189,13 +189,17 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(12, bscanGate.End.Y, 4);
 
                 // Back from setup, the layout shown again (the display's deferred Show) starts its
-                // pipeline; so does a layout deactivated and activated again.
+                // pipeline; so does a layout deactivated and activated again. An axial pipe chosen
+                // in setup: every beam enters 15 mm round the pipe from the probe at index 0 and
+                // runs away from the centre line, which keeps only its closing point.
                 environment.StateMachine.GoToSetup();
                 Assert.Equal(PipelineStatus.Deactivated, pipeline.Status);
+                specimen.SetSpecimenType(PartType.Pipe, ScanOrientation.Axial, false, false);
                 environment.StateMachine.StartAcquisition(true);
                 layout = display.Layout.Selected.Value;
                 layout.Show();
                 Assert.Equal(PipelineStatus.Activated, pipeline.Status);
+                Assert.Single(layout.GetScansOfType<IFormationScan>().Single().CenterLine.Segments[0]);
                 layout.Deactivate();
                 Assert.Equal(PipelineStatus.Deactivated, pipeline.Status);
                 layout.Activate();

@@ -3,7 +3,7 @@ namespace Minoza.Model.Layout
     /// <summary>
     /// A point of a two-dimensional view.
     /// </summary>
-    public sealed class TwoDimensionalPoint
+    public struct TwoDimensionalPoint
     {
         public TwoDimensionalPoint()
         {

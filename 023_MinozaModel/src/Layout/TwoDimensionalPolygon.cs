@@ -22,7 +22,7 @@ namespace Minoza.Model.Layout
         /// </summary>
         public void AddLinePoint(TwoDimensionalPoint point)
         {
-            _vertices.Add(new TwoDimensionalPolygonVertex(point, false, false, null));
+            _vertices.Add(new TwoDimensionalPolygonVertex(point, false, false, default));
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Minoza.Model.Layout
         public bool IsClockwise { get; }
 
         /// <summary>
-        /// The center of the arc; null for a straight line.
+        /// The center of the arc; (0, 0) for a straight line.
         /// </summary>
         public TwoDimensionalPoint Center { get; }
     }
