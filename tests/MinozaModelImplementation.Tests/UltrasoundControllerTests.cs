@@ -58,6 +58,7 @@ namespace MinozaModelImplementation.Tests
                 // A saved setup carries its palettes; this instrument has none until one is applied.
                 var colors = new Minoza.Model.Setup.PaletteSetup { MainColors = { "000000", "ffffff" } };
                 setup.Model.GeneralDisplay.PalettesSetup = new Minoza.Model.Setup.PalettesSetup { AmplitudePalettes = colors, PositionPalettes = colors, TofdPalettes = colors };
+                setup.Model.GeneralDisplay.PercentageMode = 100;
                 Assert.Empty(controller.ValidateSetup(setup, false).Validations);
                 var adjustments = controller.ApplySetup(setup);
                 Assert.NotNull(adjustments);
@@ -74,6 +75,11 @@ namespace MinozaModelImplementation.Tests
                 Assert.True(comparer.HasSetupChange());
                 invalid.Business.DeviceSetups[0].ContextGroupSetups[0].ContextSetups.Clear();
                 Assert.Contains(ValidationType.GroupWithoutContext, controller.ValidateSetup(invalid, false).Validations);
+
+                // At the setup's 100 %, gate A of the first group at 60 % is held as 60 × 100 / 100 = 60
+                // on each of its 31 beams, and is shown and held so after each load below.
+                Func<Minoza.Model.UltrasoundTechnology.Gate.IGate> gateA = () => Minoza.Model.Tool.GateHelper.GetGate(device.Groups[0], Minoza.Model.UltrasoundTechnology.Gate.GateID.A);
+                gateA().Threshold.Value = 60;
 
                 var folder = new Minoza.Foundation.Storage.StorageLocation(new Minoza.Foundation.Storage.StorageDevice(environment.Folder), "",
                     Minoza.Foundation.Storage.AccessRights.ReadOnly, nameof(Minoza.Foundation.Storage.LocationTypes.File));
@@ -97,6 +103,9 @@ namespace MinozaModelImplementation.Tests
                     Assert.Equal(delay, current().ContextSetups[0].EmitterElementOutputSetups.Single(e => e.Index == 3).Delay, 15);
                     Assert.Equal(2, device.Groups.Count);
                     Assert.Equal(second.ID, device.Groups.CurrentSelection.Value.ID);
+                    Assert.Equal(60, gateA().Threshold.Value, 6);
+                    var beams = ((Minoza.BusinessCore.IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First()).Contexts;
+                    Assert.All(beams, context => Assert.Equal(60, context.Gates.Single(gate => gate.ID == 1).Threshold.Value, 6));
                 }
                 DebugOptions.UseSetupsDelays = false;
 

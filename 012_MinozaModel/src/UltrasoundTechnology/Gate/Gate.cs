@@ -549,6 +549,14 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
             thresholdScaledWidthPercentageMode = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(DiagnosticSingleton.HandlePropertyLogging, "InitializeThreshold")
                 .SetValue(() => percentageModeUnitConverter.Convert(businessThreshold.Value), value =>
                 {
+                    // A level clipped to the bounds while this value is built (its field is set
+                    // once the build returns) is not written back: the model is rebuilt at 200 %
+                    // before a setup's own percentage is applied, where 60 % at 100 % shows 120.
+                    if (_thresholdScaledWithPercentageMode == null)
+                    {
+                        return;
+                    }
+
                     // This guard stops OnBusinessThresholdPropertyChanged from echoing our own
                     // write back as a change notification.
                     _settingThreshold = true;
