@@ -91,13 +91,14 @@ namespace Minoza.BusinessCore
                 IEnumerable<double> gateStartDelays = GetGateStartDelays(gateSynchronization.IsMainBang, contextIds);
                 FindStartLimitsAmongAllContexts(contextIds, gateSynchronization, out double startMinimum, out double startMaximum);
                 // Each context uses its own refracted angle, so the same depth maps to a different
-                // time per beam. Unlike the single-context path, no 0.001 µs rounding is applied
-                // here.
-                IEnumerable<double> startsDeAngles = contextIds.Zip(gateStartDelays, (contextId, delay) => Math.Max(Math.Min(delay + UltrasoundFoundation.ConversionUtils.Convert(startInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, _getVelocity(), UnitType.MeterPerSecond, _contextRefractedAngles[contextId], UnitType.Degree), startMaximum), startMinimum));
+                // time per beam. Start and width are put on the whole tenths of a nanosecond the
+                // setup keeps (as SetInTime takes them), so a setup saved and loaded again
+                // programs the same times.
+                IEnumerable<double> startsDeAngles = contextIds.Zip(gateStartDelays, (contextId, delay) => Math.Max(Math.Min(delay + Math.Round(UltrasoundFoundation.ConversionUtils.Convert(startInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, _getVelocity(), UnitType.MeterPerSecond, _contextRefractedAngles[contextId], UnitType.Degree) / _tenthOfNanosectoMicrosec) * _tenthOfNanosectoMicrosec, startMaximum), startMinimum));
                 CScanConfiguration.SetGroupGateStart(GroupId, GateId, startsDeAngles);
 
                 FindRangeLimitsAmongAllContexts(contextIds, gateSynchronization, out double rangeMinimum, out double rangeMaximum);
-                IEnumerable<double> widths = contextIds.Select(contextId => Math.Max(Math.Min(UltrasoundFoundation.ConversionUtils.Convert(rangeInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, _getVelocity(), UnitType.MeterPerSecond, _contextRefractedAngles[contextId], UnitType.Degree), rangeMaximum), rangeMinimum));
+                IEnumerable<double> widths = contextIds.Select(contextId => Math.Max(Math.Min(Math.Round(UltrasoundFoundation.ConversionUtils.Convert(rangeInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, _getVelocity(), UnitType.MeterPerSecond, _contextRefractedAngles[contextId], UnitType.Degree) / _tenthOfNanosectoMicrosec) * _tenthOfNanosectoMicrosec, rangeMaximum), rangeMinimum));
                 CScanConfiguration.SetGroupGateWidth(GroupId, GateId, widths); // no beam delay to take into account
                 // Depth is recorded as the configuration so later velocity or angle changes are
                 // interpreted in millimetres.

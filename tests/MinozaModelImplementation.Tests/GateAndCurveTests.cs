@@ -37,13 +37,15 @@ namespace MinozaModelImplementation.Tests
                 Assert.False(gateB.Start.IsReadOnly);
                 gateB.Start.Value = 12;
                 gateB.Width.Value = 6;
-                Assert.Equal(12, gateB.Start.Value, 6);
-                Assert.Equal(6, gateB.Width.Value, 6);
+                // Programmed in whole tenths of a nanosecond (9.6697 and 4.8348 µs below), they read
+                // back as 12.00002 and 5.99995 mm.
+                Assert.Equal(12, gateB.Start.Value, 3);
+                Assert.Equal(6, gateB.Width.Value, 3);
                 // Shown in true depth, the gate is the depth BusinessCore's gate window holds.
                 var businessGroup = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
                 var businessGateB = businessGroup.Contexts[0].Gates.First(gate => gate.ID == (uint)GateID.B);
-                Assert.Equal(12, businessGateB.CscanWindow.StartInDepth.Value, 6);
-                Assert.Equal(6, businessGateB.CscanWindow.RangeInDepth.Value, 6);
+                Assert.Equal(12, businessGateB.CscanWindow.StartInDepth.Value, 3);
+                Assert.Equal(6, businessGateB.CscanWindow.RangeInDepth.Value, 3);
                 // In time, the round trip on the first beam (40°, 3,240 m/s): 2 x 12 mm / (3.24 mm/us
                 // x cos 40°) = 9.66968 us and 2 x 6 mm / (3.24 mm/us x cos 40°) = 4.83484 us, in
                 // tenths of a nanosecond.
@@ -59,11 +61,12 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(exitPoint + 10.069, overlay.Start.X, 3);
                 Assert.Equal(exitPoint + 15.104, overlay.End.X, 3);
                 // Shown in half path or full path, the 40° beam still counts: 14 mm of half path is
-                // 14 × cos 40° = 10.7246 mm deep; 9 µs of full path at 3240 m/s is
+                // 14 × cos 40° = 10.7246 mm deep, programmed as 2 × 14 / 3.24 = 8.64198 µs, 8.6420 µs,
+                // 10.72465 mm deep; 9 µs of full path at 3240 m/s is
                 // 9 × 3.24 / 2 = 14.58 mm of half path, 11.1689 mm deep.
                 group.UltrasoundCorrectionType.Value = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType.HalfPath;
                 gateB.Start.Value = 14;
-                Assert.Equal(10.7246, businessGateB.CscanWindow.StartInDepth.Value, 4);
+                Assert.Equal(10.72465, businessGateB.CscanWindow.StartInDepth.Value, 5);
                 group.UltrasoundCorrectionType.Value = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType.FullPath;
                 gateB.Start.Value = 9;
                 Assert.Equal(11.1689, businessGateB.CscanWindow.StartInDepth.Value, 4);

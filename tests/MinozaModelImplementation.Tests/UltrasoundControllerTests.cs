@@ -80,6 +80,11 @@ namespace MinozaModelImplementation.Tests
                 // on each of its 31 beams, and is shown and held so after each load below.
                 Func<Minoza.Model.UltrasoundTechnology.Gate.IGate> gateA = () => Minoza.Model.Tool.GateHelper.GetGate(device.Groups[0], Minoza.Model.UltrasoundTechnology.Gate.GateID.A);
                 gateA().Threshold.Value = 60;
+                // Its width typed as 7.3 mm deep is programmed on the setup's grid of tenths of a
+                // nanosecond: on the first beam (40°, 3240 m/s) 2 × 7.3 / cos 40° / 3.24 = 5.882391 µs,
+                // 5.8824 µs, as the loads below give it back.
+                gateA().Width.Value = 7.3;
+                Assert.Equal(5.8824, controller.ExtractFullSetup().Business.DeviceSetups[0].OutputSetup.ContextGroupOutputSetups[0].ContextOutputSetups[0].GateOutputSetups.Single(gate => gate.ID == 1).GateRange, 12);
 
                 var folder = new Minoza.Foundation.Storage.StorageLocation(new Minoza.Foundation.Storage.StorageDevice(environment.Folder), "",
                     Minoza.Foundation.Storage.AccessRights.ReadOnly, nameof(Minoza.Foundation.Storage.LocationTypes.File));
