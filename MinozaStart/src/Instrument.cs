@@ -46,6 +46,9 @@ namespace Minoza.Start
         {
             Folder = folder;
             Directory.CreateDirectory(Folder);
+            // The program's start reads its debug options (and their defaults) before BusinessCore
+            // chooses its delay calculators from them.
+            DebugOptions.ReadIniFile();
             var factory = new OfflineDeviceParametersFactory();
             var capabilities = factory.CreateDeviceCapabilities(Module);
             var deviceParameters = factory.CreateDeviceParameters(capabilities, new DeviceInformation((ulong)Module, (ulong)PlatformType.MX, "MX-0"));

@@ -46,11 +46,28 @@ namespace MinozaStart.Tests
                 // Run as `mono MinozaStart.exe` runs it (its own domain, entered through the program's
                 // file), the MinozaStart.ini beside MinozaStart.exe switches the live timings on.
                 string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MinozaStart.exe");
-                File.WriteAllText(Path.ChangeExtension(exe, ".ini"), "[LiveTimings]\nEnabled=true\n");
+                File.WriteAllText(Path.ChangeExtension(exe, ".ini"), "[LiveTimings]\nEnabled=true\nShowDelayCalculator=true\n");
                 var domain = AppDomain.CreateDomain("MinozaStart", null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(exe) });
                 Assert.Equal(1, domain.ExecuteAssembly(exe, new[] { Path.Combine(folder, "Missing" + FileExtensions.FreedomSetupExtension) }));
                 domain.DoCallBack(() => AppDomain.CurrentDomain.SetData("LiveTimings", Minoza.DataLayerToolbox.Tools.AppIni.GetBool("LiveTimings", "Enabled")));
                 Assert.True((bool)domain.GetData("LiveTimings"));
+                // The start has read its debug options from it: the live timings are on, and a law
+                // change there (the last angle from 70° to 65°) is timed by the delay calculator.
+                domain.DoCallBack(() =>
+                {
+                    AppDomain.CurrentDomain.SetData("Options", Minoza.Model.DebugOptions.LiveTimingsEnabled);
+                    string again = Path.Combine(Path.GetTempPath(), "MinozaStart-" + Guid.NewGuid().ToString("N"));
+                    using (var instrument = new Instrument(again, null))
+                    {
+                        Func<int> timings = () => Minoza.BusinessCore.Diagnostic.Statistics.Instance.GetBusinessStats().NewCalculate.GlobalCount + Minoza.BusinessCore.Diagnostic.Statistics.Instance.GetBusinessStats().OldCalculate.GlobalCount;
+                        int before = timings();
+                        instrument.Controller.Devices.Items[0].Groups[0].FormationSettings.Sectorial.Value.LastBeamAngle.Value = 65;
+                        AppDomain.CurrentDomain.SetData("Timings", timings() - before);
+                    }
+                    Directory.Delete(again, true);
+                });
+                Assert.True((bool)domain.GetData("Options"));
+                Assert.True((int)domain.GetData("Timings") > 0);
                 AppDomain.Unload(domain);
             }
             finally
