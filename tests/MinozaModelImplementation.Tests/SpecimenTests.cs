@@ -120,6 +120,13 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(segments[0].SecondPoint.Z, arc.SecondPoint.Z, 4);
                 var spline = segments[3];
                 Assert.Equal(new[] { 25.4, 25.4, -25.4, 25.4 }, new[] { spline.FirstPoint.Y, spline.FirstPoint.Z, spline.SecondPoint.Y, spline.SecondPoint.Z }.Select(mm => System.Math.Round(mm, 4)));
+
+                // A lone closed spline through (10, 0), (0, 5), (-10, 0) mm closes from its last
+                // point back to its first: (-10, 0) to (10, 0), 5 - 0 = 5 mm under the top edge.
+                File.WriteAllLines(path, new[] { "0", "SECTION", "2", "ENTITIES", "0", "SPLINE", "70", "1", "10", "10", "20", "0", "30", "0", "10", "0", "20", "5", "30", "0", "10", "-10", "20", "0", "30", "0", "0", "ENDSEC", "0", "EOF" });
+                Assert.Equal(DxfResult.ResultType.Ok, specimen.CustomWeldOverlay.TryBuildFromDxfFile(path).Result);
+                var closing = specimen.CustomWeldOverlay.Segments.Last();
+                Assert.Equal(new[] { -10.0, 5, 10, 5 }, new[] { closing.FirstPoint.Y, closing.FirstPoint.Z, closing.SecondPoint.Y, closing.SecondPoint.Z }.Select(mm => System.Math.Round(mm, 4)));
             }
             finally
             {

@@ -180,10 +180,8 @@ namespace Minoza.Model.Specimen
                                         if (spline.IsClosed)
                                         {
                                             var pt1 = spline.ControlPoints[i];
-                                            // The closing target is the second point of the first
-                                            // segment in the whole list, which is not necessarily
-                                            // this spline's first control point.
-                                            var pt2 = segments.First().SecondPoint;
+                                            // The closing target is this spline's first control point.
+                                            var pt2 = ToPoint(spline.ControlPoints.First().Point);
 
                                             // add last line loping back to the first point
                                             segments.Add(new LineSegment(ToPoint(pt1.Point), pt2));
