@@ -132,6 +132,9 @@ namespace MinozaModelImplementation.Tests
                 var arcs = sections.Take(2).SelectMany(section => section.LeftSegments.Concat(section.RightSegments)).OfType<ArcSegment>().ToList();
                 Assert.Equal(8, arcs.Count);
                 Assert.All(arcs, arc => Assert.Equal(6.525, arc.Length, 3));
+                // Half-wave rectified, the S-scan takes the amplitude palette: only the unrectified signal is RF.
+                group.AmplitudeSettings.RectificationType.Value = RectificationType.PositiveHalfWave;
+                Assert.Equal(PaletteType.Amplitude, layout.GetScansOfType<IFormationScan>().Single().ActivePaletteType);
 
                 // Amplitude cursors at 30 % and 80 % are 50 % apart.
                 using (var cursors = device.CursorPositions.CreateAccessorPair(AxisType.Amplitude, group.ID))

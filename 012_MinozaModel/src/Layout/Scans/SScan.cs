@@ -142,14 +142,14 @@ namespace Minoza.Model.Layout.Scans
         {
             get
             {
-                // Full wave rectification gets its own palette; every other rectification uses the
-                // display output palette.
-                if (RectificationTypeValue == RectificationType.Absolute)
+                // RF rectification uses the RF palette; every other rectification uses the
+                // zero-to-one palette.
+                if (RectificationTypeValue == RectificationType.NoRectification)
                 {
-                    return PaletteType.Amplitude;
+                    return PaletteType.RF;
                 }
 
-                return PaletteType.RF;
+                return PaletteType.Amplitude;
             }
         }
 
