@@ -275,6 +275,8 @@ namespace MinozaModelImplementation.Tests
                 layout.Activate(true, true, true, SceneType.FocalLaw);
                 var aim = layout.GetScansOfType<IScanPlan>().Single().DisplayAxes.PaletteAxes[PaletteType.TFMAim];
                 Assert.Equal(AxisType.Ultrasound, aim.ReferenceAxis.Type);
+                // The aim's amplitude map runs from -15 dB over 15 dB, to 0 dB.
+                Assert.Equal((UnitType.Decibel, -15.0, 0.0), (aim.ReferenceAxis.Start.Unit, aim.ReferenceAxis.Start.Value, aim.ReferenceAxis.End.Value));
             }
         }
 

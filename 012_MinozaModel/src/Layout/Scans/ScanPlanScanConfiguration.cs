@@ -115,11 +115,11 @@ namespace Minoza.Model.Layout.Scans
 
             _tfmAimAmplitudeAxisStartValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>()
                                                                       .SetMaximumBoundary(0)
-                                                                      .SetUnitType(UnitType.Degree)
+                                                                      .SetUnitType(UnitType.Decibel)
                                                                       .SetValue(TfmAimAmplitudeAxisStartDefault)
                                                                       .BuildResult();
             _tfmAimAmplitudeAxisStart = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>()
-                                                                      .SetUnit(UnitType.Degree)
+                                                                      .SetUnit(UnitType.Decibel)
                                                                       .SetSourceValue(_tfmAimAmplitudeAxisStartValue)
                                                                       .BuildResult();
 
@@ -127,11 +127,11 @@ namespace Minoza.Model.Layout.Scans
             // is rejected.
             _tfmAimAmplitudeAxisRangeValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>()
                                                                       .SetMinimumBoundary(double.Epsilon)
-                                                                      .SetUnitType(UnitType.Degree)
+                                                                      .SetUnitType(UnitType.Decibel)
                                                                       .SetValue(TfmAimAmplitudeAxisRangeDefault)
                                                                       .BuildResult();
             _tfmAimAmplitudeAxisRange = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>()
-                                                                      .SetUnit(UnitType.Degree)
+                                                                      .SetUnit(UnitType.Decibel)
                                                                       .SetSourceValue(_tfmAimAmplitudeAxisRangeValue)
                                                                       .BuildResult();
         }
