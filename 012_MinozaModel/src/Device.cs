@@ -417,6 +417,9 @@ namespace Minoza.Model
         void IInternalDevice.SetDisplaySettings(DisplaySettings displaySettings)
         {
             _displaySettings = displaySettings;
+            // The shown layout lets go of a group, and stops its pipeline, before the group's
+            // business group is swapped; the formation change then shows the new group's layout.
+            InternalGroups.BusinessGroupChanging += () => _displaySettings.Layout.Selected.Value?.Deactivate();
         }
 
         public void SetAcquisitionController(AcquisitionController acquisitionController)

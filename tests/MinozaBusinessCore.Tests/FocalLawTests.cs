@@ -513,6 +513,17 @@ namespace MinozaBusinessCore.Tests
                 instrument.StateMachine.GoToSetup();
                 Assert.Equal(State.Setup, instrument.Core.CurrentState);
                 ((IDisposable)layout).Dispose();
+
+                // Sectorial again, then TFM chosen in acquisition, as in setup: the TFM group, shown
+                // on its TFM end view with the pipeline running.
+                var groups = instrument.Controller.Devices.Items[0].Groups;
+                groups[0].FormationSettings.Type.Value = FormationType.Sectorial;
+                instrument.StateMachine.StartAcquisition(true);
+                display.Layout.Selected.Value.Show();
+                groups[0].FormationSettings.Type.Value = FormationType.TotalFocusingMethod;
+                Assert.IsType<TotalFocusingMethodContextGroup>(instrument.Core.Devices.Items[0].ContextGroups.Single());
+                Assert.Equal((LayoutType.TFMEnd, Minoza.BusinessCore.Pipeline.PipelineStatus.Activated), (display.LayoutId.Value, instrument.Core.DataPipeline.Status));
+                Assert.Single(display.Layout.Selected.Value.GetScansOfType<ITotalFocusingMethodEndScan>());
             }
 
             Directory.Delete(folder, true);

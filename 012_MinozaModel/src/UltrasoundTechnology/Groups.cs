@@ -67,6 +67,8 @@ namespace Minoza.Model.UltrasoundTechnology
         #endregion
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;
+        // Raised before a group's business group is swapped (PA to TFM and back).
+        internal event Action BusinessGroupChanging;
         public IChoiceProperty<IGroup> CurrentSelection => _groupSelector;
 
         internal GroupSelector GroupSelector { get; }
@@ -669,6 +671,8 @@ namespace Minoza.Model.UltrasoundTechnology
             {
                 return;
             }
+
+            BusinessGroupChanging?.Invoke();
 
             // The old business group is removed and a new one is created under the same ID and
             // probe identifier. Collection events are muted so the model Group is kept and only
