@@ -374,6 +374,22 @@ namespace MinozaBusinessCore.Tests
                 double middle = Math.Sqrt(Math.Pow(0.5 * Pitch, 2) + 0.02 * 0.02);
                 Assert.Equal((outer - middle) / group.Velocity.TotalVelocity.Value, first.Max(), 12);
             }
+
+            // Through the program, the same 9 laws one 0.6 mm pitch apart: the data area's index
+            // resolution is 0.6 mm, its end (9 − 1) × 0.6 = 4.8 mm, the laws' total aperture 9 × 0.6 = 5.4 mm.
+            string folder = CreateFolder();
+            using (var instrument = new Instrument(folder, null))
+            {
+                var group = ConfigureProbeThroughTheProgram(instrument, null);
+                group.FormationSettings.Type.Value = FormationType.Linear;
+                var linear = group.FormationSettings.Linear.Value;
+                var patch = instrument.Controller.Inspection.Patch;
+                Assert.Equal(0.6, patch.IndexResolution.Value, 6);
+                Assert.Equal(4.8, patch.IndexEnd.Value, 6);
+                Assert.Equal(5.4, linear.TotalLawsAperture.Value, 6);
+            }
+
+            Directory.Delete(folder, true);
         }
 
         [Fact]

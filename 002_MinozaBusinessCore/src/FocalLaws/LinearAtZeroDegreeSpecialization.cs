@@ -71,7 +71,7 @@ namespace Minoza.BusinessCore.FocalLaws
 		private double GetDistanceBetweenTwoLawsInMillimeter()
 		{
 
-			var unitConverter = new UnitConverter<double>(UnitType.Meter, UnitType.Millimeter);
+			var unitConverter = new UnitConverter<double>(UnitType.Millimeter, UnitType.Meter);
 			double distanceBetweenTwoLawsInMillimeter = 0.0;
 
 			if ((_laws == null) && (_calculatorOutput != null))
