@@ -424,7 +424,7 @@ namespace Minoza.BusinessCore
             var pointResolutionInGateUnits = _deviceCapabilities.AscanTimeResolution * nanosecondsToGateUnits * samplingRatio;
             var fixedSamplingRatioSamplesQuantityResolution = _deviceCapabilities.ConventionalCapabilities.SamplesResolution;
 
-            startInTenthOfns = Rounding.FloorToResolution(startInTenthOfns, pointResolutionInGateUnits);
+            startInTenthOfns = FloorToResolutionALaLegacy(startInTenthOfns, pointResolutionInGateUnits);
             rangeInTenthOfns = Rounding.FloorToResolution(rangeInTenthOfns, pointResolutionInGateUnits);
 
             var originalRangeInPoints = rangeInTenthOfns / pointResolutionInGateUnits;

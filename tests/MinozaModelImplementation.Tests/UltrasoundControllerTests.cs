@@ -187,6 +187,11 @@ namespace MinozaModelImplementation.Tests
                 formation.InspectionTechnique.Value = InspectionTechnique.Tofd;
                 Assert.Equal(5890, businessGroup.Velocity.TotalVelocity.Value, 6);
                 Assert.Equal(91867, businessGroup.Gates[1].CscanWindow.StartInTime.Value, 0);
+                // Typed in µs (full path), a 7 µs start stays 70,000 tenths of a ns, a multiple of the
+                // 10 ns (100 tenths) grid, when the 22 µs range typed next sends the start again.
+                group.AScanStart.Value = 7;
+                group.AScanRange.Value = 22;
+                Assert.Equal(70000, businessGroup.AScanWindow.StartInTime.Value, 6);
 
                 // Back to standard: 20 dB and a shear wave again.
                 formation.InspectionTechnique.Value = InspectionTechnique.Standard;
