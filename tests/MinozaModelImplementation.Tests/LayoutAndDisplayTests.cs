@@ -218,6 +218,18 @@ namespace MinozaModelImplementation.Tests
                 var conventional = device.Groups.Single(g => g.GroupTechnology.Value == Minoza.Model.UltrasoundTechnology.Technology.ConventionalUltrasound);
                 device.Groups.CurrentSelection.Value = conventional;
                 Assert.Equal(conventional.Readings.ReadingSelection.Value.Select(reading => reading.Value).ToArray(), readings.SelectedReadings.Value.Select(reading => reading.Type).ToArray());
+
+                // Paused over a recorded cycle, in analysis, the scan is reviewed group by group:
+                // the layout and the readings follow the second group chosen, as in acquisition.
+                var dataGroups = Minoza.BusinessCore.Pipeline.Factory.FactoryUtilities.CreateDataLayerGroups(environment.Core.InternalDevices[0].ContextGroups);
+                var cycle = new Minoza.DataLayerToolbox.RawCycleData.RawCycleDataBuilder(dataGroups).CreateRawCycle(0);
+                var file = (Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.OdatFile)environment.FileAccess.RawCycleFile;
+                file.Initialize(cycle, dataGroups, null);
+                file.WriteAt(new Minoza.DataComponent.Position(0), cycle);
+                environment.StateMachine.PauseOrResume();
+                device.Groups.CurrentSelection.Value = second;
+                Assert.All(display.Layout.Selected.Value.GetScansOfType<IScan>(), scan => Assert.Equal(second.ID, scan.GroupId));
+                Assert.Equal(chosen, readings.SelectedReadings.Value.Select(reading => reading.Type).ToArray());
             }
         }
 

@@ -964,10 +964,11 @@ namespace Minoza.Model.Display
                 return;
             }
 
-            // Group changes are handled only in setup and in acquisition. In any other state the
+            // Group changes are handled in setup, in acquisition and in analysis. In calibration the
             // layout and subscriptions stay as they were.
             if (_businessCore.CurrentState != State.Acquisition &&
-                _businessCore.CurrentState != State.Setup)
+                _businessCore.CurrentState != State.Setup &&
+                _businessCore.CurrentState != State.Analysis)
             {
                 return;
             }
