@@ -166,7 +166,7 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void AConventionalGroupInSetupKeepsItsFiltersEditableGoesToTofdAndBack()
+        public void AConventionalGroupInSetupKeepsItsFiltersEditableGoesToTofdAndBackAndIsSavedInPitchCatch()
         {
             using (var environment = new ModelEnvironment())
             {
@@ -204,6 +204,17 @@ namespace MinozaModelImplementation.Tests
                 formation.InspectionTechnique.Value = InspectionTechnique.PitchCatch;
                 Assert.Equal(UltrasoundCorrectionType.FullPath, Assert.Single(group.UltrasoundCorrectionType.AvailableValues));
                 Assert.True(group.UltrasoundCorrectionType.IsReadOnly);
+
+                // Pitch-catch is saved as such, applied again (its group rebuilt in full path, the
+                // only correction it offers) and taken into acquisition.
+                var setup = environment.Controller.ExtractFullSetup();
+                Assert.Equal(Minoza.BusinessCore.Setup.Enums.InspectionTechnique.PitchCatch, setup.Business.DeviceSetups[0].ContextGroupSetups.Last().InspectionTechnique);
+                var colors = new Minoza.Model.Setup.PaletteSetup { MainColors = { "000000", "ffffff" } };
+                setup.Model.GeneralDisplay.PalettesSetup = new Minoza.Model.Setup.PalettesSetup { AmplitudePalettes = colors, PositionPalettes = colors, TofdPalettes = colors };
+                environment.Controller.ApplySetup(setup);
+                Assert.Equal(InspectionTechnique.PitchCatch, device.Groups.Last().FormationSettings.Conventional.Value.InspectionTechnique.Value);
+                environment.StateMachine.StartAcquisition(true);
+                Assert.Equal(State.Acquisition, environment.BusinessStateMachine.CurrentState);
             }
         }
 

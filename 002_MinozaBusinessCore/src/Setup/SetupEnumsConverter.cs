@@ -163,14 +163,15 @@ namespace Minoza.BusinessCore.Setup
             BuildBidirectionalDictionary();
 
         /// <summary>
-        /// The pairs are listed by hand here rather than with AutomaticFill, so only PulseEcho and
-        /// TwoCrystal are in this table. Adding a member to either enum does not add it here; list
-        /// the new pair explicitly.
+        /// The pairs are listed by hand here rather than with AutomaticFill, so only Standard, TOFD
+        /// and PitchCatch are in this table. Adding a member to either enum does not add it here;
+        /// list the new pair explicitly.
         /// </summary>
         private static BidirectionalDictionary<InspectionTechnique, Model.UltrasoundTechnology.SingleElement.InspectionTechnique> InspectionTechniqueConverter { get; } =
             new BidirectionalEnumDictionaryBuilder<InspectionTechnique, Model.UltrasoundTechnology.SingleElement.InspectionTechnique>().
             Add(InspectionTechnique.Standard, Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Standard).
             Add(InspectionTechnique.TimeOfFlightDiffraction, Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Tofd).
+            Add(InspectionTechnique.PitchCatch, Model.UltrasoundTechnology.SingleElement.InspectionTechnique.PitchCatch).
             BuildBidirectionalDictionary();
 
         private static BidirectionalDictionary<EncoderAxis, Model.Inspection.EncoderAxis> EncoderAxisConverter { get; } =

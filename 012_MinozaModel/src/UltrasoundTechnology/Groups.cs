@@ -434,7 +434,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 if (groupSetup == null)
                 {
                     if (businessGroup is IPhasedArrayConventionalContextGroup paConventionalGroup
-                        && paConventionalGroup.InspectionTechnique.Value == InspectionTechnique.Tofd)
+                        && paConventionalGroup.InspectionTechnique.Value != InspectionTechnique.Standard)
                     {
                         groupSetup = GetDefaultTofdGroupSetup(businessGroup.ID);
                     }

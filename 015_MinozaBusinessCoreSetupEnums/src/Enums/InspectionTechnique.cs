@@ -6,6 +6,7 @@ namespace Minoza.BusinessCore.Setup.Enums
     public enum InspectionTechnique
     {
         Standard,
-        TimeOfFlightDiffraction
+        TimeOfFlightDiffraction,
+        PitchCatch
     }
 }
