@@ -135,6 +135,31 @@ namespace MinozaModelImplementation.Tests
             }
         }
 
+        [Fact]
+        public void OnAnAxialPipeThePairsSeparationIsTheArcBetweenEntryPointsWhoseBeamsCrossAtTheDepth()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // A conventional pair, the pulser on a 45° wedge, then an axial pipe of 200 mm
+                // with a 20 mm wall: the default crossing depth, 66 %, is 13.2 mm.
+                var assembly = environment.Controller.Devices.Items[0].ConventionalTechnology.Connector.AddProbeAssembly();
+                assembly.HasReceiver = true;
+                var sources = environment.Controller.ProbeSources;
+                var wedge = sources.ProbeFactory.CreateEditable(new Minoza.Model.Probe.ProbeKey(Minoza.Model.Probe.ProbeKeyType.Wedge, "W45", "W01", "1", "", "", Minoza.Model.Probe.ProbeConfigurationType.SingleElement));
+                wedge.SingleElementWedge.Angle.Value = 45;
+                sources.UserSource.Add(wedge);
+                assembly.Pulser.ConfiguredWedge.Value = sources.UserSource[wedge.ProbeKey];
+                var specimen = environment.Controller.Specimen;
+                specimen.SetSpecimenType(PartType.Pipe, ScanOrientation.Axial, false, false);
+                specimen.Pipe.OuterDiameter.Value = 200;
+                specimen.Pipe.Thickness.Value = 20;
+                Assert.Equal(13.2, assembly.CrossingDepth.Value, 6);
+                // By hand, 2R (asin(R sin a / (R - x)) - a) = 200 (asin(70.711 / 86.8) - 0.785398)
+                // = 200 (0.952107 - 0.785398) = 33.342 mm of arc.
+                Assert.Equal(33.342, assembly.ProbeSeparation.Value, 3);
+            }
+        }
+
         /// <summary>
         /// Lines from (-10, 0) to (-10, 15) and from (10, 15) to (10, 0), joined by an arc about
         /// (0, 15) of radius 10 from 0 to 180 degrees, all scaled by the factor.

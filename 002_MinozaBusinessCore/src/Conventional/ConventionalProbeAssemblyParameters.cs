@@ -447,8 +447,8 @@ namespace Minoza.BusinessCore.Conventional
                 // Law of sines in the triangle formed by the centre, the entry point and the
                 // crossing point; Asin returns NaN when its argument exceeds 1, meaning the beam
                 // never reaches that depth.
-                double alpha2 = Math.PI - refractedAngle - Math.Asin(Math.Sin(refractedAngle) * radius / (radius - crossingDepthInMm));
-                probeCenterSeparation = 2 * Math.Sin(alpha2);
+                double alpha2 = Math.Asin(Math.Sin(refractedAngle) * radius / (radius - crossingDepthInMm)) - refractedAngle;
+                probeCenterSeparation = 2 * radius * alpha2;
             }
             else
             {
