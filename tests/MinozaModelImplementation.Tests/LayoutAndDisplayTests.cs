@@ -234,7 +234,7 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void ARectifiedConventionalGroupsBScanTakesTheAmplitudePaletteAndATofdOneTheRFPalette()
+        public void ARectifiedConventionalGroupsBScanTakesTheAmplitudePaletteAndATofdOneTheRFPaletteAndItsHyperbolicCursor()
         {
             using (var environment = new ModelEnvironment())
             {
@@ -257,6 +257,24 @@ namespace MinozaModelImplementation.Tests
                 group.FormationSettings.Conventional.Value.InspectionTechnique.Value = InspectionTechnique.Tofd;
                 Assert.Equal(PaletteType.RF, bscan.ActivePaletteType);
                 Assert.False(bscan.AreEnabledGatesVisible.Value);
+
+                // Its wedge delay calibrated, cursors shown and the layout bound again to the TOFD
+                // group (as entering acquisition does), the hyperbolic cursor goes through the
+                // measure cursor's tip, 12 mm deep between probes 60 mm apart at 5890 m/s:
+                // 2 sqrt(30² + 12²) / 5.89 = 10.9715 µs; a point a millimetre out to 40 % of the
+                // separation, 48 (47 segments), the last at ±23 mm: 2 sqrt(30² + 12² + 23²) / 5.89 = 13.4673 µs.
+                var separation = group.SourceProbeAssembly.Value.ProbeSeparation;
+                separation.Value = UnitUtils.Convert(0.06, UnitType.Meter, separation.Unit);
+                ((Minoza.Model.ITofdCalibrationReporter)((IInternalGroup)group).BusinessPhasedArrayConventionalGroup.CalibrationState).ReportWedgeDelayCalibrationSuccess(0);
+                display.ShowCursor.Value = true;
+                layout.Deactivate();
+                layout.Activate();
+                using (var cursors = device.CursorPositions.CreateAccessorPair(AxisType.Ultrasound, group.ID))
+                    cursors.Measure.Value = UnitUtils.Convert(2 * Math.Sqrt(0.03 * 0.03 + 0.012 * 0.012) / 5890, UnitType.Second, cursors.Measure.Unit);
+                var segments = bscan.MeasureHyperbolicCursor.Segments;
+                Assert.Equal(47, segments.Count);
+                Assert.Equal(13.4673, segments[0].Start.Y, 4);
+                Assert.Equal(10.9715, segments[23].Start.Y, 4);
             }
         }
 

@@ -723,10 +723,10 @@ namespace Minoza.Model.Layout.Scans
                 return false;
             }
 
-            // Hyperbolic cursors are shown only when idle, after the TOFD wedge delay is
+            // Hyperbolic cursors are shown only in acquisition, after the TOFD wedge delay is
             // calibrated, and while cursors are enabled. All three inputs have change handlers
             // that call this check again.
-            return _modelConfiguration.StateMachine.CurrentState == State.Setup &&
+            return _modelConfiguration.StateMachine.CurrentState == State.Acquisition &&
                 TargetGroup.CalibrationStates.TofdWedgeDelayCalibrated.Value && _modelConfiguration.ShowCursors.Value;
         }
     }
