@@ -5,11 +5,17 @@ using BaseUtil.Net.Unit;
 using FoundationCLI.Geometry3D;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Pipeline;
+using Minoza.BusinessCore.Pipeline.Factory;
+using Minoza.DataComponent.RawData;
+using Minoza.DataLayerToolbox.RawCycleData;
+using Minoza.Foundation.Storage;
 using Minoza.Model.Data;
 using Minoza.Model.Display;
 using Minoza.Model.Display.Palette;
+using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.Layout;
 using Minoza.Model.Layout.Axes;
+using Minoza.Model.Layout.Cursors;
 using Minoza.Model.Layout.Disposition;
 using Minoza.Model.Layout.Scans;
 using Minoza.Model.Layout.Utils;
@@ -20,6 +26,7 @@ using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology;
 using Minoza.Model.UltrasoundTechnology.Gate;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
+using Minoza.RAWCycleDataFile.RawCycleFile.OdatFile;
 using Xunit;
 
 namespace MinozaModelImplementation.Tests
@@ -275,6 +282,67 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(47, segments.Count);
                 Assert.Equal(13.4673, segments[0].Start.Y, 4);
                 Assert.Equal(10.9715, segments[23].Start.Y, 4);
+            }
+        }
+
+        [Fact]
+        public void ARasterCScanOfALinearFormationIsShownTurnedByTheReversedOptionAndPlaysTheCellOfItsDataCursor()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // A linear formation (121 beams of 8 of the 128 elements) scanned in raster, both
+                // encoders at 40 steps/mm, the patch from 10 mm in 2 mm cells, raster lines 12.1 mm apart.
+                var inspection = (Minoza.Model.Inspection.Inspection)environment.Controller.Inspection;
+                var group = (IInternalGroup)environment.Controller.Devices.Items[0].Groups[0];
+                group.FormationSettings.Type.Value = FormationType.Linear;
+                inspection.Type.Value = Minoza.Model.Inspection.InspectionType.Raster;
+                inspection.Encoders[new EncoderIdentifier(1)].Resolution.Value = 40;
+                inspection.Encoders[new EncoderIdentifier(2)].Resolution.Value = 40;
+                inspection.Patch.ScanStart.Value = 10;
+                inspection.Patch.ScanResolution.Value = 2;
+                inspection.Patch.IndexResolution.Value = 12.1;
+                environment.StateMachine.StartAcquisition(true);
+                var display = environment.Controller.DisplaySettings;
+                display.LayoutId.Value = LayoutType.AC;
+                var cscan = display.Layout.Selected.Value.GetScansOfType<ICScan>().Single();
+                // Reversed (as the start has it), the index axis runs top to bottom; not reversed, bottom to top.
+                Assert.True(display.IsCScanReversed.Value);
+                Assert.Equal(Direction.TopToBottom, cscan.DisplayAxes.DataAxes[AxisType.VolumetricIndex].Direction);
+                display.IsCScanReversed.Value = false;
+                Assert.Equal(Direction.BottomToTop, cscan.DisplayAxes.DataAxes[AxisType.VolumetricIndex].Direction);
+
+                // Three raster lines of five cycles, each its own samples, saved and opened in analysis.
+                var groups = FactoryUtilities.CreateDataLayerGroups(environment.Core.InternalDevices[0].ContextGroups);
+                var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
+                var file = (OdatFile)environment.FileAccess.RawCycleFile;
+                file.Initialize(cycle, groups, null);
+                var written = new Dictionary<(int, int), short[]>();
+                for (int line = 0; line < 3; line++)
+                    for (int position = 0; position < 5; position++)
+                    {
+                        RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(10 * line + position + 1));
+                        written[(line, position)] = new short[cycle.AscanAmplitude16.TotalCount];
+                        cycle.AscanAmplitude16.CopyTo(written[(line, position)]);
+                        file.WriteAt(new Minoza.DataComponent.Position(position, line * groups[0].AscanCount, Minoza.DataComponent.PositionUnitType.PositionIndex), cycle);
+                    }
+                var files = environment.Controller.FileController;
+                var data = new StorageLocation(new StorageDevice(environment.Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File));
+                files.SaveData(data, "Raster.odat");
+                files.LoadData(data, "Raster.odat", false);
+                display.Layout.Selected.Value.Show();
+                var pipeline = ((Minoza.DataComponent.DataComponentStandIn)((IInternalDataPipeline)environment.Core.DataPipeline).DataComponent).Pipelines.Cast<Minoza.DataComponent.PipelineStandIn>().Single();
+
+                // The data cursor at 14 mm and 16.1 mm past the group's index start: scan cell
+                // (14 - 10) / 2 = 2; 161 index cells of 0.1 mm, raster lines of 121 cells (one a
+                // beam, 12.1 mm): line 1. The C-scan's index data cursor is drawn there.
+                double index = environment.Core.InternalDevices[0].ContextGroups[0].DataArea.IndexStart.Value + 16.1;
+                group.IndexDataCursor.Position.Value = index;
+                group.ScanDataCursor.Position.Value = 14;
+                var indexCursor = cscan.TwoDimensionalCursors.Single(cursor => cursor.Usage == CursorUsage.Data && cursor.PositionSourceAxisType == AxisType.Index);
+                Assert.Equal(index, indexCursor.Segments[0].Start.Y, 6);
+                var played = new short[pipeline.PushedCycles.Last().AscanAmplitude16.TotalCount];
+                pipeline.PushedCycles.Last().AscanAmplitude16.CopyTo(played);
+                Assert.Equal(written[(1, 2)], played);
             }
         }
 

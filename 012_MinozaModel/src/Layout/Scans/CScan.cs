@@ -882,7 +882,7 @@ namespace Minoza.Model.Layout.Scans
 			else
 			{
 				INumericProperty<double> indexDataCursorPosition = this.TargetGroup.IndexDataCursor.Position;
-				this.InitializeAxisDataCursor(horizontalAxis, verticalAxis, axisOrientation, indexDataCursorPosition, AxisType.VolumetricIndex);
+				this.InitializeAxisDataCursor(horizontalAxis, verticalAxis, axisOrientation, indexDataCursorPosition, AxisType.Index);
 				// A position index axis replaces any context cursor, so the context cursor field
 				// is cleared.
 				this._contextDataCursor = null;
