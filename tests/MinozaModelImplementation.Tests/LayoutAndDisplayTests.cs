@@ -183,6 +183,12 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(2, scanAxisZoom.ZoomFactor, 6);
                 Assert.Equal(37.125, scanAxisZoom.ZoomStart.Value, 6);
                 Assert.Equal(187.625, scanAxisZoom.ZoomEnd.Value, 6);
+                // The S-scan's index axis zoomed five times, panned to its end, shows the last fifth
+                // of its 43.0487 mm: from exit point + 46.6500 - 43.0487 / 5 = exit point + 38.0403 mm.
+                var indexAxisZoom = layout.GetScansOfType<IFormationScan>().Single().DisplayAxes.DataAxes[AxisType.Index].Zoom;
+                indexAxisZoom.SetZoomPan(5, 1);
+                Assert.Equal(exitPoint + 38.0403, indexAxisZoom.ZoomStart.Value, 3);
+                Assert.Equal(exitPoint + 46.6500, indexAxisZoom.ZoomEnd.Value, 3);
 
                 // In full path, gate A from 9 to 12 µs lies on the A-scan's 3.45 µs + 31.04 µs axis
                 // from (9 - 3.45) / 31.04 = 0.1788 of it, for 3 / 31.04 = 0.0966, and on the B-scan

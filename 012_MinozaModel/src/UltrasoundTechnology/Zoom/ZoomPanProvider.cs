@@ -116,7 +116,7 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 			identifier.EnsureValid();
 
 			IZoomPan zoomPan;
-			// In InteractiveLevelSetup, SFormer skips the shared Index instance and is resolved
+			// In a one-line scan, Index skips the shared Index instance and is resolved
 			// through the linkers or the group instead.
 			if (GetCheckForExternalZoomPan(identifier)
 				&& TryGetExternalZoomPan(identifier, out zoomPan))
@@ -143,7 +143,7 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 		{
 			if (identifier.AxisType.HasValue
 				&& identifier.AxisType.Value == AxisType.Index
-				&& _inspectionType.Value == InspectionType.Raster)
+				&& _inspectionType.Value == InspectionType.OneLineScan)
 			{
 				return false;
 			}
