@@ -111,11 +111,11 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             if (_stateMachine == null)
                 return;
-            // When stopped, Pipeline-unit encoders still drive the cursor; otherwise the
+            // In analysis, encoders giving a distance still drive the cursor; otherwise the
             // acquisition distance does. Any other state always follows the encoder.
             if (_stateMachine.CurrentState == State.Analysis)
             {
-                if (_inspectionEncoderPosition.Unit == UnitType.Meter)
+                if (UnitUtils.GetUnitTypeCategory(_inspectionEncoderPosition.Unit) == UnitCategory.Length)
                 {
                     _position.SwapSource(_inspectionEncoderPosition);
                 }
