@@ -1,4 +1,5 @@
 using BaseUtil.Net;
+using BaseUtil.Net.Math;
 using BaseUtil.Net.Value;
 using Minoza.Model.UltrasoundTechnology.Gate;
 using System;
@@ -94,11 +95,11 @@ namespace Minoza.BusinessCore
                 // time per beam. Start and width are put on the whole tenths of a nanosecond the
                 // setup keeps (as SetInTime takes them), so a setup saved and loaded again
                 // programs the same times.
-                IEnumerable<double> startsDeAngles = contextIds.Zip(gateStartDelays, (contextId, delay) => Math.Max(Math.Min(delay + Math.Round(UltrasoundFoundation.ConversionUtils.Convert(startInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, _getVelocity(), UnitType.MeterPerSecond, _contextRefractedAngles[contextId], UnitType.Degree) / _tenthOfNanosectoMicrosec) * _tenthOfNanosectoMicrosec, startMaximum), startMinimum));
+                IEnumerable<double> startsDeAngles = contextIds.Zip(gateStartDelays, (contextId, delay) => Math.Max(Math.Min(delay + Rounding.RoundToResolutionLikeMXU42(UltrasoundFoundation.ConversionUtils.Convert(startInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, _getVelocity(), UnitType.MeterPerSecond, _contextRefractedAngles[contextId], UnitType.Degree), _tenthOfNanosectoMicrosec), startMaximum), startMinimum));
                 CScanConfiguration.SetGroupGateStart(GroupId, GateId, startsDeAngles);
 
                 FindRangeLimitsAmongAllContexts(contextIds, gateSynchronization, out double rangeMinimum, out double rangeMaximum);
-                IEnumerable<double> widths = contextIds.Select(contextId => Math.Max(Math.Min(Math.Round(UltrasoundFoundation.ConversionUtils.Convert(rangeInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, _getVelocity(), UnitType.MeterPerSecond, _contextRefractedAngles[contextId], UnitType.Degree) / _tenthOfNanosectoMicrosec) * _tenthOfNanosectoMicrosec, rangeMaximum), rangeMinimum));
+                IEnumerable<double> widths = contextIds.Select(contextId => Math.Max(Math.Min(Rounding.RoundToResolutionLikeMXU42(UltrasoundFoundation.ConversionUtils.Convert(rangeInDepthmm, UnitType.Millimeter, UltrasoundFoundation.PathCorrectionType.Half, UltrasoundFoundation.AngleCorrectionType.TrueDepth, UnitType.Microsecond, UltrasoundFoundation.PathCorrectionType.Full, UltrasoundFoundation.AngleCorrectionType.None, _getVelocity(), UnitType.MeterPerSecond, _contextRefractedAngles[contextId], UnitType.Degree), _tenthOfNanosectoMicrosec), rangeMaximum), rangeMinimum));
                 CScanConfiguration.SetGroupGateWidth(GroupId, GateId, widths); // no beam delay to take into account
                 // Depth is recorded as the configuration so later velocity or angle changes are
                 // interpreted in millimetres.
