@@ -5,10 +5,6 @@ namespace Minoza.Model.Layout
     /// </summary>
     public struct TwoDimensionalPoint
     {
-        public TwoDimensionalPoint()
-        {
-        }
-
         public TwoDimensionalPoint(double x, double y)
         {
             X = x;
