@@ -381,6 +381,19 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(AxisType.Ultrasound, aim.ReferenceAxis.Type);
                 // The aim's amplitude map runs from -15 dB over 15 dB, to 0 dB.
                 Assert.Equal((UnitType.Decibel, -15.0, 0.0), (aim.ReferenceAxis.Start.Unit, aim.ReferenceAxis.Start.Value, aim.ReferenceAxis.End.Value));
+                // In inches the scene spans the same box: each end is its mm value / 25.4.
+                axes = layout.GetScansOfType<IScanPlan>().Single().DisplayAxes.DataAxes;
+                var inMillimetres = axes.Keys.ToDictionary(type => type, type => (axes[type].ReferenceAxis.Start.Value, axes[type].ReferenceAxis.End.Value));
+                try
+                {
+                    Minoza.Model.Tool.Units.Instance.CurrentUnitSystem.Value = UnitSystem.Imperial;
+                    foreach (var type in inMillimetres.Keys.Where(type => axes[type].ReferenceAxis.Start.Unit == UnitType.Inch))
+                        Assert.Equal((Math.Round(inMillimetres[type].Item1 / 25.4, 4), Math.Round(inMillimetres[type].Item2 / 25.4, 4)), (Math.Round(axes[type].ReferenceAxis.Start.Value, 4), Math.Round(axes[type].ReferenceAxis.End.Value, 4)));
+                }
+                finally
+                {
+                    Minoza.Model.Tool.Units.Instance.CurrentUnitSystem.Value = UnitSystem.Metric;
+                }
             }
         }
 

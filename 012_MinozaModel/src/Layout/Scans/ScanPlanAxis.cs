@@ -237,7 +237,7 @@ namespace Minoza.Model.Layout.Scans
             // This is 30 mm expressed in the axis unit, not a ratio. Points below are (scan,
             // index, depth). For a plate in mm, the box spans scan 0..60, index 0..60 and depth
             // -30..30+thickness.
-            var conversionFactor = UnitUtils.Convert(30, UnitType.Millimeter, ScanAxisStart.Unit);
+            var conversionFactor = UnitUtils.Convert(30d, UnitType.Millimeter, ScanAxisStart.Unit);
             if (partType == PartType.Plate)
             {
                 var thickness = specimen.Plate.Thickness.Value;
@@ -276,7 +276,7 @@ namespace Minoza.Model.Layout.Scans
             var weld = specimen.WeldGeometry;
             if (weld == null)
                 return;
-            var conversionFactor = UnitUtils.Convert(30, UnitType.Millimeter, ScanAxisStart.Unit);
+            var conversionFactor = UnitUtils.Convert(30d, UnitType.Millimeter, ScanAxisStart.Unit);
             // A weld with no solid and no side or upper cap segments is bounded like a part
             // without a weld.
             if (weld.Solid.Value == null && !weld.LeftSideSegments.Any() && !weld.RightSideSegments.Any() && !weld.UpperCapSideSegments.Any())
