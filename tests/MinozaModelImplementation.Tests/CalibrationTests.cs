@@ -12,6 +12,8 @@ using Minoza.Model.Inspection.Encoder.Calibration;
 using Minoza.Model.Layout.Scans;
 using Minoza.Model.Layout.Utils;
 using Minoza.Model.UltrasoundTechnology;
+using Minoza.Model.Display;
+using Minoza.Model.Tool;
 using Minoza.Model.UltrasoundTechnology.Calibration;
 using Minoza.Model.UltrasoundTechnology.SingleElement;
 using Minoza.Model.UltrasoundTechnology.Sizing;
@@ -35,6 +37,18 @@ namespace MinozaModelImplementation.Tests
                 environment.StateMachine.StartAcquisition(true);
                 environment.StateMachine.GoToCalibration();
                 var calibrationModel = environment.Controller.CalibrationModel;
+                // Entered in inches, before any echo it shows the group's 3240 m/s as 3.24 / 25.4 = 0.127559 in/µs.
+                try
+                {
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Imperial;
+                    var inInches = calibrationModel.StartVelocity();
+                    Assert.Equal(0.127559, inInches.CalibratedVelocity.Value, 6);
+                    inInches.LeaveCalibrationState();
+                }
+                finally
+                {
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Metric;
+                }
                 foreach (var modelGroup in new[] { device.Groups.First(), device.Groups.Last() })
                 {
                     calibrationModel.GroupSelection.Value = modelGroup;

@@ -869,7 +869,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
 
                 EnsureInitialized();
                 // After a reset, the shown calibrated velocity matches the live one.
-                _calibratedVelocity.SetValue(CurrentVelocity.Value);
+                _calibratedVelocity.SetValue(UnitUtils.Convert(CurrentVelocity.Value, CurrentVelocity.Unit, UnitType.MeterPerSecond));
                 // The new baseline is stored in m/s. A later Leave without acceptance returns to
                 // this value, not to the velocity at construction.
                 _baseVelocityBeforeCalibration = UnitUtils.Convert(CurrentVelocity.Value, CurrentVelocity.Unit, UnitType.MeterPerSecond);
@@ -1101,7 +1101,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 .SetUnitType(UnitType.MeterPerSecond)
                 .SetReadOnly(true)
                 .SetMinimumBoundary(0.0)
-                .SetValue(CurrentVelocity.Value)
+                .SetValue(UnitUtils.Convert(CurrentVelocity.Value, CurrentVelocity.Unit, UnitType.MeterPerSecond))
                 .BuildResult("CalibratedVelocity_Value");
 
             // _secondEchoProperty must already be built when this runs.
