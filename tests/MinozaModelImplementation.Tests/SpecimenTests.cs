@@ -60,6 +60,14 @@ namespace MinozaModelImplementation.Tests
                     Units.Instance.CurrentUnitSystem.Value = UnitSystem.Imperial;
                     Assert.Equal(6.626, specimen.Pipe.OuterDiameter.Value, 3);
                     specimen.Pipe.OuterDiameter.Value = 7;
+                    // V chosen on a 1.25 in plate: its caps take the 0.3125 in HAZ as 7.9375 mm, the
+                    // upper one 25.1137 mm (0.98873 in), the lower one 7.9375 mm (0.3125 in).
+                    specimen.SetSpecimenType(PartType.Plate, ScanOrientation.Axial, true, true);
+                    specimen.Plate.Thickness.Value = 1.25;
+                    specimen.Weld.Template.Value = WeldTemplateType.V;
+                    Assert.Equal(0.98873, specimen.Weld.UpperCap.Width.Value, 5);
+                    Assert.Equal(0.3125, specimen.Weld.LowerCap.Width.Value, 5);
+                    specimen.SetSpecimenType(PartType.Pipe, ScanOrientation.Circumferential, false, false);
                 }
                 finally
                 {
