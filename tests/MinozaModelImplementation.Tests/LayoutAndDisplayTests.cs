@@ -353,6 +353,27 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void AOneLineCScanOfALinearFormationIsIndexedInMillimetresOverItsBeamsExits()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // The 121 beams of 8 of the 128 elements exit 1 mm apart, from 131.5 to 251.5 mm
+                // along the index: the C-scan's index axis spans their 1 mm cells, 131 to 252 mm,
+                // in millimetres as its cursors are.
+                var group = environment.Controller.Devices.Items[0].Groups[0];
+                group.FormationSettings.Type.Value = FormationType.Linear;
+                environment.StateMachine.StartAcquisition(true);
+                var display = environment.Controller.DisplaySettings;
+                display.LayoutId.Value = LayoutType.AC;
+                var cscan = display.Layout.Selected.Value.GetScansOfType<ICScan>().Single();
+                var indexAxis = cscan.DisplayAxes.DataAxes[AxisType.VolumetricIndex];
+                Assert.Equal(UnitType.Millimeter, indexAxis.ReferenceAxis.Start.Unit);
+                Assert.Equal(131, indexAxis.ReferenceAxis.Start.Value, 6);
+                Assert.Equal(252, indexAxis.ReferenceAxis.End.Value, 6);
+            }
+        }
+
+        [Fact]
         public void TheScanPlanOfAWelded20MillimetrePlateSpansThePlateWithAFivePercentMargin()
         {
             using (var environment = new ModelEnvironment())

@@ -137,7 +137,7 @@ namespace Minoza.Model.Layout.Scans
                 return;
 
             // Skew modification only apply to Zeta projection
-            if (_group?.FormationSettings.Type.Value != FormationType.LinearAtZero)
+            if (_group?.FormationSettings.Type.Value != FormationType.Linear)
                 return;
 
             //only perpendicular mode activate K to Index offset
@@ -177,7 +177,7 @@ namespace Minoza.Model.Layout.Scans
             }
 
             //Expressed in distance
-            if (busPhasedArray.FormationType == FormationType.LinearAtZero || _encoding.InspectionType.Value == InspectionType.Raster)
+            if (busPhasedArray.FormationType == FormationType.Linear || _encoding.InspectionType.Value == InspectionType.Raster)
             {
                 // This path needs the data area to be bound.
                 UpdateDistanceAxis();
@@ -185,7 +185,7 @@ namespace Minoza.Model.Layout.Scans
             }
 
             //Expressed as a sequence number
-            if (busPhasedArray.FormationType == FormationType.Linear)
+            if (busPhasedArray.FormationType == FormationType.LinearAtZero)
             {
                 UpdateVpaAxis();
                 return;
