@@ -370,6 +370,50 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(UnitType.Millimeter, indexAxis.ReferenceAxis.Start.Unit);
                 Assert.Equal(131, indexAxis.ReferenceAxis.Start.Value, 6);
                 Assert.Equal(252, indexAxis.ReferenceAxis.End.Value, 6);
+                // Zoomed twice at a quarter pan, it shows 60.5 mm from
+                // 131 + 0.25 · (121 - 60.5) = 146.125 mm.
+                indexAxis.Zoom.SetZoomPan(2, 0.25);
+                Assert.Equal(146.125, indexAxis.Zoom.ZoomStart.Value, 6);
+                Assert.Equal(206.625, indexAxis.Zoom.ZoomEnd.Value, 6);
+            }
+        }
+
+        [Fact]
+        public void TheIndexAxesOfARasterSectorialScansCScanAndSScanZoomAsTheyAreDrawn()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // Encoders at 12 and 8 steps/mm, raster lines of 15.5 mm over 0..31 mm, scanned from
+                // 10 to 40 mm in 2 mm cells: the group's data area runs 0 to 46 mm along the index
+                // in 0.5 mm cells.
+                var inspection = (Minoza.Model.Inspection.Inspection)environment.Controller.Inspection;
+                inspection.Type.Value = Minoza.Model.Inspection.InspectionType.Raster;
+                inspection.Encoders[new EncoderIdentifier(1)].Resolution.Value = 12;
+                inspection.Encoders[new EncoderIdentifier(2)].Resolution.Value = 8;
+                inspection.Patch.ScanResolution.Value = 2;
+                inspection.Patch.ScanStart.Value = 10;
+                inspection.Patch.ScanEnd.Value = 40;
+                inspection.Patch.IndexResolution.Value = 15.5;
+                inspection.Patch.IndexStart.Value = 0;
+                inspection.Patch.IndexEnd.Value = 31;
+                environment.StateMachine.StartAcquisition(true);
+                var display = environment.Controller.DisplaySettings;
+                display.LayoutId.Value = LayoutType.ABCS;
+                var layout = display.Layout.Selected.Value;
+                LayoutUtils.ShowLayout(layout);
+
+                // The C-scan's index axis, -0.25 to 46.25 mm, zoomed twice at a quarter pan shows
+                // 23.25 mm from -0.25 + 0.25 · (46.5 - 23.25) = 5.5625 mm.
+                var cscanIndex = layout.GetScansOfType<ICScan>().Single().DisplayAxes.DataAxes[AxisType.VolumetricIndex];
+                cscanIndex.Zoom.SetZoomPan(2, 0.25);
+                Assert.Equal(5.5625, cscanIndex.Zoom.ZoomStart.Value, 6);
+                Assert.Equal(28.8125, cscanIndex.Zoom.ZoomEnd.Value, 6);
+                // The S-scan's, 143.5 to 195.1974 mm (51.6974 mm), the same way shows 25.8487 mm
+                // from 143.5 + 0.25 · 25.8487 = 149.9622 mm.
+                var sscanIndex = layout.GetScansOfType<IFormationScan>().Single().DisplayAxes.DataAxes[AxisType.Index];
+                sscanIndex.Zoom.SetZoomPan(2, 0.25);
+                Assert.Equal(149.9622, sscanIndex.Zoom.ZoomStart.Value, 4);
+                Assert.Equal(175.8109, sscanIndex.Zoom.ZoomEnd.Value, 4);
             }
         }
 

@@ -45,7 +45,7 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 			{
 				[AxisType.Scan] = patchAxisContainer.Scan.Zoom
 				, [AxisType.VolumetricScan] = patchAxisContainer.Scan.Zoom
-				, [AxisType.Index] = patchAxisContainer.Index.Zoom
+				, [AxisType.VolumetricIndex] = patchAxisContainer.Index.Zoom
 			};
 		}
 
@@ -116,8 +116,8 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 			identifier.EnsureValid();
 
 			IZoomPan zoomPan;
-			// In a one-line scan, Index skips the shared Index instance and is resolved
-			// through the linkers or the group instead.
+			// Index (the S-scan's axis, drawn with the group's own zoom) has no shared instance: it
+			// is resolved through the linkers or the group, in a raster as in a one-line scan.
 			if (GetCheckForExternalZoomPan(identifier)
 				&& TryGetExternalZoomPan(identifier, out zoomPan))
 			{
