@@ -54,6 +54,11 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(ReadingStatus.Normal, settings.GetReading(ReadingType.SoundPath).Status.Value);
                 Assert.Equal(40.0, settings.GetReading(ReadingType.SelectedAngle).Value, 3);
                 Assert.Equal(160.0, settings.GetReading(ReadingType.ReferenceAmplitude).Value, 3);
+                // IW chosen in C-scan Z's slot: gate A's IW position, 0.0057 m, is 5.7 mm.
+                settings.ReadingsSetter.SetCurrentReadings(new[] { Readings[0], new[] { ReadingType.Thickness, ReadingType.Material_Path, ReadingType.IW, ReadingType.SelectedAngle, ReadingType.ReferenceAmplitude } });
+                WriteCScanCycle(environment);
+                Assert.Equal(5.7, settings.GetReading(ReadingType.IW).Value, 3);
+                Assert.Equal(UnitType.Millimeter, settings.GetReading(ReadingType.IW).Unit);
             }
         }
 
@@ -133,8 +138,8 @@ namespace MinozaModelImplementation.Tests
         /// <summary>
         /// Hands the readings' C-scan configuration one cycle, as the pipeline hands it: gate A's
         /// amplitude at 15.864 % and its echo at 20.829 mm of sound path, 15.956 mm deep on the 40°
-        /// beam (20.829·cos 40°), in a 25 mm thick part; positions in metres. The readings are
-        /// updated on the user-interface thread.
+        /// beam (20.829·cos 40°), in a 25 mm thick part, its IW position at 5.7 mm; positions in
+        /// metres. The readings are updated on the user-interface thread.
         /// </summary>
         private static void WriteCScanCycle(ModelEnvironment environment)
         {
@@ -142,7 +147,7 @@ namespace MinozaModelImplementation.Tests
             {
                 { ReadingType.APercent, 15.864f }, { ReadingType.Amplitude, 15.864f }, { ReadingType.GatedAmplitude, 15.864f },
                 { ReadingType.SoundPath, 0.020829f }, { ReadingType.Material_Path, 0.020829f },
-                { ReadingType.Depth, 0.015956f }, { ReadingType.CScanZ, 0.015956f }, { ReadingType.Thickness, 0.025f },
+                { ReadingType.Depth, 0.015956f }, { ReadingType.CScanZ, 0.015956f }, { ReadingType.Thickness, 0.025f }, { ReadingType.IW, 0.0057f },
             };
             var configuration = environment.Core.DataPipeline.DataConfigurationCollection
                 .Single(c => c.SingleContextCScanDatas.Any(d => d.Configurations.ContainsKey(new CScanDataIdentifier(ReadingType.Thickness))));

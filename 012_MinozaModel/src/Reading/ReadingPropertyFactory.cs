@@ -110,6 +110,7 @@ namespace Minoza.Model.Reading
                 case ReadingType.SoundPath:
                 case ReadingType.Depth:
                 case ReadingType.Material_Path:
+                case ReadingType.IW:
                 case ReadingType.GatedLocation:
                 case ReadingType.CScanX:
                 case ReadingType.CScanY:

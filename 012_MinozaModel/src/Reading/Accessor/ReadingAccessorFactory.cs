@@ -425,6 +425,7 @@ namespace Minoza.Model.Reading.Accessor
                 case ReadingType.SoundPath:
                 case ReadingType.Depth:
                 case ReadingType.Material_Path:
+                case ReadingType.IW:
                 case ReadingType.GatedLocation:
                 case ReadingType.CScanX:
                 case ReadingType.CScanY:
