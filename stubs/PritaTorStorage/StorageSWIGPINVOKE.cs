@@ -9,6 +9,7 @@ namespace PritaTor.Storage.NET {
 
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using Minoza.DataAbstraction.RawCycleFile;
 using Minoza.DataComponent;
@@ -73,6 +74,13 @@ internal class StorageSWIGPINVOKE {
   public static void SaveDataFile__SWIG_2(string p0, HandleRef p1) {
     try {
       IRawCycleFile source = DataFileOf(p1);
+      // An .ovd holds one configuration of one A-scan length (025's OvdFile): a source with
+      // lengths that differ, or with no A-scan (TFM), is refused before anything is written.
+      var lengths = source.GetDescriptors().SelectMany(d => d.AscanDescriptors.DiscreteMemoryZones)
+        .SelectMany(z => Enumerable.Range(0, z.Count).Select(i => z[i].SampleQuantity)).Distinct().ToList();
+      if (lengths.Count != 1)
+        throw new NotSupportedException("An .ovd file holds A-scans of one length; the source has " +
+          (lengths.Count == 0 ? "no A-scan" : "A-scans of " + string.Join(", ", lengths) + " samples") + ". Nothing was written.");
       var ovd = new OvdFile();
       ovd.Create(p0, FileMode.Create, source.DataPlacement, source.GetPatchSize());
       foreach (Position position in source.GetAllPositions()) {

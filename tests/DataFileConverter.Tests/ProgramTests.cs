@@ -65,23 +65,24 @@ namespace DataFileConverter.Tests
         }
 
         // Records one group at PositionCount positions with both setups; returns each position's samples.
-        private static List<short[]> Record(string path)
+        private static List<short[]> Record(string path, IReadOnlyList<Group> groups = null)
         {
-            var cycle = new RawCycleDataBuilder(Groups).CreateRawCycle(0);
+            groups = groups ?? Groups;
+            var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
             IRawCycleFile file;
             if (Path.GetExtension(path) == ".nde")
             {
                 var nde = NdeFileFactory.Create(true);
                 nde.Create(path, FileMode.Create, RawCycleDataPlacementType.Positional, new Size(PositionCount), NdeVersion.Current);
-                nde.Initialize(cycle, Groups, group => null);
+                nde.Initialize(cycle, groups, group => null);
                 file = nde;
             }
             else
             {
                 var odat = new OdatFile();
-                odat.DataSectionRequestedSizeInBytes = X3FileDiskSpace.DataSectionSizeInBytesFor(PositionCount, Groups, false);
+                odat.DataSectionRequestedSizeInBytes = X3FileDiskSpace.DataSectionSizeInBytesFor(PositionCount, groups, false);
                 odat.Create(path, FileMode.Create, RawCycleDataPlacementType.Positional, new Size(PositionCount));
-                odat.Initialize(cycle, Groups, null);
+                odat.Initialize(cycle, groups, null);
                 file = odat;
             }
             var written = new List<short[]>();
@@ -127,7 +128,7 @@ namespace DataFileConverter.Tests
         }
 
         [Fact]
-        public void Main_MissingFile_PrintsTheErrorAndWritesNoOvd()
+        public void Main_MissingFileOrOneOfManyAScanLengths_PrintsTheErrorAndWritesNoOvd()
         {
             string source = Path.Combine(_folder, "missing.nde");
 
@@ -136,6 +137,18 @@ namespace DataFileConverter.Tests
             Assert.Contains("Could not find file", output);
             Assert.Contains("Conversion completed.", output);
             Assert.False(File.Exists(Path.ChangeExtension(source, ".ovd")));
+
+            // An .ovd holds one A-scan length: a phased-array group of 5 × 806 samples beside a
+            // conventional one of 1017, or a TFM group with no A-scan, is refused as well.
+            foreach (var (name, groups, message) in new[] {
+                ("two.odat", new[] { new Group { AscanCount = 5, AscanPointCount = 806, CscanCountPerAscan = 1 }, new Group { AscanCount = 1, AscanPointCount = 1017, CscanCountPerAscan = 1 } }, "A-scans of 806, 1017 samples"),
+                ("tfm.odat", new[] { new Group { TfmColumnCount = 4, TfmPointCountPerColumn = 16 } }, "no A-scan") })
+            {
+                source = Path.Combine(_folder, name);
+                Record(source, groups);
+                Assert.Contains("An .ovd file holds A-scans of one length; the source has " + message, Run(source));
+                Assert.False(File.Exists(Path.ChangeExtension(source, ".ovd")));
+            }
         }
     }
 }
