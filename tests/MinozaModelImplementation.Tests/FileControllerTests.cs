@@ -155,6 +155,70 @@ namespace MinozaModelImplementation.Tests
                 environment.StateMachine.StartAcquisition(true);
                 Assert.Equal(State.Acquisition, environment.StateMachine.CurrentState);
             }
+
+            // Gate A's echo recorded at the depth 6 + 1.5·p + 0.25·c mm (scan cell p, law c at its
+            // angle; raster lines 0 and 1 of a raster scan) on a fresh instrument: the position export
+            // gives each law's row that depth, converted at the law's own angle.
+            string Depth(int p, uint c) => (6 + 1.5 * p + 0.25 * c).ToString("F2", CultureInfo.InvariantCulture);
+            string[][] Record(Action<IGroup, Minoza.Model.Inspection.Inspection> configure, string header, params double[] angles)
+            {
+                using (var environment = new ModelEnvironment())
+                {
+                    var group = environment.Controller.Devices.Items[0].Groups[0];
+                    var inspection = (Minoza.Model.Inspection.Inspection)environment.Controller.Inspection;
+                    configure(group, inspection);
+                    environment.StateMachine.StartAcquisition(true);
+                    var groups = FactoryUtilities.CreateDataLayerGroups(environment.Core.InternalDevices[0].ContextGroups);
+                    var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
+                    var scan = (OdatFile)environment.FileAccess.RawCycleFile;
+                    scan.Initialize(cycle, groups, null);
+                    bool raster = inspection.Type.Value == Minoza.Model.Inspection.InspectionType.Raster;
+                    for (int line = 0; line < (raster ? 2 : 1); line++)
+                        for (int p = 0; p < 6; p++)
+                        {
+                            foreach (var law in group.FormationSettings.Contexts.Value)
+                            {
+                                float time = (float)(2e-3 * (6 + 1.5 * p + 0.25 * law.ID) / (group.Velocity.TotalVelocity.Value * Math.Cos(angles[law.ID] * Math.PI / 180)) + law.BeamDelay * 1e-6);
+                                cycle.RawCscanPerContext().DiscreteMemoryZones[(int)law.ID].Fill(new RawCScan { AbsolutePositionPeak = time, AbsolutePositionCrossing = time });
+                            }
+                            scan.WriteAt(raster ? new Position(p, line * angles.Length, PositionUnitType.PositionIndex) : new Position(p), cycle);
+                        }
+                    var files = environment.Controller.FileController;
+                    files.SaveData(new StorageLocation(new StorageDevice(environment.Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File)), "Scan.odat");
+                    group.CScanDataSources[0].Value = CScanDataSource.CreatePositionDataSource(GateID.A);
+                    return DataRows(files.ExportCScanData(environment.Folder, 0), header).Select(row => row.Split('\t')).ToArray();
+                }
+            }
+
+            // A compound of two apertures at 30, 40 and 50° (laws 0 to 5), one line: each row at its
+            // law's angle, not its label's; law 4 (50°, the row labelled 40), cell 0: 6 + 0.25 × 4 = 7.00 mm
+            // (was 7.00 × cos 40° / cos 50° = 8.34).
+            var rows = Record((group, inspection) =>
+            {
+                group.FormationSettings.Type.Value = FormationType.Compound;
+                var compound = group.FormationSettings.Compound.Value;
+                (compound.FirstBeamAngle.Value, compound.LastBeamAngle.Value, compound.BeamAngleStep.Value) = (30, 50, 10);
+                (compound.ElementAperture.Value, compound.LastElement.Value) = (16, 17);
+            }, "Deg / mm", 30, 30, 40, 40, 50, 50);
+            for (int r = 0; r < 6; r++)
+                Assert.Equal(Enumerable.Range(0, 6).Select(p => Depth(p, (uint)(5 - r))), rows[r].Skip(1).Take(6));
+
+            // Raster, 40..60° by 5 (laws 0 to 4), 6 × 15 cells of three lines, lines 0 and 1 recorded;
+            // rows from index cell 14 down, cell i law i % 5 of line i / 5. Law 4 (60°), line 0, scan
+            // cell 0 (row 10): 7.00 mm (was 7.00 × cos 40° / cos 60° = 10.72, every row at 40°).
+            rows = Record((group, inspection) =>
+            {
+                var sectorial = group.FormationSettings.Sectorial.Value;
+                (sectorial.FirstBeamAngle.Value, sectorial.LastBeamAngle.Value, sectorial.BeamAngleStep.Value) = (40, 60, 5);
+                inspection.Type.Value = Minoza.Model.Inspection.InspectionType.Raster;
+                inspection.Encoders[new Minoza.Model.Inspection.Encoder.EncoderIdentifier(1)].Resolution.Value = 40;
+                inspection.Encoders[new Minoza.Model.Inspection.Encoder.EncoderIdentifier(2)].Resolution.Value = 40;
+                (inspection.Patch.ScanResolution.Value, inspection.Patch.ScanStart.Value, inspection.Patch.ScanEnd.Value) = (2, 0, 10);
+                (inspection.Patch.IndexResolution.Value, inspection.Patch.IndexStart.Value, inspection.Patch.IndexEnd.Value) = (5, 0, 14);
+            }, "Deg / mm", 40, 45, 50, 55, 60);
+            Assert.Equal(15, rows.Length);
+            for (int r = 0; r < 15; r++)
+                Assert.Equal(Enumerable.Range(0, 6).Select(p => r < 5 ? "---" : Depth(p, (uint)(14 - r) % 5)), rows[r].Skip(1));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Minoza.DataComponent;
 using Minoza.DataComponent.RawCycleStream;
@@ -22,6 +23,7 @@ namespace Minoza.FileAccess.Export
         public GateParameters FirstGate { get; set; }
         public GateParameters SecondGate { get; set; }
         public IPositionConverter SecondToDistance { get; set; }
+        public Dictionary<int, double> ContextAngles { get; set; }
 
         protected override void OnBeforeExportData(IX3File sourceFile, StreamWriter destinationFile)
         {
@@ -49,9 +51,9 @@ namespace Minoza.FileAccess.Export
             {
                 destinationFile.Write(_converter.IndexAxisToString(indexaxis));
                 destinationFile.Write('\t');
-                if(IndexAxisUnit == UnitType.Degree)
+                if(ContextAngles != null)
                 {
-                    SecondToDistance?.SetAngle(indexaxis);
+                    SecondToDistance?.SetAngle(ContextAngles[contextId]);
                 }
                 indexaxis -= IndexAxisResolution;
 
@@ -110,6 +112,10 @@ namespace Minoza.FileAccess.Export
                 double indexaxisValue = indexaxis * IndexAxisResolution;
                 destinationFile.Write(_converter.IndexAxisToString(indexaxisValue));
                 destinationFile.Write('\t');
+                if(ContextAngles != null)
+                {
+                    SecondToDistance?.SetAngle(ContextAngles[ContextIdMin + contextId]);
+                }
 
                 for(long scanaxis = scanaxisHead; scanaxis <= scanaxisTail; ++scanaxis)
                 {

@@ -1114,6 +1114,7 @@ namespace Minoza.FileAccess.FreedomFile
                     IndexAxisResolution = settings.IndexAxis.Resolution,
                     IndexAxisCellQuantity = settings.IndexAxis.CellQuantity,
                     SecondToDistance = settings.PositionConverter,
+                    ContextAngles = settings.ContextAngles,
                     FirstGate = GetGateParameters(settings.FirstGate),
                     SecondGate = GetGateParameters(settings.SecondGate),
                 };

@@ -90,6 +90,10 @@ namespace Minoza.Model.File.Export
             {
                 depthCursorConverter.Angle =
                     ultrasoundUnitTypeSettings.ContextRefractedAngle;
+                // Each row is converted at its own context's angle, keyed as the beam delays.
+                exportSettings.ContextAngles = CurrentGroup.FormationSettings.Contexts.Value.ToDictionary(
+                    k => (int)k.ID + exportSettings.FirstContextId,
+                    v => v.BeamPositioning.RefractedAngle);
             }
 
             var wedgeDelay = GetWedgeDelay(aScanWindow.Delay);

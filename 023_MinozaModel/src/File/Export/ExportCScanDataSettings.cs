@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Minoza.Model.File.Export
 {
@@ -13,6 +14,7 @@ namespace Minoza.Model.File.Export
         public GateSettings FirstGate { get; set; }
         public GateSettings SecondGate { get; set; }
         public IPositionConverter PositionConverter { get; set; }
+        public Dictionary<int, double> ContextAngles { get; set; }
 
         public ExportCScanDataSettings(string filePath, string dataFileName, DateTime dataFileDate, int amplitudeMultiplier)
             : base(filePath, dataFileName, dataFileDate, amplitudeMultiplier)
