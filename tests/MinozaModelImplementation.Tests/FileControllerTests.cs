@@ -219,6 +219,19 @@ namespace MinozaModelImplementation.Tests
             Assert.Equal(15, rows.Length);
             for (int r = 0; r < 15; r++)
                 Assert.Equal(Enumerable.Range(0, 6).Select(p => r < 5 ? "---" : Depth(p, (uint)(14 - r) % 5)), rows[r].Skip(1));
+
+            // A linear scan at 45°, its laws 0 to 4 in rows numbered 5 to 1 with no unit: row 5 (law 4),
+            // cell 0: 7.00 mm; row 1 (law 0), cell 4: 6 + 1.5 × 4 = 12.00 mm. The export threw
+            // 'Export as None not supported'.
+            rows = Record((group, inspection) =>
+            {
+                group.FormationSettings.Type.Value = FormationType.Linear;
+                var linear = group.FormationSettings.Linear.Value;
+                (linear.ElementAperture.Value, linear.FirstElement.Value, linear.LastElement.Value, linear.ElementStep.Value) = (16, 1, 20, 1);
+                linear.BeamRefractedAngle.Value = 45;
+            }, " / mm", 45, 45, 45, 45, 45);
+            for (int r = 0; r < 5; r++)
+                Assert.Equal(new[] { (5 - r).ToString(CultureInfo.InvariantCulture) }.Concat(Enumerable.Range(0, 6).Select(p => Depth(p, (uint)(4 - r)))), rows[r].Take(7));
         }
 
         [Fact]

@@ -168,6 +168,8 @@ namespace Minoza.FileAccess.Export.Converters
                 case UnitType.Millimeter:
                 case UnitType.Percent: return 2;
                 case UnitType.Degree: return 3;
+                // A linear scan's laws are numbered 1 to N, with no unit.
+                case UnitType.None: return 0;
                 // dB values are printed without decimals, so 12.6 prints as "13".
                 case UnitType.Decibel: return 0;
                 default: throw new NotSupportedException($"Export as {unit} not supported");
