@@ -526,6 +526,11 @@ namespace MinozaBusinessCore.Tests
                 var axes = layout.GetScansOfType<ITotalFocusingMethodEndScan>().Single().DisplayAxes.DataAxes;
                 Assert.Equal(new[] { 1, 25, 0.01, 25 }, new[] { AxisType.Index, AxisType.Scan }
                     .SelectMany(a => new[] { axes[a].ReferenceAxis.Start.Value, axes[a].ReferenceAxis.End.Value }).Select(v => Math.Round(v, 6)));
+                // A zone 20 mm deep (18.7 mm on its 0.2 mm grid) is programmed in acquisition:
+                // 2 x 31.220 mm / 5890 m/s + 1 us = 11601 ns, 11600 ns to 10 ns.
+                programmed = (Minoza.BusinessCore.Programming.Offline.TotalFocusingMethodConfiguration)instrument.Core.Devices.Items[0].GroupConfigurationParameter.DataProgramming.Configuration.TotalFocusingMethod;
+                formation.ComputationZone.DepthMaximum.Value = 20;
+                Assert.Equal(11600, programmed.ElementaryAScanLength, 6);
                 instrument.StateMachine.GoToSetup();
                 Assert.Equal(State.Setup, instrument.Core.CurrentState);
                 ((IDisposable)layout).Dispose();
@@ -540,6 +545,8 @@ namespace MinozaBusinessCore.Tests
                 Assert.IsType<TotalFocusingMethodContextGroup>(instrument.Core.Devices.Items[0].ContextGroups.Single());
                 Assert.Equal((LayoutType.TFMEnd, Minoza.BusinessCore.Pipeline.PipelineStatus.Activated), (display.LayoutId.Value, instrument.Core.DataPipeline.Status));
                 Assert.Single(display.Layout.Selected.Value.GetScansOfType<ITotalFocusingMethodEndScan>());
+                // It is programmed at once over its default zone: 13010 ns, as in setup.
+                Assert.Equal(13010, programmed.ElementaryAScanLength, 6);
             }
 
             Directory.Delete(folder, true);

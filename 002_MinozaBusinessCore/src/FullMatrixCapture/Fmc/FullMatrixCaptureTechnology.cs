@@ -626,6 +626,11 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
 
         internal void GroupAdded(TotalFocusingMethodContextGroup group)
         {
+            if (IsProgrammingOnComputationZoneUpdate())
+            {
+                FinalizeContextGroupsUpdate(true, true);
+            }
+
             _setupChangedEventRaiser.RaiseSetupChangedEvent();
         }
 
