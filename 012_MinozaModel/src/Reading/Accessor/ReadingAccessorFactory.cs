@@ -433,9 +433,11 @@ namespace Minoza.Model.Reading.Accessor
                     return new CScanPositionReadingAccessor(_cScanDataAccessor, readingType);
 
                 // The angle of the selected beam and the amplitude the sensitivity is calibrated
-                // to, as the group holds them.
+                // to, as the group holds them; a group without beams (TFM) has no angle to show.
                 case ReadingType.SelectedAngle:
-                    return new NumericReadingAccessor(_group.InternalContexts.ContextSelector.CurrentContextAngle);
+                    return _group.InternalContexts == null
+                        ? new BasicNumericReadingAccessor(() => double.NaN)
+                        : new NumericReadingAccessor(_group.InternalContexts.ContextSelector.CurrentContextAngle);
 
                 case ReadingType.ReferenceAmplitude:
                     return new NumericReadingAccessor(_group.AmplitudeSettings.ReferenceAmplitude);
