@@ -59,6 +59,17 @@ namespace MinozaModelImplementation.Tests
                 WriteCScanCycle(environment);
                 Assert.Equal(5.7, settings.GetReading(ReadingType.IW).Value, 3);
                 Assert.Equal(UnitType.Millimeter, settings.GetReading(ReadingType.IW).Unit);
+
+                // TFM chosen: its A% takes the group's soft gain, gate A at 51 % with 0 dB reads
+                // 51 x 10^(0/20) = 51 %. Its cycle reaches the readings' 5 Hz configuration under
+                // the group's id.
+                var group = environment.Controller.Devices.Items[0].Groups[0];
+                group.FormationSettings.Type.Value = FormationType.TotalFocusingMethod;
+                settings.ReadingsSetter.SetCurrentReadings(Readings);
+                var tfm = environment.Core.DataPipeline.DataConfigurationCollection.Single(c => c.CycleFrequencyInHertz == 5);
+                WriteCScanCycle(tfm, (int)group.ID, new Dictionary<ReadingType, float> { { ReadingType.APercent, 51f } });
+                Assert.Equal(0, group.AmplitudeSettings.SoftGain.Value);
+                Assert.Equal(51, settings.GetReading(ReadingType.APercent).Value, 3);
             }
         }
 
@@ -160,7 +171,11 @@ namespace MinozaModelImplementation.Tests
             var configuration = environment.Core.DataPipeline.DataConfigurationCollection
                 .Single(c => c.SingleContextCScanDatas.Any(d => d.Configurations.ContainsKey(new CScanDataIdentifier(ReadingType.Thickness))));
             int groupDataId = configuration.SingleContextCScanDatas.First(d => d.Configurations.ContainsKey(new CScanDataIdentifier(ReadingType.Thickness))).GroupDataID;
+            WriteCScanCycle(configuration, groupDataId, values);
+        }
 
+        private static void WriteCScanCycle(DataConfiguration configuration, int groupDataId, Dictionary<ReadingType, float> values)
+        {
             var cscans = new BunchedCScanDataCollectionByContext(new CalibrationTests.EnvelopeSource(), UnitType.None, DataType.Amplitude, groupDataId);
             foreach (var reading in values.Keys)
             {

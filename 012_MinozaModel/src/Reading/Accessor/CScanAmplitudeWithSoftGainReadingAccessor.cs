@@ -14,7 +14,7 @@ namespace Minoza.Model.Reading.Accessor
     {
         #region Private Members
         private readonly IReadOnlyValueProperty<double> _softGainAccessor;
-        private readonly UnitConverter<double> _decibelsToAmplitudeRatioConverter = new UnitConverter<double>(UnitType.Decibel, UnitType.AmplitudeRatio);
+        private readonly UnitConverter<double> _decibelsToAmplitudeRatioConverter = new UnitConverter<double>(UnitType.AmplitudeRatio, UnitType.Decibel);
         #endregion
 
         public CScanAmplitudeWithSoftGainReadingAccessor(ICScanDataAccessor cScanDataAccessor, ReadingType readingType, IReadOnlyValueProperty<double> softGainAccessor)
