@@ -128,6 +128,14 @@ namespace MinozaModelImplementation.Tests
                 environment.StateMachine.PauseOrResume();
                 Assert.Equal(State.Acquisition, environment.StateMachine.CurrentState);
                 Assert.Equal(2, programming.Encoders.Count);
+
+                // Back from calibration both are in acquisition, on the scan's encoders (a
+                // raster's index on encoder 2, the one its scan leaves).
+                environment.StateMachine.GoToCalibration();
+                environment.StateMachine.StartAcquisition(true);
+                Assert.Equal(State.Acquisition, environment.StateMachine.CurrentState);
+                Assert.Equal(State.Acquisition, environment.BusinessStateMachine.CurrentState);
+                Assert.Equal(type == InspectionType.Raster ? new uint[] { 1, 2 } : new uint[] { 1 }, inspection.ConfiguredEncoders.Values.Select(choice => choice.Value.ToUint()));
             }
         }
     }

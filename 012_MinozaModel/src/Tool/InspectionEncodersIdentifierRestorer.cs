@@ -26,7 +26,9 @@ namespace Minoza.Model.Tool
 
         public void Restore()
         {
-            foreach (var encoderIdentifier in _encoderIdentifiers)
+            // A read-only choice (a raster's index on the one encoder the scan leaves) follows
+            // the scan's and is not written back.
+            foreach (var encoderIdentifier in _encoderIdentifiers.Where(pair => !pair.Key.IsReadOnly))
                 encoderIdentifier.Key.Value = encoderIdentifier.Value;
         }
     }
