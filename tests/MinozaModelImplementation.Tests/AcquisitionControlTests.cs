@@ -90,6 +90,29 @@ namespace MinozaModelImplementation.Tests
             }
         }
 
+        [Fact]
+        public void AnInspectionTypeChangedInAcquisitionSetsThePatchAsInSetup()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var inspection = (Inspection)environment.Controller.Inspection;
+                var encoder = inspection.Encoders[new EncoderIdentifier(1)];
+                encoder.Resolution.Value = 12;
+                inspection.ConfiguredEncoders[EncoderAxis.Scan].Value = encoder.Identifier;
+                inspection.Patch.ScanStart.Value = 10;
+                inspection.Patch.ScanEnd.Value = 40;
+                environment.StateMachine.StartAcquisition(true);
+
+                // A raster scan takes the start's 300 mm plate by 1 mm (301 cells), its index on
+                // encoder 2.
+                inspection.Type.Value = InspectionType.Raster;
+                Assert.Equal(0, inspection.Patch.ScanStart.Value);
+                Assert.Equal(300, inspection.Patch.ScanEnd.Value);
+                Assert.Equal(1, inspection.Patch.ScanResolution.Value);
+                Assert.Equal(new EncoderIdentifier(2), inspection.ConfiguredEncoders[EncoderAxis.Index].Value);
+            }
+        }
+
         [Theory]
         [InlineData(InspectionType.OneLineScan)]
         [InlineData(InspectionType.Raster)]

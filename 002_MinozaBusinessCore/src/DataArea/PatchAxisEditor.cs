@@ -8,7 +8,7 @@ namespace Minoza.BusinessCore.DataArea
 
     /// <summary>
     /// Exposes start, end and resolution of one patch axis as bounded values in millimetres,
-    /// writable only while ready to scan or paused.
+    /// writable only in setup and acquisition.
     /// </summary>
     internal sealed class PatchAxisEditor : System.IDisposable
     {
@@ -253,7 +253,7 @@ namespace Minoza.BusinessCore.DataArea
 
         private static bool IsParameterReadonly(State state)
         {
-            return state is not State.Setup and not State.Calibration;
+            return state is not State.Setup and not State.Acquisition;
         }
     }
 }
