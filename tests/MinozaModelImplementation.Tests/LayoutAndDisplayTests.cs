@@ -510,6 +510,22 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void APercentageModeTypedInSetupHoldsTheGatesAtTheLevelShown()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // Gate A shown at 60 % is held at 60 × 100 / 200 = 30 at 200 %, and at
+                // 60 × 100 / 100 = 60 on each beam once 100 % is typed in setup.
+                var gateA = GateHelper.GetGate(environment.Controller.Devices.Items[0].Groups[0], GateID.A);
+                gateA.Threshold.Value = 60;
+                environment.Controller.DisplaySettings.PercentageMode.Value = 100;
+                Assert.Equal(60, gateA.Threshold.Value, 6);
+                var beams = ((IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First()).Contexts;
+                Assert.All(beams, context => Assert.Equal(60, context.Gates.Single(gate => gate.ID == 1).Threshold.Value, 6));
+            }
+        }
+
+        [Fact]
         public void TheDistancePaletteShowsTheThicknessLimitsInMillimetresAndKeepsItsStartNoFurtherThanItsEnd()
         {
             using (var environment = new ModelEnvironment())

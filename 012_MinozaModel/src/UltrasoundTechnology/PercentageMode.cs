@@ -103,10 +103,11 @@ namespace Minoza.Model.UltrasoundTechnology
 
             void SetPercentageMode(double value)
             {
-                // A programmatic Set skips the pause, using the no-op scope, while a change from
-                // the property pauses acquisition for the whole update. Zoom reset and data
-                // clearing happen inside that scope.
-                using (_needToTriggerUpdate ? _pauseAcquisitionScopeWrapperGetter() : EmptyScopeWrapper)
+                // A programmatic Set skips the pause, using the no-op scope, as does a change in
+                // setup or calibration, where acquisition is neither paused nor resumed; a change
+                // from the property in acquisition or analysis pauses acquisition for the whole
+                // update. Zoom reset and data clearing happen inside that scope.
+                using (_needToTriggerUpdate && !StateMachineAccessor.Instance.NotInAnalysisNorAcquisition.Value ? _pauseAcquisitionScopeWrapperGetter() : EmptyScopeWrapper)
                 {
                     _percentageMode = value;
 
