@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using BaseUtil.Net.Utilities;
@@ -10,6 +11,7 @@ using Minoza.BusinessCore.Programming.StateConstraints;
 using Minoza.DataComponent;
 using Minoza.Foundation.Storage;
 using Minoza.Model;
+using Minoza.Model.DigitalInput;
 using Minoza.Model.Display;
 using Minoza.Model.Layout;
 using Minoza.Model.Probe;
@@ -96,6 +98,16 @@ namespace Minoza.Start
             Controller.DelegatedFileAccess = FileAccess;
             Directory.CreateDirectory(Path.Combine(Folder, "Temp"));
             FileAccess.CreateStreams(new StorageLocation(new StorageDevice(Folder), "Temp", AccessRights.ReadOnly, nameof(LocationTypes.Temporary)));
+
+            // The device's digital inputs do what the program does: toggle acquisition and analysis
+            // as the state machine's pause does, save the scan into the data folder as the file
+            // service's save does, under the next name of the file controller's generator.
+            var fileController = Controller.FileController;
+            Controller.Devices.Items[0].UpdateDigitalInputActions(new Dictionary<DigitalInputCommand, Action>
+            {
+                { DigitalInputCommand.ToggleAcquisitionAnalysisState, StateMachine.PauseOrResume },
+                { DigitalInputCommand.SaveData, () => fileController.SaveData(storage.Data, fileController.SaveNameGenerator.GetNextDate(storage.Data) + fileController.DataFileExtension()) },
+            });
         }
 
         public void Dispose()

@@ -1,9 +1,13 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Pipeline;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.Model;
+using Minoza.Model.DigitalInput;
 using Minoza.Model.Inspection;
 using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.Reading;
@@ -88,6 +92,39 @@ namespace MinozaModelImplementation.Tests
                 encoder.Type.Value = EncoderType.Quad;
                 Assert.Equal(EncoderType.Quad, Programmed());
             }
+        }
+
+        [Fact]
+        public void TheDeviceDigitalInputsToggleAcquisitionAndAnalysisAndSaveTheScan()
+        {
+            // The inputs' actions are posted to the thread the instrument was started on, here
+            // one where posted work runs at once.
+            var testContext = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new InlineContext());
+            using (var environment = new ModelEnvironment())
+            {
+                SynchronizationContext.SetSynchronizationContext(testContext);
+                // A rising edge runs the action of the device's command for the input's choice.
+                var selection = ((Minoza.Model.Device)environment.Controller.Devices.Items[0]).DigitalInputSelection;
+                var commands = (BusinessDigitalInputCommandPool)typeof(DigitalInputSelection).GetField("_businessDigitalInputCommandPool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(selection);
+                void Rising(DigitalInputCommand command) => ((Minoza.BusinessCore.DigitalInput.DigitalInputCustomCommand)commands.GetCommand(command)).Action();
+                environment.StateMachine.StartAcquisition(true);
+
+                Rising(DigitalInputCommand.ToggleAcquisitionAnalysisState);
+                Assert.Equal(State.Analysis, environment.StateMachine.CurrentState);
+                Rising(DigitalInputCommand.ToggleAcquisitionAnalysisState);
+                Assert.Equal(State.Acquisition, environment.StateMachine.CurrentState);
+
+                // The scan is saved into the data folder, and is then analysed.
+                Rising(DigitalInputCommand.SaveData);
+                Assert.Single(Directory.GetFiles(Path.Combine(environment.Folder, "Data"), "*" + environment.Controller.FileController.DataFileExtension()));
+                Assert.Equal(State.Analysis, environment.StateMachine.CurrentState);
+            }
+        }
+
+        private sealed class InlineContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => d(state);
         }
 
         [Fact]
