@@ -416,13 +416,13 @@ namespace Minoza.SetupHistoryConverter
                 destination = Activator.CreateInstance(toType);
             }
 
-            FieldInfo[] fromFields = fromType.GetFields();
+            MemberInfo[] fromFields = GetFieldsAndProperties(fromType);
             if (fromFields.Length == 0)
             {
                 return destination;
             }
 
-            FieldInfo[] toFields = toType.GetFields();
+            MemberInfo[] toFields = GetFieldsAndProperties(toType);
             if (toFields.Length == 0)
             {
                 return destination;
@@ -432,7 +432,7 @@ namespace Minoza.SetupHistoryConverter
             {
                 // Static fields and any field named Version keep the values the destination type
                 // sets itself, so the version stamp is never copied from the source.
-                if (toField.IsStatic || toField.Name == "Version") continue;
+                if ((toField as FieldInfo)?.IsStatic == true || toField.Name == "Version") continue;
 
                 // Destination fields without a same-named source field keep their default; source
                 // fields missing from the destination are dropped.
@@ -448,14 +448,26 @@ namespace Minoza.SetupHistoryConverter
             return destination;
         }
 
-        private static void SetFieldValue(FieldInfo fromField, FieldInfo toField, object source, ref object destination, ConvertersByTypeName convertersByTypeName)
+        private static void SetFieldValue(MemberInfo fromField, MemberInfo toField, object source, ref object destination, ConvertersByTypeName convertersByTypeName)
         {
-            object sourceValue = fromField.GetValue(source);
+            object sourceValue = fromField is PropertyInfo fromProperty ? fromProperty.GetValue(source) : ((FieldInfo)fromField).GetValue(source);
 
-            var toFieldType = toField.FieldType;
-            var fromFieldType = fromField.FieldType;
+            var toFieldType = (toField as PropertyInfo)?.PropertyType ?? ((FieldInfo)toField).FieldType;
+            var fromFieldType = (fromField as PropertyInfo)?.PropertyType ?? ((FieldInfo)fromField).FieldType;
 
-            toField.SetValue(destination, Convert(fromFieldType, toFieldType, sourceValue, convertersByTypeName));
+            object value = Convert(fromFieldType, toFieldType, sourceValue, convertersByTypeName);
+            if (toField is PropertyInfo toProperty) toProperty.SetValue(destination, value);
+            else ((FieldInfo)toField).SetValue(destination, value);
+        }
+
+        /// <summary>
+        /// The public fields, then the public read-write properties without index: some setup
+        /// classes keep their values in properties (R28's software information, specimen, weld,
+        /// probe assembly and version; GeoCoordinateSetup from R25 on).
+        /// </summary>
+        private static MemberInfo[] GetFieldsAndProperties(Type type)
+        {
+            return type.GetFields().Concat<MemberInfo>(type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanRead && p.GetSetMethod() != null && p.GetIndexParameters().Length == 0)).ToArray();
         }
 
         private static object ConvertIfGeneric(Type fromType, Type toType, object source, ConvertersByTypeName convertersByTypeName)
@@ -609,7 +621,7 @@ namespace Minoza.SetupHistoryConverter
         /// <summary>
         /// Returns the first field with the exact, case-sensitive name, or null.
         /// </summary>
-        private static FieldInfo GetFieldByName(IEnumerable<FieldInfo> fields, string name)
+        private static MemberInfo GetFieldByName(IEnumerable<MemberInfo> fields, string name)
         {
             foreach (var field in fields)
             {

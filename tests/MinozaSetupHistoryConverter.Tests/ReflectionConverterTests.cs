@@ -5,7 +5,8 @@ using Xunit;
 
 namespace Tests.V1_0R0
 {
-    public class Inner { public int Count; }
+    // Kept in a property, as R28's setup classes keep their values; the next revision has a field.
+    public class Inner { public int Count { get; set; } }
     public class Foo { public string Name; public int Size; public Inner Inner; public List<Inner> Items; }
 }
 

@@ -76,7 +76,7 @@ namespace ModelSetupHistory.Tests
         [Fact]
         public void SetupSavedAtR35KeepsItsValues()
         {
-            var setup = new V1_0R35.Setup.ModelSetup { SaveFileName = "b" };
+            var setup = new V1_0R35.Setup.ModelSetup { SaveFileName = "b", GeoCoordinate = new V1_0R35.Setup.GeoCoordinateSetup { Latitude = 45.5, Longitude = -73.6 } };
             setup.EncoderPresetSetup.PresetId = V1_0R35.Setup.Enums.EncoderPresetId.Wire_Encoder;
             setup.DeviceSetups.Add(new V1_0R35.Setup.DeviceSetup());
             setup.DeviceSetups[0].GroupSetups.GroupSetupList.Add(new V1_0R35.Setup.GroupSetup { ID = 4, UserName = "group 4" });
@@ -84,6 +84,7 @@ namespace ModelSetupHistory.Tests
             var current = Upgrade(setup);
 
             Assert.Equal("b", current.SaveFileName);
+            Assert.Equal((45.5, -73.6), (current.GeoCoordinate.Latitude, current.GeoCoordinate.Longitude));
             Assert.Equal(Current.Enums.EncoderPresetId.Wire_Encoder, current.EncoderPresetSetup.PresetId);
             Assert.Equal("group 4", current.DeviceSetups.Single().GroupSetups.GroupSetupList.Single().UserName);
         }
