@@ -229,13 +229,15 @@ public sealed class BusinessCore : IBusinessCore, IDisposable, IInspectionTypeCh
                     using (_backupAndCompareGenerator.GetScopeForApplySetup())
                     {
                         ApplySpecimenSetup(setup.SpecimenSetup);
-                        ApplyDataFileAreaSetup(setup);
                         _dataStorageType.SetValue(setup.DataStorageType.Convert());
                         var inspectionType = setup.EncodingSetup.InspectionType.Convert();
-                        // Specimen and data-area setup are applied first because the devices
-                        // receive the freshly built specimen and the inspection type converted
-                        // from the same setup.
+                        // The specimen is applied first because the devices receive the freshly
+                        // built specimen and the inspection type converted from the same setup.
                         _devices.ApplySetup(setup.DeviceSetups, _specimenValue, inspectionType, hasReceiverMaps);
+                        // The data area comes after the groups: each lays its laws out on it (a
+                        // fresh group its default ones first), which in a raster rounds the index
+                        // axis up to a multiple of that law count.
+                        ApplyDataFileAreaSetup(setup);
                         _encoding.ApplySetup(setup.EncodingSetup);
                         _acquisitionSettings.ApplySetup(setup.AcquisitionSettingsSetup);
                         // Runs last because the contexts-per-cycle count is read from the first

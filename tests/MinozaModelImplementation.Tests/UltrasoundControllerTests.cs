@@ -120,6 +120,29 @@ namespace MinozaModelImplementation.Tests
                 requestedOnly.Business.DeviceSetups[0].ContextGroupSetups[0].AScanRange = 300000;
                 controller.ApplySetup(requestedOnly);
                 Assert.Equal(400000, controller.ExtractFullSetup().Business.DeviceSetups[0].ContextGroupSetups[0].AScanRange);
+
+                // The first group alone at 40..60° by 5 (5 beams) in a raster, scan 0..10 by 2 mm,
+                // index 0..14 mm in lines of 5 one-millimetre cells, saved and opened again: the
+                // load's fresh group lays its 31 default laws out on the way, and the patch comes
+                // back at 6 × 15 cells, index 0..14 mm.
+                environment.StateMachine.GoToSetup();
+                device.Groups.Remove(device.Groups[1]);
+                var sectorial = device.Groups[0].FormationSettings.Sectorial.Value;
+                sectorial.FirstBeamAngle.Value = 40;
+                sectorial.LastBeamAngle.Value = 60;
+                sectorial.BeamAngleStep.Value = 5;
+                var inspection = (Minoza.Model.Inspection.Inspection)controller.Inspection;
+                inspection.Type.Value = Minoza.Model.Inspection.InspectionType.Raster;
+                inspection.Encoders[new Minoza.Model.Inspection.Encoder.EncoderIdentifier(1)].Resolution.Value = 40;
+                inspection.Encoders[new Minoza.Model.Inspection.Encoder.EncoderIdentifier(2)].Resolution.Value = 40;
+                inspection.Patch.ScanResolution.Value = 2;
+                inspection.Patch.ScanEnd.Value = 10;
+                inspection.Patch.IndexResolution.Value = 5;
+                inspection.Patch.IndexEnd.Value = 14;
+                environment.FileAccess.SaveSetup(folder, "Raster" + FileExtensions.FreedomSetupExtension, false);
+                Assert.Empty(files.LoadSetup(folder, "Raster" + FileExtensions.FreedomSetupExtension, false).OpenError);
+                var patch = environment.Core.DataArea.Patch;
+                Assert.Equal((6, 15, 14.0), (patch.ScanAxis.Count, patch.IndexAxis.Count, patch.IndexAxis.End));
             }
         }
 
