@@ -19,6 +19,7 @@ using Minoza.Model.Layout.Cursors;
 using Minoza.Model.Layout.Disposition;
 using Minoza.Model.Layout.Scans;
 using Minoza.Model.Layout.Utils;
+using Minoza.Model.Probe;
 using Minoza.Model.Reading;
 using Minoza.Model.Setup;
 using Minoza.Model.Specimen;
@@ -414,6 +415,44 @@ namespace MinozaModelImplementation.Tests
                 sscanIndex.Zoom.SetZoomPan(2, 0.25);
                 Assert.Equal(149.9622, sscanIndex.Zoom.ZoomStart.Value, 4);
                 Assert.Equal(175.8109, sscanIndex.Zoom.ZoomEnd.Value, 4);
+            }
+        }
+
+        [Fact]
+        public void TheTfmViewsShowOverTheZone()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // A 32-element, 0.6 mm pitch, 5 MHz array from the user catalog, TFM chosen over the
+                // default zone (1..25 mm across, 0.01..25 mm deep); a one-line scan in 2 mm cells from
+                // 10 mm.
+                var catalog = environment.Controller.ProbeSources;
+                var device = environment.Controller.Devices.Items[0];
+                var group = device.Groups[0];
+                var key = new ProbeKey(ProbeKeyType.Probe, "Test", "L32", "1", "", "", ProbeConfigurationType.SingleLinearArray);
+                var transducer = catalog.ProbeFactory.CreateEditable(key);
+                transducer.MultiElementTransducer.PrimaryAxis.ElementQuantity.Value = 32;
+                transducer.MultiElementTransducer.PrimaryAxis.ElementLength.Value = 0.6;
+                transducer.MultiElementTransducer.ProbeFrequency.Value = 5;
+                catalog.UserSource.Add(transducer);
+                group.SourceProbeAssembly.Value.Pulser.ConfiguredTransducer.Value = catalog.UserSource[key];
+                group.FormationSettings.Type.Value = FormationType.TotalFocusingMethod;
+                environment.Controller.Inspection.Patch.ScanStart.Value = 10;
+                environment.Controller.Inspection.Patch.ScanResolution.Value = 2;
+                environment.StateMachine.StartAcquisition(true);
+                var display = environment.Controller.DisplaySettings;
+                display.Layout.Selected.Value.Show();
+
+                // In acquisition the top view takes the TFM amplitude palette (delay and sum).
+                TScan Show<TScan>(LayoutType type)
+                {
+                    display.LayoutId.Value = type;
+                    display.Layout.Selected.Value.Show();
+                    return display.Layout.Selected.Value.GetScansOfType<TScan>().Single();
+                }
+                var top = Show<ITotalFocusingMethodScrollingScan>(LayoutType.TFMTop);
+                Assert.Equal(PaletteType.TFMAmplitude, top.ActivePaletteType);
+                Assert.Equal(PaletteType.TFMAmplitude, top.DisplayAxes.PaletteAxes.Keys.Single());
             }
         }
 

@@ -64,7 +64,7 @@ namespace Minoza.Model.Layout.Scans
                 }
                 else
                 {
-                    return PaletteType.Amplitude;
+                    return PaletteType.TFMAmplitude;
                 }
             }
         }
