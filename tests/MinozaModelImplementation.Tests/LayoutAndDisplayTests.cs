@@ -442,17 +442,30 @@ namespace MinozaModelImplementation.Tests
                 environment.StateMachine.StartAcquisition(true);
                 var display = environment.Controller.DisplaySettings;
                 display.Layout.Selected.Value.Show();
+                using (var cursors = device.CursorPositions.CreateAccessorPair(AxisType.VolumetricDepth, group.ID))
+                {
+                    cursors.Reference.Value = 5;
+                    cursors.Measure.Value = 12;
+                }
 
-                // In acquisition the top view takes the TFM amplitude palette (delay and sum).
+                // In acquisition the top view takes the TFM amplitude palette (delay and sum), and the
+                // side view spans the zone's depth with the depth cursors at 5 and 12 mm.
                 TScan Show<TScan>(LayoutType type)
                 {
                     display.LayoutId.Value = type;
                     display.Layout.Selected.Value.Show();
                     return display.Layout.Selected.Value.GetScansOfType<TScan>().Single();
                 }
+                double[] Depths(IScan scan, Orientation orientation)
+                {
+                    var depth = scan.DisplayAxes.DataAxes[AxisType.VolumetricDepth].ReferenceAxis;
+                    var cursors = scan.Cursors.Where(cursor => cursor.LineOrientation == orientation).Select(cursor => cursor.Value.Value).OrderBy(mm => mm);
+                    return new[] { depth.Start.Value, depth.End.Value }.Concat(cursors).Select(mm => Math.Round(mm, 6)).ToArray();
+                }
                 var top = Show<ITotalFocusingMethodScrollingScan>(LayoutType.TFMTop);
                 Assert.Equal(PaletteType.TFMAmplitude, top.ActivePaletteType);
                 Assert.Equal(PaletteType.TFMAmplitude, top.DisplayAxes.PaletteAxes.Keys.Single());
+                Assert.Equal(new[] { 0.01, 25, 5, 12 }, Depths(Show<ITotalFocusingMethodScrollingScan>(LayoutType.TFMSide), Orientation.Horizontal));
             }
         }
 

@@ -12,7 +12,7 @@ using IAScanWindow = Minoza.Model.UltrasoundTechnology.IAScanWindow;
 
 namespace Minoza.Model.Position {
   /// <summary>
-  /// Holds one position per axis and position type for a group: measure and reference for eight
+  /// Holds one position per axis and position type for a group: measure and reference for nine
   /// axes, and data positions for Scan, VelocityScan and Index.
   /// </summary>
   internal class GroupPositionCollection : IGroupPositionCollection {
@@ -97,6 +97,7 @@ namespace Minoza.Model.Position {
       CreatePosition(AxisType.Angle, PositionType.Measure);
       CreatePosition(AxisType.Index, PositionType.Measure);
       CreatePosition(AxisType.VolumetricIndex, PositionType.Measure);
+      CreatePosition(AxisType.VolumetricDepth, PositionType.Measure);
     }
 
     private void CreateAllReferencePositions() {
@@ -108,6 +109,7 @@ namespace Minoza.Model.Position {
       CreatePosition(AxisType.Angle, PositionType.Reference);
       CreatePosition(AxisType.Index, PositionType.Reference);
       CreatePosition(AxisType.VolumetricIndex, PositionType.Reference);
+      CreatePosition(AxisType.VolumetricDepth, PositionType.Reference);
     }
 
     private void CreateAllDataPositions() {
