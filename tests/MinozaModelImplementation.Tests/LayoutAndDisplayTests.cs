@@ -448,8 +448,9 @@ namespace MinozaModelImplementation.Tests
                     cursors.Measure.Value = 12;
                 }
 
-                // In acquisition the top view takes the TFM amplitude palette (delay and sum), and the
-                // side view spans the zone's depth with the depth cursors at 5 and 12 mm.
+                // In acquisition the top view takes the TFM amplitude palette (delay and sum), the side
+                // view spans the zone's depth with the depth cursors at 5 and 12 mm, and so does the
+                // TFM A-scan.
                 TScan Show<TScan>(LayoutType type)
                 {
                     display.LayoutId.Value = type;
@@ -466,6 +467,7 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(PaletteType.TFMAmplitude, top.ActivePaletteType);
                 Assert.Equal(PaletteType.TFMAmplitude, top.DisplayAxes.PaletteAxes.Keys.Single());
                 Assert.Equal(new[] { 0.01, 25, 5, 12 }, Depths(Show<ITotalFocusingMethodScrollingScan>(LayoutType.TFMSide), Orientation.Horizontal));
+                Assert.Equal(new[] { 0.01, 25, 5, 12 }, Depths(Show<ITFMAscan>(LayoutType.TFMAEnd), Orientation.Vertical));
             }
         }
 

@@ -1736,7 +1736,7 @@ namespace Minoza.Model.Layout
                 {
                     AxesConfiguration = new List<LayoutAxisConfiguration>
                     {
-                        CreateAxisConfiguration(AxisType.Ultrasound, OrientationType.Horizontal, createCursors: true, showRuler: true, showZoom: true, showGateIndicators: true),
+                        CreateAxisConfiguration(AxisType.VolumetricDepth, OrientationType.Horizontal, createCursors: true, showRuler: true, showZoom: true, showGateIndicators: true),
                         CreateAxisConfiguration(AxisType.Amplitude, OrientationType.Vertical, createCursors: true, showRuler: true, showZoom: true, showGateIndicators: true)
                     },
                     RotationAngle = rotationAngle
