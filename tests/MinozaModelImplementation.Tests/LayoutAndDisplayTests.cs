@@ -419,13 +419,13 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void TheTfmViewsShowOverTheZone()
+        public void TheTfmViewsShowOverTheZoneAndTheScanIsSavedAfterThem()
         {
             using (var environment = new ModelEnvironment())
             {
-                // A 32-element, 0.6 mm pitch, 5 MHz array from the user catalog, TFM chosen over the
-                // default zone (1..25 mm across, 0.01..25 mm deep); a one-line scan in 2 mm cells from
-                // 10 mm.
+                // A 32-element, 0.6 mm pitch, 5 MHz array from the user catalog, TFM chosen in setup
+                // over the default zone (1..25 mm across, 0.01..25 mm deep), which shows TFMEnd; a
+                // one-line scan in 2 mm cells from 10 mm.
                 var catalog = environment.Controller.ProbeSources;
                 var device = environment.Controller.Devices.Items[0];
                 var group = device.Groups[0];
@@ -468,6 +468,24 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(PaletteType.TFMAmplitude, top.DisplayAxes.PaletteAxes.Keys.Single());
                 Assert.Equal(new[] { 0.01, 25, 5, 12 }, Depths(Show<ITotalFocusingMethodScrollingScan>(LayoutType.TFMSide), Orientation.Horizontal));
                 Assert.Equal(new[] { 0.01, 25, 5, 12 }, Depths(Show<ITFMAscan>(LayoutType.TFMAEnd), Orientation.Vertical));
+
+                // Back on TFMEnd, positions 0..5 recorded and saved: the file is written and analysis
+                // entered (the end view bound in setup and let go in acquisition kept its handler,
+                // which threw on entering analysis).
+                Show<ITotalFocusingMethodEndScan>(LayoutType.TFMEnd);
+                var groups = FactoryUtilities.CreateDataLayerGroups(environment.Core.InternalDevices[0].ContextGroups);
+                var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
+                var file = (OdatFile)environment.FileAccess.RawCycleFile;
+                file.Initialize(cycle, groups, null);
+                for (int position = 0; position < 6; position++)
+                {
+                    RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(position + 1));
+                    file.WriteAt(new Minoza.DataComponent.Position(position), cycle);
+                }
+                var data = new StorageLocation(new StorageDevice(environment.Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File));
+                environment.Controller.FileController.SaveData(data, "Tfm.odat");
+                Assert.True(System.IO.File.Exists(System.IO.Path.Combine(data.FullPath, "Tfm.odat")));
+                Assert.Equal(Minoza.Model.State.Analysis, environment.StateMachine.CurrentState);
             }
         }
 

@@ -103,10 +103,9 @@ namespace Minoza.Model.Layout.Scans
 
             BindToConfiguration();
 
-            // The state-change handler is attached only when the state is not CONTINUE at bind
-            // time; UnbindConfiguration checks the same condition to detach it, so both checks
-            // must stay in step.
-            if (_currentScanConfiguration.CurrentState != State.Acquisition) _currentScanConfiguration.StateMachine.StateChanged += OnStateChanged;
+            // The state-change handler is attached on every binding, whatever the state, and
+            // UnbindConfiguration detaches it; it acts only on entering analysis.
+            _currentScanConfiguration.StateMachine.StateChanged += OnStateChanged;
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_currentScanConfiguration.ZoomingModeStatus, OnZoomingModeStatusChanged));
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_currentScanConfiguration.ShowCursors, UpdateCursorsVisibility));
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_currentScanConfiguration.ShowCursorValues, UpdateCursorLabelsVisibility));
@@ -268,10 +267,8 @@ namespace Minoza.Model.Layout.Scans
             ClearAndDisposeCursors();
             Zoom.UnlinkAll();
 
-            // Mirrors the condition used when subscribing in BindToConfiguration; if the state
-            // changed to or from CONTINUE in between, the subscribe and unsubscribe no longer
-            // match.
-            if (_currentScanConfiguration.CurrentState != State.Acquisition) _currentScanConfiguration.StateMachine.StateChanged -= OnStateChanged;
+            // Detached whatever the state, as BindToConfiguration attached it.
+            _currentScanConfiguration.StateMachine.StateChanged -= OnStateChanged;
 
             base.UnbindConfiguration();
         }
