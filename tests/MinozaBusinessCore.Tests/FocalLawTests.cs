@@ -547,6 +547,20 @@ namespace MinozaBusinessCore.Tests
                 Assert.Single(display.Layout.Selected.Value.GetScansOfType<ITotalFocusingMethodEndScan>());
                 // It is programmed at once over its default zone: 13010 ns, as in setup.
                 Assert.Equal(13010, programmed.ElementaryAScanLength, 6);
+
+                // Tandem on steel: BusinessCore fires shear twice in transmission and once in
+                // reception, the wave set TTT, which the choice offers, also once the group is
+                // rebuilt from its setup.
+                groups[0].FormationSettings.TotalFocusingMethod.Value.UpdateInspectionTechnique(Minoza.Model.Inspection.InspectionTechnique.Tandem);
+                var tandem = (TotalFocusingMethodContextGroup)instrument.Core.Devices.Items[0].ContextGroups.Single();
+                Assert.Equal("Shear Shear, Shear", string.Join(" ", tandem.WaveTypesInTransmission) + ", " + string.Join(" ", tandem.WaveTypesInReception));
+                var setup = instrument.Controller.ExtractFullSetup();
+                var colors = new Minoza.Model.Setup.PaletteSetup { MainColors = { "000000", "ffffff" } };
+                setup.Model.GeneralDisplay.PalettesSetup = new Minoza.Model.Setup.PalettesSetup { AmplitudePalettes = colors, PositionPalettes = colors, TofdPalettes = colors };
+                var ttt = Minoza.Model.UltrasoundTechnology.TotalFocusingMethod.WaveTypeSets.TTT;
+                Assert.Equal(ttt, groups[0].FormationSettings.TotalFocusingMethod.Value.WaveSets.Value);
+                instrument.Controller.ApplySetup(setup);
+                Assert.Equal(ttt, groups[0].FormationSettings.TotalFocusingMethod.Value.WaveSets.Value);
             }
 
             Directory.Delete(folder, true);

@@ -35,10 +35,10 @@ namespace Minoza.Model.Tool.Converter
                     .Add(WaveTypeSets.TLT, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.ShearLongitudinal, WaveTypeSet.Shear))
                     .Add(WaveTypeSets.LLT, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.LongitudinalLongitudinal, WaveTypeSet.Shear))
                     .Add(WaveTypeSets.TLL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.LongitudinalShear, WaveTypeSet.ShearShear))
-                    .Add(WaveTypeSets.LLL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.Longitudinal, WaveTypeSet.Shear))
+                    .Add(WaveTypeSets.LLL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.LongitudinalLongitudinal, WaveTypeSet.Longitudinal))
                     .Add(WaveTypeSets.TTTTT, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.Longitudinal, WaveTypeSet.ShearShearShear))
                     .Add(WaveTypeSets.LLLL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.LongitudinalLongitudinal, WaveTypeSet.LongitudinalLongitudinal))
-                    .Add(WaveTypeSets.TTT, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.LongitudinalLongitudinal, WaveTypeSet.ShearShear))
+                    .Add(WaveTypeSets.TTT, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.ShearShear, WaveTypeSet.Shear))
                     .BuildBidirectionalDictionary();
         }
     }

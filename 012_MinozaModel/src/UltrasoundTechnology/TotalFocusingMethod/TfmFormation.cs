@@ -52,7 +52,8 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
             WaveTypeSets.LTT,
             WaveTypeSets.TLL,
             WaveTypeSets.TT,
-            WaveTypeSets.LLL
+            WaveTypeSets.LLL,
+            WaveTypeSets.TTT
         };
 
         internal static readonly WaveTypeSets[] DmaDlaPulseEchoWaveSets = {
