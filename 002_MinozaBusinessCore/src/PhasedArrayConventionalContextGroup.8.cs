@@ -190,11 +190,12 @@ namespace Minoza.BusinessCore
                 _configParams.DataProgramming.Configuration.AScan.FillProgrammedAScanRangeCache(GroupIdentifier);
             }
 
-            // Reapplying the window in time keeps the displayed signal at the same nanosecond
-            // positions while the depth it maps to follows the new velocity.
-            AScanWindow.SetInTime(startInTime, rangeInTime, scaleFactor);
-
             _onVelocityChanged?.Invoke(this);
+
+            // Reapplying the window in time keeps the displayed signal at the same nanosecond
+            // positions while the depth it maps to follows the new velocity; the laws of the new
+            // velocity are computed first, since the window's start limits are read from them.
+            AScanWindow.SetInTime(startInTime, rangeInTime, scaleFactor);
 
             // While a setup is being applied, gate positions come from the setup itself, so
             // rescaling them here would distort the loaded values.

@@ -325,6 +325,16 @@ namespace MinozaBusinessCore.Tests
                 // 40 mm sound path in the part, 11.9 µs.
                 Assert.Equal(2 * (times.Max() - 0.04 / 3230) * 1e6, law.BeamDelay, 2);
                 Assert.Equal(11.9, law.BeamDelay, 2);
+
+                // Gold's shear velocity, 1200 m/s, is under the wedge's floor, 2330 sin 70° = 2189.5 m/s,
+                // where the 70° beam grazes the part and the window refuses start limits that cross.
+                // Mild steel chosen next gives its own laws: the 60° law 2 x (t - 40 mm / 3240 m/s) = 11.87 µs.
+                var specimen = instrument.Controller.Specimen;
+                Action<string> choose = key => specimen.Material.Value = specimen.Material.AvailableValues.Single(m => m.Key.Value == key);
+                Record.Exception(() => choose("Gold"));
+                Assert.Equal(2189.5, group.Velocity.TotalVelocity.Value, 1);
+                choose("Steel_Mild");
+                Assert.Equal(11.87, ExtractLaws(instrument.Core, device.ContextGroups[0]).Single(l => Math.Round(l.RefractedAngle) == 60).BeamDelay, 2);
             }
 
             Directory.Delete(folder, true);
