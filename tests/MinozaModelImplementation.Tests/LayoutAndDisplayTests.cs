@@ -248,6 +248,38 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void GroupsRemovedInAcquisitionGoEverywhereAndTheLayoutShowsARemainingGroup()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // Four sectorial groups GR-1..GR-4 (ids 0..3) in acquisition, ABCS shown on GR-3.
+                var device = environment.Controller.Devices.Items[0];
+                for (int i = 0; i < 3; i++)
+                    device.PhasedArrayTechnology.CreateGroup(Minoza.Model.UltrasoundTechnology.Technology.PhasedArrayUltrasound, device.Groups[0].SourceProbeAssembly.Value);
+                environment.StateMachine.StartAcquisition(true);
+                var display = environment.Controller.DisplaySettings;
+                display.LayoutId.Value = LayoutType.ABCS;
+                LayoutUtils.ShowLayout(display.Layout.Selected.Value);
+                device.Groups.CurrentSelection.Value = device.Groups[2];
+
+                // GR-2 removed, then the current GR-3: each goes from the model, from BusinessCore
+                // (the rest renumbered from 0) and from the Offline programming, and the layout runs
+                // on GR-3, then on GR-1.
+                var core = environment.Core.InternalDevices[0];
+                var programming = (Minoza.BusinessCore.Programming.Offline.DataLayerConfiguration)core.GroupConfigurationParameter.DataProgramming.Configuration;
+                foreach (var (removed, left, shown) in new[] { (1, "0@0 2@1 3@2", 2u), (1, "0@0 3@1", 0u) })
+                {
+                    device.Groups.Remove(device.Groups[removed]);
+                    Assert.Equal(left, string.Join(" ", core.ContextGroups.Select(g => g.ID + "@" + g.GroupIdentifier.ProgrammingIndex)));
+                    Assert.Equal(core.ContextGroups.Select(g => g.ID), device.Groups.Select(g => g.ID));
+                    Assert.Equal(core.ContextGroups.Count, (int)programming.GetGroupQuantity());
+                    Assert.Equal(PipelineStatus.Activated, environment.Core.DataPipeline.Status);
+                    Assert.All(display.Layout.Selected.Value.GetScansOfType<IScan>(), scan => Assert.Equal(shown, scan.GroupId));
+                }
+            }
+        }
+
+        [Fact]
         public void ARectifiedConventionalGroupsBScanTakesTheAmplitudePaletteAndATofdOneTheRFPaletteAndItsHyperbolicCursor()
         {
             using (var environment = new ModelEnvironment())

@@ -67,7 +67,7 @@ namespace Minoza.Model.UltrasoundTechnology
         #endregion
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;
-        // Raised before a group's business group is swapped (PA to TFM and back).
+        // Raised before a group's business group is swapped (PA to TFM and back) or removed.
         internal event Action BusinessGroupChanging;
         public IChoiceProperty<IGroup> CurrentSelection => _groupSelector;
 
@@ -543,6 +543,8 @@ namespace Minoza.Model.UltrasoundTechnology
                 return;
             }
 
+            BusinessGroupChanging?.Invoke();
+
             // The business removal runs with collection events ignored, so
             // OnGroupsCollectionChanged does not remove and dispose the model group a second time.
             // The model group is removed by hand just below.
@@ -570,6 +572,11 @@ namespace Minoza.Model.UltrasoundTechnology
             } while (index != -1);
 
             OnGroupQuantityChanged();
+            // The layout let go above is shown again on the current group, as leaving setup does.
+            if (_groupCollection.Count > 0)
+            {
+                ForceCurrentGroupChange();
+            }
         }
 
         public void RemoveAllGroups()
