@@ -11,6 +11,7 @@ using Minoza.DataLayerToolbox.RawCycleData;
 using Minoza.Foundation.Storage;
 using Minoza.Model;
 using Minoza.Model.File;
+using Minoza.Model.Playback;
 using Minoza.Model.Probe;
 using Minoza.Model.Setup;
 using Minoza.Model.Tool;
@@ -44,6 +45,8 @@ namespace MinozaModelImplementation.Tests
         [Fact]
         public void TheScanIsSavedToADataFileLoadedBackPreviewedAndExportedToCsv()
         {
+            var written = new List<short[]>();
+            byte[] saved;
             using (var environment = new ModelEnvironment())
             {
                 var files = environment.Controller.FileController;
@@ -64,7 +67,6 @@ namespace MinozaModelImplementation.Tests
                 var groups = FactoryUtilities.CreateDataLayerGroups(environment.Core.InternalDevices[0].ContextGroups);
                 int contexts = groups[0].AscanCount;
                 var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
-                var written = new List<short[]>();
                 var scan = (OdatFile)environment.FileAccess.RawCycleFile;
                 scan.Initialize(cycle, groups, null);
                 for (int i = 0; i < CycleCount; i++)
@@ -89,6 +91,7 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(State.Analysis, environment.StateMachine.CurrentState);
                 var preview = files.PreviewFile(path);
                 Assert.Equal((name, new FileInfo(path).Length), (preview.FileName, preview.Size));
+                saved = File.ReadAllBytes(path);
 
                 var opened = files.LoadData(data, name, false);
                 Assert.Empty(opened.OpenError);
@@ -232,6 +235,23 @@ namespace MinozaModelImplementation.Tests
             }, " / mm", 45, 45, 45, 45, 45);
             for (int r = 0; r < 5; r++)
                 Assert.Equal(new[] { (5 - r).ToString(CultureInfo.InvariantCulture) }.Concat(Enumerable.Range(0, 6).Select(p => Depth(p, (uint)(4 - r)))), rows[r].Take(7));
+
+            // Opened on a fresh instrument and shown as the display shows it, the scan is played
+            // through: its cycles handed to the engine, then the one at the data cursor (position 0).
+            using (var environment = new ModelEnvironment())
+            {
+                var data = new StorageLocation(new StorageDevice(environment.Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File));
+                Directory.CreateDirectory(data.FullPath);
+                File.WriteAllBytes(Path.Combine(data.FullPath, "Scan.odat"), saved);
+                environment.StateMachine.StartAcquisition(true);
+                Assert.Empty(environment.Controller.FileController.LoadData(data, "Scan.odat", false).OpenError);
+                var tracked = new List<PlaybackType>();
+                ((PlaybackCommandManager)environment.Controller.Devices.Items[0].DebugMenuPlaybackCommand).PlayBackTracker += played => tracked.Add(played.PlaybackType);
+                environment.Controller.DisplaySettings.Layout.Selected.Value.Show();
+                Assert.Equal(new[] { PlaybackType.PlayAll, PlaybackType.PlayAt }, tracked.ToArray());
+                var pipeline = ((DataComponentStandIn)((Minoza.BusinessCore.IInternalDataPipeline)environment.Core.DataPipeline).DataComponent).Pipelines.Cast<PipelineStandIn>().Single();
+                Assert.Equal(written.Append(written[0]), pipeline.PushedCycles.Select(Samples));
+            }
         }
 
         [Fact]

@@ -964,11 +964,12 @@ namespace Minoza.Model.Display
                 return;
             }
 
-            // Group changes are handled in setup, in acquisition and in analysis. In calibration the
+            // Group changes are handled in setup, in acquisition and in analysis, but not while a data
+            // file loads: the layout is shown, and the file played, after the load. In calibration the
             // layout and subscriptions stay as they were.
             if (_businessCore.CurrentState != State.Acquisition &&
                 _businessCore.CurrentState != State.Setup &&
-                _businessCore.CurrentState != State.Analysis)
+                (_businessCore.CurrentState != State.Analysis || _businessCore.ApplicationSequencesHelper.LoadingDataFile))
             {
                 return;
             }
