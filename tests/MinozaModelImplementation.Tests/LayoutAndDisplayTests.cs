@@ -341,6 +341,11 @@ namespace MinozaModelImplementation.Tests
                 inspection.Patch.ScanResolution.Value = 2;
                 inspection.Patch.IndexResolution.Value = 12.1;
                 environment.StateMachine.StartAcquisition(true);
+                // Paused into analysis and resumed, the index data cursor is first put at 0 mm of index
+                // encoder plus the group's first-beam-to-zero index offset (in metres): its index start.
+                environment.StateMachine.PauseOrResume();
+                Assert.Equal(environment.Core.InternalDevices[0].ContextGroups[0].DataArea.IndexStart.Value, group.IndexDataCursor.Position.Value, 6);
+                environment.StateMachine.PauseOrResume();
                 var display = environment.Controller.DisplaySettings;
                 display.LayoutId.Value = LayoutType.AC;
                 var cscan = display.Layout.Selected.Value.GetScansOfType<ICScan>().Single();

@@ -524,9 +524,9 @@ namespace Minoza.Model.Playback
             // A read-only index cursor keeps its value. Only the scan cursor follows the group.
             if (!_indexDataCursor.IsReadOnly)
             {
-                // The offset is converted as a delta, not a position, so no origin shift applies.
-                // It is 0 when the current group has no phased-array conventional business group.
-                var delta = UnitUtils.Convert(GetFirstBeamToZeroIndexOffset(), UnitType.Millimeter, _indexDataCursor.Unit);
+                // The offset, in metres, is converted as a delta, not a position, so no origin shift
+                // applies. It is 0 when the current group has no phased-array conventional business group.
+                var delta = UnitUtils.Convert(GetFirstBeamToZeroIndexOffset(), UnitType.Meter, _indexDataCursor.Unit);
                 _indexDataCursor.Value = _currentGroup.IndexDataCursor.Position.Value + delta;
             }
         }
