@@ -233,6 +233,13 @@ namespace MinozaModelImplementation.Tests
                 device.Groups.CurrentSelection.Value = conventional;
                 Assert.Equal(conventional.Readings.ReadingSelection.Value.Select(reading => reading.Value).ToArray(), readings.SelectedReadings.Value.Select(reading => reading.Type).ToArray());
 
+                // Paused with nothing recorded, the layout follows a group chosen in analysis too.
+                environment.StateMachine.PauseOrResume();
+                device.Groups.CurrentSelection.Value = second;
+                Assert.All(display.Layout.Selected.Value.GetScansOfType<IScan>(), scan => Assert.Equal(second.ID, scan.GroupId));
+                environment.StateMachine.PauseOrResume();
+                device.Groups.CurrentSelection.Value = conventional;
+
                 // Paused over a recorded cycle, in analysis, the scan is reviewed group by group:
                 // the layout and the readings follow the second group chosen, as in acquisition.
                 var dataGroups = Minoza.BusinessCore.Pipeline.Factory.FactoryUtilities.CreateDataLayerGroups(environment.Core.InternalDevices[0].ContextGroups);

@@ -171,6 +171,12 @@ namespace Minoza.BusinessCore.Playback
 				return;
 			}
 			DataPlayback.FilterPipeline(this._pipelineController.PipelineFlowSwitches, this._playbackFilters, null);
+			// A file that holds no cycle yet has no typical descriptor: the player has no
+			// configuration to rebuild.
+			if (this._rawCycleFileDataSource.RawCycleFile.GetDescriptors().Count == 0)
+			{
+				return;
+			}
 			// A cycle without data but with a typical descriptor is passed so the player can
 			// rebuild its configuration without reading from the file.
 			IRawCycleData positions = this.CreateDatalessCycleWithTypicalDescriptor();
