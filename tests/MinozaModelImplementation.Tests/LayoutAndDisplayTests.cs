@@ -394,6 +394,13 @@ namespace MinozaModelImplementation.Tests
                 var played = new short[pipeline.PushedCycles.Last().AscanAmplitude16.TotalCount];
                 pipeline.PushedCycles.Last().AscanAmplitude16.CopyTo(played);
                 Assert.Equal(written[(1, 2)], played);
+
+                // In calibration, where data cursors are dragged, the C-scan's index data cursor
+                // dragged to 9.5 mm takes the group's index data cursor there.
+                environment.StateMachine.StartAcquisition(true);
+                environment.StateMachine.GoToCalibration();
+                cscan.MoveCursorAt(indexCursor, new System.Windows.Point(14, 9.5));
+                Assert.Equal(9.5, group.IndexDataCursor.Position.Value, 6);
             }
         }
 

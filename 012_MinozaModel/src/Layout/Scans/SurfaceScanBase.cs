@@ -190,16 +190,16 @@ namespace Minoza.Model.Layout.Scans
         {
             switch (positionSourceAxisType)
             {
-                // An ultrasound X source falls back to the long-encoder X axis when the view has
-                // no ultrasound X axis; Z follows the same rule.
-                case AxisType.VolumetricScan:
+                // A scan source falls back to the volumetric scan axis when the view has no scan
+                // axis (a C-scan's); index follows the same rule.
+                case AxisType.Scan:
                     return
-                        DisplayAxes.DataAxes.TryGetValue(AxisType.VolumetricScan, out displayAxis) ||
-                        DisplayAxes.DataAxes.TryGetValue(AxisType.Scan, out displayAxis);
-                case AxisType.VolumetricIndex:
+                        DisplayAxes.DataAxes.TryGetValue(AxisType.Scan, out displayAxis) ||
+                        DisplayAxes.DataAxes.TryGetValue(AxisType.VolumetricScan, out displayAxis);
+                case AxisType.Index:
                     return
-                        DisplayAxes.DataAxes.TryGetValue(AxisType.VolumetricIndex, out displayAxis) ||
-                        DisplayAxes.DataAxes.TryGetValue(AxisType.Index, out displayAxis);
+                        DisplayAxes.DataAxes.TryGetValue(AxisType.Index, out displayAxis) ||
+                        DisplayAxes.DataAxes.TryGetValue(AxisType.VolumetricIndex, out displayAxis);
                 default:
                     return DisplayAxes.DataAxes.TryGetValue(positionSourceAxisType, out displayAxis);
             }
