@@ -232,9 +232,9 @@ namespace Minoza.Model
 
         private void StateMachineOnStateChanged()
         {
-            // Returning to Idle discards the collected C-scan readings so that a new acquisition
+            // Entering acquisition discards the collected C-scan readings so that a new acquisition
             // does not show stale values.
-            if (CurrentState == Model.State.Setup)
+            if (CurrentState == Model.State.Acquisition)
             {
                 lock (DataLock)
                 {

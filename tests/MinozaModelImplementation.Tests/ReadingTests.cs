@@ -60,6 +60,17 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(5.7, settings.GetReading(ReadingType.IW).Value, 3);
                 Assert.Equal(UnitType.Millimeter, settings.GetReading(ReadingType.IW).Unit);
 
+                // Calibration entered and left back to acquisition, the layout shown again as the
+                // display does: no data until a new cycle comes.
+                environment.StateMachine.GoToCalibration();
+                environment.StateMachine.StartAcquisition(true);
+                var layout = environment.Controller.DisplaySettings.Layout.Selected.Value;
+                layout.Deactivate();
+                layout.Activate();
+                ModelEnvironment.RunDispatcherQueue();
+                Assert.Equal(ReadingStatus.NotApplicable, settings.GetReading(ReadingType.Thickness).Status.Value);
+                Assert.Equal(ReadingStatus.NotApplicable, settings.GetReading(ReadingType.APercent).Status.Value);
+
                 // TFM chosen: its A% takes the group's soft gain, gate A at 51 % with 0 dB reads
                 // 51 x 10^(0/20) = 51 %. Its cycle reaches the readings' 5 Hz configuration under
                 // the group's id.
