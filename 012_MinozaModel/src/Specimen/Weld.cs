@@ -574,7 +574,7 @@ namespace Minoza.Model.Specimen
 
             Point leftStartPoint = FindStartSegmentPoint(leftSegments);
             Point rightStartPoint = FindStartSegmentPoint(rightSegments);
-            double capWidthMm = ((rightStartPoint.Y - leftStartPoint.Y) + (UnitUtils.Convert(_hazWidth.Value, _hazWidth.Unit, UnitType.Millimeter) * 2)) / 2.0;
+            double capWidthMm = ((rightStartPoint.Y - leftStartPoint.Y) + (_businessWeld.HazWidth.Value * 2)) / 2.0;
             _upperCap.Width.Value = UnitUtils.Convert(
                 capWidthMm,
                 UnitType.Millimeter,
@@ -596,7 +596,7 @@ namespace Minoza.Model.Specimen
 
             Point leftEndPoint = FindEndSegmentPoint(leftSegments);
             Point rightEndPoint = FindEndSegmentPoint(rightSegments);
-            double capWidthMm = ((rightEndPoint.Y - leftEndPoint.Y) + (UnitUtils.Convert(_hazWidth.Value, _hazWidth.Unit, UnitType.Millimeter) * 2)) / 2.0;
+            double capWidthMm = ((rightEndPoint.Y - leftEndPoint.Y) + (_businessWeld.HazWidth.Value * 2)) / 2.0;
             _lowerCap.Width.Value = UnitUtils.Convert(
                 capWidthMm,
                 UnitType.Millimeter,

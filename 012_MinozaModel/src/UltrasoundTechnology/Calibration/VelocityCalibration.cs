@@ -868,11 +868,11 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                     .Apply(null, false);
 
                 EnsureInitialized();
-                // After a reset, the shown calibrated velocity matches the live one.
-                _calibratedVelocity.SetValue(UnitUtils.Convert(CurrentVelocity.Value, CurrentVelocity.Unit, UnitType.MeterPerSecond));
                 // The new baseline is stored in m/s. A later Leave without acceptance returns to
                 // this value, not to the velocity at construction.
                 _baseVelocityBeforeCalibration = UnitUtils.Convert(CurrentVelocity.Value, CurrentVelocity.Unit, UnitType.MeterPerSecond);
+                // After a reset, the shown calibrated velocity matches the live one.
+                _calibratedVelocity.SetValue(_baseVelocityBeforeCalibration);
                 // Without a result, AcceptCalibration throws until both echoes are grabbed again.
                 _lastCalibrationResult = null;
                 _velocityCalibationGateA.Reset();
