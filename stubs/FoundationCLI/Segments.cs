@@ -131,7 +131,8 @@ namespace FoundationCLI.Geometry3D
         /// <param name="normalVector">The axis the arc turns around (right-handed).</param>
         /// <param name="xAxis">The direction of angle 0 (projected onto the arc's plane).</param>
         /// <param name="startAngle">The angle of the first point.</param>
-        /// <param name="endAngle">The angle of the second point.</param>
+        /// <param name="endAngle">The angle of the second point, reached turning around the normal
+        /// from the first (as a DXF arc runs): an end angle under the start one is a turn further.</param>
         public ArcSegment(Point startPoint, double radius, Vector normalVector, Vector xAxis, Angle startAngle, Angle endAngle)
         {
             Centroid = startPoint;
@@ -139,7 +140,7 @@ namespace FoundationCLI.Geometry3D
             PlaneNormal = normalVector.Normalized;
             RadialOrientation = (xAxis - PlaneNormal * PlaneNormal.DotProductWith(xAxis)).Normalized;
             FirstAngle = startAngle;
-            LastAngle = endAngle;
+            LastAngle = endAngle.Radians < startAngle.Radians ? Angle.FromRadians(endAngle.Radians + 2 * Math.PI) : endAngle;
         }
 
         /// <summary>

@@ -111,6 +111,16 @@ namespace MinozaModelImplementation.Tests
                 var apex = Assert.Single(arc.CalculateIntersection(new LineSegment(new Point(0, 0, -100), new Point(0, 0, 100))).IntersectionPoints);
                 Assert.Equal(0.0, apex.Z, 6);
                 Assert.Equal(25.0, specimen.CustomWeldOverlay.Segments[0].FirstPoint.Z, 6);
+                // An arc about (10, 10) of radius 10 from 300 to 60 degrees beside a line from (0, 0)
+                // to (0, 20): counter-clockwise it spans 120 degrees, 10 x 2 pi / 3 = 20.944 mm, and
+                // passes 0 degrees, so at its centre's depth (10) it lies 10 mm right of it (Y = 10).
+                File.WriteAllLines(path, new[] { "0", "SECTION", "2", "ENTITIES", "0", "LINE", "10", "0", "20", "0", "30", "0", "11", "0", "21", "20", "31", "0",
+                    "0", "ARC", "10", "10", "20", "10", "30", "0", "40", "10", "50", "300", "51", "60", "0", "ENDSEC", "0", "EOF" });
+                Assert.Equal(DxfResult.ResultType.Ok, specimen.CustomWeldOverlay.TryBuildFromDxfFile(path).Result);
+                arc = (ArcSegment)specimen.CustomWeldOverlay.Segments[1];
+                Assert.Equal(20.944, arc.Length, 3);
+                var side = Assert.Single(arc.CalculateIntersection(new LineSegment(new Point(0, -100, 10), new Point(0, 100, 10))).IntersectionPoints);
+                Assert.Equal(10.0, side.Y, 6);
 
                 // The same profile in inches, a tenth of its size: the arc's radius of 1 in is
                 // 25.4 mm, and it meets the lines, 25.4 mm either side of its centre. A spline from
