@@ -121,6 +121,10 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(20.944, arc.Length, 3);
                 var side = Assert.Single(arc.CalculateIntersection(new LineSegment(new Point(0, -100, 10), new Point(0, 100, 10))).IntersectionPoints);
                 Assert.Equal(10.0, side.Y, 6);
+                // Its scale is kept within 0..1000 % and its rotation within -360..360 degrees.
+                specimen.CustomWeldOverlay.Scale.Value = -10;
+                specimen.CustomWeldOverlay.RotationAngle.Value = -400;
+                Assert.Equal((0.0, -360.0), (specimen.CustomWeldOverlay.Scale.Value, specimen.CustomWeldOverlay.RotationAngle.Value));
 
                 // The same profile in inches, a tenth of its size: the arc's radius of 1 in is
                 // 25.4 mm, and it meets the lines, 25.4 mm either side of its centre. A spline from

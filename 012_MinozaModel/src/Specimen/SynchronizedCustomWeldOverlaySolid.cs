@@ -210,8 +210,7 @@ namespace Minoza.Model.Specimen
             boundedValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, nameof(CreateRotationAngleProperty))
                 .SetValue(() => _rotationAngleValue, SetRotationAngle)
                 .SetUnitType(UnitType.Degree)
-                .SetMinimumBoundary(-360)
-                .SetMaximumBoundary(360)
+                .SetFullBoundary(-360, 360)
                 .SetReadOnly(true)
                 .BuildResult();
 
@@ -235,8 +234,7 @@ namespace Minoza.Model.Specimen
             boundedValue = ValueBuilderPool.Instance.GetBoundedValueBuilderInstance<double>(null, nameof(CreateScaleProperty))
                 .SetValue(() => _scaleValue, SetScale)
                 .SetUnitType(UnitType.Percent)
-                .SetMinimumBoundary(0)
-                .SetMaximumBoundary(1000)
+                .SetFullBoundary(0, 1000)
                 .SetReadOnly(true)
                 .BuildResult();
 
