@@ -125,6 +125,13 @@ namespace MinozaModelImplementation.Tests
                 specimen.CustomWeldOverlay.Scale.Value = -10;
                 specimen.CustomWeldOverlay.RotationAngle.Value = -400;
                 Assert.Equal((0.0, -360.0), (specimen.CustomWeldOverlay.Scale.Value, specimen.CustomWeldOverlay.RotationAngle.Value));
+                // The 20 x 20 mm drawing at 150 %, shown 30 x 30, saved and applied: shown 30 x 30
+                // at 150 % again, and 20 mm wide at 100 %.
+                specimen.CustomWeldOverlay.Scale.Value = 150;
+                specimen.ApplySetup(specimen.ExtractSetup());
+                Assert.Equal((30.0, 30.0), (specimen.CustomWeldOverlay.Width.Value, specimen.CustomWeldOverlay.Thickness.Value));
+                specimen.CustomWeldOverlay.Scale.Value = 100;
+                Assert.Equal(20.0, specimen.CustomWeldOverlay.Width.Value, 6);
 
                 // The same profile in inches, a tenth of its size: the arc's radius of 1 in is
                 // 25.4 mm, and it meets the lines, 25.4 mm either side of its centre. A spline from

@@ -545,8 +545,8 @@ namespace Minoza.Model.Specimen
             _localTranslation = new Vector(setup.LocalTranslation.X, setup.LocalTranslation.Y, setup.LocalTranslation.Z);
             _localScale = new Vector(setup.LocalScale.X, setup.LocalScale.Y, setup.LocalScale.Z);
             _dimensions = new System.Windows.Size(setup.Width, setup.Thickness);
-            _widthValue.SetValue(setup.Width);
-            _thicknessValue.SetValue(setup.Thickness);
+            _widthValue.SetValue(setup.Width * (setup.Scale / 100.0));
+            _thicknessValue.SetValue(setup.Thickness * (setup.Scale / 100.0));
             _translateX.SetValue(setup.Translation.X);
             _translateY.SetValue(setup.Translation.Y);
             _translateZ.SetValue(setup.Translation.Z);
@@ -636,8 +636,8 @@ namespace Minoza.Model.Specimen
 
             return new CustomWeldOverlaySetup()
             {
-                Width = Width.Value,
-                Thickness = Thickness.Value,
+                Width = _dimensions.Width,
+                Thickness = _dimensions.Height,
                 Segments = setupSegments,
                 LocalScale = new SetupVector()
                 {
