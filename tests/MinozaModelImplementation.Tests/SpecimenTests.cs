@@ -132,6 +132,18 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal((30.0, 30.0), (specimen.CustomWeldOverlay.Width.Value, specimen.CustomWeldOverlay.Thickness.Value));
                 specimen.CustomWeldOverlay.Scale.Value = 100;
                 Assert.Equal(20.0, specimen.CustomWeldOverlay.Width.Value, 6);
+                // Flipped vertically in inches, its line from depth 20 to 0 runs from 0 to 20 mm.
+                try
+                {
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Imperial;
+                    specimen.CustomWeldOverlay.FlipVertical();
+                }
+                finally
+                {
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Metric;
+                }
+                var flipped = specimen.CustomWeldOverlay.Segments[0].Transform(specimen.CustomWeldOverlay.TransformationMatrix.Value);
+                Assert.Equal(new[] { 0.0, 20 }, new[] { flipped.FirstPoint.Z, flipped.SecondPoint.Z }.Select(mm => System.Math.Round(mm, 4)));
 
                 // The same profile in inches, a tenth of its size: the arc's radius of 1 in is
                 // 25.4 mm, and it meets the lines, 25.4 mm either side of its centre. A spline from

@@ -430,9 +430,10 @@ namespace Minoza.Model.Specimen
             _localScale = new Vector(_localScale.X, _localScale.Y, _localScale.Z * -1);
             // Mirroring in Z swings the drawing to the other side of its origin, so it is shifted
             // back by one thickness in the new Z direction. With a thickness of 20 and a local Z
-            // scale that has just become -1, the shift is 20 * -1 * -1 = +20. Thickness includes
-            // the current scale, so flipping at 50 percent shifts by half the drawn height.
-            double translateZ = _localTranslation.Z + Thickness.Value * _localScale.Z * -1;
+            // scale that has just become -1, the shift is 20 * -1 * -1 = +20. The thickness is
+            // the shown one in millimetres, as the translation: it includes the current scale, so
+            // flipping at 50 percent shifts by half the drawn height.
+            double translateZ = _localTranslation.Z + _thicknessValue.Value * _localScale.Z * -1;
             _localTranslation = new Vector(_localTranslation.X, _localTranslation.Y, translateZ);
             UpdateTransform(GetTransform());
         }
