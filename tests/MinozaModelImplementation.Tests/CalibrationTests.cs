@@ -440,7 +440,7 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void DgsFromABackWallEchoGivesEveryPhasedArrayContextACurveAndTheConventionalGroupItsAmplificationFactors()
+        public void DgsFromABackWallEchoGivesEveryPhasedArrayContextACurveAndTheConventionalGroupItsAmplificationFactorsAndStartsOnALinearGroup()
         {
             using (var environment = new ModelEnvironment())
             {
@@ -510,6 +510,17 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(0, curve.First().X, 6);
                 Assert.Equal(1, curve.Last().X, 6);
                 Assert.True(utModelGroup.CalibrationStates.DistanceGainSizingCalibrated.Value);
+
+                // A linear formation (121 beams, all at 45°) starts DGS as the sectorial one does,
+                // with its one angle, 45°, to pick.
+                calibration.LeaveCalibrationState();
+                environment.StateMachine.StartAcquisition(true);
+                ((IInternalGroup)modelGroup).FormationSettings.Type.Value = FormationType.Linear;
+                environment.StateMachine.GoToCalibration();
+                calibrationModel.GroupSelection.Value = modelGroup;
+                calibration = calibrationModel.StartDistanceGainSizingCalibration();
+                Assert.Equal(new[] { 45 }, calibration.SelectedAngle.AvailableValues);
+                calibration.LeaveCalibrationState();
             }
         }
 

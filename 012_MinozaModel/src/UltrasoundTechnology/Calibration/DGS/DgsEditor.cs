@@ -97,9 +97,9 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             this._isLive = isLive;
             this._currentState = currentState;
 
-            // Only linear formations carry a conventional probe. Other formations leave
+            // Only conventional formations carry a conventional probe. Other formations leave
             // IsProbeDual false.
-            if (this.BusinessGroup.BeamGenerationParameters.BeamFormationType == FormationType.Linear)
+            if (this.BusinessGroup.BeamGenerationParameters.BeamFormationType == FormationType.Conventional)
             {
                 IConventionalBeamGenerationParameters beamGenerationParameters = (IConventionalBeamGenerationParameters)this.BusinessGroup.BeamGenerationParameters;
                 this.IsProbeDual = beamGenerationParameters.Probe.ProbeConfigurationType == ProbeConfigurationType.DualElement;
@@ -152,7 +152,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
 
         private void UpdateReadOnlyParametersStates()
         {
-            bool isSpecimenAttenuationAvailable = this.BusinessGroup.BeamGenerationParameters.BeamFormationType == FormationType.Linear;
+            bool isSpecimenAttenuationAvailable = this.BusinessGroup.BeamGenerationParameters.BeamFormationType == FormationType.Conventional;
             bool isAngleAvailable = this._selectedAngle.AvailableValues.Any();
             // A calibrated group is locked for editing unless the editor is live.
             if (this.BusinessGroup.CalibrationState.DistanceGainSizingCalibrated.Value && !this._isLive)
@@ -1011,7 +1011,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
 
         private void InitReflectorType(out ChoiceProperty<DistanceGainSizingReflectorType> reflectorType)
         {
-            if (this.BusinessGroup.BeamGenerationParameters.BeamFormationType == FormationType.Linear)
+            if (this.BusinessGroup.BeamGenerationParameters.BeamFormationType == FormationType.Conventional)
             {
                 IConventionalBeamGenerationParameters beamGenerationParameters = (IConventionalBeamGenerationParameters)this.BusinessGroup.BeamGenerationParameters;
 
