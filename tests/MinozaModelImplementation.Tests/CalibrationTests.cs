@@ -367,7 +367,7 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void ManualDacPointsAt20And40MillimetresReachTheGroupCurveAsRatiosOfTheReference()
+        public void ManualDacPointsAt20And40MillimetresReachTheGroupCurveAsRatiosOfTheReferenceAndOutlastADgsLeftUnaccepted()
         {
             using (var environment = new ModelEnvironment())
             {
@@ -388,6 +388,12 @@ namespace MinozaModelImplementation.Tests
                 editor.Points[1].Value.Value = 40;
                 Assert.True(calibration.CanAcceptCalibration.Value);
                 calibration.AcceptCalibration();
+                // A DGS calibration started and left without accepting keeps the DAC, its reference
+                // gain on, and the next calibration starts.
+                calibration.Leave();
+                environment.Controller.CalibrationModel.StartDistanceGainSizingCalibration().LeaveCalibrationState();
+                Assert.True(modelGroup.AmplitudeSettings.IsReferenceGainActivated.Value);
+                environment.Controller.CalibrationModel.StartSensitivity();
 
                 var curve = group.Contexts[0].DistanceAmplitudeCorrection;
                 var reference = modelGroup.AmplitudeSettings.ReferenceAmplitude.Value;

@@ -889,10 +889,14 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             _isAcceptCalibrationAvailableValue.Value = false;
 
             // Clears both the business group and the group calibration states; with the reference
-            // gain turned off, IsCalibrated drops.
+            // gain turned off, IsCalibrated drops. The reference gain stays on while a calibrated
+            // DAC locks it, as the TCG reset leaves it.
             _targetGroup.BusinessPhasedArrayConventionalGroup.ClearDistanceGainSizingCalibration();
             _targetGroup.CalibrationStates.ClearDistanceGainSizingCalibration();
-            _targetGroup.AmplitudeSettings.IsReferenceGainActivated.Value = false;
+            if (!_targetGroup.AmplitudeSettings.IsReferenceGainActivated.IsReadOnly)
+            {
+                _targetGroup.AmplitudeSettings.IsReferenceGainActivated.Value = false;
+            }
 
             ClearEnvelope();
 
