@@ -187,9 +187,9 @@ namespace Minoza.BusinessCore
         public void SetReferenceGainAndResetOffset(double referenceGain)
         {
             SetReferenceGainValue(referenceGain);
-            // Setting acquisition gain equal to reference makes the adjustment gain equal the soft
-            // gain, zero when soft is 0.
-            SetAcquisitionGain(referenceGain);
+            // Setting acquisition gain equal to the reference, as rounded, makes the adjustment gain
+            // equal the soft gain, zero when soft is 0.
+            SetAcquisitionGain(ReferenceGain.Value);
         }
 
         public void SetSoftGain(double value)

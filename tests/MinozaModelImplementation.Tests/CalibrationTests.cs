@@ -516,10 +516,25 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(0, curve.First().X, 6);
                 Assert.Equal(1, curve.Last().X, 6);
                 Assert.True(utModelGroup.CalibrationStates.DistanceGainSizingCalibrated.Value);
+                // The DGS gain, 13.6035 dB, is the reference rounded to 13.6 dB; the acquisition gain
+                // is set to it, so the adjustment gain is the soft gain, 0.
+                var utGain = utGroup.GroupGain;
+                Assert.Equal(13.6, utGain.AcquisitionGain.Value, 9);
+                Assert.Equal(0, utGain.AdjustmentGain.Value, 9);
+                // Started again and reset, the DGS is cleared with its reference gain; a manual TCG
+                // then starts on the group.
+                calibration.LeaveCalibrationState();
+                calibration = calibrationModel.StartDistanceGainSizingCalibration();
+                calibration.Reset();
+                Assert.False(utModelGroup.CalibrationStates.DistanceGainSizingCalibrated.Value);
+                Assert.False(utGain.HasAReferenceGain.Value);
+                calibration.LeaveCalibrationState();
+                utModelGroup.Sizing.ResetCurrentSizingCurve();
+                Assert.Equal(SizingTypeChangeResult.Success, utModelGroup.Sizing.SetSizingType(SizingType.TimeCorrectedGain));
+                calibrationModel.StartTimeCorrectedGainManualCalibration().LeaveCalibrationState();
 
                 // A linear formation (121 beams, all at 45°) starts DGS as the sectorial one does,
                 // with its one angle, 45°, to pick.
-                calibration.LeaveCalibrationState();
                 environment.StateMachine.StartAcquisition(true);
                 ((IInternalGroup)modelGroup).FormationSettings.Type.Value = FormationType.Linear;
                 environment.StateMachine.GoToCalibration();
