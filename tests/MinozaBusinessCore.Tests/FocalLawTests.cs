@@ -571,6 +571,18 @@ namespace MinozaBusinessCore.Tests
                 Assert.Equal(ttt, groups[0].FormationSettings.TotalFocusingMethod.Value.WaveSets.Value);
                 instrument.Controller.ApplySetup(setup);
                 Assert.Equal(ttt, groups[0].FormationSettings.TotalFocusingMethod.Value.WaveSets.Value);
+
+                // TLL is shear then longitudinal in transmission, longitudinal in reception (the
+                // letters spell the legs, transmission first, as TTT's).
+                instrument.StateMachine.GoToSetup();
+                var sets = groups[0].FormationSettings.TotalFocusingMethod.Value;
+                string Legs()
+                {
+                    var business = (TotalFocusingMethodContextGroup)instrument.Core.Devices.Items[0].ContextGroups.Single();
+                    return string.Join(" ", business.WaveTypesInTransmission) + ", " + string.Join(" ", business.WaveTypesInReception);
+                }
+                sets.UpdateWaveTypeSets(Minoza.Model.UltrasoundTechnology.TotalFocusingMethod.WaveTypeSets.TLL);
+                Assert.Equal("Shear Longitudinal, Longitudinal", Legs());
             }
 
             Directory.Delete(folder, true);

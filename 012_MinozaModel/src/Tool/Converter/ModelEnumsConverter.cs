@@ -34,7 +34,7 @@ namespace Minoza.Model.Tool.Converter
                     .Add(WaveTypeSets.TTL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.ShearLongitudinal, WaveTypeSet.ShearShear))
                     .Add(WaveTypeSets.TLT, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.ShearLongitudinal, WaveTypeSet.Shear))
                     .Add(WaveTypeSets.LLT, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.LongitudinalLongitudinal, WaveTypeSet.Shear))
-                    .Add(WaveTypeSets.TLL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.LongitudinalShear, WaveTypeSet.ShearShear))
+                    .Add(WaveTypeSets.TLL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.ShearLongitudinal, WaveTypeSet.Longitudinal))
                     .Add(WaveTypeSets.LLL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.LongitudinalLongitudinal, WaveTypeSet.Longitudinal))
                     .Add(WaveTypeSets.TTTTT, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.Longitudinal, WaveTypeSet.ShearShearShear))
                     .Add(WaveTypeSets.LLLL, Tuple.Create<WaveTypeSet, WaveTypeSet>(WaveTypeSet.LongitudinalLongitudinal, WaveTypeSet.LongitudinalLongitudinal))
