@@ -583,6 +583,14 @@ namespace MinozaBusinessCore.Tests
                 }
                 sets.UpdateWaveTypeSets(Minoza.Model.UltrasoundTechnology.TotalFocusingMethod.WaveTypeSets.TLL);
                 Assert.Equal("Shear Longitudinal, Longitudinal", Legs());
+                // Tandem TT on water, which has no shear velocity: both legs turn longitudinal, LL,
+                // of the two sets water offers, LL and LLL.
+                sets.UpdateWaveTypeSets(Minoza.Model.UltrasoundTechnology.TotalFocusingMethod.WaveTypeSets.TT);
+                var specimen = instrument.Controller.Specimen;
+                var steel = specimen.Material.Value;
+                specimen.Material.Value = specimen.Material.AvailableValues.Single(m => m.Key.Value == "Water");
+                Assert.Equal("Longitudinal, Longitudinal", Legs());
+                Assert.Equal("LL; LL LLL", sets.WaveSets.Value + "; " + string.Join(" ", sets.WaveSets.AvailableValues));
             }
 
             Directory.Delete(folder, true);

@@ -1225,6 +1225,24 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
                 throw new ArgumentNullException(nameof(material));
             }
 
+            if (!material.HasShearVelocity.Value)
+            {
+                for (var i = 0; i < _waveTypesInReception.Count; i++)
+                {
+                    if (_waveTypesInReception[i] == WaveType.Shear)
+                    {
+                        _waveTypesInReception[i] = WaveType.Longitudinal;
+                    }
+                }
+                for (var i = 0; i < _waveTypesInTransmission.Count; i++)
+                {
+                    if (_waveTypesInTransmission[i] == WaveType.Shear)
+                    {
+                        _waveTypesInTransmission[i] = WaveType.Longitudinal;
+                    }
+                }
+            }
+
             if (!material.HasShearVelocity.Value &&
                 _velocities.ContainsKey(WaveType.Shear))
             {
@@ -1265,23 +1283,6 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
                 _velocities[WaveType.Shear] = new Velocity(material, null, null, WaveType.Shear, null, _notificationLock);
                 _velocities[WaveType.Shear].TotalVelocity.PropertyChanged +=
                     OnShearVelocityChanged;
-            }
-            if (!material.HasShearVelocity.Value)
-            {
-                for (var i = 0; i < _waveTypesInReception.Count; i++)
-                {
-                    if (_waveTypesInReception[i] == WaveType.Shear)
-                    {
-                        _waveTypesInReception[i] = WaveType.Longitudinal;
-                    }
-                }
-                for (var i = 0; i < _waveTypesInTransmission.Count; i++)
-                {
-                    if (_waveTypesInTransmission[i] == WaveType.Shear)
-                    {
-                        _waveTypesInTransmission[i] = WaveType.Longitudinal;
-                    }
-                }
             }
 
             UpdateNumberOfPointsPerWavelength();
