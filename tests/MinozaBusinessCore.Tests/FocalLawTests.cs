@@ -591,6 +591,18 @@ namespace MinozaBusinessCore.Tests
                 specimen.Material.Value = specimen.Material.AvailableValues.Single(m => m.Key.Value == "Water");
                 Assert.Equal("Longitudinal, Longitudinal", Legs());
                 Assert.Equal("LL; LL LLL", sets.WaveSets.Value + "; " + string.Join(" ", sets.WaveSets.AvailableValues));
+
+                // A dual linear array (the catalog's default, 7 x 4 elements a side) is offered TFM
+                // and taken: one TFM group in BusinessCore, its 28 pulser elements receiving.
+                specimen.Material.Value = steel;
+                var catalog = instrument.Controller.ProbeSources;
+                var dualKey = new ProbeKey(ProbeKeyType.Probe, "Test", "D28", "1", "", "", ProbeConfigurationType.DualLinearArray);
+                catalog.UserSource.Add(catalog.ProbeFactory.CreateEditable(dualKey));
+                groups[0].FormationSettings.Type.Value = FormationType.Sectorial;
+                groups[0].SourceProbeAssembly.Value.Pulser.ConfiguredTransducer.Value = catalog.UserSource[dualKey];
+                Assert.Contains(FormationType.TotalFocusingMethod, groups[0].FormationSettings.Type.AvailableValues);
+                groups[0].FormationSettings.Type.Value = FormationType.TotalFocusingMethod;
+                Assert.Equal(28, ((TotalFocusingMethodContextGroup)instrument.Core.Devices.Items[0].ContextGroups.Single()).Receivers.Count);
             }
 
             Directory.Delete(folder, true);

@@ -269,7 +269,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
         {
             switch (probeConfigurationType)
             {
-                case ProbeConfigurationType.SingleMatrixArray:
+                case ProbeConfigurationType.DualLinearArray:
                     return ProbeType.SingleMatrix;
                 case ProbeConfigurationType.SingleLinearArray:
                 {
