@@ -81,6 +81,12 @@ namespace MinozaModelImplementation.Tests
                 WriteCScanCycle(tfm, (int)group.ID, new Dictionary<ReadingType, float> { { ReadingType.APercent, 51f } });
                 Assert.Equal(0, group.AmplitudeSettings.SoftGain.Value);
                 Assert.Equal(51, settings.GetReading(ReadingType.APercent).Value, 3);
+                // The box gate takes the soft gain as its factor: 10^(0/20) = 1, and with the total
+                // gain 6 dB higher (a soft gain offline) 10^(6/20) = 1.9953.
+                var boxGate = environment.Core.DataPipeline.DataConfigurationCollection.SelectMany(c => c.BoxGateDatas).Single();
+                Assert.Equal(1, boxGate.SoftGainFactor, 4);
+                group.AmplitudeSettings.TotalGain.Value += 6;
+                Assert.Equal(1.9953, boxGate.SoftGainFactor, 4);
             }
         }
 

@@ -105,9 +105,8 @@ namespace Minoza.Model.Layout.Configuration.Configurators
         }
 
         public void SetSoftGain(double softGain) {
-            // The gain is given as a plain multiplier and converted to the business multiplier
-            // unit before it is stored.
-            double convertedSoftGain = UnitUtils.Convert(softGain, UnitType.None, UnitType.None);
+            // The gain is given in decibels and stored as the amplitude ratio it multiplies by.
+            double convertedSoftGain = UnitUtils.Convert(softGain, UnitType.Decibel, UnitType.AmplitudeRatio);
             BusinessConfiguration.SoftGainFactor = convertedSoftGain;
         }
 
