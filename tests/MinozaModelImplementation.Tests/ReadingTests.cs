@@ -121,13 +121,15 @@ namespace MinozaModelImplementation.Tests
                 Assert.Empty(table.Indications);
                 Assert.Equal(1u, table.Add().Identifier.ToUint());
 
-                // TFM chosen: its group has no beams, so the selected angle shows no value, and
-                // indications are still taken with every chosen reading.
+                // TFM chosen: its group has no beams, so the selected angle has no value and is not
+                // applicable, and indications are still taken with every chosen reading.
                 environment.Controller.Devices.Items[0].Groups[0].FormationSettings.Type.Value = FormationType.TotalFocusingMethod;
                 environment.Controller.ReadingsSettings.ReadingsSetter.SetCurrentReadings(Readings);
                 var tfm = table.Add();
                 Assert.Equal(10, tfm.Entries.Count);
-                Assert.True(double.IsNaN(tfm.Entries.Single(entry => entry.Type.ReadingType == ReadingType.SelectedAngle).Value));
+                var angle = tfm.Entries.Single(entry => entry.Type.ReadingType == ReadingType.SelectedAngle);
+                Assert.True(double.IsNaN(angle.Value));
+                Assert.Equal(ReadingStatus.NotApplicable, angle.Status);
             }
         }
 

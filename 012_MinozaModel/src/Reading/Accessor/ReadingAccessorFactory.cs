@@ -436,7 +436,7 @@ namespace Minoza.Model.Reading.Accessor
                 // to, as the group holds them; a group without beams (TFM) has no angle to show.
                 case ReadingType.SelectedAngle:
                     return _group.InternalContexts == null
-                        ? new BasicNumericReadingAccessor(() => double.NaN)
+                        ? new NotApplicableReadingAccessor()
                         : new NumericReadingAccessor(_group.InternalContexts.ContextSelector.CurrentContextAngle);
 
                 case ReadingType.ReferenceAmplitude:
@@ -708,6 +708,15 @@ namespace Minoza.Model.Reading.Accessor
         private SimpleDeltaCursorPositionPair GetDepthDelta()
         {
             return GetDistanceDeltaNumericProperty(AxisType.VolumetricDepth);
+        }
+
+        /// <summary>
+        /// A reading with no value: NaN, NotApplicable.
+        /// </summary>
+        private sealed class NotApplicableReadingAccessor : BasicNumericReadingAccessor
+        {
+            internal NotApplicableReadingAccessor() : base(() => double.NaN) { }
+            protected override ReadingStatus GetReadingStatus() => ReadingStatus.NotApplicable;
         }
     }
 }
