@@ -300,6 +300,8 @@ namespace MinozaModelImplementation.Tests
             using (var environment = new ModelEnvironment())
             {
                 environment.StateMachine.StartAcquisition(true);
+                // 26 dB typed over the group's 20 dB acquisition gain: 6 dB of soft gain.
+                environment.Controller.Devices.Items[0].Groups[0].AmplitudeSettings.TotalGain.Value = 26;
                 environment.StateMachine.GoToCalibration();
                 var calibration = (TcgCalibration)environment.Controller.CalibrationModel.StartTimeCorrectedGainManualCalibration();
                 var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
@@ -312,6 +314,9 @@ namespace MinozaModelImplementation.Tests
                 point.Value.Value = 12;
                 calibration.AcceptCalibration();
                 Assert.True(group.CalibrationState.TimeCorrectedGainCalibrated.Value);
+                // The point's gain is the curve's: the acquisition gain stays 20 dB, the total 20 + 6 dB.
+                Assert.Equal(20, group.GroupGain.AcquisitionGain.Value, 6);
+                Assert.Equal(26, group.GroupGain.TotalGain.Value, 6);
                 // The model's view of the current context's curve shows the point as it was edited.
                 var modelContext = environment.Controller.Devices.Items[0].Groups[0].FormationSettings.Contexts.Value.ContextSelector.Contexts.Value;
                 Assert.Equal(20, modelContext.TimeCorrectedGainCurve.Points[1].Position, 6);

@@ -60,7 +60,7 @@ namespace Minoza.BusinessCore.Calibration
 
                 // The gain is read from the accessor when Apply runs, not when the result is
                 // created.
-                TargetGroup.GroupGain.AcquisitionGain.Value = GroupGain;
+                TargetGroup.GroupGain.TotalGain.Value = GroupGain;
 
                 // A null contexts argument applies to every context of the group. Curves must hold
                 // an entry for each targeted context ID.
