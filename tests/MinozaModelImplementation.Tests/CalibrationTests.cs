@@ -78,6 +78,8 @@ namespace MinozaModelImplementation.Tests
         {
             using (var environment = new ModelEnvironment())
             {
+                // An encoded scan on encoder 1, calibrated from acquisition.
+                environment.Controller.Inspection.ConfiguredEncoders[Minoza.Model.Inspection.EncoderAxis.Scan].Value = new EncoderIdentifier(1);
                 environment.StateMachine.StartAcquisition(true);
                 environment.StateMachine.GoToCalibration();
                 var calibrationModel = environment.Controller.CalibrationModel;
@@ -111,6 +113,7 @@ namespace MinozaModelImplementation.Tests
                 environment.StateMachine.StartAcquisition(true);
                 Assert.Equal(Minoza.Model.State.Acquisition, environment.StateMachine.CurrentState);
                 Assert.Equal(25, environment.Core.Encoding.Encoders[businessIdentifier].Resolution.Value, 6);
+                Assert.Equal(Minoza.Model.State.Acquisition, environment.BusinessStateMachine.CurrentState);
             }
         }
 
@@ -179,9 +182,12 @@ namespace MinozaModelImplementation.Tests
                 Assert.True(group.CalibrationState.WedgeDelayCalibrated.Value);
                 Assert.True(calibration.IsCalibrated.Value);
 
-                // Leaving sets the acquisition pipeline up again with the new delays.
+                // Leaving sets the acquisition pipeline up again with the new delays, once the
+                // display has shown its layout again.
                 calibration.LeaveCalibrationState();
                 environment.StateMachine.StartAcquisition(true);
+                environment.Controller.DisplaySettings.Layout.Selected.Value.Deactivate();
+                environment.Controller.DisplaySettings.Layout.Selected.Value.Activate();
                 Assert.Equal(Minoza.Model.State.Acquisition, environment.StateMachine.CurrentState);
                 Assert.All(group.Contexts, context => Assert.Equal(beamDelays[context.ID] + 0.1, context.BeamDelay, 3));
 

@@ -9,7 +9,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.StateRestorer
 {
     /// <summary>
     /// Keeps the settings of the gates of a group at construction; Restore writes back those that
-    /// can be written, the synchronization and configuration before the positions they govern.
+    /// can be written and have changed (a gate left untouched raises no change), the
+    /// synchronization and configuration before the positions they govern.
     /// </summary>
     internal sealed class GatePropertyRestorer : IStateRestorer
     {
@@ -46,7 +47,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.StateRestorer
             var value = property.Value;
             _restoreActions.Add(() =>
             {
-                if (!property.IsReadOnly)
+                if (!property.IsReadOnly && !Equals(property.Value, value))
                     property.Value = value;
             });
         }
