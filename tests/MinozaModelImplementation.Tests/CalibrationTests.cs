@@ -673,5 +673,29 @@ namespace MinozaModelImplementation.Tests
                 Assert.True(calibration.IsCalibrated.Value);
             }
         }
+
+        [Fact]
+        public void CalibrationIsEnteredWithATfmGroupAndOffersItsTcg()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // A 32-element, 0.6 mm pitch, 5 MHz array from the user catalog, in TFM (no ultrasound
+                // formation behind the group), calibration chosen from acquisition.
+                var catalog = environment.Controller.ProbeSources;
+                var group = environment.Controller.Devices.Items[0].Groups[0];
+                var key = new Minoza.Model.Probe.ProbeKey(Minoza.Model.Probe.ProbeKeyType.Probe, "Test", "L32", "1", "", "", Minoza.Model.Probe.ProbeConfigurationType.SingleLinearArray);
+                var transducer = catalog.ProbeFactory.CreateEditable(key);
+                transducer.MultiElementTransducer.PrimaryAxis.ElementQuantity.Value = 32;
+                transducer.MultiElementTransducer.PrimaryAxis.ElementLength.Value = 0.6;
+                transducer.MultiElementTransducer.ProbeFrequency.Value = 5;
+                catalog.UserSource.Add(transducer);
+                group.SourceProbeAssembly.Value.Pulser.ConfiguredTransducer.Value = catalog.UserSource[key];
+                group.FormationSettings.Type.Value = FormationType.TotalFocusingMethod;
+                environment.StateMachine.StartAcquisition(true);
+                environment.StateMachine.GoToCalibration();
+                Assert.Equal(Minoza.Model.State.Calibration, environment.StateMachine.CurrentState);
+                Assert.Contains(SizingType.TimeCorrectedGain, environment.Controller.CalibrationModel.AvailableSizingCalibrations);
+            }
+        }
     }
 }

@@ -24,7 +24,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // instead of an empty composite.
             if (currentSelection.Value == null) return null;
 
-            var isStaticGateFormationType = (currentSelection.Value.FormationSettings.Type.Value == FormationType.Linear);
+            var isStaticGateFormationType = (currentSelection.Value.FormationSettings.Type.Value == FormationType.TotalFocusingMethod);
             var isConventionnalAndTofd = (currentSelection.Value.FormationSettings.Type.Value == FormationType.Conventional && currentSelection.Value.FormationSettings.Conventional.Value.InspectionTechnique.Value == InspectionTechnique.Tofd);
 
             var stateRestorer = new StateRestorerComposite
@@ -32,8 +32,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 new CurrentSelectionRestorer(currentSelection)
             };
 
-            // Static formations and conventional TOFD skip the correction type and all-groups
-            // backup.
+            // TFM formations (which have no ultrasound formation) and conventional TOFD skip the
+            // correction type and all-groups backup.
             if (!isStaticGateFormationType && !isConventionnalAndTofd)
             {
                 var manualCorrection = new UltrasoundCorrectionTypePropertyRestorer(currentSelection.Value.FormationSettings.UltrasoundFormation.Value.AScanWindow.UltrasoundCorrectionType);
