@@ -405,6 +405,40 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void ALinearRastersIndexAndLawMeetInAnalysis()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // A linear formation (121 beams exiting 1 mm apart from 131.5 mm) in raster, both
+                // encoders at 40 steps/mm, index cells of 0.1 mm, lines of 121 cells (12.1 mm),
+                // paused into analysis.
+                var inspection = (Minoza.Model.Inspection.Inspection)environment.Controller.Inspection;
+                var group = (IInternalGroup)environment.Controller.Devices.Items[0].Groups[0];
+                group.FormationSettings.Type.Value = FormationType.Linear;
+                inspection.Type.Value = Minoza.Model.Inspection.InspectionType.Raster;
+                inspection.Encoders[new EncoderIdentifier(1)].Resolution.Value = 40;
+                inspection.Encoders[new EncoderIdentifier(2)].Resolution.Value = 40;
+                inspection.Patch.IndexResolution.Value = 12.1;
+                environment.StateMachine.StartAcquisition(true);
+                environment.StateMachine.PauseOrResume();
+                var selector = group.FormationSettings.Contexts.Value.ContextSelector;
+
+                // 131.5 mm, the first exit, is law 0 of line 0; 147.6 mm is cell (147.6 - 131.5) / 0.1
+                // = 161: law 161 - 121 = 40 of line 1, played at 121.
+                inspection.IndexPosition.Value = 131.5;
+                Assert.Equal(0, selector.SelectedContextID.Value);
+                Assert.Equal(0, inspection.PlaybackIndexPosition.Value);
+                inspection.IndexPosition.Value = 147.6;
+                Assert.Equal(40, selector.SelectedContextID.Value);
+                Assert.Equal(121, inspection.PlaybackIndexPosition.Value);
+                // Law 40 chosen on line 1 puts the index at 131.5 + 40 x 0.1 + 12.1 = 147.6 mm.
+                group.SelectContextById(0);
+                group.SelectContextById(40);
+                Assert.Equal(147.6, inspection.IndexPosition.Value, 6);
+            }
+        }
+
+        [Fact]
         public void AOneLineCScanOfALinearFormationIsIndexedInMillimetresOverItsBeamsExits()
         {
             using (var environment = new ModelEnvironment())

@@ -159,12 +159,12 @@ namespace Minoza.Model.Inspection
 		}
 
 		/// <summary>
-		/// Nonzero only for phased array conventional groups outside acquisition; every other case
-		/// passes 0.0 to the converter.
+		/// Nonzero only for linear groups outside acquisition, BusinessCore's offset (in metres) in
+		/// the index position's unit; every other case passes 0.0 to the converter.
 		/// </summary>
 		private double GetFirstBeamToZeroIndexOffset()
 		{
-			return _currentGroup.FormationSettings.Type.Value == FormationType.LinearAtZero && !_inAcquisition ? _currentGroup.BusinessPhasedArrayConventionalGroup.GetFirstBeamToZeroIndexOffset() : 0.0;
+			return _currentGroup.FormationSettings.Type.Value == FormationType.Linear && !_inAcquisition ? UnitUtils.Convert(_currentGroup.BusinessPhasedArrayConventionalGroup.GetFirstBeamToZeroIndexOffset(), UnitType.Meter, _indexPosition.Unit) : 0.0;
 		}
 
 		/// <summary>
