@@ -132,6 +132,17 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(3e-6, businessAssembly.ConfiguredProbePulser.Value.Wedge.Delay, 12);
                 // With its probes and wedges on, the TOFD group's UT channel stays in pitch-catch.
                 Assert.Equal(TransceiverMode.PitchCatch, businessGroup.TransceiverMode.Value);
+
+                // My 5 MHz probe and shear wedge exported, removed (5 - 2 = 3 listed) and imported
+                // again: listed at once, as Add lists them (5), and removable again.
+                var keys = new[] { probe5.ProbeKey, shear.ProbeKey };
+                var exported = sources.UserSource.Export(keys).ToList();
+                Assert.All(keys, key => Assert.True(sources.UserSource.Remove(key)));
+                Assert.Equal(3, sources.UserSource.Count);
+                sources.UserSource.Import(exported);
+                Assert.All(keys, key => Assert.True(sources.UserSource.ContainsKey(key)));
+                Assert.Equal(5, sources.UserSource.Count);
+                Assert.True(sources.UserSource.Remove(shear.ProbeKey));
             }
         }
 

@@ -654,6 +654,7 @@ namespace Minoza.Model.Probe.Collection
                 addedProbeKeys.Add(newProbe.ProbeKey);
                 _probeCache.Add(newProbe.ProbeKey, newProbe);
                 AddProbeToDataSource(newProbe.ProbeKey, newProbe);
+                _keys?.Add(newProbe.ProbeKey);
             }
 
             // One Add event is raised for the whole batch, listing every imported key in input
