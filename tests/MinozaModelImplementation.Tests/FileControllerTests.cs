@@ -104,6 +104,10 @@ namespace MinozaModelImplementation.Tests
                 gateA().Threshold.Value = 37;
                 files.SaveData(data, "Analysed.odat");
                 Assert.Equal("Analysed.odat", environment.Controller.DisplaySettings.FileName.Value);
+                // A save that fails on its copy (the name asks for a folder "Pipe 3" that is not
+                // there) writes nothing and leaves the name shown: Analysed.odat (was "4 in.odat").
+                files.SaveData(data, "Pipe 3/4 in.odat");
+                Assert.Equal("Analysed.odat", environment.Controller.DisplaySettings.FileName.Value);
                 Assert.Empty(files.LoadData(data, "Analysed.odat", false).OpenError);
                 Assert.Equal(37, gateA().Threshold.Value, 6);
                 var loaded = environment.FileAccess.RawCycleFile;

@@ -703,12 +703,12 @@ namespace Minoza.FileAccess.FreedomFile
                     UpdateWorkingDataFile(destinationFile, setup);
                     FlushDrive(destination);
                     SetLastSavedSetupToSetupComparer(setup);
-                    CurrentFileName = fileName;
 
                     SimulateDiskFullIfRequested();
 
                     // copy this file to the destination file
                     _file.Copy(_workingFileFullPath, destinationFile, true);
+                    CurrentFileName = fileName;
                     // The copy may inherit a read-only attribute. Clearing it keeps later deletes
                     // and reopens possible.
                     RemoveReadOnly(_workingFileFullPath);
