@@ -143,6 +143,20 @@ namespace MinozaModelImplementation.Tests
                 Assert.Empty(files.LoadSetup(folder, "Raster" + FileExtensions.FreedomSetupExtension, false).OpenError);
                 var patch = environment.Core.DataArea.Patch;
                 Assert.Equal((6, 15, 14.0), (patch.ScanAxis.Count, patch.IndexAxis.Count, patch.IndexAxis.End));
+
+                // One line, linear formation, aperture 12 over elements 1..48 by 3 at 50°: one index
+                // cell a law, (48 - 12) / 3 + 1 = 13 cells over 12 × 3 = 36 mm, as it comes back
+                // from the same setup saved and opened again (was 1 cell, 0..0).
+                inspection.Type.Value = Minoza.Model.Inspection.InspectionType.OneLineScan;
+                device.Groups[0].FormationSettings.Type.Value = FormationType.Linear;
+                var linear = device.Groups[0].FormationSettings.Linear.Value;
+                (linear.ElementAperture.Value, linear.FirstElement.Value, linear.LastElement.Value, linear.ElementStep.Value) = (12, 1, 48, 3);
+                linear.BeamRefractedAngle.Value = 50;
+                Assert.Equal((13, 36.0), (patch.IndexAxis.Count, patch.IndexAxis.End));
+                environment.FileAccess.SaveSetup(folder, "Linear" + FileExtensions.FreedomSetupExtension, false);
+                Assert.Empty(files.LoadSetup(folder, "Linear" + FileExtensions.FreedomSetupExtension, false).OpenError);
+                Assert.Equal((13, 0.0, 36.0), (patch.IndexAxis.Count, patch.IndexAxis.Start, patch.IndexAxis.End));
+                Assert.False(comparer.HasSetupChange());
             }
         }
 

@@ -227,7 +227,8 @@ namespace Minoza.BusinessCore.DataArea
     }
 
     /// <summary>
-    /// A null setup is ignored. The index axis becomes one line only for linear-scan inspection.
+    /// A null setup is ignored. The index axis becomes one line only for linear-scan inspection,
+    /// unless it is linear at zero: then it keeps the laws' cells, laid out before it.
     /// References bypass their setters, so a single AxisReferenceChanged fires at the end. Blank
     /// stored names fall back to the defaults for the part type and orientation.
     /// </summary>
@@ -239,9 +240,11 @@ namespace Minoza.BusinessCore.DataArea
       }
 
       var oneLinearScan = _inspectionType == InspectionType.OneLineScan;
+      // Linear at zero, a one-line index keeps the cells its group's laws have just laid out.
+      var indexCellQuantity = oneLinearScan && _indexAxis.LinearAtZero ? _indexAxis.CellQuantity : DefaultResolutionValue;
 
       _scanAxis.ApplySetup(setup.ScanStart, setup.ScanEnd, setup.ScanResolution, DefaultResolutionValue, false, false);
-      _indexAxis.ApplySetup(setup.IndexStart, setup.IndexEnd, setup.IndexResolution, DefaultResolutionValue, oneLinearScan, setup.IsIndexStartReferencedToZero);
+      _indexAxis.ApplySetup(setup.IndexStart, setup.IndexEnd, setup.IndexResolution, indexCellQuantity, oneLinearScan, setup.IsIndexStartReferencedToZero);
       if (resizePatch)
       {
         ResizePatch(_scanAxis.CellQuantity, _indexAxis.CellQuantity);
