@@ -108,7 +108,7 @@ namespace Minoza.BusinessCore
                 .SetReadOnly(() => _isConfigurationTypeReadOnly)
                 .BuildResult(nameof(ConfigurationType));
 
-            _availableSynchronizationSources = new LocalObservableList<SynchronizationSource>(new[] { Minoza.BusinessCore.SynchronizationSource.CreateMainBang() });
+            _availableSynchronizationSources = new LocalObservableList<SynchronizationSource>(GetAvailableSynchronizationSources());
             _synchronizationSource = new ChoiceValueBuilder<SynchronizationSource>(".ctor")
                 .SetAvailableItemsExternal(_availableSynchronizationSources)
                 .SetValue(() => CScanGate.GetGateSynchronization(_groupId, _contextId, ID), SetSynchronizationSource)
@@ -233,6 +233,18 @@ namespace Minoza.BusinessCore
         /// </summary>
         public void UpdateAvailableSynchronizationSources()
         {
+            var sources = GetAvailableSynchronizationSources();
+            _availableSynchronizationSources.Swap(sources);
+            // A source that is no longer selectable falls back to the main bang.
+            if (!sources.Contains(CScanGate.GetGateSynchronization(_groupId, _contextId, ID)))
+            {
+                CScanGate.SetGateSynchronization(_groupId, _contextId, ID, sources[0]);
+                _synchronizationSource.NotifyValuePropertyChanged();
+            }
+        }
+
+        private List<SynchronizationSource> GetAvailableSynchronizationSources()
+        {
             var sources = new List<SynchronizationSource> { Minoza.BusinessCore.SynchronizationSource.CreateMainBang() };
             for (uint gateId = 0; gateId < ID; gateId++)
             {
@@ -246,13 +258,7 @@ namespace Minoza.BusinessCore
                 sources.Add(Minoza.BusinessCore.SynchronizationSource.CreateGate(gateId, eventType));
             }
 
-            _availableSynchronizationSources.Swap(sources);
-            // A source that is no longer selectable falls back to the main bang.
-            if (!sources.Contains(CScanGate.GetGateSynchronization(_groupId, _contextId, ID)))
-            {
-                CScanGate.SetGateSynchronization(_groupId, _contextId, ID, sources[0]);
-                _synchronizationSource.NotifyValuePropertyChanged();
-            }
+            return sources;
         }
 
         public GateSetup ExtractSetup()

@@ -131,6 +131,29 @@ namespace MinozaModelImplementation.Tests
                 // Gate A switched off: gate B no longer offers it.
                 gateA.IsEnabled.Value = false;
                 Assert.Equal(new[] { GateSynchronizationType.Pulse, GateSynchronizationType.GateICrossing }, gateB.SynchronizationType.AvailableValues.ToArray());
+                // The group in LinearAtZero, its gates built again with gate I on: gate A offers gate
+                // I's crossing and takes it (was [Pulse], read-only). The A-scan and gate A on gate I,
+                // 10 mm deep, the aperture 8 -> 7 gives 128 - 7 + 1 = 122 laws, each with gate A on
+                // gate I at 2 × 10 / 3.24 = 6.1728 µs (was 'Current value is delegated and is not
+                // included in the available items'). The setup applied again keeps gate A on gate
+                // I, and it can be taken back to the pulse.
+                gateA.IsEnabled.Value = true;
+                group.FormationSettings.Type.Value = FormationType.LinearAtZero;
+                gateA = GateHelper.GetGate(group, GateID.A);
+                Assert.Equal(new[] { GateSynchronizationType.Pulse, GateSynchronizationType.GateICrossing }, gateA.SynchronizationType.AvailableValues.ToArray());
+                Assert.False(gateA.SynchronizationType.IsReadOnly);
+                group.AScanSynchronization.Value = AScanSynchronizationType.GateICrossing;
+                gateA.SynchronizationType.Value = GateSynchronizationType.GateICrossing;
+                gateA.Start.Value = 10;
+                group.FormationSettings.Linear.Value.ElementAperture.Value = 7;
+                var laws = ((IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First()).Contexts;
+                Assert.Equal(122, laws.Count);
+                Assert.All(laws.Select(law => law.Gates.Single(gate => gate.ID == 1)), gate => Assert.Equal(((uint?)0, 61728.0), (gate.SynchronizationSource.Value.GateId, gate.CscanWindow.StartInTime.Value)));
+                environment.Controller.ApplySetup(environment.Controller.ExtractFullSetup());
+                gateA = GateHelper.GetGate(environment.Controller.Devices.Items[0].Groups[0], GateID.A);
+                Assert.Equal(GateSynchronizationType.GateICrossing, gateA.SynchronizationType.Value);
+                gateA.SynchronizationType.Value = GateSynchronizationType.Pulse;
+                Assert.Equal(GateSynchronizationType.Pulse, gateA.SynchronizationType.Value);
             }
         }
 

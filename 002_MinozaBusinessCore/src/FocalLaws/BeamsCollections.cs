@@ -455,10 +455,11 @@ namespace Minoza.BusinessCore.FocalLaws
                 // This runs once after all setups, instead of once per beam-delay change.
                 AScanWindow.UpdateAScanStartLimits();
 
-                // Group gates re-read their values after the per-context setups have written the
-                // data programming.
+                // Group gates re-read their values, and the gates they may be synchronized on,
+                // after the per-context setups have written the data programming.
                 foreach (var gate in GateCollection.Values)
                 {
+                    gate.UpdateAvailableSynchronizationSources();
                     gate.UpdateValuesFromDataProgramming();
                 }
             }
