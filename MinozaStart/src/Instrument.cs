@@ -20,6 +20,7 @@ using Minoza.Model.Probe.Persistence.Conventional;
 using Minoza.Model.Probe.Persistence.PhasedArray;
 using Minoza.Model.ReadingDataSource;
 using Minoza.Model.Version;
+using SetupFiles = Minoza.FileAccess.File;
 using X3FileAccess = Minoza.FileAccess.FreedomFile.X3FileAccess;
 
 namespace Minoza.Start
@@ -85,7 +86,7 @@ namespace Minoza.Start
             DebugOptions.DisableGeoLocationServices = true;
             Controller = new UltrasoundController(storage, probeDataSources, BusinessStateMachine, new ReadingSource(),
                 new ApplicationDisplaySettings(NotificationLockProvider.Instance.PropertyChangedLock), new LocalSettings(),
-                setupFilePath ?? Path.Combine(Folder, "Default.oset"), setupFilePath == null, false, "Default", false, new SystemInformation());
+                setupFilePath ?? SetupFiles.GetDefaultSetupPath(), setupFilePath == null, false, "Default", false, new SystemInformation());
 
             // The display hands its GPU destination to the controller and to the calibration layouts.
             Controller.GpuDestination = GpuLayoutSource.GpuDestination = new GpuDestinationStandIn();
@@ -94,10 +95,17 @@ namespace Minoza.Start
             Controller.InitializeStateMachine(StateMachine);
 
             // The file service (with 021 for the older files) works the controller's files in a temporary folder.
-            FileAccess = new X3FileAccess(Minoza.FileAccess.FreedomFile.ApplicationType.MXU, "Default", new LegacyFileAdapter.LegacyFileConverter()) { BusinessCore = Core, UltrasoundController = Controller };
+            FileAccess = new X3FileAccess(Minoza.FileAccess.FreedomFile.ApplicationType.MXU, SetupFiles.DefaultSetupName, new LegacyFileAdapter.LegacyFileConverter()) { BusinessCore = Core, UltrasoundController = Controller };
             Controller.DelegatedFileAccess = FileAccess;
             Directory.CreateDirectory(Path.Combine(Folder, "Temp"));
             FileAccess.CreateStreams(new StorageLocation(new StorageDevice(Folder), "Temp", AccessRights.ReadOnly, nameof(LocationTypes.Temporary)));
+            // The palettes come only from a setup: with no setup file, the instrument runs on the
+            // default setup, shipped beside the program's binaries.
+            if (setupFilePath == null)
+            {
+                Controller.ApplySetup(SetupFiles.ReadSetup(SetupFiles.GetDefaultSetupPath()));
+                Controller.DisplaySettings.SetIsSetupChange(false);
+            }
 
             // The device's digital inputs do what the program does: toggle acquisition and analysis
             // as the state machine's pause does, save the scan into the data folder as the file

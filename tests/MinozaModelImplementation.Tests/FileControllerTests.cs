@@ -50,11 +50,6 @@ namespace MinozaModelImplementation.Tests
             using (var environment = new ModelEnvironment())
             {
                 var files = environment.Controller.FileController;
-                // A data file carries its palettes; this instrument has none until one is applied.
-                var setup = environment.Controller.ExtractFullSetup();
-                var colors = new PaletteSetup { MainColors = { "000000", "ffffff" } };
-                setup.Model.GeneralDisplay.PalettesSetup = new PalettesSetup { AmplitudePalettes = colors, PositionPalettes = colors, TofdPalettes = colors };
-                environment.Controller.ApplySetup(setup);
                 // A setup load of a missing file is refused; the scan below is still saved.
                 var data = new StorageLocation(new StorageDevice(environment.Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File));
                 Assert.Equal(FileErrorType.FileDoesNotExist, Assert.Single(files.LoadSetup(data, "Missing" + FileExtensions.FreedomSetupExtension, false).OpenError));

@@ -50,7 +50,8 @@ namespace MinozaModelImplementation.Tests
                 var files = environment.Controller.FileController;
                 var data = new StorageLocation(new StorageDevice(environment.Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File));
                 files.SaveData(data, "Offsets.odat");
-                files.LoadData(data, "Offsets.odat", false);
+                var opened = files.LoadData(data, "Offsets.odat", false);
+                Assert.Empty(opened.OpenError.Cast<object>().Concat(opened.Validation.Cast<object>()));
                 device = environment.Controller.Devices.Items[0];
                 var conventional = (IInternalGroup)device.Groups.Single(g => g.GroupTechnology.Value == Technology.ConventionalUltrasound);
                 device.Groups.CurrentSelection.Value = conventional;

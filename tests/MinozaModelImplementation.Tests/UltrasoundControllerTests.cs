@@ -55,7 +55,6 @@ namespace MinozaModelImplementation.Tests
                 DebugOptions.UseSetupsDelays = true;
                 double delay = group.ContextSetups[0].EmitterElementOutputSetups.Single(e => e.Index == 3).Delay += 5e-9;
                 Func<Minoza.BusinessCore.Setup.ContextGroupSetup> current = () => controller.ExtractFullSetup().Business.DeviceSetups[0].ContextGroupSetups[0];
-                // A saved setup carries its palettes; this instrument has none until one is applied.
                 var colors = new Minoza.Model.Setup.PaletteSetup { MainColors = { "000000", "ffffff" } };
                 setup.Model.GeneralDisplay.PalettesSetup = new Minoza.Model.Setup.PalettesSetup { AmplitudePalettes = colors, PositionPalettes = colors, TofdPalettes = colors };
                 setup.Model.GeneralDisplay.PercentageMode = 100;
@@ -246,8 +245,6 @@ namespace MinozaModelImplementation.Tests
                 // only correction it offers) and taken into acquisition.
                 var setup = environment.Controller.ExtractFullSetup();
                 Assert.Equal(Minoza.BusinessCore.Setup.Enums.InspectionTechnique.PitchCatch, setup.Business.DeviceSetups[0].ContextGroupSetups.Last().InspectionTechnique);
-                var colors = new Minoza.Model.Setup.PaletteSetup { MainColors = { "000000", "ffffff" } };
-                setup.Model.GeneralDisplay.PalettesSetup = new Minoza.Model.Setup.PalettesSetup { AmplitudePalettes = colors, PositionPalettes = colors, TofdPalettes = colors };
                 environment.Controller.ApplySetup(setup);
                 Assert.Equal(InspectionTechnique.PitchCatch, device.Groups.Last().FormationSettings.Conventional.Value.InspectionTechnique.Value);
                 environment.StateMachine.StartAcquisition(true);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Minoza.Foundation.Storage;
 using Minoza.Model.File;
 using Minoza.Start;
@@ -24,13 +25,16 @@ namespace MinozaStart.Tests
                     device.PhasedArrayTechnology.CreateGroup(Minoza.Model.UltrasoundTechnology.Technology.PhasedArrayUltrasound, device.Groups[0].SourceProbeAssembly.Value);
                     device.Groups[0].UserName.Value = "North-Weld";
                     device.Groups[1].UserName.Value = "South-Weld";
-                    // A saved setup carries its palettes; this instrument has none until one is applied.
-                    var setup = instrument.Controller.ExtractFullSetup();
-                    var colors = new Minoza.Model.Setup.PaletteSetup { MainColors = { "000000", "ffffff" } };
-                    setup.Model.GeneralDisplay.PalettesSetup = new Minoza.Model.Setup.PalettesSetup { AmplitudePalettes = colors, PositionPalettes = colors, TofdPalettes = colors };
-                    instrument.Controller.ApplySetup(setup);
-                    instrument.FileAccess.SaveSetup(new StorageLocation(new StorageDevice(folder), "", AccessRights.ReadOnly, nameof(LocationTypes.File)),
-                        Path.GetFileName(setupFile), false);
+                    // Started with no setup file, the instrument runs on the default setup and its
+                    // palettes (black to white): its saved setup loads again below.
+                    var files = instrument.Controller.FileController;
+                    files.SaveSetup(new StorageLocation(new StorageDevice(folder), "", AccessRights.ReadOnly, nameof(LocationTypes.File)), Path.GetFileName(setupFile), true);
+                    Assert.Equal(new[] { "000000", "ffffff" }, instrument.Controller.ExtractFullSetup().Model.GeneralDisplay.PalettesSetup.AmplitudePalettes.MainColors);
+                    // The reset loads the default setup (one group) and forgets the last setup.
+                    var reset = files.ResetToDefaultSetupNde();
+                    Assert.Empty(reset.OpenError.Cast<object>().Concat(reset.Validation.Cast<object>()));
+                    Assert.Equal("GR-1", Assert.Single(instrument.Controller.Devices.Items[0].Groups).UserName.Value);
+                    Assert.False(File.Exists(Path.Combine(folder, "Saving", "Data", "LastSetup.xml")));
                 }
 
                 var printed = new StringWriter();
