@@ -43,7 +43,8 @@ namespace Minoza.Start
         public readonly X3FileAccess FileAccess;
 
         /// <summary>
-        /// With no setup file, the controller starts on its default setup.
+        /// With no setup file, the controller starts on the setup it comes back on, else on its
+        /// default setup.
         /// </summary>
         public Instrument(string folder, string setupFilePath)
         {
@@ -82,11 +83,22 @@ namespace Minoza.Start
 
             Directory.CreateDirectory(Path.Combine(Folder, "Data"));
             var storage = new ModelStorageLocations(new StorageLocation(new StorageDevice(Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File)));
+            // With no setup file, the start comes back on the temporary setup, else on the last one,
+            // as 019 remembers them while their file is still there, else on the default setup.
+            bool isGivenSetup = setupFilePath != null, isTemporarySetup = false, isDefaultSetup = false;
+            if (!isGivenSetup)
+            {
+                string setups = storage.GetSetupStorageLocation().FullPath;
+                isTemporarySetup = SetupFiles.TryGetSetupPath(setups, true, out setupFilePath);
+                isDefaultSetup = !isTemporarySetup && !SetupFiles.TryGetSetupPath(setups, false, out setupFilePath);
+                if (isDefaultSetup)
+                    setupFilePath = SetupFiles.GetDefaultSetupPath();
+            }
             // No GPS receiver here, and Mono has no device query (WMI) to look for one.
             DebugOptions.DisableGeoLocationServices = true;
             Controller = new UltrasoundController(storage, probeDataSources, BusinessStateMachine, new ReadingSource(),
                 new ApplicationDisplaySettings(NotificationLockProvider.Instance.PropertyChangedLock), new LocalSettings(),
-                setupFilePath ?? SetupFiles.GetDefaultSetupPath(), setupFilePath == null, false, "Default", false, new SystemInformation());
+                setupFilePath, isDefaultSetup, isTemporarySetup, "Default", false, new SystemInformation());
 
             // The display hands its GPU destination to the controller and to the calibration layouts.
             Controller.GpuDestination = GpuLayoutSource.GpuDestination = new GpuDestinationStandIn();
@@ -100,11 +112,12 @@ namespace Minoza.Start
             Directory.CreateDirectory(Path.Combine(Folder, "Temp"));
             FileAccess.CreateStreams(new StorageLocation(new StorageDevice(Folder), "Temp", AccessRights.ReadOnly, nameof(LocationTypes.Temporary)));
             // The palettes come only from a setup: with no setup file, the instrument runs on the
-            // default setup, shipped beside the program's binaries.
-            if (setupFilePath == null)
+            // setup it comes back on, or on the default setup, shipped beside the program's binaries;
+            // as the controller was told, only a temporary setup starts as changed.
+            if (!isGivenSetup)
             {
-                Controller.ApplySetup(SetupFiles.ReadSetup(SetupFiles.GetDefaultSetupPath()));
-                Controller.DisplaySettings.SetIsSetupChange(false);
+                Controller.ApplySetup(SetupFiles.ReadSetup(setupFilePath));
+                Controller.DisplaySettings.SetIsSetupChange(isTemporarySetup);
             }
 
             // The device's digital inputs do what the program does: toggle acquisition and analysis

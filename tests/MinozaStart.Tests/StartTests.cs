@@ -28,14 +28,19 @@ namespace MinozaStart.Tests
                     // Started with no setup file, the instrument runs on the default setup and its
                     // palettes (black to white): its saved setup loads again below.
                     var files = instrument.Controller.FileController;
-                    files.SaveSetup(new StorageLocation(new StorageDevice(folder), "", AccessRights.ReadOnly, nameof(LocationTypes.File)), Path.GetFileName(setupFile), true);
+                    var location = new StorageLocation(new StorageDevice(folder), "", AccessRights.ReadOnly, nameof(LocationTypes.File));
+                    files.SaveSetup(location, Path.GetFileName(setupFile), true);
                     Assert.Equal(new[] { "000000", "ffffff" }, instrument.Controller.ExtractFullSetup().Model.GeneralDisplay.PalettesSetup.AmplitudePalettes.MainColors);
                     // The reset loads the default setup (one group) and forgets the last setup.
                     var reset = files.ResetToDefaultSetupNde();
                     Assert.Empty(reset.OpenError.Cast<object>().Concat(reset.Validation.Cast<object>()));
                     Assert.Equal("GR-1", Assert.Single(instrument.Controller.Devices.Items[0].Groups).UserName.Value);
                     Assert.False(File.Exists(Path.Combine(folder, "Saving", "Data", "LastSetup.xml")));
+                    files.LoadSetup(location, Path.GetFileName(setupFile), false);
                 }
+                // Started again with no setup file, it comes back on the last setup.
+                using (var instrument = new Instrument(Path.Combine(folder, "Saving"), null))
+                    Assert.Equal(new[] { "North-Weld", "South-Weld" }, instrument.Controller.Devices.Items[0].Groups.Select(group => group.UserName.Value));
 
                 var printed = new StringWriter();
                 Console.SetIn(new StringReader(Environment.NewLine));
