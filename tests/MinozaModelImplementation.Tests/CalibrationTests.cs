@@ -386,7 +386,10 @@ namespace MinozaModelImplementation.Tests
                 var modelGroup = environment.Controller.Devices.Items[0].Groups[0];
                 Assert.Equal(SizingTypeChangeResult.Success, modelGroup.Sizing.SetSizingType(SizingType.DistanceAttenuationCorrection));
                 environment.StateMachine.GoToCalibration();
-                var calibration = environment.Controller.CalibrationModel.StartManualDacCalibration();
+                var calibrationModel = environment.Controller.CalibrationModel;
+                var calibration = calibrationModel.StartManualDacCalibration();
+                // Its layout shown, as the display shows it.
+                LayoutUtils.ShowLayout(calibrationModel.Layout);
                 var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
                 var editor = calibration.DacEditor;
                 // Two points after the reference: 20 mm at 40 % and 40 mm at 20 % of the screen,
@@ -413,6 +416,12 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(40 / reference, curve.Points[1].Value, 4);
                 Assert.Equal(20 / reference, curve.Points[2].Value, 4);
                 Assert.True(modelGroup.CalibrationStates.DistanceAttenuationCorrectionCalibrated.Value);
+
+                // Leaving puts the group's correction type back under the shown layout, whose A-scan
+                // has no part to draw legs on; the next calibration then starts.
+                calibration.Leave();
+                Assert.False(calibrationModel.IsCalibrating.Value);
+                calibrationModel.StartSensitivity();
             }
         }
 

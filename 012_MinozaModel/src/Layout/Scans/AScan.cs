@@ -1016,7 +1016,7 @@ namespace Minoza.Model.Layout.Scans
             RemoveAllEchoPositions();
 
             InitializeUltrasoundAxis();
-            UpdateLegs();
+            InitializeLegs();
         }
 
         private void RemoveAllEchoPositions()
