@@ -159,6 +159,17 @@ namespace MinozaModelImplementation.Tests
                 environment.StateMachine.GoToCalibration();
                 var calibration = (WedgeDelayCalibration)environment.Controller.CalibrationModel.StartWedgeDelay();
                 var group = (IPhasedArrayConventionalContextGroup)businessGroup;
+                // Inches chosen while the calibration is shown: the 3.75 mm thickness minimum
+                // shows 3.75 / 25.4 = 0.147638 in, and metric comes back.
+                try
+                {
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Imperial;
+                    Assert.Equal(0.147638, environment.Controller.Devices.Items[0].Groups[0].ThicknessSettings.ThicknessMinimum.Value, 6);
+                }
+                finally
+                {
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Metric;
+                }
                 var section = calibration.GetFirstSection();
 
                 // Every beam sees the target (the radius echo, a half path) 100 ns later than its

@@ -404,6 +404,9 @@ namespace Minoza.Model.Layout.Overlays
 
         private void UpdateCustomSegments()
         {
+            if (_weldSolid == null)
+                return;
+
             // The custom segments are cleared first so stale custom outlines vanish when the
             // source is missing or empty.
             var segments = new List<ISegment>();
