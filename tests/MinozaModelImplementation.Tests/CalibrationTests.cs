@@ -359,6 +359,19 @@ namespace MinozaModelImplementation.Tests
 
                 // The section the operator picks: every beam of the sectorial scan.
                 var section = calibration.TcgSectionEditor;
+                // Its gate A median (start + width / 2, 4 + 5 / 2 = 6.5 mm) with inches chosen:
+                // 6.5 / 25.4 = 0.2559 in, and millimetres again back in metric.
+                try
+                {
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Imperial;
+                    Assert.Equal(UnitType.Inch, section.GateAMedian.Unit);
+                    Assert.Equal(6.5 / 25.4, section.GateAMedian.Value, 4);
+                }
+                finally
+                {
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Metric;
+                }
+                Assert.Equal(UnitType.Millimeter, section.GateAMedian.Unit);
                 section.StartAngle.Value = section.StartAngle.Minimum;
                 section.EndAngle.Value = section.EndAngle.Maximum;
 

@@ -217,6 +217,9 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         private void SetGateAMedian(double gateAMedianValue)
         {
             _gateAMedianValue = gateAMedianValue;
+            // The median is written in the shown distance unit, which the depth axis follows.
+            _gateAMedian.UpdateUnitParameters(new UnitParameters<double>(_depthAxis.Range.Unit,
+                _depthAxis.Range.Increments, _depthAxis.Range.Increment, _depthAxis.Range.DecimalDigits, null));
 
             UpdateIntersectionGateDepth(_gateAMedianValue);
             UpdateAngleFromFirstIntersectionPoint();
