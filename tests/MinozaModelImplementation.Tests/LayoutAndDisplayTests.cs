@@ -581,6 +581,33 @@ namespace MinozaModelImplementation.Tests
             {
                 var specimen = environment.Controller.Specimen;
                 specimen.Plate.Thickness.Value = 20;
+                // A shown scan plan follows a unit switch: every ruler labelled Inch at its mm
+                // value / 25.4, and its mm values again back in metric.
+                void FollowsTheUnitSystem(ILayout shown, params (AxisType, double, double)[] rulers)
+                {
+                    var rulerAxes = shown.GetScansOfType<IScanPlan>().Single().DisplayAxes.DataAxes;
+                    (UnitType, double, double) Ruler(AxisType type) => (rulerAxes[type].ReferenceAxis.Start.Unit,
+                        Math.Round(rulerAxes[type].ReferenceAxis.Start.Value, 4), Math.Round(rulerAxes[type].ReferenceAxis.End.Value, 4));
+                    try
+                    {
+                        Minoza.Model.Tool.Units.Instance.CurrentUnitSystem.Value = UnitSystem.Imperial;
+                        foreach (var (type, start, end) in rulers)
+                            Assert.Equal((UnitType.Inch, Math.Round(start / 25.4, 4), Math.Round(end / 25.4, 4)), Ruler(type));
+                    }
+                    finally
+                    {
+                        Minoza.Model.Tool.Units.Instance.CurrentUnitSystem.Value = UnitSystem.Metric;
+                    }
+                    foreach (var (type, start, end) in rulers)
+                        Assert.Equal((UnitType.Millimeter, start, end), Ruler(type));
+                }
+
+                // Without a weld the probe-and-wedge scene frames 30 mm around the plate, its
+                // 20 mm below, with a 5 % margin: scan 0..60 as -3..63, depth -30..50 as -34..54.
+                var probeAndWedge = environment.Controller.ScanPlanLayouts.CreateLayout(SceneType.ProbeAndWedge);
+                probeAndWedge.Activate(true, true, true, SceneType.ProbeAndWedge);
+                FollowsTheUnitSystem(probeAndWedge, (AxisType.Scan, -3, 63), (AxisType.ScanPlanVolumetricDepth, -34, 54));
+
                 specimen.SetSpecimenType(PartType.Plate, ScanOrientation.Axial, true, false);
 
                 var layout = environment.Controller.ScanPlanLayouts.CreateLayout(SceneType.PartAndWeld);
@@ -603,19 +630,9 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(AxisType.Ultrasound, aim.ReferenceAxis.Type);
                 // The aim's amplitude map runs from -15 dB over 15 dB, to 0 dB.
                 Assert.Equal((UnitType.Decibel, -15.0, 0.0), (aim.ReferenceAxis.Start.Unit, aim.ReferenceAxis.Start.Value, aim.ReferenceAxis.End.Value));
-                // In inches the scene spans the same box: each end is its mm value / 25.4.
-                axes = layout.GetScansOfType<IScanPlan>().Single().DisplayAxes.DataAxes;
-                var inMillimetres = axes.Keys.ToDictionary(type => type, type => (axes[type].ReferenceAxis.Start.Value, axes[type].ReferenceAxis.End.Value));
-                try
-                {
-                    Minoza.Model.Tool.Units.Instance.CurrentUnitSystem.Value = UnitSystem.Imperial;
-                    foreach (var type in inMillimetres.Keys.Where(type => axes[type].ReferenceAxis.Start.Unit == UnitType.Inch))
-                        Assert.Equal((Math.Round(inMillimetres[type].Item1 / 25.4, 4), Math.Round(inMillimetres[type].Item2 / 25.4, 4)), (Math.Round(axes[type].ReferenceAxis.Start.Value, 4), Math.Round(axes[type].ReferenceAxis.End.Value, 4)));
-                }
-                finally
-                {
-                    Minoza.Model.Tool.Units.Instance.CurrentUnitSystem.Value = UnitSystem.Metric;
-                }
+                // Its End view frames the weld zone's 30 mm either side along the scan with the 5 %
+                // margin: -33..33 mm.
+                FollowsTheUnitSystem(layout, (AxisType.Scan, -33, 33));
             }
         }
 

@@ -422,6 +422,8 @@ namespace Minoza.Model.Layout.Scans
 
             _observers.Add(PropertyChangeActionTriggerFactory
                 .CreateValueActionTrigger(_scanConfiguration.IsGroupProbeVisualizationModeCurrent, _ => OnVisualizationModeChanged()));
+            // The rulers are framed again in the new distance unit.
+            _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(Tool.Units.Instance.DistanceUnitType, _ => UpdateAllAxisLimits()));
 
             RegisterToTimeOfFlightDiffractionEvents();
 

@@ -88,6 +88,11 @@ namespace Minoza.Model.Layout.Scans
             // Stored before the switch because ConfigureAxesPartAndWeldTab reads _perspective to
             // choose between weld and whole-specimen extents.
             _perspective = perspective;
+            // The axes take the shown distance unit, in which the scene is given, before the box.
+            var unit = Units.Instance.DistanceUnitType.Value;
+            _indexAxis.UpdateUnit(unit);
+            _scanAxis.UpdateUnit(unit);
+            _depthAxis.UpdateUnit(unit);
 
             //Add element position, pulser, receiver and specimen.
             var box = new BoundingBox();
@@ -240,7 +245,7 @@ namespace Minoza.Model.Layout.Scans
             var conversionFactor = UnitUtils.Convert(30d, UnitType.Millimeter, ScanAxisStart.Unit);
             if (partType == PartType.Plate)
             {
-                var thickness = specimen.Plate.Thickness.Value;
+                var thickness = UnitUtils.Convert(specimen.Plate.Thickness.Value, specimen.Plate.Thickness.Unit, ScanAxisStart.Unit);
                 box.AddPoint(0d, 0d, -conversionFactor);
                 box.AddPoint(conversionFactor * 2, conversionFactor * 2, conversionFactor + thickness);
             }
@@ -252,7 +257,7 @@ namespace Minoza.Model.Layout.Scans
             else if (partType == PartType.Pipe || partType == PartType.CurvedPlate)
             {
                 var scanOrientation = specimen.Pipe.ScanOrientation.Value;
-                var thickness = specimen.Pipe.Thickness.Value;
+                var thickness = UnitUtils.Convert(specimen.Pipe.Thickness.Value, specimen.Pipe.Thickness.Unit, ScanAxisStart.Unit);
                 // Circumferential scans double the index extent; any other orientation doubles the
                 // scan extent.
                 if (scanOrientation == ScanOrientation.Circumferential)
