@@ -426,9 +426,12 @@ namespace MinozaModelImplementation.Tests
                 editor.Points[1].Value.Value = 40;
                 Assert.True(calibration.CanAcceptCalibration.Value);
                 calibration.AcceptCalibration();
+                // Leaving puts the group's correction type back under the shown layout, whose A-scan
+                // has no part to draw legs on.
+                calibration.Leave();
+                Assert.False(calibrationModel.IsCalibrating.Value);
                 // A DGS calibration started and left without accepting keeps the DAC, its reference
                 // gain on, and the next calibration starts.
-                calibration.Leave();
                 environment.Controller.CalibrationModel.StartDistanceGainSizingCalibration().LeaveCalibrationState();
                 Assert.True(modelGroup.AmplitudeSettings.IsReferenceGainActivated.Value);
                 environment.Controller.CalibrationModel.StartSensitivity();
@@ -440,12 +443,6 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(40 / reference, curve.Points[1].Value, 4);
                 Assert.Equal(20 / reference, curve.Points[2].Value, 4);
                 Assert.True(modelGroup.CalibrationStates.DistanceAttenuationCorrectionCalibrated.Value);
-
-                // Leaving puts the group's correction type back under the shown layout, whose A-scan
-                // has no part to draw legs on; the next calibration then starts.
-                calibration.Leave();
-                Assert.False(calibrationModel.IsCalibrating.Value);
-                calibrationModel.StartSensitivity();
             }
         }
 
