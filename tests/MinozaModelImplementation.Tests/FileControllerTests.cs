@@ -55,6 +55,7 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(FileErrorType.FileDoesNotExist, Assert.Single(files.LoadSetup(data, "Missing" + FileExtensions.FreedomSetupExtension, false).OpenError));
                 environment.StateMachine.StartAcquisition(true);
                 Assert.Equal(State.Acquisition, environment.StateMachine.CurrentState);
+                environment.Controller.DisplaySettings.LayoutId.Value = Minoza.Model.Display.LayoutType.ABCS;
 
                 // The stand-in engine acquires nothing: the scan's cycles are written into the
                 // working file as the acquisition does, one per scan position, for the device's groups.
@@ -235,8 +236,9 @@ namespace MinozaModelImplementation.Tests
             for (int r = 0; r < 5; r++)
                 Assert.Equal(new[] { (5 - r).ToString(CultureInfo.InvariantCulture) }.Concat(Enumerable.Range(0, 6).Select(p => Depth(p, (uint)(4 - r)))), rows[r].Take(7));
 
-            // Opened on a fresh instrument and shown as the display shows it, the scan is played
-            // through: its cycles handed to the engine, then the one at the data cursor (position 0).
+            // Opened on a fresh instrument (layout A) and shown as the display shows it, the scan saved
+            // with layout ABCS is played through: its cycles handed to the engine, then the one at the
+            // data cursor (position 0).
             using (var environment = new ModelEnvironment())
             {
                 var data = new StorageLocation(new StorageDevice(environment.Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File));

@@ -506,11 +506,16 @@ namespace MinozaModelImplementation.Tests
         [Fact]
         public void TheTfmViewsShowOverTheZoneAndTheScanIsSavedAfterThem()
         {
+            byte[] saved;
             using (var environment = new ModelEnvironment())
             {
                 // A 32-element, 0.6 mm pitch, 5 MHz array from the user catalog, TFM chosen in setup
                 // over the default zone (1..25 mm across, 0.01..25 mm deep), which shows TFMEnd; a
-                // one-line scan in 2 mm cells from 10 mm.
+                // one-line scan in 2 mm cells from 10 mm. The palettes a data file carries are applied.
+                var setup = environment.Controller.ExtractFullSetup();
+                var colors = new PaletteSetup { MainColors = { "000000", "ffffff" } };
+                setup.Model.GeneralDisplay.PalettesSetup = new PalettesSetup { AmplitudePalettes = colors, PositionPalettes = colors, TofdPalettes = colors };
+                environment.Controller.ApplySetup(setup);
                 var catalog = environment.Controller.ProbeSources;
                 var device = environment.Controller.Devices.Items[0];
                 var group = device.Groups[0];
@@ -571,6 +576,25 @@ namespace MinozaModelImplementation.Tests
                 environment.Controller.FileController.SaveData(data, "Tfm.odat");
                 Assert.True(System.IO.File.Exists(System.IO.Path.Combine(data.FullPath, "Tfm.odat")));
                 Assert.Equal(Minoza.Model.State.Analysis, environment.StateMachine.CurrentState);
+                saved = System.IO.File.ReadAllBytes(System.IO.Path.Combine(data.FullPath, "Tfm.odat"));
+            }
+
+            // Opened on a fresh instrument (sectorial, layout A), which the load turns to TFM and
+            // TFMEnd, and shown: played through (PlayAll, then PlayAt at the data cursor, at 0 mm
+            // before the scan's first cell at 10 mm, so no cycle), its 6 cycles handed to the engine.
+            using (var environment = new ModelEnvironment())
+            {
+                var data = new StorageLocation(new StorageDevice(environment.Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File));
+                System.IO.Directory.CreateDirectory(data.FullPath);
+                System.IO.File.WriteAllBytes(System.IO.Path.Combine(data.FullPath, "Tfm.odat"), saved);
+                environment.StateMachine.StartAcquisition(true);
+                Assert.Empty(environment.Controller.FileController.LoadData(data, "Tfm.odat", false).OpenError);
+                var tracked = new List<Minoza.Model.Playback.PlaybackType>();
+                ((Minoza.Model.Playback.PlaybackCommandManager)environment.Controller.Devices.Items[0].DebugMenuPlaybackCommand).PlayBackTracker += played => tracked.Add(played.PlaybackType);
+                environment.Controller.DisplaySettings.Layout.Selected.Value.Show();
+                Assert.Equal(new[] { Minoza.Model.Playback.PlaybackType.PlayAll, Minoza.Model.Playback.PlaybackType.PlayAt }, tracked.ToArray());
+                var pipeline = ((Minoza.DataComponent.DataComponentStandIn)((IInternalDataPipeline)environment.Core.DataPipeline).DataComponent).Pipelines.Cast<Minoza.DataComponent.PipelineStandIn>().Single();
+                Assert.Equal(6, pipeline.PushedCycles.Count);
             }
         }
 

@@ -366,7 +366,8 @@ namespace Minoza.Model.Layout
         /// <summary>
         /// The order matters. The old layout is deactivated before it is disposed, and both happen
         /// before the new one is stored. The new layout is activated only when ActivateOnSelection
-        /// is set; otherwise it stays inactive until EnsureSelectionActivated is called.
+        /// is set and no data file loads (a layout shown during the load would not be played when
+        /// shown after it); otherwise it stays inactive until EnsureSelectionActivated is called.
         /// </summary>
         private void ChangeLayout(IInternalLayout layout)
         {
@@ -375,7 +376,7 @@ namespace Minoza.Model.Layout
             _selectedValue.Value?.Dispose();
             //Selecting layout AND activating them immediately if flag is true
             _selectedValue.Value = layout;
-            if (ActivateOnSelection)
+            if (ActivateOnSelection && !_applicationSequencesHelper.LoadingDataFile)
             {
                 EnsureSelectionActivated();
             }
