@@ -283,6 +283,18 @@ namespace MinozaModelImplementation.Tests
                     Assert.Equal(PipelineStatus.Activated, environment.Core.DataPipeline.Status);
                     Assert.All(display.Layout.Selected.Value.GetScansOfType<IScan>(), scan => Assert.Equal(shown, scan.GroupId));
                 }
+
+                // A conventional group added to GR-1 and GR-4, MultiABS shown on it in multiple-group
+                // mode; removed, MultiABS (a sectorial and a conventional group) is no longer offered and
+                // gives way to the list's first, MultiAS: GR-1's A-scan, then the S-scans of GR-1 and GR-4.
+                device.ConventionalTechnology.Connector.AddProbeAssembly().HasReceiver = true;
+                display.LayoutGroupMode.Value = LayoutGroupMode.Multiple;
+                display.LayoutId.Value = LayoutType.MultiABS;
+                device.Groups.CurrentSelection.Value = device.Groups[2];
+                device.Groups.Remove(device.Groups[2]);
+                Assert.Equal(new[] { LayoutType.MultiAS, LayoutType.MultiABPA, LayoutType.MultiABSPA, LayoutType.MultiAC, LayoutType.MultiACS }, display.LayoutId.AvailableValues.ToArray());
+                Assert.Equal(LayoutType.MultiAS, display.LayoutId.Value);
+                Assert.Equal("AScan@0 SScan@0 SScan@3", string.Join(" ", display.Layout.Selected.Value.GetScansOfType<IScan>().Select(scan => scan.GetType().Name + "@" + scan.GroupId)));
             }
         }
 

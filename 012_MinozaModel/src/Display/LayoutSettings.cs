@@ -1056,6 +1056,10 @@ namespace Minoza.Model.Display
                     _layoutGroupMode.Value = groupModes[0];
                 }
             }
+
+            // The layouts offered depend on the groups (multi-group layouts on their technologies):
+            // a layout no longer offered falls back.
+            FallBackToValidLayoutIfNecessary(_layoutId);
         }
 
         private LayoutGroupMode[] GetAvailableGroupModes()
