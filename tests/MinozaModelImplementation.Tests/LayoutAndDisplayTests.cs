@@ -512,6 +512,19 @@ namespace MinozaModelImplementation.Tests
                 sscanIndex.Zoom.SetZoomPan(2, 0.25);
                 Assert.Equal(149.9622, sscanIndex.Zoom.ZoomStart.Value, 4);
                 Assert.Equal(175.8109, sscanIndex.Zoom.ZoomEnd.Value, 4);
+
+                // TFM chosen and paused into analysis, the raster TFM top view's index axis, -0.045 to
+                // 46.035 mm (46.08 mm), zoomed four times at half pan shows 11.52 mm from
+                // -0.045 + 0.5 · (46.08 - 11.52) = 17.235 mm.
+                environment.Controller.Devices.Items[0].Groups[0].FormationSettings.Type.Value = FormationType.TotalFocusingMethod;
+                environment.StateMachine.PauseOrResume();
+                display.LayoutId.Value = LayoutType.TFMTop;
+                display.Layout.Selected.Value.Show();
+                var topIndex = display.Layout.Selected.Value.GetScansOfType<ITotalFocusingMethodScrollingScan>().Single().DisplayAxes.DataAxes[AxisType.Index];
+                topIndex.Zoom.SetZoomPan(4, 0.5);
+                Assert.Equal(46.035, topIndex.ReferenceAxis.End.Value, 6);
+                Assert.Equal(17.235, topIndex.Zoom.ZoomStart.Value, 6);
+                Assert.Equal(28.755, topIndex.Zoom.ZoomEnd.Value, 6);
             }
         }
 

@@ -613,8 +613,9 @@ namespace Minoza.Model.Layout.Scans
                 // This is set before the axis is added and before the cursor position pair is
                 // created, because ChooseVerticalCursorSources reads _verticalAxisType.
                 _verticalAxisType = AxisType.Index;
+                // Drawn with the group's Index zoom, the one the axis's zoom commands reach.
                 var indexDataAxis = AddDataDisplayAxis(AxisType.Index, indexNumericAxisProperty.Start,
-                    indexNumericAxisProperty.Range, indexAxis.Zoom);
+                    indexNumericAxisProperty.Range);
 
                 ChooseVerticalCursorSources(out var reference, out var measure);
 
