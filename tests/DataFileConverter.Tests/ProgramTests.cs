@@ -40,7 +40,7 @@ namespace DataFileConverter.Tests
         // Runs DataFileConverter.exe (copied beside the tests by the project reference) with stdin closed.
         private static string Run(string arg)
         {
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataFileConverter.exe");
+            string exe = Path.Combine(Path.GetDirectoryName(typeof(ProgramTests).Assembly.Location), "DataFileConverter.exe");
             bool mono = Type.GetType("Mono.Runtime") != null;
             var info = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + "\"" + arg + "\"")
             {

@@ -54,7 +54,7 @@ namespace MinozaStart.Tests
 
                 // Run as `mono MinozaStart.exe` runs it (its own domain, entered through the program's
                 // file), the MinozaStart.ini beside MinozaStart.exe switches the live timings on.
-                string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MinozaStart.exe");
+                string exe = typeof(Program).Assembly.Location;
                 File.WriteAllText(Path.ChangeExtension(exe, ".ini"), "[LiveTimings]\nEnabled=true\nShowDelayCalculator=true\n");
                 var domain = AppDomain.CreateDomain("MinozaStart", null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(exe) });
                 Assert.Equal(1, domain.ExecuteAssembly(exe, new[] { Path.Combine(folder, "Missing" + FileExtensions.FreedomSetupExtension) }));
@@ -81,7 +81,7 @@ namespace MinozaStart.Tests
             }
             finally
             {
-                File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MinozaStart.ini"));
+                File.Delete(Path.ChangeExtension(typeof(Program).Assembly.Location, ".ini"));
                 Console.SetIn(input);
                 Console.SetOut(output);
                 Directory.Delete(folder, true);
