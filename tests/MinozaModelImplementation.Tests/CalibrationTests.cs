@@ -409,6 +409,9 @@ namespace MinozaModelImplementation.Tests
                 environment.StateMachine.StartAcquisition(true);
                 var modelGroup = environment.Controller.Devices.Items[0].Groups[0];
                 Assert.Equal(SizingTypeChangeResult.Success, modelGroup.Sizing.SetSizingType(SizingType.DistanceAttenuationCorrection));
+                // Started in full path, where the editor's positions are times until the
+                // calibration shows half path.
+                modelGroup.UltrasoundCorrectionType.Value = Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType.FullPath;
                 environment.StateMachine.GoToCalibration();
                 var calibrationModel = environment.Controller.CalibrationModel;
                 var calibration = calibrationModel.StartManualDacCalibration();
@@ -430,6 +433,13 @@ namespace MinozaModelImplementation.Tests
                 // has no part to draw legs on.
                 calibration.Leave();
                 Assert.False(calibrationModel.IsCalibrating.Value);
+                // Left in full path; started again there on the 20 mm point, 2 × 20 / v, gate A
+                // is centred on it: 20 - 6 / 2 = 17 mm deep.
+                Assert.Equal(Minoza.Model.UltrasoundTechnology.UltrasoundCorrectionType.FullPath, modelGroup.UltrasoundCorrectionType.Value);
+                modelGroup.Sizing.SelectedSizingPointIndex.Value = 1;
+                calibration = calibrationModel.StartManualDacCalibration();
+                Assert.Equal(17, group.Gates.Values.Single(gate => gate.ID == GateId.A).CscanWindow.StartInDepth.Value, 3);
+                calibration.Leave();
                 // A DGS calibration started and left without accepting keeps the DAC, its reference
                 // gain on, and the next calibration starts.
                 environment.Controller.CalibrationModel.StartDistanceGainSizingCalibration().LeaveCalibrationState();

@@ -130,11 +130,19 @@ namespace Minoza.BusinessCore.Calibration.Dac
         private void MoveGateAtSelectedPoint(INumericProperty<double> selectedPointPosition)
         {
             // The gate is centred on the point: for a point at 20 mm and a width of 10 mm, the
-            // window starts at 15 mm.
-            double startPositionInMm = UnitUtils.Convert(
+            // window starts at 15 mm. A point in full path, a time, is taken at its half path.
+            double startPositionInMm = UltrasoundFoundation.ConversionUtils.Convert(
                 selectedPointPosition.Value,
                 selectedPointPosition.Unit,
-                UnitType.Millimeter)
+                UnitUtils.GetUnitTypeCategory(selectedPointPosition.Unit) == UnitCategory.Time ? UltrasoundFoundation.PathCorrectionType.Full : UltrasoundFoundation.PathCorrectionType.Half,
+                UltrasoundFoundation.AngleCorrectionType.None,
+                UnitType.Millimeter,
+                UltrasoundFoundation.PathCorrectionType.Half,
+                UltrasoundFoundation.AngleCorrectionType.None,
+                m_Group.Velocity.TotalVelocity.Value,
+                m_Group.Velocity.TotalVelocity.Unit,
+                0d,
+                UnitType.Degree)
                                        - DefaultValues.ManualCalibrationGateAWidthInMillimeter / 2d;
 
             // To avoid definitely losing gate settings, because the accepted part of the calibration replaces
