@@ -682,6 +682,18 @@ namespace MinozaModelImplementation.Tests
                 // Its End view frames the weld zone's 30 mm either side along the scan with the 5 %
                 // margin: -33..33 mm.
                 FollowsTheUnitSystem(layout, (AxisType.Scan, -33, 33));
+
+                // An axial pipe, OD 160 mm, wall 12 mm, first shown: 30 mm round it without a weld,
+                // depth -30..42, with the probe's origin and wedge, 0 and 160 mm before the pipe's
+                // shift of -2R: -30..160 with the 5 % margin, -39.5..169.5, shown -199.5..9.5 mm.
+                specimen.SetSpecimenType(PartType.Pipe, ScanOrientation.Axial, false, false);
+                specimen.Pipe.OuterDiameter.Value = 160;
+                specimen.Pipe.Thickness.Value = 12;
+                layout = environment.Controller.ScanPlanLayouts.CreateLayout(SceneType.ProbeAndWedge);
+                layout.Activate(true, true, true, SceneType.ProbeAndWedge);
+                var depth = layout.GetScansOfType<IScanPlan>().Single().DisplayAxes.DataAxes[AxisType.ScanPlanVolumetricDepth].ReferenceAxis;
+                Assert.Equal(-199.5, depth.Start.Value, 6);
+                Assert.Equal(9.5, depth.End.Value, 6);
             }
         }
 

@@ -391,6 +391,8 @@ namespace Minoza.Model.Layout.Scans
             UpdateAimPaletteVisibility();
             UpdateGroupBeamCollections();
             BindScanPlanProbes();
+            // The rulers were framed before the probes were bound: framed again with them.
+            UpdateAllAxisLimits();
 
             var globalPatch = _scanConfiguration.GlobalPatch.BusinessPatch;
             var specimen = _scanConfiguration.Specimen.BusinessSpecimen.Value;
