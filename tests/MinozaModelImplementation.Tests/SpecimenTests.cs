@@ -144,6 +144,19 @@ namespace MinozaModelImplementation.Tests
                 }
                 var flipped = specimen.CustomWeldOverlay.Segments[0].Transform(specimen.CustomWeldOverlay.TransformationMatrix.Value);
                 Assert.Equal(new[] { 0.0, 20 }, new[] { flipped.FirstPoint.Z, flipped.SecondPoint.Z }.Select(mm => System.Math.Round(mm, 4)));
+                // Moved 10 and 5 mm, then saved and applied while shown in inches (0.393701 and
+                // 0.19685 in): moved 10 and 5 mm again (was 0.393701 and 0.19685 mm).
+                (specimen.CustomWeldOverlay.TranslateX.Value, specimen.CustomWeldOverlay.TranslateY.Value) = (10, 5);
+                try
+                {
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Imperial;
+                    specimen.ApplySetup(specimen.ExtractSetup());
+                }
+                finally
+                {
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Metric;
+                }
+                Assert.Equal((10.0, 5.0), (specimen.CustomWeldOverlay.TranslateX.Value, specimen.CustomWeldOverlay.TranslateY.Value));
 
                 // The same profile in inches, a tenth of its size: the arc's radius of 1 in is
                 // 25.4 mm, and it meets the lines, 25.4 mm either side of its centre. A spline from

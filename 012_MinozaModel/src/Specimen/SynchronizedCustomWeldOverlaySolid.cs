@@ -654,9 +654,9 @@ namespace Minoza.Model.Specimen
                 },
                 Translation = new SetupVector()
                 {
-                    X = TranslateX.Value,
-                    Y = TranslateY.Value,
-                    Z = TranslateZ.Value
+                    X = _translateX.Value,
+                    Y = _translateY.Value,
+                    Z = _translateZ.Value
                 },
                 Rotation = RotationAngle.Value,
                 Scale = Scale.Value
