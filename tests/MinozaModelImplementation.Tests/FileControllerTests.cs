@@ -193,9 +193,9 @@ namespace MinozaModelImplementation.Tests
                 }
             }
 
-            // A compound of two apertures at 30, 40 and 50° (laws 0 to 5), one line: each row at its
-            // law's angle, not its label's; law 4 (50°, the row labelled 40), cell 0: 6 + 0.25 × 4 = 7.00 mm
-            // (was 7.00 × cos 40° / cos 50° = 8.34).
+            // A compound of two apertures at 30, 40 and 50° (laws 0 to 5), one line: each row labelled
+            // and converted at its law's angle, 50, 50, 40, 40, 30, 30 (labels were 50, 40, 30, 20, 10, 0);
+            // law 4 (50°), cell 0: 6 + 0.25 × 4 = 7.00 mm (was 7.00 × cos 40° / cos 50° = 8.34).
             var rows = Record((group, inspection) =>
             {
                 group.FormationSettings.Type.Value = FormationType.Compound;
@@ -204,7 +204,7 @@ namespace MinozaModelImplementation.Tests
                 (compound.ElementAperture.Value, compound.LastElement.Value) = (16, 17);
             }, "Deg / mm", 30, 30, 40, 40, 50, 50);
             for (int r = 0; r < 6; r++)
-                Assert.Equal(Enumerable.Range(0, 6).Select(p => Depth(p, (uint)(5 - r))), rows[r].Skip(1).Take(6));
+                Assert.Equal(new[] { (50 - 10 * (r / 2)).ToString("F3", CultureInfo.InvariantCulture) }.Concat(Enumerable.Range(0, 6).Select(p => Depth(p, (uint)(5 - r)))), rows[r].Take(7));
 
             // Raster, 40..60° by 5 (laws 0 to 4), 6 × 15 cells of three lines, lines 0 and 1 recorded;
             // rows from index cell 14 down, cell i law i % 5 of line i / 5. Law 4 (60°), line 0, scan

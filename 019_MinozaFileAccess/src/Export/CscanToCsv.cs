@@ -49,7 +49,7 @@ namespace Minoza.FileAccess.Export
 
             for(var contextId = ContextIdMax; contextId >= ContextIdMin; --contextId)
             {
-                destinationFile.Write(_converter.IndexAxisToString(indexaxis));
+                destinationFile.Write(_converter.IndexAxisToString(IndexAxisUnit == UnitType.Degree && ContextAngles != null ? ContextAngles[contextId] : indexaxis));
                 destinationFile.Write('\t');
                 if(ContextAngles != null)
                 {
