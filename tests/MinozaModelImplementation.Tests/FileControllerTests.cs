@@ -206,9 +206,10 @@ namespace MinozaModelImplementation.Tests
             for (int r = 0; r < 6; r++)
                 Assert.Equal(new[] { (50 - 10 * (r / 2)).ToString("F3", CultureInfo.InvariantCulture) }.Concat(Enumerable.Range(0, 6).Select(p => Depth(p, (uint)(5 - r)))), rows[r].Take(7));
 
-            // Raster, 40..60° by 5 (laws 0 to 4), 6 × 15 cells of three lines, lines 0 and 1 recorded;
-            // rows from index cell 14 down, cell i law i % 5 of line i / 5. Law 4 (60°), line 0, scan
-            // cell 0 (row 10): 7.00 mm (was 7.00 × cos 40° / cos 60° = 10.72, every row at 40°).
+            // Raster, 40..60° by 5 (laws 0 to 4), 6 × 15 cells of three lines 10 mm apart, lines 0 and 1
+            // recorded; one row a cell (was one a millimetre of index 0..28, 29 rows), from index cell 14
+            // down, cell i law i % 5 of line i / 5. Law 4 (60°), line 0, scan cell 0 (row 10): 7.00 mm
+            // (was 7.00 × cos 40° / cos 60° = 10.72, every row at 40°).
             rows = Record((group, inspection) =>
             {
                 var sectorial = group.FormationSettings.Sectorial.Value;
@@ -217,7 +218,7 @@ namespace MinozaModelImplementation.Tests
                 inspection.Encoders[new Minoza.Model.Inspection.Encoder.EncoderIdentifier(1)].Resolution.Value = 40;
                 inspection.Encoders[new Minoza.Model.Inspection.Encoder.EncoderIdentifier(2)].Resolution.Value = 40;
                 (inspection.Patch.ScanResolution.Value, inspection.Patch.ScanStart.Value, inspection.Patch.ScanEnd.Value) = (2, 0, 10);
-                (inspection.Patch.IndexResolution.Value, inspection.Patch.IndexStart.Value, inspection.Patch.IndexEnd.Value) = (5, 0, 14);
+                (inspection.Patch.IndexResolution.Value, inspection.Patch.IndexStart.Value, inspection.Patch.IndexEnd.Value) = (10, 0, 28);
             }, "Deg / mm", 40, 45, 50, 55, 60);
             Assert.Equal(15, rows.Length);
             for (int r = 0; r < 15; r++)

@@ -17,7 +17,7 @@ namespace Minoza.Model.File.Export
             double lastAngle = compound.LastBeamAngle.Value;
             double angleStep = compound.BeamAngleStep.Value;
 
-            return new AxisSettings(UnitType.Degree, firstAngle, lastAngle, angleStep, group.Patch.IndexCellQuantity);
+            return new AxisSettings(UnitType.Degree, firstAngle, lastAngle, angleStep, patch.IndexCellQuantity);
         }
     }
 }

@@ -39,7 +39,7 @@ namespace Minoza.Model.File.Export
                 unit = UnitType.None;
             }
             
-            return new AxisSettings(unit, indexStart, indexEnd, indexResolution, group.Patch.IndexCellQuantity);
+            return new AxisSettings(unit, indexStart, indexEnd, indexResolution, patch.IndexCellQuantity);
         }
     }
 }

@@ -5,8 +5,7 @@ namespace Minoza.Model.File.Export
     internal class DefaultIndexAxisBuilder : IIndexAxisBuilder
     {
         /// <summary>
-        /// Uses the patch's axis in its own unit. The cell quantity comes from the patch argument,
-        /// while the other builders read it from group.Patch.
+        /// Uses the patch's axis in its own unit. The cell quantity comes from the patch argument.
         /// </summary>
         public AxisSettings BuildIndexAxis(IGroup group, Inspection.IPatch patch)
         {

@@ -13,7 +13,7 @@ namespace Minoza.Model.File.Export
         {
             double indexQuantity = group.FormationSettings.Contexts.Value.Count;
 
-            return new AxisSettings(UnitType.None, 1, indexQuantity, 1, group.Patch.IndexCellQuantity);
+            return new AxisSettings(UnitType.None, 1, indexQuantity, 1, patch.IndexCellQuantity);
         }
     }
 }

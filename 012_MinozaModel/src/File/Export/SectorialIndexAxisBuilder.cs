@@ -18,7 +18,7 @@ namespace Minoza.Model.File.Export
             double lastAngle = sectorial.LastBeamAngle.Value;
             double angleStep = sectorial.BeamAngleStep.Value;
 
-            return new AxisSettings(UnitType.Degree, firstAngle, lastAngle, angleStep, group.Patch.IndexCellQuantity);
+            return new AxisSettings(UnitType.Degree, firstAngle, lastAngle, angleStep, patch.IndexCellQuantity);
         }
     }
 }
