@@ -656,6 +656,15 @@ namespace MinozaModelImplementation.Tests
                 var probeAndWedge = environment.Controller.ScanPlanLayouts.CreateLayout(SceneType.ProbeAndWedge);
                 probeAndWedge.Activate(true, true, true, SceneType.ProbeAndWedge);
                 FollowsTheUnitSystem(probeAndWedge, (AxisType.Scan, -3, 63), (AxisType.ScanPlanVolumetricDepth, -34, 54));
+                // In TFM the focal-law scene adds the default zone (1..25 mm across, 0.01..25 mm
+                // deep), inside that box; its End view, 800 x 400 pixels, spans the index over twice
+                // the depth's 88 mm: -58..118 mm (the zone's mm were read as inches).
+                environment.Controller.Devices.Items[0].Groups[0].FormationSettings.Type.Value = FormationType.TotalFocusingMethod;
+                var focalLaw = environment.Controller.ScanPlanLayouts.CreateLayout(SceneType.FocalLaw);
+                focalLaw.Activate(true, true, true, SceneType.FocalLaw);
+                focalLaw.Tree.ScanNodes.Single().Width.RealSizePixels.Value = 800;
+                focalLaw.Tree.ScanNodes.Single().Height.RealSizePixels.Value = 400;
+                FollowsTheUnitSystem(focalLaw, (AxisType.Index, -58, 118), (AxisType.ScanPlanVolumetricDepth, -34, 54));
 
                 specimen.SetSpecimenType(PartType.Plate, ScanOrientation.Axial, true, false);
 

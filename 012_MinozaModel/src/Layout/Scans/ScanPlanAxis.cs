@@ -429,10 +429,13 @@ namespace Minoza.Model.Layout.Scans
                 if (group.FormationSettings.Type.Value != FormationType.TotalFocusingMethod)
                     continue;
                 var computationZone = group.FormationSettings.TotalFocusingMethod.Value.ComputationZone;
-                box.AddIndexMin(computationZone.VolumetricIndexMinimum.Value);
-                box.AddIndexMax(computationZone.VolumetricIndexMaximum.Value);
-                box.AddDepthMin(computationZone.VolumetricDepthMinimum.Value);
-                box.AddDepthMax(computationZone.VolumetricDepthMaximum.Value);
+                // The zone converts after the scan plan hears of a unit switch: each extent is
+                // converted from its own unit to the shown one.
+                var unit = Units.Instance.DistanceUnitType.Value;
+                box.AddIndexMin(UnitUtils.Convert(computationZone.VolumetricIndexMinimum.Value, computationZone.VolumetricIndexMinimum.Unit, unit));
+                box.AddIndexMax(UnitUtils.Convert(computationZone.VolumetricIndexMaximum.Value, computationZone.VolumetricIndexMaximum.Unit, unit));
+                box.AddDepthMin(UnitUtils.Convert(computationZone.VolumetricDepthMinimum.Value, computationZone.VolumetricDepthMinimum.Unit, unit));
+                box.AddDepthMax(UnitUtils.Convert(computationZone.VolumetricDepthMaximum.Value, computationZone.VolumetricDepthMaximum.Unit, unit));
             }
         }
 
