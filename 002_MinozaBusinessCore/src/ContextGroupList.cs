@@ -258,8 +258,11 @@ namespace Minoza.BusinessCore
             ValidateCreateGroupParameters(groupId, probeAssemblyIdentifier);
 
             // State constraints are ignored here (ignoreState is true). Public callers check
-            // mutability themselves, while setup loading may call this directly.
-            if (!CanCreateDefaultGroup(groupTechnology, true, out IList<ValidationType> validationTypes))
+            // mutability themselves, while setup loading may call this directly. A setup being
+            // loaded may hold one Linear group beside others, as its validation allows, so the
+            // add-a-group refusal of any group once a Linear group exists is not applied to it.
+            if (!CanCreateDefaultGroup(groupTechnology, true, out IList<ValidationType> validationTypes)
+                && !(isLoadingSetup && validationTypes.All(type => type == ValidationType.InvalidLinearAtZeroGroupQuantity)))
             {
                 ThrowCannotCreateDefaultGroup(validationTypes);
             }

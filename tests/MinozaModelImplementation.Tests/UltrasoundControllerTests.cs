@@ -156,6 +156,20 @@ namespace MinozaModelImplementation.Tests
                 Assert.Empty(files.LoadSetup(folder, "Linear" + FileExtensions.FreedomSetupExtension, false).OpenError);
                 Assert.Equal((13, 0.0, 36.0), (patch.IndexAxis.Count, patch.IndexAxis.Start, patch.IndexAxis.End));
                 Assert.False(comparer.HasSetupChange());
+
+                // A conventional group added, then the first group made linear again, aperture 16
+                // over elements 1..64 by 4 at 45°: saved and opened again, the linear group comes
+                // back first with its (64 - 16) / 4 + 1 = 13 laws, the conventional one second (was
+                // refused, FileTypeUnknown, the linear group left alone).
+                device.Groups[0].FormationSettings.Type.Value = FormationType.Sectorial;
+                device.ConventionalTechnology.Connector.AddProbeAssembly();
+                device.Groups[0].FormationSettings.Type.Value = FormationType.Linear;
+                linear = device.Groups[0].FormationSettings.Linear.Value;
+                (linear.ElementAperture.Value, linear.FirstElement.Value, linear.LastElement.Value, linear.ElementStep.Value) = (16, 1, 64, 4);
+                linear.BeamRefractedAngle.Value = 45;
+                environment.FileAccess.SaveSetup(folder, "LinConv" + FileExtensions.FreedomSetupExtension, false);
+                Assert.Empty(files.LoadSetup(folder, "LinConv" + FileExtensions.FreedomSetupExtension, false).OpenError);
+                Assert.Equal("Linear 13, Conventional 1", string.Join(", ", device.Groups.Select(g => g.FormationSettings.Type.Value + " " + g.FormationSettings.Contexts.Value.Count)));
             }
         }
 
