@@ -295,6 +295,25 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(new[] { LayoutType.MultiAS, LayoutType.MultiABPA, LayoutType.MultiABSPA, LayoutType.MultiAC, LayoutType.MultiACS }, display.LayoutId.AvailableValues.ToArray());
                 Assert.Equal(LayoutType.MultiAS, display.LayoutId.Value);
                 Assert.Equal("AScan@0 SScan@0 SScan@3", string.Join(" ", display.Layout.Selected.Value.GetScansOfType<IScan>().Select(scan => scan.GetType().Name + "@" + scan.GroupId)));
+
+                // GR-4 removed, GR-1 turned TFM on pulsers 0..15 and a second TFM group put on
+                // 16..31: one capture on 0..31 that both share. The second copied and the copy
+                // removed, the capture stays on 0..31 (was none left) and the setup saved then
+                // loads back with both groups (was refused, KeyNotFoundException).
+                device.Groups.Remove(device.Groups[1]);
+                device.Groups[0].FormationSettings.Type.Value = FormationType.TotalFocusingMethod;
+                var probeAssembly = device.Groups[0].SourceProbeAssembly.Value;
+                var t2 = device.PhasedArrayTechnology.CreateGroup(Minoza.Model.UltrasoundTechnology.Technology.FullMatrixCaptureUltrasound, probeAssembly);
+                var (first, second) = (device.Groups[0].FormationSettings.TotalFocusingMethod.Value, t2.FormationSettings.TotalFocusingMethod.Value);
+                (first.FirstPulser.Value, first.PulserAperture.Value, second.PulserAperture.Value, second.FirstPulser.Value) = (0, 16, 16, 16);
+                device.Groups.Remove(device.PhasedArrayTechnology.CloneGroup(t2, probeAssembly));
+                Func<string> captures = () => string.Join(" ", core.FullMatrixCaptureTechnology.Settings.Values.Select(fmc => fmc.Pulsers.Min() + ".." + fmc.Pulsers.Max()))
+                    + "; " + string.Join(" ", core.ContextGroups.Cast<Minoza.BusinessCore.FullMatrixCapture.ITotalFocusingMethodContextGroup>().Select(g => g.FirstPulser.Value + ".." + g.LastPulser.Value));
+                Assert.Equal("0..31; 0..15 16..31", captures());
+                var folder = new StorageLocation(new StorageDevice(environment.Folder), "", AccessRights.ReadOnly, nameof(LocationTypes.File));
+                environment.FileAccess.SaveSetup(folder, "Tfm" + Minoza.Model.File.FileExtensions.FreedomSetupExtension, false);
+                Assert.Empty(environment.Controller.FileController.LoadSetup(folder, "Tfm" + Minoza.Model.File.FileExtensions.FreedomSetupExtension, false).OpenError);
+                Assert.Equal("0..31; 0..15 16..31", captures());
             }
         }
 

@@ -669,9 +669,13 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
 
         internal void DetachGroup(TotalFocusingMethodContextGroup group)
         {
-            // Settings are removed and disposed first. Handlers are then detached so the disposed
+            // Settings are removed and disposed first, unless another group shares them (the
+            // groups are merged into one capture). Handlers are then detached so the disposed
             // group no longer triggers reprogramming.
-            RemoveFullMatrixCaptureSettings(group.FullMatrixCaptureSettings);
+            if (!TfmGroups.Any(other => other != group && other.FullMatrixCaptureSettings == group.FullMatrixCaptureSettings))
+            {
+                RemoveFullMatrixCaptureSettings(group.FullMatrixCaptureSettings);
+            }
             group.ComputationZoneChanged -= OnComputationZoneChanged;
             group.VelocitiesChanged -= OnVelocitiesChanged;
             group.PulsersChanged -= OnGroupPulsersChanged;
