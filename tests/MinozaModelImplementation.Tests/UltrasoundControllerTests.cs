@@ -157,6 +157,14 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal((13, 0.0, 36.0), (patch.IndexAxis.Count, patch.IndexAxis.Start, patch.IndexAxis.End));
                 Assert.False(comparer.HasSetupChange());
 
+                // Opened on the instrument left on the raster, its index set to 0..240 mm (0..244 in
+                // lines of 5), the laws are laid out on the raster's range first; the setup's index
+                // still gives 13 cells over 0..36 mm (was 83 cells, 0..246).
+                Assert.Empty(files.LoadSetup(folder, "Raster" + FileExtensions.FreedomSetupExtension, false).OpenError);
+                inspection.Patch.IndexEnd.Value = 240;
+                Assert.Empty(files.LoadSetup(folder, "Linear" + FileExtensions.FreedomSetupExtension, false).OpenError);
+                Assert.Equal((13, 0.0, 36.0), (patch.IndexAxis.Count, patch.IndexAxis.Start, patch.IndexAxis.End));
+                Assert.False(comparer.HasSetupChange());
                 // A conventional group added, then the first group made linear again, aperture 16
                 // over elements 1..64 by 4 at 45°: saved and opened again, the linear group comes
                 // back first with its (64 - 16) / 4 + 1 = 13 laws, the conventional one second (was

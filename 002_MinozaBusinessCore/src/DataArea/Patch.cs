@@ -228,7 +228,7 @@ namespace Minoza.BusinessCore.DataArea
 
     /// <summary>
     /// A null setup is ignored. The index axis becomes one line only for linear-scan inspection,
-    /// unless it is linear at zero: then it keeps the laws' cells, laid out before it.
+    /// unless it is linear at zero: then it takes the setup's own cells, one a law.
     /// References bypass their setters, so a single AxisReferenceChanged fires at the end. Blank
     /// stored names fall back to the defaults for the part type and orientation.
     /// </summary>
@@ -240,8 +240,9 @@ namespace Minoza.BusinessCore.DataArea
       }
 
       var oneLinearScan = _inspectionType == InspectionType.OneLineScan;
-      // Linear at zero, a one-line index keeps the cells its group's laws have just laid out.
-      var indexCellQuantity = oneLinearScan && _indexAxis.LinearAtZero ? _indexAxis.CellQuantity : DefaultResolutionValue;
+      // Linear at zero, a one-line index has one cell a law, as the setup's index holds them: the
+      // laws were laid out before it, on whatever range the instrument was left on.
+      var indexCellQuantity = oneLinearScan && _indexAxis.LinearAtZero ? (int)Math.Round((setup.IndexEnd - setup.IndexStart) / setup.IndexResolution) + 1 : DefaultResolutionValue;
 
       _scanAxis.ApplySetup(setup.ScanStart, setup.ScanEnd, setup.ScanResolution, DefaultResolutionValue, false, false);
       _indexAxis.ApplySetup(setup.IndexStart, setup.IndexEnd, setup.IndexResolution, indexCellQuantity, oneLinearScan, setup.IsIndexStartReferencedToZero);
