@@ -84,13 +84,15 @@ namespace Minoza.Start
             Directory.CreateDirectory(Path.Combine(Folder, "Data"));
             var storage = new ModelStorageLocations(new StorageLocation(new StorageDevice(Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File)));
             // With no setup file, the start comes back on the temporary setup, else on the last one,
-            // as 019 remembers them while their file is still there, else on the default setup.
+            // as 019 remembers them while their file is still there and reads as a setup (ReadSetup
+            // hands back an empty one for a file it can't read), else on the default setup.
             bool isGivenSetup = setupFilePath != null, isTemporarySetup = false, isDefaultSetup = false;
             if (!isGivenSetup)
             {
                 string setups = storage.GetSetupStorageLocation().FullPath;
-                isTemporarySetup = SetupFiles.TryGetSetupPath(setups, true, out setupFilePath);
-                isDefaultSetup = !isTemporarySetup && !SetupFiles.TryGetSetupPath(setups, false, out setupFilePath);
+                bool TryGetSetupPath(bool temporary) => SetupFiles.TryGetSetupPath(setups, temporary, out setupFilePath) && SetupFiles.ReadSetup(setupFilePath).Business != null;
+                isTemporarySetup = TryGetSetupPath(true);
+                isDefaultSetup = !isTemporarySetup && !TryGetSetupPath(false);
                 if (isDefaultSetup)
                     setupFilePath = SetupFiles.GetDefaultSetupPath();
             }

@@ -52,6 +52,12 @@ namespace MinozaStart.Tests
                 Assert.Equal(1, Program.Main(new[] { Path.Combine(folder, "Missing" + FileExtensions.FreedomSetupExtension) }));
                 Assert.Contains(nameof(FileErrorType.FileDoesNotExist), printed.ToString());
 
+                // The last setup replaced by a text file under its name: started again with no setup
+                // file, it comes back on the default setup, as with the file deleted (was "Invalid setup.").
+                File.WriteAllText(setupFile, "Not a setup");
+                using (var instrument = new Instrument(Path.Combine(folder, "Saving"), null))
+                    Assert.Equal("GR-1", Assert.Single(instrument.Controller.Devices.Items[0].Groups).UserName.Value);
+
                 // Run as `mono MinozaStart.exe` runs it (its own domain, entered through the program's
                 // file), the MinozaStart.ini beside MinozaStart.exe switches the live timings on.
                 string exe = typeof(Program).Assembly.Location;
