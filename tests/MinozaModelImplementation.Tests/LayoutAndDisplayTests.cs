@@ -296,6 +296,16 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(LayoutType.MultiAS, display.LayoutId.Value);
                 Assert.Equal("AScan@0 SScan@0 SScan@3", string.Join(" ", display.Layout.Selected.Value.GetScansOfType<IScan>().Select(scan => scan.GetType().Name + "@" + scan.GroupId)));
 
+                // The same with a TOFD group shown current in MultiABC: the layout gives way before the
+                // group-change handler rebuilds it on GR-1 (it threw, AreaCount must be greater than 0).
+                var tofd = device.ConventionalTechnology.CreateGroup(device.ConventionalTechnology.Connector.ProbeAssemblies.Last());
+                tofd.FormationSettings.Conventional.Value.InspectionTechnique.Value = InspectionTechnique.Tofd;
+                display.LayoutId.Value = LayoutType.MultiABC;
+                device.Groups.CurrentSelection.Value = tofd;
+                device.Groups.Remove(tofd);
+                Assert.Equal(LayoutType.MultiAS, display.LayoutId.Value);
+                Assert.Equal("AScan@0 SScan@0 SScan@3", string.Join(" ", display.Layout.Selected.Value.GetScansOfType<IScan>().Select(scan => scan.GetType().Name + "@" + scan.GroupId)));
+
                 // GR-4 removed, GR-1 turned TFM on pulsers 0..15 and a second TFM group put on
                 // 16..31: one capture on 0..31 that both share. The second copied and the copy
                 // removed, the capture stays on 0..31 (was none left) and the setup saved then

@@ -979,12 +979,14 @@ namespace Minoza.Model.Display
             // change because of an unsupported layout, and only when in single-group mode or when
             // the current layout cannot show the new group's technology. When it does not switch
             // layout and the shown layout is active and visible, the group is swapped in place.
-            // Otherwise the layout is rebuilt.
+            // Otherwise the layout is rebuilt. A multi-group layout kept that is no longer offered
+            // (its group removed) falls back first.
             var updated = !_isChangingGroupBecauseLayoutNotSupported &&
-                          (_layoutGroupModeValue != Display.LayoutGroupMode.Multiple ||
+                          ((_layoutGroupModeValue != Display.LayoutGroupMode.Multiple ||
                            !IsLayoutSupported(_layoutId, _groupSelector.Value.GroupTechnology.Value))
                           &&
-                          SetLayoutByTechnology();
+                          SetLayoutByTechnology()
+                          || _layoutGroupModeValue == Display.LayoutGroupMode.Multiple && FallBackToValidLayoutIfNecessary(_layoutId));
             var layout = Layout.Selected.Value;
             if (!updated && layout.IsActivated && layout.IsVisible)
             {
