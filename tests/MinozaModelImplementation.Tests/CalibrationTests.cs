@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using BaseUtil.Net.Unit;
 using Minoza.BusinessCore;
@@ -593,6 +594,79 @@ namespace MinozaModelImplementation.Tests
                 calibration = calibrationModel.StartDistanceGainSizingCalibration();
                 Assert.Equal(new[] { 45 }, calibration.SelectedAngle.AvailableValues);
                 calibration.LeaveCalibrationState();
+            }
+
+            // The start's group at 40..70° by 2° (16 beams), aperture 8, on a 4 mm flat-bottom hole
+            // at a 2 mm registration level, every beam's echo at 80 % on screen and 25 mm of half
+            // path (15.432 µs of full path): flat at 80 % to the near field, 32.1 mm, and at the
+            // window's 55.015 mm end 1/sin²(π/(2·55.015/32.1)) = 1.588 below it. Its setup and its
+            // scan, saved and opened on a fresh instrument, keep these values (were 0): the A-scan
+            // keeps its factors, and +1 dB keeps the DGS, every point ×10^(1/20) = 1.122018.
+            byte[] setupFile, scanFile;
+            using (var environment = new ModelEnvironment())
+            {
+                var modelGroup = environment.Controller.Devices.Items[0].Groups[0];
+                var sectorial = modelGroup.FormationSettings.Sectorial.Value;
+                (sectorial.BeamAngleStep.Value, sectorial.ElementAperture.Value) = (2, 8);
+                environment.StateMachine.StartAcquisition(true);
+                Assert.Equal(SizingTypeChangeResult.Success, modelGroup.Sizing.SetSizingType(SizingType.DistanceGainSizing));
+                environment.StateMachine.GoToCalibration();
+                environment.Controller.CalibrationModel.GroupSelection.Value = modelGroup;
+                var calibration = environment.Controller.CalibrationModel.StartDistanceGainSizingCalibration();
+                (calibration.ReflectorType.Value, calibration.ReflectorDiameter.Value, calibration.RegistrationLevel.Value) = (DistanceGainSizingReflectorType.FBH, 4, 2);
+                var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
+                var beamDelay = group.ContextCollection[calibration.ContextSelector.Contexts.Value.ID].BeamDelay * 1e-6;
+                WriteEnvelopeCycle(environment, group, UnitType.Percent, DataType.Amplitude, context => 40);
+                WriteEnvelopeCycle(environment, group, UnitType.Second, DataType.Position, context => 2 * 0.025 / 3240 + beamDelay);
+                calibration.CalculateDgs();
+                calibration.AcceptCalibration();
+                calibration.LeaveCalibrationState();
+                environment.StateMachine.StartAcquisition(true);
+                var folder = new Minoza.Foundation.Storage.StorageLocation(new Minoza.Foundation.Storage.StorageDevice(environment.Folder), "",
+                    Minoza.Foundation.Storage.AccessRights.ReadOnly, nameof(Minoza.Foundation.Storage.LocationTypes.File));
+                environment.FileAccess.SaveSetup(folder, "Dgs.oset", false);
+                var groups = Minoza.BusinessCore.Pipeline.Factory.FactoryUtilities.CreateDataLayerGroups(environment.Core.InternalDevices[0].ContextGroups);
+                var cycle = new Minoza.DataLayerToolbox.RawCycleData.RawCycleDataBuilder(groups).CreateRawCycle(0);
+                var scan = (Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.OdatFile)environment.FileAccess.RawCycleFile;
+                scan.Initialize(cycle, groups, null);
+                scan.WriteAt(new Position(0), cycle);
+                environment.Controller.FileController.SaveData(folder, "Dgs.odat");
+                (setupFile, scanFile) = (File.ReadAllBytes(Path.Combine(environment.Folder, "Dgs.oset")), File.ReadAllBytes(Path.Combine(environment.Folder, "Dgs.odat")));
+            }
+
+            using (var environment = new ModelEnvironment())
+            {
+                var folder = new Minoza.Foundation.Storage.StorageLocation(new Minoza.Foundation.Storage.StorageDevice(environment.Folder), "",
+                    Minoza.Foundation.Storage.AccessRights.ReadOnly, nameof(Minoza.Foundation.Storage.LocationTypes.File));
+                File.WriteAllBytes(Path.Combine(environment.Folder, "Dgs.oset"), setupFile);
+                File.WriteAllBytes(Path.Combine(environment.Folder, "Dgs.odat"), scanFile);
+                environment.StateMachine.StartAcquisition(true);
+                Assert.Empty(environment.Controller.FileController.LoadSetup(folder, "Dgs.oset", false).OpenError);
+                var group = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
+                Assert.Equal((DistanceGainSizingReflectorType.FBH, 0.004, 0.002), (group.DgsInfo.ReflectorType, group.DgsInfo.ReflectorDiameter, group.DgsInfo.RegistrationLevel));
+                Assert.All(group.Contexts, c => Assert.Equal((80.0, 15.432, 20.0), (c.DgsInfo.EchoAmplitude, Math.Round(c.DgsInfo.EchoPosition * 1e6, 3), c.DgsInfo.GainUsedForCalibration)));
+                Assert.All(group.Contexts, c => Assert.Equal(1.588, c.DgsInfo.AmplificationFactors.Last(), 3));
+                var curves = group.Contexts.Select(c => c.DistanceGainSizing.Points.Select(p => p.Value).ToArray()).ToArray();
+                environment.Controller.Devices.Items[0].Groups[0].AmplitudeSettings.TotalGain.Value += 1;
+                Assert.True(group.CalibrationState.DistanceGainSizingCalibrated.Value);
+                for (int i = 0; i < curves.Length; i++)
+                {
+                    var points = group.Contexts[i].DistanceGainSizing.Points;
+                    Assert.Equal(curves[i].Length, points.Count);
+                    Assert.All(points.Select((p, j) => p.Value / curves[i][j]), ratio => Assert.Equal(1.122018, ratio, 6));
+                }
+                Assert.Equal(89.76, group.Contexts[0].DistanceGainSizing.Points.First().Value, 2);
+
+                // The calibration opened again shows the 4 mm flat-bottom hole at 2 mm (was 0.5 mm at
+                // 0 mm), and left, keeps the DGS; the scan opened keeps its 2 mm (was 0).
+                environment.StateMachine.GoToCalibration();
+                var calibration = environment.Controller.CalibrationModel.StartDistanceGainSizingCalibration();
+                Assert.Equal((DistanceGainSizingReflectorType.FBH, 4.0, 2.0), (calibration.ReflectorType.Value, calibration.ReflectorDiameter.Value, calibration.RegistrationLevel.Value));
+                calibration.LeaveCalibrationState();
+                environment.StateMachine.StartAcquisition(true);
+                Assert.True(group.CalibrationState.DistanceGainSizingCalibrated.Value);
+                Assert.Empty(environment.Controller.FileController.LoadData(folder, "Dgs.odat", false).OpenError);
+                Assert.Equal(0.002, ((IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First()).DgsInfo.RegistrationLevel, 9);
             }
         }
 

@@ -5,11 +5,21 @@ using System.Linq;
 namespace Minoza.BusinessCore.Setup.Calibration
 {
     /// <summary>
-    /// Distance gain sizing curve of one context, as points of time and value.
+    /// Distance gain sizing curve of one context, as points of time and value, and the values of
+    /// its calibration that a recalculation of the curve starts from (echo amplitude in percent,
+    /// echo position in seconds of full path, attenuations in dB/m, gains in dB).
     /// </summary>
     public class DistanceGainSizingContextSetup : IEquatable<DistanceGainSizingContextSetup>
     {
         public List<SizingPointSetup> Curve = new List<SizingPointSetup>();
+        public double CalibrationBlockAttenuation;
+        public double SpecimenAttenuation;
+        public double DeltaVk;
+        public double EchoAmplitude;
+        public double EchoPosition;
+        public double GainUsedForCalibration;
+        public double CalibrationBlockSensitivityAtNearFieldIndB;
+        public double DeltaVIndB;
 
         public bool Equals(DistanceGainSizingContextSetup other)
         {
@@ -24,9 +34,13 @@ namespace Minoza.BusinessCore.Setup.Calibration
             }
 
             // Two missing curves match; a missing curve never matches a present one.
-            return Curve == null || other.Curve == null
-                ? Curve == other.Curve
-                : Curve.SequenceEqual(other.Curve);
+            return (Curve == null || other.Curve == null
+                    ? Curve == other.Curve
+                    : Curve.SequenceEqual(other.Curve)) &&
+                   CalibrationBlockAttenuation.Equals(other.CalibrationBlockAttenuation) && SpecimenAttenuation.Equals(other.SpecimenAttenuation) &&
+                   DeltaVk.Equals(other.DeltaVk) && EchoAmplitude.Equals(other.EchoAmplitude) && EchoPosition.Equals(other.EchoPosition) &&
+                   GainUsedForCalibration.Equals(other.GainUsedForCalibration) && DeltaVIndB.Equals(other.DeltaVIndB) &&
+                   CalibrationBlockSensitivityAtNearFieldIndB.Equals(other.CalibrationBlockSensitivityAtNearFieldIndB);
         }
 
         public override bool Equals(object obj)

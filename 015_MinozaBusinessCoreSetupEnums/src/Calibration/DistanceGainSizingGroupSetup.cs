@@ -3,13 +3,17 @@ using System;
 namespace Minoza.BusinessCore.Setup.Calibration
 {
     /// <summary>
-    /// Distance gain sizing calibration of a context group: whether it was calibrated and the
-    /// transfer correction (DeltaVt) applied to the group gain.
+    /// Distance gain sizing calibration of a context group: whether it was calibrated, the
+    /// transfer correction (DeltaVt) applied to the group gain, the reference reflector (type and
+    /// diameter) and the registration level, lengths in metres.
     /// </summary>
     public class DistanceGainSizingGroupSetup : IEquatable<DistanceGainSizingGroupSetup>
     {
         public bool IsCalibrated;
         public double DeltaVt;
+        public Enums.DistanceGainSizingReflectorType ReflectorType;
+        public double ReflectorDiameter;
+        public double RegistrationLevel;
 
         public bool Equals(DistanceGainSizingGroupSetup other)
         {
@@ -23,7 +27,8 @@ namespace Minoza.BusinessCore.Setup.Calibration
                 return true;
             }
 
-            return IsCalibrated == other.IsCalibrated && DeltaVt.Equals(other.DeltaVt);
+            return IsCalibrated == other.IsCalibrated && DeltaVt.Equals(other.DeltaVt) && ReflectorType == other.ReflectorType &&
+                   ReflectorDiameter.Equals(other.ReflectorDiameter) && RegistrationLevel.Equals(other.RegistrationLevel);
         }
 
         public override bool Equals(object obj)

@@ -17,25 +17,32 @@ namespace Minoza.BusinessCore.Calibration.Dgs
             RegistrationLevel = registrationLevel;
         }
 
-        public DistanceGainSizingReflectorType ReflectorType { get; }
+        public DistanceGainSizingReflectorType ReflectorType { get; private set; }
 
-        public double ReflectorDiameter { get; }
+        public double ReflectorDiameter { get; private set; }
 
         public double DeltaVt { get; set; }
 
-        public double RegistrationLevel { get; }
+        public double RegistrationLevel { get; private set; }
 
         /// <summary>
-        /// Writes the group values the setup keeps (delta Vt) into the given setup.
+        /// Writes the group values the setup keeps (delta Vt, reflector, registration level) into
+        /// the given setup.
         /// </summary>
         public void ExtractSetup(DistanceGainSizingGroupSetup setup)
         {
             setup.DeltaVt = DeltaVt;
+            setup.ReflectorType = (Setup.Enums.DistanceGainSizingReflectorType)ReflectorType;
+            setup.ReflectorDiameter = ReflectorDiameter;
+            setup.RegistrationLevel = RegistrationLevel;
         }
 
         public void ApplySetup(DistanceGainSizingGroupSetup setup)
         {
             DeltaVt = setup.DeltaVt;
+            ReflectorType = (DistanceGainSizingReflectorType)setup.ReflectorType;
+            ReflectorDiameter = setup.ReflectorDiameter;
+            RegistrationLevel = setup.RegistrationLevel;
         }
     }
 }
