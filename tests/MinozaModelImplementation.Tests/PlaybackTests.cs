@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
+using Minoza.BusinessCore;
 using Minoza.BusinessCore.Pipeline.Factory;
+using Minoza.DataComponent;
 using Minoza.DataLayerToolbox.RawCycleData;
 using Minoza.Foundation.Storage;
 using Minoza.Model.Display;
@@ -64,6 +67,58 @@ namespace MinozaModelImplementation.Tests
                 var bscan = display.Layout.Selected.Value.GetScansOfType<IBScan>().Single();
                 Assert.Equal(conventional.ID, bscan.GroupId);
                 Assert.Equal(41, bscan.DataCursor.Segments[0].Start.X, 6);
+            }
+        }
+
+        [Fact]
+        public void ATimeBasedScanPausedPlaysItsLastCycle()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // The start's time encoder, the data area from 10 to 40 mm in 2 mm cells, the
+                // layout shown; the cycles are written into the working file as the acquisition
+                // does, each its own samples.
+                var inspection = environment.Controller.Inspection;
+                (inspection.Patch.ScanStart.Value, inspection.Patch.ScanEnd.Value, inspection.Patch.ScanResolution.Value) = (10, 40, 2);
+                environment.StateMachine.StartAcquisition(true);
+                var layout = environment.Controller.DisplaySettings.Layout.Selected.Value;
+                layout.Show();
+                var groups = FactoryUtilities.CreateDataLayerGroups(environment.Core.InternalDevices[0].ContextGroups);
+                var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
+                var file = (OdatFile)environment.FileAccess.RawCycleFile;
+                file.Initialize(cycle, groups, null);
+                var written = new List<short[]>();
+                short[] Samples(Minoza.DataComponent.RawData.IRawCycleData data)
+                {
+                    var samples = new short[data.AscanAmplitude16.TotalCount];
+                    data.AscanAmplitude16.CopyTo(samples);
+                    return samples;
+                }
+
+                // Cells 0 to 4 recorded, then 5 to 7 after a resume; each pause, the layout shown
+                // again (the display restarts its pipeline), puts the data cursor on the last cell,
+                // 10 + 4 x 2 = 18 mm, then 10 + 7 x 2 = 24 mm, and plays it.
+                foreach (var (last, position) in new[] { (4, 18.0), (7, 24.0) })
+                {
+                    if (written.Count != 0)
+                    {
+                        environment.StateMachine.PauseOrResume();
+                        layout.Deactivate();
+                        layout.Activate();
+                    }
+                    for (int cell = written.Count; cell <= last; cell++)
+                    {
+                        RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(cell + 1));
+                        written.Add(Samples(cycle));
+                        file.WriteAt(new Minoza.DataComponent.Position(cell), cycle);
+                    }
+                    environment.StateMachine.PauseOrResume();
+                    layout.Deactivate();
+                    layout.Activate();
+                    Assert.Equal(position, inspection.ScanPosition.Value, 6);
+                    var pipeline = ((DataComponentStandIn)((IInternalDataPipeline)environment.Core.DataPipeline).DataComponent).Pipelines.Cast<PipelineStandIn>().Single();
+                    Assert.Equal(written[last], Samples(pipeline.PushedCycles.Last()));
+                }
             }
         }
     }

@@ -350,9 +350,12 @@ namespace Minoza.Model.StateMachine
                 _applicationSequencesHelper.FirstTransitionFromAcquisition = true;
                 _playbackCommandManager.PlayAllWithTransitionAcquisitionToAnalysis();
                 // For time-based scans the last cycle is replayed. For encoder scans the cursor
-                // moves to the current group position instead.
+                // moves to the current group position instead. The last cycle is read through the
+                // analysis pipeline's data source, which the entering rule leaves unbuilt until
+                // the pipeline is activated.
                 if (_inspection.IsScanEncoderTime())
                 {
+                    _businessStateMachine.BusinessCore.DataPipeline.Activate();
                     _playbackCommandManager.PlayLastCycle();
                 }
                 else
