@@ -18,6 +18,13 @@ namespace MinozaModelImplementation.Tests
 {
     public class PlaybackTests
     {
+        private static short[] Samples(Minoza.DataComponent.RawData.IRawCycleData cycle)
+        {
+            var samples = new short[cycle.AscanAmplitude16.TotalCount];
+            cycle.AscanAmplitude16.CopyTo(samples);
+            return samples;
+        }
+
         [Fact]
         public void TheDataCursorMovesToTheGroupsPlaybackPositionInMillimetres()
         {
@@ -68,6 +75,43 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(conventional.ID, bscan.GroupId);
                 Assert.Equal(41, bscan.DataCursor.Segments[0].Start.X, 6);
             }
+
+            // On the start's time encoder, a linear group (aperture 16 on elements 1 to 64 by 4 at
+            // 30 degrees: 13 laws, the first exiting at 128 + 7.5 = 135.5 mm) over the data area
+            // from 10 to 40 mm in 2 mm cells, cells 0 to 4 recorded, each its own samples, paused:
+            // the index data cursor is put on the first law, 135.5 mm, as the encoded pause puts
+            // it, and the scan data cursor on cell 1 (12 mm) plays that cell.
+            using (var environment = new ModelEnvironment())
+            {
+                var inspection = environment.Controller.Inspection;
+                var group = environment.Controller.Devices.Items[0].Groups[0];
+                group.FormationSettings.Type.Value = FormationType.Linear;
+                var linear = group.FormationSettings.Linear.Value;
+                (linear.ElementAperture.Value, linear.FirstElement.Value, linear.LastElement.Value, linear.ElementStep.Value) = (16, 1, 64, 4);
+                linear.BeamRefractedAngle.Value = 30;
+                (inspection.Patch.ScanStart.Value, inspection.Patch.ScanEnd.Value, inspection.Patch.ScanResolution.Value) = (10, 40, 2);
+                environment.StateMachine.StartAcquisition(true);
+                var layout = environment.Controller.DisplaySettings.Layout.Selected.Value;
+                layout.Show();
+                var groups = FactoryUtilities.CreateDataLayerGroups(environment.Core.InternalDevices[0].ContextGroups);
+                var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
+                var file = (OdatFile)environment.FileAccess.RawCycleFile;
+                file.Initialize(cycle, groups, null);
+                var written = new List<short[]>();
+                for (int cell = 0; cell < 5; cell++)
+                {
+                    RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(cell + 1));
+                    written.Add(Samples(cycle));
+                    file.WriteAt(new Minoza.DataComponent.Position(cell), cycle);
+                }
+                environment.StateMachine.PauseOrResume();
+                layout.Deactivate();
+                layout.Activate();
+                Assert.Equal(135.5, inspection.IndexPosition.Value, 6);
+                inspection.ScanPosition.Value = 12;
+                var pipeline = ((DataComponentStandIn)((IInternalDataPipeline)environment.Core.DataPipeline).DataComponent).Pipelines.Cast<PipelineStandIn>().Single();
+                Assert.Equal(written[1], Samples(pipeline.PushedCycles.Last()));
+            }
         }
 
         [Fact]
@@ -88,12 +132,6 @@ namespace MinozaModelImplementation.Tests
                 var file = (OdatFile)environment.FileAccess.RawCycleFile;
                 file.Initialize(cycle, groups, null);
                 var written = new List<short[]>();
-                short[] Samples(Minoza.DataComponent.RawData.IRawCycleData data)
-                {
-                    var samples = new short[data.AscanAmplitude16.TotalCount];
-                    data.AscanAmplitude16.CopyTo(samples);
-                    return samples;
-                }
 
                 // Cells 0 to 4 recorded, then 5 to 7 after a resume; each pause, the layout shown
                 // again (the display restarts its pipeline), puts the data cursor on the last cell,

@@ -349,10 +349,11 @@ namespace Minoza.Model.StateMachine
                 _zoomAvailabilityUpdater.UpdateAllZoomsAvailability();
                 _applicationSequencesHelper.FirstTransitionFromAcquisition = true;
                 _playbackCommandManager.PlayAllWithTransitionAcquisitionToAnalysis();
-                // For time-based scans the last cycle is replayed. For encoder scans the cursor
-                // moves to the current group position instead. The last cycle is read through the
+                // The cursors move to the current group position. For time-based scans the scan
+                // cursor then moves to the last cycle, which is replayed; it is read through the
                 // analysis pipeline's data source, which the entering rule leaves unbuilt until
                 // the pipeline is activated.
+                _playbackCommandManager.MoveDataCursorToCurrentGroupPosition();
                 if (_inspection.IsScanEncoderTime())
                 {
                     _businessStateMachine.BusinessCore.DataPipeline.Activate();
@@ -360,7 +361,6 @@ namespace Minoza.Model.StateMachine
                 }
                 else
                 {
-                    _playbackCommandManager.MoveDataCursorToCurrentGroupPosition();
                     _playbackCommandManager.PlayAtIfHasBeamScanOffset();
                 }
             }
