@@ -81,6 +81,8 @@ namespace MinozaModelImplementation.Tests
             // from 10 to 40 mm in 2 mm cells, cells 0 to 4 recorded, each its own samples, paused:
             // the index data cursor is put on the first law, 135.5 mm, as the encoded pause puts
             // it, and the scan data cursor on cell 1 (12 mm) plays that cell.
+            byte[] saved;
+            var written = new List<short[]>();
             using (var environment = new ModelEnvironment())
             {
                 var inspection = environment.Controller.Inspection;
@@ -97,7 +99,6 @@ namespace MinozaModelImplementation.Tests
                 var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
                 var file = (OdatFile)environment.FileAccess.RawCycleFile;
                 file.Initialize(cycle, groups, null);
-                var written = new List<short[]>();
                 for (int cell = 0; cell < 5; cell++)
                 {
                     RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(cell + 1));
@@ -111,6 +112,29 @@ namespace MinozaModelImplementation.Tests
                 inspection.ScanPosition.Value = 12;
                 var pipeline = ((DataComponentStandIn)((IInternalDataPipeline)environment.Core.DataPipeline).DataComponent).Pipelines.Cast<PipelineStandIn>().Single();
                 Assert.Equal(written[1], Samples(pipeline.PushedCycles.Last()));
+                var data = new StorageLocation(new StorageDevice(environment.Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File));
+                environment.Controller.FileController.SaveData(data, "Linear.odat");
+                saved = System.IO.File.ReadAllBytes(System.IO.Path.Combine(data.FullPath, "Linear.odat"));
+            }
+
+            // Saved and opened on a fresh instrument, shown: the index data cursor is on the first
+            // law again, 135.5 mm, and the scan data cursor on cells 2 and 4 (14 and 18 mm) plays them.
+            using (var environment = new ModelEnvironment())
+            {
+                var data = new StorageLocation(new StorageDevice(environment.Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File));
+                System.IO.Directory.CreateDirectory(data.FullPath);
+                System.IO.File.WriteAllBytes(System.IO.Path.Combine(data.FullPath, "Linear.odat"), saved);
+                environment.StateMachine.StartAcquisition(true);
+                Assert.Empty(environment.Controller.FileController.LoadData(data, "Linear.odat", false).OpenError);
+                environment.Controller.DisplaySettings.Layout.Selected.Value.Show();
+                var inspection = environment.Controller.Inspection;
+                Assert.Equal(135.5, inspection.IndexPosition.Value, 6);
+                var pipeline = ((DataComponentStandIn)((IInternalDataPipeline)environment.Core.DataPipeline).DataComponent).Pipelines.Cast<PipelineStandIn>().Single();
+                foreach (var (cell, position) in new[] { (2, 14.0), (4, 18.0) })
+                {
+                    inspection.ScanPosition.Value = position;
+                    Assert.Equal(written[cell], Samples(pipeline.PushedCycles.Last()));
+                }
             }
         }
 

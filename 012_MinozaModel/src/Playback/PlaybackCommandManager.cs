@@ -297,6 +297,12 @@ namespace Minoza.Model.Playback
                 _gpuClearConfiguration.SetClearAllAndResetScrolling();
                 _dataInGpu.Reset(_businessGroups);
                 _currentContextId = CreateCurrentContextIds(_businessGroups);
+                // The transition to analysis placed the index data cursor for the group current
+                // before the file's setup came in; it goes on the loaded group's first beam, where
+                // a pause at the index encoder's zero puts it, without a replay of its own.
+                _enableCursorChangesEvent = false;
+                _indexDataCursor.Value = UnitUtils.Convert(GetFirstBeamToZeroIndexOffset(), UnitType.Meter, _indexDataCursor.Unit);
+                _enableCursorChangesEvent = true;
             }
             ForcePlayAll();
             // Both flags are cleared only after the replay, so later calls can skip the full
