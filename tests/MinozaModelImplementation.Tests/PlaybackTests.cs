@@ -5,6 +5,7 @@ using Minoza.BusinessCore.Pipeline.Factory;
 using Minoza.DataComponent;
 using Minoza.DataLayerToolbox.RawCycleData;
 using Minoza.Foundation.Storage;
+using Minoza.Model.Data;
 using Minoza.Model.Display;
 using Minoza.Model.Inspection;
 using Minoza.Model.Inspection.Encoder;
@@ -134,6 +135,62 @@ namespace MinozaModelImplementation.Tests
                 {
                     inspection.ScanPosition.Value = position;
                     Assert.Equal(written[cell], Samples(pipeline.PushedCycles.Last()));
+                }
+            }
+
+            // Added after the start: Conv (scan offset 8 mm) and Tofd (Pulser2 with its receiver,
+            // scan offset 3 mm); the start's group then made Linear (aperture 16 on elements 1..64
+            // by 4 at 45°, 13 laws). Encoded at 40 steps/mm from 10 to 40 mm in 2 mm cells, cycles
+            // 0..5 recorded and paused into analysis, the layout shown again as the display does.
+            using (var environment = new ModelEnvironment())
+            {
+                var inspection = (Inspection)environment.Controller.Inspection;
+                var device = environment.Controller.Devices.Items[0];
+                device.ConventionalTechnology.Connector.AddProbeAssembly().MechanicalSettings.ScanOffset.Value = 8;
+                var probe = device.ConventionalTechnology.Connector.AddProbeAssembly(new ProbeAssemblyIdentifier(2));
+                probe.HasReceiver = true;
+                probe.MechanicalSettings.ScanOffset.Value = 3;
+                var tofd = device.Groups[2];
+                tofd.FormationSettings.Conventional.Value.InspectionTechnique.Value = Minoza.Model.UltrasoundTechnology.SingleElement.InspectionTechnique.Tofd;
+                device.Groups[0].FormationSettings.Type.Value = FormationType.Linear;
+                var linear = device.Groups[0].FormationSettings.Linear.Value;
+                (linear.ElementAperture.Value, linear.FirstElement.Value, linear.LastElement.Value, linear.ElementStep.Value) = (16, 1, 64, 4);
+                linear.BeamRefractedAngle.Value = 45;
+                inspection.Encoders[new EncoderIdentifier(1)].Resolution.Value = 40;
+                inspection.ConfiguredEncoders[EncoderAxis.Scan].Value = new EncoderIdentifier(1);
+                (inspection.Patch.ScanResolution.Value, inspection.Patch.ScanStart.Value, inspection.Patch.ScanEnd.Value) = (2, 10, 40);
+                environment.StateMachine.StartAcquisition(true);
+                var groups = FactoryUtilities.CreateDataLayerGroups(environment.Core.InternalDevices[0].ContextGroups);
+                var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
+                var file = (OdatFile)environment.FileAccess.RawCycleFile;
+                file.Initialize(cycle, groups, null);
+                for (int position = 0; position < 6; position++)
+                {
+                    RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(position + 1));
+                    file.WriteAt(new Minoza.DataComponent.Position(position), cycle);
+                }
+                var display = environment.Controller.DisplaySettings;
+                display.LayoutId.Value = LayoutType.AB;
+                environment.StateMachine.PauseOrResume();
+                display.Layout.Selected.Value.Deactivate();
+                display.Layout.Selected.Value.Activate();
+
+                // Tofd chosen with its B-scan, imperial: the B-scan's scan axis, Tofd's cells 13..43 mm
+                // by 2, is 12 / 25.4 = 0.47244 to 44 / 25.4 = 1.73228 in (the index cursor's change of
+                // unit threw KeyNotFoundException: the GPU tracking knew only the start's group).
+                device.Groups.CurrentSelection.Value = tofd;
+                display.LayoutId.Value = LayoutType.AB;
+                display.Layout.Selected.Value.Show();
+                try
+                {
+                    Minoza.Model.Tool.Units.Instance.CurrentUnitSystem.Value = UnitSystem.Imperial;
+                    var scanAxis = display.Layout.Selected.Value.GetScansOfType<IBScan>().Single().DisplayAxes.DataAxes[AxisType.VolumetricScan].ReferenceAxis;
+                    Assert.Equal(0.47244, scanAxis.Start.Value, 5);
+                    Assert.Equal(1.73228, scanAxis.End.Value, 5);
+                }
+                finally
+                {
+                    Minoza.Model.Tool.Units.Instance.CurrentUnitSystem.Value = UnitSystem.Metric;
                 }
             }
         }

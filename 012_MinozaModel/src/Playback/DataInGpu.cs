@@ -94,7 +94,6 @@ namespace Minoza.Model.Playback
             {
                 foreach (var groupId in gpuClear.GroupIds)
                 {
-                    // Throws if the clear names a group unknown since the last Reset.
                     var dataInGroup = DataInGroups[groupId];
                     // Only a B-scan clear invalidates the stored index; other data types leave it
                     // untouched.

@@ -150,6 +150,7 @@ namespace Minoza.Model.Playback
             _dataInGpu = new DataInGpu(groups);
             // uint.MaxValue marks each group as having no current context yet.
             _currentContextId = CreateCurrentContextIds(_businessGroups);
+            _businessGroups.CollectionChanged += OnBusinessGroupsChanged;
         }
 
         private static Dictionary<uint, uint> CreateCurrentContextIds(IContextGroupList groups)
@@ -158,6 +159,14 @@ namespace Minoza.Model.Playback
             foreach (var contextGroup in groups)
                 currentContextIds.Add(contextGroup.ID, uint.MaxValue);
             return currentContextIds;
+        }
+
+        private void OnBusinessGroupsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            // A group added or removed after the start is tracked from then on, as after a reset on
+            // entering analysis.
+            _dataInGpu.Reset(_businessGroups);
+            _currentContextId = CreateCurrentContextIds(_businessGroups);
         }
 
         public void Dispose()
@@ -177,6 +186,7 @@ namespace Minoza.Model.Playback
                 _observablePlaybackIndexPosition = null;
             }
             
+            _businessGroups.CollectionChanged -= OnBusinessGroupsChanged;
             _disposables.Dispose();
             _disposables.Clear();
             CanPlayBack = null;
