@@ -175,6 +175,23 @@ namespace MinozaModelImplementation.Tests
                 display.Layout.Selected.Value.Deactivate();
                 display.Layout.Selected.Value.Activate();
 
+                // The index data cursor is at Lin's first beam, 135.5 mm, its law 0; the others'
+                // index axis is the patch's, 0..48 mm. Each group chosen is handed its own cell, the
+                // same law: Conv at 22 and 28 mm its cells (22 - 8 - 10) / 2 = 2 and 5, Tofd at 17 and
+                // 23 mm its cells 2 and 5, Lin again at 14 and 20 mm its cells 2 and 5 (Conv and Tofd
+                // were handed 135.5 mm, outside their index axis: no cycle).
+                Assert.Equal(135.5, inspection.IndexPosition.Value, 6);
+                foreach (var (group, scan, cell) in new[] { (1, 22.0, 2), (1, 28.0, 5), (2, 17.0, 2), (2, 23.0, 5), (0, 14.0, 2), (0, 20.0, 5) })
+                {
+                    device.Groups.CurrentSelection.Value = device.Groups[group];
+                    var pipeline = ((Minoza.DataComponent.DataComponentStandIn)((Minoza.BusinessCore.IInternalDataPipeline)environment.Core.DataPipeline).DataComponent).Pipelines.Cast<Minoza.DataComponent.PipelineStandIn>().Single();
+                    pipeline.PushedCycles.Clear();
+                    inspection.ScanPosition.Value = scan;
+                    RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(cell + 1));
+                    Assert.Equal(Samples(cycle), Samples(pipeline.PushedCycles.Single()));
+                }
+                Assert.Equal(135.5, inspection.IndexPosition.Value, 6);
+
                 // Tofd chosen with its B-scan, imperial: the B-scan's scan axis, Tofd's cells 13..43 mm
                 // by 2, is 12 / 25.4 = 0.47244 to 44 / 25.4 = 1.73228 in (the index cursor's change of
                 // unit threw KeyNotFoundException: the GPU tracking knew only the start's group).

@@ -254,7 +254,12 @@ namespace Minoza.Model.Playback
             // A null group is ignored and the previous current group is kept.
             if (group == null)
                 return;
+            // In analysis the index data cursor is in the current group's first-beam frame (as
+            // MoveDataCursorToCurrentGroupPosition puts it): the group chosen takes it into its own.
+            var previousOffset = GetFirstBeamToZeroIndexOffset();
             _currentGroup = group;
+            if ((_stateMachine as IReadOnlyStateMachine)?.CurrentState == State.Analysis && !_indexDataCursor.IsReadOnly)
+                _indexDataCursor.Value += UnitUtils.Convert(GetFirstBeamToZeroIndexOffset() - previousOffset, UnitType.Meter, _indexDataCursor.Unit);
         }
 
         public bool IsPlayAllNeeded()
