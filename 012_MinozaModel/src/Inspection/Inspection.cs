@@ -646,6 +646,10 @@ namespace Minoza.Model.Inspection
         /// </summary>
         public void SetToAcquisitionState( )
         {
+            // The pause put the index on the current group's first beam (MoveDataCursorToCurrentGroupPosition
+            // adds the first-beam-to-zero offset, in metres); acquisition takes it back off, so the next
+            // pause adds it once.
+            double firstBeamToZeroIndexOffset = _inAnalysis ? UnitUtils.Convert( _groups.GetCurrentGroup( )?.BusinessPhasedArrayConventionalGroup?.GetFirstBeamToZeroIndexOffset( ) ?? 0, UnitType.Meter, _indexPositionValue.Unit ) : 0;
             ClearTemporaryEncoderData( );
             // This is cleared before UpdateScanPositionSource, which selects the time source only
             // outside analysis.
@@ -654,6 +658,7 @@ namespace Minoza.Model.Inspection
             UpdateScanPositionSource( );
             _scanPositionDistanceValue.IsReadOnly = true;
             UpdateIndexSynchronizer( );
+            _indexPositionValue.SetValue( _indexPositionValue.Value - firstBeamToZeroIndexOffset );
             SetIndexResolutionToClickerResolution();
             UpdateIndexResolutionReadOnly( );
             _dataArea.IsFirstBeamToZeroIndexOffsetActive = true;
