@@ -100,37 +100,31 @@ namespace MinozaModelImplementation.Tests
                 var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
                 var file = (OdatFile)environment.FileAccess.RawCycleFile;
                 file.Initialize(cycle, groups, null);
-                for (int cell = 0; cell < 5; cell++)
+                // Cells 0 to 4 recorded and paused, then 5 to 7 after a resume and paused again: each
+                // time the index is on the first law, 135.5 mm (not 135.5 added to itself), and the
+                // scan data cursor on cell 1 (12 mm), then on the last cell (24 mm), plays it.
+                foreach (var (last, position) in new[] { (4, 12.0), (7, 24.0) })
                 {
-                    RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(cell + 1));
-                    written.Add(Samples(cycle));
-                    file.WriteAt(new Minoza.DataComponent.Position(cell), cycle);
+                    if (written.Count != 0)
+                    {
+                        environment.StateMachine.PauseOrResume();
+                        layout.Deactivate();
+                        layout.Activate();
+                    }
+                    for (int cell = written.Count; cell <= last; cell++)
+                    {
+                        RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(cell + 1));
+                        written.Add(Samples(cycle));
+                        file.WriteAt(new Minoza.DataComponent.Position(cell), cycle);
+                    }
+                    environment.StateMachine.PauseOrResume();
+                    layout.Deactivate();
+                    layout.Activate();
+                    Assert.Equal(135.5, inspection.IndexPosition.Value, 6);
+                    inspection.ScanPosition.Value = position;
+                    var pipeline = ((DataComponentStandIn)((IInternalDataPipeline)environment.Core.DataPipeline).DataComponent).Pipelines.Cast<PipelineStandIn>().Single();
+                    Assert.Equal(written[(int)(position - 10) / 2], Samples(pipeline.PushedCycles.Last()));
                 }
-                environment.StateMachine.PauseOrResume();
-                layout.Deactivate();
-                layout.Activate();
-                Assert.Equal(135.5, inspection.IndexPosition.Value, 6);
-                inspection.ScanPosition.Value = 12;
-                var pipeline = ((DataComponentStandIn)((IInternalDataPipeline)environment.Core.DataPipeline).DataComponent).Pipelines.Cast<PipelineStandIn>().Single();
-                Assert.Equal(written[1], Samples(pipeline.PushedCycles.Last()));
-                // Resumed, cells 5 to 7, paused again: the index is on the first law again, 135.5 mm
-                // (not 135.5 added to itself), and the last cell, 10 + 7 x 2 = 24 mm, is played.
-                environment.StateMachine.PauseOrResume();
-                layout.Deactivate();
-                layout.Activate();
-                for (int cell = 5; cell < 8; cell++)
-                {
-                    RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(cell + 1));
-                    written.Add(Samples(cycle));
-                    file.WriteAt(new Minoza.DataComponent.Position(cell), cycle);
-                }
-                environment.StateMachine.PauseOrResume();
-                layout.Deactivate();
-                layout.Activate();
-                Assert.Equal(135.5, inspection.IndexPosition.Value, 6);
-                Assert.Equal(24, inspection.ScanPosition.Value, 6);
-                pipeline = ((DataComponentStandIn)((IInternalDataPipeline)environment.Core.DataPipeline).DataComponent).Pipelines.Cast<PipelineStandIn>().Single();
-                Assert.Equal(written[7], Samples(pipeline.PushedCycles.Last()));
                 var data = new StorageLocation(new StorageDevice(environment.Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File));
                 environment.Controller.FileController.SaveData(data, "Linear.odat");
                 saved = System.IO.File.ReadAllBytes(System.IO.Path.Combine(data.FullPath, "Linear.odat"));
