@@ -87,14 +87,15 @@ namespace Minoza.Start
             // as 019 remembers them while their file is still there and reads as a setup (ReadSetup
             // hands back an empty one for a file it can't read), else on the default setup.
             bool isGivenSetup = setupFilePath != null, isTemporarySetup = false, isDefaultSetup = false;
+            Minoza.Model.Tool.Setup setup = null;
             if (!isGivenSetup)
             {
                 string setups = storage.GetSetupStorageLocation().FullPath;
-                bool TryGetSetupPath(bool temporary) => SetupFiles.TryGetSetupPath(setups, temporary, out setupFilePath) && SetupFiles.ReadSetup(setupFilePath).Business != null;
-                isTemporarySetup = TryGetSetupPath(true);
-                isDefaultSetup = !isTemporarySetup && !TryGetSetupPath(false);
+                bool TryReadSetup(bool temporary) => SetupFiles.TryGetSetupPath(setups, temporary, out setupFilePath) && (setup = SetupFiles.ReadSetup(setupFilePath)).Business != null;
+                isTemporarySetup = TryReadSetup(true);
+                isDefaultSetup = !isTemporarySetup && !TryReadSetup(false);
                 if (isDefaultSetup)
-                    setupFilePath = SetupFiles.GetDefaultSetupPath();
+                    setup = SetupFiles.ReadSetup(setupFilePath = SetupFiles.GetDefaultSetupPath());
             }
             // No GPS receiver here, and Mono has no device query (WMI) to look for one.
             DebugOptions.DisableGeoLocationServices = true;
@@ -118,7 +119,7 @@ namespace Minoza.Start
             // as the controller was told, only a temporary setup starts as changed.
             if (!isGivenSetup)
             {
-                Controller.ApplySetup(SetupFiles.ReadSetup(setupFilePath));
+                Controller.ApplySetup(setup);
                 Controller.DisplaySettings.SetIsSetupChange(isTemporarySetup);
             }
 
