@@ -256,10 +256,10 @@ namespace Minoza.Model.Playback
                 return;
             // In analysis the index data cursor is in the current group's first-beam frame (as
             // MoveDataCursorToCurrentGroupPosition puts it): the group chosen takes it into its own.
-            var previousOffset = GetFirstBeamToZeroIndexOffset();
+            var previousOffset = GetFirstBeamToZeroIndexOffsetInIndexUnit();
             _currentGroup = group;
             if ((_stateMachine as IReadOnlyStateMachine)?.CurrentState == State.Analysis && !_indexDataCursor.IsReadOnly)
-                _indexDataCursor.Value += UnitUtils.Convert(GetFirstBeamToZeroIndexOffset() - previousOffset, UnitType.Meter, _indexDataCursor.Unit);
+                _indexDataCursor.Value += GetFirstBeamToZeroIndexOffsetInIndexUnit() - previousOffset;
         }
 
         public bool IsPlayAllNeeded()
@@ -316,7 +316,7 @@ namespace Minoza.Model.Playback
                 // before the file's setup came in; it goes on the loaded group's first beam, where
                 // a pause at the index encoder's zero puts it, without a replay of its own.
                 _enableCursorChangesEvent = false;
-                _indexDataCursor.Value = UnitUtils.Convert(GetFirstBeamToZeroIndexOffset(), UnitType.Meter, _indexDataCursor.Unit);
+                _indexDataCursor.Value = GetFirstBeamToZeroIndexOffsetInIndexUnit();
                 _enableCursorChangesEvent = true;
             }
             ForcePlayAll();
@@ -545,10 +545,7 @@ namespace Minoza.Model.Playback
             // A read-only index cursor keeps its value. Only the scan cursor follows the group.
             if (!_indexDataCursor.IsReadOnly)
             {
-                // The offset, in metres, is converted as a delta, not a position, so no origin shift
-                // applies. It is 0 when the current group has no phased-array conventional business group.
-                var delta = UnitUtils.Convert(GetFirstBeamToZeroIndexOffset(), UnitType.Meter, _indexDataCursor.Unit);
-                _indexDataCursor.Value = _currentGroup.IndexDataCursor.Position.Value + delta;
+                _indexDataCursor.Value = _currentGroup.IndexDataCursor.Position.Value + GetFirstBeamToZeroIndexOffsetInIndexUnit();
             }
         }
 
@@ -748,6 +745,15 @@ namespace Minoza.Model.Playback
         {
             var businessGroup = _currentGroup?.BusinessPhasedArrayConventionalGroup;
             return businessGroup?.GetFirstBeamToZeroIndexOffset() ?? 0;
+        }
+
+        /// <summary>
+        /// The offset, in metres, converted as a delta, not a position, so no origin shift
+        /// applies. It is 0 when the current group has no phased-array conventional business group.
+        /// </summary>
+        private double GetFirstBeamToZeroIndexOffsetInIndexUnit()
+        {
+            return UnitUtils.Convert(GetFirstBeamToZeroIndexOffset(), UnitType.Meter, _indexDataCursor.Unit);
         }
 
         private ISingleContextCScanDataConfigurator GetCurrentGroupSingleContextCScanDataConfigurator()
