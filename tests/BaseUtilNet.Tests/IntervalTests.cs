@@ -22,6 +22,19 @@ namespace BaseUtilNet.Tests
 		}
 
 		[Fact]
+		public void IntervalsSharingAnOpenedLowerBoundaryIntersect()
+		{
+			var wide = new Interval(0, 2, BoundaryOpenness.Opened, BoundaryOpenness.Opened);
+			var narrow = new Interval(0, 1, BoundaryOpenness.Opened, BoundaryOpenness.Closed);
+
+			Assert.True(wide.HasIntersectionWith(narrow));
+			var intersection = wide.IntersectionWith(narrow);
+			Assert.Equal(0, intersection.LowerBoundary);
+			Assert.Equal(1, intersection.UpperBoundary);
+			Assert.Equal(BoundaryOpenness.Opened, intersection.LowerBoundaryOpenness);
+		}
+
+		[Fact]
 		public void ClosedIntervalKeepsMinimumBelowMaximum()
 		{
 			var interval = new ClosedInterval<double>(5, 2, 0, 10);
