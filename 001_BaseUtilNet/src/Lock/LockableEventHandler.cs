@@ -21,7 +21,8 @@ namespace BaseUtil.Net.Lock
         protected override void DirectRaiseEvent(System.EventArgs args)
         {
             // Careful, we might spend X ticks subscribing/unsubscribing to the LockableEvent event everytime this happens...
-            LockableEvent?.Invoke(_sender, System.EventArgs.Empty);
+            base.DirectRaiseEvent(args);
+            LockableEvent?.Invoke(_sender, args);
         }
 
         internal override IEnumerable<System.Delegate> GetLockableEventInvocationList()
