@@ -48,9 +48,9 @@ namespace BaseUtil.Net.Lock
             }
             else
             {
-                // Overwrites any pending args for the same name. PropertyName must not be null
-                // here, since dictionary keys cannot be null.
-                _delayedEvents[args.PropertyName] = args;
+                // Overwrites any pending args for the same name. A null PropertyName is stored
+                // under the empty name, since dictionary keys cannot be null.
+                _delayedEvents[args.PropertyName ?? string.Empty] = args;
                 // The lock is subscribed to only while events are pending, so otherwise it holds
                 // no reference to this instance.
                 SubscribeToLockStateChanged();
