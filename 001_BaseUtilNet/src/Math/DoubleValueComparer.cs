@@ -21,12 +21,12 @@ namespace BaseUtil.Net.Math
 		}
 
 		/// <summary>
-		/// The hash is taken from the exact value, so values that Equals calls equal can hash
-		/// differently, which breaks hash-based lookups.
+		/// All values share one hash, because values that Equals calls equal must hash alike
+		/// and tolerance equality allows no finer hash that keeps this.
 		/// </summary>
 		public int GetHashCode(double obj)
 		{
-			return obj.GetHashCode();
+			return 0;
 		}
 		
 	}
