@@ -63,19 +63,25 @@ namespace BaseUtil.Net.Math {
         /// </summary>
         static GenericOperations() {
             // All ten delegates are built here, once per closed type T. If T lacks any one
-            // operator (e.g. bool has no Add), that Expression factory throws, the type
-            // initializer fails, and every later use of GenericOperations<T> throws
-            // TypeInitializationException, even for operators T does support.
-            InitializeSum();
-            InitializeDifference();
-            InitializeQuotient();
-            InitializeProduct();
-            InitializeSmallerThan();
-            InitializeSmallerThanOrEqual();
-            InitializeGreaterThan();
-            InitializeGreaterThanOrEqual();
-            InitializeEqual();
-            InitializeNotEqual();
+            // operator (e.g. bool has no Add), that delegate is replaced by one that throws
+            // InvalidOperationException when called, while the supported operators keep working.
+            try { InitializeSum(); } catch (InvalidOperationException e) { _sumFunc = Unsupported<T>(e); }
+            try { InitializeDifference(); } catch (InvalidOperationException e) { _differenceFunc = Unsupported<T>(e); }
+            try { InitializeQuotient(); } catch (InvalidOperationException e) { _quotientFunc = Unsupported<T>(e); }
+            try { InitializeProduct(); } catch (InvalidOperationException e) { _productFunc = Unsupported<T>(e); }
+            try { InitializeSmallerThan(); } catch (InvalidOperationException e) { _smallerThanFunc = Unsupported<bool>(e); }
+            try { InitializeSmallerThanOrEqual(); } catch (InvalidOperationException e) { _smallerThanOrEqualFunc = Unsupported<bool>(e); }
+            try { InitializeGreaterThan(); } catch (InvalidOperationException e) { _greaterThanFunc = Unsupported<bool>(e); }
+            try { InitializeGreaterThanOrEqual(); } catch (InvalidOperationException e) { _greaterThanOrEqualFunc = Unsupported<bool>(e); }
+            try { InitializeEqual(); } catch (InvalidOperationException e) { _equalFunc = Unsupported<bool>(e); }
+            try { InitializeNotEqual(); } catch (InvalidOperationException e) { _notEqualFunc = Unsupported<bool>(e); }
+        }
+
+        /// <summary>
+        /// Creates a delegate that reports an operator <see cref="T"/> does not support.
+        /// </summary>
+        private static Func<T, T, TResult> Unsupported<TResult>(Exception cause) {
+            return (a, b) => { throw new InvalidOperationException(cause.Message, cause); };
         }
 
         /// <summary>
