@@ -379,7 +379,7 @@ namespace BaseUtil.Net.MemoryZone {
 
         public int CompareTo(IndexRange other) {
             // Ranges are ordered by First only.
-            return First - other.First;
+            return First.CompareTo(other.First);
         }
 
         /// <summary>

@@ -274,7 +274,7 @@ namespace BaseUtil.Net.MemoryZone
         /// </summary>
         public int CompareTo(IReadOnlyMemoryZone<T> other)
         {
-            return _range.First - other.IndexRange.First;
+            return _range.First.CompareTo(other.IndexRange.First);
         }
 
         #endregion

@@ -549,7 +549,7 @@ namespace UltrasoundFoundation.Data
         {
             // Orders by First only, so ranges with the same First compare equal whatever their
             // length.
-            return First - other.First;
+            return First.CompareTo(other.First);
         }
 
         public override int GetHashCode()

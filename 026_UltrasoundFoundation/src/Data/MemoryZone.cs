@@ -339,7 +339,7 @@ namespace UltrasoundFoundation.Data
         /// </summary>
         public int CompareTo(IReadOnlyMemoryZone<T> other)
         {
-            return _range.First - other.IndexRange.First;
+            return _range.First.CompareTo(other.IndexRange.First);
         }
 
         #endregion
