@@ -471,8 +471,8 @@ namespace BaseUtil.Net.MemoryZone
             if (other == null)
                 return false;
 
-            // A negative count means the whole of the other array.
-            count = (count < 0) ? other.Length : count;
+            // A negative count means the rest of the other array from first.
+            count = (count < 0) ? other.Length - first : count;
 
             return ContentEquals(this.Memory, _range.First, _range.Count, other, first, count);
         }
