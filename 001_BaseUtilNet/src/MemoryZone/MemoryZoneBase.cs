@@ -320,11 +320,12 @@ namespace BaseUtil.Net.MemoryZone
             int itemSize = Unsafe.SizeOf<T>();
             // Example: 5 items of 8 bytes compare 40 bytes.
             int totalSize = itemSize * count;
-            var ptr1 = (byte*)Unsafe.AsPointer(ref a1[a1_first]);
-            var ptr2 = (byte*)Unsafe.AsPointer(ref a2[a2_first]);
-
-            var cmp = Msvcrt.Memcmp((IntPtr)(void*)ptr1, (IntPtr)(void*)ptr2, (uint)totalSize);
-            return cmp == 0;
+            fixed (byte* ptr1 = &Unsafe.As<T, byte>(ref a1[a1_first]))
+            fixed (byte* ptr2 = &Unsafe.As<T, byte>(ref a2[a2_first]))
+            {
+                var cmp = Msvcrt.Memcmp((IntPtr)(void*)ptr1, (IntPtr)(void*)ptr2, (uint)totalSize);
+                return cmp == 0;
+            }
         }
         #endregion
     }
