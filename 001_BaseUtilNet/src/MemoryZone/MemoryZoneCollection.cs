@@ -539,10 +539,15 @@ namespace BaseUtil.Net.MemoryZone
         {
             unchecked
             {
-                // Uses the list's reference hash, so collections that are Equals can still hash
-                // differently.
-                var hash = (_discreteMemoryZones?.GetHashCode() ?? 0);
-                hash = (hash * 397) ^ (int)_memorySourceMode;
+                // Combines the zones' hash codes in order, matching the zone-by-zone Equals.
+                var hash = 0;
+                if (_discreteMemoryZones != null)
+                {
+                    foreach (var zone in _discreteMemoryZones)
+                    {
+                        hash = (hash * 397) ^ (zone?.GetHashCode() ?? 0);
+                    }
+                }
                 hash = (hash * 397) ^ TotalCount;
                 hash = (hash * 397) ^ TotalCapacity;
                 return hash;
