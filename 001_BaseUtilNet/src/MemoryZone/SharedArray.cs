@@ -336,9 +336,8 @@ namespace BaseUtil.Net.MemoryZone
         {
             unchecked
             {
-                // Uses the array reference, so instances that are Equals by content still hash
-                // differently.
-                return _items?.GetHashCode() ?? _nextAvailableOffset;
+                // Uses the capacity and mapped count, which Equals also compares.
+                return (Capacity * 397) ^ _nextAvailableOffset;
             }
         }
 
@@ -383,7 +382,7 @@ namespace BaseUtil.Net.MemoryZone
             // Compares the whole backing array, including the unmapped tail, not just the mapped
             // prefix.
             return (Capacity.Equals(other.Capacity) && MappedCount.Equals(other.MappedCount) &&
-                    _items.SequenceEqual(other._items));
+                    (Capacity == 0 || _items.SequenceEqual(other._items)));
         }
         
         /// <summary>
@@ -405,7 +404,7 @@ namespace BaseUtil.Net.MemoryZone
             if (other is null) return false;
             // Compares only the first MappedCount items, so the array length must equal
             // MappedCount.
-            return (other.Length.Equals(MappedCount) && _items.Take(MappedCount).SequenceEqual(other));
+            return (other.Length.Equals(MappedCount) && (MappedCount == 0 || _items.Take(MappedCount).SequenceEqual(other)));
         }
     }
 }

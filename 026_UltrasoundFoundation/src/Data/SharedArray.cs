@@ -179,8 +179,8 @@ namespace UltrasoundFoundation.Data
 
         public override int GetHashCode()
         {
-            // The hash uses the array reference, while Equals compares contents.
-            return _items == null ? _nextAvailableOffset : _items.GetHashCode();
+            // Uses the capacity and mapped count, which Equals also compares.
+            return unchecked(Capacity * 397) ^ _nextAvailableOffset;
         }
 
         public override bool Equals(object obj)
@@ -200,7 +200,7 @@ namespace UltrasoundFoundation.Data
             // Else, do the full comparison
             if (Capacity.Equals(other.Capacity) &&
                 MappedCount.Equals(other.MappedCount) &&
-                _items.SequenceEqual(other._items))
+                (Capacity == 0 || _items.SequenceEqual(other._items)))
                 return true;
 
             return false;
@@ -213,7 +213,7 @@ namespace UltrasoundFoundation.Data
             // Compares against the whole backing array, so it can only be true when the array is
             // fully mapped.
             return other.Length.Equals(MappedCount) &&
-                    _items.SequenceEqual(other);
+                    (_items == null || _items.SequenceEqual(other));
         }
 
         #endregion interface implementations
