@@ -37,7 +37,8 @@ namespace BaseUtil.Net.Value
                 NumericHelper.GetMinimumValueDynamic<T>(value).Equals(ulong.MinValue) || 
                 NumericHelper.GetMinimumValueDynamic<T>(value).Equals(ushort.MinValue))
             {
-                return IsValidForDelagated(value);
+                return IsValidForDelagated(value) &&
+                    !(throwOnSetUnlimited && NumericHelper.IsMaximumUnlimited(value));
             }
             else if (throwOnSetUnlimited)
                 {
