@@ -57,6 +57,17 @@ namespace BaseUtilNet.Tests
 		}
 
 		[Fact]
+		public void ChoiceValueSelectsNextFromItsItemAfterAnInsertBeforeIt()
+		{
+			var choice = new ChoiceValueBuilder<string>().SetAvailableItemsLocal(new[] { "a", "b", "c" }).SetValue("b").BuildResult();
+			choice.Items.Insert(0, "x");
+			Assert.Equal(2, choice.Index);
+
+			choice.SelectNext();
+			Assert.Equal("c", choice.Value);
+		}
+
+		[Fact]
 		public void ObservableValueEventsWaitWhileTheLockIsHeld()
 		{
 			var notificationLock = new NotificationLock();

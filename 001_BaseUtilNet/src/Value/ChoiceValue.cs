@@ -343,7 +343,11 @@ namespace BaseUtil.Net.Value
 		private void OnAvailableValuesChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
 			// When unlimited, list changes never alter the value.
-			if (_isUnlimited) return;
+			if (_isUnlimited)
+			{
+				_index = _items.IndexOf(base.Value);
+				return;
+			}
 
 			if (IsEmpty)
 			{
@@ -356,6 +360,10 @@ namespace BaseUtil.Net.Value
 				if (!IsValueValid(currentValue))
 				{
 					AdjustValueWithHandler(currentValue);
+				}
+				else
+				{
+					_index = _items.IndexOf(currentValue);
 				}
 			}
 		}
