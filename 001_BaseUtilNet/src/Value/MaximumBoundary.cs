@@ -66,9 +66,9 @@ namespace BaseUtil.Net.Value
             {
                 var validationList = new List<NumericHelper.ValidationErrorType>();
 
-                // Only the comparison with the stored maximum is listed; other faults are left to
+                // Only the comparison with the passed-in maximum is listed; other faults are left to
                 // the shared limit formatting.
-                if (!Comparison.IsSmallerThanOrEqual(value, _maximum))
+                if (!Comparison.IsSmallerThanOrEqual(value, boundaryValues.Maximum))
                 {
                     validationList.Add(NumericHelper.ValidationErrorType.IsNotSmallerThanMaximum);
                 }
