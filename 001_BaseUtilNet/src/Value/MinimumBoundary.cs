@@ -63,9 +63,9 @@ namespace BaseUtil.Net.Value
             {
                 var validationList = new List<NumericHelper.ValidationErrorType>();
 
-                if (!Comparison.IsGreaterThanOrEqual(value, _minimum))
+                if (!Comparison.IsGreaterThanOrEqual(value, boundaryValues.Minimum))
                 {
-                    // Only the comparison with the stored minimum is listed; other faults are left
+                    // Only the comparison with the passed minimum is listed; other faults are left
                     // to the shared limit formatting.
                     validationList.Add(NumericHelper.ValidationErrorType.IsNotGreaterThan);
                 }
