@@ -27,8 +27,8 @@ namespace BaseUtil.Net.Value
         {
             if (_observableValue != null)
             {
-                // Equals is called on the snapshot, so a null reference-type snapshot throws here.
-                if (!_backupValue.Equals(_observableValue.Value))
+                // The static Equals also compares a null snapshot or null current value.
+                if (!Equals(_backupValue, _observableValue.Value))
                 {
                     _observableValue.NotifyValuePropertyChanged();
                 }
