@@ -13,6 +13,7 @@ namespace BaseUtil.Net.Value.Presentation
     {
         #region static members
         public static NullChoiceProperty<T> EmptyChoiceProperty = new NullChoiceProperty<T>();
+        private static DebugInformation sharedDebugInformation;
         #endregion
 
         private class EmptyObservableList : IObservableReadOnlyList<T>
@@ -96,10 +97,10 @@ namespace BaseUtil.Net.Value.Presentation
 
         public DebugInformation DebugInformation
         {
-            // All instances share the debug information of the static empty instance, so setting
+            // All instances share one static debug information, so setting
             // it on one changes it for all.
-            get => EmptyChoiceProperty.DebugInformation;
-            set => EmptyChoiceProperty.DebugInformation = value;
+            get => sharedDebugInformation;
+            set => sharedDebugInformation = value;
         }
     }
 }
