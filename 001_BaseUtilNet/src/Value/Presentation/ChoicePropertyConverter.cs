@@ -34,10 +34,10 @@ namespace BaseUtil.Net.Value.Presentation
         public bool IsEmpty => _source.IsEmpty;
 
         /// <summary>
-        /// True only after Dispose, which clears the source; every other member then throws on
-        /// access.
+        /// Forwards the source's IsNull, and is true after Dispose, which clears the source; every
+        /// other member then throws on access.
         /// </summary>
-        public bool IsNull => _source == null;
+        public bool IsNull => _source?.IsNull ?? true;
 
         public Color Color => _source.Color;
 

@@ -31,7 +31,7 @@ namespace BaseUtil.Net.Value.Presentation
         public virtual bool IsEmpty => _decoratedChoiceProperty.IsEmpty;
 
         /// <inheritdoc />
-        public bool IsNull => _decoratedChoiceProperty == null;
+        public bool IsNull => _decoratedChoiceProperty.IsNull;
 
         /// <inheritdoc />
         public virtual bool IsReadOnly => _decoratedChoiceProperty.IsReadOnly;

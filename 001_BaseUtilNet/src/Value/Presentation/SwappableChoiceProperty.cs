@@ -27,7 +27,7 @@ namespace BaseUtil.Net.Value.Presentation
         public bool IsEmpty => _source.IsEmpty;
 
         /// <inheritdoc />
-        public bool IsNull => _source == null;
+        public bool IsNull => _source.IsNull;
 
         /// <inheritdoc />
         public bool IsReadOnly => _source.IsReadOnly;
