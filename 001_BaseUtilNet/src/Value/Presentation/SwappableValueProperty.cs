@@ -30,9 +30,9 @@ namespace BaseUtil.Net.Value.Presentation
         #region IsAvailable
 
         /// <summary>
-        /// Derived from IsReadOnly rather than read from the source.
+        /// Read from the source.
         /// </summary>
-        public bool IsAvailable => !IsReadOnly;
+        public bool IsAvailable => _source.IsAvailable;
 
         #endregion
 
