@@ -49,7 +49,11 @@ namespace BaseUtil.Net.Value
         {
             if (errorList == null) errorList = new List<NumericHelper.ValidationErrorType>();
             if (!NumericHelper.IsNumeric(value))
+            {
                 errorList.Add(NumericHelper.ValidationErrorType.IsNotNumericType);
+                errorListIsEmpty = false;
+                return errorList;
+            }
             if (NumericHelper.IsNegativeInfinity(value)) errorList.Add(NumericHelper.ValidationErrorType.IsNegativeInfinity);
             if (NumericHelper.IsPositiveInfinity(value)) errorList.Add(NumericHelper.ValidationErrorType.IsPositiveInfinity);
             if (NumericHelper.IsNaN(value)) errorList.Add(NumericHelper.ValidationErrorType.IsNaN);
