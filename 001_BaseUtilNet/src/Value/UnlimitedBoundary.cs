@@ -52,9 +52,8 @@ namespace BaseUtil.Net.Value
 
         public override bool IsValueValid(BoundaryValues boundaryValues, T value)
         {
-            // Always false, though adjustment accepts every value; callers must not use this to
-            // reject values.
-            return false;
+            // Always true, since adjustment accepts every value.
+            return true;
         }
     }
 }
