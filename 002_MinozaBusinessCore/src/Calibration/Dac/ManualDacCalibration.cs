@@ -124,6 +124,11 @@ namespace Minoza.BusinessCore.Calibration.Dac
         /// <inheritdoc/>
         public void MoveGateAtCurrentPoint()
         {
+            if (DacEditor.Points.Count == 0)
+            {
+                return;
+            }
+
             MoveGateAtSelectedPoint(GetSelectedPoint().Position);
         }
 
