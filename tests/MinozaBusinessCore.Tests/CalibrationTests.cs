@@ -227,6 +227,29 @@ namespace MinozaBusinessCore.Tests
             inputs.CompensationGain.Value = 0.05;
             Assert.Equal(1.5, group.ContextCollection[30].GainOffset.Value, 1);
         }
+
+        [Fact]
+        public void Sensitivity_EndsJoinedOverPartOfTheGroupGiveTheGainsOfTheWholeJoin()
+        {
+            var group = _core.Apply(_core.DefaultSetup);
+            var service = _core.Device.CalibrationService;
+            // Beam i shows its echo 6 + 0.01·i² dB under the 80 % reference.
+            Func<IContext, double> amplitude = c => 80 / Math.Pow(10, (6 + 0.01 * c.ID * c.ID) / 20);
+            ISensitivityCalibrationResult Ends(params uint[] ids)
+            {
+                var part = service.CreateSensitivityCalibrationInputs(group);
+                part.ContextIds = ids;
+                part.AmplitudeEnvelope = new Envelope(group.Contexts, amplitude);
+                return service.ComputeCalibration(part);
+            }
+            var ends = new[] { Ends(0, 1, 2), Ends(28, 29, 30) };
+
+            // Beam 15's total gain (group gain and offset) is the same whether beams 10 to 20 or
+            // all of them are asked for.
+            var whole = service.Interpolate(ends, null);
+            var middle = service.Interpolate(ends, Enumerable.Range(10, 11).Select(i => (uint)i).ToList());
+            Assert.Equal(whole.Gain + whole.GainOffsets[15], middle.Gain + middle.GainOffsets[15], 6);
+        }
         [Fact]
         public void Tcg_PointsBringEachEchoToTheReference_TheEditorAndTheValidatorKeepTheCurve()
         {

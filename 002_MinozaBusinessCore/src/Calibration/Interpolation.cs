@@ -28,14 +28,14 @@ namespace Minoza.BusinessCore.Calibration
             var extendedYSample = new List<double>(contextIndexes.Count + 2);
 
             //for evaluation extremities, interpolate with the 2 first and 2 last values
-            if (outContextIndexes[0] != contextIndexes[0])
+            if (outContextIndexes[0] < contextIndexes[0])
             {
                 extendedXSample.Add(outContextIndexes[0]);
                 extendedYSample.Add(BaseUtil.Net.Math.Interpolation.Linear.Evaluate(contextIndexes[0], referenceValues[0], contextIndexes[1], referenceValues[1], outContextIndexes[0]));
             }
             extendedXSample.AddRange(contextIndexes.Select(x => (double)x));
             extendedYSample.AddRange(referenceValues);
-            if (outContextIndexes.Last() != contextIndexes.Last())
+            if (outContextIndexes.Last() > contextIndexes.Last())
             {
                 extendedXSample.Add(outContextIndexes.Last());
                 extendedYSample.Add(BaseUtil.Net.Math.Interpolation.Linear.Evaluate(contextIndexes[contextIndexes.Count - 2], referenceValues[referenceValues.Count - 2], contextIndexes[contextIndexes.Count - 1], referenceValues[referenceValues.Count - 1], outContextIndexes.Last()));
