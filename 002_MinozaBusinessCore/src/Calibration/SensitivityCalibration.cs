@@ -96,9 +96,8 @@ namespace Minoza.BusinessCore.Calibration
             newGroupGain += NormalizeFromZero(allGainOffsets);
 
             var inGroupRange = RangeChecker.IsInRange(newGroupGain, groupGain.Minimum, groupGain.Maximum);
-            // Zip pairs the concerned contexts with the leading entries of allGainOffsets by
-            // position, not by ID.
-            var inContextRange = concernedContexts.Zip(allGainOffsets, (context, gain) => RangeChecker.IsInRange(gain, context.GainOffset.Minimum, context.GainOffset.Maximum)).All(b => b);
+            // Each concerned context is checked against its own entry of allGainOffsets, by ID.
+            var inContextRange = concernedContexts.All(context => RangeChecker.IsInRange(allGainOffsets[context.ID], context.GainOffset.Minimum, context.GainOffset.Maximum));
 
             return new SensitivityCalibrationResult(inGroupRange && inContextRange, inputs.TargetContextGroup, newGroupGain, Enumerable.Range(0, concernedContexts.Count).ToDictionary(i => concernedContexts[i].ID, i => allGainOffsets[concernedContexts[i].ID]));
         }
@@ -136,9 +135,9 @@ namespace Minoza.BusinessCore.Calibration
                             r.GainOffsets.Select(g => new KeyValuePair<uint, double>(g.Key, g.Value + r.Gain)))
                         .OrderBy(cg => cg.Key).ToList();
             
-            // Distinct compares ID and value pairs, so the same ID with different gains passes
+            // Distinct compares IDs only, so the same ID with different gains fails
             // this check.
-            if (individualCGs.Distinct().Count() != individualCGs.Count)
+            if (individualCGs.Select(cg => cg.Key).Distinct().Count() != individualCGs.Count)
             {
                 throw new ArgumentException("Contexts must be unique");
             }
