@@ -48,7 +48,8 @@ namespace Minoza.BusinessCore.Calibration
 				TargetGroup.GroupGain.HasAReferenceGain.Value = true;
 			}
 
-			ApplyGainAndGainOffsets(Gain, GainOffsets);
+			IReadOnlyDictionary<uint, double> offsets = contexts == null ? GainOffsets : GainOffsets.Where(kv => contexts.Contains(kv.Key)).ToDictionary(kv => kv.Key, kv => kv.Value);
+			ApplyGainAndGainOffsets(Gain, offsets);
 
 			if (setCalibrationState)
 			{
