@@ -24,6 +24,7 @@ namespace Minoza.BusinessCore.Calibration
         {
             _distanceBetweenPoints = distanceBetweenPoints;
             ResetGainMap(pointQuantity);
+            OnCurveChanged();
         }
 
         protected override void OnCurveChanged()
