@@ -369,7 +369,7 @@ namespace Minoza.BusinessCore.Calibration
                 }
 
                 var currentAmplitude = envelope[identifier].Value;
-                if (!IsAmplitudeWithinRange(currentAmplitude))
+                if (!IsAmplitudeWithinRange(currentAmplitude) || currentAmplitude >= _group.ReferenceAmplitude.Maximum)
                 {
                     result = SignalCorrectionByPositionAddPointResult.ResultType.ResultOutOfRange;
                     break;
@@ -421,8 +421,8 @@ namespace Minoza.BusinessCore.Calibration
 
         private static bool IsAmplitudeWithinRange(double amplitude)
         {
-            // Only a negative amplitude counts as out of range.
-            return amplitude >= 0.0;
+            // A zero or negative amplitude counts as out of range.
+            return amplitude > 0.0;
         }
 
         private static bool TryGetPointInsertionIndex(double positionInSeconds, IReadOnlySizingCurve tcgCurve, out int insertionIndex)
