@@ -314,6 +314,8 @@ namespace Minoza.BusinessCore.Calibration
 
                     if(status == TimeCorrectedGainAddPointStatus.NoError)
                     {
+                        points = curves[i].Points.ToList();
+                        prevPoint = insertIndex != 0 ? points[insertIndex - 1] : prevPoint;
                         status = ValidateCurveSlope(newPoint.Time, gain, prevPoint.Position, prevPoint.Value, _caps);
 
                         if(status == TimeCorrectedGainAddPointStatus.NoError && insertIndex < points.Count)
@@ -348,7 +350,7 @@ namespace Minoza.BusinessCore.Calibration
                     if(groupGainOffset < 0 && contexts != null)
                     {
                         // Need to compensate the correction done by group for the contexts to which the added tcg point doesn't belong
-                        var (statusCollateral, collateralUpdatedCurves) = GetCollateralUpdatedCurves(enumerable, -groupGainOffset);
+                        var (statusCollateral, collateralUpdatedCurves) = GetCollateralUpdatedCurves(dataContext.Select(c => c.ID).ToList(), -groupGainOffset);
                         if(statusCollateral != TimeCorrectedGainAddPointStatus.NoError)
                         {
                             // Returning to intial state by not decreasing gain and not adding the point
