@@ -283,6 +283,12 @@ namespace MinozaBusinessCore.Tests
             Assert.Equal(4, editor.Curve.Points.Count);
             Assert.True(editor.RemovePoint(added));
             Assert.Equal(3, editor.Curve.Points.Count);
+            // A higher group gain leaves 10 dB under the 80 dB hardware maximum: the points after
+            // the selected one come down to it too.
+            editor.SelectPoint(editor.Curve.Points[1]);
+            group.GroupGain.AcquisitionGain.Value = 70 - group.Contexts[5].GainOffset.Value;
+            Assert.Equal(10, editor.Curve.Points[2].Value, 6);
+            editor.Dispose();
 
             var validator = new TfmTcgCurveValidator();
             Assert.True(validator.IsPointCountValid(TfmTcgCurveValidator.MaximumPointQuantity));

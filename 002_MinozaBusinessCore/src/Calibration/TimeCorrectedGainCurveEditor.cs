@@ -423,8 +423,8 @@ namespace Minoza.BusinessCore.Calibration
         }
 
         /// <summary>
-        /// Walks forward and stops at the first point that needs no change, relying on later points
-        /// having been valid already. Only the selected point's changes are returned.
+        /// Walks forward through every point from the starting index to the end of the curve. Only
+        /// the selected point's changes are returned.
         /// </summary>
         private Changes AdjustAllPoints(int startingIndex)
         {
@@ -432,8 +432,9 @@ namespace Minoza.BusinessCore.Calibration
 
             int index = startingIndex;
             Changes changes;
-            while ((changes = AdjustPointPositionAndGain(index)) != Changes.None)
+            while (index >= 0 && index < _curve.Points.Count)
             {
+                changes = AdjustPointPositionAndGain(index);
                 if (index == _editingPointIndex)
                 {
                     result = changes;
