@@ -114,7 +114,7 @@ namespace Minoza.BusinessCore.Calibration
             var uncalibratedRectangles = new List<Rectangle>();
             foreach (Rectangle uncalibratedRectangle in _uncalibratedRectangles)
             {
-                var newRectangle = new Rectangle(-uncalibratedRectangle.Left, uncalibratedRectangle.Top, -uncalibratedRectangle.Right, uncalibratedRectangle.Bottom);
+                var newRectangle = new Rectangle(-uncalibratedRectangle.Right, uncalibratedRectangle.Top, -uncalibratedRectangle.Left, uncalibratedRectangle.Bottom);
                 uncalibratedRectangles.Add(newRectangle);
             }
 
