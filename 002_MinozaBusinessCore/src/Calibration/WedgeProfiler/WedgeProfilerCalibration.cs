@@ -410,8 +410,8 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
 
         private void SetPaletteZoomStart(double start)
         {
-            // With no palette axis there is nothing to zoom.
-            if (_sscan.DisplayAxes.PaletteAxes.Count == 0)
+            // With no S-scan or no palette axis there is nothing to zoom.
+            if (_sscan == null || _sscan.DisplayAxes.PaletteAxes.Count == 0)
             {
                 return;
             }
