@@ -152,7 +152,7 @@ namespace Minoza.BusinessCore
                 }
             }
 
-            _currentCurveOffset.BoundedValue.Value = Offsets[0];
+            _currentCurveOffset.BoundedValue.Value = _currentCurve.Value == 0 ? Offsets[0] : GetCurrentCurveAmplitudeOffset();
 
             _currentCurve.Value = 0;
 
