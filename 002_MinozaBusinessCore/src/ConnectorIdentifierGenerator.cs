@@ -38,6 +38,10 @@ namespace Minoza.BusinessCore
         private readonly uint _lowerChildIdentifierLimit;
         private readonly uint _upperChildIdentifierLimit;
 
+        private uint? _highestSetConventionalRootIdentifier;
+        private uint? _highestSetPhasedArrayRootIdentifier;
+        private uint? _highestSetChildIdentifier;
+
         public ConnectorIdentifierGenerator()
             : this(DefaultMinConventionalRootConnectorIdentifier, DefaultMaxConventionalRootConnectorIdentifier,
                 DefaultMinPhasedArrayRootConnectorIdentifier, DefaultMaxPhasedArrayRootConnectorIdentifier,
@@ -123,8 +127,9 @@ namespace Minoza.BusinessCore
         }
 
         /// <summary>
-        /// Registers an id that already exists and moves the matching generator's current value to
-        /// it, so later GetNext calls continue after that id.
+        /// Registers an id that already exists and moves the matching generator's current value
+        /// forward to it when it is the highest id registered this way, so later GetNext calls
+        /// continue after the highest such id.
         /// </summary>
         public ConnectorIdentifier CreateFromExistingId(uint id, string debugName = "",
             [CallerMemberName] string callerMemberName = "", [CallerFilePath] string callerFilePath = "",
@@ -135,19 +140,31 @@ namespace Minoza.BusinessCore
                 // Created before SetCurrent so that a duplicate id throws without moving the
                 // generator.
                 var conventionalRootConnectorIdentifier = CreateConventionalRootConnectorIdentifier(id, debugName, callerMemberName, callerFilePath, lineNumber);
-                _rootConventionalConnectorIdGenerator.SetCurrent(id);
+                if (!_highestSetConventionalRootIdentifier.HasValue || id > _highestSetConventionalRootIdentifier.Value)
+                {
+                    _rootConventionalConnectorIdGenerator.SetCurrent(id);
+                    _highestSetConventionalRootIdentifier = id;
+                }
                 return conventionalRootConnectorIdentifier;
             }
             if (_lowerPhasedArrayRootIdentifierLimit <= id && id <= _upperPhasedArrayRootIdentifierLimit)
             {
                 var phasedArrayRootConnectorIdentifier = CreatePhasedArrayRootConnectorIdentifier(id, debugName, callerMemberName, callerFilePath, lineNumber);
-                _rootPhasedArrayConnectorIdGenerator.SetCurrent(id);
+                if (!_highestSetPhasedArrayRootIdentifier.HasValue || id > _highestSetPhasedArrayRootIdentifier.Value)
+                {
+                    _rootPhasedArrayConnectorIdGenerator.SetCurrent(id);
+                    _highestSetPhasedArrayRootIdentifier = id;
+                }
                 return phasedArrayRootConnectorIdentifier;
             }
             if (_lowerChildIdentifierLimit <= id && id <= _upperChildIdentifierLimit)
             {
                 var childConnectorIdentifier = CreateChildConnectorIdentifier(id, debugName, callerMemberName, callerFilePath, lineNumber);
-                _childConnectorIdGenerator.SetCurrent(id);
+                if (!_highestSetChildIdentifier.HasValue || id > _highestSetChildIdentifier.Value)
+                {
+                    _childConnectorIdGenerator.SetCurrent(id);
+                    _highestSetChildIdentifier = id;
+                }
                 return childConnectorIdentifier;
             }
             // The message reports one span for both root ranges, from the lowest conventional to
@@ -164,18 +181,21 @@ namespace Minoza.BusinessCore
         {
             _createdConventionalRootConnectorIdentifiers.Clear();
             _rootConventionalConnectorIdGenerator.Reset();
+            _highestSetConventionalRootIdentifier = null;
         }
 
         public void ResetPhasedArrayRootConnectorIdentifierGenerator()
         {
             _createdPhasedArrayRootConnectorIdentifiers.Clear();
             _rootPhasedArrayConnectorIdGenerator.Reset();
+            _highestSetPhasedArrayRootIdentifier = null;
         }
 
         public void ResetChildConnectorIdentifierGenerator()
         {
             _createdChildConnectorIdentifiers.Clear();
             _childConnectorIdGenerator.Reset();
+            _highestSetChildIdentifier = null;
         }
 
         /// <summary>

@@ -43,6 +43,10 @@ namespace Minoza.BusinessCore
         private readonly uint _lowerChildIdentifierLimit;
         private readonly uint _upperChildIdentifierLimit;
 
+        private uint? _highestSetConventionalRootIdentifier;
+        private uint? _highestSetPhasedArrayRootIdentifier;
+        private uint? _highestSetChildIdentifier;
+
         /// <summary>
         /// Builds a generator on the default ranges described above.
         /// </summary>
@@ -159,9 +163,10 @@ namespace Minoza.BusinessCore
 
         /// <summary>
         /// Registers an id that already exists, for example one being reloaded, under the first
-        /// range that contains it. The counter then moves to that id, so later GetNext calls
-        /// continue from it. The order matters: if the id is already taken, the create call throws
-        /// before the counter moves.
+        /// range that contains it. The counter then moves to that id when it is the highest id
+        /// registered this way, so later GetNext calls continue after the highest such id. The
+        /// order matters: if the id is already taken, the create call throws before the counter
+        /// moves.
         /// </summary>
         public ConnectorIdentifier CreateFromExistingId(uint id,
                                                         string debugName = "",
@@ -176,7 +181,11 @@ namespace Minoza.BusinessCore
                                                                                   callerMemberName,
                                                                                   callerFilePath,
                                                                                   lineNumber);
-                _rootConventionalConnectorIdGenerator.SetCurrent(id);
+                if (!_highestSetConventionalRootIdentifier.HasValue || id > _highestSetConventionalRootIdentifier.Value)
+                {
+                    _rootConventionalConnectorIdGenerator.SetCurrent(id);
+                    _highestSetConventionalRootIdentifier = id;
+                }
                 return connectorId;
             }
 
@@ -187,7 +196,11 @@ namespace Minoza.BusinessCore
                     callerMemberName,
                     callerFilePath,
                     lineNumber);
-                _rootPhasedArrayConnectorIdGenerator.SetCurrent(id);
+                if (!_highestSetPhasedArrayRootIdentifier.HasValue || id > _highestSetPhasedArrayRootIdentifier.Value)
+                {
+                    _rootPhasedArrayConnectorIdGenerator.SetCurrent(id);
+                    _highestSetPhasedArrayRootIdentifier = id;
+                }
                 return connectorId;
             }
 
@@ -198,7 +211,11 @@ namespace Minoza.BusinessCore
                                                                        callerMemberName,
                                                                        callerFilePath,
                                                                        lineNumber);
-                _childConnectorIdGenerator.SetCurrent(id);
+                if (!_highestSetChildIdentifier.HasValue || id > _highestSetChildIdentifier.Value)
+                {
+                    _childConnectorIdGenerator.SetCurrent(id);
+                    _highestSetChildIdentifier = id;
+                }
                 return connectorId;
             }
 
@@ -221,6 +238,7 @@ namespace Minoza.BusinessCore
             // new callers.
             _createdConventionalRootConnectorIdentifiers.Clear();
             _rootConventionalConnectorIdGenerator.Reset();
+            _highestSetConventionalRootIdentifier = null;
         }
 
         /// <summary>
@@ -232,6 +250,7 @@ namespace Minoza.BusinessCore
         {
             _createdPhasedArrayRootConnectorIdentifiers.Clear();
             _rootPhasedArrayConnectorIdGenerator.Reset();
+            _highestSetPhasedArrayRootIdentifier = null;
         }
 
         /// <summary>
@@ -243,6 +262,7 @@ namespace Minoza.BusinessCore
         {
             _createdChildConnectorIdentifiers.Clear();
             _childConnectorIdGenerator.Reset();
+            _highestSetChildIdentifier = null;
         }
 
         /// <summary>
