@@ -935,6 +935,7 @@ namespace Minoza.BusinessCore
                         if (group.GroupIdentifier.ProgrammingIndex != index && groupSetups.TryGetValue(group.GroupIdentifier, out ContextGroupSetup setup))
                         {
                             group.GroupIdentifier.ProgrammingIndex = index;
+                            group.ApplySetup(setup, _inspectionTypeAccessor());
                             group.UpdateLegacyGroupType();
                         }
 
@@ -1259,7 +1260,9 @@ namespace Minoza.BusinessCore
             {
                 return false;
             }
-            if (couplingCheckGroupQuantity > _deviceCapabilities.MaximumCouplingCheckGroupQuantity)
+            if (couplingCheckGroupQuantity > (_deviceCapabilities.MaximumCouplingCheckGroupQuantity == CouplingCheckCoexistence
+                    ? _deviceCapabilities.MaximumPaGroupQuantity
+                    : _deviceCapabilities.MaximumCouplingCheckGroupQuantity))
             {
                 return false;
             }

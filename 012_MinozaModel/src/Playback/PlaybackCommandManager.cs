@@ -585,7 +585,7 @@ namespace Minoza.Model.Playback
 
         public void PlayAtIfGateSynchronized()
         {
-            if (_currentGroup.HasGateSynchronizationEnabled)
+            if (CanPlaybackAt() && _currentGroup.HasGateSynchronizationEnabled)
                 PlayAtCurrentDataCursor();
         }
 
