@@ -278,7 +278,7 @@ namespace Minoza.BusinessCore.Conventional
                 throw new NotSupportedException("Cannot configure dual probe on receiver.");
             }
 
-            ConfigureProbe(probe, true);
+            ConfigureProbe(probe, true, true);
         }
 
         public ConventionalConnectorSetup ExtractSetup()
@@ -465,7 +465,7 @@ namespace Minoza.BusinessCore.Conventional
 
         /// <summary>
         /// Both identifiers are copied onto the configured probe object itself, and the probe is
-        /// then configured again on the pulser path, which refreshes both sides.
+        /// then configured again on the path of its own side.
         /// </summary>
         private void SetConfiguredProbeUserDefinedIdentifiers(IConventionalProbe userProbe, bool isPulser)
         {
@@ -475,7 +475,7 @@ namespace Minoza.BusinessCore.Conventional
             probe.Pulser.UserDefinedIdentifier = userProbe.Pulser.UserDefinedIdentifier;
             probe.Wedge.UserDefinedIdentifier = userProbe.Wedge.UserDefinedIdentifier;
 
-            ConfigureProbe(observableProbeToMove.Value, false);
+            ConfigureProbe(observableProbeToMove.Value, !isPulser, false);
         }
 
         /// <summary>
