@@ -214,6 +214,29 @@ namespace MinozaModelImplementation.Tests
             }
         }
 
+        [Fact]
+        public void OnAnAxialBarTooThinForTheDefaultCrossingDepthThePairsSeparationStaysANumber()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // The same pair on a 45° wedge, then an axial bar of 100 mm: the default 66 % of the
+                // 50 mm radius is 33 mm, which a 45° beam never reaches (50 sin 45° / 17 > 1).
+                var assembly = environment.Controller.Devices.Items[0].ConventionalTechnology.Connector.AddProbeAssembly();
+                assembly.HasReceiver = true;
+                var sources = environment.Controller.ProbeSources;
+                var wedge = sources.ProbeFactory.CreateEditable(new Minoza.Model.Probe.ProbeKey(Minoza.Model.Probe.ProbeKeyType.Wedge, "W45", "W01", "1", "", "", Minoza.Model.Probe.ProbeConfigurationType.SingleElement));
+                wedge.SingleElementWedge.Angle.Value = 45;
+                sources.UserSource.Add(wedge);
+                assembly.Pulser.ConfiguredWedge.Value = sources.UserSource[wedge.ProbeKey];
+                var specimen = environment.Controller.Specimen;
+                specimen.SetSpecimenType(PartType.Bar, ScanOrientation.Axial, false, false);
+                specimen.Bar.ScanOrientation.Value = ScanOrientation.Axial;
+                specimen.Bar.Diameter.Value = 100;
+                Assert.Equal(33, assembly.CrossingDepth.Value, 6);
+                Assert.False(double.IsNaN(assembly.ProbeSeparation.Value));
+            }
+        }
+
         /// <summary>
         /// Lines from (-10, 0) to (-10, 15) and from (10, 15) to (10, 0), joined by an arc about
         /// (0, 15) of radius 10 from 0 to 180 degrees, all scaled by the factor.

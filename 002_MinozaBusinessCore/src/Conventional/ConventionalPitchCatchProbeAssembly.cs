@@ -326,11 +326,11 @@ namespace Minoza.BusinessCore.Conventional
             if (Specimen.IsAxial())
             {
                 var outsideRadius = GetPipeRadius(Specimen, UnitType.Millimeter);
-                // For axial parts the separation is the chord between the entry points on the
+                // For axial parts the separation is the arc between the entry points on the
                 // outer circle of the given radius, from the triangle formed by the centre, an
                 // entry point and the crossing point at crossing depth below the surface.
-                var deltaAngle = Math.PI - refractedAngle - Math.Asin(Math.Sin(refractedAngle) * outsideRadius / (outsideRadius - crossingDepthInMm));
-                pcs = 2 * outsideRadius * Math.Sin(deltaAngle);
+                var deltaAngle = Math.Asin(Math.Sin(refractedAngle) * outsideRadius / (outsideRadius - crossingDepthInMm)) - refractedAngle;
+                pcs = 2 * outsideRadius * deltaAngle;
             }
             else
             {
@@ -346,9 +346,9 @@ namespace Minoza.BusinessCore.Conventional
                 pcs = Specimen.Pipe.Thickness.Value;
             }
 
-            // A separation above the maximum is ignored, leaving the previous separation while the
-            // crossing depth values keep the new request.
-            if (pcs > ProbeCenterSeparation.Maximum)
+            // A separation that could not be computed or is above the maximum is ignored, leaving
+            // the previous separation while the crossing depth values keep the new request.
+            if (double.IsNaN(pcs) || pcs > ProbeCenterSeparation.Maximum)
             {
                 return;
             }

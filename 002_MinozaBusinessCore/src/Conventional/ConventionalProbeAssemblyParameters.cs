@@ -455,16 +455,16 @@ namespace Minoza.BusinessCore.Conventional
                 probeCenterSeparation = 2 * Math.Tan(refractedAngle) * crossingDepthInMm;
             }
 
-            // Only axial pipes fall back to the wall thickness; for an axial bar a NaN is passed
-            // on to the base.
+            // Only axial pipes fall back to the wall thickness; for an axial bar a NaN is dropped
+            // below.
             if (double.IsNaN(probeCenterSeparation) && Specimen.IsAxialPipe())
             {
                 probeCenterSeparation = Specimen.Pipe.Thickness.Value;
             }
 
-            // A separation above the maximum is dropped silently, leaving the separation unchanged
-            // while the depth fields already hold the new value.
-            if (probeCenterSeparation > ProbeCenterSeparation.Maximum)
+            // A separation that could not be computed or is above the maximum is dropped silently,
+            // leaving the separation unchanged while the depth fields already hold the new value.
+            if (double.IsNaN(probeCenterSeparation) || probeCenterSeparation > ProbeCenterSeparation.Maximum)
             {
                 return;
             }

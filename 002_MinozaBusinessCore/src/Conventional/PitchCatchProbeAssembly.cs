@@ -524,8 +524,8 @@ namespace Minoza.BusinessCore.Conventional
                 var radius = GetPipeRadius(_specimen, UnitType.Millimeter);
                 // Sine rule in the triangle formed by the centre, the probe and the crossing
                 // point.
-                var crossingAngle = Math.PI - refractedAngle - Math.Asin(Math.Sin(refractedAngle) * radius / (radius - crossingDepthInMm));
-                newProbeCenterSeparation = 2.0 * Math.Sin(crossingAngle);
+                var crossingAngle = Math.Asin(Math.Sin(refractedAngle) * radius / (radius - crossingDepthInMm)) - refractedAngle;
+                newProbeCenterSeparation = 2.0 * radius * crossingAngle;
             }
             else
             {
