@@ -86,13 +86,10 @@ namespace Minoza.BusinessCore.Conventional
 
         public override int GetHashCode()
         {
-            // The hash also mixes in ElementX, ElementY and ElementThickness and uses exact bits,
+            // The hash uses only length and width, matching equality, but uses exact bits,
             // so two elements that are equal within the tolerance can still hash differently.
-            return (((Length.GetHashCode() * 397 ^
-                Width.GetHashCode()) * 397 ^
-                ElementX.GetHashCode()) * 397 ^
-                ElementY.GetHashCode()) * 397 ^
-                ElementThickness.GetHashCode();
+            return Length.GetHashCode() * 397 ^
+                Width.GetHashCode();
         }
     }
 }
