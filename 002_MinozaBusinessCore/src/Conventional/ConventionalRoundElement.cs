@@ -80,12 +80,9 @@ namespace Minoza.BusinessCore.Conventional
 
         public override int GetHashCode()
         {
-            // The hash includes fields that Equals ignores and uses exact double bits, so
+            // The hash uses the exact double bits of the diameter, so
             // approximately equal elements may hash differently.
-            return ((Diameter.GetHashCode() * 397 ^
-                ElementX.GetHashCode()) * 397 ^
-                ElementY.GetHashCode()) * 397 ^
-                ElementThickness.GetHashCode();
+            return Diameter.GetHashCode();
         }
     }
 }
