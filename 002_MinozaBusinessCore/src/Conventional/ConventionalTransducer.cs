@@ -84,10 +84,8 @@ namespace Minoza.BusinessCore.Conventional
 
         public override int GetHashCode()
         {
-            // The frequency hash is exact while Equals is approximate, so nearly equal transducers
-            // may land in different buckets.
-            return ((((InspectionFrequency.GetHashCode() * 397 ^
-                (Model != null ? Model.GetHashCode() : 0)) * 397 ^
+            // The frequency is left out of the hash because Equals compares it approximately.
+            return (((((Model != null ? Model.GetHashCode() : 0)) * 397 ^
                 (Serie != null ? Serie.GetHashCode() : 0)) * 397 ^
                 (UserDefinedIdentifier != null ? UserDefinedIdentifier.GetHashCode() : 0)) * 397 ^
                 (RectangularElement != null ? RectangularElement.GetHashCode() : 0)) * 397 ^

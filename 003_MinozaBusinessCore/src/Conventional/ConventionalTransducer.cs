@@ -161,8 +161,7 @@ namespace Minoza.BusinessCore.Conventional
         {
             unchecked
             {
-                var hashCode = _inspectionFrequency.GetHashCode();
-                hashCode = (hashCode * 397) ^ (Model != null ? Model.GetHashCode() : 0);
+                var hashCode = Model != null ? Model.GetHashCode() : 0;
                 hashCode = (hashCode * 397) ^ (Serie != null ? Serie.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (UserDefinedIdentifier != null ? UserDefinedIdentifier.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (RectangularElement != null ? RectangularElement.GetHashCode() : 0);
