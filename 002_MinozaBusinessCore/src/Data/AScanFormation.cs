@@ -187,8 +187,8 @@ namespace Minoza.BusinessCore.Data
             clone._volumeIndexAxis?.CopyFrom(_volumeIndexAxis);
             clone._volumeScanAxis?.CopyFrom(_volumeScanAxis);
 
-            // Generators and beams are cloned independently, so a cloned generator is not
-            // guaranteed to drive the cloned beam stored under the same key.
+            // Generators are cloned first, and each cloned generator's beam is stored under the
+            // same key so that updates through the clone reach the beams it exposes.
             foreach (var keyValuePair in _volumetricAScanGenerators)
             {
                 var value = keyValuePair.Value;
@@ -197,8 +197,7 @@ namespace Minoza.BusinessCore.Data
 
             foreach (var keyValuePair in _ascans)
             {
-                var value = keyValuePair.Value;
-                clone._ascans.Add(keyValuePair.Key, value.Clone());
+                clone._ascans.Add(keyValuePair.Key, clone._volumetricAScanGenerators[keyValuePair.Key].AScan);
             }
 
             return clone;
