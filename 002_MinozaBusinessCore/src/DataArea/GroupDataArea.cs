@@ -294,6 +294,9 @@ namespace Minoza.BusinessCore.DataArea
             // The zero-offset toggle shifts only the index bounds; the scan axis does not depend
             // on it.
             UpdateIndexOffsetAxis();
+
+            InternalIndexStart.NotifyValuePropertyChanged();
+            InternalIndexEnd.NotifyValuePropertyChanged();
         }
 
         private void OnProbeScanOffsetValueChanged(object sender, EventArgs eventArgs)
@@ -371,7 +374,7 @@ namespace Minoza.BusinessCore.DataArea
             // The cell resolution is set before the resize, so the cell count is computed with the
             // current resolution.
             _offsetIndexAxis.ResizeEnd(start, end);
-            _cellIndexAxis.Resolution = IndexCellResolution.Value;
+            _cellIndexAxis.Resolution = Comparison.AreApproximatelyEqual(0.0, IndexCellResolution.Value) ? 1.0 : IndexCellResolution.Value; // resolution need to be strictly positive.
             _cellIndexAxis.ResizeEnd(start, end);
         }
 
