@@ -55,6 +55,7 @@ namespace Minoza.BusinessCore.DataArea
         /// </summary>
         public void OnStateChanged(State state)
         {
+            ((ObservableValue<bool>)_isIndexStartReferencedToZero).IsReadOnly = IsParameterReadonly(state);
             _start.IsReadOnly = IsParameterReadonly(state);
             _end.IsReadOnly = IsParameterReadonly(state);
             _resolution.IsReadOnly = IsParameterReadonly(state);
@@ -211,20 +212,20 @@ namespace Minoza.BusinessCore.DataArea
         }
 
         /// <summary>
-        /// The cast truncates the resolution, so a resolution below 1 gives 0 and this divides by
-        /// zero. The result is then infinite or NaN rather than an exception.
+        /// The resolution is used as is, without truncation, so a resolution below 1 still gives
+        /// a finite boundary.
         /// </summary>
         private double GetStartMinimum()
         {
             // With resolution 2, this gives -2 * (2147483647 / 2), which is -2147483647, since the
             // division is in double.
-            int resolution = (int)_patchAxis.Resolution;
+            double resolution = _patchAxis.Resolution;
             return -resolution * (GetEndMaximum() / resolution);
         }
 
         private double GetStartMaximum()
         {
-            int resolution = (int)_patchAxis.Resolution;
+            double resolution = _patchAxis.Resolution;
             return resolution * (GetEndMaximum() / resolution);
         }
 
