@@ -190,11 +190,10 @@ namespace Minoza.BusinessCore.DelayCalculator
         private static bool IsSectorial(ICommonBeamGenerationParameters beamFormation) => FormationConverter.IsFormationSectorial(beamFormation) && (beamFormation as ISectorialBeamGenerationParameters).Specimen?.PartType != null;
         private static bool IsLateralSectorial(IPhasedArrayBeamGenerationParameters beamFormation) => FormationConverter.IsFormationLateralSectorial(beamFormation);
         /// <summary>
-        /// Reads PartType.Value without a null check; the shown callers reach it only after
-        /// IsSectorial, which ensures PartType is set, or via IsLateralSectorial, which does not
-        /// check it.
+        /// Reads PartType through a null check, so an unset part type is treated as not a
+        /// plate instead of throwing.
         /// </summary>
-        private static bool IsPlate(ICommonBeamGenerationParameters beamFormation) => beamFormation.Specimen.PartType.Value == PartType.Plate;
+        private static bool IsPlate(ICommonBeamGenerationParameters beamFormation) => beamFormation.Specimen.PartType?.Value == PartType.Plate;
         private static bool IsDualPipe(IPhasedArrayBeamGenerationParameters beamFormation) => SetupConverter.HasDualWedge(beamFormation) && beamFormation.Specimen.Pipe != null;
         private static bool IsBar(ICommonBeamGenerationParameters beamFormation) => beamFormation.Specimen.PartType.Value == PartType.Bar;
         private static bool IsProjectionFocus(IPhasedArrayBeamGenerationParameters beamFormation) => beamFormation.FocusingDepthType == FocusingType.Projection;
