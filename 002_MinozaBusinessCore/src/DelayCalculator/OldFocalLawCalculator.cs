@@ -379,7 +379,7 @@ namespace Minoza.BusinessCore.DelayCalculator
             foreach (Elements elementInformation in elementInformations)
             {
                 int newEmitterElementIndex = GetRevertedElementIndex(setup, elementInformation.Emitter.Index);
-                int newReceiverElementIndex = GetRevertedElementIndex(setup, elementInformation.Emitter.Index);
+                int newReceiverElementIndex = GetRevertedElementIndex(setup, elementInformation.Receiver.Index);
                 // Calculator indices are replaced by the probe's own element numbers, cast to
                 // byte. Numbers above 255 wrap.
                 elementInformation.Emitter.Index = (byte)emitterElements[newEmitterElementIndex].Number;
