@@ -45,7 +45,10 @@ namespace Minoza.BusinessCore.Diagnostic
 
             _crashReportsEnabled = Directory.Exists(_crashReportsDirectory);
             // Prunes once per process, the first time the class is used.
-            EraseOldestFiles();
+            if (_crashReportsEnabled)
+            {
+                EraseOldestFiles();
+            }
         }
 
         public static void EraseAllFiles()
