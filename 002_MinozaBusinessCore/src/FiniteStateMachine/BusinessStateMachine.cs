@@ -133,7 +133,7 @@ namespace Minoza.BusinessCore.FiniteStateMachine
         {
             _realMachine.StateChangingEvent -= OnStateChangingEvent;
             _realMachine.StateChangedEvent -= OnStateChangedEvent;
-            BusinessCore.Dispose();
+            _businessCore.Dispose();
         }
 
         #endregion IDisposable Members
