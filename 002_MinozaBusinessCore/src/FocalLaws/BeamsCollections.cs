@@ -614,11 +614,12 @@ namespace Minoza.BusinessCore.FocalLaws
 
             AScanWindow.UpdateAScanStartLimits();
 
-            // DisposeContexts detached this handler from every old context, reused ones included.
-            // It is attached again here to every context in the new set, so each holds exactly one
-            // subscription.
+            // DisposeContexts detached this handler only from the discarded contexts; reused ones
+            // still hold it. It is removed and attached again here to every context in the new
+            // set, so each holds exactly one subscription.
             foreach (var context in Contexts.Values)
             {
+                context.InternalBeamDelayChanged -= OnContextInternalBeamDelayChanged;
                 context.InternalBeamDelayChanged += OnContextInternalBeamDelayChanged;
             }
 
