@@ -281,7 +281,7 @@ internal class ContextGroupBeamGenerationParametersFactory : IContextGroupBeamGe
         scanElements.SetConnectorFirstPulsingElement(firstPulsingElement);
         scanElements.SetConnectorFirstReceivingElement(firstReceivingElement);
 
-        return new CustomBeamGenerationParameters(GetProbe(_contextGroup.ProbeAssemblyIdentifier), _contextGroup.BeamGenerationParameters.Velocity, _contextGroup.BeamGenerationParameters.Specimen, scanElements);
+        return new CustomBeamGenerationParameters(GetProbe(_contextGroup.ProbeAssemblyIdentifier), _contextGroup.Velocity, _specimen, scanElements);
     }
 
     private static double GetElementStep(IReadOnlyList<LawConfiguration> laws)
