@@ -108,6 +108,7 @@ namespace Minoza.BusinessCore.FocalLaws
             UpdateAvailableFocusingDepthTypes();
             AdjustFocusingDepthType();
             InitializeFocusParametersToDefaultValues();
+            RegisterEvents();
         }
 
         /// <summary>
@@ -127,6 +128,7 @@ namespace Minoza.BusinessCore.FocalLaws
             _specimen = other.Specimen;
             ConfigurationParameters = other.ConfigurationParameters;
             _state = other._state;
+            _notificationLock = other._notificationLock;
             _focusingDepthType = other.FocusingDepthType;
             _focusDistance = other.FocusDistance;
             _focusAngle = other.FocusAngle;
