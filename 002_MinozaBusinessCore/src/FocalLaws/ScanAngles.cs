@@ -289,9 +289,15 @@ namespace Minoza.BusinessCore.FocalLaws
                 // a reset succeeds even when the angles are locked.
                 var curState = _areAnglesReadOnly;
                 _areAnglesReadOnly = false;
-                ValidateAndSetValues(DefaultSectorialFirstBeamRefractedAngle, DefaultSectorialLastBeamRefractedAngle,
-                    DefaultRefractedAngleStep);
-                _areAnglesReadOnly = curState;
+                try
+                {
+                    ValidateAndSetValues(DefaultSectorialFirstBeamRefractedAngle, DefaultSectorialLastBeamRefractedAngle,
+                        DefaultRefractedAngleStep);
+                }
+                finally
+                {
+                    _areAnglesReadOnly = curState;
+                }
             }
         }
 
@@ -308,9 +314,15 @@ namespace Minoza.BusinessCore.FocalLaws
                 // a reset succeeds even when the angles are locked.
                 var curState = _areAnglesReadOnly;
                 _areAnglesReadOnly = false;
-                ValidateAndSetValues(DefaultCompoundFirstBeamRefractedAngle, DefaultCompoundLastBeamRefractedAngle,
-                    DefaultRefractedAngleStep);
-                _areAnglesReadOnly = curState;
+                try
+                {
+                    ValidateAndSetValues(DefaultCompoundFirstBeamRefractedAngle, DefaultCompoundLastBeamRefractedAngle,
+                        DefaultRefractedAngleStep);
+                }
+                finally
+                {
+                    _areAnglesReadOnly = curState;
+                }
             }
         }
 
