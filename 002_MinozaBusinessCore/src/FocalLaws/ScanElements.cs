@@ -332,7 +332,7 @@ namespace Minoza.BusinessCore.FocalLaws
 
         public void SetAllSectorialValuesAtOnceWithoutNotifying(int firstElement, int elementAperture)
         {
-            ValidateAndSetValues(firstElement, _lastElementValue, elementAperture, _elementStepValue);
+            ValidateAndSetValues(firstElement, firstElement + elementAperture - 1, elementAperture, _elementStepValue);
         }
 
         public void SetAllCompoundValuesAtOnce(int firstElement, int lastElement, int elementAperture)
