@@ -31,8 +31,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
 
                 // Each range comes from the first and last index, so any gap between groups is
                 // filled in.
-                long maxPulsers = Math.Min(existingSettings.Pulsers.Min(), group.FirstPulser.Value);
-                long minPulsers = Math.Max(existingSettings.Pulsers.Max(), group.LastPulser.Value);
+                long maxPulsers = Math.Min(existingSettings.PulsersWithoutSparse.Min(), group.FirstPulser.Value);
+                long minPulsers = Math.Max(existingSettings.PulsersWithoutSparse.Max(), group.LastPulser.Value);
 
                 long maxReceivers = Math.Min(existingSettings.Receivers.Min(), group.FirstReceiver.Value);
                 long minReceivers = Math.Max(existingSettings.Receivers.Max(), group.LastReceiver.Value);
