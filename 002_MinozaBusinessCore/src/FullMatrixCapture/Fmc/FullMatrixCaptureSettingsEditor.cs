@@ -292,8 +292,11 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             _tfmModeProperty.ChangeAvailableValues(_fmcSettings.GetAvailableTfmModes());
             _tfmModeProperty.NotifyAllPropertyChanged();
             _tfmEnvelopeEnabled.NotifyAllPropertyChanged();
-            _whiteNoiseFilterEnabled.NotifyAllPropertyChanged();
-            _whiteNoiseFilterQuantile.NotifyAllPropertyChanged();
+            if (_currentGroup != null)
+            {
+                _whiteNoiseFilterEnabled.NotifyAllPropertyChanged();
+                _whiteNoiseFilterQuantile.NotifyAllPropertyChanged();
+            }
 
             _fullMatrixCaptureTypeProperty.NotifyAllPropertyChanged();
         }
