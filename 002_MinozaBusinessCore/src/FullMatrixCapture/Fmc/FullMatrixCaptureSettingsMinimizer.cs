@@ -39,8 +39,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
                 var settings = settingsCollection.Values.First();
                 // The merged range spans both the current settings and the new group, e.g. pulsers
                 // 0..15 plus a group of 8..31 gives 0..31, 32 pulsers.
-                var minPulsers = (int)System.Math.Min(settings.Pulsers.Min(), group.FirstPulser.Value);
-                var maxPulsers = (int)System.Math.Max(settings.Pulsers.Max(), group.LastPulser.Value);
+                var minPulsers = (int)System.Math.Min(settings.PulsersWithoutSparse.Min(), group.FirstPulser.Value);
+                var maxPulsers = (int)System.Math.Max(settings.PulsersWithoutSparse.Max(), group.LastPulser.Value);
                 var minReceivers = (int)System.Math.Min(settings.Receivers.Min(), group.FirstReceiver.Value);
                 var maxReceivers = (int)System.Math.Max(settings.Receivers.Max(), group.LastReceiver.Value);
 
