@@ -573,7 +573,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
         public IVsaFiringLawEditor CreateVsaFiringLawEditor(IReadOnlyValueProperty<IGroup> groupSelector)
         {
             // The editor programs with clearData false and updateDataArea true.
-            return new VsaFiringLawEditor(groupSelector, _contextGroupList, () => FinalizeContextGroupsUpdate(true, false), _currentState);
+            return new VsaFiringLawEditor(groupSelector, _contextGroupList, () => FinalizeContextGroupsUpdate(false, true), _currentState);
         }
 
         public void OnInspectionTypeChanged()
