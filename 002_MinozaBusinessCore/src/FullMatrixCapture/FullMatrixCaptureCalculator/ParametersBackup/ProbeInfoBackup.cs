@@ -111,7 +111,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.FullMatrixCaptureCalculator.Para
                    ProbeSkewAngle.GetHashCode() +
                    SpacingOnPrimaryAxis.GetHashCode() +
                    SpacingOnSecondaryAxis.GetHashCode() +
-                   Elements.Sum(x => x.GetHashCode());
+                   Elements.Aggregate(0, (sum, x) => unchecked(sum + x.GetHashCode()));
         }
     }
 }
