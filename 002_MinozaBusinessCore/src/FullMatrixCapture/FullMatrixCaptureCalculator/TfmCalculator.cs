@@ -190,11 +190,16 @@ namespace Minoza.BusinessCore.FullMatrixCapture.FullMatrixCaptureCalculator
                 DiagnosticsLibrary.SendMessage(LevelEnum.e_Information, string.Format("TfmCalculator.CalculateTcgGainMap() group ID: {0}", groupId));
             }
 
-            // If the calculation failed, a is null and GetUpperBound throws here, after the crash
-            // report has been written.
+            // If the calculation failed, a is null and null is returned, after the crash report
+            // has been written.
             var a = isScattererDirectional
                         ? CalculateAimWithScattererDirectional(out sensitivityIndex, scattererAngle, Parameters.GridInfoForGainMap)
                         : CalculateAimWithoutScattererDirectional(out sensitivityIndex, Parameters.GridInfoForGainMap);
+
+            if (a == null)
+            {
+                return null;
+            }
 
             // The upper bound plus one gives the length of each dimension, which allows for empty
             // grids.
