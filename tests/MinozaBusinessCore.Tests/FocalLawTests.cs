@@ -519,11 +519,11 @@ namespace MinozaBusinessCore.Tests
                 Assert.Equal(new[] { 0.025, 0.5, 0, 80, 80 }, new[] { pulseWidth.Minimum, pulseWidth.Maximum, gain.Minimum, gain.Maximum, gain.Value }.Select(v => Math.Round(v, 9)));
                 formation.ComputationZone.Step.Value = 0.2;
                 Assert.Equal(8.64, formation.AmplitudeFidelity.Value, 2);
-                // The zone change programs the elementary A-scan in nanoseconds: from 100 ns (the least
-                // A-scan length) for the round trip to the far corner, element 0 to 25 mm along and
+                // The zone change programs the elementary A-scan in nanoseconds: from 0 ns (the least
+                // A-scan start) for the round trip to the far corner, element 0 to 25 mm along and
                 // 25 mm deep, 2 x 35.355 mm / 5890 m/s = 12.005 us, plus 1 us: 13010 ns to 10 ns.
                 var programmed = (Minoza.BusinessCore.Programming.Offline.TotalFocusingMethodConfiguration)instrument.Core.Devices.Items[0].GroupConfigurationParameter.DataProgramming.Configuration.TotalFocusingMethod;
-                Assert.Equal(new[] { 100, 13010.0 }, new[] { programmed.ElementaryAScanStart, programmed.ElementaryAScanLength }.Select(v => Math.Round(v, 6)));
+                Assert.Equal(new[] { 0, 13010.0 }, new[] { programmed.ElementaryAScanStart, programmed.ElementaryAScanLength }.Select(v => Math.Round(v, 6)));
 
                 // Now TFM, the group is shown on the TFM end view, which enters acquisition over the
                 // default zone (1..25 mm along the index, 0.01..25 mm deep) and goes back to setup.

@@ -256,6 +256,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture
             filter.Type = SetupEnumsConverter.Convert(f.Type);
             filter.LowerCutoffFrequency = f.LowerCutoffFrequency;
             filter.UpperCutoffFrequency = f.UpperCutoffFrequency;
+            filter.CenterFreq = f.CenterFreq;
             filter.HasTofdCustomization = f.HasTofdCustomization;
         }
 
@@ -498,7 +499,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture
             _elementaryAScanStart = new BoundedValueBuilder<double>(nameof(InitializeFullMatrixCaptureSettingsWithCapabilities))
                 .SetUnitType(UnitType.Nanosecond)
                 .SetFullBoundary(elementaryAScanStartInterval.LowerBoundary, elementaryAScanStartInterval.UpperBoundary)
-                .SetValue(elementaryAScanLengthInterval.LowerBoundary)
+                .SetValue(elementaryAScanStartInterval.LowerBoundary)
                 .SetFixedResolution(capabilities.ElementaryAScanStartResolution)
                 .BuildResult(baseName + "." + nameof(_elementaryAScanStart));
 

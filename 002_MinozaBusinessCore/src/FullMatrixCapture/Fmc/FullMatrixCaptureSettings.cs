@@ -618,7 +618,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
                 _elementaryAScanStart = new BoundedValueBuilder<double>(nameof(InitializeFullMatrixCaptureSettingsWithCapabilities))
                     .SetUnitType(UnitType.Second)
                     .SetFullBoundary(aScanStartOffsetInterval.LowerBoundary, aScanStartOffsetInterval.UpperBoundary)
-                    .SetValue(aScanLengthInterval.LowerBoundary)
+                    .SetValue(aScanStartOffsetInterval.LowerBoundary)
                     .SetFixedResolution(fullMatrixCaptureTechnologyCapabilities.ElementaryAScanStartResolution)
                     .BuildResult(fullName + "." + nameof(_elementaryAScanStart));
                 SimpleInterval<uint> aScanDecimationFactorInterval = fullMatrixCaptureTechnologyCapabilities.ElementaryAScanDecimationFactorInterval;
