@@ -52,8 +52,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture
                             // entry and the group, so any gap between them is filled in and
                             // counted. Example: entry pulsers 1..16 and group pulsers 33..48 give
                             // 1..48, a quantity of 48.
-                            long pulserIntersectionMin = Math.Min(dict.Pulsers.Min(), group.FirstPulser.Value);
-                            long pulserIntersectionMax = Math.Max(dict.Pulsers.Max(), group.LastPulser.Value);
+                            long pulserIntersectionMin = Math.Min(dict.PulsersWithoutSparse.Min(), group.FirstPulser.Value);
+                            long pulserIntersectionMax = Math.Max(dict.PulsersWithoutSparse.Max(), group.LastPulser.Value);
 
                             long pulserQtty = pulserIntersectionMax - pulserIntersectionMin + 1;
 
