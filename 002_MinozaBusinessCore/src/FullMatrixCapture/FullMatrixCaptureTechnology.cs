@@ -269,7 +269,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture
             FullMatrixCaptureSettings settings = _settings.Values.Single();
             // Data is cleared and the data area is updated. The sparse flag restored from the
             // setup decides whether the minimal settings are recomputed.
-            FinalizeContextGroupsUpdate(settings.IsSparseApplied, true);
+            FinalizeContextGroupsUpdate(settings.IsSparseApplied, true, true);
         }
 
         /// <summary>
