@@ -43,7 +43,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture
         }
 
         /// <summary>
-        /// The returned setup shares this backup's area and curve list instead of copying them.
+        /// The returned setup shares this backup's area instead of copying it; the curves are cloned.
         /// </summary>
         public PhaseCoherenceConfigurationBackupSetup ExtractSetup()
         {
@@ -52,7 +52,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture
                 IsEnvelopeEnabled = IsEnvelopeEnabled,
                 IsTcgCalibrated = IsTcgCalibrated,
                 UncalibratedArea = UncalibratedArea,
-                SizingCurveSetups = SizingCurveSetups
+                SizingCurveSetups = SizingCurveSetups.Select(s => s.Clone()).ToList()
             };
         }
 

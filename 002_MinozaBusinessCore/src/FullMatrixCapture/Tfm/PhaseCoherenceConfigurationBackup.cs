@@ -49,8 +49,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         }
 
         /// <summary>
-        /// The returned setup refers to this backup's own area and list, not to copies, so changes
-        /// made through it are visible here.
+        /// The returned setup refers to this backup's own area, not to a copy; the curves are
+        /// cloned.
         /// </summary>
         public PhaseCoherenceConfigurationBackupSetup ExtractSetup()
         {
@@ -58,7 +58,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             {
                 IsTcgCalibrated = IsTcgCalibrated,
                 UncalibratedArea = UncalibratedArea,
-                SizingCurveSetups = SizingCurveSetups
+                SizingCurveSetups = SizingCurveSetups.Select(s => s.Clone()).ToList()
             };
         }
 
