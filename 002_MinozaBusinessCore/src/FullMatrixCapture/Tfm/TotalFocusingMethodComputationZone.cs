@@ -484,7 +484,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         /// <summary>
         /// At 180 degrees the axis is mirrored, so the displayed minimum maps to the negated
         /// internal maximum. Example: a translation of 5 mm with a displayed minimum of 2 mm gives
-        /// an internal maximum of -7 mm.
+        /// an internal maximum of 3 mm.
         /// </summary>
         private void SetFromTransformedIndexOffsetMinimumValue(double minValue)
         {
@@ -494,7 +494,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             }
             else if (Comparison.AreApproximatelyEqual(Rotation, InvertedSkew))
             {
-                InternalIndexOffsetMaximumValue = -minValue - TranslationAlongIndexAxis;
+                InternalIndexOffsetMaximumValue = -minValue + TranslationAlongIndexAxis;
             }
             else
             {
@@ -564,7 +564,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             }
             else if (Comparison.AreApproximatelyEqual(Rotation, InvertedSkew))
             {
-                InternalIndexOffsetMinimumValue = -maxValue - TranslationAlongIndexAxis;
+                InternalIndexOffsetMinimumValue = -maxValue + TranslationAlongIndexAxis;
             }
             else
             {
