@@ -609,6 +609,26 @@ namespace MinozaBusinessCore.Tests
         }
 
         [Fact]
+        public void ATotalFocusingMethodGroupFollowsAShearVelocityEditedAfterItsMaterialIsSetAgain()
+        {
+            using (var core = CreateBusinessCore())
+            {
+                var device = core.Devices.Items[0];
+                var paGroup = ConfigureProbe(device, onWedge: true, out _);
+                var probeAssembly = paGroup.ProbeAssemblyIdentifier;
+                device.ContextGroups.RemoveGroup(paGroup.ID);
+                var group = (TotalFocusingMethodContextGroup)device.ContextGroups.CreateContextGroup(1, probeAssembly, Technology.FullMatrixCaptureUltrasound);
+                group.SetWaveTypes(new[] { WaveType.Shear }, new[] { WaveType.Shear });
+
+                // The specimen's material is set again, as on every specimen change, and then the
+                // shear velocity is edited: the calculator gets the new velocity.
+                group.SetMaterial(group.Specimen.GetPart().MaterialClass);
+                group.Velocities[WaveType.Shear].TotalVelocity.Value = 3000;
+                Assert.Equal(3000, group.CalculatorParameters.TfmSetup.SpecimenInformations.TransverseVelocity, 6);
+            }
+        }
+
+        [Fact]
         public void ALawFileReadsBackWithTheSameLaws_OneWithMoreElementsThanTheProbeIsRefused()
         {
             using (var core = CreateBusinessCore())

@@ -1255,9 +1255,10 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
                 {
                     case WaveType.Shear:
                         ((Velocity)_velocities[waveType]).SetMaterial(material);
-                        // After the material is reassigned, the shear handler is detached from the
-                        // existing shear velocity.
+                        // After the material is reassigned, the shear handler is attached exactly
+                        // once to the existing shear velocity.
                         _velocities[waveType].TotalVelocity.PropertyChanged -= OnShearVelocityChanged;
+                        _velocities[waveType].TotalVelocity.PropertyChanged += OnShearVelocityChanged;
                         break;
                     case WaveType.Longitudinal:
                         ((Velocity)_velocities[waveType]).SetMaterial(material);
