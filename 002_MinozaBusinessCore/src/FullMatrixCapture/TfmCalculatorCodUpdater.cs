@@ -204,8 +204,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture
             }
 
             configInfo.SpecimenInformations.Type = DelayCalculatorCLI.SpecimenType.Cylinder;
-            // Pipe length is passed unconverted, while thickness and diameter below are in meters.
-            configInfo.SpecimenInformations.Length = specimen.Pipe.Length.Value;
+            // Pipe length is passed in meters, like thickness and diameter below.
+            configInfo.SpecimenInformations.Length = GetValueInMeters(specimen.Pipe.Length);
 
             configInfo.SpecimenInformations.Thickness = GeometryUtils.GetThicknessInMeterWhenAssimilableToPlate(specimen);
             configInfo.SpecimenInformations.OuterDiameter = GetSpecimenOuterDiameter(specimen);

@@ -175,7 +175,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
             }
 
             configInfo.SpecimenInformations.Type = SpecimenType.Pipe;
-            configInfo.SpecimenInformations.Length = specimen.Pipe.Length.Value;
+            configInfo.SpecimenInformations.Length = GetValueInMeters(specimen.Pipe.Length);
             configInfo.SpecimenInformations.Thickness = GeometryUtils.GetThicknessInMeterWhenAssimilableToPlate(specimen);
             configInfo.SpecimenInformations.OuterDiameter = GetSpecimenOuterDiameter(specimen);
             configInfo.SpecimenInformations.Orientation = OrientationType.Axis;
