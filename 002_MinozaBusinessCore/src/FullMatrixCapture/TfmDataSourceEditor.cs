@@ -62,6 +62,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture
 
 			if(_currentBusinessGroup != null)
 				_dataSource.NotifyValuePropertyChanged();
+			else
+				_dataSource.NotifyIsReadonlyPropertyChanged();
 		}
 
 		private void AttachCurrentGroupEventHandlers()

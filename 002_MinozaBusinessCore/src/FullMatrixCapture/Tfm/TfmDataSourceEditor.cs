@@ -68,11 +68,15 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             _currentBusinessGroup = GetCurrentTfmGroupOrNull();
             AttachCurrentGroupEventHandlers();
 
-            // No notification is sent when the new group is not a TFM group, because reading the
-            // value would throw.
+            // Only the read-only state is notified when the new group is not a TFM group, because
+            // reading the value would throw.
             if (_currentBusinessGroup != null)
             {
                 _dataSource.NotifyValuePropertyChanged();
+            }
+            else
+            {
+                _dataSource.NotifyIsReadonlyPropertyChanged();
             }
         }
 
