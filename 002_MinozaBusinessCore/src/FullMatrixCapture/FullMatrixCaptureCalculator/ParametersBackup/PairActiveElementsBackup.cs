@@ -62,8 +62,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.FullMatrixCaptureCalculator.Para
         /// </summary>
         public override int GetHashCode()
         {
-            return ActiveElementsInTransmission.Sum(x => x.GetHashCode()) +
-                   ActiveElementsInReception.Sum(x => x.GetHashCode());
+            return ActiveElementsInTransmission.Aggregate(0, (sum, x) => unchecked(sum + x.GetHashCode())) +
+                   ActiveElementsInReception.Aggregate(0, (sum, x) => unchecked(sum + x.GetHashCode()));
         }
     }
 }

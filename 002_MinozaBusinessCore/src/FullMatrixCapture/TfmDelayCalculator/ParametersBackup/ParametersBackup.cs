@@ -310,7 +310,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.ParametersBac
                 ElementElevation.GetHashCode() +
                 ElementQuantityOnPrimaryAxis.GetHashCode() +
                 ElementQuantityOnSecondaryAxis.GetHashCode() +
-                Elements.Sum(x => x.GetHashCode()) +
+                Elements.Aggregate(0, (sum, x) => unchecked(sum + x.GetHashCode())) +
                 ElementWidth.GetHashCode() +
                 Frequency.GetHashCode() +
                 SpacingOnPrimaryAxis.GetHashCode() +
@@ -578,8 +578,8 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.ParametersBac
         public override int GetHashCode()
         {
             return
-                ActiveElementsInTransmission.Sum(x => x.GetHashCode()) +
-                ActiveElementsInReception.Sum(x => x.GetHashCode());
+                ActiveElementsInTransmission.Aggregate(0, (sum, x) => unchecked(sum + x.GetHashCode())) +
+                ActiveElementsInReception.Aggregate(0, (sum, x) => unchecked(sum + x.GetHashCode()));
         }
     }
 }
