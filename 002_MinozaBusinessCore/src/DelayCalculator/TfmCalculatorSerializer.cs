@@ -240,7 +240,13 @@ namespace Minoza.BusinessCore.DelayCalculator
 
             foreach (var file in info.EnumerateFiles("*.xml"))
             {
-                file.Delete();
+                try
+                {
+                    file.Delete();
+                }
+                catch (IOException)
+                {
+                }
             }
         }
 

@@ -239,7 +239,13 @@ namespace Minoza.BusinessCore.FullMatrixCapture.FullMatrixCaptureCalculator
             // Only *.xml files are removed. Files with other extensions stay.
             foreach(FileInfo file in directoryInfo.EnumerateFiles("*.xml"))
             {
-                file.Delete();
+                try
+                {
+                    file.Delete();
+                }
+                catch (IOException)
+                {
+                }
             }
         }
 

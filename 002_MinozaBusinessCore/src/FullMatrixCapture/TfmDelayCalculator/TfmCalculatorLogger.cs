@@ -225,7 +225,13 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
 
             foreach (var file in directory.EnumerateFiles("*.xml"))
             {
-                file.Delete();
+                try
+                {
+                    file.Delete();
+                }
+                catch (IOException)
+                {
+                }
             }
         }
     }

@@ -206,7 +206,13 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
             var logDirectory = new DirectoryInfo(LogDirectory);
             foreach (var file in logDirectory.EnumerateFiles("*.xml"))
             {
-                file.Delete();
+                try
+                {
+                    file.Delete();
+                }
+                catch (IOException)
+                {
+                }
             }
         }
 
