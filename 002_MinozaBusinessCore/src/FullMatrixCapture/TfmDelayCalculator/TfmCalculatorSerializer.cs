@@ -35,6 +35,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
             {
                 DiagnosticsLibrary.SendMessage(LevelEnum.Debug, ex.Message);
                 _serialize = false;
+                return;
             }
 
             // Only setup XML files are removed at startup, so AIM CSV files from earlier runs stay
