@@ -119,6 +119,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture
 
             DelayCalculatorCLI.GridInformationCylindrical gridInfoForGainMap = _parameters.Value.ConcreteGridInfoForGainMap;
 
+            gridInfoForGainMap.OuterRadius = cylindricalZone.OuterRadius.Value;
             gridInfoForGainMap.MinScan = cylindricalZone.ScanOffset.Value;
             gridInfoForGainMap.MinAngle = cylindricalZone.IndexMinimum.Value;
             gridInfoForGainMap.MinDepth = cylindricalZone.DepthMinimum.Value;

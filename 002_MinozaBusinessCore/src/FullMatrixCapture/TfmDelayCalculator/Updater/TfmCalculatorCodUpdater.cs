@@ -104,6 +104,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator.Updater
             // GainMap shall use a different resolution
             GridInformationCylindrical gridinfoGainMap = _parameters.Value.ConcreteGridInfoForGainMap;
 
+            gridinfoGainMap.OuterRadius = coordinates.OuterRadius.Value;
             gridinfoGainMap.MinScan = coordinates.ScanOffset.Value;
             gridinfoGainMap.MinAngle = coordinates.IndexMinimum.Value;
             gridinfoGainMap.MinDepth = coordinates.DepthMinimum.Value;
