@@ -84,7 +84,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture
             // The check runs before the base add, so a full collection is never modified; at the
             // maximum, Count + 1 exceeds it and the call throws.
             if (Count + 1 > this._maximumContextQuantity) { throw new ArgumentException("Cannot add value because number of contexts would exceed the maximum allowed."); }
-            base.Add(key, value);
+            base.Add(key, GetContext(value));
         }
 
         public void AddRange(IEnumerable<KeyValuePair<uint, ITotalFocusingMethodContext>> items)
