@@ -821,7 +821,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture
             _isEnvelopeEnabled = true;
             var tfmCapabilities = DeviceCapabilities.FullMatrixCaptureCapabilities.TotalFocusingMethodCapabilities;
             var stateConstraints = configParam.DataProgramming.Capabilities.Constraints;
-            GetTransformation(probePositioning, out double probeTranslationAlongScanAxis, out double rotation, out double probeTranslationAlongIndexAxis);
+            GetTransformation(probePositioning, out double probeTranslationAlongScanAxis, out double probeTranslationAlongIndexAxis, out double rotation);
             ComputationZoneInternal = new TotalFocusingMethodComputationZone(
                 stateConstraints,
                 deviceCapabilities,
@@ -1572,9 +1572,10 @@ namespace Minoza.BusinessCore.FullMatrixCapture
                 if (waveType == WaveType.Shear)
                 {
                     ((Velocity)_velocities[WaveType.Shear]).SetMaterial(material);
-                    // After the material is set, the shear handler is unsubscribed from the
+                    // After the material is set, the shear handler is attached once to the
                     // existing velocity.
                     _velocities[WaveType.Shear].TotalVelocity.PropertyChanged -= OnShearVelocityChanged;
+                    _velocities[WaveType.Shear].TotalVelocity.PropertyChanged += OnShearVelocityChanged;
                 }
                 else if (waveType == WaveType.Longitudinal)
                 {
