@@ -333,7 +333,7 @@ namespace Minoza.BusinessCore
                     else if (offset > 0)
                     {
                         new MemoryZone<short>(bScanBuffer.Memory, bufferStart, (int)ascanSize).Fill(0);
-                        new MemoryZone<short>(bScanBuffer.Memory, bufferStart + offset, (int)ascanSize - offset).CopyFrom(originalAscan);
+                        new MemoryZone<short>(bScanBuffer.Memory, bufferStart + offset, (int)ascanSize - offset).CopyFrom(originalAscan.CreateSubMemoryZone(0, (int)ascanSize - offset));
                     }
                     else
                     {
