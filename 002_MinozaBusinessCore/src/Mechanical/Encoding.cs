@@ -1346,8 +1346,8 @@ namespace Minoza.BusinessCore.Mechanical
 
                 case 2:
                     this._inspectionType.Value = Model.Inspection.InspectionType.Raster;
-                    this.AxisToEncoderMapping[EncoderAxis.Scan].Value = dataLayerEncoders[0].Identifier;
-                    this.AxisToEncoderMapping[EncoderAxis.Index].Value = dataLayerEncoders[0].Identifier;
+                    this.AxisToEncoderMapping[EncoderAxis.Scan].Value = dataLayerEncoders.First(e => e.Enabled).Identifier;
+                    this.AxisToEncoderMapping[EncoderAxis.Index].Value = dataLayerEncoders.Where(e => e.Enabled).ElementAt(1).Identifier;
                     break;
 
                 default:
