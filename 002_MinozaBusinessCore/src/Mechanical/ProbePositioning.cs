@@ -425,7 +425,7 @@ namespace Minoza.BusinessCore.Mechanical
             {
                 SetSkewForCylinder(newSkew);
             }
-            UpdateCoordinateSystem(newSkew);
+            UpdateCoordinateSystem(_skewValue);
         }
 
         private void SetSkewValueNoScope(double newSkew)
@@ -440,7 +440,7 @@ namespace Minoza.BusinessCore.Mechanical
               SetSkewForCylinder(newSkew);
           }
           AdjustOffsetsWhenSkewChanges(previousSkew);
-          UpdateCoordinateSystem(newSkew);
+          UpdateCoordinateSystem(_skewValue);
           RaiseValuePropertyChanged(nameof(Skew), previousSkew);
           RaiseSetupChanged();
       }
