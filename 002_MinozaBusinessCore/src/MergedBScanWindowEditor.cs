@@ -36,7 +36,7 @@ namespace Minoza.BusinessCore
 
         public IValueProperty<bool> IsEnabled => _isEnabled;
 
-        public bool IsIndicatorVisible => _mergedBScanWindowForCurrentGroup.IsIndicatorVisible;
+        public bool IsIndicatorVisible => _mergedBScanWindowForCurrentGroup?.IsIndicatorVisible ?? false;
 
         public INumericProperty<double> FirstContext => _firstContext;
 
