@@ -253,9 +253,9 @@ namespace Minoza.BusinessCore.PhasedArray
 
 		public void Reset()
 		{
-			// Quantity is written to its field directly, skipping the quantity callbacks and their
-			// events; the following setters still refresh the casing from it.
-			_elementQuantityValue = 1;
+			// Quantity is set through its bounded value so the quantity callbacks and their
+			// events run; the following setters still refresh the casing from it.
+			_elementQuantity.SetValue(1);
 			_elementGap.SetValue(0.0);
 			_elementLength.SetValue(MinimumElementLength);
 			_referencePoint.SetValue((_axisType == PhasedArrayAxisLayoutType.Primary) ? (-1E-06) : 0.0);
