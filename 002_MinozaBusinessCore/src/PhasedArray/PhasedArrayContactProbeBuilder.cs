@@ -53,6 +53,7 @@ namespace Minoza.BusinessCore.PhasedArray
             ((INotifyPropertyChanged)this.TransducerBuilder.PrimaryAxisBuilder.CasingLength).PropertyChanged += this.OnTransducerChanged;
             ((INotifyPropertyChanged)this.TransducerBuilder.SecondaryAxisBuilder.CasingLength).PropertyChanged += this.OnTransducerChanged;
             ((INotifyPropertyChanged)this.TransducerBuilder.PrimaryAxisBuilder.ReferencePoint).PropertyChanged += this.OnTransducerChanged;
+            ((INotifyPropertyChanged)this.TransducerBuilder.SecondaryAxisBuilder.ReferencePoint).PropertyChanged += this.OnTransducerChanged;
 
             // Set default values
             DefaultWedgeValues();
