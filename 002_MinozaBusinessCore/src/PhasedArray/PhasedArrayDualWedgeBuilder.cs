@@ -81,10 +81,9 @@ namespace Minoza.BusinessCore.PhasedArray
                 .BuildResult("PhasedArrayDualWedgeBuilder.RoofAngle");
 
             BoundedValueBuilder<double> squintBuilder = new BoundedValueBuilder<double>();
-            // Editing allows a squint down to -10 degrees, but IsValid rejects any negative
-            // squint, so a wedge built with a negative squint fails validation.
+            // The squint angle editing range 0..89 degrees matches the range accepted by IsValid.
             this.SquintAngle = squintBuilder.Reset()
-                .SetFullBoundary(-10.0, 89.0)
+                .SetFullBoundary(0.0, 89.0)
                 .SetValue(this.GetSquintAngle, this.SetSquintAngle)
                 .SetFixedResolution(AngleResolution)
                 .SetUnitType(UnitType.Degree)
