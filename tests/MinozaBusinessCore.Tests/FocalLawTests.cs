@@ -685,6 +685,19 @@ namespace MinozaBusinessCore.Tests
             }
         }
 
+        [Fact]
+        public void AnOddPatternTransducerGivenASecondRowKeepsItsElementsOnAlternateNumbers()
+        {
+            // One row of 4 elements numbered 0, 2, 4, 6: the numbers between them are the other
+            // side's. A second row goes on after the first, on the same alternate numbers.
+            var builder = new PhasedArrayElementCollectionBuilder();
+            builder.InitializeFromElements(Enumerable.Range(0, 4).Select(i => new PhasedArrayElement(true, 2 * i, i, 0)).ToList(), DualLinearElementPattern.Odd);
+            var elements = builder.BuildResult(new PhasedArrayAxisLayout { Type = PhasedArrayAxisLayoutType.Primary, ElementQuantity = 4 },
+                                               new PhasedArrayAxisLayout { Type = PhasedArrayAxisLayoutType.Secondary, ElementQuantity = 2 });
+            Assert.Equal(new[] { 0, 2, 4, 6, 8, 10, 12, 14 }, elements.Select(e => e.Number));
+            Assert.Equal(new[] { 0, 0, 0, 0, 1, 1, 1, 1 }, elements.Select(e => e.SecondaryIndex));
+        }
+
         /// <summary>
         /// A law file (see <see cref="LawFileSerializer"/>) of the given laws, each with the given
         /// number of elements (the law's own delays, the missing ones as the last).

@@ -99,7 +99,7 @@ namespace Minoza.BusinessCore.PhasedArray
                         // elements numbers secondary 1, primary 2 as 1*4+2+first = 6 plus the
                         // base.
                         int elementNumber = firstWiringAxis == Model.Probe.WiringAxis.Primary
-                            ? (secondaryIndex * primaryAxis.ElementQuantity) + (primaryIndex * doubleStaggerMultiplicator) + firstElementNumber
+                            ? (secondaryIndex * primaryAxis.ElementQuantity * doubleStaggerMultiplicator) + (primaryIndex * doubleStaggerMultiplicator) + firstElementNumber
                             : (primaryIndex * secondaryAxis.ElementQuantity) + secondaryIndex + firstElementNumber;
                         PhasedArrayElement element = new PhasedArrayElement(true, elementNumber, actualPrimaryIndex, actualSecondaryIndex);
                         result.Add(element);
