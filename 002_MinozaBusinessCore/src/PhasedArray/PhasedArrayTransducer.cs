@@ -200,8 +200,8 @@ namespace Minoza.BusinessCore.PhasedArray
         }
 
         /// <summary>
-        /// Hashes the Elements list by reference, so equal transducers with separate lists usually
-        /// hash differently.
+        /// Hashes the Elements list by its count, so equal transducers with separate lists hash
+        /// alike.
         /// </summary>
         public override int GetHashCode()
         {
@@ -216,7 +216,7 @@ namespace Minoza.BusinessCore.PhasedArray
                 hashCode = (hashCode * 397) ^ this.Elevation.GetHashCode();                
                 hashCode = (hashCode * 397) ^ (this.PrimaryAxis != null ? this.PrimaryAxis.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (this.SecondaryAxis != null ? this.SecondaryAxis.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (this.Elements != null ? this.Elements.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (this.Elements != null ? this.Elements.Count.GetHashCode() : 0);
 
                 return hashCode;
             }
