@@ -37,7 +37,7 @@ namespace Minoza.BusinessCore.PhasedArray
         }
 
         /// <summary>
-        /// WedgeDiameter is not cleared here, so it keeps its previous value across a Reset.
+        /// Clears all staged values, including WedgeDiameter.
         /// </summary>
         public void Reset()
         {
@@ -46,6 +46,7 @@ namespace Minoza.BusinessCore.PhasedArray
             this.NominalTertiaryOffset = 0.0;
             this.NominalHeight = 0.0;
             this.NominalLength = 0.0;
+            this.WedgeDiameter = 0.0;
         }
 
         /// <summary>
