@@ -67,19 +67,12 @@ namespace Minoza.BusinessCore.PhasedArray
         }
 
         /// <summary>
-        /// Raw double hashes are combined, so offsets that Equals treats as equal may hash
-        /// differently.
+        /// Equals uses a tolerance and is not transitive, so no hash derived from the axis
+        /// values can agree with it; a constant hash keeps equal offsets in the same bucket.
         /// </summary>
         public override int GetHashCode()
         {
-            unchecked
-            {
-                int hashCode = this.Primary.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.Secondary.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.Tertiary.GetHashCode();
-
-                return hashCode;
-            }
+            return 0;
         }
     }
 }
