@@ -184,7 +184,7 @@ namespace Minoza.BusinessCore
             // The available wave types start as longitudinal only. UpdateAvailableWaveTypes then
             // adjusts the list for the current laws.
             _availableWaveTypes = new LocalObservableList<WaveType>((INotificationLock)null) { Minoza.Model.UltrasoundTechnology.WaveType.Longitudinal, Minoza.Model.UltrasoundTechnology.WaveType.Shear };
-            _waveTypeCalibrationStateWrapper = CalibrationStateWrapper.CreateWrapper(calibrationState, () => _waveType, SetWaveType, notificationLock);
+            _waveTypeCalibrationStateWrapper = CalibrationStateWrapper.CreateWrapper(CalibrationStateInternal, () => _waveType, SetWaveType, notificationLock);
             _lawSetSupportsShear = true;
             _waveTypeChoice = new ChoiceValueBuilder<WaveType>()
             {
