@@ -171,7 +171,7 @@ namespace Minoza.BusinessCore
             // final values.
             SetReferenceGain(newSetup.ReferenceGain);
 
-            SetDeltaVt(newSetup.CalibrationState.DistanceGainSizingSetup.DeltaVt);
+            SetDeltaVt(newSetup.CalibrationState?.DistanceGainSizingSetup.DeltaVt ?? 0);
         }
 
         protected void SetTotalGainMinimum(double lowerBoundary)

@@ -46,6 +46,8 @@ namespace Minoza.BusinessCore
         public void ApplySetup(ContextGroupSetup newSetup, InspectionType inspectionType)
         {
             _isApplyingSetup = true;
+            try
+            {
 
             ValidateNewAppliedSetup(newSetup);
             
@@ -135,7 +137,7 @@ namespace Minoza.BusinessCore
 
                     ApplyInspectionTechnique(newSetup);
                     
-                    _dgsInfo.ApplySetup(newSetup.CalibrationState.DistanceGainSizingSetup);
+                    _dgsInfo.ApplySetup((newSetup.CalibrationState ?? new CalibrationStateSetup()).DistanceGainSizingSetup);
                     _mergedBScanWindow.ApplySetup(newSetup.MergedBScanWindow, inspectionType);
 
                     // A setup without calibration state applies an empty calibration state, so no
@@ -157,9 +159,12 @@ namespace Minoza.BusinessCore
                     EnableAllEvents();
                 }
             }
-            // The flag is reset only on normal completion; an exception thrown inside the scopes
-            // leaves it set.
-            _isApplyingSetup = false;
+            }
+            finally
+            {
+                // The flag is reset on normal completion and when an exception is thrown inside the scopes.
+                _isApplyingSetup = false;
+            }
         }
 
         public void UpdateTofdDefaultParameters()

@@ -74,6 +74,22 @@ namespace MinozaBusinessCore.Tests
             }
         }
 
+        [Fact]
+        public void AGroupSetupSavedWithoutACalibrationStateIsAppliedWithAnEmptyOne()
+        {
+            using (var core = CreateBusinessCore())
+            {
+                var setup = CreateSetup(core, thickness: 12.5, frequency: 5e6, gain: 32);
+                setup.DeviceSetups[0].ContextGroupSetups[0].CalibrationState = null;
+
+                core.ApplySetup(setup);
+
+                var group = Assert.Single(Assert.Single(core.ExtractSetup().DeviceSetups).ContextGroupSetups);
+                Assert.Equal(32, group.Gain, 6);
+                Assert.False(group.CalibrationState.IsDacCalibrated);
+            }
+        }
+
         /// <summary>
         /// A current setup built in code: the core's own encoding, data area and acquisition
         /// settings, a steel plate of the given thickness and one pulse-echo conventional group on a
