@@ -365,7 +365,7 @@ namespace Minoza.BusinessCore
         internal event EventHandler ContextQuantityChanged;
         internal event Action<ProbeAssemblyIdentifier> BeamGenerationParametersChanged;
         /// <summary>
-        /// Beam spread generation is needed only for a sectorial formation combined with the TOFD
+        /// Beam spread generation is needed only for a conventional formation combined with the TOFD
         /// technique.
         /// </summary>
         private bool IsBeamSpreadGenerationNeeded => IsConventional && IsTofd;
@@ -373,7 +373,7 @@ namespace Minoza.BusinessCore
         /// A null formation type choice gives false, so this can be read before that choice has
         /// been created.
         /// </summary>
-        private bool IsConventional => _beamFormationType?.Value == FormationType.Sectorial;
+        private bool IsConventional => _beamFormationType?.Value == FormationType.Conventional;
 
         /// <summary>
         /// A null technique choice gives false, so this can be read before that choice has been
