@@ -22,7 +22,7 @@ namespace Minoza.BusinessCore.Pipeline.Configuration
             _offsets = new List<Int32>();
             foreach (var context in _grp.Contexts)
             {
-                // Converts from millimetres to the scan axis unit, so the resolution is turned
+                // Converts from the scan axis unit to millimetres, so the resolution is turned
                 // into millimetres.
                 var axisConverter = new UnitConverter(UnitType.Millimeter, _scanAxis.Unit);
                 _offsets.Add(
