@@ -522,7 +522,8 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
                                                                                                            AcquisitionRate = OutputRate,
                                                                                                            Encoding = encoderConfiguration.Encoding,
                                                                                                            ObservablePipelineConfiguration =
-                                                                                                              totalFocusingMethodContextGroup
+                                                                                                              totalFocusingMethodContextGroup,
+                                                                                                           Calibration = encoderConfiguration.IsCalibrationEncoder
                                                                                                         }).ToList();
             encoderDataOutputConstructorParameters.AddRange(parameters);
             lastDequeuerNode = ChainOutOfPatchFilterConfigurationIfRequired(encoderConfiguration, lastDequeuerNode);
