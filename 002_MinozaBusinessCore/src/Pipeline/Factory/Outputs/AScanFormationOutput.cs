@@ -101,7 +101,8 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
                 return;
             }
 
-            if (outputParameters.LastUpdatedConfiguration != configuration)
+            if (outputParameters.LastUpdatedConfiguration != configuration ||
+                outputParameters.Formation.ConfigurationNumber != cycleData.ConfigurationNumber.StoppingAcquisition)
             {
                 UpdateAScanFormationConfiguration(cycleData.AScans, configuration, cycleData.ConfigurationNumber.StoppingAcquisition, outputParameters);
                 outputParameters.LastUpdatedConfiguration = configuration;
