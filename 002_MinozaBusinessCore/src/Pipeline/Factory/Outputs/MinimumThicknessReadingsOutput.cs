@@ -122,6 +122,10 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
             // refills the cache.
             InitializeOutputCScanData(cycleData, outputParameters);
             var configuration = GetMatchingConfiguration(cycleData.ConfigurationNumber.StoppingAcquisition, outputParameters);
+            if (configuration == null)
+            {
+                return;
+            }
 
             foreach (var readingConfig in outputParameters.DataSelections)
             {
@@ -234,8 +238,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
         private static PhasedArrayConfiguration GetMatchingConfiguration(ulong configurationNumber, OutputParameters outputParameters)
         {
             // Returns null when the configuration number is unknown.
-            // ApplyUltrasoundPositionCorrection dereferences the configuration without checking,
-            // so a missing configuration fails on the first data selection.
+            // ProcessSingleCScan skips the cycle when no phased-array configuration is found.
             if (!outputParameters.PipelineConfigurations.TryGet(configurationNumber, out ConfigurationBase foundConfiguration))
             {
                 return null;
