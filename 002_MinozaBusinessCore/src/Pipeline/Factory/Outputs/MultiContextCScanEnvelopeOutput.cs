@@ -132,8 +132,10 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
         {
             BunchedCScanDataCollectionByContext envelopeData = GetEnvelopeData(multiContextCScanEnvelopeParameters);
             // Fast path: the collections were already built for this configuration number, so the
-            // cached object is reused without a lookup.
-            if (multiContextCScanEnvelopeParameters.LastUpdatedConfiguration != null && envelopeData != null && envelopeData.ConfigurationNumber == configurationNumber)
+            // cached object is reused while the pipeline still holds that same object for it.
+            if (multiContextCScanEnvelopeParameters.LastUpdatedConfiguration != null && envelopeData != null && envelopeData.ConfigurationNumber == configurationNumber
+                && multiContextCScanEnvelopeParameters.PipelineConfigurations.TryGet(configurationNumber, out ConfigurationBase cachedConfiguration)
+                && ReferenceEquals(cachedConfiguration, multiContextCScanEnvelopeParameters.LastUpdatedConfiguration))
             {
                 return multiContextCScanEnvelopeParameters.LastUpdatedConfiguration;
             }

@@ -237,9 +237,12 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
                     }
                     else if (outputParameters.DataSelections[key].CorrectionType == UltrasoundPositionCorrectionType.VolumeIndex)
                     {
-                        // Only the value is updated here; the saturation, detection and no-data
-                        // flags keep their earlier state.
+                        // The value is computed here; the saturation, detection and no-data
+                        // flags are copied from the reading.
                         cscanData.Value = ComputeIPercentMax(outputParameters, totalFocusingMethodConfiguration, cscanDatas, key);
+                        cscanData.IsSaturated = cscanValue.Status.IsSaturated;
+                        cscanData.IsDetected = cscanValue.Status.IsDetected;
+                        cscanData.IsNoData = cscanValue.Status.IsNoData;
                     }
                     else if (outputParameters.DataSelections[key].CorrectionType == UltrasoundPositionCorrectionType.VolumeDepth)
                     {
@@ -385,19 +388,20 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
 
         private static TotalFocusingMethodConfiguration GetSingleContextCScanMatchingTotalFocusingMethodConfiguration(ulong configurationNumber, OutputParameters outputParameters)
         {
-            // The cached total-focusing configuration is returned without checking that the
-            // pipeline still holds the same object for this number.
-            if (outputParameters.LastUpdatedTotalFocusingMethodConfiguration != null &&
-                outputParameters.BunchedCScanDataCollectionByContext != null &&
-                outputParameters.BunchedCScanDataCollectionByContext.ConfigurationNumber == configurationNumber)
-            {
-                return outputParameters.LastUpdatedTotalFocusingMethodConfiguration;
-            }
-
             ConfigurationBase foundConfiguration;
             if (!outputParameters.PipelineConfigurations.TryGet(configurationNumber, out foundConfiguration))
             {
                 return null;
+            }
+
+            // The cached total-focusing configuration is returned only when the pipeline still
+            // holds the same object for this number.
+            if (outputParameters.LastUpdatedTotalFocusingMethodConfiguration != null &&
+                outputParameters.BunchedCScanDataCollectionByContext != null &&
+                outputParameters.BunchedCScanDataCollectionByContext.ConfigurationNumber == configurationNumber &&
+                foundConfiguration == outputParameters.LastUpdatedTotalFocusingMethodConfiguration)
+            {
+                return outputParameters.LastUpdatedTotalFocusingMethodConfiguration;
             }
 
             return foundConfiguration as TotalFocusingMethodConfiguration;
