@@ -113,26 +113,36 @@ namespace Minoza.BusinessCore.Pipeline
         }
 
         /// <summary>
-        /// The gate id is set without notice, so listeners hear only when Type or Condition change;
-        /// a new gate id alone raises nothing.
+        /// Listeners hear when Type or Condition change; a new gate id alone also raises
+        /// SourceChanged once.
         /// </summary>
         public void SetAmplitudeSource(ushort gateId, SourceCondition condition)
         {
+            bool gateChanged = gateId != FirstGateId && Type == SourceType.Amplitude && Condition == condition;
             FirstGateId = gateId;
             Type = SourceType.Amplitude;
             Condition = condition;
+            if (gateChanged)
+            {
+                NotifyChanges();
+            }
         }
 
         /// <summary>
-        /// The gate and its event are stored silently; only a change of Type or Condition raises
-        /// SourceChanged.
+        /// A change of Type, Condition, the gate or its event raises SourceChanged.
         /// </summary>
         public void SetPositionSource(ushort gateId, GateEventType gateEventType, SourceCondition condition)
         {
+            bool gateChanged = (gateId != FirstGateId || gateEventType != FirstGateEventType)
+                && Type == SourceType.Position && Condition == condition;
             FirstGateId = gateId;
             FirstGateEventType = gateEventType;
             Type = SourceType.Position;
             Condition = condition;
+            if (gateChanged)
+            {
+                NotifyChanges();
+            }
         }
 
         /// <summary>

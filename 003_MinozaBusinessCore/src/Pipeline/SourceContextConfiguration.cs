@@ -137,11 +137,16 @@ namespace Minoza.BusinessCore.Pipeline
         {
             // Gate fields are written before Type and Condition, so handlers fired by those
             // setters see the new gate. If neither Type nor Condition changes, a new gate id
-            // raises no event.
+            // raises SourceChanged once.
+            bool gateChanged = gateId != FirstGateId && Type == SourceType.Amplitude && Condition == condition;
             FirstGateId = gateId;
 
             Type = SourceType.Amplitude;
             Condition = condition;
+            if (gateChanged)
+            {
+                NotifyChanges();
+            }
         }
 
         /// <summary>
@@ -149,11 +154,17 @@ namespace Minoza.BusinessCore.Pipeline
         /// </summary>
         public void SetPositionSource(UInt16 gateId, GateEventType gateEventType, SourceCondition condition)
         {
+            bool gateChanged = (gateId != FirstGateId || gateEventType != FirstGateEventType)
+                && Type == SourceType.Position && Condition == condition;
             FirstGateId = gateId;
             FirstGateEventType = gateEventType;
 
             Type = SourceType.Position;
             Condition = condition;
+            if (gateChanged)
+            {
+                NotifyChanges();
+            }
         }
 
         /// <summary>
