@@ -25,9 +25,8 @@ namespace Minoza.BusinessCore.Pipeline
             get => _maximumLineSegmentsQuantity;
             set
             {
-                // The minimum of 1 is enforced only while Gpu is null; once a destination is set
-                // any value, zero or negative too, is accepted.
-                if (Gpu == null && value < 1)
+                // The minimum of 1 is enforced whether or not a destination is set.
+                if (value < 1)
                 {
                     throw new ArgumentOutOfRangeException("Minimum valid value is 1.");
                 }

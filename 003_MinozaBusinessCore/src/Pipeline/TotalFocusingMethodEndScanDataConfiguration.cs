@@ -27,14 +27,10 @@ namespace Minoza.BusinessCore.Pipeline
             }
             set
             { 
-                // The minimum of 1 is enforced only while Gpu is null. With a GPU destination any
-                // value, zero or negative included, is stored.
-                if (Gpu==null)
+                // The minimum of 1 is enforced whether or not a destination is set.
+                if (value < 1)
                 {
-                    if (value < 1)
-                    {
-                        throw new ArgumentOutOfRangeException("Minimum valid value is 1.");
-                    } 
+                    throw new ArgumentOutOfRangeException("Minimum valid value is 1.");
                 }
                 _maximumLineSegmentsQuantity = value;
             }
