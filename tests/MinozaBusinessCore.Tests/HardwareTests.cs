@@ -319,6 +319,33 @@ namespace MinozaBusinessCore.Tests
             }
         }
 
+        [Fact]
+        public void ABatteryAlreadyCriticalWhenThePlatformStartsWarnsTheHandlerAttachedAfterwards()
+        {
+            using (var powerSource = new Minoza.BusinessCore.PlatformAccess.PowerSource(new CriticalBattery()))
+            {
+                var errors = new List<Minoza.BusinessCore.PlatformAccess.Interface.PlatformError>();
+                powerSource.OnWarningLevel += (sender, e) => errors.Add(e.Error);
+                Assert.Equal(Minoza.BusinessCore.PlatformAccess.Interface.PlatformError.LowBattery, Assert.Single(errors));
+            }
+        }
+
+        /// <summary>
+        /// The hardware's power source with its charge at the critical level and no change to come.
+        /// </summary>
+        private sealed class CriticalBattery : HALServiceGatewayBridge.IPowerSource, HALServiceGatewayBridge.ISignaler
+        {
+            public IEnumerable<HALServiceGatewayBridge.IBattery> GetBatteries() => new HALServiceGatewayBridge.IBattery[0];
+            public HALServiceGatewayBridge.ISignaler GetSignalerOnPowerSourceChange() => this;
+            public double GetAverageTimeToEmptyTotal() => 60;
+            public HALServiceGatewayBridge.EventLevel GetPowerEventLevel() => HALServiceGatewayBridge.EventLevel.CriticalOperation;
+            public HALServiceGatewayBridge.EventLevel GetTemperatureEventLevel() => HALServiceGatewayBridge.EventLevel.Normal;
+            public bool IsPowerByBatteries() => true;
+            public bool IsPowerByDc() => false;
+            public void Subscribe(Action callback) { }
+            public void Unsubscribe(Action callback) { }
+        }
+
         private static short[] Samples(IRawCycleData cycle)
         {
             var samples = new short[cycle.AscanAmplitude16.TotalCount];

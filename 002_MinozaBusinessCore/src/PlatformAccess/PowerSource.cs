@@ -110,7 +110,34 @@ namespace Minoza.BusinessCore.PlatformAccess
         /// </summary>
         public IObservableValue<EventLevel> OperatingTemperatureEventLevel => _operatingTemperatureEventLevel;
 
-        internal event EventHandler<PlatformErrorEventArgs> OnWarningLevel;
+        /// <summary>
+        /// Handlers attached to OnWarningLevel.
+        /// </summary>
+        private EventHandler<PlatformErrorEventArgs> _onWarningLevel;
+
+        internal event EventHandler<PlatformErrorEventArgs> OnWarningLevel
+        {
+            add
+            {
+                _onWarningLevel += value;
+
+                // A handler attached after a critical level was already reported still receives it.
+                if (_hsgPowerSource.GetPowerEventLevel() == HALServiceGatewayBridge.EventLevel.CriticalOperation)
+                {
+                    value?.Invoke(this, new PlatformErrorEventArgs(PlatformError.LowBattery));
+                }
+
+                if (_hsgPowerSource.GetTemperatureEventLevel() == HALServiceGatewayBridge.EventLevel.CriticalOperation)
+                {
+                    value?.Invoke(this, new PlatformErrorEventArgs(PlatformError.HotBattery));
+                }
+            }
+
+            remove
+            {
+                _onWarningLevel -= value;
+            }
+        }
         #endregion
 
         /// <summary>
@@ -170,8 +197,8 @@ namespace Minoza.BusinessCore.PlatformAccess
                     .SetValue(false)
                     .BuildResult(nameof(IsPowerByDc));
 
-            // The initial update may already raise OnWarningLevel, but no handler can be attached
-            // yet inside the constructor.
+            // The initial update may already find a critical level; handlers attached later
+            // receive it when they subscribe.
             UpdateValues();
 
             _hsgPowerSource.GetSignalerOnPowerSourceChange().Subscribe(UpdateValues);
@@ -238,12 +265,12 @@ namespace Minoza.BusinessCore.PlatformAccess
             // update.
             if (_hsgPowerSource.GetPowerEventLevel() == HALServiceGatewayBridge.EventLevel.CriticalOperation)
             {
-                OnWarningLevel?.Invoke(this, new PlatformErrorEventArgs(PlatformError.LowBattery));
+                _onWarningLevel?.Invoke(this, new PlatformErrorEventArgs(PlatformError.LowBattery));
             }
 
             if (_hsgPowerSource.GetTemperatureEventLevel() == HALServiceGatewayBridge.EventLevel.CriticalOperation)
             {
-                OnWarningLevel?.Invoke(this, new PlatformErrorEventArgs(PlatformError.HotBattery));
+                _onWarningLevel?.Invoke(this, new PlatformErrorEventArgs(PlatformError.HotBattery));
             }
         }
 

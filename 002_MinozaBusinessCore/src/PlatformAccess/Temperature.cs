@@ -38,10 +38,31 @@ namespace Minoza.BusinessCore.PlatformAccess
         public IObservableValue<EventLevel> DeviceTemperatureEventLevel => _deviceTemperatureEventLevel;
 
         /// <summary>
-        /// This is raised from UpdateValues, including the first call inside the constructor,
-        /// before any subscriber can attach.
+        /// Handlers attached to OnWarningLevel.
         /// </summary>
-        internal event EventHandler<PlatformErrorEventArgs> OnWarningLevel;
+        private EventHandler<PlatformErrorEventArgs> _onWarningLevel;
+
+        /// <summary>
+        /// This is raised from UpdateValues; a handler attached after a critical level was already
+        /// reported, e.g. by the first call inside the constructor, still receives it.
+        /// </summary>
+        internal event EventHandler<PlatformErrorEventArgs> OnWarningLevel
+        {
+            add
+            {
+                _onWarningLevel += value;
+
+                if (_hsgDeviceTemperature.GetDeviceTemperatureEventLevel() == HALServiceGatewayBridge.EventLevel.CriticalOperation)
+                {
+                    value?.Invoke(this, new PlatformErrorEventArgs(PlatformError.HotDevice));
+                }
+            }
+
+            remove
+            {
+                _onWarningLevel -= value;
+            }
+        }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="Temperature"/> class.
@@ -104,7 +125,7 @@ namespace Minoza.BusinessCore.PlatformAccess
             // differ if it changes between the calls.
             if (_hsgDeviceTemperature.GetDeviceTemperatureEventLevel() == HALServiceGatewayBridge.EventLevel.CriticalOperation)
             {
-                OnWarningLevel?.Invoke(this, new PlatformErrorEventArgs(PlatformError.HotDevice));
+                _onWarningLevel?.Invoke(this, new PlatformErrorEventArgs(PlatformError.HotDevice));
             }
         }
     }
