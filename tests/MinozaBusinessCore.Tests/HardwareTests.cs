@@ -346,6 +346,33 @@ namespace MinozaBusinessCore.Tests
             public void Unsubscribe(Action callback) { }
         }
 
+        [Fact]
+        public void APlayPositionWhileTheFilesPositionsAreUnavailableFindsNoCycleAndNoRow()
+        {
+            // No file behind the data source: its positions read as null.
+            using (var pipeline = new DataPipeline(null, new DataComponentStandIn()) { GroupOffsetProvider = new FirstCellOffsets(), PipelineDataSource = new RawCycleFileDataSource(null) })
+            {
+                var filters = new PlaybackFilters();
+                filters.EditableBscanPlaybackFilter.UseFastBscan = true;
+                var inspectionType = new BaseUtil.Net.Value.Builder.ObservableValueBuilder<Minoza.Model.Inspection.InspectionType>()
+                    .SetValue(Minoza.Model.Inspection.InspectionType.OneLineScan).BuildResult("InspectionType");
+                var positions = new DataPlaybackPositions(pipeline, axis => 0, inspectionType, 1, filters, 10, false);
+
+                var play = positions.GetPositionCollectionAt(1, 0, 0);
+                Assert.False(play.HasCycleAtPosition());
+                Assert.False(play.HasBscanRowAtPosition());
+            }
+        }
+
+        /// <summary>
+        /// Every millimetre position falls on the file's first cell.
+        /// </summary>
+        private sealed class FirstCellOffsets : GroupOffsetProvider
+        {
+            public override int GetIndexOnFileScanAxis(uint groupId, double scanPosition) => 0;
+            public override int GetIndexOnFileIndexAxis(uint groupId, double indexPosition) => 0;
+        }
+
         private static short[] Samples(IRawCycleData cycle)
         {
             var samples = new short[cycle.AscanAmplitude16.TotalCount];

@@ -59,7 +59,7 @@ namespace Minoza.BusinessCore.Playback
                 // The index start is snapped down to its row base like play positions, while the
                 // index end is taken unsnapped, so the box covers whole rows.
                 var groupedIndexStart = GetRowCycleIndexFromPositionInMillimeter(group, indexStart);
-                var groupedIndexEnd = _pipelineController.GroupOffsetProvider.GetIndexOnFileIndexAxis(group, indexEnd);
+                var groupedIndexEnd = IsInspectionRaster() && HasTfm() ? _pipelineController.GroupOffsetProvider.GetIndexSectionTfmRasterOnFileIndexAxis(group, indexEnd) : _pipelineController.GroupOffsetProvider.GetIndexOnFileIndexAxis(group, indexEnd);
 
                 clampedScanStart = Math.Min(groupedScanStart, clampedScanStart);
                 clampedScanEnd = Math.Max(groupedScanEnd, clampedScanEnd);
@@ -159,7 +159,7 @@ namespace Minoza.BusinessCore.Playback
 
         internal Position GetFirstBScanPositionAtIndex(long targetIndexPosition)
         {
-            foreach (Position position in FilePositions)
+            foreach (Position position in FilePositions ?? Enumerable.Empty<Position>())
             {
                 // For raster data only positions on the requested index row match; otherwise the
                 // first file position is returned.
@@ -290,7 +290,7 @@ namespace Minoza.BusinessCore.Playback
         
         private bool FileContainsPosition(Position dataLayerPosition)
         {
-            return FilePositions.Contains(dataLayerPosition);
+            return FilePositions?.Contains(dataLayerPosition) == true;
         }
         
         private static IPositionCollection GetAllPositions(IRawCycleFileDataSource dataFileSource, bool hasTfm)
