@@ -231,12 +231,12 @@ namespace Minoza.BusinessCore.Programming
             {
                 //Legacy group ID. For channel id. Need some work for architecture change on this part.
                 IPhasedArrayConventionalContextGroup phasedArrayConventionalGroup = sourceBusinessCore.Devices.Items[0].ContextGroups[(int)groupId.ProgrammingIndex] as IPhasedArrayConventionalContextGroup;
-                // The group is looked up on device 0 by ProgrammingIndex. The first group that is
-                // not a phased-array/conventional context group ends the whole method, so groups
-                // after it are not re-windowed.
+                // The group is looked up on device 0 by ProgrammingIndex. A group that is not a
+                // phased-array/conventional context group is skipped, and the groups after it are
+                // still re-windowed.
                 if (phasedArrayConventionalGroup == null)
                 {
-                    return;
+                    continue;
                 }
 
                 // Requested AScan values are in millimeters and SetInTime takes meters: a 50 mm
