@@ -247,11 +247,13 @@ namespace Minoza.BusinessCore.Programming.Offline
 
 		public void SetGroupGateThreshold(GroupIdentifier groupId, uint gateId, IEnumerable<double> thresholds)
 		{
+			var thresholdList = thresholds.ToList();
+			var i = 0;
 			Action<GateOutputSetup> setter = gate =>
 			{
-				// Only the first threshold is used, for every context. An empty sequence throws
-				// InvalidOperationException.
-				gate.Threshold = thresholds.First();
+				// Each context takes the threshold at its position; the last one is reused for any
+				// further context. An empty sequence throws ArgumentOutOfRangeException.
+				gate.Threshold = thresholdList[Math.Min(i++, thresholdList.Count - 1)];
 				gate.SoftProcessed = _softProcessConfiguration != null;
 			};
 			SetGateParams(groupId, gateId, setter);
