@@ -188,7 +188,7 @@ namespace Minoza.BusinessCore.Programming.Online
         /// </returns>
         public double GetRequestedAScanRange(GroupIdentifier groupId)
         {
-            return this._legacyFacade.GetAscanRange(groupId.ProgrammingIndex, 0);
+            return this.GetRequestedAScanRange(groupId, 0);
         }
 
         /// <summary>
@@ -288,6 +288,10 @@ namespace Minoza.BusinessCore.Programming.Online
         public void SetRequestedAScanStart(GroupIdentifier groupId, uint contextId, double ascanStart)
         {
             this._legacyFacade.SetAscanStart(groupId.ProgrammingIndex, contextId, ascanStart);
+
+            // The points quantity depends on the A-scan start, so the cached value is recomputed here as
+            // well.
+            this._cachedConfiguration.Groups[groupId].PointsQuantity = this._ascanLengthConfiguration.GetPointsQuantity(groupId);
         }
 
         /// <summary>
