@@ -36,8 +36,9 @@ namespace Minoza.BusinessCore.Programming.Offline
 			{
 				// The setter copies value into the existing list, so Encoders keeps returning the
 				// same list instance.
+				var encoders = value.ToList();
 				_encoders.Clear();
-				_encoders.AddRange(value);
+				_encoders.AddRange(encoders);
 			}
 		}
 

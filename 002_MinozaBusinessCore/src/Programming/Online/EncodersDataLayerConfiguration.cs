@@ -33,7 +33,7 @@ namespace Minoza.BusinessCore.Programming.Online {
             // Setting replaces the local list and then pushes the whole configuration to the
             // producer.
             set {
-                SetEncodersLocal(value);
+                SetEncodersLocal(value.ToList());
                 SetDataLayerEncoders();
             }
         }
