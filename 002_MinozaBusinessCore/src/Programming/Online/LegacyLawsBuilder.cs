@@ -453,8 +453,8 @@ namespace Minoza.BusinessCore.Programming.Online
         /// <remarks>This is only supposed to work for compound (orthogonal and skew 0) and sectorial focal laws (skew 180).</remarks>
         private static double GetEndAngle(IReadOnlyList<LawConfiguration> laws)
         {
-            // The end angle is the unsigned refracted angle of the last law, taken in list order.
-            return laws[laws.Count - 1].RefractedAngle;
+            // The end angle is the signed refracted angle of the last law, taken in list order.
+            return GetSignedRefractedAngle(laws[laws.Count - 1]);
         }
 
         /// <summary>
