@@ -410,9 +410,7 @@ namespace Minoza.BusinessCore.RayTracing
                 return true;
             }
 
-            IsAxialSkewValid(assemblySkew.Value);
-
-            return false;
+            return IsAxialSkewValid(assemblySkew.Value);
         }
 
         private static bool IsAxialSkewValid(double skewAngleInDegree)
@@ -657,6 +655,11 @@ namespace Minoza.BusinessCore.RayTracing
             else
             {
                 double pointX = first.FirstPoint.X;
+                if (secondIntersections.Count == 0)
+                {
+                    return null;
+                }
+
                 // Like the first edge, the second is clipped to its first traced leg, using the
                 // first edge's X.
                 second = new LineSegment(second.FirstPoint, new Point(pointX, secondIntersections.First().SecondPoint.Y, secondIntersections.First().SecondPoint.Z));
