@@ -331,7 +331,10 @@ namespace Minoza.BusinessCore.Specimen
                 hashCode = (hashCode * 397) ^ _hasShearVelocity.Value.GetHashCode();
                 hashCode = (hashCode * 397) ^ _density.Value.GetHashCode();
                 hashCode = (hashCode * 397) ^ _longitudinalWaveAttenuationCoefficient.Value.GetHashCode();
-                hashCode = (hashCode * 397) ^ _shearWaveAttenuationCoefficient.Value.GetHashCode();
+                if (_hasShearVelocity.Value)
+                {
+                    hashCode = (hashCode * 397) ^ _shearWaveAttenuationCoefficient.Value.GetHashCode();
+                }
                 return hashCode;
             }
         }
