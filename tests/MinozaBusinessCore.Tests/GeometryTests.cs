@@ -65,6 +65,19 @@ namespace MinozaBusinessCore.Tests
         }
 
         [Fact]
+        public void Pipe_AfterAnAxialScanTheDefaultCurvedPlateMapsPositionsAsScannedAroundThePipe()
+        {
+            // Switching from an axially scanned pipe to a curved plate applies the default
+            // circumferential setup: a surface position then is its own volumetric position.
+            var specimen = (Specimen)new SpecimenFactory().CreateDefaultPipe();
+            specimen.Pipe.ScanOrientation.Value = Minoza.Model.Specimen.ScanOrientation.Axial;
+            specimen.PartType.Value = Minoza.Model.Specimen.PartType.CurvedPlate;
+
+            Assert.Equal(Minoza.Model.Specimen.ScanOrientation.Circumferential, specimen.Pipe.ScanOrientation.Value);
+            AssertPoint(0, 0.05, 0, specimen.Pipe.VolumetricPositionConverter.ConvertToVolumetricPoint(new Point(0, 0.05, 0)));
+        }
+
+        [Fact]
         public void PlateCScan_AnASampleIsPlacedAtTheDepthAndIndexOfTheRay()
         {
             var plate = (Specimen)new SpecimenFactory().CreateDefaultPlate();

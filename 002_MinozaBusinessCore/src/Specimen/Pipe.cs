@@ -679,7 +679,10 @@ namespace Minoza.BusinessCore.Specimen
             _thicknessValue = pipeSetup.OuterRadius - pipeSetup.InnerRadius;
             _lengthValue = pipeSetup.Length;
             _angularOpeningValue = pipeSetup.AngularOpening;
-            _scanOrientationValue = SetupEnumsConverter.Convert(pipeSetup.ScanOrientation);
+            using (new NotifyIfObservableValueChanged<Minoza.Model.Specimen.ScanOrientation>(_scanOrientation))
+            {
+                SetScanOrientation(SetupEnumsConverter.Convert(pipeSetup.ScanOrientation));
+            }
 
             UpdateGeometry();
         }
