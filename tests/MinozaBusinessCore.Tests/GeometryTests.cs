@@ -65,6 +65,19 @@ namespace MinozaBusinessCore.Tests
         }
 
         [Fact]
+        public void Plate_AWeldAddedAtRunTimeCentresThePlateOnTheWeld()
+        {
+            // The default 300 x 300 x 25 mm plate has no weld, so it starts at index 0; with a
+            // weld it is centred on it (mm).
+            var plate = ((Specimen)new SpecimenFactory().CreateDefaultPlate()).Plate;
+            Assert.Equal(150, ((RectangularPrism)plate.Shape.Value).Centroid.Y, 9);
+
+            plate.HasWeld.Value = true;
+
+            Assert.Equal(0, ((RectangularPrism)plate.Shape.Value).Centroid.Y, 9);
+        }
+
+        [Fact]
         public void Pipe_AfterAnAxialScanTheDefaultCurvedPlateMapsPositionsAsScannedAroundThePipe()
         {
             // Switching from an axially scanned pipe to a curved plate applies the default

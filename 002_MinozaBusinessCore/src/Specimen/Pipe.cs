@@ -518,6 +518,7 @@ namespace Minoza.BusinessCore.Specimen
                 _innerRadius.Maximum = MaximalInnerRadius;
                 _outerRadius.Minimum = MinimalOuterRadius;
             }
+            UpdateGeometry();
         }
         private void SubscribeToMaterialChanges()
         {

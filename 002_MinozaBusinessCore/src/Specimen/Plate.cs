@@ -163,6 +163,7 @@ namespace Minoza.BusinessCore.Specimen
                 // weld is removed.
                 _thickness.Minimum = MinimalThickness; // Setting back the original minimum
             }
+            UpdateGeometry();
         }
 
         private void SubscribeToMaterialChanges()
