@@ -1273,9 +1273,8 @@ namespace Minoza.BusinessCore.Specimen
 
             public ISideSegment Rotated(Point center, double angleInDegrees, Vector rotationAxis)
             {
-                // Rotating center about itself leaves it unchanged, so the arc's own Center is not
-                // moved here.
-                return new ArcSideSegment(center.Rotated(center, angleInDegrees, rotationAxis), Start.Rotated(center, angleInDegrees, rotationAxis), End.Rotated(center, angleInDegrees, rotationAxis));
+                // The arc's own Center is rotated together with its end points.
+                return new ArcSideSegment(Center.Rotated(center, angleInDegrees, rotationAxis), Start.Rotated(center, angleInDegrees, rotationAxis), End.Rotated(center, angleInDegrees, rotationAxis));
             }
 
             public ISideSegment Reflected(Plane mirror)
