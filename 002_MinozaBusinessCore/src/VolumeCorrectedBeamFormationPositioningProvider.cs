@@ -258,7 +258,7 @@ namespace Minoza.BusinessCore
 
             // Min and Max throw on an empty sequence, so the axes are left unchanged when there is
             // nothing cached.
-            if (!_contextPositionCache.Any())
+            if (!_contextPositionCache.Values.SelectMany(l => l).Any())
                 return;
 
             UpdateVolumetricIndexAxis();
