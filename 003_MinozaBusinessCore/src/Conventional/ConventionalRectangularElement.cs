@@ -88,9 +88,6 @@ namespace Minoza.BusinessCore.Conventional
             {
                 var hashCode = Length.GetHashCode();
                 hashCode = (hashCode * 397) ^ Width.GetHashCode();
-                hashCode = (hashCode * 397) ^ ElementX.GetHashCode();
-                hashCode = (hashCode * 397) ^ ElementY.GetHashCode();
-                hashCode = (hashCode * 397) ^ ElementThickness.GetHashCode();
 
                 return hashCode;
             }
