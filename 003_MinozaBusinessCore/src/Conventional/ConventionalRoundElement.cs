@@ -76,9 +76,6 @@ namespace Minoza.BusinessCore.Conventional
             unchecked
             {
                 var hashCode = Diameter.GetHashCode();
-                hashCode = (hashCode * 397) ^ ElementX.GetHashCode();
-                hashCode = (hashCode * 397) ^ ElementY.GetHashCode();
-                hashCode = (hashCode * 397) ^ ElementThickness.GetHashCode();
 
                 return hashCode;
             }
