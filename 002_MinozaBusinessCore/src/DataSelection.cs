@@ -113,11 +113,12 @@ namespace Minoza.BusinessCore
         }
 
         /// <summary>
-        /// This does not reset, so fields such as IsCScanSpan or SourceGateId from an earlier
-        /// selection stay as they were.
+        /// Like the other setters, this one resets first, so fields such as IsCScanSpan or
+        /// SourceGateId from an earlier selection do not stay set.
         /// </summary>
         public void SetDistanceBetweenProbeFrontFaceAndGatePosition(ushort gateId, GateEventType gateEvent)
         {
+            ResetConfiguration();
             IsAmplitude = false;
             CorrectionType = UltrasoundPositionCorrectionType.AngleCorrectedSurface;
             GateEventType = gateEvent;
@@ -126,9 +127,9 @@ namespace Minoza.BusinessCore
         }
 
         /// <summary>
-        /// The configuration is rebuilt through the Set methods, so IsMinimumThickness and
-        /// IsGateWaterPosition come back false afterwards. Correction, gates and the other event
-        /// type are kept.
+        /// The configuration is rebuilt through the Set methods, so IsGateWaterPosition, and
+        /// IsMinimumThickness outside a span, come back false afterwards. Correction, gates and
+        /// the other event type are kept.
         /// </summary>
         public void UpdateGateEventType(uint gateId, GateEventType gateEventType)
         {
@@ -152,11 +153,11 @@ namespace Minoza.BusinessCore
                 // GateId is checked first, so it takes the new event when both ids are equal.
                 if (gateId == GateId)
                 {
-                    SetCScanSpanConfiguration(SourceGateId.Value, SourceGateEventType.Value, GateId, gateEventType, CorrectionType);
+                    SetCScanSpanConfiguration(SourceGateId.Value, SourceGateEventType.Value, GateId, gateEventType, CorrectionType, IsMinimumThickness);
                 }
                 else
                 {
-                    SetCScanSpanConfiguration(SourceGateId.Value, gateEventType, GateId, GateEventType, CorrectionType);
+                    SetCScanSpanConfiguration(SourceGateId.Value, gateEventType, GateId, GateEventType, CorrectionType, IsMinimumThickness);
                 }
             }
             else
@@ -167,8 +168,8 @@ namespace Minoza.BusinessCore
 
         /// <summary>
         /// Puts every field back to an amplitude selection with no correction, gate 0 and event
-        /// Any. Each Set method except the probe-distance one calls this first, so no value from an
-        /// earlier selection leaks into the new one. IsZone is never touched here.
+        /// Any. Each Set method calls this first, so no value from an earlier selection leaks into
+        /// the new one. IsZone is never touched here.
         /// </summary>
         private void ResetConfiguration()
         {

@@ -192,8 +192,9 @@ namespace Minoza.BusinessCore
         /// <param name="gateEvent">Gate event type necessary for position retrieval</param>
         public void SetDistanceBetweenProbeFrontFaceAndGatePosition(ushort gateId, GateEventType gateEvent)
         {
-            // Unlike the other setters, this one does not reset first, so span, source gate and
-            // thickness flags from an earlier configuration stay set.
+            // Like the other setters, this one resets first, so span, source gate and
+            // thickness flags from an earlier configuration do not stay set.
+            ResetConfiguration();
             IsAmplitude = false;
             CorrectionType = UltrasoundPositionCorrectionType.AngleCorrectedSurface;
             GateEventType = gateEvent;
@@ -232,7 +233,8 @@ namespace Minoza.BusinessCore
                                               (GateEventType)SourceGateEventType,
                                               GateId,
                                               gateEventType,
-                                              CorrectionType);
+                                              CorrectionType,
+                                              IsMinimumThickness);
                 }
                 else
                 {
@@ -240,7 +242,8 @@ namespace Minoza.BusinessCore
                                               gateEventType,
                                               GateId,
                                               GateEventType,
-                                              CorrectionType);
+                                              CorrectionType,
+                                              IsMinimumThickness);
                 }
             }
             else
