@@ -313,9 +313,9 @@ namespace Minoza.BusinessCore.PhasedArray
                 hashCode = (hashCode * 397) ^ Elevation.GetHashCode();
                 hashCode = (hashCode * 397) ^ (PrimaryAxis != null ? PrimaryAxis.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (SecondaryAxis != null ? SecondaryAxis.GetHashCode() : 0);
-                // List.GetHashCode is based on the list instance, so two transducers with equal
-                // element lists can still hash differently.
-                hashCode = (hashCode * 397) ^ (Elements != null ? Elements.GetHashCode() : 0);
+                // Only the element count is hashed, so two transducers with equal element lists
+                // hash the same even when the lists are separate instances.
+                hashCode = (hashCode * 397) ^ (Elements != null ? Elements.Count.GetHashCode() : 0);
                 return hashCode;
             }
         }
