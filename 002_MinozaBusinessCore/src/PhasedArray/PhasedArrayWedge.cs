@@ -52,8 +52,8 @@ namespace Minoza.BusinessCore.PhasedArray
         {
             get
             {
-                // Without a profile this reads Offset.Tertiary and throws if Offset is null.
-                return this.IsProfiled ? this.CalibrationProfile.NominalTertiaryOffset : this.Offset.Tertiary;
+                // Without a profile this reads Offset.Tertiary, or 0 when Offset is null.
+                return this.IsProfiled ? this.CalibrationProfile.NominalTertiaryOffset : this.Offset?.Tertiary ?? 0.0;
             }
         }
 

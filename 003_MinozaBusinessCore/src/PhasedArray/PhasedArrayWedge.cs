@@ -72,7 +72,7 @@ namespace Minoza.BusinessCore.PhasedArray
         public double NominalAngle => IsProfiled ? CalibrationProfile.NominalWedgeAngle : Angle;
 
         /// <inheritdoc/>
-        public double NominalTertiaryOffset => IsProfiled ? CalibrationProfile.NominalTertiaryOffset : Offset.Tertiary;
+        public double NominalTertiaryOffset => IsProfiled ? CalibrationProfile.NominalTertiaryOffset : Offset?.Tertiary ?? default;
 
         /// <inheritdoc/>
         public double NominalHeight => IsProfiled ? CalibrationProfile.NominalHeight : Height;
