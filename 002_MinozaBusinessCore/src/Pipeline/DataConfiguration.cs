@@ -191,9 +191,8 @@ namespace Minoza.BusinessCore.Pipeline
         }
 
         /// <summary>
-        /// MultiContextEnvelopeCScanDatas is not cleared here, and neither are the encoder
-        /// settings, cycle frequency and handler. Copies made by the Get methods share these lists,
-        /// so clearing also empties them in those copies.
+        /// The encoder settings, cycle frequency and handler are not cleared here. Copies made by
+        /// the Get methods share the lists, so clearing also empties them in those copies.
         /// </summary>
         public void Clear()
         {
@@ -202,6 +201,7 @@ namespace Minoza.BusinessCore.Pipeline
             BoxGateDatas.Clear();
             AScanFormations.Clear();
             MultiContextCScanDatas.Clear();
+            MultiContextEnvelopeCScanDatas.Clear();
             TotalFocusingMethodEndScanDatas.Clear();
             TotalFocusingMethodTopScanDatas.Clear();
             TotalFocusingMethodSideScanDatas.Clear();

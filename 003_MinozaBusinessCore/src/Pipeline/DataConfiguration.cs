@@ -177,6 +177,7 @@ namespace Minoza.BusinessCore.Pipeline
             BoxGateDatas.Clear();
             AScanFormations.Clear();
             MultiContextCScanDatas.Clear();
+            MultiContextEnvelopeCScanDatas.Clear();
             TotalFocusingMethodEndScanDatas.Clear();
             TotalFocusingMethodTopScanDatas.Clear();
             TotalFocusingMethodSideScanDatas.Clear();
