@@ -33,7 +33,8 @@ namespace Minoza.BusinessCore.Setup
 		/// </summary>
 		public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality uses a tolerance on a mutable field, so all instances share one hash.
+            return 0;
         }
         #endregion
 

@@ -21,6 +21,7 @@ namespace BusinessSetupHistory.V1_0R0.Setup
 
         public override bool Equals(object other) => Equals(other as WeldSectionSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        // Equality uses a tolerance on a mutable field, so all instances share one hash.
+        public override int GetHashCode() => 0;
     }
 }
