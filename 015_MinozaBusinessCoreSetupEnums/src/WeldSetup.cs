@@ -49,7 +49,7 @@ namespace Minoza.BusinessCore.Setup
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode();
         }
         #endregion
 

@@ -40,6 +40,6 @@ namespace BusinessSetupHistory.V1_0R0.Setup
 
         public override bool Equals(object other) => Equals(other as WeldSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => (WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode();
     }
 }
