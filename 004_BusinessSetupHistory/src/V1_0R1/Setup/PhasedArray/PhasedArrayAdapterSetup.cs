@@ -25,10 +25,10 @@ namespace BusinessSetupHistory.V1_0R1.Setup.PhasedArray
                 return true;
             }
 
-            // Model is dereferenced, so it must be non-null on this side, while a null other.Model
-            // gives false. The connector lists go through IsContentEqual from
+            // Model is compared with string.Equals, so a null Model on either side is allowed
+            // and two null Models are equal. The connector lists go through IsContentEqual from
             // BaseUtil.Net.Collections.
-            return Model.Equals(other.Model) &&
+            return string.Equals(Model, other.Model) &&
                    Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                    Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
