@@ -96,7 +96,7 @@ namespace BusinessSetupHistory.V1_0R10.Setup
                             || Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, BusinessSetup.DoublePrecision))
                         && (AScanSynchronization == other.AScanSynchronization)
                         && Equals(CalibrationState, other.CalibrationState)
-                        && Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count))
+                        && Alarms.SequenceEqual(other.Alarms)
                         && IsAutoNumberOfPoints == other.IsAutoNumberOfPoints;
 
             // HasAReferenceGain already had to match above. ReferenceGain therefore matters only
