@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R10.Setup.Enums;
 
@@ -35,6 +36,7 @@ namespace BusinessSetupHistory.V1_0R10.Setup
 
             // SumGainMode must match. When this side is Auto the SumGain values are ignored.
             return ID == other.ID
+                        && (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups)))
                         && Comparison.AreApproximatelyEqual(BeamDelay, other.BeamDelay, BusinessSetup.DoublePrecision)
                         && Comparison.AreApproximatelyEqual(GainOffset, other.GainOffset, BusinessSetup.DoublePrecision)
                         && SumGainMode == other.SumGainMode
