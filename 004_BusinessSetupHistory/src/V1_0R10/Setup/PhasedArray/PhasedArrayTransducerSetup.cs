@@ -20,23 +20,23 @@ namespace BusinessSetupHistory.V1_0R10.Setup.PhasedArray
         public string Housing;
 
         /// <summary>
-        /// Model and Serie must be non-null on this side, since their instance Equals is called.
-        /// SerialNumber and Housing are compared null-safely. Elements must be non-null on both
-        /// sides and match in order. DateTime.Equals compares ticks only, ignoring Kind.
+        /// Model, Serie, SerialNumber and Housing are compared null-safely. Elements match when both
+        /// are null, or both are non-null and match in order. DateTime.Equals compares ticks only,
+        /// ignoring Kind.
         /// </summary>
         public bool Equals(PhasedArrayTransducerSetup other)
         {
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            return Model.Equals(other.Model) &&
-                   Serie.Equals(other.Serie) &&
+            return string.Equals(Model, other.Model) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    ProgrammationDate.Equals(other.ProgrammationDate) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
                    Equals(PrimaryAxis, other.PrimaryAxis) &&
                    Equals(SecondaryAxis, other.SecondaryAxis) &&
-                   Elements.SequenceEqual(other.Elements) &&
+                   (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) &&
                    Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) &&
                    string.Equals(Housing, other.Housing);
 
