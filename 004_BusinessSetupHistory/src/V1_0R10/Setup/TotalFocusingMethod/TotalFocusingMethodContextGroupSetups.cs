@@ -43,8 +43,7 @@ namespace BusinessSetupHistory.V1_0R10.Setup.TotalFocusingMethod
             }
 
             // List fields have no initializer; the SequenceEqual calls throw if either side is
-            // null. ScattererAngle and IsScattererDirectional are not compared, so a change to
-            // them alone leaves two groups equal.
+            // null.
             var areEquals = Identifier == other.Identifier &&
                    Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
                    Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
@@ -59,7 +58,9 @@ namespace BusinessSetupHistory.V1_0R10.Setup.TotalFocusingMethod
                    InspectionTechnique == other.InspectionTechnique &&
                    Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                    HasAReferenceGain == other.HasAReferenceGain &&
-                   AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                   AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                   Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                   IsScattererDirectional == other.IsScattererDirectional;
 
             // ReferenceGain counts only when both sides have one. HasAReferenceGain must already
             // match above, so a ReferenceGain kept behind a false flag is ignored.
