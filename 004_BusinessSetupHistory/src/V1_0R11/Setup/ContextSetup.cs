@@ -53,7 +53,22 @@ namespace BusinessSetupHistory.V1_0R11.Setup
                 Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, 1e-14) &&
                 Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve) &&
                 Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
-                Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset);
+                Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
+                GateSetupsEqual(GateSetups, other.GateSetups);
+        }
+
+        private static bool GateSetupsEqual(List<GateSetup> a, List<GateSetup> b)
+        {
+            if (ReferenceEquals(a, b))
+                return true;
+            if (a == null || b == null || a.Count != b.Count)
+                return false;
+            for (int i = 0; i < a.Count; i++)
+            {
+                if (!Equals(a[i], b[i]))
+                    return false;
+            }
+            return true;
         }
 
         public override bool Equals(object other)
