@@ -54,7 +54,7 @@ namespace BusinessSetupHistory.V1_0R11.Setup.Conventional
         && Comparison.AreApproximatelyEqual(Inset, other.Inset, 1e-14)
         && (WaveType == other.WaveType)
         && Comparison.AreApproximatelyEqual(Velocity, other.Velocity, 1e-14)
-        && Offset.Equals(other.Offset)
+        && object.Equals(Offset, other.Offset)
       );
     }
 
