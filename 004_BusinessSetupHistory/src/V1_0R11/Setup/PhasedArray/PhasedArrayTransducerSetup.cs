@@ -40,14 +40,14 @@ namespace BusinessSetupHistory.V1_0R11.Setup.PhasedArray
 			}
 
 			return (
-				Model.Equals(other.Model)
-				&& Serie.Equals(other.Serie)
+				string.Equals(Model, other.Model)
+				&& string.Equals(Serie, other.Serie)
 				&& object.Equals(SerialNumber, other.SerialNumber)
 				&& ProgrammationDate.Equals(other.ProgrammationDate)
 				&& Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
 				&& object.Equals(PrimaryAxis, other.PrimaryAxis)
 				&& object.Equals(SecondaryAxis, other.SecondaryAxis)
-				&& Elements.SequenceEqual(other.Elements)
+				&& (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements)))
 				&& Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14)
 				&& string.Equals(Housing, other.Housing)
 			);
