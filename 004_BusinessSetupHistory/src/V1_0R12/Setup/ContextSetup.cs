@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 
 namespace BusinessSetupHistory.V1_0R12.Setup
@@ -43,6 +44,7 @@ namespace BusinessSetupHistory.V1_0R12.Setup
                 && (SumGainMode == Enums.SumGainMode.Auto || Comparison.AreApproximatelyEqual(SumGain, other.SumGain, 1e-14))
                 && Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, 1e-14)
                 && Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve)
+                && GateSetupsEqual(GateSetups, other.GateSetups)
                 && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset)
                 && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
                 && Comparison.AreApproximatelyEqual(RefractedAngle, other.RefractedAngle, 1e-14);
@@ -56,6 +58,16 @@ namespace BusinessSetupHistory.V1_0R12.Setup
         public override int GetHashCode()
         {
             return base.GetHashCode();
+        }
+
+        private static bool GateSetupsEqual(List<GateSetup> a, List<GateSetup> b)
+        {
+            if (a == null || b == null)
+            {
+                return a == b;
+            }
+
+            return a.SequenceEqual(b);
         }
     }
 }
