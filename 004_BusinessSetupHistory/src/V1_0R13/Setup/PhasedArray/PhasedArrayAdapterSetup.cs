@@ -26,8 +26,8 @@ namespace BusinessSetupHistory.V1_0R13.Setup.PhasedArray
         public List<Conventional.ConventionalConnectorSetup> ConventionalConnectorSetups = new List<Conventional.ConventionalConnectorSetup>();
 
         /// <summary>
-        /// Model is compared with its instance Equals. A null Model on this side throws
-        /// NullReferenceException, while a null Model on the other side gives false. Both connector
+        /// Model is compared with the static string.Equals. Two null Models are equal, while a null
+        /// Model on only one side gives false. Both connector
         /// lists go through Comparison.IsContentEqual.
         /// </summary>
         public bool Equals(PhasedArrayAdapterSetup other)
@@ -42,7 +42,7 @@ namespace BusinessSetupHistory.V1_0R13.Setup.PhasedArray
                 return true;
             }
 
-            return Model.Equals(other.Model)
+            return string.Equals(Model, other.Model)
                 && Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups)
                 && Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
