@@ -25,9 +25,9 @@ namespace BusinessSetupHistory.V1_0R14.Setup.PhasedArray
                 return true;
             }
 
-            // Calling Model.Equals throws if this side's Model is null. The string comparison is
+            // Two null Models compare equal. The string comparison is
             // ordinal and case-sensitive. Connector lists are compared with IsContentEqual.
-            return Model.Equals(other.Model) &&
+            return string.Equals(Model, other.Model) &&
                     Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                     Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
