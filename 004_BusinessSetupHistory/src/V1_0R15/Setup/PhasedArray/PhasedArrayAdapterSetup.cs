@@ -30,9 +30,9 @@ namespace BusinessSetupHistory.V1_0R15.Setup.PhasedArray
                 return false;
             if (ReferenceEquals(this, other))
                 return true;
-            // Model must be non-null on this side or the call throws. The connector lists are
+            // Model is compared with the static string.Equals, so either side may be null. The connector lists are
             // compared through Comparison.IsContentEqual.
-            return Model.Equals(other.Model)
+            return string.Equals(Model, other.Model)
 
                    && Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups)
                    && Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
