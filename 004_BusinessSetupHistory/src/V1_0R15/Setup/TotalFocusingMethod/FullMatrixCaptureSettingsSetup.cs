@@ -40,16 +40,16 @@ namespace BusinessSetupHistory.V1_0R15.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // Pulsers and Receivers must be non-null on both sides, because SequenceEqual throws
-            // on null. They compare in order, so the same elements in a different order are
+            // Pulsers and Receivers match when both are null, and differ when only one is null.
+            // Otherwise they compare in order, so the same elements in a different order are
             // unequal. Gain, width and frequency use the two-argument tolerance overload.
             return Identifier == other.Identifier &&
                    Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) &&
                    ConnectorIdentifier == other.ConnectorIdentifier &&
                    Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                    Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                   Pulsers.SequenceEqual(other.Pulsers) &&
-                   Receivers.SequenceEqual(other.Receivers) &&
+                   (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+                   (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) &&
                    TFMEnvelopeEnabled == other.TFMEnvelopeEnabled;
         }
 
