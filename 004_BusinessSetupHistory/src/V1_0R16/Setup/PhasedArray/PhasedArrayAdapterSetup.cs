@@ -18,10 +18,10 @@ namespace BusinessSetupHistory.V1_0R16.Setup.PhasedArray {
                 return true;
             }
 
-            // Model must not be null on this side, because its instance Equals is called. A null
-            // Model on the other side compares unequal. The connector lists are compared through
+            // Model may be null on either side, because the static string.Equals is called. A null
+            // Model equals only another null Model. The connector lists are compared through
             // Comparison.IsContentEqual.
-            return Model.Equals(other.Model) &&
+            return string.Equals(Model, other.Model) &&
                    Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                    Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
