@@ -28,7 +28,7 @@ namespace Minoza.BusinessCore.Setup
 
         public DataStorageType DataStorageType;
 
-        public Version Version = CurrentVersion;
+        public Version Version = new Version(CurrentVersion);
 
         #region Device setup
 

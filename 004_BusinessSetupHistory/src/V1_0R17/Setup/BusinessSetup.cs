@@ -132,7 +132,13 @@ namespace BusinessSetupHistory.V1_0R17.Setup
         /// <summary>
         /// Gets or sets the setup version
         /// </summary>
-        public Version Version = CurrentVersion;
+        public Version Version = new Version
+        {
+            Major = CurrentVersion.Major,
+            Minor = CurrentVersion.Minor,
+            Type = CurrentVersion.Type,
+            Build = CurrentVersion.Build
+        };
         
         /// <summary>
         /// Gets the ContextGroupSetup/ContextGroups
