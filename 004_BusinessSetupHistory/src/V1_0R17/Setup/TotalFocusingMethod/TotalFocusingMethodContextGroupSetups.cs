@@ -52,7 +52,9 @@ namespace BusinessSetupHistory.V1_0R17.Setup.TotalFocusingMethod
                                    && InspectionTechnique == other.InspectionTechnique
                                    && Math.Comparison.AreApproximatelyEqual(Gain, other.Gain)
                                    && HasAReferenceGain == other.HasAReferenceGain
-                                   && AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                                   && AreSameVelocities(SoundVelocities, other.SoundVelocities)
+                                   && Math.Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
+                                   && IsScattererDirectional == other.IsScattererDirectional;
 
             // ReferenceGain only counts when both groups have one; HasAReferenceGain already had
             // to match, so when neither has one ReferenceGain is ignored.
