@@ -26,9 +26,9 @@ namespace BusinessSetupHistory.V1_0R18.Setup.PhasedArray
             {
                 return true;
             }
-            // Model must be non-null on this side, because calling Equals on a null Model throws.
+            // Model is compared through string.Equals, so a null Model on either side is allowed.
             // Both connector lists are compared through IsContentEqual.
-            return (Model.Equals(other.Model) &&
+            return (string.Equals(Model, other.Model) &&
                     BaseUtil.Net.Collections.Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                     BaseUtil.Net.Collections.Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups));
         }
