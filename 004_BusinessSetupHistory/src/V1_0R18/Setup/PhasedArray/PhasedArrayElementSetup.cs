@@ -6,6 +6,7 @@ namespace BusinessSetupHistory.V1_0R18.Setup.PhasedArray
     /// One array element: an enabled flag, its number and its index on each of the two axes.
     /// Equality compares all four exactly.
     /// </summary>
+    [Serializable]
     public class PhasedArrayElementSetup : IEquatable<PhasedArrayElementSetup>
     {
         public bool Enabled;
