@@ -59,7 +59,9 @@ namespace BusinessSetupHistory.V1_0R18.Setup.TotalFocusingMethod
 							Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
 							Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
 							HasAReferenceGain == other.HasAReferenceGain &&
-							AreSameVelocities(SoundVelocities, other.SoundVelocities);
+							AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+							Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+							IsScattererDirectional == other.IsScattererDirectional;
 
 
 			// HasAReferenceGain must already match, so ReferenceGain counts only when both sides
