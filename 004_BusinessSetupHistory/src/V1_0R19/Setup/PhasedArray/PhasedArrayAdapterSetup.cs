@@ -18,9 +18,9 @@ namespace BusinessSetupHistory.V1_0R19.Setup.PhasedArray
         {
             if( other == null ) return false;
             if( ReferenceEquals(this, other) ) return true;
-            // Model must be non-null on this side, since Equals is called on it directly.
+            // Model may be null on either side, so it is compared through object.Equals.
             // Connector lists are compared through Comparison.IsContentEqual.
-            return this.Model.Equals(other.Model)
+            return object.Equals(this.Model, other.Model)
                 && Comparison.IsContentEqual(this.PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups)
                 && Comparison.IsContentEqual(this.ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
