@@ -629,6 +629,25 @@ namespace MinozaBusinessCore.Tests
         }
 
         [Fact]
+        public void AScattererMadeDirectionalChangesTheTotalFocusingMethodGroupSetup()
+        {
+            using (var core = CreateBusinessCore())
+            {
+                var device = core.Devices.Items[0];
+                var paGroup = ConfigureProbe(device, onWedge: true, out _);
+                var probeAssembly = paGroup.ProbeAssemblyIdentifier;
+                device.ContextGroups.RemoveGroup(paGroup.ID);
+                var group = (TotalFocusingMethodContextGroup)device.ContextGroups.CreateContextGroup(1, probeAssembly, Technology.FullMatrixCaptureUltrasound);
+
+                // A setup comparison (the setup-changed check) sees the change (it saw none).
+                var before = core.ExtractSetup();
+                Assert.Equal(before, core.ExtractSetup());
+                group.IsScattererDirectional.Value = true;
+                Assert.NotEqual(before, core.ExtractSetup());
+            }
+        }
+
+        [Fact]
         public void ALawFileReadsBackWithTheSameLaws_OneWithMoreElementsThanTheProbeIsRefused()
         {
             using (var core = CreateBusinessCore())

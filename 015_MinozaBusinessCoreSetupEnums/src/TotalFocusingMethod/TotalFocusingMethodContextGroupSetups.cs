@@ -229,6 +229,8 @@ namespace Minoza.BusinessCore.Setup.TotalFocusingMethod
                 && InspectionTechnique == other.InspectionTechnique
                 && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                 && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
+                && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
+                && IsScattererDirectional == other.IsScattererDirectional
                 && HasAReferenceGain == other.HasAReferenceGain
                 && AreSameVelocities(SoundVelocities, other.SoundVelocities)
                 && ComplianceSetup.Equals(other.ComplianceSetup)

@@ -107,6 +107,8 @@ namespace BusinessSetupHistory.V1_0R19.Setup.TotalFocusingMethod
                          && this.InspectionTechnique == other.InspectionTechnique
                          && Comparison.AreApproximatelyEqual(this.Gain, other.Gain)
                          && Comparison.AreApproximatelyEqual(this.SoftGain, other.SoftGain)
+                         && Comparison.AreApproximatelyEqual(this.ScattererAngle, other.ScattererAngle)
+                         && this.IsScattererDirectional == other.IsScattererDirectional
                          && this.HasAReferenceGain == other.HasAReferenceGain
                          && AreSameVelocities(this.SoundVelocities, other.SoundVelocities);
 
