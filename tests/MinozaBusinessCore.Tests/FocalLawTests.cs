@@ -609,27 +609,7 @@ namespace MinozaBusinessCore.Tests
         }
 
         [Fact]
-        public void ATotalFocusingMethodGroupFollowsAShearVelocityEditedAfterItsMaterialIsSetAgain()
-        {
-            using (var core = CreateBusinessCore())
-            {
-                var device = core.Devices.Items[0];
-                var paGroup = ConfigureProbe(device, onWedge: true, out _);
-                var probeAssembly = paGroup.ProbeAssemblyIdentifier;
-                device.ContextGroups.RemoveGroup(paGroup.ID);
-                var group = (TotalFocusingMethodContextGroup)device.ContextGroups.CreateContextGroup(1, probeAssembly, Technology.FullMatrixCaptureUltrasound);
-                group.SetWaveTypes(new[] { WaveType.Shear }, new[] { WaveType.Shear });
-
-                // The specimen's material is set again, as on every specimen change, and then the
-                // shear velocity is edited: the calculator gets the new velocity.
-                group.SetMaterial(group.Specimen.GetPart().MaterialClass);
-                group.Velocities[WaveType.Shear].TotalVelocity.Value = 3000;
-                Assert.Equal(3000, group.CalculatorParameters.TfmSetup.SpecimenInformations.TransverseVelocity, 6);
-            }
-        }
-
-        [Fact]
-        public void AScattererMadeDirectionalChangesTheTotalFocusingMethodGroupSetup()
+        public void ATotalFocusingMethodGroupsSetupSeesADirectionalScatterer_ItsCalculatorAShearVelocityEditedAfterItsMaterialIsSetAgain()
         {
             using (var core = CreateBusinessCore())
             {
@@ -644,6 +624,14 @@ namespace MinozaBusinessCore.Tests
                 Assert.Equal(before, core.ExtractSetup());
                 group.IsScattererDirectional.Value = true;
                 Assert.NotEqual(before, core.ExtractSetup());
+
+                group.SetWaveTypes(new[] { WaveType.Shear }, new[] { WaveType.Shear });
+
+                // The specimen's material is set again, as on every specimen change, and then the
+                // shear velocity is edited: the calculator gets the new velocity.
+                group.SetMaterial(group.Specimen.GetPart().MaterialClass);
+                group.Velocities[WaveType.Shear].TotalVelocity.Value = 3000;
+                Assert.Equal(3000, group.CalculatorParameters.TfmSetup.SpecimenInformations.TransverseVelocity, 6);
             }
         }
 

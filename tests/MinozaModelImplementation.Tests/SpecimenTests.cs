@@ -190,7 +190,7 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
-        public void OnAnAxialPipeThePairsSeparationIsTheArcBetweenEntryPointsWhoseBeamsCrossAtTheDepth()
+        public void OnAnAxialPipeThePairsSeparationIsTheArcBetweenEntryPointsWhoseBeamsCrossAtTheDepth_OnABarTooThinItStaysANumber()
         {
             using (var environment = new ModelEnvironment())
             {
@@ -211,24 +211,9 @@ namespace MinozaModelImplementation.Tests
                 // By hand, 2R (asin(R sin a / (R - x)) - a) = 200 (asin(70.711 / 86.8) - 0.785398)
                 // = 200 (0.952107 - 0.785398) = 33.342 mm of arc.
                 Assert.Equal(33.342, assembly.ProbeSeparation.Value, 3);
-            }
-        }
 
-        [Fact]
-        public void OnAnAxialBarTooThinForTheDefaultCrossingDepthThePairsSeparationStaysANumber()
-        {
-            using (var environment = new ModelEnvironment())
-            {
-                // The same pair on a 45° wedge, then an axial bar of 100 mm: the default 66 % of the
-                // 50 mm radius is 33 mm, which a 45° beam never reaches (50 sin 45° / 17 > 1).
-                var assembly = environment.Controller.Devices.Items[0].ConventionalTechnology.Connector.AddProbeAssembly();
-                assembly.HasReceiver = true;
-                var sources = environment.Controller.ProbeSources;
-                var wedge = sources.ProbeFactory.CreateEditable(new Minoza.Model.Probe.ProbeKey(Minoza.Model.Probe.ProbeKeyType.Wedge, "W45", "W01", "1", "", "", Minoza.Model.Probe.ProbeConfigurationType.SingleElement));
-                wedge.SingleElementWedge.Angle.Value = 45;
-                sources.UserSource.Add(wedge);
-                assembly.Pulser.ConfiguredWedge.Value = sources.UserSource[wedge.ProbeKey];
-                var specimen = environment.Controller.Specimen;
+                // An axial bar of 100 mm: the default 66 % of the 50 mm radius is 33 mm, which a
+                // 45° beam never reaches (50 sin 45° / 17 > 1); the separation stays a number.
                 specimen.SetSpecimenType(PartType.Bar, ScanOrientation.Axial, false, false);
                 specimen.Bar.ScanOrientation.Value = ScanOrientation.Axial;
                 specimen.Bar.Diameter.Value = 100;
