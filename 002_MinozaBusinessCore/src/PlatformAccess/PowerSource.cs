@@ -122,15 +122,7 @@ namespace Minoza.BusinessCore.PlatformAccess
                 _onWarningLevel += value;
 
                 // A handler attached after a critical level was already reported still receives it.
-                if (_hsgPowerSource.GetPowerEventLevel() == HALServiceGatewayBridge.EventLevel.CriticalOperation)
-                {
-                    value?.Invoke(this, new PlatformErrorEventArgs(PlatformError.LowBattery));
-                }
-
-                if (_hsgPowerSource.GetTemperatureEventLevel() == HALServiceGatewayBridge.EventLevel.CriticalOperation)
-                {
-                    value?.Invoke(this, new PlatformErrorEventArgs(PlatformError.HotBattery));
-                }
+                RaiseCriticalLevels(value);
             }
 
             remove
@@ -261,16 +253,21 @@ namespace Minoza.BusinessCore.PlatformAccess
                 $"Charge: {_hsgPowerSource.GetPowerEventLevel()}, " +
                 $"BatteriesTemperature: {_hsgPowerSource.GetTemperatureEventLevel()}", nameof(ValidateWarningEventLevel));
 
+            RaiseCriticalLevels(_onWarningLevel);
+        }
+
+        private void RaiseCriticalLevels(EventHandler<PlatformErrorEventArgs> handler)
+        {
             // Charge and temperature are checked independently, so both warnings can fire in one
             // update.
             if (_hsgPowerSource.GetPowerEventLevel() == HALServiceGatewayBridge.EventLevel.CriticalOperation)
             {
-                _onWarningLevel?.Invoke(this, new PlatformErrorEventArgs(PlatformError.LowBattery));
+                handler?.Invoke(this, new PlatformErrorEventArgs(PlatformError.LowBattery));
             }
 
             if (_hsgPowerSource.GetTemperatureEventLevel() == HALServiceGatewayBridge.EventLevel.CriticalOperation)
             {
-                _onWarningLevel?.Invoke(this, new PlatformErrorEventArgs(PlatformError.HotBattery));
+                handler?.Invoke(this, new PlatformErrorEventArgs(PlatformError.HotBattery));
             }
         }
 

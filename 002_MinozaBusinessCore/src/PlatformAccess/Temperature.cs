@@ -51,11 +51,7 @@ namespace Minoza.BusinessCore.PlatformAccess
             add
             {
                 _onWarningLevel += value;
-
-                if (_hsgDeviceTemperature.GetDeviceTemperatureEventLevel() == HALServiceGatewayBridge.EventLevel.CriticalOperation)
-                {
-                    value?.Invoke(this, new PlatformErrorEventArgs(PlatformError.HotDevice));
-                }
+                RaiseCriticalLevel(value);
             }
 
             remove
@@ -123,9 +119,14 @@ namespace Minoza.BusinessCore.PlatformAccess
 
             // The hardware level is read twice, once for the log and once here, so the two can
             // differ if it changes between the calls.
+            RaiseCriticalLevel(_onWarningLevel);
+        }
+
+        private void RaiseCriticalLevel(EventHandler<PlatformErrorEventArgs> handler)
+        {
             if (_hsgDeviceTemperature.GetDeviceTemperatureEventLevel() == HALServiceGatewayBridge.EventLevel.CriticalOperation)
             {
-                _onWarningLevel?.Invoke(this, new PlatformErrorEventArgs(PlatformError.HotDevice));
+                handler?.Invoke(this, new PlatformErrorEventArgs(PlatformError.HotDevice));
             }
         }
     }
