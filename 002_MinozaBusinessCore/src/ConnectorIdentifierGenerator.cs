@@ -127,6 +127,18 @@ namespace Minoza.BusinessCore
         }
 
         /// <summary>
+        /// Moves the generator to the id only when it is the highest id registered this way.
+        /// </summary>
+        private static void SetCurrentIfHighest(IdGenerator<uint> generator, ref uint? highestSetIdentifier, uint id)
+        {
+            if (!highestSetIdentifier.HasValue || id > highestSetIdentifier.Value)
+            {
+                generator.SetCurrent(id);
+                highestSetIdentifier = id;
+            }
+        }
+
+        /// <summary>
         /// Registers an id that already exists and moves the matching generator's current value
         /// forward to it when it is the highest id registered this way, so later GetNext calls
         /// continue after the highest such id.
@@ -140,31 +152,19 @@ namespace Minoza.BusinessCore
                 // Created before SetCurrent so that a duplicate id throws without moving the
                 // generator.
                 var conventionalRootConnectorIdentifier = CreateConventionalRootConnectorIdentifier(id, debugName, callerMemberName, callerFilePath, lineNumber);
-                if (!_highestSetConventionalRootIdentifier.HasValue || id > _highestSetConventionalRootIdentifier.Value)
-                {
-                    _rootConventionalConnectorIdGenerator.SetCurrent(id);
-                    _highestSetConventionalRootIdentifier = id;
-                }
+                SetCurrentIfHighest(_rootConventionalConnectorIdGenerator, ref _highestSetConventionalRootIdentifier, id);
                 return conventionalRootConnectorIdentifier;
             }
             if (_lowerPhasedArrayRootIdentifierLimit <= id && id <= _upperPhasedArrayRootIdentifierLimit)
             {
                 var phasedArrayRootConnectorIdentifier = CreatePhasedArrayRootConnectorIdentifier(id, debugName, callerMemberName, callerFilePath, lineNumber);
-                if (!_highestSetPhasedArrayRootIdentifier.HasValue || id > _highestSetPhasedArrayRootIdentifier.Value)
-                {
-                    _rootPhasedArrayConnectorIdGenerator.SetCurrent(id);
-                    _highestSetPhasedArrayRootIdentifier = id;
-                }
+                SetCurrentIfHighest(_rootPhasedArrayConnectorIdGenerator, ref _highestSetPhasedArrayRootIdentifier, id);
                 return phasedArrayRootConnectorIdentifier;
             }
             if (_lowerChildIdentifierLimit <= id && id <= _upperChildIdentifierLimit)
             {
                 var childConnectorIdentifier = CreateChildConnectorIdentifier(id, debugName, callerMemberName, callerFilePath, lineNumber);
-                if (!_highestSetChildIdentifier.HasValue || id > _highestSetChildIdentifier.Value)
-                {
-                    _childConnectorIdGenerator.SetCurrent(id);
-                    _highestSetChildIdentifier = id;
-                }
+                SetCurrentIfHighest(_childConnectorIdGenerator, ref _highestSetChildIdentifier, id);
                 return childConnectorIdentifier;
             }
             // The message reports one span for both root ranges, from the lowest conventional to

@@ -181,11 +181,7 @@ namespace Minoza.BusinessCore
                                                                                   callerMemberName,
                                                                                   callerFilePath,
                                                                                   lineNumber);
-                if (!_highestSetConventionalRootIdentifier.HasValue || id > _highestSetConventionalRootIdentifier.Value)
-                {
-                    _rootConventionalConnectorIdGenerator.SetCurrent(id);
-                    _highestSetConventionalRootIdentifier = id;
-                }
+                SetCurrentIfHighest(_rootConventionalConnectorIdGenerator, ref _highestSetConventionalRootIdentifier, id);
                 return connectorId;
             }
 
@@ -196,11 +192,7 @@ namespace Minoza.BusinessCore
                     callerMemberName,
                     callerFilePath,
                     lineNumber);
-                if (!_highestSetPhasedArrayRootIdentifier.HasValue || id > _highestSetPhasedArrayRootIdentifier.Value)
-                {
-                    _rootPhasedArrayConnectorIdGenerator.SetCurrent(id);
-                    _highestSetPhasedArrayRootIdentifier = id;
-                }
+                SetCurrentIfHighest(_rootPhasedArrayConnectorIdGenerator, ref _highestSetPhasedArrayRootIdentifier, id);
                 return connectorId;
             }
 
@@ -211,11 +203,7 @@ namespace Minoza.BusinessCore
                                                                        callerMemberName,
                                                                        callerFilePath,
                                                                        lineNumber);
-                if (!_highestSetChildIdentifier.HasValue || id > _highestSetChildIdentifier.Value)
-                {
-                    _childConnectorIdGenerator.SetCurrent(id);
-                    _highestSetChildIdentifier = id;
-                }
+                SetCurrentIfHighest(_childConnectorIdGenerator, ref _highestSetChildIdentifier, id);
                 return connectorId;
             }
 
@@ -225,6 +213,18 @@ namespace Minoza.BusinessCore
             txt += string.Format(" and {0} for a root Connectoridentifier or between {1}", _upperPhasedArrayRootIdentifierLimit, _lowerChildIdentifierLimit);
             txt += string.Format(" and {0} for a child ConnectorIdentifier.", _upperChildIdentifierLimit);
             throw new ArgumentException(txt);
+        }
+
+        /// <summary>
+        /// Moves the generator to the id only when it is the highest id registered this way.
+        /// </summary>
+        private static void SetCurrentIfHighest(IdGenerator<uint> generator, ref uint? highestSetIdentifier, uint id)
+        {
+            if (!highestSetIdentifier.HasValue || id > highestSetIdentifier.Value)
+            {
+                generator.SetCurrent(id);
+                highestSetIdentifier = id;
+            }
         }
 
         /// <summary>
