@@ -130,15 +130,8 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
 
         private static ConfigurationBase GetMultiContextCScanEnvelopeMatchingConfiguration(ulong configurationNumber, OutputParameters multiContextCScanEnvelopeParameters)
         {
-            BunchedCScanDataCollectionByContext envelopeData = GetEnvelopeData(multiContextCScanEnvelopeParameters);
-            // Fast path: the collections were already built for this configuration number, so the
-            // cached object is reused while the pipeline still holds that same object for it.
-            if (multiContextCScanEnvelopeParameters.LastUpdatedConfiguration != null && envelopeData != null && envelopeData.ConfigurationNumber == configurationNumber
-                && multiContextCScanEnvelopeParameters.PipelineConfigurations.TryGet(configurationNumber, out ConfigurationBase cachedConfiguration)
-                && ReferenceEquals(cachedConfiguration, multiContextCScanEnvelopeParameters.LastUpdatedConfiguration))
-            {
-                return multiContextCScanEnvelopeParameters.LastUpdatedConfiguration;
-            }
+            // The pipeline's object is always looked up, so a configuration replaced under the same
+            // number is never taken from the cache.
             return !multiContextCScanEnvelopeParameters.PipelineConfigurations.TryGet(configurationNumber, out ConfigurationBase matchingConfiguration)
                 ? null
                 : matchingConfiguration;

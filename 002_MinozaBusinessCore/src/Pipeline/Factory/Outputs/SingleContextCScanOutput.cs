@@ -394,16 +394,6 @@ namespace Minoza.BusinessCore.Pipeline.Factory.Outputs
                 return null;
             }
 
-            // The cached total-focusing configuration is returned only when the pipeline still
-            // holds the same object for this number.
-            if (outputParameters.LastUpdatedTotalFocusingMethodConfiguration != null &&
-                outputParameters.BunchedCScanDataCollectionByContext != null &&
-                outputParameters.BunchedCScanDataCollectionByContext.ConfigurationNumber == configurationNumber &&
-                foundConfiguration == outputParameters.LastUpdatedTotalFocusingMethodConfiguration)
-            {
-                return outputParameters.LastUpdatedTotalFocusingMethodConfiguration;
-            }
-
             return foundConfiguration as TotalFocusingMethodConfiguration;
         }
 
