@@ -125,6 +125,18 @@ namespace MinozaBusinessCore.Tests
         }
 
         /// <summary>
+        /// The probe of <see cref="ConfigureProbe"/> on its wedge, under a TFM group that takes the
+        /// place of the phased array group (a TFM group does not coexist with one).
+        /// </summary>
+        private static TotalFocusingMethodContextGroup CreateTotalFocusingMethodGroup(IDevice device)
+        {
+            var paGroup = ConfigureProbe(device, onWedge: true, out _);
+            var probeAssembly = paGroup.ProbeAssemblyIdentifier;
+            device.ContextGroups.RemoveGroup(paGroup.ID);
+            return (TotalFocusingMethodContextGroup)device.ContextGroups.CreateContextGroup(1, probeAssembly, Technology.FullMatrixCaptureUltrasound);
+        }
+
+        /// <summary>
         /// The program's instrument, its group's probe taken from the user catalog as a user adds
         /// it there: a 16-element, 0.6 mm pitch linear array, in contact or on the wedge the given
         /// action edits (a new catalog wedge, in mm and degrees).
@@ -407,12 +419,7 @@ namespace MinozaBusinessCore.Tests
         {
             using (var core = CreateBusinessCore())
             {
-                var device = core.Devices.Items[0];
-                var paGroup = ConfigureProbe(device, onWedge: true, out _);
-                var probeAssembly = paGroup.ProbeAssemblyIdentifier;
-                // A TFM group does not coexist with a phased array group.
-                device.ContextGroups.RemoveGroup(paGroup.ID);
-                var group = (TotalFocusingMethodContextGroup)device.ContextGroups.CreateContextGroup(1, probeAssembly, Technology.FullMatrixCaptureUltrasound);
+                var group = CreateTotalFocusingMethodGroup(core.Devices.Items[0]);
 
                 var zone = group.ComputationZone;
                 zone.IndexOffsetMinimum.Value = 0.005;
@@ -613,11 +620,7 @@ namespace MinozaBusinessCore.Tests
         {
             using (var core = CreateBusinessCore())
             {
-                var device = core.Devices.Items[0];
-                var paGroup = ConfigureProbe(device, onWedge: true, out _);
-                var probeAssembly = paGroup.ProbeAssemblyIdentifier;
-                device.ContextGroups.RemoveGroup(paGroup.ID);
-                var group = (TotalFocusingMethodContextGroup)device.ContextGroups.CreateContextGroup(1, probeAssembly, Technology.FullMatrixCaptureUltrasound);
+                var group = CreateTotalFocusingMethodGroup(core.Devices.Items[0]);
 
                 // A setup comparison (the setup-changed check) sees the change (it saw none).
                 var before = core.ExtractSetup();
