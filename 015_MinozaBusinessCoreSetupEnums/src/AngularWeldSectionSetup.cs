@@ -50,7 +50,8 @@ namespace Minoza.BusinessCore.Setup
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			// Equality is approximate, so a constant keeps hash codes equal for equal objects.
+			return 0;
 		}
 	}
 }

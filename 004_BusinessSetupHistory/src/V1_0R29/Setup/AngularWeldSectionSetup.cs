@@ -24,7 +24,8 @@ namespace BusinessSetupHistory.V1_0R29.Setup
         /// </summary>
         public override bool Equals(object other) => Equals(other as AngularWeldSectionSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+        public override int GetHashCode() => 0;
 
         public double Angle;
         public double Height;

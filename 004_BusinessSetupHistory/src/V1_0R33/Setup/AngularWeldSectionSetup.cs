@@ -53,7 +53,8 @@ namespace BusinessSetupHistory.V1_0R33.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         #endregion

@@ -34,7 +34,8 @@ namespace BusinessSetupHistory.V1_0R38.Setup
 
         public override bool Equals(object other) => Equals(other as AngularWeldSectionSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+        public override int GetHashCode() => 0;
         #endregion
     }
 }

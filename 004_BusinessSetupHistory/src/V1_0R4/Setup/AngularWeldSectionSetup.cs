@@ -30,6 +30,7 @@ namespace BusinessSetupHistory.V1_0R4.Setup
         }
 
         public override bool Equals(object other) { return Equals(other as AngularWeldSectionSetup); }
-        public override int GetHashCode() { return base.GetHashCode(); }
+        // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+        public override int GetHashCode() { return 0; }
     }
 }

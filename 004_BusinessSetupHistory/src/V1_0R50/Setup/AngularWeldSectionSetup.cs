@@ -50,7 +50,8 @@ namespace BusinessSetupHistory.V1_0R50.Setup
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			// Equality is approximate, so a constant keeps hash codes equal for equal objects.
+			return 0;
 		}
 	}
 }

@@ -36,7 +36,8 @@ namespace BusinessSetupHistory.V1_0R8.Setup
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
     }
 }
