@@ -12,12 +12,12 @@ namespace BusinessSetupHistory.V1_0R2.Setup
         #region IEquatable implementation
 
         /// <summary>
-        /// The argument is dereferenced without a null check. The four scan values use the 1e-14
+        /// A null argument is never equal. The four scan values use the 1e-14
         /// tolerance.
         /// </summary>
         public bool Equals(DataAreaSetup other)
         {
-            return
+            return other != null &&
                 (Comparison.AreApproximatelyEqual(ScanStart, other.ScanStart, 1e-14) &&
                 Comparison.AreApproximatelyEqual(ScanEnd, other.ScanEnd, 1e-14) &&
                 Comparison.AreApproximatelyEqual(ScanPosition, other.ScanPosition, 1e-14) &&
