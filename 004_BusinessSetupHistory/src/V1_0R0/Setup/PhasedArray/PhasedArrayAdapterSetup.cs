@@ -6,8 +6,8 @@ using BusinessSetupHistory.V1_0R0.Setup.Conventional;
 namespace BusinessSetupHistory.V1_0R0.Setup.PhasedArray
 {
     /// <summary>
-    /// Model must be non-null on this instance, because Equals calls Model.Equals directly.
-    /// Comparison here is the collections helper imported above.
+    /// Model may be null on either side; two null Models count as equal. Comparison here is the
+    /// collections helper imported above.
     /// </summary>
     public class PhasedArrayAdapterSetup : IEquatable<PhasedArrayAdapterSetup>
     {
@@ -21,7 +21,7 @@ namespace BusinessSetupHistory.V1_0R0.Setup.PhasedArray
         {
             if (other is null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
-            return Model.Equals(other.Model) &&
+            return string.Equals(Model, other.Model) &&
                 Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                 Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }

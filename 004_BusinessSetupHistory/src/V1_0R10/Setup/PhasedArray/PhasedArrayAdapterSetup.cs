@@ -23,9 +23,9 @@ namespace BusinessSetupHistory.V1_0R10.Setup.PhasedArray
                 return true;
             }
 
-            // Model must be set on this instance or Model.Equals throws. A null Model on the other
-            // side only gives false. Both connector lists go through Comparison.IsContentEqual.
-            return Model.Equals(other.Model) &&
+            // Model may be null on either side; two null Models count as equal. Both connector
+            // lists go through Comparison.IsContentEqual.
+            return string.Equals(Model, other.Model) &&
                    Comparison.IsContentEqual(this.PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                    Comparison.IsContentEqual(this.ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }

@@ -31,9 +31,8 @@ namespace BusinessSetupHistory.V1_0R11.Setup.PhasedArray
                 return true;
             }
 
-            // Model must not be null on this instance, because its Equals is called directly. A
-            // null other.Model just gives false.
-            return Model.Equals(other.Model) &&
+            // Model may be null on either side; two null Models count as equal.
+            return string.Equals(Model, other.Model) &&
                    Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                    Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }

@@ -31,9 +31,8 @@ namespace BusinessSetupHistory.V1_0R12.Setup.PhasedArray
                 return true;
             }
 
-            // Model must be non-null on this side, because the instance Equals call throws
-            // otherwise.
-            return Model.Equals(other.Model) && Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) && Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
+            // Model may be null on either side; two null Models count as equal.
+            return string.Equals(Model, other.Model) && Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) && Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
 
         public override bool Equals(object other)

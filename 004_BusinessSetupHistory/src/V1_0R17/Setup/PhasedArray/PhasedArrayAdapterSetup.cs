@@ -26,9 +26,8 @@ namespace BusinessSetupHistory.V1_0R17.Setup.PhasedArray
                 return true;
             }
 
-            // Model is dereferenced directly, so a null Model on this side throws
-            // NullReferenceException.
-            return Model.Equals(other.Model) &&
+            // Model may be null on either side; two null Models count as equal.
+            return string.Equals(Model, other.Model) &&
                    PhasedArrayConnectorSetups.IsContentEqual(other.PhasedArrayConnectorSetups) &&
                    ConventionalConnectorSetups.IsContentEqual(other.ConventionalConnectorSetups);
         }

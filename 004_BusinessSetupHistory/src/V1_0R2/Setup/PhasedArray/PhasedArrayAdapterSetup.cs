@@ -38,10 +38,10 @@ namespace BusinessSetupHistory.V1_0R2.Setup.PhasedArray
                 return true;
             }
 
-            // Model must be non-null on this instance, or this throws NullReferenceException. A
-            // null other.Model just gives false. Model is compared exactly and is case-sensitive.
+            // A null Model on either side equals only another null Model. Model is compared exactly
+            // and is case-sensitive.
             // Both connector lists go through Comparison.IsContentEqual.
-            return Model.Equals(other.Model) && Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups)
+            return string.Equals(Model, other.Model) && Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups)
                                              && Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
 

@@ -23,9 +23,8 @@ namespace BusinessSetupHistory.V1_0R23.Setup.PhasedArray
                 return true;
             }
 
-            // Model must be non-null on this side, because Model.Equals is an instance call. A
-            // null Model on other simply gives false.
-            return Model.Equals(other.Model) &&
+            // Model may be null on either side; two null Models count as equal.
+            return string.Equals(Model, other.Model) &&
                    Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                    Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }

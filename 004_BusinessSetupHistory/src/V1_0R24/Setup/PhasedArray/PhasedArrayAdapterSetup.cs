@@ -27,9 +27,8 @@ namespace BusinessSetupHistory.V1_0R24.Setup.PhasedArray
                 return true;
             }
 
-            // Model must be non-null on this instance, otherwise the comparison throws
-            // NullReferenceException.
-            return Model.Equals(other.Model) &&
+            // Model may be null on either side; two null Models count as equal.
+            return string.Equals(Model, other.Model) &&
                    Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                    Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }

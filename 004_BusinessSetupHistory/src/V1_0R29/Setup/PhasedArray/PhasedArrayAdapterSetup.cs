@@ -17,8 +17,8 @@ namespace BusinessSetupHistory.V1_0R29.Setup.PhasedArray
         public List<ConventionalConnectorSetup> ConventionalConnectorSetups = new List<ConventionalConnectorSetup>();
 
         /// <summary>
-        /// Model must be non-null on this object; a null other.Model gives false. The connector
-        /// lists are compared through the Collections Comparison helper, not SequenceEqual.
+        /// Model may be null on either side; two null Models count as equal. The connector lists
+        /// are compared through the Collections Comparison helper, not SequenceEqual.
         /// </summary>
         public bool Equals(PhasedArrayAdapterSetup other)
         {
@@ -28,7 +28,7 @@ namespace BusinessSetupHistory.V1_0R29.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            return Model.Equals(other.Model) &&
+            return string.Equals(Model, other.Model) &&
                    Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                    Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }

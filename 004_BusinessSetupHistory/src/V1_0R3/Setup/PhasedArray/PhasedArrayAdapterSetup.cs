@@ -21,9 +21,9 @@ namespace BusinessSetupHistory.V1_0R3.Setup.PhasedArray
             {
                 return true;
             }
-            // Model's own Equals is called, so this Model must be non-null; a null other.Model
-            // gives false. Both connector lists go through Comparison.IsContentEqual.
-            return Model.Equals(other.Model) &&
+            // Model may be null on either side; two null Models count as equal. Both connector
+            // lists go through Comparison.IsContentEqual.
+            return string.Equals(Model, other.Model) &&
                 Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                 Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }

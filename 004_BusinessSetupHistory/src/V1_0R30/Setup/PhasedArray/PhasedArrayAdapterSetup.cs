@@ -31,9 +31,8 @@ namespace BusinessSetupHistory.V1_0R30.Setup.PhasedArray
                 return true;
             }
 
-            // Model must not be null here, since Model.Equals is called on it; a null Model on
-            // other just gives false.
-            return Model.Equals(other.Model)
+            // Model may be null on either side; two null Models count as equal.
+            return string.Equals(Model, other.Model)
                    && Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups)
                    && Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }

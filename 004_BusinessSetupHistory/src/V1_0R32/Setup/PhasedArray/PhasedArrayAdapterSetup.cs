@@ -29,9 +29,9 @@ namespace BusinessSetupHistory.V1_0R32.Setup.PhasedArray
             if (ReferenceEquals(this, other))
             { return true; }
 
-            // Model must not be null on this side, because its instance Equals is called.
-            // Connector lists are compared through Comparison.IsContentEqual.
-            return Model.Equals(other.Model) &&
+            // Model may be null on either side; two null Models count as equal. Connector lists are
+            // compared through Comparison.IsContentEqual.
+            return string.Equals(Model, other.Model) &&
                    Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                    Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }

@@ -21,9 +21,9 @@ namespace BusinessSetupHistory.V1_0R33.Setup.PhasedArray {
         return true;
       }
 
-      // Model must not be null on this instance. Connector lists are compared through
-      // Comparison.IsContentEqual.
-      return this.Model.Equals(other.Model) &&
+      // Model may be null on either side; two null Models count as equal. Connector lists are
+      // compared through Comparison.IsContentEqual.
+      return string.Equals(this.Model, other.Model) &&
              Comparison.IsContentEqual(this.PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
              Comparison.IsContentEqual(this.ConventionalConnectorSetups, other.ConventionalConnectorSetups);
     }

@@ -30,9 +30,9 @@ namespace BusinessSetupHistory.V1_0R35.Setup.PhasedArray
                 return true;
             }
 
-            // Model.Equals is called on this side, so Model must be non-null here. The connector
-            // lists are compared with Comparison.IsContentEqual.
-            return Model.Equals(other.Model)
+            // Model may be null on either side; two null Models count as equal. The connector lists
+            // are compared with Comparison.IsContentEqual.
+            return string.Equals(Model, other.Model)
                 && Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups)
                 && Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }

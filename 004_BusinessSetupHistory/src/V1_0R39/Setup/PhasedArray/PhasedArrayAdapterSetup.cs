@@ -6,8 +6,8 @@ using BusinessSetupHistory.V1_0R39.Setup.Conventional;
 namespace BusinessSetupHistory.V1_0R39.Setup.PhasedArray
 {
     /// <summary>
-    /// Adapter equality is order-sensitive on both connector lists. Model must be non-null on this
-    /// instance because Model.Equals is called on it.
+    /// Adapter equality is order-sensitive on both connector lists. Model may be null on either
+    /// side; two null Models count as equal.
     /// </summary>
     public class PhasedArrayAdapterSetup : IEquatable<PhasedArrayAdapterSetup>
     {
@@ -20,9 +20,8 @@ namespace BusinessSetupHistory.V1_0R39.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Throws NullReferenceException when this.Model is null. A null other.Model simply
-            // compares unequal.
-            return (Model.Equals(other.Model))
+            // Model may be null on either side; two null Models count as equal.
+            return (string.Equals(Model, other.Model))
                    && PhasedArrayConnectorSetups.SequenceEqual(other.PhasedArrayConnectorSetups)
                    && ConventionalConnectorSetups.SequenceEqual(other.ConventionalConnectorSetups);
         }

@@ -36,9 +36,9 @@ namespace BusinessSetupHistory.V1_0R46.Setup.PhasedArray
 				return true; // same reference is the same object => No need to test further
 			}
 
-			// Model must be non-null on this instance, and a null Model on the other side gives
-			// false. Both connector lists must be non-null and match in order.
-			return Model.Equals( other.Model ) &&
+			// Model may be null on either side; two null Models count as equal. Both connector
+			// lists must be non-null and match in order.
+			return string.Equals( Model, other.Model ) &&
 			       ( PhasedArrayConnectorSetups.SequenceEqual( other.PhasedArrayConnectorSetups ) ) &&
 			       ( ConventionalConnectorSetups.SequenceEqual( other.ConventionalConnectorSetups ) );
 		}

@@ -22,9 +22,9 @@ namespace BusinessSetupHistory.V1_0R8.Setup.PhasedArray
                 return true;
             }
 
-            // Model must be non-null on this side, or Model.Equals throws. A null other.Model
-            // simply compares unequal. Both connector lists go through Comparison.IsContentEqual.
-            return Model.Equals(other.Model) &&
+            // Model may be null on either side; two null Models count as equal. Both connector
+            // lists go through Comparison.IsContentEqual.
+            return string.Equals(Model, other.Model) &&
                    Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                    Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
