@@ -5,8 +5,8 @@ using BaseUtil.Net.Math;
 namespace BusinessSetupHistory.V1_0R0.Setup.PhasedArray
 {
     /// <summary>
-    /// Model and Serie must be non-null on this instance, because they are dereferenced directly.
-    /// SerialNumber and Housing may be null.
+    /// Model, Serie and Elements may be null on either side; two nulls count as equal. SerialNumber
+    /// and Housing may be null.
     /// </summary>
     public class PhasedArrayTransducerSetup : IEquatable<PhasedArrayTransducerSetup>
     {
@@ -34,8 +34,8 @@ namespace BusinessSetupHistory.V1_0R0.Setup.PhasedArray
         {
             if (other is null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
-            return Model.Equals(other.Model) &&
-                Serie.Equals(other.Serie) &&
+            return string.Equals(Model, other.Model) &&
+                string.Equals(Serie, other.Serie) &&
                 Equals(SerialNumber, other.SerialNumber) &&
                 ProgrammationDate.Equals(other.ProgrammationDate) &&
                 Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&

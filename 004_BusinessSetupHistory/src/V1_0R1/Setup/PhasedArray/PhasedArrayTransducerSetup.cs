@@ -32,12 +32,12 @@ namespace BusinessSetupHistory.V1_0R1.Setup.PhasedArray
                 return true;
             }
 
-            // Model and Serie are called on this instance, so they must not be null here.
-            // SerialNumber and Housing accept null on either side. DateTime equality compares
-            // ticks only, so Kind is ignored. Frequency and Elevation use a 1E-14 tolerance. Full
-            // names keep apart the two comparers that share the name Comparison.
-            return Model.Equals(other.Model) &&
-                   Serie.Equals(other.Serie) &&
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing accept null on either side. DateTime equality compares ticks
+            // only, so Kind is ignored. Frequency and Elevation use a 1E-14 tolerance. Full names
+            // keep apart the two comparers that share the name Comparison.
+            return string.Equals(Model, other.Model) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    ProgrammationDate.Equals(other.ProgrammationDate) &&
                    BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1E-14) &&

@@ -70,13 +70,12 @@ namespace BusinessSetupHistory.V1_0R14.Setup.PhasedArray
       if (ReferenceEquals(this, other))
         return true;
 
-      // Model and Serie have Equals called on them directly, so they must be non-null on this
-      // instance or comparison throws. SerialNumber below uses the static form and accepts null on
-      // either side.
-      if (!Model.Equals(other.Model))
+      // Model, Serie and Elements may be null on either side; two nulls count as equal.
+      // SerialNumber below uses the static form and accepts null on either side.
+      if (!string.Equals(Model, other.Model))
         return false;
 
-      if (!Serie.Equals(other.Serie))
+      if (!string.Equals(Serie, other.Serie))
         return false;
 
       if (!Equals(SerialNumber, other.SerialNumber))
@@ -98,8 +97,8 @@ namespace BusinessSetupHistory.V1_0R14.Setup.PhasedArray
       if (!Equals(SecondaryAxis, other.SecondaryAxis))
         return false;
 
-      // Element order matters, and both lists must be non-null.
-      if (!Elements.SequenceEqual(other.Elements))
+      // Element order matters, and two null lists count as equal.
+      if (!(ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))))
         return false;
 
       if (!Math.AreApproximatelyEqual(Elevation, other.Elevation))

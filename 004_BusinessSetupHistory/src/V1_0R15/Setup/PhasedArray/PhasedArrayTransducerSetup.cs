@@ -40,17 +40,17 @@ namespace BusinessSetupHistory.V1_0R15.Setup.PhasedArray
                 return false;
             if (ReferenceEquals(this, other))
                 return true;
-            // Model and Serie must be non-null on this side or the call throws, while SerialNumber
-            // and Housing use static comparisons that accept null. Elements must be non-null on
-            // both sides, and their order matters.
-            return Model.Equals(other.Model)
-                   && Serie.Equals(other.Serie)
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing use static comparisons that accept null. Elements compare in
+            // order.
+            return string.Equals(Model, other.Model)
+                   && string.Equals(Serie, other.Serie)
                    && Equals(SerialNumber, other.SerialNumber)
                    && ProgrammationDate.Equals(other.ProgrammationDate)
                    && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
                    && Equals(PrimaryAxis, other.PrimaryAxis)
                    && Equals(SecondaryAxis, other.SecondaryAxis)
-                   && Elements.SequenceEqual(other.Elements)
+                   && (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements)))
                    && Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14)
                    && string.Equals(Housing, other.Housing);
         }

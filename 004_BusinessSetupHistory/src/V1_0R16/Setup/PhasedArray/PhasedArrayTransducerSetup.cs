@@ -25,15 +25,16 @@ namespace BusinessSetupHistory.V1_0R16.Setup.PhasedArray {
                 return true;
             }
 
-            // Model, Serie and Elements must not be null on this side, while SerialNumber and
-            // Housing may be null. ProgrammationDate must match to the tick, because
-            // DateTime.Equals compares Ticks and ignores Kind. Elements are compared in order.
-            return Model.Equals(other.Model) && Serie.Equals(other.Serie) && Equals(SerialNumber, other.SerialNumber) &&
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing may be null. ProgrammationDate must match to the tick,
+            // because DateTime.Equals compares Ticks and ignores Kind. Elements are compared in
+            // order.
+            return string.Equals(Model, other.Model) && string.Equals(Serie, other.Serie) && Equals(SerialNumber, other.SerialNumber) &&
                    ProgrammationDate.Equals(other.ProgrammationDate) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
                    Equals(PrimaryAxis, other.PrimaryAxis) &&
                    Equals(SecondaryAxis, other.SecondaryAxis) &&
-                   Elements.SequenceEqual(other.Elements) &&
+                   (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) &&
                    Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) && string.Equals(Housing, other.Housing);
         }
 

@@ -36,18 +36,17 @@ namespace BusinessSetupHistory.V1_0R18.Setup.PhasedArray
                 return true;
             }
 
-            // Model and Serie must be non-null on this side, because calling Equals on a null one
-            // throws. ProgrammationDate compares by ticks only, so equal ticks with a different
-            // DateTimeKind still match. Elements must be non-null on both sides and compare in
-            // order, field by field. Housing may be null.
-            return Model.Equals(other.Model) &&
-                   Serie.Equals(other.Serie) &&
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // ProgrammationDate compares by ticks only, so equal ticks with a different
+            // DateTimeKind still match. Elements compare in order. Housing may be null.
+            return string.Equals(Model, other.Model) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    ProgrammationDate.Equals(other.ProgrammationDate) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
                    Equals(PrimaryAxis, other.PrimaryAxis) &&
                    Equals(SecondaryAxis, other.SecondaryAxis) &&
-                   Elements.SequenceEqual(other.Elements) &&
+                   (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) &&
                    Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) &&
                    string.Equals(Housing, other.Housing);
         }

@@ -25,17 +25,17 @@ namespace BusinessSetupHistory.V1_0R19.Setup.PhasedArray
         {
             if( other == null ) return false;
             if( ReferenceEquals(this, other) ) return true;
-            // Model and Serie must be non-null on this side, while SerialNumber and Housing accept
-            // null. Elements must be non-null on both sides and compare in order.
-            // ProgrammationDate must match exactly.
-            return Model.Equals(other.Model)
-                && Serie.Equals(other.Serie)
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing accept null. Elements compare in order. ProgrammationDate
+            // must match exactly.
+            return string.Equals(Model, other.Model)
+                && string.Equals(Serie, other.Serie)
                 && Equals(this.SerialNumber, other.SerialNumber)
                 && ProgrammationDate.Equals(other.ProgrammationDate)
                 && Comparison.AreApproximatelyEqual(this.Frequency, other.Frequency, 1E-14)
                 && Equals(this.PrimaryAxis, other.PrimaryAxis)
                 && Equals(this.SecondaryAxis, other.SecondaryAxis)
-                && this.Elements.SequenceEqual(other.Elements)
+                && (ReferenceEquals(this.Elements, other.Elements) || (this.Elements != null && other.Elements != null && this.Elements.SequenceEqual(other.Elements)))
                 && Comparison.AreApproximatelyEqual(this.Elevation, other.Elevation, 1E-14)
                 && string.Equals(this.Housing, other.Housing);
         }

@@ -21,10 +21,10 @@ namespace BusinessSetupHistory.V1_0R2.Setup.PhasedArray
             if (other is null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            // Model and Serie must not be null on this instance. The other strings and the nested
+            // The strings and the nested
             // parts may be null on either side. Frequency and Elevation allow a 1e-14 tolerance.
-            return Model.Equals(other.Model) &&
-                   Serie.Equals(other.Serie) &&
+            return string.Equals(Model, other.Model) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    ProgrammationDate.Equals(other.ProgrammationDate) &&
                    BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&

@@ -53,18 +53,18 @@ namespace BusinessSetupHistory.V1_0R21.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Model and Serie must be non-null on this instance, while SerialNumber and Housing
-            // use null-safe comparisons. Elements must be non-null on both sides and are compared
-            // in order using element equality. ProgrammationDate is compared exactly, by ticks.
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing use null-safe comparisons. Elements compare in order.
+            // ProgrammationDate is compared exactly, by ticks.
             return 
-                    Model.Equals(other.Model) &&
-                    Serie.Equals(other.Serie) &&
+                    string.Equals(Model, other.Model) &&
+                    string.Equals(Serie, other.Serie) &&
                     Equals(SerialNumber, other.SerialNumber) &&
                     ProgrammationDate.Equals(other.ProgrammationDate) &&
                     Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
                     Equals(PrimaryAxis, other.PrimaryAxis) &&
                     Equals(SecondaryAxis, other.SecondaryAxis) &&
-                    Elements.SequenceEqual(other.Elements) &&
+                    (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) &&
                     Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) &&
                     ProbeConfigurationType == other.ProbeConfigurationType &&
                     string.Equals(Housing, other.Housing)

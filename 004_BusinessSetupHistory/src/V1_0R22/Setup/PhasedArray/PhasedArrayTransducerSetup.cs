@@ -46,17 +46,17 @@ namespace BusinessSetupHistory.V1_0R22.Setup.PhasedArray
                 return true;
             }
 
-            // Model, Serie and Elements must be non-null on this side. SerialNumber, Housing and
-            // both axes may be null on either side, and two nulls match. Elements compare in
-            // order, so a reordered list is unequal.
-            return Model.Equals(other.Model)
-                   && Serie.Equals(other.Serie)
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber, Housing and both axes may be null on either side, and two nulls match.
+            // Elements compare in order, so a reordered list is unequal.
+            return string.Equals(Model, other.Model)
+                   && string.Equals(Serie, other.Serie)
                    && Equals(SerialNumber, other.SerialNumber)
                    && ProgrammationDate.Equals(other.ProgrammationDate)
                    && Frequency.AreApproximatelyEqual(other.Frequency, 1e-14)
                    && Equals(PrimaryAxis, other.PrimaryAxis)
                    && Equals(SecondaryAxis, other.SecondaryAxis)
-                   && Elements.SequenceEqual(other.Elements)
+                   && (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements)))
                    && Elevation.AreApproximatelyEqual(other.Elevation, 1e-14)
                    && ProbeConfigurationType == other.ProbeConfigurationType
                    && string.Equals(Housing, other.Housing);

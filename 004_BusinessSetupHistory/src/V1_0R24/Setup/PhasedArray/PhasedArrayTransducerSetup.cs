@@ -40,18 +40,17 @@ namespace BusinessSetupHistory.V1_0R24.Setup.PhasedArray
                 return true;
             }
 
-            // Model and Serie must be non-null on this instance. Elements must be non-null on both
-            // sides, or SequenceEqual throws ArgumentNullException. SerialNumber and Housing use
-            // null-safe static calls. DateTime.Equals compares ticks only, so Kind is ignored.
-            // Elements compare in order.
-            return Model.Equals(other.Model) &&
-                   Serie.Equals(other.Serie) &&
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing use null-safe static calls. DateTime.Equals compares ticks
+            // only, so Kind is ignored. Elements compare in order.
+            return string.Equals(Model, other.Model) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    ProgrammationDate.Equals(other.ProgrammationDate) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1E-14) &&
                    Equals(PrimaryAxis, other.PrimaryAxis) &&
                    Equals(SecondaryAxis, other.SecondaryAxis) &&
-                   Elements.SequenceEqual(other.Elements) &&
+                   (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) &&
                    Comparison.AreApproximatelyEqual(Elevation, other.Elevation,1E-14) &&
                    ProbeConfigurationType == other.ProbeConfigurationType &&
                    string.Equals(Housing, other.Housing);

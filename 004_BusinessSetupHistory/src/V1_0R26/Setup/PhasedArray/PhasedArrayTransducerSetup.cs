@@ -37,18 +37,17 @@ namespace BusinessSetupHistory.V1_0R26.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Model and Serie are called on directly, so they must not be null on this instance;
-            // SerialNumber and Housing may be null. Elements must be non-null on both sides and
-            // compare in order. DateTime.Equals compares ticks only, so dates that differ only in
-            // Kind count as equal.
-            return Model.Equals(other.Model) &&
-                   Serie.Equals(other.Serie) &&
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing may be null. Elements compare in order. DateTime.Equals
+            // compares ticks only, so dates that differ only in Kind count as equal.
+            return string.Equals(Model, other.Model) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    ProgrammationDate.Equals(other.ProgrammationDate) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
                    Equals(PrimaryAxis, other.PrimaryAxis) &&
                    Equals(SecondaryAxis, other.SecondaryAxis) &&
-                   Elements.SequenceEqual(other.Elements) &&
+                   (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) &&
                    Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) &&
                    ProbeConfigurationType == other.ProbeConfigurationType &&
                    string.Equals(Housing, other.Housing);

@@ -60,19 +60,18 @@ namespace BusinessSetupHistory.V1_0R27.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Model and Serie are dereferenced, so they must not be null on this instance.
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
             // SerialNumber, Housing and both axes use static equality, where two nulls count as
-            // equal. ProgrammationDate compares ticks only and ignores DateTimeKind. Elements must
-            // be non-null on both sides and must match element by element in the same order.
-            // Frequency and Elevation may differ by the 1e-14 tolerance.
-            return Model.Equals(other.Model)
-                   && Serie.Equals(other.Serie)
+            // equal. ProgrammationDate compares ticks only and ignores DateTimeKind. Elements
+            // compare in order. Frequency and Elevation may differ by the 1e-14 tolerance.
+            return string.Equals(Model, other.Model)
+                   && string.Equals(Serie, other.Serie)
                    && Equals(SerialNumber, other.SerialNumber)
                    && ProgrammationDate.Equals(other.ProgrammationDate)
                    && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
                    && Equals(PrimaryAxis, other.PrimaryAxis)
                    && Equals(SecondaryAxis, other.SecondaryAxis)
-                   && Elements.SequenceEqual(other.Elements)
+                   && (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements)))
                    && Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14)
                    && ProbeConfigurationType == other.ProbeConfigurationType
                    && string.Equals(Housing, other.Housing);

@@ -32,10 +32,10 @@ namespace BusinessSetupHistory.V1_0R28.Setup.PhasedArray
                 return true;
             }
 
-            // Model, Serie and Elements are called directly, so a null in any of them throws here.
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
             // SerialNumber and Housing tolerate null. DateTime equality compares ticks only, so
-            // Kind is ignored. Elements must match in order.
-            return Model.Equals(other.Model) && Serie.Equals(other.Serie) && Equals(SerialNumber, other.SerialNumber) && ProgrammationDate.Equals(other.ProgrammationDate) && Comparison.AreApproximatelyEqual(Frequency, other.Frequency) && Equals(PrimaryAxis, other.PrimaryAxis) && Equals(SecondaryAxis, other.SecondaryAxis) && Elements.SequenceEqual(other.Elements) && Comparison.AreApproximatelyEqual(Elevation, other.Elevation) && ProbeConfigurationType == other.ProbeConfigurationType && string.Equals(Housing, other.Housing);
+            // Kind is ignored. Elements compare in order.
+            return string.Equals(Model, other.Model) && string.Equals(Serie, other.Serie) && Equals(SerialNumber, other.SerialNumber) && ProgrammationDate.Equals(other.ProgrammationDate) && Comparison.AreApproximatelyEqual(Frequency, other.Frequency) && Equals(PrimaryAxis, other.PrimaryAxis) && Equals(SecondaryAxis, other.SecondaryAxis) && (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) && Comparison.AreApproximatelyEqual(Elevation, other.Elevation) && ProbeConfigurationType == other.ProbeConfigurationType && string.Equals(Housing, other.Housing);
         }
 
 		public override bool Equals(object obj)

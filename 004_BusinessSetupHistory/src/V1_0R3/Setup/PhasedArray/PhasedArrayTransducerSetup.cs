@@ -26,10 +26,10 @@ namespace BusinessSetupHistory.V1_0R3.Setup.PhasedArray
                 return true;
             }
 
-            // Model and Serie are called through instance Equals, so they must be set on this
-            // side. SerialNumber and Housing may be null on either side. Frequency and Elevation
-            // use tolerance, and the date compares exact ticks.
-            return Model.Equals(other.Model) && Serie.Equals(other.Serie)
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing may be null on either side. Frequency and Elevation use
+            // tolerance, and the date compares exact ticks.
+            return string.Equals(Model, other.Model) && string.Equals(Serie, other.Serie)
                 && Equals(SerialNumber, other.SerialNumber) && ProgrammationDate.Equals(other.ProgrammationDate)
                 && BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Frequency, other.Frequency) && Equals(PrimaryAxis, other.PrimaryAxis)
                 && Equals(SecondaryAxis, other.SecondaryAxis)

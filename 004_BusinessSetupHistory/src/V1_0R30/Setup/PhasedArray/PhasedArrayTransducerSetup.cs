@@ -35,17 +35,17 @@ namespace BusinessSetupHistory.V1_0R30.Setup.PhasedArray
                 return true;
             }
 
-            // Model, Serie and Elements are dereferenced directly, so they must be non-null here,
-            // and other.Elements must be non-null too. SerialNumber and Housing may be null.
-            // Elements compare in order. The date compares by ticks.
-            return Model.Equals(other.Model) &&
-                   Serie.Equals(other.Serie) &&
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing may be null. Elements compare in order. The date compares by
+            // ticks.
+            return string.Equals(Model, other.Model) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    ProgrammationDate.Equals(other.ProgrammationDate) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency) &&
                    Equals(PrimaryAxis, other.PrimaryAxis) &&
                    Equals(SecondaryAxis, other.SecondaryAxis) &&
-                   Elements.SequenceEqual(other.Elements) &&
+                   (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) &&
                    Comparison.AreApproximatelyEqual(Elevation, other.Elevation) &&
                    ProbeConfigurationType == other.ProbeConfigurationType &&
                    string.Equals(Housing, other.Housing);

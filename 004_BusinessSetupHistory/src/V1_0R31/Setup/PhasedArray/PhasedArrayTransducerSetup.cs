@@ -35,8 +35,7 @@ namespace BusinessSetupHistory.V1_0R31.Setup.PhasedArray
         public PhasedArrayAxisLayoutSetup SecondaryAxis;
 
         /// <summary>
-        /// Elements has no initializer. Equals needs it set on both sides, since SequenceEqual
-        /// throws on a null list.
+        /// Elements has no initializer. Equals treats two null lists as equal.
         /// </summary>
         public List<PhasedArrayElementSetup> Elements;
 
@@ -58,17 +57,17 @@ namespace BusinessSetupHistory.V1_0R31.Setup.PhasedArray
                 return true;
             }
 
-            // Model and Serie are called on this side, so a null there throws
-            // NullReferenceException. SerialNumber and Housing are null-safe. Element order
-            // matters, and doubles match within 1e-14.
-            return Model.Equals(other.Model) &&
-                   Serie.Equals(other.Serie) &&
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing are null-safe. Element order matters, and doubles match
+            // within 1e-14.
+            return string.Equals(Model, other.Model) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    ProgrammationDate.Equals(other.ProgrammationDate) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 0.0000000000000100) &&
                    Equals(PrimaryAxis, other.PrimaryAxis) &&
                    Equals(SecondaryAxis, other.SecondaryAxis) &&
-                   Elements.SequenceEqual(other.Elements) &&
+                   (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) &&
                    Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 0.0000000000000100) &&
                    ProbeConfigurationType == other.ProbeConfigurationType &&
                    string.Equals(Housing, other.Housing);

@@ -38,16 +38,16 @@ namespace BusinessSetupHistory.V1_0R32.Setup.PhasedArray
             if (ReferenceEquals(this, other))
             { return true; }
 
-            // Model, Serie and Elements must be non-null on this side. Other.Elements must also be
-            // non-null. SerialNumber and Housing may be null. ProgrammationDate is compared by
-            // ticks, so any time-of-day difference counts. Elements must be in the same order.
-            return Model.Equals(other.Model) &&
-                   Serie.Equals(other.Serie) &&
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing may be null. ProgrammationDate is compared by ticks, so any
+            // time-of-day difference counts. Elements compare in order.
+            return string.Equals(Model, other.Model) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    ProgrammationDate.Equals(other.ProgrammationDate) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
                    Equals(PrimaryAxis, other.PrimaryAxis) && Equals(SecondaryAxis, other.SecondaryAxis) &&
-                   Elements.SequenceEqual(other.Elements) &&
+                   (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) &&
                    Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) && ProbeConfigurationType == other.ProbeConfigurationType &&
                    string.Equals(Housing, other.Housing);
         }

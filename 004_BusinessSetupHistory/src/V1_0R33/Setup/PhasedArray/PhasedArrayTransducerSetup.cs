@@ -30,17 +30,17 @@ namespace BusinessSetupHistory.V1_0R33.Setup.PhasedArray {
         return true;
       }
 
-      // Model, Serie and Elements must not be null on this instance. SerialNumber and Housing
-      // accept null on either side. ProgrammationDate must match to the tick. Elements are
-      // compared in order.
-      return Model.Equals(other.Model) &&
-             Serie.Equals(other.Serie) &&
+      // Model, Serie and Elements may be null on either side; two nulls count as equal.
+      // SerialNumber and Housing accept null on either side. ProgrammationDate must match to the
+      // tick. Elements are compared in order.
+      return string.Equals(Model, other.Model) &&
+             string.Equals(Serie, other.Serie) &&
              Equals(SerialNumber, other.SerialNumber) &&
              ProgrammationDate.Equals(other.ProgrammationDate) &&
              Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
              Equals(PrimaryAxis, other.PrimaryAxis) &&
              Equals(SecondaryAxis, other.SecondaryAxis) &&
-             Elements.SequenceEqual(other.Elements) &&
+             (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) &&
              Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) &&
              ProbeConfigurationType == other.ProbeConfigurationType &&
              String.Equals(Housing, other.Housing);

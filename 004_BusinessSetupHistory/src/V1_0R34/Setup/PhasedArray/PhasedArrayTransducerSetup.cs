@@ -42,17 +42,17 @@ namespace BusinessSetupHistory.V1_0R34.Setup.PhasedArray
 				return true;
 			}
 
-			// Model and Serie are called directly, so they must be non-null here, while
+			// Model, Serie and Elements may be null on either side; two nulls count as equal.
 			// SerialNumber and Housing accept null. DateTime equality compares ticks and ignores
-			// Kind. Elements must match in count and order.
-			return (this.Model.Equals(other.Model)
-				&& this.Serie.Equals(other.Serie)
+			// Kind. Elements compare in order.
+			return (string.Equals(this.Model, other.Model)
+				&& string.Equals(this.Serie, other.Serie)
 				&& Equals(this.SerialNumber, other.SerialNumber)
 				&& this.ProgrammationDate.Equals(other.ProgrammationDate)
 				&& Comparison.AreApproximatelyEqual(this.Frequency, other.Frequency, 1e-14)
 				&& Equals(this.PrimaryAxis, other.PrimaryAxis)
 				&& Equals(this.SecondaryAxis, other.SecondaryAxis)
-				&& this.Elements.SequenceEqual(other.Elements)
+				&& (ReferenceEquals(this.Elements, other.Elements) || (this.Elements != null && other.Elements != null && this.Elements.SequenceEqual(other.Elements)))
 				&& Comparison.AreApproximatelyEqual(this.Elevation, other.Elevation, 1e-14)
 				&& this.ProbeConfigurationType.Equals(other.ProbeConfigurationType)
 				&& string.Equals(this.Housing, other.Housing));

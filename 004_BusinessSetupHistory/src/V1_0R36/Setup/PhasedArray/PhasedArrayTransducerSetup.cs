@@ -32,16 +32,16 @@ namespace BusinessSetupHistory.V1_0R36.Setup.PhasedArray
 			if(this == other)
 				return true;
 
-			// Model and Serie are called directly, so they must be non-null on this instance.
+			// Model, Serie and Elements may be null on either side; two nulls count as equal.
 			// SerialNumber and Housing accept null on either side.
-			return (Model.Equals(other.Model)
-				&& Serie.Equals(other.Serie)
+			return (string.Equals(Model, other.Model)
+				&& string.Equals(Serie, other.Serie)
 				&& Equals(SerialNumber, other.SerialNumber)
 				&& ProgrammationDate.Equals(other.ProgrammationDate)
 				&& Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
 				&& Equals(PrimaryAxis, other.PrimaryAxis)
 				&& Equals(SecondaryAxis, other.SecondaryAxis)
-				&& Elements.SequenceEqual(other.Elements)
+				&& (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements)))
 				&& Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14)
 				&& ProbeConfigurationType == other.ProbeConfigurationType
 				&& string.Equals(Housing, other.Housing));

@@ -32,18 +32,17 @@ namespace BusinessSetupHistory.V1_0R37.Setup.PhasedArray
                 return true;
             }
 
-            // Model and Serie use instance Equals, so they must be non-null on this side.
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
             // SerialNumber and Housing use null-safe comparisons. DateTime.Equals compares ticks
-            // only and ignores Kind. Elements must match in order and count, and neither list may
-            // be null.
-            return Model.Equals(other.Model) &&
-                   Serie.Equals(other.Serie) &&
+            // only and ignores Kind. Elements compare in order.
+            return string.Equals(Model, other.Model) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    ProgrammationDate.Equals(other.ProgrammationDate) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
                    Equals(PrimaryAxis, other.PrimaryAxis) &&
                    Equals(SecondaryAxis, other.SecondaryAxis) &&
-                   Elements.SequenceEqual(other.Elements) &&
+                   (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) &&
                    Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) &&
                    ProbeConfigurationType == other.ProbeConfigurationType &&
                    string.Equals(Housing, other.Housing); 

@@ -30,17 +30,16 @@ namespace BusinessSetupHistory.V1_0R38.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Model and Serie must be non-null on this instance, while SerialNumber and Housing
-            // may be null on either side. Elements must be non-null on both sides and match in
-            // order.
-            return Model.Equals(other.Model) &&
-                    Serie.Equals(other.Serie) &&
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing may be null on either side. Elements compare in order.
+            return string.Equals(Model, other.Model) &&
+                    string.Equals(Serie, other.Serie) &&
                     Equals(SerialNumber, other.SerialNumber) &&
                     ProgrammationDate.Equals(other.ProgrammationDate) &&
                     Comparison.AreApproximatelyEqual(Frequency, other.Frequency) &&
                     Equals(PrimaryAxis, other.PrimaryAxis) &&
                     Equals(SecondaryAxis, other.SecondaryAxis) &&
-                    Elements.SequenceEqual(other.Elements) &&
+                    (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) &&
                     Comparison.AreApproximatelyEqual(Elevation, other.Elevation) &&
                     ProbeConfigurationType == other.ProbeConfigurationType &&
                     string.Equals(Housing,other.Housing);

@@ -10,9 +10,8 @@ namespace BusinessSetupHistory.V1_0R39.Setup.PhasedArray
     {
         #region Public Methods
         /// <summary>
-        /// Model, Serie and Elements must be non-null on this instance. Elements must also be
-        /// non-null on the other, because it has no initializer. SerialNumber and Housing may be
-        /// null on either side.
+        /// Model, Serie and Elements may be null on either side; two nulls count as equal.
+        /// SerialNumber and Housing may be null on either side.
         /// </summary>
         public bool Equals(PhasedArrayTransducerSetup other)
         {
@@ -22,14 +21,14 @@ namespace BusinessSetupHistory.V1_0R39.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            return Model.Equals(other.Model)
-                && (Serie.Equals(other.Serie))
+            return string.Equals(Model, other.Model)
+                && (string.Equals(Serie, other.Serie))
                 && (Equals(SerialNumber, other.SerialNumber))
                 && (ProgrammationDate.Equals(other.ProgrammationDate))
                 && (Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14))
                 && (Equals(PrimaryAxis, other.PrimaryAxis))
                 && (Equals(SecondaryAxis, other.SecondaryAxis))
-                && (Elements.SequenceEqual(other.Elements))
+                && (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements)))
                 && (Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14))
                 && (ProbeConfigurationType == other.ProbeConfigurationType)
                 && (string.Equals(Housing, other.Housing));

@@ -32,12 +32,12 @@ namespace BusinessSetupHistory.V1_0R4.Setup.PhasedArray
                 return true;
             }
 
-            // Model and Serie are called directly, so both must be non-null on this instance.
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
             // SerialNumber and Housing compare null-safely. String comparison is ordinal and
             // case-sensitive. ProgrammationDate compares by ticks and ignores DateTimeKind.
             // Frequency and Elevation use a 1e-14 tolerance.
-            return Model.Equals(other.Model)
-                   && Serie.Equals(other.Serie)
+            return string.Equals(Model, other.Model)
+                   && string.Equals(Serie, other.Serie)
                    && Equals(SerialNumber, other.SerialNumber)
                    && ProgrammationDate.Equals(other.ProgrammationDate)
                    && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)

@@ -35,18 +35,17 @@ namespace BusinessSetupHistory.V1_0R40.Setup.PhasedArray
                 return true;
             }
 
-            // Model and Serie must be non-null on this instance, because their instance Equals
-            // throws otherwise. SerialNumber and Housing use null-safe static calls.
-            // DateTime.Equals compares ticks only, so equal ticks with different Kind still match.
-            // Elements must be non-null on both sides and match in order.
-            return Model.Equals(other.Model)
-                   && Serie.Equals(other.Serie)
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing use null-safe static calls. DateTime.Equals compares ticks
+            // only, so equal ticks with different Kind still match. Elements compare in order.
+            return string.Equals(Model, other.Model)
+                   && string.Equals(Serie, other.Serie)
                    && Equals(SerialNumber, other.SerialNumber)
                    && ProgrammationDate.Equals(other.ProgrammationDate)
                    && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
                    && Equals(PrimaryAxis, other.PrimaryAxis)
                    && Equals(SecondaryAxis, other.SecondaryAxis)
-                   && Elements.SequenceEqual(other.Elements)
+                   && (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements)))
                    && Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14)
                    && ProbeConfigurationType == other.ProbeConfigurationType
                    && string.Equals(Housing, other.Housing);

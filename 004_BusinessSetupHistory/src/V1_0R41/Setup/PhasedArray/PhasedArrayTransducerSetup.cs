@@ -39,17 +39,17 @@ namespace BusinessSetupHistory.V1_0R41.Setup.PhasedArray
             if (other == null) { return false; }
             if (this == other) { return true; }
 
-            // Model, Serie and Elements must be non-null because they are called on directly.
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
             // SerialNumber, Housing and both axes may be null. ProgrammationDate must match
             // exactly.
-            return (Model.Equals(other.Model) &&
-                    Serie.Equals(other.Serie) &&
+            return (string.Equals(Model, other.Model) &&
+                    string.Equals(Serie, other.Serie) &&
                     Equals(SerialNumber, other.SerialNumber) &&
                     ProgrammationDate.Equals(other.ProgrammationDate) &&
                     Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
                     Equals(PrimaryAxis, other.PrimaryAxis) &&
                     Equals(SecondaryAxis, other.SecondaryAxis) &&
-                    Elements.SequenceEqual(other.Elements) &&
+                    (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) &&
                     Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) &&
                     ProbeConfigurationType == other.ProbeConfigurationType &&
                     string.Equals(Housing, other.Housing));

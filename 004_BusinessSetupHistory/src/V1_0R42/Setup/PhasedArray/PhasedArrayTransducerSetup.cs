@@ -24,17 +24,17 @@ namespace BusinessSetupHistory.V1_0R42.Setup.PhasedArray
                 return true;
             }
 
-            // Model, Serie and Elements are dereferenced, so they must not be null here, and
-            // Elements must not be null on other either. SerialNumber and Housing may be null.
-            // DateTime.Equals compares ticks only and ignores Kind.
-            return Model.Equals(other.Model) &&
-                   this.Serie.Equals(other.Serie) &&
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing may be null. DateTime.Equals compares ticks only and ignores
+            // Kind.
+            return string.Equals(Model, other.Model) &&
+                   string.Equals(this.Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    ProgrammationDate.Equals(other.ProgrammationDate) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 0.00000000000001) &&
                    Equals(PrimaryAxis, other.PrimaryAxis) &&
                    Equals(SecondaryAxis, other.SecondaryAxis) &&
-                   this.Elements.SequenceEqual(other.Elements) &&
+                   (ReferenceEquals(this.Elements, other.Elements) || (this.Elements != null && other.Elements != null && this.Elements.SequenceEqual(other.Elements))) &&
                    Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 0.00000000000001) &&
                    ProbeConfigurationType == other.ProbeConfigurationType &&
                    string.Equals(this.Housing, other.Housing);

@@ -30,18 +30,17 @@ namespace BusinessSetupHistory.V1_0R43.Setup.PhasedArray
                 return true;
             }
 
-            // Model, Serie and Elements are dereferenced directly and must be non-null on this
-            // instance, while SerialNumber may be null. Elements compare in order.
-            // ProgrammationDate compares ticks only and ignores DateTimeKind. Housing uses string
-            // ==, which is ordinal.
-            return Model.Equals(other.Model)
-                && Serie.Equals(other.Serie)
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber may be null. Elements compare in order. ProgrammationDate compares ticks
+            // only and ignores DateTimeKind. Housing uses string ==, which is ordinal.
+            return string.Equals(Model, other.Model)
+                && string.Equals(Serie, other.Serie)
                 && Equals(SerialNumber, other.SerialNumber)
                 && ProgrammationDate.Equals(other.ProgrammationDate)
                 && BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
                 && Equals(PrimaryAxis, other.PrimaryAxis)
                 && Equals(SecondaryAxis, other.SecondaryAxis)
-                && Elements.SequenceEqual(other.Elements)
+                && (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements)))
                 && BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14)
                 && ProbeConfigurationType == other.ProbeConfigurationType
                 && Housing == other.Housing;

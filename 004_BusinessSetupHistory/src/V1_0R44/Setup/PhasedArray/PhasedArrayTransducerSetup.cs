@@ -81,15 +81,13 @@ namespace BusinessSetupHistory.V1_0R44.Setup.PhasedArray
 		/// <param name="other">An object to compare with this object.</param>
 		public bool Equals(PhasedArrayTransducerSetup other)
 		{
-			// Elements must be non-null on both sides, because SequenceEqual throws
-			// ArgumentNullException on a null list.
+			// Elements may be null on either side; two null lists count as equal.
 			if (other == null) return false;
 			if (ReferenceEquals(this, other)) return true;
 
 			// Strings compare ordinally and case-sensitively, with two nulls equal.
 			// ProgrammationDate uses DateTime.Equals, which compares ticks and ignores Kind.
-			// Frequency and Elevation allow a 1e-14 tolerance. Elements must match in order,
-			// element by element.
+			// Frequency and Elevation allow a 1e-14 tolerance. Elements compare in order.
 			return string.Equals(Model, other.Model) 
 				&& string.Equals(Serie, other.Serie)
 				&& Equals(SerialNumber, other.SerialNumber)
@@ -97,7 +95,7 @@ namespace BusinessSetupHistory.V1_0R44.Setup.PhasedArray
 				&& Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
 				&& Equals(PrimaryAxis, other.PrimaryAxis)
 				&& Equals(SecondaryAxis, other.SecondaryAxis)
-				&& Elements.SequenceEqual(other.Elements)
+				&& (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements)))
 				&& Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14)
 				&& ProbeConfigurationType == other.ProbeConfigurationType
 			    && string.Equals(Housing, other.Housing);

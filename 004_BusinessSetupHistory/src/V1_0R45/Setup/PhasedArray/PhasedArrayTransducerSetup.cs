@@ -7,9 +7,8 @@ using BusinessSetupHistory.V1_0R45.Setup.Enums;
 namespace BusinessSetupHistory.V1_0R45.Setup.PhasedArray
 {
     /// <summary>
-    /// Identity, programming date, axes and element list of one transducer. Elements has no
-    /// initializer and must be set on both sides before Equals, because SequenceEqual needs
-    /// non-null lists.
+    /// Identity, programming date, axes and element list of one transducer. Model, Serie and
+    /// Elements may be null on either side; two nulls count as equal.
     /// </summary>
     public class PhasedArrayTransducerSetup : System.IEquatable<PhasedArrayTransducerSetup>
     {
@@ -35,17 +34,17 @@ namespace BusinessSetupHistory.V1_0R45.Setup.PhasedArray
             {
                 return true;
             }
-            // Model and Serie call instance Equals, so this side's values must be non-null.
-            // SerialNumber and Housing accept null. DateTime.Equals compares ticks only, so Kind
-            // is ignored.
-            return this.Model.Equals(other.Model)
-                   && this.Serie.Equals(other.Serie)
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing accept null. DateTime.Equals compares ticks only, so Kind is
+            // ignored.
+            return string.Equals(this.Model, other.Model)
+                   && string.Equals(this.Serie, other.Serie)
                    && Equals(this.SerialNumber, other.SerialNumber)
                    && this.ProgrammationDate.Equals(other.ProgrammationDate)
                    && Comparison.AreApproximatelyEqual(this.Frequency, other.Frequency, 1e-14)
                    && Equals(this.PrimaryAxis, other.PrimaryAxis)
                    && Equals(this.SecondaryAxis, other.SecondaryAxis)
-                   && this.Elements.SequenceEqual(other.Elements)
+                   && (ReferenceEquals(this.Elements, other.Elements) || (this.Elements != null && other.Elements != null && this.Elements.SequenceEqual(other.Elements)))
                    && Comparison.AreApproximatelyEqual(this.Elevation, other.Elevation, 1e-14)
                    && this.ProbeConfigurationType == other.ProbeConfigurationType
                    && string.Equals(this.Housing, other.Housing);

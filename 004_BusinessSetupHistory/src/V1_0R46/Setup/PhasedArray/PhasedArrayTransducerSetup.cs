@@ -81,17 +81,17 @@ namespace BusinessSetupHistory.V1_0R46.Setup.PhasedArray
 				return true; // same reference is the same object => No need to test further
 			}
 
-			// Model, Serie and Elements must be non-null on this instance, and Elements also on
-			// the other side. SerialNumber and Housing may be null on either side.
-			// ProgrammationDate must match exactly to the tick, and elements compare in order.
-			return Model.Equals( other.Model ) &&
-			       Serie.Equals( other.Serie ) &&
+			// Model, Serie and Elements may be null on either side; two nulls count as equal.
+			// SerialNumber and Housing may be null on either side. ProgrammationDate must match
+			// exactly to the tick, and elements compare in order.
+			return string.Equals( Model, other.Model ) &&
+			       string.Equals( Serie, other.Serie ) &&
 			       Equals( SerialNumber, other.SerialNumber ) &&
 			       ProgrammationDate.Equals( other.ProgrammationDate ) &&
 			       Math.Comparison.AreApproximatelyEqual( Frequency, other.Frequency, 1e-14 ) &&
 			       Equals( PrimaryAxis, other.PrimaryAxis ) &&
 			       Equals( SecondaryAxis, other.SecondaryAxis ) &&
-			       ( Elements.SequenceEqual( other.Elements ) ) &&
+			       ( ReferenceEquals( Elements, other.Elements ) || ( Elements != null && other.Elements != null && Elements.SequenceEqual( other.Elements ) ) ) &&
 			       Math.Comparison.AreApproximatelyEqual( Elevation, other.Elevation, 1e-14 ) &&
 			       ProbeConfigurationType == other.ProbeConfigurationType &&
 			       string.Equals(Housing, other.Housing);

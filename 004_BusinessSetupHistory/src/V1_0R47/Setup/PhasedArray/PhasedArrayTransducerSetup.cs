@@ -42,15 +42,15 @@ namespace BusinessSetupHistory.V1_0R47.Setup.PhasedArray
                 return true;
             }
 
-            // Model and Serie use instance Equals, so they must be non-null here. SerialNumber and
-            // Housing are null-safe. Elements must be non-null on both sides and are compared in
-            // order. DateTime equality compares ticks only and ignores Kind.
-            return Model.Equals(other.Model) && Serie.Equals(other.Serie) && 
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing are null-safe. Elements compare in order. DateTime equality
+            // compares ticks only and ignores Kind.
+            return string.Equals(Model, other.Model) && string.Equals(Serie, other.Serie) && 
 			       Equals(SerialNumber, other.SerialNumber) &&
                    ProgrammationDate.Equals(other.ProgrammationDate) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
                    Equals(PrimaryAxis, other.PrimaryAxis) && Equals(SecondaryAxis, other.SecondaryAxis) &&
-                   Elements.SequenceEqual(other.Elements) &&
+                   (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) &&
                    Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) &&
                    ProbeConfigurationType == other.ProbeConfigurationType &&
                    string.Equals(Housing, other.Housing);

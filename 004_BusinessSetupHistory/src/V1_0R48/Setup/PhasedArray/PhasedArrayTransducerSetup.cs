@@ -35,17 +35,16 @@ namespace BusinessSetupHistory.V1_0R48.Setup.PhasedArray
                 return true;
             }
 
-            // Model and Serie are called as instances, and Elements is enumerated directly, so all
-            // three must be non-null on this side. SerialNumber and Housing go through
-            // null-tolerant calls.
-            return Model.Equals(other.Model) &&
-                   Serie.Equals(other.Serie) &&
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing go through null-tolerant calls.
+            return string.Equals(Model, other.Model) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    ProgrammationDate.Equals(other.ProgrammationDate) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency) &&
                    Equals(PrimaryAxis, other.PrimaryAxis) &&
                    Equals(SecondaryAxis, other.SecondaryAxis) &&
-                   Elements.SequenceEqual(other.Elements) &&
+                   (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) &&
                    Comparison.AreApproximatelyEqual(Elevation, other.Elevation) &&
                    ProbeConfigurationType == other.ProbeConfigurationType &&
                    string.Equals(Housing, other.Housing);

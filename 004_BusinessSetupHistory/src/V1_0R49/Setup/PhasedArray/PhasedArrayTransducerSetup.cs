@@ -38,13 +38,13 @@ namespace BusinessSetupHistory.V1_0R49.Setup.PhasedArray
                 return true;
             }
 
-            // Model, Serie and Elements must be non-null on this instance, and Elements must also
-            // be non-null on other. SerialNumber and Housing accept null. DateTime.Equals compares
-            // ticks only, so dates that differ only in Kind are equal. Elements compare in order.
-            return Model.Equals(other.Model) && Serie.Equals(other.Serie) && Equals(SerialNumber, other.SerialNumber) &&
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing accept null. DateTime.Equals compares ticks only, so dates
+            // that differ only in Kind are equal. Elements compare in order.
+            return string.Equals(Model, other.Model) && string.Equals(Serie, other.Serie) && Equals(SerialNumber, other.SerialNumber) &&
                 ProgrammationDate.Equals(other.ProgrammationDate) && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1E-14) &&
                 Equals(PrimaryAxis, other.PrimaryAxis) && Equals(SecondaryAxis, other.SecondaryAxis)
-                && Elements.SequenceEqual(other.Elements) && Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1E-14) &&
+                && (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) && Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1E-14) &&
                 (ProbeConfigurationType == other.ProbeConfigurationType) && String.Equals(Housing, other.Housing);
         }
 

@@ -77,18 +77,18 @@ namespace BusinessSetupHistory.V1_0R50.Setup.PhasedArray
                 return true;
             }
 
-            // Model and Serie must be non-null on this instance, because the instance Equals call
-            // throws on null. ProgrammationDate compares ticks only, so equal tick counts with
-            // different DateTimeKind are equal. Elements compare in order. Frequency and Elevation
-            // use an explicit 1e-14 tolerance.
-            return Model.Equals(other.Model)
-                   && Serie.Equals(other.Serie)
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // ProgrammationDate compares ticks only, so equal tick counts with different
+            // DateTimeKind are equal. Elements compare in order. Frequency and Elevation use an
+            // explicit 1e-14 tolerance.
+            return string.Equals(Model, other.Model)
+                   && string.Equals(Serie, other.Serie)
                    && Equals(SerialNumber, other.SerialNumber)
                    && ProgrammationDate.Equals(other.ProgrammationDate)
                    && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
                    && Equals(PrimaryAxis, other.PrimaryAxis)
                    && Equals(SecondaryAxis, other.SecondaryAxis)
-                   && Elements.SequenceEqual(other.Elements)
+                   && (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements)))
                    && Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14)
                    && ProbeConfigurationType == other.ProbeConfigurationType
                    && string.Equals(Housing, other.Housing);

@@ -39,13 +39,12 @@ namespace BusinessSetupHistory.V1_0R6.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Model and Serie must be non-null on this instance or this throws. SerialNumber and
-            // Housing may be null on either side. ProgrammationDate compares exactly, while
-            // Frequency and Elevation compare within the tolerance of
-            // Comparison.AreApproximatelyEqual. Elements must be non-null on both sides, and their
-            // order matters.
-            return Model.Equals(other.Model)
-                && Serie.Equals(other.Serie)
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing may be null on either side. ProgrammationDate compares
+            // exactly, while Frequency and Elevation compare within the tolerance of
+            // Comparison.AreApproximatelyEqual. Elements compare in order.
+            return string.Equals(Model, other.Model)
+                && string.Equals(Serie, other.Serie)
                 && Object.Equals(SerialNumber, other.SerialNumber)
                 && ProgrammationDate.Equals(other.ProgrammationDate)
                 && Comparison.AreApproximatelyEqual(Frequency, other.Frequency)

@@ -37,11 +37,10 @@ namespace BusinessSetupHistory.V1_0R7.Setup.PhasedArray
                 return true;
             }
 
-            // Model and Serie must be non-null on this side, since their Equals is called
-            // directly, while SerialNumber and Housing accept null. Elements must match in count
-            // and order.
-            return Model.Equals(other.Model) && Serie.Equals(other.Serie) && Equals(SerialNumber, other.SerialNumber)
-                                             && ProgrammationDate.Equals(other.ProgrammationDate) && BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) && Equals(PrimaryAxis, other.PrimaryAxis) && Equals(SecondaryAxis, other.SecondaryAxis) && Elements.SequenceEqual(other.Elements) && BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) && string.Equals(Housing, other.Housing);
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing accept null. Elements compare in order.
+            return string.Equals(Model, other.Model) && string.Equals(Serie, other.Serie) && Equals(SerialNumber, other.SerialNumber)
+                                             && ProgrammationDate.Equals(other.ProgrammationDate) && BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) && Equals(PrimaryAxis, other.PrimaryAxis) && Equals(SecondaryAxis, other.SecondaryAxis) && (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) && BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14) && string.Equals(Housing, other.Housing);
         }
 
         public override bool Equals(object obj)

@@ -24,8 +24,7 @@ public class PhasedArrayTransducerSetup : IEquatable<PhasedArrayTransducerSetup>
     public PhasedArrayAxisLayoutSetup SecondaryAxis;
 
     /// <summary>
-    /// There is no initializer here. Equals needs this list set on both sides, because
-    /// SequenceEqual throws on a null list.
+    /// There is no initializer here. Equals treats two null lists as equal.
     /// </summary>
     public List<PhasedArrayElementSetup> Elements;
 
@@ -45,17 +44,17 @@ public class PhasedArrayTransducerSetup : IEquatable<PhasedArrayTransducerSetup>
             return true;
         }
 
-        // Model and Serie are dereferenced, so they must be non-null on this instance.
-        // SerialNumber and Housing may be null on either side. The date comparison uses ticks
-        // only, so Kind is ignored.
-        return Model.Equals(other.Model)
-               && Serie.Equals(other.Serie)
+        // Model, Serie and Elements may be null on either side; two nulls count as equal.
+        // SerialNumber and Housing may be null on either side. The date comparison uses ticks only,
+        // so Kind is ignored.
+        return string.Equals(Model, other.Model)
+               && string.Equals(Serie, other.Serie)
                && Equals(SerialNumber, other.SerialNumber)
                && ProgrammationDate.Equals(other.ProgrammationDate)
                && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
                && Equals(PrimaryAxis, other.PrimaryAxis)
                && Equals(SecondaryAxis, other.SecondaryAxis)
-               && Elements.SequenceEqual(other.Elements)
+               && (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements)))
                && Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14)
                && string.Equals(Housing, other.Housing);
     }
