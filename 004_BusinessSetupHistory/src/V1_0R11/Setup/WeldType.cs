@@ -31,7 +31,8 @@ namespace BusinessSetupHistory.V1_0R11.Setup
             return Equals(other as WeldSectionSetup);
         }
 
-        public override int GetHashCode() => base.GetHashCode();
+        // Equality uses a tolerance on Height, so every instance shares one hash code.
+        public override int GetHashCode() => 0;
     }
 
     /// <summary>

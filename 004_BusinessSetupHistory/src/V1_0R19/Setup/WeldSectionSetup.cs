@@ -39,7 +39,8 @@ namespace BusinessSetupHistory.V1_0R19.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality uses a tolerance on Height, so every instance shares one hash code.
+            return 0;
         }
     }
 }

@@ -40,7 +40,8 @@ namespace BusinessSetupHistory.V1_0R2.Setup
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality is approximate on Height, so only a constant hash stays consistent with Equals.
+            return 0;
         }
     }
 }

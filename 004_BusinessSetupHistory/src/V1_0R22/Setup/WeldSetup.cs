@@ -33,8 +33,9 @@ namespace BusinessSetupHistory.V1_0R22.Setup
         public override bool Equals(object other)
         { return Equals(other as WeldSectionSetup); }
 
+        // Equality uses a tolerance on Height, so every instance shares one hash code.
         public override int GetHashCode()
-        { return base.GetHashCode(); }
+        { return 0; }
     }
 
 

@@ -49,7 +49,8 @@ namespace BusinessSetupHistory.V1_0R26.Setup
 		/// </returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			// Equality uses a tolerance on Height, so every instance shares one hash code.
+			return 0;
 		}
 	}
 }

@@ -31,7 +31,8 @@ namespace BusinessSetupHistory.V1_0R33.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality uses a tolerance on Height, so every instance shares one hash code.
+            return 0;
         }
     }
 }

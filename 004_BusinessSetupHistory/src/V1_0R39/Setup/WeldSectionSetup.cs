@@ -45,7 +45,8 @@ namespace BusinessSetupHistory.V1_0R39.Setup
         /// <returns>A hash code for the current System.Object.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality uses a tolerance on Height, so every instance shares one hash code.
+            return 0;
         }
         #endregion
     }

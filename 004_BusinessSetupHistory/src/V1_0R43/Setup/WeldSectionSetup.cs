@@ -25,6 +25,7 @@ namespace BusinessSetupHistory.V1_0R43.Setup
         public override bool Equals(object other)
             => Equals(other as WeldSectionSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        // Equality uses a tolerance on Height, so every instance shares one hash code.
+        public override int GetHashCode() => 0;
     }
 }

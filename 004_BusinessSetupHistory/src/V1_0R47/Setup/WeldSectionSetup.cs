@@ -19,7 +19,8 @@ namespace BusinessSetupHistory.V1_0R47.Setup
             return Comparison.AreApproximatelyEqual(Height, other.Height, 1e-14);
         }
         public override bool Equals(object other) { return Equals(other as WeldSectionSetup); }
-        public override int GetHashCode() { return base.GetHashCode(); }
+        // Equality uses a tolerance on Height, so every instance shares one hash code.
+        public override int GetHashCode() { return 0; }
         #endregion
     }
 }

@@ -54,7 +54,8 @@ namespace BusinessSetupHistory.V1_0R6.Setup
         /// <returns>A hash code for the current <see cref="WeldSectionSetup"/>.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality uses a tolerance on Height, so every instance shares one hash code.
+            return 0;
         }
     }
 }

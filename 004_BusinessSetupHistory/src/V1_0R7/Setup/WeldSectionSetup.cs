@@ -53,7 +53,8 @@ namespace BusinessSetupHistory.V1_0R7.Setup
         /// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality uses a tolerance on Height, so every instance shares one hash code.
+            return 0;
         }
     }
 }
