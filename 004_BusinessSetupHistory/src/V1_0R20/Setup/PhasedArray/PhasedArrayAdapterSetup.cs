@@ -27,9 +27,8 @@ namespace BusinessSetupHistory.V1_0R20.Setup.PhasedArray
                 return true;
             }
 
-            // Model must not be null on this instance, since its own Equals is called; the other
-            // side's Model may be null.
-            return Model.Equals(other.Model) &&
+            // Either side's Model may be null.
+            return string.Equals(Model, other.Model) &&
                    Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                    Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
