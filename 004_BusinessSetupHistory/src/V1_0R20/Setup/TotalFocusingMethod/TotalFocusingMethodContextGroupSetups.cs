@@ -72,6 +72,8 @@ namespace BusinessSetupHistory.V1_0R20.Setup.TotalFocusingMethod
                 
                 Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) && 
                 HasAReferenceGain == other.HasAReferenceGain &&
+                Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                IsScattererDirectional == other.IsScattererDirectional &&
                 AreSameVelocities(SoundVelocities, other.SoundVelocities);
             // ReferenceGain counts only when both groups carry one. HasAReferenceGain must already
             // match, so a value stored without the flag is ignored.

@@ -66,7 +66,9 @@ namespace BusinessSetupHistory.V1_0R21.Setup.TotalFocusingMethod
                 && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                 && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
                 && HasAReferenceGain == other.HasAReferenceGain
-                && AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                && AreSameVelocities(SoundVelocities, other.SoundVelocities)
+                && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
+                && IsScattererDirectional == other.IsScattererDirectional;
 
             // HasAReferenceGain already had to match above. When neither group uses a reference
             // gain, differing ReferenceGain values do not affect the result.

@@ -44,8 +44,7 @@ namespace BusinessSetupHistory.V1_0R22.Setup.TotalFocusingMethod
             }
 
             // The list fields must not be null, because SequenceEqual throws on null.
-            // ScattererAngle and IsScattererDirectional take no part in equality. ReferenceGain is
-            // checked separately below.
+            // ReferenceGain is checked separately below.
             var equals =
                 Identifier == other.Identifier &&
                 Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
@@ -61,7 +60,9 @@ namespace BusinessSetupHistory.V1_0R22.Setup.TotalFocusingMethod
                 Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                 Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
                 HasAReferenceGain == other.HasAReferenceGain &&
-                AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                IsScattererDirectional == other.IsScattererDirectional;
 
             // ReferenceGain counts only when both sides have one. The flags must already match
             // above, so when neither has one the stored values are ignored.

@@ -45,14 +45,15 @@ namespace BusinessSetupHistory.V1_0R23.Setup.TotalFocusingMethod
             }
 
             // Every list except SoundVelocities must be non-null on both sides, since
-            // SequenceEqual throws on null and is order-sensitive. ScattererAngle and
-            // IsScattererDirectional take no part in equality.
+            // SequenceEqual throws on null and is order-sensitive.
             var isEqual = Identifier == other.Identifier && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) && ContextSetups.SequenceEqual(other.ContextSetups) &&
                           Equals(ComputationZoneSetup, other.ComputationZoneSetup) && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
                           Pulsers.SequenceEqual(other.Pulsers) && Receivers.SequenceEqual(other.Receivers) && RectificationType == other.RectificationType &&
                           WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
                           InspectionTechnique == other.InspectionTechnique && Comparison.AreApproximatelyEqual(Gain, other.Gain) && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
-                          HasAReferenceGain == other.HasAReferenceGain && AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                          HasAReferenceGain == other.HasAReferenceGain && AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                          Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                          IsScattererDirectional == other.IsScattererDirectional;
 
             // ReferenceGain counts only when both groups have one. HasAReferenceGain is already
             // required to match above, so ReferenceGain is ignored whenever neither group has one.

@@ -7,8 +7,7 @@ using BusinessSetupHistory.V1_0R24.Setup.Enums;
 namespace BusinessSetupHistory.V1_0R24.Setup.TotalFocusingMethod
 {
     /// <summary>
-    /// One TFM context group. ScattererAngle and IsScattererDirectional take no part in equality,
-    /// and list members are compared in order.
+    /// One TFM context group. List members are compared in order.
     /// </summary>
     public class TotalFocusingMethodContextGroupSetups : IEquatable<TotalFocusingMethodContextGroupSetups>
     {
@@ -59,7 +58,9 @@ namespace BusinessSetupHistory.V1_0R24.Setup.TotalFocusingMethod
                    && Gain.AreApproximatelyEqual(other.Gain)
                    && SoftGain.AreApproximatelyEqual(other.SoftGain)
                    && HasAReferenceGain == other.HasAReferenceGain 
-                   && AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                   && AreSameVelocities(SoundVelocities, other.SoundVelocities)
+                   && ScattererAngle.AreApproximatelyEqual(other.ScattererAngle)
+                   && IsScattererDirectional == other.IsScattererDirectional;
 
             // HasAReferenceGain must already be equal. ReferenceGain is therefore checked only
             // when both flags are true and ignored when both are false.
