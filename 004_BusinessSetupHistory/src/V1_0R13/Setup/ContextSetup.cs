@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 
 namespace BusinessSetupHistory.V1_0R13.Setup
@@ -42,6 +43,7 @@ namespace BusinessSetupHistory.V1_0R13.Setup
                 && SumGainMode == other.SumGainMode
                 && (SumGainMode == Enums.SumGainMode.Auto || Comparison.AreApproximatelyEqual(SumGain, other.SumGain, 1e-14))
                 && Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, 1e-14)
+                && (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups)))
                 && Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve)
                 && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset)
                 && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)

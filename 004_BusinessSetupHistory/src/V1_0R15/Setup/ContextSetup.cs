@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R15.Setup.Enums;
 
@@ -48,11 +49,12 @@ namespace BusinessSetupHistory.V1_0R15.Setup
 
             // SumGain is ignored when both modes are Auto. ScanOffset and IndexOffset use
             // Comparison's default tolerance instead of DoublePrecision. TimeCorrectedGainCurve
-            // goes through static Equals, so two nulls are equal. GateSetups are not part of
-            // equality.
+            // goes through static Equals, so two nulls are equal. GateSetups are compared in list
+            // order.
             return (ID == other.ID && Comparison.AreApproximatelyEqual(BeamDelay, other.BeamDelay, BusinessSetup.DoublePrecision)
                     && Comparison.AreApproximatelyEqual(GainOffset, other.GainOffset, BusinessSetup.DoublePrecision) && SumGainMode == other.SumGainMode &&
                     (SumGainMode == SumGainMode.Auto || Comparison.AreApproximatelyEqual(SumGain, other.SumGain, BusinessSetup.DoublePrecision))
+                    && (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups)))
                     && Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, BusinessSetup.DoublePrecision) && Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve)
                     && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
                     && Comparison.AreApproximatelyEqual(RefractedAngle, other.RefractedAngle, BusinessSetup.DoublePrecision));

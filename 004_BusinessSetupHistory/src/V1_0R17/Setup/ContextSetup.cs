@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 
 namespace BusinessSetupHistory.V1_0R17.Setup
@@ -30,6 +31,7 @@ namespace BusinessSetupHistory.V1_0R17.Setup
                 SumGainMode == other.SumGainMode &&
                 (SumGainMode == Enums.SumGainMode.Auto || SumGain.AreApproximatelyEqual(other.SumGain, BusinessSetup.DoublePrecision)) &&
                 SkewAngle.AreApproximatelyEqual(other.SkewAngle, BusinessSetup.DoublePrecision) &&
+                (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups))) &&
                 Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve) &&
                 ScanOffset.AreApproximatelyEqual(other.ScanOffset) &&
                 IndexOffset.AreApproximatelyEqual(other.IndexOffset) &&

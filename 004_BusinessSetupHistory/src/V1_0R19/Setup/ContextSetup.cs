@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R19.Setup.Enums;
 
@@ -33,13 +34,14 @@ namespace BusinessSetupHistory.V1_0R19.Setup
 
 		    // SumGain is ignored when both contexts are in Auto sum-gain mode. ScanOffset and
 		    // IndexOffset use the helper's default tolerance instead of DoublePrecision.
-		    // GateSetups are not compared, so contexts that differ only in gates are equal.
+		    // GateSetups are compared in list order, so contexts that differ only in gates are unequal.
 		    return ID == other.ID
 		           && Comparison.AreApproximatelyEqual(BeamDelay, other.BeamDelay, BusinessSetup.DoublePrecision)
 		           && Comparison.AreApproximatelyEqual(GainOffset, other.GainOffset, BusinessSetup.DoublePrecision)
 				   && SumGainMode == other.SumGainMode
 		           && (SumGainMode == SumGainMode.Auto || Comparison.AreApproximatelyEqual(SumGain, other.SumGain, BusinessSetup.DoublePrecision))
 		           && Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, BusinessSetup.DoublePrecision)
+		           && (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups)))
 		           && Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve)
 		           && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset)
 		           && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R20.Setup.Enums;
 
@@ -41,6 +42,7 @@ namespace BusinessSetupHistory.V1_0R20.Setup
                    SumGainMode == other.SumGainMode &&
                    (SumGainMode == SumGainMode.Auto || Comparison.AreApproximatelyEqual(SumGain, other.SumGain, 1e-14)) &&
                    Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, 1e-14) &&
+                   (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups))) &&
                    Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve) &&
                    Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
                    Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&

@@ -42,6 +42,7 @@ namespace BusinessSetupHistory.V1_0R21.Setup
                    (SumGainMode == SumGainMode.Auto || Comparison.AreApproximatelyEqual(SumGain, other.SumGain, 1e-14)) &&
                    Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, 1e-14) &&
                    Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve) &&
+                   GateSetupsEqual(GateSetups, other.GateSetups) &&
                    Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
                    Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
                    Comparison.AreApproximatelyEqual(RefractedAngle, other.RefractedAngle, 1e-14);
@@ -50,6 +51,29 @@ namespace BusinessSetupHistory.V1_0R21.Setup
         public override bool Equals(object? other)
         {
             return Equals(other as ContextSetup);
+        }
+
+        private static bool GateSetupsEqual(List<GateSetup>? a, List<GateSetup>? b)
+        {
+            if (ReferenceEquals(a, b))
+            {
+                return true;
+            }
+
+            if (a == null || b == null || a.Count != b.Count)
+            {
+                return false;
+            }
+
+            for (int i = 0; i < a.Count; i++)
+            {
+                if (!Equals(a[i], b[i]))
+                {
+                    return false;
+                }
+            }
+
+            return true;
         }
 
         public override int GetHashCode()
