@@ -24,9 +24,9 @@ namespace BusinessSetupHistory.V1_0R21.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Model must be non-null on this instance. If other.Model is null while this Model is
+            // Model may be null on either instance. If other.Model is null while this Model is
             // set, the result is false.
-            return Model.Equals(other.Model)
+            return string.Equals(Model, other.Model)
                 && this.PhasedArrayConnectorSetups.IsContentEqual(other.PhasedArrayConnectorSetups)
                 && this.ConventionalConnectorSetups.IsContentEqual(other.ConventionalConnectorSetups);
         }
