@@ -102,8 +102,8 @@ namespace BusinessSetupHistory.V1_0R11.Setup
                 return true;
 
             // ContextSetups are compared first and in order. PulseWidth is skipped when both types
-            // are Auto, since the pulse width types must already match. Alarms are compared only
-            // over the shorter list's length, so [a, b] equals [a].
+            // are Auto, since the pulse width types must already match. Alarms are compared in
+            // list order and must have the same length, so [a, b] does not equal [a].
             var resultIsEqual =
                 ContextSetups.SequenceEqual(other.ContextSetups) &&
                 ID == other.ID &&
@@ -131,7 +131,7 @@ namespace BusinessSetupHistory.V1_0R11.Setup
                 (PulseWidthType == PulseWidthType.Auto || Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, 1e-14)) &&
                 AScanSynchronization == other.AScanSynchronization &&
                 Equals(CalibrationState, other.CalibrationState) &&
-                Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                Alarms.SequenceEqual(other.Alarms) &&
                 IsAutoNumberOfPoints == other.IsAutoNumberOfPoints;
 
             // HasAReferenceGain already matched above, so ReferenceGain is compared only when both

@@ -96,9 +96,8 @@ namespace BusinessSetupHistory.V1_0R13.Setup
             }
 
             bool hasSameElements;
-            // Both Alarms lists are cut to the shorter length before comparing, so a list that is
-            // a prefix of the other counts as equal. PulseWidth is skipped only when the width
-            // types match and are both Auto.
+            // Both Alarms lists must match in length and element by element, in order. PulseWidth
+            // is skipped only when the width types match and are both Auto.
             hasSameElements =
                 this.ID == other.ID &&
                 Comparison.AreApproximatelyEqual(this.Gain, other.Gain, BusinessSetup.DoublePrecision) &&
@@ -125,7 +124,7 @@ namespace BusinessSetupHistory.V1_0R13.Setup
                 ((this.PulseWidthType == PulseWidthType.Auto) || Comparison.AreApproximatelyEqual(this.PulseWidth, other.PulseWidth, BusinessSetup.DoublePrecision)) &&
                 this.AScanSynchronization == other.AScanSynchronization &&
                 object.Equals(this.CalibrationState, other.CalibrationState) &&
-                Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                Alarms.SequenceEqual(other.Alarms) &&
                 IsAutoNumberOfPoints == other.IsAutoNumberOfPoints &&
                 Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter, BusinessSetup.DoublePrecision);
 

@@ -109,8 +109,8 @@ namespace BusinessSetupHistory.V1_0R14.Setup
                 return false;
             }
 
-            // Alarms are compared only over the shorter list's length. For example, [A, B] and [A,
-            // B, C] count as equal, and an empty list equals any list. PulseWidth is skipped when
+            // Alarms are compared in list order and must have the same length, so [A, B] and
+            // [A, B, C] are unequal. PulseWidth is skipped when
             // both types are Auto. CalibrationState goes through static Equals, so two nulls are
             // equal and one null is not.
             if (ID == other.ID
@@ -138,7 +138,7 @@ namespace BusinessSetupHistory.V1_0R14.Setup
                 && (PulseWidthType == PulseWidthType.Auto || Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, BusinessSetup.DoublePrecision)) //I compare only if the pulse width type is manual, so I'm sure that the pulse width will not be equal to the automatic one
                 && AScanSynchronization == other.AScanSynchronization
                 && Equals(CalibrationState, other.CalibrationState)
-                && Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count))
+                && Alarms.SequenceEqual(other.Alarms)
             && IsAutoNumberOfPoints == other.IsAutoNumberOfPoints
             && Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter, BusinessSetup.DoublePrecision))
             {

@@ -34,8 +34,8 @@ namespace BusinessSetupHistory.V1_0R15.Setup
             }
 
             // PulseWidth counts only when the types match and are not Auto. Alarms are compared
-            // over the shorter list only: lists of 2 and 3 alarms match if their first 2 pairs
-            // match. A null CalibrationState or AScanSynchronization equals only another null.
+            // pairwise and both lists must have the same length.
+            // A null CalibrationState or AScanSynchronization equals only another null.
             var result = ID == other.ID &&
                 Gain.AreApproximatelyEqual(other.Gain, BusinessSetup.DoublePrecision) &&
                 Comparison.AreApproximatelyEqual(AScanStart, other.AScanStart, BusinessSetup.DoublePrecision) &&
@@ -61,7 +61,7 @@ namespace BusinessSetupHistory.V1_0R15.Setup
                 (PulseWidthType == Enums.PulseWidthType.Auto || PulseWidth.AreApproximatelyEqual(other.PulseWidth, BusinessSetup.DoublePrecision)) &&
                 AScanSynchronization == other.AScanSynchronization &&
                 Equals(CalibrationState, other.CalibrationState) &&
-                Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                Alarms.SequenceEqual(other.Alarms) &&
                 IsAutoNumberOfPoints == other.IsAutoNumberOfPoints &&
                 SmoothingFilter.AreApproximatelyEqual(other.SmoothingFilter, BusinessSetup.DoublePrecision) &&
                 SoftGain.AreApproximatelyEqual(other.SoftGain, BusinessSetup.DoublePrecision);

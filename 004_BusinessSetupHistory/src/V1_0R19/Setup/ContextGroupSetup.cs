@@ -67,9 +67,8 @@ namespace BusinessSetupHistory.V1_0R19.Setup
                 return false;
 
             // PulseWidth is ignored when both groups use Auto pulse width. Filter must be
-            // non-null, while CalibrationState may be null. Alarms are compared only over their
-            // common prefix: 2 alarms against 3 compares just the first 2, so extra alarms never
-            // make groups unequal.
+            // non-null, while CalibrationState may be null. Alarms are compared in full and in
+            // list order, so differing alarm counts make the groups unequal.
             var equal = ID == other.ID
             && Comparison.AreApproximatelyEqual(Gain, other.Gain, BusinessSetup.DoublePrecision)
             && Comparison.AreApproximatelyEqual(AScanStart, other.AScanStart, BusinessSetup.DoublePrecision)
@@ -95,7 +94,7 @@ namespace BusinessSetupHistory.V1_0R19.Setup
             && ((PulseWidthType == PulseWidthType.Auto) || Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, BusinessSetup.DoublePrecision))
             && AScanSynchronization == other.AScanSynchronization
             && Equals(CalibrationState, other.CalibrationState)
-            && Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count))
+            && Alarms.SequenceEqual(other.Alarms)
             && IsAutoNumberOfPoints == other.IsAutoNumberOfPoints
 			&& Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter, BusinessSetup.DoublePrecision)
 			&& Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain, BusinessSetup.DoublePrecision);

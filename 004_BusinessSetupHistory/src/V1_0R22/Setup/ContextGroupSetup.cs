@@ -116,7 +116,7 @@ namespace BusinessSetupHistory.V1_0R22.Setup
             isEqual = isEqual
                 && AScanSynchronization == other.AScanSynchronization
                 && Equals(CalibrationState, other.CalibrationState)
-                && Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count))
+                && Alarms.SequenceEqual(other.Alarms)
                 && IsAutoNumberOfPoints == other.IsAutoNumberOfPoints
                 && Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter,
                     1e-14)
