@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R22.Setup.Enums;
 
@@ -53,6 +54,7 @@ namespace BusinessSetupHistory.V1_0R22.Setup
             // TimeCorrectedGainCurve may be null; two nulls compare equal. ScanOffset and
             // IndexOffset use the helper's default tolerance rather than 1e-14.
             return Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, 1e-14)
+                && GateSetupsEqual(GateSetups, other.GateSetups)
                 && Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve)
                 && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset)
                 && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
@@ -62,6 +64,16 @@ namespace BusinessSetupHistory.V1_0R22.Setup
         public override bool Equals(object other)
         {
             return Equals(other as ContextSetup);
+        }
+
+        private static bool GateSetupsEqual(List<GateSetup> a, List<GateSetup> b)
+        {
+            if (a == null || b == null)
+            {
+                return a == b;
+            }
+
+            return a.SequenceEqual(b);
         }
 
         public override int GetHashCode()
