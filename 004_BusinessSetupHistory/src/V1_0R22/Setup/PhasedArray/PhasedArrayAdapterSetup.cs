@@ -29,11 +29,11 @@ namespace BusinessSetupHistory.V1_0R22.Setup.PhasedArray
                 return true;
             }
 
-            // Model.Equals is called on this instance, so Model must not be null here. A null
-            // Model on other just gives false. The lists use Comparison from
+            // Model is compared with string.Equals, so Model may be null on either side. A null
+            // Model on only one side just gives false. The lists use Comparison from
             // BaseUtil.Net.Collections, not the Math one.
             return
-                Model.Equals(other.Model) &&
+                string.Equals(Model, other.Model) &&
                 Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                 Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
