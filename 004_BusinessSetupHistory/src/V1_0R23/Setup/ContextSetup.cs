@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R23.Setup.Enums;
 
@@ -39,6 +40,7 @@ namespace BusinessSetupHistory.V1_0R23.Setup
                    ((SumGainMode == SumGainMode.Auto) || (Comparison.AreApproximatelyEqual(SumGain, other.SumGain, 1e-14))) &&
                    Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, 1e-14) &&
                    Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve) &&
+                   (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups))) &&
                    Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
                    Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
                    Comparison.AreApproximatelyEqual(RefractedAngle, other.RefractedAngle, 1e-14);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 
 namespace BusinessSetupHistory.V1_0R24.Setup
@@ -37,14 +38,15 @@ namespace BusinessSetupHistory.V1_0R24.Setup
 
             // SumGain is ignored when SumGainMode is Auto, and because the modes must also match,
             // both are Auto then. ScanOffset and IndexOffset use Comparison's default tolerance
-            // rather than DoublePrecision. GateSetups is not compared, so gate changes alone leave
-            // contexts equal.
+            // rather than DoublePrecision. GateSetups is compared in list order, so a gate change
+            // alone makes contexts unequal.
             return ID == other.ID &&
                    Comparison.AreApproximatelyEqual(BeamDelay, other.BeamDelay, BusinessSetup.DoublePrecision) &&
                    Comparison.AreApproximatelyEqual(GainOffset, other.GainOffset, BusinessSetup.DoublePrecision) &&
                    (SumGainMode == Enums.SumGainMode.Auto || Comparison.AreApproximatelyEqual(SumGain, other.SumGain, BusinessSetup.DoublePrecision)) &&
                    SumGainMode == other.SumGainMode &&
                    Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, BusinessSetup.DoublePrecision) &&
+                   (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups))) &&
                    Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve) &&
                    Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
                    Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
