@@ -28,12 +28,14 @@ namespace BusinessSetupHistory.V1_0R23.Setup.PhasedArray
         {
 	        if (ReferenceEquals(null, other)) return false;
 	        if (ReferenceEquals(this, other)) return true;
-	        // Model and Serie must not be null on this side or this throws. SerialNumber, Housing
-	        // and both axes may be null, and two nulls count as equal. Element order matters.
-	        return Model.Equals(other.Model) && Serie.Equals(other.Serie) && Equals(SerialNumber, other.SerialNumber) && 
+	        // Model, Serie and Elements may be null on either side; two nulls count as equal.
+	        // SerialNumber, Housing and both axes may be null, and two nulls count as equal.
+	        // Element order matters.
+	        return string.Equals(Model, other.Model) && string.Equals(Serie, other.Serie) && Equals(SerialNumber, other.SerialNumber) && 
 	               ProgrammationDate.Equals(other.ProgrammationDate) &&
 	               Comparison.AreApproximatelyEqual(Frequency, other.Frequency) && Equals(PrimaryAxis, other.PrimaryAxis) && 
-	               Equals(SecondaryAxis, other.SecondaryAxis) && Elements.SequenceEqual(other.Elements) && 
+	               Equals(SecondaryAxis, other.SecondaryAxis) &&
+	               (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements))) && 
 	               Comparison.AreApproximatelyEqual(Elevation, other.Elevation) && ProbeConfigurationType == other.ProbeConfigurationType && string.Equals(Housing, other.Housing);
         }
 
