@@ -16,8 +16,8 @@ namespace BusinessSetupHistory.V1_0R0.Setup.TotalFocusingMethod
         public double PulseWidth;
         public double PulserFrequency;
         /// <summary>
-        /// Pulsers and Receivers start null. SequenceEqual throws ArgumentNullException on a null
-        /// list, so both sides need them set before comparing.
+        /// Pulsers and Receivers start null. Equals counts two null lists as equal and a null list
+        /// as unequal to a set one.
         /// </summary>
         public List<int> Pulsers;
         public List<int> Receivers;
@@ -35,8 +35,8 @@ namespace BusinessSetupHistory.V1_0R0.Setup.TotalFocusingMethod
                    && ConnectorIdentifier == other.ConnectorIdentifier
                    && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
                    && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-                   && Pulsers.SequenceEqual(other.Pulsers)
-                   && Receivers.SequenceEqual(other.Receivers);
+                   && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+                   && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)));
         }
 
         public override bool Equals(object obj)

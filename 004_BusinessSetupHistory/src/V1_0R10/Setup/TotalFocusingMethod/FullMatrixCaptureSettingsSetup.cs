@@ -26,10 +26,10 @@ namespace BusinessSetupHistory.V1_0R10.Setup.TotalFocusingMethod
             {
                 return true;
             }
-            // Pulsers and Receivers have no initializer, and SequenceEqual throws on null, so both
-            // must be set on each side. Gain, width and frequency use the two-argument tolerance
+            // Pulsers and Receivers have no initializer: they match when both are null, and differ
+            // when only one is. Gain, width and frequency use the two-argument tolerance
             // overload.
-            return Identifier == other.Identifier && Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) && ConnectorIdentifier == other.ConnectorIdentifier && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) && Pulsers.SequenceEqual(other.Pulsers) && Receivers.SequenceEqual(other.Receivers) && TFMEnvelopeEnabled == other.TFMEnvelopeEnabled;
+            return Identifier == other.Identifier && Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) && ConnectorIdentifier == other.ConnectorIdentifier && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) && TFMEnvelopeEnabled == other.TFMEnvelopeEnabled;
         }
 
         public override bool Equals(object obj)

@@ -18,8 +18,8 @@ namespace BusinessSetupHistory.V1_0R11.Setup.TotalFocusingMethod
         public double PulserFrequency;
 
         /// <summary>
-        /// These lists start null. Equals calls SequenceEqual on both sides, so they must be set
-        /// first, and order matters.
+        /// These lists start null. Equals counts two null lists as equal and a null list as
+        /// unequal to a set one; otherwise order matters.
         /// </summary>
         public List<int> Pulsers;
         public List<int> Receivers;
@@ -45,8 +45,8 @@ namespace BusinessSetupHistory.V1_0R11.Setup.TotalFocusingMethod
                            ConnectorIdentifier == other.ConnectorIdentifier &&
                            Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                            Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                           Pulsers.SequenceEqual(other.Pulsers) &&
-                           Receivers.SequenceEqual(other.Receivers) &&
+                           (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+                           (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) &&
                            TFMEnvelopeEnabled == other.TFMEnvelopeEnabled;
 
             return isEqual;

@@ -16,8 +16,8 @@ namespace BusinessSetupHistory.V1_0R14.Setup.TotalFocusingMethod
         public double PulseWidth;
         public double PulserFrequency;
         /// <summary>
-        /// Pulsers and Receivers have no initializer and start null. Equals calls SequenceEqual on
-        /// them, which throws on a null list, so set both before comparing.
+        /// Pulsers and Receivers have no initializer and start null. Equals counts two null lists
+        /// as equal and a null list as unequal to a set one.
         /// </summary>
         public List<int> Pulsers;
         public List<int> Receivers;
@@ -39,8 +39,8 @@ namespace BusinessSetupHistory.V1_0R14.Setup.TotalFocusingMethod
                    ConnectorIdentifier == other.ConnectorIdentifier &&
                    Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                    Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                   Pulsers.SequenceEqual(other.Pulsers) &&
-                   Receivers.SequenceEqual(other.Receivers) &&
+                   (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+                   (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) &&
                    TFMEnvelopeEnabled == other.TFMEnvelopeEnabled;
         }
 

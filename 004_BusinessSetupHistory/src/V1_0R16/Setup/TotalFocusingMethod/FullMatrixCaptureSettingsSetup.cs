@@ -23,15 +23,15 @@ namespace BusinessSetupHistory.V1_0R16.Setup.TotalFocusingMethod {
                 return true;
             }
 
-            // Pulsers and Receivers must not be null and are compared in order, so [1, 2] and [2,
-            // 1] differ. The doubles use the default tolerance of AreApproximatelyEqual, not an
+            // Pulsers and Receivers match when both are null and are otherwise compared in order, so
+            // [1, 2] and [2, 1] differ. The doubles use the default tolerance of AreApproximatelyEqual, not an
             // explicit one.
             return Identifier == other.Identifier &&
                    Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) &&
                    ConnectorIdentifier == other.ConnectorIdentifier &&
                    Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                    Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                   Pulsers.SequenceEqual(other.Pulsers) && Receivers.SequenceEqual(other.Receivers) &&
+                   (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) &&
                    TFMEnvelopeEnabled == other.TFMEnvelopeEnabled;
         }
 

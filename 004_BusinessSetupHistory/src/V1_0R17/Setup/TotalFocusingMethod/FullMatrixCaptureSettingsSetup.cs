@@ -5,8 +5,8 @@ using Math = BaseUtil.Net.Math;
 namespace BusinessSetupHistory.V1_0R17.Setup.TotalFocusingMethod
 {
     /// <summary>
-    /// Pulsers and Receivers start null and must be set on both sides before Equals, since
-    /// SequenceEqual throws ArgumentNullException on a null list.
+    /// Pulsers and Receivers start null. Equals counts two null lists as equal and a null list
+    /// as unequal to a set one.
     /// </summary>
     public class FullMatrixCaptureSettingsSetup : System.IEquatable<FullMatrixCaptureSettingsSetup>
     {
@@ -38,8 +38,8 @@ namespace BusinessSetupHistory.V1_0R17.Setup.TotalFocusingMethod
                    && ConnectorIdentifier == other.ConnectorIdentifier
                    && Math.Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
                    && Math.Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-                   && Pulsers.SequenceEqual(other.Pulsers)
-                   && Receivers.SequenceEqual(other.Receivers)
+                   && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+                   && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)))
                    && TFMEnvelopeEnabled == other.TFMEnvelopeEnabled;
         }
 

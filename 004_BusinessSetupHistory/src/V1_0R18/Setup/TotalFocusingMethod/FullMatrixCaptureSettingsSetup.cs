@@ -31,15 +31,15 @@ namespace BusinessSetupHistory.V1_0R18.Setup.TotalFocusingMethod
 				return true;
 			}
 
-			// Pulser and receiver element lists must match in order. A null list throws. Doubles
+			// Pulser and receiver element lists must match in order; two null lists match. Doubles
 			// use the library's default tolerance.
 			return Identifier == other.Identifier &&
 				Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) &&
 				ConnectorIdentifier == other.ConnectorIdentifier &&
 				Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
 				Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-				Pulsers.SequenceEqual(other.Pulsers) &&
-				Receivers.SequenceEqual(other.Receivers) &&
+				(Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+				(Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) &&
 				TFMEnvelopeEnabled == other.TFMEnvelopeEnabled;
 		}
 

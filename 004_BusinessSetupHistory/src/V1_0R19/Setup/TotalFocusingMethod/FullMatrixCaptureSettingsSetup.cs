@@ -49,7 +49,7 @@ namespace BusinessSetupHistory.V1_0R19.Setup.TotalFocusingMethod
 
         /// <summary>
         /// Pulser and receiver lists are compared in order, since element order matters. Both lists
-        /// start null, so leaving either unset makes SequenceEqual throw rather than return false.
+        /// start null: two null lists match, and a null list differs from a set one.
         /// </summary>
         public bool Equals(FullMatrixCaptureSettingsSetup other)
         {
@@ -69,8 +69,8 @@ namespace BusinessSetupHistory.V1_0R19.Setup.TotalFocusingMethod
                 ConnectorIdentifier == other.ConnectorIdentifier &&
                 Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                 Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                Pulsers.SequenceEqual(other.Pulsers) &&
-                Receivers.SequenceEqual(other.Receivers) &&
+                (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+                (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) &&
                 TFMEnvelopeEnabled == other.TFMEnvelopeEnabled;
         }
 

@@ -58,16 +58,16 @@ namespace BusinessSetupHistory.V1_0R2.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // Pulsers and Receivers must be non-null on both sides, or SequenceEqual throws, and
-            // their order counts. Gain, width and frequency use Comparison's default tolerance.
+            // Pulsers and Receivers match when both are null, differ when only one is null, and
+            // otherwise their order counts. Gain, width and frequency use Comparison's default tolerance.
             // The two identifiers compare exactly.
             return Identifier == other.Identifier
                 && Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain)
                 && ConnectorIdentifier == other.ConnectorIdentifier
                 && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
                 && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-                && Pulsers.SequenceEqual(other.Pulsers)
-                && Receivers.SequenceEqual(other.Receivers);
+                && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+                && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)));
         }
         
         /// <inheritdoc />

@@ -19,8 +19,8 @@ namespace BusinessSetupHistory.V1_0R20.Setup.TotalFocusingMethod
         public double PulseWidth;
         public double PulserFrequency;
         /// <summary>
-        /// Pulsers and Receivers are not initialized here. Equals needs both lists non-null on both
-        /// sides.
+        /// Pulsers and Receivers are not initialized here. Equals counts two null lists as equal
+        /// and a null list as unequal to a set one.
         /// </summary>
         public List<int> Pulsers;
         public List<int> Receivers;
@@ -43,8 +43,8 @@ namespace BusinessSetupHistory.V1_0R20.Setup.TotalFocusingMethod
                    ConnectorIdentifier == other.ConnectorIdentifier &&
                    Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                    Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                   Pulsers.SequenceEqual(other.Pulsers) &&
-                   Receivers.SequenceEqual(other.Receivers) &&
+                   (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+                   (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) &&
                    TFMEnvelopeEnabled == other.TFMEnvelopeEnabled;
         }
 

@@ -15,8 +15,8 @@ namespace BusinessSetupHistory.V1_0R21.Setup.TotalFocusingMethod
         public double PulseWidth;
         public double PulserFrequency;
         /// <summary>
-        /// Pulsers and Receivers have no initializer. Both must be assigned before calling Equals,
-        /// because SequenceEqual throws on a null list.
+        /// Pulsers and Receivers have no initializer. Equals counts two null lists as equal and a
+        /// null list as unequal to a set one.
         /// </summary>
         public List<int> Pulsers;
         public List<int> Receivers;
@@ -39,8 +39,8 @@ namespace BusinessSetupHistory.V1_0R21.Setup.TotalFocusingMethod
                    ConnectorIdentifier == other.ConnectorIdentifier &&
                    BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                    BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                   Pulsers.SequenceEqual(other.Pulsers) &&
-                   Receivers.SequenceEqual(other.Receivers) &&
+                   (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+                   (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) &&
                    TFMEnvelopeEnabled == other.TFMEnvelopeEnabled;
         }
 

@@ -32,16 +32,16 @@ namespace BusinessSetupHistory.V1_0R22.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // Pulsers and Receivers are compared element by element in order. SequenceEqual throws
-            // ArgumentNullException if either side's list is null.
+            // Pulsers and Receivers are compared element by element in order. Two null lists
+            // match, and a null list differs from a set one.
             return
                 Identifier == other.Identifier &&
                 Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) &&
                 ConnectorIdentifier == other.ConnectorIdentifier &&
                 Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                 Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                Pulsers.SequenceEqual(other.Pulsers) &&
-                Receivers.SequenceEqual(other.Receivers) &&
+                (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+                (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) &&
                 TFMEnvelopeEnabled == other.TFMEnvelopeEnabled;
         }
 

@@ -13,8 +13,8 @@ namespace BusinessSetupHistory.V1_0R24.Setup.TotalFocusingMethod
         public double PulseWidth;
         public double PulserFrequency;
         /// <summary>
-        /// Pulsers and Receivers have no initializer. Equals throws if either list is null on
-        /// either side.
+        /// Pulsers and Receivers have no initializer. Equals counts two null lists as equal and a
+        /// null list as unequal to a set one.
         /// </summary>
         public List<int> Pulsers;
         public List<int> Receivers;
@@ -37,8 +37,8 @@ namespace BusinessSetupHistory.V1_0R24.Setup.TotalFocusingMethod
                    && ConnectorIdentifier == other.ConnectorIdentifier
                    && PulseWidth.AreApproximatelyEqual(other.PulseWidth)
                    && PulserFrequency.AreApproximatelyEqual(other.PulserFrequency)
-                   && Pulsers.SequenceEqual(other.Pulsers)
-                   && Receivers.SequenceEqual(other.Receivers)
+                   && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+                   && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)))
                    && TFMEnvelopeEnabled == other.TFMEnvelopeEnabled;
         }
 

@@ -25,15 +25,15 @@ namespace BusinessSetupHistory.V1_0R3.Setup.TotalFocusingMethod
             {
                 return true;
             }
-            // Pulsers and Receivers are compared in order. SequenceEqual throws on null, and no
-            // list is created by default, so both sides need them set.
+            // Pulsers and Receivers are compared in order. No list is created by default; two null
+            // lists match, and a null list differs from a set one.
             return Identifier == other.Identifier &&
                    Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) &&
                    ConnectorIdentifier == other.ConnectorIdentifier &&
                    Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                    Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                   Pulsers.SequenceEqual(other.Pulsers) &&
-                   Receivers.SequenceEqual(other.Receivers);
+                   (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+                   (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)));
         }
 
         public override bool Equals(object obj)

@@ -60,16 +60,16 @@ namespace BusinessSetupHistory.V1_0R4.Setup.TotalFocusingMethod
             {
                 return true;
             }
-            // Pulsers and Receivers are compared in order and must be non-null on both sides, or
-            // SequenceEqual throws ArgumentNullException. Identifier and ConnectorIdentifier match
+            // Pulsers and Receivers are compared in order; two null lists match, and a null list
+            // differs from a set one. Identifier and ConnectorIdentifier match
             // exactly; gain, pulse width and frequency use the math helper's default tolerance.
             return Identifier == other.Identifier
                 && Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain)
                 && ConnectorIdentifier == other.ConnectorIdentifier
                 && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
                 && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-                && Pulsers.SequenceEqual(other.Pulsers)
-                && Receivers.SequenceEqual(other.Receivers);
+                && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+                && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)));
         }
 
         /// <summary>

@@ -30,15 +30,15 @@ namespace BusinessSetupHistory.V1_0R5.Setup.TotalFocusingMethod
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Pulsers and Receivers are compared in order. They have no initializer, and
-            // SequenceEqual throws if either side is null.
+            // Pulsers and Receivers are compared in order. They have no initializer; two
+            // null lists match, and a null list differs from a set one.
             return Identifier == other.Identifier
                    && Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain)
                    && ConnectorIdentifier == other.ConnectorIdentifier
                    && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
                    && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-                   && Pulsers.SequenceEqual(other.Pulsers)
-                   && Receivers.SequenceEqual(other.Receivers);
+                   && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+                   && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)));
         }
 
         public override bool Equals(object obj)

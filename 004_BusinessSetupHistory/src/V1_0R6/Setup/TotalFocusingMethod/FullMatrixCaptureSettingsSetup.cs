@@ -58,15 +58,15 @@ namespace BusinessSetupHistory.V1_0R6.Setup.TotalFocusingMethod
 
             // Identifier and ConnectorIdentifier must match exactly, and the three measurements
             // use Comparison's default tolerance. Pulsers and Receivers must hold the same numbers
-            // in the same order. Neither list is initialised here, so both must be set on each
-            // side before comparing, or SequenceEqual throws ArgumentNullException.
+            // in the same order. Neither list is initialised here; two null lists match, and a
+            // null list differs from a set one.
             return Identifier == other.Identifier &&
                    Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) &&
                    ConnectorIdentifier == other.ConnectorIdentifier &&
                    Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                    Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                    Pulsers.SequenceEqual(other.Pulsers) &&
-                    Receivers.SequenceEqual(other.Receivers);
+                    (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+                    (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)));
         }
 
         /// <summary>

@@ -65,14 +65,14 @@ namespace BusinessSetupHistory.V1_0R7.Setup.TotalFocusingMethod
 
             // Identifier and connector must match exactly, and the three doubles use Comparison's
             // default tolerance. Pulsers and Receivers must hold the same channels in the same
-            // order. Both lists have no initializer, so they must be non-null on this instance.
+            // order. Both lists have no initializer; two null lists match.
             return Identifier == other.Identifier &&
                    Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) &&
                    ConnectorIdentifier == other.ConnectorIdentifier &&
                    Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                    Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                   Pulsers.SequenceEqual(other.Pulsers) &&
-                   Receivers.SequenceEqual(other.Receivers);
+                   (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+                   (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)));
         }
 
         /// <summary>
