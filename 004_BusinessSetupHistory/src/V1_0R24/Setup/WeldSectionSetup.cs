@@ -32,7 +32,8 @@ namespace BusinessSetupHistory.V1_0R24.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality uses a tolerance, so all instances share one hash code.
+            return 0;
         }
     }
 }
