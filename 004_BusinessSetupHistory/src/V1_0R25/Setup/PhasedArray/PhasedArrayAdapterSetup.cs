@@ -24,9 +24,9 @@ namespace BusinessSetupHistory.V1_0R25.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Model must be non-null on this instance, because the instance Equals call throws on
+            // Model is compared with the static string Equals, so either side may be
             // null. Both connector lists are compared through IsContentEqual.
-            return Model.Equals(other.Model) &&
+            return string.Equals(Model, other.Model) &&
                    PhasedArrayConnectorSetups.IsContentEqual(other.PhasedArrayConnectorSetups) &&
                    ConventionalConnectorSetups.IsContentEqual(other.ConventionalConnectorSetups);
         }
