@@ -95,6 +95,8 @@ namespace BusinessSetupHistory.V1_0R25.Setup.TotalFocusingMethod
                           Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                           Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
                           HasAReferenceGain == other.HasAReferenceGain &&
+                          Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                          IsScattererDirectional == other.IsScattererDirectional &&
                           AreSameVelocities(SoundVelocities, other.SoundVelocities);
 
             // ReferenceGain counts only when both sides report one. If only one does, the flag

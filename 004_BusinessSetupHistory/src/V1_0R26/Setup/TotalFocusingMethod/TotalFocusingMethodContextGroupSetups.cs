@@ -57,7 +57,9 @@ namespace BusinessSetupHistory.V1_0R26.Setup.TotalFocusingMethod
                          Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                          Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
                          HasAReferenceGain == other.HasAReferenceGain &&
-                         AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                         AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                         Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                         IsScattererDirectional == other.IsScattererDirectional;
 
             // ReferenceGain only counts when both groups have one. HasAReferenceGain must already
             // match, so groups without a reference gain ignore whatever ReferenceGain holds.
