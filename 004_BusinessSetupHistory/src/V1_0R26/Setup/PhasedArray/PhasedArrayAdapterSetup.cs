@@ -29,9 +29,8 @@ namespace BusinessSetupHistory.V1_0R26.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Equals is called on Model directly, so Model must not be null on this instance;
-            // other.Model may be null.
-            return Model.Equals(other.Model) &&
+            // Model is compared through the static string.Equals, so either Model may be null.
+            return string.Equals(Model, other.Model) &&
                    Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                    Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
