@@ -55,8 +55,8 @@ namespace BusinessSetupHistory.V1_0R26.Setup.TotalFocusingMethod
 				return false;
 			if (ReferenceEquals(this, other))
 				return true;
-			// Pulsers and Receivers have no initializer, and both sides must hold non-null lists
-			// because SequenceEqual throws on null. They are compared in order, so the same
+			// Pulsers and Receivers have no initializer; two null lists match, and a null list
+			// never matches a non-null one. They are compared in order, so the same
 			// elements reordered differ. AnalogGain, PulseWidth and PulserFrequency use the
 			// default tolerance of Comparison.AreApproximatelyEqual.
 			return Identifier == other.Identifier &&
@@ -64,8 +64,8 @@ namespace BusinessSetupHistory.V1_0R26.Setup.TotalFocusingMethod
 				   ConnectorIdentifier == other.ConnectorIdentifier &&
 				   Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
 				   Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-				   Pulsers.SequenceEqual(other.Pulsers) &&
-				   Receivers.SequenceEqual(other.Receivers) &&
+				   (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+				   (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) &&
 				   TFMEnvelopeEnabled == other.TFMEnvelopeEnabled;
 		}
 

@@ -47,8 +47,8 @@ namespace BusinessSetupHistory.V1_0R27.Setup.TotalFocusingMethod
         public bool TFMEnvelopeEnabled;
 
         /// <summary>
-        /// Pulsers and Receivers must be non-null on both sides, because SequenceEqual throws on
-        /// null. Their order matters: the lists [1, 2] and [2, 1] compare unequal.
+        /// Pulsers and Receivers match when both are null and differ when only one is null. Their
+        /// order matters: the lists [1, 2] and [2, 1] compare unequal.
         /// </summary>
         public bool Equals(FullMatrixCaptureSettingsSetup other)
         {
@@ -59,8 +59,8 @@ namespace BusinessSetupHistory.V1_0R27.Setup.TotalFocusingMethod
                         && ConnectorIdentifier == other.ConnectorIdentifier
                         && BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
                         && BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-                        && Pulsers.SequenceEqual(other.Pulsers)
-                        && Receivers.SequenceEqual(other.Receivers)
+                        && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+                        && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)))
                         && TFMEnvelopeEnabled == other.TFMEnvelopeEnabled));
         }
 

@@ -22,8 +22,8 @@ namespace BusinessSetupHistory.V1_0R30.Setup.TotalFocusingMethod
         public double PulserFrequency;
         
         /// <summary>
-        /// Pulsers and Receivers start null. Equals calls SequenceEqual on them, which throws when
-        /// either side is null, so set both before comparing.
+        /// Pulsers and Receivers start null. Equals counts two null lists as equal and a null list
+        /// as unequal to a set one.
         /// </summary>
         public List<int> Pulsers;
 
@@ -56,8 +56,8 @@ namespace BusinessSetupHistory.V1_0R30.Setup.TotalFocusingMethod
                    && ConnectorIdentifier == other.ConnectorIdentifier
                    && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
                    && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-                   && Pulsers.SequenceEqual(other.Pulsers)
-                   && Receivers.SequenceEqual(other.Receivers)
+                   && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+                   && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)))
                    && TFMEnvelopeEnabled == other.TFMEnvelopeEnabled
                    && TxMatrixSparsity == other.TxMatrixSparsity;
         }

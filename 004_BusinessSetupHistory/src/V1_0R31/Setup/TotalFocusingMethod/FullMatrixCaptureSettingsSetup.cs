@@ -34,15 +34,15 @@ namespace BusinessSetupHistory.V1_0R31.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // Pulsers and Receivers compare in element order and must be non-null on both sides,
-            // because SequenceEqual throws ArgumentNullException on a null source.
+            // Pulsers and Receivers compare in element order; two null lists match, and a null list
+            // differs from a set one.
             return Identifier == other.Identifier && 
                    AnalogGain.AreApproximatelyEqual(other.AnalogGain) && 
                    ConnectorIdentifier == other.ConnectorIdentifier && 
                    PulseWidth.AreApproximatelyEqual(other.PulseWidth) && 
                    PulserFrequency.AreApproximatelyEqual(other.PulserFrequency) && 
-                   Pulsers.SequenceEqual(other.Pulsers) && 
-                   Receivers.SequenceEqual(other.Receivers) && 
+                   (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) && 
+                   (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) && 
                    TFMEnvelopeEnabled == other.TFMEnvelopeEnabled &&
                    TxMatrixSparsity == other.TxMatrixSparsity;
         }

@@ -59,8 +59,8 @@ namespace BusinessSetupHistory.V1_0R32.Setup.TotalFocusingMethod
                    && ConnectorIdentifier == other.ConnectorIdentifier
                    && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
                    && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-                   && Pulsers.SequenceEqual(other.Pulsers)
-                   && Receivers.SequenceEqual(other.Receivers)
+                   && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+                   && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)))
                    && TFMEnvelopeEnabled == other.TFMEnvelopeEnabled
                    && TxMatrixSparsity == other.TxMatrixSparsity;
         }

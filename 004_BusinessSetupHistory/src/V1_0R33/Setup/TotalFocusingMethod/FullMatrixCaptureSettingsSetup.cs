@@ -19,8 +19,8 @@ namespace BusinessSetupHistory.V1_0R33.Setup.TotalFocusingMethod
         public double PulserFrequency;
 
         /// <summary>
-        /// There is no initializer, so Pulsers and Receivers start as null. Equals throws on a null
-        /// list, so both must be set before comparing.
+        /// There is no initializer, so Pulsers and Receivers start as null. Equals counts two null
+        /// lists as equal and a null list as unequal to a set one.
         /// </summary>
         public List<int> Pulsers;
 
@@ -42,7 +42,7 @@ namespace BusinessSetupHistory.V1_0R33.Setup.TotalFocusingMethod
 
             // The pulser and receiver lists are compared in stored order; the numeric fields use
             // the library's default tolerance.
-            return (Identifier == other.Identifier && Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) && ConnectorIdentifier == other.ConnectorIdentifier && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) && Pulsers.SequenceEqual(other.Pulsers) && Receivers.SequenceEqual(other.Receivers) && TFMEnvelopeEnabled == other.TFMEnvelopeEnabled && TxMatrixSparsity == other.TxMatrixSparsity);
+            return (Identifier == other.Identifier && Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) && ConnectorIdentifier == other.ConnectorIdentifier && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) && TFMEnvelopeEnabled == other.TFMEnvelopeEnabled && TxMatrixSparsity == other.TxMatrixSparsity);
         }
 
         public override bool Equals(object obj)

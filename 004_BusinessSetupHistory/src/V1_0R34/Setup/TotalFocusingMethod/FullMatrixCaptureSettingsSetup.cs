@@ -13,8 +13,8 @@ namespace BusinessSetupHistory.V1_0R34.Setup.TotalFocusingMethod
         public double PulseWidth;
         public double PulserFrequency;
         /// <summary>
-        /// Pulsers and Receivers start null. Both must be assigned on both sides before Equals
-        /// runs, or SequenceEqual throws ArgumentNullException.
+        /// Pulsers and Receivers start null. Equals counts two null lists as equal and a null list
+        /// as unequal to a set one.
         /// </summary>
         public List<int> Pulsers;
         public List<int> Receivers;
@@ -41,8 +41,8 @@ namespace BusinessSetupHistory.V1_0R34.Setup.TotalFocusingMethod
                 ConnectorIdentifier == other.ConnectorIdentifier &&
                 Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                 Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                Pulsers.SequenceEqual(other.Pulsers) &&
-                Receivers.SequenceEqual(other.Receivers) &&
+                (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+                (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) &&
                 TFMEnvelopeEnabled == other.TFMEnvelopeEnabled &&
                 TxMatrixSparsity == other.TxMatrixSparsity;
         }
