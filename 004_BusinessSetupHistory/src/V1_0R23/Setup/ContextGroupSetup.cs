@@ -67,8 +67,8 @@ namespace BusinessSetupHistory.V1_0R23.Setup
 
             // AScanStart and AScanRange are compared as floats, so longs above 2^24 can collapse:
             // 16777217 and 16777216 both become 16777216f and match. PulseWidth counts only when
-            // the type is not Auto. Alarms are compared only up to the shorter list, so lists of 2
-            // and 3 alarms match when the first 2 agree.
+            // the type is not Auto. Alarms must have the same count and match item by item in
+            // the same order.
             bool retVal =
                 ID == other.ID &&
                 Comparison.AreApproximatelyEqual(Gain, other.Gain, 1e-14) &&
@@ -95,7 +95,7 @@ namespace BusinessSetupHistory.V1_0R23.Setup
                 ((PulseWidthType == PulseWidthType.Auto) || (Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, 1e-14))) &&
                 AScanSynchronization == other.AScanSynchronization &&
                 Equals(CalibrationState, other.CalibrationState) &&
-                Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                Alarms.SequenceEqual(other.Alarms) &&
                 IsAutoNumberOfPoints == other.IsAutoNumberOfPoints &&
                 Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter, 1e-14) &&
                 (Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain, 1e-14));

@@ -78,8 +78,8 @@ namespace BusinessSetupHistory.V1_0R24.Setup
 
             // AScanStart and AScanRange are long and widen to double for the tolerance comparison.
             // PulseWidth is skipped when PulseWidthType is Auto, and because the types must also
-            // match, both sides are then Auto. Alarms compare only over the shorter list: [a, b,
-            // c] against [a, b] compares [a, b] with [a, b] and passes.
+            // match, both sides are then Auto. Alarms must have the same length and match in
+            // order: [a, b, c] against [a, b] does not match.
             var group = ID == other.ID &&
                         Comparison.AreApproximatelyEqual(Gain, other.Gain, BusinessSetup.DoublePrecision) &&
                         Comparison.AreApproximatelyEqual(AScanStart, other.AScanStart, BusinessSetup.DoublePrecision) &&
@@ -106,7 +106,7 @@ namespace BusinessSetupHistory.V1_0R24.Setup
                         AScanSynchronization == other.AScanSynchronization &&
                         Equals(CalibrationState, other.CalibrationState) &&
                         PulseWidthType == other.PulseWidthType &&
-                        Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                        Alarms.SequenceEqual(other.Alarms) &&
                         IsAutoNumberOfPoints == other.IsAutoNumberOfPoints &&
                         Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter, BusinessSetup.DoublePrecision) &&
                         Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain, BusinessSetup.DoublePrecision);

@@ -60,8 +60,8 @@ namespace BusinessSetupHistory.V1_0R25.Setup
 
         public uint? AScanSynchronization;
         /// <summary>
-        /// Equals compares alarms only over the shorter list. So [A,B] and [A,B,C] are equal, while
-        /// [A,B] and [A,C] are not.
+        /// Equals compares alarms in full and in order. So neither [A,B] and [A,B,C] nor [A,B] and
+        /// [A,C] are equal.
         /// </summary>
         public List<AlarmSetup> Alarms = new List<AlarmSetup>();
         public CalibrationStateSetup CalibrationState;
@@ -110,7 +110,7 @@ namespace BusinessSetupHistory.V1_0R25.Setup
                 AScanExtraRangeType == other.AScanExtraRangeType &&
                 PulseWidthType == other.PulseWidthType &&
                 Equals(CalibrationState, other.CalibrationState) &&
-                Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                Alarms.SequenceEqual(other.Alarms) &&
                 IsAutoNumberOfPoints == other.IsAutoNumberOfPoints &&
                 Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain, BusinessSetup.DoublePrecision) &&
                 Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter, BusinessSetup.DoublePrecision) &&

@@ -92,7 +92,7 @@ namespace BusinessSetupHistory.V1_0R27.Setup
 			    || (PulseWidthType                  != Enums.PulseWidthType.Auto && !MathHelper.Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, 1e-14))
 			    || AScanSynchronization             != other.AScanSynchronization
 			    || !Equals(CalibrationState,            other.CalibrationState)
-			    || !Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count))
+			    || !Alarms.SequenceEqual(other.Alarms)
 			    || IsAutoNumberOfPoints             != other.IsAutoNumberOfPoints
 			    || !MathHelper.Comparison.AreApproximatelyEqual(SmoothingFilter,           other.SmoothingFilter, 1e-14)
 			    || !MathHelper.Comparison.AreApproximatelyEqual(SoftGain,                  other.SoftGain, 1e-14))
