@@ -31,6 +31,7 @@ namespace BusinessSetupHistory.V1_0R27.Setup
 			// Equals, so two nulls match and one null does not. ScanOffset and IndexOffset use the
 			// library's default tolerance instead of 1e-14.
 			return ID                    == other.ID
+			       && (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && System.Linq.Enumerable.SequenceEqual(GateSetups, other.GateSetups)))
 			       && MathHelper.Comparison.AreApproximatelyEqual(BeamDelay,                    other.BeamDelay, 1e-14)
 			       && MathHelper.Comparison.AreApproximatelyEqual(GainOffset,                   other.GainOffset, 1e-14)
 			       && SumGainMode         == other.SumGainMode
