@@ -142,6 +142,8 @@ namespace BusinessSetupHistory.V1_0R27.Setup.TotalFocusingMethod
                 && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
                 && HasAReferenceGain == other.HasAReferenceGain
                 && AreSameVelocities(SoundVelocities, other.SoundVelocities)
+                && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
+                && IsScattererDirectional == other.IsScattererDirectional
                 && TCGAIMEnabled == other.TCGAIMEnabled;
 
             // HasAReferenceGain must already be equal, so ReferenceGain only counts when both

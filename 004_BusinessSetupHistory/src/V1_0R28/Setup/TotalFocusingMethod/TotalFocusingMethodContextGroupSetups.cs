@@ -63,8 +63,7 @@ namespace BusinessSetupHistory.V1_0R28.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // Lists compare in order. ScattererAngle and IsScattererDirectional play no part in
-            // equality. ReferenceGain is left out here and checked below.
+            // Lists compare in order. ReferenceGain is left out here and checked below.
             bool equals = Identifier == other.Identifier
                 && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
                 && ContextSetups.SequenceEqual(other.ContextSetups)
@@ -81,6 +80,8 @@ namespace BusinessSetupHistory.V1_0R28.Setup.TotalFocusingMethod
                 && HasAReferenceGain == other.HasAReferenceGain
                 // vel
                 && AreSameVelocities(SoundVelocities, other.SoundVelocities)
+                && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
+                && IsScattererDirectional == other.IsScattererDirectional
                 && TCGAIMEnabled == other.TCGAIMEnabled;
             ;
 

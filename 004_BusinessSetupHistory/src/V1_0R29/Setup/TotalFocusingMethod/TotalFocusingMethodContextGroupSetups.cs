@@ -7,8 +7,7 @@ namespace BusinessSetupHistory.V1_0R29.Setup.TotalFocusingMethod
 {
     /// <summary>
     /// Group of total focusing method contexts sharing one capture configuration. Equality is by
-    /// value with float tolerances, and ScattererAngle and IsScattererDirectional take no part in
-    /// it.
+    /// value with float tolerances.
     /// </summary>
     public class TotalFocusingMethodContextGroupSetups : IEquatable<TotalFocusingMethodContextGroupSetups>
     {
@@ -59,6 +58,8 @@ namespace BusinessSetupHistory.V1_0R29.Setup.TotalFocusingMethod
                              && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
                              && HasAReferenceGain == other.HasAReferenceGain
                              && AreSameVelocities(SoundVelocities, other.SoundVelocities)
+                             && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
+                             && IsScattererDirectional == other.IsScattererDirectional
                              && TCGAIMEnabled == other.TCGAIMEnabled;
 
             // HasAReferenceGain already had to match above, so this only runs when both have one.

@@ -75,8 +75,7 @@ namespace BusinessSetupHistory.V1_0R30.Setup.TotalFocusingMethod
             }
 
             const double TOLERANCE = 1e-14;
-            // ScattererAngle and IsScattererDirectional take no part in equality. Every list here
-            // compares in order.
+            // Every list here compares in order.
             var equals = Identifier == other.Identifier
                          && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
                          && ContextSetups.SequenceEqual(other.ContextSetups)
@@ -92,6 +91,8 @@ namespace BusinessSetupHistory.V1_0R30.Setup.TotalFocusingMethod
                          && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
                          && HasAReferenceGain == other.HasAReferenceGain
                          && AreSameVelocities(SoundVelocities, other.SoundVelocities)
+                         && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
+                         && IsScattererDirectional == other.IsScattererDirectional
                          && TCGAIMEnabled == other.TCGAIMEnabled;
 
             // ReferenceGain counts only when both sides have a reference gain. HasAReferenceGain

@@ -45,8 +45,7 @@ namespace BusinessSetupHistory.V1_0R31.Setup.TotalFocusingMethod
             }
 
             // Lists compare in order, and every list other than SoundVelocities must be non-null
-            // on both sides, because SequenceEqual throws on null. ScattererAngle and
-            // IsScattererDirectional take no part in equality.
+            // on both sides, because SequenceEqual throws on null.
             var areEqual = Identifier == other.Identifier &&
                            IndexOffset.AreApproximatelyEqual(other.IndexOffset) &&
                            ContextSetups.SequenceEqual(other.ContextSetups) &&
@@ -62,6 +61,8 @@ namespace BusinessSetupHistory.V1_0R31.Setup.TotalFocusingMethod
                            SoftGain.AreApproximatelyEqual(other.SoftGain) &&
                            HasAReferenceGain.Equals(other.HasAReferenceGain) &&
                            AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                           ScattererAngle.AreApproximatelyEqual(other.ScattererAngle) &&
+                           IsScattererDirectional.Equals(other.IsScattererDirectional) &&
                            TCGAIMEnabled == other.TCGAIMEnabled;
 
             // ReferenceGain counts only when both sides have one. The flags are already required
