@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R29.Setup.Enums;
 
@@ -33,6 +34,7 @@ namespace BusinessSetupHistory.V1_0R29.Setup
                 Comparison.AreApproximatelyEqual(GainOffset, other.GainOffset, BusinessSetup.DoublePrecision) &&
                 SumGainMode == other.SumGainMode && (SumGainMode == SumGainMode.Auto || Comparison.AreApproximatelyEqual(SumGain, other.SumGain, BusinessSetup.DoublePrecision)) &&
                 Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, BusinessSetup.DoublePrecision) &&
+                (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups))) &&
                 Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve) &&
                 Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
                 Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
