@@ -26,9 +26,9 @@ namespace BusinessSetupHistory.V1_0R28.Setup.PhasedArray
                 return true;
             }
 
-            // Model must be non-null on this instance, since Model.Equals is called on it. Both
+            // Model may be null on either instance, since string.Equals is used to compare it. Both
             // connector lists are compared through Comparison.IsContentEqual.
-            return Model.Equals(other.Model)
+            return string.Equals(Model, other.Model)
                    && Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups)
                    && Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
