@@ -72,9 +72,8 @@ namespace BusinessSetupHistory.V1_0R10.Setup.Outputs
         }
 
         /// <summary>
-        /// Only the A-scan values and BeamDelay are copied. ID stays 0 and the gate and element
-        /// lists start empty from their field initializers; the group's AddCopyOf then assigns the
-        /// ID.
+        /// Copies the scalar values, the gates with their IDs and the element lists. ID stays 0
+        /// until the group's AddCopyOf assigns one.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
@@ -85,6 +84,14 @@ namespace BusinessSetupHistory.V1_0R10.Setup.Outputs
             ProgrammedAScanRange = other.ProgrammedAScanRange;
 
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
+            EmitterElementOutputSetups = other.EmitterElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
+            ReceiverElementOutputSetups = other.ReceiverElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
         }
 
         #region Gates setting

@@ -52,13 +52,19 @@ namespace BusinessSetupHistory.V1_0R13.Setup.Outputs
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
-            // Only the five A-scan values are copied. ID stays 0, and the gate and element lists
-            // start empty from their initializers, so the copy has no gates and no element delays.
             RequestedAScanStart = other.RequestedAScanStart;
             RequestedAScanRange = other.RequestedAScanRange;
             ProgrammedAScanStart = other.ProgrammedAScanStart;
             ProgrammedAScanRange = other.ProgrammedAScanRange;
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
+            EmitterElementOutputSetups = other.EmitterElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
+            ReceiverElementOutputSetups = other.ReceiverElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
         }
 
         /// <summary>

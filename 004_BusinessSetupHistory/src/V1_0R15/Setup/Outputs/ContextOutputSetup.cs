@@ -48,14 +48,19 @@ namespace BusinessSetupHistory.V1_0R15.Setup.Outputs
         /// <param name="other">The other instance.</param>
         public ContextOutputSetup(ContextOutputSetup other)
         {
-            // Only the A-scan values and BeamDelay are copied. ID stays 0 and the gate and element
-            // lists start empty from their initializers, so the copy is unequal to a source that
-            // has gates, elements or a non-zero ID.
             RequestedAScanStart = other.RequestedAScanStart;
             RequestedAScanRange = other.RequestedAScanRange;
             ProgrammedAScanStart = other.ProgrammedAScanStart;
             ProgrammedAScanRange = other.ProgrammedAScanRange;
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
+            EmitterElementOutputSetups = other.EmitterElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
+            ReceiverElementOutputSetups = other.ReceiverElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
         }
 
         /// <summary>

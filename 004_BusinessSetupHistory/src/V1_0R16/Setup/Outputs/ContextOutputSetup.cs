@@ -34,8 +34,8 @@ namespace BusinessSetupHistory.V1_0R16.Setup.Outputs
 		}
 
 		/// <summary>
-		/// Copies only the scalar values. ID keeps its default and the gate and element lists start
-		/// empty.
+		/// Copies the scalar values, the gates with their IDs and the element lists. ID stays 0
+		/// until the group's AddCopyOf assigns one.
 		/// </summary>
 		public ContextOutputSetup(ContextOutputSetup other)
 		{
@@ -44,6 +44,14 @@ namespace BusinessSetupHistory.V1_0R16.Setup.Outputs
 			ProgrammedAScanStart = other.ProgrammedAScanStart;
 			ProgrammedAScanRange = other.ProgrammedAScanRange;
 			BeamDelay = other.BeamDelay;
+			foreach (GateOutputSetup gate in other.GateOutputSetups)
+			{
+				GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+				gateCopy.ID = gate.ID;
+				GateOutputSetups.Add(gateCopy);
+			}
+			EmitterElementOutputSetups = other.EmitterElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
+			ReceiverElementOutputSetups = other.ReceiverElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
 		}
 		/// <summary>
 		/// Subclasses can override these factories to supply derived gate types.

@@ -34,9 +34,8 @@ namespace BusinessSetupHistory.V1_0R18.Setup.Outputs
         }
 
         /// <summary>
-        /// Copies only the A-scan window and the beam delay. ID stays 0 and the three lists start
-        /// empty, so gates and element delays are not carried over. The ID is assigned by AddCopyOf
-        /// on the group. A null source throws.
+        /// Copies the scalar values, the gates with their IDs and the element lists. ID stays 0
+        /// until the group's AddCopyOf assigns one.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
@@ -45,6 +44,14 @@ namespace BusinessSetupHistory.V1_0R18.Setup.Outputs
             ProgrammedAScanStart = other.ProgrammedAScanStart;
             ProgrammedAScanRange = other.ProgrammedAScanRange;
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
+            EmitterElementOutputSetups = other.EmitterElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
+            ReceiverElementOutputSetups = other.ReceiverElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
         }
 
         /// <summary>

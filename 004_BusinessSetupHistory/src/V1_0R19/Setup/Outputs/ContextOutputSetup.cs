@@ -36,8 +36,8 @@ namespace BusinessSetupHistory.V1_0R19.Setup.Outputs
         }
 
         /// <summary>
-        /// Copies only the A-scan values and beam delay. ID stays 0 and the gate and element lists
-        /// start empty.
+        /// Copies the scalar values, the gates with their IDs and the element lists. ID stays 0
+        /// until the group's AddCopyOf assigns one.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
@@ -46,6 +46,14 @@ namespace BusinessSetupHistory.V1_0R19.Setup.Outputs
             this.ProgrammedAScanStart = other.ProgrammedAScanStart;
             this.ProgrammedAScanRange = other.ProgrammedAScanRange;
             this.BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = this.CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                this.GateOutputSetups.Add(gateCopy);
+            }
+            this.EmitterElementOutputSetups = other.EmitterElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
+            this.ReceiverElementOutputSetups = other.ReceiverElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
         }
 
         #region module method

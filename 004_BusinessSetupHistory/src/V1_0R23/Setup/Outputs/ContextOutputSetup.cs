@@ -35,8 +35,8 @@ namespace BusinessSetupHistory.V1_0R23.Setup.Outputs
 		}
 
 		/// <summary>
-		/// Copies only the window and beam delay. ID stays 0, and the gate and element lists start
-		/// empty.
+		/// Copies the scalar values, the gates with their IDs and the element lists. ID stays 0
+		/// until the group's AddCopyOf assigns one.
 		/// </summary>
 		public ContextOutputSetup(ContextOutputSetup other)
 		{
@@ -45,6 +45,14 @@ namespace BusinessSetupHistory.V1_0R23.Setup.Outputs
 			ProgrammedAScanStart = other.ProgrammedAScanStart;
 			ProgrammedAScanRange = other.ProgrammedAScanRange;
 			BeamDelay = other.BeamDelay;
+			foreach (GateOutputSetup gate in other.GateOutputSetups)
+			{
+				GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+				gateCopy.ID = gate.ID;
+				GateOutputSetups.Add(gateCopy);
+			}
+			EmitterElementOutputSetups = other.EmitterElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
+			ReceiverElementOutputSetups = other.ReceiverElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
 		}
 
 		protected virtual GateOutputSetup NewGateOutputSetup()

@@ -38,9 +38,8 @@ namespace BusinessSetupHistory.V1_0R24.Setup.Outputs
         }
 
         /// <summary>
-        /// Copies the scalar settings only. ID stays 0 for the caller to assign, as
-        /// ContextGroupOutputSetup.AddCopyOf does. The gate and element lists start empty from
-        /// their initializers.
+        /// Copies the scalar values, the gates with their IDs and the element lists. ID stays 0
+        /// until the group's AddCopyOf assigns one.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
@@ -49,6 +48,14 @@ namespace BusinessSetupHistory.V1_0R24.Setup.Outputs
             ProgrammedAScanStart = other.ProgrammedAScanStart;
             ProgrammedAScanRange = other.ProgrammedAScanRange;
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
+            EmitterElementOutputSetups = other.EmitterElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
+            ReceiverElementOutputSetups = other.ReceiverElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
         }
 
         /// <summary>

@@ -54,14 +54,19 @@ namespace BusinessSetupHistory.V1_0R27.Setup.Outputs
         }
         public ContextOutputSetup(ContextOutputSetup other)
         {
-            // The copy takes only the scalar timing values. ID stays 0, and the gate and element
-            // lists start empty from their field initializers. A null source throws
-            // NullReferenceException.
             RequestedAScanStart = other.RequestedAScanStart;
             RequestedAScanRange = other.RequestedAScanRange;
             ProgrammedAScanStart = other.ProgrammedAScanStart;
             ProgrammedAScanRange = other.ProgrammedAScanRange;
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
+            EmitterElementOutputSetups = other.EmitterElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
+            ReceiverElementOutputSetups = other.ReceiverElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
         }
 
         //-----------------------------------------------------------------------------------

@@ -46,8 +46,8 @@ namespace BusinessSetupHistory.V1_0R33.Setup.Outputs
         }
 
         /// <summary>
-        /// Copies only the scalar values. ID stays 0 and the gate and element lists start empty,
-        /// and AddCopyOf in the group assigns the ID.
+        /// Copies the scalar values, the gates with their IDs and the element lists. ID stays 0
+        /// until the group's AddCopyOf assigns one.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
@@ -58,6 +58,14 @@ namespace BusinessSetupHistory.V1_0R33.Setup.Outputs
             this.ProgrammedAScanRange = other.ProgrammedAScanRange;
 
             this.BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = this.CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                this.GateOutputSetups.Add(gateCopy);
+            }
+            this.EmitterElementOutputSetups = other.EmitterElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
+            this.ReceiverElementOutputSetups = other.ReceiverElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
         }
 
         /// <summary>

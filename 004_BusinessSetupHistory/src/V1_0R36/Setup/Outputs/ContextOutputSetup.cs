@@ -32,8 +32,8 @@ namespace BusinessSetupHistory.V1_0R36.Setup.Outputs
 			ProgrammedAScanRange = RequestedAScanRange;
 		}
 		/// <summary>
-		/// Only the A-scan values and the beam delay are copied. ID stays 0 and the gate and
-		/// element lists start empty, and the group's AddCopyOf sets the ID.
+		/// Copies the scalar values, the gates with their IDs and the element lists. ID stays 0
+		/// until the group's AddCopyOf assigns one.
 		/// </summary>
 		public ContextOutputSetup(ContextOutputSetup other)
 		{
@@ -42,6 +42,14 @@ namespace BusinessSetupHistory.V1_0R36.Setup.Outputs
 			ProgrammedAScanStart = other.ProgrammedAScanStart;
 			ProgrammedAScanRange = other.ProgrammedAScanRange;
 			BeamDelay = other.BeamDelay;
+			foreach (GateOutputSetup gate in other.GateOutputSetups)
+			{
+				GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+				gateCopy.ID = gate.ID;
+				GateOutputSetups.Add(gateCopy);
+			}
+			EmitterElementOutputSetups = other.EmitterElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
+			ReceiverElementOutputSetups = other.ReceiverElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
 		}
 
 		/// <summary>

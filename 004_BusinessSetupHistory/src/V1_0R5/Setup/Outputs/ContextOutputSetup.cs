@@ -56,14 +56,22 @@ namespace BusinessSetupHistory.V1_0R5.Setup.Outputs
         }
 
         /// <summary>
-        /// Copies only the A-scan window and the beam delay; ID is left for the caller to assign,
-        /// and the gate and element lists start empty.
+        /// Copies the scalar values, the gates with their IDs and the element lists. ID stays 0
+        /// until the group's AddCopyOf assigns one.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
             AScanStart = other.AScanStart;
             AScanRange = other.AScanRange;
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
+            EmitterElementOutputSetups = other.EmitterElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
+            ReceiverElementOutputSetups = other.ReceiverElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
         }
 
         /// <summary>

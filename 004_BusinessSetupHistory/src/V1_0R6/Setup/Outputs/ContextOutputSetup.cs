@@ -39,8 +39,8 @@ namespace BusinessSetupHistory.V1_0R6.Setup.Outputs
         }
 
         /// <summary>
-        /// Only the A-scan window and beam delay are copied. ID stays 0 until the caller assigns
-        /// one, and the gate and element lists start empty.
+        /// Copies the scalar values, the gates with their IDs and the element lists. ID stays 0
+        /// until the group's AddCopyOf assigns one.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
@@ -51,6 +51,14 @@ namespace BusinessSetupHistory.V1_0R6.Setup.Outputs
             ProgrammedAScanRange = other.ProgrammedAScanRange;
 
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
+            EmitterElementOutputSetups = other.EmitterElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
+            ReceiverElementOutputSetups = other.ReceiverElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
         }
 
         /// <summary>

@@ -43,8 +43,8 @@ public class ContextOutputSetup : IEquatable<ContextOutputSetup>
     }
 
     /// <summary>
-    /// Copies only the scalar values. ID stays 0 until AddCopyOf assigns the next one, and the gate
-    /// and element lists start empty from their field initializers.
+    /// Copies the scalar values, the gates with their IDs and the element lists. ID stays 0
+    /// until the group's AddCopyOf assigns one.
     /// </summary>
     public ContextOutputSetup(ContextOutputSetup other)
     {
@@ -53,6 +53,14 @@ public class ContextOutputSetup : IEquatable<ContextOutputSetup>
         ProgrammedAScanStart = other.ProgrammedAScanStart;
         ProgrammedAScanRange = other.ProgrammedAScanRange;
         BeamDelay = other.BeamDelay;
+        foreach (GateOutputSetup gate in other.GateOutputSetups)
+        {
+            GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+            gateCopy.ID = gate.ID;
+            GateOutputSetups.Add(gateCopy);
+        }
+        EmitterElementOutputSetups = other.EmitterElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
+        ReceiverElementOutputSetups = other.ReceiverElementOutputSetups.Select(e => new ElementOutputSetup { Delay = e.Delay, Index = e.Index, State = e.State }).ToList();
     }
 
     /// <summary>
