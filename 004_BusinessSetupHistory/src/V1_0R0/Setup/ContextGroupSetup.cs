@@ -68,9 +68,9 @@ namespace BusinessSetupHistory.V1_0R0.Setup
             }
 
             // PulseWidth is compared only when the mode is not Auto. PulseWidthType equality is
-            // checked just before, so both sides share the mode. Alarms are compared only over the
-            // shorter list's length. For example, [a,b,c] against [a,b] compares [a,b] with [a,b]
-            // and passes. The static Equals lets two null CalibrationState values match.
+            // checked just before, so both sides share the mode. Alarms are compared in list order
+            // and must have the same length. For example, [a,b,c] against [a,b] does not match.
+            // The static Equals lets two null CalibrationState values match.
             bool isEqual = ID == other.ID &&
                            Comparison.AreApproximatelyEqual(Gain, other.Gain, BusinessSetup.DoublePrecision) &&
                            Comparison.AreApproximatelyEqual(AScanStart, other.AScanStart,
@@ -99,7 +99,7 @@ namespace BusinessSetupHistory.V1_0R0.Setup
                                 BusinessSetup.DoublePrecision)) &&
                            AScanSynchronization == other.AScanSynchronization &&
                            Equals(CalibrationState, other.CalibrationState) &&
-                           Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                           Alarms.SequenceEqual(other.Alarms) &&
                            IsAutoNumberOfPoints == other.IsAutoNumberOfPoints;
 
             // Returns early so the beam checks below run only when every scalar and list already

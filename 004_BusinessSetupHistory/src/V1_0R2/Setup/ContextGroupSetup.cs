@@ -101,7 +101,7 @@ namespace BusinessSetupHistory.V1_0R2.Setup
                 ((PulseWidthType == PulseWidthType.Auto) || Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, 1e-14)) &&
                 (AScanSynchronization == other.AScanSynchronization) &&
                 object.Equals(CalibrationState, other.CalibrationState) &&
-                Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                Alarms.SequenceEqual(other.Alarms) &&
                 (IsAutoNumberOfPoints == other.IsAutoNumberOfPoints));
             if (!result)
             {

@@ -89,7 +89,7 @@ namespace BusinessSetupHistory.V1_0R3.Setup
                         (PulseWidthType == PulseWidthType.Auto || Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, BusinessSetup.DoublePrecision)) &&
                         AScanSynchronization == other.AScanSynchronization &&
                         Equals(CalibrationState, other.CalibrationState) &&
-                        Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                        Alarms.SequenceEqual(other.Alarms) &&
                         IsAutoNumberOfPoints == other.IsAutoNumberOfPoints;
 
             if (!equal)

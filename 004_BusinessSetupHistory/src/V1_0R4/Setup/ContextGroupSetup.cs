@@ -182,8 +182,8 @@ namespace BusinessSetupHistory.V1_0R4.Setup
             // (16,777,216), neighbouring longs such as 16,777,217 and 16,777,216 round to the same
             // float and compare equal. PulseWidth is ignored when PulseWidthType is Auto, and
             // PulseWidthType itself must already match. CalibrationState uses object.Equals, so
-            // two nulls are equal. For alarms, only the first min(count, other count) entries are
-            // compared: with 3 alarms against 2, the third alarm is ignored.
+            // two nulls are equal. Alarms must have the same count and match item by item in the
+            // same order.
             var equals = ID == other.ID &&
                          Comparison.AreApproximatelyEqual(Gain, other.Gain, BusinessSetup.DoublePrecision) &&
                          Comparison.AreApproximatelyEqual((float)AScanStart, (float)other.AScanStart, BusinessSetup.DoublePrecision) &&
@@ -208,7 +208,7 @@ namespace BusinessSetupHistory.V1_0R4.Setup
                          (PulseWidthType == PulseWidthType.Auto || Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, BusinessSetup.DoublePrecision)) &&
                          AScanSynchronization == other.AScanSynchronization &&
                          object.Equals(CalibrationState, other.CalibrationState) &&
-                         Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                         Alarms.SequenceEqual(other.Alarms) &&
                          IsAutoNumberOfPoints == other.IsAutoNumberOfPoints;
 
             // The beam-setup checks below run only when every scalar field already matches.
