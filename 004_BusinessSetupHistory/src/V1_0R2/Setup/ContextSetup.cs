@@ -2,6 +2,7 @@ using System;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R2.Setup.Enums;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace BusinessSetupHistory.V1_0R2.Setup
@@ -26,7 +27,7 @@ namespace BusinessSetupHistory.V1_0R2.Setup
         #region IEquatable implementation
 
         /// <summary>
-        /// GateSetups is not compared, so contexts that differ only in their gates count as equal.
+        /// GateSetups is compared in list order, so contexts that differ only in their gates are unequal.
         /// </summary>
         public bool Equals(ContextSetup other)
         {
@@ -47,6 +48,7 @@ namespace BusinessSetupHistory.V1_0R2.Setup
                 (SumGainMode == other.SumGainMode) &&
                 ((SumGainMode == SumGainMode.Auto) || (Comparison.AreApproximatelyEqual(SumGain, other.SumGain, 1e-14))) &&
                 Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, 1e-14) &&
+                (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups))) &&
                 object.Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve));
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BusinessSetupHistory.V1_0R3.Setup.Enums;
 using BaseUtil.Net.Math;
 
@@ -39,6 +40,7 @@ namespace BusinessSetupHistory.V1_0R3.Setup
                 SumGainMode == other.SumGainMode &&
                 (SumGainMode == SumGainMode.Auto || BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(SumGain, other.SumGain, BusinessSetup.DoublePrecision)) &&
                 BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, BusinessSetup.DoublePrecision) &&
+                (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups))) &&
                 Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve);
         }
 
