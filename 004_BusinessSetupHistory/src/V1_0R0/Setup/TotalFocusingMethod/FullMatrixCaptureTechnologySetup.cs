@@ -42,6 +42,6 @@ namespace BusinessSetupHistory.V1_0R0.Setup.TotalFocusingMethod
             return Equals((FullMatrixCaptureTechnologySetup)obj);
         }
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked(((SettingsSetups == null ? 0 : SettingsSetups.Count) * 397) ^ (ContextGroupSetups == null ? 0 : ContextGroupSetups.Count));
     }
 }

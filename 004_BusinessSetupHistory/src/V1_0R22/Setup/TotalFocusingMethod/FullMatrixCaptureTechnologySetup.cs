@@ -59,6 +59,6 @@ namespace BusinessSetupHistory.V1_0R22.Setup.TotalFocusingMethod
             return Equals((FullMatrixCaptureTechnologySetup)obj);
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return unchecked(((SettingsSetups == null ? 0 : SettingsSetups.Count) * 397) ^ (ContextGroupSetups == null ? 0 : ContextGroupSetups.Count)); }
     }
 }

@@ -58,7 +58,7 @@ namespace BusinessSetupHistory.V1_0R23.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return ((SettingsSetups == null ? 0 : SettingsSetups.Count) * 397) ^ (ContextGroupSetups == null ? 0 : ContextGroupSetups.Count); }
         }
     }
 }

@@ -40,6 +40,6 @@ namespace BusinessSetupHistory.V1_0R3.Setup.TotalFocusingMethod
             return Equals((FullMatrixCaptureTechnologySetup)obj);
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { unchecked { return ((SettingsSetups == null ? 0 : SettingsSetups.Count) * 397) ^ (ContextGroupSetups == null ? 0 : ContextGroupSetups.Count); } }
     }
 }

@@ -64,7 +64,7 @@ namespace BusinessSetupHistory.V1_0R39.Setup.TotalFocusingMethod
         /// <returns>A hash code for the current object that is suited for indexing.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return ((SettingsSetups == null ? 0 : SettingsSetups.Count) * 397) ^ (ContextGroupSetups == null ? 0 : ContextGroupSetups.Count); }
         }
         #endregion
     }

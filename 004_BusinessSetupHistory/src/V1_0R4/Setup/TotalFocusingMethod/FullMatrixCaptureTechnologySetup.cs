@@ -80,7 +80,7 @@ namespace BusinessSetupHistory.V1_0R4.Setup.TotalFocusingMethod
         /// <returns></returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return ((SettingsSetups == null ? 0 : SettingsSetups.Count) * 397) ^ (ContextGroupSetups == null ? 0 : ContextGroupSetups.Count); }
         }
     }
 }

@@ -44,8 +44,8 @@ namespace BusinessSetupHistory.V1_0R43.Setup.TotalFocusingMethod
         }
 
         /// <summary>
-        /// The hash is reference-based, not built from the two lists.
+        /// The hash is built from the counts of the two lists.
         /// </summary>
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked(((SettingsSetups == null ? 0 : SettingsSetups.Count) * 397) ^ (ContextGroupSetups == null ? 0 : ContextGroupSetups.Count));
     }
 }

@@ -83,7 +83,7 @@ namespace BusinessSetupHistory.V1_0R6.Setup.TotalFocusingMethod
         /// <returns>A hash code for the current <see cref="FullMatrixCaptureTechnologySetup"/>.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return ((SettingsSetups == null ? 0 : SettingsSetups.Count) * 397) ^ (ContextGroupSetups == null ? 0 : ContextGroupSetups.Count); }
         }
     }
 }
