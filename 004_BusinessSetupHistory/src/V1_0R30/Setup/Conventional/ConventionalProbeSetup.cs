@@ -26,10 +26,10 @@ namespace BusinessSetupHistory.V1_0R30.Setup.Conventional
                 return true;
             }
 
-            // Pulser and Wedge are dereferenced directly, so both must be non-null on this
-            // instance before comparing.
-            return Pulser.Equals(other.Pulser)
-                   && Wedge.Equals(other.Wedge)
+            // Pulser and Wedge may be null on either instance, so a null on one side only
+            // matches a null on the other.
+            return (Pulser == null ? other.Pulser == null : Pulser.Equals(other.Pulser))
+                   && (Wedge == null ? other.Wedge == null : Wedge.Equals(other.Wedge))
                    && ProbeConfigurationType == other.ProbeConfigurationType
                    && IsIntegratedWedge == other.IsIntegratedWedge;
         }
