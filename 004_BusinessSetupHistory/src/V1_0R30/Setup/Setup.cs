@@ -199,7 +199,7 @@ namespace BusinessSetupHistory.V1_0R30.Setup
                         (PulseWidthType == PulseWidthType.Auto || Math.Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, DoublePrecision)) &&
                         AScanSynchronization == other.AScanSynchronization &&
                         Equals(CalibrationState, other.CalibrationState) &&
-                        Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                        Alarms.SequenceEqual(other.Alarms) &&
                         IsAutoNumberOfPoints == other.IsAutoNumberOfPoints &&
                         Math.Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter, DoublePrecision) &&
                         Math.Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain, DoublePrecision);
@@ -289,7 +289,8 @@ namespace BusinessSetupHistory.V1_0R30.Setup
                    Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve) &&
                    Math.Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
                    Math.Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-                   Math.Comparison.AreApproximatelyEqual(RefractedAngle, other.RefractedAngle, DoublePrecision);
+                   Math.Comparison.AreApproximatelyEqual(RefractedAngle, other.RefractedAngle, DoublePrecision) &&
+                   GateSetups.SequenceEqual(other.GateSetups);
         }
 
         public override bool Equals(object other)
