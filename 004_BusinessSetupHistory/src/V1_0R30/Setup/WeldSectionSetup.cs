@@ -31,6 +31,7 @@ namespace BusinessSetupHistory.V1_0R30.Setup
             return Equals(other as WeldSectionSetup);
         }
         
-        public override int GetHashCode() { return base.GetHashCode(); }
+        // Equality uses a tolerance on Height, so every instance shares one hash code.
+        public override int GetHashCode() { return 0; }
     }
 }
