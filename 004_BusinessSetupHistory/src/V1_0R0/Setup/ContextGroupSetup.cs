@@ -138,9 +138,11 @@ namespace BusinessSetupHistory.V1_0R0.Setup
             }
             else
             {
-                // A group with no beam formation never equals another instance, not even a
-                // field-for-field copy. Only the reference check above returns true for it.
-                isEqual = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                isEqual &= other.ConventionalBeamSetup == null &&
+                           other.SectorialBeamSetup == null &&
+                           other.LinearBeamSetup == null &&
+                           other.CompoundBeamSetup == null;
             }
 
             return isEqual;

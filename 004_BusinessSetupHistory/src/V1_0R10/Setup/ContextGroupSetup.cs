@@ -136,9 +136,11 @@ namespace BusinessSetupHistory.V1_0R10.Setup
             }
             else
             {
-                // With no beam setup at all, a group equals no other instance, only itself through
-                // the reference check.
-                equal = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                equal &= other.ConventionalBeamSetup == null &&
+                         other.SectorialBeamSetup == null &&
+                         other.LinearBeamSetup == null &&
+                         other.CompoundBeamSetup == null;
             }
 
             return equal;

@@ -90,8 +90,7 @@ namespace BusinessSetupHistory.V1_0R11.Setup
 
         /// <summary>
         /// Groups are equal when their settings match and the same single beam setup is present. A
-        /// group with no beam setup is equal only to itself by reference, so even its Clone does
-        /// not compare equal.
+        /// group with no beam setup equals only a group that also has no beam setup.
         /// </summary>
         public bool Equals(ContextGroupSetup other)
         {
@@ -168,8 +167,11 @@ namespace BusinessSetupHistory.V1_0R11.Setup
             }
             else
             {
-                // No beam setup at all means unequal, even when the other group has none either.
-                resultIsEqual = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                resultIsEqual &= other.ConventionalBeamSetup == null &&
+                                 other.SectorialBeamSetup == null &&
+                                 other.LinearBeamSetup == null &&
+                                 other.CompoundBeamSetup == null;
             }
 
             return resultIsEqual;

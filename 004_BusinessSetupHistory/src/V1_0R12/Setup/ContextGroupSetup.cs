@@ -179,9 +179,11 @@ namespace BusinessSetupHistory.V1_0R12.Setup
             }
             else
             {
-                // With no beam setup at all, two groups are never equal. Only the ReferenceEquals
-                // check above returns true for such a group.
-                hasSameElements = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                hasSameElements &= other.ConventionalBeamSetup == null &&
+                                   other.SectorialBeamSetup == null &&
+                                   other.LinearBeamSetup == null &&
+                                   other.CompoundBeamSetup == null;
             }
 
             return hasSameElements;

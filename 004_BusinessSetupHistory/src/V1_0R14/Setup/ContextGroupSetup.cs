@@ -182,9 +182,11 @@ namespace BusinessSetupHistory.V1_0R14.Setup
             }
             else
             {
-                // With no beam setup, two distinct groups never compare equal; only the reference
-                // check above makes a group equal to itself.
-                isCtEqual = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                isCtEqual &= other.ConventionalBeamSetup == null &&
+                             other.SectorialBeamSetup == null &&
+                             other.LinearBeamSetup == null &&
+                             other.CompoundBeamSetup == null;
             }
 
             return isCtEqual;

@@ -101,9 +101,11 @@ namespace BusinessSetupHistory.V1_0R15.Setup
             }
             else
             {
-                // With no beam setup on this side, two distinct instances never compare equal.
-                // Only the ReferenceEquals check above can return true.
-                result = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                result &= other.ConventionalBeamSetup == null &&
+                          other.SectorialBeamSetup == null &&
+                          other.LinearBeamSetup == null &&
+                          other.CompoundBeamSetup == null;
             }
 
             return result;

@@ -133,9 +133,11 @@ namespace BusinessSetupHistory.V1_0R2.Setup
             }
             else
             {
-                // A group with no beam setup never equals a distinct instance. Only the reference
-                // check above can return true for it.
-                result = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                result &= other.ConventionalBeamSetup == null &&
+                          other.SectorialBeamSetup == null &&
+                          other.LinearBeamSetup == null &&
+                          other.CompoundBeamSetup == null;
             }
 
             return result;

@@ -128,9 +128,11 @@ namespace BusinessSetupHistory.V1_0R20.Setup
             }
             else
             {
-                // A group with no beam setup never equals another instance. Only the reference
-                // shortcut above makes it equal to itself.
-                equal = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                equal &= other.ConventionalBeamSetup == null &&
+                         other.SectorialBeamSetup == null &&
+                         other.LinearBeamSetup == null &&
+                         other.CompoundBeamSetup == null;
             }
             return equal;
         }

@@ -153,9 +153,11 @@ namespace BusinessSetupHistory.V1_0R21.Setup
             }
             else
             {
-                // With no beam setup at all, the group equals only itself, through the reference
-                // check above.
-                isEqual = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                isEqual &= other.ConventionalBeamSetup == null &&
+                           other.SectorialBeamSetup == null &&
+                           other.LinearBeamSetup == null &&
+                           other.CompoundBeamSetup == null;
             }
 
             return isEqual;

@@ -54,8 +54,8 @@ namespace BusinessSetupHistory.V1_0R23.Setup
         public double SmoothingFilter;
 
         /// <summary>
-        /// Two distinct instances with no beam setup never match. A group with more than one beam
-        /// setup set never matches either.
+        /// Two instances with no beam setup match. A group with more than one beam
+        /// setup set never matches.
         /// </summary>
         public bool Equals(ContextGroupSetup other)
         {
@@ -131,8 +131,11 @@ namespace BusinessSetupHistory.V1_0R23.Setup
             }
             else
             {
-                // Deal with all null beam setups.
-                retVal = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                retVal &= other.ConventionalBeamSetup == null &&
+                          other.SectorialBeamSetup == null &&
+                          other.LinearBeamSetup == null &&
+                          other.CompoundBeamSetup == null;
             }
             return retVal;
         }

@@ -118,8 +118,7 @@ namespace BusinessSetupHistory.V1_0R24.Setup
 
             // Exactly one beam setup is expected on this instance. The one that is set must equal
             // the other's, and the remaining three must be null here. Only this side's nulls are
-            // checked. With no beam setup at all, the group equals no other instance, though
-            // ReferenceEquals above still makes it equal to itself.
+            // checked. With no beam setup at all, the other group must have none either.
             if (ConventionalBeamSetup != null)
             {
                 group &= ConventionalBeamSetup.Equals(other.ConventionalBeamSetup);
@@ -141,7 +140,10 @@ namespace BusinessSetupHistory.V1_0R24.Setup
                 group &= ConventionalBeamSetup == null && SectorialBeamSetup == null && LinearBeamSetup == null;
             }
             else
-                group = false;
+                group &= other.ConventionalBeamSetup == null &&
+                         other.SectorialBeamSetup == null &&
+                         other.LinearBeamSetup == null &&
+                         other.CompoundBeamSetup == null;
 
             return group;
         }

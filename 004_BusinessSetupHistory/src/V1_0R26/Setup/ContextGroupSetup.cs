@@ -115,7 +115,8 @@ namespace BusinessSetupHistory.V1_0R26.Setup
                 Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain, BusinessSetup.DoublePrecision) &&
                 Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter, BusinessSetup.DoublePrecision) &&
                 (!HasAReferenceGain || !other.HasAReferenceGain || Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain, BusinessSetup.DoublePrecision)) &&
-                (ConventionalBeamSetup != null || SectorialBeamSetup != null || LinearBeamSetup != null || CompoundBeamSetup != null) &&
+                (ConventionalBeamSetup != null || SectorialBeamSetup != null || LinearBeamSetup != null || CompoundBeamSetup != null ||
+                 other.ConventionalBeamSetup == null && other.SectorialBeamSetup == null && other.LinearBeamSetup == null && other.CompoundBeamSetup == null) &&
                 (ConventionalBeamSetup == null || ConventionalBeamSetup.Equals(other.ConventionalBeamSetup) && SectorialBeamSetup == null && LinearBeamSetup == null && CompoundBeamSetup == null) &&
                 (SectorialBeamSetup == null || SectorialBeamSetup.Equals(other.SectorialBeamSetup) && ConventionalBeamSetup == null && LinearBeamSetup == null && CompoundBeamSetup == null) &&
                 (LinearBeamSetup == null || LinearBeamSetup.Equals(other.LinearBeamSetup) && ConventionalBeamSetup == null && SectorialBeamSetup == null && CompoundBeamSetup == null) &&

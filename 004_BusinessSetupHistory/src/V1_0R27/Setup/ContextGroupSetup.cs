@@ -135,9 +135,11 @@ namespace BusinessSetupHistory.V1_0R27.Setup
 			}
 			else
 			{
-				// A group with no beam formation never equals another instance. Only the
-				// same-instance check above can make it equal.
-				is_equal = false;
+				// A group with no beam setup equals only a group that also has no beam setup.
+				is_equal &= other.ConventionalBeamSetup == null &&
+				            other.SectorialBeamSetup == null &&
+				            other.LinearBeamSetup == null &&
+				            other.CompoundBeamSetup == null;
 			}
 
 			return is_equal;

@@ -11,7 +11,7 @@ using BusinessSetupHistory.V1_0R29.Setup.FocalLaws;
 namespace BusinessSetupHistory.V1_0R29.Setup
 {
     /// <summary>
-    /// A group of contexts that share acquisition settings. It must hold exactly one of the four
+    /// A group of contexts that share acquisition settings. It must hold at most one of the four
     /// beam setups to compare equal to another instance.
     /// </summary>
     public class ContextGroupSetup : IEquatable<ContextGroupSetup>
@@ -127,8 +127,11 @@ namespace BusinessSetupHistory.V1_0R29.Setup
             }
             else
             {
-                // No beam setup at all makes the group unequal to any instance other than itself.
-                return false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                maybeEquals &= other.ConventionalBeamSetup == null &&
+                               other.SectorialBeamSetup == null &&
+                               other.LinearBeamSetup == null &&
+                               other.CompoundBeamSetup == null;
             }
 
             return maybeEquals;

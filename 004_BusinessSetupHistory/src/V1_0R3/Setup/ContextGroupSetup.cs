@@ -120,9 +120,11 @@ namespace BusinessSetupHistory.V1_0R3.Setup
             }
             else
             {
-                // A group with no beam setup never equals another group unless both are the same
-                // reference.
-                equal = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                equal &= other.ConventionalBeamSetup == null &&
+                         other.SectorialBeamSetup == null &&
+                         other.LinearBeamSetup == null &&
+                         other.CompoundBeamSetup == null;
             }
 
             return equal;

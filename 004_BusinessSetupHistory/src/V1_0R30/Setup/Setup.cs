@@ -237,7 +237,10 @@ namespace BusinessSetupHistory.V1_0R30.Setup
                 areEquals &= ((ConventionalBeamSetup == null) && (SectorialBeamSetup == null) && (LinearBeamSetup == null));
             }
             else
-                areEquals = false;
+                areEquals &= other.ConventionalBeamSetup == null &&
+                             other.SectorialBeamSetup == null &&
+                             other.LinearBeamSetup == null &&
+                             other.CompoundBeamSetup == null;
 
 
             return areEquals;

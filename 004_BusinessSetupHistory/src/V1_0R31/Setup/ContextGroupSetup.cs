@@ -71,8 +71,8 @@ namespace BusinessSetupHistory.V1_0R31.Setup
       }
 
       // AScanStart and AScanRange are longs widened to double for the tolerance check. PulseWidth
-      // is ignored when both pulse width types are Auto. Alarms are compared only up to the length
-      // of the shorter list, so [A, B] equals [A] but does not equal [B].
+      // is ignored when both pulse width types are Auto. Alarms are compared in full and in list
+      // order, so [A, B] equals neither [A] nor [B].
       var result =
         ID == other.ID &&
         Comparison.AreApproximatelyEqual(Gain, other.Gain, Comparison.DoublePrecision) &&
@@ -99,7 +99,7 @@ namespace BusinessSetupHistory.V1_0R31.Setup
         (PulseWidthType == PulseWidthType.Auto || Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, Comparison.DoublePrecision)) &&
         AScanSynchronization == other.AScanSynchronization &&
         Equals(CalibrationState, other.CalibrationState) &&
-        Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+        Alarms.SequenceEqual(other.Alarms) &&
         IsAutoNumberOfPoints == other.IsAutoNumberOfPoints &&
         Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter, Comparison.DoublePrecision) &&
         Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain, Comparison.DoublePrecision);
@@ -143,9 +143,11 @@ namespace BusinessSetupHistory.V1_0R31.Setup
       }
       else
       {
-        // A group with no beam setup equals only itself, through the reference check, and never a
-        // copy.
-        result = false;
+        // A group with no beam setup equals only a group that also has no beam setup.
+        result &= other.ConventionalBeamSetup == null &&
+                  other.SectorialBeamSetup == null &&
+                  other.LinearBeamSetup == null &&
+                  other.CompoundBeamSetup == null;
       }
 
       return result;

@@ -134,9 +134,11 @@ namespace BusinessSetupHistory.V1_0R32.Setup
             }
             else
             {
-                // A group with no beam setup equals nothing except itself, because of the
-                // ReferenceEquals check above.
-                equal = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                equal &= other.ConventionalBeamSetup == null &&
+                         other.SectorialBeamSetup == null &&
+                         other.LinearBeamSetup == null &&
+                         other.CompoundBeamSetup == null;
             }
 
             return equal;

@@ -222,9 +222,11 @@ namespace BusinessSetupHistory.V1_0R33.Setup
                 }
                 else
                 {
-                    // A group with no beam formation never equals a different instance, even an
-                    // identical copy. Only the reference check makes it equal to itself.
-                    result = false;
+                    // A group with no beam setup equals only a group that also has no beam setup.
+                    result &= other.ConventionalBeamSetup == null &&
+                              other.SectorialBeamSetup == null &&
+                              other.LinearBeamSetup == null &&
+                              other.CompoundBeamSetup == null;
                 }
 
                 return result;

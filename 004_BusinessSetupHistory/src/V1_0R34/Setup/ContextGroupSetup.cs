@@ -149,9 +149,9 @@ namespace BusinessSetupHistory.V1_0R34.Setup
         equal &= ReferenceGain.AreApproximatelyEqual(other.ReferenceGain, BusinessSetup.DoublePrecision);
       }
 
-      // Exactly one beam setup must be set on this instance, and none set makes the groups
-      // unequal. Only this instance's other beam fields are checked for null. The other instance
-      // is matched through the chosen beam's Equals.
+      // At most one beam setup may be set on this instance; with none set, the other instance
+      // must have none either. Only this instance's other beam fields are checked for null. The
+      // other instance is matched through the chosen beam's Equals.
       if (ConventionalBeamSetup != null)
       {
         equal &= ConventionalBeamSetup.Equals(other.ConventionalBeamSetup);
@@ -174,7 +174,11 @@ namespace BusinessSetupHistory.V1_0R34.Setup
       }
       else
       {
-        equal = false;
+        // A group with no beam setup equals only a group that also has no beam setup.
+        equal &= other.ConventionalBeamSetup == null &&
+                 other.SectorialBeamSetup == null &&
+                 other.LinearBeamSetup == null &&
+                 other.CompoundBeamSetup == null;
       }
 
       return equal;

@@ -132,9 +132,11 @@ namespace BusinessSetupHistory.V1_0R35.Setup
             } 
             else
             {
-                // With no beam setup, two distinct groups are never equal. The same instance still
-                // matches through the reference check above.
-                equal &= false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                equal &= other.ConventionalBeamSetup == null &&
+                         other.SectorialBeamSetup == null &&
+                         other.LinearBeamSetup == null &&
+                         other.CompoundBeamSetup == null;
             }
 
             return equal;

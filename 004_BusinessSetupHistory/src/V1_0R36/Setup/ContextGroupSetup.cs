@@ -132,10 +132,11 @@ namespace BusinessSetupHistory.V1_0R36.Setup
             }
             else
             {
-                // A group with no beam setup at all never equals anything, not even a copy of
-                // itself with the same content. Only the ReferenceEquals shortcut returns true in
-                // that case.
-                result = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                result &= other.ConventionalBeamSetup == null &&
+                          other.SectorialBeamSetup == null &&
+                          other.LinearBeamSetup == null &&
+                          other.CompoundBeamSetup == null;
             }
 
             return result;

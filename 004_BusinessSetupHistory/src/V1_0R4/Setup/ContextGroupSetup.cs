@@ -215,16 +215,14 @@ namespace BusinessSetupHistory.V1_0R4.Setup
             if (!equals) { return false; }
             // Exactly one of the four beam setups may be set on this instance. The first non-null
             // one, in the order Conventional, Sectorial, Linear, Compound, is compared with the
-            // matching setup on the other instance. If a later one is also set, or none is set at
-            // all, the result is unequal.
+            // matching setup on the other instance. If a later one is also set, the result is
+            // unequal; if none is set, the other instance must have none either.
             if (ConventionalBeamSetup != null) {equals &= ConventionalBeamSetup.Equals(other.ConventionalBeamSetup) && SectorialBeamSetup is null && LinearBeamSetup is null && CompoundBeamSetup is null;}
             else if (SectorialBeamSetup != null) {equals &= SectorialBeamSetup.Equals(other.SectorialBeamSetup) && ConventionalBeamSetup is null && LinearBeamSetup is null && CompoundBeamSetup is null;}
             else if (LinearBeamSetup != null) {equals &= LinearBeamSetup.Equals(other.LinearBeamSetup) && ConventionalBeamSetup is null && SectorialBeamSetup is null && CompoundBeamSetup is null;}
             else if (CompoundBeamSetup != null) {equals &= CompoundBeamSetup.Equals(other.CompoundBeamSetup) && ConventionalBeamSetup is null && SectorialBeamSetup is null && LinearBeamSetup is null;}
-            else { equals = false; }
+            else { equals &= other.ConventionalBeamSetup is null && other.SectorialBeamSetup is null && other.LinearBeamSetup is null && other.CompoundBeamSetup is null; }
 
-            // When no beam setup is set, the result is false here even when everything else
-            // matches. Only the reference check above can still make such a group equal.
             return equals;
         }
 

@@ -239,9 +239,11 @@ namespace BusinessSetupHistory.V1_0R5.Setup
 			}
 			else
 			{
-				// With no beam setup at all, two distinct groups never compare equal, even when
-				// one is an exact copy of the other; only the same instance does.
-				equal = false;
+				// A group with no beam setup equals only a group that also has no beam setup.
+				equal &= other.ConventionalBeamSetup == null &&
+				         other.SectorialBeamSetup == null &&
+				         other.LinearBeamSetup == null &&
+				         other.CompoundBeamSetup == null;
 			}
 
 			return equal;

@@ -11,7 +11,7 @@ using BusinessSetupHistory.V1_0R6.Setup.FocalLaws;
 namespace BusinessSetupHistory.V1_0R6.Setup
 {
     /// <summary>
-    /// One probe group and its acquisition parameters; equality also needs exactly one beam
+    /// One probe group and its acquisition parameters; equality also needs at most one beam
     /// formation set on this instance.
     /// </summary>
     public class ContextGroupSetup : IEquatable<ContextGroupSetup>
@@ -167,7 +167,11 @@ namespace BusinessSetupHistory.V1_0R6.Setup
             }
             else
             {
-                equal = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                equal &= other.ConventionalBeamSetup == null &&
+                         other.SectorialBeamSetup == null &&
+                         other.LinearBeamSetup == null &&
+                         other.CompoundBeamSetup == null;
             }
 
             return equal;

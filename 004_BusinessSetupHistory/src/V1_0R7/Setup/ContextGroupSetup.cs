@@ -279,8 +279,11 @@ namespace BusinessSetupHistory.V1_0R7.Setup
             }
             else
             {
-                // A group with no beam setup never equals anything except the same reference.
-                result = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                result &= other.ConventionalBeamSetup == null &&
+                          other.SectorialBeamSetup == null &&
+                          other.LinearBeamSetup == null &&
+                          other.CompoundBeamSetup == null;
             }
 
             return result;

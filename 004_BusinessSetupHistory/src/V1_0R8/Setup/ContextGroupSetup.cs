@@ -292,9 +292,11 @@ namespace BusinessSetupHistory.V1_0R8.Setup
             }
             else
             {
-                // A group with no beam setup never equals another instance. Only the reference
-                // check above lets it equal itself.
-                result = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                result &= other.ConventionalBeamSetup == null &&
+                          other.SectorialBeamSetup == null &&
+                          other.LinearBeamSetup == null &&
+                          other.CompoundBeamSetup == null;
             }
 
             return result;

@@ -138,7 +138,7 @@ namespace BusinessSetupHistory.V1_0R9.Setup
 
             // The first non-null beam setup, in the order conventional, sectorial, linear,
             // compound, is compared with the same kind on the other side. It must also be the only
-            // one set here. With none set, two distinct instances are never equal.
+            // one set here. With none set, the other side must have none either.
             if (ConventionalBeamSetup != null)
             {
                 isEqual &= ConventionalBeamSetup.Equals(other.ConventionalBeamSetup);
@@ -161,7 +161,11 @@ namespace BusinessSetupHistory.V1_0R9.Setup
             }
             else
             {
-                isEqual = false;
+                // A group with no beam setup equals only a group that also has no beam setup.
+                isEqual &= other.ConventionalBeamSetup == null &&
+                           other.SectorialBeamSetup == null &&
+                           other.LinearBeamSetup == null &&
+                           other.CompoundBeamSetup == null;
             }
 
             return isEqual;
