@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R31.Setup.Enums;
 
@@ -83,7 +84,9 @@ namespace BusinessSetupHistory.V1_0R31.Setup
         Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve) &&
         Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
         Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-        Comparison.AreApproximatelyEqual(RefractedAngle, other.RefractedAngle, Comparison.DoublePrecision);
+        Comparison.AreApproximatelyEqual(RefractedAngle, other.RefractedAngle, Comparison.DoublePrecision) &&
+        (GateSetups == other.GateSetups ||
+         (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups)));
     }
 
     public override bool Equals(object other)

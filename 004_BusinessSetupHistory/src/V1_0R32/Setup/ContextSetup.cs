@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R32.Setup.Enums;
@@ -29,7 +30,7 @@ namespace BusinessSetupHistory.V1_0R32.Setup
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            // GateSetups take no part in the comparison. SumGain counts only when the mode is not
+            // GateSetups are compared in list order. SumGain counts only when the mode is not
             // Auto, and the mode is already required to match.
             var equal = ID == other.ID
                    && Comparison.AreApproximatelyEqual(BeamDelay, other.BeamDelay, BusinessSetup.DoublePrecision)
@@ -37,6 +38,7 @@ namespace BusinessSetupHistory.V1_0R32.Setup
                    && SumGainMode == other.SumGainMode
                    && ((SumGainMode == SumGainMode.Auto) || Comparison.AreApproximatelyEqual(SumGain, other.SumGain, BusinessSetup.DoublePrecision))
                    && Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, BusinessSetup.DoublePrecision)
+                   && (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups)))
                    && Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve)
                    && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset)
                    && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
