@@ -25,9 +25,8 @@ namespace BusinessSetupHistory.V1_0R31.Setup.PhasedArray
                 return true;
             }
 
-            // Throws NullReferenceException when this Model is null, while a null Model on the
-            // other side only yields false.
-            return Model.Equals(other.Model) &&
+            // A null Model on either side is equal only to another null Model.
+            return string.Equals(Model, other.Model) &&
                    Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                    Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
