@@ -58,7 +58,26 @@ namespace BusinessSetupHistory.V1_0R32.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                if (SettingsSetups != null)
+                {
+                    foreach (var settingsSetup in SettingsSetups)
+                    {
+                        hash = hash * 31 + (settingsSetup == null ? 0 : settingsSetup.GetHashCode());
+                    }
+                }
+                hash = hash * 31;
+                if (ContextGroupSetups != null)
+                {
+                    foreach (var contextGroupSetup in ContextGroupSetups)
+                    {
+                        hash = hash * 31 + (contextGroupSetup == null ? 0 : contextGroupSetup.GetHashCode());
+                    }
+                }
+                return hash;
+            }
         }
     }
 }
