@@ -74,8 +74,13 @@ namespace BusinessSetupHistory.V1_0R32.Setup.TotalFocusingMethod
                             Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)  &&
                             HasAReferenceGain == other.HasAReferenceGain &&
                             AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                            Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                            IsScattererDirectional == other.IsScattererDirectional &&
                             TCGAIMEnabled == other.TCGAIMEnabled &&
-                            ReferenceEquals(TCGAIMGainMap, other.TCGAIMGainMap);
+                            (ReferenceEquals(TCGAIMGainMap, other.TCGAIMGainMap) ||
+                             (TCGAIMGainMap != null && other.TCGAIMGainMap != null &&
+                              TCGAIMGainMap.Count == other.TCGAIMGainMap.Count &&
+                              TCGAIMGainMap.Zip(other.TCGAIMGainMap, (a, b) => ReferenceEquals(a, b) || (a != null && b != null && a.Length == b.Length && a.Zip(b, (x, y) => Comparison.AreApproximatelyEqual(x, y)).All(x => x))).All(x => x)));
             // ReferenceGain only counts when both sides have one, so a stale value behind a false
             // flag does not break equality. It uses a fixed 1e-14 tolerance, while the other gains
             // use the default tolerance of Comparison.
@@ -154,8 +159,7 @@ namespace BusinessSetupHistory.V1_0R32.Setup.TotalFocusingMethod
 
         /// <summary>
         /// Passing an identifier renumbers the copy. With null, the copy keeps the source's
-        /// Identifier. Fields not copied below, such as TCGAIMGainMap, stay shared with the source
-        /// after MemberwiseClone.
+        /// Identifier.
         /// </summary>
         public TotalFocusingMethodContextGroupSetups Clone(int? identifier = null)
         {
@@ -190,6 +194,8 @@ namespace BusinessSetupHistory.V1_0R32.Setup.TotalFocusingMethod
             // the source.
             if (SoundVelocities != null)
             { clone.SoundVelocities = new List<SoundVelocitySetup>(SoundVelocities); }
+            if (TCGAIMGainMap != null)
+            { clone.TCGAIMGainMap = TCGAIMGainMap.Select(row => (double[])row?.Clone()).ToList(); }
 
             return clone;
         }
