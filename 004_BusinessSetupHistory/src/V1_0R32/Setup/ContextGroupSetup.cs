@@ -89,7 +89,7 @@ namespace BusinessSetupHistory.V1_0R32.Setup
                        || Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, BusinessSetup.DoublePrecision))
                    && AScanSynchronization == other.AScanSynchronization
                    && Equals(CalibrationState, other.CalibrationState)
-                   && Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count))
+                   && Alarms.SequenceEqual(other.Alarms)
                    && IsAutoNumberOfPoints == other.IsAutoNumberOfPoints
                    && Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter, BusinessSetup.DoublePrecision)
                    && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain, BusinessSetup.DoublePrecision);

@@ -158,9 +158,9 @@ namespace BusinessSetupHistory.V1_0R33.Setup
 
                 // AScanStart and AScanRange are longs but go through the same tolerance check as
                 // the doubles. PulseWidth counts only when PulseWidthType is not Auto. Both types
-                // were already required equal. Alarms are compared only over the shorter list: 2
-                // alarms against 3 compares just the first 2, so extra trailing alarms never make
-                // groups unequal. ReferenceGain is handled separately below.
+                // were already required equal. Alarms are compared in full and in list order, so
+                // differing alarm counts make the groups unequal. ReferenceGain is handled
+                // separately below.
                 var result = (ID == other.ID)
                     && Comparison.AreApproximatelyEqual(Gain, other.Gain, BusinessSetup.DoublePrecision)
                     && Comparison.AreApproximatelyEqual(AScanStart, other.AScanStart, BusinessSetup.DoublePrecision)
@@ -186,7 +186,7 @@ namespace BusinessSetupHistory.V1_0R33.Setup
                     && (PulseWidthType == PulseWidthType.Auto || Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, BusinessSetup.DoublePrecision))
                     && (AScanSynchronization == other.AScanSynchronization)
                     && Equals(CalibrationState, other.CalibrationState)
-                    && Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count))
+                    && Alarms.SequenceEqual(other.Alarms)
                     && (IsAutoNumberOfPoints == other.IsAutoNumberOfPoints)
                     && Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter, BusinessSetup.DoublePrecision)
                     && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain, BusinessSetup.DoublePrecision);

@@ -106,8 +106,8 @@ namespace BusinessSetupHistory.V1_0R34.Setup
       {
         return false;
       }
-      // Only the common prefix of Alarms is compared. Lists of 2 and 3 alarms are equal when the
-      // first two match, and an empty list matches any list. PulseWidth is skipped when
+      // Alarms are compared in full and in list order, so lists of 2 and 3 alarms are unequal.
+      // PulseWidth is skipped when
       // PulseWidthType is Auto; both sides already share that type. CalibrationState may be null
       // on either side.
       bool equal = ID == other.ID &&
@@ -136,7 +136,7 @@ namespace BusinessSetupHistory.V1_0R34.Setup
                       true : PulseWidth.AreApproximatelyEqual(other.PulseWidth, BusinessSetup.DoublePrecision)) && 
                    AScanSynchronization == other.AScanSynchronization &&
                    Equals(CalibrationState, other.CalibrationState) &&
-                   Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                   Alarms.SequenceEqual(other.Alarms) &&
                    IsAutoNumberOfPoints == other.IsAutoNumberOfPoints &&
                    SmoothingFilter.AreApproximatelyEqual(other.SmoothingFilter, BusinessSetup.DoublePrecision) &&
                    SoftGain.AreApproximatelyEqual(other.SoftGain, BusinessSetup.DoublePrecision) &&
