@@ -68,7 +68,8 @@ namespace BusinessSetupHistory.V1_0R33.Setup
                                                     && Equals(SizingCurve, other.SizingCurve)
                                                     && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset)
                                                     && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-                                                    && Comparison.AreApproximatelyEqual(RefractedAngle, other.RefractedAngle, BusinessSetup.DoublePrecision));
+                                                    && Comparison.AreApproximatelyEqual(RefractedAngle, other.RefractedAngle, BusinessSetup.DoublePrecision)
+                                                    && GateSetupsEqual(GateSetups, other.GateSetups));
         }
 
         public override bool Equals(object other)
@@ -79,6 +80,29 @@ namespace BusinessSetupHistory.V1_0R33.Setup
         public override int GetHashCode()
         {
             return base.GetHashCode();
+        }
+
+        private static bool GateSetupsEqual(List<GateSetup> first, List<GateSetup> second)
+        {
+            if (ReferenceEquals(first, second))
+            {
+                return true;
+            }
+
+            if (first == null || second == null || first.Count != second.Count)
+            {
+                return false;
+            }
+
+            for (int i = 0; i < first.Count; i++)
+            {
+                if (!Equals(first[i], second[i]))
+                {
+                    return false;
+                }
+            }
+
+            return true;
         }
 
         #endregion

@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R34.Setup.Enums;
 
 namespace BusinessSetupHistory.V1_0R34.Setup
 {
   /// <summary>
-  /// One beam context within a group. GateSetups does not take part in Equals.
+  /// One beam context within a group. GateSetups take part in Equals, in list order.
   /// </summary>
   public class ContextSetup : IEquatable<ContextSetup>
   {
@@ -55,6 +56,7 @@ namespace BusinessSetupHistory.V1_0R34.Setup
                 true : 
                 SumGain.AreApproximatelyEqual(other.SumGain, BusinessSetup.DoublePrecision)) &&
              SkewAngle.AreApproximatelyEqual(other.SkewAngle, BusinessSetup.DoublePrecision) &&
+             (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups))) &&
              Equals(SizingCurve, other.SizingCurve) && 
              ScanOffset.AreApproximatelyEqual(other.ScanOffset) &&
              IndexOffset.AreApproximatelyEqual(other.IndexOffset) &&

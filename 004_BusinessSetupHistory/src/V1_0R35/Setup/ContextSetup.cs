@@ -1,12 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R35.Setup.Enums;
 
 namespace BusinessSetupHistory.V1_0R35.Setup
 {
     /// <summary>
-    /// Settings of one context inside a group. GateSetups does not take part in equality.
+    /// Settings of one context inside a group. GateSetups take part in equality, in list order.
     /// </summary>
     public class ContextSetup : IEquatable<ContextSetup>
     {
@@ -39,6 +40,7 @@ namespace BusinessSetupHistory.V1_0R35.Setup
                     && SumGainMode == other.SumGainMode
                     && (SumGainMode == SumGainMode.Auto || Comparison.AreApproximatelyEqual(SumGain, other.SumGain, BusinessSetup.DoublePrecision))
                     && Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, BusinessSetup.DoublePrecision)
+                    && (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups)))
                     && Equals(SizingCurve, other.SizingCurve)
                     && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset)
                     && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)

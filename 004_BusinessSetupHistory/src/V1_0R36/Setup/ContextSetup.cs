@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R36.Setup.Calibration;
 using BusinessSetupHistory.V1_0R36.Setup.Enums;
@@ -35,6 +36,7 @@ namespace BusinessSetupHistory.V1_0R36.Setup
                 && SumGainMode == other.SumGainMode
                 && (SumGainMode == SumGainMode.Auto || Comparison.AreApproximatelyEqual(SumGain, other.SumGain))
                 && Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle)
+                && (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups)))
                 && Equals(SizingCurve, other.SizingCurve)
                 && Equals(DistanceGainSizingContextSetup, other.DistanceGainSizingContextSetup)
                 && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset)
