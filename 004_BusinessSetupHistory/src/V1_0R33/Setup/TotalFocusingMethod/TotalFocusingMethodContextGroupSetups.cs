@@ -61,7 +61,9 @@ namespace BusinessSetupHistory.V1_0R33.Setup.TotalFocusingMethod {
         Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
         Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
         HasAReferenceGain == other.HasAReferenceGain &&
-        AreSameVelocities(SoundVelocities, other.SoundVelocities) && TCGAIMEnabled == other.TCGAIMEnabled && AreSameGainMaps(TCGAIMGainMap, other.TCGAIMGainMap);
+        AreSameVelocities(SoundVelocities, other.SoundVelocities) && TCGAIMEnabled == other.TCGAIMEnabled && AreSameGainMaps(TCGAIMGainMap, other.TCGAIMGainMap) &&
+        Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+        IsScattererDirectional == other.IsScattererDirectional;
 
       // The flags already have to match, so ReferenceGain counts only when both groups have one. A
       // value stored without the flag is ignored.
@@ -198,6 +200,10 @@ namespace BusinessSetupHistory.V1_0R33.Setup.TotalFocusingMethod {
 
       if (SoundVelocities != null) {
         contextGroupSetup.SoundVelocities = new List<SoundVelocitySetup>(SoundVelocities);
+      }
+
+      if (TCGAIMGainMap != null) {
+        contextGroupSetup.TCGAIMGainMap = TCGAIMGainMap.Select(row => (double[])row?.Clone()).ToList();
       }
 
       return contextGroupSetup;
