@@ -43,11 +43,11 @@ namespace BusinessSetupHistory.V1_0R14.Setup
                 return true;
             }
 
-            // Start, Width and Threshold are compared within DoublePrecision.
+            // Start and Width are compared exactly, Threshold within DoublePrecision.
             // SynchronizationSourceGateId uses lifted ==, so two nulls are equal and null against
             // a value is not.
-            return (ID == other.ID && IsEnabled == other.IsEnabled && Comparison.AreApproximatelyEqual((float)Start, (float)other.Start, BusinessSetup.DoublePrecision)
-                   && Comparison.AreApproximatelyEqual((float)Width, (float)other.Width, BusinessSetup.DoublePrecision)
+            return (ID == other.ID && IsEnabled == other.IsEnabled && Start == other.Start
+                   && Width == other.Width
                    && Comparison.AreApproximatelyEqual(Threshold, other.Threshold, BusinessSetup.DoublePrecision) && EventType == other.EventType
                    && PeakType == other.PeakType && SignalPolarity == other.SignalPolarity && ConfigurationType == other.ConfigurationType
                    && SynchronizationSourceGateId == other.SynchronizationSourceGateId);

@@ -32,15 +32,11 @@ namespace BusinessSetupHistory.V1_0R16.Setup
                 return true;
             }
 
-            // Start and Width are long values cast to float before the tolerance test. The cast is
-            // exact only within ±16,777,216. Beyond that, 16,777,217 and 16,777,216 both become
-            // 16,777,216f and compare equal.
+            // Start and Width are integers and are compared exactly.
             return ID == other.ID &&
                    IsEnabled == other.IsEnabled &&
-                   Comparison.AreApproximatelyEqual((float)Start, (float)other.Start,
-                       1E-14) &&
-                   Comparison.AreApproximatelyEqual((float)Width, (float)other.Width,
-                       1E-14) &&
+                   Start == other.Start &&
+                   Width == other.Width &&
                    Comparison.AreApproximatelyEqual(Threshold, other.Threshold,
                        1E-14) &&
                    EventType == other.EventType &&

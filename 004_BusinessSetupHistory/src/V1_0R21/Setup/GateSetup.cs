@@ -35,8 +35,8 @@ namespace BusinessSetupHistory.V1_0R21.Setup
             // unequal.
             return ID == other.ID &&
                    IsEnabled == other.IsEnabled &&
-                   Comparison.AreApproximatelyEqual((float)Start, (float)other.Start, 1e-14) &&
-                   Comparison.AreApproximatelyEqual((float)Width, (float)other.Width, 1e-14) &&
+                   Start == other.Start &&
+                   Width == other.Width &&
                    Comparison.AreApproximatelyEqual(Threshold, other.Threshold, 1e-14) &&
                    EventType == other.EventType &&
                    PeakType == other.PeakType &&

@@ -32,13 +32,12 @@ namespace BusinessSetupHistory.V1_0R22.Setup
                 return true;
             }
 
-            // Start and Width are cast to float before comparing. Above 16,777,216 adjacent long
-            // values can round to the same float and compare equal. SynchronizationSourceGateId:
+            // Start and Width are integers and are compared exactly. SynchronizationSourceGateId:
             // null equals null, and null never equals a value.
             return ID == other.ID
                    && IsEnabled == other.IsEnabled
-                   && Comparison.AreApproximatelyEqual((float)Start, (float)other.Start, 1e-14)
-                   && Comparison.AreApproximatelyEqual((float)Width, (float)other.Width, 1e-14)
+                   && Start == other.Start
+                   && Width == other.Width
                    && Comparison.AreApproximatelyEqual(Threshold, other.Threshold, 1e-14)
                    && EventType == other.EventType
                    && PeakType == other.PeakType

@@ -18,9 +18,8 @@ namespace BusinessSetupHistory.V1_0R23.Setup
         public uint? SynchronizationSourceGateId;
 
         /// <summary>
-        /// Start and Width are cast to float first, so longs above 2^24 that differ by less than
-        /// the float spacing match: 16777217 and 16777216 both become 16777216f. A null source gate
-        /// ID matches only another null.
+        /// Start and Width are integers and are compared exactly. A null source gate ID matches
+        /// only another null.
         /// </summary>
         public bool Equals(GateSetup other)
         {
@@ -28,8 +27,8 @@ namespace BusinessSetupHistory.V1_0R23.Setup
             if (ReferenceEquals(this, other)) return true;
             return ID == other.ID &&
                    IsEnabled == other.IsEnabled &&
-                   Comparison.AreApproximatelyEqual((float)Start, (float)other.Start, 1e-14) &&
-                   Comparison.AreApproximatelyEqual((float)Width, (float)other.Width, 1e-14) &&
+                   Start == other.Start &&
+                   Width == other.Width &&
                    Comparison.AreApproximatelyEqual(Threshold, other.Threshold, 1e-14) &&
                    EventType == other.EventType &&
                    PeakType == other.PeakType &&

@@ -38,8 +38,8 @@ namespace BusinessSetupHistory.V1_0R24.Setup
             // exactly.
             return ID == other.ID
                    && IsEnabled == other.IsEnabled
-                   && ((float)Start).AreApproximatelyEqual((float)other.Start, 0.00000000000001)
-                   && ((float)Width).AreApproximatelyEqual((float)other.Width, 0.00000000000001)
+                   && Start == other.Start
+                   && Width == other.Width
                    && Threshold.AreApproximatelyEqual(other.Threshold, 0.00000000000001)
                    && EventType == other.EventType
                    && PeakType == other.PeakType

@@ -29,8 +29,8 @@ namespace BusinessSetupHistory.V1_0R28.Setup
             return
                 ID == other.ID &&
                 IsEnabled == other.IsEnabled &&
-                Comparison.AreApproximatelyEqual((float)Start, (float)other.Start, BusinessSetup.DoublePrecision) &&
-                Comparison.AreApproximatelyEqual((float)Width, (float)other.Width, BusinessSetup.DoublePrecision) &&
+                Start == other.Start &&
+                Width == other.Width &&
                 Comparison.AreApproximatelyEqual(Threshold, other.Threshold, BusinessSetup.DoublePrecision) &&
                 EventType == other.EventType &&
                 PeakType == other.PeakType &&

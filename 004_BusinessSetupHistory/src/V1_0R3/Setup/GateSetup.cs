@@ -29,8 +29,8 @@ namespace BusinessSetupHistory.V1_0R3.Setup
 
             return ID == other.ID &&
                    IsEnabled == other.IsEnabled &&
-                   BaseUtil.Net.Math.Comparison.AreApproximatelyEqual((float)Start, (float)other.Start, BusinessSetup.DoublePrecision) &&
-                   BaseUtil.Net.Math.Comparison.AreApproximatelyEqual((float)Width, (float)other.Width, BusinessSetup.DoublePrecision) &&
+                   Start == other.Start &&
+                   Width == other.Width &&
                    BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Threshold, other.Threshold, BusinessSetup.DoublePrecision) &&
                    EventType == other.EventType &&
                    PeakType == other.PeakType &&

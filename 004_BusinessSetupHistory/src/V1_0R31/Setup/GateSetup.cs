@@ -63,15 +63,14 @@ namespace BusinessSetupHistory.V1_0R31.Setup
                 return true;
             }
 
-            // Start and Width are cast to float before the tolerant comparison, so nanosecond
-            // values that differ only past float precision compare equal. For example, 16777217
-            // and 16777216 become the same float. The other fields must match exactly, and a null
-            // sync gate id only equals another null.
+            // Start and Width are integers and are compared exactly, Threshold with tolerance.
+            // The other fields must match exactly, and a null sync gate id only equals another
+            // null.
             return 
                 ID == other.ID && 
                 IsEnabled == other.IsEnabled && 
-                ((float) Start).AreApproximatelyEqual((float)other.Start) && 
-                ((float) Width).AreApproximatelyEqual((float)other.Width) && 
+                Start == other.Start && 
+                Width == other.Width && 
                 Threshold.AreApproximatelyEqual(other.Threshold) && 
                 EventType == other.EventType && 
                 PeakType == other.PeakType && 

@@ -49,12 +49,12 @@ namespace BusinessSetupHistory.V1_0R34.Setup
                 return false;
             }
 
-            if (!Comparison.AreApproximatelyEqual((float)Start, (float)other.Start, 1e-14))
+            if (Start != other.Start)
             {
                 return false;
             }
 
-            if (!Comparison.AreApproximatelyEqual((float)Width, (float)other.Width, 1e-14))
+            if (Width != other.Width)
             {
                 return false;
             }

@@ -64,12 +64,12 @@ namespace BusinessSetupHistory.V1_0R4.Setup
         {
             if (other is null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
-            // Start and Width are cast to float, so above 2^24 (16,777,216) adjacent longs can
-            // compare equal. SynchronizationSourceGateId uses lifted equality. Null matches only
-            // null, and a null never matches a set identifier.
+            // Start and Width are integers and are compared exactly. SynchronizationSourceGateId
+            // uses lifted equality. Null matches only null, and a null never matches a set
+            // identifier.
             return ID == other.ID &&
-                Comparison.AreApproximatelyEqual((float)Start, (float)other.Start, BusinessSetup.DoublePrecision) &&
-                Comparison.AreApproximatelyEqual((float)Width, (float)other.Width, BusinessSetup.DoublePrecision) &&
+                Start == other.Start &&
+                Width == other.Width &&
                 Comparison.AreApproximatelyEqual(Threshold, other.Threshold, BusinessSetup.DoublePrecision) &&
                 EventType == other.EventType &&
                 PeakType == other.PeakType &&

@@ -40,12 +40,11 @@ namespace BusinessSetupHistory.V1_0R41.Setup
                 return true;
             }
 
-            // Start and Width are cast to float before comparing. Above 16,777,216 ps, float
-            // cannot hold every whole picosecond, so nearby values may round to the same number.
+            // Start and Width are integers and are compared exactly.
             return ID == other.ID &&
                    IsEnabled == other.IsEnabled &&
-                   ((float)Start).AreApproximatelyEqual((float)other.Start) &&
-                   ((float)Width).AreApproximatelyEqual((float)other.Width) &&
+                   Start == other.Start &&
+                   Width == other.Width &&
                    Threshold.AreApproximatelyEqual(other.Threshold) &&
                    EventType == other.EventType &&
                    PeakType == other.PeakType &&

@@ -5,7 +5,7 @@ using BusinessSetupHistory.V1_0R44.Setup.Enums;
 namespace BusinessSetupHistory.V1_0R44.Setup
 {
     /// <summary>
-    /// Start and Width are longs but are compared as floats.
+    /// Start and Width are longs and are compared exactly.
     /// </summary>
     public class GateSetup : IEquatable<GateSetup>
     {
@@ -29,11 +29,11 @@ namespace BusinessSetupHistory.V1_0R44.Setup
             {
                 return true;
             }
-            // The float cast loses precision above 2^24. For example, 16777217 and 16777216 both
-            // become 16777216f and compare equal. A null sync gate ID matches only another null.
+            // Start and Width are integers and are compared exactly. A null sync gate ID matches
+            // only another null.
             return ID == other.ID && IsEnabled == other.IsEnabled &&
-                   ((float) Start).AreApproximatelyEqual((float) other.Start, 1E-14) &&
-                   ((float) Width).AreApproximatelyEqual((float) other.Width, 1E-14) &&
+                   Start == other.Start &&
+                   Width == other.Width &&
                    Threshold.AreApproximatelyEqual(other.Threshold, 1E-14) && EventType == other.EventType &&
                    PeakType == other.PeakType && ConfigurationType == other.ConfigurationType &&
                    SynchronizationSourceGateId == other.SynchronizationSourceGateId;
