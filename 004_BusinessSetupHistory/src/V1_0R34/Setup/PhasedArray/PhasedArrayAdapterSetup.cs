@@ -27,9 +27,9 @@ namespace BusinessSetupHistory.V1_0R34.Setup.PhasedArray
 				return true;
 			}
 
-			// Model is called directly, so it must be non-null on this side. The connector lists
+			// Model is compared through string.Equals, so it may be null on either side. The connector lists
 			// compare through IsContentEqual.
-			return Model.Equals(other.Model) &&
+			return string.Equals(Model, other.Model) &&
 				   Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
 				   Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
 		}
