@@ -99,12 +99,12 @@ namespace BusinessSetupHistory.V1_0R35.Setup
                     && (PulseWidthType == PulseWidthType.Auto || Math.Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, BusinessSetup.DoublePrecision))
                     && AScanSynchronization == other.AScanSynchronization
                     && Equals(CalibrationState, other.CalibrationState)
-                    && this.Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count))
+                    && this.Alarms.SequenceEqual(other.Alarms)
                     && IsAutoNumberOfPoints == other.IsAutoNumberOfPoints
                     && Math.Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter, BusinessSetup.DoublePrecision)
                     && Math.Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain, BusinessSetup.DoublePrecision)
                     && SizingType == other.SizingType)
-                && this.ComplianceSetup.Equals(other.ComplianceSetup)
+                && Equals(this.ComplianceSetup, other.ComplianceSetup)
                 && (!this.HasAReferenceGain || !other.HasAReferenceGain || Math.Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain, BusinessSetup.DoublePrecision));
 
             // The first non-null beam setup, in the order conventional, sectorial, linear,
