@@ -24,13 +24,11 @@ namespace BusinessSetupHistory.V1_0R35.Setup
             if (other == null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
 
-            // Start and Width are cast to float before the comparison. A float holds 24 mantissa
-            // bits, so values above 16,777,216 can round together; for example, 16,777,217 becomes
-            // 16,777,216.
+            // Start and Width are integers and are compared exactly.
             return ID == other.ID &&
                    IsEnabled == other.IsEnabled &&
-                   Comparison.AreApproximatelyEqual((float)Start, (float)other.Start, 1e-14) &&
-                   Comparison.AreApproximatelyEqual((float)Width, (float)other.Width, 1e-14) &&
+                   Start == other.Start &&
+                   Width == other.Width &&
                    Comparison.AreApproximatelyEqual(Threshold, other.Threshold, 1e-14) &&
                    EventType == other.EventType &&
                    PeakType == other.PeakType &&
