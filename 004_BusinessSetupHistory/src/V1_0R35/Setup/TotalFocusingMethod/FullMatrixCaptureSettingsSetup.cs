@@ -25,13 +25,14 @@ namespace BusinessSetupHistory.V1_0R35.Setup.TotalFocusingMethod
             if (other == null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
 
-            // Pulsers and Receivers must be non-null on both sides, because SequenceEqual throws
-            // on null. Their element order matters. The gain, pulse width and frequency use the
-            // two-argument overload.
+            // Pulsers and Receivers are equal when both are null or both hold the same sequence,
+            // and SequenceEqual is only called on non-null lists. Their element order matters. The
+            // gain, pulse width and frequency use the two-argument overload.
             return Identifier == other.Identifier && Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) &&
                    ConnectorIdentifier == other.ConnectorIdentifier &&
-                   Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) && Pulsers.SequenceEqual(other.Pulsers) &&
-                   Receivers.SequenceEqual(other.Receivers) && TFMEnvelopeEnabled == other.TFMEnvelopeEnabled &&
+                   Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
+                   (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+                   (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) && TFMEnvelopeEnabled == other.TFMEnvelopeEnabled &&
                    TxMatrixSparsity == other.TxMatrixSparsity;
         }
 

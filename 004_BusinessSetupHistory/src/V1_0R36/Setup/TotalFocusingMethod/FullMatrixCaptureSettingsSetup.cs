@@ -32,15 +32,15 @@ namespace BusinessSetupHistory.V1_0R36.Setup.TotalFocusingMethod
         return true;
       }
 
-      // Pulsers and Receivers must be non-null on both sides, because SequenceEqual throws
-      // ArgumentNullException on a null list. Their order matters.
+      // Pulsers and Receivers match when both are null and differ when only one is null.
+      // Their order matters.
       return Identifier == other.Identifier
              && Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain)
              && ConnectorIdentifier == other.ConnectorIdentifier
              && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
              && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-             && Pulsers.SequenceEqual(other.Pulsers)
-             && Receivers.SequenceEqual(other.Receivers)
+             && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+             && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)))
              && TFMEnvelopeEnabled == other.TFMEnvelopeEnabled
              && TxMatrixSparsity == other.TxMatrixSparsity;
     }
