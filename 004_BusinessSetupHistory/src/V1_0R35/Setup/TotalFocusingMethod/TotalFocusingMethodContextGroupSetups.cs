@@ -84,6 +84,8 @@ namespace BusinessSetupHistory.V1_0R35.Setup.TotalFocusingMethod
                 InspectionTechnique.Equals(other.InspectionTechnique) &&
                 Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                 Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
+                Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                IsScattererDirectional == other.IsScattererDirectional &&
                 HasAReferenceGain == other.HasAReferenceGain &&
                 AreSameVelocities(SoundVelocities, other.SoundVelocities)&&
                 TCGAIMEnabled ==other.TCGAIMEnabled&&
@@ -255,11 +257,16 @@ namespace BusinessSetupHistory.V1_0R35.Setup.TotalFocusingMethod
                 clone.WaveTypesInReception = new List<WaveType>(WaveTypesInReception);
             }
 
-            // The list is new, but its SoundVelocitySetup items are shared. TCGAIMGainMap and
-            // ComplianceSetup also stay shared with the original.
+            // The list is new, but its SoundVelocitySetup items are shared. ComplianceSetup also
+            // stays shared with the original.
             if (SoundVelocities != null)
             {
                 clone.SoundVelocities = new List<SoundVelocitySetup>(SoundVelocities);
+            }
+
+            if (TCGAIMGainMap != null)
+            {
+                clone.TCGAIMGainMap = TCGAIMGainMap.Select(row => (double[])row?.Clone()).ToList();
             }
 
             return clone;

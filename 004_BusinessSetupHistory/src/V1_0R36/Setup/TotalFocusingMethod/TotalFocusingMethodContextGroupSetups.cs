@@ -35,9 +35,6 @@ namespace BusinessSetupHistory.V1_0R36.Setup.TotalFocusingMethod
 
     public List<SoundVelocitySetup> SoundVelocities;
 
-    /// <summary>
-    /// ScattererAngle and IsScattererDirectional take no part in Equals.
-    /// </summary>
     public double ScattererAngle;
 
     public bool IsScattererDirectional;
@@ -77,6 +74,8 @@ namespace BusinessSetupHistory.V1_0R36.Setup.TotalFocusingMethod
                && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
                && HasAReferenceGain == other.HasAReferenceGain
                && AreSameVelocities(SoundVelocities, other.SoundVelocities)
+               && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
+               && IsScattererDirectional == other.IsScattererDirectional
                && TCGAIMEnabled == other.TCGAIMEnabled
                && AreSameGainMaps(TCGAIMGainMap, other.TCGAIMGainMap)
                && ((ComplianceSetup == null && other.ComplianceSetup == null) ||
@@ -167,7 +166,8 @@ namespace BusinessSetupHistory.V1_0R36.Setup.TotalFocusingMethod
     /// <summary>
     /// A given identifier replaces the copied Identifier. Contexts and the zone are deep-copied,
     /// and the channel and wave type lists are copied. SoundVelocities gets a new list holding the
-    /// same objects, and TCGAIMGainMap and ComplianceSetup stay shared with the original.
+    /// same objects, the gain map rows are copied, and ComplianceSetup stays shared with the
+    /// original.
     /// </summary>
     public TotalFocusingMethodContextGroupSetups Clone(int? identifier = null)
     {
@@ -219,6 +219,11 @@ namespace BusinessSetupHistory.V1_0R36.Setup.TotalFocusingMethod
       if (SoundVelocities != null)
       {
         clone.SoundVelocities = new List<SoundVelocitySetup>(SoundVelocities);
+      }
+
+      if (TCGAIMGainMap != null)
+      {
+        clone.TCGAIMGainMap = TCGAIMGainMap.Select(row => (double[])row?.Clone()).ToList();
       }
       
       return clone;
