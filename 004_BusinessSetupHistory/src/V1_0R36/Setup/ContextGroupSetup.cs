@@ -88,7 +88,7 @@ namespace BusinessSetupHistory.V1_0R36.Setup
                    && (PulseWidthType == PulseWidthType.Auto || Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth))
                    && AScanSynchronization == other.AScanSynchronization
                    && Equals(CalibrationState, other.CalibrationState)
-                   && Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count))
+                   && Alarms.SequenceEqual(other.Alarms)
                    && IsAutoNumberOfPoints == other.IsAutoNumberOfPoints
                    && Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter)
                    && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)

@@ -198,7 +198,7 @@ namespace BusinessSetupHistory.V1_0R38.Setup
                 ((this.PulseWidthType == PulseWidthType.Auto) || Comparison.AreApproximatelyEqual(this.PulseWidth, other.PulseWidth, BusinessSetup.DoublePrecision)) &&
                 this.AScanSynchronization == other.AScanSynchronization &&
                 Equals(this.CalibrationState, other.CalibrationState) &&
-                this.Alarms.Take(other.Alarms.Count()).SequenceEqual(other.Alarms.Take(Alarms.Count())) &&
+                this.Alarms.SequenceEqual(other.Alarms) &&
                 this.IsAutoNumberOfPoints == other.IsAutoNumberOfPoints &&
                 Comparison.AreApproximatelyEqual(this.SmoothingFilter, other.SmoothingFilter, BusinessSetup.DoublePrecision) &&
                 Comparison.AreApproximatelyEqual(this.SoftGain, other.SoftGain, BusinessSetup.DoublePrecision) &&

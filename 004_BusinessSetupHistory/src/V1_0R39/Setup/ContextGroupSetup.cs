@@ -115,10 +115,8 @@ namespace BusinessSetupHistory.V1_0R39.Setup
             result &= LinearBeamSetup?.Equals(other.LinearBeamSetup) ?? other.LinearBeamSetup == null;
             result &= CompoundBeamSetup?.Equals(other.CompoundBeamSetup) ?? other.CompoundBeamSetup == null;
             result &= CustomBeamSetup?.Equals(other.CustomBeamSetup) ?? other.CustomBeamSetup == null;
-            // Alarms compare only over the shorter list, in order. With 3 alarms here and 2 there,
-            // the first 2 of each must match and the third is ignored. An empty list on either
-            // side always passes.
-            result &= Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count));
+            // Alarms compare in full and in order, so 3 alarms here and 2 there never match.
+            result &= Alarms.SequenceEqual(other.Alarms);
                       
             return result;
         }

@@ -123,8 +123,8 @@ namespace BusinessSetupHistory.V1_0R41.Setup
                 return false;
             }
 
-            // Alarms are compared only over the shorter list. With 3 alarms against 2, only the
-            // first 2 of each are checked, and an empty list matches any list. PulseWidth counts
+            // Alarms are compared in full and in list order, so 3 alarms against 2 never match.
+            // PulseWidth counts
             // only when the type is not Auto. ProgrammedAScanStart, ProgrammedAScanRange,
             // ConnectorTechnology and ComplianceSetup take no part in the comparison.
             res = ID.Equals(other.ID) &&
@@ -153,7 +153,7 @@ namespace BusinessSetupHistory.V1_0R41.Setup
                 (PulseWidthType == PulseWidthType.Auto || PulseWidth.AreApproximatelyEqual(other.PulseWidth)) &&
                   AScanSynchronization.Equals(other.AScanSynchronization) &&
                   object.Equals(CalibrationState, other.CalibrationState) &&
-                  Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count))
+                  Alarms.SequenceEqual(other.Alarms)
                   &&
                   IsAutoNumberOfPoints == other.IsAutoNumberOfPoints &&
                   SmoothingFilter.AreApproximatelyEqual(other.SmoothingFilter) &&

@@ -83,8 +83,8 @@ namespace BusinessSetupHistory.V1_0R42.Setup
             }
 
             // AScanStart and AScanRange are longs compared after conversion to float. Alarms
-            // compare only over the shorter list: with 2 and 3 alarms, the first 2 of each are
-            // matched and the third is ignored. PulseWidth is skipped when PulseWidthType is Auto.
+            // compare in full and in list order, so 2 and 3 alarms never match. PulseWidth is
+            // skipped when PulseWidthType is Auto.
             // Because the types must already be equal, both sides are Auto in that case.
             bool areEqual = this.ID == other.ID &&
                 Comparison.AreApproximatelyEqual(this.Gain, other.Gain, BusinessSetup.DoublePrecision) &&
@@ -111,7 +111,7 @@ namespace BusinessSetupHistory.V1_0R42.Setup
                 ((this.PulseWidthType == PulseWidthType.Auto) || Comparison.AreApproximatelyEqual(this.PulseWidth, other.PulseWidth, BusinessSetup.DoublePrecision)) &&
                 this.AScanSynchronization == other.AScanSynchronization &&
                 Equals(this.CalibrationState, other.CalibrationState) &&
-                this.Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(this.Alarms.Count)) &&
+                this.Alarms.SequenceEqual(other.Alarms) &&
                 this.IsAutoNumberOfPoints == other.IsAutoNumberOfPoints &&
                 Comparison.AreApproximatelyEqual(this.SmoothingFilter, other.SmoothingFilter, BusinessSetup.DoublePrecision) &&
 

@@ -75,8 +75,8 @@ namespace BusinessSetupHistory.V1_0R43.Setup {
             if (!ContextSetups.SequenceEqual(other.ContextSetups)) return false;
 
             // PulseWidthType is already equal on both sides when the Auto test runs, so an Auto
-            // pulse width is not compared. Alarms are compared only over the shorter list: with 3
-            // and 5 alarms the first 3 must match and the last 2 are ignored.
+            // pulse width is not compared. Alarms are compared in full and in list order, so 3
+            // and 5 alarms never match.
             var compare = ID == other.ID &&
                           Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                           Comparison.AreApproximatelyEqual(AScanStart, other.AScanStart) &&
@@ -103,7 +103,7 @@ namespace BusinessSetupHistory.V1_0R43.Setup {
                             Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)) &&
                           AScanSynchronization == other.AScanSynchronization &&
                           object.Equals(CalibrationState, other.CalibrationState) &&
-                          Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                          Alarms.SequenceEqual(other.Alarms) &&
                           IsAutoNumberOfPoints == other.IsAutoNumberOfPoints &&
                           Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter) &&
                           Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
