@@ -28,11 +28,11 @@ namespace BusinessSetupHistory.V1_0R0.Setup.Conventional
                 return true;
             }
 
-            // ModelName and Serie must not be null on this instance. SerialNumber and both element
-            // shapes accept null on either side, and null matches null. Frequency uses a 1E-14
-            // tolerance.
-            return ModelName.Equals(other.ModelName) &&
-                   Serie.Equals(other.Serie) &&
+            // ModelName and Serie may be null on either side; two nulls count as equal.
+            // SerialNumber and both element shapes accept null on either side, and null matches
+            // null. Frequency uses a 1E-14 tolerance.
+            return string.Equals(ModelName, other.ModelName) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1E-14) &&
                    Equals(RectangularElement, other.RectangularElement) &&

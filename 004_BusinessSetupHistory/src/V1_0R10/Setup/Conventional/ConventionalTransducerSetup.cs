@@ -14,17 +14,17 @@ namespace BusinessSetupHistory.V1_0R10.Setup.Conventional
         public ConventionalRoundElementSetup RoundElement;
 
         /// <summary>
-        /// ModelName and Serie must be non-null here because their instance Equals is called.
-        /// SerialNumber and both element shapes use the null-safe static Equals, so two missing
-        /// shapes compare equal.
+        /// ModelName and Serie may be null on either side; two nulls count as equal. SerialNumber
+        /// and both element shapes use the null-safe static Equals, so two missing shapes compare
+        /// equal.
         /// </summary>
         public bool Equals(ConventionalTransducerSetup other)
         {
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            return ModelName.Equals(other.ModelName) &&
-                   Serie.Equals(other.Serie) &&
+            return string.Equals(ModelName, other.ModelName) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
                    Equals(RectangularElement, other.RectangularElement) &&

@@ -33,8 +33,8 @@ namespace BusinessSetupHistory.V1_0R11.Setup.Conventional
       }
 
       return (
-        ModelName.Equals(other.ModelName)
-        && Serie.Equals(other.Serie)
+        string.Equals(ModelName, other.ModelName)
+        && string.Equals(Serie, other.Serie)
         && object.Equals(SerialNumber, other.SerialNumber)
         && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
         && object.Equals(RectangularElement, other.RectangularElement)

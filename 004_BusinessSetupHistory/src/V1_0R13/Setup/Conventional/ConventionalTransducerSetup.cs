@@ -55,12 +55,12 @@ namespace BusinessSetupHistory.V1_0R13.Setup.Conventional
       if (ReferenceEquals(this, other))
         return true;
 
-      // ModelName and Serie have Equals called on them directly and must be non-null here.
-      // SerialNumber uses the static form and accepts null on either side.
-      if (!ModelName.Equals(other.ModelName))
+      // ModelName and Serie may be null on either side; two nulls count as equal. SerialNumber uses
+      // the static form and accepts null on either side.
+      if (!string.Equals(ModelName, other.ModelName))
         return false;
 
-      if (!Serie.Equals(other.Serie))
+      if (!string.Equals(Serie, other.Serie))
         return false;
 
       if (!Equals(SerialNumber, other.SerialNumber))

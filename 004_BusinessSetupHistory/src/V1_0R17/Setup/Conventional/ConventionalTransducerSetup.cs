@@ -28,10 +28,10 @@ namespace BusinessSetupHistory.V1_0R17.Setup.Conventional
 				return true;
 			}
 
-			// ModelName and Serie must be non-null on this side. SerialNumber and the elements
-			// compare null-tolerantly.
-			return ModelName.Equals(other.ModelName) &&
-			       Serie.Equals(other.Serie) &&
+			// ModelName and Serie may be null on either side; two nulls count as equal.
+			// SerialNumber and the elements compare null-tolerantly.
+			return string.Equals(ModelName, other.ModelName) &&
+			       string.Equals(Serie, other.Serie) &&
 			       Equals(SerialNumber, other.SerialNumber) &&
 			       Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
 			       Equals(RectangularElement, other.RectangularElement) &&

@@ -18,10 +18,11 @@ namespace BusinessSetupHistory.V1_0R2.Setup.Conventional
             if (other is null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            // ModelName and Serie must not be null on this instance. SerialNumber and both element
-            // shapes may be null on either side. Frequency allows a 1e-14 tolerance.
-            return ModelName.Equals(other.ModelName) && 
-                   Serie.Equals(other.Serie) &&
+            // ModelName and Serie may be null on either side; two nulls count as equal.
+            // SerialNumber and both element shapes may be null on either side. Frequency allows a
+            // 1e-14 tolerance.
+            return string.Equals(ModelName, other.ModelName) && 
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
                    Equals(RectangularElement, other.RectangularElement) &&

@@ -29,10 +29,10 @@ namespace BusinessSetupHistory.V1_0R22.Setup.Conventional
                 return true;
             }
 
-            // ModelName and Serie must be non-null on this side. SerialNumber and both element
-            // shapes may be null on either side, and two nulls match.
-            return ModelName.Equals(other.ModelName)
-                   && Serie.Equals(other.Serie)
+            // ModelName and Serie may be null on either side; two nulls count as equal.
+            // SerialNumber and both element shapes may be null on either side, and two nulls match.
+            return string.Equals(ModelName, other.ModelName)
+                   && string.Equals(Serie, other.Serie)
                    && Equals(SerialNumber, other.SerialNumber)
                    && Frequency.AreApproximatelyEqual(other.Frequency, 1e-14)
                    && Equals(RectangularElement, other.RectangularElement)

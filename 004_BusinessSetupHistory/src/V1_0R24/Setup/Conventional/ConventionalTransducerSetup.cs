@@ -19,9 +19,9 @@ namespace BusinessSetupHistory.V1_0R24.Setup.Conventional
 			if (ReferenceEquals(other, null)) return false;
 			if (ReferenceEquals(this, other)) return true;
 
-			// ModelName and Serie must not be null on this side. SerialNumber and both element
-			// shapes may be null, and two nulls count as equal.
-			return ModelName.Equals(other.ModelName) && Serie.Equals(other.Serie) && Equals(SerialNumber, other.SerialNumber) && Comparison.AreApproximatelyEqual(Frequency, other.Frequency) && Equals(RectangularElement, other.RectangularElement) && Equals(RoundElement, other.RoundElement);
+			// ModelName and Serie may be null on either side; two nulls count as equal.
+			// SerialNumber and both element shapes may be null, and two nulls count as equal.
+			return string.Equals(ModelName, other.ModelName) && string.Equals(Serie, other.Serie) && Equals(SerialNumber, other.SerialNumber) && Comparison.AreApproximatelyEqual(Frequency, other.Frequency) && Equals(RectangularElement, other.RectangularElement) && Equals(RoundElement, other.RoundElement);
 		}
 
 		public override bool Equals(object other)

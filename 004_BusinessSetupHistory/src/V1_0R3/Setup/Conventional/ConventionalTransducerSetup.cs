@@ -25,7 +25,7 @@ namespace BusinessSetupHistory.V1_0R3.Setup.Conventional
 
             // ModelName and Serie need values on this side. SerialNumber and both elements may be
             // null on either side, with two nulls matching. Frequency uses tolerance.
-            return ModelName.Equals(other.ModelName) && Serie.Equals(other.Serie) && Equals(SerialNumber, other.SerialNumber)
+            return string.Equals(ModelName, other.ModelName) && string.Equals(Serie, other.Serie) && Equals(SerialNumber, other.SerialNumber)
                 && Comparison.AreApproximatelyEqual(Frequency, other.Frequency)
                 && Equals(RectangularElement, other.RectangularElement) && Equals(RoundElement, other.RoundElement);
         }

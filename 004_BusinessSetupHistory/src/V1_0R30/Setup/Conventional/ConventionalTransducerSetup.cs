@@ -31,11 +31,11 @@ namespace BusinessSetupHistory.V1_0R30.Setup.Conventional
             if (ReferenceEquals(this, other))
                 return true;
 
-            // ModelName and Serie are dereferenced and must be non-null here. SerialNumber and
-            // both element shapes use static equality, so a null on both sides counts as equal.
-            // Frequency may differ by the 1e-14 tolerance.
-            return ModelName.Equals(other.ModelName)
-                   && Serie.Equals(other.Serie)
+            // ModelName and Serie may be null on either side; two nulls count as equal.
+            // SerialNumber and both element shapes use static equality, so a null on both sides
+            // counts as equal. Frequency may differ by the 1e-14 tolerance.
+            return string.Equals(ModelName, other.ModelName)
+                   && string.Equals(Serie, other.Serie)
                    && Equals(SerialNumber, other.SerialNumber)
                    && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
                    && Equals(RectangularElement, other.RectangularElement)

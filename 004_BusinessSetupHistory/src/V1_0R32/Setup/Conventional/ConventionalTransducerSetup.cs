@@ -23,9 +23,9 @@ namespace BusinessSetupHistory.V1_0R32.Setup.Conventional
 			if (this == other)
 				return true;
 
-			// ModelName and Serie are called directly, so they must be non-null on this instance.
-			return (ModelName.Equals(other.ModelName)
-				&& Serie.Equals(other.Serie)
+			// ModelName and Serie may be null on either side; two nulls count as equal.
+			return (string.Equals(ModelName, other.ModelName)
+				&& string.Equals(Serie, other.Serie)
 				&& Equals(SerialNumber, other.SerialNumber)
 				&& Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
 				&& Equals(RectangularElement, other.RectangularElement)

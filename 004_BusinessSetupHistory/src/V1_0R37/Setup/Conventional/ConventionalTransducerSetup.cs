@@ -23,11 +23,11 @@ namespace BusinessSetupHistory.V1_0R37.Setup.Conventional
             {
                 return true;
             }
-            // ModelName and Serie use instance Equals, so they must be non-null on this side.
+            // ModelName and Serie may be null on either side; two nulls count as equal.
             // SerialNumber and both element footprints are compared null-safely, and two nulls
             // count as equal. Frequency must agree within 1e-14.
-            return ModelName.Equals(other.ModelName) &&
-                   Serie.Equals(other.Serie) &&
+            return string.Equals(ModelName, other.ModelName) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
                    Equals(RectangularElement, other.RectangularElement) &&

@@ -28,10 +28,10 @@ namespace BusinessSetupHistory.V1_0R41.Setup.Conventional
                 return true;
             }
 
-            // ModelName and Serie on this instance must be non-null or this throws. SerialNumber
-            // and both element shapes go through static Equals, so null matches null.
-            return ModelName.Equals(other.ModelName)
-                   && Serie.Equals(other.Serie)
+            // ModelName and Serie may be null on either side; two nulls count as equal.
+            // SerialNumber and both element shapes go through static Equals, so null matches null.
+            return string.Equals(ModelName, other.ModelName)
+                   && string.Equals(Serie, other.Serie)
                    && Equals(SerialNumber, other.SerialNumber)
                    && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
                    && Equals(RectangularElement, other.RectangularElement)

@@ -17,11 +17,11 @@ namespace BusinessSetupHistory.V1_0R42.Setup.Conventional
             if (other == null) { return false; }
             if (this == other) { return true; }
 
-            // ModelName and Serie must be non-null on this instance and are compared ordinally,
-            // case-sensitive. SerialNumber and both element shapes go through object.Equals, so
-            // null on both sides counts as equal.
-            return ModelName.Equals(other.ModelName) &&
-                   Serie.Equals(other.Serie) &&
+            // ModelName and Serie may be null on either side; two nulls count as equal.
+            // SerialNumber and both element shapes go through object.Equals, so null on both sides
+            // counts as equal.
+            return string.Equals(ModelName, other.ModelName) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    Frequency.AreApproximatelyEqual(other.Frequency) &&
                    Equals(RectangularElement, other.RectangularElement) &&

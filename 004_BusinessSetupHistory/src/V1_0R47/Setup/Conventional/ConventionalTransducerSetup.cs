@@ -15,12 +15,11 @@ namespace BusinessSetupHistory.V1_0R47.Setup.Conventional
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            // ModelName and Serie on this instance must not be null, since their own Equals is
-            // called. SerialNumber and both element setups go through object.Equals and may be
-            // null on either side. String matches are ordinal and case-sensitive, and Frequency
-            // uses 1e-14.
-            return ModelName.Equals(other.ModelName) &&
-                   Serie.Equals(other.Serie) &&
+            // ModelName and Serie may be null on either side; two nulls count as equal.
+            // SerialNumber and both element setups go through object.Equals and may be null on
+            // either side. String matches are ordinal and case-sensitive, and Frequency uses 1e-14.
+            return string.Equals(ModelName, other.ModelName) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
                    Equals(RectangularElement, other.RectangularElement) &&

@@ -29,11 +29,11 @@ namespace BusinessSetupHistory.V1_0R49.Setup.Conventional
 
             const double tolerance = 0.00000000000001;
 
-            // ModelName and Serie on this instance must be non-null, or this throws. SerialNumber
-            // and both elements go through static Equals, so nulls are allowed there and two nulls
-            // match.
-            return this.ModelName.Equals(other.ModelName) &&
-                   this.Serie.Equals(other.Serie) &&
+            // ModelName and Serie may be null on either side; two nulls count as equal.
+            // SerialNumber and both elements go through static Equals, so nulls are allowed there
+            // and two nulls match.
+            return string.Equals(this.ModelName, other.ModelName) &&
+                   string.Equals(this.Serie, other.Serie) &&
                    Equals(this.SerialNumber, other.SerialNumber) &&
                    Comparison.AreApproximatelyEqual(this.Frequency, other.Frequency, tolerance) &&
                    Equals(this.RectangularElement, other.RectangularElement) &&

@@ -18,8 +18,8 @@ namespace BusinessSetupHistory.V1_0R5.Setup.Conventional
         #region Equals
 
         /// <summary>
-        /// ModelName and Serie on this instance must be non-null, since their Equals is called
-        /// directly; SerialNumber and both element shapes may be null, and null matches only null.
+        /// ModelName and Serie may be null on either side; two nulls count as equal. SerialNumber
+        /// and both element shapes may be null, and null matches only null.
         /// </summary>
         public bool Equals(ConventionalTransducerSetup other)
         {
@@ -34,8 +34,8 @@ namespace BusinessSetupHistory.V1_0R5.Setup.Conventional
             }
 
             return
-                ModelName.Equals(other.ModelName) &&
-                Serie.Equals(other.Serie) &&
+                string.Equals(ModelName, other.ModelName) &&
+                string.Equals(Serie, other.Serie) &&
                 Equals(SerialNumber, other.SerialNumber) &&
                 Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
                 Equals(RectangularElement, other.RectangularElement) &&

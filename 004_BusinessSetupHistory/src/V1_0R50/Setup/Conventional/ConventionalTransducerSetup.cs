@@ -28,10 +28,10 @@ namespace BusinessSetupHistory.V1_0R50.Setup.Conventional
                 return true;
             }
 
-            // ModelName and Serie use instance Equals and must be non-null on this side.
+            // ModelName and Serie may be null on either side; two nulls count as equal.
             // SerialNumber goes through static Equals and may be null.
-            return ModelName.Equals(other.ModelName) &&
-                   Serie.Equals(other.Serie) &&
+            return string.Equals(ModelName, other.ModelName) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14) &&
                    Equals(RectangularElement, other.RectangularElement) &&

@@ -25,11 +25,11 @@ namespace BusinessSetupHistory.V1_0R6.Setup.Conventional
             if (ReferenceEquals(this, other))
                 return true;
 
-            // ModelName and Serie must be non-null on this instance or this throws, but
+            // ModelName and Serie may be null on either side; two nulls count as equal.
             // SerialNumber may be null. The rectangular and round elements may each be null,
             // matching only a null on the other side.
-            return ModelName.Equals(other.ModelName)
-                   && Serie.Equals(other.Serie)
+            return string.Equals(ModelName, other.ModelName)
+                   && string.Equals(Serie, other.Serie)
                    && Object.Equals(SerialNumber, other.SerialNumber)
                    && Comparison.AreApproximatelyEqual(Frequency, other.Frequency)
                    && Object.Equals(RectangularElement, other.RectangularElement)

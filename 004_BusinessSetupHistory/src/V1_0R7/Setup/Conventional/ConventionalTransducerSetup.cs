@@ -29,9 +29,10 @@ namespace BusinessSetupHistory.V1_0R7.Setup.Conventional
                 return true;
             }
 
-            // ModelName and Serie must be non-null on this side, while SerialNumber and both
-            // element fields may be null. A null element matches only another null.
-            return ModelName.Equals(other.ModelName) && Serie.Equals(other.Serie) && Equals(SerialNumber, other.SerialNumber) && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
+            // ModelName and Serie may be null on either side; two nulls count as equal.
+            // SerialNumber and both element fields may be null. A null element matches only another
+            // null.
+            return string.Equals(ModelName, other.ModelName) && string.Equals(Serie, other.Serie) && Equals(SerialNumber, other.SerialNumber) && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
                                                      && Equals(RectangularElement, other.RectangularElement) && Equals(RoundElement, other.RoundElement);
         }
 

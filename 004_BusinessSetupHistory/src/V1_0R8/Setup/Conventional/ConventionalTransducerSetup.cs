@@ -31,10 +31,10 @@ public class ConventionalTransducerSetup : IEquatable<ConventionalTransducerSetu
             return true;
         }
 
-        // ModelName and Serie are dereferenced and must be non-null on this instance. SerialNumber
+        // ModelName and Serie may be null on either side; two nulls count as equal. SerialNumber
         // and both element shapes may be null on either side. Frequency uses the 1e-14 tolerance.
-        return ModelName.Equals(other.ModelName)
-               && Serie.Equals(other.Serie)
+        return string.Equals(ModelName, other.ModelName)
+               && string.Equals(Serie, other.Serie)
                && Equals(SerialNumber, other.SerialNumber)
                && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
                && Equals(RectangularElement, other.RectangularElement)

@@ -23,10 +23,11 @@ namespace BusinessSetupHistory.V1_0R9.Setup.Conventional
                 return true;
             }
 
-            // ModelName and Serie must be non-null or this throws; SerialNumber may be null.
-            // Either element may be null, but both sides must agree on which elements are present.
-            return ModelName.Equals(other.ModelName) &&
-                   Serie.Equals(other.Serie) &&
+            // ModelName and Serie may be null on either side; two nulls count as equal.
+            // SerialNumber may be null. Either element may be null, but both sides must agree on
+            // which elements are present.
+            return string.Equals(ModelName, other.ModelName) &&
+                   string.Equals(Serie, other.Serie) &&
                    Equals(SerialNumber, other.SerialNumber) &&
                    Comparison.AreApproximatelyEqual(Frequency, other.Frequency) &&
                    Equals(RectangularElement, other.RectangularElement) &&
