@@ -26,9 +26,8 @@ namespace BusinessSetupHistory.V1_0R36.Setup.PhasedArray
         return true;
       }
 
-      // Model must be non-null on this side, because Model.Equals is an instance call; other.Model
-      // may be null. The string comparison is ordinal and case-sensitive.
-      return Model.Equals(other.Model)
+      // Either Model may be null. The string comparison is ordinal and case-sensitive.
+      return string.Equals(Model, other.Model)
              && Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups)
              && Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
     }
