@@ -101,11 +101,15 @@ namespace BusinessSetupHistory.V1_0R36.Setup
                 result &= Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain);
             }
 
-            // Compliance is only checked when this group has one. If this side is null, the other
-            // side's ComplianceSetup is not looked at.
+            // Compliance must match. If this side is null, the other side's ComplianceSetup must
+            // be null too.
             if (ComplianceSetup != null)
             {
                 result &= ComplianceSetup.Equals(other.ComplianceSetup);
+            }
+            else
+            {
+                result &= other.ComplianceSetup == null;
             }
 
             // Exactly one beam setup may be set on this side. The one that is set must equal the

@@ -110,7 +110,7 @@ namespace BusinessSetupHistory.V1_0R37.Setup
                                      Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, 1e-14)) &&
                                     AScanSynchronization == other.AScanSynchronization &&
                                     Equals(CalibrationState, other.CalibrationState) &&
-                                    Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                                    Alarms.SequenceEqual(other.Alarms) &&
                                     IsAutoNumberOfPoints == other.IsAutoNumberOfPoints &&
                                     Comparison.AreApproximatelyEqual(SmoothingFilter, other.SmoothingFilter, 1e-14) &&
                                     Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain, 1e-14) &&
@@ -131,6 +131,10 @@ namespace BusinessSetupHistory.V1_0R37.Setup
       if (ComplianceSetup != null)
       {
         basicPropertiesAreEqual &= ComplianceSetup.Equals(other.ComplianceSetup);
+      }
+      else
+      {
+        basicPropertiesAreEqual &= other.ComplianceSetup == null;
       }
 
       // The five beam setups are all checked, not just the one named by BeamFormationType.
