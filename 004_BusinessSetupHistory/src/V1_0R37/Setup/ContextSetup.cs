@@ -54,6 +54,7 @@ namespace BusinessSetupHistory.V1_0R37.Setup
              Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, 1e-14) &&
              Equals(SizingCurve, other.SizingCurve) &&
              Equals(DistanceGainSizingContextSetup, other.DistanceGainSizingContextSetup) &&
+             GateSetups.SequenceEqual(other.GateSetups) &&
              Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
              Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
              Comparison.AreApproximatelyEqual(RefractedAngle, other.RefractedAngle, 1e-14) &&
