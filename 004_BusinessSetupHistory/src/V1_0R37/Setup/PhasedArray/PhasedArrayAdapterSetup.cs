@@ -24,9 +24,9 @@ namespace BusinessSetupHistory.V1_0R37.Setup.PhasedArray
                 return true;
             }
 
-            // Model must be non-null on this side, because a null Model here throws; a null Model
-            // on the other side just gives false.
-            return Model.Equals(other.Model) &&
+            // Two null Models compare as equal; a null Model on only one side
+            // just gives false.
+            return string.Equals(Model, other.Model) &&
                    Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                    Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
