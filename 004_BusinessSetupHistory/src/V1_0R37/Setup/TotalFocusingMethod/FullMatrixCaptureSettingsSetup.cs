@@ -15,8 +15,8 @@ namespace BusinessSetupHistory.V1_0R37.Setup.TotalFocusingMethod
         public double PulseWidth;
         public double PulserFrequency;
         /// <summary>
-        /// Pulsers and Receivers start null, and Equals needs them non-null on both sides because
-        /// SequenceEqual throws on a null source.
+        /// Pulsers and Receivers start null; Equals treats two null lists as equal and a null list
+        /// as unequal to a non-null one.
         /// </summary>
         public List<int> Pulsers;
         public List<int> Receivers;
@@ -35,8 +35,8 @@ namespace BusinessSetupHistory.V1_0R37.Setup.TotalFocusingMethod
                    ConnectorIdentifier.Equals(other.ConnectorIdentifier) &&
                    Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                    Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                   Pulsers.SequenceEqual(other.Pulsers) &&
-                   Receivers.SequenceEqual(other.Receivers) &&
+                   (Pulsers == null ? other.Pulsers == null : other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)) &&
+                   (Receivers == null ? other.Receivers == null : other.Receivers != null && Receivers.SequenceEqual(other.Receivers)) &&
                    TFMEnvelopeEnabled.Equals(other.TFMEnvelopeEnabled) &&
                    TxMatrixSparsity.Equals(other.TxMatrixSparsity);
         }

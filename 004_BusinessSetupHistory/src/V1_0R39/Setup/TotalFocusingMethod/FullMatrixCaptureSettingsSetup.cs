@@ -75,8 +75,8 @@ namespace BusinessSetupHistory.V1_0R39.Setup.TotalFocusingMethod
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Pulsers and Receivers have no initializer and must be assigned on both sides, since
-            // SequenceEqual throws on null. Their element order matters. Filter.Equals is called
+            // Pulsers and Receivers have no initializer; two null lists match, and a null list
+            // differs from a set one. Their element order matters. Filter.Equals is called
             // on this instance's Filter, so it must be non-null. Doubles use the Comparison
             // default tolerance.
             return Identifier == other.Identifier
@@ -84,8 +84,8 @@ namespace BusinessSetupHistory.V1_0R39.Setup.TotalFocusingMethod
                    && ConnectorIdentifier == other.ConnectorIdentifier
                    && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
                    && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-                   && Pulsers.SequenceEqual(other.Pulsers)
-                   && Receivers.SequenceEqual(other.Receivers)
+                   && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+                   && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)))
                    && TFMEnvelopeEnabled == other.TFMEnvelopeEnabled
                    && TxMatrixSparsity == other.TxMatrixSparsity
                    && Filter.Equals(other.Filter);

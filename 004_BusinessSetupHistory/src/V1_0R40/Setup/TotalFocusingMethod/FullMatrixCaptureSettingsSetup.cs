@@ -18,8 +18,8 @@ namespace BusinessSetupHistory.V1_0R40.Setup.TotalFocusingMethod
         public double PulserFrequency;
 
         /// <summary>
-        /// Both lists start null. Equals passes them to SequenceEqual, which throws on null, so set
-        /// them before comparing.
+        /// Both lists start null. Equals counts two null lists as equal and a null list as unequal
+        /// to a set one.
         /// </summary>
         public List<Int32> Pulsers;
         public List<Int32> Receivers;
@@ -46,8 +46,8 @@ namespace BusinessSetupHistory.V1_0R40.Setup.TotalFocusingMethod
                    && ConnectorIdentifier == other.ConnectorIdentifier
                    && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
                    && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-                   && Pulsers.SequenceEqual(other.Pulsers)
-                   && Receivers.SequenceEqual(other.Receivers)
+                   && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+                   && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)))
                    && FmcMode == other.FmcMode
                    && TxMatrixSparsity == other.TxMatrixSparsity
                    && Filter.Equals(other.Filter);
