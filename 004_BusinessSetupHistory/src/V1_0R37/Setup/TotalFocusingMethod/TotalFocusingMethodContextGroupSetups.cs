@@ -55,6 +55,8 @@ namespace BusinessSetupHistory.V1_0R37.Setup.TotalFocusingMethod
                    InspectionTechnique.Equals(other.InspectionTechnique) &&
                    Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                    Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
+                   Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                   IsScattererDirectional.Equals(other.IsScattererDirectional) &&
                    HasAReferenceGain.Equals(other.HasAReferenceGain) &&
                    AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
                    TCGAIMEnabled.Equals(other.TCGAIMEnabled) &&
@@ -204,11 +206,16 @@ namespace BusinessSetupHistory.V1_0R37.Setup.TotalFocusingMethod
             }
 
             // This is a new list, but the SoundVelocitySetup objects in it are shared with the
-            // source, so editing one changes both groups. TCGAIMGainMap and ComplianceSetup are
-            // also shared, because MemberwiseClone copies only their references.
+            // source, so editing one changes both groups. ComplianceSetup is also shared, because
+            // MemberwiseClone copies only its reference.
             if (SoundVelocities != null)
             {
                 clonedContextGroup.SoundVelocities = new List<SoundVelocitySetup>(SoundVelocities);
+            }
+
+            if (TCGAIMGainMap != null)
+            {
+                clonedContextGroup.TCGAIMGainMap = TCGAIMGainMap.Select(row => (double[])row?.Clone()).ToList();
             }
 
             return clonedContextGroup;

@@ -130,8 +130,7 @@ namespace BusinessSetupHistory.V1_0R39.Setup.TotalFocusingMethod
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            // ReferenceGain is excluded here and checked below. ScattererAngle and
-            // IsScattererDirectional take no part. ContextSetups, Pulsers, Receivers and both
+            // ReferenceGain is excluded here and checked below. ContextSetups, Pulsers, Receivers and both
             // wave-type lists must be non-null on both sides. ComplianceSetup must be non-null on
             // this side. The ints inside Equals(...) are boxed and compared by value. Velocities
             // and gain maps use the helpers below.
@@ -150,6 +149,8 @@ namespace BusinessSetupHistory.V1_0R39.Setup.TotalFocusingMethod
                                   && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
                                   && HasAReferenceGain == other.HasAReferenceGain
                                   && AreSameVelocities(SoundVelocities, other.SoundVelocities) 
+                                  && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
+                                  && IsScattererDirectional == other.IsScattererDirectional
                                   && TCGAIMEnabled == other.TCGAIMEnabled
                                   && AreSameGainMaps(TCGAIMGainMap, other.TCGAIMGainMap)
                                   && ComplianceSetup.Equals(other.ComplianceSetup);
@@ -255,8 +256,8 @@ namespace BusinessSetupHistory.V1_0R39.Setup.TotalFocusingMethod
         public TotalFocusingMethodContextGroupSetups Clone(Int32? identifier = null)
         {
             // MemberwiseClone copies every field first. The lists are then replaced so the clone
-            // can be edited without touching the source. TCGAIMGainMap and ComplianceSetup are not
-            // replaced and stay shared with the source.
+            // can be edited without touching the source. ComplianceSetup is not replaced and stays
+            // shared with the source.
             var destination = MemberwiseClone() as TotalFocusingMethodContextGroupSetups;
 
             // A null identifier keeps the source's value. A new one makes the clone unequal to the
@@ -292,6 +293,9 @@ namespace BusinessSetupHistory.V1_0R39.Setup.TotalFocusingMethod
             // the source.
             if (SoundVelocities != null)
                 destination.SoundVelocities = new List<SoundVelocitySetup>(SoundVelocities);
+
+            if (TCGAIMGainMap != null)
+                destination.TCGAIMGainMap = TCGAIMGainMap.Select(row => (Double[])row?.Clone()).ToList();
 
             return destination;
         }

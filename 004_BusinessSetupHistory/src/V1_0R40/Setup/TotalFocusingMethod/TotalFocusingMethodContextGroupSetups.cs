@@ -70,6 +70,8 @@ namespace BusinessSetupHistory.V1_0R40.Setup.TotalFocusingMethod
                           Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
                           HasAReferenceGain == other.HasAReferenceGain &&
                           AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                          Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                          IsScattererDirectional == other.IsScattererDirectional &&
                           (TCGAIMEnabled == other.TCGAIMEnabled) && AreSameGainMaps(TCGAIMGainMap, other.TCGAIMGainMap) &&
                           ComplianceSetup.Equals(other.ComplianceSetup) &&
                           FirstPulser == other.FirstPulser &&
@@ -236,8 +238,13 @@ namespace BusinessSetupHistory.V1_0R40.Setup.TotalFocusingMethod
                 clone.SoundVelocities = new List<SoundVelocitySetup>(SoundVelocities);
             }
 
-            // TCGAIMGainMap and ComplianceSetup are the references MemberwiseClone copied over,
-            // shared with the original.
+            if (TCGAIMGainMap != null)
+            {
+                clone.TCGAIMGainMap = TCGAIMGainMap.Select(row => (double[])row?.Clone()).ToList();
+            }
+
+            // ComplianceSetup is the reference MemberwiseClone copied over, shared with the
+            // original.
             return clone;
         }
     }
