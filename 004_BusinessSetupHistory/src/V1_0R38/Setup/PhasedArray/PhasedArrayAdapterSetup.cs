@@ -26,9 +26,9 @@ namespace BusinessSetupHistory.V1_0R38.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Model on this instance must be non-null. Both connector lists must be non-null on
+            // Model may be null on either side. Both connector lists must be non-null on
             // both sides, or SequenceEqual throws.
-            return Model.Equals(other.Model) &&
+            return String.Equals(Model, other.Model) &&
                 PhasedArrayConnectorSetups.SequenceEqual(other.PhasedArrayConnectorSetups) &&
                 ConventionalConnectorSetups.SequenceEqual(other.ConventionalConnectorSetups);
         }
