@@ -577,8 +577,8 @@ namespace BusinessSetupHistory.V1_0R38.Setup.TotalFocusingMethod
                    && ConnectorIdentifier == other.ConnectorIdentifier
                    && PulseWidth.AreApproximatelyEqual(other.PulseWidth)
                    && PulserFrequency.AreApproximatelyEqual(other.PulserFrequency)
-                   && Pulsers.SequenceEqual(other.Pulsers)
-                   && Receivers.SequenceEqual(other.Receivers)
+                   && (Pulsers == null ? other.Pulsers == null : other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))
+                   && (Receivers == null ? other.Receivers == null : other.Receivers != null && Receivers.SequenceEqual(other.Receivers))
                    && TFMEnvelopeEnabled == other.TFMEnvelopeEnabled
                    && TxMatrixSparsity == other.TxMatrixSparsity
                    && Filter.Equals(other.Filter)
@@ -802,26 +802,27 @@ namespace BusinessSetupHistory.V1_0R38.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // ScattererAngle and IsScattererDirectional are not part of equality. Lists are
-            // compared in order, so the same pulsers in a different order make the groups unequal.
+            // Lists are compared in order, so the same pulsers in a different order make the groups unequal.
             var hasSameContexts = Identifier == other.Identifier
                                   && IndexOffset.AreApproximatelyEqual(other.IndexOffset)
-                                  && ContextSetups.SequenceEqual(other.ContextSetups)
+                                  && (ContextSetups == null ? other.ContextSetups == null : other.ContextSetups != null && ContextSetups.SequenceEqual(other.ContextSetups))
                                   && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                                   && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
-                                  && Pulsers.SequenceEqual(other.Pulsers)
-                                  && Receivers.SequenceEqual(other.Receivers)
+                                  && (Pulsers == null ? other.Pulsers == null : other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))
+                                  && (Receivers == null ? other.Receivers == null : other.Receivers != null && Receivers.SequenceEqual(other.Receivers))
                                   && RectificationType == other.RectificationType
-                                  && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                                  && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                                  && (WaveTypesInTransmission == null ? other.WaveTypesInTransmission == null : other.WaveTypesInTransmission != null && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission))
+                                  && (WaveTypesInReception == null ? other.WaveTypesInReception == null : other.WaveTypesInReception != null && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception))
                                   && InspectionTechnique == other.InspectionTechnique
                                   && Gain.AreApproximatelyEqual(other.Gain)
                                   && SoftGain.AreApproximatelyEqual(other.SoftGain)
                                   && HasAReferenceGain == other.HasAReferenceGain
                                   && AreSameVelocities(SoundVelocities, other.SoundVelocities)
+                                  && ScattererAngle.AreApproximatelyEqual(other.ScattererAngle)
+                                  && IsScattererDirectional == other.IsScattererDirectional
                                   && this.TCGAIMEnabled == other.TCGAIMEnabled
                                   && this.AreSameGainMaps(this.TCGAIMGainMap, other.TCGAIMGainMap)
-                                  && ComplianceSetup.Equals(other.ComplianceSetup);
+                                  && Equals(ComplianceSetup, other.ComplianceSetup);
 
             // ReferenceGain is compared only when both sides have one. HasAReferenceGain already
             // had to match above, so two setups without a reference gain stay equal whatever
@@ -989,8 +990,13 @@ namespace BusinessSetupHistory.V1_0R38.Setup.TotalFocusingMethod
                 clone.SoundVelocities = new List<SoundVelocitySetup>(this.SoundVelocities);
             }
 
-            // TCGAIMGainMap and ComplianceSetup are not copied here, so the clone keeps the same
-            // references as this instance.
+            if (this.TCGAIMGainMap != null)
+            {
+                clone.TCGAIMGainMap = this.TCGAIMGainMap.Select(row => (double[])row?.Clone()).ToList();
+            }
+
+            // ComplianceSetup is not copied here, so the clone keeps the same reference as this
+            // instance.
             return clone;
         }
     }
