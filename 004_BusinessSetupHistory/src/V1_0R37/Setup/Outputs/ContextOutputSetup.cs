@@ -26,8 +26,8 @@ namespace BusinessSetupHistory.V1_0R37.Setup.Outputs
         }
 
         /// <summary>
-        /// Only the A-scan window and beam delay are taken. ID stays 0 and the gate list starts
-        /// empty. The group's AddCopyOf assigns the ID.
+        /// Copies the scalar values and the gates with their IDs. ID stays 0 until the group's
+        /// AddCopyOf assigns one.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
@@ -36,6 +36,12 @@ namespace BusinessSetupHistory.V1_0R37.Setup.Outputs
             ProgrammedAScanStart = other.ProgrammedAScanStart;
             ProgrammedAScanRange = other.ProgrammedAScanRange;
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
         }
 
         /// <summary>

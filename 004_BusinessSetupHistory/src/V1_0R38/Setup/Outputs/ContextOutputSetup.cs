@@ -31,8 +31,8 @@ namespace BusinessSetupHistory.V1_0R38.Setup.Outputs
         }
 
         /// <summary>
-        /// Copies the A-scan window and the beam delay. ID is left at 0 for the owning group's
-        /// AddCopyOf to assign.
+        /// Copies the scalar values and the gates with their IDs. ID stays 0 until the group's
+        /// AddCopyOf assigns one.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
@@ -41,6 +41,12 @@ namespace BusinessSetupHistory.V1_0R38.Setup.Outputs
             this.ProgrammedAScanStart = other.ProgrammedAScanStart;
             this.ProgrammedAScanRange = other.ProgrammedAScanRange;
             this.BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = this.CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                this.GateOutputSetups.Add(gateCopy);
+            }
         }
 
         /// <summary>

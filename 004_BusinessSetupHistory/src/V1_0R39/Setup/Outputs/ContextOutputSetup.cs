@@ -31,6 +31,12 @@ namespace BusinessSetupHistory.V1_0R39.Setup.Outputs
             ProgrammedAScanStart = other.ProgrammedAScanStart;
             ProgrammedAScanRange = other.ProgrammedAScanRange;
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
         }
         #region Public Methods
 

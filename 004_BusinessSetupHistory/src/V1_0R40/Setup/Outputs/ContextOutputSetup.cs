@@ -37,8 +37,8 @@ namespace BusinessSetupHistory.V1_0R40.Setup.Outputs
         }
 
         /// <summary>
-        /// Copies only the requested and programmed windows and the beam delay. ID is left at 0 for
-        /// the caller to set, as the group's AddCopyOf does.
+        /// Copies the scalar values and the gates with their IDs. ID stays 0 until the group's
+        /// AddCopyOf assigns one.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
@@ -49,6 +49,12 @@ namespace BusinessSetupHistory.V1_0R40.Setup.Outputs
             ProgrammedAScanRange = other.ProgrammedAScanRange;
 
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
         }
 
         protected virtual GateOutputSetup NewGateOutputSetup()

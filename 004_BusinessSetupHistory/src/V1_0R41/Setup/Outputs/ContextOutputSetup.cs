@@ -32,8 +32,8 @@ namespace BusinessSetupHistory.V1_0R41.Setup.Outputs
         }
 
         /// <summary>
-        /// Copies the window and beam delay only. ID stays 0 and the gate list starts empty, so the
-        /// owner assigns the ID.
+        /// Copies the scalar values and the gates with their IDs. ID stays 0 until the group's
+        /// AddCopyOf assigns one.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
@@ -42,6 +42,12 @@ namespace BusinessSetupHistory.V1_0R41.Setup.Outputs
             ProgrammedAScanStart = other.ProgrammedAScanStart;
             ProgrammedAScanRange = other.ProgrammedAScanRange;
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
         }
         //==================================================================================================================
 

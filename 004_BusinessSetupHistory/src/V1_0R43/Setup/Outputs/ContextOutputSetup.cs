@@ -25,8 +25,8 @@ namespace BusinessSetupHistory.V1_0R43.Setup.Outputs
         }
 
         /// <summary>
-        /// Copies only the scan and delay values. ID stays 0 and the gate list starts empty, and
-        /// ContextGroupOutputSetup.AddCopyOf sets the ID afterwards.
+        /// Copies the scalar values and the gates with their IDs. ID stays 0 until the group's
+        /// AddCopyOf assigns one.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
@@ -35,6 +35,12 @@ namespace BusinessSetupHistory.V1_0R43.Setup.Outputs
             ProgrammedAScanStart = other.ProgrammedAScanStart;
             ProgrammedAScanRange = other.ProgrammedAScanRange;
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
         }
         
         /// <summary>

@@ -30,8 +30,8 @@ namespace BusinessSetupHistory.V1_0R45.Setup.Outputs
         }
 
         /// <summary>
-        /// ID and gates are not copied. The copy starts with ID 0 and an empty gate list, and
-        /// AddCopyOf assigns the ID afterwards.
+        /// Copies the scalar values and the gates with their IDs. ID stays 0 until the group's
+        /// AddCopyOf assigns one.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
@@ -40,6 +40,12 @@ namespace BusinessSetupHistory.V1_0R45.Setup.Outputs
             ProgrammedAScanStart = other.ProgrammedAScanStart;
             ProgrammedAScanRange = other.ProgrammedAScanRange;
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
         }
 
         /// <summary>

@@ -30,8 +30,8 @@ namespace BusinessSetupHistory.V1_0R46.Setup.Outputs
         }
 
         /// <summary>
-        /// Copy takes only the scalar settings; ID and gates are not copied, so the caller assigns
-        /// the ID and the copy starts with no gates.
+        /// Copies the scalar values and the gates with their IDs. ID stays 0 until the group's
+        /// AddCopyOf assigns one.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
@@ -40,6 +40,12 @@ namespace BusinessSetupHistory.V1_0R46.Setup.Outputs
             ProgrammedAScanStart = other.ProgrammedAScanStart;
             ProgrammedAScanRange = other.ProgrammedAScanRange;
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
         }
 
         #endregion

@@ -34,8 +34,8 @@ namespace BusinessSetupHistory.V1_0R50.Setup.Outputs
         }
 
         /// <summary>
-        /// Only the window and beam delay are copied. ID stays 0 and the gate list starts empty, so
-        /// gates must be added separately.
+        /// Copies the scalar values and the gates with their IDs. ID stays 0 until the group's
+        /// AddCopyOf assigns one.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
@@ -44,6 +44,12 @@ namespace BusinessSetupHistory.V1_0R50.Setup.Outputs
             ProgrammedAScanStart = other.ProgrammedAScanStart;
             ProgrammedAScanRange = other.ProgrammedAScanRange;
             BeamDelay = other.BeamDelay;
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
         }
 
         protected virtual GateOutputSetup NewGateOutputSetup()
