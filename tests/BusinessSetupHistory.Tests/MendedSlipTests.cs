@@ -27,6 +27,27 @@ namespace BusinessSetupHistory.Tests
         }
 
         [Fact]
+        public void R39UpgradesADiffractionContextWithASingleGate()
+        {
+            var setup = new V1_0R38.Setup.BusinessSetup();
+            var wedge = new V1_0R38.Setup.Conventional.ConventionalWedgeSetup { Offset = new V1_0R38.Setup.Conventional.ConventionalWedgeOffsetSetup { Primary = 0.01 } };
+            setup.ConventionalTechnology.Connectors.Add(new V1_0R38.Setup.Conventional.ConventionalConnectorSetup { Identifier = 1, ProbePulser = new V1_0R38.Setup.Conventional.ConventionalProbeSetup { Wedge = wedge } });
+            setup.PhasedArrayTechnology.Connectors.Add(new V1_0R38.Setup.PhasedArray.PhasedArrayConnectorSetup { Adapter = new V1_0R38.Setup.PhasedArray.PhasedArrayAdapterSetup() });
+            setup.MechanicalSetup.ProbePositioningSetups.Add(new V1_0R38.Setup.ProbePositioningSetup { ConnectorIdentifier = 1, IndexOffset = -0.05 });
+            setup.MechanicalSetup.ProbePositioningSetups.Add(new V1_0R38.Setup.ProbePositioningSetup { ConnectorIdentifier = 1, IndexOffset = 0.05, IsReceiver = true });
+            var context = new V1_0R38.Setup.ContextSetup();
+            context.GateSetups.Add(new V1_0R38.Setup.GateSetup { ID = 0, Start = 500, Width = 2000 });
+            var group = new V1_0R38.Setup.ContextGroupSetup { ID = 3, ConnectorIdentifier = 1, SoundVelocity = 5900, InspectionTechnique = V1_0R38.Setup.Enums.InspectionTechnique.TimeOfFlightDiffraction };
+            group.ContextSetups.Add(context);
+            setup.ContextGroupSetups.Add(group);
+
+            var upgraded = Assert.Single(Assert.Single(Upgrade(setup).DeviceSetups).ContextGroupSetups);
+
+            var gate = Assert.Single(Assert.Single(upgraded.ContextSetups).GateSetups);
+            Assert.Equal((0u, 500L, 2000L), (gate.ID, gate.Start, gate.Width));
+        }
+
+        [Fact]
         public void R43GivesAnUnrectifiedGroupSignedSamples()
         {
             var setup = new V1_0R42.Setup.BusinessSetup();

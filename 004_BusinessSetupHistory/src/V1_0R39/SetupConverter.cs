@@ -342,12 +342,15 @@ namespace BusinessSetupHistory.V1_0R39
                 // diffraction group, or a KeyNotFoundException ends the whole conversion.
                 var pcs = ComputePcs(mechSetup, paTechnologySetup, utTechnologySetup, groupConnectorIdentifier, velocity);
                 gateSetups = ConvertTofdGates(contextSetup.GateSetups, automaticConvert, pcs);
-                // Reads list position 1, not the gate with ID 1. A context with fewer than two
-                // gates throws ArgumentOutOfRangeException here. An entry is added for every
-                // context, even when no gate was moved. So any diffraction group with at least one
-                // context makes GateUpdates non-empty and routes the output setup through
+                // Reads the gate with ID 1. An entry is added for every context holding that
+                // gate, even when no gate was moved. So any diffraction group with such a context
+                // makes GateUpdates non-empty and routes the output setup through
                 // ConvertOutputSetup.
-                GateUpdates.Add(new Tuple<uint, long, long>(groupId, gateSetups[1].Start, gateSetups[1].Width));
+                var gateA = gateSetups.FirstOrDefault(g => g.ID == 1);
+                if (gateA != null)
+                {
+                    GateUpdates.Add(new Tuple<uint, long, long>(groupId, gateA.Start, gateA.Width));
+                }
             }
             else
             {
