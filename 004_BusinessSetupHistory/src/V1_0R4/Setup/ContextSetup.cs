@@ -1,6 +1,7 @@
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R4.Setup.Enums;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace BusinessSetupHistory.V1_0R4.Setup
 {
@@ -61,7 +62,9 @@ namespace BusinessSetupHistory.V1_0R4.Setup
                    SumGainMode == other.SumGainMode &&
                    (SumGainMode == SumGainMode.Auto || Comparison.AreApproximatelyEqual(SumGain, other.SumGain, BusinessSetup.DoublePrecision)) &&
                    Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, BusinessSetup.DoublePrecision) &&
-                   object.Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve);
+                   object.Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve) &&
+                   (GateSetups == other.GateSetups ||
+                    (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups)));
         }
 
         public override bool Equals(object other) { return Equals(other as ContextSetup); }

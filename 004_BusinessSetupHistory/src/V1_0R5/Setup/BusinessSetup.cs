@@ -289,6 +289,7 @@ namespace BusinessSetupHistory.V1_0R5.Setup
 				        SumGain, other.SumGain, BusinessSetup.DoublePrecision)) &&
 			       Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle,
 				       BusinessSetup.DoublePrecision) &&
+			       (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups))) &&
 			       Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve);
 		}
 

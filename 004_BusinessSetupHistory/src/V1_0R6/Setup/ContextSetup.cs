@@ -1,12 +1,13 @@
 using BaseUtil.Net.Math;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BusinessSetupHistory.V1_0R6.Setup.Enums;
 
 namespace BusinessSetupHistory.V1_0R6.Setup
 {
     /// <summary>
-    /// One beam context inside a group; GateSetups are not part of its equality.
+    /// One beam context inside a group; GateSetups are part of its equality, in list order.
     /// </summary>
     public class ContextSetup : IEquatable<ContextSetup>
     {
@@ -45,6 +46,7 @@ namespace BusinessSetupHistory.V1_0R6.Setup
                 ((SumGainMode == SumGainMode.Auto) ||
                  (Comparison.AreApproximatelyEqual(SumGain, other.SumGain, BusinessSetup.DoublePrecision))) &&
                 Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, BusinessSetup.DoublePrecision) &&
+                (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups))) &&
                 Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve))
             {
                 return true;
