@@ -124,7 +124,9 @@ namespace BusinessSetupHistory.V1_0R4.Setup.TotalFocusingMethod
                    WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
                    InspectionTechnique == other.InspectionTechnique &&
                    Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
-                   AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                   AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                   Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                   IsScattererDirectional == other.IsScattererDirectional;
         }
 
         /// <summary>
