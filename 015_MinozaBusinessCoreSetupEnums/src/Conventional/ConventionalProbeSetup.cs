@@ -25,10 +25,9 @@ namespace Minoza.BusinessCore.Setup.Conventional
                 return true;
             }
 
-            // Pulser and Wedge use instance Equals, so they must be non-null on this side. A null
-            // on the other side gives false.
-            return Pulser.Equals(other.Pulser) &&
-                   Wedge.Equals(other.Wedge) &&
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            return object.Equals(Pulser, other.Pulser) &&
+                   object.Equals(Wedge, other.Wedge) &&
                    ProbeConfigurationType == other.ProbeConfigurationType &&
                    IsIntegratedWedge == other.IsIntegratedWedge;
         }

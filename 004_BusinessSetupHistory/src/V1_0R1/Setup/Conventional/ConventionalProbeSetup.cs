@@ -26,9 +26,8 @@ namespace BusinessSetupHistory.V1_0R1.Setup.Conventional
                 return true;
             }
 
-            // Pulser and Wedge are called on this instance, so they must not be null here. A null
-            // counterpart on the other side gives false.
-            return Pulser.Equals(other.Pulser) && Wedge.Equals(other.Wedge) && ProbeType == other.ProbeType && IsIntegratedWedge == other.IsIntegratedWedge;
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            return object.Equals(Pulser, other.Pulser) && object.Equals(Wedge, other.Wedge) && ProbeType == other.ProbeType && IsIntegratedWedge == other.IsIntegratedWedge;
         }
 
         public override bool Equals(object other)

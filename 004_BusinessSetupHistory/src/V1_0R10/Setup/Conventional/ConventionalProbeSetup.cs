@@ -12,16 +12,15 @@ namespace BusinessSetupHistory.V1_0R10.Setup.Conventional
         public bool IsIntegratedWedge;
 
         /// <summary>
-        /// Pulser and Wedge must be non-null on this side, since their Equals is called directly. A
-        /// null on the other side gives false.
+        /// Pulser and Wedge may be null on either side; two nulls count as equal.
         /// </summary>
         public bool Equals(ConventionalProbeSetup other)
         {
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            return Pulser.Equals(other.Pulser) &&
-                   Wedge.Equals(other.Wedge) &&
+            return object.Equals(Pulser, other.Pulser) &&
+                   object.Equals(Wedge, other.Wedge) &&
                    ProbeType == other.ProbeType &&
                    IsIntegratedWedge == other.IsIntegratedWedge;
         }

@@ -30,8 +30,8 @@ namespace BusinessSetupHistory.V1_0R12.Setup.Conventional
       }
 
       return (
-        Pulser.Equals(other.Pulser)
-        && Wedge.Equals(other.Wedge)
+        object.Equals(Pulser, other.Pulser)
+        && object.Equals(Wedge, other.Wedge)
         && (ProbeType == other.ProbeType)
         && (IsIntegratedWedge == other.IsIntegratedWedge));
     }

@@ -45,12 +45,11 @@ namespace BusinessSetupHistory.V1_0R13.Setup.Conventional
       if (ReferenceEquals(this, other))
         return true;
 
-      // Pulser and Wedge have Equals called on them directly, so both must be non-null on this
-      // instance. A null on the other side just gives false.
-      if (!Pulser.Equals(other.Pulser))
+      // Pulser and Wedge may be null on either side; two nulls count as equal.
+      if (!object.Equals(Pulser, other.Pulser))
         return false;
 
-      if (!Wedge.Equals(other.Wedge))
+      if (!object.Equals(Wedge, other.Wedge))
         return false;
 
       if (ProbeType != other.ProbeType)

@@ -26,9 +26,9 @@ namespace BusinessSetupHistory.V1_0R17.Setup.Conventional
 				return true;
 			}
 
-			// Pulser and Wedge are called as instances, so both must be non-null on this side.
-			return Pulser.Equals(other.Pulser) &&
-			       Wedge.Equals(other.Wedge) &&
+			// Pulser and Wedge may be null on either side; two nulls count as equal.
+			return object.Equals(Pulser, other.Pulser) &&
+			       object.Equals(Wedge, other.Wedge) &&
 			       ProbeType == other.ProbeType &&
 			       IsIntegratedWedge == other.IsIntegratedWedge;
 		}

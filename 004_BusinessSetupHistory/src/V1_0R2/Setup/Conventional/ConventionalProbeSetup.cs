@@ -15,10 +15,9 @@ namespace BusinessSetupHistory.V1_0R2.Setup.Conventional
             if (other is null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            // Pulser and Wedge must not be null on this instance. If only the other side holds
-            // null, the result is false.
-            return Pulser.Equals(other.Pulser) &&
-                   Wedge.Equals(other.Wedge) &&
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            return object.Equals(Pulser, other.Pulser) &&
+                   object.Equals(Wedge, other.Wedge) &&
                    ProbeType == other.ProbeType &&
                    IsIntegratedWedge == other.IsIntegratedWedge;
         }

@@ -25,10 +25,9 @@ namespace BusinessSetupHistory.V1_0R20.Setup.Conventional
                 return true;
             }
 
-            // Pulser and Wedge must be non-null on this side. A null on the other side yields
-            // false rather than an exception.
-            return Pulser.Equals(other.Pulser)
-                   && Wedge.Equals(other.Wedge)
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            return object.Equals(Pulser, other.Pulser)
+                   && object.Equals(Wedge, other.Wedge)
                    && ProbeType == other.ProbeType
                    && IsIntegratedWedge == other.IsIntegratedWedge;
         }

@@ -14,10 +14,9 @@ namespace BusinessSetupHistory.V1_0R23.Setup.Conventional
 		{
 			if (ReferenceEquals(other, null)) return false;
 			if (ReferenceEquals(this, other)) return true;
-			// Pulser and Wedge must not be null on this side or this throws. A null on the other
-			// side compares unequal.
-			return Pulser.Equals(other.Pulser) && 
-			       Wedge.Equals(other.Wedge) &&
+			// Pulser and Wedge may be null on either side; two nulls count as equal.
+			return object.Equals(Pulser, other.Pulser) && 
+			       object.Equals(Wedge, other.Wedge) &&
 			       ProbeType == other.ProbeType &&
 			       IsIntegratedWedge.Equals(other.IsIntegratedWedge);
 		}

@@ -23,10 +23,9 @@ namespace BusinessSetupHistory.V1_0R25.Setup.Conventional
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Pulser and Wedge are dereferenced, so they must be non-null on this instance. A null
-            // Pulser or Wedge on the other side yields false through the typed Equals.
-            return Pulser.Equals(other.Pulser)
-                   && Wedge.Equals(other.Wedge)
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            return object.Equals(Pulser, other.Pulser)
+                   && object.Equals(Wedge, other.Wedge)
                    && ProbeConfigurationType == other.ProbeConfigurationType
                    && IsIntegratedWedge == other.IsIntegratedWedge;
         }

@@ -23,8 +23,8 @@ namespace BusinessSetupHistory.V1_0R29.Setup.Conventional
                 return true;
             }
 
-            // Pulser and Wedge are called directly, so a null in either throws here.
-            return Pulser.Equals(other.Pulser) && Wedge.Equals(other.Wedge) && ProbeConfigurationType == other.ProbeConfigurationType && IsIntegratedWedge == other.IsIntegratedWedge;
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            return object.Equals(Pulser, other.Pulser) && object.Equals(Wedge, other.Wedge) && ProbeConfigurationType == other.ProbeConfigurationType && IsIntegratedWedge == other.IsIntegratedWedge;
         }
 
 		public override bool Equals(object other)

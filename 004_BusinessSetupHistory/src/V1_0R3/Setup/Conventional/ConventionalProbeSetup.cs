@@ -23,9 +23,8 @@ namespace BusinessSetupHistory.V1_0R3.Setup.Conventional
                 return true;
             }
 
-            // Pulser and Wedge are called through instance Equals, so both must be set on this
-            // side. A null on the other side compares unequal.
-            return Pulser.Equals(other.Pulser) && Wedge.Equals(other.Wedge) && ProbeType == other.ProbeType
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            return object.Equals(Pulser, other.Pulser) && object.Equals(Wedge, other.Wedge) && ProbeType == other.ProbeType
                 && IsIntegratedWedge == other.IsIntegratedWedge;
         }
 

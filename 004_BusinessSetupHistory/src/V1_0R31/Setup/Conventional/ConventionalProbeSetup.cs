@@ -26,10 +26,9 @@ namespace BusinessSetupHistory.V1_0R31.Setup.Conventional
                 return true;
             }
 
-            // Pulser and Wedge are dereferenced directly, so both must be non-null on this
-            // instance before comparing.
-            return Pulser.Equals(other.Pulser)
-                   && Wedge.Equals(other.Wedge)
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            return object.Equals(Pulser, other.Pulser)
+                   && object.Equals(Wedge, other.Wedge)
                    && ProbeConfigurationType == other.ProbeConfigurationType
                    && IsIntegratedWedge == other.IsIntegratedWedge;
         }

@@ -22,10 +22,9 @@ namespace BusinessSetupHistory.V1_0R35.Setup.Conventional
 			if (this == other)
 				return true;
 
-			// Pulser and Wedge are called directly, so both must be non-null on this instance. A
-			// null Pulser on the other side gives false.
-			return (Pulser.Equals(other.Pulser)
-			        && Wedge.Equals(other.Wedge)
+			// Pulser and Wedge may be null on either side; two nulls count as equal.
+			return (object.Equals(Pulser, other.Pulser)
+			        && object.Equals(Wedge, other.Wedge)
 			        && ProbeConfigurationType == other.ProbeConfigurationType
 			        && IsIntegratedWedge == other.IsIntegratedWedge);
 		}

@@ -23,10 +23,9 @@ namespace BusinessSetupHistory.V1_0R38.Setup.Conventional
                 return true;
             }
 
-            // Pulser and Wedge use instance Equals, so both must be non-null on this side or a
-            // NullReferenceException is thrown. A null Pulser on the other side gives false.
-            var comparison = Pulser.Equals(other.Pulser) &&
-                             Wedge.Equals(other.Wedge) &&
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            var comparison = object.Equals(Pulser, other.Pulser) &&
+                             object.Equals(Wedge, other.Wedge) &&
                              ProbeConfigurationType == other.ProbeConfigurationType &&
                              IsIntegratedWedge == other.IsIntegratedWedge;
             return comparison;

@@ -26,10 +26,9 @@ namespace BusinessSetupHistory.V1_0R39.Setup.Conventional
                 return true;
             }
 
-            // Pulser and Wedge must be non-null on this instance, because their instance Equals
-            // throws otherwise. A null on the other side compares false.
-            return Pulser.Equals(other.Pulser)
-                   && Wedge.Equals(other.Wedge)
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            return object.Equals(Pulser, other.Pulser)
+                   && object.Equals(Wedge, other.Wedge)
                    && ProbeConfigurationType == other.ProbeConfigurationType
                    && IsIntegratedWedge == other.IsIntegratedWedge;
         }

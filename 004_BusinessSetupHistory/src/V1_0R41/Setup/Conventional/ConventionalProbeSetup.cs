@@ -27,10 +27,9 @@ namespace BusinessSetupHistory.V1_0R41.Setup.Conventional
                 return true;
             }
 
-            // Pulser and Wedge on this instance must be non-null or this throws. On the other
-            // side, a null simply compares unequal.
-            return Pulser.Equals(other.Pulser)
-                    && Wedge.Equals(other.Wedge)
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            return object.Equals(Pulser, other.Pulser)
+                    && object.Equals(Wedge, other.Wedge)
                     && ProbeConfigurationType == other.ProbeConfigurationType
                     && IsIntegratedWedge == other.IsIntegratedWedge;
         }

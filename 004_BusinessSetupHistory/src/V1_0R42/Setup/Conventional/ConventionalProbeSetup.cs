@@ -14,10 +14,9 @@ namespace BusinessSetupHistory.V1_0R42.Setup.Conventional
             if (other == null) { return false; }
             if (this == other) { return true; }
 
-            // Pulser and Wedge must be non-null on this instance, or this line throws. On the
-            // other side a null value simply compares unequal.
-            return Pulser.Equals(other.Pulser) &&
-                   Wedge.Equals(other.Wedge) &&
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            return object.Equals(Pulser, other.Pulser) &&
+                   object.Equals(Wedge, other.Wedge) &&
                    ProbeConfigurationType == other.ProbeConfigurationType &&
                    IsIntegratedWedge == other.IsIntegratedWedge;
         }

@@ -16,10 +16,10 @@ namespace BusinessSetupHistory.V1_0R43.Setup.Conventional
 
             if (ReferenceEquals(this, other)) return true;
 
-            // Pulser and Wedge are dereferenced directly, so both must be non-null on this
-            // instance. ProbeConfigurationType and IsIntegratedWedge compare exactly.
-            return Pulser.Equals(other.Pulser)
-                   && Wedge.Equals(other.Wedge)
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            // ProbeConfigurationType and IsIntegratedWedge compare exactly.
+            return object.Equals(Pulser, other.Pulser)
+                   && object.Equals(Wedge, other.Wedge)
                    && ProbeConfigurationType == other.ProbeConfigurationType
                    && IsIntegratedWedge == other.IsIntegratedWedge;
         }

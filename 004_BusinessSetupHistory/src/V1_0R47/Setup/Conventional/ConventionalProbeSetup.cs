@@ -14,11 +14,10 @@ namespace BusinessSetupHistory.V1_0R47.Setup.Conventional
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            // Pulser and Wedge on this instance must not be null, or the call throws. On the other
-            // side, a null makes the result false. ProbeConfigurationType and IsIntegratedWedge
-            // must match exactly.
-            return Pulser.Equals(other.Pulser) &&
-                   Wedge.Equals(other.Wedge) &&
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            // ProbeConfigurationType and IsIntegratedWedge must match exactly.
+            return object.Equals(Pulser, other.Pulser) &&
+                   object.Equals(Wedge, other.Wedge) &&
                    ProbeConfigurationType.Equals(other.ProbeConfigurationType) &&
                    IsIntegratedWedge.Equals(other.IsIntegratedWedge);
         }

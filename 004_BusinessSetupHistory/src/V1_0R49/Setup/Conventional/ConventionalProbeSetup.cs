@@ -25,10 +25,9 @@ namespace BusinessSetupHistory.V1_0R49.Setup.Conventional
                 return true;
             }
 
-            // Pulser and Wedge on this instance must be non-null, or this throws. A null only on
-            // the other side gives false.
-            return this.Pulser.Equals(other.Pulser) &&
-                   this.Wedge.Equals(other.Wedge) &&
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            return object.Equals(this.Pulser, other.Pulser) &&
+                   object.Equals(this.Wedge, other.Wedge) &&
                    this.ProbeConfigurationType == other.ProbeConfigurationType &&
                    this.IsIntegratedWedge == other.IsIntegratedWedge;
         }

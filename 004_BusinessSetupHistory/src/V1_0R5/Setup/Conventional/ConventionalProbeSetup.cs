@@ -20,8 +20,7 @@ namespace BusinessSetupHistory.V1_0R5.Setup.Conventional
         #region Implementation of IEquatable<ConventionalProbeSetup>
 
         /// <summary>
-        /// Pulser and Wedge on this instance must be non-null, since their Equals is called
-        /// directly; a null on the other side gives false.
+        /// Pulser and Wedge may be null on either side; two nulls count as equal.
         /// </summary>
         public bool Equals(ConventionalProbeSetup other)
         {
@@ -36,8 +35,8 @@ namespace BusinessSetupHistory.V1_0R5.Setup.Conventional
             }
 
             return 
-                Pulser.Equals(other.Pulser) &&
-                Wedge.Equals(other.Wedge) &&
+                object.Equals(Pulser, other.Pulser) &&
+                object.Equals(Wedge, other.Wedge) &&
                 ProbeType == other.ProbeType &&
                 IsIntegratedWedge == other.IsIntegratedWedge;
         }

@@ -21,10 +21,10 @@ namespace BusinessSetupHistory.V1_0R6.Setup.Conventional
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Pulser and Wedge must be non-null on this instance or this throws. A null on the
-            // other side just gives false. ProbeType and IsIntegratedWedge compare exactly.
-            return Pulser.Equals(other.Pulser)
-                   && Wedge.Equals(other.Wedge)
+            // Pulser and Wedge may be null on either side; two nulls count as equal. ProbeType and
+            // IsIntegratedWedge compare exactly.
+            return object.Equals(Pulser, other.Pulser)
+                   && object.Equals(Wedge, other.Wedge)
                    && ProbeType == other.ProbeType
                    && IsIntegratedWedge == other.IsIntegratedWedge;
         }

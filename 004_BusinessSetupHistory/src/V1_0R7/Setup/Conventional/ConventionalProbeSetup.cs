@@ -25,9 +25,8 @@ namespace BusinessSetupHistory.V1_0R7.Setup.Conventional
                 return true;
             }
 
-            // Pulser and Wedge must be non-null on this side, since their Equals is called
-            // directly; a null on the other side gives false.
-            return Pulser.Equals(other.Pulser) && Wedge.Equals(other.Wedge) && ProbeType == other.ProbeType && IsIntegratedWedge == other.IsIntegratedWedge;
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            return object.Equals(Pulser, other.Pulser) && object.Equals(Wedge, other.Wedge) && ProbeType == other.ProbeType && IsIntegratedWedge == other.IsIntegratedWedge;
         }
 
         public override bool Equals(object other)

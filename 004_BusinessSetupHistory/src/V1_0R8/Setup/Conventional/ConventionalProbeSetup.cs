@@ -27,10 +27,9 @@ public class ConventionalProbeSetup : IEquatable<ConventionalProbeSetup>
             return true;
         }
 
-        // Pulser and Wedge are dereferenced, so both must be set on this instance. A null on the
-        // other side only gives false.
-        return Pulser.Equals(other.Pulser)
-               && Wedge.Equals(other.Wedge)
+        // Pulser and Wedge may be null on either side; two nulls count as equal.
+        return object.Equals(Pulser, other.Pulser)
+               && object.Equals(Wedge, other.Wedge)
                && ProbeType == other.ProbeType
                && IsIntegratedWedge == other.IsIntegratedWedge;
     }

@@ -21,10 +21,9 @@ namespace BusinessSetupHistory.V1_0R9.Setup.Conventional
                 return true;
             }
 
-            // Pulser and Wedge are called through and must be non-null. A null on this side
-            // throws, while a null on the other side just gives false.
-            return Pulser.Equals(other.Pulser) && 
-                    Wedge.Equals(other.Wedge) && 
+            // Pulser and Wedge may be null on either side; two nulls count as equal.
+            return object.Equals(Pulser, other.Pulser) && 
+                    object.Equals(Wedge, other.Wedge) && 
                     ProbeType == other.ProbeType &&
                     IsIntegratedWedge == other.IsIntegratedWedge;
         }
