@@ -27,9 +27,9 @@ namespace BusinessSetupHistory.V1_0R40.Setup.PhasedArray
                 return true;
             }
 
-            // Model must be non-null on this side. Connector lists compare in order, and each
+            // Model may be null on either side. Connector lists compare in order, and each
             // connector in turn compares its own Adapter.
-            return Model.Equals(other.Model) &&
+            return string.Equals(Model, other.Model) &&
                    PhasedArrayConnectorSetups.SequenceEqual(other.PhasedArrayConnectorSetups) &&
                    ConventionalConnectorSetups.SequenceEqual(other.ConventionalConnectorSetups);
         }
