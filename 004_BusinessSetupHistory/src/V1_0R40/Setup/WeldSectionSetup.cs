@@ -30,7 +30,8 @@ namespace BusinessSetupHistory.V1_0R40.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality uses a tolerance, so approximately equal heights must share one hash code.
+            return 0;
         }
     }
 }
