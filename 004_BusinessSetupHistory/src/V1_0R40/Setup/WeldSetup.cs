@@ -64,7 +64,8 @@ namespace BusinessSetupHistory.V1_0R40.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Only the exactly compared enums are hashed; the dimensions use a tolerance in Equals.
+            return unchecked((WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode());
         }
     }
 }
