@@ -88,7 +88,7 @@ namespace BusinessSetupHistory.V1_0R1.Setup.Calibration
     ///</summary>
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return 0;
     }
     #endregion
   }

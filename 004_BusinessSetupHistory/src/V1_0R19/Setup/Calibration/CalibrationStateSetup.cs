@@ -58,6 +58,6 @@ namespace BusinessSetupHistory.V1_0R19.Setup.Calibration
             return Equals((CalibrationStateSetup)obj);
         }
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => 0;
     }
 }

@@ -36,7 +36,7 @@ namespace BusinessSetupHistory.V1_0R25.Setup.Calibration
 
         public override int GetHashCode()
         {
-	        return base.GetHashCode();
+	        return 0;
         }
     }
 }

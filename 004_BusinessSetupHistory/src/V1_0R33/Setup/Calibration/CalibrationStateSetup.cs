@@ -57,7 +57,7 @@ namespace BusinessSetupHistory.V1_0R33.Setup.Calibration
         //-----------------------------------------------------------------------------------
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
     }
 }

@@ -59,7 +59,7 @@ namespace BusinessSetupHistory.V1_0R34.Setup.Calibration
         //-----------------------------------------------------------------------------------
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return IsDacCalibrated.GetHashCode();
         }
     }
 }

@@ -65,7 +65,7 @@ namespace BusinessSetupHistory.V1_0R37.Setup.Calibration
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return IsDacCalibrated.GetHashCode();
         }
     }
 }

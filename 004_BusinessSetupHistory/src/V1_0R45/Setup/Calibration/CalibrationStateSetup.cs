@@ -44,7 +44,7 @@ namespace BusinessSetupHistory.V1_0R45.Setup.Calibration
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return IsDacCalibrated.GetHashCode();
         }
     }
 }
