@@ -21,9 +21,9 @@ namespace BusinessSetupHistory.V1_0R41.Setup.PhasedArray
             if (other == null) { return false; }
             if (this == other) { return true; }
 
-            // Model must be non-null because its instance Equals is called. Both connector lists
+            // Model is compared with the static string Equals, so it may be null. Both connector lists
             // compare in order.
-            return (Model.Equals(other.Model) &&
+            return (string.Equals(Model, other.Model) &&
                     PhasedArrayConnectorSetups.SequenceEqual(other.PhasedArrayConnectorSetups) &&
                     ConventionalConnectorSetups.SequenceEqual(other.ConventionalConnectorSetups));
         }
