@@ -48,15 +48,15 @@ namespace BusinessSetupHistory.V1_0R41.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // Pulsers and Receivers must be non-null on both sides, because SequenceEqual throws
-            // on a null list. Order counts, so [1, 2] differs from [2, 1].
+            // Pulsers and Receivers match when both are null, and differ when only one is null.
+            // Otherwise order counts, so [1, 2] differs from [2, 1].
             return Identifier == other.Identifier 
                    && Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain)
                    && ConnectorIdentifier == other.ConnectorIdentifier
                    && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
                    && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-                   && Pulsers.SequenceEqual(other.Pulsers)
-                   && Receivers.SequenceEqual(other.Receivers)
+                   && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+                   && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)))
                    && FmcMode == other.FmcMode
                    && TxMatrixSparsity == other.TxMatrixSparsity
                    && Filter.Equals(other.Filter);

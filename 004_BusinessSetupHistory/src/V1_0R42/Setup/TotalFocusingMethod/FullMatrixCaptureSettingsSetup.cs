@@ -28,8 +28,8 @@ namespace BusinessSetupHistory.V1_0R42.Setup.TotalFocusingMethod
         public TxMatrixSparsityType TxMatrixSparsity;
 
         /// <summary>
-        /// Pulsers and Receivers have no initializer, and SequenceEqual throws on a null list, so
-        /// both must be set on both sides before comparing. They compare in list order. Filter must
+        /// Pulsers and Receivers have no initializer; two null lists match, and a null list
+        /// differs from a set one. They compare in list order. Filter must
         /// be non-null on this side.
         /// </summary>
         public bool Equals(FullMatrixCaptureSettingsSetup other)
@@ -44,8 +44,8 @@ namespace BusinessSetupHistory.V1_0R42.Setup.TotalFocusingMethod
                    && ConnectorIdentifier == other.ConnectorIdentifier
                    && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
                    && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-                   && Pulsers.SequenceEqual(other.Pulsers) 
-                   && Receivers.SequenceEqual(other.Receivers)
+                   && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) 
+                   && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)))
                    && FmcMode == other.FmcMode
                    && TxMatrixSparsity == other.TxMatrixSparsity
                    && Filter.Equals(other.Filter)

@@ -48,8 +48,8 @@ namespace BusinessSetupHistory.V1_0R43.Setup.TotalFocusingMethod
                 && ConnectorIdentifier == other.ConnectorIdentifier
                 && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
                 && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-                && Pulsers.SequenceEqual(other.Pulsers)
-                && Receivers.SequenceEqual(other.Receivers)
+                && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+                && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)))
                 && FmcMode == other.FmcMode
                 && TxMatrixSparsity == other.TxMatrixSparsity 
                 && Filter.Equals(other.Filter)

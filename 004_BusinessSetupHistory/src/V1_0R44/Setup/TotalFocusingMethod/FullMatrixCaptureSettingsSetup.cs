@@ -34,15 +34,15 @@ namespace BusinessSetupHistory.V1_0R44.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // Pulsers and Receivers must be non-null on both sides, or SequenceEqual throws
-            // ArgumentNullException, and element order matters. Filter must be non-null here.
+            // Pulsers and Receivers match when both are null, differ when only one is null, and
+            // element order matters. Filter must be non-null here.
             return Identifier == other.Identifier
                    && Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain)
                    && ConnectorIdentifier == other.ConnectorIdentifier
                    && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
                    && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-                   && Pulsers.SequenceEqual(other.Pulsers)
-                   && Receivers.SequenceEqual(other.Receivers)
+                   && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+                   && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)))
                    && FmcMode == other.FmcMode
                    && TxMatrixSparsity == other.TxMatrixSparsity
                    && Filter.Equals(other.Filter)

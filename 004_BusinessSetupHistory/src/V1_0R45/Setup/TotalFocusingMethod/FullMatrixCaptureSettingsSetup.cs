@@ -80,17 +80,17 @@ namespace BusinessSetupHistory.V1_0R45.Setup.TotalFocusingMethod
             }
 
             // Pulsers and Receivers compare in order, so the same channels listed in another order
-            // make the settings unequal. The two lists have no initial value. A null list or
-            // Filter on this side throws NullReferenceException, and a null list on the other side
-            // throws ArgumentNullException. Gain, pulse width and frequency use the default
+            // make the settings unequal. The two lists have no initial value: two null lists
+            // match, and a null list differs from a set one. A null Filter on this side throws
+            // NullReferenceException. Gain, pulse width and frequency use the default
             // tolerance.
             return this.Identifier == other.Identifier
                    && Comparison.AreApproximatelyEqual(this.AnalogGain, other.AnalogGain)
                    && this.ConnectorIdentifier == other.ConnectorIdentifier
                    && Comparison.AreApproximatelyEqual(this.PulseWidth, other.PulseWidth)
                    && Comparison.AreApproximatelyEqual(this.PulserFrequency, other.PulserFrequency)
-                   && this.Pulsers.SequenceEqual(other.Pulsers)
-                   && this.Receivers.SequenceEqual(other.Receivers)
+                   && (this.Pulsers == other.Pulsers || (this.Pulsers != null && other.Pulsers != null && this.Pulsers.SequenceEqual(other.Pulsers)))
+                   && (this.Receivers == other.Receivers || (this.Receivers != null && other.Receivers != null && this.Receivers.SequenceEqual(other.Receivers)))
                    && this.FmcMode == other.FmcMode
                    && this.TxMatrixSparsity == other.TxMatrixSparsity
                    && this.Filter.Equals(other.Filter)

@@ -20,8 +20,8 @@ namespace BusinessSetupHistory.V1_0R46.Setup.TotalFocusingMethod
         public double PulseWidth;
         public double PulserFrequency;
         /// <summary>
-        /// Pulsers and Receivers have no initializer. Equals requires both lists to be non-null on
-        /// both instances, since SequenceEqual throws ArgumentNullException on a null list.
+        /// Pulsers and Receivers have no initializer. Equals counts two null lists as equal and a
+        /// null list as unequal to a set one.
         /// </summary>
         public List<int> Pulsers;
         public List<int> Receivers;
@@ -48,7 +48,7 @@ namespace BusinessSetupHistory.V1_0R46.Setup.TotalFocusingMethod
                    ConnectorIdentifier == other.ConnectorIdentifier &&
                    Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                    Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                   (Pulsers.SequenceEqual(other.Pulsers)) && (Receivers.SequenceEqual(other.Receivers)) &&
+                   ((Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))) && ((Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)))) &&
                    FmcMode == other.FmcMode && TxMatrixSparsity == other.TxMatrixSparsity &&
                    Filter.Equals(other.Filter) && MatrixCaptureType == other.MatrixCaptureType;
         }

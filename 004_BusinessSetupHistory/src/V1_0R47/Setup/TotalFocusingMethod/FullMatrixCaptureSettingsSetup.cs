@@ -7,8 +7,8 @@ using BusinessSetupHistory.V1_0R47.Setup.Enums;
 namespace BusinessSetupHistory.V1_0R47.Setup.TotalFocusingMethod
 {
     /// <summary>
-    /// Acquisition settings for one full-matrix capture. Pulsers and Receivers start null and must
-    /// be set before comparing.
+    /// Acquisition settings for one full-matrix capture. Pulsers and Receivers start null; two null
+    /// lists compare equal.
     /// </summary>
     public class FullMatrixCaptureSettingsSetup : IEquatable<FullMatrixCaptureSettingsSetup>
     {
@@ -31,16 +31,16 @@ namespace BusinessSetupHistory.V1_0R47.Setup.TotalFocusingMethod
             if (other == null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
 
-            // Pulsers and Receivers must match element by element in order, and SequenceEqual
-            // throws if either list is null. Filter starts non-null, but a null Filter on this
+            // Pulsers and Receivers must match element by element in order; two null lists match.
+            // Filter starts non-null, but a null Filter on this
             // side would throw.
             var isEqual = Identifier == other.Identifier &&
                           Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) &&
                           ConnectorIdentifier == other.ConnectorIdentifier &&
                           Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                           Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                          Pulsers.SequenceEqual(other.Pulsers) &&
-                          Receivers.SequenceEqual(other.Receivers) &&
+                          (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+                          (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) &&
                           FmcMode == other.FmcMode &&
                           TxMatrixSparsity == other.TxMatrixSparsity &&
                           Filter.Equals(other.Filter) &&
