@@ -93,7 +93,9 @@ namespace BusinessSetupHistory.V1_0R41.Setup.TotalFocusingMethod
                             && FirstPulser == other.FirstPulser
                             && PulserAperture == other.PulserAperture
                             && FirstReceiver == other.FirstReceiver
-                            && ReceiverAperture == other.ReceiverAperture;
+                            && ReceiverAperture == other.ReceiverAperture
+                            && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
+                            && IsScattererDirectional == other.IsScattererDirectional;
 
             // ReferenceGain counts only when both sides have one. HasAReferenceGain already had to
             // match, so two groups without a reference gain are equal whatever ReferenceGain
@@ -239,11 +241,16 @@ namespace BusinessSetupHistory.V1_0R41.Setup.TotalFocusingMethod
                 clone.WaveTypesInReception = new List<WaveType>(WaveTypesInReception);
             }
 
-            // The list is new, but it holds the same SoundVelocitySetup instances. TCGAIMGainMap
-            // and ComplianceSetup also stay shared with the original through MemberwiseClone.
+            // The list is new, but it holds the same SoundVelocitySetup instances. ComplianceSetup
+            // also stays shared with the original through MemberwiseClone.
             if (SoundVelocities != null)
             {
                 clone.SoundVelocities = new List<SoundVelocitySetup>(SoundVelocities);
+            }
+
+            if (TCGAIMGainMap != null)
+            {
+                clone.TCGAIMGainMap = TCGAIMGainMap.Select(row => (double[])row?.Clone()).ToList();
             }
 
             return clone;

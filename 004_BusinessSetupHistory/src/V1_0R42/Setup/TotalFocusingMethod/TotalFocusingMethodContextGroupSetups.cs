@@ -78,8 +78,7 @@ namespace BusinessSetupHistory.V1_0R42.Setup.TotalFocusingMethod
 
             // SequenceEqual throws if either list is null, and ComplianceSetup is dereferenced. So
             // ContextSetups, both wave type lists and ComplianceSetup must be set. Lists are
-            // compared in order. ScattererAngle and IsScattererDirectional take no part in
-            // equality.
+            // compared in order.
             bool isEqual = Identifier == other.Identifier &&
                            Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
                            ContextSetups.SequenceEqual(other.ContextSetups) &&
@@ -93,6 +92,8 @@ namespace BusinessSetupHistory.V1_0R42.Setup.TotalFocusingMethod
                            Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
                            HasAReferenceGain == other.HasAReferenceGain &&
                            AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                           Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                           IsScattererDirectional == other.IsScattererDirectional &&
                            ComplianceSetup.Equals(other.ComplianceSetup) &&
                            FirstPulser == other.FirstPulser &&
                            PulserAperture == other.PulserAperture &&
