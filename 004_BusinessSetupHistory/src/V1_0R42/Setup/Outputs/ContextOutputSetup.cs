@@ -39,6 +39,12 @@ namespace BusinessSetupHistory.V1_0R42.Setup.Outputs
             ProgrammedAScanStart = other.ProgrammedAScanStart;
             ProgrammedAScanRange = other.ProgrammedAScanRange;
             BeamDelay = other.BeamDelay;
+            foreach (var gate in other.GateOutputSetups)
+            {
+                GateOutputSetup newGate = CreateCopyGateOutputSetup(gate);
+                newGate.ID = gate.ID;
+                GateOutputSetups.Add(newGate);
+            }
         }
 
         /// <summary>
