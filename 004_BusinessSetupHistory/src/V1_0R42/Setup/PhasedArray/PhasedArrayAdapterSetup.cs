@@ -23,9 +23,9 @@ namespace BusinessSetupHistory.V1_0R42.Setup.PhasedArray
                 return true;
             }
 
-            // Model is dereferenced, so it must not be null on this instance. SequenceEqual throws
+            // Model may be null on either instance. SequenceEqual throws
             // on a null list. Connectors must match in order.
-            return this.Model.Equals(other.Model) &&
+            return string.Equals(this.Model, other.Model) &&
                    this.PhasedArrayConnectorSetups.SequenceEqual(other.PhasedArrayConnectorSetups) &&
                    this.ConventionalConnectorSetups.SequenceEqual(other.ConventionalConnectorSetups);
         }
