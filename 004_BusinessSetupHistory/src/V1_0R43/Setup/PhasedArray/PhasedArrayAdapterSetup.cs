@@ -20,9 +20,9 @@ namespace BusinessSetupHistory.V1_0R43.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Model must not be null on this side, and string.Equals compares it ordinally and
+            // Model may be null on either side, and string.Equals compares it ordinally and
             // case-sensitively. The connector lists are compared in order.
-            return Model.Equals(other.Model)
+            return string.Equals(Model, other.Model)
                 && PhasedArrayConnectorSetups.SequenceEqual(other.PhasedArrayConnectorSetups)
                 && ConventionalConnectorSetups.SequenceEqual(other.ConventionalConnectorSetups);
         }
