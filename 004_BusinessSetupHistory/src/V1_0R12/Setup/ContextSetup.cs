@@ -57,7 +57,7 @@ namespace BusinessSetupHistory.V1_0R12.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (ID.GetHashCode() * 397) ^ SumGainMode.GetHashCode(); }
         }
 
         private static bool GateSetupsEqual(List<GateSetup> a, List<GateSetup> b)

@@ -73,7 +73,13 @@ namespace BusinessSetupHistory.V1_0R15.Setup
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                var hash = (GateSetups == null ? 0 : GateSetups.Count);
+                hash = (hash * 397) ^ ID.GetHashCode();
+                hash = (hash * 397) ^ SumGainMode.GetHashCode();
+                return hash;
+            }
         }
 
 

@@ -55,7 +55,13 @@ namespace BusinessSetupHistory.V1_0R19.Setup
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked
+			{
+				var hash = (GateSetups == null ? 0 : GateSetups.Count);
+				hash = (hash * 397) ^ ID.GetHashCode();
+				hash = (hash * 397) ^ SumGainMode.GetHashCode();
+				return hash;
+			}
 		}
 	}
 }

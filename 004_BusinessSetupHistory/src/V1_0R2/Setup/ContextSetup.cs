@@ -59,8 +59,13 @@ namespace BusinessSetupHistory.V1_0R2.Setup
 
         public override int GetHashCode()
         {
-            // ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
-            return base.GetHashCode();
+            unchecked
+            {
+                var hash = ID.GetHashCode();
+                hash = (hash * 397) ^ SumGainMode.GetHashCode();
+                hash = (hash * 397) ^ (GateSetups == null ? 0 : GateSetups.Count);
+                return hash;
+            }
         }
         #endregion
     }

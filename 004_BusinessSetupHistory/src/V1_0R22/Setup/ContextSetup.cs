@@ -78,7 +78,7 @@ namespace BusinessSetupHistory.V1_0R22.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (ID.GetHashCode() * 397) ^ SumGainMode.GetHashCode(); }
         }
     }
 }

@@ -60,7 +60,13 @@ namespace BusinessSetupHistory.V1_0R26.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                var hash = ID.GetHashCode();
+                hash = (hash * 397) ^ SumGainMode.GetHashCode();
+                hash = (hash * 397) ^ (GateSetups == null ? 0 : GateSetups.Count);
+                return hash;
+            }
         }
     }
 }

@@ -45,6 +45,6 @@ namespace BusinessSetupHistory.V1_0R27.Setup
 
 		public override bool Equals(object other) => Equals(other as ContextSetup);
 
-		public override int GetHashCode() => base.GetHashCode();
+		public override int GetHashCode() => unchecked(((((GateSetups == null ? 0 : GateSetups.Count) * 397) ^ ID.GetHashCode()) * 397) ^ SumGainMode.GetHashCode());
 	}
 }

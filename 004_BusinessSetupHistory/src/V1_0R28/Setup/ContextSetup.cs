@@ -43,6 +43,6 @@ namespace BusinessSetupHistory.V1_0R28.Setup
 
         public override bool Equals(object other) => Equals(other as ContextSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked((((ID.GetHashCode() * 397) ^ (GateSetups == null ? 0 : GateSetups.Count)) * 397) ^ SumGainMode.GetHashCode());
     }
 }

@@ -79,7 +79,7 @@ namespace BusinessSetupHistory.V1_0R33.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (ID.GetHashCode() * 397) ^ SumGainMode.GetHashCode(); }
         }
 
         private static bool GateSetupsEqual(List<GateSetup> first, List<GateSetup> second)

@@ -51,7 +51,13 @@ namespace BusinessSetupHistory.V1_0R36.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                var hash = (GateSetups == null ? 0 : GateSetups.Count);
+                hash = (hash * 397) ^ ID.GetHashCode();
+                hash = (hash * 397) ^ SumGainMode.GetHashCode();
+                return hash;
+            }
         }
     }
 }

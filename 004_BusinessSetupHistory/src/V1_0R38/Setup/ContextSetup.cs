@@ -110,7 +110,7 @@ namespace BusinessSetupHistory.V1_0R38.Setup
 
         public override bool Equals(object other) => Equals(other as ContextSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked(((((((((GateSetups == null ? 0 : GateSetups.Count) * 397) ^ (EmitterElementOutputSetups == null ? 0 : EmitterElementOutputSetups.Count)) * 397) ^ (ReceiverElementOutputSetups == null ? 0 : ReceiverElementOutputSetups.Count)) * 397) ^ ID.GetHashCode()) * 397) ^ SumGainMode.GetHashCode());
         #endregion
     }
 }

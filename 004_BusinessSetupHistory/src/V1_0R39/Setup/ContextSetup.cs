@@ -73,7 +73,15 @@ namespace BusinessSetupHistory.V1_0R39.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                var hash = ID.GetHashCode();
+                hash = (hash * 397) ^ SumGainMode.GetHashCode();
+                hash = (hash * 397) ^ (GateSetups == null ? 0 : GateSetups.Count);
+                hash = (hash * 397) ^ (EmitterElementOutputSetups == null ? 0 : EmitterElementOutputSetups.Count);
+                hash = (hash * 397) ^ (ReceiverElementOutputSetups == null ? 0 : ReceiverElementOutputSetups.Count);
+                return hash;
+            }
         }
     }
 }

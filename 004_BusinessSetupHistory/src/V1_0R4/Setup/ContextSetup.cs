@@ -68,6 +68,6 @@ namespace BusinessSetupHistory.V1_0R4.Setup
         }
 
         public override bool Equals(object other) { return Equals(other as ContextSetup); }
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return unchecked((((ID.GetHashCode() * 397) ^ SumGainMode.GetHashCode()) * 397) ^ (GateSetups == null ? 0 : GateSetups.Count)); }
     }
 }

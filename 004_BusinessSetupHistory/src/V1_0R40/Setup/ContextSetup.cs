@@ -94,11 +94,19 @@ namespace BusinessSetupHistory.V1_0R40.Setup
         }
 
         /// <summary>
-        /// The hash is identity-based, so equal contexts need not hash alike.
+        /// The hash comes from the members compared exactly, so equal contexts hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                var hash = ID.GetHashCode();
+                hash = (hash * 397) ^ SumGainMode.GetHashCode();
+                hash = (hash * 397) ^ (GateSetups == null ? 0 : GateSetups.Count);
+                hash = (hash * 397) ^ (EmitterElementOutputSetups == null ? 0 : EmitterElementOutputSetups.Count);
+                hash = (hash * 397) ^ (ReceiverElementOutputSetups == null ? 0 : ReceiverElementOutputSetups.Count);
+                return hash;
+            }
         }
 
         #endregion IEquatable

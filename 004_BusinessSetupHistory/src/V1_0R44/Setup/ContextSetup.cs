@@ -99,7 +99,16 @@ namespace BusinessSetupHistory.V1_0R44.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Doubles are compared with a tolerance, so only exactly compared members are hashed.
+            unchecked
+            {
+                var hash = (int)ID;
+                hash = (hash * 397) ^ SumGainMode.GetHashCode();
+                hash = (hash * 397) ^ GateSetups.Count;
+                hash = (hash * 397) ^ EmitterElementOutputSetups.Count;
+                hash = (hash * 397) ^ ReceiverElementOutputSetups.Count;
+                return hash;
+            }
         }
     }
 }

@@ -124,7 +124,15 @@ namespace BusinessSetupHistory.V1_0R47.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                var hash = (GateSetups == null ? 0 : GateSetups.Count);
+                hash = (hash * 397) ^ (EmitterElementOutputSetups == null ? 0 : EmitterElementOutputSetups.Count);
+                hash = (hash * 397) ^ (ReceiverElementOutputSetups == null ? 0 : ReceiverElementOutputSetups.Count);
+                hash = (hash * 397) ^ ID.GetHashCode();
+                hash = (hash * 397) ^ SumGainMode.GetHashCode();
+                return hash;
+            }
         }
     }
 }

@@ -62,7 +62,13 @@ namespace BusinessSetupHistory.V1_0R6.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                var hash = ID.GetHashCode();
+                hash = (hash * 397) ^ (GateSetups == null ? 0 : GateSetups.Count);
+                hash = (hash * 397) ^ SumGainMode.GetHashCode();
+                return hash;
+            }
         }
     }
 }
