@@ -88,7 +88,7 @@ namespace BusinessSetupHistory.V1_0R13.Setup.Conventional
     /// </summary>
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      unchecked { return (PulserIndex.GetHashCode() * 397) ^ ReceiverIndex.GetHashCode(); }
     }
 
     #endregion

@@ -46,7 +46,7 @@ namespace BusinessSetupHistory.V1_0R16.Setup.Conventional
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked { return (PulserIndex.GetHashCode() * 397) ^ ReceiverIndex.GetHashCode(); }
 		}
 	}
 }

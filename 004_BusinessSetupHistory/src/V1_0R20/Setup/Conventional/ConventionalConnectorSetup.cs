@@ -43,6 +43,6 @@ namespace BusinessSetupHistory.V1_0R20.Setup.Conventional
             return other is ConventionalConnectorSetup connectorSetup && Equals(connectorSetup);
         }
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked((PulserIndex.GetHashCode() * 397) ^ ReceiverIndex.GetHashCode());
     }
 }

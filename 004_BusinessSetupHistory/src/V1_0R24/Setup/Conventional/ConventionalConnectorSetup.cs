@@ -33,7 +33,7 @@ namespace BusinessSetupHistory.V1_0R24.Setup.Conventional
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked { return (PulserIndex.GetHashCode() * 397) ^ ReceiverIndex.GetHashCode(); }
 		}
 	}
 }

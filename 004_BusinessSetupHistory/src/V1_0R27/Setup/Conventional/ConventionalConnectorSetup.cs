@@ -47,8 +47,7 @@ namespace BusinessSetupHistory.V1_0R27.Setup.Conventional
         //-----------------------------------------------------------------------------------
         public override int GetHashCode()
         {
-            // The hash comes from the object reference, not from the compared fields.
-            return base.GetHashCode();
+            unchecked { return (PulserIndex.GetHashCode() * 397) ^ ReceiverIndex.GetHashCode(); }
         }
     }
 }

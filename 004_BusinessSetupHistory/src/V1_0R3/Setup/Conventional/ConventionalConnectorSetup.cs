@@ -36,7 +36,7 @@ namespace BusinessSetupHistory.V1_0R3.Setup.Conventional
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (PulserIndex.GetHashCode() * 397) ^ ReceiverIndex.GetHashCode(); }
         }
         #endregion
 

@@ -39,10 +39,9 @@ namespace BusinessSetupHistory.V1_0R37.Setup.Conventional
             return otherConnector != null && Equals(otherConnector);
         }
 
-        // [Optimization] Comphreensive over-ride GetHashCode not required
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (PulserIndex.GetHashCode() * 397) ^ ReceiverIndex.GetHashCode(); }
         }
     }
 }

@@ -51,7 +51,7 @@ namespace BusinessSetupHistory.V1_0R41.Setup.Conventional
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (PulserIndex.GetHashCode() * 397) ^ ReceiverIndex.GetHashCode(); }
         }
         #endregion
     }

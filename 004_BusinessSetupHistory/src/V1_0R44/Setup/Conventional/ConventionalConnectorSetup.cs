@@ -73,7 +73,8 @@ namespace BusinessSetupHistory.V1_0R44.Setup.Conventional
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			// Only exact-compared fields; PulserVoltage is compared approximately.
+			unchecked { return ((int)PulserIndex * 397) ^ (int)ReceiverIndex; }
 		}
 		#endregion
 	}

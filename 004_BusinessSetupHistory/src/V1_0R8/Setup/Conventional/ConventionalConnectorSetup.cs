@@ -47,6 +47,6 @@ public class ConventionalConnectorSetup : IEquatable<ConventionalConnectorSetup>
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        unchecked { return (PulserIndex.GetHashCode() * 397) ^ ReceiverIndex.GetHashCode(); }
     }
 }

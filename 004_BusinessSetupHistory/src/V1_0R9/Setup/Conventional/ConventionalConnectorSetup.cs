@@ -40,7 +40,7 @@ namespace BusinessSetupHistory.V1_0R9.Setup.Conventional
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (PulserIndex.GetHashCode() * 397) ^ ReceiverIndex.GetHashCode(); }
         }
     }
 }
