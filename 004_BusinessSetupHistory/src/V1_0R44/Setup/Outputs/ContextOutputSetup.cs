@@ -92,6 +92,10 @@ namespace BusinessSetupHistory.V1_0R44.Setup.Outputs
 			ProgrammedAScanStart = other.ProgrammedAScanStart;
 			ProgrammedAScanRange = other.ProgrammedAScanRange;
 			BeamDelay = other.BeamDelay;
+			foreach (var gateSetup in other.GateOutputSetups)
+			{
+				AddCopyOf(gateSetup);
+			}
 		}
 
 		/// <summary>
