@@ -22,10 +22,10 @@ namespace BusinessSetupHistory.V1_0R44.Setup.PhasedArray
                 return true;
             }
 
-            // Model must be non-null on this instance, or this throws NullReferenceException, and
+            // Model may be null on either instance, and
             // it compares ordinally and case-sensitively. Both connector lists must be non-null
             // and match in order.
-            return Model.Equals(other.Model)
+            return string.Equals(Model, other.Model)
                 && PhasedArrayConnectorSetups.SequenceEqual(other.PhasedArrayConnectorSetups)
                 && ConventionalConnectorSetups.SequenceEqual(other.ConventionalConnectorSetups);
         }
