@@ -25,7 +25,8 @@ namespace BusinessSetupHistory.V1_0R0.Setup.PhasedArray
         {
             if (other is null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
-            return PulseSafety == other.PulseSafety
+            return Identifier == other.Identifier
+                && PulseSafety == other.PulseSafety
                 && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                 && ElementOffset == other.ElementOffset
                 && Equals(Probe, other.Probe)

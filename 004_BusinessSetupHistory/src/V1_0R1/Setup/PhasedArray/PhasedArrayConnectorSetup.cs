@@ -31,7 +31,8 @@ namespace BusinessSetupHistory.V1_0R1.Setup.PhasedArray
 
             // Probe and Adapter go through static object.Equals, so two nulls match and a single
             // null does not. PulserVoltage accepts a 1e-14 difference.
-            return PulseSafety == other.PulseSafety &&
+            return Identifier == other.Identifier &&
+                   PulseSafety == other.PulseSafety &&
                    Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                    ElementOffset == other.ElementOffset &&
                    Equals(Probe, other.Probe) &&

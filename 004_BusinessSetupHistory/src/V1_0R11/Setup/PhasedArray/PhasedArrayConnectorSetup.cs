@@ -32,9 +32,9 @@ namespace BusinessSetupHistory.V1_0R11.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier is not compared, so connectors that differ only there are equal. For
-            // Probe and Adapter, two nulls count as equal.
-            return PulseSafety == other.PulseSafety &&
+            // For Probe and Adapter, two nulls count as equal.
+            return Identifier == other.Identifier &&
+                   PulseSafety == other.PulseSafety &&
                    Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1E-14) &&
                    ElementOffset == other.ElementOffset &&
                    Equals(Probe, other.Probe) &&

@@ -34,10 +34,10 @@ namespace BusinessSetupHistory.V1_0R12.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier is not compared, so connectors that differ only by Identifier are equal.
             // Probe and Adapter go through static object.Equals: null equals null, and one-sided
             // null is unequal.
-            return PulseSafety == other.PulseSafety
+            return Identifier == other.Identifier
+                   && PulseSafety == other.PulseSafety
                    && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                    && ElementOffset == other.ElementOffset
                    && Equals(Probe, other.Probe)

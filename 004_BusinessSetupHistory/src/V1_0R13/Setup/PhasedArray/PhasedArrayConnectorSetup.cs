@@ -40,7 +40,7 @@ namespace BusinessSetupHistory.V1_0R13.Setup.PhasedArray
         public uint ElementOffset;
 
         /// <summary>
-        /// Identifier takes no part, so two connectors that differ only in Identifier are equal.
+        /// Two connectors that differ only in Identifier are not equal.
         /// </summary>
         public bool Equals(PhasedArrayConnectorSetup other)
         {
@@ -57,6 +57,7 @@ namespace BusinessSetupHistory.V1_0R13.Setup.PhasedArray
             // Probe and Adapter go through static object.Equals. Two nulls are equal, a single
             // null is not, and otherwise their own Equals decides.
             return
+                Identifier == other.Identifier &&
                 PulseSafety == other.PulseSafety &&
                 Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                 ElementOffset == other.ElementOffset &&

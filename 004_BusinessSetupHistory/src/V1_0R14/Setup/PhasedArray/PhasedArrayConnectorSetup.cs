@@ -26,9 +26,9 @@ namespace BusinessSetupHistory.V1_0R14.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier is not compared, so connectors at different identifiers with the same
-            // content are equal. Probe and Adapter may be null on both sides.
-            return PulseSafety == other.PulseSafety &&
+            // Probe and Adapter may be null on both sides.
+            return Identifier == other.Identifier &&
+                   PulseSafety == other.PulseSafety &&
                    Math.Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                    ElementOffset == other.ElementOffset &&
                    Equals(Probe, other.Probe) &&

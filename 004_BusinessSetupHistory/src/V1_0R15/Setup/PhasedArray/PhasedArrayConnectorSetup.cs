@@ -10,8 +10,7 @@ namespace BusinessSetupHistory.V1_0R15.Setup.PhasedArray
         #region Fields
 
         /// <summary>
-        /// Identifier takes no part in Equals, so two connectors with the same contents compare
-        /// equal whatever their Identifier.
+        /// Connector identifier, compared by Equals.
         /// </summary>
         public uint Identifier;
         public PhasedArrayProbeSetup Probe;
@@ -37,7 +36,8 @@ namespace BusinessSetupHistory.V1_0R15.Setup.PhasedArray
                 return true;
             // Probe and Adapter go through static Equals, so two nulls match and one null never
             // matches a set value. PulserVoltage is held to a 1e-14 tolerance.
-            return PulseSafety == other.PulseSafety &&
+            return Identifier == other.Identifier &&
+                   PulseSafety == other.PulseSafety &&
                    Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) && ElementOffset == other.ElementOffset &&
                    Equals(Probe, other.Probe) && Equals(Adapter, other.Adapter);
         }

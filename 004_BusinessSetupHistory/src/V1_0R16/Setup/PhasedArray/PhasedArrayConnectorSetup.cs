@@ -19,9 +19,9 @@ namespace BusinessSetupHistory.V1_0R16.Setup.PhasedArray {
                 return true;
             }
 
-            // Identifier takes no part here, so connectors with different identifiers but the same
-            // settings compare equal. Probe and Adapter may both be null.
-            return PulseSafety == other.PulseSafety &&
+            // Probe and Adapter may both be null.
+            return Identifier == other.Identifier &&
+                   PulseSafety == other.PulseSafety &&
                    Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                    ElementOffset == other.ElementOffset &&
                    Equals(Probe, other.Probe) && Equals(Adapter, other.Adapter);

@@ -14,14 +14,14 @@ namespace BusinessSetupHistory.V1_0R17.Setup.PhasedArray
 
 
         /// <summary>
-        /// Identifier is left out, so connectors with identical settings but different identifiers
-        /// compare equal.
+        /// Connectors with identical settings but different identifiers are not equal.
         /// </summary>
         public bool Equals(PhasedArrayConnectorSetup other)
         {
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
             return
+                Identifier == other.Identifier &&
                 PulseSafety == other.PulseSafety &&
                 Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage) &&
                 ElementOffset == other.ElementOffset &&

@@ -29,10 +29,10 @@ namespace BusinessSetupHistory.V1_0R18.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier is not part of the comparison, so two connectors with different
-            // identifiers but the same content compare equal. Probe and Adapter use static
-            // object.Equals: two nulls match, and a null never matches a value.
-            return PulseSafety == other.PulseSafety
+            // Probe and Adapter use static object.Equals: two nulls match, and a null never
+            // matches a value.
+            return Identifier == other.Identifier
+                   && PulseSafety == other.PulseSafety
                    && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                    && ElementOffset == other.ElementOffset
                    && Equals(Probe, other.Probe) && Equals(Adapter, other.Adapter);

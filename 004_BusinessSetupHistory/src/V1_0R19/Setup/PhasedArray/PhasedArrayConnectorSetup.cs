@@ -24,7 +24,8 @@ namespace BusinessSetupHistory.V1_0R19.Setup.PhasedArray
 
             // Probe and Adapter go through object.Equals, so two nulls are equal and a single null
             // is not. PulserVoltage must match within 1E-14.
-            return this.PulseSafety == other.PulseSafety
+            return this.Identifier == other.Identifier
+                   && this.PulseSafety == other.PulseSafety
                    && Comparison.AreApproximatelyEqual(this.PulserVoltage, other.PulserVoltage, 1E-14)
                    && this.ElementOffset == other.ElementOffset
                    && Equals(this.Probe, other.Probe)

@@ -51,10 +51,9 @@ namespace BusinessSetupHistory.V1_0R2.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier is not part of equality. Two connectors on different plugs with the same
-            // probe, adapter and pulser settings compare equal. Probe and Adapter go through
-            // object.Equals, so null on both sides counts as equal.
-            return PulseSafety == other.PulseSafety && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
+            // Identifier must match exactly. Probe and Adapter go through object.Equals, so null on
+            // both sides counts as equal.
+            return Identifier == other.Identifier && PulseSafety == other.PulseSafety && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                    ElementOffset == other.ElementOffset && Equals(Probe, other.Probe) && Equals(Adapter, other.Adapter);
         }
 

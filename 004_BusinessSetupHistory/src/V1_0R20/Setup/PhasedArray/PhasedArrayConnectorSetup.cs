@@ -24,10 +24,10 @@ namespace BusinessSetupHistory.V1_0R20.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier takes no part, so connectors that differ only in Identifier are equal.
             // Probe and Adapter go through object.Equals, so two nulls match and one null does
             // not.
-            return PulseSafety == other.PulseSafety &&
+            return Identifier == other.Identifier &&
+                   PulseSafety == other.PulseSafety &&
                    Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                    ElementOffset == other.ElementOffset &&
                    Equals(Probe, other.Probe) &&

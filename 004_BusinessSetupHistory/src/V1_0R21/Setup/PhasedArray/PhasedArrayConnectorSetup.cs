@@ -26,7 +26,8 @@ namespace BusinessSetupHistory.V1_0R21.Setup.PhasedArray
 
             // PulserVoltage uses the 1e-14 tolerance. Probe and Adapter go through static Equals,
             // so two nulls compare equal.
-            return PulseSafety == other.PulseSafety &&         
+            return Identifier == other.Identifier &&
+                   PulseSafety == other.PulseSafety &&
             BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                          ElementOffset == other.ElementOffset &&
                    Equals(Probe, other.Probe) &&

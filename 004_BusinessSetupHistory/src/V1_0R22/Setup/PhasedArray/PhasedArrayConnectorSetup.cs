@@ -4,8 +4,7 @@ using BaseUtil.Net.Math;
 namespace BusinessSetupHistory.V1_0R22.Setup.PhasedArray
 {
     /// <summary>
-    /// Connector configuration. Identifier takes no part in equality, so connectors that differ
-    /// only in Identifier compare equal.
+    /// Connector configuration.
     /// </summary>
     public class PhasedArrayConnectorSetup : IEquatable<PhasedArrayConnectorSetup>
     {
@@ -33,6 +32,7 @@ namespace BusinessSetupHistory.V1_0R22.Setup.PhasedArray
             // Probe and Adapter go through the static Equals, so both being null counts as a
             // match.
             return
+                Identifier == other.Identifier &&
                 PulseSafety == other.PulseSafety &&
                 Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, epsilon) &&
                 ElementOffset == other.ElementOffset &&

@@ -24,9 +24,9 @@ namespace BusinessSetupHistory.V1_0R23.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier is not compared, so connectors that differ only in Identifier are equal.
             // Probe and Adapter count as equal when both are null.
-            return PulseSafety.Equals(other.PulseSafety) &&
+            return Identifier.Equals(other.Identifier) &&
+                   PulseSafety.Equals(other.PulseSafety) &&
                    Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                    ElementOffset.Equals(other.ElementOffset) &&
                    Equals(Probe, other.Probe) &&

@@ -4,8 +4,7 @@ using BaseUtil.Net.Math;
 namespace BusinessSetupHistory.V1_0R24.Setup.PhasedArray
 {
     /// <summary>
-    /// Identifier takes no part in equality. Two connectors with the same settings compare equal
-    /// whatever their identifiers.
+    /// Two connectors with the same settings but different identifiers are not equal.
     /// </summary>
     public class PhasedArrayConnectorSetup : IEquatable<PhasedArrayConnectorSetup>
     {
@@ -31,7 +30,8 @@ namespace BusinessSetupHistory.V1_0R24.Setup.PhasedArray
 
             // Probe and Adapter go through static object.Equals, so two nulls are equal and one
             // null is unequal.
-            return PulseSafety == other.PulseSafety &&
+            return Identifier == other.Identifier &&
+                   PulseSafety == other.PulseSafety &&
                    Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1E-14) &&
                    ElementOffset == other.ElementOffset &&
                    Equals(Probe, other.Probe) &&

@@ -9,8 +9,7 @@ namespace BusinessSetupHistory.V1_0R25.Setup.PhasedArray
     public class PhasedArrayConnectorSetup : IEquatable<PhasedArrayConnectorSetup>
     {
         /// <summary>
-        /// Identifier plays no part in Equals, so connectors that differ only by Identifier compare
-        /// equal.
+        /// Connector identifier
         /// </summary>
         public uint Identifier;
 
@@ -50,7 +49,8 @@ namespace BusinessSetupHistory.V1_0R25.Setup.PhasedArray
             // The static object.Equals calls tolerate a null Probe or Adapter, and otherwise use
             // their overridden Equals. An adapter comparison descends into that adapter's own
             // connectors.
-            return PulseSafety == other.PulseSafety
+            return Identifier == other.Identifier
+                && PulseSafety == other.PulseSafety
                 && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                 && ElementOffset == other.ElementOffset
                 && Equals(Probe, other.Probe)

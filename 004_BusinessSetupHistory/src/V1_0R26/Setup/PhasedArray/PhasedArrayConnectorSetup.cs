@@ -27,10 +27,10 @@ namespace BusinessSetupHistory.V1_0R26.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Identifier is left out, so two connectors that differ only in Identifier compare
-            // equal. The static Equals treats two null probes or adapters as equal and one null as
+            // The static Equals treats two null probes or adapters as equal and one null as
             // unequal.
-            return PulseSafety == other.PulseSafety &&
+            return Identifier == other.Identifier &&
+                   PulseSafety == other.PulseSafety &&
                    Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                    ElementOffset == other.ElementOffset &&
                    Equals(Probe, other.Probe) &&

@@ -28,10 +28,9 @@ namespace BusinessSetupHistory.V1_0R27.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier takes no part here, so connectors with different identifiers but the same
-            // content compare equal. Probe and Adapter go through the static Equals, so null on
-            // either side is tolerated.
-            return PulseSafety == other.PulseSafety
+            // Probe and Adapter go through the static Equals, so null on either side is tolerated.
+            return Identifier == other.Identifier
+                && PulseSafety == other.PulseSafety
                 && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, epsilon: 1E-14)
                 && ElementOffset == other.ElementOffset
                 && Equals(Probe, other.Probe)

@@ -21,7 +21,6 @@ namespace BusinessSetupHistory.V1_0R28.Setup.PhasedArray
         public uint ElementOffset;
 
         /// <summary>
-        /// Since Identifier is ignored, identical connectors on different slots compare equal.
         /// Voltage matches within 1e-14.
         /// </summary>
         public bool Equals(PhasedArrayConnectorSetup other)
@@ -36,8 +35,8 @@ namespace BusinessSetupHistory.V1_0R28.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier should not be compared
-            return PulseSafety == other.PulseSafety
+            return Identifier == other.Identifier
+                   && PulseSafety == other.PulseSafety
                    && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                    && ElementOffset == other.ElementOffset
                    && Equals(Probe, other.Probe)

@@ -3,8 +3,7 @@ using System;
 namespace BusinessSetupHistory.V1_0R29.Setup.PhasedArray
 {
     /// <summary>
-    /// Identifier takes no part in Equals, so connectors that differ only by Identifier compare
-    /// equal.
+    /// Connectors that differ only by Identifier are not equal.
     /// </summary>
     public class PhasedArrayConnectorSetup : IEquatable<PhasedArrayConnectorSetup>
     {
@@ -27,7 +26,8 @@ namespace BusinessSetupHistory.V1_0R29.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            return PulseSafety == other.PulseSafety &&
+            return Identifier == other.Identifier &&
+                   PulseSafety == other.PulseSafety &&
                    BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                    ElementOffset == other.ElementOffset &&
                    Equals(Probe, other.Probe) &&

@@ -22,10 +22,9 @@ namespace BusinessSetupHistory.V1_0R3.Setup.PhasedArray
             {
                 return true;
             }
-            // Identifier is not compared, so connectors with different identifiers but the same
-            // settings, probe and adapter are equal. Probe and Adapter use static object.Equals,
-            // so null matches only null.
-            return PulseSafety == other.PulseSafety 
+            // Probe and Adapter use static object.Equals, so null matches only null.
+            return Identifier == other.Identifier
+                   && PulseSafety == other.PulseSafety
                    && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 0.00000000000001) 
                    && ElementOffset == other.ElementOffset 
                    && Equals(Probe, other.Probe) 

@@ -39,9 +39,9 @@ namespace BusinessSetupHistory.V1_0R30.Setup.PhasedArray
             }
 
             const double TOLERANCE = 1e-14;
-            // Identifier takes no part in equality, so two connectors with the same settings under
-            // different identifiers are equal. Probe and Adapter may both be null.
-            return PulseSafety == other.PulseSafety
+            // Probe and Adapter may both be null.
+            return Identifier == other.Identifier
+                   && PulseSafety == other.PulseSafety
                    && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, TOLERANCE)
                    && ElementOffset == other.ElementOffset
                    && Equals(Probe, other.Probe)

@@ -35,10 +35,10 @@ namespace BusinessSetupHistory.V1_0R31.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier takes no part in equality, so connectors differing only in it compare
-            // equal. Probe and Adapter go through the static object.Equals, where both null counts
+            // Probe and Adapter go through the static object.Equals, where both null counts
             // as equal and one null as unequal.
-            return (PulseSafety == other.PulseSafety) &&
+            return (Identifier == other.Identifier) &&
+                   (PulseSafety == other.PulseSafety) &&
                    Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 0.00000000000001) &&
                    (ElementOffset == other.ElementOffset) &&
                    Equals(Probe, other.Probe) &&

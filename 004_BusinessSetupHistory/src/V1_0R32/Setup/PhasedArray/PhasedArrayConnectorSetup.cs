@@ -31,10 +31,9 @@ namespace BusinessSetupHistory.V1_0R32.Setup.PhasedArray
             if (ReferenceEquals(this, other))
             { return true; }
 
-            // Identifier does not take part, so connectors in different slots with the same
-            // contents compare equal. Probe and Adapter go through the static Equals, which allows
-            // null on either side.
-            return PulseSafety == other.PulseSafety &&
+            // Probe and Adapter go through the static Equals, which allows null on either side.
+            return Identifier == other.Identifier &&
+                   PulseSafety == other.PulseSafety &&
                    Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                    ElementOffset == other.ElementOffset &&
                    Equals(Probe, other.Probe) &&

@@ -22,9 +22,9 @@ namespace BusinessSetupHistory.V1_0R33.Setup.PhasedArray {
         return true;
       }
 
-      // Identifier is left out, so connectors with different identifiers but equal settings count
-      // as equal. A null Probe or Adapter matches only null.
-      return PulseSafety == other.PulseSafety &&
+      // A null Probe or Adapter matches only null.
+      return Identifier == other.Identifier &&
+             PulseSafety == other.PulseSafety &&
              Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
              ElementOffset == other.ElementOffset &&
              Equals(Probe, other.Probe) &&

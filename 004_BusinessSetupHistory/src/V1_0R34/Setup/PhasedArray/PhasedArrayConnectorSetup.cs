@@ -28,9 +28,9 @@ namespace BusinessSetupHistory.V1_0R34.Setup.PhasedArray
 				return true;
 			}
 
-			// Identifier is not compared, so connectors that differ only by Identifier are equal.
 			// Probe and Adapter go through object.Equals, which accepts null on either side.
-			return this.PulseSafety == other.PulseSafety &&
+			return this.Identifier == other.Identifier &&
+				   this.PulseSafety == other.PulseSafety &&
 				   Comparison.AreApproximatelyEqual(this.PulserVoltage, other.PulserVoltage, 1e-14) &&
 				   this.ElementOffset == other.ElementOffset &&
 				   Equals(this.Probe, other.Probe) &&

@@ -32,10 +32,11 @@ namespace BusinessSetupHistory.V1_0R35.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier is not compared. The static Equals treats two null Probe or Adapter
+            // The static Equals treats two null Probe or Adapter
             // values as equal and one null as unequal.
             return
-                PulseSafety == other.PulseSafety
+                Identifier == other.Identifier
+                && PulseSafety == other.PulseSafety
                 && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                 && ElementOffset == other.ElementOffset
                 && Equals(Probe, other.Probe)

@@ -25,9 +25,9 @@ namespace BusinessSetupHistory.V1_0R36.Setup.PhasedArray
         return true;
       }
 
-      // Identifier is not compared, so connectors that differ only in Identifier are equal.
       // PulserVoltage counts as equal within 1E-14.
-      return PulseSafety == other.PulseSafety
+      return Identifier == other.Identifier
+             && PulseSafety == other.PulseSafety
              && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1E-14)
              && ElementOffset == other.ElementOffset
              && Equals(Probe, other.Probe)

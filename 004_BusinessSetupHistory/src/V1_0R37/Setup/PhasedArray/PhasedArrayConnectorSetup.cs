@@ -25,9 +25,9 @@ namespace BusinessSetupHistory.V1_0R37.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier is left out of the comparison. Probe and Adapter go through the static
-            // Equals, which matches two nulls.
-            var isEqual = PulseSafety.Equals(other.PulseSafety) &&
+            // Probe and Adapter go through the static Equals, which matches two nulls.
+            var isEqual = Identifier.Equals(other.Identifier) &&
+                          PulseSafety.Equals(other.PulseSafety) &&
                           Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                           ElementOffset.Equals(other.ElementOffset) &&
                           Equals(Probe, other.Probe) &&

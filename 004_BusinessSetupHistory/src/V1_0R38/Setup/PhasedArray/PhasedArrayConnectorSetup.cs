@@ -19,10 +19,10 @@ namespace BusinessSetupHistory.V1_0R38.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Identifier takes no part in equality, so connectors that differ only in Identifier
-            // compare equal. Probe and Adapter go through static Object.Equals: both null is
+            // Probe and Adapter go through static Object.Equals: both null is
             // equal, one null is not.
-            return PulseSafety == other.PulseSafety &&
+            return Identifier == other.Identifier &&
+                    PulseSafety == other.PulseSafety &&
                     Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage) &&
                     ElementOffset == other.ElementOffset &&
                     Equals(Probe, other.Probe) &&

@@ -4,8 +4,7 @@ using BaseUtil.Net.Math;
 namespace BusinessSetupHistory.V1_0R39.Setup.PhasedArray
 {
     /// <summary>
-    /// Identifier is not part of the comparison, so two connectors that differ only in Identifier
-    /// compare equal.
+    /// Two connectors that differ only in Identifier are not equal.
     /// </summary>
     public class PhasedArrayConnectorSetup : IEquatable<PhasedArrayConnectorSetup>
     {
@@ -18,7 +17,8 @@ namespace BusinessSetupHistory.V1_0R39.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            return (PulseSafety == other.PulseSafety)
+            return (Identifier == other.Identifier)
+                   && (PulseSafety == other.PulseSafety)
                    && (Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14))
                    && (ElementOffset == other.ElementOffset)
                    && (Equals(Probe, other.Probe))

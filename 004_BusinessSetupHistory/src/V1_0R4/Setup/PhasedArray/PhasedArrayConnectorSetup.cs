@@ -53,11 +53,9 @@ namespace BusinessSetupHistory.V1_0R4.Setup.PhasedArray
             {
                 return true;
             }
-            // Identifier is not part of the comparison, so two connectors with the same settings,
-            // probe and adapter are equal whatever their identifiers. PulserVoltage matches within
-            // 1e-14. Probe and Adapter compare through their own Equals, with two nulls counting
-            // as equal.
-            return PulseSafety == other.PulseSafety && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
+            // PulserVoltage matches within 1e-14. Probe and Adapter compare through their own
+            // Equals, with two nulls counting as equal.
+            return Identifier == other.Identifier && PulseSafety == other.PulseSafety && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                    ElementOffset == other.ElementOffset && Equals(Probe, other.Probe) &&
                 Equals(Adapter, other.Adapter);
         }

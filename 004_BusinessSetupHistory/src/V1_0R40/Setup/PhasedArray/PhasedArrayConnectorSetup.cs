@@ -30,9 +30,9 @@ namespace BusinessSetupHistory.V1_0R40.Setup.PhasedArray
                 return true;
             }
             
-            // Identifier is not compared, so identical content on different connectors counts as
-            // equal. Probe and Adapter go through static object.Equals, so two nulls match.
-            return PulseSafety == other.PulseSafety
+            // Probe and Adapter go through static object.Equals, so two nulls match.
+            return Identifier == other.Identifier
+                   && PulseSafety == other.PulseSafety
                    && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                    && ElementOffset == other.ElementOffset
                    && Equals(Probe, other.Probe)

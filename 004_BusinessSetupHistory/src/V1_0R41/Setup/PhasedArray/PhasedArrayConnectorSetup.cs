@@ -36,9 +36,9 @@ namespace BusinessSetupHistory.V1_0R41.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier is not compared, so two connectors that differ only by identifier are
-            // equal. Probe and Adapter may be null, because the static Equals handles null.
-            return PulseSafety == other.PulseSafety
+            // Probe and Adapter may be null, because the static Equals handles null.
+            return Identifier == other.Identifier
+                   && PulseSafety == other.PulseSafety
                    && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                    && PulserPolarity == other.PulserPolarity
                    && ElementOffset == other.ElementOffset

@@ -22,10 +22,9 @@ namespace BusinessSetupHistory.V1_0R42.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier is not compared, so two connectors with the same settings are equal
-            // whatever their Identifier. Probe and Adapter go through static object.Equals, so two
-            // nulls match.
-            return this.PulseSafety == other.PulseSafety
+            // Probe and Adapter go through static object.Equals, so two nulls match.
+            return this.Identifier == other.Identifier
+                   && this.PulseSafety == other.PulseSafety
                    && Comparison.AreApproximatelyEqual(this.PulserVoltage, other.PulserVoltage, 0.00000000000001)
                    && this.PulserPolarity == other.PulserPolarity
                    && this.ElementOffset == other.ElementOffset

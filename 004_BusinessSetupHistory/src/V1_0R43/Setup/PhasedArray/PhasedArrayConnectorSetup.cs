@@ -29,10 +29,10 @@ namespace BusinessSetupHistory.V1_0R43.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier is not compared, so connectors that differ only in Identifier are equal.
             // PulserVoltage may differ by up to 1e-14. Probe and Adapter may be null on either
             // side.
-            return PulseSafety == other.PulseSafety
+            return Identifier == other.Identifier
+                && PulseSafety == other.PulseSafety
                 && BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                 && PulserPolarity == other.PulserPolarity
                 && ElementOffset == other.ElementOffset

@@ -30,7 +30,8 @@ namespace BusinessSetupHistory.V1_0R44.Setup.PhasedArray
 
             // Probe and Adapter go through static object.Equals, so two nulls match and one null
             // does not. PulserVoltage may differ by at most 1e-14.
-            return PulseSafety == other.PulseSafety
+            return Identifier == other.Identifier
+                   && PulseSafety == other.PulseSafety
                    && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                    && PulserPolarity == other.PulserPolarity
                    && ElementOffset == other.ElementOffset

@@ -3,8 +3,7 @@ using BusinessSetupHistory.V1_0R45.Setup.Enums;
 namespace BusinessSetupHistory.V1_0R45.Setup.PhasedArray
 {
     /// <summary>
-    /// Identifier is not among the compared fields, so connectors that differ only in Identifier
-    /// compare equal.
+    /// Connectors that differ only in Identifier are not equal.
     /// </summary>
     public class PhasedArrayConnectorSetup : System.IEquatable<PhasedArrayConnectorSetup>
     {
@@ -28,7 +27,8 @@ namespace BusinessSetupHistory.V1_0R45.Setup.PhasedArray
 
             // Probe and Adapter go through the static object.Equals. Two nulls match, and a null
             // on one side only does not.
-            return this.PulseSafety == other.PulseSafety
+            return this.Identifier == other.Identifier
+                   && this.PulseSafety == other.PulseSafety
                    && this.PulserPolarity == other.PulserPolarity
                    && this.ElementOffset == other.ElementOffset
                    && Equals(this.Probe, other.Probe)

@@ -69,10 +69,10 @@ namespace BusinessSetupHistory.V1_0R46.Setup.PhasedArray
                 return true; // same reference is the same object => No need to test further
             }
 
-            // Identifier is not compared, so connectors that differ only by Identifier are equal.
             // Probe and Adapter go through the static object.Equals, where two nulls are equal and
             // one null is not.
-            return PulseSafety == other.PulseSafety &&
+            return Identifier == other.Identifier &&
+                   PulseSafety == other.PulseSafety &&
                    PulserPolarity == other.PulserPolarity &&
                    PulserElementOffset == other.PulserElementOffset &&
                    ReceiverElementOffset == other.ReceiverElementOffset &&
@@ -90,8 +90,7 @@ namespace BusinessSetupHistory.V1_0R46.Setup.PhasedArray
 
         public override int GetHashCode()
         {
-            // Every instance gets the same hash, so the hash never contradicts Equals, which skips
-            // Identifier.
+            // Every instance gets the same hash, so the hash never contradicts Equals.
             return 0;
         }
     }

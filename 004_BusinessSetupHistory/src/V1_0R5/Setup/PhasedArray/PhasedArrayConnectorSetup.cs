@@ -29,7 +29,8 @@ namespace BusinessSetupHistory.V1_0R5.Setup.PhasedArray
 
             // Probe and Adapter go through static object.Equals, so two nulls match and one null
             // does not. PulserVoltage passes within a 1e-14 tolerance.
-            return PulseSafety == other.PulseSafety
+            return Identifier == other.Identifier
+                && PulseSafety == other.PulseSafety
                 && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                 && ElementOffset == other.ElementOffset
                 && Equals(Probe, other.Probe)

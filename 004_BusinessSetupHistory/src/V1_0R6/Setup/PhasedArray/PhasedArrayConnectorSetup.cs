@@ -43,7 +43,7 @@ namespace BusinessSetupHistory.V1_0R6.Setup.PhasedArray
         /// </summary>
         /// <param name="other">The object to compare with the current object.</param>
         /// <returns>true if the specified object is equal to the current object; otherwise, false.</returns>
-        /// <remarks>To be considered equal to another <see cref="PhasedArrayConnectorSetup"/>, the two instances must be the same <see cref="PulseSafety"/>, <see cref="PulserVoltage"/>, <see cref="ElementOffset"/>, <see cref="Probe"/>
+        /// <remarks>To be considered equal to another <see cref="PhasedArrayConnectorSetup"/>, the two instances must be the same <see cref="Identifier"/>, <see cref="PulseSafety"/>, <see cref="PulserVoltage"/>, <see cref="ElementOffset"/>, <see cref="Probe"/>
         /// and <see cref="Adapter"/>
         /// </remarks>
         public bool Equals(PhasedArrayConnectorSetup other)
@@ -57,11 +57,11 @@ namespace BusinessSetupHistory.V1_0R6.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier takes no part, so connectors with different identifiers and the same
-            // settings compare equal. Probe and Adapter go through the static object.Equals: two
-            // nulls are equal, one null is not, and otherwise their own Equals decides.
+            // Probe and Adapter go through the static object.Equals: two nulls are equal, one null
+            // is not, and otherwise their own Equals decides.
             // PulserVoltage allows a 1e-14 difference, while ElementOffset must match exactly.
-            return this.PulseSafety == other.PulseSafety &&
+            return this.Identifier == other.Identifier &&
+                    this.PulseSafety == other.PulseSafety &&
                     Comparison.AreApproximatelyEqual(this.PulserVoltage, other.PulserVoltage, 1e-14) &&
                     this.ElementOffset == other.ElementOffset &&
                     Equals(this.Probe, other.Probe) &&

@@ -56,10 +56,10 @@ namespace BusinessSetupHistory.V1_0R7.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier is not among the compared fields, so two connectors that differ only in
-            // identifier are equal. The voltage is compared within 1e-14. Probe and Adapter go
-            // through the static object.Equals, so null on both sides matches.
-            return PulseSafety == other.PulseSafety &&
+            // The voltage is compared within 1e-14. Probe and Adapter go through the static
+            // object.Equals, so null on both sides matches.
+            return Identifier == other.Identifier &&
+                   PulseSafety == other.PulseSafety &&
                    Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                    ElementOffset == other.ElementOffset &&
                    Equals(Probe, other.Probe) &&

@@ -22,10 +22,9 @@ namespace BusinessSetupHistory.V1_0R8.Setup.PhasedArray
                 return true;
             }
 
-            // Identifier is left out, so two connectors that differ only by Identifier compare
-            // equal. Probe and Adapter go through the static Equals, which treats two nulls as
-            // equal.
-            return PulseSafety == other.PulseSafety &&
+            // Probe and Adapter go through the static Equals, which treats two nulls as equal.
+            return Identifier == other.Identifier &&
+                   PulseSafety == other.PulseSafety &&
                    Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                    ElementOffset == other.ElementOffset &&
                    Equals(Probe, other.Probe) &&

@@ -18,9 +18,8 @@ namespace BusinessSetupHistory.V1_0R9.Setup.PhasedArray
                 return false;
             if (ReferenceEquals(this, other))
                 return true;
-            // Identifier is not compared. Two connectors with different identifiers but the same
-            // probe, adapter and pulser settings are equal.
-            return PulseSafety == other.PulseSafety &&
+            return Identifier == other.Identifier &&
+                   PulseSafety == other.PulseSafety &&
                    Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                    ElementOffset == other.ElementOffset &&
                    Equals(Probe, other.Probe) &&
