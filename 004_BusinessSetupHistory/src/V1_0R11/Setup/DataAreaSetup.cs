@@ -38,7 +38,7 @@ namespace BusinessSetupHistory.V1_0R11.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         #endregion

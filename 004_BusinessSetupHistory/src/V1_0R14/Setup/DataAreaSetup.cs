@@ -44,7 +44,7 @@ namespace BusinessSetupHistory.V1_0R14.Setup
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         #endregion

@@ -27,7 +27,7 @@ namespace BusinessSetupHistory.V1_0R17.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         public DataAreaSetup Clone()

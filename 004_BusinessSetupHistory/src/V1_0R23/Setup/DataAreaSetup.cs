@@ -29,7 +29,7 @@ namespace BusinessSetupHistory.V1_0R23.Setup
 
         public override bool Equals(object other) => Equals(other as DataAreaSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => 0;
 
         /// <summary>
         /// Every field is a double, so the shallow copy shares nothing with its source.

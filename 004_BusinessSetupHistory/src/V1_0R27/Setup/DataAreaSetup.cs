@@ -30,7 +30,7 @@ namespace BusinessSetupHistory.V1_0R27.Setup
 
 		public override bool Equals(object other) => Equals(other as DataAreaSetup);
 
-		public override int GetHashCode() => base.GetHashCode();
+		public override int GetHashCode() => 0;
 
 		/// <summary>
 		/// MemberwiseClone copies the six doubles, so the clone shares no state with the source and

@@ -31,7 +31,7 @@ namespace BusinessSetupHistory.V1_0R28.Setup
 
         public override bool Equals(object other) => Equals(other as DataAreaSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => 0;
 
         /// <summary>
         /// Every field is a double, so this shallow copy is independent of the original.

@@ -37,7 +37,7 @@ namespace BusinessSetupHistory.V1_0R29.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace BusinessSetupHistory.V1_0R3.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         /// <summary>

@@ -381,7 +381,7 @@ namespace BusinessSetupHistory.V1_0R30.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         /// <summary>

@@ -78,7 +78,7 @@ namespace BusinessSetupHistory.V1_0R33.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         /// <summary>

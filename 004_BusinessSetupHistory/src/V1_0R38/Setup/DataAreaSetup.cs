@@ -55,7 +55,7 @@ namespace BusinessSetupHistory.V1_0R38.Setup
 
         public override bool Equals(object other) => Equals(other as DataAreaSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => 0;
         #endregion
 
         /// <summary>

@@ -41,7 +41,7 @@ namespace BusinessSetupHistory.V1_0R39.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         public DataAreaSetup Clone()

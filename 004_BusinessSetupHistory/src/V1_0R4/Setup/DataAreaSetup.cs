@@ -24,7 +24,7 @@ namespace BusinessSetupHistory.V1_0R4.Setup
         }
 
         public override bool Equals(object other) {  return Equals(other as DataAreaSetup); }
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return 0; }
         /// <summary>
         /// A shallow copy is enough here because every field is a double, so the clone shares no
         /// state with the original.

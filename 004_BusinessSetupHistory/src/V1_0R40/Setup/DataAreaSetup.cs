@@ -49,7 +49,7 @@ namespace BusinessSetupHistory.V1_0R40.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
         #endregion IEquatable
 

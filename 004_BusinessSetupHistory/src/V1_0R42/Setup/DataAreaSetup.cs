@@ -41,7 +41,7 @@ namespace BusinessSetupHistory.V1_0R42.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return IsIndexStartReferencedToZero.GetHashCode();
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace BusinessSetupHistory.V1_0R44.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return IsIndexStartReferencedToZero.GetHashCode();
         }
 
         /// <summary>

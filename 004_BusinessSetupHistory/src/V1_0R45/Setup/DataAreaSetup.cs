@@ -58,7 +58,8 @@ namespace BusinessSetupHistory.V1_0R45.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // The doubles are compared with tolerance, so only the exact flag can feed the hash.
+            return this.IsIndexStartReferencedToZero.GetHashCode();
         }
 
         /// <summary>

@@ -370,7 +370,7 @@ namespace BusinessSetupHistory.V1_0R5.Setup
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return 0;
 		}
 
 		/// <summary>

@@ -35,7 +35,7 @@ namespace BusinessSetupHistory.V1_0R6.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         public DataAreaSetup Clone()

@@ -46,7 +46,7 @@ namespace BusinessSetupHistory.V1_0R7.Setup
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         /// <summary>

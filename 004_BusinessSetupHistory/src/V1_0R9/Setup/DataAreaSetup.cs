@@ -31,7 +31,7 @@ namespace BusinessSetupHistory.V1_0R9.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         /// <summary>
