@@ -53,7 +53,15 @@ namespace Minoza.BusinessCore.Setup.FocalLaws
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Only the exactly matched fields are hashed, since the doubles match within a tolerance.
+            unchecked
+            {
+                var hash = FirstElement;
+                hash = (hash * 397) ^ LastElement;
+                hash = (hash * 397) ^ ElementAperture;
+                hash = (hash * 397) ^ FocusingDepthType.GetHashCode();
+                return hash;
+            }
         }
     }
 }

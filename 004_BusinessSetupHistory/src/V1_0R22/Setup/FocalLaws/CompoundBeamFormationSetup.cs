@@ -50,6 +50,6 @@ namespace BusinessSetupHistory.V1_0R22.Setup.FocalLaws
         }
         public override bool Equals(object other) => Equals(other as CompoundBeamFormationSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked((((((FirstElement * 397) ^ LastElement) * 397) ^ ElementAperture) * 397) ^ FocusingDepthType.GetHashCode());
     }
 }

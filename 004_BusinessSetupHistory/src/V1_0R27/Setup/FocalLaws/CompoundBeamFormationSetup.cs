@@ -71,8 +71,14 @@ namespace BusinessSetupHistory.V1_0R27.Setup.FocalLaws
         //-----------------------------------------------------------------------------------
         public override int GetHashCode()
         {
-            // The hash comes from the object reference, not from the compared fields.
-            return base.GetHashCode();
+            unchecked
+            {
+                var hash = FirstElement;
+                hash = (hash * 397) ^ LastElement;
+                hash = (hash * 397) ^ ElementAperture;
+                hash = (hash * 397) ^ FocusingDepthType.GetHashCode();
+                return hash;
+            }
         }
     }
 }

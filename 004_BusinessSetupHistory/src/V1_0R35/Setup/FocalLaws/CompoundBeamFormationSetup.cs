@@ -50,7 +50,14 @@ namespace BusinessSetupHistory.V1_0R35.Setup.FocalLaws
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked
+			{
+				var hash = FirstElement;
+				hash = (hash * 397) ^ LastElement;
+				hash = (hash * 397) ^ ElementAperture;
+				hash = (hash * 397) ^ FocusingDepthType.GetHashCode();
+				return hash;
+			}
 		}
 	}
 }

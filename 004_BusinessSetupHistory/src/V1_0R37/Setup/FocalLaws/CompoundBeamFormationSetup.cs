@@ -51,10 +51,16 @@ namespace BusinessSetupHistory.V1_0R37.Setup.FocalLaws
             return Equals(other as CompoundBeamFormationSetup);
         }
 
-        // [Optimization] Comphreensive over-ride GetHashCode not required
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                var hash = FirstElement;
+                hash = (hash * 397) ^ LastElement;
+                hash = (hash * 397) ^ ElementAperture;
+                hash = (hash * 397) ^ FocusingDepthType.GetHashCode();
+                return hash;
+            }
         }
     }
 }

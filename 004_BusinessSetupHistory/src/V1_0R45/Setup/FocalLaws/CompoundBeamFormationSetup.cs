@@ -50,7 +50,15 @@ namespace BusinessSetupHistory.V1_0R45.Setup.FocalLaws
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Only the exactly matched fields are hashed, since the doubles match within a tolerance.
+            unchecked
+            {
+                var hash = FirstElement;
+                hash = (hash * 397) ^ LastElement;
+                hash = (hash * 397) ^ ElementAperture;
+                hash = (hash * 397) ^ FocusingDepthType.GetHashCode();
+                return hash;
+            }
         }
     }
 }

@@ -56,7 +56,14 @@ namespace BusinessSetupHistory.V1_0R48.Setup.FocalLaws
         // this method is here to avoid a compiler warning even though we don't use that GetHashCode anywhere
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                var hash = FirstElement;
+                hash = (hash * 397) ^ LastElement;
+                hash = (hash * 397) ^ ElementAperture;
+                hash = (hash * 397) ^ FocusingDepthType.GetHashCode();
+                return hash;
+            }
         }
     }
 }

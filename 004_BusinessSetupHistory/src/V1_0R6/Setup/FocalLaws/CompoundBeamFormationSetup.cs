@@ -69,7 +69,14 @@ namespace BusinessSetupHistory.V1_0R6.Setup.FocalLaws
 
         public override Int32 GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                var hash = FirstElement;
+                hash = (hash * 397) ^ LastElement;
+                hash = (hash * 397) ^ ElementAperture;
+                hash = (hash * 397) ^ FocusingDepthType.GetHashCode();
+                return hash;
+            }
         }
     }
 }

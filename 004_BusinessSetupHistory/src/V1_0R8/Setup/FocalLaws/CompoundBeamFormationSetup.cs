@@ -59,6 +59,13 @@ public class CompoundBeamFormationSetup : IEquatable<CompoundBeamFormationSetup>
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        unchecked
+        {
+            var hash = FirstElement;
+            hash = (hash * 397) ^ LastElement;
+            hash = (hash * 397) ^ ElementAperture;
+            hash = (hash * 397) ^ FocusingDepthType.GetHashCode();
+            return hash;
+        }
     }
 }
