@@ -36,7 +36,8 @@ namespace Minoza.BusinessCore.Setup.FocalLaws
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality is approximate, so all instances share one hash code.
+            return 0;
         }
     }
 }

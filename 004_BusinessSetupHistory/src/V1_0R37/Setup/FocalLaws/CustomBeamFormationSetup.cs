@@ -34,5 +34,10 @@ namespace BusinessSetupHistory.V1_0R37.Setup.FocalLaws
         {
             return Equals(other as CustomBeamFormationSetup);
         }
+
+        public override int GetHashCode()
+        {
+            return 0;
+        }
     }
 }

@@ -30,7 +30,7 @@ namespace BusinessSetupHistory.V1_0R38.Setup.FocalLaws
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
     }
 }

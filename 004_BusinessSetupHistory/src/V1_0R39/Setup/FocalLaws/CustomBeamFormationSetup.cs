@@ -31,7 +31,7 @@ namespace BusinessSetupHistory.V1_0R39.Setup.FocalLaws
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
         #endregion
 

@@ -35,7 +35,7 @@ namespace BusinessSetupHistory.V1_0R41.Setup.FocalLaws
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
     }
 }

@@ -27,7 +27,7 @@ namespace BusinessSetupHistory.V1_0R42.Setup.FocalLaws
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
     }
 }

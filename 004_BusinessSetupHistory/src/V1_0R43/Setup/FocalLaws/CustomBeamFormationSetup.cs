@@ -33,7 +33,7 @@ namespace BusinessSetupHistory.V1_0R43.Setup.FocalLaws
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return 0;
 		}
 	}
 }

@@ -34,7 +34,7 @@ namespace BusinessSetupHistory.V1_0R44.Setup.FocalLaws
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return 0;
 		}
 		#endregion
 	}

@@ -33,7 +33,8 @@ namespace BusinessSetupHistory.V1_0R45.Setup.FocalLaws
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality is approximate, so all instances share one hash code.
+            return 0;
         }
     }
 }

@@ -36,7 +36,7 @@ namespace BusinessSetupHistory.V1_0R46.Setup.FocalLaws
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         #endregion

@@ -30,7 +30,7 @@ namespace BusinessSetupHistory.V1_0R48.Setup.FocalLaws
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace BusinessSetupHistory.V1_0R49.Setup.FocalLaws
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return 0;
         }
     }
 }
