@@ -25,9 +25,9 @@ namespace BusinessSetupHistory.V1_0R45.Setup.PhasedArray
                 return true;
             }
 
-            // Model must be non-null on this instance because its Equals is called directly. The
+            // Model may be null on either instance. The
             // lists are compared element by element, so their order counts.
-            return Model.Equals(other.Model)
+            return string.Equals(Model, other.Model)
                    && PhasedArrayConnectorSetups.SequenceEqual(other.PhasedArrayConnectorSetups)
                    && ConventionalConnectorSetups.SequenceEqual(other.ConventionalConnectorSetups);
         }
