@@ -49,7 +49,7 @@ namespace Minoza.BusinessCore.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
         #endregion
     }

@@ -43,7 +43,7 @@ namespace BusinessSetupHistory.V1_0R0.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

@@ -42,7 +42,7 @@ namespace BusinessSetupHistory.V1_0R12.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

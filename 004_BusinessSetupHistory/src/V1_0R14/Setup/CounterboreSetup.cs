@@ -47,7 +47,7 @@ namespace BusinessSetupHistory.V1_0R14.Setup
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
 
         #endregion

@@ -34,7 +34,7 @@ namespace BusinessSetupHistory.V1_0R17.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
 
         /// <summary>

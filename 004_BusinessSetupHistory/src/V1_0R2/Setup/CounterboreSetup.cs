@@ -44,8 +44,7 @@ namespace BusinessSetupHistory.V1_0R2.Setup
 
         public override int GetHashCode()
         {
-            // ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
         #endregion
     }

@@ -40,7 +40,7 @@ namespace BusinessSetupHistory.V1_0R20.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

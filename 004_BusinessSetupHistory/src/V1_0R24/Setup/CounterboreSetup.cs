@@ -37,7 +37,7 @@ namespace BusinessSetupHistory.V1_0R24.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

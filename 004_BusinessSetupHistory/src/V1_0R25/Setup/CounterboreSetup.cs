@@ -44,7 +44,7 @@ namespace BusinessSetupHistory.V1_0R25.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

@@ -86,7 +86,7 @@ namespace BusinessSetupHistory.V1_0R26.Setup
 		/// </returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Type.GetHashCode();
 		}
 	}
 }

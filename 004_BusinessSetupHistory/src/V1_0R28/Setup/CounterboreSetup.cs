@@ -28,6 +28,6 @@ namespace BusinessSetupHistory.V1_0R28.Setup
 
         public override bool Equals(object other) => Equals(other as CounterboreSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => Type.GetHashCode();
     }
 }

@@ -39,7 +39,7 @@ namespace BusinessSetupHistory.V1_0R3.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

@@ -341,7 +341,7 @@ namespace BusinessSetupHistory.V1_0R30.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 

@@ -33,7 +33,7 @@ namespace BusinessSetupHistory.V1_0R32.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

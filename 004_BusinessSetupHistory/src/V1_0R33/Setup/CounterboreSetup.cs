@@ -63,7 +63,7 @@ namespace BusinessSetupHistory.V1_0R33.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
 
         #endregion

@@ -38,7 +38,7 @@ namespace BusinessSetupHistory.V1_0R35.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

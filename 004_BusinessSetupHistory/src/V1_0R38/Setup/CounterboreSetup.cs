@@ -53,7 +53,7 @@ namespace BusinessSetupHistory.V1_0R38.Setup
 
         public override bool Equals(object other) => Equals(other as CounterboreSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => Type.GetHashCode();
         #endregion
     }
 }

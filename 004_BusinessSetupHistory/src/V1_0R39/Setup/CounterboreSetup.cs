@@ -36,7 +36,7 @@ namespace BusinessSetupHistory.V1_0R39.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

@@ -44,11 +44,11 @@ namespace BusinessSetupHistory.V1_0R40.Setup
         }
 
         /// <summary>
-        /// The hash is identity-based, so equal profiles need not hash alike.
+        /// The hash comes from Type alone, the only field compared exactly.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
 
         #endregion IEquatable

@@ -42,7 +42,7 @@ namespace BusinessSetupHistory.V1_0R41.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
 
         #endregion IEquatable Members

@@ -39,7 +39,7 @@ namespace BusinessSetupHistory.V1_0R42.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

@@ -32,7 +32,7 @@ namespace BusinessSetupHistory.V1_0R43.Setup {
         }
 
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

@@ -38,7 +38,7 @@ namespace BusinessSetupHistory.V1_0R44.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

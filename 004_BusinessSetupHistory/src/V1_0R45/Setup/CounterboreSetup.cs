@@ -50,7 +50,7 @@ namespace BusinessSetupHistory.V1_0R45.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

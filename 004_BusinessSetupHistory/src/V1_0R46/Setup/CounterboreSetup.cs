@@ -45,7 +45,7 @@ namespace BusinessSetupHistory.V1_0R46.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

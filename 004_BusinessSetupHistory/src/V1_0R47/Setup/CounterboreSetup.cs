@@ -61,7 +61,7 @@ namespace BusinessSetupHistory.V1_0R47.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

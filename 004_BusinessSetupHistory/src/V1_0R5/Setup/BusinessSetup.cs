@@ -339,7 +339,7 @@ namespace BusinessSetupHistory.V1_0R5.Setup
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Type.GetHashCode();
 		}
 	}
 

@@ -49,7 +49,7 @@ namespace BusinessSetupHistory.V1_0R50.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
         #endregion
     }

@@ -55,7 +55,7 @@ namespace BusinessSetupHistory.V1_0R7.Setup
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }

@@ -60,7 +60,7 @@ namespace BusinessSetupHistory.V1_0R8.Setup
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Type.GetHashCode();
         }
     }
 }
