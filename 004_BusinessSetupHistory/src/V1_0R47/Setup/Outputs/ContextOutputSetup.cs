@@ -77,6 +77,13 @@ namespace BusinessSetupHistory.V1_0R47.Setup.Outputs
             ProgrammedAScanRange = other.ProgrammedAScanRange;
 
             BeamDelay = other.BeamDelay;
+
+            foreach (GateOutputSetup gate in other.GateOutputSetups)
+            {
+                GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                GateOutputSetups.Add(gateCopy);
+            }
         }
 
         /// <summary>
