@@ -33,7 +33,7 @@ namespace BusinessSetupHistory.V1_0R48.Setup.Outputs
         }
 
         /// <summary>
-        /// Only the scan window and beam delay are copied. The ID stays 0 until a caller such as
+        /// The scan window, beam delay and gates (with their IDs) are copied. The ID stays 0 until a caller such as
         /// ContextGroupOutputSetup.AddCopyOf numbers it.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
@@ -43,6 +43,12 @@ namespace BusinessSetupHistory.V1_0R48.Setup.Outputs
             ProgrammedAScanStart = other.ProgrammedAScanStart;
             ProgrammedAScanRange = other.ProgrammedAScanRange;
             BeamDelay = other.BeamDelay;
+            foreach (var gate in other.GateOutputSetups)
+            {
+                var e = CreateCopyGateOutputSetup(gate);
+                e.ID = gate.ID;
+                GateOutputSetups.Add(e);
+            }
         }
 
         /// <summary>
