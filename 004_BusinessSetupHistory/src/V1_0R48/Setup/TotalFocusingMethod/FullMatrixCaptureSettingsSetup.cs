@@ -71,16 +71,18 @@ namespace BusinessSetupHistory.V1_0R48.Setup.TotalFocusingMethod
         {
             if (ReferenceEquals(null, other)) return false;
             if (ReferenceEquals(this, other)) return true;
-            // Pulsers and Receivers go through SequenceEqual. Order matters, and a null list on
-            // either side throws ArgumentNullException. Filter.Equals is called on this instance,
+            // Pulsers and Receivers go through SequenceEqual. Order matters; two null lists are
+            // equal, and a null list never equals a non-null one. Filter.Equals is called on this instance,
             // so Filter must not be null. The three doubles use the call's default tolerance.
             return Identifier == other.Identifier &&
                    Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) &&
                    ConnectorIdentifier == other.ConnectorIdentifier &&
                    Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                    Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                   Pulsers.SequenceEqual(other.Pulsers) &&
-                   Receivers.SequenceEqual(other.Receivers) &&
+                   (ReferenceEquals(Pulsers, other.Pulsers) ||
+                    (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) &&
+                   (ReferenceEquals(Receivers, other.Receivers) ||
+                    (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) &&
                    FmcMode == other.FmcMode &&
                    TxMatrixSparsity == other.TxMatrixSparsity &&
                    Filter.Equals(other.Filter) &&

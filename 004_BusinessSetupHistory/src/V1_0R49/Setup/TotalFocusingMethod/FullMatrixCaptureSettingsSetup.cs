@@ -37,14 +37,14 @@ namespace BusinessSetupHistory.V1_0R49.Setup.TotalFocusingMethod
 
             // The doubles here use the comparison's default tolerance, not the 1e-14 passed in the
             // other records. Pulsers and Receivers are compared element by element in order, so
-            // the same elements in another order are unequal. Both lists and Filter must be
-            // non-null.
+            // the same elements in another order are unequal. Two null lists match.
+            // Filter must be non-null.
             return Identifier == other.Identifier &&
                    Comparison.AreApproximatelyEqual(AnalogGain, other.AnalogGain) &&
                    ConnectorIdentifier == other.ConnectorIdentifier &&
                    Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth) &&
                    Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency) &&
-                   Pulsers.SequenceEqual(other.Pulsers) && Receivers.SequenceEqual(other.Receivers) &&
+                   (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))) && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers))) &&
                    FmcMode == other.FmcMode && TxMatrixSparsity == other.TxMatrixSparsity &&
                    Filter.Equals(other.Filter) && MatrixCaptureType == other.MatrixCaptureType;
         }
