@@ -225,6 +225,8 @@ namespace BusinessSetupHistory.V1_0R46.Setup.TotalFocusingMethod
 			              Math.Comparison.AreApproximatelyEqual( SoftGain, other.SoftGain ) &&
 			              HasAReferenceGain == other.HasAReferenceGain &&
 			              AreSameVelocities( SoundVelocities, other.SoundVelocities ) &&
+			              Math.Comparison.AreApproximatelyEqual( ScattererAngle, other.ScattererAngle ) &&
+			              IsScattererDirectional == other.IsScattererDirectional &&
 			              ComplianceSetup.Equals( other.ComplianceSetup ) &&
 			              FirstPulser == other.FirstPulser &&
 			              PulserAperture == other.PulserAperture &&
