@@ -58,7 +58,18 @@ namespace Minoza.BusinessCore.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Threshold is compared approximately, so it is left out of the hash.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 23 + ID.GetHashCode();
+                hash = hash * 23 + IsEnabled.GetHashCode();
+                hash = hash * 23 + EventType.GetHashCode();
+                hash = hash * 23 + PeakType.GetHashCode();
+                hash = hash * 23 + ConfigurationType.GetHashCode();
+                hash = hash * 23 + SynchronizationSourceGateId.GetHashCode();
+                return hash;
+            }
         }
         #endregion
     }

@@ -46,8 +46,17 @@ namespace BusinessSetupHistory.V1_0R2.Setup
 
         public override int GetHashCode()
         {
-            // ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
-            return base.GetHashCode();
+            unchecked
+            {
+                var hash = ID.GetHashCode();
+                hash = (hash * 397) ^ IsEnabled.GetHashCode();
+                hash = (hash * 397) ^ EventType.GetHashCode();
+                hash = (hash * 397) ^ PeakType.GetHashCode();
+                hash = (hash * 397) ^ SignalPolarity.GetHashCode();
+                hash = (hash * 397) ^ ConfigurationType.GetHashCode();
+                hash = (hash * 397) ^ SynchronizationSourceGateId.GetHashCode();
+                return hash;
+            }
         }
         #endregion
         #region Fields (Serialized)

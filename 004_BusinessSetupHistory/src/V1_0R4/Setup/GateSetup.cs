@@ -80,6 +80,6 @@ namespace BusinessSetupHistory.V1_0R4.Setup
         }
 
         public override bool Equals(object other) { return Equals(other as GateSetup); }
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return unchecked((((((((((((((((ID.GetHashCode() * 397) ^ IsEnabled.GetHashCode()) * 397) ^ Start.GetHashCode()) * 397) ^ Width.GetHashCode()) * 397) ^ EventType.GetHashCode()) * 397) ^ PeakType.GetHashCode()) * 397) ^ SignalPolarity.GetHashCode()) * 397) ^ ConfigurationType.GetHashCode()) * 397) ^ SynchronizationSourceGateId.GetHashCode()); }
     }
 }

@@ -63,11 +63,20 @@ namespace BusinessSetupHistory.V1_0R40.Setup
         }
 
         /// <summary>
-        /// The hash is identity-based, so equal gates need not hash alike.
+        /// The hash comes from the fields compared exactly, so equal gates hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                var hash = ID.GetHashCode();
+                hash = (hash * 397) ^ IsEnabled.GetHashCode();
+                hash = (hash * 397) ^ EventType.GetHashCode();
+                hash = (hash * 397) ^ PeakType.GetHashCode();
+                hash = (hash * 397) ^ ConfigurationType.GetHashCode();
+                hash = (hash * 397) ^ SynchronizationSourceGateId.GetHashCode();
+                return hash;
+            }
         }
         #endregion IEquatable
     }

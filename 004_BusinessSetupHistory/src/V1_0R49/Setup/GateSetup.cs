@@ -55,7 +55,18 @@ namespace BusinessSetupHistory.V1_0R49.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Start, Width and Threshold are compared approximately, so they are left out of the hash.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 23 + ID.GetHashCode();
+                hash = hash * 23 + IsEnabled.GetHashCode();
+                hash = hash * 23 + EventType.GetHashCode();
+                hash = hash * 23 + PeakType.GetHashCode();
+                hash = hash * 23 + ConfigurationType.GetHashCode();
+                hash = hash * 23 + SynchronizationSourceGateId.GetHashCode();
+                return hash;
+            }
         }
 
         #endregion

@@ -58,7 +58,16 @@ namespace BusinessSetupHistory.V1_0R50.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                var hash = ID.GetHashCode();
+                hash = (hash * 397) ^ IsEnabled.GetHashCode();
+                hash = (hash * 397) ^ EventType.GetHashCode();
+                hash = (hash * 397) ^ PeakType.GetHashCode();
+                hash = (hash * 397) ^ ConfigurationType.GetHashCode();
+                hash = (hash * 397) ^ SynchronizationSourceGateId.GetHashCode();
+                return hash;
+            }
         }
         #endregion
     }
