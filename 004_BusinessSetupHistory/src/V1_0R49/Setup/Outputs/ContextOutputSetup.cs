@@ -33,7 +33,7 @@ namespace BusinessSetupHistory.V1_0R49.Setup.Outputs
         }
 
         /// <summary>
-        /// ID stays 0 and the gate list stays empty. AddCopyOf on the owning group sets the ID.
+        /// ID stays 0 and the gates are copied with their IDs. AddCopyOf on the owning group sets the ID.
         /// </summary>
         public ContextOutputSetup(ContextOutputSetup other)
         {
@@ -42,6 +42,13 @@ namespace BusinessSetupHistory.V1_0R49.Setup.Outputs
             this.ProgrammedAScanStart = other.ProgrammedAScanStart;
             this.ProgrammedAScanRange = other.ProgrammedAScanRange;
             this.BeamDelay = other.BeamDelay;
+
+            foreach (var gate in other.GateOutputSetups)
+            {
+                var gateCopy = this.CreateCopyGateOutputSetup(gate);
+                gateCopy.ID = gate.ID;
+                this.GateOutputSetups.Add(gateCopy);
+            }
         }
 
         /// <summary>
