@@ -88,6 +88,8 @@ namespace BusinessSetupHistory.V1_0R49.Setup.TotalFocusingMethod
                 Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
                 HasAReferenceGain == other.HasAReferenceGain &&
                 AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                IsScattererDirectional == other.IsScattererDirectional &&
                 ComplianceSetup.Equals(other.ComplianceSetup) &&
                 FirstPulser == other.FirstPulser &&
                 PulserAperture == other.PulserAperture &&
