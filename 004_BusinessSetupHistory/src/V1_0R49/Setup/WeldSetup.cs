@@ -58,7 +58,11 @@ namespace BusinessSetupHistory.V1_0R49.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Only the exactly compared enums are hashed; the dimensions match within a tolerance.
+            unchecked
+            {
+                return (WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode();
+            }
         }
     }
 }
