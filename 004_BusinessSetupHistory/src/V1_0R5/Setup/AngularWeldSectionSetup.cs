@@ -30,7 +30,8 @@ namespace BusinessSetupHistory.V1_0R5.Setup
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			// Equality is tolerance-based, so no value-derived hash stays consistent with it.
+			return 0;
 		}
 	}
 }
