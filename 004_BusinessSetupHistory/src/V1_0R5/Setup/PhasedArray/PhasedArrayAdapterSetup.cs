@@ -27,9 +27,9 @@ namespace BusinessSetupHistory.V1_0R5.Setup.PhasedArray
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Model.Equals is called on this instance's Model, so a null Model here throws. The
-            // other side's Model may be null.
-            return Model.Equals(other.Model)
+            // Models are compared with the static string.Equals, so either side's Model may be
+            // null.
+            return string.Equals(Model, other.Model)
                    && Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups)
                    && Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
