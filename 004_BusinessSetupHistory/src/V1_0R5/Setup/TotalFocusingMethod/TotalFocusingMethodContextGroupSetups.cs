@@ -79,7 +79,9 @@ namespace BusinessSetupHistory.V1_0R5.Setup.TotalFocusingMethod
                    && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                    && Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain)
                    && HasAReferenceGain == other.HasAReferenceGain
-                   && AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                   && AreSameVelocities(SoundVelocities, other.SoundVelocities)
+                   && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
+                   && IsScattererDirectional == other.IsScattererDirectional;
         }
 
         /// <summary>

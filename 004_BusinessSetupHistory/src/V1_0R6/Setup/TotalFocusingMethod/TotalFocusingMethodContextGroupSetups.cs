@@ -125,8 +125,7 @@ namespace BusinessSetupHistory.V1_0R6.Setup.TotalFocusingMethod
             // and Gain use Comparison's default tolerance. ContextSetups, Pulsers, Receivers and
             // both wave-type lists must match in the same order and be non-null on both sides,
             // since SequenceEqual throws ArgumentNullException on null. ComputationZoneSetup may
-            // be null on both sides. ScattererAngle and IsScattererDirectional take no part in
-            // equality.
+            // be null on both sides.
             bool res = this.Identifier == other.Identifier &&
                 Comparison.AreApproximatelyEqual(this.IndexOffset, other.IndexOffset) &&
                 Comparison.AreApproximatelyEqual(this.ScanOffset, other.ScanOffset) &&
@@ -141,7 +140,9 @@ namespace BusinessSetupHistory.V1_0R6.Setup.TotalFocusingMethod
                 this.InspectionTechnique == other.InspectionTechnique &&
                 Comparison.AreApproximatelyEqual(this.Gain, other.Gain) &&
                 this.HasAReferenceGain == other.HasAReferenceGain &&
-                AreSameVelocities(this.SoundVelocities, other.SoundVelocities);
+                AreSameVelocities(this.SoundVelocities, other.SoundVelocities) &&
+                Comparison.AreApproximatelyEqual(this.ScattererAngle, other.ScattererAngle) &&
+                this.IsScattererDirectional == other.IsScattererDirectional;
 
             // ReferenceGain is compared only when both sides record one, and HasAReferenceGain
             // already had to match above. Two groups without a reference gain are equal even when

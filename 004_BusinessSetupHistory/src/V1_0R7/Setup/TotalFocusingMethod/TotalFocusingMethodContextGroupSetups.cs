@@ -140,7 +140,9 @@ namespace BusinessSetupHistory.V1_0R7.Setup.TotalFocusingMethod
                               InspectionTechnique == other.InspectionTechnique &&
                               Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                               HasAReferenceGain == other.HasAReferenceGain &&
-                              AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                              AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                              Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                              IsScattererDirectional == other.IsScattererDirectional;
 
             // ReferenceGain only counts when both groups use it. The flags already had to match,
             // so two groups without a reference gain are equal whatever ReferenceGain holds. When

@@ -58,7 +58,9 @@ namespace BusinessSetupHistory.V1_0R8.Setup.TotalFocusingMethod
                          InspectionTechnique == other.InspectionTechnique &&
                          Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                          HasAReferenceGain == other.HasAReferenceGain &&
-                         AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                         AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                         Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                         IsScattererDirectional == other.IsScattererDirectional;
 
             // HasAReferenceGain already had to match above, so ReferenceGain counts only when both
             // sides have one. When neither has one, differing stored values are ignored.
