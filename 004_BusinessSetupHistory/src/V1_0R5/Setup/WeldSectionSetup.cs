@@ -31,7 +31,8 @@ namespace BusinessSetupHistory.V1_0R5.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality is tolerance-based on a mutable field, so all instances share one hash.
+            return 0;
         }
         #endregion
     }
