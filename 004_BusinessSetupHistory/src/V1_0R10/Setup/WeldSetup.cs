@@ -46,6 +46,7 @@ namespace BusinessSetupHistory.V1_0R10.Setup
 
         public override bool Equals(object other) => Equals(other as WeldSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        // Only the exactly compared enums are hashed; the dimensions match within a tolerance.
+        public override int GetHashCode() => unchecked((WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode());
     }
 }

@@ -80,6 +80,7 @@ namespace BusinessSetupHistory.V1_0R11.Setup
             return Equals(other as WeldSetup);
         }
 
-        public override int GetHashCode() => base.GetHashCode();
+        // Only the exactly compared enums are hashed; the dimensions match within a tolerance.
+        public override int GetHashCode() => unchecked((WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode());
     }
 }

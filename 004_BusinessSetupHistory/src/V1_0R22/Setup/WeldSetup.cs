@@ -90,7 +90,8 @@ namespace BusinessSetupHistory.V1_0R22.Setup
         public override bool Equals(object other)
         { return Equals(other as WeldSetup); }
 
+        // Only the exactly compared enums are hashed; the dimensions match within a tolerance.
         public override int GetHashCode()
-        { return base.GetHashCode(); }
+        { return unchecked((WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode()); }
     }
 }

@@ -48,7 +48,8 @@ namespace BusinessSetupHistory.V1_0R23.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Only the exactly compared enums are hashed; the dimensions match within a tolerance.
+            return unchecked((WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode());
         }
 
         #endregion

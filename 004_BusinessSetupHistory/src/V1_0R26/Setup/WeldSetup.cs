@@ -115,7 +115,8 @@ namespace BusinessSetupHistory.V1_0R26.Setup
 		/// </returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			// Only the exactly compared enums are hashed; the dimensions match within a tolerance.
+			return unchecked((WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode());
 		}
 	}
 }

@@ -46,6 +46,7 @@ namespace BusinessSetupHistory.V1_0R3.Setup
             return Equals(other as WeldSetup);
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        // Only the exactly compared enums are hashed; the dimensions match within a tolerance.
+        public override int GetHashCode() { return unchecked((WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode()); }
     }
 }

@@ -56,7 +56,8 @@ namespace BusinessSetupHistory.V1_0R36.Setup
 
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      // Only the exactly compared enums are hashed; the dimensions match within a tolerance.
+      return unchecked((WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode());
     }
   }
 }

@@ -119,7 +119,8 @@ namespace BusinessSetupHistory.V1_0R39.Setup
         /// <returns>A hash code for the current System.Object.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Only the exactly compared enums are hashed; the dimensions match within a tolerance.
+            return unchecked((WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode());
         }
         #endregion
     }

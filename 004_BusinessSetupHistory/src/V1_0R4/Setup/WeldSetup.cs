@@ -96,7 +96,8 @@ namespace BusinessSetupHistory.V1_0R4.Setup
         /// <returns>Un código hash del weld setup.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Only the exactly compared enums are hashed; the dimensions match within a tolerance.
+            return unchecked((WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode());
         }
     }
 }

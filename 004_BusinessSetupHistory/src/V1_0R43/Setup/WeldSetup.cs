@@ -64,8 +64,8 @@ namespace BusinessSetupHistory.V1_0R43.Setup
             => Equals(other as WeldSetup);
 
         /// <summary>
-        /// The hash is reference-based and does not use the compared fields.
+        /// Only the exactly compared enums are hashed; the dimensions match within a tolerance.
         /// </summary>
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked((WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode());
     }
 }

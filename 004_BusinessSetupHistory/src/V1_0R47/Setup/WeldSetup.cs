@@ -51,7 +51,8 @@ namespace BusinessSetupHistory.V1_0R47.Setup
             return isEqual;
         }
         public override bool Equals(object other) { return Equals(other as WeldSetup); }
-        public override int GetHashCode() { return base.GetHashCode(); }
+        // Only the exactly compared enums are hashed; the dimensions match within a tolerance.
+        public override int GetHashCode() { return unchecked((WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode()); }
         #endregion
 
     }

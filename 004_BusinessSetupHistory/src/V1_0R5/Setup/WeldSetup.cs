@@ -49,7 +49,11 @@ namespace BusinessSetupHistory.V1_0R5.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Only exactly compared value fields are hashed; Offset is compared with a tolerance.
+            unchecked
+            {
+                return (WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode();
+            }
         }
         #endregion
     }

@@ -96,7 +96,8 @@ namespace BusinessSetupHistory.V1_0R6.Setup
         /// <returns>A hash code for the current <see cref="WeldSetup"/>.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Only the exactly compared enums are hashed; the dimensions match within a tolerance.
+            return unchecked((WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode());
         }
     }
 }

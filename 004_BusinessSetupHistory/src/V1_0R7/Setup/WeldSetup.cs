@@ -101,7 +101,8 @@ namespace BusinessSetupHistory.V1_0R7.Setup
         /// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Only the exactly compared enums are hashed; the dimensions match within a tolerance.
+            return unchecked((WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode());
         }
 
         #endregion
