@@ -58,7 +58,7 @@ namespace Minoza.BusinessCore.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ScanOrientation.GetHashCode();
         }
         #endregion
     }

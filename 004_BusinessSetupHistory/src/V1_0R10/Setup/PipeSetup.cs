@@ -50,7 +50,7 @@ namespace BusinessSetupHistory.V1_0R10.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return ((Counterbores == null ? 0 : Counterbores.Count) * 397) ^ ScanOrientation.GetHashCode(); }
         }
     }
 }

@@ -60,7 +60,7 @@ namespace BusinessSetupHistory.V1_0R11.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return ((Counterbores == null ? 0 : Counterbores.Count) * 397) ^ ScanOrientation.GetHashCode(); }
         }
 
         #endregion

@@ -61,7 +61,7 @@ namespace BusinessSetupHistory.V1_0R13.Setup
         /// <inheritdoc/>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return ((Counterbores == null ? 0 : Counterbores.Count) * 397) ^ ScanOrientation.GetHashCode(); }
         }
     }
 }

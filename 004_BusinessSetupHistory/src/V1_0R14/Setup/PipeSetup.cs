@@ -67,7 +67,7 @@ namespace BusinessSetupHistory.V1_0R14.Setup
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (ScanOrientation.GetHashCode() * 397) ^ (Counterbores == null ? 0 : Counterbores.Count); }
         }
 
 

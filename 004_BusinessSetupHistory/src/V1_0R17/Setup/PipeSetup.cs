@@ -36,7 +36,7 @@ namespace BusinessSetupHistory.V1_0R17.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (ScanOrientation.GetHashCode() * 397) ^ (Counterbores == null ? 0 : Counterbores.Count); }
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace BusinessSetupHistory.V1_0R21.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return ((Counterbores == null ? 0 : Counterbores.Count) * 397) ^ ScanOrientation.GetHashCode(); }
         }
     }
 }

@@ -125,7 +125,7 @@ namespace BusinessSetupHistory.V1_0R26.Setup
 		/// </returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			unchecked { return (ScanOrientation.GetHashCode() * 397) ^ (Counterbores == null ? 0 : Counterbores.Count); }
 		}
 	}
 }

@@ -35,6 +35,6 @@ namespace BusinessSetupHistory.V1_0R27.Setup
 
 		public override bool Equals(object other) => Equals(other as PipeSetup);
 
-		public override int GetHashCode() => base.GetHashCode();
+		public override int GetHashCode() => unchecked((ScanOrientation.GetHashCode() * 397) ^ (Counterbores == null ? 0 : Counterbores.Count));
 	}
 }

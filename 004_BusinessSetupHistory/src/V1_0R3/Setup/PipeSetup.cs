@@ -49,7 +49,7 @@ namespace BusinessSetupHistory.V1_0R3.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (ScanOrientation.GetHashCode() * 397) ^ (Counterbores == null ? 0 : Counterbores.Count); }
         }
     }
 }

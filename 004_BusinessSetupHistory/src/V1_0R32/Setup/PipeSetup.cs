@@ -60,7 +60,7 @@ namespace BusinessSetupHistory.V1_0R32.Setup
 
         public override int GetHashCode()    
         {
-            return base.GetHashCode();
+            unchecked { return (ScanOrientation.GetHashCode() * 397) ^ (Counterbores == null ? 0 : Counterbores.Count); }
         }
     }
 }

@@ -157,7 +157,7 @@ namespace BusinessSetupHistory.V1_0R38.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return ((Counterbores == null ? 0 : Counterbores.Count) * 397) ^ ScanOrientation.GetHashCode(); }
         }
     }
 

@@ -89,7 +89,7 @@ namespace BusinessSetupHistory.V1_0R39.Setup
         /// <returns>A hash code for the current System.Object.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (ScanOrientation.GetHashCode() * 397) ^ (Counterbores == null ? 0 : Counterbores.Count); }
         }
         #endregion
     }

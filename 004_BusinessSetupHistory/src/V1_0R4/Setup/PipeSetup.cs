@@ -74,6 +74,6 @@ namespace BusinessSetupHistory.V1_0R4.Setup
         }
 
         public override bool Equals(object other) { return Equals(other as PipeSetup); }
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return unchecked((ScanOrientation.GetHashCode() * 397) ^ (Counterbores == null ? 0 : Counterbores.Count)); }
     }
 }

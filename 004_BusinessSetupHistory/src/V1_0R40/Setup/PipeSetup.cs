@@ -59,11 +59,11 @@ namespace BusinessSetupHistory.V1_0R40.Setup
         }
 
         /// <summary>
-        /// The hash is identity-based, so equal pipes need not hash alike.
+        /// The hash comes from ScanOrientation and the counterbore count, which equal pipes share.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (ScanOrientation.GetHashCode() * 397) ^ (Counterbores == null ? 0 : Counterbores.Count); }
         }
         #endregion IEquatable
     }

@@ -58,7 +58,7 @@ namespace BusinessSetupHistory.V1_0R50.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ScanOrientation.GetHashCode();
         }
         #endregion
     }

@@ -57,7 +57,7 @@ namespace BusinessSetupHistory.V1_0R6.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (ScanOrientation.GetHashCode() * 397) ^ (Counterbores == null ? 0 : Counterbores.Count); }
         }
     }
 }

@@ -83,7 +83,7 @@ namespace BusinessSetupHistory.V1_0R7.Setup
         // This override exists only to keep FxCop happy
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (ScanOrientation.GetHashCode() * 397) ^ (Counterbores == null ? 0 : Counterbores.Count); }
         }
     }
 }

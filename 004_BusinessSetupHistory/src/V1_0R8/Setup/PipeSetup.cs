@@ -86,7 +86,7 @@ namespace BusinessSetupHistory.V1_0R8.Setup
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked { return (ScanOrientation.GetHashCode() * 397) ^ (Counterbores == null ? 0 : Counterbores.Count); }
         }
     }
 }
