@@ -42,7 +42,7 @@ namespace Minoza.BusinessCore.Setup
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
         #endregion
 

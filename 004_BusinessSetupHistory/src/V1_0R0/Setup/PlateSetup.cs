@@ -36,6 +36,6 @@ namespace BusinessSetupHistory.V1_0R0.Setup
 
         public override bool Equals(object other) => Equals(other as PlateSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => Counterbores == null ? 0 : Counterbores.Count;
     }
 }

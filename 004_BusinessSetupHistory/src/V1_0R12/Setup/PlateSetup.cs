@@ -56,7 +56,7 @@ namespace BusinessSetupHistory.V1_0R12.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

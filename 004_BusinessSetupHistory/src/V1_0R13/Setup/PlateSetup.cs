@@ -55,7 +55,7 @@ namespace BusinessSetupHistory.V1_0R13.Setup
         /// <inheritdoc/>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

@@ -54,7 +54,7 @@ namespace BusinessSetupHistory.V1_0R14.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
         #endregion
     }

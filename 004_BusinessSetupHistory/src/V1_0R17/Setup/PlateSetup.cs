@@ -35,7 +35,7 @@ namespace BusinessSetupHistory.V1_0R17.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
 
         /// <summary>

@@ -49,8 +49,7 @@ namespace BusinessSetupHistory.V1_0R2.Setup
 
         public override int GetHashCode()
         {
-            // ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
         #endregion
     }

@@ -72,7 +72,7 @@ namespace BusinessSetupHistory.V1_0R20.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

@@ -46,7 +46,7 @@ namespace BusinessSetupHistory.V1_0R21.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

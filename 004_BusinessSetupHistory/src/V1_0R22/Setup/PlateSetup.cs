@@ -45,7 +45,7 @@ namespace BusinessSetupHistory.V1_0R22.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

@@ -42,7 +42,7 @@ namespace BusinessSetupHistory.V1_0R25.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

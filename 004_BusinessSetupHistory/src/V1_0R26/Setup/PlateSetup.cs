@@ -105,7 +105,7 @@ namespace BusinessSetupHistory.V1_0R26.Setup
 		/// </returns>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Counterbores == null ? 0 : Counterbores.Count;
 		}
 	}
 }

@@ -31,6 +31,6 @@ namespace BusinessSetupHistory.V1_0R27.Setup
 
 		public override bool Equals(object other) => Equals(other as PlateSetup);
 
-		public override int GetHashCode() => base.GetHashCode();
+		public override int GetHashCode() => Counterbores == null ? 0 : Counterbores.Count;
 	}
 }

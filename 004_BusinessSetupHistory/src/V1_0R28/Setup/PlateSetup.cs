@@ -50,7 +50,7 @@ namespace BusinessSetupHistory.V1_0R28.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

@@ -41,7 +41,7 @@ namespace BusinessSetupHistory.V1_0R29.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

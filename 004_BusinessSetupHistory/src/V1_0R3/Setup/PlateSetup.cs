@@ -43,7 +43,7 @@ namespace BusinessSetupHistory.V1_0R3.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

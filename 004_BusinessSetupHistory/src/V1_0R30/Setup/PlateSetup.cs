@@ -48,6 +48,6 @@ namespace BusinessSetupHistory.V1_0R30.Setup
             return Equals(other as PlateSetup);
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return Counterbores == null ? 0 : Counterbores.Count; }
     }
 }

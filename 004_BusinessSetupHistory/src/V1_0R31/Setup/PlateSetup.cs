@@ -69,7 +69,7 @@ namespace BusinessSetupHistory.V1_0R31.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

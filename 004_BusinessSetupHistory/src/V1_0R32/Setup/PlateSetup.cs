@@ -52,7 +52,7 @@ namespace BusinessSetupHistory.V1_0R32.Setup
 
         public override int GetHashCode()    
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

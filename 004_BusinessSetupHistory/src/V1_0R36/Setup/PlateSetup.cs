@@ -38,7 +38,7 @@ namespace BusinessSetupHistory.V1_0R36.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

@@ -202,7 +202,7 @@ namespace BusinessSetupHistory.V1_0R38.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 

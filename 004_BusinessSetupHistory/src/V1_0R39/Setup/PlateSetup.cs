@@ -76,7 +76,7 @@ namespace BusinessSetupHistory.V1_0R39.Setup
         /// <returns>A hash code for the current System.Object.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
         #endregion
     }

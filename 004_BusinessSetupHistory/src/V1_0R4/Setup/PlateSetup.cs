@@ -54,6 +54,6 @@ namespace BusinessSetupHistory.V1_0R4.Setup
         }
 
         public override bool Equals(object other) { return Equals(other as PlateSetup); }
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return Counterbores == null ? 0 : Counterbores.Count; }
     }
 }

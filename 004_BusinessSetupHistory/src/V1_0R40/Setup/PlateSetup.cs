@@ -53,7 +53,7 @@ namespace BusinessSetupHistory.V1_0R40.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
         #endregion IEquatable
     }

@@ -39,7 +39,7 @@ namespace BusinessSetupHistory.V1_0R43.Setup {
         }
 
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

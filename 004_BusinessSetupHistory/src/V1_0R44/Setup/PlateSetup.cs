@@ -44,7 +44,7 @@ namespace BusinessSetupHistory.V1_0R44.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

@@ -47,7 +47,7 @@ namespace BusinessSetupHistory.V1_0R46.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

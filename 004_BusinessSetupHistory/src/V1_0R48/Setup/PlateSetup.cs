@@ -60,7 +60,7 @@ namespace BusinessSetupHistory.V1_0R48.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
 
         #endregion

@@ -171,7 +171,7 @@ namespace BusinessSetupHistory.V1_0R49.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 

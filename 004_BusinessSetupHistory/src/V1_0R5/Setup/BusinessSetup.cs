@@ -744,7 +744,7 @@ namespace BusinessSetupHistory.V1_0R5.Setup
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Counterbores == null ? 0 : Counterbores.Count;
 		}
 	}
 }

@@ -42,7 +42,7 @@ namespace BusinessSetupHistory.V1_0R50.Setup
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
         #endregion
 

@@ -49,7 +49,7 @@ namespace BusinessSetupHistory.V1_0R6.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }

@@ -71,7 +71,7 @@ namespace BusinessSetupHistory.V1_0R8.Setup
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Counterbores == null ? 0 : Counterbores.Count;
         }
     }
 }
