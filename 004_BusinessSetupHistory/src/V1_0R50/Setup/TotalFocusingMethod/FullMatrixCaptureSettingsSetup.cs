@@ -84,8 +84,8 @@ namespace BusinessSetupHistory.V1_0R50.Setup.TotalFocusingMethod
             if (other == null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
 
-            // Pulsers and Receivers have no initializer, so they start null, and SequenceEqual
-            // throws ArgumentNullException unless both sides set them. They must match element by
+            // Pulsers and Receivers have no initializer, so they start null; two null lists are
+            // equal, a null and a set list are not. They must match element by
             // element in order. A null Filter on this side throws NullReferenceException. Gain,
             // width and frequency use the default tolerance; ids and enums are exact.
             return Identifier == other.Identifier
@@ -93,8 +93,8 @@ namespace BusinessSetupHistory.V1_0R50.Setup.TotalFocusingMethod
                    && ConnectorIdentifier == other.ConnectorIdentifier
                    && Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth)
                    && Comparison.AreApproximatelyEqual(PulserFrequency, other.PulserFrequency)
-                   && Pulsers.SequenceEqual(other.Pulsers)
-                   && Receivers.SequenceEqual(other.Receivers)
+                   && (Pulsers == other.Pulsers || (Pulsers != null && other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers)))
+                   && (Receivers == other.Receivers || (Receivers != null && other.Receivers != null && Receivers.SequenceEqual(other.Receivers)))
                    && FmcMode == other.FmcMode
                    && TxMatrixSparsity == other.TxMatrixSparsity
                    && Filter.Equals(other.Filter)
