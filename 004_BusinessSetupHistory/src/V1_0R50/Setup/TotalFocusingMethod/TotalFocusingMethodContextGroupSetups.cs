@@ -231,6 +231,8 @@ namespace BusinessSetupHistory.V1_0R50.Setup.TotalFocusingMethod
                 && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
                 && HasAReferenceGain == other.HasAReferenceGain
                 && AreSameVelocities(SoundVelocities, other.SoundVelocities)
+                && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
+                && IsScattererDirectional == other.IsScattererDirectional
                 && ComplianceSetup.Equals(other.ComplianceSetup)
                 && FirstPulser == other.FirstPulser
                 && PulserAperture == other.PulserAperture
