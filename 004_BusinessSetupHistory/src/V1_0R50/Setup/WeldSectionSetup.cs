@@ -33,7 +33,8 @@ namespace BusinessSetupHistory.V1_0R50.Setup
 		/// </summary>
 		public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality allows a tolerance on Height, so every instance shares one hash code.
+            return 0;
         }
         #endregion
 
