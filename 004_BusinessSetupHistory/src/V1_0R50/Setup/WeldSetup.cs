@@ -49,7 +49,10 @@ namespace BusinessSetupHistory.V1_0R50.Setup
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                return (WeldType.GetHashCode() * 397) ^ WeldSymmetry.GetHashCode();
+            }
         }
         #endregion
 
