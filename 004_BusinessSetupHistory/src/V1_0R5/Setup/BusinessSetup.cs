@@ -164,9 +164,8 @@ namespace BusinessSetupHistory.V1_0R5.Setup
 				return false;
 
 			// PulseWidth counts only when PulseWidthType is not Auto; both sides already share
-			// that type by then. Alarms are compared only over the shorter list: with 3 alarms
-			// against 2, the first 2 are compared and the third is ignored, so an empty alarm list
-			// matches any other.
+			// that type by then. Alarms are compared in full and in list order, so 3 alarms against
+			// 2 never match.
 			bool equal =
 				ID == other.ID &&
 				Comparison.AreApproximatelyEqual(Gain, other.Gain,
@@ -204,7 +203,7 @@ namespace BusinessSetupHistory.V1_0R5.Setup
 					 BusinessSetup.DoublePrecision)) &&
 				AScanSynchronization == other.AScanSynchronization &&
 				Equals(CalibrationState, other.CalibrationState) &&
-				Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+				Alarms.SequenceEqual(other.Alarms) &&
 				IsAutoNumberOfPoints == other.IsAutoNumberOfPoints;
 
 			// Beam setups are checked only after every other field has matched.

@@ -129,7 +129,7 @@ namespace BusinessSetupHistory.V1_0R6.Setup
                         (Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, BusinessSetup.DoublePrecision))) &&
                         AScanSynchronization == other.AScanSynchronization &&
                         Equals(CalibrationState, other.CalibrationState) &&
-                        Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                        Alarms.SequenceEqual(other.Alarms) &&
                         IsAutoNumberOfPoints == other.IsAutoNumberOfPoints;
             // HasAReferenceGain has to match already, so ReferenceGain is compared only when both
             // groups carry one.
