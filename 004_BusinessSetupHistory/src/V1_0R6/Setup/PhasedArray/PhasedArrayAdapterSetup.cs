@@ -45,11 +45,11 @@ namespace BusinessSetupHistory.V1_0R6.Setup.PhasedArray
                 return true;
             }
             
-            // Model must be non-null on this instance, or string.Equals throws
-            // NullReferenceException. A null Model on the other side just compares unequal. The
+            // Models are compared with the static string.Equals, so two null Models are equal
+            // and a null Model on one side only compares unequal. The
             // match is ordinal and case-sensitive. Both connector lists are compared through
             // Comparison.IsContentEqual.
-            return this.Model.Equals(other.Model) &&
+            return string.Equals(this.Model, other.Model) &&
                     Comparison.IsContentEqual<PhasedArrayConnectorSetup>(this.PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                     Comparison.IsContentEqual<ConventionalConnectorSetup>(this.ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
