@@ -44,7 +44,7 @@ namespace BusinessSetupHistory.V1_0R11.Setup.PhasedArray
             return setup != null && Equals(setup);
         }
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked(((Enabled.GetHashCode() * 397 ^ Number.GetHashCode()) * 397 ^ PrimaryIndex.GetHashCode()) * 397 ^ SecondaryIndex.GetHashCode());
 
         [SuppressMessage("ReSharper", "MergeConditionalExpression ")]
         [SuppressMessage("ReSharper", "ConvertIfToOrExpression")]

@@ -32,7 +32,7 @@ namespace BusinessSetupHistory.V1_0R14.Setup.PhasedArray
         }
 
         public override bool Equals(object obj) => obj is PhasedArrayElementSetup otherSetup && Equals(otherSetup);
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked(((Enabled.GetHashCode() * 397 ^ Number.GetHashCode()) * 397 ^ PrimaryIndex.GetHashCode()) * 397 ^ SecondaryIndex.GetHashCode());
 
         public static bool operator ==(PhasedArrayElementSetup element1, PhasedArrayElementSetup element2)
         {

@@ -57,10 +57,16 @@ namespace BusinessSetupHistory.V1_0R15.Setup.PhasedArray
         /// <returns>
         ///     The hash code
         /// </returns>
-        [System.Diagnostics.CodeAnalysis.SuppressMessage("ReSharper", "BaseObjectGetHashCodeCallInGetHashCode")]
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = Enabled.GetHashCode();
+                hash = (hash * 397) ^ Number.GetHashCode();
+                hash = (hash * 397) ^ PrimaryIndex.GetHashCode();
+                hash = (hash * 397) ^ SecondaryIndex.GetHashCode();
+                return hash;
+            }
         }
 
         /// <summary>

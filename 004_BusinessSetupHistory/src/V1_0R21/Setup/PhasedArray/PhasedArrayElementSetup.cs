@@ -35,7 +35,14 @@ namespace BusinessSetupHistory.V1_0R21.Setup.PhasedArray
         }
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = Enabled.GetHashCode();
+                hash = (hash * 397) ^ Number.GetHashCode();
+                hash = (hash * 397) ^ PrimaryIndex.GetHashCode();
+                hash = (hash * 397) ^ SecondaryIndex.GetHashCode();
+                return hash;
+            }
         }
         #endregion
 

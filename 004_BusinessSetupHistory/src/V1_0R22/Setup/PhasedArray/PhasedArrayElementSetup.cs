@@ -38,7 +38,7 @@ namespace BusinessSetupHistory.V1_0R22.Setup.PhasedArray
         }
 
         public override int GetHashCode()
-        { return base.GetHashCode(); }
+        { return unchecked(((Enabled.GetHashCode() * 397 ^ Number.GetHashCode()) * 397 ^ PrimaryIndex.GetHashCode()) * 397 ^ SecondaryIndex.GetHashCode()); }
 
         /// <summary>
         /// Gives == value semantics. Two nulls are equal, null against non-null is unequal, and

@@ -46,7 +46,7 @@ namespace BusinessSetupHistory.V1_0R25.Setup.PhasedArray
 
         public override bool Equals(object obj) => Equals(obj as PhasedArrayElementSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked(((Enabled.GetHashCode() * 397 ^ Number.GetHashCode()) * 397 ^ PrimaryIndex.GetHashCode()) * 397 ^ SecondaryIndex.GetHashCode());
 
         /// <summary>
         /// Because == is overloaded, the null checks use ReferenceEquals. Writing element1 == null

@@ -39,7 +39,7 @@ namespace BusinessSetupHistory.V1_0R3.Setup.PhasedArray
             return false;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() { return unchecked(((Enabled.GetHashCode() * 397 ^ Number.GetHashCode()) * 397 ^ PrimaryIndex.GetHashCode()) * 397 ^ SecondaryIndex.GetHashCode()); }
 
         /// <summary>
         /// Casting to object before the null test keeps the check from calling this operator again.

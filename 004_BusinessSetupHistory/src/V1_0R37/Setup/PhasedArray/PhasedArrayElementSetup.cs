@@ -35,11 +35,16 @@ namespace BusinessSetupHistory.V1_0R37.Setup.PhasedArray
             return other != null && Equals(other);
         }
 
-        // [Optimization] Comphreensive over-ride GetHashCode not required
         public override int GetHashCode()
         {
-            // Hash is identity-based, so two value-equal elements generally hash differently.
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = Enabled.GetHashCode();
+                hash = (hash * 397) ^ Number.GetHashCode();
+                hash = (hash * 397) ^ PrimaryIndex.GetHashCode();
+                hash = (hash * 397) ^ SecondaryIndex.GetHashCode();
+                return hash;
+            }
         }
 
         public static bool operator ==(PhasedArrayElementSetup element1, PhasedArrayElementSetup element2)

@@ -35,7 +35,14 @@ namespace BusinessSetupHistory.V1_0R38.Setup.PhasedArray
 
         public override Int32 GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                Int32 hash = Enabled.GetHashCode();
+                hash = (hash * 397) ^ Number.GetHashCode();
+                hash = (hash * 397) ^ PrimaryIndex.GetHashCode();
+                hash = (hash * 397) ^ SecondaryIndex.GetHashCode();
+                return hash;
+            }
         }
 
         public static Boolean operator ==(PhasedArrayElementSetup element1, PhasedArrayElementSetup element2)

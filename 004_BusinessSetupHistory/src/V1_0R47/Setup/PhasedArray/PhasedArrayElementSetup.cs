@@ -68,7 +68,14 @@ namespace BusinessSetupHistory.V1_0R47.Setup.PhasedArray
         //When overriding Equals(), have to override GetHashCode()
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = Enabled.GetHashCode();
+                hash = (hash * 397) ^ Number.GetHashCode();
+                hash = (hash * 397) ^ PrimaryIndex.GetHashCode();
+                hash = (hash * 397) ^ SecondaryIndex.GetHashCode();
+                return hash;
+            }
         }
 
         //When overloading ==, have to override Equals() and GetHashCode()

@@ -39,7 +39,14 @@ namespace BusinessSetupHistory.V1_0R48.Setup.PhasedArray
         // this method is here to avoid a compiler warning even though we don't use that GetHashCode anywhere
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = Enabled.GetHashCode();
+                hash = (hash * 397) ^ Number.GetHashCode();
+                hash = (hash * 397) ^ PrimaryIndex.GetHashCode();
+                hash = (hash * 397) ^ SecondaryIndex.GetHashCode();
+                return hash;
+            }
         }
 
         /// <summary>

@@ -74,7 +74,15 @@ namespace BusinessSetupHistory.V1_0R6.Setup.PhasedArray
         /// <returns>A hash code for the current <see cref="PhasedArrayElementSetup"/>.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + this.Enabled.GetHashCode();
+                hash = hash * 31 + this.Number.GetHashCode();
+                hash = hash * 31 + this.PrimaryIndex.GetHashCode();
+                hash = hash * 31 + this.SecondaryIndex.GetHashCode();
+                return hash;
+            }
         }
 
         /// <summary>
