@@ -55,15 +55,20 @@ namespace BusinessSetupHistory.V1_0R7
 
             // The loop numbers output groups by their position in the list. If the groups held IDs
             // 5, 2 and 9, they become 0, 1 and 2. Reordering the list before this point changes
-            // which group gets which ID. The loop needs OutputSetup, its ContextGroupOutputSetups
-            // list and every element in that list to be non-null. A null at any of those levels
-            // throws NullReferenceException here, even though the converters above pass nulls
-            // through untouched.
-            foreach (Setup.Outputs.ContextGroupOutputSetup CGOS in newSetup.OutputSetup.ContextGroupOutputSetups)
+            // which group gets which ID. A null OutputSetup or ContextGroupOutputSetups list is
+            // skipped, and a null element stays null but still takes up its position, matching
+            // the converters above, which pass nulls through untouched.
+            if (newSetup.OutputSetup != null && newSetup.OutputSetup.ContextGroupOutputSetups != null)
             {
-                // A uint counter cannot wrap here, since a list holds at most int.MaxValue items.
-                CGOS.ID = ID;
-                ID++;
+                foreach (Setup.Outputs.ContextGroupOutputSetup CGOS in newSetup.OutputSetup.ContextGroupOutputSetups)
+                {
+                    // A uint counter cannot wrap here, since a list holds at most int.MaxValue items.
+                    if (CGOS != null)
+                    {
+                        CGOS.ID = ID;
+                    }
+                    ID++;
+                }
             }
 
             return newSetup;
@@ -1502,8 +1507,8 @@ namespace BusinessSetupHistory.V1_0R7
         }
 
         /// <summary>
-        /// A null OutputSetup is returned as null here, but the top-level Convert then fails in its
-        /// renumbering loop. That loop needs a non-null output setup.
+        /// A null OutputSetup is returned as null here, and the top-level Convert then skips its
+        /// renumbering loop.
         /// </summary>
         public static Setup.Outputs.OutputSetup Convert(BusinessSetupHistory.V1_0R6.Setup.Outputs.OutputSetup setup)
         {
