@@ -208,8 +208,8 @@ namespace BusinessSetupHistory.V1_0R7.Setup
             // The long A-scan start and range are converted to double for the tolerant comparison.
             // PulseWidth is skipped when this side is Auto. PulseWidthType must also match, so the
             // skip only applies when both sides are Auto. CalibrationState uses static Equals, so
-            // two null states match. Alarms compares only the first min(count) items: lists of 2
-            // and 3 alarms match when the first 2 agree, and an empty list matches any list.
+            // two null states match. Alarms must have the same count and match item by item in
+            // the same order.
             bool result = ID == other.ID &&
                           Math.Comparison.AreApproximatelyEqual(Gain, other.Gain, BusinessSetup.DoublePrecision) &&
                           Math.Comparison.AreApproximatelyEqual(AScanStart, other.AScanStart, BusinessSetup.DoublePrecision) &&
@@ -236,7 +236,7 @@ namespace BusinessSetupHistory.V1_0R7.Setup
                           PulseWidthType == other.PulseWidthType &&
                           AScanSynchronization == other.AScanSynchronization && 
                           Equals(CalibrationState, other.CalibrationState) &&
-                          Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) && 
+                          Alarms.SequenceEqual(other.Alarms) && 
                           IsAutoNumberOfPoints == other.IsAutoNumberOfPoints;
 
             // check equality of reference gain only if reference gain flag is true
