@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BusinessSetupHistory.V1_0R7.Setup.Enums;
 using Math = BaseUtil.Net.Math;
 
@@ -68,6 +69,7 @@ namespace BusinessSetupHistory.V1_0R7.Setup
                 SumGainMode == other.SumGainMode &&
                 (SumGainMode == SumGainMode.Auto || Math.Comparison.AreApproximatelyEqual(SumGain, other.SumGain, BusinessSetup.DoublePrecision)) &&
                 Math.Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, BusinessSetup.DoublePrecision) &&
+                (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups))) &&
                 Equals(TimeCorrectedGainCurve, other.TimeCorrectedGainCurve);
         }
 
