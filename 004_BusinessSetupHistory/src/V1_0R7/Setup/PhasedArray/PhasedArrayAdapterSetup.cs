@@ -44,10 +44,10 @@ namespace BusinessSetupHistory.V1_0R7.Setup.PhasedArray
             {
                 return true;
             }
-            // Model is compared through an instance call, so it must be non-null on this instance;
-            // a null Model on the other side only gives false. Both connector lists go through
+            // Model is compared through the static string.Equals, so a null Model on either side
+            // is handled. Both connector lists go through
             // Comparison.IsContentEqual.
-            return Model.Equals(other.Model) &&
+            return string.Equals(Model, other.Model) &&
                    Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                    Comparison.IsContentEqual(ConventionalConnectorSetups, other.ConventionalConnectorSetups);
         }
