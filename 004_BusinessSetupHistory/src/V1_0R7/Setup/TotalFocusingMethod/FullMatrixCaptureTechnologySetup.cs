@@ -86,7 +86,12 @@ namespace BusinessSetupHistory.V1_0R7.Setup.TotalFocusingMethod
         /// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int settingsCount = SettingsSetups != null ? SettingsSetups.Count : 0;
+                int contextCount = ContextGroupSetups != null ? ContextGroupSetups.Count : 0;
+                return (settingsCount * 397) ^ contextCount;
+            }
         }
     }
 }
