@@ -108,18 +108,8 @@ namespace Minoza.BusinessCore.Setup.TotalFocusingMethod
         /// <returns>The hash code.</returns>
         public override int GetHashCode()
         {
-            // unchecked lets the multiply-by-397 chain wrap on overflow instead of throwing when
-            // the build checks arithmetic.
-            unchecked
-            {
-                var hashCode = Identifier;
-                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
-                return hashCode;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         /// <summary>

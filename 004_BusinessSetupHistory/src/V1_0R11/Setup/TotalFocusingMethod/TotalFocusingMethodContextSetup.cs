@@ -32,7 +32,7 @@ namespace BusinessSetupHistory.V1_0R11.Setup.TotalFocusingMethod
             }
 
             // Identifier must match exactly. The five doubles use the default tolerance of
-            // AreApproximatelyEqual, while the hash below uses the exact doubles.
+            // AreApproximatelyEqual, so the hash below uses Identifier alone.
             bool isEqual = Identifier == other.Identifier &&
                            Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
                            Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
@@ -66,19 +66,8 @@ namespace BusinessSetupHistory.V1_0R11.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // unchecked lets the multiply-by-397 wrap around instead of throwing under checked
-            // builds.
-            unchecked
-            {
-                int hashCode = Identifier;
-                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
-
-                return hashCode;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
         #endregion
 

@@ -74,12 +74,8 @@ namespace BusinessSetupHistory.V1_0R12.Setup.TotalFocusingMethod
         public override int GetHashCode()
         {
             // ReSharper disable NonReadonlyMemberInGetHashCode
-            return (((((Identifier * 397
-                         ^ ScanOffset.GetHashCode()) * 397
-                        ^ IndexOffset.GetHashCode()) * 397
-                       ^ DepthOffsetIntervalMin.GetHashCode()) * 397
-                      ^ DepthOffsetIntervalMax.GetHashCode()) * 397
-                     ^ GainOffset.GetHashCode());
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
             // ReSharper restore NonReadonlyMemberInGetHashCode
         }
     }

@@ -78,21 +78,11 @@ namespace BusinessSetupHistory.V1_0R13.Setup.TotalFocusingMethod
         }
 
         /// <summary>
-        /// Starts from Identifier and folds in each double's hash as hash * 397 XOR field hash. The
-        /// unchecked block makes the multiplication wrap on overflow instead of throwing.
+        /// Only Identifier is hashed, since Equals compares the doubles within a tolerance.
         /// </summary>
         public override int GetHashCode()
         {
-            unchecked
-            {
-                var hash = Identifier;
-                hash = (hash * 397) ^ ScanOffset.GetHashCode();
-                hash = (hash * 397) ^ IndexOffset.GetHashCode();
-                hash = (hash * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hash = (hash * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                hash = (hash * 397) ^ GainOffset.GetHashCode();
-                return hash;
-            }
+            return Identifier.GetHashCode();
         }
 
         public TotalFocusingMethodContextSetup Clone()

@@ -57,15 +57,8 @@ namespace BusinessSetupHistory.V1_0R14.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            unchecked
-            {
-                // Mixes Identifier and the exact bits of each double with multiply-by-397 and XOR.
-                // The unchecked block lets the products wrap without throwing.
-                return ((((((((Identifier * 397) ^ ScanOffset.GetHashCode()) * 397) ^
-                        IndexOffset.GetHashCode()) * 397) ^ DepthOffsetIntervalMin.GetHashCode()) * 397 ^
-                        DepthOffsetIntervalMax.GetHashCode()) * 397) ^
-                        GainOffset.GetHashCode();
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         /// <summary>

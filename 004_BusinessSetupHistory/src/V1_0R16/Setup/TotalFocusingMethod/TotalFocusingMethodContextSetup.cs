@@ -49,17 +49,8 @@ namespace BusinessSetupHistory.V1_0R16.Setup.TotalFocusingMethod {
         }
 
         public override int GetHashCode() {
-            // Uses the same multiply-by-397 and XOR scheme as the computation zone, starting from
-            // Identifier, and it wraps on overflow.
-            unchecked {
-                var hashCode = Identifier;
-                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
-                return hashCode;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         public TotalFocusingMethodContextSetup Clone() {

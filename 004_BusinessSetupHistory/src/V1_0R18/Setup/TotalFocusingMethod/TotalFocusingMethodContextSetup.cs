@@ -57,18 +57,8 @@ namespace BusinessSetupHistory.V1_0R18.Setup.TotalFocusingMethod
 
 		public override int GetHashCode()
 		{
-			// The multiplications may overflow, and unchecked makes them wrap instead of throwing
-			// whatever the project's overflow setting is.
-			unchecked
-			{
-				var hashCode = Identifier;
-				hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
-				hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
-				hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-				hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-				hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
-				return hashCode;
-			}
+			// Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+			return Identifier.GetHashCode();
 		}
 		
 		/// <summary>

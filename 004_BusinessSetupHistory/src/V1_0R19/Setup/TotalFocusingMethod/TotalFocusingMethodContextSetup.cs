@@ -60,16 +60,8 @@ namespace BusinessSetupHistory.V1_0R19.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            unchecked
-            {
-                var hashCode = this.Identifier;
-                hashCode = (hashCode * 397) ^ this.ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.GainOffset.GetHashCode();
-                return hashCode;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         /// <summary>

@@ -85,18 +85,8 @@ namespace BusinessSetupHistory.V1_0R2.Setup.TotalFocusingMethod
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            // unchecked lets the multiply by 397 wrap on overflow. Identifier seeds the value, and
-            // each double is folded in after it in declaration order.
-            unchecked
-            {
-                var hashCode = Identifier;
-                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
-                return hashCode;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         public TotalFocusingMethodContextSetup Clone()

@@ -61,9 +61,8 @@ namespace BusinessSetupHistory.V1_0R20.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // Folds the six fields in declaration order, multiplying by 397 before each XOR.
-            return ((((((((Identifier * 397) ^ ScanOffset.GetHashCode()) * 397) ^ IndexOffset.GetHashCode()) * 397) ^ DepthOffsetIntervalMin.GetHashCode()) * 397) ^ DepthOffsetIntervalMax.GetHashCode()) * 397 ^
-                   GainOffset.GetHashCode();
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         public TotalFocusingMethodContextSetup Clone()

@@ -60,18 +60,8 @@ namespace BusinessSetupHistory.V1_0R24.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // Multiplying by 397 can overflow; unchecked makes it wrap instead of throwing.
-            unchecked
-            {
-                var result = Identifier;
-                result = (result * 397) ^ ScanOffset.GetHashCode();
-                result = (result * 397) ^ IndexOffset.GetHashCode();
-                result = (result * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                result = (result * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                result = (result * 397) ^ GainOffset.GetHashCode();
-
-                return result;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         /// <summary>

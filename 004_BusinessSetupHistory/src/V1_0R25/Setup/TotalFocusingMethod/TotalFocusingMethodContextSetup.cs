@@ -50,18 +50,8 @@ namespace BusinessSetupHistory.V1_0R25.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // unchecked lets the multiply-xor chain wrap on overflow instead of throwing in a
-            // checked build.
-            unchecked
-            {
-                var hashCode = Identifier;
-                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
-                return hashCode;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         /// <summary>

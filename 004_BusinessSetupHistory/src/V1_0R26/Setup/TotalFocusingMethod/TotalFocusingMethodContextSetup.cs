@@ -47,19 +47,8 @@ namespace BusinessSetupHistory.V1_0R26.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // This is the same 397 multiply-xor chain as the zone setup, seeded with Identifier;
-            // overflow wraps instead of throwing.
-            unchecked
-            {
-                var hashCode = Identifier;
-                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
-                return hashCode;
-
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
         #endregion
 

@@ -82,13 +82,8 @@ namespace BusinessSetupHistory.V1_0R27.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // Multiplication binds tighter than ^, so the lines written as "* 397 ^" fold the same
-            // way as the parenthesised ones. Each field is mixed in order, starting from
-            // Identifier.
-            return (((((((Identifier * 397) ^ ScanOffset.GetHashCode()) * 397) ^ IndexOffset.GetHashCode())
-                   * 397 ^ DepthOffsetIntervalMin.GetHashCode()) * 397
-                   ^ DepthOffsetIntervalMax.GetHashCode())
-                   * 397) ^ GainOffset.GetHashCode();
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         public TotalFocusingMethodContextSetup Clone()

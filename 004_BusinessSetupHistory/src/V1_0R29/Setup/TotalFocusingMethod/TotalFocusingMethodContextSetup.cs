@@ -49,21 +49,11 @@ namespace BusinessSetupHistory.V1_0R29.Setup.TotalFocusingMethod
         }
 
         /// <summary>
-        /// Each step multiplies by 397 before the next XOR; unchecked lets the product wrap instead
-        /// of throwing.
+        /// Only Identifier is hashed, since Equals compares the doubles within a tolerance.
         /// </summary>
         public override int GetHashCode()
         {
-            unchecked
-            {
-                int hashCode = Identifier;
-                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
-                return hashCode;
-            }
+            return Identifier.GetHashCode();
         }
 
         /// <summary>

@@ -51,19 +51,8 @@ namespace BusinessSetupHistory.V1_0R36.Setup.TotalFocusingMethod
 
     public override int GetHashCode()
     {
-      // unchecked lets the * 397 multiply wrap instead of throwing OverflowException in a checked
-      // build.
-      unchecked
-      {
-        // The hash starts from Identifier and folds in each double's hash in field order.
-        var hashCode = Identifier;
-        hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
-        hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
-        hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-        hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-        hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
-        return hashCode;
-      }
+      // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+      return Identifier.GetHashCode();
     }
 
     /// <summary>

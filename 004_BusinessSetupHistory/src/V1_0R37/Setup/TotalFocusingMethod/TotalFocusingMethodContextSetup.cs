@@ -59,11 +59,8 @@ namespace BusinessSetupHistory.V1_0R37.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // Uses the same multiply-by-397-and-XOR scheme as the computation zone, starting from
-            // Identifier; overflow wraps unless checked arithmetic is enabled.
-            return ((((Identifier * 397 ^ ScanOffset.GetHashCode()) * 397 ^ IndexOffset.GetHashCode()) * 397 ^
-                     DepthOffsetIntervalMin.GetHashCode()) * 397 ^ DepthOffsetIntervalMax.GetHashCode()) * 397 ^
-                   GainOffset.GetHashCode();
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         /// <summary>

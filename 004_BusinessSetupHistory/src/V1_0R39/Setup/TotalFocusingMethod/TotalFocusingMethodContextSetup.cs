@@ -44,15 +44,8 @@ namespace BusinessSetupHistory.V1_0R39.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // The hash is seeded with Identifier, then each field is folded in as hash*397 XOR
-            // field. The multiply wraps on overflow in the default unchecked context.
-            var hashCode = Identifier;
-            hashCode = (hashCode*397) ^ ScanOffset.GetHashCode();
-            hashCode = (hashCode*397) ^ IndexOffset.GetHashCode();
-            hashCode = (hashCode*397) ^ DepthOffsetIntervalMin.GetHashCode();
-            hashCode = (hashCode*397) ^ DepthOffsetIntervalMax.GetHashCode();
-            hashCode = (hashCode*397) ^ GainOffset.GetHashCode();
-            return hashCode;
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         public TotalFocusingMethodContextSetup Clone()

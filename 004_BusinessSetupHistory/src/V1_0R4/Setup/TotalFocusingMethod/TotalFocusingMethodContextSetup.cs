@@ -91,19 +91,8 @@ namespace BusinessSetupHistory.V1_0R4.Setup.TotalFocusingMethod
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // unchecked lets the multiply by 397 wrap on overflow instead of throwing when checked
-            // arithmetic is on. Each step multiplies the running value by 397 and XORs in the next
-            // field's hash, so the order of fields changes the result.
-            unchecked
-            {
-                var hashCode = Identifier;
-                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
-                return hashCode;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         /// <summary>

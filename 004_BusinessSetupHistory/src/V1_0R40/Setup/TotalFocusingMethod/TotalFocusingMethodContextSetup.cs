@@ -80,19 +80,8 @@ namespace BusinessSetupHistory.V1_0R40.Setup.TotalFocusingMethod
         /// </returns>
         public override int GetHashCode()
         {
-            // Starts from Identifier and folds in each double in Equals order. Multiplying by 397
-            // before each XOR makes field order matter, and unchecked lets it wrap without
-            // throwing.
-            unchecked
-            {
-                var result = Identifier;
-                result = (result * 397) ^ ScanOffset.GetHashCode();
-                result = (result * 397) ^ IndexOffset.GetHashCode();
-                result = (result * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                result = (result * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                result = (result * 397) ^ GainOffset.GetHashCode();
-                return result;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         /// <summary>

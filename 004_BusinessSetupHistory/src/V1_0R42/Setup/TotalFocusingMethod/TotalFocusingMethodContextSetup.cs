@@ -63,17 +63,8 @@ namespace BusinessSetupHistory.V1_0R42.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // The hash is built from Identifier and the five doubles. SizingCurve is left out.
-            unchecked
-            {
-                int hashCode = Identifier;
-                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
-                return hashCode;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         public int Identifier;

@@ -56,18 +56,8 @@ namespace BusinessSetupHistory.V1_0R44.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // Uses the same 397 multiply-and-XOR scheme as the computation zone. SizingCurve does
-            // not contribute to the hash.
-            unchecked
-            {
-                int hashCode = Identifier;
-                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
-                return hashCode;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         /// <summary>

@@ -88,19 +88,8 @@ namespace BusinessSetupHistory.V1_0R45.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            unchecked
-            {
-                // Starts from the identifier, then for each double multiplies by 397 and XORs in
-                // its hash, wrapping around under unchecked. SizingCurve takes no part in the
-                // hash.
-                var hashCode = this.Identifier;
-                hashCode = (hashCode * 397) ^ this.ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.GainOffset.GetHashCode();
-                return hashCode;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         /// <summary>

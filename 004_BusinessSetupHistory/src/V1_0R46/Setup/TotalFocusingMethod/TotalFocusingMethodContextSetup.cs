@@ -94,22 +94,8 @@ namespace BusinessSetupHistory.V1_0R46.Setup.TotalFocusingMethod
 
 		public override int GetHashCode()
 		{
-			// unchecked lets the multiplications wrap on overflow instead of throwing when the
-			// project checks arithmetic.
-			unchecked
-			{
-				int hashCode = Identifier;
-				// The running hash is multiplied by 397 before each xor, so the result depends on
-				// field order and swapped values give a different hash. SizingCurve is not mixed
-				// in.
-				hashCode = ( hashCode * 397 ) ^ ScanOffset.GetHashCode();
-				hashCode = ( hashCode * 397 ) ^ IndexOffset.GetHashCode();
-				hashCode = ( hashCode * 397 ) ^ DepthOffsetIntervalMin.GetHashCode();
-				hashCode = ( hashCode * 397 ) ^ DepthOffsetIntervalMax.GetHashCode();
-				hashCode = ( hashCode * 397 ) ^ GainOffset.GetHashCode();
-
-				return hashCode;
-			}
+			// Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+			return Identifier.GetHashCode();
 		}
 		
 		/// <summary>

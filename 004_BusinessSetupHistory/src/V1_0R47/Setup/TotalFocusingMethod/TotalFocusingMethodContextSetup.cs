@@ -61,18 +61,8 @@ namespace BusinessSetupHistory.V1_0R47.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            unchecked
-            {
-                // Each field is folded in by multiplying by 397 and XOR-ing. The unchecked block
-                // lets the multiplication wrap instead of throwing under checked arithmetic.
-                var hashCode = Identifier;
-                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
-                return hashCode;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         #endregion

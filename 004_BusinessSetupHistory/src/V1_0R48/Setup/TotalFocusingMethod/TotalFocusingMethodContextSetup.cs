@@ -87,18 +87,8 @@ namespace BusinessSetupHistory.V1_0R48.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            unchecked
-            {
-                // * binds tighter than ^, so each step is (hash*397) ^ field. SizingCurve is left
-                // out, which a hash may do. Example: Identifier 1 and field hash 2 give 397^2 =
-                // 399.
-                var hashCode = Identifier * 397 ^ ScanOffset.GetHashCode();
-                hashCode = hashCode * 397 ^ IndexOffset.GetHashCode();
-                hashCode = hashCode * 397 ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = hashCode * 397 ^ DepthOffsetIntervalMax.GetHashCode();
-                hashCode = hashCode * 397 ^ GainOffset.GetHashCode();
-                return hashCode;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         /// <summary>

@@ -51,21 +51,11 @@ namespace BusinessSetupHistory.V1_0R5.Setup.TotalFocusingMethod
         }
 
         /// <summary>
-        /// Starts from Identifier and folds in each double by multiplying by 397 and applying XOR.
-        /// The unchecked block lets the product wrap instead of throwing.
+        /// Only Identifier is hashed, since Equals compares the doubles within a tolerance.
         /// </summary>
         public override int GetHashCode()
         {
-            unchecked
-            {
-                var hashCode = Identifier;
-                hashCode = (hashCode*397) ^ ScanOffset.GetHashCode();
-                hashCode = (hashCode*397) ^ IndexOffset.GetHashCode();
-                hashCode = (hashCode*397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode*397) ^ DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode*397) ^ GainOffset.GetHashCode();
-                return hashCode;
-            }
+            return Identifier.GetHashCode();
         }
 
         /// <summary>

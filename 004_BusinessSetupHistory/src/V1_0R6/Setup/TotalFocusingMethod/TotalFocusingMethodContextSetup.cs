@@ -89,21 +89,8 @@ namespace BusinessSetupHistory.V1_0R6.Setup.TotalFocusingMethod
         /// <returns>A hash code for the current <see cref="TotalFocusingMethodContextSetup"/>.</returns>
         public override int GetHashCode()
         {
-            // unchecked makes the products wrap to 32 bits instead of throwing OverflowException
-            // when overflow checking is on.
-            unchecked
-            {
-                // The hash starts from Identifier and folds in each field as hash * 397 ^ field.
-                // Identifier 1 with every double at 0.0 gives 397 to the fifth power, wrapped to
-                // 32 bits. Changing the field order changes the hash values.
-                var hashCode = this.Identifier;
-                hashCode = (hashCode * 397) ^ this.ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.GainOffset.GetHashCode();
-                return hashCode;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         /// <summary>

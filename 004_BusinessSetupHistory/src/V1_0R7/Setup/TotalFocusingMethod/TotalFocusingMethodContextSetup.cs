@@ -98,13 +98,9 @@ namespace BusinessSetupHistory.V1_0R7.Setup.TotalFocusingMethod
         /// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.</returns>
         public override int GetHashCode()
         {
-            // This is a multiply-by-397-and-XOR chain starting from Identifier, in field order.
-            // Products wrap on overflow under the default unchecked arithmetic.
-            return ((((Identifier * 397 ^ ScanOffset.GetHashCode()) * 397 ^
-                      IndexOffset.GetHashCode()) * 397 ^
-                     DepthOffsetIntervalMin.GetHashCode()) * 397 ^
-                    DepthOffsetIntervalMax.GetHashCode()) * 397 ^
-                   GainOffset.GetHashCode();
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            // Setups that are approximately equal therefore always share a hash code.
+            return Identifier.GetHashCode();
         }
 
         /// <summary>

@@ -57,21 +57,11 @@ namespace BusinessSetupHistory.V1_0R8.Setup.TotalFocusingMethod
         }
 
         /// <summary>
-        /// This uses the same scheme as the computation zone: hash * 397 ^ next field hash,
-        /// wrapping on overflow.
+        /// Only Identifier is hashed, since Equals compares the doubles within a tolerance.
         /// </summary>
         public override int GetHashCode()
         {
-            unchecked
-            {
-                int hashCode = Identifier;
-                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
-                return hashCode;
-            }
+            return Identifier.GetHashCode();
         }
 
         public TotalFocusingMethodContextSetup Clone()

@@ -41,19 +41,8 @@ namespace BusinessSetupHistory.V1_0R9.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            unchecked
-            {
-                // Same multiply-by-397 and XOR scheme as the computation zone, starting from
-                // Identifier. For example, Identifier 1 becomes 397 before ScanOffset's hash is
-                // XORed in.
-                var hashCode = Identifier;
-                hashCode = (hashCode * 397) ^ ScanOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffset.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ GainOffset.GetHashCode();
-                return hashCode;
-            }
+            // Only Identifier is hashed, since Equals compares the doubles within a tolerance.
+            return Identifier.GetHashCode();
         }
 
         public TotalFocusingMethodContextSetup Clone()
