@@ -220,8 +220,8 @@ namespace BusinessSetupHistory.V1_0R8.Setup
             // AScanStart and AScanRange are whole numbers and the tolerance is far below one, so
             // in effect they must match exactly. PulseWidth counts only when the pulse width type
             // is not Auto. Both types are already required to be equal at that point, so Auto on
-            // one side means Auto on both. Alarms are compared pairwise only up to the shorter
-            // list's length, so extra alarms on either side do not change the result.
+            // one side means Auto on both. Alarms are compared pairwise in list order, and both
+            // lists must have the same length.
             var result = ID == other.ID &&
                          Comparison.AreApproximatelyEqual(Gain, other.Gain, BusinessSetup.DoublePrecision) &&
                          Comparison.AreApproximatelyEqual(AScanStart, other.AScanStart, BusinessSetup.DoublePrecision) &&
@@ -247,7 +247,7 @@ namespace BusinessSetupHistory.V1_0R8.Setup
                          (PulseWidthType ==PulseWidthType.Auto || Comparison.AreApproximatelyEqual(PulseWidth,other.PulseWidth,BusinessSetup.DoublePrecision))&&
                          AScanSynchronization == other.AScanSynchronization &&
                          Equals(CalibrationState,other.CalibrationState) &&
-                         Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                         Alarms.SequenceEqual(other.Alarms) &&
                          IsAutoNumberOfPoints == other.IsAutoNumberOfPoints;
 
             // ReferenceGain is compared only when both groups have one. Because the flags already
