@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R8.Setup.Enums;
 
@@ -74,7 +75,9 @@ namespace BusinessSetupHistory.V1_0R8.Setup
                 SumGainMode == other.SumGainMode &&
                 (SumGainMode == SumGainMode.Auto ||
                  Comparison.AreApproximatelyEqual(SumGain, other.SumGain, BusinessSetup.DoublePrecision)) &&
-                Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, BusinessSetup.DoublePrecision))
+                Comparison.AreApproximatelyEqual(SkewAngle, other.SkewAngle, BusinessSetup.DoublePrecision) &&
+                (GateSetups == other.GateSetups ||
+                 (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups))))
             {
                 // The static Equals treats two missing curves as equal and a curve missing on only
                 // one side as unequal.
