@@ -125,7 +125,7 @@ namespace BusinessSetupHistory.V1_0R9.Setup
                           (PulseWidthType == PulseWidthType.Auto || Comparison.AreApproximatelyEqual(PulseWidth, other.PulseWidth, BusinessSetup.DoublePrecision)) &&
                           AScanSynchronization == other.AScanSynchronization &&
                           object.Equals(CalibrationState, other.CalibrationState) &&
-                          Alarms.Take(other.Alarms.Count).SequenceEqual(other.Alarms.Take(Alarms.Count)) &&
+                          Alarms.SequenceEqual(other.Alarms) &&
                           IsAutoNumberOfPoints == other.IsAutoNumberOfPoints;
 
             // HasAReferenceGain must already match, so ReferenceGain counts only when both sides
