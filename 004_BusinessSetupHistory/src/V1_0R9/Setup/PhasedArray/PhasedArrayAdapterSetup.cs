@@ -17,9 +17,9 @@ namespace BusinessSetupHistory.V1_0R9.Setup.PhasedArray
                 return false;
             if (ReferenceEquals(this, other))
                 return true;
-            // Model must be non-null, because its Equals is called on it directly. The connector
+            // Model may be null, because it is compared through string.Equals. The connector
             // lists are compared through IsContentEqual.
-            return Model.Equals(other.Model) && 
+            return string.Equals(Model, other.Model) && 
                    Comparison.IsContentEqual(PhasedArrayConnectorSetups, other.PhasedArrayConnectorSetups) &&
                    Comparison.IsContentEqual(ConventionalConnectorSetups,other.ConventionalConnectorSetups);
         }
