@@ -34,17 +34,18 @@ namespace BusinessSetupHistory.V1_0R9.Setup.PhasedArray
                 return true;
             }
 
-            // Model and Serie are called through, so they must not be null. SerialNumber and
-            // Housing may be null on both sides. DateTime.Equals compares ticks only and ignores
-            // Kind. Elements must match in order.
-            return Model.Equals(other.Model)
-                   && Serie.Equals(other.Serie)
+            // Model, Serie and Elements may be null on either side; two nulls count as equal.
+            // SerialNumber and Housing may be null on both sides. DateTime.Equals compares ticks
+            // only and ignores Kind. Elements compare in order.
+            return string.Equals(Model, other.Model)
+                   && string.Equals(Serie, other.Serie)
                    && Equals(SerialNumber, other.SerialNumber)
                    && ProgrammationDate.Equals(other.ProgrammationDate)
                    && Comparison.AreApproximatelyEqual(Frequency, other.Frequency)
                    && Equals(PrimaryAxis, other.PrimaryAxis)
                    && Equals(SecondaryAxis, other.SecondaryAxis)
-                   && Elements.SequenceEqual(other.Elements)
+                   && (ReferenceEquals(Elements, other.Elements)
+                       || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements)))
                    && Comparison.AreApproximatelyEqual(Elevation, other.Elevation)
                    && string.Equals(Housing, other.Housing);
         }
