@@ -51,8 +51,7 @@ namespace BusinessSetupHistory.V1_0R11.Setup.TotalFocusingMethod
             }
             
             // All the lists except SoundVelocities must be non-null on both sides, since
-            // SequenceEqual throws on null. ScattererAngle and IsScattererDirectional do not take
-            // part in equality.
+            // SequenceEqual throws on null.
             var isEqual = Identifier == other.Identifier &&
                           Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
                           Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
@@ -67,7 +66,9 @@ namespace BusinessSetupHistory.V1_0R11.Setup.TotalFocusingMethod
                           InspectionTechnique == other.InspectionTechnique &&
                           Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                           HasAReferenceGain == other.HasAReferenceGain &&
-                          AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                          AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                          Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                          IsScattererDirectional == other.IsScattererDirectional;
 
             // ReferenceGain only counts when both sides have one, and HasAReferenceGain must
             // already match. Two groups without a reference gain are equal whatever ReferenceGain

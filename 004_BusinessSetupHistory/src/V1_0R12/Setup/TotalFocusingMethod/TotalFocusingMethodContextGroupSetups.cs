@@ -134,7 +134,9 @@ namespace BusinessSetupHistory.V1_0R12.Setup.TotalFocusingMethod
                          && InspectionTechnique == other.InspectionTechnique
                          && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                          && HasAReferenceGain == other.HasAReferenceGain
-                         && AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                         && AreSameVelocities(SoundVelocities, other.SoundVelocities)
+                         && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
+                         && IsScattererDirectional == other.IsScattererDirectional;
 
             // ReferenceGain only counts when both sides have one, and then it uses the tighter
             // 1e-14 tolerance. If only one side has it, HasAReferenceGain already made the result

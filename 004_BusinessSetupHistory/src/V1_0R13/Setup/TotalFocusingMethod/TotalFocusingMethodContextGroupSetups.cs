@@ -99,8 +99,8 @@ namespace BusinessSetupHistory.V1_0R13.Setup.TotalFocusingMethod
         public bool IsScattererDirectional;
 
         /// <summary>
-        /// Two groups are equal when every listed field matches; ScattererAngle,
-        /// IsScattererDirectional and, when either side lacks one, ReferenceGain take no part.
+        /// Two groups are equal when every listed field matches; when either side lacks one,
+        /// ReferenceGain takes no part.
         /// Lists are compared in order, and a null list on this side makes SequenceEqual throw
         /// ArgumentNullException.
         /// </summary>
@@ -132,7 +132,9 @@ namespace BusinessSetupHistory.V1_0R13.Setup.TotalFocusingMethod
                 InspectionTechnique == other.InspectionTechnique &&
                 Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                 HasAReferenceGain == other.HasAReferenceGain &&
-                AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                IsScattererDirectional == other.IsScattererDirectional;
 
             // ReferenceGain counts only when both groups carry one. Since HasAReferenceGain must
             // already match, two groups without a reference gain are equal whatever ReferenceGain

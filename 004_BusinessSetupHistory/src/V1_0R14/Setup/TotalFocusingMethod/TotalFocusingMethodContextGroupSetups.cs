@@ -66,7 +66,9 @@ namespace BusinessSetupHistory.V1_0R14.Setup.TotalFocusingMethod
                     InspectionTechnique == other.InspectionTechnique &&
                     Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                     HasAReferenceGain == other.HasAReferenceGain &&
-                    AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                    AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                    Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                    IsScattererDirectional == other.IsScattererDirectional;
 
             // ReferenceGain counts only when both sides have one. Because the flags already must
             // match, a leftover ReferenceGain with the flag off is ignored.

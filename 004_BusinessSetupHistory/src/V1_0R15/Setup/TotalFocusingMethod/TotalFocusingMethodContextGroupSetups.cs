@@ -41,8 +41,7 @@ namespace BusinessSetupHistory.V1_0R15.Setup.TotalFocusingMethod
         /// <returns>true if equal, false otherwise</returns>
         public bool Equals(TotalFocusingMethodContextGroupSetups other)
         {
-            // Equality is by value over every field except ScattererAngle and
-            // IsScattererDirectional, which take no part in it.
+            // Equality is by value over every field.
             if (other == null)
                 return false;
             if (ReferenceEquals(this, other))
@@ -63,7 +62,9 @@ namespace BusinessSetupHistory.V1_0R15.Setup.TotalFocusingMethod
                                && InspectionTechnique == other.InspectionTechnique
                                && Comparison.AreApproximatelyEqual(Gain,other.Gain)
                                && HasAReferenceGain == other.HasAReferenceGain
-                               && AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                               && AreSameVelocities(SoundVelocities, other.SoundVelocities)
+                               && Comparison.AreApproximatelyEqual(ScattererAngle,other.ScattererAngle)
+                               && IsScattererDirectional == other.IsScattererDirectional;
 
             // HasAReferenceGain must already match above, so ReferenceGain is only checked when
             // both sides carry one. When neither does, their leftover ReferenceGain values are

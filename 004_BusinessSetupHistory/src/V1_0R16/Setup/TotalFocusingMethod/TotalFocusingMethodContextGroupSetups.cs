@@ -38,8 +38,7 @@ namespace BusinessSetupHistory.V1_0R16.Setup.TotalFocusingMethod {
             }
 
             // All lists except SoundVelocities must not be null, and they are compared in order.
-            // ScattererAngle, IsScattererDirectional and ReferenceGain take no part in this
-            // expression.
+            // ReferenceGain takes no part in this expression.
             var result = Identifier == other.Identifier &&
                          Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
                          ContextSetups.SequenceEqual(other.ContextSetups) &&
@@ -53,7 +52,9 @@ namespace BusinessSetupHistory.V1_0R16.Setup.TotalFocusingMethod {
                          InspectionTechnique == other.InspectionTechnique &&
                          Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                          HasAReferenceGain == other.HasAReferenceGain &&
-                         AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                         AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                         Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                         IsScattererDirectional == other.IsScattererDirectional;
 
             // ReferenceGain counts only when both groups have one. HasAReferenceGain must already
             // match, so two groups without a reference gain compare equal whatever ReferenceGain

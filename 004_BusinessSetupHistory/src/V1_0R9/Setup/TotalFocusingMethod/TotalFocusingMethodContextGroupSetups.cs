@@ -52,7 +52,9 @@ namespace BusinessSetupHistory.V1_0R9.Setup.TotalFocusingMethod
                           InspectionTechnique == other.InspectionTechnique &&
                           Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                           HasAReferenceGain == other.HasAReferenceGain &&
-                          AreSameVelocities(SoundVelocities, other.SoundVelocities);
+                          AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
+                          Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
+                          IsScattererDirectional == other.IsScattererDirectional;
             // ReferenceGain counts only when both sides have one. Since HasAReferenceGain must
             // already match, a value left in an unused ReferenceGain is ignored.
             if (HasAReferenceGain && other.HasAReferenceGain)
