@@ -13,7 +13,7 @@ namespace Minoza.DataComponent.ProcessConfiguration
     public class EncoderPlacementConfiguration : ClearableBase, IConfiguration<EncoderPlacementConfiguration>
     {
         private readonly ThreadIdWatcher _watcher = new ThreadIdWatcher();
-        private readonly List<EncoderDefinition> _encoderDefinitions;
+        private List<EncoderDefinition> _encoderDefinitions;
         public IRawCycleFile RawCycleFile { get; set; }
         public bool FileOptionDisableSave { get; set; }
         public bool ActivateOverlapSupport { get; set; } = true;
@@ -53,7 +53,9 @@ namespace Minoza.DataComponent.ProcessConfiguration
         public EncoderPlacementConfiguration Clone()
         {
             ValidateThread();
-            return this.MemberwiseClone() as EncoderPlacementConfiguration;
+            var clone = this.MemberwiseClone() as EncoderPlacementConfiguration;
+            clone._encoderDefinitions = new List<EncoderDefinition>( _encoderDefinitions );
+            return clone;
         }
         public void Validate()
         {

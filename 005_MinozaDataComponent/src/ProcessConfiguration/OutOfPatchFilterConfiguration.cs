@@ -14,7 +14,7 @@ namespace Minoza.DataComponent.ProcessConfiguration
     {
         private readonly ThreadIdWatcher _watcher = new ThreadIdWatcher();
         private readonly object _lock = new object();
-        private readonly List<EncoderDefinition> _encoderDefinitions;
+        private List<EncoderDefinition> _encoderDefinitions;
 
         private readonly SharedAction<Position,Position> _patchSizeChangedAction = new SharedAction<Position,Position>();
         private readonly SharedCloneable<Position> _minimumPosition;
@@ -95,8 +95,8 @@ namespace Minoza.DataComponent.ProcessConfiguration
                     {
                         throw new ArgumentNullException(nameof(value));
                     }
-                    // Clear then AddRange keeps the same list instance, which a shallow Clone
-                    // shares, so both copies see the new definitions.
+                    // Clear then AddRange keeps the same list instance; Clone gives the copy its
+                    // own list, so the other copy keeps its definitions.
                     _encoderDefinitions.Clear();
                     _encoderDefinitions.AddRange( value );
                 }
@@ -154,13 +154,15 @@ namespace Minoza.DataComponent.ProcessConfiguration
         }
 
         /// <summary>
-        /// MemberwiseClone is shallow: the clone shares the lock, the watcher, the encoder list,
-        /// the shared positions and the subscriber action with the original.
+        /// MemberwiseClone is shallow: the clone shares the lock, the watcher, the shared
+        /// positions and the subscriber action with the original, but gets its own encoder list.
         /// </summary>
         public OutOfPatchFilterConfiguration Clone()
         {
             ValidateThread();
-            return this.MemberwiseClone() as OutOfPatchFilterConfiguration;
+            var clone = this.MemberwiseClone() as OutOfPatchFilterConfiguration;
+            clone._encoderDefinitions = new List<EncoderDefinition>( _encoderDefinitions );
+            return clone;
         }
         public ISerializableDescription GetDescription()
         {
