@@ -18,7 +18,7 @@ namespace Minoza.DataComponent.ProcessConfiguration
         private readonly object _lock;
         private PatchSize _patchSize;
         private Position _manualPatchPosition;
-        private readonly List<EncoderDefinition> _encoderDefinitions;
+        private List<EncoderDefinition> _encoderDefinitions;
 
         private EncoderSimulationType _iterationType;
 
@@ -130,9 +130,11 @@ namespace Minoza.DataComponent.ProcessConfiguration
             lock (_lock)
             {
                 ValidateThread();
-                // Shallow copy: the clone shares _lock, the encoder list and the callbacks with
-                // the original, so changes through either one affect both.
-                return MemberwiseClone() as EncoderSimulatorConfiguration;
+                // Shallow copy: the clone shares _lock and the callbacks with the original, but
+                // gets its own encoder list.
+                var clone = MemberwiseClone() as EncoderSimulatorConfiguration;
+                clone._encoderDefinitions = new List<EncoderDefinition>(_encoderDefinitions);
+                return clone;
             }
         }
 
