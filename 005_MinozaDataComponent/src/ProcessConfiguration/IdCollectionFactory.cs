@@ -79,11 +79,15 @@ namespace Minoza.DataComponent.ProcessConfiguration
                 throw new ArgumentException($"Invalid range.");
             }
 
-            // The loop condition uses <=, so a range ending at uint.MaxValue wraps i to zero and
-            // never ends. Ranges as long as 0..1_000_000 also add that many entries one at a time.
+            // The loop leaves once i reaches to, so a range ending at uint.MaxValue ends there
+            // too. Ranges as long as 0..1_000_000 also add that many entries one at a time.
             for (uint i = from; i <= to; i++)
             {
                 _ids.Add(i);
+                if (i == to)
+                {
+                    break;
+                }
             }
         }
 
