@@ -169,8 +169,13 @@ namespace Minoza.DataComponent.ProcessConfiguration
         public ISerializableDescription GetDescription()
         {
             string description = "SwappableIdCollection";
+            string[] idStrings;
+            lock (_lock)
+            {
+                idStrings = _ids.Select(_id => _id.ToString()).ToArray();
+            }
             var primitives = new Dictionary<string, IReadOnlyCollection<String>>(){
-                { "_ids", _ids.Select(_id => _id.ToString()).ToArray() }
+                { "_ids", idStrings }
             };
 
             return new SerializableDescription(description, primitives);
