@@ -12,7 +12,7 @@ namespace Minoza.DataLayerToolbox.Extension
         /// </summary>
         public static TResult WaitFor<TResult>(this Task<TResult> task, TimeSpan timeout, string errorMessage)
         {
-            bool taskCompleted = task.Wait(timeout);
+            bool taskCompleted = Task.WaitAny(new Task[] { task }, timeout) == 0;
             if (!taskCompleted)
             {
                 throw new Exception(errorMessage);
@@ -23,7 +23,7 @@ namespace Minoza.DataLayerToolbox.Extension
 
         public static void WaitFor(this Task task, TimeSpan timeout, string errorMessage)
         {
-            bool taskCompleted = task.Wait(timeout);
+            bool taskCompleted = Task.WaitAny(new Task[] { task }, timeout) == 0;
             if (!taskCompleted)
             {
                 throw new Exception(errorMessage);
