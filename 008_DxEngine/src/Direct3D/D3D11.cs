@@ -128,10 +128,12 @@ namespace DxEngine.Direct3D
                 if (handle.IsDisposed)
                     return;
 
-                var resource = handle.QueryInterface<Resource>();
-                // Rendering goes straight into the caller's surface, opened through its shared
-                // handle, not into a private texture.
-                Disposer(ref _renderTarget, _d3DDevice.OpenSharedResource<Texture2D>(resource.SharedHandle));
+                using (var resource = handle.QueryInterface<Resource>())
+                {
+                    // Rendering goes straight into the caller's surface, opened through its shared
+                    // handle, not into a private texture.
+                    Disposer(ref _renderTarget, _d3DDevice.OpenSharedResource<Texture2D>(resource.SharedHandle));
+                }
                 Disposer(ref _renderTargetView, new RenderTargetView(_d3DDevice, _renderTarget, renderTargetViewDesc));
                 Disposer(ref _depthStencil, TextureLoader.CreateTexture2D(_d3DDevice, width, height, BindFlags.DepthStencil, Format.D24_UNorm_S8_UInt, ResourceOptionFlags.Shared));
                 Disposer(ref _depthStencilView, new DepthStencilView(_d3DDevice, _depthStencil));
