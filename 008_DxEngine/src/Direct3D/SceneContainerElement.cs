@@ -142,6 +142,9 @@ namespace DxEngine.Direct3D
         {
             base.ArrangeOverride(finalSize);
 
+            if (Child != null)
+                Child.Arrange(new Rect(0, 0, finalSize.Width, finalSize.Height));
+
             var rendererElement = _rendererElement;
             if (rendererElement != null)
             {
@@ -158,6 +161,9 @@ namespace DxEngine.Direct3D
 
         protected override Size MeasureOverride(Size availableSize)
         {
+            if (Child != null)
+                Child.Measure(availableSize);
+
             var width = (int)Math.Ceiling(availableSize.Width);
             var height = (int)Math.Ceiling(availableSize.Height);
             // unconstrained measure
@@ -343,6 +349,8 @@ namespace DxEngine.Direct3D
             // presentation source and lets the thread exit.
             rendererElement.Dispatcher.InvokeShutdown();
             rendererElement.Dispose();
+            _rendererElement = null;
+            _hostVisual = null;
         }
 
         private readonly AutoResetEvent _resetEvent = new AutoResetEvent(false);
@@ -375,7 +383,7 @@ namespace DxEngine.Direct3D
                 // Signalled only after _rendererElement is set, so the waiting caller sees it. The
                 // root visual is attached afterwards on this thread.
                 _resetEvent.Set();
-                source.RootVisual = _rendererElement;
+                source.RootVisual = rendererElement;
 
                 // Pumps this thread's messages until InvokeShutdown is called.
                 Dispatcher.Run();
