@@ -28,9 +28,9 @@ namespace DxEngine.Direct3D {
             // texture is built, since decoding uses CacheOnLoad.
             using (FileStream file = new FileStream(fileName, FileMode.Open)) {
                 var fileprocessor = GetWicDecoderIdFromFileName(fileName);
-                var tex2D = LoadFromFile(device, file, fileprocessor);
-
-                return CreateResourceFromTexture(device, tex2D);
+                using (var tex2D = LoadFromFile(device, file, fileprocessor)) {
+                    return CreateResourceFromTexture(device, tex2D);
+                }
             }
         }
 
@@ -48,7 +48,9 @@ namespace DxEngine.Direct3D {
         }
 
         public static Texture2D LoadFromFile(Device1 device, FileStream file, System.Guid fileType) {
-            return CreateTex2DFromBitmap(device, LoadBitmap(file, fileType));
+            using (var bitmap = LoadBitmap(file, fileType)) {
+                return CreateTex2DFromBitmap(device, bitmap);
+            }
         }
 
         public static SharpDX.WIC.BitmapSource LoadBitmap(FileStream file, System.Guid fileType) {
