@@ -285,15 +285,16 @@ namespace Minoza.SetupHistoryConverter
 
         /// <summary>
         /// Picks the step with the lowest ToVersion that starts at or after fromVersion and ends at
-        /// or before toVersion, so chained steps run in ascending order; null when none fits.
+        /// or before toVersion, so chained steps run in ascending order; null when none fits. The
+        /// step just run is skipped.
         /// </summary>
-        private static Converter GetNextConverter(ConvertersByDestinationVersion converters, uint fromVersion, uint toVersion)
+        private static Converter GetNextConverter(ConvertersByDestinationVersion converters, uint fromVersion, uint toVersion, Converter previousConverter)
         {
             Converter converter = null;
             uint currentDelta = CurrentVersion;
             foreach (var c in converters.Values)
             {
-                if (c.ToVersion <= toVersion && c.FromVersion >= fromVersion && c.ToVersion < currentDelta)
+                if (c != previousConverter && c.ToVersion <= toVersion && c.FromVersion >= fromVersion && c.ToVersion < currentDelta)
                 {
                     currentDelta = c.ToVersion;
                     converter = c;
@@ -343,8 +344,8 @@ namespace Minoza.SetupHistoryConverter
             uint toVersion = ReflectionConverter.CurrentVersion;
             TryParseVersion(toType, ref toVersion);
 
-            Converter converter;
-            while ((converter = GetNextConverter(converters, fromVersion, toVersion)) != null)
+            Converter converter = null;
+            while ((converter = GetNextConverter(converters, fromVersion, toVersion, converter)) != null)
             {
                 // When a step starts at a later version than the current data, the data is first
                 // copied by reflection into the step's input type to close the gap.
@@ -362,8 +363,8 @@ namespace Minoza.SetupHistoryConverter
                     return Convert(fromValueType, toValueType, fromValue, convertersByTypeName);
                 }) });
 
-                // Moving fromVersion to the step's ToVersion keeps the next search from choosing
-                // this step again, which ends the loop.
+                // Moving fromVersion to the step's ToVersion, and skipping the step just run, keeps
+                // the next search from choosing this step again, which ends the loop.
                 fromVersion = converter.ToVersion;
                 fromType = converter.ToType;
             }
