@@ -300,7 +300,24 @@ namespace ModelSetupHistory.V1_0R11.Setup
 				&& GridColor == other.GridColor;
 		}
 		public override bool Equals(object other) { return this.Equals(other as AscanSetup); }
-		public override int GetHashCode() { return base.GetHashCode(); }
+		public override int GetHashCode()
+		{
+			unchecked
+			{
+				int hash = 17;
+				hash = hash * 23 + Appearance.GetHashCode();
+				hash = hash * 23 + ShowReadings.GetHashCode();
+				hash = hash * 23 + ShowEnvelope.GetHashCode();
+				hash = hash * 23 + ShowSizingCurves.GetHashCode();
+				hash = hash * 23 + ShowTcgGainCurve.GetHashCode();
+				hash = hash * 23 + ShowReferenceAmplitude.GetHashCode();
+				hash = hash * 23 + ShowGrid.GetHashCode();
+				hash = hash * 23 + UltrasoundCellQuantity.GetHashCode();
+				hash = hash * 23 + AmplitudeCellQuantity.GetHashCode();
+				hash = hash * 23 + GridColor.GetHashCode();
+				return hash;
+			}
+		}
 		#endregion IEquatable<AscanSetup>
 
 		public AscanSetup Clone()

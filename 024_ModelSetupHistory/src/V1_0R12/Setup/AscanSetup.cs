@@ -55,8 +55,7 @@ namespace ModelSetupHistory.V1_0R12.Setup
 
         public override int GetHashCode()
         {
-            // ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
-            return base.GetHashCode();
+            return unchecked((((((((((Appearance.GetHashCode() * 397) ^ ShowReadings.GetHashCode()) * 397 ^ ShowEnvelope.GetHashCode()) * 397 ^ ShowSizingCurves.GetHashCode()) * 397 ^ ShowTcgGainCurve.GetHashCode()) * 397 ^ ShowReferenceAmplitude.GetHashCode()) * 397 ^ ShowGrid.GetHashCode()) * 397 ^ UltrasoundCellQuantity.GetHashCode()) * 397 ^ AmplitudeCellQuantity.GetHashCode()) * 397 ^ GridColor.GetHashCode());
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace ModelSetupHistory.V1_0R16.Setup
         {
             unchecked
             {
-                return base.GetHashCode();
+                return (((((((((Appearance.GetHashCode() * 397) ^ ShowReadings.GetHashCode()) * 397 ^ ShowEnvelope.GetHashCode()) * 397 ^ ShowSizingCurves.GetHashCode()) * 397 ^ ShowTcgGainCurve.GetHashCode()) * 397 ^ ShowReferenceAmplitude.GetHashCode()) * 397 ^ ShowGrid.GetHashCode()) * 397 ^ UltrasoundCellQuantity.GetHashCode()) * 397 ^ AmplitudeCellQuantity.GetHashCode()) * 397 ^ GridColor.GetHashCode();
             }
         }
 

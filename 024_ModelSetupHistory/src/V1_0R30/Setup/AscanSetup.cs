@@ -41,7 +41,22 @@ namespace ModelSetupHistory.V1_0R30.Setup
 
         public override bool Equals(object other) => Equals(other as AscanSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 23 + Appearance.GetHashCode();
+                hash = hash * 23 + ShowReadings.GetHashCode();
+                hash = hash * 23 + ShowEnvelope.GetHashCode();
+                hash = hash * 23 + ShowReferenceAmplitude.GetHashCode();
+                hash = hash * 23 + ShowGrid.GetHashCode();
+                hash = hash * 23 + UltrasoundCellQuantity.GetHashCode();
+                hash = hash * 23 + AmplitudeCellQuantity.GetHashCode();
+                hash = hash * 23 + GridColor.GetHashCode();
+                return hash;
+            }
+        }
 
         public AscanSetup Clone() => new AscanSetup
         {

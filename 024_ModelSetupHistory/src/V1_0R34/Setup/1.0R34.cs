@@ -91,7 +91,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
 				&& GridColor == other.GridColor;
 		}
 		public override bool Equals(object other) { return Equals(other as ModelSetupHistory.V1_0R34.Setup.AscanSetup); }
-		public override int GetHashCode() { return base.GetHashCode(); }
+		public override int GetHashCode() { return unchecked((((((((Appearance.GetHashCode() * 397) ^ ShowReadings.GetHashCode()) * 397 ^ ShowEnvelope.GetHashCode()) * 397 ^ ShowReferenceAmplitude.GetHashCode()) * 397 ^ ShowGrid.GetHashCode()) * 397 ^ UltrasoundCellQuantity.GetHashCode()) * 397 ^ AmplitudeCellQuantity.GetHashCode()) * 397 ^ GridColor.GetHashCode()); }
 		public ModelSetupHistory.V1_0R34.Setup.AscanSetup Clone()
 		{
 			return new ModelSetupHistory.V1_0R34.Setup.AscanSetup

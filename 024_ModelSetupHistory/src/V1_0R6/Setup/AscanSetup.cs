@@ -48,7 +48,21 @@ namespace ModelSetupHistory.V1_0R6.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 23 + Appearance.GetHashCode();
+                hash = hash * 23 + ShowReadings.GetHashCode();
+                hash = hash * 23 + ShowEnvelope.GetHashCode();
+                hash = hash * 23 + ShowSizingCurves.GetHashCode();
+                hash = hash * 23 + ShowTcgGainCurve.GetHashCode();
+                hash = hash * 23 + ShowReferenceAmplitude.GetHashCode();
+                hash = hash * 23 + ShowGrid.GetHashCode();
+                hash = hash * 23 + UltrasoundCellQuantity.GetHashCode();
+                hash = hash * 23 + AmplitudeCellQuantity.GetHashCode();
+                hash = hash * 23 + GridColor.GetHashCode();
+                return hash;
+            }
         }
 
         #endregion Operators
