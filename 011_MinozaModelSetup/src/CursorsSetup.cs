@@ -37,7 +37,13 @@ namespace Minoza.Model.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = MovingMode.GetHashCode();
+                hash = (hash * 397) ^ ShowCursor.GetHashCode();
+                hash = (hash * 397) ^ ShowCursorValues.GetHashCode();
+                return hash;
+            }
         }
 
         /// <summary>

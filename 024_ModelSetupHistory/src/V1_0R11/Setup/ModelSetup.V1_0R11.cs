@@ -357,7 +357,17 @@ namespace ModelSetupHistory.V1_0R11.Setup
 				   && ShowCursorValues == other.ShowCursorValues;
 		}
 		public override bool Equals(object other) { return this.Equals(other as CursorsSetup); }
-		public override int GetHashCode() { return base.GetHashCode(); }
+		public override int GetHashCode()
+		{
+			unchecked
+			{
+				int hash = 17;
+				hash = hash * 23 + MovingMode.GetHashCode();
+				hash = hash * 23 + ShowCursor.GetHashCode();
+				hash = hash * 23 + ShowCursorValues.GetHashCode();
+				return hash;
+			}
+		}
 		#endregion IEquatable<CursorsSetup>
 
 		public CursorsSetup Clone()

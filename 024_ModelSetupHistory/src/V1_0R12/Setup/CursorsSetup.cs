@@ -39,7 +39,7 @@ namespace ModelSetupHistory.V1_0R12.Setup
         public override int GetHashCode()
         {
             // ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
-            return base.GetHashCode();
+            return unchecked(((MovingMode.GetHashCode() * 397) ^ ShowCursor.GetHashCode()) * 397 ^ ShowCursorValues.GetHashCode());
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace ModelSetupHistory.V1_0R16.Setup
         {
             unchecked
             {
-                return base.GetHashCode();
+                return ((MovingMode.GetHashCode() * 397) ^ ShowCursor.GetHashCode()) * 397 ^ ShowCursorValues.GetHashCode();
             }
         }
 

@@ -34,7 +34,17 @@ namespace ModelSetupHistory.V1_0R17.Setup {
         /// </summary>
         public override bool Equals(object other) => Equals(other as CursorsSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 23 + MovingMode.GetHashCode();
+                hash = hash * 23 + ShowCursor.GetHashCode();
+                hash = hash * 23 + ShowCursorValues.GetHashCode();
+                return hash;
+            }
+        }
 
         ///<summary>Clone cursor setup</summary>
         public CursorsSetup Clone()

@@ -42,7 +42,14 @@ namespace ModelSetupHistory.V1_0R18.Setup
 
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+        unchecked
+        {
+            int hash = 17;
+            hash = hash * 23 + MovingMode.GetHashCode();
+            hash = hash * 23 + ShowCursor.GetHashCode();
+            hash = hash * 23 + ShowCursorValues.GetHashCode();
+            return hash;
+        }
     }
 
     #region Clone

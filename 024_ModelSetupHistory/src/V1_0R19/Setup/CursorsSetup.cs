@@ -30,9 +30,16 @@ namespace ModelSetupHistory.V1_0R19.Setup
         }
 
         public override int GetHashCode()
-		{
-			return base.GetHashCode();
-		}
+        {
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 23 + MovingMode.GetHashCode();
+                hash = hash * 23 + ShowCursor.GetHashCode();
+                hash = hash * 23 + ShowCursorValues.GetHashCode();
+                return hash;
+            }
+        }
 
         public CursorsSetup Clone()
 		{

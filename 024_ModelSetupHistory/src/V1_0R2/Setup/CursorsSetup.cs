@@ -78,7 +78,14 @@ namespace ModelSetupHistory.V1_0R2.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 23 + MovingMode.GetHashCode();
+                hash = hash * 23 + ShowCursor.GetHashCode();
+                hash = hash * 23 + ShowCursorValues.GetHashCode();
+                return hash;
+            }
         }
 
         /// <summary>

@@ -192,7 +192,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
 				&& ShowCursorValues == other.ShowCursorValues;
 		}
 		public override bool Equals(object other) { return Equals(other as ModelSetupHistory.V1_0R34.Setup.CursorsSetup); }
-		public override int GetHashCode() { return base.GetHashCode(); }
+		public override int GetHashCode() { return unchecked(((MovingMode.GetHashCode() * 397) ^ ShowCursor.GetHashCode()) * 397 ^ ShowCursorValues.GetHashCode()); }
 		public ModelSetupHistory.V1_0R34.Setup.CursorsSetup Clone()
 		{
 			return new ModelSetupHistory.V1_0R34.Setup.CursorsSetup
