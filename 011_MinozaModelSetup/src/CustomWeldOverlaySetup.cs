@@ -146,16 +146,11 @@ namespace Minoza.Model.Setup
             }
 
             // Reached only when every field has the same null-or-set state on both sides.
-            return FirstPoint == null
-                       ? SecondPoint == null
-                             ? Center == null
-                                   ? !Radius.HasValue
-                                         ? !IsCircle.HasValue ||
-                                           (IsCircle == other.IsCircle)
-                                         : Comparison.AreApproximatelyEqual(Radius, other.Radius)
-                                   : Center.Equals(other.Center)
-                             : SecondPoint.Equals(other.SecondPoint)
-                       : FirstPoint.Equals(other.FirstPoint);
+            return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
+                   (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
+                   (Center == null || Center.Equals(other.Center)) &&
+                   (!Radius.HasValue || Comparison.AreApproximatelyEqual(Radius, other.Radius)) &&
+                   (!IsCircle.HasValue || (IsCircle == other.IsCircle));
         }
 
         public SetupPoint FirstPoint;
@@ -221,7 +216,7 @@ namespace Minoza.Model.Setup
             {
                 var hashCode = Width.GetHashCode() * 397;
                 hashCode = hashCode ^ Thickness.GetHashCode();
-                hashCode = hashCode ^ (Segments != null ? Segments.GetHashCode() : 0);
+                hashCode = hashCode ^ (Segments != null ? Segments.Length : 0);
                 hashCode = hashCode ^ (LocalScale != null ? LocalScale.GetHashCode() : 0);
                 hashCode = hashCode ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
                 hashCode = hashCode ^ (Translation != null ? Translation.GetHashCode() : 0);

@@ -111,6 +111,14 @@ namespace MinozaModelImplementation.Tests
                 var apex = Assert.Single(arc.CalculateIntersection(new LineSegment(new Point(0, 0, -100), new Point(0, 0, 100))).IntersectionPoints);
                 Assert.Equal(0.0, apex.Z, 6);
                 Assert.Equal(25.0, specimen.CustomWeldOverlay.Segments[0].FirstPoint.Z, 6);
+                // The right line's bottom end moved from (10, 0) to (8, 0) mm, its top end and the
+                // outline's extent kept: the overlay saved before differs from the one now.
+                var before = specimen.ExtractSetup();
+                var moved = Profile(1, new string[0]);
+                moved[System.Array.LastIndexOf(moved, "11") + 1] = "8";
+                File.WriteAllLines(path, moved);
+                Assert.Equal(DxfResult.ResultType.Ok, specimen.CustomWeldOverlay.TryBuildFromDxfFile(path).Result);
+                Assert.False(before.Equals(specimen.ExtractSetup()));
                 // An arc about (10, 10) of radius 10 from 300 to 60 degrees beside a line from (0, 0)
                 // to (0, 20): counter-clockwise it spans 120 degrees, 10 x 2 pi / 3 = 20.944 mm, and
                 // passes 0 degrees, so at its centre's depth (10) it lies 10 mm right of it (Y = 10).

@@ -60,10 +60,8 @@ namespace ModelSetupHistory.V1_0R22.Setup
                 int hashCode = Width.GetHashCode();
                 hashCode = (hashCode * 397) ^ Thickness.GetHashCode();
                 hashCode = hashCode ^ DuplicateScanSkip.GetHashCode();
-                hashCode = hashCode ^ (Segments != null ? Segments.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalScale != null ? LocalScale.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
-                hashCode = hashCode ^ (Translation != null ? Translation.GetHashCode() : 0);
+                hashCode = hashCode ^ (Segments != null ? Segments.Length : 0);
+                // The vectors have no value hash of their own, so they are left out.
                 hashCode = hashCode ^ Scale.GetHashCode();
                 hashCode = hashCode ^ Rotation.GetHashCode();
                 return hashCode;

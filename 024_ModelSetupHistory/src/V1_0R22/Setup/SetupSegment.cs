@@ -67,24 +67,11 @@ namespace ModelSetupHistory.V1_0R22.Setup
             if (FirstPoint == null && SecondPoint == null && Center == null && Radius == null && IsCircle == null)
                 return true;
 
-            if (FirstPoint != null)
-                return FirstPoint.Equals(other.FirstPoint);
-
-            if (SecondPoint != null)
-                return SecondPoint.Equals(other.SecondPoint);
-
-            if (Center != null)
-                return Center.Equals(other.Center);
-
-
-            if (Radius != null)
-                return Radius == other.Radius;
-
-
-            if (IsCircle != null)
-                return IsCircle == other.IsCircle;
-
-            return false;
+            return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
+                   (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
+                   (Center == null || Center.Equals(other.Center)) &&
+                   (Radius == null || Radius == other.Radius) &&
+                   (IsCircle == null || IsCircle == other.IsCircle);
         }
     }
 }

@@ -241,14 +241,12 @@ namespace ModelSetupHistory.V1_0R24.Setup
         {
             unchecked
             {
-                // A null Segments array or null vector adds 0 to the hash. Only Thickness is mixed
+                // A null Segments array adds 0 to the hash. Only Thickness is mixed
                 // in with the 397 multiplier; the later terms are plain xor.
                 int hashCode = Width.GetHashCode();
                 hashCode = (hashCode * 397) ^ Thickness.GetHashCode();
-                hashCode = hashCode ^ (Segments != null ? Segments.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalScale != null ? LocalScale.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
-                hashCode = hashCode ^ (Translation != null ? Translation.GetHashCode() : 0);
+                hashCode = hashCode ^ (Segments != null ? Segments.Length : 0);
+                // The vectors have no value hash of their own, so they are left out.
                 hashCode = hashCode ^ Scale.GetHashCode();
                 hashCode = hashCode ^ Rotation.GetHashCode();
                 return hashCode;

@@ -144,30 +144,11 @@ namespace ModelSetupHistory.V1_0R25.Setup
             return false;
          }
 
-         if (FirstPoint != null)
-         {
-             return FirstPoint.Equals(other.FirstPoint);
-         }
-         if (SecondPoint != null)
-         {
-             return SecondPoint.Equals(other.SecondPoint);
-         }
-         if (Center != null)
-         {
-             return Center.Equals(other.Center);
-         }
-
-         if (Radius.HasValue)
-         {
-            return Radius == other.Radius;
-         }
-
-         if (IsCircle.HasValue)
-         {
-            return IsCircle == other.IsCircle;
-         }
-
-         return true;
+         return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
+                (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
+                (Center == null || Center.Equals(other.Center)) &&
+                (!Radius.HasValue || Radius == other.Radius) &&
+                (!IsCircle.HasValue || IsCircle == other.IsCircle);
       }
 
       public SetupPoint FirstPoint;
@@ -235,10 +216,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
          return 
             (Width.GetHashCode()*397)
             ^ Thickness.GetHashCode()
-            ^ (Segments != null ? Segments.GetHashCode() : 0)
-            ^ (LocalScale != null ? LocalScale.GetHashCode() : 0)
-            ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0)
-            ^ (Translation != null ? Translation.GetHashCode() : 0)
+            ^ (Segments != null ? Segments.Length : 0)
             ^ Scale.GetHashCode()
             ^ Rotation.GetHashCode();
       }

@@ -256,32 +256,11 @@ namespace ModelSetupHistory.V1_0R26.Setup
             if (!other.IsCircle.HasValue && IsCircle != null)
                 return false;
 
-            if (FirstPoint == null)
-            {
-                if (SecondPoint == null)
-                {
-                    if (Center == null)
-                    {
-                        if (!Radius.HasValue)
-                        {
-                            if (!IsCircle.HasValue)
-                            {
-                                return true;
-                            }
-
-                            return IsCircle == other.IsCircle;
-                        }
-
-                        return Comparison.AreApproximatelyEqual((object)Radius, (object)other.Radius);
-                    }
-
-                    return Center.Equals(other.Center);
-                }
-
-                return SecondPoint.Equals(other.SecondPoint);
-            }
-
-            return FirstPoint.Equals(other.FirstPoint);
+            return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
+                   (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
+                   (Center == null || Center.Equals(other.Center)) &&
+                   (!Radius.HasValue || Comparison.AreApproximatelyEqual((object)Radius, (object)other.Radius)) &&
+                   (!IsCircle.HasValue || IsCircle == other.IsCircle);
         }
     }
 
@@ -334,14 +313,8 @@ namespace ModelSetupHistory.V1_0R26.Setup
 
         public override int GetHashCode()
         {
-            return Width.GetHashCode() * 397
-                ^ Thickness.GetHashCode()
-                ^ (Segments != null ? Segments.GetHashCode() : 0)
-                ^ (LocalScale != null ? LocalScale.GetHashCode() : 0)
-                ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0)
-                ^ (Translation != null ? Translation.GetHashCode() : 0)
-                ^ Scale.GetHashCode()
-                ^ Rotation.GetHashCode();
+            // The other members are compared with a tolerance, so only the segment count is hashed.
+            return Segments != null ? Segments.Length : 0;
         }
 
         public CustomWeldOverlaySetup Clone()

@@ -153,7 +153,11 @@ namespace ModelSetupHistory.V1_0R27.Setup
                 return false;
             }
 
-            return FirstPoint is null ? SecondPoint is null ? Center is null ? !Radius.HasValue ? !IsCircle.HasValue ? true : IsCircle == other.IsCircle : Comparison.AreApproximatelyEqual(Radius, other.Radius) : Center.Equals(other.Center) : SecondPoint.Equals(other.SecondPoint) : FirstPoint.Equals(other.FirstPoint);
+            return (FirstPoint is null || FirstPoint.Equals(other.FirstPoint)) &&
+                   (SecondPoint is null || SecondPoint.Equals(other.SecondPoint)) &&
+                   (Center is null || Center.Equals(other.Center)) &&
+                   (!Radius.HasValue || Comparison.AreApproximatelyEqual(Radius, other.Radius)) &&
+                   (!IsCircle.HasValue || IsCircle == other.IsCircle);
         }
     }
 
@@ -217,20 +221,8 @@ namespace ModelSetupHistory.V1_0R27.Setup
 
         public override int GetHashCode()
         {
-            // unchecked lets the 397 multiplication wrap; only the first two terms are multiplied,
-            // and the rest are XORed in directly.
-            unchecked
-            {
-                var hashCode = Width.GetHashCode();
-                hashCode = (hashCode * 397) ^ Thickness.GetHashCode();
-                hashCode = hashCode ^ (Segments != null ? Segments.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalScale != null ? LocalScale.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
-                hashCode = hashCode ^ (Translation != null ? Translation.GetHashCode() : 0);
-                hashCode = hashCode ^ Scale.GetHashCode();
-                hashCode = hashCode ^ Rotation.GetHashCode();
-                return hashCode;
-            }
+            // The other members are compared with a tolerance, so only the segment count is hashed.
+            return Segments != null ? Segments.Length : 0;
         }
 
         /// <summary>

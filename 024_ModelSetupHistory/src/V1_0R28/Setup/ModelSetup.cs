@@ -267,12 +267,11 @@ namespace ModelSetupHistory.V1_0R28.Setup
             // Two segments with every part null are equal.
             if (FirstPoint == null && SecondPoint == null && Center == null && Radius == null &&
                 IsCircle == null) return true;
-            if (FirstPoint != null) return FirstPoint.Equals(other.FirstPoint);
-            if (SecondPoint != null) return SecondPoint.Equals(other.SecondPoint);
-            if (Center != null) return Center.Equals(other.Center);
-            if (Radius != null) return BaseUtil.Net.Math.Comparison.AreApproximatelyEqual((object)Radius, (object)other.Radius);
-            // ReSharper disable once PossibleInvalidOperationException It is checked above.
-            return IsCircle.Value == other.IsCircle.Value;
+            return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
+                   (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
+                   (Center == null || Center.Equals(other.Center)) &&
+                   (Radius == null || BaseUtil.Net.Math.Comparison.AreApproximatelyEqual((object)Radius, (object)other.Radius)) &&
+                   IsCircle == other.IsCircle;
         }
     }
 
@@ -314,18 +313,8 @@ namespace ModelSetupHistory.V1_0R28.Setup
 
         public override int GetHashCode()
         {
-            unchecked
-            {
-                var hashCode = Width.GetHashCode() * 397;
-                hashCode = hashCode ^ Thickness.GetHashCode();
-                hashCode = hashCode ^ (Segments != null ? Segments.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalScale != null ? LocalScale.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
-                hashCode = hashCode ^ (Translation != null ? Translation.GetHashCode() : 0);
-                hashCode = hashCode ^ Scale.GetHashCode();
-                hashCode = hashCode ^ Rotation.GetHashCode();
-                return hashCode;
-            }
+            // The other members are compared with a tolerance, so only the segment count is hashed.
+            return Segments != null ? Segments.Length : 0;
         }
 
         public CustomWeldOverlaySetup Clone()

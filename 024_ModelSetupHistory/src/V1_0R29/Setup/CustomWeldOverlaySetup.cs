@@ -142,27 +142,11 @@ namespace ModelSetupHistory.V1_0R29.Setup
                 return false;
             }
             // Reached only when presence matches for every part.
-            if (FirstPoint == null)
-            {
-                if (SecondPoint == null)
-                {
-                    if (Center == null)
-                    {
-                        if (!Radius.HasValue)
-                        {
-                            if (!IsCircle.HasValue)
-                            {
-                                return true;
-                            }
-                            return IsCircle == other.IsCircle;
-                        }
-                        return Comparison.AreApproximatelyEqual(Radius, other.Radius);
-                    }
-                    return Center.Equals(other.Center);
-                }
-                return SecondPoint.Equals(other.SecondPoint);
-            }
-            return FirstPoint.Equals(other.FirstPoint);
+            return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
+                   (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
+                   (Center == null || Center.Equals(other.Center)) &&
+                   (!Radius.HasValue || Comparison.AreApproximatelyEqual(Radius, other.Radius)) &&
+                   (!IsCircle.HasValue || IsCircle == other.IsCircle);
         }
 
         public SetupPoint FirstPoint;
@@ -229,19 +213,8 @@ namespace ModelSetupHistory.V1_0R29.Setup
 
         public override int GetHashCode()
         {
-            unchecked
-            {
-                // Members that are null contribute 0 instead of throwing.
-                var hashCode = Width.GetHashCode();
-                hashCode = (hashCode * 397) ^ Thickness.GetHashCode();
-                hashCode = hashCode ^ (Segments != null ? Segments.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalScale != null ? LocalScale.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
-                hashCode = hashCode ^ (Translation != null ? Translation.GetHashCode() : 0);
-                hashCode = hashCode ^ Scale.GetHashCode();
-                hashCode = hashCode ^ Rotation.GetHashCode();
-                return hashCode;
-            }
+            // The other members are compared with a tolerance, so only the segment count is hashed.
+            return Segments != null ? Segments.Length : 0;
         }
 
         public CustomWeldOverlaySetup Clone()

@@ -86,11 +86,11 @@ namespace ModelSetupHistory.V1_0R30.Setup
             if (other.IsCircle == null && this.IsCircle != null)
                 return false;
 
-            if (this.FirstPoint != null) return FirstPoint.Equals(other.FirstPoint);
-            if (this.SecondPoint != null) return SecondPoint.Equals(other.SecondPoint);
-            if (this.Center != null) return Center.Equals(other.Center);
-            if (this.Radius != null) return Comparison.AreApproximatelyEqual(Radius, other.Radius);
-            return IsCircle == other.IsCircle;
+            return (this.FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
+                   (this.SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
+                   (this.Center == null || Center.Equals(other.Center)) &&
+                   (this.Radius == null || Comparison.AreApproximatelyEqual(Radius, other.Radius)) &&
+                   IsCircle == other.IsCircle;
         }
     }
 
@@ -134,24 +134,10 @@ namespace ModelSetupHistory.V1_0R30.Setup
             return Equals((CustomWeldOverlaySetup)obj);
         }
 
-        /// <summary>
-        /// Unchecked keeps the multiply from throwing on overflow. Null reference fields contribute
-        /// 0.
-        /// </summary>
         public override int GetHashCode()
         {
-            unchecked
-            {
-                var hashCode = Width.GetHashCode() * 397;
-                hashCode = hashCode ^ Thickness.GetHashCode();
-                hashCode = hashCode ^ (Segments != null ? Segments.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalScale != null ? LocalScale.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
-                hashCode = hashCode ^ (Translation != null ? Translation.GetHashCode() : 0);
-                hashCode = hashCode ^ Scale.GetHashCode();
-                hashCode = hashCode ^ Rotation.GetHashCode();
-                return hashCode;
-            }
+            // The other members are compared with a tolerance, so only the segment count is hashed.
+            return Segments != null ? Segments.Length : 0;
         }
 
         /// <summary>

@@ -249,21 +249,8 @@ namespace ModelSetupHistory.V1_0R31.Setup
 
         public override int GetHashCode()
         {
-            unchecked
-            {
-                // Width and Thickness are mixed with 397. The remaining parts are only XORed in.
-                int hashCode = this.Width.GetHashCode();
-
-                hashCode = (hashCode * 397) ^ this.Thickness.GetHashCode();
-                hashCode = hashCode ^ (this.Segments != null ? this.Segments.GetHashCode() : 0);
-                hashCode = hashCode ^ (this.LocalScale != null ? this.LocalScale.GetHashCode() : 0);
-                hashCode = hashCode ^ (this.LocalTranslation != null ? this.LocalTranslation.GetHashCode() : 0);
-                hashCode = hashCode ^ (this.Translation != null ? this.Translation.GetHashCode() : 0);
-                hashCode = hashCode ^ this.Scale.GetHashCode();
-                hashCode = hashCode ^ this.Rotation.GetHashCode();
-
-                return hashCode;
-            }
+            // The other members are compared with a tolerance, so only the segment count is hashed.
+            return this.Segments != null ? this.Segments.Length : 0;
         }
 
         /// <summary>

@@ -158,26 +158,11 @@ namespace ModelSetupHistory.V1_0R32.Setup
                 return true;
             }
 
-            if(FirstPoint != null) {
-                return FirstPoint.Equals(other.FirstPoint);
-
-            }
-
-            if(SecondPoint != null) {
-                return SecondPoint.Equals(other.SecondPoint);
-            }
-
-            if(Center != null) {
-                return Center.Equals(other.Center);
-            }
-
-            // Radius is nullable here, and at this point it is set on both sides.
-            if(Radius != null) {
-                return 
-                BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Radius, other.Radius);
-            }
-            
-            return IsCircle == other.IsCircle;
+            return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
+                   (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
+                   (Center == null || Center.Equals(other.Center)) &&
+                   (Radius == null || BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Radius, other.Radius)) &&
+                   IsCircle == other.IsCircle;
         }
 
         #endregion

@@ -159,38 +159,13 @@ namespace ModelSetupHistory.V1_0R33.Setup
                 {
                     return false;
                 }
-                else if (FirstPoint == null &&
-                         SecondPoint == null &&
-                         Center == null)
-                {
-                    if (!Radius.HasValue)
-                    {
-                        if (!IsCircle.HasValue)
-                        {
-                            return true;
-                        }
-                        else
-                        {
-                            return IsCircle == other.IsCircle;
-                        }
-                    }
-                    else
-                    {
-                        return Comparison.AreApproximatelyEqual(Radius, other.Radius);
-                    }
-                }
-                else if (FirstPoint == null &&
-                         SecondPoint == null)
-                {
-                    return Center.Equals(other.Center);
-                }
-                else if (FirstPoint == null)
-                {
-                    return SecondPoint.Equals(other.SecondPoint);
-                }
                 else
                 {
-                    return FirstPoint.Equals(other.FirstPoint);
+                    return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
+                           (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
+                           (Center == null || Center.Equals(other.Center)) &&
+                           (!Radius.HasValue || Comparison.AreApproximatelyEqual(Radius, other.Radius)) &&
+                           (!IsCircle.HasValue || IsCircle == other.IsCircle);
                 }
             }
         }
@@ -261,19 +236,8 @@ namespace ModelSetupHistory.V1_0R33.Setup
 
         public override int GetHashCode()
         {
-            unchecked
-            {
-                // unchecked lets the 397 multiplication wrap on overflow instead of throwing.
-                var hashCode = Width.GetHashCode();
-                hashCode = (hashCode * 397) ^ Thickness.GetHashCode();
-                hashCode = hashCode ^ (Segments != null ? Segments.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalScale != null ? LocalScale.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
-                hashCode = hashCode ^ (Translation != null ? Translation.GetHashCode() : 0);
-                hashCode = hashCode ^ Scale.GetHashCode();
-                hashCode = hashCode ^ Rotation.GetHashCode();
-                return hashCode;
-            }
+            // The other members are compared with a tolerance, so only the segment count is hashed.
+            return Segments != null ? Segments.Length : 0;
         }
 
         #endregion

@@ -328,14 +328,8 @@ namespace ModelSetupHistory.V1_0R34.Setup
 		}
 		public override int GetHashCode()
 		{
-			return Width.GetHashCode() * 397
-				^ Thickness.GetHashCode()
-				^ (Segments != null ? Segments.GetHashCode() : 0)
-				^ (LocalScale != null ? LocalScale.GetHashCode() : 0)
-				^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0)
-				^ (Translation != null ? Translation.GetHashCode() : 0)
-				^ Scale.GetHashCode()
-				^ Rotation.GetHashCode();
+			// The other members are compared with a tolerance, so only the segment count is hashed.
+			return Segments != null ? Segments.Length : 0;
 		}
 		public ModelSetupHistory.V1_0R34.Setup.CustomWeldOverlaySetup Clone()
 		{

@@ -73,32 +73,11 @@ namespace ModelSetupHistory.V1_0R35.Setup
             if (IsCircle == null && other.IsCircle != null) return false;
             if (other.IsCircle == null && IsCircle != null) return false;
 
-            if (FirstPoint == null)
-            {
-                if (SecondPoint == null)
-                {
-                    if (Center == null)
-                    {
-                        if (Radius == null)
-                        {
-                            if (IsCircle == null)
-                            {
-                                return true;
-                            }
-
-                            return IsCircle == other.IsCircle;
-                        }
-
-                        return Comparison.AreApproximatelyEqual(Radius, other.Radius);
-                    }
-
-                    return Center.Equals(other.Center);
-                }
-
-                return SecondPoint.Equals(other.SecondPoint);
-            }
-
-            return FirstPoint.Equals(other.FirstPoint);
+            return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
+                   (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
+                   (Center == null || Center.Equals(other.Center)) &&
+                   (Radius == null || Comparison.AreApproximatelyEqual(Radius, other.Radius)) &&
+                   (IsCircle == null || IsCircle == other.IsCircle);
         }
     }
 
@@ -147,18 +126,8 @@ namespace ModelSetupHistory.V1_0R35.Setup
 
         public override int GetHashCode()
         {
-            unchecked
-            {
-                int hashCode = Width.GetHashCode();
-                hashCode = (hashCode * 397) ^ Thickness.GetHashCode();
-                hashCode = hashCode ^ (Segments != null ? Segments.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalScale != null ? LocalScale.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
-                hashCode = hashCode ^ (Translation != null ? Translation.GetHashCode() : 0);
-                hashCode = hashCode ^ Scale.GetHashCode();
-                hashCode = hashCode ^ Rotation.GetHashCode();
-                return hashCode;
-            }
+            // The other members are compared with a tolerance, so only the segment count is hashed.
+            return Segments != null ? Segments.Length : 0;
         }
 
         /// <summary>

@@ -48,20 +48,8 @@ namespace ModelSetupHistory.V1_0R36.Setup
 
         public override int GetHashCode()
         {
-            unchecked
-            {
-                // Inside unchecked the multiplication wraps on overflow. The other fields are
-                // XORed in without a multiplier.
-                int hashCode = Width.GetHashCode() * 397;
-                hashCode ^= Thickness.GetHashCode();
-                hashCode ^= (Segments != null ? Segments.GetHashCode() : 0);
-                hashCode ^= (LocalScale != null ? LocalScale.GetHashCode() : 0);
-                hashCode ^= (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
-                hashCode ^= (Translation != null ? Translation.GetHashCode() : 0);
-                hashCode ^= Scale.GetHashCode();
-                hashCode ^= Rotation.GetHashCode();
-                return hashCode;
-            }
+            // The other members are compared with a tolerance, so only the segment count is hashed.
+            return Segments != null ? Segments.Length : 0;
         }
 
         #endregion

@@ -81,16 +81,11 @@ namespace ModelSetupHistory.V1_0R36.Setup
             }
 
             // Reached only when every field has the same null-or-set state on both sides.
-            return FirstPoint == null
-                       ? SecondPoint == null
-                             ? Center == null
-                                   ? !Radius.HasValue
-                                         ? !IsCircle.HasValue ||
-                                           (IsCircle == other.IsCircle)
-                                         : Comparison.AreApproximatelyEqual(Radius, other.Radius)
-                                   : Center.Equals(other.Center)
-                             : SecondPoint.Equals(other.SecondPoint)
-                       : FirstPoint.Equals(other.FirstPoint);
+            return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
+                   (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
+                   (Center == null || Center.Equals(other.Center)) &&
+                   (!Radius.HasValue || Comparison.AreApproximatelyEqual(Radius, other.Radius)) &&
+                   (!IsCircle.HasValue || (IsCircle == other.IsCircle));
         }
 
         public SetupPoint FirstPoint;

@@ -561,24 +561,11 @@ namespace ModelSetupHistory.V1_0R23.Setup
             if (FirstPoint == null && SecondPoint == null && Center == null && Radius == null && IsCircle == null)
                 return true;
 
-            if (FirstPoint != null)
-                return FirstPoint.Equals(other.FirstPoint);
-
-            if (SecondPoint != null)
-                return SecondPoint.Equals(other.SecondPoint);
-
-            if (Center != null)
-                return Center.Equals(other.Center);
-
-
-            if (Radius != null)
-                return Radius == other.Radius;
-
-
-            if (IsCircle != null)
-                return IsCircle == other.IsCircle;
-
-            return false;
+            return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
+                   (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
+                   (Center == null || Center.Equals(other.Center)) &&
+                   (Radius == null || Radius == other.Radius) &&
+                   (IsCircle == null || IsCircle == other.IsCircle);
         }
     }
 
@@ -634,10 +621,8 @@ namespace ModelSetupHistory.V1_0R23.Setup
                 int hashCode = Width.GetHashCode();
                 hashCode = (hashCode * 397) ^ Thickness.GetHashCode();
                 hashCode = hashCode ^ DuplicateScanSkip.GetHashCode();
-                hashCode = hashCode ^ (Segments != null ? Segments.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalScale != null ? LocalScale.GetHashCode() : 0);
-                hashCode = hashCode ^ (LocalTranslation != null ? LocalTranslation.GetHashCode() : 0);
-                hashCode = hashCode ^ (Translation != null ? Translation.GetHashCode() : 0);
+                hashCode = hashCode ^ (Segments != null ? Segments.Length : 0);
+                // The vectors have no value hash of their own, so they are left out.
                 hashCode = hashCode ^ Scale.GetHashCode();
                 hashCode = hashCode ^ Rotation.GetHashCode();
                 return hashCode;
