@@ -91,7 +91,7 @@ namespace Minoza.Model.Setup
         {
             var clone = new DeviceSetup
             {
-                HardwareInformation = HardwareInformation.Clone(),
+                HardwareInformation = HardwareInformation?.Clone(),
                 GroupSetups = GroupSetups.Clone(),
                 Alarms = Alarms.Select(item => item.Clone()).ToList(),
                 DigitalInputs = DigitalInputs.Select(item => item.Clone()).ToList(),

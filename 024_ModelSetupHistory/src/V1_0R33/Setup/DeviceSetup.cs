@@ -87,7 +87,7 @@ namespace ModelSetupHistory.V1_0R33.Setup
         {
             var clone = new DeviceSetup()
             {
-                HardwareInformation = HardwareInformation.Clone(),
+                HardwareInformation = HardwareInformation?.Clone(),
                 GroupSetups = GroupSetups.Clone(),
                 Alarms = Alarms.Select(item => item.Clone()).ToList(),
                 DigitalInputs = DigitalInputs.Select(item => item.Clone()).ToList(),

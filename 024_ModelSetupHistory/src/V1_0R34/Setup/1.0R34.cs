@@ -387,7 +387,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
 		{
 			var clone = new ModelSetupHistory.V1_0R34.Setup.DeviceSetup
 			{
-				HardwareInformation = HardwareInformation.Clone(),
+				HardwareInformation = HardwareInformation?.Clone(),
 				GroupSetups = GroupSetups.Clone(),
 				Alarms = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(Alarms, item => item.Clone())),
 				DigitalInputs = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(DigitalInputs, item => item.Clone())),

@@ -59,7 +59,7 @@ namespace ModelSetupHistory.V1_0R35.Setup
         {
             DeviceSetup clone = new DeviceSetup
             {
-                HardwareInformation = HardwareInformation.Clone(),
+                HardwareInformation = HardwareInformation?.Clone(),
                 GroupSetups = GroupSetups.Clone(),
                 Alarms = Alarms.Select(item => item.Clone()).ToList(),
                 DigitalInputs = DigitalInputs.Select(item => item.Clone()).ToList(),

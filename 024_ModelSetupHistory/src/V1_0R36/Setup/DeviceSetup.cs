@@ -77,7 +77,7 @@ namespace ModelSetupHistory.V1_0R36.Setup
         {
             var cloneDeviceSetup = new DeviceSetup()
             {
-                HardwareInformation = HardwareInformation.Clone(), 
+                HardwareInformation = HardwareInformation?.Clone(), 
                 GroupSetups = GroupSetups.Clone(), 
                 Alarms = Alarms.Select(item => item.Clone()).ToList(),
                 DigitalInputs = DigitalInputs.Select(item => item.Clone()).ToList(),
