@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace Minoza.Model.Setup
@@ -23,7 +24,10 @@ namespace Minoza.Model.Setup
             }
 
             return this.Checksum == other.Checksum &&
-                   ReferenceEquals(this.TraceabilityParams, other.TraceabilityParams);
+                   (ReferenceEquals(this.TraceabilityParams, other.TraceabilityParams) ||
+                    (this.TraceabilityParams != null && other.TraceabilityParams != null &&
+                     this.TraceabilityParams.Select(item => new { item.Key, item.Value })
+                         .SequenceEqual(other.TraceabilityParams.Select(item => new { item.Key, item.Value }))));
 
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace ModelSetupHistory.V1_0R24.Setup
@@ -55,9 +56,11 @@ namespace ModelSetupHistory.V1_0R24.Setup
             {
                 return false;
             }
-            // List<T> does not override ==, so the lists match only when both are the same
-            // instance or both are null. Equal items in separate lists compare unequal.
-            return Checksum == other.Checksum && TraceabilityParams == other.TraceabilityParams;
+            return Checksum == other.Checksum &&
+                   (ReferenceEquals(TraceabilityParams, other.TraceabilityParams) ||
+                    (TraceabilityParams != null && other.TraceabilityParams != null &&
+                     TraceabilityParams.Select(item => new { item.Key, item.Value })
+                         .SequenceEqual(other.TraceabilityParams.Select(item => new { item.Key, item.Value }))));
         }
 
         public override bool Equals(object other)
@@ -69,7 +72,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
         {
             unchecked
             {
-                return (Checksum.GetHashCode() * 397) ^ TraceabilityParams.GetHashCode();
+                return Checksum == null ? 0 : Checksum.GetHashCode();
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace ModelSetupHistory.V1_0R25.Setup
@@ -16,7 +17,11 @@ namespace ModelSetupHistory.V1_0R25.Setup
             return false;
          }
 
-         return Checksum == other.Checksum && ReferenceEquals(TraceabilityParams, other.TraceabilityParams);
+         return Checksum == other.Checksum &&
+                (ReferenceEquals(TraceabilityParams, other.TraceabilityParams) ||
+                 (TraceabilityParams != null && other.TraceabilityParams != null &&
+                  TraceabilityParams.Select(item => new { item.Key, item.Value })
+                      .SequenceEqual(other.TraceabilityParams.Select(item => new { item.Key, item.Value }))));
       }
 
       public override bool Equals(object other)
@@ -26,9 +31,8 @@ namespace ModelSetupHistory.V1_0R25.Setup
 
       public override int GetHashCode()
       {
-         // Multiplication binds tighter than XOR, so this is (Checksum hash * 397) ^ list hash.
-         // Both Checksum and TraceabilityParams must be non-null here.
-         return Checksum.GetHashCode() * 397 ^ TraceabilityParams.GetHashCode();
+         // The list is compared by content, so only Checksum feeds the hash.
+         return Checksum == null ? 0 : Checksum.GetHashCode();
       }
 
       public string                   Checksum;

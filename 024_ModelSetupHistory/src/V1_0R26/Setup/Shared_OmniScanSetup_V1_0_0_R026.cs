@@ -437,7 +437,11 @@ namespace ModelSetupHistory.V1_0R26.Setup
             if (other == null)
                 return false;
 
-            return Checksum == other.Checksum && ReferenceEquals(TraceabilityParams, other.TraceabilityParams);
+            return Checksum == other.Checksum &&
+                   (ReferenceEquals(TraceabilityParams, other.TraceabilityParams) ||
+                    (TraceabilityParams != null && other.TraceabilityParams != null &&
+                     TraceabilityParams.Select(item => new { item.Key, item.Value })
+                         .SequenceEqual(other.TraceabilityParams.Select(item => new { item.Key, item.Value }))));
         }
     }
 

@@ -419,7 +419,10 @@ namespace ModelSetupHistory.V1_0R28.Setup
         {
             if (other == null) return false;
             return Checksum == other.Checksum &&
-                   ReferenceEquals(TraceabilityParams, other.TraceabilityParams);
+                   (ReferenceEquals(TraceabilityParams, other.TraceabilityParams) ||
+                    (TraceabilityParams != null && other.TraceabilityParams != null &&
+                     TraceabilityParams.Select(item => new { item.Key, item.Value })
+                         .SequenceEqual(other.TraceabilityParams.Select(item => new { item.Key, item.Value }))));
         }
     }
 

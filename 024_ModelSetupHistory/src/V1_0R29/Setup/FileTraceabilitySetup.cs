@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace ModelSetupHistory.V1_0R29.Setup
@@ -17,7 +18,10 @@ namespace ModelSetupHistory.V1_0R29.Setup
             }
 
             return Checksum == other.Checksum &&
-                ReferenceEquals(TraceabilityParams, other.TraceabilityParams);
+                (ReferenceEquals(TraceabilityParams, other.TraceabilityParams) ||
+                 (TraceabilityParams != null && other.TraceabilityParams != null &&
+                  TraceabilityParams.Select(item => new { item.Key, item.Value })
+                      .SequenceEqual(other.TraceabilityParams.Select(item => new { item.Key, item.Value }))));
         }
 
         public string Checksum;

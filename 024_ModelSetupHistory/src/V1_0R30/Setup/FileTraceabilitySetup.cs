@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace ModelSetupHistory.V1_0R30.Setup
@@ -41,7 +42,11 @@ namespace ModelSetupHistory.V1_0R30.Setup
         public bool Equals(FileTraceabilitySetup other)
         {
             if (other == null) return false;
-            return Checksum == other.Checksum && TraceabilityParams == other.TraceabilityParams;
+            return Checksum == other.Checksum &&
+                   (ReferenceEquals(TraceabilityParams, other.TraceabilityParams) ||
+                    (TraceabilityParams != null && other.TraceabilityParams != null &&
+                     TraceabilityParams.Select(item => new { item.Key, item.Value })
+                         .SequenceEqual(other.TraceabilityParams.Select(item => new { item.Key, item.Value }))));
         }
     }
 }

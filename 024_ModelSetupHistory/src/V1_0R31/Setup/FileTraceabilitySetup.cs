@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace ModelSetupHistory.V1_0R31.Setup
@@ -21,8 +22,11 @@ namespace ModelSetupHistory.V1_0R31.Setup
                 return false;
             }
 
-            return this.Checksum == other.Checksum
-                && this.TraceabilityParams == other.TraceabilityParams;
+            return this.Checksum == other.Checksum &&
+                (ReferenceEquals(this.TraceabilityParams, other.TraceabilityParams) ||
+                 (this.TraceabilityParams != null && other.TraceabilityParams != null &&
+                  this.TraceabilityParams.Select(item => new { item.Key, item.Value })
+                      .SequenceEqual(other.TraceabilityParams.Select(item => new { item.Key, item.Value }))));
         }
 
     }

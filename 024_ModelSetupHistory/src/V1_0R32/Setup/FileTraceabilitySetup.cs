@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace ModelSetupHistory.V1_0R32.Setup
@@ -20,7 +21,11 @@ namespace ModelSetupHistory.V1_0R32.Setup
                 return false;
             }
 
-            return Checksum == other.Checksum && TraceabilityParams == other.TraceabilityParams;
+            return Checksum == other.Checksum &&
+                   (ReferenceEquals(TraceabilityParams, other.TraceabilityParams) ||
+                    (TraceabilityParams != null && other.TraceabilityParams != null &&
+                     TraceabilityParams.Select(item => new { item.Key, item.Value })
+                         .SequenceEqual(other.TraceabilityParams.Select(item => new { item.Key, item.Value }))));
         }
 
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace ModelSetupHistory.V1_0R33.Setup
@@ -24,7 +25,11 @@ namespace ModelSetupHistory.V1_0R33.Setup
                 return false;
             }
 
-            return this.Checksum == other.Checksum && ReferenceEquals(this.TraceabilityParams, other.TraceabilityParams);
+            return this.Checksum == other.Checksum &&
+                   (ReferenceEquals(this.TraceabilityParams, other.TraceabilityParams) ||
+                    (this.TraceabilityParams != null && other.TraceabilityParams != null &&
+                     this.TraceabilityParams.Select(item => new { item.Key, item.Value })
+                         .SequenceEqual(other.TraceabilityParams.Select(item => new { item.Key, item.Value }))));
 		}
 	}
 }

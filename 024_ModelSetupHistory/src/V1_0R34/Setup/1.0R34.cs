@@ -477,7 +477,12 @@ namespace ModelSetupHistory.V1_0R34.Setup
 		{
 			if (other == null)
 				return false;
-			return Checksum == other.Checksum && ReferenceEquals(TraceabilityParams, other.TraceabilityParams);
+			return Checksum == other.Checksum &&
+				(ReferenceEquals(TraceabilityParams, other.TraceabilityParams) ||
+				 (TraceabilityParams != null && other.TraceabilityParams != null &&
+				  System.Linq.Enumerable.SequenceEqual(
+				      System.Linq.Enumerable.Select(TraceabilityParams, item => new { item.Key, item.Value }),
+				      System.Linq.Enumerable.Select(other.TraceabilityParams, item => new { item.Key, item.Value }))));
 		}
 	}
 	public sealed class FormationSetup : System.IEquatable<ModelSetupHistory.V1_0R34.Setup.FormationSetup>
