@@ -38,7 +38,8 @@ namespace Minoza.Model.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // The distances are compared approximately, so only the file name feeds the hash.
+            return CustomFormationLawFileName == null ? 0 : CustomFormationLawFileName.GetHashCode();
         }
 
         public FormationSetup Clone()

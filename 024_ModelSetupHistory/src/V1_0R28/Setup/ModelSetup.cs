@@ -458,7 +458,8 @@ namespace ModelSetupHistory.V1_0R28.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // The distances are compared approximately, so only the file name feeds the hash.
+            return CustomFormationLawFileName == null ? 0 : CustomFormationLawFileName.GetHashCode();
         }
 
         public FormationSetup Clone()

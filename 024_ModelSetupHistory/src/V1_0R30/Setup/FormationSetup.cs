@@ -41,7 +41,8 @@ namespace ModelSetupHistory.V1_0R30.Setup
 
         public override bool Equals(object other) => Equals(other as FormationSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        // The distances are compared approximately, so only the file name feeds the hash.
+        public override int GetHashCode() => CustomFormationLawFileName == null ? 0 : CustomFormationLawFileName.GetHashCode();
 
         /// <summary>
         /// All fields are doubles or an immutable string, so the copy shares nothing mutable with

@@ -41,7 +41,8 @@ namespace ModelSetupHistory.V1_0R31.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // The distances are compared approximately, so only the file name feeds the hash.
+            return CustomFormationLawFileName == null ? 0 : CustomFormationLawFileName.GetHashCode();
         }
 
         #endregion

@@ -35,7 +35,8 @@ namespace ModelSetupHistory.V1_0R32.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // The distances are compared approximately, so only the file name feeds the hash.
+            return CustomFormationLawFileName == null ? 0 : CustomFormationLawFileName.GetHashCode();
         }
 
         public FormationSetup Clone()

@@ -501,7 +501,8 @@ namespace ModelSetupHistory.V1_0R34.Setup
 				&& CustomFormationLawFileName == other.CustomFormationLawFileName;
 		}
 		public override bool Equals(object other) { return Equals(other as ModelSetupHistory.V1_0R34.Setup.FormationSetup); }
-		public override int GetHashCode() { return base.GetHashCode(); }
+		// The distances are compared approximately, so only the file name feeds the hash.
+		public override int GetHashCode() { return CustomFormationLawFileName == null ? 0 : CustomFormationLawFileName.GetHashCode(); }
 		public ModelSetupHistory.V1_0R34.Setup.FormationSetup Clone()
 		{
 			return new ModelSetupHistory.V1_0R34.Setup.FormationSetup
