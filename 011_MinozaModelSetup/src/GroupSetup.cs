@@ -116,6 +116,7 @@ namespace Minoza.Model.Setup
                 TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
+                CurrentGateID = CurrentGateID,
                 ReadingSetup = ReadingSetup?.Clone(),
                 ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = clonedCscanSources,

@@ -662,6 +662,7 @@ namespace ModelSetupHistory.V1_0R0.Setup
 				DataSource = this.DataSource,
 				EnableReferenceDb = this.EnableReferenceDb,
 				GatesByContext = this.GatesByContext,
+				CurrentGateID = this.CurrentGateID,
 				ReadingSetup = this.ReadingSetup,
 				ThicknessSettings = this.ThicknessSettings
 			};

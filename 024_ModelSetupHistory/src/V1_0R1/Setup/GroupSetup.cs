@@ -145,6 +145,7 @@ namespace ModelSetupHistory.V1_0R1.Setup
                 DataSource = DataSource,
                 EnableReferenceDb = EnableReferenceDb,
                 GatesByContext = GatesByContext,
+                CurrentGateID = CurrentGateID,
                 
                 ReadingSetup = ReadingSetup,
                 ThicknessSettings=ThicknessSettings

@@ -148,6 +148,7 @@ namespace ModelSetupHistory.V1_0R10.Setup
                 TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,                
+                CurrentGateID = CurrentGateID,                
                 ReadingSetup = ReadingSetup,
                 ThicknessSettings = ThicknessSettings,
                 CScanSources = cscanSources,

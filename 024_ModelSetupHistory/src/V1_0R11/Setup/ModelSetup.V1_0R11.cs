@@ -662,6 +662,7 @@ namespace ModelSetupHistory.V1_0R11.Setup
 				TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
 				DataSource = DataSource,
 				GatesByContext = GatesByContext,
+				CurrentGateID = CurrentGateID,
 				ReadingSetup = ReadingSetup,
 				ThicknessSettings = ThicknessSettings,
 				CScanSources = CScanSources.Select(item => item.Clone()).ToList(),

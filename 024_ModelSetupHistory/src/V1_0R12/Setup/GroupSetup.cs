@@ -106,6 +106,7 @@ namespace ModelSetupHistory.V1_0R12.Setup
                 TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
+                CurrentGateID = CurrentGateID,
                 ReadingSetup = ReadingSetup,
                 ThicknessSettings = ThicknessSettings,
                 CScanSources = cscanSource,

@@ -91,6 +91,7 @@ namespace ModelSetupHistory.V1_0R13.Setup
                 TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
+                CurrentGateID = CurrentGateID,
                 ReadingSetup = ReadingSetup,
                 ThicknessSettings = ThicknessSettings,
                 CScanSources = cScanSources,

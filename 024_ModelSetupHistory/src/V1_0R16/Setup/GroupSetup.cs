@@ -110,6 +110,7 @@ namespace ModelSetupHistory.V1_0R16.Setup
                 TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
+                CurrentGateID = CurrentGateID,
                 ReadingSetup = ReadingSetup,
                 ThicknessSettings = ThicknessSettings,
                 CScanSources = cScanSources,

@@ -108,7 +108,7 @@ namespace ModelSetupHistory.V1_0R17.Setup {
                                    UserName = UserName,
                                    AutoName = AutoName,
                                    TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
-                                   DataSource = DataSource, GatesByContext = GatesByContext,
+                                   DataSource = DataSource, GatesByContext = GatesByContext, CurrentGateID = CurrentGateID,
                                    ReadingSetup = ReadingSetup,
                                    ThicknessSettings = ThicknessSettings,
                                    CScanSources = cscanSources,

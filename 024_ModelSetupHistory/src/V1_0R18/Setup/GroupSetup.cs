@@ -80,7 +80,6 @@ namespace ModelSetupHistory.V1_0R18.Setup
             {
                 pzCopy.Add(item.Clone());
             }
-            // CurrentGateID is not set here, so the clone holds 0.
             return new GroupSetup
             {
                 ID = ID,
@@ -91,6 +90,7 @@ namespace ModelSetupHistory.V1_0R18.Setup
                 TimeCorrectedGainIsModificationByContext= TimeCorrectedGainIsModificationByContext,
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
+                CurrentGateID = CurrentGateID,
                 ReadingSetup = ReadingSetup,
                 ThicknessSettings = ThicknessSettings,
                 CScanSources = csCopy,

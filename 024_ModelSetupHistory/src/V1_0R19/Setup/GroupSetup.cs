@@ -92,6 +92,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
 				TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
 				DataSource = DataSource,
 				GatesByContext = GatesByContext,
+				CurrentGateID = CurrentGateID,
 				ReadingSetup = this.ReadingSetup,
 				ThicknessSettings = ThicknessSettings,
 				CScanSources = cScanSources,

@@ -125,6 +125,7 @@ namespace ModelSetupHistory.V1_0R2.Setup
                 DataSource = DataSource,
                 EnableReferenceDb = EnableReferenceDb,
                 GatesByContext = GatesByContext,
+                CurrentGateID = CurrentGateID,
                 ReadingSetup = ReadingSetup,
                 ThicknessSettings = ThicknessSettings
             };

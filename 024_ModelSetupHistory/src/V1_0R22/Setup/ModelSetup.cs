@@ -341,6 +341,7 @@ namespace ModelSetupHistory.V1_0R22.Setup
 				TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
 				DataSource = DataSource,
 				GatesByContext = GatesByContext,
+				CurrentGateID = CurrentGateID,
 				ReadingSetup = ReadingSetup,
 				ThicknessSettings = ThicknessSettings,
 				CScanSources = ClonedCScanSources,

@@ -109,6 +109,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
                 TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
+                CurrentGateID = CurrentGateID,
                 ReadingSetup = ReadingSetup?.Clone(),
                 ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = cScanSources,

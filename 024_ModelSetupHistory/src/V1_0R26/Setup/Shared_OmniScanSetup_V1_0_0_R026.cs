@@ -738,6 +738,7 @@ namespace ModelSetupHistory.V1_0R26.Setup
                 TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
+                CurrentGateID = CurrentGateID,
                 ReadingSetup = ReadingSetup?.Clone(),
                 ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = cScanSources,

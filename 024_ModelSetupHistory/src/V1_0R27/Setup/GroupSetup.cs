@@ -93,6 +93,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
                 TimeCorrectedGainIsModificationByContext = this.TimeCorrectedGainIsModificationByContext,
                 DataSource                           = this.DataSource,
                 GatesByContext                       = this.GatesByContext,
+                CurrentGateID                       = this.CurrentGateID,
                 ReadingSetup                         = this.ReadingSetup?.Clone(),
                 ThicknessSettings                    = this.ThicknessSettings?.Clone(),
                 CScanSources                         = newCScanSources,

@@ -712,6 +712,7 @@ namespace ModelSetupHistory.V1_0R28.Setup
                 TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
+                CurrentGateID = CurrentGateID,
                 ReadingSetup = ReadingSetup?.Clone(),
                 ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = cScanSources,

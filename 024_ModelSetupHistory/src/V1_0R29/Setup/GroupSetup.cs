@@ -131,6 +131,7 @@ namespace ModelSetupHistory.V1_0R29.Setup
                 TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
+                CurrentGateID = CurrentGateID,
                 ReadingSetup = ReadingSetup?.Clone(),
                 ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = cscanSources,

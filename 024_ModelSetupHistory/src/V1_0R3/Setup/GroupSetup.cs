@@ -84,6 +84,7 @@ namespace ModelSetupHistory.V1_0R3.Setup
                 DataSource = DataSource,
                 EnableReferenceDb = EnableReferenceDb,
                 GatesByContext = GatesByContext,
+                CurrentGateID = CurrentGateID,
                 ReadingSetup = ReadingSetup,
                 ThicknessSettings = ThicknessSettings
             };

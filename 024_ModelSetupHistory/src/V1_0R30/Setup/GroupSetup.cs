@@ -75,8 +75,6 @@ namespace ModelSetupHistory.V1_0R30.Setup
                 zooms.Add(setup.Clone());
             }
 
-            // CurrentGateID is not copied and stays at 0. The copy still equals the original
-            // because Equals ignores that field.
             return new GroupSetup
             {
                 ID = this.ID,
@@ -87,6 +85,7 @@ namespace ModelSetupHistory.V1_0R30.Setup
                 TimeCorrectedGainIsModificationByContext = this.TimeCorrectedGainIsModificationByContext,
                 DataSource = this.DataSource,
                 GatesByContext = this.GatesByContext,
+                CurrentGateID = this.CurrentGateID,
                 ReadingSetup = this.ReadingSetup?.Clone(),
                 ThicknessSettings = this.ThicknessSettings?.Clone(),
                 CScanSources = sources,

@@ -154,6 +154,7 @@ namespace ModelSetupHistory.V1_0R31.Setup
 				TimeCorrectedGainIsModificationByContext = this.TimeCorrectedGainIsModificationByContext,
 				DataSource = this.DataSource,
 				GatesByContext = this.GatesByContext,
+				CurrentGateID = this.CurrentGateID,
 				ReadingSetup = this.ReadingSetup?.Clone(),
 				ThicknessSettings = this.ThicknessSettings?.Clone(),
 				CScanSources = cScanSources,

@@ -701,6 +701,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
 				TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
 				DataSource = DataSource,
 				GatesByContext = GatesByContext,
+				CurrentGateID = CurrentGateID,
 				ReadingSetup = ReadingSetup?.Clone(),
 				ThicknessSettings = ThicknessSettings?.Clone(),
 				CScanSources = cScanSources,

@@ -107,6 +107,7 @@ namespace ModelSetupHistory.V1_0R35.Setup
                 TimeCorrectedGainIsModificationByContext = this.TimeCorrectedGainIsModificationByContext,
                 DataSource = this.DataSource,
                 GatesByContext = this.GatesByContext,
+                CurrentGateID = this.CurrentGateID,
                 ReadingSetup = this.ReadingSetup?.Clone(),
                 ThicknessSettings = this.ThicknessSettings?.Clone(),
                 CScanSources = cScanSources,

@@ -85,6 +85,7 @@ namespace ModelSetupHistory.V1_0R4.Setup
                 DataSource = DataSource,
                 EnableReferenceDb = EnableReferenceDb,
                 GatesByContext = GatesByContext,
+                CurrentGateID = CurrentGateID,
                 ReadingSetup = ReadingSetup,
                 ThicknessSettings = ThicknessSettings,
                 CScanSources = clonedCScanSources

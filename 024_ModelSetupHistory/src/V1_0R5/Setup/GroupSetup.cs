@@ -92,6 +92,7 @@ namespace ModelSetupHistory.V1_0R5.Setup
                            DataSource = DataSource,
                            EnableReferenceDb = EnableReferenceDb,
                            GatesByContext = GatesByContext,
+                           CurrentGateID = CurrentGateID,
                            ReadingSetup = ReadingSetup,
                            ThicknessSettings = ThicknessSettings,
                            CScanSources = cScanSources,

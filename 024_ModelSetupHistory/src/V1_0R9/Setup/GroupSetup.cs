@@ -90,6 +90,7 @@ namespace ModelSetupHistory.V1_0R9.Setup
 				TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
 				DataSource = DataSource,
 				GatesByContext = GatesByContext,
+				CurrentGateID = CurrentGateID,
 				ReadingSetup = ReadingSetup,
 				ThicknessSettings = ThicknessSettings,
 				CScanSources = list,
