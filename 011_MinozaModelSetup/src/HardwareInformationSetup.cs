@@ -18,7 +18,8 @@ namespace Minoza.Model.Setup
         /// </summary>
         public bool Equals(HardwareInformationSetup other)
         {
-            return ModuleId == other.ModuleId
+            return other != null
+                   && ModuleId == other.ModuleId
                    && PlatformId == other.PlatformId;
         }
 

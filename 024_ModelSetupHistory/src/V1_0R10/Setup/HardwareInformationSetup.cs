@@ -21,9 +21,7 @@ namespace ModelSetupHistory.V1_0R10.Setup
 
         public bool Equals(HardwareInformationSetup other)
         {
-            // other is dereferenced directly, so a null argument, or any other type passed through
-            // Equals(object), throws NullReferenceException.
-            return (ModuleId == other.ModuleId) && (PlatformId == other.PlatformId);
+            return other != null && (ModuleId == other.ModuleId) && (PlatformId == other.PlatformId);
         }
 
         public override bool Equals(object other)

@@ -552,7 +552,7 @@ namespace ModelSetupHistory.V1_0R11.Setup
 		#region IEquatable<HardwareInformationSetup>
 		public bool Equals(HardwareInformationSetup other)
 		{
-			return ModuleId == other.ModuleId
+			return other != null && ModuleId == other.ModuleId
 				   && PlatformId == other.PlatformId;
 		}
 		public override bool Equals(object other) { return this.Equals(other as HardwareInformationSetup); }

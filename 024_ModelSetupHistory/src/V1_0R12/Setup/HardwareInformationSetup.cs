@@ -14,7 +14,7 @@ namespace ModelSetupHistory.V1_0R12.Setup
         public bool Equals(HardwareInformationSetup other)
         {
             // Only these two enum values take part in the comparison.
-            return ModuleId == other.ModuleId &&
+            return other != null && ModuleId == other.ModuleId &&
                    PlatformId == other.PlatformId;
         }
 

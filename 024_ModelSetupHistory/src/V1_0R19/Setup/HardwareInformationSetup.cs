@@ -23,7 +23,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
         /// </summary>
         public bool Equals(HardwareInformationSetup other)
         {
-            return this.ModuleId == other.ModuleId && this.PlatformId == other.PlatformId;
+            return other != null && this.ModuleId == other.ModuleId && this.PlatformId == other.PlatformId;
         }
 
         public override bool Equals(object other)

@@ -15,7 +15,7 @@ namespace ModelSetupHistory.V1_0R21.Setup
         /// </summary>
         public bool Equals(HardwareInformationSetup other)
         {
-            return ModuleId == other.ModuleId &&
+            return other != null && ModuleId == other.ModuleId &&
                    PlatformId == other.PlatformId;
         }
 

@@ -16,7 +16,7 @@ namespace ModelSetupHistory.V1_0R23.Setup
         {
             // Equality uses only the module and the platform. The creation serial number is
             // ignored, so setups from two units of the same kind compare equal.
-            return ModuleId == other.ModuleId && PlatformId == other.PlatformId;
+            return other != null && ModuleId == other.ModuleId && PlatformId == other.PlatformId;
         }
 
         public override bool Equals(object other)

@@ -24,7 +24,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
         {
             // The serial number takes no part in equality, so setups created on different units of
             // the same module and platform compare equal.
-            return ModuleId == other.ModuleId && PlatformId == other.PlatformId;
+            return other != null && ModuleId == other.ModuleId && PlatformId == other.PlatformId;
         }
 
         public override bool Equals(object other)

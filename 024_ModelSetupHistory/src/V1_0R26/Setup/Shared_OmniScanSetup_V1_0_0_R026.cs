@@ -802,7 +802,7 @@ namespace ModelSetupHistory.V1_0R26.Setup
         {
             // CreationPlatformSerialNumber is left out, so setups created on different units of
             // the same module and platform type compare equal. Clone still copies it.
-            return ModuleId == other.ModuleId &&
+            return other != null && ModuleId == other.ModuleId &&
                    PlatformId == other.PlatformId;
         }
 

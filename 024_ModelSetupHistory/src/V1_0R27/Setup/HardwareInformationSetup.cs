@@ -18,7 +18,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
         /// </summary>
         public bool Equals(HardwareInformationSetup other)
         {
-            return this.ModuleId == other.ModuleId
+            return other != null && this.ModuleId == other.ModuleId
                 && this.PlatformId == other.PlatformId;
         }
 

@@ -764,8 +764,7 @@ namespace ModelSetupHistory.V1_0R28.Setup
 
         public bool Equals(HardwareInformationSetup other)
         {
-            // other must not be null.
-            return ModuleId == other.ModuleId &&
+            return other != null && ModuleId == other.ModuleId &&
                    PlatformId == other.PlatformId;
         }
 

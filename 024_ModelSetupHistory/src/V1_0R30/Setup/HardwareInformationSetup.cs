@@ -14,7 +14,7 @@ namespace ModelSetupHistory.V1_0R30.Setup
         /// are equal.
         /// </summary>
         public bool Equals(HardwareInformationSetup other) => 
-               ModuleId == other.ModuleId &&
+               other != null && ModuleId == other.ModuleId &&
                PlatformId == other.PlatformId;
 
         public override bool Equals(object other) => Equals(other as HardwareInformationSetup);

@@ -20,7 +20,7 @@ namespace ModelSetupHistory.V1_0R32.Setup
 
         public bool Equals(HardwareInformationSetup other)
         {
-            return ModuleId == other.ModuleId &&
+            return other != null && ModuleId == other.ModuleId &&
                    PlatformId == other.PlatformId;
         }
 

@@ -6,7 +6,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
         {
             // CreationPlatformSerialNumber takes no part in equality, so setups that differ only
             // by serial number compare equal.
-            return ModuleId == other.ModuleId && PlatformId == other.PlatformId;
+            return other != null && ModuleId == other.ModuleId && PlatformId == other.PlatformId;
         }
 
         public override bool Equals(object other)

@@ -17,7 +17,7 @@ namespace ModelSetupHistory.V1_0R35.Setup
         /// </summary>
         public bool Equals(HardwareInformationSetup other)
         {
-            return ModuleId == other.ModuleId
+            return other != null && ModuleId == other.ModuleId
                 && PlatformId == other.PlatformId;
         }
 

@@ -14,9 +14,7 @@ namespace ModelSetupHistory.V1_0R5.Setup
 
         public bool Equals(HardwareInformationSetup other)
         {
-            // There is no null check, so comparing with null throws NullReferenceException, also
-            // through Equals(object).
-            return ModuleId == other.ModuleId
+            return other != null && ModuleId == other.ModuleId
                 && PlatformId == other.PlatformId;
         }
 

@@ -13,8 +13,8 @@ namespace ModelSetupHistory.V1_0R8.Setup
 
         public bool Equals(HardwareInformationSetup other)
         {
-            // Both enum fields must match. other is dereferenced without a null test.
-            return ModuleId == other.ModuleId && PlatformId == other.PlatformId;
+            // Both enum fields must match.
+            return other != null && ModuleId == other.ModuleId && PlatformId == other.PlatformId;
         }
 
         public override bool Equals(object other)

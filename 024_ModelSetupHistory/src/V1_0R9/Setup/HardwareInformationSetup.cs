@@ -9,12 +9,12 @@ namespace ModelSetupHistory.V1_0R9.Setup
 
 		public PlatformType PlatformId;
 
-		/// <summary>
-		/// other must not be null, because it is dereferenced without a check. Equals(object)
-		/// passes null for any other type, which then throws NullReferenceException.
-		/// </summary>
 		public bool Equals(HardwareInformationSetup other)
 		{
+			if (other == null)
+			{
+				return false;
+			}
 			if (ModuleId != other.ModuleId)
 			{
 				return false;
