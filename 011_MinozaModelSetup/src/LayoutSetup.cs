@@ -1,6 +1,7 @@
 using Minoza.Model.Setup.Layout;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Minoza.Model.Setup
 {
@@ -24,8 +25,23 @@ namespace Minoza.Model.Setup
                 return true;
             }
 
-            return Layout.Equals(other.Layout)
-                   && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(Layout, other.Layout)
+                   && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+            {
+                return true;
+            }
+
+            if (first == null || second == null)
+            {
+                return false;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

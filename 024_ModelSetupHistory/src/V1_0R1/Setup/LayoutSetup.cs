@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ModelSetupHistory.V1_0R1.Setup.Layout;
 
 namespace ModelSetupHistory.V1_0R1.Setup
@@ -10,8 +11,7 @@ namespace ModelSetupHistory.V1_0R1.Setup
     public class LayoutSetup: IEquatable<LayoutSetup>
     {
         /// <summary>
-        /// Neither list has an initializer, so both must be assigned before Equals is called on
-        /// this instance.
+        /// Neither list has an initializer.
         /// </summary>
         public List<LayoutDisposition> Layout;
         public List<GroupScansConfiguration> GroupScanConfigurations;
@@ -39,7 +39,22 @@ namespace ModelSetupHistory.V1_0R1.Setup
                 return true;
             }
 
-            return Layout.Equals(other.Layout) && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(Layout, other.Layout) && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+            {
+                return true;
+            }
+
+            if (first == null || second == null)
+            {
+                return false;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

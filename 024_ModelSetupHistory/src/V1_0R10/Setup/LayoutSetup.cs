@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ModelSetupHistory.V1_0R10.Setup.Layout;
 
 namespace ModelSetupHistory.V1_0R10.Setup
@@ -28,7 +29,21 @@ namespace ModelSetupHistory.V1_0R10.Setup
                 return true;
             }
 
-            return Layout.Equals(other.Layout) && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(Layout, other.Layout) && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+            {
+                return true;
+            }
+
+            if (first == null || second == null)
+            {
+                return false;
+            }
+
+            return first.SequenceEqual(second);
         }
         /// <summary>
         /// Any object that is not a LayoutSetup becomes null through the as-cast and never matches.

@@ -686,8 +686,14 @@ namespace ModelSetupHistory.V1_0R11.Setup
 			if (other == null) { return false; }
 			if (ReferenceEquals(this, other)) { return true; }
 
-			return Layout.Equals(other.Layout)
-				&& GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+			return ListEquals(Layout, other.Layout)
+				&& ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+		}
+		private static bool ListEquals<T>(List<T> first, List<T> second)
+		{
+			if (ReferenceEquals(first, second)) { return true; }
+			if (first == null || second == null) { return false; }
+			return first.SequenceEqual(second);
 		}
 		public override bool Equals(object other) { return this.Equals(other as LayoutSetup); }
 		public override int GetHashCode() { return base.GetHashCode(); }

@@ -1,6 +1,7 @@
 namespace ModelSetupHistory.V1_0R17.Setup {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using Layout;
 
     /// <summary>
@@ -14,7 +15,6 @@ namespace ModelSetupHistory.V1_0R17.Setup {
         public List<GroupScansConfiguration> GroupScanConfigurations;
 
         public bool Equals(LayoutSetup other) {
-            // Both lists must be non-null on this instance before comparing.
             if (other == null) {
                 return false;
             }
@@ -22,7 +22,19 @@ namespace ModelSetupHistory.V1_0R17.Setup {
                 return true;
             }
 
-            return Layout.Equals(other.Layout) && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(Layout, other.Layout) && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second) {
+            if (ReferenceEquals(first, second)) {
+                return true;
+            }
+
+            if (first == null || second == null) {
+                return false;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other) => Equals(other as LayoutSetup);

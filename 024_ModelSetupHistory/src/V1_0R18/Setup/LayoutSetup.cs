@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ModelSetupHistory.V1_0R18.Setup.Layout;
 
 namespace ModelSetupHistory.V1_0R18.Setup
@@ -21,9 +22,22 @@ namespace ModelSetupHistory.V1_0R18.Setup
                     return true;
                 }
 
-                // List<T>.Equals is reference identity, so these lists match only when both setups
-                // hold the same list instances. A null Layout here throws.
-                return Layout.Equals(other.Layout) && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+                return ListEquals(Layout, other.Layout) && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+            }
+
+            private static bool ListEquals<T>(List<T> first, List<T> second)
+            {
+                if (ReferenceEquals(first, second))
+                {
+                    return true;
+                }
+
+                if (first == null || second == null)
+                {
+                    return false;
+                }
+
+                return first.SequenceEqual(second);
             }
 
             public override bool Equals(object other)

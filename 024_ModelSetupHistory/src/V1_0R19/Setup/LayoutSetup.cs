@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ModelSetupHistory.V1_0R19.Setup.Layout;
 
 namespace ModelSetupHistory.V1_0R19.Setup
@@ -24,9 +25,22 @@ namespace ModelSetupHistory.V1_0R19.Setup
                 return true;
             }
 
-            // List<T> does not override Equals, so this compares list references, not contents.
-            // Both lists must also be non-null.
-            return this.Layout.Equals(other.Layout) && this.GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(this.Layout, other.Layout) && ListEquals(this.GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+            {
+                return true;
+            }
+
+            if (first == null || second == null)
+            {
+                return false;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ModelSetupHistory.V1_0R2.Setup.Layout;
 
 namespace ModelSetupHistory.V1_0R2.Setup
@@ -25,8 +26,22 @@ namespace ModelSetupHistory.V1_0R2.Setup
                 return true;
             }
 
-            // Both lists must be non-null on this instance.
-            return Layout.Equals(other.Layout) && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(Layout, other.Layout) && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+            {
+                return true;
+            }
+
+            if (first == null || second == null)
+            {
+                return false;
+            }
+
+            return first.SequenceEqual(second);
         }
 
 

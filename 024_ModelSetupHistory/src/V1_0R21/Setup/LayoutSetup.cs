@@ -1,6 +1,7 @@
 using ModelSetupHistory.V1_0R21.Setup.Layout;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ModelSetupHistory.V1_0R21.Setup
 {
@@ -25,8 +26,23 @@ namespace ModelSetupHistory.V1_0R21.Setup
                 return true;
             }
 
-            return Layout.Equals(other.Layout)
-                   && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(Layout, other.Layout)
+                   && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+            {
+                return true;
+            }
+
+            if (first == null || second == null)
+            {
+                return false;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

@@ -454,8 +454,23 @@ namespace ModelSetupHistory.V1_0R22.Setup
 				return true;
 			}
 
-			return Layout.Equals(other.Layout) &&
-				   GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+			return ListEquals(Layout, other.Layout) &&
+				   ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+		}
+
+		private static bool ListEquals<T>(List<T> first, List<T> second)
+		{
+			if (ReferenceEquals(first, second))
+			{
+				return true;
+			}
+
+			if (first == null || second == null)
+			{
+				return false;
+			}
+
+			return first.SequenceEqual(second);
 		}
 
 		public override bool Equals(object other)

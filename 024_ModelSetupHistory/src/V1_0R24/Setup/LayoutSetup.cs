@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ModelSetupHistory.V1_0R24.Setup.Layout;
 
 namespace ModelSetupHistory.V1_0R24.Setup
@@ -29,9 +30,22 @@ namespace ModelSetupHistory.V1_0R24.Setup
             {
                 return true;
             }
-            // List<T> does not override Equals, so each list matches only when both setups hold
-            // the same list instance.
-            return Layout.Equals(other.Layout) && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(Layout, other.Layout) && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+            {
+                return true;
+            }
+
+            if (first == null || second == null)
+            {
+                return false;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

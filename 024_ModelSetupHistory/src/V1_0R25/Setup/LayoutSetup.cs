@@ -1,6 +1,7 @@
 using ModelSetupHistory.V1_0R25.Setup.Layout;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ModelSetupHistory.V1_0R25.Setup
 {
@@ -22,10 +23,23 @@ namespace ModelSetupHistory.V1_0R25.Setup
                 return true;
             }
 
-            // List.Equals compares references, not contents, so this is true only when both setups
-            // hold the very same list instances.
-            return this.Layout.Equals(other.Layout) &&
-                   GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(this.Layout, other.Layout) &&
+                   ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+            {
+                return true;
+            }
+
+            if (first == null || second == null)
+            {
+                return false;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

@@ -865,8 +865,19 @@ namespace ModelSetupHistory.V1_0R26.Setup
             if (ReferenceEquals(this, other))
                 return true;
 
-            return Layout.Equals(other.Layout) &&
-                   GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(Layout, other.Layout) &&
+                   ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+                return true;
+
+            if (first == null || second == null)
+                return false;
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ModelSetupHistory.V1_0R27.Setup
 {
@@ -14,10 +15,19 @@ namespace ModelSetupHistory.V1_0R27.Setup
             if (ReferenceEquals(this, other))
                 return true;
 
-            // List<T> does not override Equals, so these lines compare list references, not list
-            // contents.
-            return this.Layout.Equals(other.Layout) &&
-                this.GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(this.Layout, other.Layout) &&
+                ListEquals(this.GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+                return true;
+
+            if (first == null || second == null)
+                return false;
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

@@ -821,8 +821,15 @@ namespace ModelSetupHistory.V1_0R28.Setup
         {
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
-            return Layout.Equals(other.Layout) &&
-                   GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(Layout, other.Layout) &&
+                   ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(System.Collections.Generic.List<T> first, System.Collections.Generic.List<T> second)
+        {
+            if (ReferenceEquals(first, second)) return true;
+            if (first == null || second == null) return false;
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics.CodeAnalysis;
 using ModelSetupHistory.V1_0R29.Setup.Layout;
 
@@ -23,10 +24,23 @@ namespace ModelSetupHistory.V1_0R29.Setup
                 return true;
             }
 
-            // Layout and GroupScanConfigurations are called as instances and must be non-null on
-            // this side.
-            return Layout.Equals(other.Layout) &&
-                   GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(Layout, other.Layout) &&
+                   ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+            {
+                return true;
+            }
+
+            if (first == null || second == null)
+            {
+                return false;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ModelSetupHistory.V1_0R3.Setup.Layout;
 
 namespace ModelSetupHistory.V1_0R3.Setup
@@ -13,7 +14,7 @@ namespace ModelSetupHistory.V1_0R3.Setup
         public List<GroupScansConfiguration> GroupScanConfigurations;
 
         /// <summary>
-        /// Both lists are dereferenced on this instance, so they must be non-null.
+        /// The lists are compared item by item, and two null lists count as equal.
         /// </summary>
         public bool Equals(LayoutSetup other)
         {
@@ -22,7 +23,22 @@ namespace ModelSetupHistory.V1_0R3.Setup
                 return false;
             }
 
-            return ReferenceEquals(this, other) || Layout.Equals(other.Layout) && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ReferenceEquals(this, other) || ListEquals(Layout, other.Layout) && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+            {
+                return true;
+            }
+
+            if (first == null || second == null)
+            {
+                return false;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

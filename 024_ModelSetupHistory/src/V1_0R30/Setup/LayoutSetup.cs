@@ -1,15 +1,12 @@
 using ModelSetupHistory.V1_0R30.Setup.Layout;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ModelSetupHistory.V1_0R30.Setup
 {
     public class LayoutSetup : IEquatable<LayoutSetup>
     {
-        /// <summary>
-        /// Layout and GroupScanConfigurations must be non-null on this side before Equals is
-        /// called.
-        /// </summary>
         public List<LayoutDisposition> Layout;
         public List<GroupScansConfiguration> GroupScanConfigurations;
         public bool Equals(LayoutSetup other)
@@ -26,8 +23,22 @@ namespace ModelSetupHistory.V1_0R30.Setup
                 return true;
             }
 
-            return this.Layout.Equals(other.Layout) &&
-                   this.GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(this.Layout, other.Layout) &&
+                   ListEquals(this.GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+            {
+                return true;
+            }
+
+            if (first == null || second == null)
+            {
+                return false;
+            }
+
+            return first.SequenceEqual(second);
         }
         public override bool Equals(object other) => Equals(other as LayoutSetup);
         public override int GetHashCode() => base.GetHashCode();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ModelSetupHistory.V1_0R31.Setup.Layout;
 
 namespace ModelSetupHistory.V1_0R31.Setup
@@ -27,12 +28,26 @@ namespace ModelSetupHistory.V1_0R31.Setup
 				}
 				else
 				{
-					result = this.Layout.Equals(other.Layout) &&
-					  this.GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+					result = ListEquals(this.Layout, other.Layout) &&
+					  ListEquals(this.GroupScanConfigurations, other.GroupScanConfigurations);
 				}
 			}
 
 			return result;
+		}
+		private static bool ListEquals<T>(List<T> first, List<T> second)
+		{
+			if (ReferenceEquals(first, second))
+			{
+				return true;
+			}
+
+			if (first == null || second == null)
+			{
+				return false;
+			}
+
+			return first.SequenceEqual(second);
 		}
 		/// <summary>
 		/// Determines whether the specified <see cref="object" />, is equal to this instance.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 using ModelSetupHistory.V1_0R33.Setup.Layout;
 
@@ -27,7 +28,22 @@ namespace ModelSetupHistory.V1_0R33.Setup
                 return true;
             }
 
-            return this.Layout.Equals(other.Layout) && this.GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(this.Layout, other.Layout) && ListEquals(this.GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+            {
+                return true;
+            }
+
+            if (first == null || second == null)
+            {
+                return false;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

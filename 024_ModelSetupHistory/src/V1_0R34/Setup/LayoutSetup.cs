@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ModelSetupHistory.V1_0R34.Setup.Layout;
 
 
@@ -22,7 +23,22 @@ namespace ModelSetupHistory.V1_0R34.Setup
                 return true;
             }
 
-            return Layout.Equals(other.Layout) && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(Layout, other.Layout) && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+            {
+                return true;
+            }
+
+            if (first == null || second == null)
+            {
+                return false;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

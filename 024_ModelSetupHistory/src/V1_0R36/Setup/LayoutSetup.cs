@@ -1,6 +1,7 @@
 using ModelSetupHistory.V1_0R36.Setup.Layout;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ModelSetupHistory.V1_0R36.Setup
 {
@@ -19,7 +20,14 @@ namespace ModelSetupHistory.V1_0R36.Setup
         {
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
-            return Layout.Equals(other.Layout) && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(Layout, other.Layout) && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second)) return true;
+            if (first == null || second == null) return false;
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

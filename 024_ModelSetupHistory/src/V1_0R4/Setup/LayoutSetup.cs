@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ModelSetupHistory.V1_0R4.Setup.Layout;
 
 namespace ModelSetupHistory.V1_0R4.Setup
@@ -28,8 +29,15 @@ namespace ModelSetupHistory.V1_0R4.Setup
             if (other == null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
 
-            return this.Layout.Equals(other.Layout)
-                   && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(this.Layout, other.Layout)
+                   && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second)) { return true; }
+            if (first == null || second == null) { return false; }
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ namespace ModelSetupHistory.V1_0R5.Setup
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
 
     using ModelSetupHistory.V1_0R5.Setup.Layout;
 
@@ -25,10 +26,23 @@ namespace ModelSetupHistory.V1_0R5.Setup
                 return true;
             }
 
-            // List<T> does not override Equals, so these compare list references, not contents. A
-            // null list on this side throws.
-            return Layout.Equals(other.Layout)
-                && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(Layout, other.Layout)
+                && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second))
+            {
+                return true;
+            }
+
+            if (first == null || second == null)
+            {
+                return false;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ModelSetupHistory.V1_0R6.Setup.Layout;
 
 namespace ModelSetupHistory.V1_0R6.Setup
@@ -19,13 +20,20 @@ namespace ModelSetupHistory.V1_0R6.Setup
         #region Operators
 
         /// <summary>
-        /// Both lists are dereferenced here, so they must be non-null on this instance.
+        /// The lists are compared item by item, and two null lists count as equal.
         /// </summary>
         public bool Equals(LayoutSetup other)
         {
             if (other == null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
-            return Layout.Equals(other.Layout) && GroupScanConfigurations.Equals(other.GroupScanConfigurations);
+            return ListEquals(Layout, other.Layout) && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+        }
+
+        private static bool ListEquals<T>(List<T> first, List<T> second)
+        {
+            if (ReferenceEquals(first, second)) { return true; }
+            if (first == null || second == null) { return false; }
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

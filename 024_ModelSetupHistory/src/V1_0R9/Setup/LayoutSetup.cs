@@ -1,6 +1,7 @@
 using ModelSetupHistory.V1_0R9.Setup.Layout;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ModelSetupHistory.V1_0R9.Setup
 {
@@ -11,8 +12,7 @@ namespace ModelSetupHistory.V1_0R9.Setup
 		public List<GroupScansConfiguration> GroupScanConfigurations;
 
 		/// <summary>
-		/// Layout and GroupScanConfigurations are dereferenced directly, so both must be non-null
-		/// on this instance.
+		/// The lists are compared item by item, and two null lists count as equal.
 		/// </summary>
 		public bool Equals(LayoutSetup other)
 		{
@@ -24,15 +24,30 @@ namespace ModelSetupHistory.V1_0R9.Setup
 			{
 				return true;
 			}
-			if (!Layout.Equals(other.Layout))
+			if (!ListEquals(Layout, other.Layout))
 			{
 				return false;
 			}
-			if (!GroupScanConfigurations.Equals(other.GroupScanConfigurations))
+			if (!ListEquals(GroupScanConfigurations, other.GroupScanConfigurations))
 			{
 				return false;
 			}
 			return true;
+		}
+
+		private static bool ListEquals<T>(List<T> first, List<T> second)
+		{
+			if (ReferenceEquals(first, second))
+			{
+				return true;
+			}
+
+			if (first == null || second == null)
+			{
+				return false;
+			}
+
+			return first.SequenceEqual(second);
 		}
 
 		public override bool Equals(object other)
