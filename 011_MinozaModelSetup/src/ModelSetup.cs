@@ -203,6 +203,9 @@ namespace Minoza.Model.Setup
                 Specimen = Specimen.Clone(),
                 SaveFileName = SaveFileName,
                 CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone(),
+                FileTraceability = FileTraceability,
+                GeoCoordinate = GeoCoordinate,
                 EncoderPresetSetup = EncoderPresetSetup.Clone(),
                 DeviceSetups = Utils.CloneList(DeviceSetups)
             };

@@ -861,13 +861,12 @@ namespace ModelSetupHistory.V1_0R0.Setup
 				DigitalInputs = DigitalInputs.Select(item => item.Clone()).ToList(),
 				Specimen = this.Specimen.Clone(),
 				ConventionalTechnologySetup = this.ConventionalTechnologySetup.Clone(),
-				PhasedArrayTechnologySetup = this.PhasedArrayTechnologySetup.Clone()
+				PhasedArrayTechnologySetup = this.PhasedArrayTechnologySetup.Clone(),
+				Version = this.Version == null ? null : this.Version.Clone()
 			};
 
 			// The check only catches drift in fields that the parts' Equals methods compare. A
 			// field copied by Clone but skipped by Equals, or the reverse, passes silently.
-			// Version is not assigned here, so the clone carries CurrentVersion, and Equals does
-			// not compare Version.
 			if (!Equals(clone))
 			{
 				throw new InvalidOperationException("Cloned setup is not equal to original.");

@@ -159,6 +159,7 @@ namespace ModelSetupHistory.V1_0R1.Setup
             var c = new ModelSetup
             {
                 CreationVersion = CreationVersion,
+                Version = Version == null ? null : Version.Clone(),
                 Cursors = Cursors.Clone(),
                 GeneralDisplay = GeneralDisplay.Clone(),
                 Ascan = Ascan.Clone(),

@@ -153,9 +153,8 @@ namespace ModelSetupHistory.V1_0R10.Setup
         /// </summary>
         public ModelSetup Clone()
         {
-            // GroupSetups is assigned by reference and shared with the original. Version keeps the
-            // initializer value CurrentVersion. CreationVersion.Clone throws
-            // NullReferenceException if CreationVersion is null.
+            // GroupSetups is assigned by reference and shared with the original. CreationVersion.Clone
+            // throws NullReferenceException if CreationVersion is null.
             var clone = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -170,7 +169,8 @@ namespace ModelSetupHistory.V1_0R10.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-				CreationVersion = CreationVersion.Clone()
+				CreationVersion = CreationVersion.Clone(),
+				Version = Version == null ? null : Version.Clone()
             };
 
             // The copy is checked against the original, so any member Clone that drops or alters a

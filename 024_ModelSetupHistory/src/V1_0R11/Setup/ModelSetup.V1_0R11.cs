@@ -99,7 +99,8 @@ namespace ModelSetupHistory.V1_0R11.Setup
 				ConventionalTechnologySetup = this.ConventionalTechnologySetup.Clone(),
 				PhasedArrayTechnologySetup = this.PhasedArrayTechnologySetup.Clone(),
 				SaveFileName = this.SaveFileName,
-				CreationVersion = this.CreationVersion.Clone()
+				CreationVersion = this.CreationVersion.Clone(),
+				Version = this.Version == null ? null : this.Version.Clone()
 			};
 
 			// Cloning is checked against the original with Equals and throws

@@ -97,8 +97,7 @@ namespace ModelSetupHistory.V1_0R12.Setup
         }
 
         /// <summary>
-        /// Version is not assigned, so the copy carries CurrentVersion. CreationVersion must be
-        /// non-null, because it is cloned.
+        /// CreationVersion must be non-null, because it is cloned.
         /// </summary>
         public ModelSetup Clone()
         {
@@ -116,7 +115,8 @@ namespace ModelSetupHistory.V1_0R12.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone()
+                CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone()
             };
 
             // A member whose Clone and Equals disagree shows up here as an exception, not as a

@@ -82,7 +82,6 @@ namespace ModelSetupHistory.V1_0R13.Setup
         }
 
         /// <summary>
-        /// The clone's Version comes from the field initializer, so it is always CurrentVersion.
         /// CreationVersion stays null when the original has none.
         /// </summary>
         public ModelSetup Clone()
@@ -101,7 +100,8 @@ namespace ModelSetupHistory.V1_0R13.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion?.Clone()
+                CreationVersion = CreationVersion?.Clone(),
+                Version = Version?.Clone()
             };
 
             // Self-check: if any member's Clone drops or changes a field its Equals compares, this

@@ -87,7 +87,6 @@ namespace ModelSetupHistory.V1_0R16.Setup
 
         ///<summary>Clone model setup</summary>
         public ModelSetup Clone() {
-            // Version is not copied: the field initializer sets it to CurrentVersion in the copy.
             // CreationVersion must be non-null, or Clone throws NullReferenceException.
             var modelSetup = new ModelSetup {
                                                 Cursors = Cursors.Clone(), GeneralDisplay = GeneralDisplay.Clone(),
@@ -103,7 +102,8 @@ namespace ModelSetupHistory.V1_0R16.Setup
                                                 PhasedArrayTechnologySetup =
                                                     PhasedArrayTechnologySetup.Clone(),
                                                 SaveFileName = SaveFileName,
-                                                CreationVersion = CreationVersion.Clone()
+                                                CreationVersion = CreationVersion.Clone(),
+                                                Version = Version == null ? null : Version.Clone()
                                             };
             // The copy is checked against the original, so Clone never returns a setup unequal to
             // it. Any field added to Equals must also be copied above, or every Clone throws.

@@ -86,7 +86,6 @@ namespace ModelSetupHistory.V1_0R17.Setup {
 
         ///<summary>Clone model setup</summary>
         public ModelSetup Clone() {
-            // Version is not copied: the field initializer sets it to CurrentVersion in the copy.
             // CreationVersion must be non-null, or Clone throws NullReferenceException.
             var modelSetup = new ModelSetup {
                                                 Cursors = Cursors.Clone(), GeneralDisplay = GeneralDisplay.Clone(),
@@ -102,7 +101,8 @@ namespace ModelSetupHistory.V1_0R17.Setup {
                                                 PhasedArrayTechnologySetup =
                                                     PhasedArrayTechnologySetup.Clone(),
                                                 SaveFileName = SaveFileName,
-                                                CreationVersion = CreationVersion.Clone()
+                                                CreationVersion = CreationVersion.Clone(),
+                                                Version = Version == null ? null : Version.Clone()
                                             };
             // The copy is checked against the original, so Clone never returns a setup unequal to
             // it. Any field added to Equals must also be copied above, or every Clone throws.

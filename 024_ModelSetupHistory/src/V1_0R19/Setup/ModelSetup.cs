@@ -94,8 +94,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
         /// <returns>Cloned copy.</returns>
         public ModelSetup Clone()
         {
-            // CreationVersion and EncoderPresetSetup must be non-null here. The clone's Version is
-            // CurrentVersion from the field initializer.
+            // CreationVersion and EncoderPresetSetup must be non-null here.
             var c = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -112,6 +111,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
 
                 SaveFileName = SaveFileName,
                 CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone(),
                 EncoderPresetSetup = EncoderPresetSetup.Clone()
             };
 

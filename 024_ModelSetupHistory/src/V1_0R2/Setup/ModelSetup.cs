@@ -77,7 +77,6 @@ namespace ModelSetupHistory.V1_0R2.Setup
 
         public ModelSetup Clone()
         {
-            // Version is not assigned, so the copy keeps the initializer's CurrentVersion.
             // CreationVersion must be non-null, or Clone throws.
             var clone = new ModelSetup
             {
@@ -92,7 +91,8 @@ namespace ModelSetupHistory.V1_0R2.Setup
                 Specimen = Specimen.Clone(),
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
-                CreationVersion = CreationVersion.Clone()
+                CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone()
             };
 
             // Checks the deep copy. If a part's Clone misses a field that its Equals compares,

@@ -107,6 +107,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
                 PhasedArrayTechnologySetup = this.PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = this.SaveFileName,
                 CreationVersion = this.CreationVersion.Clone(),
+                Version = this.Version == null ? null : this.Version.Clone(),
                 EncoderPresetSetup = this.EncoderPresetSetup.Clone()
             };
 

@@ -92,7 +92,6 @@ namespace ModelSetupHistory.V1_0R21.Setup
 
         public ModelSetup Clone()
         {
-            // Version is not copied. The copy takes CurrentVersion from its initializer.
             ModelSetup other = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -108,6 +107,7 @@ namespace ModelSetupHistory.V1_0R21.Setup
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
                 CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone(),
                 EncoderPresetSetup = EncoderPresetSetup.Clone(),
             };
             // Checks the copy against this instance and throws rather than return a copy that

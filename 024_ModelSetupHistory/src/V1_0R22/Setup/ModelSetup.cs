@@ -565,9 +565,8 @@ namespace ModelSetupHistory.V1_0R22.Setup
 
 		public ModelSetup Clone()
 		{
-			// Version is not set here, so the copy keeps the initializer value CurrentVersion
-			// whatever the original held. CreationVersion and EncoderPresetSetup have no
-			// initializer and must be non-null before Clone runs.
+			// CreationVersion and EncoderPresetSetup have no initializer and must be non-null
+			// before Clone runs.
 			ModelSetup result = new ModelSetup
 			{
 				Cursors = Cursors.Clone(),
@@ -583,6 +582,7 @@ namespace ModelSetupHistory.V1_0R22.Setup
 				PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
 				SaveFileName = SaveFileName,
 				CreationVersion = CreationVersion.Clone(),
+				Version = Version == null ? null : Version.Clone(),
 				EncoderPresetSetup = EncoderPresetSetup.Clone()
 			};
 

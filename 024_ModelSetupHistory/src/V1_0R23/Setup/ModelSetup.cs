@@ -97,9 +97,8 @@ namespace ModelSetupHistory.V1_0R23.Setup
         }
 
         /// <summary>
-        /// Copies each part and then checks the copy against the original. Version keeps its
-        /// CurrentVersion default and is not copied. CreationVersion is cloned without a null
-        /// check, so it must be set.
+        /// Copies each part and then checks the copy against the original. CreationVersion is
+        /// cloned without a null check, so it must be set.
         /// </summary>
         public ModelSetup Clone()
         {
@@ -118,6 +117,7 @@ namespace ModelSetupHistory.V1_0R23.Setup
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
                 CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone(),
                 EncoderPresetSetup = EncoderPresetSetup.Clone(),
             };
             // If any part's Clone or Equals leaves out a field, the copy differs and fails here

@@ -101,8 +101,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
 
         public ModelSetup Clone()
         {
-            // GroupSetups is shared with the original rather than cloned. Version stays at
-            // CurrentVersion and FileTraceability at null; Equals checks neither.
+            // GroupSetups is shared with the original rather than cloned.
             ModelSetup clone = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -118,6 +117,8 @@ namespace ModelSetupHistory.V1_0R24.Setup
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
                 CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone(),
+                FileTraceability = FileTraceability,
                 EncoderPresetSetup = EncoderPresetSetup.Clone()
             };
 

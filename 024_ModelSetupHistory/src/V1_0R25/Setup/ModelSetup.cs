@@ -180,6 +180,9 @@ namespace ModelSetupHistory.V1_0R25.Setup
                 PhasedArrayTechnologySetup = this.PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = this.SaveFileName,
                 CreationVersion = this.CreationVersion.Clone(),
+                Version = this.Version == null ? null : this.Version.Clone(),
+                FileTraceability = this.FileTraceability,
+                GeoCoordinate = this.GeoCoordinate,
                 EncoderPresetSetup = this.EncoderPresetSetup.Clone()
             };
 

@@ -979,6 +979,9 @@ namespace ModelSetupHistory.V1_0R28.Setup
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
                 CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone(),
+                FileTraceability = FileTraceability,
+                GeoCoordinate = GeoCoordinate,
                 EncoderPresetSetup = EncoderPresetSetup.Clone()
             };
 

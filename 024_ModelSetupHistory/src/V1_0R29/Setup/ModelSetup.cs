@@ -135,8 +135,6 @@ namespace ModelSetupHistory.V1_0R29.Setup
         public ModelSetup Clone()
         {
             // CreationVersion must be non-null here, because Clone is called on it.
-            // FileTraceability, GeoCoordinate and Version are not copied, and Version takes its
-            // default of CurrentVersion.
             ModelSetup clonedSetup = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -152,6 +150,9 @@ namespace ModelSetupHistory.V1_0R29.Setup
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
                 CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone(),
+                FileTraceability = FileTraceability,
+                GeoCoordinate = GeoCoordinate,
                 EncoderPresetSetup = EncoderPresetSetup.Clone(),
             };
 

@@ -108,8 +108,7 @@ namespace ModelSetupHistory.V1_0R3.Setup
         }
 
         /// <summary>
-        /// Deep copy, checked against the original before it is returned. Version is not assigned
-        /// here, so the clone keeps the initializer's CurrentVersion.
+        /// Deep copy, checked against the original before it is returned.
         /// </summary>
         public ModelSetup Clone()
         {
@@ -129,6 +128,7 @@ namespace ModelSetupHistory.V1_0R3.Setup
 
                 SaveFileName = SaveFileName,
                 CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone(),
             };
 
             // Self-check: if a member is added to Equals but not copied here, or the other way

@@ -167,6 +167,9 @@ namespace ModelSetupHistory.V1_0R30.Setup
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
                 CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone(),
+                FileTraceability = FileTraceability,
+                GeoCoordinate = GeoCoordinate,
                 EncoderPresetSetup = EncoderPresetSetup.Clone(),
             };
 

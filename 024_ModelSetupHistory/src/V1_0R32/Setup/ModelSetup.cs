@@ -165,8 +165,7 @@ namespace ModelSetupHistory.V1_0R32.Setup
         // produces a deep copy of the ModelSetup object
         public ModelSetup Clone()
         {
-            // Version falls back to CurrentVersion. FileTraceability and GeoCoordinate are not
-            // copied, and CreationVersion must be non-null.
+            // CreationVersion must be non-null.
             var clone = new ModelSetup()
             {
                 Cursors = Cursors.Clone(),
@@ -176,6 +175,9 @@ namespace ModelSetupHistory.V1_0R32.Setup
                 Specimen = Specimen.Clone(),
                 SaveFileName = SaveFileName,
                 CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone(),
+                FileTraceability = FileTraceability,
+                GeoCoordinate = GeoCoordinate,
                 EncoderPresetSetup = EncoderPresetSetup.Clone(),
                 DeviceSetups = Utils.CloneList(DeviceSetups)
             };

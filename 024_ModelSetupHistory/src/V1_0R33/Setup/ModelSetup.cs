@@ -185,6 +185,9 @@ namespace ModelSetupHistory.V1_0R33.Setup
                                      Specimen = this.Specimen.Clone(),
                                      SaveFileName = this.SaveFileName,
                                      CreationVersion = this.CreationVersion.Clone(),
+                                     Version = this.Version == null ? null : this.Version.Clone(),
+                                     FileTraceability = this.FileTraceability,
+                                     GeoCoordinate = this.GeoCoordinate,
                                      EncoderPresetSetup = EncoderPresetSetup.Clone(),
                                      DeviceSetups = Utils.CloneList(DeviceSetups)
                                  };

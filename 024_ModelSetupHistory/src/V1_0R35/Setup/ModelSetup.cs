@@ -178,6 +178,9 @@ namespace ModelSetupHistory.V1_0R35.Setup
                 Specimen = Specimen.Clone(),
                 SaveFileName = SaveFileName,
                 CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone(),
+                FileTraceability = FileTraceability,
+                GeoCoordinate = GeoCoordinate,
                 EncoderPresetSetup = EncoderPresetSetup.Clone(),
                 DeviceSetups = Utils.CloneList(DeviceSetups)
             };

@@ -184,6 +184,9 @@ namespace ModelSetupHistory.V1_0R36.Setup
                 Specimen = Specimen.Clone(),
                 SaveFileName = SaveFileName,
                 CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone(),
+                FileTraceability = FileTraceability,
+                GeoCoordinate = GeoCoordinate,
                 EncoderPresetSetup = EncoderPresetSetup.Clone(),
                 DeviceSetups = Utils.CloneList(DeviceSetups),
             };

@@ -157,8 +157,6 @@ namespace ModelSetupHistory.V1_0R4.Setup
         public ModelSetup Clone()
         {
             // Every child and CreationVersion must be non-null, because Clone is called on each.
-            // Version is not copied, so the copy takes CurrentVersion from the field initializer.
-            // Equals ignores Version, so this never trips the check below.
             var clone = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -173,7 +171,8 @@ namespace ModelSetupHistory.V1_0R4.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone()
+                CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone()
             };
 
             // Checks each child's Clone against the same Equals used elsewhere. A field that

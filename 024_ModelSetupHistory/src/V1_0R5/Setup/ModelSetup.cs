@@ -81,8 +81,7 @@ namespace ModelSetupHistory.V1_0R5.Setup
         public ModelSetup Clone()
         {
             // Every part is cloned except GroupSetups, which the clone shares with the original.
-            // Version keeps CurrentVersion from the initializer. A null CreationVersion throws
-            // here.
+            // A null CreationVersion throws here.
             var clone = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -97,7 +96,8 @@ namespace ModelSetupHistory.V1_0R5.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone()
+                CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone()
             };
 
             // The copy is checked with Equals, so a field that Equals compares but some Clone

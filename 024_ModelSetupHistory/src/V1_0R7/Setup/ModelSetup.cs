@@ -75,7 +75,7 @@ namespace ModelSetupHistory.V1_0R7.Setup
         #region Methods
 
         /// <summary>
-        /// Copies each section. Version keeps its CurrentVersion default instead of being copied.
+        /// Copies each section.
         /// CreationVersion must be non-null or Clone throws NullReferenceException.
         /// </summary>
         public ModelSetup Clone()
@@ -94,7 +94,8 @@ namespace ModelSetupHistory.V1_0R7.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone()
+                CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone()
             };
 
             // Self-check: any section whose Clone and Equals disagree makes the whole copy fail

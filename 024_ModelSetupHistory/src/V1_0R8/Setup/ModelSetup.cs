@@ -90,8 +90,7 @@ namespace ModelSetupHistory.V1_0R8.Setup
 
         public ModelSetup Clone()
         {
-            // Version is not copied, so the clone always carries CurrentVersion from its
-            // initialiser. CreationVersion must be non-null, or Clone throws here.
+            // CreationVersion must be non-null, or Clone throws here.
             var modelSetup = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -107,6 +106,7 @@ namespace ModelSetupHistory.V1_0R8.Setup
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
                 CreationVersion = CreationVersion.Clone(),
+                Version = Version == null ? null : Version.Clone(),
             };
 
             // A self-check: if any part's Clone or Equals misses a field, this throws

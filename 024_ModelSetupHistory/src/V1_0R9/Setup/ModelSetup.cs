@@ -90,8 +90,7 @@ namespace ModelSetupHistory.V1_0R9.Setup
 
 		public ModelSetup Clone()
 		{
-			// The copy's Version comes from its initializer as CurrentVersion, whatever the source
-			// holds. CreationVersion must be non-null, since Clone is called on it.
+			// CreationVersion must be non-null, since Clone is called on it.
 			ModelSetup modelSetup = new ModelSetup
 			{
 				Cursors = Cursors.Clone(),
@@ -108,7 +107,8 @@ namespace ModelSetupHistory.V1_0R9.Setup
 				ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
 				PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
 				SaveFileName = SaveFileName,
-				CreationVersion = CreationVersion.Clone()
+				CreationVersion = CreationVersion.Clone(),
+				Version = Version == null ? null : Version.Clone()
 			};
 			// Clone checks its own result and throws InvalidOperationException if the copy is
 			// unequal. Any field added to Equals must therefore also be copied here.
