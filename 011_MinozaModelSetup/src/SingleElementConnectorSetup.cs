@@ -6,8 +6,8 @@ namespace Minoza.Model.Setup
     public class SingleElementConnectorSetup
     {
         /// <summary>
-        /// This list has no default, unlike the multi-element connector's list. Both Equals and
-        /// Clone need it to be set.
+        /// This list has no default, unlike the multi-element connector's list. Clone needs it
+        /// to be set.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -21,6 +21,11 @@ namespace Minoza.Model.Setup
             if (ReferenceEquals(this, other))
             {
                 return true;
+            }
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
             // Compared in order, so the same assemblies in another order count as different.

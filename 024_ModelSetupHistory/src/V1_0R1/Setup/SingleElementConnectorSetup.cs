@@ -4,8 +4,7 @@ using System.Linq;
 namespace ModelSetupHistory.V1_0R1.Setup
 {
     /// <summary>
-    /// ProbeAssembliesSetup has no initializer and must be set before Equals or Clone, which both
-    /// enumerate it.
+    /// ProbeAssembliesSetup has no initializer and must be set before Clone, which enumerates it.
     /// </summary>
     public class SingleElementConnectorSetup
     {
@@ -21,6 +20,11 @@ namespace ModelSetupHistory.V1_0R1.Setup
             if (ReferenceEquals(this, other))
             {
                 return true;
+            }
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
             // ProbeAssemblySetup is not IEquatable, so SequenceEqual reaches its typed Equals

@@ -6,8 +6,7 @@ using System.Linq;
 namespace ModelSetupHistory.V1_0R13.Setup
 {
     /// <summary>
-    /// ProbeAssembliesSetup has no initializer and must be set before Equals or Clone, which both
-    /// enumerate it.
+    /// ProbeAssembliesSetup has no initializer and must be set before Clone, which enumerates it.
     /// </summary>
     public class SingleElementConnectorSetup
     {
@@ -23,6 +22,11 @@ namespace ModelSetupHistory.V1_0R13.Setup
             if (ReferenceEquals(this, other))
             {
                 return true;
+            }
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
             // ProbeAssemblySetup is not IEquatable, so SequenceEqual reaches its typed Equals

@@ -68,8 +68,8 @@ namespace ModelSetupHistory.V1_0R19.Setup
         #region Fields
 
         /// <summary>
-        /// This has no initializer, so it is null until assigned or deserialized. Equals and Clone
-        /// both dereference it.
+        /// This has no initializer, so it is null until assigned or deserialized. Clone
+        /// dereferences it.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -84,6 +84,11 @@ namespace ModelSetupHistory.V1_0R19.Setup
             if (ReferenceEquals(this, other))
             {
                 return true;
+            }
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
             // Order-sensitive: the same assemblies in another order compare unequal.

@@ -9,8 +9,8 @@ namespace ModelSetupHistory.V1_0R20.Setup
         #region Fields
 
         /// <summary>
-        /// This has no initializer, so it is null until assigned or deserialized. Equals and Clone
-        /// both dereference it.
+        /// This has no initializer, so it is null until assigned or deserialized. Clone
+        /// dereferences it.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -25,6 +25,11 @@ namespace ModelSetupHistory.V1_0R20.Setup
             if (ReferenceEquals(this, other))
             {
                 return true;
+            }
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
             // Order-sensitive: the same assemblies in another order compare unequal.

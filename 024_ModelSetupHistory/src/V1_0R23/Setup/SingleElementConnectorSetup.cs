@@ -9,8 +9,7 @@ namespace ModelSetupHistory.V1_0R23.Setup
     public class SingleElementConnectorSetup
     {
         /// <summary>
-        /// This list has no initializer and stays null until assigned. Equals and Clone both
-        /// dereference it.
+        /// This list has no initializer and stays null until assigned. Clone dereferences it.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -18,6 +17,8 @@ namespace ModelSetupHistory.V1_0R23.Setup
         {
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null) return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
 
             // Compares in order, using ProbeAssemblySetup.Equals for each element.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);

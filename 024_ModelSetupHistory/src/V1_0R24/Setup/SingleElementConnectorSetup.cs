@@ -9,7 +9,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
     public class SingleElementConnectorSetup
     {
         /// <summary>
-        /// Starts null, unlike the sibling setup fields. Equals and Clone enumerate it, so it must
+        /// Starts null, unlike the sibling setup fields. Clone enumerates it, so it must
         /// be assigned first.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
@@ -21,6 +21,9 @@ namespace ModelSetupHistory.V1_0R24.Setup
 
             if (ReferenceEquals(this, other))
                 return true;
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
 
             // Order matters. Assemblies are compared with ProbeAssemblySetup.Equals.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);

@@ -25,6 +25,11 @@ namespace ModelSetupHistory.V1_0R25.Setup
                 return true;
             }
 
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+            }
+
             // Compares in order using ProbeAssemblySetup.Equals on each item; different counts are
             // unequal.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);

@@ -5,7 +5,7 @@ using System.Linq;
 namespace ModelSetupHistory.V1_0R26.Setup
 {
   /// <summary>
-  /// ProbeAssembliesSetup has no initialiser and starts null; Equals and Clone both need it set.
+  /// ProbeAssembliesSetup has no initialiser and starts null; Clone needs it set.
   /// </summary>
   public class SingleElementConnectorSetup
   {
@@ -21,6 +21,11 @@ namespace ModelSetupHistory.V1_0R26.Setup
       if (ReferenceEquals(this, other))
       {
         return true;
+      }
+
+      if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+      {
+          return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
       }
 
       // Assemblies are compared in order, each by ProbeAssemblySetup.Equals.

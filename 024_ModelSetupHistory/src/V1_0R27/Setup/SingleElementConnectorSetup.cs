@@ -6,7 +6,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
 {
     /// <summary>
     /// Probe assemblies on the single-element connector. ProbeAssembliesSetup has no initialiser,
-    /// so both Equals and Clone need it assigned. Assemblies must match in the same order.
+    /// so Clone needs it assigned. Assemblies must match in the same order.
     /// </summary>
     public class SingleElementConnectorSetup 
     {
@@ -18,6 +18,9 @@ namespace ModelSetupHistory.V1_0R27.Setup
                 return false;
             if (ReferenceEquals(this, other))
                 return true;
+
+            if (this.ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+                return this.ProbeAssembliesSetup == other.ProbeAssembliesSetup;
 
             return this.ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }

@@ -25,8 +25,12 @@ namespace ModelSetupHistory.V1_0R28.Setup
                 return true;
             }
 
-            // Order matters, so the same assemblies in another order are unequal. A null list on
-            // either side throws.
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+            }
+
+            // Order matters, so the same assemblies in another order are unequal.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 

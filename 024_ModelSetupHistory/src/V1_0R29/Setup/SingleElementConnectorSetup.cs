@@ -7,8 +7,7 @@ namespace ModelSetupHistory.V1_0R29.Setup
     public class SingleElementConnectorSetup
     {
         /// <summary>
-        /// Starts null. Equals and Clone both dereference it, so it must be assigned before they
-        /// are used.
+        /// Starts null. Clone dereferences it, so it must be assigned before it is used.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -22,6 +21,11 @@ namespace ModelSetupHistory.V1_0R29.Setup
             if (ReferenceEquals(this, other))
             {
                 return true;
+            }
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
             // Compared pairwise by position with ProbeAssemblySetup.Equals, so the order of the

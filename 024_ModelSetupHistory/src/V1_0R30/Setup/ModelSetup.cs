@@ -606,8 +606,13 @@ namespace ModelSetupHistory.V1_0R30.Setup
                 return true;
             }
 
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+            }
+
             // The same rule applies here: order-sensitive comparison, and ProbeAssembliesSetup
-            // must be assigned on both sides before Equals or Clone runs.
+            // must be assigned before Clone runs.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 

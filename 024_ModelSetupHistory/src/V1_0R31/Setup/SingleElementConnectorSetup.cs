@@ -18,7 +18,9 @@ namespace ModelSetupHistory.V1_0R31.Setup
         public bool Equals(SingleElementConnectorSetup other)
         {
             return other != null && (ReferenceEquals(this, other) ||
-                ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup));
+                (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null
+                    ? ProbeAssembliesSetup == other.ProbeAssembliesSetup
+                    : ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup)));
         }
 
         public override bool Equals(object other)

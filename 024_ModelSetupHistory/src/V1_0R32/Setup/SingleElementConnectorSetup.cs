@@ -9,7 +9,7 @@ namespace ModelSetupHistory.V1_0R32.Setup
     public class SingleElementConnectorSetup
     {
         /// <summary>
-        /// Starts null, unlike most lists here. Equals and Clone both need it to be set.
+        /// Starts null, unlike most lists here. Clone needs it to be set.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -23,6 +23,11 @@ namespace ModelSetupHistory.V1_0R32.Setup
             if(ReferenceEquals(this, other))
             {
                 return true;
+            }
+
+            if(ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
             // Order-sensitive comparison that calls ProbeAssemblySetup.Equals(object) on each

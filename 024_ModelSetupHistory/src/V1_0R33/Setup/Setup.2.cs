@@ -229,7 +229,7 @@ namespace ModelSetupHistory.V1_0R33.Setup
     }
 
     /// <summary>
-    /// ProbeAssembliesSetup has no initializer, so it must be assigned before Equals or Clone is
+    /// ProbeAssembliesSetup has no initializer, so it must be assigned before Clone is
     /// called.
     /// </summary>
     public class SingleElementConnectorSetup
@@ -246,6 +246,11 @@ namespace ModelSetupHistory.V1_0R33.Setup
             if (ReferenceEquals(this, other))
             {
                 return true;
+            }
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
             // SequenceEqual compares position by position with each assembly's Equals, so the same

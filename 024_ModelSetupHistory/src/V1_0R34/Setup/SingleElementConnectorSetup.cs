@@ -10,8 +10,8 @@ namespace ModelSetupHistory.V1_0R34.Setup
     public class SingleElementConnectorSetup
     {
         /// <summary>
-        /// Has no default list, unlike the multi-element connector, so it must be set before Equals
-        /// or Clone runs.
+        /// Has no default list, unlike the multi-element connector, so it must be set before Clone
+        /// runs.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -25,6 +25,11 @@ namespace ModelSetupHistory.V1_0R34.Setup
             if (ReferenceEquals(this, other))
             {
                 return true;
+            }
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
             // The comparison depends on order and uses ProbeAssemblySetup's Equals override.

@@ -6,7 +6,7 @@ namespace ModelSetupHistory.V1_0R36.Setup
 {
     /// <summary>
     /// Same rules as the multi-element connector. This list has no initializer and stays null until
-    /// it is set or deserialized. Equals and Clone need it non-null.
+    /// it is set or deserialized. Clone needs it non-null.
     /// </summary>
     public class SingleElementConnectorSetup
     {
@@ -22,6 +22,10 @@ namespace ModelSetupHistory.V1_0R36.Setup
             if (ReferenceEquals(this, other))
             {
                 return true;
+            }
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
