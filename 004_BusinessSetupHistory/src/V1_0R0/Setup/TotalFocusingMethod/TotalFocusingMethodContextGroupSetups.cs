@@ -41,9 +41,8 @@ namespace BusinessSetupHistory.V1_0R0.Setup.TotalFocusingMethod
         public List<SoundVelocitySetup> SoundVelocities;
 
         /// <summary>
-        /// All list fields must be non-null on both sides except SoundVelocities, because
-        /// SequenceEqual throws ArgumentNullException on a null source. Order counts: Pulsers [1,2]
-        /// and [2,1] are unequal.
+        /// All list fields except SoundVelocities match when both are null or both hold equal
+        /// sequences. Order counts: Pulsers [1,2] and [2,1] are unequal.
         /// </summary>
         public bool Equals(TotalFocusingMethodContextGroupSetups other)
         {
@@ -52,17 +51,27 @@ namespace BusinessSetupHistory.V1_0R0.Setup.TotalFocusingMethod
             return Identifier == other.Identifier &&
                    Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
                    Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
-                   ContextSetups.SequenceEqual(other.ContextSetups) &&
+                   AreSameSequences(ContextSetups, other.ContextSetups) &&
                    Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                    Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                   Pulsers.SequenceEqual(other.Pulsers) &&
-                   Receivers.SequenceEqual(other.Receivers) &&
+                   AreSameSequences(Pulsers, other.Pulsers) &&
+                   AreSameSequences(Receivers, other.Receivers) &&
                    RectificationType == other.RectificationType &&
-                   WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                   WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                   AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                   AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                    InspectionTechnique == other.InspectionTechnique &&
                    Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                    AreSameVelocities(SoundVelocities, other.SoundVelocities);
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

@@ -48,23 +48,33 @@ namespace BusinessSetupHistory.V1_0R1.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // Every list compared with SequenceEqual must be non-null on both sides, and its order
-            // matters. SoundVelocities is the exception: it goes last, through AreSameVelocities,
-            // which tolerates null and empty lists.
+            // Every list compared in sequence matches when both are null or both hold equal items,
+            // and its order matters. SoundVelocities is the exception: it goes last, through
+            // AreSameVelocities, which tolerates null and empty lists.
             return Identifier == other.Identifier &&
                    Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
                    Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
-                   ContextSetups.SequenceEqual(other.ContextSetups) &&
+                   AreSameSequences(ContextSetups, other.ContextSetups) &&
                    Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                    Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                   Pulsers.SequenceEqual(other.Pulsers) &&
-                   Receivers.SequenceEqual(other.Receivers) &&
+                   AreSameSequences(Pulsers, other.Pulsers) &&
+                   AreSameSequences(Receivers, other.Receivers) &&
                    RectificationType == other.RectificationType &&
-                   WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                   WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                   AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                   AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                    InspectionTechnique == other.InspectionTechnique &&
                    Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                    AreSameVelocities(SoundVelocities, other.SoundVelocities);
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

@@ -42,19 +42,19 @@ namespace BusinessSetupHistory.V1_0R10.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // List fields have no initializer; the SequenceEqual calls throw if either side is
-            // null.
+            // List fields have no initializer; two null lists match, and a null list never
+            // matches a non-null one.
             var areEquals = Identifier == other.Identifier &&
                    Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
                    Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
-                   ContextSetups.SequenceEqual(other.ContextSetups) &&
+                   AreSameSequences(ContextSetups, other.ContextSetups) &&
                    Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                    Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                   Pulsers.SequenceEqual(other.Pulsers) &&
-                   Receivers.SequenceEqual(other.Receivers) &&
+                   AreSameSequences(Pulsers, other.Pulsers) &&
+                   AreSameSequences(Receivers, other.Receivers) &&
                    RectificationType == other.RectificationType &&
-                   WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                   WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                   AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                   AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                    InspectionTechnique == other.InspectionTechnique &&
                    Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                    HasAReferenceGain == other.HasAReferenceGain &&
@@ -70,6 +70,16 @@ namespace BusinessSetupHistory.V1_0R10.Setup.TotalFocusingMethod
             }
 
             return areEquals;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

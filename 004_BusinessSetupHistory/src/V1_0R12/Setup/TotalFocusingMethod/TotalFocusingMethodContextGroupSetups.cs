@@ -119,18 +119,18 @@ namespace BusinessSetupHistory.V1_0R12.Setup.TotalFocusingMethod
             }
 
             // ContextSetups, Pulsers, Receivers and both wave type lists are compared in order and
-            // must be non-null on both sides, since SequenceEqual throws on a null list.
+            // match when null on both sides.
             // ReferenceGain is handled below.
             var equals = Identifier == other.Identifier
                          && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
                          && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset)
-                         && ContextSetups.SequenceEqual(other.ContextSetups)
+                         && AreSameSequences(ContextSetups, other.ContextSetups)
                          && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                          && FullMatrixCaptureSettingsIdentifier.Equals(other.FullMatrixCaptureSettingsIdentifier)
-                         && Pulsers.SequenceEqual(other.Pulsers) && Receivers.SequenceEqual(other.Receivers)
+                         && AreSameSequences(Pulsers, other.Pulsers) && AreSameSequences(Receivers, other.Receivers)
                          && RectificationType == other.RectificationType
-                         && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                         && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                         && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                         && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                          && InspectionTechnique == other.InspectionTechnique
                          && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                          && HasAReferenceGain == other.HasAReferenceGain
@@ -147,6 +147,16 @@ namespace BusinessSetupHistory.V1_0R12.Setup.TotalFocusingMethod
             }
 
             return equals;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

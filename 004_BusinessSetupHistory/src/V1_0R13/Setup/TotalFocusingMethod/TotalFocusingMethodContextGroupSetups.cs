@@ -101,8 +101,7 @@ namespace BusinessSetupHistory.V1_0R13.Setup.TotalFocusingMethod
         /// <summary>
         /// Two groups are equal when every listed field matches; when either side lacks one,
         /// ReferenceGain takes no part.
-        /// Lists are compared in order, and a null list on this side makes SequenceEqual throw
-        /// ArgumentNullException.
+        /// Lists are compared in order, and a null list equals only another null list.
         /// </summary>
         public bool Equals(TotalFocusingMethodContextGroupSetups other)
         {
@@ -121,14 +120,14 @@ namespace BusinessSetupHistory.V1_0R13.Setup.TotalFocusingMethod
             var isEquals =
                 Identifier == other.Identifier &&
                 Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-                ContextSetups.SequenceEqual(other.ContextSetups) &&
+                AreSameSequences(ContextSetups, other.ContextSetups) &&
                 Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                 Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                Pulsers.SequenceEqual(other.Pulsers) &&
-                Receivers.SequenceEqual(other.Receivers) &&
+                AreSameSequences(Pulsers, other.Pulsers) &&
+                AreSameSequences(Receivers, other.Receivers) &&
                 RectificationType == other.RectificationType &&
-                WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                 InspectionTechnique == other.InspectionTechnique &&
                 Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                 HasAReferenceGain == other.HasAReferenceGain &&
@@ -145,6 +144,16 @@ namespace BusinessSetupHistory.V1_0R13.Setup.TotalFocusingMethod
             }
 
             return isEquals;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

@@ -15,8 +15,8 @@ namespace BusinessSetupHistory.V1_0R14.Setup.TotalFocusingMethod
         public int Identifier;
         public double IndexOffset;
         /// <summary>
-        /// The list fields have no initializer. Equals calls SequenceEqual on all of them except
-        /// SoundVelocities, so a null list there throws.
+        /// The list fields have no initializer. Equals compares all of them except SoundVelocities
+        /// in order, and a null list there equals only another null list.
         /// </summary>
         public List<TotalFocusingMethodContextSetup> ContextSetups;
         public TotalFocusingMethodComputationZoneSetup ComputationZoneSetup;
@@ -55,14 +55,14 @@ namespace BusinessSetupHistory.V1_0R14.Setup.TotalFocusingMethod
             // exactly.
             bool isSameWithoutReferenceGain = Identifier == other.Identifier &&
                     Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-                    ContextSetups.SequenceEqual(other.ContextSetups) &&
+                    AreSameSequences(ContextSetups, other.ContextSetups) &&
                     Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                     Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                    Pulsers.SequenceEqual(other.Pulsers) &&
-                    Receivers.SequenceEqual(other.Receivers) &&
+                    AreSameSequences(Pulsers, other.Pulsers) &&
+                    AreSameSequences(Receivers, other.Receivers) &&
                     RectificationType == other.RectificationType &&
-                    WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                    WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                    AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                    AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                     InspectionTechnique == other.InspectionTechnique &&
                     Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                     HasAReferenceGain == other.HasAReferenceGain &&
@@ -78,6 +78,16 @@ namespace BusinessSetupHistory.V1_0R14.Setup.TotalFocusingMethod
             }
 
             return isSameWithoutReferenceGain;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         private static bool AreSameVelocities(IReadOnlyList<SoundVelocitySetup> list1, IReadOnlyList<SoundVelocitySetup> list2)

@@ -47,18 +47,18 @@ namespace BusinessSetupHistory.V1_0R15.Setup.TotalFocusingMethod
             if (ReferenceEquals(this, other))
                 return true;
 
-            // The list fields must be non-null on both sides, because SequenceEqual throws on a
-            // null source. The order of entries matters.
+            // The list fields match when both are null or both hold equal sequences. The order of
+            // entries matters.
             var areSameSetup = Identifier == other.Identifier
                                && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-                               && ContextSetups.SequenceEqual(other.ContextSetups)
+                               && AreSameSequences(ContextSetups, other.ContextSetups)
                                && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                                && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
-                               && Pulsers.SequenceEqual(other.Pulsers)
-                               && Receivers.SequenceEqual(other.Receivers)
+                               && AreSameSequences(Pulsers, other.Pulsers)
+                               && AreSameSequences(Receivers, other.Receivers)
                                && RectificationType == other.RectificationType
-                               && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                               && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                               && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                               && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                                && InspectionTechnique == other.InspectionTechnique
                                && Comparison.AreApproximatelyEqual(Gain,other.Gain)
                                && HasAReferenceGain == other.HasAReferenceGain
@@ -73,6 +73,16 @@ namespace BusinessSetupHistory.V1_0R15.Setup.TotalFocusingMethod
                 areSameSetup &= Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain, 1e-14);
 
             return areSameSetup;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
         /// <summary>
         /// Null or empty on either side counts as equal. An entry whose WaveType has no counterpart

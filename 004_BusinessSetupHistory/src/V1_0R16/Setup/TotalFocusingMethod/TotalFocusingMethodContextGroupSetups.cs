@@ -37,18 +37,18 @@ namespace BusinessSetupHistory.V1_0R16.Setup.TotalFocusingMethod {
                 return true;
             }
 
-            // All lists except SoundVelocities must not be null, and they are compared in order.
+            // All lists except SoundVelocities are compared in order; two null lists match.
             // ReferenceGain takes no part in this expression.
             var result = Identifier == other.Identifier &&
                          Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-                         ContextSetups.SequenceEqual(other.ContextSetups) &&
+                         AreSameSequences(ContextSetups, other.ContextSetups) &&
                          Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                          Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                         Pulsers.SequenceEqual(other.Pulsers) &&
-                         Receivers.SequenceEqual(other.Receivers) &&
+                         AreSameSequences(Pulsers, other.Pulsers) &&
+                         AreSameSequences(Receivers, other.Receivers) &&
                          RectificationType == other.RectificationType &&
-                         WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                         WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                         AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                         AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                          InspectionTechnique == other.InspectionTechnique &&
                          Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                          HasAReferenceGain == other.HasAReferenceGain &&
@@ -64,6 +64,14 @@ namespace BusinessSetupHistory.V1_0R16.Setup.TotalFocusingMethod {
             }
 
             return result;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second) {
+            if (first == null || second == null) {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

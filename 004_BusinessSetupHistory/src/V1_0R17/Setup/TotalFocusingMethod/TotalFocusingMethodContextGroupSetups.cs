@@ -37,18 +37,18 @@ namespace BusinessSetupHistory.V1_0R17.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // Lists are compared in order and must be non-null on both sides; SoundVelocities is
+            // Lists are compared in order and match when null on both sides; SoundVelocities is
             // handled separately by AreSameVelocities.
             var valuesAreTheSame = Identifier == other.Identifier
                                    && Math.Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-                                   && ContextSetups.SequenceEqual(other.ContextSetups)
+                                   && AreSameSequences(ContextSetups, other.ContextSetups)
                                    && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                                    && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
-                                   && Pulsers.SequenceEqual(other.Pulsers)
-                                   && Receivers.SequenceEqual(other.Receivers)
+                                   && AreSameSequences(Pulsers, other.Pulsers)
+                                   && AreSameSequences(Receivers, other.Receivers)
                                    && RectificationType == other.RectificationType
-                                   && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                                   && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                                   && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                                   && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                                    && InspectionTechnique == other.InspectionTechnique
                                    && Math.Comparison.AreApproximatelyEqual(Gain, other.Gain)
                                    && HasAReferenceGain == other.HasAReferenceGain
@@ -68,6 +68,16 @@ namespace BusinessSetupHistory.V1_0R17.Setup.TotalFocusingMethod
             }
 
             return valuesAreTheSame;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         // We only check if all velocity of list1 has same velocity of list2 because list2 could be changed with probe or material.

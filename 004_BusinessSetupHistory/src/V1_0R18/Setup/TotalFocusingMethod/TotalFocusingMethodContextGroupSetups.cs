@@ -42,19 +42,19 @@ namespace BusinessSetupHistory.V1_0R18.Setup.TotalFocusingMethod
 			{
 				return true;
 			}
-			// Lists are order-sensitive and throw if null on this side. Doubles use the default
+			// Lists are order-sensitive and match when null on both sides. Doubles use the default
 			// tolerance, except ReferenceGain below.
 			var equals =
 							Identifier == other.Identifier &&
 							Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-							ContextSetups.SequenceEqual(other.ContextSetups) &&
+							AreSameSequences(ContextSetups, other.ContextSetups) &&
 							Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
 							Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-							Pulsers.SequenceEqual(other.Pulsers) &&
-							Receivers.SequenceEqual(other.Receivers) &&
+							AreSameSequences(Pulsers, other.Pulsers) &&
+							AreSameSequences(Receivers, other.Receivers) &&
 							RectificationType == other.RectificationType &&
-							WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-							WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+							AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+							AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
 							InspectionTechnique == other.InspectionTechnique &&
 							Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
 							Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
@@ -72,6 +72,16 @@ namespace BusinessSetupHistory.V1_0R18.Setup.TotalFocusingMethod
 			}
 
 			return equals;
+		}
+
+		private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+		{
+			if (first == null || second == null)
+			{
+				return first == null && second == null;
+			}
+
+			return first.SequenceEqual(second);
 		}
 
 		/// <summary>

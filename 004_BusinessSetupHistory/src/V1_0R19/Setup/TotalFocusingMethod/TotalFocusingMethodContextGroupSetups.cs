@@ -85,8 +85,8 @@ namespace BusinessSetupHistory.V1_0R19.Setup.TotalFocusingMethod
         public List<SoundVelocitySetup> SoundVelocities;
 
         /// <summary>
-        /// Every list except SoundVelocities must be non-null on both sides, because SequenceEqual
-        /// throws on a null source. Doubles compare with the library's default tolerance.
+        /// Every list except SoundVelocities matches when both are null or both hold equal
+        /// sequences. Doubles compare with the library's default tolerance.
         /// </summary>
         public bool Equals(TotalFocusingMethodContextGroupSetups other)
         {
@@ -96,14 +96,14 @@ namespace BusinessSetupHistory.V1_0R19.Setup.TotalFocusingMethod
             // the same items in another order are not equal.
             var equals = this.Identifier == other.Identifier
                          && Comparison.AreApproximatelyEqual(this.IndexOffset, other.IndexOffset)
-                         && this.ContextSetups.SequenceEqual(other.ContextSetups)
+                         && AreSameSequences(this.ContextSetups, other.ContextSetups)
                          && Equals(this.ComputationZoneSetup, other.ComputationZoneSetup)
                          && Equals(this.FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
-                         && this.Pulsers.SequenceEqual(other.Pulsers)
-                         && this.Receivers.SequenceEqual(other.Receivers)
+                         && AreSameSequences(this.Pulsers, other.Pulsers)
+                         && AreSameSequences(this.Receivers, other.Receivers)
                          && this.RectificationType == other.RectificationType
-                         && this.WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                         && this.WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                         && AreSameSequences(this.WaveTypesInTransmission, other.WaveTypesInTransmission)
+                         && AreSameSequences(this.WaveTypesInReception, other.WaveTypesInReception)
                          && this.InspectionTechnique == other.InspectionTechnique
                          && Comparison.AreApproximatelyEqual(this.Gain, other.Gain)
                          && Comparison.AreApproximatelyEqual(this.SoftGain, other.SoftGain)
@@ -118,6 +118,13 @@ namespace BusinessSetupHistory.V1_0R19.Setup.TotalFocusingMethod
                 equals &= Comparison.AreApproximatelyEqual(this.ReferenceGain, other.ReferenceGain, 1E-14);
 
             return equals;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if( first == null || second == null ) return first == null && second == null;
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

@@ -94,14 +94,24 @@ namespace BusinessSetupHistory.V1_0R2.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // ContextSetups, Pulsers, Receivers and both wave type lists must be non-null on both
-            // sides, or SequenceEqual throws, and their order counts. ComputationZoneSetup may be
+            // ContextSetups, Pulsers, Receivers and both wave type lists match when both are null
+            // or both hold equal sequences, and their order counts. ComputationZoneSetup may be
             // null on either side. Sound velocities follow the looser AreSameVelocities rule
             // instead of a sequence match.
-            return Identifier == other.Identifier && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) && ContextSetups.SequenceEqual(other.ContextSetups) &&
-                   Equals(ComputationZoneSetup, other.ComputationZoneSetup) && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) && Pulsers.SequenceEqual(other.Pulsers) && Receivers.SequenceEqual(other.Receivers) &&
-                   RectificationType == other.RectificationType && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) && InspectionTechnique == other.InspectionTechnique && Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
+            return Identifier == other.Identifier && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) && AreSameSequences(ContextSetups, other.ContextSetups) &&
+                   Equals(ComputationZoneSetup, other.ComputationZoneSetup) && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) && AreSameSequences(Pulsers, other.Pulsers) && AreSameSequences(Receivers, other.Receivers) &&
+                   RectificationType == other.RectificationType && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) && InspectionTechnique == other.InspectionTechnique && Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                    AreSameVelocities(SoundVelocities, other.SoundVelocities);
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

@@ -20,8 +20,8 @@ namespace BusinessSetupHistory.V1_0R20.Setup.TotalFocusingMethod
 
         public int FullMatrixCaptureSettingsIdentifier;
         /// <summary>
-        /// These lists are not initialized. Equals needs every list except SoundVelocities non-null
-        /// on both sides.
+        /// These lists are not initialized. Equals matches every list except SoundVelocities when
+        /// null on both sides.
         /// </summary>
         public List<int> Pulsers;
         public List<int> Receivers;
@@ -59,14 +59,14 @@ namespace BusinessSetupHistory.V1_0R20.Setup.TotalFocusingMethod
             var equals =
                 Identifier == other.Identifier &&
                 Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-                ContextSetups.SequenceEqual(other.ContextSetups) &&
+                AreSameSequences(ContextSetups, other.ContextSetups) &&
                 Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                 Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                Pulsers.SequenceEqual(other.Pulsers) &&
-                Receivers.SequenceEqual(other.Receivers) &&
+                AreSameSequences(Pulsers, other.Pulsers) &&
+                AreSameSequences(Receivers, other.Receivers) &&
                 RectificationType == other.RectificationType &&
-                WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                 InspectionTechnique == other.InspectionTechnique &&
                 Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                 
@@ -83,6 +83,16 @@ namespace BusinessSetupHistory.V1_0R20.Setup.TotalFocusingMethod
             }
 
             return equals;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
         
         /// <summary>

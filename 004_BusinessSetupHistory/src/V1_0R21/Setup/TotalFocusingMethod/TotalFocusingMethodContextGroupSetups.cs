@@ -50,18 +50,18 @@ namespace BusinessSetupHistory.V1_0R21.Setup.TotalFocusingMethod
             if (ReferenceEquals(this, other)) return true;
             
 
-            // SequenceEqual is order-sensitive and throws if a compared list is null on either
-            // side, so these lists must be set before comparing.
+            // The lists compare in order, and two null lists match while a null list never
+            // matches a set one.
             bool result = Identifier == other.Identifier
                 && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-                && ContextSetups.SequenceEqual(other.ContextSetups)
+                && AreSameSequences(ContextSetups, other.ContextSetups)
                 && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                 && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
-                && Pulsers.SequenceEqual(other.Pulsers)
-                && Receivers.SequenceEqual(other.Receivers)
+                && AreSameSequences(Pulsers, other.Pulsers)
+                && AreSameSequences(Receivers, other.Receivers)
                 && RectificationType == other.RectificationType
-                && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                 && InspectionTechnique == other.InspectionTechnique
                 && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                 && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
@@ -80,6 +80,16 @@ namespace BusinessSetupHistory.V1_0R21.Setup.TotalFocusingMethod
             }
 
             return result;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
         #endregion
 

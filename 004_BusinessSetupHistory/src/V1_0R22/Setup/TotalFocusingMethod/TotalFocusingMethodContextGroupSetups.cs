@@ -43,19 +43,19 @@ namespace BusinessSetupHistory.V1_0R22.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // The list fields must not be null, because SequenceEqual throws on null.
+            // The list fields match when both are null or both hold equal sequences.
             // ReferenceGain is checked separately below.
             var equals =
                 Identifier == other.Identifier &&
                 Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-                ContextSetups.SequenceEqual(other.ContextSetups) &&
+                AreSameSequences(ContextSetups, other.ContextSetups) &&
                 Equals(ComputationZoneSetup, other.ComputationZoneSetup) && 
                 Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                Pulsers.SequenceEqual(other.Pulsers) &&
-                Receivers.SequenceEqual(other.Receivers) &&
+                AreSameSequences(Pulsers, other.Pulsers) &&
+                AreSameSequences(Receivers, other.Receivers) &&
                 RectificationType == other.RectificationType &&
-                WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                 InspectionTechnique == other.InspectionTechnique && 
                 Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                 Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
@@ -73,6 +73,16 @@ namespace BusinessSetupHistory.V1_0R22.Setup.TotalFocusingMethod
             }
 
             return equals;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

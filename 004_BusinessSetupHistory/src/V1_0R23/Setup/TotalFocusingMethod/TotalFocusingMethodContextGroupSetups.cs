@@ -44,12 +44,12 @@ namespace BusinessSetupHistory.V1_0R23.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // Every list except SoundVelocities must be non-null on both sides, since
-            // SequenceEqual throws on null and is order-sensitive.
-            var isEqual = Identifier == other.Identifier && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) && ContextSetups.SequenceEqual(other.ContextSetups) &&
+            // Every list except SoundVelocities matches when both are null or both hold equal
+            // sequences; the comparison is order-sensitive.
+            var isEqual = Identifier == other.Identifier && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) && AreSameSequences(ContextSetups, other.ContextSetups) &&
                           Equals(ComputationZoneSetup, other.ComputationZoneSetup) && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                          Pulsers.SequenceEqual(other.Pulsers) && Receivers.SequenceEqual(other.Receivers) && RectificationType == other.RectificationType &&
-                          WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                          AreSameSequences(Pulsers, other.Pulsers) && AreSameSequences(Receivers, other.Receivers) && RectificationType == other.RectificationType &&
+                          AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                           InspectionTechnique == other.InspectionTechnique && Comparison.AreApproximatelyEqual(Gain, other.Gain) && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
                           HasAReferenceGain == other.HasAReferenceGain && AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
                           Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
@@ -63,6 +63,16 @@ namespace BusinessSetupHistory.V1_0R23.Setup.TotalFocusingMethod
             }
 
             return isEqual;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         private static bool AreSameVelocities(IReadOnlyList<SoundVelocitySetup> list1, IReadOnlyList<SoundVelocitySetup> list2)

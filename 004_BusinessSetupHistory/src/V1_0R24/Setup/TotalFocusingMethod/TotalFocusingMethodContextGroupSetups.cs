@@ -42,18 +42,18 @@ namespace BusinessSetupHistory.V1_0R24.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // Every list except SoundVelocities must be non-null on both sides, or SequenceEqual
-            // throws.
+            // Every list except SoundVelocities matches when both are null or both hold equal
+            // sequences.
             var result = Identifier == other.Identifier
                    && IndexOffset.AreApproximatelyEqual(other.IndexOffset)
-                   && ContextSetups.SequenceEqual(other.ContextSetups)
+                   && AreSameSequences(ContextSetups, other.ContextSetups)
                    && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                    && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
-                   && Pulsers.SequenceEqual(other.Pulsers)
-                   && Receivers.SequenceEqual(other.Receivers)
+                   && AreSameSequences(Pulsers, other.Pulsers)
+                   && AreSameSequences(Receivers, other.Receivers)
                    && RectificationType == other.RectificationType
-                   && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                   && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                   && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                   && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                    && InspectionTechnique == other.InspectionTechnique
                    && Gain.AreApproximatelyEqual(other.Gain)
                    && SoftGain.AreApproximatelyEqual(other.SoftGain)
@@ -70,6 +70,16 @@ namespace BusinessSetupHistory.V1_0R24.Setup.TotalFocusingMethod
             }
 
             return result;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

@@ -78,19 +78,18 @@ namespace BusinessSetupHistory.V1_0R25.Setup.TotalFocusingMethod
             if (ReferenceEquals(this, other))
                 return true;
 
-            // ContextSetups, Pulsers, Receivers and both wave type lists must be non-null on both
-            // instances, since Enumerable.SequenceEqual throws ArgumentNullException on a null
-            // source.
+            // ContextSetups, Pulsers, Receivers and both wave type lists match when both are null
+            // or both hold equal sequences.
             bool equals = Identifier == other.Identifier &&
                           Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-                          ContextSetups.SequenceEqual(other.ContextSetups) &&
+                          AreSameSequences(ContextSetups, other.ContextSetups) &&
                           Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                           Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                          Pulsers.SequenceEqual(other.Pulsers) &&
-                          Receivers.SequenceEqual(other.Receivers) &&
+                          AreSameSequences(Pulsers, other.Pulsers) &&
+                          AreSameSequences(Receivers, other.Receivers) &&
                           RectificationType == other.RectificationType &&
-                          WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                          WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                          AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                          AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                           InspectionTechnique == other.InspectionTechnique &&
                           Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                           Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
@@ -107,6 +106,16 @@ namespace BusinessSetupHistory.V1_0R25.Setup.TotalFocusingMethod
             }
 
             return equals;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

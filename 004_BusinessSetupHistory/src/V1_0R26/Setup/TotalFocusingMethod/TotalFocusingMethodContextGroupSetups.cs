@@ -41,18 +41,18 @@ namespace BusinessSetupHistory.V1_0R26.Setup.TotalFocusingMethod
             if (ReferenceEquals(this, other))
                 return true;
 
-            // SequenceEqual is order-sensitive and throws on a null list, so ContextSetups,
-            // Pulsers, Receivers and both wave type lists must be set on both sides.
+            // The comparison is order-sensitive, and ContextSetups, Pulsers, Receivers and both
+            // wave type lists also match when null on both sides.
             var equals = Identifier == other.Identifier &&
                          Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-                         ContextSetups.SequenceEqual(other.ContextSetups) &&
+                         AreSameSequences(ContextSetups, other.ContextSetups) &&
                          Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                          Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                         Pulsers.SequenceEqual(other.Pulsers) &&
-                         Receivers.SequenceEqual(other.Receivers) &&
+                         AreSameSequences(Pulsers, other.Pulsers) &&
+                         AreSameSequences(Receivers, other.Receivers) &&
                          RectificationType == other.RectificationType &&
-                         WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                         WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                         AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                         AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                          InspectionTechnique == other.InspectionTechnique &&
                          Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                          Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
@@ -69,6 +69,16 @@ namespace BusinessSetupHistory.V1_0R26.Setup.TotalFocusingMethod
             }
 
             return equals;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         private static bool AreSameVelocities(IReadOnlyList<SoundVelocitySetup> list1, IReadOnlyList<SoundVelocitySetup> list2)

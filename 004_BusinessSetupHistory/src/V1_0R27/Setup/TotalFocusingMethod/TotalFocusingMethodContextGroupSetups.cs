@@ -123,20 +123,20 @@ namespace BusinessSetupHistory.V1_0R27.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // ContextSetups, Pulsers, Receivers and both wave type lists must be non-null on both
-            // sides, because SequenceEqual throws on null and is order-sensitive.
+            // ContextSetups, Pulsers, Receivers and both wave type lists match when both are null
+            // or both hold equal sequences, in order.
             // ComputationZoneSetup goes through the static Equals, so null on either side is
             // tolerated.
             bool comparison = (Identifier == other.Identifier)
                 && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-                && ContextSetups.SequenceEqual(other.ContextSetups)
+                && AreSameSequences(ContextSetups, other.ContextSetups)
                 && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                 && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
-                && Pulsers.SequenceEqual(other.Pulsers)
-                && Receivers.SequenceEqual(other.Receivers)
+                && AreSameSequences(Pulsers, other.Pulsers)
+                && AreSameSequences(Receivers, other.Receivers)
                 && RectificationType == other.RectificationType
-                && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                 && InspectionTechnique == other.InspectionTechnique
                 && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                 && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
@@ -156,6 +156,16 @@ namespace BusinessSetupHistory.V1_0R27.Setup.TotalFocusingMethod
             }
 
             return comparison;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         private static bool AreSameVelocities(IReadOnlyList<SoundVelocitySetup> list1,

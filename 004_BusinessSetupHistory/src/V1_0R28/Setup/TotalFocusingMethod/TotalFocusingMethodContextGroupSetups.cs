@@ -66,14 +66,14 @@ namespace BusinessSetupHistory.V1_0R28.Setup.TotalFocusingMethod
             // Lists compare in order. ReferenceGain is left out here and checked below.
             bool equals = Identifier == other.Identifier
                 && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-                && ContextSetups.SequenceEqual(other.ContextSetups)
+                && AreSameSequences(ContextSetups, other.ContextSetups)
                 && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                 && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
-                && Pulsers.SequenceEqual(other.Pulsers)
-                && Receivers.SequenceEqual(other.Receivers)
+                && AreSameSequences(Pulsers, other.Pulsers)
+                && AreSameSequences(Receivers, other.Receivers)
                 && RectificationType == other.RectificationType
-                && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                 && InspectionTechnique == other.InspectionTechnique
                 && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                 && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
@@ -93,6 +93,16 @@ namespace BusinessSetupHistory.V1_0R28.Setup.TotalFocusingMethod
             }
 
             return equals;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         // separate function because the wave types may not be in the same order

@@ -32,8 +32,8 @@ namespace BusinessSetupHistory.V1_0R29.Setup.TotalFocusingMethod
         public bool TCGAIMEnabled;
 
         /// <summary>
-        /// Every list field must be non-null on both objects, since SequenceEqual throws on a null
-        /// source. Lists compare in order, so the same pulsers in another order are not equal.
+        /// Two null list fields match, and a null list never matches a set one. Lists compare in
+        /// order, so the same pulsers in another order are not equal.
         /// </summary>
         public bool Equals(TotalFocusingMethodContextGroupSetups other)
         {
@@ -45,14 +45,14 @@ namespace BusinessSetupHistory.V1_0R29.Setup.TotalFocusingMethod
 
             bool areEquals = Identifier == other.Identifier
                              && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-                             && ContextSetups.SequenceEqual(other.ContextSetups)
+                             && AreSameSequences(ContextSetups, other.ContextSetups)
                              && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                              && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
-                             && Pulsers.SequenceEqual(other.Pulsers)
-                             && Receivers.SequenceEqual(other.Receivers)
+                             && AreSameSequences(Pulsers, other.Pulsers)
+                             && AreSameSequences(Receivers, other.Receivers)
                              && RectificationType == other.RectificationType
-                             && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                             && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                             && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                             && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                              && InspectionTechnique == other.InspectionTechnique
                              && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                              && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
@@ -70,6 +70,16 @@ namespace BusinessSetupHistory.V1_0R29.Setup.TotalFocusingMethod
                 areEquals &= Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain, 1e-14);
             }
             return areEquals;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

@@ -37,22 +37,32 @@ namespace BusinessSetupHistory.V1_0R3.Setup.TotalFocusingMethod
             {
                 return true;
             }
-            // Every list except SoundVelocities must be non-null on both sides, since
-            // SequenceEqual throws on null. Order counts in each list.
+            // Every list except SoundVelocities matches when both are null or both hold equal
+            // sequences. Order counts in each list.
             return Identifier == other.Identifier &&
                    Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
                    Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
-                   ContextSetups.SequenceEqual(other.ContextSetups) &&
+                   AreSameSequences(ContextSetups, other.ContextSetups) &&
                    Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                    Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                   Pulsers.SequenceEqual(other.Pulsers) &&
-                   Receivers.SequenceEqual(other.Receivers) &&
+                   AreSameSequences(Pulsers, other.Pulsers) &&
+                   AreSameSequences(Receivers, other.Receivers) &&
                    RectificationType == other.RectificationType &&
-                   WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                   WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                   AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                   AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                    InspectionTechnique == other.InspectionTechnique &&
                    Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                    AreSameVelocities(SoundVelocities, other.SoundVelocities);
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         private static bool AreSameVelocities(IReadOnlyList<SoundVelocitySetup> list1, IReadOnlyList<SoundVelocitySetup> list2)

@@ -23,7 +23,7 @@ namespace BusinessSetupHistory.V1_0R30.Setup.TotalFocusingMethod
         
         /// <summary>
         /// ContextSetups, Pulsers, Receivers and both wave type lists have no initial value. Equals
-        /// needs all of them non-null on both sides, because SequenceEqual throws on null.
+        /// matches each of them when null on both sides.
         /// </summary>
         public List<TotalFocusingMethodContextSetup> ContextSetups;
         public TotalFocusingMethodComputationZoneSetup ComputationZoneSetup;
@@ -78,14 +78,14 @@ namespace BusinessSetupHistory.V1_0R30.Setup.TotalFocusingMethod
             // Every list here compares in order.
             var equals = Identifier == other.Identifier
                          && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-                         && ContextSetups.SequenceEqual(other.ContextSetups)
+                         && AreSameSequences(ContextSetups, other.ContextSetups)
                          && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                          && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
-                         && Pulsers.SequenceEqual(other.Pulsers)
-                         && Receivers.SequenceEqual(other.Receivers)
+                         && AreSameSequences(Pulsers, other.Pulsers)
+                         && AreSameSequences(Receivers, other.Receivers)
                          && RectificationType == other.RectificationType
-                         && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                         && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                         && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                         && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                          && InspectionTechnique == other.InspectionTechnique
                          && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                          && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
@@ -104,6 +104,16 @@ namespace BusinessSetupHistory.V1_0R30.Setup.TotalFocusingMethod
             }
 
             return equals;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

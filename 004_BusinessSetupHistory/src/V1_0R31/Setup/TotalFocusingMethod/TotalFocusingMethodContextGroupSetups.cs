@@ -44,18 +44,18 @@ namespace BusinessSetupHistory.V1_0R31.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // Lists compare in order, and every list other than SoundVelocities must be non-null
-            // on both sides, because SequenceEqual throws on null.
+            // Lists compare in order, and every list other than SoundVelocities also matches when
+            // null on both sides.
             var areEqual = Identifier == other.Identifier &&
                            IndexOffset.AreApproximatelyEqual(other.IndexOffset) &&
-                           ContextSetups.SequenceEqual(other.ContextSetups) &&
+                           AreSameSequences(ContextSetups, other.ContextSetups) &&
                            Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                            FullMatrixCaptureSettingsIdentifier.Equals(other.FullMatrixCaptureSettingsIdentifier) &&
-                           Pulsers.SequenceEqual(other.Pulsers) &&
-                           Receivers.SequenceEqual(other.Receivers) &&
+                           AreSameSequences(Pulsers, other.Pulsers) &&
+                           AreSameSequences(Receivers, other.Receivers) &&
                            RectificationType.Equals(other.RectificationType) &&
-                           WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                           WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                           AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                           AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                            InspectionTechnique.Equals(other.InspectionTechnique) &&
                            Gain.AreApproximatelyEqual(other.Gain) &&
                            SoftGain.AreApproximatelyEqual(other.SoftGain) &&
@@ -73,6 +73,16 @@ namespace BusinessSetupHistory.V1_0R31.Setup.TotalFocusingMethod
             }
 
             return areEqual;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

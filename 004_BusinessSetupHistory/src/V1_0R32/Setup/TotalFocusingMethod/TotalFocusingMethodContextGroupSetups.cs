@@ -45,7 +45,7 @@ namespace BusinessSetupHistory.V1_0R32.Setup.TotalFocusingMethod
         #region Public functions
 
         /// <summary>
-        /// The list fields must be non-null on both sides, because SequenceEqual throws on null.
+        /// The list fields match when both are null or both hold equal sequences.
         /// List order matters for contexts, pulsers, receivers and wave types. ComputationZoneSetup
         /// may be null on either side.
         /// </summary>
@@ -61,14 +61,14 @@ namespace BusinessSetupHistory.V1_0R32.Setup.TotalFocusingMethod
 
             bool areEqual = Identifier == other.Identifier &&
                             Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-                            ContextSetups.SequenceEqual(other.ContextSetups) &&
+                            AreSameSequences(ContextSetups, other.ContextSetups) &&
                             object.Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                             object.Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                            Pulsers.SequenceEqual(other.Pulsers) &&
-                            Receivers.SequenceEqual(other.Receivers) &&
+                            AreSameSequences(Pulsers, other.Pulsers) &&
+                            AreSameSequences(Receivers, other.Receivers) &&
                             RectificationType == other.RectificationType &&
-                            WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                            WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                            AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                            AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                             InspectionTechnique == other.InspectionTechnique &&
                             Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                             Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)  &&
@@ -91,6 +91,16 @@ namespace BusinessSetupHistory.V1_0R32.Setup.TotalFocusingMethod
 
             return areEqual;
 
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

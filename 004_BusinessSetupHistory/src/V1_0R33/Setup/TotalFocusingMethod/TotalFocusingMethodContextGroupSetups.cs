@@ -49,14 +49,14 @@ namespace BusinessSetupHistory.V1_0R33.Setup.TotalFocusingMethod {
       bool result = this.Identifier == other.Identifier && 
         Identifier == other.Identifier && 
         Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) && 
-        ContextSetups.SequenceEqual(other.ContextSetups) &&
+        AreSameSequences(ContextSetups, other.ContextSetups) &&
         Equals(ComputationZoneSetup, other.ComputationZoneSetup) && 
         Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) && 
-        Pulsers.SequenceEqual(other.Pulsers) &&
-        Receivers.SequenceEqual(other.Receivers) &&
+        AreSameSequences(Pulsers, other.Pulsers) &&
+        AreSameSequences(Receivers, other.Receivers) &&
         RectificationType == other.RectificationType &&
-        WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-        WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+        AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+        AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
         InspectionTechnique == other.InspectionTechnique &&
         Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
         Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
@@ -72,6 +72,14 @@ namespace BusinessSetupHistory.V1_0R33.Setup.TotalFocusingMethod {
       }
 
       return result;
+    }
+
+    private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second) {
+      if (first == null || second == null) {
+        return first == null && second == null;
+      }
+
+      return first.SequenceEqual(second);
     }
 
     /// <summary>

@@ -69,18 +69,20 @@ namespace BusinessSetupHistory.V1_0R34.Setup.TotalFocusingMethod
 			// fixed 1e-14.
 			bool isEqual = (Identifier == other.Identifier
 				&& Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-				&& ContextSetups.SequenceEqual(other.ContextSetups)
+				&& AreSameSequences(ContextSetups, other.ContextSetups)
 				&& Equals(ComputationZoneSetup, other.ComputationZoneSetup)
 				&& Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
-				&& Pulsers.SequenceEqual(other.Pulsers)
-				&& Receivers.SequenceEqual(other.Receivers)
+				&& AreSameSequences(Pulsers, other.Pulsers)
+				&& AreSameSequences(Receivers, other.Receivers)
 				&& RectificationType == other.RectificationType
-				&& WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-				&& WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+				&& AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+				&& AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
 				&& InspectionTechnique == other.InspectionTechnique
 				&& Comparison.AreApproximatelyEqual(Gain, other.Gain)
 				&& Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
 				&& (HasAReferenceGain == other.HasAReferenceGain)
+				&& Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
+				&& (IsScattererDirectional == other.IsScattererDirectional)
 				&& AreSameVelocities(SoundVelocities, other.SoundVelocities)
 				&& (TCGAIMEnabled == other.TCGAIMEnabled)
 				&& AreSameGainMaps(TCGAIMGainMap, other.TCGAIMGainMap));
@@ -92,6 +94,17 @@ namespace BusinessSetupHistory.V1_0R34.Setup.TotalFocusingMethod
 			}
 
 			return isEqual;
+		}
+
+
+		private static bool AreSameSequences<T>(IEnumerable<T> list1, IEnumerable<T> list2)
+		{
+			if (list1 == null || list2 == null)
+			{
+				return list1 == null && list2 == null;
+			}
+
+			return list1.SequenceEqual(list2);
 		}
 
 
@@ -249,9 +262,12 @@ namespace BusinessSetupHistory.V1_0R34.Setup.TotalFocusingMethod
 			if (SoundVelocities != null)
 			{
 				// The list is new, but its SoundVelocitySetup items are shared with this instance.
-				// TCGAIMGainMap keeps the reference set by MemberwiseClone, so both instances
-				// share its arrays.
 				clone.SoundVelocities = new List<SoundVelocitySetup>(SoundVelocities);
+			}
+
+			if (TCGAIMGainMap != null)
+			{
+				clone.TCGAIMGainMap = TCGAIMGainMap.Select(row => (double[])row?.Clone()).ToList();
 			}
 
 			return clone;

@@ -67,20 +67,19 @@ namespace BusinessSetupHistory.V1_0R35.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // SequenceEqual compares in order and throws on a null source. ContextSetups, Pulsers,
-            // Receivers and both wave-type lists must be non-null on both sides, and so must
-            // ComplianceSetup on this side.
+            // Lists compare in order. ContextSetups, Pulsers, Receivers, both wave-type lists and
+            // ComplianceSetup match when null on both sides.
             bool value =
                 Identifier.Equals(other.Identifier) &&
                 Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-                ContextSetups.SequenceEqual(other.ContextSetups) &&
+                AreSameSequences(ContextSetups, other.ContextSetups) &&
                 Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                 Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                Pulsers.SequenceEqual(other.Pulsers) &&
-                Receivers.SequenceEqual(other.Receivers) &&
+                AreSameSequences(Pulsers, other.Pulsers) &&
+                AreSameSequences(Receivers, other.Receivers) &&
                 RectificationType.Equals(other.RectificationType) &&
-                WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                 InspectionTechnique.Equals(other.InspectionTechnique) &&
                 Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                 Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
@@ -90,7 +89,7 @@ namespace BusinessSetupHistory.V1_0R35.Setup.TotalFocusingMethod
                 AreSameVelocities(SoundVelocities, other.SoundVelocities)&&
                 TCGAIMEnabled ==other.TCGAIMEnabled&&
                 AreSameGainMaps(TCGAIMGainMap, other.TCGAIMGainMap) &&
-                ComplianceSetup.Equals(other.ComplianceSetup);
+                Equals(ComplianceSetup, other.ComplianceSetup);
 
             // ReferenceGain counts only when both sides flag one, at 1e-14. If only one side flags
             // it, the HasAReferenceGain check above has already made value false.
@@ -100,6 +99,16 @@ namespace BusinessSetupHistory.V1_0R35.Setup.TotalFocusingMethod
             }
 
             return value;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

@@ -57,18 +57,18 @@ namespace BusinessSetupHistory.V1_0R36.Setup.TotalFocusingMethod
         return true;
       }
 
-      // ContextSetups, Pulsers, Receivers and both wave type lists must be non-null on both sides,
-      // since SequenceEqual throws on null. Order within each list counts.
+      // ContextSetups, Pulsers, Receivers, both wave type lists and ComplianceSetup match when
+      // null on both sides. Order within each list counts.
       bool c = Identifier == other.Identifier
                && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-               && ContextSetups.SequenceEqual(other.ContextSetups)
+               && AreSameSequences(ContextSetups, other.ContextSetups)
                && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
-               && Pulsers.SequenceEqual(other.Pulsers)
-               && Receivers.SequenceEqual(other.Receivers)
+               && AreSameSequences(Pulsers, other.Pulsers)
+               && AreSameSequences(Receivers, other.Receivers)
                && RectificationType == other.RectificationType
-               && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-               && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+               && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+               && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                && InspectionTechnique == other.InspectionTechnique
                && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
@@ -79,7 +79,7 @@ namespace BusinessSetupHistory.V1_0R36.Setup.TotalFocusingMethod
                && TCGAIMEnabled == other.TCGAIMEnabled
                && AreSameGainMaps(TCGAIMGainMap, other.TCGAIMGainMap)
                && ((ComplianceSetup == null && other.ComplianceSetup == null) ||
-                   (ComplianceSetup != null && ComplianceSetup.Equals(other.ComplianceSetup)));
+                   (ComplianceSetup != null && Equals(ComplianceSetup, other.ComplianceSetup)));
 
       // ReferenceGain counts only when both sides have one. HasAReferenceGain is already compared,
       // so a value left with the flag off is ignored.
@@ -87,6 +87,16 @@ namespace BusinessSetupHistory.V1_0R36.Setup.TotalFocusingMethod
         c = c && Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain, 1E-14);
 
       return c;
+    }
+
+    private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+    {
+      if (first == null || second == null)
+      {
+        return first == null && second == null;
+      }
+
+      return first.SequenceEqual(second);
     }
 
     /// <summary>

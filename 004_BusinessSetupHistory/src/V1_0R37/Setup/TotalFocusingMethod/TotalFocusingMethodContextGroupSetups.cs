@@ -40,18 +40,18 @@ namespace BusinessSetupHistory.V1_0R37.Setup.TotalFocusingMethod
             if (other == null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
 
-            // Every list passed to SequenceEqual must be non-null on both sides, and
-            // ComplianceSetup must be non-null on this side, or the comparison throws.
+            // Every list compared in sequence, and ComplianceSetup, match when null on both
+            // sides.
             var areEqual = Identifier.Equals(other.Identifier) &&
                    Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-                   ContextSetups.SequenceEqual(other.ContextSetups) &&
+                   AreSameSequences(ContextSetups, other.ContextSetups) &&
                    Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                    Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                   Pulsers.SequenceEqual(other.Pulsers) &&
-                   Receivers.SequenceEqual(other.Receivers) &&
+                   AreSameSequences(Pulsers, other.Pulsers) &&
+                   AreSameSequences(Receivers, other.Receivers) &&
                    RectificationType.Equals(other.RectificationType) &&
-                   WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                   WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                   AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                   AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                    InspectionTechnique.Equals(other.InspectionTechnique) &&
                    Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                    Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
@@ -61,7 +61,7 @@ namespace BusinessSetupHistory.V1_0R37.Setup.TotalFocusingMethod
                    AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
                    TCGAIMEnabled.Equals(other.TCGAIMEnabled) &&
                    AreSameGainMaps(TCGAIMGainMap, other.TCGAIMGainMap) &&
-                   ComplianceSetup.Equals(other.ComplianceSetup);
+                   Equals(ComplianceSetup, other.ComplianceSetup);
 
             // ReferenceGain counts only when both groups have one. HasAReferenceGain is already
             // compared above, so two groups without a reference gain match whatever ReferenceGain
@@ -72,6 +72,16 @@ namespace BusinessSetupHistory.V1_0R37.Setup.TotalFocusingMethod
             }
             
             return areEqual;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

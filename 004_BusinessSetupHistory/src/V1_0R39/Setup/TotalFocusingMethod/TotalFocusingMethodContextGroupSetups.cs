@@ -130,20 +130,20 @@ namespace BusinessSetupHistory.V1_0R39.Setup.TotalFocusingMethod
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            // ReferenceGain is excluded here and checked below. ContextSetups, Pulsers, Receivers and both
-            // wave-type lists must be non-null on both sides. ComplianceSetup must be non-null on
-            // this side. The ints inside Equals(...) are boxed and compared by value. Velocities
+            // ReferenceGain is excluded here and checked below. ContextSetups, Pulsers, Receivers, both
+            // wave-type lists and ComplianceSetup match when null on both sides.
+            // The ints inside Equals(...) are boxed and compared by value. Velocities
             // and gain maps use the helpers below.
             var areGroupsEquals = Identifier == other.Identifier &&
                                   Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-                                  ContextSetups.SequenceEqual(other.ContextSetups) &&
+                                  AreSameSequences(ContextSetups, other.ContextSetups) &&
                                   Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                                   Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                                  Pulsers.SequenceEqual(other.Pulsers) && 
-                                  Receivers.SequenceEqual(other.Receivers) && 
+                                  AreSameSequences(Pulsers, other.Pulsers) && 
+                                  AreSameSequences(Receivers, other.Receivers) && 
                                   RectificationType == other.RectificationType &&
-                                  WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) && 
-                                  WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) && 
+                                  AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) && 
+                                  AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) && 
                                   InspectionTechnique == other.InspectionTechnique 
                                   && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                                   && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
@@ -153,7 +153,7 @@ namespace BusinessSetupHistory.V1_0R39.Setup.TotalFocusingMethod
                                   && IsScattererDirectional == other.IsScattererDirectional
                                   && TCGAIMEnabled == other.TCGAIMEnabled
                                   && AreSameGainMaps(TCGAIMGainMap, other.TCGAIMGainMap)
-                                  && ComplianceSetup.Equals(other.ComplianceSetup);
+                                  && Equals(ComplianceSetup, other.ComplianceSetup);
 
             // ReferenceGain matters only when both groups use one. If only one does, the
             // HasAReferenceGain check above has already failed. It uses a tolerance of 1e-14,
@@ -163,6 +163,16 @@ namespace BusinessSetupHistory.V1_0R39.Setup.TotalFocusingMethod
 
             return areGroupsEquals;
 
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
         
         /// <summary>

@@ -107,26 +107,36 @@ namespace BusinessSetupHistory.V1_0R4.Setup.TotalFocusingMethod
             {
                 return true;
             }
-            // Lists are compared in order with SequenceEqual, which throws ArgumentNullException
-            // if ContextSetups, Pulsers, Receivers or either wave-type list is null on either
-            // side. Doubles use the math helper's default tolerance. SoundVelocities go through
+            // Lists are compared in order; ContextSetups, Pulsers, Receivers and either wave-type
+            // list match when both are null, and differ when only one is.
+            // Doubles use the math helper's default tolerance. SoundVelocities go through
             // AreSameVelocities instead, so they may be null.
             return Identifier == other.Identifier &&
                    Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
                    Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
-                   (ContextSetups.SequenceEqual(other.ContextSetups)) &&
+                   (AreSameSequences(ContextSetups, other.ContextSetups)) &&
                    Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                    Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                   Pulsers.SequenceEqual(other.Pulsers) &&
-                   Receivers.SequenceEqual(other.Receivers) &&
+                   AreSameSequences(Pulsers, other.Pulsers) &&
+                   AreSameSequences(Receivers, other.Receivers) &&
                    RectificationType == other.RectificationType &&
-                   WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                   WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                   AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                   AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                    InspectionTechnique == other.InspectionTechnique &&
                    Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                    AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
                    Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
                    IsScattererDirectional == other.IsScattererDirectional;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

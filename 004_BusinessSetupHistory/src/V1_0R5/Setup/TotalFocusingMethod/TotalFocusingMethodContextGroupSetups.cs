@@ -61,20 +61,20 @@ namespace BusinessSetupHistory.V1_0R5.Setup.TotalFocusingMethod
             if (ReferenceEquals(this, other))
                 return true;
 
-            // Every list except SoundVelocities must be non-null on both sides, since
-            // SequenceEqual throws on null. Contexts, elements and wave types are compared in
+            // Every list except SoundVelocities matches when both are null or both hold equal
+            // sequences. Contexts, elements and wave types are compared in
             // order. Velocities are matched by wave type in AreSameVelocities.
             return Identifier == other.Identifier
                    && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
                    && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset)
-                   && ContextSetups.SequenceEqual(other.ContextSetups)
+                   && AreSameSequences(ContextSetups, other.ContextSetups)
                    && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                    && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
-                   && Pulsers.SequenceEqual(other.Pulsers)
-                   && Receivers.SequenceEqual(other.Receivers)
+                   && AreSameSequences(Pulsers, other.Pulsers)
+                   && AreSameSequences(Receivers, other.Receivers)
                    && RectificationType == other.RectificationType
-                   && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                   && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                   && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                   && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                    && InspectionTechnique == other.InspectionTechnique 
                    && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                    && Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain)
@@ -82,6 +82,16 @@ namespace BusinessSetupHistory.V1_0R5.Setup.TotalFocusingMethod
                    && AreSameVelocities(SoundVelocities, other.SoundVelocities)
                    && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
                    && IsScattererDirectional == other.IsScattererDirectional;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

@@ -123,20 +123,19 @@ namespace BusinessSetupHistory.V1_0R6.Setup.TotalFocusingMethod
 
             // Identifier and FullMatrixCaptureSettingsIdentifier must match exactly. The offsets
             // and Gain use Comparison's default tolerance. ContextSetups, Pulsers, Receivers and
-            // both wave-type lists must match in the same order and be non-null on both sides,
-            // since SequenceEqual throws ArgumentNullException on null. ComputationZoneSetup may
-            // be null on both sides.
+            // both wave-type lists must match in the same order, or be null on both sides.
+            // ComputationZoneSetup may be null on both sides.
             bool res = this.Identifier == other.Identifier &&
                 Comparison.AreApproximatelyEqual(this.IndexOffset, other.IndexOffset) &&
                 Comparison.AreApproximatelyEqual(this.ScanOffset, other.ScanOffset) &&
-                this.ContextSetups.SequenceEqual(other.ContextSetups) &&
+                AreSameSequences(this.ContextSetups, other.ContextSetups) &&
                 Equals(this.ComputationZoneSetup, other.ComputationZoneSetup) &&
                 Equals(this.FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                this.Pulsers.SequenceEqual(other.Pulsers) &&
-                this.Receivers.SequenceEqual(other.Receivers) &&
+                AreSameSequences(this.Pulsers, other.Pulsers) &&
+                AreSameSequences(this.Receivers, other.Receivers) &&
                 this.RectificationType == other.RectificationType &&
-                this.WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                this.WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                AreSameSequences(this.WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                AreSameSequences(this.WaveTypesInReception, other.WaveTypesInReception) &&
                 this.InspectionTechnique == other.InspectionTechnique &&
                 Comparison.AreApproximatelyEqual(this.Gain, other.Gain) &&
                 this.HasAReferenceGain == other.HasAReferenceGain &&
@@ -153,6 +152,16 @@ namespace BusinessSetupHistory.V1_0R6.Setup.TotalFocusingMethod
             }
 
             return res;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

@@ -123,20 +123,20 @@ namespace BusinessSetupHistory.V1_0R7.Setup.TotalFocusingMethod
             }
 
             // Identifiers, enums and the reference-gain flag must match exactly, while the offsets
-            // and Gain use Comparison's default tolerance. The lists compare in order, so
-            // ContextSetups, Pulsers, Receivers and both wave-type lists must be non-null on this
-            // instance. ComputationZoneSetup may be null on both sides.
+            // and Gain use Comparison's default tolerance. The lists compare in order, and
+            // ContextSetups, Pulsers, Receivers and both wave-type lists also match when null on
+            // both sides. ComputationZoneSetup may be null on both sides.
             bool conditions = Identifier == other.Identifier &&
                               Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
                               Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
-                              ContextSetups.SequenceEqual(other.ContextSetups) &&
+                              AreSameSequences(ContextSetups, other.ContextSetups) &&
                               Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                               Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                              Pulsers.SequenceEqual(other.Pulsers) &&
-                              Receivers.SequenceEqual(other.Receivers) &&
+                              AreSameSequences(Pulsers, other.Pulsers) &&
+                              AreSameSequences(Receivers, other.Receivers) &&
                               RectificationType == other.RectificationType &&
-                              WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                              WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                              AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                              AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                               InspectionTechnique == other.InspectionTechnique &&
                               Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                               HasAReferenceGain == other.HasAReferenceGain &&
@@ -153,6 +153,16 @@ namespace BusinessSetupHistory.V1_0R7.Setup.TotalFocusingMethod
             }
 
             return conditions;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
         
         /// <summary>

@@ -37,18 +37,18 @@ namespace BusinessSetupHistory.V1_0R9.Setup.TotalFocusingMethod
                 return false;
             if (ReferenceEquals(this, other))
                 return true;
-            // The lists are compared in order with SequenceEqual, which throws if any of them is
-            // null on either side. Equals on the two int identifiers compares them by value.
+            // The lists are compared in order, and match when null on both sides. Equals on the
+            // two int identifiers compares them by value.
             bool isSame = Identifier == other.Identifier &&
                           Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset) &&
-                          ContextSetups.SequenceEqual(other.ContextSetups) &&
+                          AreSameSequences(ContextSetups, other.ContextSetups) &&
                           Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                           Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
-                          Pulsers.SequenceEqual(other.Pulsers) &&
-                          Receivers.SequenceEqual(other.Receivers) &&
+                          AreSameSequences(Pulsers, other.Pulsers) &&
+                          AreSameSequences(Receivers, other.Receivers) &&
                           RectificationType == other.RectificationType &&
-                          WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                          WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                          AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                          AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                           InspectionTechnique == other.InspectionTechnique &&
                           Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                           HasAReferenceGain == other.HasAReferenceGain &&
@@ -60,6 +60,16 @@ namespace BusinessSetupHistory.V1_0R9.Setup.TotalFocusingMethod
             if (HasAReferenceGain && other.HasAReferenceGain)
                 isSame &= Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain, 1e-14);
             return isSame;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>
