@@ -213,19 +213,20 @@ namespace Minoza.BusinessCore.Setup.TotalFocusingMethod
             }
 
             // Every operand must hold for the setups to be equal. ContextSetups, both wave type
-            // lists, GateSetups and ComplianceSetup must be non-null on this instance, because
-            // SequenceEqual and the instance Equals call throw on null. Lists compare in order
-            // through each item's equality, so the same items in another order are unequal.
+            // lists and ComplianceSetup match when both are null and differ when only one is;
+            // GateSetups must be non-null on this instance, because SequenceEqual throws on null.
+            // Lists compare in order through each item's equality, so the same items in another
+            // order are unequal.
             // ReferenceAmplitude uses an explicit 1e-14 tolerance, and the other doubles use the
             // default tolerance of Comparison.
             bool isEqual = Identifier == other.Identifier
                 && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-                && ContextSetups.SequenceEqual(other.ContextSetups)
+                && (ContextSetups == other.ContextSetups || (ContextSetups != null && other.ContextSetups != null && ContextSetups.SequenceEqual(other.ContextSetups)))
                 && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                 && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
                 && RectificationType == other.RectificationType
-                && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                && (WaveTypesInTransmission == other.WaveTypesInTransmission || (WaveTypesInTransmission != null && other.WaveTypesInTransmission != null && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)))
+                && (WaveTypesInReception == other.WaveTypesInReception || (WaveTypesInReception != null && other.WaveTypesInReception != null && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)))
                 && InspectionTechnique == other.InspectionTechnique
                 && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                 && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
@@ -233,7 +234,7 @@ namespace Minoza.BusinessCore.Setup.TotalFocusingMethod
                 && IsScattererDirectional == other.IsScattererDirectional
                 && HasAReferenceGain == other.HasAReferenceGain
                 && AreSameVelocities(SoundVelocities, other.SoundVelocities)
-                && ComplianceSetup.Equals(other.ComplianceSetup)
+                && Equals(ComplianceSetup, other.ComplianceSetup)
                 && FirstPulser == other.FirstPulser
                 && PulserAperture == other.PulserAperture
                 && FirstReceiver == other.FirstReceiver

@@ -55,16 +55,16 @@ namespace BusinessSetupHistory.V1_0R40.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // The three lists must be non-null on both sides, and ComplianceSetup on this side, or
-            // the comparison throws. Lists compare element by element in order.
+            // The three lists and ComplianceSetup match when null on both sides. Lists compare
+            // element by element in order.
             // ComputationZoneSetup goes through static object.Equals, so two nulls are equal.
             var isEqual = (Identifier == other.Identifier) && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-                          ContextSetups.SequenceEqual(other.ContextSetups) &&
+                          AreSameSequences(ContextSetups, other.ContextSetups) &&
                           Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                           Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
                           RectificationType == other.RectificationType &&
-                          WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                          WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                          AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                          AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                           InspectionTechnique == other.InspectionTechnique &&
                           Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                           Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
@@ -73,7 +73,7 @@ namespace BusinessSetupHistory.V1_0R40.Setup.TotalFocusingMethod
                           Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
                           IsScattererDirectional == other.IsScattererDirectional &&
                           (TCGAIMEnabled == other.TCGAIMEnabled) && AreSameGainMaps(TCGAIMGainMap, other.TCGAIMGainMap) &&
-                          ComplianceSetup.Equals(other.ComplianceSetup) &&
+                          Equals(ComplianceSetup, other.ComplianceSetup) &&
                           FirstPulser == other.FirstPulser &&
                           PulserAperture == other.PulserAperture &&
                           FirstReceiver == other.FirstReceiver &&
@@ -87,6 +87,16 @@ namespace BusinessSetupHistory.V1_0R40.Setup.TotalFocusingMethod
             }
 
             return isEqual;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

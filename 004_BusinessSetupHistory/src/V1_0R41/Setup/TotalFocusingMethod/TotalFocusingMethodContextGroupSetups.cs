@@ -71,17 +71,16 @@ namespace BusinessSetupHistory.V1_0R41.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // ContextSetups, WaveTypesInTransmission, WaveTypesInReception and ComplianceSetup
-            // must be non-null. ComputationZoneSetup may be null, because the static Equals
-            // handles null on either side.
+            // ContextSetups, WaveTypesInTransmission, WaveTypesInReception, ComplianceSetup and
+            // ComputationZoneSetup may be null; two nulls match.
             var isTheSame = Identifier == other.Identifier
                             && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-                            && ContextSetups.SequenceEqual(other.ContextSetups)
+                            && AreSameSequences(ContextSetups, other.ContextSetups)
                             && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                             && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
                             && RectificationType == other.RectificationType
-                            && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                            && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                            && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                            && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                             && InspectionTechnique == other.InspectionTechnique
                             && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                             && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
@@ -89,7 +88,7 @@ namespace BusinessSetupHistory.V1_0R41.Setup.TotalFocusingMethod
                             && AreSameVelocities(SoundVelocities, other.SoundVelocities)
                             && TCGAIMEnabled == other.TCGAIMEnabled
                             && AreSameGainMaps(TCGAIMGainMap, other.TCGAIMGainMap)
-                            && ComplianceSetup.Equals(other.ComplianceSetup)
+                            && Equals(ComplianceSetup, other.ComplianceSetup)
                             && FirstPulser == other.FirstPulser
                             && PulserAperture == other.PulserAperture
                             && FirstReceiver == other.FirstReceiver
@@ -106,6 +105,16 @@ namespace BusinessSetupHistory.V1_0R41.Setup.TotalFocusingMethod
             }
 
             return isTheSame;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

@@ -76,17 +76,16 @@ namespace BusinessSetupHistory.V1_0R42.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // SequenceEqual throws if either list is null, and ComplianceSetup is dereferenced. So
-            // ContextSetups, both wave type lists and ComplianceSetup must be set. Lists are
-            // compared in order.
+            // ContextSetups, both wave type lists and ComplianceSetup match when null on both
+            // sides. Lists are compared in order.
             bool isEqual = Identifier == other.Identifier &&
                            Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-                           ContextSetups.SequenceEqual(other.ContextSetups) &&
+                           AreSameSequences(ContextSetups, other.ContextSetups) &&
                            Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                            Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
                            RectificationType == other.RectificationType &&
-                           WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                           WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                           AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                           AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                            InspectionTechnique == other.InspectionTechnique &&
                            Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                            Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
@@ -94,7 +93,7 @@ namespace BusinessSetupHistory.V1_0R42.Setup.TotalFocusingMethod
                            AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
                            Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
                            IsScattererDirectional == other.IsScattererDirectional &&
-                           ComplianceSetup.Equals(other.ComplianceSetup) &&
+                           Equals(ComplianceSetup, other.ComplianceSetup) &&
                            FirstPulser == other.FirstPulser &&
                            PulserAperture == other.PulserAperture &&
                            FirstReceiver == other.FirstReceiver &&
@@ -111,6 +110,16 @@ namespace BusinessSetupHistory.V1_0R42.Setup.TotalFocusingMethod
             }
 
             return isEqual;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object obj)

@@ -71,16 +71,17 @@ namespace BusinessSetupHistory.V1_0R43.Setup.TotalFocusingMethod
             if (ReferenceEquals(this, other))
                 return true;
 
-            // ContextSetups, both wave-type lists and GateSetups are compared in order and must be
-            // non-null on both sides. ComplianceSetup must not be null on this side.
+            // ContextSetups, both wave-type lists and GateSetups are compared in order. The first
+            // three and ComplianceSetup match when null on both sides; GateSetups must be non-null
+            // on this side.
             var isEqual = Identifier == other.Identifier
                          && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-                         && ContextSetups.SequenceEqual(other.ContextSetups)
+                         && AreSameSequences(ContextSetups, other.ContextSetups)
                          && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                          && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
                          && RectificationType == other.RectificationType
-                         && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                         && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                         && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                         && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                          && InspectionTechnique == other.InspectionTechnique
                          && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                          && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
@@ -88,7 +89,7 @@ namespace BusinessSetupHistory.V1_0R43.Setup.TotalFocusingMethod
                          && AreSameVelocities(SoundVelocities, other.SoundVelocities)
                          && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
                          && IsScattererDirectional == other.IsScattererDirectional
-                         && ComplianceSetup.Equals(other.ComplianceSetup)
+                         && Equals(ComplianceSetup, other.ComplianceSetup)
                          && FirstPulser == other.FirstPulser
                          && PulserAperture == other.PulserAperture
                          && FirstReceiver == other.FirstReceiver
@@ -105,6 +106,16 @@ namespace BusinessSetupHistory.V1_0R43.Setup.TotalFocusingMethod
                 isEqual &= Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain, 1e-14);
 
             return isEqual;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

@@ -50,17 +50,17 @@ namespace BusinessSetupHistory.V1_0R44.Setup.TotalFocusingMethod
                 return true;
             }
            
-            // ContextSetups, both wave type lists and GateSetups must be non-null on both sides
-            // for SequenceEqual, and ComplianceSetup must be non-null here. Velocities go through
+            // ContextSetups, both wave type lists and ComplianceSetup match when null on both sides;
+            // GateSetups must be non-null here for SequenceEqual. Velocities go through
             // the lenient AreSameVelocities.
             var equals = (Identifier == other.Identifier)
                 && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-                && ContextSetups.SequenceEqual(other.ContextSetups)
+                && AreSameSequences(ContextSetups, other.ContextSetups)
                 && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                 && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
                 && RectificationType == other.RectificationType
-                && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                 && InspectionTechnique == other.InspectionTechnique
                 && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                 && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
@@ -68,7 +68,7 @@ namespace BusinessSetupHistory.V1_0R44.Setup.TotalFocusingMethod
                 && AreSameVelocities(SoundVelocities, other.SoundVelocities)
                 && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
                 && IsScattererDirectional == other.IsScattererDirectional
-                && ComplianceSetup.Equals(other.ComplianceSetup)
+                && Equals(ComplianceSetup, other.ComplianceSetup)
                 && FirstPulser == other.FirstPulser
                 && PulserAperture == other.PulserAperture
                 && FirstReceiver == other.FirstReceiver
@@ -87,6 +87,16 @@ namespace BusinessSetupHistory.V1_0R44.Setup.TotalFocusingMethod
             }
 
             return equals;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

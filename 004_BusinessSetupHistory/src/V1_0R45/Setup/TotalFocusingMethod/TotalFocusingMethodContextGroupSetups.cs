@@ -148,24 +148,26 @@ namespace BusinessSetupHistory.V1_0R45.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // ContextSetups, both wave-type lists, ComplianceSetup and GateSetups are dereferenced
-            // on this side, so a null there throws. ComputationZoneSetup, UncalibratedArea and
+            // ContextSetups, both wave-type lists and GateSetups match when both are null or both
+            // hold equal sequences. ComplianceSetup, ComputationZoneSetup, UncalibratedArea and
             // PhaseCoherenceBackup go through object.Equals, where two nulls match. ReferenceGain
             // is checked separately below.
             bool isEqual = this.Identifier == other.Identifier
                            && Comparison.AreApproximatelyEqual(this.IndexOffset, other.IndexOffset)
-                           && this.ContextSetups.SequenceEqual(other.ContextSetups)
+                           && AreSameSequences(this.ContextSetups, other.ContextSetups)
                            && object.Equals(this.ComputationZoneSetup, other.ComputationZoneSetup)
                            && object.Equals(this.FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
                            && this.RectificationType == other.RectificationType
-                           && this.WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                           && this.WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                           && AreSameSequences(this.WaveTypesInTransmission, other.WaveTypesInTransmission)
+                           && AreSameSequences(this.WaveTypesInReception, other.WaveTypesInReception)
                            && this.InspectionTechnique == other.InspectionTechnique
                            && Comparison.AreApproximatelyEqual(this.Gain, other.Gain)
                            && Comparison.AreApproximatelyEqual(this.SoftGain, other.SoftGain)
                            && this.HasAReferenceGain == other.HasAReferenceGain
                            && AreSameVelocities(this.SoundVelocities, other.SoundVelocities)
-                           && this.ComplianceSetup.Equals(other.ComplianceSetup)
+                           && Comparison.AreApproximatelyEqual(this.ScattererAngle, other.ScattererAngle)
+                           && this.IsScattererDirectional == other.IsScattererDirectional
+                           && object.Equals(this.ComplianceSetup, other.ComplianceSetup)
                            && this.FirstPulser == other.FirstPulser
                            && this.PulserAperture == other.PulserAperture
                            && this.FirstReceiver == other.FirstReceiver
@@ -173,7 +175,7 @@ namespace BusinessSetupHistory.V1_0R45.Setup.TotalFocusingMethod
                            && Comparison.AreApproximatelyEqual(this.ReferenceAmplitude, other.ReferenceAmplitude, 1e-14)
                            && this.IsTcgCalibrated == other.IsTcgCalibrated
                            && object.Equals(this.UncalibratedArea, other.UncalibratedArea)
-                           && this.GateSetups.SequenceEqual(other.GateSetups)
+                           && AreSameSequences(this.GateSetups, other.GateSetups)
                            && this.DataSource == other.DataSource
                            && object.Equals(this.PhaseCoherenceBackup, other.PhaseCoherenceBackup)
                 ;
@@ -187,6 +189,16 @@ namespace BusinessSetupHistory.V1_0R45.Setup.TotalFocusingMethod
             }
 
             return isEqual;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>

@@ -195,8 +195,8 @@ namespace BusinessSetupHistory.V1_0R46.Setup.TotalFocusingMethod
 		/// <param name="other">The object to compare with the current object.</param>
 		public bool Equals( TotalFocusingMethodContextGroupSetups other )
 		{
-			// A null argument never equals; the checks below require the list fields and
-			// ComplianceSetup to be set on this instance.
+			// A null argument never equals; the checks below require GateSetups to be set on this
+			// instance.
 			if( other == null )
 			{
 				return false; // Only the same type is equal => No need to test further
@@ -209,17 +209,17 @@ namespace BusinessSetupHistory.V1_0R46.Setup.TotalFocusingMethod
 
 			// Integers and enums compare exactly, most doubles within the default tolerance of
 			// AreApproximatelyEqual, and ReferenceAmplitude within 1e-14. ContextSetups, both wave
-			// type lists and GateSetups must be non-null on both sides and match in order, since
-			// SequenceEqual throws on null. SoundVelocities and VsaLaws use looser helpers that
+			// type lists and GateSetups match in order; the first three also match when null on both
+			// sides. SoundVelocities and VsaLaws use looser helpers that
 			// let a null or empty side match anything.
 			bool isSame = Identifier == other.Identifier &&
 			              Math.Comparison.AreApproximatelyEqual( IndexOffset, other.IndexOffset ) &&
-			              ( ContextSetups.SequenceEqual( other.ContextSetups ) ) &&
+			              ( AreSameSequences( ContextSetups, other.ContextSetups ) ) &&
 			              Equals( ComputationZoneSetup, other.ComputationZoneSetup ) &&
 			              Equals( FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier ) &&
 			              RectificationType == other.RectificationType &&
-			              WaveTypesInTransmission.SequenceEqual( other.WaveTypesInTransmission ) &&
-			              WaveTypesInReception.SequenceEqual( other.WaveTypesInReception ) &&
+			              AreSameSequences( WaveTypesInTransmission, other.WaveTypesInTransmission ) &&
+			              AreSameSequences( WaveTypesInReception, other.WaveTypesInReception ) &&
 			              InspectionTechnique == other.InspectionTechnique &&
 			              Math.Comparison.AreApproximatelyEqual( Gain, other.Gain ) &&
 			              Math.Comparison.AreApproximatelyEqual( SoftGain, other.SoftGain ) &&
@@ -227,7 +227,7 @@ namespace BusinessSetupHistory.V1_0R46.Setup.TotalFocusingMethod
 			              AreSameVelocities( SoundVelocities, other.SoundVelocities ) &&
 			              Math.Comparison.AreApproximatelyEqual( ScattererAngle, other.ScattererAngle ) &&
 			              IsScattererDirectional == other.IsScattererDirectional &&
-			              ComplianceSetup.Equals( other.ComplianceSetup ) &&
+			              Equals( ComplianceSetup, other.ComplianceSetup ) &&
 			              FirstPulser == other.FirstPulser &&
 			              PulserAperture == other.PulserAperture &&
 			              FirstReceiver == other.FirstReceiver &&
@@ -256,6 +256,16 @@ namespace BusinessSetupHistory.V1_0R46.Setup.TotalFocusingMethod
 			}
 
 			return isSame;
+		}
+
+		private static bool AreSameSequences<T>( IEnumerable<T> first, IEnumerable<T> second )
+		{
+			if( first == null || second == null )
+			{
+				return first == null && second == null;
+			}
+
+			return first.SequenceEqual( second );
 		}
 
 		public override bool Equals( object obj )

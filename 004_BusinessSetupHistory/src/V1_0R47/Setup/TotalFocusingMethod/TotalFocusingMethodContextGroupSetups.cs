@@ -58,9 +58,9 @@ namespace BusinessSetupHistory.V1_0R47.Setup.TotalFocusingMethod
 
         /// <summary>
         /// Doubles are compared within the default Comparison tolerance, except ReferenceAmplitude
-        /// and ReferenceGain, which use the tighter 1e-14. ContextSetups, both wave-type lists,
-        /// GateSetups and ComplianceSetup are dereferenced, so they must be non-null here.
-        /// SequenceEqual also throws ArgumentNullException when the other side's list is null.
+        /// and ReferenceGain, which use the tighter 1e-14. ContextSetups, both wave-type lists and
+        /// ComplianceSetup match when null on both sides. GateSetups is dereferenced, so it must
+        /// be non-null on both sides.
         /// </summary>
         public bool Equals(TotalFocusingMethodContextGroupSetups other)
         {
@@ -72,12 +72,12 @@ namespace BusinessSetupHistory.V1_0R47.Setup.TotalFocusingMethod
 
             var isEqual = Identifier == other.Identifier
                        && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-                       && ContextSetups.SequenceEqual(other.ContextSetups)
+                       && AreSameSequences(ContextSetups, other.ContextSetups)
                        && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                        && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
                        && RectificationType == other.RectificationType
-                       && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                       && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                       && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                       && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                        && InspectionTechnique == other.InspectionTechnique
                        && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                        && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
@@ -85,7 +85,7 @@ namespace BusinessSetupHistory.V1_0R47.Setup.TotalFocusingMethod
                        && AreSameVelocities(SoundVelocities, other.SoundVelocities)
                        && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
                        && IsScattererDirectional == other.IsScattererDirectional
-                       && ComplianceSetup.Equals(other.ComplianceSetup)
+                       && Equals(ComplianceSetup, other.ComplianceSetup)
                        && FirstPulser == other.FirstPulser
                        && PulserAperture == other.PulserAperture
                        && FirstReceiver == other.FirstReceiver
@@ -111,6 +111,16 @@ namespace BusinessSetupHistory.V1_0R47.Setup.TotalFocusingMethod
                 isEqual &= Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain, 1e-14);
 
             return isEqual;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object obj)

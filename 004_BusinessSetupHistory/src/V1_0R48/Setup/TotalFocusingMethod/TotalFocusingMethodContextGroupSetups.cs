@@ -209,16 +209,16 @@ namespace BusinessSetupHistory.V1_0R48.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // ContextSetups, both wave type lists and GateSetups go through SequenceEqual, so each
-            // must be non-null on both sides, and order matters. ComplianceSetup.Equals is called
-            // on this instance, so it must not be null. ReferenceAmplitude uses 1e-14 and other
+            // ContextSetups, both wave type lists and GateSetups compare in order; all but
+            // GateSetups, and ComplianceSetup, also match when null on both sides. GateSetups
+            // must be non-null on both sides. ReferenceAmplitude uses 1e-14 and other
             // doubles use the default tolerance. ReferenceGain is handled below.
-            var isActualEqual = Identifier == other.Identifier && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) && ContextSetups.SequenceEqual(other.ContextSetups) && Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
+            var isActualEqual = Identifier == other.Identifier && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) && AreSameSequences(ContextSetups, other.ContextSetups) && Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                                 Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) && RectificationType == other.RectificationType &&
-                                WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) && InspectionTechnique == other.InspectionTechnique &&
+                                AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) && InspectionTechnique == other.InspectionTechnique &&
                                 Comparison.AreApproximatelyEqual(Gain, other.Gain) && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) && HasAReferenceGain == other.HasAReferenceGain &&
                                 AreSameVelocities(SoundVelocities, other.SoundVelocities) && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) && IsScattererDirectional == other.IsScattererDirectional &&
-                                ComplianceSetup.Equals(other.ComplianceSetup) && FirstPulser == other.FirstPulser && PulserAperture == other.PulserAperture &&
+                                Equals(ComplianceSetup, other.ComplianceSetup) && FirstPulser == other.FirstPulser && PulserAperture == other.PulserAperture &&
                                 FirstReceiver == other.FirstReceiver && ReceiverAperture == other.ReceiverAperture && Comparison.AreApproximatelyEqual(ReferenceAmplitude, other.ReferenceAmplitude, 1e-14) && IsTcgCalibrated == other.IsTcgCalibrated &&
                                 Equals(UncalibratedArea, other.UncalibratedArea) && GateSetups.SequenceEqual(other.GateSetups) && DataSource == other.DataSource && Equals(PhaseCoherenceBackup, other.PhaseCoherenceBackup) &&
                                 TfmMode == other.TfmMode && IsEnvelopeEnabled == other.IsEnvelopeEnabled && Equals(VsaFiringLaw, other.VsaFiringLaw) && AreVsaLawsEquivalent(VsaLaws, other.VsaLaws) && Comparison.AreApproximatelyEqual(WhiteNoiseFilterQuantile, other.WhiteNoiseFilterQuantile) &&
@@ -232,6 +232,16 @@ namespace BusinessSetupHistory.V1_0R48.Setup.TotalFocusingMethod
             }
 
             return isActualEqual;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object obj)

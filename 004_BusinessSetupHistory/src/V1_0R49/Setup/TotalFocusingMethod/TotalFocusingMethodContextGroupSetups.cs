@@ -55,9 +55,9 @@ namespace BusinessSetupHistory.V1_0R49.Setup.TotalFocusingMethod
         #region Equality Members
 
         /// <summary>
-        /// ContextSetups, both wave-type lists, GateSetups and ComplianceSetup must be non-null on
-        /// this instance. ContextSetups, the wave-type lists and GateSetups must also be non-null
-        /// on other, because SequenceEqual rejects a null argument.
+        /// ContextSetups, both wave-type lists and ComplianceSetup match when null on both sides.
+        /// GateSetups must be non-null on both instances, because SequenceEqual rejects a null
+        /// argument.
         /// </summary>
         public bool Equals(TotalFocusingMethodContextGroupSetups other)
         {
@@ -77,12 +77,12 @@ namespace BusinessSetupHistory.V1_0R49.Setup.TotalFocusingMethod
             bool isEqual =
                 Identifier == other.Identifier &&
                 Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset) &&
-                ContextSetups.SequenceEqual(other.ContextSetups) &&
+                AreSameSequences(ContextSetups, other.ContextSetups) &&
                 Equals(ComputationZoneSetup, other.ComputationZoneSetup) &&
                 Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier) &&
                 RectificationType == other.RectificationType &&
-                WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission) &&
-                WaveTypesInReception.SequenceEqual(other.WaveTypesInReception) &&
+                AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission) &&
+                AreSameSequences(WaveTypesInReception, other.WaveTypesInReception) &&
                 InspectionTechnique == other.InspectionTechnique &&
                 Comparison.AreApproximatelyEqual(Gain, other.Gain) &&
                 Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain) &&
@@ -90,7 +90,7 @@ namespace BusinessSetupHistory.V1_0R49.Setup.TotalFocusingMethod
                 AreSameVelocities(SoundVelocities, other.SoundVelocities) &&
                 Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
                 IsScattererDirectional == other.IsScattererDirectional &&
-                ComplianceSetup.Equals(other.ComplianceSetup) &&
+                Equals(ComplianceSetup, other.ComplianceSetup) &&
                 FirstPulser == other.FirstPulser &&
                 PulserAperture == other.PulserAperture &&
                 FirstReceiver == other.FirstReceiver &&
@@ -120,6 +120,16 @@ namespace BusinessSetupHistory.V1_0R49.Setup.TotalFocusingMethod
             }
 
             return isEqual;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object obj)

@@ -213,19 +213,19 @@ namespace BusinessSetupHistory.V1_0R50.Setup.TotalFocusingMethod
             }
 
             // Every operand must hold for the setups to be equal. ContextSetups, both wave type
-            // lists, GateSetups and ComplianceSetup must be non-null on this instance, because
-            // SequenceEqual and the instance Equals call throw on null. Lists compare in order
+            // lists and ComplianceSetup match when null on both sides; GateSetups must be non-null
+            // on this instance, because SequenceEqual throws on null. Lists compare in order
             // through each item's equality, so the same items in another order are unequal.
             // ReferenceAmplitude uses an explicit 1e-14 tolerance, and the other doubles use the
             // default tolerance of Comparison.
             bool isEqual = Identifier == other.Identifier
                 && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-                && ContextSetups.SequenceEqual(other.ContextSetups)
+                && AreSameSequences(ContextSetups, other.ContextSetups)
                 && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                 && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
                 && RectificationType == other.RectificationType
-                && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)
-                && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)
+                && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                 && InspectionTechnique == other.InspectionTechnique
                 && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                 && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
@@ -233,7 +233,7 @@ namespace BusinessSetupHistory.V1_0R50.Setup.TotalFocusingMethod
                 && AreSameVelocities(SoundVelocities, other.SoundVelocities)
                 && Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle)
                 && IsScattererDirectional == other.IsScattererDirectional
-                && ComplianceSetup.Equals(other.ComplianceSetup)
+                && Equals(ComplianceSetup, other.ComplianceSetup)
                 && FirstPulser == other.FirstPulser
                 && PulserAperture == other.PulserAperture
                 && FirstReceiver == other.FirstReceiver
@@ -263,6 +263,16 @@ namespace BusinessSetupHistory.V1_0R50.Setup.TotalFocusingMethod
             }
 
             return isEqual;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>
