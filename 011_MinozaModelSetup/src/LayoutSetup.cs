@@ -1,7 +1,6 @@
 using Minoza.Model.Setup.Layout;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Minoza.Model.Setup
 {
@@ -25,23 +24,8 @@ namespace Minoza.Model.Setup
                 return true;
             }
 
-            return ListEquals(Layout, other.Layout)
-                   && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
-        }
-
-        private static bool ListEquals<T>(List<T> first, List<T> second)
-        {
-            if (ReferenceEquals(first, second))
-            {
-                return true;
-            }
-
-            if (first == null || second == null)
-            {
-                return false;
-            }
-
-            return first.SequenceEqual(second);
+            return Utils.AreListEquals(Layout, other.Layout)
+                   && Utils.AreListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
         }
 
         public override bool Equals(object other)

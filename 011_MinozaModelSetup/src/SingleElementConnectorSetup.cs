@@ -23,13 +23,8 @@ namespace Minoza.Model.Setup
                 return true;
             }
 
-            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
-            {
-                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
-            }
-
             // Compared in order, so the same assemblies in another order count as different.
-            return Enumerable.SequenceEqual(ProbeAssembliesSetup, other.ProbeAssembliesSetup);
+            return Utils.AreListEquals(ProbeAssembliesSetup, other.ProbeAssembliesSetup);
         }
 
         public override bool Equals(object other)

@@ -1,7 +1,6 @@
 using ModelSetupHistory.V1_0R32.Setup.Layout;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace ModelSetupHistory.V1_0R32.Setup
 {
@@ -26,24 +25,9 @@ namespace ModelSetupHistory.V1_0R32.Setup
                 return true;
             }
 
-            return ListEquals(Layout, other.Layout) &&
-                   ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+            return Utils.AreListEquals(Layout, other.Layout) &&
+                   Utils.AreListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
 
-        }
-
-        private static bool ListEquals<T>(List<T> first, List<T> second)
-        {
-            if (ReferenceEquals(first, second))
-            {
-                return true;
-            }
-
-            if (first == null || second == null)
-            {
-                return false;
-            }
-
-            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

@@ -25,14 +25,9 @@ namespace ModelSetupHistory.V1_0R32.Setup
                 return true;
             }
 
-            if(ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
-            {
-                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
-            }
-
             // Order-sensitive comparison that calls ProbeAssemblySetup.Equals(object) on each
             // item.
-            return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+            return Utils.AreListEquals(ProbeAssembliesSetup, other.ProbeAssembliesSetup);
         }
 
         public override bool Equals(object other)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Xml.Serialization;
 using ModelSetupHistory.V1_0R33.Setup.Layout;
 
@@ -28,22 +27,7 @@ namespace ModelSetupHistory.V1_0R33.Setup
                 return true;
             }
 
-            return ListEquals(this.Layout, other.Layout) && ListEquals(this.GroupScanConfigurations, other.GroupScanConfigurations);
-        }
-
-        private static bool ListEquals<T>(List<T> first, List<T> second)
-        {
-            if (ReferenceEquals(first, second))
-            {
-                return true;
-            }
-
-            if (first == null || second == null)
-            {
-                return false;
-            }
-
-            return first.SequenceEqual(second);
+            return Utils.AreListEquals(this.Layout, other.Layout) && Utils.AreListEquals(this.GroupScanConfigurations, other.GroupScanConfigurations);
         }
 
         public override bool Equals(object other)

@@ -248,14 +248,9 @@ namespace ModelSetupHistory.V1_0R33.Setup
                 return true;
             }
 
-            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
-            {
-                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
-            }
-
             // SequenceEqual compares position by position with each assembly's Equals, so the same
             // assemblies in another order are unequal.
-            return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+            return Utils.AreListEquals(ProbeAssembliesSetup, other.ProbeAssembliesSetup);
         }
 
         public override bool Equals(object other)

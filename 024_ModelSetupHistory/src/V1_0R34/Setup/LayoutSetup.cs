@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using ModelSetupHistory.V1_0R34.Setup.Layout;
 
 
@@ -23,22 +22,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
                 return true;
             }
 
-            return ListEquals(Layout, other.Layout) && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
-        }
-
-        private static bool ListEquals<T>(List<T> first, List<T> second)
-        {
-            if (ReferenceEquals(first, second))
-            {
-                return true;
-            }
-
-            if (first == null || second == null)
-            {
-                return false;
-            }
-
-            return first.SequenceEqual(second);
+            return Utils.AreListEquals(Layout, other.Layout) && Utils.AreListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
         }
 
         public override bool Equals(object other)

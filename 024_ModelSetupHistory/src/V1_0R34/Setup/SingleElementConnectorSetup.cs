@@ -27,13 +27,8 @@ namespace ModelSetupHistory.V1_0R34.Setup
                 return true;
             }
 
-            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
-            {
-                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
-            }
-
             // The comparison depends on order and uses ProbeAssemblySetup's Equals override.
-            return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+            return Utils.AreListEquals(ProbeAssembliesSetup, other.ProbeAssembliesSetup);
         }
 
         public override bool Equals(object other)

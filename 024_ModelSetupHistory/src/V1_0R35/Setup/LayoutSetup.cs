@@ -1,7 +1,6 @@
 using ModelSetupHistory.V1_0R35.Setup.Layout;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Xml.Serialization;
 
 namespace ModelSetupHistory.V1_0R35.Setup
@@ -28,23 +27,8 @@ namespace ModelSetupHistory.V1_0R35.Setup
                 return true;
             }
 
-            return ListEquals(this.Layout, other.Layout) && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
+            return Utils.AreListEquals(this.Layout, other.Layout) && Utils.AreListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
 
-        }
-
-        private static bool ListEquals<T>(List<T> first, List<T> second)
-        {
-            if (ReferenceEquals(first, second))
-            {
-                return true;
-            }
-
-            if (first == null || second == null)
-            {
-                return false;
-            }
-
-            return first.SequenceEqual(second);
         }
 
         public override bool Equals(object other)

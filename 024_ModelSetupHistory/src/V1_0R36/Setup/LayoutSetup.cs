@@ -1,7 +1,6 @@
 using ModelSetupHistory.V1_0R36.Setup.Layout;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace ModelSetupHistory.V1_0R36.Setup
 {
@@ -20,14 +19,7 @@ namespace ModelSetupHistory.V1_0R36.Setup
         {
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
-            return ListEquals(Layout, other.Layout) && ListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
-        }
-
-        private static bool ListEquals<T>(List<T> first, List<T> second)
-        {
-            if (ReferenceEquals(first, second)) return true;
-            if (first == null || second == null) return false;
-            return first.SequenceEqual(second);
+            return Utils.AreListEquals(Layout, other.Layout) && Utils.AreListEquals(GroupScanConfigurations, other.GroupScanConfigurations);
         }
 
         public override bool Equals(object other)

@@ -23,11 +23,7 @@ namespace ModelSetupHistory.V1_0R36.Setup
             {
                 return true;
             }
-            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
-            {
-                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
-            }
-            return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+            return Utils.AreListEquals(ProbeAssembliesSetup, other.ProbeAssembliesSetup);
         }
 
         public override bool Equals(object other)
