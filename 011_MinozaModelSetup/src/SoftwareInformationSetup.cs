@@ -23,7 +23,8 @@ namespace Minoza.Model.Setup
         /// </summary>
         public bool Equals(SoftwareInformationSetup other)
         {
-            return ApplicationId == other.ApplicationId
+            return other != null
+                   && ApplicationId == other.ApplicationId
                    && ApplicationName == other.ApplicationName
                    && MajorVersion == other.MajorVersion
                    && MinorVersion == other.MinorVersion
