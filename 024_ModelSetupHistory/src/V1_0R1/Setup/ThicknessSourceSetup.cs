@@ -41,7 +41,17 @@ namespace ModelSetupHistory.V1_0R1.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + FirstGateId.GetHashCode();
+                hash = hash * 31 + FirstEventType.GetHashCode();
+                hash = hash * 31 + FirstPeakType.GetHashCode();
+                hash = hash * 31 + SecondGateId.GetHashCode();
+                hash = hash * 31 + SecondEventType.GetHashCode();
+                hash = hash * 31 + SecondPeakType.GetHashCode();
+                return hash;
+            }
         }
 
         public ThicknessSourceSetup Clone()

@@ -34,7 +34,20 @@ namespace ModelSetupHistory.V1_0R26.Setup
     }
 
     public override bool Equals(object obj) { return Equals(obj as ThicknessSourceSetup); }
-    public override int GetHashCode() { return base.GetHashCode(); }
+    public override int GetHashCode()
+    {
+      unchecked
+      {
+        int hash = 17;
+        hash = hash * 31 + FirstGateId.GetHashCode();
+        hash = hash * 31 + FirstEventType.GetHashCode();
+        hash = hash * 31 + FirstPeakType.GetHashCode();
+        hash = hash * 31 + SecondGateId.GetHashCode();
+        hash = hash * 31 + SecondEventType.GetHashCode();
+        hash = hash * 31 + SecondPeakType.GetHashCode();
+        return hash;
+      }
+    }
 
     /// <summary>
     /// All fields are nullable value types and are copied by value.
