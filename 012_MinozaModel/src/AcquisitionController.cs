@@ -196,6 +196,7 @@ namespace Minoza.Model
             _overflowObserver.StopObserving(_businessPipeline);
 
             _businessCore.DataArea.HardDiskSpaceStatusChanged -= OnBusinessHardDiskSpaceStatusChanged;
+            _businessCore.DataArea.ScanResolution.ValueChanged -= OnScanResolutionResolutionChanged;
             _businessPipeline.StatusChanged -= OnDataPipelineStatusChange;
             _businessPipeline.DataCleared -= OnBusinessPipelineDataCleared;
         }
@@ -331,9 +332,9 @@ namespace Minoza.Model
             using (DiagnosticSingleton.Instance.Scope("Pause acquisition with AcquisitionController.", nameof(PauseAcquisition)))
             {
                 // The returned scope keeps the pipeline paused until it is disposed in
-                // ResumeAcquisition. Only one scope is held, so a second pause replaces the
-                // reference to the first.
-                _pipelinePauseScope = _businessPipeline.GetScopePauseUnpause(nameof(PauseAcquisition));
+                // ResumeAcquisition. Only one scope is held, so a second pause keeps the
+                // first scope.
+                _pipelinePauseScope = _pipelinePauseScope ?? _businessPipeline.GetScopePauseUnpause(nameof(PauseAcquisition));
             }
         }
 

@@ -58,6 +58,11 @@ namespace MinozaModelImplementation.Tests
                 acquisition.ResumeAcquisition();
                 Assert.Equal(PipelineStatus.Activated, pipeline.Status);
                 Assert.Throws<NotSupportedException>(() => acquisition.ResumeAcquisition());
+                // A second pause before the resume holds the first: the one resume restarts it.
+                acquisition.PauseAcquisition();
+                acquisition.PauseAcquisition();
+                acquisition.ResumeAcquisition();
+                Assert.Equal(PipelineStatus.Activated, pipeline.Status);
 
                 acquisition.SetMaximalRate();
                 Assert.Equal(AcquisitionRateType.Maximum, environment.Core.AcquisitionSettings.RateType);
