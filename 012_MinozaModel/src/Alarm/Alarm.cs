@@ -253,8 +253,7 @@ namespace Minoza.Model.Alarm
             SetSecondCondition(GetSecondConditionFromSetup(alarmSetup.AlarmConditions));
 
             SetOperator(SetupEnumsConverter.Convert(alarmSetup.Operator));
-            // This runs after IsEnabled = false, which already cleared the output flag, so the
-            // stored flag wins.
+            // This runs after IsEnabled = false, which already cleared the output flag.
             IsDigitalOutputEnabled = alarmSetup.IsDigitalOutputEnabled;
             // Stored values pass through the same clamping and rounding as user edits, so
             // out-of-range files are corrected.
@@ -266,6 +265,9 @@ namespace Minoza.Model.Alarm
             SetDigitalOutput(SetupEnumsConverter.Convert(alarmSetup.DigitalOutput));
 
             IsEnabled = alarmSetup.IsEnabled;
+            // The IsEnabled setter also switches the output flag, so the stored flag is applied
+            // again afterwards and wins.
+            IsDigitalOutputEnabled = alarmSetup.IsDigitalOutputEnabled;
             _notifyModelSetupChanged.RaiseSetupChangedEvent();
         }
 
