@@ -150,7 +150,7 @@ namespace Minoza.Model
         {
             new CScanDataIdentifier(ReadingType.MinimumThicknessReading),
             new CScanDataIdentifier(ReadingType.MinimumThicknessLiftoffReading),
-            new CScanDataIdentifier(ReadingType.MinimumThicknessMaterialMappingDetailedReading)
+            new CScanDataIdentifier(ReadingType.MinimumThicknessDetailedReading)
         };
         /// <summary>
         /// These are removed only from the general dictionary, so they must not be thickness
