@@ -44,7 +44,7 @@ namespace Minoza.Model.Data
             public bool IsOutOfRange => CScanData.Status.IsOutOfRange;
 
             /// <inheritdoc/>
-            public bool IsNoData { get; }
+            public bool IsNoData => CScanData.Status.IsNoData;
 
             /// <inheritdoc/>
             public bool IsSaturated => CScanData.Status.IsSaturated;
