@@ -549,6 +549,8 @@ namespace Minoza.Model
             _displaySettings.AttachToBusiness();
             // The business event handlers are added here because PreAcquisitionToSetup removes
             // them. AttachToBusiness adds them only outside the setup state.
+            _businessDevice.ParameterAdjusted -= OnBusinessParameterAdjusted;
+            _businessDevice.InvalidTfmDelays -= OnBusinessInvalidTfmDelays;
             _businessDevice.ParameterAdjusted += OnBusinessParameterAdjusted;
             _businessDevice.InvalidTfmDelays += OnBusinessInvalidTfmDelays;
             InternalGroups.CurrentSelection.PropertyChanged += OnGroupPropertiesChanged;
@@ -688,6 +690,7 @@ namespace Minoza.Model
             InternalGroups.AttachToBusiness();
             _cursorPositions.AttachToBusiness();
 
+            _businessCore.DataPipeline.TrackedContextChanged -= OnTrackedContextChanged;
             _businessCore.DataPipeline.TrackedContextChanged += OnTrackedContextChanged;
 
             // Invalid TFM delays are handled while attaching, before the invalid-delay handler is
@@ -698,6 +701,8 @@ namespace Minoza.Model
             // PreSetupToAcquisition attaches them when leaving setup.
             if (state != State.Setup)
             {
+                _businessDevice.ParameterAdjusted -= OnBusinessParameterAdjusted;
+                _businessDevice.InvalidTfmDelays -= OnBusinessInvalidTfmDelays;
                 _businessDevice.ParameterAdjusted += OnBusinessParameterAdjusted;
                 _businessDevice.InvalidTfmDelays += OnBusinessInvalidTfmDelays;
             }
