@@ -53,7 +53,7 @@ namespace Minoza.Model.DigitalInput
             _availableInputCommands = new LocalObservableList<DigitalInputCommand>();
             foreach (var inputCommand in inputCommands)
             {
-                _availableInputCommands.Add(inputCommand.Convert());
+                _availableInputCommands.Add(inputCommand);
             }
 
             // The enabled value must exist before the command property, because SetIsEnabled and
