@@ -210,6 +210,7 @@ internal sealed class PalettesState : IPalettesState, IDisposable
 			// No range notification is raised here, because the range property itself is the
 			// caller.
 			SetDistancePaletteEnd(value, raiseRangeChanged: false);
+			_distancePaletteEnd!.NotifyValuePropertyChanged();
 		}, GetThicknessMinimum, GetThicknessMaximum, () => false, unitParameters);
 	}
 
