@@ -159,6 +159,7 @@ namespace Minoza.Model.Display
             _showMultipleLegsValue = generalDisplaySetup.ShowMultipleLegs;
 
             // Notify manually if needed
+            _showWeld.NotifyValuePropertyChanged();
             _showCenterLine.NotifyValuePropertyChanged();
             _showMultipleLegs.NotifyValuePropertyChanged();
 
