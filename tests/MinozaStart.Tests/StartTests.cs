@@ -36,6 +36,9 @@ namespace MinozaStart.Tests
                     Assert.Empty(reset.OpenError.Cast<object>().Concat(reset.Validation.Cast<object>()));
                     Assert.Equal("GR-1", Assert.Single(instrument.Controller.Devices.Items[0].Groups).UserName.Value);
                     Assert.False(File.Exists(Path.Combine(folder, "Saving", "Data", "LastSetup.xml")));
+                    // The .odat reset loads the default setup and keeps the file access on .odat.
+                    Assert.Empty(files.ResetToDefaultSetupOdat().OpenError);
+                    Assert.False(instrument.FileAccess.UseNde);
                     files.LoadSetup(location, Path.GetFileName(setupFile), false);
                 }
                 // Started again with no setup file, it comes back on the last setup.

@@ -292,9 +292,10 @@ namespace Minoza.Model.File
 
         public OpenResult LoadSetup(Tool.Setup setup, string filePath, string fileName, bool isResettingToDefaultSetup)
         {
-            // This is set before the state check, so a rejected call still leaves the file access
-            // in NDE mode.
-            UseNde = true;
+            // Outside a default-setup reset, this is set before the state check, so a rejected call
+            // still leaves the file access in NDE mode. A reset keeps the mode its caller chose.
+            if (!isResettingToDefaultSetup)
+                UseNde = true;
             ValidateStateSetup();
             fileName.ThrowIfNull("fileName");
             ValidateFileAccess();
