@@ -81,7 +81,7 @@ namespace Minoza.Model.File {
         _status.SetValue(TraceabilityStatus.ChecksumDoesntCorrespondToData);
         return _status.Value;
       }
-      if (!filename.Equals(openedFilename)) {
+      if (!string.Equals(filename, openedFilename)) {
         _status.SetValue(TraceabilityStatus.DataCorruption);
         return _status.Value;
       }
