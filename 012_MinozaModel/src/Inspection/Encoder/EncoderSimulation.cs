@@ -337,7 +337,11 @@ namespace Minoza.Model.Inspection.Encoder
             // index values.
             if (IsSimulationTypeManual())
             {
-                UpdateEncodersPosition(_inspection.ScanPosition.Value, _inspection.IndexPosition.Value);
+                var scanPosition = _inspection.ScanPosition.Unit == BaseUtil.Net.Unit.UnitType.Second
+                    ? _firstEncoderPositionValue
+                    : BaseUtil.Net.Unit.UnitUtils.Convert(_inspection.ScanPosition.Value, _inspection.ScanPosition.Unit, BaseUtil.Net.Unit.UnitType.Millimeter);
+                var indexPosition = BaseUtil.Net.Unit.UnitUtils.Convert(_inspection.IndexPosition.Value, _inspection.IndexPosition.Unit, BaseUtil.Net.Unit.UnitType.Millimeter);
+                UpdateEncodersPosition(scanPosition, indexPosition);
             }
             _encoderSimulationTypeValue = value;
             _businessEncoding.EncoderSimulation.SetEncoderSimulationType(value);
