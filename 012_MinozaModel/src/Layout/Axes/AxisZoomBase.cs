@@ -52,11 +52,13 @@ namespace Minoza.Model.Layout.Axes
         /// <inheritdoc />
         public event Action IsZoomableChanged
         {
-            // Forwarded rather than stored, so a handler added before UpdateReferenceZoomPan stays
-            // on the old reference after a swap.
-            add { ReferenceZoomPan.IsZoomableChanged += value; }
-            remove { ReferenceZoomPan.IsZoomableChanged -= value; }
+            // Stored here and raised from HandleIsZoomableChanged, so a handler follows the current
+            // reference after UpdateReferenceZoomPan.
+            add { _isZoomableChanged += value; }
+            remove { _isZoomableChanged -= value; }
         }
+
+        private Action _isZoomableChanged;
 
         /// <inheritdoc />
         public event Action ZoomFactorChanged;
@@ -176,8 +178,9 @@ namespace Minoza.Model.Layout.Axes
 
             SubscribeToReferenceZoomPanEvents();
 
-            // Raised because the new reference may carry a different zoom factor.
-            RaiseZoomFactorChanged();
+            // Raised because the new reference may carry a different zoom factor, pan and zoomable state.
+            HandleZoomFactorChanged();
+            HandleIsZoomableChanged();
         }
 
         /// <inheritdoc />
@@ -612,6 +615,7 @@ namespace Minoza.Model.Layout.Axes
             _zoomStart.NotifyIsReadonlyPropertyChanged();
             _zoomEnd.NotifyIsReadonlyPropertyChanged();
             _zoomCenter.NotifyIsReadonlyPropertyChanged();
+            _isZoomableChanged?.Invoke();
         }
 
         protected void RaiseZoomFactorChanged()
