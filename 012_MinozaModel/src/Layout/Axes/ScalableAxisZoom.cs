@@ -123,10 +123,10 @@ namespace Minoza.Model.Layout.Axes
             _referenceAxis = referenceAxis;
             _scalingAxis = scalingAxis;
 
-            // Starts from the reference zoom pan as is; the scaled values are only computed when a
-            // reference or scaling axis limit or the reference zoom pan changes.
-            _zoomFactor = referenceZoomPan.ZoomFactor;
-            _panFactor = referenceZoomPan.PanFactor.Value;
+            // Starts from the reference zoom pan scaled to this axis; the scaled values are recomputed
+            // when a reference or scaling axis limit or the reference zoom pan changes.
+            _zoomFactor = GetScaledZoomFactor();
+            _panFactor = GetScaledPanFactor();
 
             // Must run before the properties below, which wrap this bounded value, and before
             // subscribing, since update handlers notify through it.
