@@ -53,6 +53,21 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void AnAxisAdjustedStartAndRangeFollowANewStartAndRange()
+        {
+            double start = 10, range = 100;
+            var startProperty = new SimpleNumericProperty<double>(() => start, v => start = v, () => -1000, () => 1000, () => false, new UnitParameters<double>());
+            var rangeProperty = new SimpleNumericProperty<double>(() => range, v => range = v, () => 0, () => 1000, () => false, new UnitParameters<double>());
+            using (var limits = new AxisNumericLimits(startProperty, rangeProperty))
+            {
+                startProperty.Value = 20;
+                rangeProperty.Value = 50;
+                Assert.Equal(20, limits.AdjustedStart.Value, 6);
+                Assert.Equal(50, limits.AdjustedRange.Value, 6);
+            }
+        }
+
+        [Fact]
         public void TheABCSLayoutOfBeamsFrom42To60DegreesShownInAcquisitionFollowsItsInputsAndStartsAgainWhenShownAgain()
         {
             using (var environment = new ModelEnvironment())

@@ -166,6 +166,7 @@ namespace Minoza.Model.Layout
       //Mute events raised by the decorators to avoid double event raises.
       //This also guarantees the first to fire is Start, then AdjustedStart.
       _muteDecoratorEventRaising = true;
+      RemoveAdjustmentRatio();
       LimitsChanged?.Invoke(this, EventArgs.Empty);
       // The flag is only cleared on a normal return; if a handler throws, decorator events stay
       // muted.
