@@ -526,6 +526,7 @@ namespace Minoza.Model.Layout.Configuration {
     }
 
     private void AddSingleContextCScanData(IDataConfigurationCollection configurationCollection) {
+      var encoderHandledConfigurations = new HashSet<DataConfiguration>();
       foreach (var key in _singleContextCScanData.Keys) {
         var configurator = _singleContextCScanData[key];
         var dataConfiguration = GetOrCreateDataConfiguration(configurationCollection, key.PipelineFrequency);
@@ -541,9 +542,8 @@ namespace Minoza.Model.Layout.Configuration {
         AddEncoderConfiguration(dataConfiguration);
 
         // The encoder handler is chained onto every configuration that holds single-context C-scan
-        // data. If two such configurators share a frequency, it runs once for each of them in
-        // every cycle.
-        if (_encoderDataHandler != null) {
+        // data. If two such configurators share a frequency, it is chained only once.
+        if (_encoderDataHandler != null && encoderHandledConfigurations.Add(dataConfiguration)) {
           dataConfiguration.CycleHandler += _encoderDataHandler;
         }
 
