@@ -15,6 +15,8 @@ using Minoza.Model.Display.Palette;
 using Minoza.Model.Inspection.Encoder;
 using Minoza.Model.Layout;
 using Minoza.Model.Layout.Axes;
+using Minoza.Model.Layout.Configuration;
+using Minoza.Model.Layout.Configuration.Configurators;
 using Minoza.Model.Layout.Cursors;
 using Minoza.Model.Layout.Disposition;
 using Minoza.Model.Layout.Scans;
@@ -65,6 +67,15 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(20, limits.AdjustedStart.Value, 6);
                 Assert.Equal(50, limits.AdjustedRange.Value, 6);
             }
+        }
+
+        [Fact]
+        public void TheAmplitudeEnvelopesOfGroups0And8TakeTheirOwnGroupDataIds()
+        {
+            var groupDataIds = new[] { 0u, 8u }.Select(groupId => new MultiContextCScanEnvelopeConfigurator(
+                PipelineConfigurationKey.Create(MergedDataAcquisitionType.InspectionCalibration_UTSetup, groupId), forceApply => { })
+                .BusinessConfiguration.GroupDataID);
+            Assert.Equal(new[] { 1000, 1008 }, groupDataIds);
         }
 
         [Fact]

@@ -193,11 +193,10 @@ namespace Minoza.Model.Layout.Configuration.Configurators
 
         private int GenerateGroupDataId()
         {
-            // This is a bitwise OR, not addition. For example, group 5 gives 5 | 1000 = 1005, but
-            // group 8 gives 8 | 1000 = 1000, because bit 3 is already set in 1000. This means ids
-            // can collide between groups.
+            // This is an addition, so for example group 5 gives 5 + 1000 = 1005 and group 8 gives
+            // 8 + 1000 = 1008.
             var typeMask = _dataType == DataType.Amplitude ? 1000 : 2000;
-            return (int)_configurationKey.GroupId | typeMask;
+            return (int)_configurationKey.GroupId + typeMask;
         }
     }
 }
