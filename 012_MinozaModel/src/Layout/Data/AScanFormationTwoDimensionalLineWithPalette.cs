@@ -87,6 +87,11 @@ namespace Minoza.Model.Layout.Data
 
         private readonly PaletteAccessor _paletteAccessor;
 
+        /// <summary>
+        ///     Whether an explicit palette range was given at construction.
+        /// </summary>
+        private readonly bool _hasExplicitPaletteRange;
+
         public AScanFormationTwoDimensionalLineWithPalette(uint contextId, IAScanFormation aScanFormation, float percentageMode, float amplitudePaletteStart, float amplitudePaletteEnd)
         {
             Id = (int) contextId;
@@ -108,6 +113,7 @@ namespace Minoza.Model.Layout.Data
             // including both zero, fall back to the formation's amplitude axis.
             if (amplitudePaletteStart < amplitudePaletteEnd)
             {
+                _hasExplicitPaletteRange = true;
                 _paletteAccessor = new PaletteAccessor(_businessAmplitudeList, PaletteAccessor.ClippingMode.Both, amplitudePaletteStart, amplitudePaletteEnd);
             }
             else
@@ -138,18 +144,18 @@ namespace Minoza.Model.Layout.Data
             UpdatePointCount();
             UpdatePositions();
 
-            // Construction uses the formation's amplitude axis, but updates use the channel's own
-            // axis.
-            var amplitudeAxis = _businessAScan.AmplitudeAxis;
+            // Construction and updates both use the formation's amplitude axis.
+            var amplitudeAxis = aScanFormation.AmplitudeAxis;
 
             // Amplitude axis might have changed since the last update. Needs to be updated too.
             double amplitudeStartValue = amplitudeAxis.Start;
             double amplitudeEndValue = amplitudeAxis.End;
 
-            // Any change in the axis range replaces the palette range, including an explicit one
-            // set at construction.
-            if (!Comparison.AreApproximatelyEqual(_lastUpdatedAmplitudeAxisStart, amplitudeStartValue)
-                || !Comparison.AreApproximatelyEqual(_lastUpdatedAmplitudeAxisEnd, amplitudeEndValue))
+            // Any change in the axis range replaces the palette range, unless an explicit one
+            // was set at construction.
+            if (!_hasExplicitPaletteRange
+                && (!Comparison.AreApproximatelyEqual(_lastUpdatedAmplitudeAxisStart, amplitudeStartValue)
+                || !Comparison.AreApproximatelyEqual(_lastUpdatedAmplitudeAxisEnd, amplitudeEndValue)))
             {
                 _lastUpdatedAmplitudeAxisStart = (float) amplitudeStartValue;
                 _lastUpdatedAmplitudeAxisEnd = (float) amplitudeEndValue;
