@@ -136,6 +136,11 @@ namespace Minoza.Model.Layout.Data
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_pulser.MechanicalSettings.IndexOffset, _ => UpdateIfChanged()));
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_pulser.MechanicalSettings.SkewAngle, _ => UpdateIfChanged()));
 
+            if (_showCenterLine != null)
+            {
+                _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_showCenterLine, _ => UpdateIfChanged()));
+            }
+
             if (_beamAngleStep != null)
             {
                 _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_beamAngleStep, _ => UpdateIfChanged()));

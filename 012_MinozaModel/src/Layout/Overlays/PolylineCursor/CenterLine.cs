@@ -200,6 +200,14 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
                 UpdateIfChanged();
             }));
 
+            if (_showCenterLine != null)
+            {
+                _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_showCenterLine, _ =>
+                {
+                    UpdateIfChanged();
+                }));
+            }
+
             if (_beamAngleStep != null)
             {
                 _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_beamAngleStep, _ =>
