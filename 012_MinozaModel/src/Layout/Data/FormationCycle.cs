@@ -154,9 +154,10 @@ namespace Minoza.Model.Layout.Data
         /// </summary>
         public void UpdateSource(IAScanFormation aScanFormation)
         {
-            // A change in channel count rebuilds all line collections with this cycle's fixed
-            // settings; an equal count with different keys is updated in place.
-            if (aScanFormation.Count != _lineSegmentCollections.Count)
+            // A change in channel count or context IDs rebuilds all line collections with this
+            // cycle's fixed settings; otherwise they are updated in place.
+            if (aScanFormation.Count != _lineSegmentCollections.Count
+                || aScanFormation.Keys.Any(contextID => !_lineSegmentCollections.ContainsKey((int) contextID)))
             {
                 // The stale enumerator is removed from disposal because
                 // CreateLineSegmentCollections registers a fresh one for the rebuilt dictionary.
