@@ -166,13 +166,18 @@ namespace Minoza.Model.Layout.Data
                 return;
             }
 
-            // Cache is updated outside of the data access lock. Assuming that updating the cache
-            // will be faster than updating the drawings, this will help preventing deadlocks.
+            // Cache is updated before publishing, holding the data access lock only around cache access.
+            // Assuming that updating the cache will be faster than updating the drawings, this will help preventing deadlocks.
             UpdateCycle(aScanFormation);
 
             // Handlers updated inside the data access lock, to ensure coherency on the data.
             lock (_dataAccessLock)
             {
+                if (_cycle == null)
+                {
+                    UpdateCycle(aScanFormation);
+                }
+
                 // Handlers run while holding the lock, so a handler that subscribes or
                 // unsubscribes on another thread blocks until publishing ends; one doing it on
                 // this thread modifies the list mid-foreach and throws.
@@ -202,12 +207,14 @@ namespace Minoza.Model.Layout.Data
         /// </remarks>
         public void ClearCache()
         {
-            // Clearing cached data doesn't require a data access lock.
-            // If the cycle data is used while this method is being run, an atomic exchange will be needed.
-            _cycle?.Dispose();
-            // Any cycle already handed to handlers is disposed here; handlers must not keep using
-            // it after a cache clear.
-            _cycle = null;
+            // Cleared inside the data access lock so the cycle is not disposed while it is updated or published.
+            lock (_dataAccessLock)
+            {
+                _cycle?.Dispose();
+                // Any cycle already handed to handlers is disposed here; handlers must not keep using
+                // it after a cache clear.
+                _cycle = null;
+            }
         }
 
         /// <summary>
@@ -275,9 +282,11 @@ namespace Minoza.Model.Layout.Data
                 return;
             }
 
-            // Updates the existing cycle in place and outside the lock, so handlers may see data
-            // change between publishes.
-            _cycle.UpdateSource(aScanFormation);
+            // Updates the existing cycle in place inside the lock, so it is not disposed meanwhile.
+            lock (_dataAccessLock)
+            {
+                _cycle?.UpdateSource(aScanFormation);
+            }
         }
 
         /// <summary>
