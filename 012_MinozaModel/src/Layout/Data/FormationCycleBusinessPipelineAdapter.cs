@@ -179,8 +179,7 @@ namespace Minoza.Model.Layout.Data
                 }
 
                 // Handlers run while holding the lock, so a handler that subscribes or
-                // unsubscribes on another thread blocks until publishing ends; one doing it on
-                // this thread modifies the list mid-foreach and throws.
+                // unsubscribes on another thread blocks until publishing ends.
                 CallHandlers(_cycle);
             }
         }
@@ -302,7 +301,9 @@ namespace Minoza.Model.Layout.Data
         /// </summary>
         private void CallHandlers(IFormationCycle cycle)
         {
-            foreach (var cycleHandler in _twoDimensionalCycleWithPaletteHandlers)
+            // A snapshot is walked so a handler that subscribes or unsubscribes from its callback
+            // does not disturb this publish.
+            foreach (var cycleHandler in _twoDimensionalCycleWithPaletteHandlers.ToArray())
             {
                 cycleHandler.Invoke(cycle);
             }

@@ -26,7 +26,7 @@ namespace Minoza.Model.Layout.Data
         private BaseUtil.Net.Value.Presentation.INumericProperty<double> _velocity;
 
         /// <summary>
-        /// A single shared enumerator is reused for each publish to avoid allocating one per cycle;
+        /// A single shared enumerator is kept over the handler list;
         /// it is rebuilt whenever the handler list changes, because a list enumerator becomes
         /// invalid after the list is modified.
         /// </summary>
@@ -306,14 +306,14 @@ namespace Minoza.Model.Layout.Data
 
         private void CallHandlers(IAscanCycle cycle)
         {
-            // Reset rewinds the shared enumerator so every publish walks the full handler list
-            // from the start.
-            _ascanHandlerEnumerator.Reset();
-            while (_ascanHandlerEnumerator.MoveNext())
+            // A snapshot is walked so a handler that subscribes or unsubscribes from its callback
+            // does not disturb this publish.
+            AscanCycleHandler[] handlers = _ascanCycleHandlers.ToArray();
+            foreach (AscanCycleHandler handler in handlers)
             {
                 // Null handlers may be stored by Subscribe, so they are skipped here rather than
                 // rejected there.
-                _ascanHandlerEnumerator.Current?.Invoke(cycle);
+                handler?.Invoke(cycle);
             }
         }
 
