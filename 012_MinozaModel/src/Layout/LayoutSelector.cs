@@ -81,15 +81,20 @@ namespace Minoza.Model.Layout
         public void Dispose()
         {
             // The notification locks are released first, then the selected value and property, and
-            // finally every layout in the initial list.
+            // finally every layout still owned by the selector.
+            var selectedLayout = _selectedValue.Value;
+            var selectionChanged = !_layoutList.Contains(selectedLayout);
             _valueNotificationLock.Dispose();
             _propertyNotificationLock.Dispose();
 
             _selectedValue.Dispose();
             _selectedProperty.Dispose();
 
-            // Only layouts in the list passed to the constructor are disposed here.
-            _layoutList.ForEach(layout => layout.Dispose());
+            // A layout selected by ChangeLayout is disposed here; the initial layout was already
+            // disposed when it was replaced, so it is skipped.
+            if (selectionChanged)
+                selectedLayout?.Dispose();
+            _layoutList.Skip(selectionChanged ? 1 : 0).ToList().ForEach(layout => layout.Dispose());
             _layoutList.Clear();
         }
 
