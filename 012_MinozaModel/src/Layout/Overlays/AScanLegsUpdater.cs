@@ -194,7 +194,7 @@ namespace Minoza.Model.Layout.Overlays
         private void Update()
         {
             // The snapshot is taken before the legs are built, so if UpdateLegs throws
-            // (non-positive thickness) the same inputs do not retry on every later change.
+            // the same inputs do not retry on every later change.
             SetLastUpdatedValues();
             var newLegs = GetNewLegs();
 
@@ -252,7 +252,7 @@ namespace Minoza.Model.Layout.Overlays
             #region Parameter calculations
             // A zero or negative thickness would give a zero or negative spacing, which the loop
             // below would never advance from.
-            if (_partThickness.Value <= 0.0) throw new System.InvalidOperationException("Part thickness must be positive");
+            if (_partThickness.Value <= 0.0) return newLegs;
 
             // part thickness
             var partThickness = _partThickness.Value;

@@ -223,11 +223,11 @@ namespace Minoza.Model.Layout.Overlays
                 return legs;
             }
 
-            // A zero or negative thickness throws instead of looping, because every depth step
-            // depends on it.
+            // A zero or negative thickness gives no legs instead of looping, because every depth
+            // step depends on it.
             if (_partThickness.Value <= 0)
             {
-                throw new InvalidOperationException("Part thickness must be positive");
+                return legs;
             }
 
             int i = 0;
@@ -372,7 +372,7 @@ namespace Minoza.Model.Layout.Overlays
 
             if (_partThickness.Value <= 0)
             {
-                throw new InvalidOperationException("Part thickness must be positive");
+                return legs;
             }
 
             double start = _yAxis.Start.Value;
