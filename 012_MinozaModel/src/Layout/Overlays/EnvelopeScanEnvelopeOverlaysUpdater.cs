@@ -42,6 +42,11 @@ namespace Minoza.Model.Layout.Overlays
             _observers.ForEach(o => o.Dispose());
             _observers.Clear();
 
+            if (_modelConfiguration?.TcgSection != null)
+            {
+                _modelConfiguration.TcgSection.ContextRangeChanged -= UpdateIfChanged;
+            }
+
             if (_envelopeOvelays != null)
             {
                 ClearEnvelopeOvelays();
@@ -55,11 +60,14 @@ namespace Minoza.Model.Layout.Overlays
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_referenceAxis.Start, _ => UpdateIfChanged()));
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_referenceAxis.End, _ => UpdateIfChanged()));
 
-            // Angle triggers are added only when both angle values exist, which is the same
-            // condition under which GetNewEnvelopeOvelays reads them.
-            if(_modelConfiguration.FirstAngle != null && _modelConfiguration.LastAngle != null)
+            // Each angle trigger is added when its angle value exists, since GetNewEnvelopeOvelays
+            // reads any angle value that exists.
+            if(_modelConfiguration.FirstAngle != null)
             {
                 _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_modelConfiguration.FirstAngle, _ => UpdateIfChanged()));
+            }
+            if(_modelConfiguration.LastAngle != null)
+            {
                 _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_modelConfiguration.LastAngle, _ => UpdateIfChanged()));
             }
 
