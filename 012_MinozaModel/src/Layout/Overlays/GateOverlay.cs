@@ -33,6 +33,7 @@ namespace Minoza.Model.Layout.Overlays
         private readonly SimpleValueProperty<bool> _isVisible = PropertiesUtils.CreateSimpleValueProperty(true);
 
         private readonly DisposableComposite _observers = new DisposableComposite();
+        private PropertyChangeActionTrigger _synchronizationTypeObserver;
 
         public GateOverlay(GateID id, IInternalDisplayAxis horizontalDisplayAxis, 
             IInternalDisplayAxis verticalDisplayAxis, IContextGatePositioningProvider beamPositioningProvider, 
@@ -84,11 +85,10 @@ namespace Minoza.Model.Layout.Overlays
                 PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_verticalDisplayAxis.InternalReferenceAxis.Start, OnVerticalAxisStartChanged));
             _observers.Add(
                 PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_verticalDisplayAxis.InternalReferenceAxis.End, OnVerticalAxisEndChanged));
-            // This trigger is bound to the gate found for Id at construction time; if the gate
-            // collection later replaces that gate, changes on the new gate's synchronization type
-            // are not observed here.
-            _observers.Add(
-                PropertyChangeActionTriggerFactory.CreateValueActionTrigger(CurrentContextGate.SynchronizationType, OnGateSynchronizationTypeChanged));
+            // This trigger is bound to the gate found for Id; it is rebound whenever the gate
+            // collection changes.
+            _synchronizationTypeObserver =
+                PropertyChangeActionTriggerFactory.CreateValueActionTrigger(CurrentContextGate.SynchronizationType, OnGateSynchronizationTypeChanged);
 
             _currentContextObserver.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_contextAndGatesList.Contexts.ContextSelector.SelectedContextID, HandleCurrentContextChanged));
             // Only cursor-bound overlays follow the data-cursor context; the others follow the
@@ -156,6 +156,7 @@ namespace Minoza.Model.Layout.Overlays
             _positioningProvider.FormationChanged -= HandleFormationChanged;
             _currentContextObserver.ForEach(observer => observer.Dispose());
             _currentContextObserver.Clear();
+            _synchronizationTypeObserver?.Dispose();
             _observers.Dispose();
         }
 
@@ -376,6 +377,9 @@ namespace Minoza.Model.Layout.Overlays
 
         private void HandleGateCollectionChanged(object sender, EventArgs e)
         {
+            _synchronizationTypeObserver?.Dispose();
+            _synchronizationTypeObserver =
+                PropertyChangeActionTriggerFactory.CreateValueActionTrigger(CurrentContextGate.SynchronizationType, OnGateSynchronizationTypeChanged);
             UpdateSegments();
         }
 
@@ -400,7 +404,7 @@ namespace Minoza.Model.Layout.Overlays
         /// </summary>
         private void HandleCurrentContextChanged(int currentContextId)
         {
-            if(_displayCurvedGateInSoundPath)
+            if(_displayCurvedGateInSoundPath && !DisplayOnDataCursor && GateConfigurationType == GateConfigurationType.SoundPath)
             {
                 var contextGatePositions =
                     _positioningProvider.GetContextGatePositions(currentContextId, (int)Id);
