@@ -200,12 +200,19 @@ namespace Minoza.Model.Layout.Overlays
         }
         
         /// <summary>
-        /// A change to the gate collection only rewires the per-gate observers. The overlays
-        /// themselves are refreshed by the next enabled or configuration change.
+        /// A change to the gate collection disposes the overlays of gates that no longer exist,
+        /// then refreshes the overlays and rewires the per-gate observers.
         /// </summary>
         private void OnGateCollectionChanged(object sender, EventArgs e)
         {
-            UpdateGatesObservers();
+            IReadOnlyList<IGate> gates = _group.Gates;
+            foreach (GateOverlay gateOverlay in _gates.Where(g => gates == null || gates.All(gate => (GateID) gate.ID != g.Id)).ToList())
+            {
+                gateOverlay.Dispose();
+                _gates.Remove(gateOverlay);
+            }
+
+            UpdateGates();
         }
 
         /// <summary>
