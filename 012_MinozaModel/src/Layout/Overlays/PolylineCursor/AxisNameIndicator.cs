@@ -125,6 +125,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
 
             _patch = null;
             _specimen = null;
+            Update();
         }
 
         /// <summary>

@@ -138,6 +138,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
         {
             UnsubscribeFromEvents();
             _patch = null;
+            Update();
         }
 
         /// <summary>
