@@ -44,6 +44,7 @@ namespace Minoza.Model.Layout.Overlays
         private IBeamFormationPositioningProvider _angleCorrectedBeamFormationPositioningProvider;
         private IProbe _pulser;
         private IValueProperty<bool> _showMultipleLegs;
+        private PropertyChangeActionTrigger _partThicknessObserver;
 
         #endregion
 
@@ -105,6 +106,7 @@ namespace Minoza.Model.Layout.Overlays
             _xAxis = null;
             _partType = null;
             _partThickness = null;
+            _partThicknessObserver = null;
             _specimen = null;
             _showLegs = null;
             _showMultipleLegs = null;
@@ -121,14 +123,40 @@ namespace Minoza.Model.Layout.Overlays
         {
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_yAxis.Start, _ => UpdateIfChanged()));
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_yAxis.End, _ => UpdateIfChanged()));
-            _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_specimen.PartType, _ => UpdateIfChanged()));
-            _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_partThickness, _ => UpdateIfChanged()));
+            _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_specimen.PartType, _ => OnPartTypeChanged()));
+            _partThicknessObserver = PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_partThickness, _ => UpdateIfChanged());
+            _observers.Add(_partThicknessObserver);
+            _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_specimen.Pipe.ScanOrientation, _ => UpdateIfChanged()));
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_showLegs, _ => UpdateIfChanged()));
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_showMultipleLegs, _ => UpdateIfChanged()));
             // Index offset and skew bypass the change check and always rebuild, even when their
             // values match the snapshot.
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_pulser.MechanicalSettings.IndexOffset, _ => Update()));
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_pulser.MechanicalSettings.SkewAngle, _ => Update()));
+        }
+
+        private void OnPartTypeChanged()
+        {
+            IValueProperty<double> thickness = _partThickness;
+            if (_partType.Value == PartType.Plate)
+            {
+                thickness = _specimen.Plate.Thickness;
+            }
+            else if (_partType.Value == PartType.Pipe || _partType.Value == PartType.CurvedPlate)
+            {
+                thickness = _specimen.Pipe.Thickness;
+            }
+
+            if (thickness != _partThickness)
+            {
+                var index = _observers.IndexOf(_partThicknessObserver);
+                _partThicknessObserver.Dispose();
+                _partThickness = thickness;
+                _partThicknessObserver = PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_partThickness, _ => UpdateIfChanged());
+                _observers[index] = _partThicknessObserver;
+            }
+
+            UpdateIfChanged();
         }
 
         private void SetLastUpdatedValues()
@@ -246,9 +274,9 @@ namespace Minoza.Model.Layout.Overlays
                     var segmentStart = segmentPosition.Start.Y;
                     var segmentEnd = segmentPosition.End.Y;
 
-                    // The multiplier i is zero on the first pass, so the first leg sits at depth
-                    // 0. The flag from this call still sets the leg grouping on that pass.
-                    double firstRayMaxLength = i * ComputeFirstRayLength(context, out var rayTouchInnerDiameter);
+                    // The multiplier is i + 1, so the first leg sits at one skip depth. The flag
+                    // from this call also sets the leg grouping on that pass.
+                    double firstRayMaxLength = (i + 1) * ComputeFirstRayLength(context, out var rayTouchInnerDiameter);
 
                     // A change between contexts from hitting the bore to missing it, or back,
                     // starts a new leg key. This way the two kinds of reflection are never joined
