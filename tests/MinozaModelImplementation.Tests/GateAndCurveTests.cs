@@ -158,6 +158,28 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void AGateSwitchedOffTakesItsMarkersOffTheAScanAxes()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // Gates A and B on, the A-scan marks each one's start and end, and its threshold.
+                var group = environment.Controller.Devices.Items[0].Groups[0];
+                var gateB = GateHelper.GetGate(group, GateID.B);
+                gateB.IsEnabled.Value = true;
+                environment.StateMachine.StartAcquisition(true);
+                var display = environment.Controller.DisplaySettings;
+                display.LayoutId.Value = Minoza.Model.Display.LayoutType.ABCS;
+                Minoza.Model.Layout.Utils.LayoutUtils.ShowLayout(display.Layout.Selected.Value);
+                var axes = display.Layout.Selected.Value.GetScansOfType<Minoza.Model.Layout.Scans.IAscan>().Single().DisplayAxes.DataAxes;
+                Func<AxisType, int> markers = type => axes[type].Elements[0].Indicators.Count;
+                Assert.Equal((4, 2), (markers(AxisType.Ultrasound), markers(AxisType.Amplitude)));
+                // Gate B switched off, only gate A's markers stay (were all kept).
+                gateB.IsEnabled.Value = false;
+                Assert.Equal((2, 1), (markers(AxisType.Ultrasound), markers(AxisType.Amplitude)));
+            }
+        }
+
+        [Fact]
         public void TcgPointsAt10And20MicrosecondsStayOrderedARefusedPointIsRefusedAndEachAcceptedCurveShowsInTheContextView()
         {
             using (var environment = new ModelEnvironment())

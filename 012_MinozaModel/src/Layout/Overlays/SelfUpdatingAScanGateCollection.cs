@@ -300,8 +300,8 @@ namespace Minoza.Model.Layout.Overlays
 
     private void UpdateGateChanged(IGate gateValue, bool isEnabled)
     {
-      // Enabling needs a full rebuild to create the layout gate and its markers; disabling only
-      // takes the gate out of the layout set and leaves its markers on the axes.
+      // Enabling needs a full rebuild to create the layout gate and its markers; disabling takes
+      // the gate out of the layout set and rebuilds the markers from the remaining gates.
       if (isEnabled)
       {
         UpdateGates();
@@ -309,6 +309,7 @@ namespace Minoza.Model.Layout.Overlays
       else
       {
         Gates.Remove((GateID)(int)gateValue.ID);
+        UpdateGateIndicators();
       }
     }
 
