@@ -107,9 +107,10 @@ namespace Minoza.Model.Layout.Overlays.UpdatablePolyline
 
         private void OnOffsetsCollectionChanged(Object sender, NotifyCollectionChangedEventArgs e)
         {
-            // CurrentCurve is one-based, so CurrentCurve 1 matches index 0. Changes for any other
-            // curve are ignored.
-            if (_compliance.CurrentCurve.Value - 1 != _curveIndex)
+            // A replacement of a single offset at another index is ignored; any other change
+            // recomputes the points.
+            if (NotifyCollectionChangedAction.Replace == e.Action && e.NewStartingIndex >= 0
+                && e.NewStartingIndex != _curveIndex)
             {
                 return;
             }
