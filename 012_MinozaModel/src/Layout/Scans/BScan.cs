@@ -402,7 +402,12 @@ namespace Minoza.Model.Layout.Scans
             }
 
             UnLinkAndRemoveAxisThenRemoveCursors(_horizontalAxisType);
+            _gatesOverlay.UnbindConfiguration();
             InitializeHorizontalAxis();
+            InitializeDataCursor();
+            InitializeHyperbolicCursors();
+            UpdateCursorsVisibility(_modelConfiguration.ShowCursors.Value);
+            InitializeGatesOverlay();
         }
 
         private AxisType GetHorizontalAxisType()
@@ -466,6 +471,7 @@ namespace Minoza.Model.Layout.Scans
         {
             RaiseDataSourceIndexChanged();
             RecreateUltrasoundAxis();
+            InitializeLegs();
             _areLegsVisibleProperty.NotifyValuePropertyChanged();
             _areEnabledGatesVisible.NotifyValuePropertyChanged();
         }
@@ -554,6 +560,8 @@ namespace Minoza.Model.Layout.Scans
             _gatesOverlay.UnbindConfiguration();
 
             InitializeUltrasoundAxis();
+            InitializeDataCursor();
+            InitializeHyperbolicCursors();
 
             // New cursors are created with default visibility, so the current ShowCursors setting
             // is reapplied before the gates are rebound.
