@@ -134,10 +134,10 @@ namespace Minoza.Model.Layout.Scans
 		public IValueProperty<bool> ShowCursorValues => _displaySettings.ShowCursorValues;
 
 		/// <inheritdoc />
-		public IValueProperty<PartType>? PartType => TcgSection == null ? null : Specimen.PartType;
+		public IValueProperty<PartType>? PartType => TcgSection == null ? null : Specimen?.PartType;
 
 		/// <inheritdoc />
-		public IValueProperty<double>? PlateThickness => TcgSection == null ? null : Specimen.Plate.Thickness;
+		public IValueProperty<double>? PlateThickness => TcgSection == null ? null : Specimen?.Plate.Thickness;
 
 		/// <inheritdoc />
 		public IValueProperty<bool> ShowGrid => _displaySettings.ShowAscanGrid;
