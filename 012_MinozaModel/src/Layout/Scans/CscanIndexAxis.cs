@@ -103,13 +103,15 @@ namespace Minoza.Model.Layout.Scans
 
         private void SubscribeToEvents()
         {
-            // All bound values must be non-null here, so a null unitSystem makes binding throw
-            // after the earlier handlers are attached.
+            // All bound values except the optional unit system must be non-null here.
             _dataArea.IndexAxis.Changed += OnIndexAxisChanged;
             _probeIndexOffset.PropertyChanged += OnIndexOffsetPropertyChanged;
             _probeSkew.PropertyChanged += OnProbeSkewPropertyChanged;
             _group.BusinessPhasedArrayConventionalGroup.ContextCollection.CollectionChanged += OnContextsChanged;
-            _unitSystem.PropertyChanged += OnUnitSystemPropertyChanged;
+            if (_unitSystem != null)
+            {
+                _unitSystem.PropertyChanged += OnUnitSystemPropertyChanged;
+            }
         }
 
         private void OnUnitSystemPropertyChanged(object sender, PropertyChangedEventArgs e)
