@@ -324,6 +324,7 @@ namespace Minoza.Model.Layout.Scans
 
 			_contextCursor?.SegmentsInternal.Clear();
 			_contextCursor?.Dispose();
+			_contextCursor = null;
 
             // Resetting this marks the scan as unbound, which the guard at the top of this method
             // relies on.
