@@ -787,6 +787,11 @@ namespace Minoza.Model.Layout.Scans
 
         private void UpdateAllAxisLimits()
         {
+            if (_scanConfiguration == null)
+            {
+                return;
+            }
+
             _scanPlanAxis?.UpdateAxisLimits(
                 SceneType,
                 _probeWedgeManagerProbes.ProbeSolidsSelector.AvailableValues,
