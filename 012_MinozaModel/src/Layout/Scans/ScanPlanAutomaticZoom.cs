@@ -485,7 +485,7 @@ namespace Minoza.Model.Layout.Scans {
 			}
 
 			// No weld solid and no custom side segment
-			if (_weld.Solid.Value == null && !_weld.LeftSideSegments.Any() && !_weld.RightSideSegments.Any() && !_weld.UpperCapSideSegments.Any()) {
+			if (_weld == null || (_weld.Solid.Value == null && !_weld.LeftSideSegments.Any() && !_weld.RightSideSegments.Any() && !_weld.UpperCapSideSegments.Any())) {
                 return new BoundingBox()
                 {
                     BoundingBoxIndexMin = -_weldFixedMargin,
@@ -601,7 +601,7 @@ namespace Minoza.Model.Layout.Scans {
 		private BoundingBox CalculateCustomWeldOverlayBoundingBox() {
 			var weldBoundingBox = new BoundingBox();
 
-            if (_ignoreSpecimen || !_customWeldOverlay.UseCustomOverlayAutoZoom.Value || !_customWeldOverlay.Segments.Any()) {
+            if (_ignoreSpecimen || _customWeldOverlay == null || !_customWeldOverlay.UseCustomOverlayAutoZoom.Value || !_customWeldOverlay.Segments.Any()) {
 				return weldBoundingBox;
 			}
 
