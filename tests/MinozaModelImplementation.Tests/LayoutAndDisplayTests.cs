@@ -858,5 +858,28 @@ namespace MinozaModelImplementation.Tests
             Assert.Equal(new[] { "000000", "ffffff", "808080" }, extracted.AmplitudePalettes.SpecialColors);
             Assert.Empty(extracted.PositionPalettes.MainColors);
         }
+
+        [Fact]
+        public void TheMergedBScanSoundPathAxisTakesTheInchWhenTheUnitsTurnImperial()
+        {
+            using (var environment = new ModelEnvironment())
+            using (var axis = new SoundPathDistanceAxis(Units.Instance.DistanceUnitType))
+            {
+                var businessGroup = (IPhasedArrayConventionalContextGroup)environment.Core.Devices.Items[0].ContextGroups.First();
+                axis.BindToConfiguration(businessGroup.AScanWindow, businessGroup.Velocity.TotalVelocity);
+                Assert.Equal(UnitType.Millimeter, axis.UncorrectedAScanStart.Unit);
+                try
+                {
+                    // The converted numbers are inches, and so is their unit (stayed mm).
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Imperial;
+                    Assert.Equal(UnitType.Inch, axis.UncorrectedAScanStart.Unit);
+                    Assert.Equal(UnitType.Inch, axis.UncorrectedAScanRange.Unit);
+                }
+                finally
+                {
+                    Units.Instance.CurrentUnitSystem.Value = UnitSystem.Metric;
+                }
+            }
+        }
     }
 }

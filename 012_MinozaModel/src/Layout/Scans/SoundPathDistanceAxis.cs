@@ -104,11 +104,12 @@ namespace Minoza.Model.Layout.Scans
         }
 
         /// <summary>
-        /// Only a refresh is raised here: the converter reads the distance unit on every call, so
-        /// the existing unit parameters stay valid.
+        /// The unit parameters are rebuilt so that the presented unit follows the distance unit,
+        /// then a refresh is raised.
         /// </summary>
         private void OnModelDistanceUnitChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
+            UpdateUnitParameters();
             _uncorrectedAScanStart.NotifyValuePropertyChanged();
             _uncorrectedAScanRange.NotifyValuePropertyChanged();
         }
@@ -123,8 +124,8 @@ namespace Minoza.Model.Layout.Scans
             // The time unit is captured once at binding, whereas velocity and distance unit are
             // read live inside the converter.
             var converter = new SoundPathDistanceToTimeConverter(_velocityAccessor, _businessAScanWindow.ProgrammedStartInTime.Unit, _observableModelDistanceUnit);
-            // The presented unit is also captured here, so a later unit change alters the
-            // converted numbers but not this label until the next binding.
+            // The presented unit is also captured here, so a later unit change rebuilds these
+            // parameters.
             var unitParameters = new UnitParameters<double>(_observableModelDistanceUnit.Value, null, 0.0, 0, converter);
 
             _uncorrectedAScanStart.UpdateUnitParameters(unitParameters);
