@@ -76,6 +76,8 @@ namespace Minoza.Model.Layout.Scans
                 _indexEncoderPosition.ValueChanged += OnIndexEncoderPosition_ValueChanged;
             if (_inspection is not null)
                 _inspection.PlaybackIndexPositionPropertyChanged += OnPlaybackIndexPosition_PropertyChanged;
+            if (_playbackIndexPosition is not null)
+                _playbackIndexPosition.ValueChanged += OnPlaybackIndexPosition_ValueChanged;
         }
 
         private void OnUnitSystemPropertyChanged(object sender, PropertyChangedEventArgs e)
