@@ -321,9 +321,10 @@ namespace Minoza.Model.Layout.Scans
                 _tfmFormation.CurrentColumnIndexChanged += OnCurrentColumnIndexChanged;
             }
 
-            // Unlike the formation above, the business group is not null-checked here, so binding
-            // expects it to exist.
-            TargetGroup.BusinessTotalFocusingMethodGroup.TfmModeChanged += OnTfmModeChanged;
+            // Like the formation above, the business group may be absent, in which case there is
+            // no mode event to follow.
+            if (TargetGroup.BusinessTotalFocusingMethodGroup != null)
+                TargetGroup.BusinessTotalFocusingMethodGroup.TfmModeChanged += OnTfmModeChanged;
 
             _configurationBoundDisposables.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(
                 _modelConfiguration.ZoomingModeStatus, OnZoomingModeStatusChanged));
@@ -351,7 +352,7 @@ namespace Minoza.Model.Layout.Scans
 
             // Unbind can run on a scan that was never bound, for example from Dispose, when
             // TargetGroup is still null.
-            if(TargetGroup != null)
+            if(TargetGroup?.BusinessTotalFocusingMethodGroup != null)
                 TargetGroup.BusinessTotalFocusingMethodGroup.TfmModeChanged -= OnTfmModeChanged;
         }
 
