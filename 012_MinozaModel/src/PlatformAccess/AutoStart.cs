@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 
 namespace Minoza.Model.PlatformAccess;
@@ -25,9 +26,9 @@ public class AutoStart : IAutoStart
     
     private static string GetAutoStartFilePath()
     {
-        // The flag file sits two directory levels above the working directory, so its location
-        // depends on where the process is started from.
-        return Directory.GetParent(Directory.GetParent(Directory.GetCurrentDirectory()).ToString())
+        // The flag file sits two directory levels above the application's base directory, so its
+        // location does not depend on where the process is started from.
+        return Directory.GetParent(Directory.GetParent(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)).ToString())
             ?.ToString() +"\\autostart.txt";
     }    
 }
