@@ -71,7 +71,7 @@ namespace Minoza.Model.Position {
     }
 
     /// <summary>
-    /// The lower bound is always zero here, so a negative difference from UpdateDelta is subject to
+    /// The lower bound is always zero here, so UpdateDelta writes the absolute distance to stay inside
     /// this boundary.
     /// </summary>
     private static double GetMinimum() {
@@ -175,9 +175,9 @@ namespace Minoza.Model.Position {
     }
 
     private void UpdateDelta() {
-      // Signed difference, e.g. measure 30, reference 10 gives 20; measure 10, reference 30 gives
-      // -20.
-      var delta = _measureBoundedValue.Value - _referenceBoundedValue.Value;
+      // Absolute difference, e.g. measure 30, reference 10 gives 20; measure 10, reference 30 also
+      // gives 20.
+      var delta = Math.Abs(_measureBoundedValue.Value - _referenceBoundedValue.Value);
       _deltaBoundedValue.Value = delta;
     }
 
