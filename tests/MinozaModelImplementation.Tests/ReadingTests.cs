@@ -159,6 +159,31 @@ namespace MinozaModelImplementation.Tests
             }
         }
 
+        [Fact]
+        public void AHalfPathCursorAskedInMillimetresReadsInMillimetresWhileInchesAreShown()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // 10 µs of full path at 3240 m/s is 16.2 mm of half path, not its 0.638 in.
+                var device = (Device)environment.Controller.Devices.Items[0];
+                var builder = new PositionAccessorBuilder(new PositionCollection(device.InternalGroups), device.InternalGroups.GroupSelector);
+                var unit = Minoza.Model.Tool.Units.Instance.DistanceUnitType.ChoiceValue;
+                var shown = unit.Value;
+                unit.Value = UnitType.Inch;
+                try
+                {
+                    var time = builder.Reset().FromCurrentGroup().FromAxisType(AxisType.Ultrasound).FromPositionType(PositionType.Reference).WithUltrasoundCorrectionType(UltrasoundCorrectionType.FullPath).Build();
+                    var halfPath = builder.Reset().FromCurrentGroup().FromAxisType(AxisType.Ultrasound).FromPositionType(PositionType.Reference).WithUltrasoundCorrectionType(UltrasoundCorrectionType.HalfPath).WithUnit(UnitType.Millimeter).Build();
+                    time.Position.Value = 10;
+                    Assert.Equal(16.2, halfPath.Position.Value, 6);
+                }
+                finally
+                {
+                    unit.Value = shown;
+                }
+            }
+        }
+
         /// <summary>
         /// Goes into acquisition, shows the layout as the display does (which configures the
         /// readings of the current group) and chooses the readings.

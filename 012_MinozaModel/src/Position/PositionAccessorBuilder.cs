@@ -523,7 +523,7 @@ namespace Minoza.Model.Position
                 else
                 {
                     // Convert results in path corrected position (based on current unit type).
-                    converter = CreatePathCorrectedConverter(positionValue.Unit, Units.Instance.DistanceUnitType.ChoiceValue.Value, GetVelocity());
+                    converter = CreatePathCorrectedConverter(positionValue.Unit, GetTargetUnitType(), GetVelocity());
                     doublePropertyBuilder.SetUnitConverter(converter);
                 }
             }
