@@ -47,8 +47,8 @@ namespace Minoza.Model.Position {
       _referenceBoundedValue = referenceAccessor.PositionValue;
       _isCursorUse = isCursorUse;
 
-      // Starts as an absolute value although later updates store the signed difference.
-      _delta = Math.Abs(_measureBoundedValue.Value - _referenceBoundedValue.Value);
+      // Starts as the signed difference, matching later updates.
+      _delta = _measureBoundedValue.Value - _referenceBoundedValue.Value;
       var unit = _measureBoundedValue.Unit;
       _deltaBoundedValue = CreateDeltaValue(unit, debugName);
       Delta = CreateDeltaProperty(_deltaBoundedValue, increments, defaultIncrement, decimalDigits, measureAccessor.Converter, debugName);
