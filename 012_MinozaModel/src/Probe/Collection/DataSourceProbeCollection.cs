@@ -692,6 +692,7 @@ namespace Minoza.Model.Probe.Collection
                 _probeCache[newProbe.ProbeKey] = newProbe;
 
                 AddProbeToDataSource(newProbe.ProbeKey, newProbe);
+                _keys?.Add(newProbe.ProbeKey);
             }
 
             // The added and removed lists can differ in length when some probes were new.
