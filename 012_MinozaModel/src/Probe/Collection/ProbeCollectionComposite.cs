@@ -197,12 +197,14 @@ namespace Minoza.Model.Probe.Collection
                 }
 
             var collection = _probeCollections[collectionId];
-            // Each key of the child is dropped even when another child still holds it, until a
-            // Reset rebuilds the cache.
+            // Each key of the child is dropped unless another child still holds it.
             collection.CollectionChanged -= OnCollectionChanged;
             foreach (var key in collection.Keys)
                 {
-                _keys.Remove( key );
+                if( !_probeCollections.Values.Any( c => !ReferenceEquals( c, collection ) && c.ContainsKey( key ) ) )
+                    {
+                    _keys.Remove( key );
+                    }
                 }
 
             // Raised before the child leaves the dictionary, so handlers still see it through
@@ -275,10 +277,13 @@ namespace Minoza.Model.Probe.Collection
                     CollectionChanged?.Invoke( this, new NotifyCollectionChangedEventArgs( NotifyCollectionChangedAction.Add, e.NewItems ) );
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    // Removed from the cache even if another child still holds the same key.
+                    // Removed from the cache unless another child still holds the same key.
                     foreach( ProbeKey deletedKey in e.OldItems )
                         {
-                        _keys.Remove( deletedKey );
+                        if( !_probeCollections.Values.Any( c => !ReferenceEquals( c, sender ) && c.ContainsKey( deletedKey ) ) )
+                            {
+                            _keys.Remove( deletedKey );
+                            }
                         }
 
                     CollectionChanged?.Invoke( this, new NotifyCollectionChangedEventArgs( NotifyCollectionChangedAction.Remove, e.OldItems ) );
