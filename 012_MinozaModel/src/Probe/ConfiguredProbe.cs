@@ -356,6 +356,7 @@ namespace Minoza.Model.Probe
             }
 
             _configuredTransducer = _compatibleTransducers.First();
+            RegisterToEditableTransducer();
             configuredTransducerValue = new ObservableValueBuilder<IProbeData>(nameof(InitializeConfiguredTransducer))
                                        .SetValue(() => _configuredTransducer, SetConfiguredTransducer)
                                        .SetReadOnly(false)
@@ -378,6 +379,7 @@ namespace Minoza.Model.Probe
             }
 
             _configuredWedge = _compatibleWedges.First();
+            RegisterToEditableWedge();
             configuredWedgeValue = new ObservableValueBuilder<IProbeData>(nameof(InitializeConfiguredWedge))
                                   .SetValue(() => _configuredWedge, SetConfiguredWedge)
                                   .SetReadOnly(IsConfiguredWedgeReadonly())
