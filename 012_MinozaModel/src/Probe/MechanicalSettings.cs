@@ -149,12 +149,13 @@ namespace Minoza.Model.Probe
             _skewAngle = InitializeSkewAngle();
             _scanOffset = InitializeScanOffset();
             _indexOffset = InitializeIndexOffset();
-            // The flag starts true and read-only; it is only recomputed when the skew value
-            // changes, not from the initial skew.
+            // The flag is read-only; it is computed from the initial skew below and recomputed
+            // when the skew value changes.
             _isProbeIndexAxisOriented = CreateIsProbeIndexAxisOrientedProperty(true);
             // The handler is attached after construction of the orientation flag, which it
             // updates, and it is detached first in Dispose.
             _skewAngle.PropertyChanged += OnSkewAngleChanged;
+            OnSkewAngleChanged(_skewAngle, new PropertyChangedEventArgs("Value"));
             InitializeProbeSkewSelection(out _availableProbeSkewSelection);
         }
         #endregion
@@ -385,10 +386,9 @@ namespace Minoza.Model.Probe
 
         private void SetProbeSkewAngle(ProbeSkewAngle newProbeSkewAngle, ProbeSkewAngle oldProbeSkewAngle)
         {
-            // The old value passed in is the cached selection, not the current SkewAngle, so if
-            // the angle was edited directly the cached value can match the new one and the call
-            // becomes a no-op.
-            if (oldProbeSkewAngle == newProbeSkewAngle) return;
+            // The old value passed in is the cached selection, which may be stale if the angle
+            // was edited directly, so the call is a no-op only when SkewAngle already holds it.
+            if (oldProbeSkewAngle == newProbeSkewAngle && Comparison.AreApproximatelyEqual(SkewAngle.Value, (int)newProbeSkewAngle)) return;
             // Selections outside the current list are silently ignored, so 0 and 180 can only be
             // chosen after ResetAvailableSkewAngles has included them.
             if (!_availableProbeSkewSelection.Contains(newProbeSkewAngle)) return;
