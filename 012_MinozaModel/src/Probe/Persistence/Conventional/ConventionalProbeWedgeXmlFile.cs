@@ -185,9 +185,9 @@ namespace Minoza.Model.Probe.Persistence.Conventional
 
             var wedgeAngle = GetWedgeAngle(waveType, wedge);
 
-            // The element length is taken in meters, as read from the file; the helper divides it
-            // by 1000 again.
-            var elementLength = conventionalProbe.ElementGeometry == ProbeWedge.IO.ElementGeometry.Round ? conventionalProbe.ElementDiameter : conventionalProbe.ElementSide1Length;
+            // The element length is read in meters from the file and converted to millimeters,
+            // as the helper expects.
+            var elementLength = (conventionalProbe.ElementGeometry == ProbeWedge.IO.ElementGeometry.Round ? conventionalProbe.ElementDiameter : conventionalProbe.ElementSide1Length).Convert(UnitType.Meter, UnitType.Millimeter);
 
             double length;
             double height;
