@@ -76,6 +76,7 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
         public void Add(BusinessCore.PhasedArray.PhasedArrayProbe item, bool overwrite = false)
         {
             _transducerSource.Add(item, overwrite);
+            _cache.Remove(ProbeIdentifierExtractor.GetTransducerIdentifier(item));
         }
 
         public void Remove(ProbeIdentifier identifier)
