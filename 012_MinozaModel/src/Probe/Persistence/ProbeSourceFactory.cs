@@ -18,7 +18,7 @@ namespace Minoza.Model.Probe.Persistence
         /// formats. The second entry in each array is the dual extension for phased array sources.
         /// </summary>
         private static readonly string[] PhasedArrayFactoryTransducerFileExtensions =
-            {ProbeWedge.IO.PhasedArrayProbe.Extension, ProbeWedge.IO.PhasedArraySingleMatrixProbe.Extension, ".xpdpv2"};
+            {ProbeWedge.IO.PhasedArrayProbe.Extension, ".xpdpv2", ProbeWedge.IO.PhasedArraySingleMatrixProbe.Extension};
 
         private static readonly string[] PhasedArrayUserTransducerFileExtensions =
             {ProbeWedge.IO.PhasedArrayProbe.Extension, ".xpdpv3"};
