@@ -119,7 +119,7 @@ namespace Minoza.Model.Reading.Accessor
             }
             // Within half a point past the last sample, the last sample's amplitude is used; this
             // also keeps nextPoint inside the A-scan.
-            if (readingValuesInPointsIndex > pointsQuantity - 1)
+            if (readingValuesInPointsIndex >= pointsQuantity - 1)
             {
                 if (readingValuesInPointsIndex > pointsQuantity - 0.5)
                 {
