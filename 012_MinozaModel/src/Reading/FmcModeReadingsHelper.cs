@@ -67,8 +67,8 @@ namespace Minoza.Model.Reading
 
             var target = ReadingPairsByFmcMode[isPhaseReading];
 
-            // SourceSpecific sits at index 4 with no phase counterpart, so it maps to PhaseSpeed
-            // instead.
+            // SourceSpecific sits at index 4 and pairs with PhaseSpeed; a missing counterpart
+            // also falls back to PhaseSpeed.
             if (pairedReadingIndex >= target.Length)
             {
                 return ReadingType.PhaseSpeed;
@@ -102,7 +102,8 @@ namespace Minoza.Model.Reading
                     ReadingType.SoundPathFmcPhase,
                     ReadingType.DepthFromReflectorFmcPhase,
                     ReadingType.DepthFromSurfaceFmcPhase,
-                    ReadingType.ProjectedDepthFmcPhase
+                    ReadingType.ProjectedDepthFmcPhase,
+                    ReadingType.PhaseSpeed
                 });
 
             return result;
