@@ -84,7 +84,7 @@ namespace Minoza.Model.Reading
                     configuration.AddGateAmplitude(
                         new CScanDataIdentifier(ReadingType.Amplitude),
                         (ushort)reading.GateConfigs[0].GateId,
-                        reading.GateConfigs[0].GateSignalPolarity);
+                        GateSignalPolarity.Positive);
                     // The position entry carries the gate's event type and the reading's position
                     // correction.
                     configuration.AddGatePosition(
