@@ -185,11 +185,11 @@ namespace Minoza.Model.Reading
             // disposal and stays valid.
             using (BuilderUtils.CreateLocalNumericPropertyBuilder<double>(out nonReadOnly, notificationLock))
             {
-                // Unlike the other builders this one does not call SetReadOnly(true), so these
-                // properties stay writable, and their unit follows the A-scan window's converter
-                // rather than the global distance unit.
+                // Like the other builders these properties are read-only, but their unit follows
+                // the A-scan window's converter rather than the global distance unit.
                 return nonReadOnly.SetValue(value)
                                   .SetBoundary(SuperMin, SuperMax)
+                                  .SetReadOnly(true)
                                   .SetColor(definition.Color)
                                   .SetUnit(unitConverter.SourceUnit, unitConverter.TargetUnit)
                                   .SetUnitConverter(unitConverter)
