@@ -29,8 +29,8 @@ namespace Minoza.Model.Reading
         private readonly Action _notifyModelSetupChanged;
 
         /// <summary>
-        /// Padding used for a missing list when loading a setup. The whole list instance is added
-        /// directly, not copied.
+        /// Padding used for a missing list when loading a setup. A copy of the list is added,
+        /// not the instance itself.
         /// </summary>
         private readonly List<Enums.ReadingType> _defaultReadingList = new List<Enums.ReadingType>()
         {
@@ -171,9 +171,9 @@ namespace Minoza.Model.Reading
 
             while (setupReadings.Count < _readingLists.Count)
             {
-                // The same default list instance may be added more than once. Line 307 then pads
-                // each added list in place, so all of them share one list.
-                setupReadings.Add(_defaultReadingList);
+                // Each added list is a separate copy of the default list, so the padding below
+                // changes only that copy.
+                setupReadings.Add(new List<Enums.ReadingType>(_defaultReadingList));
             }
 
             for (var i = 0; i < setupReadings.Count; ++i)
