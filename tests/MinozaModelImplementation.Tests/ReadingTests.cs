@@ -134,6 +134,18 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void TheReadingListIndexStopsAtTheSecondOfTheTwoLists()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // Two lists of five readings: index 2 is past the last list and is held at 1.
+                var index = ChooseReadingsInAcquisition(environment).ReadingSelection.CurrentReadingListIndex;
+                index.Value = 2;
+                Assert.Equal(1, index.Value);
+            }
+        }
+
+        [Fact]
         public void TheUltrasoundReferenceCursorReadsInHalfPathAndInTrueDepthFoldedAtTheBackWall()
         {
             using (var environment = new ModelEnvironment())

@@ -577,13 +577,13 @@ namespace Minoza.Model.Reading
 
         protected void InitializeCurrentReadingListIndex(out NumericProperty<int> numericProperty, int selectedIndex, bool initializeWithGroup)
         {
-            // The upper bound is the number of reading selections in the group, or zero when
+            // The upper bound is one less than the number of reading lists in the group, or zero when
             // initializeWithGroup is false; Math.Max keeps it from going negative. With three
-            // selections the index may be 0 to 3; with initializeWithGroup false only 0 is
+            // lists the index may be 0 to 2; with initializeWithGroup false only 0 is
             // allowed, so a nonzero selectedIndex has to fit inside that range.
             numericProperty = PropertyBuilderPool.Instance.GetLocalNumericPropertyBuilderInstance<int>(DiagnosticSingleton.HandlePropertyLogging)
                                      .SetResolution(1)
-                                     .SetBoundary(0, Math.Max(0, initializeWithGroup ? Group.Readings.ReadingSelection.Value.Count : 0))
+                                     .SetBoundary(0, Math.Max(0, initializeWithGroup ? Group.Readings.ReadingSelection.AvailableValues.Count - 1 : 0))
                                      .SetReadOnly(false)
                                      .SetValue(selectedIndex)
                                      .SetCallback(SelectReadingList)
