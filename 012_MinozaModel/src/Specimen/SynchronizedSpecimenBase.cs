@@ -60,6 +60,8 @@ internal abstract class SynchronizedSpecimenBase : IDisposable
 	{
 		_distanceTransformationMatrixConverter?.Dispose();
 		Specimen.ValueChanged -= OnSpecimenChanged;
+		UnregisterSpecimen();
+		UnregisterPart();
 		NotificationLock.Dispose();
 	}
 
@@ -100,7 +102,7 @@ internal abstract class SynchronizedSpecimenBase : IDisposable
 	internal virtual void DetachFromBusiness()
 	{
 		UnregisterSpecimen();
-		// Part observers are removed here but not in Dispose.
+		// Part observers are removed here and in Dispose.
 		UnregisterPart();
 
 		Specimen.ValueChanged -= OnSpecimenChanged;
