@@ -185,8 +185,11 @@ namespace Minoza.Model.Specimen
             UpdateShapes(null, null);
             UpdateMatrix(new TransformationMatrix());
 
-            // The HAZ lists and HazWidth are not cleared here, so they keep their last values when
-            // the weld goes away.
+            // The HAZ lists and HazWidth are cleared here as well, so no values remain when the
+            // weld goes away.
+            _leftSideHazSegments.Clear();
+            _rightSideHazSegments.Clear();
+            HazWidth.Value = 0;
             _leftSideSegments.Clear();
             _rightSideSegments.Clear();
             _upperCapSideSegments.Clear();
