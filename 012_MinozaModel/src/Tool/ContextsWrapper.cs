@@ -79,8 +79,12 @@ namespace Minoza.Model.Tool
                 // selection reset.
                 CurrentContext.Value = null;
                 _contexts.Clear();
-                // The old source is dropped here without unsubscribing its CollectionChanged
-                // handler.
+                // The old source is detached from its CollectionChanged handler and dropped.
+                if (_contextsSource != null)
+                {
+                    _contextsSource.CollectionChanged -= OnContextsSourceCollectionChanged;
+                }
+
                 _contextsSource = null;
                 return;
             }
