@@ -187,10 +187,12 @@ namespace Minoza.Model.Tool
         /// <returns>An enumerator of the converted values of the <see cref="_source" />.</returns>
         public IEnumerator<TDestination> GetEnumerator()
         {
-            // Each call rebinds the one shared enumerator to a fresh source enumerator and returns
-            // that same object.
-            _enumerator.Initialize(_source);
-            return _enumerator;
+            // Each call binds a new enumerator to a fresh source enumerator, so enumerations
+            // running at the same time do not share state.
+            var enumerator = new ConvertibleEnumerator();
+            enumerator.Initialize(_converter);
+            enumerator.Initialize(_source);
+            return enumerator;
         }
 
         /// <summary>
