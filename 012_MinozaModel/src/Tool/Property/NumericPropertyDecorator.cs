@@ -75,7 +75,7 @@ namespace Minoza.Model.Tool.Property
                 if (_source.IsReadOnly)
                     return false;
 
-                return _availability ?? !_source.IsReadOnly;
+                return _availability ?? _source.IsAvailable;
             }
         }
 
