@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using BaseUtil.Net.Unit;
+using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value.Builder;
 using FoundationCLI.Geometry3D;
 using Minoza.DataLayerToolbox.Tools;
@@ -8,6 +9,7 @@ using Minoza.Model.Display;
 using Minoza.Model.Inspection;
 using Minoza.Model.Tool;
 using Minoza.Model.Tool.Converter;
+using Minoza.Model.Tool.Property;
 using Minoza.Model.UltrasoundTechnology.TotalFocusingMethod;
 using Xunit;
 
@@ -64,6 +66,23 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(UnitType.MeterPerSecond, groupVelocity.Unit);
                 Assert.Equal(3240, groupVelocity.Value, 6);
             }
+        }
+
+        /// <summary>
+        /// The A-scan's reference line 5 % under an 80 % reference amplitude, dragged to 70 %, moves
+        /// the reference to 75 %, and the line shows 70 %.
+        /// </summary>
+        [Fact]
+        public void AReferenceLineOffsetByItsToleranceMovesTheReferenceAsFarAsItIsDragged()
+        {
+            BaseUtil.Net.Value.Presentation.INumericProperty<double> Percent(double value) => PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>().Reset()
+                .SetSourceValue(new BoundedValueBuilder<double>().SetFullBoundary(0, 100).SetUnitType(UnitType.Percent).SetValue(value).BuildResult())
+                .SetUnit(UnitType.Percent).AddUnitParameters(UnitType.Percent, new[] { 1.0 }, 1, 0).BuildResult("Percent");
+            var reference = Percent(80);
+            var line = new NumericPropertyWithTolerance(reference, Percent(5), -1);
+            line.Value = 70;
+            Assert.Equal(75, reference.Value, 6);
+            Assert.Equal(70, line.Value, 6);
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace Minoza.Model.Tool.Property
 {
     /// <summary>
     /// Wraps a numeric property and reports its value shifted by a tolerance scaled by a fixed
-    /// factor; every other member and each write goes straight to the source.
+    /// factor; writes remove that shift, and every other member goes straight to the source.
     /// </summary>
     internal sealed class NumericPropertyWithTolerance : INumericProperty<double>, IDisposable
     {
@@ -50,12 +50,12 @@ namespace Minoza.Model.Tool.Property
         }
 
         /// <summary>
-        /// Availability follows only the source's read-only flag; the tolerance property has no
+        /// Availability follows only the source's availability; the tolerance property has no
         /// effect on it.
         /// </summary>
         public bool IsAvailable
         {
-            get { return !_sourceProperty.IsReadOnly; }
+            get { return _sourceProperty.IsAvailable; }
         }
         public bool IsReadOnly
         {
@@ -85,13 +85,13 @@ namespace Minoza.Model.Tool.Property
         {
             get
             {
-                // Only the read is shifted: with source 10, tolerance 2 and factor -1 this returns
-                // 8, while writing 8 stores 8 in the source, so a read-back yields 6.
+                // With source 10, tolerance 2 and factor -1 this returns 8, and writing 8 stores
+                // 10 in the source, so a read-back yields 8.
                 return _sourceProperty.Value + _toleranceProperty.Value * _factor;
             }
             set
             {
-                _sourceProperty.Value = value;
+                _sourceProperty.Value = value - _toleranceProperty.Value * _factor;
             }
         }
 
