@@ -79,6 +79,7 @@ namespace Minoza.Model.Tool
                     return 0.1;
                 case UnitType.InchPerMicrosecond:
                     return 0.1;
+                case UnitType.Second:
                 case UnitType.Percent:
                     return 0.1;
                 default:
@@ -115,6 +116,7 @@ namespace Minoza.Model.Tool
                     return 1;
                 case UnitType.InchPerMicrosecond:
                     return 1;
+                case UnitType.Second:
                 case UnitType.Percent:
                     return 1;
                 default:
