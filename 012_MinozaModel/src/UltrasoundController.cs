@@ -535,8 +535,10 @@ namespace Minoza.Model
             Setup.ModelSetup modelSetup = setup.Model;
 
             // Property-changed notifications stay off until the whole setup is applied. If a step
-            // throws, the scope is not disposed.
+            // throws, the scope is still disposed.
             IDisposable disablePropertyChangedScope = NotificationLockProvider.Instance.GetDisablePropertyChangedScope();
+            try
+            {
 
             // In the scan-plan app the devices are first adjusted to match the setup's device
             // list, before the business layer sees the setup.
@@ -570,7 +572,11 @@ namespace Minoza.Model
 
             _specimen.ApplyCustomOverlay(setup.CustomOverlaySetup);
 
-            disablePropertyChangedScope.Dispose();
+            }
+            finally
+            {
+                disablePropertyChangedScope.Dispose();
+            }
 
             return adjustments;
         }

@@ -316,9 +316,11 @@ namespace Minoza.FileAccess.FreedomFile
                 {
                     // Property-changed notifications are suppressed while the setup is applied and
                     // the working file is recreated. They are released before StartAcquisition so
-                    // that acquisition state changes are still published. If an exception is
-                    // thrown, this scope is not disposed.
+                    // that acquisition state changes are still published, and also if an exception
+                    // is thrown.
                     var disablePropertyChangedSubscriptions = NotificationLockProvider.Instance.GetDisablePropertyChangedScope();
+                    try
+                    {
 
                     // The pipeline must be deactivated before it is disposed. Both are skipped
                     // when no pipeline exists yet.
@@ -329,8 +331,11 @@ namespace Minoza.FileAccess.FreedomFile
                     // After a setup load, recorded data starts again from an empty working file.
                     // Any previous data in the working copy is discarded.
                     CreateWorkingDataFile();
-                    
-                    disablePropertyChangedSubscriptions.Dispose();
+                    }
+                    finally
+                    {
+                        disablePropertyChangedSubscriptions.Dispose();
+                    }
 
                     _freedomStackHelper.StartAcquisition();
                 }
@@ -518,6 +523,8 @@ namespace Minoza.FileAccess.FreedomFile
                 using (new BigUglyMessyDeactivatorScope(this))
                 {
                     var disablePropertyChangedSubscriptions = NotificationLockProvider.Instance.GetDisablePropertyChangedScope();
+                    try
+                    {
 
                     _freedomStackHelper.DataPipeline?.Deactivate();
                     // The empty collection configuration is applied between deactivation and
@@ -546,8 +553,11 @@ namespace Minoza.FileAccess.FreedomFile
                     ApplySetup(setup, currentResults, File.IsLegacyDataFile(fileName));
                     if (_x3File != null && setup.Model.FileTraceability != null)
                         _ultrasoundController.FileTraceability.DataCrc = _x3File.ComputeChecksumOnData();
-
-                    disablePropertyChangedSubscriptions.Dispose();
+                    }
+                    finally
+                    {
+                        disablePropertyChangedSubscriptions.Dispose();
+                    }
                 }
 
                 CurrentFileName = fileName;
