@@ -1167,7 +1167,13 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             var pointIsSelectedForDeletion = changedPoint.IsSelectedForDeletion.Value;
             foreach (var curve in this._curvesList)
             {
-                // This assumes every curve holds the point at the same index.
+                // Curves may hold fewer points when positions conflicted, so those rows are
+                // skipped.
+                if (currentSelectionIndex >= curve.Points.Count)    // Normal if points are conflicted
+                {
+                    continue;
+                }
+
                 curve.Points[currentSelectionIndex].IsSelectedForDeletion.Value = pointIsSelectedForDeletion;
             }
         }
