@@ -789,6 +789,22 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void TheWedgeDelayCalibrationsDepthEchoStaysWhereItIsWhenItsRadiusEchoMovesFrom50To40Millimetres()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                environment.StateMachine.StartAcquisition(true);
+                environment.StateMachine.GoToCalibration();
+                var calibration = (WedgeDelayCalibration)environment.Controller.CalibrationModel.StartWedgeDelay();
+                double depth = calibration.DepthEcho.Value;
+                Assert.Equal(50, calibration.RadiusEcho.Value, 6);
+                calibration.RadiusEcho.Value = 40;
+                Assert.Equal(40, calibration.RadiusEcho.Value, 6);
+                Assert.Equal(depth, calibration.DepthEcho.Value, 6);
+            }
+        }
+
+        [Fact]
         public void CalibrationIsEnteredWithATfmGroupAndOffersItsTcg()
         {
             using (var environment = new ModelEnvironment())

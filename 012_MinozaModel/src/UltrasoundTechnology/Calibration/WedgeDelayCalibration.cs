@@ -381,9 +381,16 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             _depthEchoProperty.UpdateDebugInformation(GetType().FullName);
             _depthEchoProperty.IncrementsChoice.Value = 1;
 
-            // The target echo property starts as the depth property object itself. SetEchoType
+            // The target echo property starts on the depth value. SetEchoType
             // later swaps its source value and converter between depth and radius.
-            _targetEchoProperty = _depthEchoProperty;
+            _targetEchoProperty = amplitudePropertyBuilder.Reset()
+                .SetSourceValue(_depthEchoValue)
+                .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue.Value).SetUnitConverter(_modelDepthToBusinessTimeConverter)
+                .AddUnitParameters(UnitType.Millimeter, new[] { 0.01, 0.1, 1, 10 }, 1, 2)
+                .AddUnitParameters(UnitType.Inch, new[] { .001, .01, .1, 1, 10 }, .01, 3)
+                .BuildResult("TargetEcho_Property");
+            _targetEchoProperty.UpdateDebugInformation(GetType().FullName);
+            _targetEchoProperty.IncrementsChoice.Value = 1;
 
             double defaultRadius = UnitUtils.Convert(DefaultTargetRadius, UnitType.Millimeter,
                 Units.Instance.DistanceUnitType.ChoiceValue.Value);
@@ -548,7 +555,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         public IWedgeDelayCalibrationSection GetFirstSection()
         {
             EnsureInitialized();
-            this._calibrationSections.Clear();
+            ClearSections();
             // Unlike the constructor, this lookup tolerates a missing formation, selector or Gate1
             // and passes a null gate on.
             var targetGate = _targetGroup.FormationSettings.UltrasoundFormation.Value?.CScanGateAccessor
@@ -653,6 +660,10 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             _echoTypeProperty.Dispose();
             _echoToleranceProperty.Dispose();
 
+            _targetGroup.AmplitudeSettings.ReferenceAmplitude.PropertyChanged -= OnReferenceAmplitudeChanged;
+            _targetGroup.BusinessPhasedArrayConventionalGroup.AScanWindow.StartInDepthChanged -= OnUTStartRangeConfigurationChanged;
+            _targetGroup.BusinessPhasedArrayConventionalGroup.AScanWindow.RangeInDepthChanged -= OnUTStartRangeConfigurationChanged;
+
             _referenceAmplitude.Dispose();
             _referenceAmplitudeTolerance.Dispose();
             _amplitudeTolerance.Dispose();
@@ -718,6 +729,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             {
                 _depthEchoProperty.Color = observableValue.Value;
                 _radiusEchoProperty.Color = observableValue.Value;
+                _targetEchoProperty.Color = observableValue.Value;
             }
         }
 
@@ -979,6 +991,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             }
 
             _echoToleranceProperty.IsReadOnly = wedgeDelayCalibrated;
+            _targetEchoProperty.IsReadOnly = wedgeDelayCalibrated;
 
             _calibrationContextSelection.SetReadOnly(true);
             foreach (var section in _calibrationSections)
