@@ -248,8 +248,10 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // Half of the 10 mm window is converted to time at the wedge velocity, and the window
             // spans that amount on each side of time zero. Its start is raised to the minimum the
             // window allows if it would fall below it.
+            // The converter works in millimetres and microseconds, so the metre value is scaled to
+            // millimetres and the result is scaled to tenths of nanoseconds.
             long negativeTimeRangeToCapturedFirstTimeEcho =
-                (long)_tenthOfNanoSecondToMeterConverter.ConvertBack(AScanRangeInValidation / 2);
+                (long)(_tenthOfNanoSecondToMeterConverter.ConvertBack(AScanRangeInValidation / 2 * 1000) * 10000);
             long timeRangeToCapture = 2 * negativeTimeRangeToCapturedFirstTimeEcho;
             double startOfAQuisition = Math.Max(
                 _wedgeProfilerModelGroup.BusinessPhasedArrayConventionalGroup.AScanWindow.StartInTime.Minimum,
@@ -264,7 +266,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // millimetre of depth counts as two millimetres of travel at the wedge velocity.
             return new UltrasoundUnitConverter<double>(UnitType.Microsecond, PathCorrectionType.Full, AngleCorrectionType.None,
                 UnitType.Millimeter, PathCorrectionType.Half, AngleCorrectionType.None,
-                wedgeVelocity, UnitType.MillimeterPerMicrosecond,
+                wedgeVelocity, UnitType.MeterPerSecond,
                 0, UnitType.Degree);
         }
     }
