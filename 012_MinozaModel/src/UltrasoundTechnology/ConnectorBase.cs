@@ -504,7 +504,10 @@ namespace Minoza.Model.UltrasoundTechnology
             // The probe values are copied after ApplySetup, because the setup may change whether
             // the receiver exists.
             CopyProbeValues(newProbeAssembly.InternalPulser, probeAssembly.Pulser, newConnector);
-            CopyProbeValues(newProbeAssembly.InternalReceiver, probeAssembly.Receiver.Value, newConnector);
+            if (newProbeAssembly.InternalReceiver != null && probeAssembly.Receiver.Value != null)
+            {
+                CopyProbeValues(newProbeAssembly.InternalReceiver, probeAssembly.Receiver.Value, newConnector);
+            }
 
             // Groups are cloned last, once the new assembly is complete. Without a subscriber, no
             // groups are cloned.
