@@ -75,7 +75,7 @@ namespace Minoza.Model.UltrasoundTechnology
 
             // If we required it the previously selected data source is applied.
             if (_previousCscanDataSource.HasValue && applyPreviousDataSource 
-                                                  && _availableDataSources.Contains(_previousCscanDataSource))
+                                                  && _availableDataSources.Contains(_previousCscanDataSource.Value))
             {
                 // Restored only when the caller asks for it and the new list holds the remembered
                 // source; otherwise it stays remembered for a later update.
@@ -95,9 +95,11 @@ namespace Minoza.Model.UltrasoundTechnology
             var amplitudeDataSourceA = CScanDataSource.CreateAmplitudeDataSource(GateID.A);
             if (_availableDataSources.Contains(amplitudeDataSourceA))
             {
-                // Assigns the backing field directly, so the remembered previous source is not
+                // Sets the value with resetting suspended, so the remembered previous source is not
                 // cleared by this default.
-                _currentCscanDataSource = amplitudeDataSourceA;
+                _resetPreviousValue = false;
+                _choiceProperty.Value = amplitudeDataSourceA;
+                _resetPreviousValue = true;
                 return;
             }
         }
