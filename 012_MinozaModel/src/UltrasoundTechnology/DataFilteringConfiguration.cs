@@ -201,6 +201,10 @@ namespace Minoza.Model.UltrasoundTechnology
             {
                 _scaledRejecetionLevel.Value = valueBeforeUpdate;
             }
+            else
+            {
+                _scaledRejecetionLevel.NotifyValuePropertyChanged();
+            }
 
             return;
         }

@@ -324,6 +324,10 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
             {
                 _thresholdScaledWithPercentageMode.Value = currentValue;
             }
+            else
+            {
+                _thresholdScaledWithPercentageMode.NotifyValuePropertyChanged();
+            }
         }
 
         /// <summary>
