@@ -128,7 +128,7 @@ namespace Minoza.Model.UltrasoundTechnology
         public IValueProperty<IContextCollection> Contexts => _contexts;
         public IValueProperty<IUltrasoundFormation> UltrasoundFormation => _formation;
         public IValueProperty<bool> AreDelaysAdjustedForInstrumentLimitations => _areDelaysAdjustedForInstrumentLimitations;
-        public IList<DelayCalculatorError> CalculationBeamErrors => ((IPhasedArrayConventionalContextGroup)_businessGroup)?.CalculationBeamErrors;
+        public IList<DelayCalculatorError> CalculationBeamErrors => (_businessGroup as IPhasedArrayConventionalContextGroup)?.CalculationBeamErrors;
 
         public FormationSettings(
             IPhasedArrayTechnology phasedArrayTechnology,
@@ -557,8 +557,9 @@ namespace Minoza.Model.UltrasoundTechnology
             // The current type is assigned before UpdateFormation so that later reads of
             // _currentFormationType return the new type. Only the phased-array settings are told
             // the type; the other families have a single formation each.
+            FormationType oldFormationType = _currentFormationType;
             _currentFormationType = newFormationType;
-            UpdateFormation(_lastFormationType, newFormationType);
+            UpdateFormation(oldFormationType, newFormationType);
 
             if (IsPhasedArrayFormation(_currentFormationType))
             {
