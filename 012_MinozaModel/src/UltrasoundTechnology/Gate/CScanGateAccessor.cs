@@ -186,12 +186,12 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         }
 
         /// <summary>
-        /// Disposes the current gates before removing them, including during a swap. During a swap
+        /// Disposes the current gates before removing them, except during a swap. During a swap
         /// the selector is left alone because SetContents refills it right after.
         /// </summary>
         public override void Clear()
         {
-            DisposeAllItems();
+            if (!_swapping) { DisposeAllItems(); }
             base.Clear();
             if (_swapping)
             {
