@@ -243,5 +243,17 @@ namespace MinozaModelImplementation.Tests
                 "0", "LINE", "10", n(10), "20", n(15), "30", "0", "11", n(10), "21", n(0), "31", "0",
                 "0", "ENDSEC", "0", "EOF" }).ToArray();
         }
+
+        [Fact]
+        public void AThickerPlateMovesBothThicknessLimits()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // The default 25 mm plate made 200 mm: a minimum of 0.25 x 200 = 50 mm, above the old maximum, and a maximum of 1.05 x 200 = 210 mm.
+                environment.Controller.Specimen.Plate.Thickness.Value = 200;
+                var thickness = environment.Controller.Devices.Items[0].Groups[0].ThicknessSettings;
+                Assert.Equal(new[] { 50.0, 210.0 }, new[] { thickness.ThicknessMinimum.Value, thickness.ThicknessMaximum.Value }.Select(mm => System.Math.Round(mm, 6)));
+            }
+        }
     }
 }

@@ -277,10 +277,12 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
             if (Comparison.AreApproximatelyEqual(currentThicknessInMilimeters, _lastThickness))
                 return;
 
-            // The minimum is set first. The maximum then clamps against it, which holds because
+            // Both limits are set without the mutual clamps, which holds because
             // 1.05×t is always above 0.25×t for positive t.
+            _isLoadingSetup = true;
             _minimumThicknessValue.SetValue(currentThicknessInMilimeters * DefaultThicknessMultiplierMin);
             _maximumThicknessValue.SetValue(currentThicknessInMilimeters * DefaultThicknessMultiplierMax + currentThicknessInMilimeters);
+            _isLoadingSetup = false;
             _lastThickness = currentThicknessInMilimeters;
         }
 
