@@ -352,6 +352,8 @@ namespace MinozaModelImplementation.Tests
                 gain.WaitUntilSoftGainIsFinished();
                 Assert.Equal(6, gain.SoftGain.Value, 6);
                 Assert.Equal(1.995, Assert.Single(programming.GetInitialSoftGainsDefinitions(environment.Core.ContextIdConverter)).GainFactorPercent, 3);
+                // A soft process that failed does not stop the next gain change.
+                InterruptibleProcess.LaunchSoftProcess("Fails", () => throw new InvalidOperationException());
                 gain.TotalGain.Value -= 6;
                 gain.WaitUntilSoftGainIsFinished();
                 Assert.Equal(1, Assert.Single(programming.GetInitialSoftGainsDefinitions(environment.Core.ContextIdConverter)).GainFactorPercent, 6);

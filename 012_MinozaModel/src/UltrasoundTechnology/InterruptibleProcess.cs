@@ -162,9 +162,17 @@ namespace Minoza.Model.UltrasoundTechnology
         {
             if(_softProcessTask != null) 
             {
-                 // If the previous action faulted, Task.Wait throws AggregateException into this
-                 // caller and the fields below keep their values.
-                 var taskStillAlive = !(_softProcessTask.Wait(TimeoutDelay));
+                 // If the previous action faulted, Task.Wait throws AggregateException; the error
+                 // was already reported by the task, so it is treated as finished here.
+                 bool taskStillAlive;
+                 try
+                 {
+                     taskStillAlive = !(_softProcessTask.Wait(TimeoutDelay));
+                 }
+                 catch (AggregateException)
+                 {
+                     taskStillAlive = false;
+                 }
                  if(taskStillAlive)
                  {
                     DiagnosticsLibrary.SendMessage(LevelEnum.Error, "timeout waiting for task after 15 minutes.");
