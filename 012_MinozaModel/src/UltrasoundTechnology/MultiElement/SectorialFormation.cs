@@ -305,15 +305,15 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
         /// between. The first skew angle's upper bound is the current last skew angle, so first can
         /// never pass last.
         /// </summary>
-        private static SimpleNumericProperty<double> InitializeFirstBeamSkewAngle(ISectorialBeamGenerationParameters sectorialBeamGenerationParameters)
+        private SimpleNumericProperty<double> InitializeFirstBeamSkewAngle(ISectorialBeamGenerationParameters sectorialBeamGenerationParameters)
         {
-            // These closures capture the parameters object given to the constructor, not the
-            // field, so they keep pointing at it after UpdateParameters swaps in another one.
-            Func<double> getter = () => sectorialBeamGenerationParameters.FirstBeamSkewAngle;
-            Action<double> setter = (double value) => sectorialBeamGenerationParameters.FirstBeamSkewAngle = value;
-            Func<double> getLowerBound = () => sectorialBeamGenerationParameters.MinimumSkewAngle;
+            // These closures read the field, so they follow the parameters object that
+            // UpdateParameters swaps in.
+            Func<double> getter = () => _sectorialBeamGenerationParameters.FirstBeamSkewAngle;
+            Action<double> setter = (double value) => _sectorialBeamGenerationParameters.FirstBeamSkewAngle = value;
+            Func<double> getLowerBound = () => _sectorialBeamGenerationParameters.MinimumSkewAngle;
             // Live bound: it follows LastBeamSkewAngle each time it is read.
-            Func<double> getUpperBound = () => sectorialBeamGenerationParameters.LastBeamSkewAngle;
+            Func<double> getUpperBound = () => _sectorialBeamGenerationParameters.LastBeamSkewAngle;
             Func<bool> isValid = () => true;
             return new SimpleNumericProperty<double>(getter, setter, getLowerBound, getUpperBound, isValid, DefaultUnitParameters.GetStandardDegreeParameters());
         }
@@ -326,12 +326,12 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
         /// Mirrors the first skew angle: the lower bound is the current first skew angle, so the
         /// range stays ordered.
         /// </summary>
-        private static SimpleNumericProperty<double> InitializeLastBeamSkewAngle(ISectorialBeamGenerationParameters sectorialBeamGenerationParameters)
+        private SimpleNumericProperty<double> InitializeLastBeamSkewAngle(ISectorialBeamGenerationParameters sectorialBeamGenerationParameters)
         {
-            Func<double> getter = () => sectorialBeamGenerationParameters.LastBeamSkewAngle;
-            Action<double> setter = (double value) => sectorialBeamGenerationParameters.LastBeamSkewAngle = value;
-            Func<double> getLowerBound = () => sectorialBeamGenerationParameters.FirstBeamSkewAngle;
-            Func<double> getUpperBound = () => sectorialBeamGenerationParameters.MaximumSkewAngle;
+            Func<double> getter = () => _sectorialBeamGenerationParameters.LastBeamSkewAngle;
+            Action<double> setter = (double value) => _sectorialBeamGenerationParameters.LastBeamSkewAngle = value;
+            Func<double> getLowerBound = () => _sectorialBeamGenerationParameters.FirstBeamSkewAngle;
+            Func<double> getUpperBound = () => _sectorialBeamGenerationParameters.MaximumSkewAngle;
             Func<bool> isValid = () => true;
             return new SimpleNumericProperty<double>(getter, setter, getLowerBound, getUpperBound, isValid, DefaultUnitParameters.GetStandardDegreeParameters());
         }
@@ -343,12 +343,12 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
         /// <summary>
         /// Step bounds come from the parameters object's minimum and maximum skew step.
         /// </summary>
-        private static SimpleNumericProperty<double> InitializeBeamSkewAngleStep(ISectorialBeamGenerationParameters sectorialBeamGenerationParameters)
+        private SimpleNumericProperty<double> InitializeBeamSkewAngleStep(ISectorialBeamGenerationParameters sectorialBeamGenerationParameters)
         {
-            Func<double> getter = () => sectorialBeamGenerationParameters.BeamSkewAngleStep;
-            Action<double> setter = (double value) => sectorialBeamGenerationParameters.BeamSkewAngleStep = value;
-            Func<double> getLowerBound = () => sectorialBeamGenerationParameters.MinimumSkewAngleStep;
-            Func<double> getUpperBound = () => sectorialBeamGenerationParameters.MaximumSkewAngleStep;
+            Func<double> getter = () => _sectorialBeamGenerationParameters.BeamSkewAngleStep;
+            Action<double> setter = (double value) => _sectorialBeamGenerationParameters.BeamSkewAngleStep = value;
+            Func<double> getLowerBound = () => _sectorialBeamGenerationParameters.MinimumSkewAngleStep;
+            Func<double> getUpperBound = () => _sectorialBeamGenerationParameters.MaximumSkewAngleStep;
             Func<bool> isValid = () => true;
             return new SimpleNumericProperty<double>(getter, setter, getLowerBound, getUpperBound, isValid, DefaultUnitParameters.GetStandardDegreeParameters());
         }
