@@ -200,6 +200,7 @@ namespace Minoza.Model.UltrasoundTechnology.SingleElement
                 _inspectionTechnique.Dispose();
                 _tofdTargetEntryPointDistance.Dispose();
                 _tofdTargetBackwallDistance.Dispose();
+                UnregisterFromContextsChanged();
             }
 
             base.Dispose(disposing);
