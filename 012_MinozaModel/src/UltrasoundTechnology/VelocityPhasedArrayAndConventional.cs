@@ -142,7 +142,7 @@ namespace Minoza.Model.UltrasoundTechnology
             _waveTypeVelocity?.Dispose();
             _waveTypeVelocity = new WaveTypeVelocity(
                 _businessContextGroup.WaveType.Value,
-                _businessContextGroup.Velocities.Values.First(),
+                _businessContextGroup.Velocities.Values.FirstOrDefault(),
                 _businessSpecimen,
                 _businessContextGroup.AScanSynchronization,
                 _businessContextGroup.BeamFormationType);
