@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using BaseUtil.Net.Collections;
 using BaseUtil.Net.Value;
 using BaseUtil.Net.Value.Presentation;
@@ -114,7 +115,12 @@ namespace Minoza.Model.UltrasoundTechnology
                 waveTypeVelocities.Add(velocity.WaveType, velocity);
             }
 
+            var previousVelocities = new List<IWaveTypeVelocity>(_waveTypeVelocities.Values);
             _waveTypeVelocities.Swap(waveTypeVelocities);
+            foreach (var previousVelocity in previousVelocities)
+            {
+                (previousVelocity as IDisposable)?.Dispose();
+            }
         }
     }
 }
