@@ -108,7 +108,7 @@ namespace Minoza.Model.UltrasoundTechnology
             // material of 5.90 gives 0.05. A derived offset is recomputed only when either source
             // raises ValueChanged.
             var offset = velocity?.Offset
-                ?? CreateOffsetBoundedValue(totalVelocity, GetSourceMaterialVelocity());
+                ?? CreateOffsetBoundedValue(totalVelocity, _sourceMaterialVelocity);
 
             _offset = numericBuilder
                 .Reset()
@@ -269,25 +269,25 @@ namespace Minoza.Model.UltrasoundTechnology
 
         private BoundedValue<double> CreateOffsetBoundedValue(
             IObservableValue<double> totalVelocity,
-            IObservableValue<double> materialVelocity)
+            NumericProperty<double> materialVelocity)
         {
             // Unlimited bounds and resolution, because the offset may be negative or exceed the
             // material range; the local true accessor is its fixed fourth constructor argument.
             var offsetBoundedValue = new BoundedValue<double>(
                 new UnlimitedBoundary<double>(),
                 new UnlimitedResolution<double>(),
-                new DelegatedValueAccessor<double>(() => totalVelocity.Value - materialVelocity.Value),
+                new DelegatedValueAccessor<double>(() => totalVelocity.Value - materialVelocity.BoundedValue.Value),
                 new LocalValueAccessor<bool>(true),
                 UnitType.MillimeterPerMicrosecond,
                 new DebugInformation(0, nameof(Offset)) { OwnerName = nameof(WaveTypeVelocity) });
 
             void onValueChanged(object _, EventArgs __) => offsetBoundedValue.NotifyValuePropertyChanged();
             totalVelocity.ValueChanged += onValueChanged;
-            materialVelocity.ValueChanged += onValueChanged;
+            materialVelocity.PropertyChanged += onValueChanged;
             void unregisterAction()
             {
                 totalVelocity.ValueChanged -= onValueChanged;
-                materialVelocity.ValueChanged -= onValueChanged;
+                materialVelocity.PropertyChanged -= onValueChanged;
             }
             _unregisterActions.Add(unregisterAction);
 
