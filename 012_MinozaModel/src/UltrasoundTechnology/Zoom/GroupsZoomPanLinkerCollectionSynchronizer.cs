@@ -79,11 +79,11 @@ namespace Minoza.Model.UltrasoundTechnology.Zoom
 
         private void SynchronizeLinkers()
         {
-            // With no groups, every linker drops its zooms, but _mappedZooms keeps its entries.
-            // Groups added later whose zooms are still listed there will not be added again.
+            // With no groups, every linker drops its zooms and _mappedZooms is emptied to match.
             if (_groupCollection.Count == 0)
             {
                 _linkersCollection.ClearZooms();
+                _mappedZooms.Clear();
                 return;
             }
 
