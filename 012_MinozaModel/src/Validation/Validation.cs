@@ -145,7 +145,13 @@ namespace Minoza.Model.Validation
 
             // The maximum quantity comes from the first device's module. A differing module on
             // another device is reported separately, as MultipleModuleType.
-            var module = deviceSetups[0].HardwareInformation.ModuleId.Convert();
+            var firstHardwareInformation = deviceSetups[0]?.HardwareInformation;
+            if (firstHardwareInformation == null)
+            {
+                validationResult.Add(ValidationType.InvalidSetup);
+                return;
+            }
+            var module = firstHardwareInformation.ModuleId.Convert();
 
             var maxDevice = softwareCapabilities.GetMaximumDeviceQuantity(module);
             // When there are too many devices, per-device checks are skipped and the result
@@ -173,6 +179,10 @@ namespace Minoza.Model.Validation
             var mainDeviceModuleType = deviceSetups[0].HardwareInformation.ModuleId;
             for (int i = 1; i < deviceSetups.Count; i++)
             {
+                if (deviceSetups[i]?.HardwareInformation == null)
+                {
+                    continue;
+                }
                 var secondaryDeviceModuleType = deviceSetups[i].HardwareInformation.ModuleId;
                 if (mainDeviceModuleType != secondaryDeviceModuleType)
                 {
