@@ -40,9 +40,9 @@ namespace Minoza.DiagnosticFoundation
         private static void HandleErrors(IEnumerable<Error> result)
         {
             var errors = GetErrors(result);
-            // A failure that yields just one error returns without throwing, and Parse then
+            // A failure that yields no errors returns without throwing, and Parse then
             // returns default(T).
-            if (errors.Count <= 1)
+            if (errors.Count == 0)
                 return;
 
             errors.Insert(0, CommandLineErrorTitle);

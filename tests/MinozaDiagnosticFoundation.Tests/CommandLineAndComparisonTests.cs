@@ -22,8 +22,8 @@ namespace MinozaDiagnosticFoundation.Tests
             Assert.Equal("x", options.Name);
             Assert.Equal(3, options.Count);
 
-            // A single error gives no options; several throw.
-            Assert.Null(CommandLineParser<Options>.Parse(new[] { "-z" }, o => null));
+            // A failure throws, with one error as with several.
+            Assert.Throws<ArgumentException>(() => CommandLineParser<Options>.Parse(new[] { "-z" }, o => null));
             Assert.Throws<ArgumentException>(() => CommandLineParser<Options>.Parse(new[] { "-c", "three", "-z" }, o => null));
         }
 
