@@ -32,6 +32,7 @@ namespace MinozaDiagnosticFoundation.Tests
         {
             Assert.Equal(Tuple.Create(true, "SmallerThan"), GenericComparisonFunction.SmallerThanFunc(1, 2));
             Assert.True(GenericComparisonFunction.VarianceFunc(10.0, 10.4, 0.5).Item1);
+            Assert.True(GenericComparisonFunction.VarianceFunc(-10.0, -10.4, 0.5).Item1);
             Assert.Throws<ArgumentException>(() => GenericComparisonFunction.EqualFunc("a", 1));
 
             var comparer = new MappedFunctionsComparer("c");

@@ -107,55 +107,54 @@ namespace Minoza.DiagnosticFoundation.Comparer
         private static Tuple<bool, String> SmallerThanULP(dynamic first, dynamic second)
         {
             ValidateNumericType(first, second);
-            // The arguments are dynamic, so overload resolution happens at run time on their
-            // actual types. Two doubles bind to the bool SmallerThanULP(double, double) overload
-            // rather than recursing into this method. Arguments that cannot convert implicitly to
-            // double (decimal, for example) still resolve back here.
-            dynamic result = SmallerThanULP(first, second);
+            // The arguments are converted to double first, so the call binds to the
+            // bool SmallerThanULP(double, double) overload rather than recursing into this
+            // method, for decimal arguments too.
+            dynamic result = SmallerThanULP((double)first, (double)second);
             return new Tuple<bool, String>(result, GetCurrentMethodName());
         }
 
         private static Tuple<bool, String> SmallerOrEqualThanULP(dynamic first, dynamic second)
         {
             ValidateNumericType(first, second);
-            dynamic result = SmallerOrEqualThanULP(first, second);
+            dynamic result = SmallerOrEqualThanULP((double)first, (double)second);
             return new Tuple<bool, String>(result, GetCurrentMethodName());
         }
 
         private static Tuple<bool, String> GreaterThanULP(dynamic first, dynamic second)
         {
             ValidateNumericType(first, second);
-            dynamic result = GreaterThanULP(first, second);
+            dynamic result = GreaterThanULP((double)first, (double)second);
             return new Tuple<bool, String>(result, GetCurrentMethodName());
         }
 
         private static Tuple<bool, String> GreaterOrEqualThanULP(dynamic first, dynamic second)
         {
             ValidateNumericType(first, second);
-            dynamic result = GreaterOrEqualThanULP(first, second);
+            dynamic result = GreaterOrEqualThanULP((double)first, (double)second);
             return new Tuple<bool, String>(result, GetCurrentMethodName());
         }
 
         private static Tuple<bool, String> AreEqualULP(dynamic first, dynamic second)
         {
             ValidateNumericType(first, second);
-            dynamic result = AreEqualULP(first, second);
+            dynamic result = AreEqualULP((double)first, (double)second);
             return new Tuple<bool, String>(result, GetCurrentMethodName());
         }
 
         private static Tuple<bool, String> AreEqualNearZeroULP(dynamic first, dynamic second, dynamic epsilon, dynamic ulp)
         {
-            // Only first and second are validated here. epsilon and ulp are bound at run time to
-            // double and int, and a value of another kind fails overload resolution instead.
+            // Only first and second are validated here. epsilon and ulp are converted at run time
+            // to double and int, and a value that cannot convert fails at run time instead.
             ValidateNumericType(first, second);
-            dynamic result = AreEqualNearZeroULP(first, second, epsilon, ulp);
+            dynamic result = AreEqualNearZeroULP((double)first, (double)second, (double)epsilon, (int)ulp);
             return new Tuple<bool, String>(result, GetCurrentMethodName());
         }
 
         private static Tuple<bool, String> AreNotEqualULP(dynamic first, dynamic second)
         {
             ValidateNumericType(first, second);
-            dynamic result = AreNotEqualULP(first, second);
+            dynamic result = AreNotEqualULP((double)first, (double)second);
             return new Tuple<bool, String>(result, GetCurrentMethodName());
         }
 
@@ -204,11 +203,10 @@ namespace Minoza.DiagnosticFoundation.Comparer
             // The band is relative to first, not second. For first = 200 and variance 0.1,
             // deviation is 20, so second passes when 180 <= second <= 220. The check is not
             // symmetric: swapping the arguments changes the band.
-            var deviation = varianceDynamic*first;
+            var deviation = varianceDynamic*(first < 0 ? -first : first);
 
-            // For a negative first, deviation is negative too, so downVar comes out above
-            // upperVar. No second can then satisfy both bounds, and any nonzero negative first
-            // fails unless variance is 0.
+            // deviation uses the magnitude of first, so downVar never comes out above upperVar,
+            // for a negative first too.
             var downVar = first - deviation;
             var upperVar = first + deviation;
 
