@@ -74,8 +74,8 @@ namespace Minoza.DiagnosticFoundation.Comparer
         public void AutomaticFillBasicComparisonMap(IEnumerable<string> parameterList,
                                              IEnumerable<ComparisonUtil.ComparisonType> comparisonToExecuteForAllParameter)
         {
-            // One set instance is shared by every parameter below, so a rule added later through
-            // one parameter's entry appears on all of them.
+            // Each parameter below gets its own copy of this set, so a rule added later through
+            // one parameter's entry stays on that parameter.
             HashSet<Func<object,object,Tuple<bool,string>>> basicFunctionSet = new HashSet<Func<object, object, Tuple<bool, string>>>();
 
 
@@ -135,7 +135,7 @@ namespace Minoza.DiagnosticFoundation.Comparer
             {
                 // Add throws if a parameter is already in the map or appears twice in
                 // parameterList.
-                this.BasicComparisonMap.Add(new KeyValuePair<string, ISet<Func<object, object, Tuple<bool, string>>>>(parameter, basicFunctionSet));
+                this.BasicComparisonMap.Add(new KeyValuePair<string, ISet<Func<object, object, Tuple<bool, string>>>>(parameter, new HashSet<Func<object, object, Tuple<bool, string>>>(basicFunctionSet)));
 
 
             }
@@ -257,8 +257,7 @@ namespace Minoza.DiagnosticFoundation.Comparer
         //===========================
         public void AddARulesToBasicComparisonMap(string parameterTargeted, Func<object, object, Tuple<bool, string>> comparisonRule)
         {
-            // An existing parameter gets the rule added to its current set, which may be the set
-            // shared by AutomaticFillBasicComparisonMap.
+            // An existing parameter gets the rule added to its current set.
             if (BasicComparisonMap.ContainsKey(parameterTargeted))
             {
                 BasicComparisonMap[parameterTargeted].Add(comparisonRule);
