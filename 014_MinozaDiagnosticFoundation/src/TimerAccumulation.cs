@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace Minoza.DiagnosticFoundation
@@ -6,13 +7,13 @@ namespace Minoza.DiagnosticFoundation
     {
         /// <summary>
         /// Gives the nullable ratio a text form for XmlSerializer. Empty text means null, and
-        /// parsing uses the current culture.
+        /// formatting and parsing use the invariant culture.
         /// </summary>
         [XmlElement("ProcessRatio")]
         public string ProcessRatioAsText
         {
-            get { return ProcessRatio == null ? null : ProcessRatio.ToString(); }
-            set { ProcessRatio = string.IsNullOrEmpty(value) ? (double?)null : double.Parse(value); }
+            get { return ProcessRatio == null ? null : ProcessRatio.Value.ToString("R", CultureInfo.InvariantCulture); }
+            set { ProcessRatio = string.IsNullOrEmpty(value) ? (double?)null : double.Parse(value, CultureInfo.InvariantCulture); }
         }
 
         public TimerAccumulation()
