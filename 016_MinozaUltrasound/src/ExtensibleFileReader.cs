@@ -118,8 +118,8 @@ namespace Minoza.Ultrasound
 
         public IMemoryZone<CscanDescriptor> ReadCscanDescriptor(int contextGateId)
         {
-            // This always returns zone 0, whatever contextGateId is passed.
-            return _rawCycleData.Descriptor.CscanDescriptors.DiscreteMemoryZones[0];
+            // This returns the zone for the contextGateId passed.
+            return _rawCycleData.Descriptor.CscanDescriptors.DiscreteMemoryZones[contextGateId];
         }
 
         public IMemoryZone<float> ReadTfmData(int contextId)
