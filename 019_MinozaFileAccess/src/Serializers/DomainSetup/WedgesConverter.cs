@@ -96,7 +96,7 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                     {
                         positioningSetup = conventionalProbeAssemblySetup.ReceiverPositioningSetup;
                     }
-                    if (conventionalProbeAssemblySetup.ProbeReceiver != null)
+                    if (conventionalProbeAssemblySetup.ProbeReceiver?.Wedge != null)
                     {
                         wedgesList.Add(ConvertWedgeConventionalRound(conventionalProbeAssemblySetup.ProbeReceiver.Wedge, idWedge,
                             positioningSetup, conventionalProbeAssemblySetup.ProbeReceiver.ProbeConfigurationType));
