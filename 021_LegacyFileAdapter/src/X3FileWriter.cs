@@ -17,8 +17,8 @@ namespace LegacyFileAdapter
         {
             var scan = setup.Business.DataAreaSetup;
             // Scan points include both ends, e.g. start 0, end 10, resolution 0.5 gives 20 + 1 =
-            // 21 cells; the cast truncates.
-            var scanSize = (long)((scan.ScanEnd - scan.ScanStart)/scan.ScanResolution) + 1;
+            // 21 cells; the quotient is rounded before the cast.
+            var scanSize = (long)Math.Round((scan.ScanEnd - scan.ScanStart)/scan.ScanResolution) + 1;
 
             var deviceSetup = setup.Business.DeviceSetups[0];
             uint numberOfContexts = (uint)deviceSetup.ContextGroupSetups[0].ContextSetups.Count;
@@ -60,9 +60,9 @@ namespace LegacyFileAdapter
 
 
             
-            // The context count decides how each line is placed: two gives a 2D bin position, one
+            // The data dimension decides how each line is placed: two gives a 2D bin position, one
             // a 1D bin position, any other value appends in reading order.
-            long numberOfDimensions = numberOfContexts;
+            long numberOfDimensions = dimension;
             // A do-while always reads at least one line, even when the source is already at its
             // end.
             do
