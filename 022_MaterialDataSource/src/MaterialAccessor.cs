@@ -34,7 +34,7 @@ internal class MaterialAccessor : IMaterialSource
             // serializer expects a root array of Material.
             XmlSerializer serializer = new(_materials.Values.ToArray().GetType());
 
-            using FileStream stream = new(filePath, FileMode.Open);
+            using FileStream stream = new(filePath, FileMode.Open, FileAccess.Read);
             var materials = (Material[])serializer.Deserialize(stream);
             // Add throws on a duplicate or null Key, so a file with a repeated key fails the whole
             // construction.
