@@ -36,8 +36,8 @@ namespace Minoza.Model.Tool
             get => _converter.ConvertBack(_getValue());
             set
             {
-                // The write check allows a null isReadonly. IsReadOnly below calls the delegate
-                // without that check.
+                // The write check allows a null isReadonly. IsReadOnly below applies the same
+                // check.
                 if (_isReadonly != null && _isReadonly())
                 {
                     throw new InvalidOperationException("Cannot modify read-only value.");
@@ -52,7 +52,7 @@ namespace Minoza.Model.Tool
 
         public bool IsAvailable => !IsReadOnly;
 
-        public bool IsReadOnly => _isReadonly();
+        public bool IsReadOnly => _isReadonly != null && _isReadonly();
 
         public Color Color
         {
