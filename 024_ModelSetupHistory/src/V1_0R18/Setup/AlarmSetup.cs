@@ -93,8 +93,8 @@ namespace ModelSetupHistory.V1_0R18.Setup
                      IsEnabled.GetHashCode()) * 397 ^
                     IsBuzzerEnabled.GetHashCode()) * 397 ^
                    IsDigitalOutputEnabled.GetHashCode()) * 397 ^
-                  (SelectedGroupIDs != null ? SelectedGroupIDs.GetHashCode() : 0)) * 397 ^
-                 (AlarmConditions != null ? AlarmConditions.GetHashCode() : 0)) * 397 ^
+                  (SelectedGroupIDs != null ? SelectedGroupIDs.Distinct().Aggregate(0, (h, id) => h ^ id.GetHashCode()) : 0)) * 397 ^
+                 (AlarmConditions != null ? AlarmConditions.Count : 0)) * 397 ^
                 (int)Operator) * 397 ^
                CountToRaise) * 397 ^
               Delay.GetHashCode()) * 397 ^

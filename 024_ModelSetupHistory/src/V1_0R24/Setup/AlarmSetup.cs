@@ -153,7 +153,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
 
         public override int GetHashCode()
         {
-            return (((((((((int)ID * 397 ^ IsEnabled.GetHashCode()) * 397 ^ IsBuzzerEnabled.GetHashCode()) * 397 ^ IsDigitalOutputEnabled.GetHashCode()) * 397 ^ ((SelectedGroupIDs != null) ? SelectedGroupIDs.GetHashCode() : 0)) * 397 ^ ((AlarmConditions != null) ? AlarmConditions.GetHashCode() : 0)) * 397 ^ (int)Operator) * 397 ^ CountToRaise) * 397 ^ Delay.GetHashCode()) * 397 ^ HoldTime.GetHashCode();
+            return (((((((((int)ID * 397 ^ IsEnabled.GetHashCode()) * 397 ^ IsBuzzerEnabled.GetHashCode()) * 397 ^ IsDigitalOutputEnabled.GetHashCode()) * 397 ^ ((SelectedGroupIDs != null) ? SelectedGroupIDs.Distinct().Aggregate(0, (h, id) => h ^ id.GetHashCode()) : 0)) * 397 ^ ((AlarmConditions != null) ? AlarmConditions.Count : 0)) * 397 ^ (int)Operator) * 397 ^ CountToRaise) * 397 ^ Delay.GetHashCode()) * 397 ^ HoldTime.GetHashCode();
         }
 
         /// <summary>

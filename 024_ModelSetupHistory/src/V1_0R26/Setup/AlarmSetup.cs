@@ -77,8 +77,8 @@ namespace ModelSetupHistory.V1_0R26.Setup
                 hashCode = (hashCode * 397) ^ this.IsEnabled.GetHashCode();
                 hashCode = (hashCode * 397) ^ this.IsBuzzerEnabled.GetHashCode();
                 hashCode = (hashCode * 397) ^ this.IsDigitalOutputEnabled.GetHashCode();
-                hashCode = (hashCode * 397) ^ (this.SelectedGroupIDs != null ? this.SelectedGroupIDs.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (this.AlarmConditions != null ? this.AlarmConditions.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (this.SelectedGroupIDs != null ? this.SelectedGroupIDs.Distinct().Aggregate(0, (h, id) => h ^ id.GetHashCode()) : 0);
+                hashCode = (hashCode * 397) ^ (this.AlarmConditions != null ? this.AlarmConditions.Count : 0);
                 hashCode = (hashCode * 397) ^ (int)this.Operator;
                 hashCode = (hashCode * 397) ^ this.CountToRaise;
                 hashCode = (hashCode * 397) ^ this.Delay.GetHashCode();

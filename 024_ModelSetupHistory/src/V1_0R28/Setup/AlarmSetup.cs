@@ -68,7 +68,7 @@ namespace ModelSetupHistory.V1_0R28.Setup
                 // Unchecked lets the repeated 397 multiplications wrap instead of throwing in
                 // checked builds. The cast turns IDs above int.MaxValue negative, which affects
                 // only the hash.
-                return (((((((((((((int)ID * 397) ^ IsEnabled.GetHashCode()) * 397) ^ IsBuzzerEnabled.GetHashCode()) * 397) ^ IsDigitalOutputEnabled.GetHashCode()) * 397) ^ (SelectedGroupIDs != null ? SelectedGroupIDs.GetHashCode() : 0)) * 397 ^ (AlarmConditions != null ? AlarmConditions.GetHashCode() : 0)) * 397 ^ (int) Operator) * 397 ^ CountToRaise) * 397 ^ Delay.GetHashCode()) * 397 ^ HoldTime.GetHashCode();
+                return (((((((((((((int)ID * 397) ^ IsEnabled.GetHashCode()) * 397) ^ IsBuzzerEnabled.GetHashCode()) * 397) ^ IsDigitalOutputEnabled.GetHashCode()) * 397) ^ (SelectedGroupIDs != null ? SelectedGroupIDs.Distinct().Aggregate(0, (h, id) => h ^ id.GetHashCode()) : 0)) * 397 ^ (AlarmConditions != null ? AlarmConditions.Count : 0)) * 397 ^ (int) Operator) * 397 ^ CountToRaise) * 397 ^ Delay.GetHashCode()) * 397 ^ HoldTime.GetHashCode();
             }
         }
 

@@ -113,8 +113,8 @@ namespace ModelSetupHistory.V1_0R4.Setup
                 hashCode = (hashCode * 397) ^ IsEnabled.GetHashCode();
                 hashCode = (hashCode * 397) ^ IsBuzzerEnabled.GetHashCode();
                 hashCode = (hashCode * 397) ^ IsDigitalOutputEnabled.GetHashCode();
-                hashCode = (hashCode * 397) ^ (SelectedGroupIDs != null ? SelectedGroupIDs.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (AlarmConditions != null ? AlarmConditions.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (SelectedGroupIDs != null ? SelectedGroupIDs.Distinct().Aggregate(0, (h, id) => h ^ id.GetHashCode()) : 0);
+                hashCode = (hashCode * 397) ^ (AlarmConditions != null ? AlarmConditions.Count : 0);
                 // Uses the enum's numeric value, so renumbering BooleanOperator changes the hash.
                 hashCode = (hashCode * 397) ^ (int)Operator;
                 hashCode = (hashCode * 397) ^ CountToRaise;

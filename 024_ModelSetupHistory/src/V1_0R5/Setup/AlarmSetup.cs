@@ -88,10 +88,10 @@ namespace ModelSetupHistory.V1_0R5.Setup
                            ^ IsDigitalOutputEnabled.GetHashCode();
 
                 hashCode = (hashCode * 397)
-                           ^ (SelectedGroupIDs != null ? SelectedGroupIDs.GetHashCode() : 0);
+                           ^ (SelectedGroupIDs != null ? SelectedGroupIDs.Distinct().Aggregate(0, (h, id) => h ^ id.GetHashCode()) : 0);
 
                 hashCode = (hashCode * 397)
-                           ^ (AlarmConditions != null ? AlarmConditions.GetHashCode() : 0);
+                           ^ (AlarmConditions != null ? AlarmConditions.Count : 0);
 
                 hashCode = (hashCode * 397)
                            ^ (int)Operator;
