@@ -137,8 +137,8 @@ namespace ModelSetupHistory.V1_0R10.Setup
                 hashCode = (hashCode * 397) ^ IsEnabled.GetHashCode();
                 hashCode = (hashCode * 397) ^ IsBuzzerEnabled.GetHashCode();
                 hashCode = (hashCode * 397) ^ IsDigitalOutputEnabled.GetHashCode();
-                hashCode = (hashCode * 397) ^ (SelectedGroupIDs != null ? SelectedGroupIDs.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (AlarmConditions != null ? AlarmConditions.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (SelectedGroupIDs != null ? SelectedGroupIDs.Distinct().Aggregate(0, (h, id) => h ^ (int) id) : 0);
+                hashCode = (hashCode * 397) ^ (AlarmConditions != null ? AlarmConditions.Aggregate(0, (h, c) => (h * 397) ^ (c != null ? c.GetHashCode() : 0)) : 0);
                 // The enum contributes its underlying integer value.
                 hashCode = (hashCode * 397) ^ (int) Operator;
                 hashCode = (hashCode * 397) ^ CountToRaise;
