@@ -32,7 +32,7 @@ namespace ModelSetupHistory.V1_0R10.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
         }
 
         public ConventionalTechnologySetup Clone()

@@ -30,7 +30,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
 
       public override int GetHashCode()
       {
-         return base.GetHashCode();
+         return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
       }
 
       /// <summary>

@@ -31,7 +31,7 @@ namespace ModelSetupHistory.V1_0R26.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
         }
 
         public ConventionalTechnologySetup Clone()

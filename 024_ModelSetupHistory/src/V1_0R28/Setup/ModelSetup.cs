@@ -90,7 +90,7 @@ namespace ModelSetupHistory.V1_0R28.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
         }
 
         public ConventionalTechnologySetup Clone()

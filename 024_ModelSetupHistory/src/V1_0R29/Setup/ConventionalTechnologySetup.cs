@@ -30,7 +30,7 @@ namespace ModelSetupHistory.V1_0R29.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
         }
 
         public ConventionalTechnologySetup Clone()

@@ -17,7 +17,7 @@ namespace ModelSetupHistory.V1_0R30.Setup
 
         public override bool Equals(object other) => Equals(other as ConventionalTechnologySetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
 
         /// <summary>
         /// The connector setup is cloned rather than shared. This throws if the field has been set

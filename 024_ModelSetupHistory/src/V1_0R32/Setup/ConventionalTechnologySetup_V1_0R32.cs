@@ -35,7 +35,7 @@ namespace ModelSetupHistory.V1_0R32.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
         }
 
         /// <summary>

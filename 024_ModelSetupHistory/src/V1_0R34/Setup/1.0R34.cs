@@ -121,7 +121,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
 			return object.Equals(SingleElementConnectorSetup, other.SingleElementConnectorSetup);
 		}
 		public override bool Equals(object other) { return Equals(other as ModelSetupHistory.V1_0R34.Setup.ConventionalTechnologySetup); }
-		public override int GetHashCode() { return base.GetHashCode(); }
+		public override int GetHashCode() { return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0; }
 		public ModelSetupHistory.V1_0R34.Setup.ConventionalTechnologySetup Clone()
 		{
 			return new ModelSetupHistory.V1_0R34.Setup.ConventionalTechnologySetup
