@@ -421,7 +421,7 @@ namespace ModelSetupHistory.V1_0R0.Setup
 		// ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (EnableTouchscreen.GetHashCode() * 397) ^ Brightness;
 		}
 
 		#endregion IEquatable implementation

@@ -66,7 +66,7 @@ namespace ModelSetupHistory.V1_0R1.Setup
         /// <filterpriority>2</filterpriority>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (EnableTouchscreen.GetHashCode() * 397) ^ Brightness;
         }
 
         #endregion

@@ -43,7 +43,7 @@ namespace ModelSetupHistory.V1_0R10.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((Brightness * 397) ^ EnableTouchscreen.GetHashCode());
         }
 
         public DeviceSetup Clone()

@@ -455,7 +455,7 @@ namespace ModelSetupHistory.V1_0R11.Setup
 				   && Brightness == other.Brightness;
 		}
 		public override bool Equals(object other) { return this.Equals(other as DeviceSetup); }
-		public override int GetHashCode() { return base.GetHashCode(); }
+		public override int GetHashCode() { return (EnableTouchscreen.GetHashCode() * 397) ^ Brightness; }
 		#endregion IEquatable<DeviceSetup>
 
 		public DeviceSetup Clone()

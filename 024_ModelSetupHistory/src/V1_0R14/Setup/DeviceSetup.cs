@@ -37,7 +37,7 @@ namespace ModelSetupHistory.V1_0R14.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (EnableTouchscreen.GetHashCode() * 397) ^ Brightness;
         }
 
         public DeviceSetup Clone()

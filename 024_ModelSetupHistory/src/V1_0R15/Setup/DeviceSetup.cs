@@ -43,7 +43,7 @@ namespace ModelSetupHistory.V1_0R15.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (EnableTouchscreen.GetHashCode() * 397) ^ Brightness;
         }
 
         #endregion

@@ -25,7 +25,7 @@ namespace ModelSetupHistory.V1_0R17.Setup {
 
         public override bool Equals(object other) => Equals(other as DeviceSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => (EnableTouchscreen.GetHashCode() * 397) ^ Brightness;
 
         ///<summary>Clone device setup</summary>
         public DeviceSetup Clone()

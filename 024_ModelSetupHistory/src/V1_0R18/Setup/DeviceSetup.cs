@@ -34,7 +34,7 @@ namespace ModelSetupHistory.V1_0R18.Setup
 
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return (EnableTouchscreen.GetHashCode() * 397) ^ Brightness;
     }
 
     #region Clone

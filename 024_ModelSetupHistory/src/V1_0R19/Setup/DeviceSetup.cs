@@ -27,7 +27,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
 
         public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (EnableTouchscreen.GetHashCode() * 397) ^ Brightness;
 		}
 
         public DeviceSetup Clone()

@@ -48,7 +48,7 @@ namespace ModelSetupHistory.V1_0R2.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (EnableTouchscreen.GetHashCode() * 397) ^ Brightness;
         }
 
         /// <summary>

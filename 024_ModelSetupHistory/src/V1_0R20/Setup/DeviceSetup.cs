@@ -32,7 +32,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (EnableTouchscreen.GetHashCode() * 397) ^ Brightness;
         }
 
         /// <summary>

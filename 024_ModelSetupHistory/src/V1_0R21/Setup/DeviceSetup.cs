@@ -35,7 +35,7 @@ namespace ModelSetupHistory.V1_0R21.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (EnableTouchscreen.GetHashCode() * 397) ^ Brightness;
         }
 
         public DeviceSetup Clone()

@@ -62,7 +62,7 @@ namespace ModelSetupHistory.V1_0R4.Setup
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (EnableTouchscreen.GetHashCode() * 397) ^ Brightness;
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace ModelSetupHistory.V1_0R8.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (EnableTouchscreen.GetHashCode() * 397) ^ Brightness;
         }
 
         /// <summary>
