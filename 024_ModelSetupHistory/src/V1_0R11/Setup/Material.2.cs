@@ -48,14 +48,15 @@ namespace ModelSetupHistory.V1_0R11.Setup
 
 		#region IEquatable
 		/// <summary>
-		/// Probe assemblies must match element by element in order. ProbeAssembliesSetup must be
-		/// non-null on this instance.
+		/// Probe assemblies must match element by element in order. A null list equals only a null
+		/// list.
 		/// </summary>
 		public bool Equals(MultiElementConnectorSetup other)
 		{
 			if (other == null) { return false; }
 			if (ReferenceEquals(this, other)) { return true; }
 
+			if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null) { return ProbeAssembliesSetup == other.ProbeAssembliesSetup; }
 			return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
 		}
 		public override bool Equals(object other) { return this.Equals(other as MultiElementConnectorSetup); }
