@@ -29,7 +29,7 @@ namespace ModelSetupHistory.V1_0R10.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Positions.Count;
         }
 
         public GroupPositionSetup Clone()

@@ -70,9 +70,9 @@ namespace ModelSetupHistory.V1_0R11.Setup
 		public List<PositionSetup> Positions = new List<PositionSetup>();
 
 		#region IEquatable<GroupPositionSetup>
-		public bool Equals(GroupPositionSetup other) { return Positions.SequenceEqual(other.Positions); }
+		public bool Equals(GroupPositionSetup other) { return other != null && Positions.SequenceEqual(other.Positions); }
 		public override bool Equals(object other) { return this.Equals(other as GroupPositionSetup); }
-		public override int GetHashCode() { return base.GetHashCode(); }
+		public override int GetHashCode() { return Positions.Count.GetHashCode(); }
 		#endregion IEquatable<GroupPositionSetup>
 
 		/// <summary>

@@ -26,7 +26,7 @@ namespace ModelSetupHistory.V1_0R12.Setup
         public override int GetHashCode()
         {
             // ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
-            return base.GetHashCode();
+            return Positions.Count;
         }
 
         /// <summary>

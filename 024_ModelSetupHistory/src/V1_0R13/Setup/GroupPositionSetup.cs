@@ -33,7 +33,7 @@ namespace ModelSetupHistory.V1_0R13.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Positions.Count;
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace ModelSetupHistory.V1_0R14.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Positions.Count;
         }
 
         #endregion

@@ -31,7 +31,7 @@ namespace ModelSetupHistory.V1_0R16.Setup
         {
             unchecked
             {
-                return base.GetHashCode();
+                return Positions.Count;
             }
         }
 

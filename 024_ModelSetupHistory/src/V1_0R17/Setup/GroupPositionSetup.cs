@@ -15,7 +15,7 @@ namespace ModelSetupHistory.V1_0R17.Setup {
 
         public override bool Equals(object other) => Equals(other as GroupPositionSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => Positions.Count;
 
         ///<summary>Clone group position setup</summary>
         public GroupPositionSetup Clone() {

@@ -26,7 +26,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
 
         public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Positions.Count;
 		}
 
 		/// <summary>

@@ -30,7 +30,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Positions.Count;
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace ModelSetupHistory.V1_0R21.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Positions.Count;
         }
 
         public GroupPositionSetup Clone()

@@ -234,7 +234,7 @@ namespace ModelSetupHistory.V1_0R22.Setup
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Positions.Count;
 		}
 
 		public GroupPositionSetup Clone()

@@ -31,7 +31,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Positions.Count;
         }
 
         public GroupPositionSetup Clone()

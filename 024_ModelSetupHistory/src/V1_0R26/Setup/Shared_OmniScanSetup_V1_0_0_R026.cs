@@ -634,7 +634,7 @@ namespace ModelSetupHistory.V1_0R26.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Positions.Count;
         }
 
         public GroupPositionSetup Clone()

@@ -23,7 +23,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Positions.Count;
         }
 
         //There was inconsistent use of cloning data for group create / modified by groupID a unique clone of data was being required in each view subscription

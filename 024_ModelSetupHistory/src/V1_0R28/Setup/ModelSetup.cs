@@ -605,7 +605,7 @@ namespace ModelSetupHistory.V1_0R28.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Positions.Count;
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace ModelSetupHistory.V1_0R29.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Positions.Count;
         }
 
         public GroupPositionSetup Clone()

@@ -16,7 +16,7 @@ namespace ModelSetupHistory.V1_0R30.Setup
 
         public override bool Equals(object other) => Equals(other as GroupPositionSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => Positions.Count;
 
         /// <summary>
         /// Each position is cloned, so the copy owns its own PositionSetup objects.

@@ -45,7 +45,7 @@ namespace ModelSetupHistory.V1_0R31.Setup
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Positions.Count;
 		}
 
 		/// <summary>

@@ -26,7 +26,7 @@ namespace ModelSetupHistory.V1_0R32.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Positions.Count;
         }
 
         /// <summary>

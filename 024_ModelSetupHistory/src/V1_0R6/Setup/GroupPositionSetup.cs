@@ -31,7 +31,7 @@ namespace ModelSetupHistory.V1_0R6.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Positions.Count;
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace ModelSetupHistory.V1_0R8.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Positions.Count;
         }
 
         public GroupPositionSetup Clone()

@@ -24,7 +24,7 @@ namespace ModelSetupHistory.V1_0R9.Setup
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Positions.Count;
 		}
 
 		/// <summary>

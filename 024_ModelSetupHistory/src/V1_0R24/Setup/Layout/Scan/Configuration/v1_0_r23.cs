@@ -870,7 +870,7 @@ namespace ModelSetupHistory.V1_0R23.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Positions.Count;
         }
 
         public GroupPositionSetup Clone()
