@@ -957,7 +957,7 @@ namespace ModelSetupHistory.V1_0R0.Setup
 		// ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return MainColors.Count * 397 ^ SpecialColors.Count;
 		}
 
 		#endregion IEquatable implementation

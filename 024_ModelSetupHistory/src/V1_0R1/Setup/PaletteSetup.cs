@@ -64,7 +64,7 @@ namespace ModelSetupHistory.V1_0R1.Setup
         /// <filterpriority>2</filterpriority>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return MainColors.Count * 397 ^ SpecialColors.Count;
         }
 
         #endregion

@@ -47,7 +47,7 @@ namespace ModelSetupHistory.V1_0R10.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return MainColors.Count * 397 ^ SpecialColors.Count;
         }
 
         public PaletteSetup Clone()

@@ -26,7 +26,7 @@ namespace ModelSetupHistory.V1_0R11.Setup
 				   && SpecialColors.SequenceEqual(other.SpecialColors);
 		}
 		public override bool Equals(object other) { return this.Equals(other as PaletteSetup); }
-		public override int GetHashCode() { return base.GetHashCode(); }
+		public override int GetHashCode() { return MainColors.Count * 397 ^ SpecialColors.Count; }
 		#endregion IEquatable
 
 		/// <summary>

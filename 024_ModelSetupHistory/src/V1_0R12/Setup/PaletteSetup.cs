@@ -39,7 +39,7 @@ namespace ModelSetupHistory.V1_0R12.Setup
         public override int GetHashCode()
         {
             // ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
-            return base.GetHashCode();
+            return MainColors.Count * 397 ^ SpecialColors.Count;
         }
 
         /// <summary>

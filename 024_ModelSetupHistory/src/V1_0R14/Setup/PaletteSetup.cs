@@ -34,7 +34,7 @@ namespace ModelSetupHistory.V1_0R14.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return MainColors.Count * 397 ^ SpecialColors.Count;
         }
 
         public PaletteSetup Clone()

@@ -29,7 +29,7 @@ namespace ModelSetupHistory.V1_0R17.Setup {
 
         public override bool Equals(object other) => Equals(other as PaletteSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => MainColors.Count * 397 ^ SpecialColors.Count;
 
         ///<summary>Clone palette setup</summary>
         public PaletteSetup Clone() => new PaletteSetup {MainColors = new List<string>(MainColors),

@@ -38,7 +38,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return MainColors.Count * 397 ^ SpecialColors.Count;
         }
         #endregion
 

@@ -1116,7 +1116,7 @@ namespace ModelSetupHistory.V1_0R26.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return MainColors.Count * 397 ^ SpecialColors.Count;
         }
 
         public PaletteSetup Clone()

@@ -30,7 +30,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return MainColors.Count * 397 ^ SpecialColors.Count;
         }
 
         public PaletteSetup Clone()

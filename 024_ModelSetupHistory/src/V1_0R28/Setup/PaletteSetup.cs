@@ -40,7 +40,7 @@ namespace ModelSetupHistory.V1_0R28.Setup
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return MainColors.Count * 397 ^ SpecialColors.Count;
         }
 
         /// <summary>

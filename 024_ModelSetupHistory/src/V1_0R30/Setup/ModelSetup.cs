@@ -257,7 +257,7 @@ namespace ModelSetupHistory.V1_0R30.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return MainColors.Count * 397 ^ SpecialColors.Count;
         }
 
         public PaletteSetup Clone()

@@ -35,7 +35,7 @@ namespace ModelSetupHistory.V1_0R4.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return MainColors.Count * 397 ^ SpecialColors.Count;
         }
 
         public PaletteSetup Clone()
