@@ -89,7 +89,7 @@ namespace ModelSetupHistory.V1_0R5.Setup
                 Ascan = Ascan.Clone(),
                 SoftwareInformation = SoftwareInformation.Clone(),
                 HardwareInformation = HardwareInformation.Clone(),
-                GroupSetups = GroupSetups,
+                GroupSetups = GroupSetups.Clone(),
                 Alarms = Alarms.ConvertAll(item => item.Clone()),
                 DigitalInputs = DigitalInputs.ConvertAll(item => item.Clone()),
                 Specimen = Specimen.Clone(),

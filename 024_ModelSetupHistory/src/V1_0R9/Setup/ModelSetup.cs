@@ -98,7 +98,7 @@ namespace ModelSetupHistory.V1_0R9.Setup
 				Ascan = Ascan.Clone(),
 				SoftwareInformation = SoftwareInformation.Clone(),
 				HardwareInformation = HardwareInformation.Clone(),
-				GroupSetups = GroupSetups,
+				GroupSetups = GroupSetups.Clone(),
 				Alarms = (from item in Alarms
 					select item.Clone()).ToList(),
 				DigitalInputs = (from item in DigitalInputs
