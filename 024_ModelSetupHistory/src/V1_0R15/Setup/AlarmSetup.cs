@@ -137,8 +137,8 @@ namespace ModelSetupHistory.V1_0R15.Setup
                 hashCode = (hashCode * 397) ^ IsEnabled.GetHashCode();
                 hashCode = (hashCode * 397) ^ IsBuzzerEnabled.GetHashCode();
                 hashCode = (hashCode * 397) ^ IsDigitalOutputEnabled.GetHashCode();
-                hashCode = (hashCode * 397) ^ (SelectedGroupIDs != null ? SelectedGroupIDs.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ (AlarmConditions != null ? AlarmConditions.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (SelectedGroupIDs != null ? SelectedGroupIDs.Distinct().Aggregate(0, (h, id) => h ^ id.GetHashCode()) : 0);
+                hashCode = (hashCode * 397) ^ (AlarmConditions != null ? AlarmConditions.Aggregate(0, (h, item) => (h * 397) ^ (item != null ? item.GetHashCode() : 0)) : 0);
                 hashCode = (hashCode * 397) ^ (int)Operator;
                 hashCode = (hashCode * 397) ^ CountToRaise.GetHashCode();
                 hashCode = (hashCode * 397) ^ Delay.GetHashCode();
