@@ -90,8 +90,8 @@ namespace ModelSetupHistory.V1_0R16.Setup
                 result = (result * 397) ^ IsEnabled.GetHashCode();
                 result = (result * 397) ^ IsBuzzerEnabled.GetHashCode();
                 result = (result * 397) ^ IsDigitalOutputEnabled.GetHashCode();
-                result = (result * 397) ^ (SelectedGroupIDs != null ? SelectedGroupIDs.GetHashCode() : 0);
-                result = (result * 397) ^ (AlarmConditions != null ? AlarmConditions.GetHashCode() : 0);
+                result = (result * 397) ^ (SelectedGroupIDs != null ? SelectedGroupIDs.Distinct().Aggregate(0, (h, id) => h ^ id.GetHashCode()) : 0);
+                result = (result * 397) ^ (AlarmConditions != null ? AlarmConditions.Count : 0);
                 result = (result * 397) ^ (int)Operator;
                 result = (result * 397) ^ CountToRaise;
                 result = (result * 397) ^ Delay.GetHashCode();
