@@ -37,7 +37,7 @@ namespace ModelSetupHistory.V1_0R16.Setup
         {
             unchecked
             {
-                return base.GetHashCode();
+                return (EnableTouchscreen.GetHashCode() * 397) ^ Brightness.GetHashCode();
             }
         }
 
