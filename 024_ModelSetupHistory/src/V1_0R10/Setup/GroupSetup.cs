@@ -152,7 +152,7 @@ namespace ModelSetupHistory.V1_0R10.Setup
                 ReadingSetup = ReadingSetup,
                 ThicknessSettings = ThicknessSettings,
                 CScanSources = cscanSources,
-                GroupPositions = GroupPositions,
+                GroupPositions = GroupPositions.Clone(),
                 CurrentContextID = CurrentContextID
             };
         }

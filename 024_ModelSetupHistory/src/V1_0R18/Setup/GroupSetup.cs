@@ -94,7 +94,7 @@ namespace ModelSetupHistory.V1_0R18.Setup
                 ReadingSetup = ReadingSetup,
                 ThicknessSettings = ThicknessSettings,
                 CScanSources = csCopy,
-                GroupPositions = GroupPositions,
+                GroupPositions = GroupPositions.Clone(),
                 CurrentContextID = CurrentContextID,
                 FormationSetup = FormationSetup.Clone(),
                 PaletteZoomSetups = pzCopy,

@@ -96,7 +96,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
 				ReadingSetup = this.ReadingSetup,
 				ThicknessSettings = ThicknessSettings,
 				CScanSources = cScanSources,
-				GroupPositions = GroupPositions,
+				GroupPositions = GroupPositions.Clone(),
 				CurrentContextID = CurrentContextID,
 				FormationSetup = this.FormationSetup.Clone(),
 				PaletteZoomSetups = paletteZoomSetups

@@ -95,7 +95,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
                 ReadingSetup = ReadingSetup,
                 ThicknessSettings = ThicknessSettings,
                 CScanSources = sources,
-                GroupPositions = GroupPositions,
+                GroupPositions = GroupPositions.Clone(),
                 CurrentContextID = CurrentContextID,
                 FormationSetup = FormationSetup.Clone(),
                 PaletteZoomSetups = paletteZooms

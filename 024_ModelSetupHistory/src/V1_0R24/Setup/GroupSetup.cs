@@ -93,7 +93,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
                 ReadingSetup = ReadingSetup,
                 ThicknessSettings = ThicknessSettings,
                 CScanSources = listCscanSetup,
-                GroupPositions = GroupPositions,
+                GroupPositions = GroupPositions.Clone(),
                 CurrentContextID = CurrentContextID,
                 FormationSetup = FormationSetup.Clone(),
                 PaletteZoomSetups = listPaletteZoomSetup

@@ -99,7 +99,7 @@ namespace ModelSetupHistory.V1_0R7.Setup
                 ReadingSetup = ReadingSetup,
                 ThicknessSettings = ThicknessSettings,
                 CScanSources = cloned,
-                GroupPositions = GroupPositions,
+                GroupPositions = GroupPositions.Clone(),
                 CurrentContextID = CurrentContextID
             };
         }

@@ -94,7 +94,7 @@ namespace ModelSetupHistory.V1_0R9.Setup
 				ReadingSetup = ReadingSetup,
 				ThicknessSettings = ThicknessSettings,
 				CScanSources = list,
-				GroupPositions = GroupPositions,
+				GroupPositions = GroupPositions?.Clone(),
 				CurrentContextID = CurrentContextID
 			};
 		}
