@@ -88,7 +88,7 @@ namespace ModelSetupHistory.V1_0R18.Setup
                 Ascan = Ascan.Clone(),
                 SoftwareInformation = SoftwareInformation.Clone(),
                 HardwareInformation = HardwareInformation.Clone(),
-                GroupSetups = GroupSetups,
+                GroupSetups = GroupSetups.Clone(),
                 Alarms = Alarms.Select(item => item.Clone()).ToList(),
                 DigitalInputs = DigitalInputs.Select(item => item.Clone()).ToList(),
                 Specimen = Specimen.Clone(),
