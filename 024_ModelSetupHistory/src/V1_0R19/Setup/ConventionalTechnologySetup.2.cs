@@ -52,8 +52,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
         /// <returns>Cloned copy.</returns>
         public PhasedArrayTechnologySetup Clone()
         {
-            // Both connector setups must be non-null, and each must have its ProbeAssembliesSetup
-            // list set.
+            // Both connector setups must be non-null.
             return new PhasedArrayTechnologySetup
             {
                 SingleElementConnectorSetup = SingleElementConnectorSetup.Clone(),
@@ -68,8 +67,8 @@ namespace ModelSetupHistory.V1_0R19.Setup
         #region Fields
 
         /// <summary>
-        /// This has no initializer, so it is null until assigned or deserialized. Clone
-        /// dereferences it.
+        /// This has no initializer, so it is null until assigned or deserialized. Clone copies a
+        /// null list as null.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -113,7 +112,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
         {
             return new SingleElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup == null ? null : ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
             };
         }
     }
@@ -123,8 +122,8 @@ namespace ModelSetupHistory.V1_0R19.Setup
         #region Fields
 
         /// <summary>
-        /// As on the single-element connector, this is null by default, yet Equals and Clone need
-        /// it.
+        /// As on the single-element connector, this is null by default, which Equals and Clone
+        /// accept.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -139,6 +138,11 @@ namespace ModelSetupHistory.V1_0R19.Setup
             if (ReferenceEquals(this, other))
             {
                 return true;
+            }
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
             // Order-sensitive, compared position by position.
@@ -163,7 +167,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
         {
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup == null ? null : ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
             };
         }
     }
