@@ -19,8 +19,9 @@ namespace ModelSetupHistory.V1_0R19.Setup
 
         public bool Equals(PositionSetup other)
         {
-            // Value uses exact double comparison with no tolerance. other must be non-null.
-            return Value == other.Value &&
+            // Value uses exact double comparison with no tolerance. A null other is never equal.
+            return other != null &&
+                Value == other.Value &&
                 Type == other.Type &&
                 ReferenceAxisType == other.ReferenceAxisType;
         }

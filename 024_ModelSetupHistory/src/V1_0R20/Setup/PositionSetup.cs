@@ -19,8 +19,8 @@ namespace ModelSetupHistory.V1_0R20.Setup
 
         public bool Equals(PositionSetup other)
         {
-            // Value uses exact double comparison with no tolerance. other must be non-null.
-            return Value == other.Value &&
+            // Value uses exact double comparison with no tolerance. A null other compares unequal.
+            return other != null && Value == other.Value &&
                 Type == other.Type &&
                 ReferenceAxisType == other.ReferenceAxisType;
         }

@@ -13,7 +13,7 @@ namespace ModelSetupHistory.V1_0R21.Setup
         {
             // Exact == comparison. A NaN Value never matches, not even on the same instance, since
             // there is no reference shortcut.
-            return Value == other.Value
+            return other != null && Value == other.Value
                    && Type == other.Type
                    && ReferenceAxisType == other.ReferenceAxisType;
         }

@@ -845,7 +845,7 @@ namespace ModelSetupHistory.V1_0R22.Setup
 		public bool Equals(PositionSetup other)
 		{
 			// Value is compared exactly, so a NaN Value never equals anything, itself included.
-			return Value == other.Value &&
+			return other != null && Value == other.Value &&
 				   Type == other.Type &&
 				   ReferenceAxisType == other.ReferenceAxisType;
 		}

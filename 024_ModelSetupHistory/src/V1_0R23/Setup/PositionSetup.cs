@@ -16,7 +16,7 @@ namespace ModelSetupHistory.V1_0R23.Setup
         {
             // Value is compared exactly, not within a tolerance. 1.0 and 1.0000000001 differ, and
             // NaN never equals itself.
-            return Value == other.Value &&
+            return other != null && Value == other.Value &&
                 Type == other.Type &&
                 ReferenceAxisType == other.ReferenceAxisType;
         }

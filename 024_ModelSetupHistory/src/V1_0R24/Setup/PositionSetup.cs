@@ -15,7 +15,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
         {
             // Value uses exact double comparison, so positions that differ only by rounding are
             // unequal.
-            return Value == other.Value && Type == other.Type && ReferenceAxisType == other.ReferenceAxisType;
+            return other != null && Value == other.Value && Type == other.Type && ReferenceAxisType == other.ReferenceAxisType;
         }
 
         public override bool Equals(object other)

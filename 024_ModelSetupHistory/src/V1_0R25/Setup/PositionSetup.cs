@@ -17,7 +17,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
         {
             // Value uses exact ==, so positions differing by any rounding are unequal, and a NaN
             // value never equals itself.
-            return Value == other.Value &&
+            return other != null && Value == other.Value &&
                    Type == other.Type &&
                    ReferenceAxisType == other.ReferenceAxisType;
         }

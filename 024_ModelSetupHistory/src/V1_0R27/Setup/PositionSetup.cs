@@ -18,7 +18,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
         {
             // Value goes through Comparison.AreApproximatelyEqual rather than ==. Type and
             // ReferenceAxisType must match exactly.
-            return Comparison.AreApproximatelyEqual(Value, other.Value)
+            return other != null && Comparison.AreApproximatelyEqual(Value, other.Value)
                 && Type == other.Type
                 && ReferenceAxisType == other.ReferenceAxisType
                 ;

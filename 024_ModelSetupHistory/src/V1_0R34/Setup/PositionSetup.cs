@@ -12,8 +12,8 @@ namespace ModelSetupHistory.V1_0R34.Setup
     {
         public bool Equals(PositionSetup other)
         {
-            // other must be non-null here, because it is dereferenced with no check.
-            return Comparison.AreApproximatelyEqual(Value, other.Value) && Type == other.Type && ReferenceAxisType == other.ReferenceAxisType;
+            // A null other is never equal.
+            return other != null && Comparison.AreApproximatelyEqual(Value, other.Value) && Type == other.Type && ReferenceAxisType == other.ReferenceAxisType;
         }
 
         public override bool Equals(object other)

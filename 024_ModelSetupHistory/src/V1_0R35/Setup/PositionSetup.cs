@@ -18,7 +18,7 @@ namespace ModelSetupHistory.V1_0R35.Setup
         /// </summary>
         public bool Equals(PositionSetup other)
         {
-            return Comparison.AreApproximatelyEqual(Value, other.Value)
+            return other != null && Comparison.AreApproximatelyEqual(Value, other.Value)
                 && Type == other.Type
                 && ReferenceAxisType == other.ReferenceAxisType;
         }
