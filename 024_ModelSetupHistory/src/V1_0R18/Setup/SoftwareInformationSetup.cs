@@ -22,8 +22,8 @@ namespace ModelSetupHistory.V1_0R18.Setup
         public bool Equals(SoftwareInformationSetup other)
         {
             // All six fields must match, so a setup saved by another build of the same application
-            // compares unequal. other must be non-null.
-            return  
+            // compares unequal. A null other compares unequal.
+            return other != null &&  
                 ApplicationId == other.ApplicationId &&
                 ApplicationName == other.ApplicationName &&
                 MajorVersion == other.MajorVersion &&

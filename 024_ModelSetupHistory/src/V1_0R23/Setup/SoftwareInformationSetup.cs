@@ -23,7 +23,7 @@ namespace ModelSetupHistory.V1_0R23.Setup
         {
             // Every field takes part. ApplicationName is compared ordinally, so names that differ
             // only in case are different.
-            return ApplicationId == other.ApplicationId &&
+            return other != null && ApplicationId == other.ApplicationId &&
                 ApplicationName == other.ApplicationName &&
                 MajorVersion == other.MajorVersion &&
                 MinorVersion == other.MinorVersion &&

@@ -16,7 +16,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
 
         public bool Equals(SoftwareInformationSetup other)
         {
-            return ApplicationId == other.ApplicationId && ApplicationName == other.ApplicationName &&
+            return other != null && ApplicationId == other.ApplicationId && ApplicationName == other.ApplicationName &&
                    MajorVersion == other.MajorVersion && MinorVersion == other.MinorVersion &&
                    RevisionVersion == other.RevisionVersion && BuildVersion == other.BuildVersion;
         }

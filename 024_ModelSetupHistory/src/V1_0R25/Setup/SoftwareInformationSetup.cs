@@ -21,7 +21,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
         {
             // Every field counts, so setups from different builds of the same application are
             // unequal; the string compare is ordinal and case-sensitive.
-            return ApplicationId == other.ApplicationId &&
+            return other != null && ApplicationId == other.ApplicationId &&
                    ApplicationName == other.ApplicationName &&
                    MajorVersion == other.MajorVersion &&
                    MinorVersion == other.MinorVersion &&

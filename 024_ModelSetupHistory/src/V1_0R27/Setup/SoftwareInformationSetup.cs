@@ -22,7 +22,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
         {
             // All six fields must match. The name is compared ordinally and case-sensitively, so a
             // name that differs only in case makes the setups unequal.
-            return this.ApplicationId == other.ApplicationId
+            return other != null && this.ApplicationId == other.ApplicationId
                 && this.ApplicationName == other.ApplicationName
                 && this.MajorVersion == other.MajorVersion
                 && this.MinorVersion == other.MinorVersion

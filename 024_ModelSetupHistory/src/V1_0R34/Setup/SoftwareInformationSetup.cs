@@ -20,7 +20,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
         {
             // All seven fields must match, including FullSoftwareVersion, so builds with the same
             // numbers but a different full version string compare unequal.
-            return ApplicationId == other.ApplicationId && ApplicationName == other.ApplicationName && MajorVersion == other.MajorVersion && MinorVersion == other.MinorVersion && RevisionVersion == other.RevisionVersion &&
+            return other != null && ApplicationId == other.ApplicationId && ApplicationName == other.ApplicationName && MajorVersion == other.MajorVersion && MinorVersion == other.MinorVersion && RevisionVersion == other.RevisionVersion &&
                    BuildVersion == other.BuildVersion && FullSoftwareVersion == other.FullSoftwareVersion ;
         }
 

@@ -30,7 +30,7 @@ namespace ModelSetupHistory.V1_0R35.Setup
         /// </summary>
         public bool Equals(SoftwareInformationSetup other)
         {
-            return ApplicationId == other.ApplicationId
+            return other != null && ApplicationId == other.ApplicationId
                 && ApplicationName == other.ApplicationName
                 && MajorVersion == other.MajorVersion
                 && MinorVersion == other.MinorVersion
