@@ -121,7 +121,7 @@ namespace ModelSetupHistory.V1_0R2.Setup
         /// Returns the hash code for this instance.
         /// </summary>
         public override int GetHashCode() =>
-            ((((((((((int)ID * 397) ^ IsEnabled.GetHashCode()) * 397 ^ IsBuzzerEnabled.GetHashCode()) * 397 ^ IsDigitalOutputEnabled.GetHashCode()) * 397 ^ (SelectedGroupIDs != null ? SelectedGroupIDs.GetHashCode() : 0)) * 397 ^ (AlarmConditions != null ? AlarmConditions.GetHashCode() : 0)) * 397 ^ (int)Operator) * 397 ^ CountToRaise) * 397 ^ Delay.GetHashCode()) * 397 ^ HoldTime.GetHashCode();
+            ((((((((((int)ID * 397) ^ IsEnabled.GetHashCode()) * 397 ^ IsBuzzerEnabled.GetHashCode()) * 397 ^ IsDigitalOutputEnabled.GetHashCode()) * 397 ^ (SelectedGroupIDs != null ? SelectedGroupIDs.Distinct().Aggregate(0, (hash, id) => hash ^ id.GetHashCode()) : 0)) * 397 ^ (AlarmConditions != null ? AlarmConditions.Count : 0)) * 397 ^ (int)Operator) * 397 ^ CountToRaise) * 397 ^ Delay.GetHashCode()) * 397 ^ HoldTime.GetHashCode();
 
         /// <summary>
         /// Creates a copy of alarm setup.
