@@ -632,6 +632,7 @@ namespace ModelSetupHistory.V1_0R0.Setup
 					&& DataSource == other.DataSource
 					&& EnableReferenceDb == other.EnableReferenceDb
 					&& GatesByContext == other.GatesByContext
+					&& CurrentGateID == other.CurrentGateID
 					&& ReadingSetup.Equals(other.ReadingSetup)
 					&& ThicknessSettings.Equals(other.ThicknessSettings);
 		}
