@@ -92,14 +92,14 @@ namespace ModelSetupHistory.V1_0R11.Setup
 				Ascan = this.Ascan.Clone(),
 				SoftwareInformation = this.SoftwareInformation.Clone(),
 				HardwareInformation = this.HardwareInformation.Clone(),
-				GroupSetups = this.GroupSetups,
+				GroupSetups = this.GroupSetups.Clone(),
 				Alarms = this.Alarms.Select(item => item.Clone()).ToList(),
 				DigitalInputs = this.DigitalInputs.Select(item => item.Clone()).ToList(),
 				Specimen = this.Specimen.Clone(),
 				ConventionalTechnologySetup = this.ConventionalTechnologySetup.Clone(),
 				PhasedArrayTechnologySetup = this.PhasedArrayTechnologySetup.Clone(),
 				SaveFileName = this.SaveFileName,
-				CreationVersion = this.CreationVersion.Clone(),
+				CreationVersion = this.CreationVersion == null ? null : this.CreationVersion.Clone(),
 				Version = this.Version == null ? null : this.Version.Clone()
 			};
 
@@ -641,6 +641,7 @@ namespace ModelSetupHistory.V1_0R11.Setup
 				&& TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext
 				&& DataSource == other.DataSource
 				&& GatesByContext == other.GatesByContext
+				&& CurrentGateID == other.CurrentGateID
 				&& ReadingSetup.Equals(other.ReadingSetup)
 				&& ThicknessSettings.Equals(other.ThicknessSettings)
 				&& CScanSources.SequenceEqual(other.CScanSources)
