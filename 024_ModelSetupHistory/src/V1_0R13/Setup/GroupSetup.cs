@@ -53,6 +53,7 @@ namespace ModelSetupHistory.V1_0R13.Setup
                 TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
                 DataSource == other.DataSource &&
                 GatesByContext == other.GatesByContext &&
+                CurrentGateID == other.CurrentGateID &&
                 ReadingSetup.Equals(other.ReadingSetup) &&
                 ThicknessSettings.Equals(other.ThicknessSettings) &&
                 CScanSources.SequenceEqual(other.CScanSources) &&

@@ -96,6 +96,7 @@ namespace ModelSetupHistory.V1_0R15.Setup
                    TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
                    DataSource == other.DataSource &&
                    GatesByContext == other.GatesByContext &&
+                   CurrentGateID == other.CurrentGateID &&
                    ReadingSetup.Equals(other.ReadingSetup) &&
                    ThicknessSettings.Equals(other.ThicknessSettings) &&
                    CScanSources.SequenceEqual(other.CScanSources) &&

@@ -55,8 +55,7 @@ namespace ModelSetupHistory.V1_0R16.Setup
                 return true;
             }
 
-            // CurrentGateID takes no part in equality, so groups differing only in it compare
-            // equal. ReadingSetup, ThicknessSettings, GroupPositions and FormationSetup must be
+            // ReadingSetup, ThicknessSettings, GroupPositions and FormationSetup must be
             // non-null on this side. CScanSources must be non-null on both sides and matches in
             // order.
             return ID == other.ID
@@ -67,6 +66,7 @@ namespace ModelSetupHistory.V1_0R16.Setup
                 && TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext
                 && DataSource == other.DataSource
                 && GatesByContext == other.GatesByContext
+                && CurrentGateID == other.CurrentGateID
                 && ReadingSetup.Equals(other.ReadingSetup)
                 && ThicknessSettings.Equals(other.ThicknessSettings)
                 && CScanSources.SequenceEqual(other.CScanSources)

@@ -43,6 +43,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
 			       TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
 			       DataSource == other.DataSource &&
 			       GatesByContext == other.GatesByContext &&
+			       CurrentGateID == other.CurrentGateID &&
 			       this.ReadingSetup.Equals(other.ReadingSetup) &&
 			       ThicknessSettings.Equals(other.ThicknessSettings) &&
 			       this.CScanSources.SequenceEqual(other.CScanSources) &&

@@ -90,6 +90,7 @@ namespace ModelSetupHistory.V1_0R2.Setup
                 DataSource == other.DataSource &&
                 EnableReferenceDb == other.EnableReferenceDb &&
                 GatesByContext == other.GatesByContext &&
+                CurrentGateID == other.CurrentGateID &&
                 ReadingSetup.Equals(other.ReadingSetup) &&
                 ThicknessSettings.Equals(other.ThicknessSettings);
         }

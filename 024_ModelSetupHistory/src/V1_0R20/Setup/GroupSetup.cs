@@ -48,6 +48,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
                    AutoName == other.AutoName &&
                    TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
                    DataSource == other.DataSource && GatesByContext == other.GatesByContext &&
+                   CurrentGateID == other.CurrentGateID &&
                    ReadingSetup.Equals(other.ReadingSetup) && ThicknessSettings.Equals(other.ThicknessSettings) &&
                    CScanSources.SequenceEqual(other.CScanSources) &&
                    GroupPositions.Equals(other.GroupPositions) && CurrentContextID == other.CurrentContextID &&

@@ -284,8 +284,8 @@ namespace ModelSetupHistory.V1_0R22.Setup
 				return true;
 			}
 
-			// CurrentGateID is not part of the comparison. CScanSources and PaletteZoomSetups must
-			// be non-null, because SequenceEqual throws on a null source.
+			// CScanSources and PaletteZoomSetups must be non-null, because SequenceEqual throws on a
+			// null source.
 			return ID == other.ID &&
 				   UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
 				   UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -294,6 +294,7 @@ namespace ModelSetupHistory.V1_0R22.Setup
 				   TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
 				   DataSource == other.DataSource &&
 				   GatesByContext == other.GatesByContext &&
+				   CurrentGateID == other.CurrentGateID &&
 				   ReadingSetup.Equals(other.ReadingSetup) &&
 				   ThicknessSettings.Equals(other.ThicknessSettings) &&
 				   CScanSources.SequenceEqual(other.CScanSources) &&

@@ -50,6 +50,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
             // null formations count as equal.
             return ID == other.ID && UltrasoundCorrectionType == other.UltrasoundCorrectionType && UltrasoundUnitType == other.UltrasoundUnitType && UserName == other.UserName && AutoName == other.AutoName
                 && TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext && DataSource == other.DataSource && GatesByContext == other.GatesByContext && ReadingSetup.Equals(other.ReadingSetup)
+                && CurrentGateID == other.CurrentGateID
                 && ThicknessSettings.Equals(other.ThicknessSettings) && CScanSources.SequenceEqual(other.CScanSources) && GroupPositions.Equals(other.GroupPositions) && CurrentContextID == other.CurrentContextID && Equals(FormationSetup, other.FormationSetup)
                 && PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
         }

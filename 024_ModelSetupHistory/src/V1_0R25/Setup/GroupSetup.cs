@@ -53,8 +53,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
                 return true;
             }
 
-            // CurrentGateID takes no part in this comparison, so groups differing only in it count
-            // as equal. Lists compare in order.
+            // Lists compare in order.
             return ID == other.ID &&
                    UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -63,6 +62,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
                    TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
                    DataSource == other.DataSource &&
                    GatesByContext == other.GatesByContext &&
+                   CurrentGateID == other.CurrentGateID &&
                    ReadingSetup.Equals(other.ReadingSetup) &&
                    ThicknessSettings.Equals(other.ThicknessSettings) &&
                    CScanSources.SequenceEqual(other.CScanSources) &&

@@ -681,8 +681,7 @@ namespace ModelSetupHistory.V1_0R26.Setup
             if (ReferenceEquals(this, other))
                 return true;
 
-            // CurrentGateID is the one field left out of this comparison. CScanSources and
-            // PaletteZoomSetups are compared in order.
+            // CScanSources and PaletteZoomSetups are compared in order.
             return ID == other.ID &&
                    UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -691,6 +690,7 @@ namespace ModelSetupHistory.V1_0R26.Setup
                    TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
                    DataSource == other.DataSource &&
                    GatesByContext == other.GatesByContext &&
+                   CurrentGateID == other.CurrentGateID &&
                    ReadingSetup.Equals(other.ReadingSetup) &&
                    ThicknessSettings.Equals(other.ThicknessSettings) &&
                    CScanSources.SequenceEqual(other.CScanSources) &&

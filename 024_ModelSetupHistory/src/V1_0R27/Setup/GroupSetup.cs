@@ -6,8 +6,7 @@ using System.Xml.Serialization;
 namespace ModelSetupHistory.V1_0R27.Setup
 {
     /// <summary>
-    /// Saved settings of one acquisition group. CurrentGateID takes no part in equality, so two
-    /// groups that differ only in current gate compare equal.
+    /// Saved settings of one acquisition group.
     /// </summary>
     public class GroupSetup : System.IEquatable<GroupSetup>
     {
@@ -46,6 +45,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
                 this.TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
                 this.DataSource == other.DataSource &&
                 this.GatesByContext == other.GatesByContext &&
+                this.CurrentGateID == other.CurrentGateID &&
                 this.ReadingSetup.Equals(other.ReadingSetup) &&
                 this.ThicknessSettings.Equals(other.ThicknessSettings) &&
                 this.CScanSources.SequenceEqual(other.CScanSources) &&

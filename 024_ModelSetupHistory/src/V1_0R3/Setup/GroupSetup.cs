@@ -53,6 +53,7 @@ namespace ModelSetupHistory.V1_0R3.Setup
                    DataSource == other.DataSource &&
                    EnableReferenceDb == other.EnableReferenceDb &&
                    GatesByContext == other.GatesByContext &&
+                   CurrentGateID == other.CurrentGateID &&
                    this.ReadingSetup.Equals(other.ReadingSetup) &&
                    this.ThicknessSettings.Equals(other.ThicknessSettings);
         }

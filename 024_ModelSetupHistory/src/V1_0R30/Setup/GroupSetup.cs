@@ -33,7 +33,6 @@ namespace ModelSetupHistory.V1_0R30.Setup
             if (this == other)
                 return true;
 
-            // CurrentGateID is not compared, so setups that differ only in current gate are equal.
             // ReadingSetup, ThicknessSettings, CScanSources and GroupPositions must be non-null on
             // this side. FormationSetup may be null on either side.
             return this.ID == other.ID &&
@@ -44,6 +43,7 @@ namespace ModelSetupHistory.V1_0R30.Setup
                    this.TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
                    this.DataSource == other.DataSource &&
                    this.GatesByContext == other.GatesByContext &&
+                   this.CurrentGateID == other.CurrentGateID &&
                    this.ReadingSetup.Equals(other.ReadingSetup) &&
                    this.ThicknessSettings.Equals(other.ThicknessSettings) &&
                    this.CScanSources.SequenceEqual(other.CScanSources) &&

@@ -7,8 +7,7 @@ namespace ModelSetupHistory.V1_0R31.Setup
 	using ModelSetupHistory.V1_0R31.Setup.Layout.Scan.Descriptors;
 
 	/// <summary>
-	/// One measurement group. Its equality covers the fields listed in Equals; CurrentGateID does
-	/// not take part in it.
+	/// One measurement group. Its equality covers the fields listed in Equals.
 	/// </summary>
 	public class GroupSetup : IEquatable<GroupSetup>
 	{
@@ -83,6 +82,7 @@ namespace ModelSetupHistory.V1_0R31.Setup
 				&& this.TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext
 				&& this.DataSource == other.DataSource
 				&& this.GatesByContext == other.GatesByContext
+				&& this.CurrentGateID == other.CurrentGateID
 				&& this.ReadingSetup.Equals(other.ReadingSetup)
 				&& this.ThicknessSettings.Equals(other.ThicknessSettings)
 				&& this.CScanSources.SequenceEqual(other.CScanSources)

@@ -84,6 +84,7 @@ namespace ModelSetupHistory.V1_0R33.Setup
                 this.TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
                 this.DataSource == other.DataSource &&
                 this.GatesByContext == other.GatesByContext &&
+                this.CurrentGateID == other.CurrentGateID &&
                 this.ReadingSetup.Equals(other.ReadingSetup) &&
                 this.ThicknessSettings.Equals(other.ThicknessSettings) &&
                     System.Linq.Enumerable.SequenceEqual<CScanSourceSetup>(CScanSources, other.CScanSources) &&

@@ -668,6 +668,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
 				&& TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext
 				&& DataSource == other.DataSource
 				&& GatesByContext == other.GatesByContext
+				&& CurrentGateID == other.CurrentGateID
 				&& ReadingSetup.Equals(other.ReadingSetup)
 				&& ThicknessSettings.Equals(other.ThicknessSettings)
 				&& System.Linq.Enumerable.SequenceEqual(CScanSources, other.CScanSources)

@@ -43,6 +43,7 @@ namespace ModelSetupHistory.V1_0R4.Setup
                    && DataSource == other.DataSource
                    && EnableReferenceDb == other.EnableReferenceDb
                    && GatesByContext == other.GatesByContext
+                   && CurrentGateID == other.CurrentGateID
                    && ReadingSetup.Equals(other.ReadingSetup)
                    && this.ThicknessSettings.Equals(other.ThicknessSettings)
                    && CScanSources.SequenceEqual(other.CScanSources);

@@ -52,6 +52,7 @@ namespace ModelSetupHistory.V1_0R5.Setup
                    && DataSource == other.DataSource
                    && EnableReferenceDb == other.EnableReferenceDb
                    && GatesByContext == other.GatesByContext
+                   && CurrentGateID == other.CurrentGateID
                    && ReadingSetup.Equals(other.ReadingSetup)
                    && ThicknessSettings.Equals(other.ThicknessSettings)
                    && CScanSources.SequenceEqual(other.CScanSources)

@@ -56,6 +56,7 @@ namespace ModelSetupHistory.V1_0R7.Setup
                 && UltrasoundUnitType == other.UltrasoundUnitType && UserName == other.UserName
                 && AutoName == other.AutoName && TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext
                 && DataSource == other.DataSource && GatesByContext == other.GatesByContext && ReadingSetup.Equals(other.ReadingSetup)
+                && CurrentGateID == other.CurrentGateID
                 && ThicknessSettings.Equals(other.ThicknessSettings) && CScanSources.SequenceEqual(other.CScanSources)
                 && GroupPositions.Equals(other.GroupPositions) && CurrentContextID == other.CurrentContextID;
         }

@@ -49,6 +49,7 @@ namespace ModelSetupHistory.V1_0R8.Setup
                    TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
                    DataSource == other.DataSource &&
                    GatesByContext == other.GatesByContext &&
+                   CurrentGateID == other.CurrentGateID &&
                    ReadingSetup.Equals(other.ReadingSetup) &&
                    ThicknessSettings.Equals(other.ThicknessSettings) && 
                    CScanSources.SequenceEqual(other.CScanSources) &&

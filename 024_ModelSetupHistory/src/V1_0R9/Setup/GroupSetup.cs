@@ -52,7 +52,7 @@ namespace ModelSetupHistory.V1_0R9.Setup
 			// ReadingSetup and ThicknessSettings are called directly, so they must be non-null on
 			// this instance. CScanSources must be non-null on both sides and in the same order.
 			// GroupPositions goes through the static object.Equals, which accepts nulls.
-			if (ID != other.ID || UltrasoundCorrectionType != other.UltrasoundCorrectionType || UltrasoundUnitType != other.UltrasoundUnitType || UserName != other.UserName || AutoName != other.AutoName || TimeCorrectedGainIsModificationByContext != other.TimeCorrectedGainIsModificationByContext || DataSource != other.DataSource || GatesByContext != other.GatesByContext || !ReadingSetup.Equals(other.ReadingSetup) || !ThicknessSettings.Equals(other.ThicknessSettings) || !CScanSources.SequenceEqual(other.CScanSources) || !Equals(GroupPositions, other.GroupPositions) || CurrentContextID != other.CurrentContextID)
+			if (ID != other.ID || UltrasoundCorrectionType != other.UltrasoundCorrectionType || UltrasoundUnitType != other.UltrasoundUnitType || UserName != other.UserName || AutoName != other.AutoName || TimeCorrectedGainIsModificationByContext != other.TimeCorrectedGainIsModificationByContext || DataSource != other.DataSource || GatesByContext != other.GatesByContext || CurrentGateID != other.CurrentGateID || !ReadingSetup.Equals(other.ReadingSetup) || !ThicknessSettings.Equals(other.ThicknessSettings) || !CScanSources.SequenceEqual(other.CScanSources) || !Equals(GroupPositions, other.GroupPositions) || CurrentContextID != other.CurrentContextID)
 			{
 				return false;
 			}
