@@ -190,7 +190,7 @@ namespace Minoza.Model.Setup
         }
 
         /// <summary>
-        /// CreationVersion must be set, because its Clone is called unconditionally.
+        /// A null CreationVersion stays null in the copy.
         /// </summary>
         public ModelSetup Clone()
         {
@@ -202,7 +202,7 @@ namespace Minoza.Model.Setup
                 SoftwareInformation = SoftwareInformation.Clone(),
                 Specimen = Specimen.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
                 FileTraceability = FileTraceability,
                 GeoCoordinate = GeoCoordinate,

@@ -145,7 +145,7 @@ namespace ModelSetupHistory.V1_0R10.Setup
 		/// </remarks>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return SaveFileName == null ? 0 : SaveFileName.GetHashCode();
         }
 
         /// <summary>
@@ -153,8 +153,6 @@ namespace ModelSetupHistory.V1_0R10.Setup
         /// </summary>
         public ModelSetup Clone()
         {
-            // GroupSetups is assigned by reference and shared with the original. CreationVersion.Clone
-            // throws NullReferenceException if CreationVersion is null.
             var clone = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -162,14 +160,14 @@ namespace ModelSetupHistory.V1_0R10.Setup
                 Ascan = Ascan.Clone(),
                 SoftwareInformation = SoftwareInformation.Clone(),
                 HardwareInformation = HardwareInformation.Clone(),
-                GroupSetups = GroupSetups,
+                GroupSetups = GroupSetups.Clone(),
                 Alarms = Alarms.Select(item => item.Clone()).ToList(),
                 DigitalInputs = DigitalInputs.Select(item => item.Clone()).ToList(),
                 Specimen = Specimen.Clone(),
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-				CreationVersion = CreationVersion.Clone(),
+				CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
 				Version = Version == null ? null : Version.Clone()
             };
 

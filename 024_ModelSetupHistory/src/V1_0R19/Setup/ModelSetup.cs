@@ -94,7 +94,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
         /// <returns>Cloned copy.</returns>
         public ModelSetup Clone()
         {
-            // CreationVersion and EncoderPresetSetup must be non-null here.
+            // EncoderPresetSetup must be non-null here.
             var c = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -110,7 +110,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
 
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
                 EncoderPresetSetup = EncoderPresetSetup.Clone()
             };

@@ -77,7 +77,6 @@ namespace ModelSetupHistory.V1_0R2.Setup
 
         public ModelSetup Clone()
         {
-            // CreationVersion must be non-null, or Clone throws.
             var clone = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -91,7 +90,7 @@ namespace ModelSetupHistory.V1_0R2.Setup
                 Specimen = Specimen.Clone(),
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone()
             };
 

@@ -87,8 +87,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
         }
 
         /// <summary>
-        /// Deep-copies the parts through their own Clone methods. CreationVersion and
-        /// EncoderPresetSetup must be non-null.
+        /// Deep-copies the parts through their own Clone methods. EncoderPresetSetup must be non-null.
         /// </summary>
         public ModelSetup Clone()
         {
@@ -106,7 +105,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
                 ConventionalTechnologySetup = this.ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = this.PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = this.SaveFileName,
-                CreationVersion = this.CreationVersion.Clone(),
+                CreationVersion = this.CreationVersion == null ? null : this.CreationVersion.Clone(),
                 Version = this.Version == null ? null : this.Version.Clone(),
                 EncoderPresetSetup = this.EncoderPresetSetup.Clone()
             };

@@ -40,7 +40,7 @@ namespace ModelSetupHistory.V1_0R21.Setup
         public ConventionalTechnologySetup ConventionalTechnologySetup = new ConventionalTechnologySetup();
         /// <summary>
         /// No initializer, so this stays null until assigned or read from a file. Equals and Clone
-        /// still call into it, as Clone does into CreationVersion.
+        /// still call into it.
         /// </summary>
         public EncoderPresetSetup EncoderPresetSetup;
         public PhasedArrayTechnologySetup PhasedArrayTechnologySetup = new PhasedArrayTechnologySetup();
@@ -106,7 +106,7 @@ namespace ModelSetupHistory.V1_0R21.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
                 EncoderPresetSetup = EncoderPresetSetup.Clone(),
             };

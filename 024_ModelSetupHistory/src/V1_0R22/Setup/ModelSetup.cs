@@ -566,8 +566,7 @@ namespace ModelSetupHistory.V1_0R22.Setup
 
 		public ModelSetup Clone()
 		{
-			// CreationVersion and EncoderPresetSetup have no initializer and must be non-null
-			// before Clone runs.
+			// EncoderPresetSetup has no initializer and must be non-null before Clone runs.
 			ModelSetup result = new ModelSetup
 			{
 				Cursors = Cursors.Clone(),
@@ -582,7 +581,7 @@ namespace ModelSetupHistory.V1_0R22.Setup
 				ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
 				PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
 				SaveFileName = SaveFileName,
-				CreationVersion = CreationVersion.Clone(),
+				CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
 				Version = Version == null ? null : Version.Clone(),
 				EncoderPresetSetup = EncoderPresetSetup.Clone()
 			};

@@ -97,8 +97,7 @@ namespace ModelSetupHistory.V1_0R23.Setup
         }
 
         /// <summary>
-        /// Copies each part and then checks the copy against the original. CreationVersion is
-        /// cloned without a null check, so it must be set.
+        /// Copies each part and then checks the copy against the original.
         /// </summary>
         public ModelSetup Clone()
         {
@@ -116,7 +115,7 @@ namespace ModelSetupHistory.V1_0R23.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
                 EncoderPresetSetup = EncoderPresetSetup.Clone(),
             };

@@ -116,7 +116,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
                 FileTraceability = FileTraceability,
                 EncoderPresetSetup = EncoderPresetSetup.Clone()

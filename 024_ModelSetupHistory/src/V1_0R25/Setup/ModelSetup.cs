@@ -179,7 +179,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
                 ConventionalTechnologySetup = this.ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = this.PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = this.SaveFileName,
-                CreationVersion = this.CreationVersion.Clone(),
+                CreationVersion = this.CreationVersion == null ? null : this.CreationVersion.Clone(),
                 Version = this.Version == null ? null : this.Version.Clone(),
                 FileTraceability = this.FileTraceability,
                 GeoCoordinate = this.GeoCoordinate,

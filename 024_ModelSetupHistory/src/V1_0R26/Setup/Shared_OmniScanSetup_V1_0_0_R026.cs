@@ -1037,7 +1037,7 @@ namespace ModelSetupHistory.V1_0R26.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
                 FileTraceability = FileTraceability,
                 GeoCoordinate = GeoCoordinate,

@@ -152,7 +152,6 @@ namespace ModelSetupHistory.V1_0R27.Setup
         //There was inconsistent use of cloning data for group create / modified by groupID a unique clone of data was being required in each view subscription
         public ModelSetup Clone()
         {
-            // CreationVersion has no initialiser, so it must be set before Clone is called.
             var cloned = new ModelSetup
             {
                 Cursors                        = this.Cursors.Clone(),
@@ -167,7 +166,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
                 ConventionalTechnologySetup    = this.ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup     = this.PhasedArrayTechnologySetup.Clone(),
                 SaveFileName                   = this.SaveFileName,
-                CreationVersion                = this.CreationVersion.Clone(),
+                CreationVersion                = this.CreationVersion == null ? null : this.CreationVersion.Clone(),
                 Version                        = this.Version == null ? null : this.Version.Clone(),
                 FileTraceability               = this.FileTraceability,
                 GeoCoordinate                  = this.GeoCoordinate,

@@ -960,8 +960,7 @@ namespace ModelSetupHistory.V1_0R28.Setup
 
         /// <summary>
         /// Copies each section, then checks the copy with the strict Equals. A section that is
-        /// compared in Equals but not copied here makes every Clone throw. CreationVersion.Clone()
-        /// throws NullReferenceException when CreationVersion is null.
+        /// compared in Equals but not copied here makes every Clone throw.
         /// </summary>
         public ModelSetup Clone()
         {
@@ -979,7 +978,7 @@ namespace ModelSetupHistory.V1_0R28.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
                 FileTraceability = FileTraceability,
                 GeoCoordinate = GeoCoordinate,

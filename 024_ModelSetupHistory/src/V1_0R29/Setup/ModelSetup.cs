@@ -134,7 +134,6 @@ namespace ModelSetupHistory.V1_0R29.Setup
 
         public ModelSetup Clone()
         {
-            // CreationVersion must be non-null here, because Clone is called on it.
             ModelSetup clonedSetup = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -149,7 +148,7 @@ namespace ModelSetupHistory.V1_0R29.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
                 FileTraceability = FileTraceability,
                 GeoCoordinate = GeoCoordinate,

@@ -127,7 +127,7 @@ namespace ModelSetupHistory.V1_0R3.Setup
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
 
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
             };
 

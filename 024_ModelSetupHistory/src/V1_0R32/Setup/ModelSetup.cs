@@ -28,8 +28,7 @@ namespace ModelSetupHistory.V1_0R32.Setup
         public string SaveFileName;
 
         /// <summary>
-        /// Defaults to CurrentVersion. CreationVersion stays null until it is set, and Clone needs
-        /// it to be non-null.
+        /// Defaults to CurrentVersion. CreationVersion stays null until it is set.
         /// </summary>
         public Version Version = CurrentVersion;
         public Version CreationVersion;
@@ -165,7 +164,6 @@ namespace ModelSetupHistory.V1_0R32.Setup
         // produces a deep copy of the ModelSetup object
         public ModelSetup Clone()
         {
-            // CreationVersion must be non-null.
             var clone = new ModelSetup()
             {
                 Cursors = Cursors.Clone(),
@@ -174,7 +172,7 @@ namespace ModelSetupHistory.V1_0R32.Setup
                 SoftwareInformation = SoftwareInformation.Clone(),
                 Specimen = Specimen.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
                 FileTraceability = FileTraceability,
                 GeoCoordinate = GeoCoordinate,

@@ -175,7 +175,6 @@ namespace ModelSetupHistory.V1_0R33.Setup
 
         public ModelSetup Clone()
         {
-            // CreationVersion must be set before cloning, because its Clone is called directly.
             var modelSetup = new ModelSetup
                                  {
                                      Cursors = this.Cursors.Clone(),
@@ -184,7 +183,7 @@ namespace ModelSetupHistory.V1_0R33.Setup
                                      SoftwareInformation = this.SoftwareInformation.Clone(),
                                      Specimen = this.Specimen.Clone(),
                                      SaveFileName = this.SaveFileName,
-                                     CreationVersion = this.CreationVersion.Clone(),
+                                     CreationVersion = this.CreationVersion == null ? null : this.CreationVersion.Clone(),
                                      Version = this.Version == null ? null : this.Version.Clone(),
                                      FileTraceability = this.FileTraceability,
                                      GeoCoordinate = this.GeoCoordinate,

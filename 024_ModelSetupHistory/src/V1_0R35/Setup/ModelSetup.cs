@@ -164,8 +164,7 @@ namespace ModelSetupHistory.V1_0R35.Setup
         #endregion
 
         /// <summary>
-        /// Deep copy, verified afterwards with full Equals. CreationVersion must be non-null
-        /// because Clone is called on it.
+        /// Deep copy, verified afterwards with full Equals.
         /// </summary>
         public ModelSetup Clone()
         {
@@ -177,7 +176,7 @@ namespace ModelSetupHistory.V1_0R35.Setup
                 SoftwareInformation = SoftwareInformation.Clone(),
                 Specimen = Specimen.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
                 FileTraceability = FileTraceability,
                 GeoCoordinate = GeoCoordinate,

@@ -183,7 +183,7 @@ namespace ModelSetupHistory.V1_0R36.Setup
                 SoftwareInformation = SoftwareInformation.Clone(),
                 Specimen = Specimen.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
                 FileTraceability = FileTraceability,
                 GeoCoordinate = GeoCoordinate,

@@ -156,7 +156,7 @@ namespace ModelSetupHistory.V1_0R4.Setup
         /// </summary>
         public ModelSetup Clone()
         {
-            // Every child and CreationVersion must be non-null, because Clone is called on each.
+            // Every child must be non-null, because Clone is called on each.
             var clone = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -171,7 +171,7 @@ namespace ModelSetupHistory.V1_0R4.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone()
             };
 

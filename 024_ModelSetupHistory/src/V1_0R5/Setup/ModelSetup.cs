@@ -81,7 +81,6 @@ namespace ModelSetupHistory.V1_0R5.Setup
         public ModelSetup Clone()
         {
             // Every part is cloned except GroupSetups, which the clone shares with the original.
-            // A null CreationVersion throws here.
             var clone = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -96,7 +95,7 @@ namespace ModelSetupHistory.V1_0R5.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone()
             };
 

@@ -76,7 +76,6 @@ namespace ModelSetupHistory.V1_0R7.Setup
 
         /// <summary>
         /// Copies each section.
-        /// CreationVersion must be non-null or Clone throws NullReferenceException.
         /// </summary>
         public ModelSetup Clone()
         {
@@ -94,7 +93,7 @@ namespace ModelSetupHistory.V1_0R7.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone()
             };
 

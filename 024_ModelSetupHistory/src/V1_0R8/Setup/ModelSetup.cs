@@ -90,7 +90,6 @@ namespace ModelSetupHistory.V1_0R8.Setup
 
         public ModelSetup Clone()
         {
-            // CreationVersion must be non-null, or Clone throws here.
             var modelSetup = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -105,7 +104,7 @@ namespace ModelSetupHistory.V1_0R8.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
             };
 

@@ -90,7 +90,6 @@ namespace ModelSetupHistory.V1_0R9.Setup
 
 		public ModelSetup Clone()
 		{
-			// CreationVersion must be non-null, since Clone is called on it.
 			ModelSetup modelSetup = new ModelSetup
 			{
 				Cursors = Cursors.Clone(),
@@ -107,7 +106,7 @@ namespace ModelSetupHistory.V1_0R9.Setup
 				ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
 				PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
 				SaveFileName = SaveFileName,
-				CreationVersion = CreationVersion.Clone(),
+				CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
 				Version = Version == null ? null : Version.Clone()
 			};
 			// Clone checks its own result and throws InvalidOperationException if the copy is
