@@ -9,7 +9,7 @@ namespace ModelSetupHistory.V1_0R13.Setup
 {
     /// <summary>
     /// Layout and GroupScanConfigurations have no initializer and stay null until assigned. Equals
-    /// dereferences both on this side, so they must be set before comparing.
+    /// compares their contents; a null list equals only another null list.
     /// </summary>
     public class LayoutSetup : System.IEquatable<LayoutSetup>
     {

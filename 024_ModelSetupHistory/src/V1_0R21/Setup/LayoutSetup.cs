@@ -6,8 +6,8 @@ using System.Linq;
 namespace ModelSetupHistory.V1_0R21.Setup
 {
     /// <summary>
-    /// Layout dispositions and per-group scan configurations. Neither list has an initializer, and
-    /// Equals dereferences both on this side, so they must be set first.
+    /// Layout dispositions and per-group scan configurations. Neither list has an initializer; Equals
+    /// compares their contents, and a null list equals only another null list.
     /// </summary>
     public class LayoutSetup : IEquatable<LayoutSetup>
     {

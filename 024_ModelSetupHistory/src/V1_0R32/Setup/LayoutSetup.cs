@@ -5,8 +5,8 @@ using System.Collections.Generic;
 namespace ModelSetupHistory.V1_0R32.Setup
 {
     /// <summary>
-    /// Screen dispositions and per-group scan configurations. Equals dereferences both lists on
-    /// this side, so they must be non-null.
+    /// Screen dispositions and per-group scan configurations. Equals compares the lists' contents;
+    /// a null list equals only another null list.
     /// </summary>
     public class LayoutSetup : IEquatable<LayoutSetup>
     {

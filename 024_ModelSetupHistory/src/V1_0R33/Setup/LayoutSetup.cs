@@ -6,8 +6,8 @@ using ModelSetupHistory.V1_0R33.Setup.Layout;
 namespace ModelSetupHistory.V1_0R33.Setup
 {
     /// <summary>
-    /// Screen layout dispositions and per-group scan configurations. Both lists must be non-null
-    /// when Equals compares two distinct instances.
+    /// Screen layout dispositions and per-group scan configurations. Equals compares the lists'
+    /// contents; a null list equals only another null list.
     /// </summary>
     public class LayoutSetup : System.IEquatable<LayoutSetup>
     {
