@@ -132,13 +132,7 @@ namespace BusinessSetupHistory.V1_0R17.Setup
         /// <summary>
         /// Gets or sets the setup version
         /// </summary>
-        public Version Version = new Version
-        {
-            Major = CurrentVersion.Major,
-            Minor = CurrentVersion.Minor,
-            Type = CurrentVersion.Type,
-            Build = CurrentVersion.Build
-        };
+        public Version Version = new Version(CurrentVersion);
         
         /// <summary>
         /// Gets the ContextGroupSetup/ContextGroups
