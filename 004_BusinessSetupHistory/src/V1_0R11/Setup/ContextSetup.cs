@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R11.Setup.Enums;
 
@@ -59,16 +60,9 @@ namespace BusinessSetupHistory.V1_0R11.Setup
 
         private static bool GateSetupsEqual(List<GateSetup> a, List<GateSetup> b)
         {
-            if (ReferenceEquals(a, b))
-                return true;
-            if (a == null || b == null || a.Count != b.Count)
-                return false;
-            for (int i = 0; i < a.Count; i++)
-            {
-                if (!Equals(a[i], b[i]))
-                    return false;
-            }
-            return true;
+            if (a == null || b == null)
+                return a == b;
+            return a.SequenceEqual(b);
         }
 
         public override bool Equals(object other)
