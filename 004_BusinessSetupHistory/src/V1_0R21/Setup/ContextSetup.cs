@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R21.Setup.Enums;
 
@@ -55,25 +56,12 @@ namespace BusinessSetupHistory.V1_0R21.Setup
 
         private static bool GateSetupsEqual(List<GateSetup>? a, List<GateSetup>? b)
         {
-            if (ReferenceEquals(a, b))
+            if (a == null || b == null)
             {
-                return true;
+                return a == b;
             }
 
-            if (a == null || b == null || a.Count != b.Count)
-            {
-                return false;
-            }
-
-            for (int i = 0; i < a.Count; i++)
-            {
-                if (!Equals(a[i], b[i]))
-                {
-                    return false;
-                }
-            }
-
-            return true;
+            return a.SequenceEqual(b);
         }
 
         public override int GetHashCode()
