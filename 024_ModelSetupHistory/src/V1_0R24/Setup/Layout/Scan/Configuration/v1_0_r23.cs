@@ -557,10 +557,6 @@ namespace ModelSetupHistory.V1_0R23.Setup
             if (other.IsCircle == null && IsCircle.HasValue)
                 return false;
 
-            // A segment with every member absent equals another fully empty segment.
-            if (FirstPoint == null && SecondPoint == null && Center == null && Radius == null && IsCircle == null)
-                return true;
-
             return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
                    (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
                    (Center == null || Center.Equals(other.Center)) &&
