@@ -264,9 +264,6 @@ namespace ModelSetupHistory.V1_0R28.Setup
             if (IsCircle == null && other.IsCircle != null) return false;
             if (other.IsCircle == null && IsCircle != null) return false;
 
-            // Two segments with every part null are equal.
-            if (FirstPoint == null && SecondPoint == null && Center == null && Radius == null &&
-                IsCircle == null) return true;
             return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
                    (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
                    (Center == null || Center.Equals(other.Center)) &&
