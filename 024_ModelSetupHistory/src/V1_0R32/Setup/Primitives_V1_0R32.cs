@@ -153,11 +153,6 @@ namespace ModelSetupHistory.V1_0R32.Setup
                 return false;
             }
 
-            // Two segments with every member null on both sides count as equal.
-            if((FirstPoint == null && SecondPoint == null && Center == null && Radius == null && IsCircle == null)) {
-                return true;
-            }
-
             return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
                    (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
                    (Center == null || Center.Equals(other.Center)) &&
