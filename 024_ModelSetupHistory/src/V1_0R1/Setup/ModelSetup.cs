@@ -21,7 +21,7 @@ namespace ModelSetupHistory.V1_0R1.Setup
         public Version CreationVersion;
 
         /// <summary>
-        /// Every new instance, including every clone, starts at CurrentVersion.
+        /// Every new instance starts at CurrentVersion. Clone copies Version.
         /// </summary>
         public Version Version = CurrentVersion;
 

@@ -136,9 +136,8 @@ namespace ModelSetupHistory.V1_0R10.Setup
                 cscanSources.Add(cscanSource.Clone());
             }
 
-            // ReadingSetup, ThicknessSettings and GroupPositions are assigned by reference, so the
-            // copy and the original share those objects, and a change through one shows in the
-            // other.
+            // ReadingSetup and ThicknessSettings are assigned by reference, so the copy and the
+            // original share those objects, and a change through one shows in the other.
             return new GroupSetup()
             {
                 ID = ID,               

@@ -21,8 +21,7 @@ namespace ModelSetupHistory.V1_0R18.Setup
 
         public string SaveFileName;
         /// <summary>
-        /// Every new instance starts at CurrentVersion, including each clone, since Clone does not
-        /// copy Version.
+        /// Every new instance starts at CurrentVersion. Clone copies Version.
         /// </summary>
         public Version Version = CurrentVersion;
         public CursorsSetup Cursors = new CursorsSetup();

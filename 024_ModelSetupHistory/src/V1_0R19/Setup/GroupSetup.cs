@@ -81,8 +81,8 @@ namespace ModelSetupHistory.V1_0R19.Setup
                 paletteZoomSetups.Add(item.Clone());
             }
 
-            // FormationSetup gets its own copy, while ReadingSetup, ThicknessSettings and
-            // GroupPositions are assigned by reference.
+            // FormationSetup and GroupPositions get their own copies, while ReadingSetup and
+            // ThicknessSettings are assigned by reference.
             return new GroupSetup
 			{
 				ID = ID,

@@ -68,8 +68,8 @@ namespace ModelSetupHistory.V1_0R24.Setup
         public GroupSetup Clone()
         {
             // C-scan sources and palette zooms are copied into new lists of cloned items.
-            // ReadingSetup, ThicknessSettings and GroupPositions are assigned as they are, so the
-            // clone and the original share those objects.
+            // ReadingSetup and ThicknessSettings are assigned as they are, so the clone and the
+            // original share those objects.
             List<CScanSourceSetup> listCscanSetup = new List<CScanSourceSetup>();
             foreach (CScanSourceSetup source in CScanSources)
             {

@@ -101,7 +101,6 @@ namespace ModelSetupHistory.V1_0R24.Setup
 
         public ModelSetup Clone()
         {
-            // GroupSetups is shared with the original rather than cloned.
             ModelSetup clone = new ModelSetup
             {
                 Cursors = Cursors.Clone(),

@@ -80,7 +80,6 @@ namespace ModelSetupHistory.V1_0R5.Setup
 
         public ModelSetup Clone()
         {
-            // Every part is cloned except GroupSetups, which the clone shares with the original.
             var clone = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
