@@ -148,11 +148,7 @@ namespace Minoza.BusinessCore.Programming.Online
         /// <param name="ascanStart">The ascan start.</param>
         public void SetRequestedAScanStart(GroupIdentifier groupId, double ascanStart)
         {
-            this._legacyFacade.SetAscanStart(groupId.ProgrammingIndex, 0, ascanStart);
-
-            // The points quantity depends on the A-scan start, so the cached value is recomputed
-            // after every start change.
-            this._cachedConfiguration.Groups[groupId].PointsQuantity = this._ascanLengthConfiguration.GetPointsQuantity(groupId);
+            this.SetRequestedAScanStart(groupId, 0, ascanStart);
         }
 
         /// <summary>
@@ -289,8 +285,8 @@ namespace Minoza.BusinessCore.Programming.Online
         {
             this._legacyFacade.SetAscanStart(groupId.ProgrammingIndex, contextId, ascanStart);
 
-            // The points quantity depends on the A-scan start, so the cached value is recomputed here as
-            // well.
+            // The points quantity depends on the A-scan start, so the cached value is recomputed
+            // after every start change.
             this._cachedConfiguration.Groups[groupId].PointsQuantity = this._ascanLengthConfiguration.GetPointsQuantity(groupId);
         }
 
