@@ -281,30 +281,22 @@ namespace Minoza.BusinessCore.FocalLaws
         /// </summary>
         public void ResetAnglesToSectorialDefaults()
         {
-            using (var firstBeamNotifier = new NotifyIfObservableValueChanged<double>(FirstBeamRefractedAngle))
-            using (var lastBeamNotifier = new NotifyIfObservableValueChanged<double>(LastBeamRefractedAngle))
-            using (var angleStepNotifier = new NotifyIfObservableValueChanged<double>(BeamRefractedAngleStep))
-            {
-                // Read-only is lifted only while the defaults are applied and is then restored, so
-                // a reset succeeds even when the angles are locked.
-                var curState = _areAnglesReadOnly;
-                _areAnglesReadOnly = false;
-                try
-                {
-                    ValidateAndSetValues(DefaultSectorialFirstBeamRefractedAngle, DefaultSectorialLastBeamRefractedAngle,
-                        DefaultRefractedAngleStep);
-                }
-                finally
-                {
-                    _areAnglesReadOnly = curState;
-                }
-            }
+            ResetAnglesToDefaults(DefaultSectorialFirstBeamRefractedAngle, DefaultSectorialLastBeamRefractedAngle);
         }
 
         /// <summary>
         /// set angle to compound default and notify
         /// </summary>
         public void ResetAnglesToCompoundDefaults()
+        {
+            ResetAnglesToDefaults(DefaultCompoundFirstBeamRefractedAngle, DefaultCompoundLastBeamRefractedAngle);
+        }
+
+        /// <summary>
+        /// Applies the given default angles with the default step and notifies each changed value
+        /// once.
+        /// </summary>
+        private void ResetAnglesToDefaults(double firstAngle, double lastAngle)
         {
             using (var firstBeamNotifier = new NotifyIfObservableValueChanged<double>(FirstBeamRefractedAngle))
             using (var lastBeamNotifier = new NotifyIfObservableValueChanged<double>(LastBeamRefractedAngle))
@@ -316,8 +308,7 @@ namespace Minoza.BusinessCore.FocalLaws
                 _areAnglesReadOnly = false;
                 try
                 {
-                    ValidateAndSetValues(DefaultCompoundFirstBeamRefractedAngle, DefaultCompoundLastBeamRefractedAngle,
-                        DefaultRefractedAngleStep);
+                    ValidateAndSetValues(firstAngle, lastAngle, DefaultRefractedAngleStep);
                 }
                 finally
                 {
