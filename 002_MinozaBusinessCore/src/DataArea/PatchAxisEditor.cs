@@ -17,7 +17,7 @@ namespace Minoza.BusinessCore.DataArea
         private readonly BoundedValue<double> _resolution;
         private readonly IPatchAxis _patchAxis;
 
-        private readonly IObservableValue<bool> _isIndexStartReferencedToZero;
+        private readonly ObservableValue<bool> _isIndexStartReferencedToZero;
 
         private double _clickerResolution;
 
@@ -55,7 +55,7 @@ namespace Minoza.BusinessCore.DataArea
         /// </summary>
         public void OnStateChanged(State state)
         {
-            ((ObservableValue<bool>)_isIndexStartReferencedToZero).IsReadOnly = IsParameterReadonly(state);
+            _isIndexStartReferencedToZero.IsReadOnly = IsParameterReadonly(state);
             _start.IsReadOnly = IsParameterReadonly(state);
             _end.IsReadOnly = IsParameterReadonly(state);
             _resolution.IsReadOnly = IsParameterReadonly(state);
