@@ -165,8 +165,12 @@ namespace BaseUtil.Net.Interval
         /// <returns>True if intervals overlap</returns>
         public bool HasIntersectionWith(Interval otherInterval)
         {
+            // When both intervals span more than one point, equal lower or equal upper ends mean
+            // overlap whatever their openness.
+            bool bothHaveExtent = _comparer.Compare(_lowerBoundary, _upperBoundary) < 0 && _comparer.Compare(otherInterval.LowerBoundary, otherInterval.UpperBoundary) < 0;
+
             // Verifies if a boundary of this interval touches or lies inside the other interval
-            bool toucheLow = _comparer.Compare(_lowerBoundary, otherInterval.LowerBoundary) == 0 && ((LowerBoundaryOpenness == BoundaryOpenness.Closed && otherInterval.LowerBoundaryOpenness == BoundaryOpenness.Closed) || (_comparer.Compare(_lowerBoundary, _upperBoundary) < 0 && _comparer.Compare(otherInterval.LowerBoundary, otherInterval.UpperBoundary) < 0));
+            bool toucheLow = _comparer.Compare(_lowerBoundary, otherInterval.LowerBoundary) == 0 && ((LowerBoundaryOpenness == BoundaryOpenness.Closed && otherInterval.LowerBoundaryOpenness == BoundaryOpenness.Closed) || bothHaveExtent);
             // A strictly inside lower boundary always means overlap, whatever the openness.
             toucheLow |= _comparer.Compare(_lowerBoundary, otherInterval.LowerBoundary) > 0 && _comparer.Compare(_lowerBoundary, otherInterval.UpperBoundary) < 0;
             // Touching at a single shared point counts only when both touching ends are closed.
@@ -175,7 +179,7 @@ namespace BaseUtil.Net.Interval
 
             if (toucheLow) return true;
 
-            bool toucheHigh = _comparer.Compare(_upperBoundary, otherInterval.UpperBoundary) == 0 && ((UpperBoundaryOpenness == BoundaryOpenness.Closed && otherInterval.UpperBoundaryOpenness == BoundaryOpenness.Closed) || (_comparer.Compare(_lowerBoundary, _upperBoundary) < 0 && _comparer.Compare(otherInterval.LowerBoundary, otherInterval.UpperBoundary) < 0));
+            bool toucheHigh = _comparer.Compare(_upperBoundary, otherInterval.UpperBoundary) == 0 && ((UpperBoundaryOpenness == BoundaryOpenness.Closed && otherInterval.UpperBoundaryOpenness == BoundaryOpenness.Closed) || bothHaveExtent);
             toucheHigh |= _comparer.Compare(_upperBoundary, otherInterval.LowerBoundary) > 0 && _comparer.Compare(_upperBoundary, otherInterval.UpperBoundary) < 0;
             toucheHigh |= _comparer.Compare(_upperBoundary, otherInterval.LowerBoundary) == 0 && UpperBoundaryOpenness == BoundaryOpenness.Closed && otherInterval.LowerBoundaryOpenness == BoundaryOpenness.Closed;
 
@@ -527,8 +531,12 @@ namespace BaseUtil.Net.Interval
         /// <returns>True if intervals overlap</returns>
         public bool HasIntersectionWith(SimpleInterval<T> otherInterval)
         {
+            // When both intervals span more than one point, equal lower or equal upper ends mean
+            // overlap whatever their openness.
+            bool bothHaveExtent = _comparer.Compare(LowerBoundary, UpperBoundary) < 0 && _comparer.Compare(otherInterval.LowerBoundary, otherInterval.UpperBoundary) < 0;
+
             // Verifies if a boundary of this interval touches or lies inside the other interval
-            bool touchingLow = _comparer.Compare(LowerBoundary, otherInterval.LowerBoundary) == 0 && ((LowerBoundaryOpenness == BoundaryOpenness.Closed && otherInterval.LowerBoundaryOpenness == BoundaryOpenness.Closed) || (_comparer.Compare(LowerBoundary, UpperBoundary) < 0 && _comparer.Compare(otherInterval.LowerBoundary, otherInterval.UpperBoundary) < 0));
+            bool touchingLow = _comparer.Compare(LowerBoundary, otherInterval.LowerBoundary) == 0 && ((LowerBoundaryOpenness == BoundaryOpenness.Closed && otherInterval.LowerBoundaryOpenness == BoundaryOpenness.Closed) || bothHaveExtent);
             // The intersection rules mirror Interval.HasIntersectionWith. A shared endpoint counts
             // only if both touching ends are closed.
             touchingLow |= _comparer.Compare(LowerBoundary, otherInterval.LowerBoundary) > 0 && _comparer.Compare(LowerBoundary, otherInterval.UpperBoundary) < 0;
@@ -536,7 +544,7 @@ namespace BaseUtil.Net.Interval
 
             if (touchingLow) return true;
 
-            bool touchingHigh = _comparer.Compare(UpperBoundary, otherInterval.UpperBoundary) == 0 && ((UpperBoundaryOpenness == BoundaryOpenness.Closed && otherInterval.UpperBoundaryOpenness == BoundaryOpenness.Closed) || (_comparer.Compare(LowerBoundary, UpperBoundary) < 0 && _comparer.Compare(otherInterval.LowerBoundary, otherInterval.UpperBoundary) < 0));
+            bool touchingHigh = _comparer.Compare(UpperBoundary, otherInterval.UpperBoundary) == 0 && ((UpperBoundaryOpenness == BoundaryOpenness.Closed && otherInterval.UpperBoundaryOpenness == BoundaryOpenness.Closed) || bothHaveExtent);
             touchingHigh |= _comparer.Compare(UpperBoundary, otherInterval.LowerBoundary) > 0 && _comparer.Compare(UpperBoundary, otherInterval.UpperBoundary) < 0;
             touchingHigh |= _comparer.Compare(UpperBoundary, otherInterval.LowerBoundary) == 0 && UpperBoundaryOpenness == BoundaryOpenness.Closed && otherInterval.LowerBoundaryOpenness == BoundaryOpenness.Closed;
 
