@@ -88,7 +88,7 @@ namespace Minoza.BusinessCore.Setup.PhasedArray
                    && Comparison.AreApproximatelyEqual(Frequency, other.Frequency, 1e-14)
                    && Equals(PrimaryAxis, other.PrimaryAxis)
                    && Equals(SecondaryAxis, other.SecondaryAxis)
-                   && (ReferenceEquals(Elements, other.Elements) || (Elements != null && other.Elements != null && Elements.SequenceEqual(other.Elements)))
+                   && SetupListEquality.AreEqual(Elements, other.Elements)
                    && Comparison.AreApproximatelyEqual(Elevation, other.Elevation, 1e-14)
                    && ProbeConfigurationType == other.ProbeConfigurationType
                    && string.Equals(Housing, other.Housing);

@@ -221,12 +221,12 @@ namespace Minoza.BusinessCore.Setup.TotalFocusingMethod
             // default tolerance of Comparison.
             bool isEqual = Identifier == other.Identifier
                 && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
-                && (ContextSetups == other.ContextSetups || (ContextSetups != null && other.ContextSetups != null && ContextSetups.SequenceEqual(other.ContextSetups)))
+                && SetupListEquality.AreEqual(ContextSetups, other.ContextSetups)
                 && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                 && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
                 && RectificationType == other.RectificationType
-                && (WaveTypesInTransmission == other.WaveTypesInTransmission || (WaveTypesInTransmission != null && other.WaveTypesInTransmission != null && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission)))
-                && (WaveTypesInReception == other.WaveTypesInReception || (WaveTypesInReception != null && other.WaveTypesInReception != null && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception)))
+                && SetupListEquality.AreEqual(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                && SetupListEquality.AreEqual(WaveTypesInReception, other.WaveTypesInReception)
                 && InspectionTechnique == other.InspectionTechnique
                 && Comparison.AreApproximatelyEqual(Gain, other.Gain)
                 && Comparison.AreApproximatelyEqual(SoftGain, other.SoftGain)
