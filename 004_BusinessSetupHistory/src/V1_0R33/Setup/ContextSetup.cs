@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BaseUtil.Net.Math;
 using BusinessSetupHistory.V1_0R33.Setup.Enums;
 
@@ -69,7 +70,7 @@ namespace BusinessSetupHistory.V1_0R33.Setup
                                                     && Comparison.AreApproximatelyEqual(ScanOffset, other.ScanOffset)
                                                     && Comparison.AreApproximatelyEqual(IndexOffset, other.IndexOffset)
                                                     && Comparison.AreApproximatelyEqual(RefractedAngle, other.RefractedAngle, BusinessSetup.DoublePrecision)
-                                                    && GateSetupsEqual(GateSetups, other.GateSetups));
+                                                    && (GateSetups == other.GateSetups || (GateSetups != null && other.GateSetups != null && GateSetups.SequenceEqual(other.GateSetups))));
         }
 
         public override bool Equals(object other)
@@ -80,29 +81,6 @@ namespace BusinessSetupHistory.V1_0R33.Setup
         public override int GetHashCode()
         {
             unchecked { return (ID.GetHashCode() * 397) ^ SumGainMode.GetHashCode(); }
-        }
-
-        private static bool GateSetupsEqual(List<GateSetup> first, List<GateSetup> second)
-        {
-            if (ReferenceEquals(first, second))
-            {
-                return true;
-            }
-
-            if (first == null || second == null || first.Count != second.Count)
-            {
-                return false;
-            }
-
-            for (int i = 0; i < first.Count; i++)
-            {
-                if (!Equals(first[i], second[i]))
-                {
-                    return false;
-                }
-            }
-
-            return true;
         }
 
         #endregion
