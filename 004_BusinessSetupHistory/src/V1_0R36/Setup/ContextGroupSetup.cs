@@ -103,14 +103,7 @@ namespace BusinessSetupHistory.V1_0R36.Setup
 
             // Compliance must match. If this side is null, the other side's ComplianceSetup must
             // be null too.
-            if (ComplianceSetup != null)
-            {
-                result &= ComplianceSetup.Equals(other.ComplianceSetup);
-            }
-            else
-            {
-                result &= other.ComplianceSetup == null;
-            }
+            result &= Equals(ComplianceSetup, other.ComplianceSetup);
 
             // Exactly one beam setup may be set on this side. The one that is set must equal the
             // other side's, and the other three must be null here.
