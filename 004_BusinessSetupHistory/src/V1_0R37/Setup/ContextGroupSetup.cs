@@ -128,14 +128,7 @@ namespace BusinessSetupHistory.V1_0R37.Setup
         basicPropertiesAreEqual &= Comparison.AreApproximatelyEqual(ReferenceGain, other.ReferenceGain, 1e-14);
       }
 
-      if (ComplianceSetup != null)
-      {
-        basicPropertiesAreEqual &= ComplianceSetup.Equals(other.ComplianceSetup);
-      }
-      else
-      {
-        basicPropertiesAreEqual &= other.ComplianceSetup == null;
-      }
+      basicPropertiesAreEqual &= ComplianceSetup?.Equals(other.ComplianceSetup) ?? other.ComplianceSetup == null;
 
       // The five beam setups are all checked, not just the one named by BeamFormationType.
       basicPropertiesAreEqual &= ConventionalBeamSetup?.Equals(other.ConventionalBeamSetup) ?? other.ConventionalBeamSetup == null;
