@@ -78,8 +78,7 @@ namespace BusinessSetupHistory.V1_0R36.Setup.TotalFocusingMethod
                && IsScattererDirectional == other.IsScattererDirectional
                && TCGAIMEnabled == other.TCGAIMEnabled
                && AreSameGainMaps(TCGAIMGainMap, other.TCGAIMGainMap)
-               && ((ComplianceSetup == null && other.ComplianceSetup == null) ||
-                   (ComplianceSetup != null && Equals(ComplianceSetup, other.ComplianceSetup)));
+               && Equals(ComplianceSetup, other.ComplianceSetup);
 
       // ReferenceGain counts only when both sides have one. HasAReferenceGain is already compared,
       // so a value left with the flag off is ignored.
