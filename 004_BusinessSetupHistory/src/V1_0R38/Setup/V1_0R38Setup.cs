@@ -806,14 +806,14 @@ namespace BusinessSetupHistory.V1_0R38.Setup.TotalFocusingMethod
             // Lists are compared in order, so the same pulsers in a different order make the groups unequal.
             var hasSameContexts = Identifier == other.Identifier
                                   && IndexOffset.AreApproximatelyEqual(other.IndexOffset)
-                                  && (ContextSetups == null ? other.ContextSetups == null : other.ContextSetups != null && ContextSetups.SequenceEqual(other.ContextSetups))
+                                  && AreSameSequences(ContextSetups, other.ContextSetups)
                                   && Equals(ComputationZoneSetup, other.ComputationZoneSetup)
                                   && Equals(FullMatrixCaptureSettingsIdentifier, other.FullMatrixCaptureSettingsIdentifier)
-                                  && (Pulsers == null ? other.Pulsers == null : other.Pulsers != null && Pulsers.SequenceEqual(other.Pulsers))
-                                  && (Receivers == null ? other.Receivers == null : other.Receivers != null && Receivers.SequenceEqual(other.Receivers))
+                                  && AreSameSequences(Pulsers, other.Pulsers)
+                                  && AreSameSequences(Receivers, other.Receivers)
                                   && RectificationType == other.RectificationType
-                                  && (WaveTypesInTransmission == null ? other.WaveTypesInTransmission == null : other.WaveTypesInTransmission != null && WaveTypesInTransmission.SequenceEqual(other.WaveTypesInTransmission))
-                                  && (WaveTypesInReception == null ? other.WaveTypesInReception == null : other.WaveTypesInReception != null && WaveTypesInReception.SequenceEqual(other.WaveTypesInReception))
+                                  && AreSameSequences(WaveTypesInTransmission, other.WaveTypesInTransmission)
+                                  && AreSameSequences(WaveTypesInReception, other.WaveTypesInReception)
                                   && InspectionTechnique == other.InspectionTechnique
                                   && Gain.AreApproximatelyEqual(other.Gain)
                                   && SoftGain.AreApproximatelyEqual(other.SoftGain)
@@ -835,6 +835,16 @@ namespace BusinessSetupHistory.V1_0R38.Setup.TotalFocusingMethod
             }
 
             return hasSameContexts;
+        }
+
+        private static bool AreSameSequences<T>(IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return first.SequenceEqual(second);
         }
 
         /// <summary>
