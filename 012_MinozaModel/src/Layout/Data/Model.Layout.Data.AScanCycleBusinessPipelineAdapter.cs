@@ -25,13 +25,6 @@ namespace Minoza.Model.Layout.Data
         private BaseUtil.Net.Value.Presentation.IChoiceProperty<UltrasoundCorrectionType> _correctionType;
         private BaseUtil.Net.Value.Presentation.INumericProperty<double> _velocity;
 
-        /// <summary>
-        /// A single shared enumerator is kept over the handler list;
-        /// it is rebuilt whenever the handler list changes, because a list enumerator becomes
-        /// invalid after the list is modified.
-        /// </summary>
-        private IEnumerator<AscanCycleHandler> _ascanHandlerEnumerator;
-
         private AScanCycle _cycle;
         private IGroupDataAccessor _aScanSamplesDataIndexAccessor;
 
@@ -40,13 +33,6 @@ namespace Minoza.Model.Layout.Data
         private bool _isSourceSynchronizationOnICrossing;
 
         private Scans.ILayoutGateCollection<GateID> _layoutGateCollection;
-
-        public AScanCycleBusinessPipelineAdapter()
-        {
-            // Creates the enumerator up front so a publish with no subscribers finds a valid,
-            // empty enumerator instead of null.
-            UpdateAScanCycleEnumerator();
-        }
 
         private int TotalClientCount => _ascanCycleHandlers.Count;
 
@@ -96,9 +82,6 @@ namespace Minoza.Model.Layout.Data
             lock (_dataAccessLock)
             {
                 _ascanCycleHandlers.Add(cycleHandler);
-                // The enumerator must be replaced after the list changes, or the next MoveNext
-                // would throw.
-                UpdateAScanCycleEnumerator();
                 // Production stops entirely once the last handler leaves, so WriteData does no
                 // work with nobody listening.
                 UpdateProductionNeeded();
@@ -110,7 +93,6 @@ namespace Minoza.Model.Layout.Data
             lock (_dataAccessLock)
             {
                 _ascanCycleHandlers.Remove(cycleHandler);
-                UpdateAScanCycleEnumerator();
                 UpdateProductionNeeded();
             }
         }
@@ -296,12 +278,6 @@ namespace Minoza.Model.Layout.Data
         private void UpdateProductionNeeded()
         {
             _productionNeeded = TotalClientCount > 0;
-        }
-
-        private void UpdateAScanCycleEnumerator()
-        {
-            _ascanHandlerEnumerator?.Dispose();
-            _ascanHandlerEnumerator = _ascanCycleHandlers.GetEnumerator();
         }
 
         private void CallHandlers(IAscanCycle cycle)
