@@ -97,11 +97,6 @@ namespace Minoza.Model.Tool
         }
 
         /// <summary>
-        ///     The <see cref="IEnumerator{TDestination}" />.
-        /// </summary>
-        private readonly ConvertibleEnumerator _enumerator;
-
-        /// <summary>
         ///     The underlying source list.
         /// </summary>
         private IReadOnlyList<TSource> _source;
@@ -138,10 +133,6 @@ namespace Minoza.Model.Tool
             // indexer and enumeration have no source to read.
             converter.ThrowIfNull(nameof(converter));
             _converter = converter;
-            _enumerator = new ConvertibleEnumerator();
-            // The enumerator gets its own reference to the converter, so later converter changes
-            // must go through UpdateConverter to reach it.
-            _enumerator.Initialize(_converter);
         }
 
         /// <summary>
@@ -165,8 +156,6 @@ namespace Minoza.Model.Tool
         {
             // Unlike the constructor, no null check is made here.
             _converter = converter;
-            // Keeps the shared enumerator's converter in step with the indexer's.
-            _enumerator.Initialize(_converter);
         }
 
         /// <summary>
