@@ -279,11 +279,23 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
 
             // Both limits are set without the mutual clamps, which holds because
             // 1.05×t is always above 0.25×t for positive t.
-            _isLoadingSetup = true;
-            _minimumThicknessValue.SetValue(currentThicknessInMilimeters * DefaultThicknessMultiplierMin);
-            _maximumThicknessValue.SetValue(currentThicknessInMilimeters * DefaultThicknessMultiplierMax + currentThicknessInMilimeters);
-            _isLoadingSetup = false;
+            SetThicknessLimitsWithoutClamping(
+                currentThicknessInMilimeters * DefaultThicknessMultiplierMin,
+                currentThicknessInMilimeters * DefaultThicknessMultiplierMax + currentThicknessInMilimeters);
             _lastThickness = currentThicknessInMilimeters;
+        }
+
+        /// <summary>
+        /// Sets the minimum, then the maximum, with the loading flag raised so SetMinThickness and
+        /// SetMaxThickness skip their mutual clamps (a maximum equal to the new minimum is still
+        /// clamped).
+        /// </summary>
+        private void SetThicknessLimitsWithoutClamping(double minimumThickness, double maximumThickness)
+        {
+            _isLoadingSetup = true;
+            _minimumThicknessValue.SetValue(minimumThickness);
+            _maximumThicknessValue.SetValue(maximumThickness);
+            _isLoadingSetup = false;
         }
 
         /// <summary>
@@ -299,10 +311,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
 
             // Bypasses the mutual clamping so the stored pair is restored as saved, whatever the
             // order relative to the current values.
-            _isLoadingSetup = true;
-            _minimumThicknessValue.SetValue(setup.MinimumThickness);
-            _maximumThicknessValue.SetValue(setup.MaximumThickness);
-            _isLoadingSetup = false;
+            SetThicknessLimitsWithoutClamping(setup.MinimumThickness, setup.MaximumThickness);
 
             ApplyThicknessSourceSetup(setup.ThicknessSource, gates);
         }
