@@ -372,24 +372,14 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 .SetValue(() => _targetDepthEcho, SetTargetDepthEcho)
                 .SetUnitType(UnitType.Millimeter)
                 .BuildResult($"{nameof(DepthEcho)}_Value");
-            _depthEchoProperty = amplitudePropertyBuilder.Reset()
-                .SetSourceValue(_depthEchoValue)
-                .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue.Value).SetUnitConverter(_modelDepthToBusinessTimeConverter)
-                .AddUnitParameters(UnitType.Millimeter, new[] { 0.01, 0.1, 1, 10 }, 1, 2)
-                .AddUnitParameters(UnitType.Inch, new[] { .001, .01, .1, 1, 10 }, .01, 3)
-                .BuildResult($"{nameof(DepthEcho)}_Property");
-            _depthEchoProperty.UpdateDebugInformation(GetType().FullName);
+            _depthEchoProperty = BuildEchoDistanceProperty(amplitudePropertyBuilder, _depthEchoValue,
+                _modelDepthToBusinessTimeConverter, $"{nameof(DepthEcho)}_Property");
             _depthEchoProperty.IncrementsChoice.Value = 1;
 
             // The target echo property starts on the depth value. SetEchoType
             // later swaps its source value and converter between depth and radius.
-            _targetEchoProperty = amplitudePropertyBuilder.Reset()
-                .SetSourceValue(_depthEchoValue)
-                .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue.Value).SetUnitConverter(_modelDepthToBusinessTimeConverter)
-                .AddUnitParameters(UnitType.Millimeter, new[] { 0.01, 0.1, 1, 10 }, 1, 2)
-                .AddUnitParameters(UnitType.Inch, new[] { .001, .01, .1, 1, 10 }, .01, 3)
-                .BuildResult("TargetEcho_Property");
-            _targetEchoProperty.UpdateDebugInformation(GetType().FullName);
+            _targetEchoProperty = BuildEchoDistanceProperty(amplitudePropertyBuilder, _depthEchoValue,
+                _modelDepthToBusinessTimeConverter, "TargetEcho_Property");
             _targetEchoProperty.IncrementsChoice.Value = 1;
 
             double defaultRadius = UnitUtils.Convert(DefaultTargetRadius, UnitType.Millimeter,
@@ -404,13 +394,8 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 .SetDelegatedBoundary(GetRadiusEchoMin, GetRadiusEchoMax)
                 .SetUnitType(UnitType.Millimeter)
                 .BuildResult($"{nameof(RadiusEcho)}_Value");
-            _radiusEchoProperty = amplitudePropertyBuilder.Reset()
-                .SetSourceValue(_radiusEchoValue)
-                .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue.Value).SetUnitConverter(_modelHalfPathToBusinessTimeConverter)
-                .AddUnitParameters(UnitType.Millimeter, new[] { 0.01, 0.1, 1, 10 }, 1, 2)
-                .AddUnitParameters(UnitType.Inch, new[] { .001, .01, .1, 1, 10 }, .01, 3)
-                .BuildResult($"{nameof(RadiusEcho)}_Property");
-            _radiusEchoProperty.UpdateDebugInformation(GetType().FullName);
+            _radiusEchoProperty = BuildEchoDistanceProperty(amplitudePropertyBuilder, _radiusEchoValue,
+                _modelHalfPathToBusinessTimeConverter, $"{nameof(RadiusEcho)}_Property");
             // This assignment goes through the property, so the value is converted from the
             // display distance unit and passes through SetTargetRadiusEcho.
             _radiusEchoProperty.Value = defaultRadius;
@@ -493,6 +478,25 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             // The last step places Gate1 around the active echo. Every property it reads is fully
             // built by this point.
             UpdateGateDisplacement(targetGate, _echoType == Minoza.Model.UltrasoundTechnology.Calibration.EchoType.Depth ? _depthEchoProperty : _radiusEchoProperty);
+        }
+
+        /// <summary>
+        /// Builds an echo distance property over the given value, shown in the current distance unit
+        /// through the given converter, with the millimetre and inch increment presets shared by the
+        /// depth, radius and target echo properties.
+        /// </summary>
+        private NumericProperty<double> BuildEchoDistanceProperty(
+            BaseUtil.Net.Value.Presentation.Builder.NumericPropertyBuilder<double> propertyBuilder,
+            BoundedValue<double> sourceValue, UltrasoundUnitConverter<double> converter, string name)
+        {
+            var property = propertyBuilder.Reset()
+                .SetSourceValue(sourceValue)
+                .SetUnit(Units.Instance.DistanceUnitType.ChoiceValue.Value).SetUnitConverter(converter)
+                .AddUnitParameters(UnitType.Millimeter, new[] { 0.01, 0.1, 1, 10 }, 1, 2)
+                .AddUnitParameters(UnitType.Inch, new[] { .001, .01, .1, 1, 10 }, .01, 3)
+                .BuildResult(name);
+            property.UpdateDebugInformation(GetType().FullName);
+            return property;
         }
 
         /// <summary>
