@@ -201,7 +201,7 @@ namespace Minoza.Model.Probe.Collection
             collection.CollectionChanged -= OnCollectionChanged;
             foreach (var key in collection.Keys)
                 {
-                if( !_probeCollections.Values.Any( c => !ReferenceEquals( c, collection ) && c.ContainsKey( key ) ) )
+                if( !IsKeyHeldByAnotherCollection( key, collection ) )
                     {
                     _keys.Remove( key );
                     }
@@ -251,6 +251,15 @@ namespace Minoza.Model.Probe.Collection
             throw new KeyNotFoundException( "Probe was not found in collection." );
             }
 
+        /// <summary>
+        /// Whether a child other than the given one still holds the key, in which case the key
+        /// stays in the cache.
+        /// </summary>
+        private bool IsKeyHeldByAnotherCollection( ProbeKey key, object collection )
+            {
+            return _probeCollections.Values.Any( c => !ReferenceEquals( c, collection ) && c.ContainsKey( key ) );
+            }
+
         private HashSet<ProbeKey> GetKeys()
             {
             var keys = new HashSet<ProbeKey>();
@@ -280,7 +289,7 @@ namespace Minoza.Model.Probe.Collection
                     // Removed from the cache unless another child still holds the same key.
                     foreach( ProbeKey deletedKey in e.OldItems )
                         {
-                        if( !_probeCollections.Values.Any( c => !ReferenceEquals( c, sender ) && c.ContainsKey( deletedKey ) ) )
+                        if( !IsKeyHeldByAnotherCollection( deletedKey, sender ) )
                             {
                             _keys.Remove( deletedKey );
                             }
