@@ -893,7 +893,9 @@ namespace ModelSetupHistory.V1_0R0.Setup
 			if (other == null) return false;
 			if (ReferenceEquals(this, other)) return true;
 
-			// Order of probe assemblies is significant. A null list on either side throws.
+			if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null) return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+
+			// Order of probe assemblies is significant.
 			return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
 		}
 
@@ -911,14 +913,13 @@ namespace ModelSetupHistory.V1_0R0.Setup
 		#region Public members
 
 		/// <summary>
-		/// ProbeAssembliesSetup has no initializer and must be assigned before cloning, or Select
-		/// throws ArgumentNullException.
+		/// ProbeAssembliesSetup has no initializer; a null list stays null in the copy.
 		/// </summary>
 		public MultiElementConnectorSetup Clone()
 		{
 			return new MultiElementConnectorSetup
 			{
-				ProbeAssembliesSetup = this.ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+				ProbeAssembliesSetup = this.ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
 			};
 		}
 

@@ -32,9 +32,12 @@ namespace ModelSetupHistory.V1_0R1.Setup
                 return true;
             }
 
-            // The list has no initializer, so it must be assigned on this instance, or
-            // SequenceEqual throws ArgumentNullException. The comparison is order-sensitive and
-            // uses ProbeAssemblySetup.Equals for each item.
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+            }
+
+            // The comparison is order-sensitive and uses ProbeAssemblySetup.Equals for each item.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 
@@ -67,11 +70,10 @@ namespace ModelSetupHistory.V1_0R1.Setup
         /// <returns>The clone of this object</returns>
         public MultiElementConnectorSetup Clone()
         {
-            // Each probe assembly is cloned, so the copy shares no items. A null list throws
-            // ArgumentNullException.
+            // Each probe assembly is cloned, so the copy shares no items. A null list stays null.
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList(),
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList(),
             };
         }
     }

@@ -23,8 +23,11 @@ namespace ModelSetupHistory.V1_0R10.Setup
             {
                 return true;
             }
-            // Probe assemblies must match element by element in the same order. SequenceEqual
-            // throws ArgumentNullException if either list is null.
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+            }
+            // Probe assemblies must match element by element in the same order.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 
@@ -44,11 +47,10 @@ namespace ModelSetupHistory.V1_0R10.Setup
 
         public MultiElementConnectorSetup Clone()
         {
-            // Each probe assembly is cloned. Select throws ArgumentNullException if the list is
-            // null.
+            // Each probe assembly is cloned. A null list stays null.
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList(),
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList(),
             };
         }
     }

@@ -64,13 +64,13 @@ namespace ModelSetupHistory.V1_0R11.Setup
 		#endregion IEquatable
 
 		/// <summary>
-		/// Select throws ArgumentNullException if ProbeAssembliesSetup is null.
+		/// A null ProbeAssembliesSetup stays null.
 		/// </summary>
 		public MultiElementConnectorSetup Clone()
 		{
 			return new MultiElementConnectorSetup
 			{
-				ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+				ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
 			};
 		}
 	}

@@ -23,8 +23,12 @@ namespace ModelSetupHistory.V1_0R12.Setup
                 return true;
             }
 
-            // Assemblies are compared in order. SequenceEqual throws ArgumentNullException if
-            // either list is null.
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+            }
+
+            // Assemblies are compared in order.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 
@@ -39,13 +43,13 @@ namespace ModelSetupHistory.V1_0R12.Setup
         }
 
         /// <summary>
-        /// Each assembly is cloned into a new list, and the list must be non-null.
+        /// Each assembly is cloned into a new list; a null list stays null.
         /// </summary>
         public MultiElementConnectorSetup Clone()
         {
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList(),
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList(),
             };
         }
     }

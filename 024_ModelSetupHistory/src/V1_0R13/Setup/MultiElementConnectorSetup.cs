@@ -6,8 +6,8 @@ using System.Linq;
 namespace ModelSetupHistory.V1_0R13.Setup
 {
     /// <summary>
-    /// ProbeAssembliesSetup has no initializer and must be set before Equals or Clone, which both
-    /// enumerate it.
+    /// ProbeAssembliesSetup has no initializer, so it stays null until set; Equals and Clone accept
+    /// that.
     /// </summary>
     public class MultiElementConnectorSetup
     {
@@ -23,6 +23,11 @@ namespace ModelSetupHistory.V1_0R13.Setup
             if (ReferenceEquals(this, other))
             {
                 return true;
+            }
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
             // ProbeAssemblySetup is not IEquatable, so SequenceEqual reaches its typed Equals
@@ -44,7 +49,7 @@ namespace ModelSetupHistory.V1_0R13.Setup
         {
             return new MultiElementConnectorSetup()
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

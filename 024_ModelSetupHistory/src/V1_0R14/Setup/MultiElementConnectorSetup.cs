@@ -4,8 +4,8 @@ using System.Linq;
 namespace ModelSetupHistory.V1_0R14.Setup
 {
     /// <summary>
-    /// ProbeAssembliesSetup has no initializer and must be set before Equals or Clone, which both
-    /// enumerate it.
+    /// ProbeAssembliesSetup has no initializer, so it stays null until set; Equals and Clone accept
+    /// that.
     /// </summary>
     public class MultiElementConnectorSetup
     {
@@ -21,6 +21,11 @@ namespace ModelSetupHistory.V1_0R14.Setup
             if (ReferenceEquals(this, other))
             {
                 return true;
+            }
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
             // ProbeAssemblySetup is not IEquatable, so SequenceEqual reaches its typed Equals
@@ -42,7 +47,7 @@ namespace ModelSetupHistory.V1_0R14.Setup
         {
             return new MultiElementConnectorSetup()
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

@@ -19,8 +19,11 @@ namespace ModelSetupHistory.V1_0R17.Setup {
                 return true;
             }
 
-            // Probe assemblies must match in the same order. Both lists must be non-null, or
-            // SequenceEqual throws ArgumentNullException.
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null) {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+            }
+
+            // Probe assemblies must match in the same order.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 
@@ -35,7 +38,7 @@ namespace ModelSetupHistory.V1_0R17.Setup {
         public MultiElementConnectorSetup Clone()
                             => new MultiElementConnectorSetup {
                                                                   ProbeAssembliesSetup =
-                                                                      ProbeAssembliesSetup.Select(item => item.Clone())
+                                                                      ProbeAssembliesSetup?.Select(item => item.Clone())
                                                                                           .ToList()
                                                               };
     }

@@ -24,7 +24,12 @@ namespace ModelSetupHistory.V1_0R18.Setup
                 return true;
             }
 
-            // Assemblies compare in order, and a null ProbeAssembliesSetup here throws.
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+            }
+
+            // Assemblies compare in order.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 
@@ -42,7 +47,7 @@ namespace ModelSetupHistory.V1_0R18.Setup
         {
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

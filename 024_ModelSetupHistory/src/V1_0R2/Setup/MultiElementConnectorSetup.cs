@@ -23,8 +23,12 @@ namespace ModelSetupHistory.V1_0R2.Setup
                 return true;
             }
 
-            // The list must be non-null here. The assemblies compare in order, so a reordered list
-            // is unequal.
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+            }
+
+            // The assemblies compare in order, so a reordered list is unequal.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 
@@ -43,7 +47,7 @@ namespace ModelSetupHistory.V1_0R2.Setup
             // Each assembly is cloned, so the copy owns its own list and items.
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

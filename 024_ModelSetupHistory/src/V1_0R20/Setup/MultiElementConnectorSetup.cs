@@ -22,8 +22,13 @@ namespace ModelSetupHistory.V1_0R20.Setup
             {
                 return true;
             }
-            // Assemblies must match in the same order. A null list on either side throws
-            // ArgumentNullException.
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+            }
+
+            // Assemblies must match in the same order.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 
@@ -43,7 +48,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
         {
             return new MultiElementConnectorSetup()
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

@@ -52,8 +52,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
         /// <returns>Cloned copy.</returns>
         public PhasedArrayTechnologySetup Clone()
         {
-            // Both connector setups must be non-null, and each must have its ProbeAssembliesSetup
-            // list set.
+            // Both connector setups must be non-null.
             return new PhasedArrayTechnologySetup
             {
                 SingleElementConnectorSetup = SingleElementConnectorSetup.Clone(),

@@ -11,8 +11,8 @@ namespace ModelSetupHistory.V1_0R21.Setup
     public class MultiElementConnectorSetup
     {
         /// <summary>
-        /// No initializer, and Equals and Clone dereference it, so it must be set first. Assemblies
-        /// compare in list order.
+        /// No initializer, so it stays null until set; a null list equals only another null list,
+        /// and Clone keeps it null. Assemblies compare in list order.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -26,6 +26,11 @@ namespace ModelSetupHistory.V1_0R21.Setup
             if (ReferenceEquals(this, other))
             {
                 return true;
+            }
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
@@ -45,7 +50,7 @@ namespace ModelSetupHistory.V1_0R21.Setup
         {
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

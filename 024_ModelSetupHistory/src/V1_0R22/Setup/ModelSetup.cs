@@ -614,8 +614,13 @@ namespace ModelSetupHistory.V1_0R22.Setup
 				return true;
 			}
 
+			if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+			{
+				return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+			}
+
 			// ProbeAssemblySetup overrides Equals(object), so SequenceEqual compares the fields
-			// rather than references. Both lists must be non-null.
+			// rather than references.
 			return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
 		}
 
@@ -634,7 +639,7 @@ namespace ModelSetupHistory.V1_0R22.Setup
 		{
 			return new MultiElementConnectorSetup
 			{
-				ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+				ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
 			};
 		}
 	}

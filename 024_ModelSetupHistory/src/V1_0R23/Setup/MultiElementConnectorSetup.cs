@@ -9,8 +9,8 @@ namespace ModelSetupHistory.V1_0R23.Setup
     public class MultiElementConnectorSetup
     {
         /// <summary>
-        /// This list has no initializer and stays null until assigned. Equals and Clone both
-        /// dereference it.
+        /// This list has no initializer and stays null until assigned. A null list equals only
+        /// another null list, and Clone keeps it null.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -18,6 +18,8 @@ namespace ModelSetupHistory.V1_0R23.Setup
         {
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null) return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
 
             // Compares in order, using ProbeAssemblySetup.Equals for each element.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
@@ -37,7 +39,7 @@ namespace ModelSetupHistory.V1_0R23.Setup
         {
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList(),
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList(),
             };
         }
     }

@@ -28,6 +28,10 @@ namespace ModelSetupHistory.V1_0R24.Setup
             {
                 return true;
             }
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+            }
             // Assemblies compare one by one in list order.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
@@ -48,7 +52,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
             // list.
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
 

@@ -1067,6 +1067,9 @@ namespace ModelSetupHistory.V1_0R26.Setup
             if (ReferenceEquals(this, other))
                 return true;
 
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 
@@ -1084,7 +1087,7 @@ namespace ModelSetupHistory.V1_0R26.Setup
         {
             var setup = new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
             return setup;
         }

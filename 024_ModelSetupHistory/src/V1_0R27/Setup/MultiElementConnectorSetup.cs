@@ -6,7 +6,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
 {
     /// <summary>
     /// Probe assemblies on the multi-element connector. ProbeAssembliesSetup has no initialiser, so
-    /// both Equals and Clone need it assigned. Assemblies must match in the same order.
+    /// it starts null, which Equals and Clone accept. Assemblies must match in the same order.
     /// </summary>
     public class MultiElementConnectorSetup
     {
@@ -18,6 +18,9 @@ namespace ModelSetupHistory.V1_0R27.Setup
                 return false;
             if (ReferenceEquals(this, other))
                 return true;
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
 
             return this.ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
@@ -38,7 +41,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
             // Each assembly is cloned into a new list.
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = this.ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = this.ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

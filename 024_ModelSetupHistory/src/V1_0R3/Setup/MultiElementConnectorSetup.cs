@@ -13,14 +13,18 @@ namespace ModelSetupHistory.V1_0R3.Setup
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
         /// <summary>
-        /// SequenceEqual requires ProbeAssembliesSetup to be non-null on this instance, and the
-        /// assemblies must match in order.
+        /// A null list equals only another null list; otherwise the assemblies must match in order.
         /// </summary>
         public bool Equals(MultiElementConnectorSetup other)
         {
             if (other == null)
             {
                 return false;
+            }
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
             return ReferenceEquals(this, other) || ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
@@ -37,13 +41,13 @@ namespace ModelSetupHistory.V1_0R3.Setup
         }
 
         /// <summary>
-        /// Throws if ProbeAssembliesSetup is null. Each assembly is cloned into a new list.
+        /// A null ProbeAssembliesSetup stays null. Each assembly is cloned into a new list.
         /// </summary>
         public MultiElementConnectorSetup Clone()
         {
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

@@ -70,8 +70,7 @@ namespace ModelSetupHistory.V1_0R3.Setup
         /// <returns>A deep clone of this object</returns>
         public PhasedArrayTechnologySetup Clone()
         {
-            // Both connector setups must be non-null, because Clone is called on each. The
-            // multi-element clone also needs its ProbeAssembliesSetup list assigned.
+            // Both connector setups must be non-null, because Clone is called on each.
             return new PhasedArrayTechnologySetup
             {
                 SingleElementConnectorSetup = SingleElementConnectorSetup.Clone(),

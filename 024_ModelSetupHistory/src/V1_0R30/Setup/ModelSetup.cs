@@ -202,10 +202,13 @@ namespace ModelSetupHistory.V1_0R30.Setup
                 return true;
             }
 
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+            }
+
             // This comparison is order-sensitive, element by element, through
-            // ProbeAssemblySetup.Equals. ProbeAssembliesSetup has no initializer, so both sides
-            // must have a list assigned before Equals or Clone runs, because SequenceEqual and
-            // Select throw ArgumentNullException on a null list.
+            // ProbeAssemblySetup.Equals.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 
@@ -223,7 +226,7 @@ namespace ModelSetupHistory.V1_0R30.Setup
         {
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList(),
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList(),
             };
         }
     }

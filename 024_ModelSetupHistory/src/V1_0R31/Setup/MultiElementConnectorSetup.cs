@@ -16,8 +16,10 @@ namespace ModelSetupHistory.V1_0R31.Setup
 			if (ReferenceEquals(this, other))
 				return true;
 			
-			// Probe assemblies are compared in order with ProbeAssemblySetup.Equals. The list has
-			// no initializer, so it must be set on this side.
+			if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+				return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+
+			// Probe assemblies are compared in order with ProbeAssemblySetup.Equals.
 			return this.ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
 		}
 
@@ -36,7 +38,7 @@ namespace ModelSetupHistory.V1_0R31.Setup
 			// Each probe assembly is cloned into a new list.
 			return new MultiElementConnectorSetup
 			{
-				ProbeAssembliesSetup = this.ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+				ProbeAssembliesSetup = this.ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
 			};
 		}
 	}

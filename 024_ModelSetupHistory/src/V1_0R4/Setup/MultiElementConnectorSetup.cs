@@ -21,8 +21,9 @@ namespace ModelSetupHistory.V1_0R4.Setup
             if (other == null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
 
-            // Compared in list order with each assembly's Equals. SequenceEqual throws if either
-            // list is null.
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null) { return ProbeAssembliesSetup == other.ProbeAssembliesSetup; }
+
+            // Compared in list order with each assembly's Equals.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 
@@ -38,11 +39,11 @@ namespace ModelSetupHistory.V1_0R4.Setup
 
         public MultiElementConnectorSetup Clone()
         {
-            // ProbeAssembliesSetup must be non-null. Each assembly is cloned, so the copy shares
+            // A null ProbeAssembliesSetup stays null. Each assembly is cloned, so the copy shares
             // none of them.
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = this.ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = this.ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
         #endregion

@@ -23,7 +23,12 @@ namespace ModelSetupHistory.V1_0R5.Setup
                 return true;
             }
 
-            // Assemblies must match in the same order. A null list on either side throws.
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+            }
+
+            // Assemblies must match in the same order.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 
@@ -42,7 +47,7 @@ namespace ModelSetupHistory.V1_0R5.Setup
             // Each assembly is copied with its own Clone into a new list.
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

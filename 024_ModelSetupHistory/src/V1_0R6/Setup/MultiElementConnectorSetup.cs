@@ -6,7 +6,7 @@ namespace ModelSetupHistory.V1_0R6.Setup
 {
     /// <summary>
     /// Probe assemblies of the multi-element connector. ProbeAssembliesSetup has no initializer, so
-    /// it stays null until set or deserialized, and Equals and Clone both require it.
+    /// it stays null until set or deserialized, and Equals and Clone both accept that.
     /// </summary>
     public class MultiElementConnectorSetup
     {
@@ -18,6 +18,7 @@ namespace ModelSetupHistory.V1_0R6.Setup
         {
             if (other == null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null) { return ProbeAssembliesSetup == other.ProbeAssembliesSetup; }
             // Assemblies must match one to one in the same order.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
@@ -39,7 +40,7 @@ namespace ModelSetupHistory.V1_0R6.Setup
         {
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
 

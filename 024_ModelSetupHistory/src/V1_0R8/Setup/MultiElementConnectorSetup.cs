@@ -24,7 +24,12 @@ namespace ModelSetupHistory.V1_0R8.Setup
                 return true;
             }
 
-            // Assemblies compare in order. Both lists must be non-null, or SequenceEqual throws.
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+            }
+
+            // Assemblies compare in order.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 
@@ -42,7 +47,7 @@ namespace ModelSetupHistory.V1_0R8.Setup
         {
             var multiElementConnector = new MultiElementConnectorSetup();
             // Each assembly is cloned, so the copy shares no ProbeAssemblySetup with the original.
-            multiElementConnector.ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList();
+            multiElementConnector.ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList();
 
             return multiElementConnector;
         }

@@ -18,8 +18,11 @@ namespace ModelSetupHistory.V1_0R9.Setup
 			{
 				return true;
 			}
-			// Probe assemblies must match in the same order. Both lists must be non-null, or
-			// SequenceEqual throws ArgumentNullException.
+			if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+			{
+				return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
+			}
+			// Probe assemblies must match in the same order.
 			return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
 		}
 
@@ -34,14 +37,13 @@ namespace ModelSetupHistory.V1_0R9.Setup
 		}
 
 		/// <summary>
-		/// Each assembly is cloned into a new list. A null ProbeAssembliesSetup throws
-		/// ArgumentNullException.
+		/// Each assembly is cloned into a new list. A null ProbeAssembliesSetup stays null.
 		/// </summary>
 		public MultiElementConnectorSetup Clone()
 		{
 			return new MultiElementConnectorSetup
 			{
-				ProbeAssembliesSetup = (from item in ProbeAssembliesSetup
+				ProbeAssembliesSetup = ProbeAssembliesSetup == null ? null : (from item in ProbeAssembliesSetup
 					select item.Clone()).ToList()
 			};
 		}
