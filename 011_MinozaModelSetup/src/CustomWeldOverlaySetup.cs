@@ -178,14 +178,14 @@ namespace Minoza.Model.Setup
                 return true;
             }
 
-            // Segments, LocalScale, LocalTranslation and Translation must be non-null on this
-            // instance, and Segments on both. Segments are compared in array order.
+            // A null Segments array or vector matches only null. Segments are compared in array
+            // order.
             return Comparison.AreApproximatelyEqual(Width, other.Width) &&
                    Comparison.AreApproximatelyEqual(Thickness, other.Thickness) &&
-                   Segments.SequenceEqual(other.Segments) &&
-                   LocalScale.Equals(other.LocalScale) &&
-                   LocalTranslation.Equals(other.LocalTranslation) &&
-                   Translation.Equals(other.Translation) &&
+                   (Segments == null ? other.Segments == null : other.Segments != null && Segments.SequenceEqual(other.Segments)) &&
+                   (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale)) &&
+                   (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation)) &&
+                   (Translation == null ? other.Translation == null : Translation.Equals(other.Translation)) &&
                    Comparison.AreApproximatelyEqual(Scale, other.Scale) &&
                    Comparison.AreApproximatelyEqual(Rotation, other.Rotation);
         }

@@ -215,9 +215,11 @@ namespace ModelSetupHistory.V1_0R24.Setup
             }
             // Segments compare element by element in array order through SetupSegment.Equals, so
             // the same segments in another order make the overlays differ.
-            return Width == other.Width && Thickness == other.Thickness && Segments.SequenceEqual(other.Segments) &&
-                LocalScale.Equals(other.LocalScale) && LocalTranslation.Equals(other.LocalTranslation)
-                && Translation.Equals(other.Translation) && Scale == other.Scale && Rotation == other.Rotation;
+            return Width == other.Width && Thickness == other.Thickness &&
+                (Segments == null ? other.Segments == null : other.Segments != null && Segments.SequenceEqual(other.Segments)) &&
+                (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale)) &&
+                (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation))
+                && (Translation == null ? other.Translation == null : Translation.Equals(other.Translation)) && Scale == other.Scale && Rotation == other.Rotation;
         }
 
         public override bool Equals(object obj)
@@ -254,9 +256,8 @@ namespace ModelSetupHistory.V1_0R24.Setup
         }
 
         /// <summary>
-        /// Segments.Clone() copies the array but not the segments, and the three vectors are
-        /// assigned as they are. The clone therefore shares those objects with the original, and a
-        /// change made through one shows in the other.
+        /// Copies the Segments array, each segment with its points, and the three vectors, so the
+        /// clone shares no mutable objects with the original. A null array or vector stays null.
         /// </summary>
         public CustomWeldOverlaySetup Clone()
         {
@@ -264,12 +265,34 @@ namespace ModelSetupHistory.V1_0R24.Setup
             {
                 Width = Width,
                 Thickness = Thickness,
-                Segments = (SetupSegment[])Segments.Clone(),
-                LocalScale = LocalScale,
-                LocalTranslation = LocalTranslation,
-                Translation = Translation,
+                Segments = Segments == null ? null : Segments.Select(CopySegment).ToArray(),
+                LocalScale = CopyVector(LocalScale),
+                LocalTranslation = CopyVector(LocalTranslation),
+                Translation = CopyVector(Translation),
                 Rotation = Rotation,
                 Scale = Scale
+            };
+        }
+
+        private static SetupPoint CopyPoint(SetupPoint p)
+        {
+            return p == null ? null : new SetupPoint { X = p.X, Y = p.Y };
+        }
+
+        private static SetupVector CopyVector(SetupVector v)
+        {
+            return v == null ? null : new SetupVector { X = v.X, Y = v.Y, Z = v.Z };
+        }
+
+        private static SetupSegment CopySegment(SetupSegment s)
+        {
+            return s == null ? null : new SetupSegment
+            {
+                FirstPoint = CopyPoint(s.FirstPoint),
+                SecondPoint = CopyPoint(s.SecondPoint),
+                Center = CopyPoint(s.Center),
+                Radius = s.Radius,
+                IsCircle = s.IsCircle
             };
         }
 

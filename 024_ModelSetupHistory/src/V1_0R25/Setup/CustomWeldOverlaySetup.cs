@@ -175,16 +175,15 @@ namespace ModelSetupHistory.V1_0R25.Setup
             return true;
          }
 
-         // Segments are compared element by element and in order. SequenceEqual throws if either
-         // array is null, and the LocalScale.Equals call throws if LocalScale is null. Width,
-         // Thickness, Scale and Rotation are compared with exact ==.
+         // Segments are compared element by element and in order. A null array or vector matches
+         // only null. Width, Thickness, Scale and Rotation are compared with exact ==.
          return
             Width == other.Width &&
             Thickness == other.Thickness &&
-            Segments.SequenceEqual(other.Segments) &&
-            LocalScale.Equals(other.LocalScale) &&
-            LocalTranslation.Equals(other.LocalTranslation) &&
-            Translation.Equals(other.Translation) &&
+            (Segments == null ? other.Segments == null : other.Segments != null && Segments.SequenceEqual(other.Segments)) &&
+            (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale)) &&
+            (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation)) &&
+            (Translation == null ? other.Translation == null : Translation.Equals(other.Translation)) &&
             Scale == other.Scale &&
             Rotation == other.Rotation;
       }
@@ -222,9 +221,8 @@ namespace ModelSetupHistory.V1_0R25.Setup
       }
 
       /// <summary>
-      /// The Segments array is new, but it holds the same SetupSegment objects. The three vectors
-      /// are shared with the source, so changing a vector or a segment through the copy changes the
-      /// source too. Segments must be non-null.
+      /// Copies the Segments array, each segment with its points, and the three vectors, so the
+      /// clone shares no mutable objects with the source. A null array or vector stays null.
       /// </summary>
       public CustomWeldOverlaySetup Clone()
       {
@@ -232,12 +230,34 @@ namespace ModelSetupHistory.V1_0R25.Setup
          {
             Width = Width,
             Thickness = Thickness,
-            Segments = (SetupSegment[])Segments.Clone(),
-            LocalScale = LocalScale,
-            LocalTranslation = LocalTranslation,
-            Translation = Translation,
+            Segments = Segments == null ? null : Segments.Select(CopySegment).ToArray(),
+            LocalScale = CopyVector(LocalScale),
+            LocalTranslation = CopyVector(LocalTranslation),
+            Translation = CopyVector(Translation),
             Rotation = Rotation,
             Scale = Scale
+         };
+      }
+
+      private static SetupPoint CopyPoint(SetupPoint p)
+      {
+         return p == null ? null : new SetupPoint { X = p.X, Y = p.Y };
+      }
+
+      private static SetupVector CopyVector(SetupVector v)
+      {
+         return v == null ? null : new SetupVector { X = v.X, Y = v.Y, Z = v.Z };
+      }
+
+      private static SetupSegment CopySegment(SetupSegment s)
+      {
+         return s == null ? null : new SetupSegment
+         {
+            FirstPoint = CopyPoint(s.FirstPoint),
+            SecondPoint = CopyPoint(s.SecondPoint),
+            Center = CopyPoint(s.Center),
+            Radius = s.Radius,
+            IsCircle = s.IsCircle
          };
       }
 

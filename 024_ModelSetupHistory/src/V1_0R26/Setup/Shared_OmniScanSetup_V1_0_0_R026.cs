@@ -284,15 +284,15 @@ namespace ModelSetupHistory.V1_0R26.Setup
                 return true;
 
             // Segments are compared pairwise and in order through SetupSegment's IEquatable
-            // implementation. A length difference makes the setups unequal. Both arrays must be
-            // non-null, since SequenceEqual throws ArgumentNullException on null.
+            // implementation. A length difference makes the setups unequal. A null array or
+            // vector matches only null.
             return
                 Comparison.AreApproximatelyEqual(Width, other.Width) &&
                 Comparison.AreApproximatelyEqual(Thickness, other.Thickness) &&
-                Segments.SequenceEqual(other.Segments) &&
-                LocalScale.Equals(other.LocalScale) &&
-                LocalTranslation.Equals(other.LocalTranslation) &&
-                Translation.Equals(other.Translation) &&
+                (Segments == null ? other.Segments == null : other.Segments != null && Segments.SequenceEqual(other.Segments)) &&
+                (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale)) &&
+                (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation)) &&
+                (Translation == null ? other.Translation == null : Translation.Equals(other.Translation)) &&
                 Comparison.AreApproximatelyEqual(Scale, other.Scale) &&
                 Comparison.AreApproximatelyEqual(Rotation, other.Rotation);
         }
@@ -323,15 +323,37 @@ namespace ModelSetupHistory.V1_0R26.Setup
             {
                 Width = Width,
                 Thickness = Thickness,
-                Segments = (SetupSegment[])Segments.Clone(),
-                LocalScale = LocalScale,
-                LocalTranslation = LocalTranslation,
-                Translation = Translation,
+                Segments = Segments == null ? null : Segments.Select(CopySegment).ToArray(),
+                LocalScale = CopyVector(LocalScale),
+                LocalTranslation = CopyVector(LocalTranslation),
+                Translation = CopyVector(Translation),
                 Rotation = Rotation,
                 Scale = Scale
             };
 
             return setup;
+        }
+
+        private static SetupPoint CopyPoint(SetupPoint p)
+        {
+            return p == null ? null : new SetupPoint { X = p.X, Y = p.Y };
+        }
+
+        private static SetupVector CopyVector(SetupVector v)
+        {
+            return v == null ? null : new SetupVector { X = v.X, Y = v.Y, Z = v.Z };
+        }
+
+        private static SetupSegment CopySegment(SetupSegment s)
+        {
+            return s == null ? null : new SetupSegment
+            {
+                FirstPoint = CopyPoint(s.FirstPoint),
+                SecondPoint = CopyPoint(s.SecondPoint),
+                Center = CopyPoint(s.Center),
+                Radius = s.Radius,
+                IsCircle = s.IsCircle
+            };
         }
     }
 

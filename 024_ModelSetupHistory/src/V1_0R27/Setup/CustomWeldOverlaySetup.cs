@@ -191,11 +191,10 @@ namespace ModelSetupHistory.V1_0R27.Setup
                 return true;
             }
 
-            // Segments, LocalScale, LocalTranslation and Translation are dereferenced, so a null
-            // in this instance throws. SequenceEqual also throws when other.Segments is null, and
-            // it needs segments in the same order.
-            return Comparison.AreApproximatelyEqual(Width, other.Width) && Comparison.AreApproximatelyEqual(Thickness, other.Thickness) && Segments.SequenceEqual(other.Segments)
-                                                                                  && LocalScale.Equals(other.LocalScale) && LocalTranslation.Equals(other.LocalTranslation) && Translation.Equals(other.Translation) && Comparison.AreApproximatelyEqual(Scale, other.Scale) && Comparison.AreApproximatelyEqual(Rotation, other.Rotation);
+            // A null Segments array or vector matches only null. Segments must be in the same
+            // order.
+            return Comparison.AreApproximatelyEqual(Width, other.Width) && Comparison.AreApproximatelyEqual(Thickness, other.Thickness) && (Segments == null ? other.Segments == null : other.Segments != null && Segments.SequenceEqual(other.Segments))
+                                                                                  && (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale)) && (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation)) && (Translation == null ? other.Translation == null : Translation.Equals(other.Translation)) && Comparison.AreApproximatelyEqual(Scale, other.Scale) && Comparison.AreApproximatelyEqual(Rotation, other.Rotation);
         }
 
         public override bool Equals(object obj)
@@ -226,7 +225,8 @@ namespace ModelSetupHistory.V1_0R27.Setup
         }
 
         /// <summary>
-        /// Segments must be non-null, since its Clone is called directly.
+        /// Copies the segments with their points and the three vectors. A null array or vector
+        /// stays null.
         /// </summary>
         public CustomWeldOverlaySetup Clone()
         {
@@ -234,12 +234,34 @@ namespace ModelSetupHistory.V1_0R27.Setup
             {
                 Width = Width,
                 Thickness = Thickness,
-                Segments = (SetupSegment[])Segments.Clone(),
-                LocalScale = LocalScale,
-                LocalTranslation = LocalTranslation,
-                Translation = Translation,
+                Segments = Segments == null ? null : Segments.Select(CopySegment).ToArray(),
+                LocalScale = CopyVector(LocalScale),
+                LocalTranslation = CopyVector(LocalTranslation),
+                Translation = CopyVector(Translation),
                 Rotation = Rotation,
                 Scale = Scale,
+            };
+        }
+
+        private static SetupPoint CopyPoint(SetupPoint p)
+        {
+            return p == null ? null : new SetupPoint { X = p.X, Y = p.Y };
+        }
+
+        private static SetupVector CopyVector(SetupVector v)
+        {
+            return v == null ? null : new SetupVector { X = v.X, Y = v.Y, Z = v.Z };
+        }
+
+        private static SetupSegment CopySegment(SetupSegment s)
+        {
+            return s == null ? null : new SetupSegment
+            {
+                FirstPoint = CopyPoint(s.FirstPoint),
+                SecondPoint = CopyPoint(s.SecondPoint),
+                Center = CopyPoint(s.Center),
+                Radius = s.Radius,
+                IsCircle = s.IsCircle
             };
         }
     }

@@ -114,14 +114,13 @@ namespace ModelSetupHistory.V1_0R30.Setup
             if (ReferenceEquals(this, other)) return true;
 
             // Doubles use the default tolerance of Comparison.AreApproximatelyEqual. Segments are
-            // compared in order. Segments and the three vectors must be non-null on this side, and
-            // Segments on the other side too.
+            // compared in order. A null Segments array or vector matches only null.
             return Comparison.AreApproximatelyEqual(this.Width, other.Width) &&
                 Comparison.AreApproximatelyEqual(this.Thickness, other.Thickness) &&
-                Segments.SequenceEqual(other.Segments) &&
-                this.LocalScale.Equals(other.LocalScale) &&
-                this.LocalTranslation.Equals(other.LocalTranslation) &&
-                this.Translation.Equals(other.Translation) &&
+                (Segments == null ? other.Segments == null : other.Segments != null && Segments.SequenceEqual(other.Segments)) &&
+                (this.LocalScale == null ? other.LocalScale == null : this.LocalScale.Equals(other.LocalScale)) &&
+                (this.LocalTranslation == null ? other.LocalTranslation == null : this.LocalTranslation.Equals(other.LocalTranslation)) &&
+                (this.Translation == null ? other.Translation == null : this.Translation.Equals(other.Translation)) &&
                 Comparison.AreApproximatelyEqual(this.Scale, other.Scale) &&
                 Comparison.AreApproximatelyEqual(this.Rotation, other.Rotation);
         }
@@ -141,20 +140,41 @@ namespace ModelSetupHistory.V1_0R30.Setup
         }
 
         /// <summary>
-        /// Array.Clone creates a new array that holds the same SetupSegment objects. The three
-        /// vectors are shared with the original as well, so changing any of them through the copy
-        /// changes the original too.
+        /// Copies the segments with their points and the three vectors, so the copy shares no
+        /// mutable objects with the original. A null array or vector stays null.
         /// </summary>
         public CustomWeldOverlaySetup Clone() => new CustomWeldOverlaySetup
         {
             Width = this.Width,
             Thickness = this.Thickness,
-            Segments = (SetupSegment[])this.Segments.Clone(),
-            LocalScale = this.LocalScale,
-            LocalTranslation = this.LocalTranslation,
-            Translation = this.Translation,
+            Segments = this.Segments == null ? null : this.Segments.Select(CopySegment).ToArray(),
+            LocalScale = CopyVector(this.LocalScale),
+            LocalTranslation = CopyVector(this.LocalTranslation),
+            Translation = CopyVector(this.Translation),
             Rotation = this.Rotation,
             Scale = this.Scale
         };
+
+        private static SetupPoint CopyPoint(SetupPoint p)
+        {
+            return p == null ? null : new SetupPoint { X = p.X, Y = p.Y };
+        }
+
+        private static SetupVector CopyVector(SetupVector v)
+        {
+            return v == null ? null : new SetupVector { X = v.X, Y = v.Y, Z = v.Z };
+        }
+
+        private static SetupSegment CopySegment(SetupSegment s)
+        {
+            return s == null ? null : new SetupSegment
+            {
+                FirstPoint = CopyPoint(s.FirstPoint),
+                SecondPoint = CopyPoint(s.SecondPoint),
+                Center = CopyPoint(s.Center),
+                Radius = s.Radius,
+                IsCircle = s.IsCircle
+            };
+        }
     }
 }

@@ -215,14 +215,13 @@ namespace ModelSetupHistory.V1_0R31.Setup
             }
 
             // SequenceEqual uses SetupSegment's IEquatable Equals, so segments compare by value
-            // and in order. Segments must be non-null on both sides, and the three vectors on this
-            // side, or this throws.
+            // and in order. A null Segments array or vector matches only null.
             return Comparison.AreApproximatelyEqual(Width, other.Width)
                 && Comparison.AreApproximatelyEqual(Thickness, other.Thickness)
-                && Segments.SequenceEqual(other.Segments)
-                && LocalScale.Equals(other.LocalScale)
-                && LocalTranslation.Equals(other.LocalTranslation)
-                && Translation.Equals(other.Translation)
+                && (Segments == null ? other.Segments == null : other.Segments != null && Segments.SequenceEqual(other.Segments))
+                && (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale))
+                && (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation))
+                && (Translation == null ? other.Translation == null : Translation.Equals(other.Translation))
                 && Comparison.AreApproximatelyEqual(Scale, other.Scale)
                 && Comparison.AreApproximatelyEqual(Rotation, other.Rotation);
         }
@@ -254,8 +253,8 @@ namespace ModelSetupHistory.V1_0R31.Setup
         }
 
         /// <summary>
-        /// Segments becomes a new array holding the same SetupSegment objects. The three vectors
-        /// are shared with this setup, not copied. A null Segments throws.
+        /// Copies the segments with their points and the three vectors, so nothing is shared with
+        /// this setup. A null array or vector stays null.
         /// </summary>
         public CustomWeldOverlaySetup Clone()
         {
@@ -263,12 +262,34 @@ namespace ModelSetupHistory.V1_0R31.Setup
             {
                 Width = Width,
                 Thickness = Thickness,
-                Segments = (SetupSegment[])Segments.Clone(),
-                LocalScale = LocalScale,
-                LocalTranslation = LocalTranslation,
-                Translation = Translation,
+                Segments = Segments == null ? null : Segments.Select(CopySegment).ToArray(),
+                LocalScale = CopyVector(LocalScale),
+                LocalTranslation = CopyVector(LocalTranslation),
+                Translation = CopyVector(Translation),
                 Rotation = Rotation,
                 Scale = Scale
+            };
+        }
+
+        private static SetupPoint CopyPoint(SetupPoint p)
+        {
+            return p == null ? null : new SetupPoint { X = p.X, Y = p.Y };
+        }
+
+        private static SetupVector CopyVector(SetupVector v)
+        {
+            return v == null ? null : new SetupVector { X = v.X, Y = v.Y, Z = v.Z };
+        }
+
+        private static SetupSegment CopySegment(SetupSegment s)
+        {
+            return s == null ? null : new SetupSegment
+            {
+                FirstPoint = CopyPoint(s.FirstPoint),
+                SecondPoint = CopyPoint(s.SecondPoint),
+                Center = CopyPoint(s.Center),
+                Radius = s.Radius,
+                IsCircle = s.IsCircle
             };
         }
     }

@@ -34,15 +34,14 @@ namespace ModelSetupHistory.V1_0R32.Setup
                 return true;
             }
 
-            // Segments must be non-null on both sides, because SequenceEqual throws on a null
-            // source. Segments compare pairwise and in array order, so reordering them makes two
-            // overlays unequal.
+            // A null Segments array or vector matches only null. Segments compare pairwise and in
+            // array order, so reordering them makes two overlays unequal.
             return Comparison.AreApproximatelyEqual(Width, other.Width)
                    && Comparison.AreApproximatelyEqual(Thickness, other.Thickness)
-                   && Segments.SequenceEqual(other.Segments)
-                   && LocalScale.Equals(other.LocalScale)
-                   && LocalTranslation.Equals(other.LocalTranslation)
-                   && Translation.Equals(other.Translation)
+                   && (Segments == null ? other.Segments == null : other.Segments != null && Segments.SequenceEqual(other.Segments))
+                   && (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale))
+                   && (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation))
+                   && (Translation == null ? other.Translation == null : Translation.Equals(other.Translation))
                    && Comparison.AreApproximatelyEqual(Scale, other.Scale)
                    && Comparison.AreApproximatelyEqual(Rotation, other.Rotation);
 
@@ -77,8 +76,8 @@ namespace ModelSetupHistory.V1_0R32.Setup
         }
 
         /// <summary>
-        /// Array.Clone gives a new array that holds the same elements. Segments must be non-null
-        /// here, or the call throws.
+        /// Copies the segments with their points and the three vectors. A null array or vector
+        /// stays null.
         /// </summary>
         public CustomWeldOverlaySetup Clone()
         {
@@ -86,12 +85,34 @@ namespace ModelSetupHistory.V1_0R32.Setup
             {
                 Width = Width,
                 Thickness = Thickness,
-                Segments = (SetupSegment[])Segments.Clone(),
-                LocalScale = LocalScale,
-                LocalTranslation = LocalTranslation,
-                Translation = Translation,
+                Segments = Segments == null ? null : Segments.Select(CopySegment).ToArray(),
+                LocalScale = CopyVector(LocalScale),
+                LocalTranslation = CopyVector(LocalTranslation),
+                Translation = CopyVector(Translation),
                 Rotation = Rotation,
                 Scale = Scale
+            };
+        }
+
+        private static SetupPoint CopyPoint(SetupPoint p)
+        {
+            return p == null ? null : new SetupPoint { X = p.X, Y = p.Y };
+        }
+
+        private static SetupVector CopyVector(SetupVector v)
+        {
+            return v == null ? null : new SetupVector { X = v.X, Y = v.Y, Z = v.Z };
+        }
+
+        private static SetupSegment CopySegment(SetupSegment s)
+        {
+            return s == null ? null : new SetupSegment
+            {
+                FirstPoint = CopyPoint(s.FirstPoint),
+                SecondPoint = CopyPoint(s.SecondPoint),
+                Center = CopyPoint(s.Center),
+                Radius = s.Radius,
+                IsCircle = s.IsCircle
             };
         }
     }

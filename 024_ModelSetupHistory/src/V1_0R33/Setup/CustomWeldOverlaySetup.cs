@@ -201,14 +201,13 @@ namespace ModelSetupHistory.V1_0R33.Setup
             }
 
             // Doubles compare approximately and vectors by their own Equals. SequenceEqual
-            // compares segments in order and throws if either array is null. A null vector on this
-            // side throws when its Equals is called.
+            // compares segments in order. A null array or vector matches only null.
             return Comparison.AreApproximatelyEqual(Width, other.Width) &&
                    Comparison.AreApproximatelyEqual(Thickness, other.Thickness) &&
-                   Segments.SequenceEqual(other.Segments) &&
-                   LocalScale.Equals(other.LocalScale) &&
-                   LocalTranslation.Equals(other.LocalTranslation) &&
-                   Translation.Equals(other.Translation) &&
+                   (Segments == null ? other.Segments == null : other.Segments != null && Segments.SequenceEqual(other.Segments)) &&
+                   (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale)) &&
+                   (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation)) &&
+                   (Translation == null ? other.Translation == null : Translation.Equals(other.Translation)) &&
                    Comparison.AreApproximatelyEqual(Scale, other.Scale) &&
                    Comparison.AreApproximatelyEqual(Rotation, other.Rotation);
         }
@@ -244,9 +243,8 @@ namespace ModelSetupHistory.V1_0R33.Setup
 
         #region ObjectClone
         /// <summary>
-        /// Segments gets a new array but holds the same SetupSegment objects, and the three vectors
-        /// are shared with the original. Editing a segment or vector through the clone therefore
-        /// changes the original. A null Segments throws here.
+        /// Copies the segments with their points and the three vectors, so editing the clone
+        /// leaves the original unchanged. A null array or vector stays null.
         /// </summary>
         public CustomWeldOverlaySetup Clone()
         {
@@ -254,12 +252,34 @@ namespace ModelSetupHistory.V1_0R33.Setup
             {
                 Width = Width,
                 Thickness = Thickness,
-                Segments = (SetupSegment[])Segments.Clone(),
-                LocalScale = LocalScale,
-                LocalTranslation = LocalTranslation,
-                Translation = Translation,
+                Segments = Segments == null ? null : Segments.Select(CopySegment).ToArray(),
+                LocalScale = CopyVector(LocalScale),
+                LocalTranslation = CopyVector(LocalTranslation),
+                Translation = CopyVector(Translation),
                 Rotation = Rotation,
                 Scale = Scale
+            };
+        }
+
+        private static SetupPoint CopyPoint(SetupPoint p)
+        {
+            return p == null ? null : new SetupPoint { X = p.X, Y = p.Y };
+        }
+
+        private static SetupVector CopyVector(SetupVector v)
+        {
+            return v == null ? null : new SetupVector { X = v.X, Y = v.Y, Z = v.Z };
+        }
+
+        private static SetupSegment CopySegment(SetupSegment s)
+        {
+            return s == null ? null : new SetupSegment
+            {
+                FirstPoint = CopyPoint(s.FirstPoint),
+                SecondPoint = CopyPoint(s.SecondPoint),
+                Center = CopyPoint(s.Center),
+                Radius = s.Radius,
+                IsCircle = s.IsCircle
             };
         }
         #endregion

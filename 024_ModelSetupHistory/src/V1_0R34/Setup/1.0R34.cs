@@ -305,14 +305,13 @@ namespace ModelSetupHistory.V1_0R34.Setup
 			if (ReferenceEquals(this, other))
 				return true;
 			// Scalars compare with the library's default tolerance, and Segments compare in order
-			// through SetupSegment.Equals. A null Segments array or a null vector on this side
-			// throws.
+			// through SetupSegment.Equals. A null Segments array or vector matches only null.
 			return BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Width, other.Width)
 				&& BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Thickness, other.Thickness)
-				&& System.Linq.Enumerable.SequenceEqual(Segments, other.Segments)
-				&& LocalScale.Equals(other.LocalScale)
-				&& LocalTranslation.Equals(other.LocalTranslation)
-				&& Translation.Equals(other.Translation)
+				&& (Segments == null ? other.Segments == null : other.Segments != null && System.Linq.Enumerable.SequenceEqual(Segments, other.Segments))
+				&& (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale))
+				&& (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation))
+				&& (Translation == null ? other.Translation == null : Translation.Equals(other.Translation))
 				&& BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Scale, other.Scale)
 				&& BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Rotation, other.Rotation);
 		}
@@ -337,12 +336,31 @@ namespace ModelSetupHistory.V1_0R34.Setup
 			{
 				Width = Width,
 				Thickness = Thickness,
-				Segments = (ModelSetupHistory.V1_0R34.Setup.SetupSegment[])Segments.Clone(),
-				LocalScale = LocalScale,
-				LocalTranslation = LocalTranslation,
-				Translation = Translation,
+				Segments = Segments == null ? null : System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(Segments, CopySegment)),
+				LocalScale = CopyVector(LocalScale),
+				LocalTranslation = CopyVector(LocalTranslation),
+				Translation = CopyVector(Translation),
 				Rotation = Rotation,
 				Scale = Scale
+			};
+		}
+		private static ModelSetupHistory.V1_0R34.Setup.SetupPoint CopyPoint(ModelSetupHistory.V1_0R34.Setup.SetupPoint p)
+		{
+			return p == null ? null : new ModelSetupHistory.V1_0R34.Setup.SetupPoint { X = p.X, Y = p.Y };
+		}
+		private static ModelSetupHistory.V1_0R34.Setup.SetupVector CopyVector(ModelSetupHistory.V1_0R34.Setup.SetupVector v)
+		{
+			return v == null ? null : new ModelSetupHistory.V1_0R34.Setup.SetupVector { X = v.X, Y = v.Y, Z = v.Z };
+		}
+		private static ModelSetupHistory.V1_0R34.Setup.SetupSegment CopySegment(ModelSetupHistory.V1_0R34.Setup.SetupSegment s)
+		{
+			return s == null ? null : new ModelSetupHistory.V1_0R34.Setup.SetupSegment
+			{
+				FirstPoint = CopyPoint(s.FirstPoint),
+				SecondPoint = CopyPoint(s.SecondPoint),
+				Center = CopyPoint(s.Center),
+				Radius = s.Radius,
+				IsCircle = s.IsCircle
 			};
 		}
 	}

@@ -105,13 +105,13 @@ namespace ModelSetupHistory.V1_0R35.Setup
 
             // Doubles compare approximately. Segments must match element by element in order, and
             // SequenceEqual picks up SetupSegment's IEquatable implementation. A null array or
-            // vector on this instance throws.
+            // vector matches only null.
             return Comparison.AreApproximatelyEqual(Width, other.Width) &&
                    Comparison.AreApproximatelyEqual(Thickness, other.Thickness) &&
-                   Segments.SequenceEqual(other.Segments) &&
-                   LocalScale.Equals(other.LocalScale) &&
-                   LocalTranslation.Equals(other.LocalTranslation) &&
-                   Translation.Equals(other.Translation) &&
+                   (Segments == null ? other.Segments == null : other.Segments != null && Segments.SequenceEqual(other.Segments)) &&
+                   (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale)) &&
+                   (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation)) &&
+                   (Translation == null ? other.Translation == null : Translation.Equals(other.Translation)) &&
                    Comparison.AreApproximatelyEqual(Scale, other.Scale) &&
                    Comparison.AreApproximatelyEqual(Rotation, other.Rotation);
         }
@@ -131,9 +131,8 @@ namespace ModelSetupHistory.V1_0R35.Setup
         }
 
         /// <summary>
-        /// The copy owns a new segment array, but Array.Clone copies only the array. The segments
-        /// and the three vectors are shared with the original. A null Segments array makes this
-        /// throw.
+        /// The copy owns a new segment array, new segments with their points and new vectors. A
+        /// null array or vector stays null.
         /// </summary>
         public CustomWeldOverlaySetup Clone()
         {
@@ -141,12 +140,34 @@ namespace ModelSetupHistory.V1_0R35.Setup
             {
                 Width = Width,
                 Thickness = Thickness,
-                Segments = (SetupSegment[])Segments.Clone(),
-                LocalScale = LocalScale,
-                LocalTranslation = LocalTranslation,
-                Translation = Translation,
+                Segments = Segments == null ? null : Segments.Select(CopySegment).ToArray(),
+                LocalScale = CopyVector(LocalScale),
+                LocalTranslation = CopyVector(LocalTranslation),
+                Translation = CopyVector(Translation),
                 Rotation = Rotation,
                 Scale = Scale
+            };
+        }
+
+        private static SetupPoint CopyPoint(SetupPoint p)
+        {
+            return p == null ? null : new SetupPoint { X = p.X, Y = p.Y };
+        }
+
+        private static SetupVector CopyVector(SetupVector v)
+        {
+            return v == null ? null : new SetupVector { X = v.X, Y = v.Y, Z = v.Z };
+        }
+
+        private static SetupSegment CopySegment(SetupSegment s)
+        {
+            return s == null ? null : new SetupSegment
+            {
+                FirstPoint = CopyPoint(s.FirstPoint),
+                SecondPoint = CopyPoint(s.SecondPoint),
+                Center = CopyPoint(s.Center),
+                Radius = s.Radius,
+                IsCircle = s.IsCircle
             };
         }
     }

@@ -587,10 +587,12 @@ namespace ModelSetupHistory.V1_0R23.Setup
             {
                 return true;
             }
-            // Width, Thickness, Scale and Rotation use exact ==. Segments are compared in order,
-            // and both arrays must be non-null. The three vectors must be non-null on this side
-            // because their Equals is called directly.
-            return Width == other.Width && Thickness == other.Thickness && DuplicateScanSkip == other.DuplicateScanSkip && Segments.SequenceEqual(other.Segments) && LocalScale.Equals(other.LocalScale) && LocalTranslation.Equals(other.LocalTranslation) && Translation.Equals(other.Translation) && Scale == other.Scale && Rotation == other.Rotation;
+            // Width, Thickness, Scale and Rotation use exact ==. Segments are compared in order. A
+            // null array or vector matches only null.
+            return Width == other.Width && Thickness == other.Thickness && DuplicateScanSkip == other.DuplicateScanSkip && (Segments == null ? other.Segments == null : other.Segments != null && Segments.SequenceEqual(other.Segments)) &&
+                (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale)) &&
+                (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation)) &&
+                (Translation == null ? other.Translation == null : Translation.Equals(other.Translation)) && Scale == other.Scale && Rotation == other.Rotation;
         }
 
         public override bool Equals(object obj)
@@ -632,12 +634,34 @@ namespace ModelSetupHistory.V1_0R23.Setup
                 Width = Width,
                 Thickness = Thickness,
                 DuplicateScanSkip = DuplicateScanSkip,
-                Segments = (SetupSegment[])Segments.Clone(),
-                LocalScale = LocalScale,
-                LocalTranslation = LocalTranslation,
-                Translation = Translation,
+                Segments = Segments == null ? null : Segments.Select(CopySegment).ToArray(),
+                LocalScale = CopyVector(LocalScale),
+                LocalTranslation = CopyVector(LocalTranslation),
+                Translation = CopyVector(Translation),
                 Rotation = Rotation,
                 Scale = Scale
+            };
+        }
+
+        private static SetupPoint CopyPoint(SetupPoint p)
+        {
+            return p == null ? null : new SetupPoint { X = p.X, Y = p.Y };
+        }
+
+        private static SetupVector CopyVector(SetupVector v)
+        {
+            return v == null ? null : new SetupVector { X = v.X, Y = v.Y, Z = v.Z };
+        }
+
+        private static SetupSegment CopySegment(SetupSegment s)
+        {
+            return s == null ? null : new SetupSegment
+            {
+                FirstPoint = CopyPoint(s.FirstPoint),
+                SecondPoint = CopyPoint(s.SecondPoint),
+                Center = CopyPoint(s.Center),
+                Radius = s.Radius,
+                IsCircle = s.IsCircle
             };
         }
     }
