@@ -16,7 +16,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
         {
             // Compares item by item in order using PositionSetup.Equals; lists of different length
             // are unequal.
-            return Positions.SequenceEqual(other.Positions);
+            return other != null && Positions.SequenceEqual(other.Positions);
         }
 
         public override bool Equals(object other)
