@@ -63,10 +63,10 @@ namespace ModelSetupHistory.V1_0R25.Setup
                    DataSource == other.DataSource &&
                    GatesByContext == other.GatesByContext &&
                    CurrentGateID == other.CurrentGateID &&
-                   ReadingSetup.Equals(other.ReadingSetup) &&
-                   ThicknessSettings.Equals(other.ThicknessSettings) &&
-                   CScanSources.SequenceEqual(other.CScanSources) &&
-                   GroupPositions.Equals(other.GroupPositions) &&
+                   Equals(ReadingSetup, other.ReadingSetup) &&
+                   Equals(ThicknessSettings, other.ThicknessSettings) &&
+                   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
+                   Equals(GroupPositions, other.GroupPositions) &&
                    CurrentContextID == other.CurrentContextID &&
                    Equals(FormationSetup, other.FormationSetup) &&
                    PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
@@ -89,8 +89,8 @@ namespace ModelSetupHistory.V1_0R25.Setup
         /// </summary>
         public GroupSetup Clone()
         {
-            var cScanSources = new List<CScanSourceSetup>();
-            foreach(var sources in CScanSources)
+            var cScanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach(var sources in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cScanSources.Add(sources.Clone());
             }

@@ -46,10 +46,9 @@ namespace ModelSetupHistory.V1_0R35.Setup
                 return true;
             }
 
-            // ReadingSetup, ThicknessSettings, CScanSources and GroupPositions are dereferenced
-            // and must be non-null here. FormationSetup goes through static object.Equals, so two
-            // nulls are equal. CScanSources order matters. PaletteZoomSetups are sorted by
-            // PaletteType first, so their order does not.
+            // ReadingSetup, ThicknessSettings, CScanSources, GroupPositions and FormationSetup may
+            // be null; two nulls are equal. CScanSources order matters. PaletteZoomSetups are
+            // sorted by PaletteType first, so their order does not.
             return ID == other.ID &&
                     UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                     UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -59,10 +58,10 @@ namespace ModelSetupHistory.V1_0R35.Setup
                     DataSource == other.DataSource &&
                     GatesByContext == other.GatesByContext &&
                     CurrentGateID == other.CurrentGateID &&
-                    ReadingSetup.Equals(other.ReadingSetup) &&
-                    ThicknessSettings.Equals(other.ThicknessSettings) &&
-                    CScanSources.SequenceEqual(other.CScanSources) &&                    
-                    GroupPositions.Equals(other.GroupPositions) &&
+                    Equals(ReadingSetup, other.ReadingSetup) &&
+                    Equals(ThicknessSettings, other.ThicknessSettings) &&
+                    (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
+                    Equals(GroupPositions, other.GroupPositions) &&
                     CurrentContextID == other.CurrentContextID &&                    
                     Equals(FormationSetup, other.FormationSetup) &&
                     PaletteZoomSetups.OrderBy(s => s.PaletteType).SequenceEqual(other.PaletteZoomSetups.OrderBy(s => s.PaletteType));
@@ -81,13 +80,13 @@ namespace ModelSetupHistory.V1_0R35.Setup
         #endregion
 
         /// <summary>
-        /// Deep copy. CScanSources and PaletteZoomSetups must be non-null because they are
-        /// iterated. Nested setups that are null stay null in the copy.
+        /// Deep copy. PaletteZoomSetups must be non-null because it is iterated. Nested setups and
+        /// CScanSources that are null stay null in the copy.
         /// </summary>
         public GroupSetup Clone()
         {
-			var cScanSources = new List<CScanSourceSetup>();
-            foreach (CScanSourceSetup s in CScanSources)
+			var cScanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (CScanSourceSetup s in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cScanSources.Add(s.Clone());
             }
