@@ -27,7 +27,9 @@ namespace ModelSetupHistory.V1_0R25.Setup
 
             // Compares in order using ProbeAssemblySetup.Equals on each item; different counts are
             // unequal.
-            return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+            return ProbeAssembliesSetup == other.ProbeAssembliesSetup
+                || (ProbeAssembliesSetup != null && other.ProbeAssembliesSetup != null
+                    && ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup));
         }
 
         public override bool Equals(object other)
@@ -48,7 +50,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
         {
             return new MultiElementConnectorSetup()
             {
-                ProbeAssembliesSetup = this.ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = this.ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }
