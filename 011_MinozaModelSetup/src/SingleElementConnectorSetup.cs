@@ -6,8 +6,8 @@ namespace Minoza.Model.Setup
     public class SingleElementConnectorSetup
     {
         /// <summary>
-        /// This list has no default, unlike the multi-element connector's list. Clone needs it
-        /// to be set.
+        /// This list has no default, unlike the multi-element connector's list. Clone copies a
+        /// null list as null.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -41,7 +41,7 @@ namespace Minoza.Model.Setup
         {
             return new SingleElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

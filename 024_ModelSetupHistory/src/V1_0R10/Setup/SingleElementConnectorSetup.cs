@@ -4,7 +4,7 @@ using System.Linq;
 namespace ModelSetupHistory.V1_0R10.Setup
 {
     /// <summary>
-    /// ProbeAssembliesSetup has no initializer and must be set before Clone, which enumerates it.
+    /// ProbeAssembliesSetup has no initializer; Clone copies a null list as null.
     /// </summary>
     public class SingleElementConnectorSetup
     {
@@ -46,7 +46,7 @@ namespace ModelSetupHistory.V1_0R10.Setup
         {
             return new SingleElementConnectorSetup()
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

@@ -36,8 +36,7 @@ namespace ModelSetupHistory.V1_0R13.Setup
         }
 
         /// <summary>
-        /// Both members must be non-null, with their probe assembly lists set, because Clone is
-        /// called on each without a null check.
+        /// Both members must be non-null, because Clone is called on each without a null check.
         /// </summary>
         public PhasedArrayTechnologySetup Clone()
         {

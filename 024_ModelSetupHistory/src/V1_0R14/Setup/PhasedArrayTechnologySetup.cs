@@ -34,8 +34,7 @@ namespace ModelSetupHistory.V1_0R14.Setup
         }
 
         /// <summary>
-        /// Both members must be non-null, with their probe assembly lists set, because Clone is
-        /// called on each without a null check.
+        /// Both members must be non-null, because Clone is called on each without a null check.
         /// </summary>
         public PhasedArrayTechnologySetup Clone()
         {

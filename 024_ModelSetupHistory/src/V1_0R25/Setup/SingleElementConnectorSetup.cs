@@ -54,7 +54,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
         {
             return new SingleElementConnectorSetup()
             {
-                ProbeAssembliesSetup = this.ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = this.ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

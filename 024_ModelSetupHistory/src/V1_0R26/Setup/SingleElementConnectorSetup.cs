@@ -5,7 +5,7 @@ using System.Linq;
 namespace ModelSetupHistory.V1_0R26.Setup
 {
   /// <summary>
-  /// ProbeAssembliesSetup has no initialiser and starts null; Clone needs it set.
+  /// ProbeAssembliesSetup has no initialiser and starts null; Clone keeps it null.
   /// </summary>
   public class SingleElementConnectorSetup
   {
@@ -36,6 +36,6 @@ namespace ModelSetupHistory.V1_0R26.Setup
     public override int GetHashCode() { return base.GetHashCode(); }
 
     public SingleElementConnectorSetup Clone() =>
-      new SingleElementConnectorSetup { ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList() };
+      new SingleElementConnectorSetup { ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList() };
   }
 }

@@ -29,8 +29,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
         }
 
         /// <summary>
-        /// Both connectors are created by the field initialisers, but their ProbeAssembliesSetup
-        /// lists must be assigned before this clone.
+        /// Both connectors are created by the field initialisers.
         /// </summary>
         public PhasedArrayTechnologySetup Clone()
         {

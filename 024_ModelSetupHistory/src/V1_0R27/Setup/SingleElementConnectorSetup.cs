@@ -6,7 +6,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
 {
     /// <summary>
     /// Probe assemblies on the single-element connector. ProbeAssembliesSetup has no initialiser,
-    /// so Clone needs it assigned. Assemblies must match in the same order.
+    /// so it starts null and Clone keeps it null. Assemblies must match in the same order.
     /// </summary>
     public class SingleElementConnectorSetup 
     {
@@ -41,7 +41,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
             // Each assembly is cloned into a new list.
             return new SingleElementConnectorSetup
             {
-                ProbeAssembliesSetup = this.ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = this.ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

@@ -614,8 +614,7 @@ namespace ModelSetupHistory.V1_0R30.Setup
                 return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
-            // The same rule applies here: order-sensitive comparison, and ProbeAssembliesSetup
-            // must be assigned before Clone runs.
+            // The same rule applies here: order-sensitive comparison.
             return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 
@@ -633,7 +632,7 @@ namespace ModelSetupHistory.V1_0R30.Setup
         {
             return new SingleElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList(),
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList(),
             };
         }
     }

@@ -35,13 +35,13 @@ namespace ModelSetupHistory.V1_0R31.Setup
 
         /// <summary>
         /// Builds a new list holding a clone of each probe assembly. A null ProbeAssembliesSetup
-        /// makes Select throw.
+        /// stays null.
         /// </summary>
         public SingleElementConnectorSetup Clone()
         {
             return new SingleElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }
