@@ -27,5 +27,15 @@ namespace Minoza.Model.Setup.Layout
 			// looks unchanged.
 			return LayoutID == other.LayoutID;
 		}
+
+		public override bool Equals(object obj)
+		{
+			return Equals(obj as LayoutDisposition);
+		}
+
+		public override int GetHashCode()
+		{
+			return LayoutID.GetHashCode();
+		}
 	}
 }

@@ -39,6 +39,16 @@ namespace ModelSetupHistory.V1_0R16.Setup.Layout
             return LayoutID == other.LayoutID;
         }
 
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as LayoutDisposition);
+        }
+
+        public override int GetHashCode()
+        {
+            return LayoutID.GetHashCode();
+        }
+
         #endregion
     }
 }

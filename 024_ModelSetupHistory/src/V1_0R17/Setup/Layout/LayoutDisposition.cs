@@ -30,5 +30,15 @@ namespace ModelSetupHistory.V1_0R17.Setup.Layout
         return true;
       return LayoutID == other.LayoutID;
     }
+
+    public override bool Equals(object obj)
+    {
+      return Equals(obj as LayoutDisposition);
+    }
+
+    public override int GetHashCode()
+    {
+      return LayoutID.GetHashCode();
+    }
   }
 }

@@ -93,6 +93,16 @@ namespace ModelSetupHistory.V1_0R19.Setup.Layout
         return true;
       return LayoutID == other.LayoutID;
     }
+
+    public override bool Equals(object obj)
+    {
+      return Equals(obj as LayoutDisposition);
+    }
+
+    public override int GetHashCode()
+    {
+      return LayoutID.GetHashCode();
+    }
   }
 
   public class LayoutItemCursor

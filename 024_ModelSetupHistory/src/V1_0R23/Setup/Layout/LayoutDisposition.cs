@@ -31,5 +31,15 @@ namespace ModelSetupHistory.V1_0R23.Setup.Layout
             // Only LayoutID decides equality; name, split tree and scan node are ignored.
             return LayoutID == other.LayoutID;
         }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as LayoutDisposition);
+        }
+
+        public override int GetHashCode()
+        {
+            return LayoutID.GetHashCode();
+        }
     }
 }

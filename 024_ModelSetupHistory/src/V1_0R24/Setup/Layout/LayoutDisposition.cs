@@ -3,7 +3,7 @@ namespace ModelSetupHistory.V1_0R24.Setup.Layout
     using ModelSetupHistory.V1_0R24.Setup.Layout.NodeDefinitions;
 
     /// <summary>
-    /// Equals(object) is not overridden, so only IEquatable callers get the LayoutID comparison.
+    /// Equality compares LayoutID only.
     /// </summary>
     public class LayoutDisposition : System.IEquatable<LayoutDisposition>
     {
@@ -22,6 +22,16 @@ namespace ModelSetupHistory.V1_0R24.Setup.Layout
 
             // Only LayoutID is compared. DebugName, Split and Scan are ignored.
             return LayoutID == other.LayoutID;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as LayoutDisposition);
+        }
+
+        public override int GetHashCode()
+        {
+            return LayoutID.GetHashCode();
         }
     }
 }

@@ -31,5 +31,15 @@ namespace ModelSetupHistory.V1_0R26.Setup.Layout
       // DebugName, Split and Scan do not affect equality.
       return LayoutID == other.LayoutID;
     }
+
+    public override bool Equals(object obj)
+    {
+      return Equals(obj as LayoutDisposition);
+    }
+
+    public override int GetHashCode()
+    {
+      return LayoutID.GetHashCode();
+    }
   }
 }

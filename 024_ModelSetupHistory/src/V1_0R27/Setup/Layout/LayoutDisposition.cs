@@ -28,5 +28,15 @@ namespace ModelSetupHistory.V1_0R27.Setup.Layout
 
             return this.LayoutID == other.LayoutID;
         }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as LayoutDisposition);
+        }
+
+        public override int GetHashCode()
+        {
+            return this.LayoutID.GetHashCode();
+        }
     }
 }

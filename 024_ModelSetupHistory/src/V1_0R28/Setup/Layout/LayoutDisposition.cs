@@ -28,9 +28,18 @@ namespace ModelSetupHistory.V1_0R28.Setup.Layout
                 return true;
             }
 
-            // Identity is LayoutID alone. DebugName, Split and Scan are ignored. Equals(object) is
-            // not overridden, so object.Equals compares references.
+            // Identity is LayoutID alone. DebugName, Split and Scan are ignored.
             return LayoutID == other.LayoutID;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as LayoutDisposition);
+        }
+
+        public override int GetHashCode()
+        {
+            return LayoutID.GetHashCode();
         }
     }
 }

@@ -14,7 +14,7 @@ namespace ModelSetupHistory.V1_0R29.Setup.Layout
         public LayoutItemDispositionScan Scan;
 
         /// <summary>
-        /// Only this overload compares IDs; Equals(object) and GetHashCode stay reference-based.
+        /// Only LayoutID is compared; DebugName, Split and Scan are ignored.
         /// </summary>
         public bool Equals(LayoutDisposition other)
         {
@@ -29,6 +29,16 @@ namespace ModelSetupHistory.V1_0R29.Setup.Layout
             }
 
             return LayoutID == other.LayoutID;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as LayoutDisposition);
+        }
+
+        public override int GetHashCode()
+        {
+            return LayoutID.GetHashCode();
         }
     }
 }

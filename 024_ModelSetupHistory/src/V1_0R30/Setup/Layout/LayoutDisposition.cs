@@ -28,5 +28,15 @@ namespace ModelSetupHistory.V1_0R30.Setup.Layout
             // whatever their trees hold.
             return LayoutID == other.LayoutID;
         }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as LayoutDisposition);
+        }
+
+        public override int GetHashCode()
+        {
+            return LayoutID.GetHashCode();
+        }
     }
 }

@@ -27,5 +27,15 @@ namespace ModelSetupHistory.V1_0R31.Setup.Layout
             // with the same ID are equal.
             return ReferenceEquals(this, other) || LayoutID == other.LayoutID;
         }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as LayoutDisposition);
+        }
+
+        public override int GetHashCode()
+        {
+            return LayoutID.GetHashCode();
+        }
     }
 }

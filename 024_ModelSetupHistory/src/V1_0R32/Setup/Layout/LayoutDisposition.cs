@@ -27,5 +27,15 @@ namespace ModelSetupHistory.V1_0R32.Setup.Layout
             // Only LayoutID decides equality. DebugName, Split and Scan are ignored.
             return LayoutID == other.LayoutID;
         }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as LayoutDisposition);
+        }
+
+        public override int GetHashCode()
+        {
+            return LayoutID.GetHashCode();
+        }
     }
 }

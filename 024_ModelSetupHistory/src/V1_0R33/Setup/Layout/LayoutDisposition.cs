@@ -29,5 +29,15 @@ namespace ModelSetupHistory.V1_0R33.Setup.Layout
             // count as equal.
             return LayoutID == other.LayoutID;
         }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as LayoutDisposition);
+        }
+
+        public override int GetHashCode()
+        {
+            return LayoutID.GetHashCode();
+        }
     }
 }

@@ -32,5 +32,15 @@ namespace ModelSetupHistory.V1_0R35.Setup.Layout
             // Only LayoutID decides equality; name, split and scan are ignored.
             return LayoutID == other.LayoutID;
         }
+
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as LayoutDisposition);
+        }
+
+        public override int GetHashCode()
+        {
+            return LayoutID.GetHashCode();
+        }
     }
 }
