@@ -28,7 +28,7 @@ namespace ModelSetupHistory.V1_0R26.Setup.Layout
     }
 
     public override bool Equals(object other) { return Equals(other as GroupScansConfiguration); }
-    public override int GetHashCode() { return base.GetHashCode(); }
+    public override int GetHashCode() { unchecked { return (GroupId.GetHashCode() * 397) ^ (GroupCScanConfiguration != null ? GroupCScanConfiguration.GetHashCode() : 0); } }
   }
 
   /// <summary>
@@ -57,6 +57,6 @@ namespace ModelSetupHistory.V1_0R26.Setup.Layout
     }
 
     public override bool Equals(object other) { return Equals(other as GroupCScanConfiguration); }
-    public override int GetHashCode() { return base.GetHashCode(); }
+    public override int GetHashCode() { unchecked { return (GateId.GetHashCode() * 397) ^ IsThickness.GetHashCode(); } }
   }
 }

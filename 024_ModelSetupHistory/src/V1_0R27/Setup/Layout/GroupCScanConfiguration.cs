@@ -33,7 +33,10 @@ namespace ModelSetupHistory.V1_0R27.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                return (this.GateId.GetHashCode() * 397) ^ this.IsThickness.GetHashCode();
+            }
         }
     }
 }

@@ -30,7 +30,10 @@ namespace ModelSetupHistory.V1_0R27.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                return (this.GroupId.GetHashCode() * 397) ^ (this.GroupCScanConfiguration != null ? this.GroupCScanConfiguration.GetHashCode() : 0);
+            }
         }
     }
 }
