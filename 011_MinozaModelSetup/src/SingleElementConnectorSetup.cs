@@ -34,7 +34,7 @@ namespace Minoza.Model.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup?.Count ?? 0;
         }
 
         public SingleElementConnectorSetup Clone()

@@ -41,7 +41,7 @@ namespace ModelSetupHistory.V1_0R13.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup?.Count ?? 0;
         }
 
         public SingleElementConnectorSetup Clone()

@@ -43,7 +43,7 @@ namespace ModelSetupHistory.V1_0R18.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup?.Count ?? 0;
         }
 
         /// <summary>

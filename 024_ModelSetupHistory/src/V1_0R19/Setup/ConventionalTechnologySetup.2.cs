@@ -101,7 +101,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup?.Count ?? 0;
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace ModelSetupHistory.V1_0R22.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup?.Count ?? 0;
         }
 
         public SingleElementConnectorSetup Clone()

@@ -36,7 +36,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup?.Count ?? 0;
         }
 
         public SingleElementConnectorSetup Clone()

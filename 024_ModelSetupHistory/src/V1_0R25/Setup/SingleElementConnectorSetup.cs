@@ -42,7 +42,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup?.Count ?? 0;
         }
 
         #endregion

@@ -33,7 +33,7 @@ namespace ModelSetupHistory.V1_0R26.Setup
     }
 
     public override bool Equals(object other) { return Equals(other as SingleElementConnectorSetup); }
-    public override int GetHashCode() { return base.GetHashCode(); }
+    public override int GetHashCode() { return ProbeAssembliesSetup?.Count ?? 0; }
 
     public SingleElementConnectorSetup Clone() =>
       new SingleElementConnectorSetup { ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList() };

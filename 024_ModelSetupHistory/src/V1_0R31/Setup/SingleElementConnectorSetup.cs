@@ -30,7 +30,7 @@ namespace ModelSetupHistory.V1_0R31.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup?.Count ?? 0;
         }
 
         /// <summary>

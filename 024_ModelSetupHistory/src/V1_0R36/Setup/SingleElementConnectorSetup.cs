@@ -33,7 +33,7 @@ namespace ModelSetupHistory.V1_0R36.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup?.Count ?? 0;
         }
 
         public SingleElementConnectorSetup Clone()
