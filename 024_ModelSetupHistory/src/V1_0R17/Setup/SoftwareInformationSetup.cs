@@ -39,7 +39,16 @@ namespace ModelSetupHistory.V1_0R17.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode(); //To disable "Overrides Add GetHashCode" warning
+            unchecked
+            {
+                int hash = ApplicationId.GetHashCode();
+                hash = hash * 397 ^ (ApplicationName != null ? ApplicationName.GetHashCode() : 0);
+                hash = hash * 397 ^ MajorVersion;
+                hash = hash * 397 ^ MinorVersion;
+                hash = hash * 397 ^ RevisionVersion;
+                hash = hash * 397 ^ BuildVersion;
+                return hash;
+            }
         }
 
         /// <summary>

@@ -30,7 +30,19 @@ namespace ModelSetupHistory.V1_0R26.Setup
     }
 
     public override bool Equals(object other) { return Equals(other as SoftwareInformationSetup); }
-    public override int GetHashCode() { return base.GetHashCode(); }
+    public override int GetHashCode()
+    {
+      unchecked
+      {
+        int hash = ApplicationId.GetHashCode();
+        hash = hash * 397 ^ (ApplicationName != null ? ApplicationName.GetHashCode() : 0);
+        hash = hash * 397 ^ MajorVersion;
+        hash = hash * 397 ^ MinorVersion;
+        hash = hash * 397 ^ RevisionVersion;
+        hash = hash * 397 ^ BuildVersion;
+        return hash;
+      }
+    }
 
     /// <summary>
     /// Strings are immutable, so the copy can share ApplicationName without edits leaking between

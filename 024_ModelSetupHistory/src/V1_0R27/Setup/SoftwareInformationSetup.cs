@@ -38,7 +38,16 @@ namespace ModelSetupHistory.V1_0R27.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = this.ApplicationId.GetHashCode();
+                hash = hash * 397 ^ (this.ApplicationName != null ? this.ApplicationName.GetHashCode() : 0);
+                hash = hash * 397 ^ this.MajorVersion;
+                hash = hash * 397 ^ this.MinorVersion;
+                hash = hash * 397 ^ this.RevisionVersion;
+                hash = hash * 397 ^ this.BuildVersion;
+                return hash;
+            }
         }
 
         //There was inconsistent use of cloning data for group create / modified by groupID a unique clone of data was being required in each view subscription

@@ -31,7 +31,17 @@ namespace ModelSetupHistory.V1_0R34.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = ApplicationId.GetHashCode();
+                hash = hash * 397 ^ (ApplicationName != null ? ApplicationName.GetHashCode() : 0);
+                hash = hash * 397 ^ MajorVersion;
+                hash = hash * 397 ^ MinorVersion;
+                hash = hash * 397 ^ RevisionVersion;
+                hash = hash * 397 ^ BuildVersion;
+                hash = hash * 397 ^ (FullSoftwareVersion != null ? FullSoftwareVersion.GetHashCode() : 0);
+                return hash;
+            }
         }
 
         public SoftwareInformationSetup Clone()
