@@ -644,7 +644,7 @@ namespace ModelSetupHistory.V1_0R26.Setup
     {
         public bool Equals(GroupPositionSetup other)
         {
-            return Positions.SequenceEqual(other.Positions);
+            return other != null && Positions.SequenceEqual(other.Positions);
         }
 
         public List<PositionSetup> Positions = new List<PositionSetup>();

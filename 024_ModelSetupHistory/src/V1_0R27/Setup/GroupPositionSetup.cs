@@ -13,6 +13,8 @@ namespace ModelSetupHistory.V1_0R27.Setup
 
         public bool Equals(GroupPositionSetup other)
         {
+            if (other == null)
+                return false;
             return Positions.SequenceEqual(other.Positions);
         }
 
