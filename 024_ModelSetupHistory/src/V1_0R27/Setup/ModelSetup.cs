@@ -159,7 +159,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
                 Ascan                          = this.Ascan.Clone(),
                 SoftwareInformation            = this.SoftwareInformation.Clone(),
                 HardwareInformation            = this.HardwareInformation.Clone(),
-                GroupSetups                    = this.GroupSetups,
+                GroupSetups                    = this.GroupSetups.Clone(),
                 Alarms                         = this.Alarms.Select(item => item.Clone()).ToList(),
                 DigitalInputs                  = this.DigitalInputs.Select(item => item.Clone()).ToList(),
                 Specimen                       = this.Specimen.Clone(),
