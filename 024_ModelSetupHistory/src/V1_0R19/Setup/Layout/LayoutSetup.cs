@@ -37,7 +37,7 @@ namespace ModelSetupHistory.V1_0R19.Setup.Layout
 
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return unchecked((GateId * 397) ^ IsThickness.GetHashCode());
     }
   }
 

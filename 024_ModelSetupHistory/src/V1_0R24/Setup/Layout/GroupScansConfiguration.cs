@@ -27,7 +27,7 @@ namespace ModelSetupHistory.V1_0R24.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((GateId * 397) ^ IsThickness.GetHashCode());
         }
     }
 

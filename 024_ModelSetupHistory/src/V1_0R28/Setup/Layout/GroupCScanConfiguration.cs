@@ -37,7 +37,10 @@ namespace ModelSetupHistory.V1_0R28.Setup.Layout
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                return (GateId * 397) ^ IsThickness.GetHashCode();
+            }
         }
     }
 }

@@ -35,7 +35,10 @@ namespace ModelSetupHistory.V1_0R29.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                return (GateId * 397) ^ IsThickness.GetHashCode();
+            }
         }
     }
 }

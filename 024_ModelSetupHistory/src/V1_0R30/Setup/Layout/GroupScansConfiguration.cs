@@ -36,7 +36,7 @@ namespace ModelSetupHistory.V1_0R30.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((GateId * 397) ^ IsThickness.GetHashCode());
         }
     }
 

@@ -26,7 +26,7 @@ namespace ModelSetupHistory.V1_0R31.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((GateId * 397) ^ IsThickness.GetHashCode());
         }
     }
 }

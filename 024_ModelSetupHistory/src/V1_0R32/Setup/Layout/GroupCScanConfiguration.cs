@@ -31,7 +31,7 @@ namespace ModelSetupHistory.V1_0R32.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((GateId * 397) ^ IsThickness.GetHashCode());
         }
     }
 }

@@ -30,7 +30,7 @@ namespace ModelSetupHistory.V1_0R36.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((GateId * 397) ^ IsThickness.GetHashCode());
         }
     }
 }
