@@ -31,7 +31,7 @@ namespace Minoza.Model.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GroupId.GetHashCode();
         }
     }
 }

@@ -47,7 +47,7 @@ namespace ModelSetupHistory.V1_0R0.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GroupId.GetHashCode();
         }
 
         #endregion

@@ -47,7 +47,7 @@ namespace ModelSetupHistory.V1_0R11.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GroupId.GetHashCode();
         }
 
         #endregion

@@ -34,7 +34,7 @@ namespace ModelSetupHistory.V1_0R17.Setup.Layout
 
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return GroupId.GetHashCode();
     }
   }
 }

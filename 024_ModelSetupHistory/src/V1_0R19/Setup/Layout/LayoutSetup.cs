@@ -67,7 +67,7 @@ namespace ModelSetupHistory.V1_0R19.Setup.Layout
 
     public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return GroupId.GetHashCode();
     }
   }
 

@@ -33,7 +33,7 @@ namespace ModelSetupHistory.V1_0R22.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GroupId.GetHashCode();
         }
     }
 }

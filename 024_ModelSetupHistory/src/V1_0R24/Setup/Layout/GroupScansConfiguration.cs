@@ -58,7 +58,7 @@ namespace ModelSetupHistory.V1_0R24.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GroupId.GetHashCode();
         }
     }
 }

@@ -35,7 +35,7 @@ namespace ModelSetupHistory.V1_0R28.Setup.Layout
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GroupId.GetHashCode();
         }
     }
 }

@@ -35,7 +35,7 @@ namespace ModelSetupHistory.V1_0R29.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GroupId.GetHashCode();
         }
     }
 }

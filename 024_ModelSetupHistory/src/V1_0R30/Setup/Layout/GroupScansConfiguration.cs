@@ -74,7 +74,7 @@ namespace ModelSetupHistory.V1_0R30.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GroupId.GetHashCode();
         }
     }
 }

@@ -27,7 +27,7 @@ namespace ModelSetupHistory.V1_0R31.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GroupId.GetHashCode();
         }
     }
 }

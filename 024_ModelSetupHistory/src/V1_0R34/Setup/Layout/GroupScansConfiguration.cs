@@ -78,7 +78,7 @@ namespace ModelSetupHistory.V1_0R34.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GroupId.GetHashCode();
         }
         #endregion
     }

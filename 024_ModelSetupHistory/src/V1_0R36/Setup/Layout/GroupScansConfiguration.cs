@@ -31,7 +31,7 @@ namespace ModelSetupHistory.V1_0R36.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GroupId.GetHashCode();
         }
     }
 }
