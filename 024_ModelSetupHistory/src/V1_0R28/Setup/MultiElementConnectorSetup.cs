@@ -25,9 +25,11 @@ namespace ModelSetupHistory.V1_0R28.Setup
                 return true;
             }
 
-            // Order matters, so the same assemblies in another order are unequal. A null list on
-            // either side throws.
-            return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
+            // Order matters, so the same assemblies in another order are unequal. A null list equals
+            // only another null list.
+            return ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null
+                ? ProbeAssembliesSetup == other.ProbeAssembliesSetup
+                : ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
         }
 
         /// <inheritdoc />
@@ -49,10 +51,10 @@ namespace ModelSetupHistory.V1_0R28.Setup
         public MultiElementConnectorSetup Clone()
         {
             // Each assembly is cloned, so the copy shares no ProbeAssemblySetup with the source. A
-            // null list throws here.
+            // null list stays null in the copy.
             return new MultiElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

@@ -7,8 +7,7 @@ namespace ModelSetupHistory.V1_0R29.Setup
     public class MultiElementConnectorSetup
     {
         /// <summary>
-        /// Unlike most lists in this setup, this one starts null. Equals and Clone both dereference
-        /// it, so it must be set before either is called.
+        /// Unlike most lists in this setup, this one starts null.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -22,6 +21,11 @@ namespace ModelSetupHistory.V1_0R29.Setup
             if (ReferenceEquals(this, other))
             {
                 return true;
+            }
+
+            if (ProbeAssembliesSetup == null || other.ProbeAssembliesSetup == null)
+            {
+                return ProbeAssembliesSetup == other.ProbeAssembliesSetup;
             }
 
             // Probe assemblies are compared pairwise in order, so reordering the list changes
@@ -43,7 +47,7 @@ namespace ModelSetupHistory.V1_0R29.Setup
         {
             return new MultiElementConnectorSetup()
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList(),
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList(),
             };
         }
     }
