@@ -30,7 +30,7 @@ namespace Minoza.Model.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode());
         }
 
         public HardwareInformationSetup Clone()

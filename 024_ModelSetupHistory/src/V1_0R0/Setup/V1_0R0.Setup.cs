@@ -696,10 +696,9 @@ namespace ModelSetupHistory.V1_0R0.Setup
 			return Equals(other as HardwareInformationSetup);
 		}
 
-		// ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return unchecked((this.ModuleId.GetHashCode() * 397) ^ this.PlatformId.GetHashCode());
 		}
 
 		#region Public members

@@ -61,7 +61,7 @@ namespace ModelSetupHistory.V1_0R1.Setup
         /// <filterpriority>2</filterpriority>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode());
         }
 
         #endregion

@@ -31,7 +31,7 @@ namespace ModelSetupHistory.V1_0R10.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode());
         }
 
         public HardwareInformationSetup Clone()

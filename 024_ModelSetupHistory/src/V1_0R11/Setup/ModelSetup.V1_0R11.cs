@@ -557,7 +557,7 @@ namespace ModelSetupHistory.V1_0R11.Setup
 				   && PlatformId == other.PlatformId;
 		}
 		public override bool Equals(object other) { return this.Equals(other as HardwareInformationSetup); }
-		public override int GetHashCode() { return base.GetHashCode(); }
+		public override int GetHashCode() { return unchecked((ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode()); }
 		#endregion IEquatable<HardwareInformationSetup>
 
 		public HardwareInformationSetup Clone()

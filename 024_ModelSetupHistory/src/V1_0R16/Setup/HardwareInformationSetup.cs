@@ -35,7 +35,7 @@ namespace ModelSetupHistory.V1_0R16.Setup
         {
             unchecked
             {
-                return base.GetHashCode();
+                return (ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode();
             }
         }
 

@@ -24,7 +24,7 @@ namespace ModelSetupHistory.V1_0R17.Setup {
 
         public override bool Equals(object other) => Equals(other as HardwareInformationSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked((ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode());
 
         ///<summary>Clone hardware information setup</summary>
         public HardwareInformationSetup Clone()

@@ -33,7 +33,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode(); //To disable "Overrides Add GetHashCode" warning
+            return unchecked((this.ModuleId.GetHashCode() * 397) ^ this.PlatformId.GetHashCode());
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode());
         }
 
         public HardwareInformationSetup Clone()

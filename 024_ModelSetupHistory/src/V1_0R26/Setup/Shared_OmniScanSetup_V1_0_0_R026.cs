@@ -835,7 +835,7 @@ namespace ModelSetupHistory.V1_0R26.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode());
         }
 
         public HardwareInformationSetup Clone()

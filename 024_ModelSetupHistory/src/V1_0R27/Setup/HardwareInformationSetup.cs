@@ -29,7 +29,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((this.ModuleId.GetHashCode() * 397) ^ this.PlatformId.GetHashCode());
         }
 
         //There was inconsistent use of cloning data for group create / modified by groupID a unique clone of data was being required in each view subscription

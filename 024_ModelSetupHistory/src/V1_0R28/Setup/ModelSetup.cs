@@ -773,7 +773,7 @@ namespace ModelSetupHistory.V1_0R28.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode());
         }
 
         /// <summary>

@@ -31,7 +31,10 @@ namespace ModelSetupHistory.V1_0R3.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                return (ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode();
+            }
         }
 
         public HardwareInformationSetup Clone()

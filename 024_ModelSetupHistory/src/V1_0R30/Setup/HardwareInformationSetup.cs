@@ -19,7 +19,7 @@ namespace ModelSetupHistory.V1_0R30.Setup
 
         public override bool Equals(object other) => Equals(other as HardwareInformationSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => unchecked((ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode());
 
         /// <summary>
         /// Clone still copies the serial number, even though Equals ignores it.

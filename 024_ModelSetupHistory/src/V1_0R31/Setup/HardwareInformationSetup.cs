@@ -47,7 +47,7 @@ namespace ModelSetupHistory.V1_0R31.Setup
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return unchecked((this.ModuleId.GetHashCode() * 397) ^ this.PlatformId.GetHashCode());
 		}
 
 		/// <summary>

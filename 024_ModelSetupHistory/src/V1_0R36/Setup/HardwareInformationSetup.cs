@@ -29,7 +29,7 @@ namespace ModelSetupHistory.V1_0R36.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode());
         }
 
         #endregion

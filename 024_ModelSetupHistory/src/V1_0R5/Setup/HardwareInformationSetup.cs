@@ -25,7 +25,7 @@ namespace ModelSetupHistory.V1_0R5.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode();
         }
 
         public HardwareInformationSetup Clone()

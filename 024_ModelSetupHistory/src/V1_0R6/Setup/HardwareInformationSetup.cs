@@ -33,7 +33,7 @@ namespace ModelSetupHistory.V1_0R6.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode();
         }
 
         #endregion Operators

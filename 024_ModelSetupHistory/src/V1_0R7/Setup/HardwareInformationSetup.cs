@@ -33,7 +33,7 @@ namespace ModelSetupHistory.V1_0R7.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode());
         }
 
         #endregion Operators
