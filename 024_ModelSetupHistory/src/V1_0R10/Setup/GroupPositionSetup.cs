@@ -17,10 +17,9 @@ namespace ModelSetupHistory.V1_0R10.Setup
 
         public bool Equals(GroupPositionSetup other)
         {
-            // Positions must match element by element in the same order. other is dereferenced
-            // directly, so a null argument, or any other type passed through Equals(object),
-            // throws NullReferenceException.
-            return Positions.SequenceEqual(other.Positions);
+            // Positions must match element by element in the same order. A null argument, or any
+            // other type passed through Equals(object), gives false.
+            return other != null && Positions.SequenceEqual(other.Positions);
         }
         public override bool Equals(object other)
         {

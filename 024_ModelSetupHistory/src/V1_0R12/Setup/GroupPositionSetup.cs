@@ -15,7 +15,7 @@ namespace ModelSetupHistory.V1_0R12.Setup
         {
             // Positions are compared in order, so the same positions in a different order are not
             // equal.
-            return Positions.SequenceEqual(other.Positions);
+            return other != null && Positions.SequenceEqual(other.Positions);
         }
 
         public override bool Equals(Object other)

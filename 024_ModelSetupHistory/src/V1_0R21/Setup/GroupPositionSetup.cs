@@ -11,7 +11,7 @@ namespace ModelSetupHistory.V1_0R21.Setup
         public bool Equals(GroupPositionSetup other)
         {
             // Order-sensitive: the same positions in a different order compare unequal.
-            return Positions.SequenceEqual(other.Positions);
+            return other != null && Positions.SequenceEqual(other.Positions);
         }
 
         public override bool Equals(object other)

@@ -224,7 +224,7 @@ namespace ModelSetupHistory.V1_0R22.Setup
 		{
 			// Positions are compared in order with SequenceEqual, which calls PositionSetup's
 			// Equals(object) override.
-			return Positions.SequenceEqual(other.Positions);
+			return other != null && Positions.SequenceEqual(other.Positions);
 		}
 
 		public override bool Equals(object other)

@@ -9,10 +9,10 @@ namespace ModelSetupHistory.V1_0R30.Setup
         public List<PositionSetup> Positions = new List<PositionSetup>();
 
         /// <summary>
-        /// Positions are compared in order. There is no null check, so a null argument throws,
+        /// Positions are compared in order. A null argument returns false,
         /// including one passed from Equals(object) with a non-matching type.
         /// </summary>
-        public bool Equals(GroupPositionSetup other) => this.Positions.SequenceEqual(other.Positions);
+        public bool Equals(GroupPositionSetup other) => other != null && this.Positions.SequenceEqual(other.Positions);
 
         public override bool Equals(object other) => Equals(other as GroupPositionSetup);
 

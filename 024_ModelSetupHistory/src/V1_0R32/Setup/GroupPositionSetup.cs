@@ -6,8 +6,8 @@ using System.Xml.Serialization;
 namespace ModelSetupHistory.V1_0R32.Setup
 {
     /// <summary>
-    /// Ordered positions for one group. Equality needs the same count and order, and it
-    /// dereferences other without a null check.
+    /// Ordered positions for one group. Equality needs the same count and order, and a null
+    /// other gives false.
     /// </summary>
     public class GroupPositionSetup : IEquatable<GroupPositionSetup>
     {
@@ -15,7 +15,7 @@ namespace ModelSetupHistory.V1_0R32.Setup
 
         public bool Equals(GroupPositionSetup other)
         {
-            return Positions.SequenceEqual(other.Positions);
+            return other != null && Positions.SequenceEqual(other.Positions);
 
         }
 

@@ -13,8 +13,8 @@ namespace ModelSetupHistory.V1_0R5.Setup
 
         public bool Equals(GroupPositionSetup other)
         {
-            // Order-sensitive. A null other, or a null Positions list on either side, throws.
-            return Positions.SequenceEqual(other.Positions);
+            // Order-sensitive. A null other gives false; a null Positions list on either side throws.
+            return other != null && Positions.SequenceEqual(other.Positions);
         }
 
         public override bool Equals(object other)

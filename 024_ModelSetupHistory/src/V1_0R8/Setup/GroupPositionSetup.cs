@@ -13,8 +13,8 @@ namespace ModelSetupHistory.V1_0R8.Setup
 
         public bool Equals(GroupPositionSetup other)
         {
-            // other must be non-null. Positions compare in order, so a reordered list is unequal.
-            return Positions.SequenceEqual(other.Positions);
+            // Positions compare in order, so a reordered list is unequal.
+            return other != null && Positions.SequenceEqual(other.Positions);
         }
 
         public override bool Equals(object other)

@@ -9,12 +9,11 @@ namespace ModelSetupHistory.V1_0R9.Setup
 		public List<PositionSetup> Positions = new List<PositionSetup>();
 
 		/// <summary>
-		/// other must not be null, because it is dereferenced without a check. Positions must match
-		/// in the same order.
+		/// A null other gives false. Positions must match in the same order.
 		/// </summary>
 		public bool Equals(GroupPositionSetup other)
 		{
-			return Positions.SequenceEqual(other.Positions);
+			return other != null && Positions.SequenceEqual(other.Positions);
 		}
 
 		public override bool Equals(object other)
