@@ -144,6 +144,7 @@ namespace ModelSetupHistory.V1_0R33.Setup
                            ShowWeld = this.ShowWeld,
                            ShowLegs = this.ShowLegs,
                            ShowMultipleLegs = this.ShowMultipleLegs,
+                           IsCScanReversed = this.IsCScanReversed,
                            SaveDateTime = this.SaveDateTime,
                            Notes = this.Notes,
                            Header = this.Header,
