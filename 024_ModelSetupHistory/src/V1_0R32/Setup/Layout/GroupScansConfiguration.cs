@@ -32,7 +32,7 @@ namespace ModelSetupHistory.V1_0R32.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GroupId.GetHashCode();
         }
     }
 }

@@ -34,7 +34,7 @@ namespace ModelSetupHistory.V1_0R33.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return GroupId.GetHashCode();
         }
     }
 }
