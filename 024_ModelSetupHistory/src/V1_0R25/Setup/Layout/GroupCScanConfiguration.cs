@@ -32,7 +32,7 @@ namespace ModelSetupHistory.V1_0R25.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((GateId.GetHashCode() * 397) ^ IsThickness.GetHashCode());
         }
     }
 }

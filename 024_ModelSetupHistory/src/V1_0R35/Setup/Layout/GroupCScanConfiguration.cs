@@ -34,7 +34,7 @@ namespace ModelSetupHistory.V1_0R35.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((GateId.GetHashCode() * 397) ^ IsThickness.GetHashCode());
         }
     }
 }
