@@ -33,7 +33,10 @@ namespace ModelSetupHistory.V1_0R25.Setup.Layout
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                return (GroupId * 397) ^ (GroupCScanConfiguration != null ? GroupCScanConfiguration.GetHashCode() : 0);
+            }
         }
     }
 }
