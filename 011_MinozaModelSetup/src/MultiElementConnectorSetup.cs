@@ -33,7 +33,7 @@ namespace Minoza.Model.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
         }
 
         /// <summary>

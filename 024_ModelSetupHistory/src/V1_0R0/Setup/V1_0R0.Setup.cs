@@ -906,7 +906,7 @@ namespace ModelSetupHistory.V1_0R0.Setup
 		// ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
 		}
 
 		#region Public members

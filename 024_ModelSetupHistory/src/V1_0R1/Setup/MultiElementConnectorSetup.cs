@@ -59,7 +59,7 @@ namespace ModelSetupHistory.V1_0R1.Setup
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
         }
 #pragma warning restore RS1024
         #endregion

@@ -60,7 +60,7 @@ namespace ModelSetupHistory.V1_0R11.Setup
 			return ProbeAssembliesSetup.SequenceEqual(other.ProbeAssembliesSetup);
 		}
 		public override bool Equals(object other) { return this.Equals(other as MultiElementConnectorSetup); }
-		public override int GetHashCode() { return base.GetHashCode(); }
+		public override int GetHashCode() { return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count; }
 		#endregion IEquatable
 
 		/// <summary>

@@ -30,7 +30,7 @@ namespace ModelSetupHistory.V1_0R16.Setup
 
         public override bool Equals(object other) => Equals(other as MultiElementConnectorSetup);
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
 
         /// <summary>
         /// Each probe assembly is cloned, so the copy shares no ProbeAssemblySetup with the

@@ -156,7 +156,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
         }
         /// <summary>
         /// Each assembly is cloned, so the clone owns its list and elements.

@@ -32,7 +32,7 @@ namespace ModelSetupHistory.V1_0R23.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
         }
 
         public MultiElementConnectorSetup Clone()

@@ -32,7 +32,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
         }
 
         //There was inconsistent use of cloning data for group create / modified by groupID a unique clone of data was being required in each view subscription

@@ -41,7 +41,7 @@ namespace ModelSetupHistory.V1_0R28.Setup
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace ModelSetupHistory.V1_0R32.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
         }
 
         public MultiElementConnectorSetup Clone()

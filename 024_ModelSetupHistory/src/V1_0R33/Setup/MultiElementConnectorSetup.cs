@@ -31,7 +31,7 @@ namespace ModelSetupHistory.V1_0R33.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
         }
 
         public MultiElementConnectorSetup Clone()

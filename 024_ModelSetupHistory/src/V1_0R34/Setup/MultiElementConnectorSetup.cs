@@ -33,7 +33,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
         }
 
         public MultiElementConnectorSetup Clone()

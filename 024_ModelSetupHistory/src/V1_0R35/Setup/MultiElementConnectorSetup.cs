@@ -38,7 +38,7 @@ namespace ModelSetupHistory.V1_0R35.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
         }
 
         #endregion

@@ -35,7 +35,7 @@ namespace ModelSetupHistory.V1_0R36.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
         }
 
         /// <summary>

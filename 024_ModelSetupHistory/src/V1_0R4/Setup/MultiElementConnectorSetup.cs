@@ -34,7 +34,7 @@ namespace ModelSetupHistory.V1_0R4.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
         }
 
         public MultiElementConnectorSetup Clone()

@@ -30,7 +30,7 @@ namespace ModelSetupHistory.V1_0R6.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace ModelSetupHistory.V1_0R9.Setup
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
 		}
 
 		/// <summary>
