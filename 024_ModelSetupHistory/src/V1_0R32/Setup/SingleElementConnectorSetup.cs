@@ -9,7 +9,7 @@ namespace ModelSetupHistory.V1_0R32.Setup
     public class SingleElementConnectorSetup
     {
         /// <summary>
-        /// Starts null, unlike most lists here. Clone needs it to be set.
+        /// Starts null, unlike most lists here. Clone copies a null list as null.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -44,7 +44,7 @@ namespace ModelSetupHistory.V1_0R32.Setup
         {
             return new SingleElementConnectorSetup()
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

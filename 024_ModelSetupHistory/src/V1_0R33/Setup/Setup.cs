@@ -229,8 +229,8 @@ namespace ModelSetupHistory.V1_0R33.Setup
     }
 
     /// <summary>
-    /// ProbeAssembliesSetup has no initializer, so it must be assigned before Clone is
-    /// called.
+    /// ProbeAssembliesSetup has no initializer and may be null; a null list equals only another
+    /// null list and is copied as null.
     /// </summary>
     public class SingleElementConnectorSetup
     {
@@ -267,7 +267,7 @@ namespace ModelSetupHistory.V1_0R33.Setup
         {
             return new SingleElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }
