@@ -46,8 +46,7 @@ namespace ModelSetupHistory.V1_0R28.Setup
         /// <returns>The deep clone</returns>
         public PhasedArrayTechnologySetup Clone()
         {
-            // Both members, and their ProbeAssembliesSetup lists, must be non-null, or Clone
-            // throws.
+            // Both members must be non-null, or Clone throws.
             return new PhasedArrayTechnologySetup
             {
                 SingleElementConnectorSetup = SingleElementConnectorSetup.Clone(),

@@ -53,10 +53,10 @@ namespace ModelSetupHistory.V1_0R28.Setup
         public SingleElementConnectorSetup Clone()
         {
             // Each assembly is cloned, so the copy shares no ProbeAssemblySetup with the source. A
-            // null list throws here.
+            // null list stays null in the copy.
             return new SingleElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

@@ -34,8 +34,7 @@ namespace ModelSetupHistory.V1_0R29.Setup
 
         public PhasedArrayTechnologySetup Clone()
         {
-            // Both connectors and their ProbeAssembliesSetup lists must be non-null. Those lists
-            // start null, so cloning a default instance fails.
+            // Both connectors must be non-null.
             return new PhasedArrayTechnologySetup()
             {
                 SingleElementConnectorSetup = SingleElementConnectorSetup.Clone(),

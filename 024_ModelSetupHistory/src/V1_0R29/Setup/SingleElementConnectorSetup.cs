@@ -7,7 +7,7 @@ namespace ModelSetupHistory.V1_0R29.Setup
     public class SingleElementConnectorSetup
     {
         /// <summary>
-        /// Starts null. Clone dereferences it, so it must be assigned before it is used.
+        /// Starts null.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -47,7 +47,7 @@ namespace ModelSetupHistory.V1_0R29.Setup
         {
             return new SingleElementConnectorSetup()
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList(),
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList(),
             };
         }
     }
