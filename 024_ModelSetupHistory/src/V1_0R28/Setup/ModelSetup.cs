@@ -289,14 +289,13 @@ namespace ModelSetupHistory.V1_0R28.Setup
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            // SequenceEqual compares Segments in order using SetupSegment.Equals, and throws
-            // ArgumentNullException if either array is null. LocalScale, LocalTranslation and
-            // Translation must be non-null on this side.
+            // SequenceEqual compares Segments in order using SetupSegment.Equals. A null array or
+            // vector matches only null.
             return BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Width, other.Width) &&
                    BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Thickness, other.Thickness) &&
-                   Segments.SequenceEqual(other.Segments) &&
-                   LocalScale.Equals(other.LocalScale) && LocalTranslation.Equals(other.LocalTranslation) &&
-                   Translation.Equals(other.Translation) &&
+                   (Segments == null ? other.Segments == null : other.Segments != null && Segments.SequenceEqual(other.Segments)) &&
+                   (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale)) && (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation)) &&
+                   (Translation == null ? other.Translation == null : Translation.Equals(other.Translation)) &&
                    BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Scale, other.Scale) &&
                    BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Rotation, other.Rotation);
         }
@@ -319,10 +318,32 @@ namespace ModelSetupHistory.V1_0R28.Setup
             return new CustomWeldOverlaySetup
             {
                 Width = Width, Thickness = Thickness,
-                Segments = (SetupSegment[])Segments.Clone(),
-                LocalScale = LocalScale,
-                LocalTranslation = LocalTranslation,
-                Translation = Translation, Rotation = Rotation, Scale = Scale
+                Segments = Segments == null ? null : Segments.Select(CloneSegment).ToArray(),
+                LocalScale = CloneVector(LocalScale),
+                LocalTranslation = CloneVector(LocalTranslation),
+                Translation = CloneVector(Translation), Rotation = Rotation, Scale = Scale
+            };
+        }
+
+        private static SetupVector CloneVector(SetupVector vector)
+        {
+            return vector == null ? null : new SetupVector { X = vector.X, Y = vector.Y, Z = vector.Z };
+        }
+
+        private static SetupPoint ClonePoint(SetupPoint point)
+        {
+            return point == null ? null : new SetupPoint { X = point.X, Y = point.Y };
+        }
+
+        private static SetupSegment CloneSegment(SetupSegment segment)
+        {
+            return segment == null ? null : new SetupSegment
+            {
+                FirstPoint = ClonePoint(segment.FirstPoint),
+                SecondPoint = ClonePoint(segment.SecondPoint),
+                Center = ClonePoint(segment.Center),
+                Radius = segment.Radius,
+                IsCircle = segment.IsCircle
             };
         }
     }
@@ -588,11 +609,11 @@ namespace ModelSetupHistory.V1_0R28.Setup
         public System.Collections.Generic.List<PositionSetup> Positions = new System.Collections.Generic.List<PositionSetup>();
 
         /// <summary>
-        /// Positions are compared in order. other must not be null.
+        /// Positions are compared in order.
         /// </summary>
         public bool Equals(GroupPositionSetup other)
         {
-            return Positions.SequenceEqual(other.Positions);
+            return other != null && Positions.SequenceEqual(other.Positions);
         }
 
         public override bool Equals(object other)
@@ -651,7 +672,7 @@ namespace ModelSetupHistory.V1_0R28.Setup
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            // ReadingSetup, ThicknessSettings and GroupPositions must be non-null on this side.
+            // ReadingSetup and ThicknessSettings must be non-null on this side.
             // CScanSources and PaletteZoomSetups are compared in list order.
             return ID == other.ID &&
                    UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
@@ -665,7 +686,7 @@ namespace ModelSetupHistory.V1_0R28.Setup
                    ReadingSetup.Equals(other.ReadingSetup) &&
                    ThicknessSettings.Equals(other.ThicknessSettings) &&
                    CScanSources.SequenceEqual(other.CScanSources) &&
-                   GroupPositions.Equals(other.GroupPositions) && CurrentContextID == other.CurrentContextID &&
+                   Equals(GroupPositions, other.GroupPositions) && CurrentContextID == other.CurrentContextID &&
                    Equals(FormationSetup, other.FormationSetup) &&
                    PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
         }

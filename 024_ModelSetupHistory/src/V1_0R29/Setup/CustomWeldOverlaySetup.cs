@@ -178,15 +178,14 @@ namespace ModelSetupHistory.V1_0R29.Setup
                 return true;
             }
 
-            // Segments is compared element by element in order and must be non-null on both sides.
-            // LocalScale, LocalTranslation and Translation are called as instances, so they must
-            // be non-null on this side.
+            // Segments is compared element by element in order. A null array or vector matches
+            // only null.
             return (Width.AreApproximatelyEqual(other.Width) &&
                     Thickness.AreApproximatelyEqual(other.Thickness) &&
-                    Segments.SequenceEqual(other.Segments) &&
-                    LocalScale.Equals(other.LocalScale) &&
-                    LocalTranslation.Equals(other.LocalTranslation) &&
-                    Translation.Equals(other.Translation) &&
+                    (Segments == null ? other.Segments == null : other.Segments != null && Segments.SequenceEqual(other.Segments)) &&
+                    (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale)) &&
+                    (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation)) &&
+                    (Translation == null ? other.Translation == null : Translation.Equals(other.Translation)) &&
                     Scale.AreApproximatelyEqual(other.Scale) &&
                     Rotation.AreApproximatelyEqual(other.Rotation));
         }
@@ -219,19 +218,40 @@ namespace ModelSetupHistory.V1_0R29.Setup
 
         public CustomWeldOverlaySetup Clone()
         {
-            // The array is copied, but its SetupSegment elements and the three vectors are the
-            // same objects as in the original. Changing one of them in place changes both setups.
-            // Segments must be non-null here.
+            // The segments with their points and the three vectors are copied too, so the copy
+            // shares nothing with the original. A null array or vector stays null.
             return new CustomWeldOverlaySetup
             {
                 Width = Width,
                 Thickness = Thickness,
-                Segments = (SetupSegment[])Segments.Clone(),
-                LocalScale = LocalScale,
-                LocalTranslation = LocalTranslation,
-                Translation = Translation,
+                Segments = Segments == null ? null : Segments.Select(CloneSegment).ToArray(),
+                LocalScale = CloneVector(LocalScale),
+                LocalTranslation = CloneVector(LocalTranslation),
+                Translation = CloneVector(Translation),
                 Rotation = Rotation,
                 Scale = Scale
+            };
+        }
+
+        private static SetupVector CloneVector(SetupVector vector)
+        {
+            return vector == null ? null : new SetupVector { X = vector.X, Y = vector.Y, Z = vector.Z };
+        }
+
+        private static SetupPoint ClonePoint(SetupPoint point)
+        {
+            return point == null ? null : new SetupPoint { X = point.X, Y = point.Y };
+        }
+
+        private static SetupSegment CloneSegment(SetupSegment segment)
+        {
+            return segment == null ? null : new SetupSegment
+            {
+                FirstPoint = ClonePoint(segment.FirstPoint),
+                SecondPoint = ClonePoint(segment.SecondPoint),
+                Center = ClonePoint(segment.Center),
+                Radius = segment.Radius,
+                IsCircle = segment.IsCircle
             };
         }
 

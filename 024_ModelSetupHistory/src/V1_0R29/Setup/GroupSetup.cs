@@ -72,8 +72,8 @@ namespace ModelSetupHistory.V1_0R29.Setup
                 return true;
             }
 
-            // ReadingSetup, ThicknessSettings and GroupPositions are called as instances and must
-            // be non-null on this side. FormationSetup goes through static Equals, so two nulls
+            // ReadingSetup and ThicknessSettings are called as instances and must be non-null on
+            // this side. GroupPositions and FormationSetup go through static Equals, so two nulls
             // count as equal. CScanSources is order-sensitive. PaletteZoomSetups is sorted by
             // PaletteType on both sides first, so its stored order does not matter. OrderBy is
             // stable, so entries with the same PaletteType keep their stored order.
@@ -89,7 +89,7 @@ namespace ModelSetupHistory.V1_0R29.Setup
                     ReadingSetup.Equals(other.ReadingSetup) &&
                     ThicknessSettings.Equals(other.ThicknessSettings) &&
                     CScanSources.SequenceEqual(other.CScanSources) &&
-                    GroupPositions.Equals(other.GroupPositions) &&
+                    Equals(GroupPositions, other.GroupPositions) &&
                     CurrentContextID == other.CurrentContextID &&
                     Equals(FormationSetup, other.FormationSetup) &&
                     PaletteZoomSetups.OrderBy(s => s.PaletteType).SequenceEqual(other.PaletteZoomSetups.OrderBy(s => s.PaletteType)));
