@@ -36,7 +36,17 @@ namespace ModelSetupHistory.V1_0R25.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + ApplicationId.GetHashCode();
+                hash = hash * 31 + (ApplicationName == null ? 0 : ApplicationName.GetHashCode());
+                hash = hash * 31 + MajorVersion;
+                hash = hash * 31 + MinorVersion;
+                hash = hash * 31 + RevisionVersion;
+                hash = hash * 31 + BuildVersion;
+                return hash;
+            }
         }
         #endregion
 
