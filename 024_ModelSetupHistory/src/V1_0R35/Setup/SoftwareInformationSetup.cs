@@ -46,7 +46,18 @@ namespace ModelSetupHistory.V1_0R35.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + ApplicationId.GetHashCode();
+                hash = hash * 31 + (ApplicationName == null ? 0 : ApplicationName.GetHashCode());
+                hash = hash * 31 + MajorVersion;
+                hash = hash * 31 + MinorVersion;
+                hash = hash * 31 + RevisionVersion;
+                hash = hash * 31 + BuildVersion;
+                hash = hash * 31 + (FullSoftwareVersion == null ? 0 : FullSoftwareVersion.GetHashCode());
+                return hash;
+            }
         }
 
         public SoftwareInformationSetup Clone()
