@@ -26,7 +26,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode());
         }
 
         /// <summary>

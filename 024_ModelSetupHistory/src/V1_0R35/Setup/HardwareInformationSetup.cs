@@ -28,7 +28,7 @@ namespace ModelSetupHistory.V1_0R35.Setup
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return unchecked((ModuleId.GetHashCode() * 397) ^ PlatformId.GetHashCode());
         }
 
         #endregion
