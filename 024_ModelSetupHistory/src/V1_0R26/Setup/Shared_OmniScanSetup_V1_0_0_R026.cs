@@ -713,10 +713,10 @@ namespace ModelSetupHistory.V1_0R26.Setup
                    DataSource == other.DataSource &&
                    GatesByContext == other.GatesByContext &&
                    CurrentGateID == other.CurrentGateID &&
-                   ReadingSetup.Equals(other.ReadingSetup) &&
-                   ThicknessSettings.Equals(other.ThicknessSettings) &&
+                   Equals(ReadingSetup, other.ReadingSetup) &&
+                   Equals(ThicknessSettings, other.ThicknessSettings) &&
                    CScanSources.SequenceEqual(other.CScanSources) &&
-                   GroupPositions.Equals(other.GroupPositions) &&
+                   Equals(GroupPositions, other.GroupPositions) &&
                    CurrentContextID == other.CurrentContextID &&
                    Equals(FormationSetup, other.FormationSetup) &&
                    PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);

@@ -35,8 +35,8 @@ namespace ModelSetupHistory.V1_0R27.Setup
                 return true;
 
             // Scalar fields are checked before the nested setups, so a cheap mismatch returns
-            // early. CScanSources and PaletteZoomSetups are compared by order. FormationSetup goes
-            // through static object.Equals, so two null formations count as equal.
+            // early. CScanSources and PaletteZoomSetups are compared by order. The single nested
+            // setups go through static object.Equals, so two null parts count as equal.
             return this.ID == other.ID &&
                 this.UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                 this.UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -46,10 +46,10 @@ namespace ModelSetupHistory.V1_0R27.Setup
                 this.DataSource == other.DataSource &&
                 this.GatesByContext == other.GatesByContext &&
                 this.CurrentGateID == other.CurrentGateID &&
-                this.ReadingSetup.Equals(other.ReadingSetup) &&
-                this.ThicknessSettings.Equals(other.ThicknessSettings) &&
+                Equals(this.ReadingSetup, other.ReadingSetup) &&
+                Equals(this.ThicknessSettings, other.ThicknessSettings) &&
                 this.CScanSources.SequenceEqual(other.CScanSources) &&
-                this.GroupPositions.Equals(other.GroupPositions) &&
+                Equals(this.GroupPositions, other.GroupPositions) &&
                 this.CurrentContextID == other.CurrentContextID &&
                 Equals(this.FormationSetup, other.FormationSetup) &&
                 this.PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
