@@ -9,8 +9,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
     public class SingleElementConnectorSetup
     {
         /// <summary>
-        /// Starts null, unlike the sibling setup fields. Clone enumerates it, so it must
-        /// be assigned first.
+        /// Starts null, unlike the sibling setup fields.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -43,7 +42,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
         {
             return new SingleElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList(),
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList(),
             };
         }
     }

@@ -10,8 +10,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
     public class SingleElementConnectorSetup
     {
         /// <summary>
-        /// Has no default list, unlike the multi-element connector, so it must be set before Clone
-        /// runs.
+        /// Has no default list, unlike the multi-element connector.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -45,7 +44,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
         {
             return  new SingleElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }
