@@ -46,12 +46,12 @@ namespace ModelSetupHistory.V1_0R24.Setup
             {
                 return true;
             }
-            // Lists compare in order. FormationSetup goes through static object.Equals, so two
-            // null formations count as equal.
+            // Lists compare in order. The sub-setups go through static object.Equals, so two
+            // nulls count as equal.
             return ID == other.ID && UltrasoundCorrectionType == other.UltrasoundCorrectionType && UltrasoundUnitType == other.UltrasoundUnitType && UserName == other.UserName && AutoName == other.AutoName
-                && TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext && DataSource == other.DataSource && GatesByContext == other.GatesByContext && ReadingSetup.Equals(other.ReadingSetup)
+                && TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext && DataSource == other.DataSource && GatesByContext == other.GatesByContext && Equals(ReadingSetup, other.ReadingSetup)
                 && CurrentGateID == other.CurrentGateID
-                && ThicknessSettings.Equals(other.ThicknessSettings) && CScanSources.SequenceEqual(other.CScanSources) && GroupPositions.Equals(other.GroupPositions) && CurrentContextID == other.CurrentContextID && Equals(FormationSetup, other.FormationSetup)
+                && Equals(ThicknessSettings, other.ThicknessSettings) && (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) && Equals(GroupPositions, other.GroupPositions) && CurrentContextID == other.CurrentContextID && Equals(FormationSetup, other.FormationSetup)
                 && PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
         }
 

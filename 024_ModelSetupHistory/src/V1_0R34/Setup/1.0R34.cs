@@ -687,10 +687,10 @@ namespace ModelSetupHistory.V1_0R34.Setup
 				&& DataSource == other.DataSource
 				&& GatesByContext == other.GatesByContext
 				&& CurrentGateID == other.CurrentGateID
-				&& ReadingSetup.Equals(other.ReadingSetup)
-				&& ThicknessSettings.Equals(other.ThicknessSettings)
-				&& System.Linq.Enumerable.SequenceEqual(CScanSources, other.CScanSources)
-				&& GroupPositions.Equals(other.GroupPositions)
+				&& object.Equals(ReadingSetup, other.ReadingSetup)
+				&& object.Equals(ThicknessSettings, other.ThicknessSettings)
+				&& ModelSetupHistory.V1_0R34.Setup.Utils.AreListEquals(CScanSources, other.CScanSources)
+				&& object.Equals(GroupPositions, other.GroupPositions)
 				&& CurrentContextID == other.CurrentContextID
 				&& object.Equals(FormationSetup, other.FormationSetup)
 				&& System.Linq.Enumerable.SequenceEqual(
@@ -702,8 +702,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
 		public ModelSetupHistory.V1_0R34.Setup.GroupSetup Clone()
 		{
 			// Null CScanSources or PaletteZoomSetups throws here, while the single sub-setups
-			// below are copied as null when null. Equals calls ReadingSetup, ThicknessSettings and
-			// GroupPositions directly, so comparing a group with any of them null throws.
+			// below are copied as null when null.
 			var cScanSources = new System.Collections.Generic.List<ModelSetupHistory.V1_0R34.Setup.CScanSourceSetup>();
 			foreach (var source in CScanSources)
 				cScanSources.Add(source.Clone());

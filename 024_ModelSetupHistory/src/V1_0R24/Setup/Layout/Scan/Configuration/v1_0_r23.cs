@@ -935,9 +935,8 @@ namespace ModelSetupHistory.V1_0R23.Setup
             {
                 return true;
             }
-            // ReadingSetup, ThicknessSettings and GroupPositions must be non-null on this side.
-            // FormationSetup goes through the static Equals, so two nulls match. Both lists are
-            // compared in order and must be non-null.
+            // The sub-setups go through the static Equals, so two nulls match. Both lists are
+            // compared in order, and PaletteZoomSetups must be non-null.
             return
                 ID == other.ID &&
                 UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
@@ -948,10 +947,10 @@ namespace ModelSetupHistory.V1_0R23.Setup
                 DataSource == other.DataSource &&
                 GatesByContext == other.GatesByContext &&
                 CurrentGateID == other.CurrentGateID &&
-                ReadingSetup.Equals(other.ReadingSetup) &&
-                ThicknessSettings.Equals(other.ThicknessSettings) &&
-                CScanSources.SequenceEqual(other.CScanSources) &&
-                GroupPositions.Equals(other.GroupPositions) &&
+                Equals(ReadingSetup, other.ReadingSetup) &&
+                Equals(ThicknessSettings, other.ThicknessSettings) &&
+                (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
+                Equals(GroupPositions, other.GroupPositions) &&
                 CurrentContextID == other.CurrentContextID &&
                 Equals(FormationSetup, other.FormationSetup) && 
                 PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
