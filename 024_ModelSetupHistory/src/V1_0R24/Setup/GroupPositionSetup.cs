@@ -21,7 +21,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
         public bool Equals(GroupPositionSetup other)
         {
             // Positions compare in list order, so reordering them makes the setups unequal.
-            return Positions.SequenceEqual(other.Positions);
+            return other != null && Positions.SequenceEqual(other.Positions);
         }
 
         public override bool Equals(object other)

@@ -785,6 +785,7 @@ namespace ModelSetupHistory.V1_0R23.Setup
         {
             return new FormationSetup
             {
+                CustomFormationLawFileName = CustomFormationLawFileName,
                 TofdTargetEntryPointDistance = TofdTargetEntryPointDistance,
                 TofdTargetBackwallDistance = TofdTargetBackwallDistance,
             };
@@ -880,7 +881,7 @@ namespace ModelSetupHistory.V1_0R23.Setup
        public bool Equals(GroupPositionSetup other)
         {
             // Order-sensitive. Positions must be non-null on both sides.
-            return Positions.SequenceEqual(other.Positions);
+            return other != null && Positions.SequenceEqual(other.Positions);
         }
 
         public override bool Equals(object other)
