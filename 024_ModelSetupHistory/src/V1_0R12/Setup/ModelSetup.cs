@@ -97,7 +97,7 @@ namespace ModelSetupHistory.V1_0R12.Setup
         }
 
         /// <summary>
-        /// CreationVersion must be non-null, because it is cloned.
+        /// A null CreationVersion stays null in the copy.
         /// </summary>
         public ModelSetup Clone()
         {
@@ -115,7 +115,7 @@ namespace ModelSetupHistory.V1_0R12.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone()
             };
 

@@ -86,7 +86,6 @@ namespace ModelSetupHistory.V1_0R17.Setup {
 
         ///<summary>Clone model setup</summary>
         public ModelSetup Clone() {
-            // CreationVersion must be non-null, or Clone throws NullReferenceException.
             var modelSetup = new ModelSetup {
                                                 Cursors = Cursors.Clone(), GeneralDisplay = GeneralDisplay.Clone(),
                                                 Ascan = Ascan.Clone(),
@@ -101,7 +100,7 @@ namespace ModelSetupHistory.V1_0R17.Setup {
                                                 PhasedArrayTechnologySetup =
                                                     PhasedArrayTechnologySetup.Clone(),
                                                 SaveFileName = SaveFileName,
-                                                CreationVersion = CreationVersion.Clone(),
+                                                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                                                 Version = Version == null ? null : Version.Clone()
                                             };
             // The copy is checked against the original, so Clone never returns a setup unequal to

@@ -36,8 +36,8 @@ namespace ModelSetupHistory.V1_0R18.Setup
         public ConventionalTechnologySetup ConventionalTechnologySetup = new ConventionalTechnologySetup();
         public PhasedArrayTechnologySetup PhasedArrayTechnologySetup = new PhasedArrayTechnologySetup();
         /// <summary>
-        /// CreationVersion and EncoderPresetSetup have no initializer. Clone dereferences both and
-        /// Equals dereferences EncoderPresetSetup, so they must be set or those calls throw.
+        /// CreationVersion and EncoderPresetSetup have no initializer. Clone keeps a null
+        /// CreationVersion null, and Equals and Clone allow for a null EncoderPresetSetup.
         /// </summary>
         public Version CreationVersion;
         public EncoderPresetSetup EncoderPresetSetup;
@@ -64,7 +64,7 @@ namespace ModelSetupHistory.V1_0R18.Setup
                    DigitalInputs.SequenceEqual(other.DigitalInputs) &&
                    Specimen.Equals(other.Specimen) &&
                    ConventionalTechnologySetup.Equals(other.ConventionalTechnologySetup) &&
-                   EncoderPresetSetup.Equals(other.EncoderPresetSetup) &&
+                   (EncoderPresetSetup == null ? other.EncoderPresetSetup == null : EncoderPresetSetup.Equals(other.EncoderPresetSetup)) &&
                    PhasedArrayTechnologySetup.Equals(other.PhasedArrayTechnologySetup);
         }
 
@@ -94,9 +94,9 @@ namespace ModelSetupHistory.V1_0R18.Setup
                 ConventionalTechnologySetup = ConventionalTechnologySetup.Clone(),
                 PhasedArrayTechnologySetup = PhasedArrayTechnologySetup.Clone(),
                 SaveFileName = SaveFileName,
-                CreationVersion = CreationVersion.Clone(),
+                CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
-                EncoderPresetSetup = EncoderPresetSetup.Clone()
+                EncoderPresetSetup = EncoderPresetSetup == null ? null : EncoderPresetSetup.Clone()
             };
 
             // Self-check: any member whose Clone leaves out data that its Equals compares makes

@@ -36,8 +36,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
         public List<DigitalInputSetup> DigitalInputs = new List<DigitalInputSetup>();
         public SpecimenSetup Specimen = new SpecimenSetup();
         /// <summary>
-        /// This has no default, yet Equals and Clone both dereference it, so it must be set before
-        /// either is called.
+        /// This has no default. Equals and Clone allow for null here.
         /// </summary>
         public EncoderPresetSetup EncoderPresetSetup;
 
@@ -74,7 +73,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
                    DigitalInputs.SequenceEqual(other.DigitalInputs) &&
                    Specimen.Equals(other.Specimen) &&
                    ConventionalTechnologySetup.Equals(other.ConventionalTechnologySetup) &&
-                   EncoderPresetSetup.Equals(other.EncoderPresetSetup) &&
+                   (EncoderPresetSetup == null ? other.EncoderPresetSetup == null : EncoderPresetSetup.Equals(other.EncoderPresetSetup)) &&
                    PhasedArrayTechnologySetup.Equals(other.PhasedArrayTechnologySetup);
         }
 
@@ -94,7 +93,6 @@ namespace ModelSetupHistory.V1_0R19.Setup
         /// <returns>Cloned copy.</returns>
         public ModelSetup Clone()
         {
-            // EncoderPresetSetup must be non-null here.
             var c = new ModelSetup
             {
                 Cursors = Cursors.Clone(),
@@ -112,7 +110,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
                 SaveFileName = SaveFileName,
                 CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
-                EncoderPresetSetup = EncoderPresetSetup.Clone()
+                EncoderPresetSetup = EncoderPresetSetup == null ? null : EncoderPresetSetup.Clone()
             };
 
             // Any field that Equals compares but Clone does not copy makes every Clone throw, so

@@ -47,8 +47,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
         public SpecimenSetup Specimen = new SpecimenSetup();
         public ConventionalTechnologySetup ConventionalTechnologySetup = new ConventionalTechnologySetup();
         /// <summary>
-        /// Starts null, unlike the other parts. Equals and Clone call members on it, so it must be
-        /// set before either is used.
+        /// Starts null, unlike the other parts. Equals and Clone allow for null here.
         /// </summary>
         public EncoderPresetSetup EncoderPresetSetup;
         public PhasedArrayTechnologySetup PhasedArrayTechnologySetup = new PhasedArrayTechnologySetup();
@@ -72,7 +71,8 @@ namespace ModelSetupHistory.V1_0R20.Setup
                 SoftwareInformation.Equals(other.SoftwareInformation) &&
                 HardwareInformation.Equals(other.HardwareInformation) && GroupSetups.Equals(other.GroupSetups) &&
                 Alarms.SequenceEqual(other.Alarms) && DigitalInputs.SequenceEqual(other.DigitalInputs) &&
-                Specimen.Equals(other.Specimen) && ConventionalTechnologySetup.Equals(other.ConventionalTechnologySetup) && EncoderPresetSetup.Equals(other.EncoderPresetSetup) &&
+                Specimen.Equals(other.Specimen) && ConventionalTechnologySetup.Equals(other.ConventionalTechnologySetup) &&
+                (EncoderPresetSetup == null ? other.EncoderPresetSetup == null : EncoderPresetSetup.Equals(other.EncoderPresetSetup)) &&
                 PhasedArrayTechnologySetup.Equals(other.PhasedArrayTechnologySetup);
         }
 
@@ -87,7 +87,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
         }
 
         /// <summary>
-        /// Deep-copies the parts through their own Clone methods. EncoderPresetSetup must be non-null.
+        /// Deep-copies the parts through their own Clone methods.
         /// </summary>
         public ModelSetup Clone()
         {
@@ -107,7 +107,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
                 SaveFileName = this.SaveFileName,
                 CreationVersion = this.CreationVersion == null ? null : this.CreationVersion.Clone(),
                 Version = this.Version == null ? null : this.Version.Clone(),
-                EncoderPresetSetup = this.EncoderPresetSetup.Clone()
+                EncoderPresetSetup = this.EncoderPresetSetup == null ? null : this.EncoderPresetSetup.Clone()
             };
 
             // Throws InvalidOperationException when a part's Clone drops or alters a field that

@@ -40,7 +40,7 @@ namespace ModelSetupHistory.V1_0R21.Setup
         public ConventionalTechnologySetup ConventionalTechnologySetup = new ConventionalTechnologySetup();
         /// <summary>
         /// No initializer, so this stays null until assigned or read from a file. Equals and Clone
-        /// still call into it.
+        /// allow for null here.
         /// </summary>
         public EncoderPresetSetup EncoderPresetSetup;
         public PhasedArrayTechnologySetup PhasedArrayTechnologySetup = new PhasedArrayTechnologySetup();
@@ -75,7 +75,7 @@ namespace ModelSetupHistory.V1_0R21.Setup
                    && DigitalInputs.SequenceEqual(other.DigitalInputs)
                    && Specimen.Equals(other.Specimen)
                    && ConventionalTechnologySetup.Equals(other.ConventionalTechnologySetup)
-                   && EncoderPresetSetup.Equals(other.EncoderPresetSetup)
+                   && (EncoderPresetSetup == null ? other.EncoderPresetSetup == null : EncoderPresetSetup.Equals(other.EncoderPresetSetup))
                    && PhasedArrayTechnologySetup.Equals(other.PhasedArrayTechnologySetup)
                 ;
         }
@@ -108,7 +108,7 @@ namespace ModelSetupHistory.V1_0R21.Setup
                 SaveFileName = SaveFileName,
                 CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
                 Version = Version == null ? null : Version.Clone(),
-                EncoderPresetSetup = EncoderPresetSetup.Clone(),
+                EncoderPresetSetup = EncoderPresetSetup == null ? null : EncoderPresetSetup.Clone(),
             };
             // Checks the copy against this instance and throws rather than return a copy that
             // fails Equals.

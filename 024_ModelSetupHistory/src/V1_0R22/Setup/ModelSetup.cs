@@ -537,8 +537,7 @@ namespace ModelSetupHistory.V1_0R22.Setup
 			}
 
 			// Version and CreationVersion are not compared, so setups saved by different model
-			// versions can compare equal. EncoderPresetSetup must be non-null here, since it is
-			// called directly.
+			// versions can compare equal.
 			return SaveFileName == other.SaveFileName &&
 				   Cursors.Equals(other.Cursors) &&
 				   GeneralDisplay.Equals(other.GeneralDisplay) &&
@@ -550,7 +549,7 @@ namespace ModelSetupHistory.V1_0R22.Setup
 				   DigitalInputs.SequenceEqual(other.DigitalInputs) &&
 				   Specimen.Equals(other.Specimen) &&
 				   ConventionalTechnologySetup.Equals(other.ConventionalTechnologySetup) &&
-				   EncoderPresetSetup.Equals(other.EncoderPresetSetup) &&
+				   (EncoderPresetSetup == null ? other.EncoderPresetSetup == null : EncoderPresetSetup.Equals(other.EncoderPresetSetup)) &&
 				   PhasedArrayTechnologySetup.Equals(other.PhasedArrayTechnologySetup);
 		}
 
@@ -566,7 +565,6 @@ namespace ModelSetupHistory.V1_0R22.Setup
 
 		public ModelSetup Clone()
 		{
-			// EncoderPresetSetup has no initializer and must be non-null before Clone runs.
 			ModelSetup result = new ModelSetup
 			{
 				Cursors = Cursors.Clone(),
@@ -583,7 +581,7 @@ namespace ModelSetupHistory.V1_0R22.Setup
 				SaveFileName = SaveFileName,
 				CreationVersion = CreationVersion == null ? null : CreationVersion.Clone(),
 				Version = Version == null ? null : Version.Clone(),
-				EncoderPresetSetup = EncoderPresetSetup.Clone()
+				EncoderPresetSetup = EncoderPresetSetup == null ? null : EncoderPresetSetup.Clone()
 			};
 
 			// Any field that Equals compares but the nested Clone calls drop makes this throw, so
