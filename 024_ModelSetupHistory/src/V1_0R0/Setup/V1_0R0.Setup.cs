@@ -621,8 +621,8 @@ namespace ModelSetupHistory.V1_0R0.Setup
 			if (other == null) return false;
 			if (ReferenceEquals(this, other)) return true;
 
-			// ReadingSetup and ThicknessSettings must be non-null on this side, otherwise this
-			// throws NullReferenceException. Both have no initializer.
+			// ReadingSetup and ThicknessSettings go through the static Equals, so two nulls match.
+			// Both have no initializer.
 			return ID == other.ID
 					&& UltrasoundCorrectionType == other.UltrasoundCorrectionType
 					&& UltrasoundUnitType == other.UltrasoundUnitType
@@ -633,8 +633,8 @@ namespace ModelSetupHistory.V1_0R0.Setup
 					&& EnableReferenceDb == other.EnableReferenceDb
 					&& GatesByContext == other.GatesByContext
 					&& CurrentGateID == other.CurrentGateID
-					&& ReadingSetup.Equals(other.ReadingSetup)
-					&& ThicknessSettings.Equals(other.ThicknessSettings);
+					&& Equals(ReadingSetup, other.ReadingSetup)
+					&& Equals(ThicknessSettings, other.ThicknessSettings);
 		}
 
 		public override bool Equals(object other)
@@ -664,8 +664,8 @@ namespace ModelSetupHistory.V1_0R0.Setup
 				EnableReferenceDb = this.EnableReferenceDb,
 				GatesByContext = this.GatesByContext,
 				CurrentGateID = this.CurrentGateID,
-				ReadingSetup = this.ReadingSetup,
-				ThicknessSettings = this.ThicknessSettings
+				ReadingSetup = this.ReadingSetup?.Clone(),
+				ThicknessSettings = this.ThicknessSettings?.Clone()
 			};
 		}
 

@@ -81,8 +81,7 @@ namespace ModelSetupHistory.V1_0R1.Setup
             }
 
             // UserName and AutoName compare by string value, with two nulls counting as equal.
-            // ReadingSetup and ThicknessSettings are called directly, so they must be non-null on
-            // this side, or a NullReferenceException follows.
+            // ReadingSetup and ThicknessSettings go through the static Equals, so two nulls match.
             return
                 ID == other.ID &&
                 UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
@@ -93,8 +92,8 @@ namespace ModelSetupHistory.V1_0R1.Setup
                 DataSource == other.DataSource &&
                 EnableReferenceDb == other.EnableReferenceDb &&
                 GatesByContext == other.GatesByContext &&
-                ReadingSetup.Equals(other.ReadingSetup)&&
-                ThicknessSettings.Equals(other.ThicknessSettings);
+                Equals(ReadingSetup, other.ReadingSetup)&&
+                Equals(ThicknessSettings, other.ThicknessSettings);
         }
 
         /// <summary>
@@ -147,8 +146,8 @@ namespace ModelSetupHistory.V1_0R1.Setup
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
                 
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings=ThicknessSettings
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings=ThicknessSettings?.Clone()
             };
         }
     }

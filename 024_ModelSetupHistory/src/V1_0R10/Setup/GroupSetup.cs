@@ -97,8 +97,8 @@ namespace ModelSetupHistory.V1_0R10.Setup
             }
 
             // CScanSources must match in the same order. ReadingSetup, ThicknessSettings and
-            // GroupPositions have their Equals called directly, so a null one on this instance
-            // throws NullReferenceException. Names use ordinal string ==.
+            // GroupPositions go through the static Equals, so two nulls match. Names use ordinal
+            // string ==.
             return ID == other.ID &&
                    UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -107,10 +107,10 @@ namespace ModelSetupHistory.V1_0R10.Setup
                    TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
                    DataSource == other.DataSource && GatesByContext == other.GatesByContext &&                   
                    CurrentGateID == other.CurrentGateID &&
-                   ReadingSetup.Equals(other.ReadingSetup) &&
-                   ThicknessSettings.Equals(other.ThicknessSettings) &&
-                   CScanSources.SequenceEqual(other.CScanSources) &&
-                   GroupPositions.Equals(other.GroupPositions) &&
+                   Equals(ReadingSetup, other.ReadingSetup) &&
+                   Equals(ThicknessSettings, other.ThicknessSettings) &&
+                   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
+                   Equals(GroupPositions, other.GroupPositions) &&
                    CurrentContextID == other.CurrentContextID;
         }
         /// <summary>
@@ -129,15 +129,15 @@ namespace ModelSetupHistory.V1_0R10.Setup
         public GroupSetup Clone()
         {
             // Each C-scan source is cloned, so the copy's list holds no instance of the original.
-            // Iterating a null CScanSources throws NullReferenceException.
-            var cscanSources = new List<CScanSourceSetup>();
-            foreach (var cscanSource in CScanSources)
+            // A null CScanSources stays null.
+            var cscanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (var cscanSource in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cscanSources.Add(cscanSource.Clone());
             }
 
-            // ReadingSetup and ThicknessSettings are assigned by reference, so the copy and the
-            // original share those objects, and a change through one shows in the other.
+            // ReadingSetup and ThicknessSettings are cloned, so the copy and the original share no
+            // object.
             return new GroupSetup()
             {
                 ID = ID,               
@@ -149,8 +149,8 @@ namespace ModelSetupHistory.V1_0R10.Setup
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,                
                 CurrentGateID = CurrentGateID,                
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings,
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = cscanSources,
                 GroupPositions = GroupPositions.Clone(),
                 CurrentContextID = CurrentContextID

@@ -625,8 +625,8 @@ namespace ModelSetupHistory.V1_0R11.Setup
 
 		#region IEquatable<GroupSetup>
 		/// <summary>
-		/// ReadingSetup, ThicknessSettings and CScanSources must be non-null on this instance.
-		/// GroupPositions goes through the static object.Equals, so it may be null on either side.
+		/// ReadingSetup, ThicknessSettings, CScanSources and GroupPositions may be null on either
+		/// side; two nulls match.
 		/// </summary>
 		public bool Equals(GroupSetup other)
 		{
@@ -642,9 +642,9 @@ namespace ModelSetupHistory.V1_0R11.Setup
 				&& DataSource == other.DataSource
 				&& GatesByContext == other.GatesByContext
 				&& CurrentGateID == other.CurrentGateID
-				&& ReadingSetup.Equals(other.ReadingSetup)
-				&& ThicknessSettings.Equals(other.ThicknessSettings)
-				&& CScanSources.SequenceEqual(other.CScanSources)
+				&& Equals(ReadingSetup, other.ReadingSetup)
+				&& Equals(ThicknessSettings, other.ThicknessSettings)
+				&& (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources)))
 				&& Equals(GroupPositions, other.GroupPositions)
 				&& CurrentContextID == other.CurrentContextID;
 		}
@@ -665,10 +665,10 @@ namespace ModelSetupHistory.V1_0R11.Setup
 				DataSource = DataSource,
 				GatesByContext = GatesByContext,
 				CurrentGateID = CurrentGateID,
-				ReadingSetup = ReadingSetup,
-				ThicknessSettings = ThicknessSettings,
-				CScanSources = CScanSources.Select(item => item.Clone()).ToList(),
-				GroupPositions = GroupPositions,
+				ReadingSetup = ReadingSetup?.Clone(),
+				ThicknessSettings = ThicknessSettings?.Clone(),
+				CScanSources = CScanSources?.Select(item => item.Clone()).ToList(),
+				GroupPositions = GroupPositions?.Clone(),
 				CurrentContextID = CurrentContextID
 			};
 		}

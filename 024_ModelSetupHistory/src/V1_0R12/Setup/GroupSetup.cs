@@ -29,8 +29,7 @@ namespace ModelSetupHistory.V1_0R12.Setup
         public ThicknessSettingsSetup ThicknessSettings;
 
         /// <summary>
-        /// Starts as null. Clone and Equals both enumerate it, so it must be assigned before either
-        /// one is called.
+        /// Starts as null. Clone and Equals accept a null list.
         /// </summary>
         public List<CScanSourceSetup> CScanSources = null;
 
@@ -52,10 +51,8 @@ namespace ModelSetupHistory.V1_0R12.Setup
                 return true;
             }
 
-            // ReadingSetup, ThicknessSettings, CScanSources and FormationSetup are compared
-            // through their own members, so they must be non-null on this instance. GroupPositions
-            // goes through the static Equals, which accepts null on either side. C-scan sources
-            // must appear in the same order.
+            // The nested setups go through the static Equals, which accepts null on either side,
+            // and two null CScanSources match. C-scan sources must appear in the same order.
             return ID == other.ID &&
                    UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -65,12 +62,12 @@ namespace ModelSetupHistory.V1_0R12.Setup
                    DataSource == other.DataSource &&
                    GatesByContext == other.GatesByContext &&
                    CurrentGateID == other.CurrentGateID &&
-                   ReadingSetup.Equals(other.ReadingSetup) &&
-                   ThicknessSettings.Equals(other.ThicknessSettings) &&
-                   CScanSources.SequenceEqual(other.CScanSources) &&
+                   Equals(ReadingSetup, other.ReadingSetup) &&
+                   Equals(ThicknessSettings, other.ThicknessSettings) &&
+                   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
                    Equals(GroupPositions, other.GroupPositions) &&
                    CurrentContextID == other.CurrentContextID &&
-                   FormationSetup.Equals(other.FormationSetup);
+                   Equals(FormationSetup, other.FormationSetup);
         }
 
         public override bool Equals(Object other)
@@ -90,9 +87,9 @@ namespace ModelSetupHistory.V1_0R12.Setup
         /// </summary>
         public GroupSetup Clone()
         {
-            List<CScanSourceSetup> cscanSource = new List<CScanSourceSetup>();
+            List<CScanSourceSetup> cscanSource = CScanSources == null ? null : new List<CScanSourceSetup>();
 
-            foreach (CScanSourceSetup item in CScanSources)
+            foreach (CScanSourceSetup item in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cscanSource.Add(item.Clone());
             }
@@ -108,10 +105,10 @@ namespace ModelSetupHistory.V1_0R12.Setup
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings,
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = cscanSource,
-                GroupPositions = GroupPositions,
+                GroupPositions = GroupPositions?.Clone(),
                 CurrentContextID = CurrentContextID,
                 FormationSetup = FormationSetup.Clone()
             };

@@ -28,9 +28,8 @@ namespace ModelSetupHistory.V1_0R13.Setup
         public FormationSetup FormationSetup;
 
         /// <summary>
-        /// ReadingSetup, ThicknessSettings, CScanSources, GroupPositions and FormationSetup are
-        /// dereferenced on this side, so they must be non-null here. A null on the other side gives
-        /// false only where that member's Equals handles null.
+        /// ReadingSetup, ThicknessSettings, CScanSources, GroupPositions and FormationSetup may be
+        /// null on either side; two nulls match.
         /// </summary>
         public bool Equals(GroupSetup? other)
         {
@@ -54,12 +53,12 @@ namespace ModelSetupHistory.V1_0R13.Setup
                 DataSource == other.DataSource &&
                 GatesByContext == other.GatesByContext &&
                 CurrentGateID == other.CurrentGateID &&
-                ReadingSetup.Equals(other.ReadingSetup) &&
-                ThicknessSettings.Equals(other.ThicknessSettings) &&
-                CScanSources.SequenceEqual(other.CScanSources) &&
-                GroupPositions.Equals(other.GroupPositions) &&
+                Equals(ReadingSetup, other.ReadingSetup) &&
+                Equals(ThicknessSettings, other.ThicknessSettings) &&
+                (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
+                Equals(GroupPositions, other.GroupPositions) &&
                 CurrentContextID == other.CurrentContextID &&
-                FormationSetup.Equals(other.FormationSetup);
+                Equals(FormationSetup, other.FormationSetup);
         }
 
         public override bool Equals(object? other)
@@ -75,9 +74,9 @@ namespace ModelSetupHistory.V1_0R13.Setup
         public GroupSetup Clone()
         {
             // A fresh list of cloned sources, so adding or removing sources on the clone leaves
-            // the original's list alone. CScanSources must be non-null or the loop throws.
-            var cScanSources = new List<CScanSourceSetup>();
-            foreach (var cScanSource in CScanSources)
+            // the original's list alone. A null CScanSources stays null.
+            var cScanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (var cScanSource in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cScanSources.Add(cScanSource.Clone());
             }
@@ -93,10 +92,10 @@ namespace ModelSetupHistory.V1_0R13.Setup
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings,
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = cScanSources,
-                GroupPositions = GroupPositions,
+                GroupPositions = GroupPositions?.Clone(),
                 CurrentContextID = CurrentContextID,
                 FormationSetup = FormationSetup.Clone()
             };

@@ -69,12 +69,12 @@ namespace ModelSetupHistory.V1_0R14.Setup
                    DataSource == other.DataSource &&
                    GatesByContext == other.GatesByContext &&
                    CurrentGateID == other.CurrentGateID &&
-                   ReadingSetup.Equals(other.ReadingSetup) &&
-                   ThicknessSettings.Equals(other.ThicknessSettings) &&
-                   CScanSources.SequenceEqual(other.CScanSources) &&
-                   GroupPositions.Equals(other.GroupPositions) &&
+                   Equals(ReadingSetup, other.ReadingSetup) &&
+                   Equals(ThicknessSettings, other.ThicknessSettings) &&
+                   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
+                   Equals(GroupPositions, other.GroupPositions) &&
                    CurrentContextID == other.CurrentContextID &&
-                   FormationSetup.Equals(other.FormationSetup);
+                   Equals(FormationSetup, other.FormationSetup);
         }
 
         public override bool Equals(object other)
@@ -94,16 +94,15 @@ namespace ModelSetupHistory.V1_0R14.Setup
         public GroupSetup Clone()
         {
             // Each C-scan source is cloned, so the copy gets its own list and its own entries.
-            var cloneCscanSources = new List<CScanSourceSetup>();
+            var cloneCscanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
 
-            foreach (var cscanSource in CScanSources)
+            foreach (var cscanSource in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cloneCscanSources.Add(cscanSource.Clone());
             }
 
-            // GroupPositions is assigned as is, so the clone and this group share one
-            // GroupPositionSetup. ReadingSetup and ThicknessSettings are assigned the same way.
-            // Only FormationSetup is cloned.
+            // GroupPositions, ReadingSetup, ThicknessSettings and FormationSetup are cloned, so the
+            // clone and this group share none of them.
             return new GroupSetup
             {
                 ID = ID,
@@ -115,10 +114,10 @@ namespace ModelSetupHistory.V1_0R14.Setup
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings,
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = cloneCscanSources,
-                GroupPositions = GroupPositions,
+                GroupPositions = GroupPositions?.Clone(),
                 CurrentContextID = CurrentContextID,
                 FormationSetup = FormationSetup.Clone()
             };

@@ -83,10 +83,9 @@ namespace ModelSetupHistory.V1_0R15.Setup
                 return true;
             }
 
-            // Nested setups are compared through their instance Equals. A null ReadingSetup,
-            // ThicknessSettings, GroupPositions or FormationSetup on this side throws, while a
-            // null on the other side compares unequal. CScanSources are compared in order, and
-            // SequenceEqual throws on a null list. FormationSetup distances are compared within
+            // Nested setups go through the static Equals, so two nulls match and one null compares
+            // unequal. CScanSources are compared in order, and two null lists match. FormationSetup
+            // distances are compared within
             // ModelSetup.DoublePrecision.
             return ID == other.ID &&
                    UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
@@ -97,12 +96,12 @@ namespace ModelSetupHistory.V1_0R15.Setup
                    DataSource == other.DataSource &&
                    GatesByContext == other.GatesByContext &&
                    CurrentGateID == other.CurrentGateID &&
-                   ReadingSetup.Equals(other.ReadingSetup) &&
-                   ThicknessSettings.Equals(other.ThicknessSettings) &&
-                   CScanSources.SequenceEqual(other.CScanSources) &&
-                   GroupPositions.Equals(other.GroupPositions) &&
+                   Equals(ReadingSetup, other.ReadingSetup) &&
+                   Equals(ThicknessSettings, other.ThicknessSettings) &&
+                   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
+                   Equals(GroupPositions, other.GroupPositions) &&
                    CurrentContextID == other.CurrentContextID &&
-                   FormationSetup.Equals(other.FormationSetup);
+                   Equals(FormationSetup, other.FormationSetup);
         }
 
         public override bool Equals(object other)
@@ -119,10 +118,10 @@ namespace ModelSetupHistory.V1_0R15.Setup
 
         public GroupSetup Clone()
         {
-            List<CScanSourceSetup> cScanSources = new List<CScanSourceSetup>();
-            // CScanSources must be non-null here. Each source is cloned, so the copy's list and
+            List<CScanSourceSetup> cScanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
+            // A null CScanSources stays null. Each source is cloned, so the copy's list and
             // its entries are independent of this instance.
-            foreach (CScanSourceSetup CC in CScanSources)
+            foreach (CScanSourceSetup CC in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cScanSources.Add(CC.Clone());
             }
@@ -137,10 +136,10 @@ namespace ModelSetupHistory.V1_0R15.Setup
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings,
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = cScanSources,
-                GroupPositions = GroupPositions,
+                GroupPositions = GroupPositions?.Clone(),
                 CurrentContextID = CurrentContextID,
                 FormationSetup = FormationSetup.Clone()
             };

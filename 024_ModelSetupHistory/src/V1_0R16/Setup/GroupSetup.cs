@@ -55,9 +55,9 @@ namespace ModelSetupHistory.V1_0R16.Setup
                 return true;
             }
 
-            // ReadingSetup, ThicknessSettings, GroupPositions and FormationSetup must be
-            // non-null on this side. CScanSources must be non-null on both sides and matches in
-            // order.
+            // ReadingSetup, ThicknessSettings, GroupPositions and FormationSetup go through the
+            // static Equals, so two nulls match. CScanSources matches in order, and two null lists
+            // match.
             return ID == other.ID
                 && UltrasoundCorrectionType == other.UltrasoundCorrectionType
                 && UltrasoundUnitType == other.UltrasoundUnitType
@@ -67,12 +67,12 @@ namespace ModelSetupHistory.V1_0R16.Setup
                 && DataSource == other.DataSource
                 && GatesByContext == other.GatesByContext
                 && CurrentGateID == other.CurrentGateID
-                && ReadingSetup.Equals(other.ReadingSetup)
-                && ThicknessSettings.Equals(other.ThicknessSettings)
-                && CScanSources.SequenceEqual(other.CScanSources)
-                && GroupPositions.Equals(other.GroupPositions)
+                && Equals(ReadingSetup, other.ReadingSetup)
+                && Equals(ThicknessSettings, other.ThicknessSettings)
+                && (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources)))
+                && Equals(GroupPositions, other.GroupPositions)
                 && CurrentContextID == other.CurrentContextID
-                && FormationSetup.Equals(other.FormationSetup);
+                && Equals(FormationSetup, other.FormationSetup);
         }
 
         public override bool Equals(object other)
@@ -89,13 +89,13 @@ namespace ModelSetupHistory.V1_0R16.Setup
         }
 
         /// <summary>
-        /// CScanSources must be non-null. Each source is cloned into a new list, and FormationSetup
+        /// A null CScanSources stays null. Each source is cloned into a new list, and FormationSetup
         /// is cloned as well.
         /// </summary>
         public GroupSetup Clone()
         {
-            List<CScanSourceSetup> cScanSources = new List<CScanSourceSetup>();
-            foreach (CScanSourceSetup item in CScanSources)
+            List<CScanSourceSetup> cScanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (CScanSourceSetup item in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cScanSources.Add(item.Clone());
             }
@@ -111,10 +111,10 @@ namespace ModelSetupHistory.V1_0R16.Setup
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings,
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = cScanSources,
-                GroupPositions = GroupPositions,
+                GroupPositions = GroupPositions?.Clone(),
                 CurrentContextID = CurrentContextID,
                 FormationSetup = FormationSetup.Clone()
             };

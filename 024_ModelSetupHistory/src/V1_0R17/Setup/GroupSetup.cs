@@ -67,8 +67,9 @@ namespace ModelSetupHistory.V1_0R17.Setup {
             }
             // Nested setups are compared through their own Equals, and lists must match item by
             // item in the same order. ReadingSetup, ThicknessSettings, GroupPositions and
-            // FormationSetup must be non-null on this instance. CScanSources and PaletteZoomSetups
-            // must be non-null on both sides, or SequenceEqual throws ArgumentNullException.
+            // FormationSetup go through the static Equals, and two null CScanSources match, while
+            // PaletteZoomSetups must be non-null on both sides, or SequenceEqual throws
+            // ArgumentNullException.
             // FormationSetup distances are compared within DoublePrecision.
             return ID == other.ID && UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    UltrasoundUnitType == other.UltrasoundUnitType && UserName == other.UserName &&
@@ -76,11 +77,11 @@ namespace ModelSetupHistory.V1_0R17.Setup {
                    TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
                    DataSource == other.DataSource && GatesByContext == other.GatesByContext &&
                    CurrentGateID == other.CurrentGateID &&
-                   ReadingSetup.Equals(other.ReadingSetup) &&
-                   ThicknessSettings.Equals(other.ThicknessSettings) &&
-                   CScanSources.SequenceEqual(other.CScanSources) &&
-                   (GroupPositions.Equals(other.GroupPositions)) && CurrentContextID == other.CurrentContextID &&
-                   FormationSetup.Equals(other.FormationSetup) &&
+                   Equals(ReadingSetup, other.ReadingSetup) &&
+                   Equals(ThicknessSettings, other.ThicknessSettings) &&
+                   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
+                   (Equals(GroupPositions, other.GroupPositions)) && CurrentContextID == other.CurrentContextID &&
+                   Equals(FormationSetup, other.FormationSetup) &&
                    PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
         }
 
@@ -91,9 +92,9 @@ namespace ModelSetupHistory.V1_0R17.Setup {
         ///<summary>Clone group setup</summary>
         public GroupSetup Clone() {
             // Each C-scan source is cloned into a new list, so editing a source in the copy leaves
-            // the original unchanged. A null CScanSources throws NullReferenceException here.
-            var cscanSources = new List <CScanSourceSetup>();
-            foreach (var source in CScanSources) {
+            // the original unchanged. A null CScanSources stays null in the copy.
+            var cscanSources = CScanSources == null ? null : new List <CScanSourceSetup>();
+            foreach (var source in CScanSources ?? Enumerable.Empty<CScanSourceSetup>()) {
                 cscanSources.Add(source.Clone());
             }
             // Palette zooms are cloned one by one for the same reason. PaletteZoomSetups must be
@@ -110,10 +111,10 @@ namespace ModelSetupHistory.V1_0R17.Setup {
                                    AutoName = AutoName,
                                    TimeCorrectedGainIsModificationByContext = TimeCorrectedGainIsModificationByContext,
                                    DataSource = DataSource, GatesByContext = GatesByContext, CurrentGateID = CurrentGateID,
-                                   ReadingSetup = ReadingSetup,
-                                   ThicknessSettings = ThicknessSettings,
+                                   ReadingSetup = ReadingSetup?.Clone(),
+                                   ThicknessSettings = ThicknessSettings?.Clone(),
                                    CScanSources = cscanSources,
-                                   GroupPositions = GroupPositions,
+                                   GroupPositions = GroupPositions?.Clone(),
                                    CurrentContextID = CurrentContextID,
                                    FormationSetup = FormationSetup.Clone(),
                                    PaletteZoomSetups = paletteZooms,

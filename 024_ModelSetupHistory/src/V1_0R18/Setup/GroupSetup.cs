@@ -49,9 +49,9 @@ namespace ModelSetupHistory.V1_0R18.Setup
                    AutoName == other.AutoName &&
                    TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
                    DataSource == other.DataSource && GatesByContext == other.GatesByContext &&
-                   ReadingSetup.Equals(other.ReadingSetup) && ThicknessSettings.Equals(other.ThicknessSettings) &&
-                   CScanSources.SequenceEqual(other.CScanSources) && GroupPositions.Equals(other.GroupPositions) &&
-                   CurrentContextID == other.CurrentContextID && FormationSetup.Equals(other.FormationSetup) &&
+                   Equals(ReadingSetup, other.ReadingSetup) && Equals(ThicknessSettings, other.ThicknessSettings) &&
+                   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) && Equals(GroupPositions, other.GroupPositions) &&
+                   CurrentContextID == other.CurrentContextID && Equals(FormationSetup, other.FormationSetup) &&
                    PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
         }
 
@@ -69,8 +69,8 @@ namespace ModelSetupHistory.V1_0R18.Setup
         {
             // New lists with cloned items, so adding or removing sources on the clone leaves the
             // original's lists alone.
-            var csCopy = new List<CScanSourceSetup>();
-            foreach (var item in CScanSources)
+            var csCopy = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (var item in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 csCopy.Add(item.Clone());
             }
@@ -91,8 +91,8 @@ namespace ModelSetupHistory.V1_0R18.Setup
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings,
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = csCopy,
                 GroupPositions = GroupPositions.Clone(),
                 CurrentContextID = CurrentContextID,

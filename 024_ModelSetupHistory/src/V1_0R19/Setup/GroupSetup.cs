@@ -33,8 +33,8 @@ namespace ModelSetupHistory.V1_0R19.Setup
 			if (other == null) return false;
 			if (ReferenceEquals(this, other)) return true;
 
-			// ReadingSetup, ThicknessSettings, GroupPositions, FormationSetup and both lists must
-			// be non-null on this instance, or the compare throws. The lists compare in order.
+			// The nested setups go through the static Equals and two null CScanSources match, while
+			// PaletteZoomSetups must be non-null, or the compare throws. The lists compare in order.
 			return ID == other.ID &&
 			       UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
 			       UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -44,12 +44,12 @@ namespace ModelSetupHistory.V1_0R19.Setup
 			       DataSource == other.DataSource &&
 			       GatesByContext == other.GatesByContext &&
 			       CurrentGateID == other.CurrentGateID &&
-			       this.ReadingSetup.Equals(other.ReadingSetup) &&
-			       ThicknessSettings.Equals(other.ThicknessSettings) &&
-			       this.CScanSources.SequenceEqual(other.CScanSources) &&
-			       GroupPositions.Equals(other.GroupPositions) &&
+			       Equals(this.ReadingSetup, other.ReadingSetup) &&
+			       Equals(ThicknessSettings, other.ThicknessSettings) &&
+			       (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
+			       Equals(GroupPositions, other.GroupPositions) &&
 			       CurrentContextID == other.CurrentContextID &&
-			       this.FormationSetup.Equals(other.FormationSetup) &&
+			       Equals(this.FormationSetup, other.FormationSetup) &&
 			       this.PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
 		}
 
@@ -64,13 +64,13 @@ namespace ModelSetupHistory.V1_0R19.Setup
 		}
 
 		/// <summary>
-		/// CScanSources and PaletteZoomSetups are copied item by item. A null list throws
-		/// NullReferenceException in the foreach.
+		/// CScanSources and PaletteZoomSetups are copied item by item. A null CScanSources stays
+		/// null, while a null PaletteZoomSetups throws NullReferenceException in the foreach.
 		/// </summary>
 		public GroupSetup Clone()
 		{
-            List<CScanSourceSetup> cScanSources = new List<CScanSourceSetup>();
-            foreach(CScanSourceSetup item in this.CScanSources)
+            List<CScanSourceSetup> cScanSources = this.CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach(CScanSourceSetup item in this.CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cScanSources.Add(item.Clone());
             }
@@ -81,8 +81,8 @@ namespace ModelSetupHistory.V1_0R19.Setup
                 paletteZoomSetups.Add(item.Clone());
             }
 
-            // FormationSetup and GroupPositions get their own copies, while ReadingSetup and
-            // ThicknessSettings are assigned by reference.
+            // FormationSetup, GroupPositions, ReadingSetup and ThicknessSettings get their own
+            // copies.
             return new GroupSetup
 			{
 				ID = ID,
@@ -94,8 +94,8 @@ namespace ModelSetupHistory.V1_0R19.Setup
 				DataSource = DataSource,
 				GatesByContext = GatesByContext,
 				CurrentGateID = CurrentGateID,
-				ReadingSetup = this.ReadingSetup,
-				ThicknessSettings = ThicknessSettings,
+				ReadingSetup = this.ReadingSetup?.Clone(),
+				ThicknessSettings = ThicknessSettings?.Clone(),
 				CScanSources = cScanSources,
 				GroupPositions = GroupPositions.Clone(),
 				CurrentContextID = CurrentContextID,

@@ -78,8 +78,7 @@ namespace ModelSetupHistory.V1_0R2.Setup
             if (ReferenceEquals(this, other)) return true;
 
             // Names compare by string value, and two nulls match. ReadingSetup and
-            // ThicknessSettings must be non-null on this instance, or the call throws
-            // NullReferenceException.
+            // ThicknessSettings go through the static Equals, so two nulls match too.
             return
                 ID == other.ID &&
                 UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
@@ -91,8 +90,8 @@ namespace ModelSetupHistory.V1_0R2.Setup
                 EnableReferenceDb == other.EnableReferenceDb &&
                 GatesByContext == other.GatesByContext &&
                 CurrentGateID == other.CurrentGateID &&
-                ReadingSetup.Equals(other.ReadingSetup) &&
-                ThicknessSettings.Equals(other.ThicknessSettings);
+                Equals(ReadingSetup, other.ReadingSetup) &&
+                Equals(ThicknessSettings, other.ThicknessSettings);
         }
 
         /// <summary>
@@ -113,8 +112,8 @@ namespace ModelSetupHistory.V1_0R2.Setup
         /// </summary>
         public GroupSetup Clone()
         {
-            // ReadingSetup and ThicknessSettings are assigned by reference, so the copy and the
-            // original share those objects. A change made through one shows up through the other.
+            // ReadingSetup and ThicknessSettings are cloned, so the copy shares no object with the
+            // original.
             return new GroupSetup
             {
                 ID = ID,
@@ -127,8 +126,8 @@ namespace ModelSetupHistory.V1_0R2.Setup
                 EnableReferenceDb = EnableReferenceDb,
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone()
             };
         }
     }

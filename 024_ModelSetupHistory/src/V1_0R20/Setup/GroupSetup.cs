@@ -41,18 +41,18 @@ namespace ModelSetupHistory.V1_0R20.Setup
             }
 
             // CScanSources and PaletteZoomSetups must match element by element in the same order.
-            // ReadingSetup, ThicknessSettings, GroupPositions and FormationSetup must be non-null
-            // on this side.
+            // Two null CScanSources match. ReadingSetup, ThicknessSettings, GroupPositions and
+            // FormationSetup go through the static Equals, so two nulls match.
             return ID == other.ID && UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    UltrasoundUnitType == other.UltrasoundUnitType && UserName == other.UserName &&
                    AutoName == other.AutoName &&
                    TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext &&
                    DataSource == other.DataSource && GatesByContext == other.GatesByContext &&
                    CurrentGateID == other.CurrentGateID &&
-                   ReadingSetup.Equals(other.ReadingSetup) && ThicknessSettings.Equals(other.ThicknessSettings) &&
-                   CScanSources.SequenceEqual(other.CScanSources) &&
-                   GroupPositions.Equals(other.GroupPositions) && CurrentContextID == other.CurrentContextID &&
-                   FormationSetup.Equals(other.FormationSetup) && PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
+                   Equals(ReadingSetup, other.ReadingSetup) && Equals(ThicknessSettings, other.ThicknessSettings) &&
+                   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
+                   Equals(GroupPositions, other.GroupPositions) && CurrentContextID == other.CurrentContextID &&
+                   Equals(FormationSetup, other.FormationSetup) && PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
         }
 
         public override bool Equals(object other)
@@ -68,9 +68,9 @@ namespace ModelSetupHistory.V1_0R20.Setup
         public GroupSetup Clone()
         {
             // Cloned element by element, keeping the order that the sequence comparison in Equals
-            // relies on. A null list throws here.
-            List<CScanSourceSetup> sources = new List<CScanSourceSetup>();
-            foreach (var source in CScanSources)
+            // relies on. A null list stays null.
+            List<CScanSourceSetup> sources = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (var source in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 sources.Add(source.Clone());
             }
@@ -93,8 +93,8 @@ namespace ModelSetupHistory.V1_0R20.Setup
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings,
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = sources,
                 GroupPositions = GroupPositions.Clone(),
                 CurrentContextID = CurrentContextID,

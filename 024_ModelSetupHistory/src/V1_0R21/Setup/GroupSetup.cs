@@ -53,12 +53,12 @@ namespace ModelSetupHistory.V1_0R21.Setup
                    && DataSource == other.DataSource
                    && GatesByContext == other.GatesByContext
                    && CurrentGateID == other.CurrentGateID
-                   && ReadingSetup.Equals(other.ReadingSetup)
-                   && ThicknessSettings.Equals(other.ThicknessSettings)
-                   && CScanSources.SequenceEqual(other.CScanSources)
-                   && GroupPositions.Equals(other.GroupPositions)
+                   && Equals(ReadingSetup, other.ReadingSetup)
+                   && Equals(ThicknessSettings, other.ThicknessSettings)
+                   && (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources)))
+                   && Equals(GroupPositions, other.GroupPositions)
                    && CurrentContextID == other.CurrentContextID
-                   && FormationSetup.Equals(other.FormationSetup)
+                   && Equals(FormationSetup, other.FormationSetup)
                    && PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups)
                 ;
         }
@@ -77,8 +77,8 @@ namespace ModelSetupHistory.V1_0R21.Setup
         {
             // Both lists are rebuilt item by item in the same order, so the order-sensitive
             // comparison in Equals holds between original and copy.
-            List<CScanSourceSetup> cscanSources = new List<CScanSourceSetup>();
-            foreach (CScanSourceSetup setup in CScanSources)
+            List<CScanSourceSetup> cscanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (CScanSourceSetup setup in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cscanSources.Add(setup.Clone());
             }
@@ -100,10 +100,10 @@ namespace ModelSetupHistory.V1_0R21.Setup
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings,
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = cscanSources,
-                GroupPositions = GroupPositions,
+                GroupPositions = GroupPositions?.Clone(),
                 CurrentContextID = CurrentContextID,
                 FormationSetup = FormationSetup.Clone(),
                 PaletteZoomSetups = paletteZoomSetups,

@@ -284,8 +284,8 @@ namespace ModelSetupHistory.V1_0R22.Setup
 				return true;
 			}
 
-			// CScanSources and PaletteZoomSetups must be non-null, because SequenceEqual throws on a
-			// null source.
+			// PaletteZoomSetups must be non-null, because SequenceEqual throws on a null source. Two
+			// null CScanSources match, and the nested setups go through the static Equals.
 			return ID == other.ID &&
 				   UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
 				   UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -295,12 +295,12 @@ namespace ModelSetupHistory.V1_0R22.Setup
 				   DataSource == other.DataSource &&
 				   GatesByContext == other.GatesByContext &&
 				   CurrentGateID == other.CurrentGateID &&
-				   ReadingSetup.Equals(other.ReadingSetup) &&
-				   ThicknessSettings.Equals(other.ThicknessSettings) &&
-				   CScanSources.SequenceEqual(other.CScanSources) &&
-				   GroupPositions.Equals(other.GroupPositions) &&
+				   Equals(ReadingSetup, other.ReadingSetup) &&
+				   Equals(ThicknessSettings, other.ThicknessSettings) &&
+				   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
+				   Equals(GroupPositions, other.GroupPositions) &&
 				   CurrentContextID == other.CurrentContextID &&
-				   FormationSetup.Equals(other.FormationSetup) &&
+				   Equals(FormationSetup, other.FormationSetup) &&
 				   PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
 		}
 
@@ -318,9 +318,9 @@ namespace ModelSetupHistory.V1_0R22.Setup
 		{
 			// Element-wise copies keep the original order. That order is required because Equals
 			// compares these lists with SequenceEqual.
-			List<CScanSourceSetup> ClonedCScanSources = new List<CScanSourceSetup>();
+			List<CScanSourceSetup> ClonedCScanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
 
-			foreach (var item in CScanSources)
+			foreach (var item in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
 			{
 				ClonedCScanSources.Add(item.Clone());
 			}
@@ -343,10 +343,10 @@ namespace ModelSetupHistory.V1_0R22.Setup
 				DataSource = DataSource,
 				GatesByContext = GatesByContext,
 				CurrentGateID = CurrentGateID,
-				ReadingSetup = ReadingSetup,
-				ThicknessSettings = ThicknessSettings,
+				ReadingSetup = ReadingSetup?.Clone(),
+				ThicknessSettings = ThicknessSettings?.Clone(),
 				CScanSources = ClonedCScanSources,
-				GroupPositions = GroupPositions,
+				GroupPositions = GroupPositions?.Clone(),
 				CurrentContextID = CurrentContextID,
 				FormationSetup = FormationSetup.Clone(),
 				PaletteZoomSetups = ClonedPaletteZoomSetups

@@ -67,11 +67,10 @@ namespace ModelSetupHistory.V1_0R24.Setup
 
         public GroupSetup Clone()
         {
-            // C-scan sources and palette zooms are copied into new lists of cloned items.
-            // ReadingSetup and ThicknessSettings are assigned as they are, so the clone and the
-            // original share those objects.
-            List<CScanSourceSetup> listCscanSetup = new List<CScanSourceSetup>();
-            foreach (CScanSourceSetup source in CScanSources)
+            // C-scan sources and palette zooms are copied into new lists of cloned items, and
+            // ReadingSetup and ThicknessSettings are cloned too.
+            List<CScanSourceSetup> listCscanSetup = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (CScanSourceSetup source in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 listCscanSetup.Add(source.Clone());
             }
@@ -91,8 +90,8 @@ namespace ModelSetupHistory.V1_0R24.Setup
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings,
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = listCscanSetup,
                 GroupPositions = GroupPositions.Clone(),
                 CurrentContextID = CurrentContextID,

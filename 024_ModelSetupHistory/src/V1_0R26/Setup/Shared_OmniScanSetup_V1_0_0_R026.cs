@@ -715,7 +715,7 @@ namespace ModelSetupHistory.V1_0R26.Setup
                    CurrentGateID == other.CurrentGateID &&
                    Equals(ReadingSetup, other.ReadingSetup) &&
                    Equals(ThicknessSettings, other.ThicknessSettings) &&
-                   CScanSources.SequenceEqual(other.CScanSources) &&
+                   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
                    Equals(GroupPositions, other.GroupPositions) &&
                    CurrentContextID == other.CurrentContextID &&
                    Equals(FormationSetup, other.FormationSetup) &&
@@ -733,18 +733,18 @@ namespace ModelSetupHistory.V1_0R26.Setup
         }
 
         /// <summary>
-        /// The optional parts (ReadingSetup, ThicknessSettings, GroupPositions, FormationSetup)
-        /// stay null when they are null here. CScanSources and PaletteZoomSetups must be non-null,
-        /// or the loops throw NullReferenceException.
+        /// The optional parts (ReadingSetup, ThicknessSettings, GroupPositions, FormationSetup) and
+        /// CScanSources stay null when they are null here. PaletteZoomSetups must be non-null, or
+        /// its loop throws NullReferenceException.
         /// </summary>
         public GroupSetup Clone()
         {
             GroupSetup groupSetup;
 
-            var cScanSources = new List<CScanSourceSetup>();
+            var cScanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
             var paletteZoomSetups = new List<PaletteZoomSetup>();
 
-            foreach (var cs in CScanSources)
+            foreach (var cs in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
                 cScanSources.Add(cs.Clone());
 
             foreach (var zs in PaletteZoomSetups)

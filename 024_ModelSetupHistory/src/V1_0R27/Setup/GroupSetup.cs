@@ -48,7 +48,7 @@ namespace ModelSetupHistory.V1_0R27.Setup
                 this.CurrentGateID == other.CurrentGateID &&
                 Equals(this.ReadingSetup, other.ReadingSetup) &&
                 Equals(this.ThicknessSettings, other.ThicknessSettings) &&
-                this.CScanSources.SequenceEqual(other.CScanSources) &&
+                (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
                 Equals(this.GroupPositions, other.GroupPositions) &&
                 this.CurrentContextID == other.CurrentContextID &&
                 Equals(this.FormationSetup, other.FormationSetup) &&
@@ -70,12 +70,11 @@ namespace ModelSetupHistory.V1_0R27.Setup
         {
             // The lists are rebuilt from cloned elements, so editing a source or palette entry in
             // the copy leaves the original untouched.
-            var newCScanSources = new List<CScanSourceSetup>();
+            var newCScanSources = this.CScanSources == null ? null : new List<CScanSourceSetup>();
             var palSetups       = new List<PaletteZoomSetup>();
 
-            // CScanSources has no initialiser, unlike PaletteZoomSetups, so it must be assigned
-            // before Clone is called.
-            foreach (var CScanSource in this.CScanSources)
+            // CScanSources has no initialiser, unlike PaletteZoomSetups, so a null one stays null.
+            foreach (var CScanSource in this.CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
                 newCScanSources.Add(CScanSource.Clone());
 
             foreach (var palSetup in this.PaletteZoomSetups)

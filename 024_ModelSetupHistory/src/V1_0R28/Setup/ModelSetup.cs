@@ -672,8 +672,8 @@ namespace ModelSetupHistory.V1_0R28.Setup
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            // ReadingSetup and ThicknessSettings must be non-null on this side.
-            // CScanSources and PaletteZoomSetups are compared in list order.
+            // The nested setups go through static Equals, so two nulls match, as do two null
+            // CScanSources. CScanSources and PaletteZoomSetups are compared in list order.
             return ID == other.ID &&
                    UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -683,9 +683,9 @@ namespace ModelSetupHistory.V1_0R28.Setup
                    other.TimeCorrectedGainIsModificationByContext &&
                    DataSource == other.DataSource && GatesByContext == other.GatesByContext &&
                    CurrentGateID == other.CurrentGateID &&
-                   ReadingSetup.Equals(other.ReadingSetup) &&
-                   ThicknessSettings.Equals(other.ThicknessSettings) &&
-                   CScanSources.SequenceEqual(other.CScanSources) &&
+                   Equals(ReadingSetup, other.ReadingSetup) &&
+                   Equals(ThicknessSettings, other.ThicknessSettings) &&
+                   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
                    Equals(GroupPositions, other.GroupPositions) && CurrentContextID == other.CurrentContextID &&
                    Equals(FormationSetup, other.FormationSetup) &&
                    PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
@@ -702,14 +702,14 @@ namespace ModelSetupHistory.V1_0R28.Setup
         }
 
         /// <summary>
-        /// Both lists are rebuilt from element-wise clones. Nested sections use ?. so a null stays
-        /// null, but a null CScanSources or PaletteZoomSetups throws in its foreach.
+        /// Both lists are rebuilt from element-wise clones. Nested sections and CScanSources stay
+        /// null when null, but a null PaletteZoomSetups throws in its foreach.
         /// </summary>
         public GroupSetup Clone()
         {
-            var cScanSources = new System.Collections.Generic.List<CScanSourceSetup>();
+            var cScanSources = CScanSources == null ? null : new System.Collections.Generic.List<CScanSourceSetup>();
 
-            foreach (var cScan in CScanSources)
+            foreach (var cScan in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cScanSources.Add(cScan.Clone());
             }

@@ -72,9 +72,8 @@ namespace ModelSetupHistory.V1_0R29.Setup
                 return true;
             }
 
-            // ReadingSetup and ThicknessSettings are called as instances and must be non-null on
-            // this side. GroupPositions and FormationSetup go through static Equals, so two nulls
-            // count as equal. CScanSources is order-sensitive. PaletteZoomSetups is sorted by
+            // The nested setups go through static Equals, so two nulls count as equal, as do two
+            // null CScanSources. CScanSources is order-sensitive. PaletteZoomSetups is sorted by
             // PaletteType on both sides first, so its stored order does not matter. OrderBy is
             // stable, so entries with the same PaletteType keep their stored order.
             return (ID == other.ID &&
@@ -86,9 +85,9 @@ namespace ModelSetupHistory.V1_0R29.Setup
                     DataSource == other.DataSource &&
                     GatesByContext == other.GatesByContext &&
                     CurrentGateID == other.CurrentGateID &&
-                    ReadingSetup.Equals(other.ReadingSetup) &&
-                    ThicknessSettings.Equals(other.ThicknessSettings) &&
-                    CScanSources.SequenceEqual(other.CScanSources) &&
+                    Equals(ReadingSetup, other.ReadingSetup) &&
+                    Equals(ThicknessSettings, other.ThicknessSettings) &&
+                    (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
                     Equals(GroupPositions, other.GroupPositions) &&
                     CurrentContextID == other.CurrentContextID &&
                     Equals(FormationSetup, other.FormationSetup) &&
@@ -107,10 +106,10 @@ namespace ModelSetupHistory.V1_0R29.Setup
 
         public GroupSetup Clone()
         {
-            // CScanSources and PaletteZoomSetups must be non-null. Each element is cloned into a
-            // new list.
-            List<CScanSourceSetup> cscanSources = new List<CScanSourceSetup>();
-            foreach (var cscanSource in CScanSources)
+            // PaletteZoomSetups must be non-null, and a null CScanSources stays null. Each element
+            // is cloned into a new list.
+            List<CScanSourceSetup> cscanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (var cscanSource in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cscanSources.Add(cscanSource.Clone());
             }

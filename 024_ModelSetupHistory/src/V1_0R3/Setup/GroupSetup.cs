@@ -33,8 +33,7 @@ namespace ModelSetupHistory.V1_0R3.Setup
         public ThicknessSettingsSetup ThicknessSettings;
 
         /// <summary>
-        /// ReadingSetup and ThicknessSettings are dereferenced on this instance, so they must be
-        /// non-null.
+        /// ReadingSetup and ThicknessSettings go through the static Equals, so two nulls match.
         /// </summary>
         public bool Equals(GroupSetup other)
         {
@@ -54,8 +53,8 @@ namespace ModelSetupHistory.V1_0R3.Setup
                    EnableReferenceDb == other.EnableReferenceDb &&
                    GatesByContext == other.GatesByContext &&
                    CurrentGateID == other.CurrentGateID &&
-                   this.ReadingSetup.Equals(other.ReadingSetup) &&
-                   this.ThicknessSettings.Equals(other.ThicknessSettings);
+                   Equals(this.ReadingSetup, other.ReadingSetup) &&
+                   Equals(this.ThicknessSettings, other.ThicknessSettings);
         }
 
         public override bool Equals(object other)
@@ -69,8 +68,8 @@ namespace ModelSetupHistory.V1_0R3.Setup
         }
 
         /// <summary>
-        /// ReadingSetup and ThicknessSettings are assigned by reference, so the copy shares those
-        /// instances with the original. A change made through either one is seen by both.
+        /// ReadingSetup and ThicknessSettings are cloned, so the copy shares no instance with the
+        /// original.
         /// </summary>
         public GroupSetup Clone()
         {
@@ -86,8 +85,8 @@ namespace ModelSetupHistory.V1_0R3.Setup
                 EnableReferenceDb = EnableReferenceDb,
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone()
             };
         }
     }

@@ -33,8 +33,8 @@ namespace ModelSetupHistory.V1_0R30.Setup
             if (this == other)
                 return true;
 
-            // ReadingSetup, ThicknessSettings, CScanSources and GroupPositions must be non-null on
-            // this side. FormationSetup may be null on either side.
+            // ReadingSetup, ThicknessSettings, CScanSources, GroupPositions and FormationSetup may
+            // be null on either side; two nulls match.
             return this.ID == other.ID &&
                    this.UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    this.UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -44,10 +44,10 @@ namespace ModelSetupHistory.V1_0R30.Setup
                    this.DataSource == other.DataSource &&
                    this.GatesByContext == other.GatesByContext &&
                    this.CurrentGateID == other.CurrentGateID &&
-                   this.ReadingSetup.Equals(other.ReadingSetup) &&
-                   this.ThicknessSettings.Equals(other.ThicknessSettings) &&
-                   this.CScanSources.SequenceEqual(other.CScanSources) &&
-                   this.GroupPositions.Equals(other.GroupPositions) &&
+                   Equals(this.ReadingSetup, other.ReadingSetup) &&
+                   Equals(this.ThicknessSettings, other.ThicknessSettings) &&
+                   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
+                   Equals(this.GroupPositions, other.GroupPositions) &&
                    this.CurrentContextID == other.CurrentContextID &&
                    Equals(this.FormationSetup, other.FormationSetup) &&
                    PaletteZoomSetups.OrderBy(s => s.PaletteType).SequenceEqual(other.PaletteZoomSetups.OrderBy(s => s.PaletteType));
@@ -58,13 +58,13 @@ namespace ModelSetupHistory.V1_0R30.Setup
         public override int GetHashCode() => base.GetHashCode();
 
         /// <summary>
-        /// CScanSources and PaletteZoomSetups must be non-null or the loops throw. The nested
+        /// PaletteZoomSetups must be non-null or its loop throws. CScanSources and the nested
         /// setups may be null and stay null in the copy.
         /// </summary>
         public GroupSetup Clone()
         {
-            var sources = new List<CScanSourceSetup>();
-            foreach (var source in this.CScanSources)
+            var sources = this.CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (var source in this.CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 sources.Add(source.Clone());
             }

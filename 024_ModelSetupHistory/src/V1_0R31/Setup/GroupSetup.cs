@@ -71,9 +71,8 @@ namespace ModelSetupHistory.V1_0R31.Setup
 			if (ReferenceEquals(this, other))
 				return true;
 
-			// ReadingSetup, ThicknessSettings, CScanSources and GroupPositions are dereferenced on
-			// this side, so they must be set before comparing. FormationSetup goes through
-			// object.Equals, so it may be null on either side.
+			// ReadingSetup, ThicknessSettings, GroupPositions and FormationSetup go through
+			// object.Equals, so they may be null on either side, and two null CScanSources match.
 			if (this.ID == other.ID
 				&& this.UltrasoundCorrectionType == other.UltrasoundCorrectionType
 				&& this.UltrasoundUnitType == other.UltrasoundUnitType
@@ -83,10 +82,10 @@ namespace ModelSetupHistory.V1_0R31.Setup
 				&& this.DataSource == other.DataSource
 				&& this.GatesByContext == other.GatesByContext
 				&& this.CurrentGateID == other.CurrentGateID
-				&& this.ReadingSetup.Equals(other.ReadingSetup)
-				&& this.ThicknessSettings.Equals(other.ThicknessSettings)
-				&& this.CScanSources.SequenceEqual(other.CScanSources)
-				&& this.GroupPositions.Equals(other.GroupPositions)
+				&& Equals(this.ReadingSetup, other.ReadingSetup)
+				&& Equals(this.ThicknessSettings, other.ThicknessSettings)
+				&& (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources)))
+				&& Equals(this.GroupPositions, other.GroupPositions)
 				&& this.CurrentContextID == other.CurrentContextID
 				&& object.Equals(this.FormationSetup, other.FormationSetup))
 			{
@@ -126,11 +125,10 @@ namespace ModelSetupHistory.V1_0R31.Setup
 		/// </returns>
 		public GroupSetup Clone()
 		{
-			// CScanSources is walked without a null check, so it must be set before cloning. Each
-			// source is cloned into a new list.
-			List<CScanSourceSetup> cScanSources = new List<CScanSourceSetup>();
+			// A null CScanSources stays null in the copy. Each source is cloned into a new list.
+			List<CScanSourceSetup> cScanSources = this.CScanSources == null ? null : new List<CScanSourceSetup>();
 
-			foreach (CScanSourceSetup cScanSource in this.CScanSources)
+			foreach (CScanSourceSetup cScanSource in this.CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
 			{
 				cScanSources.Add(cScanSource.Clone());
 			}

@@ -51,11 +51,10 @@ namespace ModelSetupHistory.V1_0R32.Setup
                 return true;
             }
 
-            // ReadingSetup, ThicknessSettings, CScanSources and GroupPositions must be non-null on
-            // this side. FormationSetup goes through the static Equals, so either side may be
-            // null. Palette zoom entries are sorted by PaletteType on both sides, so their stored
-            // order does not matter, while CScanSources order does. OrderBy is stable, so entries
-            // with the same PaletteType keep their list order.
+            // ReadingSetup, ThicknessSettings, CScanSources, GroupPositions and FormationSetup may
+            // be null on either side. Palette zoom entries are sorted by PaletteType on both sides,
+            // so their stored order does not matter, while CScanSources order does. OrderBy is
+            // stable, so entries with the same PaletteType keep their list order.
             return ID == other.ID &&
                    UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -65,10 +64,10 @@ namespace ModelSetupHistory.V1_0R32.Setup
                    DataSource == other.DataSource &&
                    GatesByContext == other.GatesByContext &&
                    CurrentGateID == other.CurrentGateID &&
-                   ReadingSetup.Equals(other.ReadingSetup) &&
-                   ThicknessSettings.Equals(other.ThicknessSettings) &&
-                   CScanSources.SequenceEqual(other.CScanSources) &&
-                   GroupPositions.Equals(other.GroupPositions) &&
+                   Equals(ReadingSetup, other.ReadingSetup) &&
+                   Equals(ThicknessSettings, other.ThicknessSettings) &&
+                   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
+                   Equals(GroupPositions, other.GroupPositions) &&
                    CurrentContextID == other.CurrentContextID &&
                    Equals(FormationSetup, other.FormationSetup) &&
                    PaletteZoomSetups.OrderBy(s => s.PaletteType).SequenceEqual(other.PaletteZoomSetups.OrderBy(s => s.PaletteType));
@@ -86,11 +85,10 @@ namespace ModelSetupHistory.V1_0R32.Setup
 
         public GroupSetup Clone()
         {
-            // CScanSources and PaletteZoomSetups are iterated without a null check, so both must
-            // be non-null. The single nested setups use ?. and stay null in the copy when they are
-            // null in the original.
-            var cScanSourcesClone = new List<CScanSourceSetup>();
-            foreach (var item in CScanSources)
+            // PaletteZoomSetups is iterated without a null check, so it must be non-null. CScanSources
+            // and the single nested setups stay null in the copy when they are null in the original.
+            var cScanSourcesClone = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (var item in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cScanSourcesClone.Add(item.Clone());
             }

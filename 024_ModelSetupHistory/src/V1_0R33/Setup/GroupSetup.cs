@@ -72,10 +72,9 @@ namespace ModelSetupHistory.V1_0R33.Setup
                 return true;
             }
 
-            // ReadingSetup, ThicknessSettings and GroupPositions must be non-null, since their
-            // Equals is called directly. FormationSetup goes through object.Equals, so two nulls
-            // match. CScanSources compare in order, and SequenceEqual throws if either list is
-            // null. Palette zooms are sorted by PaletteType first, so their order is ignored.
+            // ReadingSetup, ThicknessSettings, GroupPositions and FormationSetup go through
+            // object.Equals, so two nulls match. CScanSources compare in order, and two null lists
+            // match. Palette zooms are sorted by PaletteType first, so their order is ignored.
             return this.ID == other.ID &&
                 this.UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                 this.UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -85,10 +84,10 @@ namespace ModelSetupHistory.V1_0R33.Setup
                 this.DataSource == other.DataSource &&
                 this.GatesByContext == other.GatesByContext &&
                 this.CurrentGateID == other.CurrentGateID &&
-                this.ReadingSetup.Equals(other.ReadingSetup) &&
-                this.ThicknessSettings.Equals(other.ThicknessSettings) &&
-                    System.Linq.Enumerable.SequenceEqual<CScanSourceSetup>(CScanSources, other.CScanSources) &&
-                    this.GroupPositions.Equals(other.GroupPositions) &&
+                Equals(this.ReadingSetup, other.ReadingSetup) &&
+                Equals(this.ThicknessSettings, other.ThicknessSettings) &&
+                    (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && System.Linq.Enumerable.SequenceEqual<CScanSourceSetup>(CScanSources, other.CScanSources))) &&
+                    Equals(this.GroupPositions, other.GroupPositions) &&
                     this.CurrentContextID == other.CurrentContextID &&
                     object.Equals(this.FormationSetup, other.FormationSetup) &&
                     PaletteZoomSetups.OrderBy(s => s.PaletteType).SequenceEqual(other.PaletteZoomSetups.OrderBy(s => s.PaletteType));
@@ -106,9 +105,9 @@ namespace ModelSetupHistory.V1_0R33.Setup
 
         public GroupSetup Clone()
         {
-            // CScanSources must be non-null here because the loop enumerates it directly.
-            List<CScanSourceSetup> cscanSourceSetups = new List<CScanSourceSetup>();
-            foreach (var cScanSource in CScanSources)
+            // A null CScanSources stays null in the copy.
+            List<CScanSourceSetup> cscanSourceSetups = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (var cScanSource in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cscanSourceSetups.Add(cScanSource.Clone());
             }

@@ -701,10 +701,10 @@ namespace ModelSetupHistory.V1_0R34.Setup
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public ModelSetupHistory.V1_0R34.Setup.GroupSetup Clone()
 		{
-			// Null CScanSources or PaletteZoomSetups throws here, while the single sub-setups
+			// Null PaletteZoomSetups throws here, while CScanSources and the single sub-setups
 			// below are copied as null when null.
-			var cScanSources = new System.Collections.Generic.List<ModelSetupHistory.V1_0R34.Setup.CScanSourceSetup>();
-			foreach (var source in CScanSources)
+			var cScanSources = CScanSources == null ? null : new System.Collections.Generic.List<ModelSetupHistory.V1_0R34.Setup.CScanSourceSetup>();
+			foreach (var source in CScanSources ?? System.Linq.Enumerable.Empty<ModelSetupHistory.V1_0R34.Setup.CScanSourceSetup>())
 				cScanSources.Add(source.Clone());
 			var paletteZoomSetups = new System.Collections.Generic.List<ModelSetupHistory.V1_0R34.Setup.PaletteZoomSetup>();
 			foreach (var paletteZoom in PaletteZoomSetups)

@@ -35,8 +35,8 @@ namespace ModelSetupHistory.V1_0R36.Setup
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
             // Fields and sub-setups are checked first, so the zoom lists are sorted only once all
-            // of these match. CScanSources must match in order. FormationSetup goes through static
-            // Equals, so two nulls compare equal.
+            // of these match. CScanSources must match in order. The sub-setups go through static
+            // Equals, so two nulls compare equal, as do two null CScanSources.
             if (ID == other.ID
                 && UltrasoundCorrectionType == other.UltrasoundCorrectionType
                 && UltrasoundUnitType == other.UltrasoundUnitType
@@ -46,10 +46,10 @@ namespace ModelSetupHistory.V1_0R36.Setup
                 && DataSource == other.DataSource
                 && GatesByContext == other.GatesByContext
                 && CurrentGateID == other.CurrentGateID
-                && ReadingSetup.Equals(other.ReadingSetup)
-                && ThicknessSettings.Equals(other.ThicknessSettings)
-                && CScanSources.SequenceEqual(other.CScanSources)
-                && GroupPositions.Equals(other.GroupPositions)
+                && Equals(ReadingSetup, other.ReadingSetup)
+                && Equals(ThicknessSettings, other.ThicknessSettings)
+                && (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources)))
+                && Equals(GroupPositions, other.GroupPositions)
                 && CurrentContextID == other.CurrentContextID
                 && Equals(FormationSetup, other.FormationSetup))
             {
@@ -78,8 +78,8 @@ namespace ModelSetupHistory.V1_0R36.Setup
         {
             // The lists are rebuilt from cloned items, so edits to the copy never reach the
             // original's entries.
-            var cloneCScanSources = new List<CScanSourceSetup>();
-            foreach (var cScanSource in CScanSources)
+            var cloneCScanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (var cScanSource in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cloneCScanSources.Add(cScanSource.Clone());
             }

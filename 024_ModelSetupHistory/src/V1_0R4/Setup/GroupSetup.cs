@@ -31,9 +31,8 @@ namespace ModelSetupHistory.V1_0R4.Setup
             if (other == null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
 
-            // ReadingSetup and ThicknessSettings must be non-null, because Equals is called on
-            // them. CScanSources is compared in list order, and SequenceEqual throws if either
-            // list is null.
+            // ReadingSetup and ThicknessSettings go through the static Equals, so two nulls match.
+            // CScanSources is compared in list order, and two null lists match.
             return ID == other.ID
                    && UltrasoundCorrectionType == other.UltrasoundCorrectionType
                    && UltrasoundUnitType == other.UltrasoundUnitType
@@ -44,9 +43,9 @@ namespace ModelSetupHistory.V1_0R4.Setup
                    && EnableReferenceDb == other.EnableReferenceDb
                    && GatesByContext == other.GatesByContext
                    && CurrentGateID == other.CurrentGateID
-                   && ReadingSetup.Equals(other.ReadingSetup)
-                   && this.ThicknessSettings.Equals(other.ThicknessSettings)
-                   && CScanSources.SequenceEqual(other.CScanSources);
+                   && Equals(ReadingSetup, other.ReadingSetup)
+                   && Equals(this.ThicknessSettings, other.ThicknessSettings)
+                   && (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources)));
         }
 
         public override bool Equals(object other)
@@ -87,8 +86,8 @@ namespace ModelSetupHistory.V1_0R4.Setup
                 EnableReferenceDb = EnableReferenceDb,
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings,
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = clonedCScanSources
             };
         }

@@ -40,9 +40,9 @@ namespace ModelSetupHistory.V1_0R5.Setup
                 return true;
             }
 
-            // ReadingSetup and ThicknessSettings are dereferenced, so they must not be null.
-            // CScanSources must match in the same order. GroupPositions goes through the static
-            // object.Equals, which accepts null on either side.
+            // CScanSources must match in the same order, and two null lists match. ReadingSetup,
+            // ThicknessSettings and GroupPositions go through the static object.Equals, which
+            // accepts null on either side.
             return ID == other.ID
                    && UltrasoundCorrectionType == other.UltrasoundCorrectionType
                    && UltrasoundUnitType == other.UltrasoundUnitType
@@ -53,9 +53,9 @@ namespace ModelSetupHistory.V1_0R5.Setup
                    && EnableReferenceDb == other.EnableReferenceDb
                    && GatesByContext == other.GatesByContext
                    && CurrentGateID == other.CurrentGateID
-                   && ReadingSetup.Equals(other.ReadingSetup)
-                   && ThicknessSettings.Equals(other.ThicknessSettings)
-                   && CScanSources.SequenceEqual(other.CScanSources)
+                   && Equals(ReadingSetup, other.ReadingSetup)
+                   && Equals(ThicknessSettings, other.ThicknessSettings)
+                   && (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources)))
                    && Equals(GroupPositions, other.GroupPositions)
                    && CurrentContextID == other.CurrentContextID;
         }
@@ -72,12 +72,11 @@ namespace ModelSetupHistory.V1_0R5.Setup
 
         public GroupSetup Clone()
         {
-            // Only the C-scan sources are cloned, one by one into a new list. ReadingSetup,
-            // ThicknessSettings and GroupPositions are assigned as they are, so the clone shares
-            // those instances with the original, and edits to them show in both.
-            var cScanSources = new List<CScanSourceSetup>();
+            // The C-scan sources are cloned one by one into a new list, and ReadingSetup,
+            // ThicknessSettings and GroupPositions are cloned too, so the clone shares none of them.
+            var cScanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
 
-            foreach (var cScanSource in CScanSources)
+            foreach (var cScanSource in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cScanSources.Add(cScanSource.Clone());
             }
@@ -94,10 +93,10 @@ namespace ModelSetupHistory.V1_0R5.Setup
                            EnableReferenceDb = EnableReferenceDb,
                            GatesByContext = GatesByContext,
                            CurrentGateID = CurrentGateID,
-                           ReadingSetup = ReadingSetup,
-                           ThicknessSettings = ThicknessSettings,
+                           ReadingSetup = ReadingSetup?.Clone(),
+                           ThicknessSettings = ThicknessSettings?.Clone(),
                            CScanSources = cScanSources,
-                           GroupPositions = GroupPositions,
+                           GroupPositions = GroupPositions?.Clone(),
                            CurrentContextID = CurrentContextID
                        };
         }

@@ -49,16 +49,15 @@ namespace ModelSetupHistory.V1_0R7.Setup
         {
             if (other == null) { return false; }
             if (ReferenceEquals(this, other)) { return true; }
-            // ReadingSetup, ThicknessSettings, CScanSources and GroupPositions are dereferenced
-            // here, so they must be non-null on this instance. C-scan sources must match in the
-            // same order.
+            // ReadingSetup, ThicknessSettings and GroupPositions go through the static Equals, so
+            // two nulls match. C-scan sources must match in the same order.
             return ID == other.ID && UltrasoundCorrectionType == other.UltrasoundCorrectionType
                 && UltrasoundUnitType == other.UltrasoundUnitType && UserName == other.UserName
                 && AutoName == other.AutoName && TimeCorrectedGainIsModificationByContext == other.TimeCorrectedGainIsModificationByContext
-                && DataSource == other.DataSource && GatesByContext == other.GatesByContext && ReadingSetup.Equals(other.ReadingSetup)
+                && DataSource == other.DataSource && GatesByContext == other.GatesByContext && Equals(ReadingSetup, other.ReadingSetup)
                 && CurrentGateID == other.CurrentGateID
-                && ThicknessSettings.Equals(other.ThicknessSettings) && CScanSources.SequenceEqual(other.CScanSources)
-                && GroupPositions.Equals(other.GroupPositions) && CurrentContextID == other.CurrentContextID;
+                && Equals(ThicknessSettings, other.ThicknessSettings) && (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources)))
+                && Equals(GroupPositions, other.GroupPositions) && CurrentContextID == other.CurrentContextID;
         }
 
         public override bool Equals(object other)
@@ -76,13 +75,12 @@ namespace ModelSetupHistory.V1_0R7.Setup
         #region Methods
 
         /// <summary>
-        /// The C-scan sources are cloned one by one into a new list. CScanSources must be non-null
-        /// for the loop.
+        /// The C-scan sources are cloned one by one into a new list. A null CScanSources stays null.
         /// </summary>
         public GroupSetup Clone()
         {
-            var cloned = new List<CScanSourceSetup>();
-            foreach (var item in CScanSources)
+            var cloned = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (var item in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 cloned.Add(item.Clone());
             }
@@ -97,8 +95,8 @@ namespace ModelSetupHistory.V1_0R7.Setup
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings,
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = cloned,
                 GroupPositions = GroupPositions.Clone(),
                 CurrentContextID = CurrentContextID

@@ -39,8 +39,8 @@ namespace ModelSetupHistory.V1_0R8.Setup
                 return true;
             }
 
-            // ReadingSetup, ThicknessSettings and GroupPositions must be non-null on this side,
-            // and CScanSources on both sides, or this throws. The order of CScanSources matters.
+            // ReadingSetup, ThicknessSettings and GroupPositions go through the static Equals, so
+            // two nulls match, as do two null CScanSources. The order of CScanSources matters.
             return ID == other.ID &&
                    UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -50,10 +50,10 @@ namespace ModelSetupHistory.V1_0R8.Setup
                    DataSource == other.DataSource &&
                    GatesByContext == other.GatesByContext &&
                    CurrentGateID == other.CurrentGateID &&
-                   ReadingSetup.Equals(other.ReadingSetup) &&
-                   ThicknessSettings.Equals(other.ThicknessSettings) && 
-                   CScanSources.SequenceEqual(other.CScanSources) &&
-                   GroupPositions.Equals(other.GroupPositions) &&
+                   Equals(ReadingSetup, other.ReadingSetup) &&
+                   Equals(ThicknessSettings, other.ThicknessSettings) && 
+                   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
+                   Equals(GroupPositions, other.GroupPositions) &&
                    CurrentContextID == other.CurrentContextID;
         }
         public override bool Equals(object other)
@@ -68,10 +68,10 @@ namespace ModelSetupHistory.V1_0R8.Setup
 
         public GroupSetup Clone()
         {
-            // Each C-scan source is cloned, so the copy's list holds new instances. CScanSources
-            // must be non-null.
-            List<CScanSourceSetup> newCScanSources = new List<CScanSourceSetup>();
-            foreach (CScanSourceSetup cScanSource in CScanSources)
+            // Each C-scan source is cloned, so the copy's list holds new instances. A null
+            // CScanSources stays null.
+            List<CScanSourceSetup> newCScanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (CScanSourceSetup cScanSource in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 newCScanSources.Add(cScanSource.Clone());
             }
@@ -87,10 +87,10 @@ namespace ModelSetupHistory.V1_0R8.Setup
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings,
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = newCScanSources,
-                GroupPositions = GroupPositions,
+                GroupPositions = GroupPositions?.Clone(),
                 CurrentContextID = CurrentContextID
             };
 

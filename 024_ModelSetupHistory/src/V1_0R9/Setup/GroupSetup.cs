@@ -49,10 +49,10 @@ namespace ModelSetupHistory.V1_0R9.Setup
 			{
 				return true;
 			}
-			// ReadingSetup and ThicknessSettings are called directly, so they must be non-null on
-			// this instance. CScanSources must be non-null on both sides and in the same order.
-			// GroupPositions goes through the static object.Equals, which accepts nulls.
-			if (ID != other.ID || UltrasoundCorrectionType != other.UltrasoundCorrectionType || UltrasoundUnitType != other.UltrasoundUnitType || UserName != other.UserName || AutoName != other.AutoName || TimeCorrectedGainIsModificationByContext != other.TimeCorrectedGainIsModificationByContext || DataSource != other.DataSource || GatesByContext != other.GatesByContext || CurrentGateID != other.CurrentGateID || !ReadingSetup.Equals(other.ReadingSetup) || !ThicknessSettings.Equals(other.ThicknessSettings) || !CScanSources.SequenceEqual(other.CScanSources) || !Equals(GroupPositions, other.GroupPositions) || CurrentContextID != other.CurrentContextID)
+			// CScanSources must be in the same order, and two null lists match. ReadingSetup,
+			// ThicknessSettings and GroupPositions go through the static object.Equals, which
+			// accepts nulls.
+			if (ID != other.ID || UltrasoundCorrectionType != other.UltrasoundCorrectionType || UltrasoundUnitType != other.UltrasoundUnitType || UserName != other.UserName || AutoName != other.AutoName || TimeCorrectedGainIsModificationByContext != other.TimeCorrectedGainIsModificationByContext || DataSource != other.DataSource || GatesByContext != other.GatesByContext || CurrentGateID != other.CurrentGateID || !Equals(ReadingSetup, other.ReadingSetup) || !Equals(ThicknessSettings, other.ThicknessSettings) || !(CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) || !Equals(GroupPositions, other.GroupPositions) || CurrentContextID != other.CurrentContextID)
 			{
 				return false;
 			}
@@ -70,13 +70,12 @@ namespace ModelSetupHistory.V1_0R9.Setup
 		}
 
 		/// <summary>
-		/// Each C-scan source is cloned into a new list. CScanSources must be non-null, or the
-		/// foreach throws.
+		/// Each C-scan source is cloned into a new list. A null CScanSources stays null.
 		/// </summary>
 		public GroupSetup Clone()
 		{
-			List<CScanSourceSetup> list = new List<CScanSourceSetup>();
-			foreach (CScanSourceSetup cScanSource in CScanSources)
+			List<CScanSourceSetup> list = CScanSources == null ? null : new List<CScanSourceSetup>();
+			foreach (CScanSourceSetup cScanSource in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
 			{
 				list.Add(cScanSource.Clone());
 			}
@@ -91,8 +90,8 @@ namespace ModelSetupHistory.V1_0R9.Setup
 				DataSource = DataSource,
 				GatesByContext = GatesByContext,
 				CurrentGateID = CurrentGateID,
-				ReadingSetup = ReadingSetup,
-				ThicknessSettings = ThicknessSettings,
+				ReadingSetup = ReadingSetup?.Clone(),
+				ThicknessSettings = ThicknessSettings?.Clone(),
 				CScanSources = list,
 				GroupPositions = GroupPositions?.Clone(),
 				CurrentContextID = CurrentContextID

@@ -970,9 +970,10 @@ namespace ModelSetupHistory.V1_0R23.Setup
         public GroupSetup Clone()
         {
             // Both lists are rebuilt with cloned elements, so edits to the copy's sources or
-            // palette zooms stay local. Both source lists must be non-null.
-            var CScanSrcs = new List<CScanSourceSetup>();
-            foreach (var source in CScanSources)
+            // palette zooms stay local. A null CScanSources stays null; PaletteZoomSetups must be
+            // non-null.
+            var CScanSrcs = CScanSources == null ? null : new List<CScanSourceSetup>();
+            foreach (var source in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
             {
                 CScanSrcs.Add(source.Clone());
             }
@@ -982,9 +983,7 @@ namespace ModelSetupHistory.V1_0R23.Setup
             {
                 paletteZoomSetups.Add(paletteZoomSetup.Clone());
             }
-            // ReadingSetup, ThicknessSettings and GroupPositions are assigned by reference, so
-            // source and copy share those objects. FormationSetup must be non-null for Clone to be
-            // called on it.
+            // FormationSetup must be non-null for Clone to be called on it.
             return new GroupSetup
             {
                 ID = ID,
@@ -996,10 +995,10 @@ namespace ModelSetupHistory.V1_0R23.Setup
                 DataSource = DataSource,
                 GatesByContext = GatesByContext,
                 CurrentGateID = CurrentGateID,
-                ReadingSetup = ReadingSetup,
-                ThicknessSettings = ThicknessSettings,
+                ReadingSetup = ReadingSetup?.Clone(),
+                ThicknessSettings = ThicknessSettings?.Clone(),
                 CScanSources = CScanSrcs,
-                GroupPositions = GroupPositions,
+                GroupPositions = GroupPositions?.Clone(),
                 CurrentContextID = CurrentContextID,
                 FormationSetup = FormationSetup.Clone(),
                 PaletteZoomSetups = paletteZoomSetups
