@@ -10,7 +10,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
 
         /// <summary>
         /// This has no initializer, so it is null until assigned or deserialized. Clone
-        /// dereferences it.
+        /// keeps it null.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -54,7 +54,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
         {
             return new SingleElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList()
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList()
             };
         }
     }

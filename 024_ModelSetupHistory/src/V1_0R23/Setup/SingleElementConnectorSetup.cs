@@ -9,7 +9,7 @@ namespace ModelSetupHistory.V1_0R23.Setup
     public class SingleElementConnectorSetup
     {
         /// <summary>
-        /// This list has no initializer and stays null until assigned. Clone dereferences it.
+        /// This list has no initializer and stays null until assigned. Clone keeps it null.
         /// </summary>
         public List<ProbeAssemblySetup> ProbeAssembliesSetup;
 
@@ -38,7 +38,7 @@ namespace ModelSetupHistory.V1_0R23.Setup
         {
             return new SingleElementConnectorSetup
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList(),
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList(),
             };
         }
     }

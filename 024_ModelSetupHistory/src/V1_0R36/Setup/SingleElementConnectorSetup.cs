@@ -6,7 +6,7 @@ namespace ModelSetupHistory.V1_0R36.Setup
 {
     /// <summary>
     /// Same rules as the multi-element connector. This list has no initializer and stays null until
-    /// it is set or deserialized. Clone needs it non-null.
+    /// it is set or deserialized. Clone keeps it null.
     /// </summary>
     public class SingleElementConnectorSetup
     {
@@ -40,7 +40,7 @@ namespace ModelSetupHistory.V1_0R36.Setup
         {
             return new SingleElementConnectorSetup()
             {
-                ProbeAssembliesSetup = ProbeAssembliesSetup.Select(item => item.Clone()).ToList(),
+                ProbeAssembliesSetup = ProbeAssembliesSetup?.Select(item => item.Clone()).ToList(),
             };
         }
     }
