@@ -5,8 +5,8 @@ using ModelSetupHistory.V1_0R34.Setup.Layout;
 namespace ModelSetupHistory.V1_0R34.Setup
 {
     /// <summary>
-    /// Holds layout dispositions and per-group scan configurations. Neither list has a default, so
-    /// both must be set before Equals is called.
+    /// Holds layout dispositions and per-group scan configurations. Neither list has a default.
+    /// Equals compares the lists' contents; a null list equals only another null list.
     /// </summary>
     public class LayoutSetup: System.IEquatable<LayoutSetup>
     {
