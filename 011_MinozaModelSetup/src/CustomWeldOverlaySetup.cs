@@ -1,6 +1,5 @@
 using BaseUtil.Net.Math;
 using System;
-using System.Linq;
 
 namespace Minoza.Model.Setup
 {
@@ -182,7 +181,7 @@ namespace Minoza.Model.Setup
             // order.
             return Comparison.AreApproximatelyEqual(Width, other.Width) &&
                    Comparison.AreApproximatelyEqual(Thickness, other.Thickness) &&
-                   (Segments == null ? other.Segments == null : other.Segments != null && Segments.SequenceEqual(other.Segments)) &&
+                   Utils.AreListEquals(Segments, other.Segments) &&
                    (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale)) &&
                    (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation)) &&
                    (Translation == null ? other.Translation == null : Translation.Equals(other.Translation)) &&

@@ -66,7 +66,7 @@ namespace ModelSetupHistory.V1_0R32.Setup
                    CurrentGateID == other.CurrentGateID &&
                    Equals(ReadingSetup, other.ReadingSetup) &&
                    Equals(ThicknessSettings, other.ThicknessSettings) &&
-                   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
+                   Utils.AreListEquals(CScanSources, other.CScanSources) &&
                    Equals(GroupPositions, other.GroupPositions) &&
                    CurrentContextID == other.CurrentContextID &&
                    Equals(FormationSetup, other.FormationSetup) &&

@@ -86,7 +86,7 @@ namespace ModelSetupHistory.V1_0R33.Setup
                 this.CurrentGateID == other.CurrentGateID &&
                 Equals(this.ReadingSetup, other.ReadingSetup) &&
                 Equals(this.ThicknessSettings, other.ThicknessSettings) &&
-                    (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && System.Linq.Enumerable.SequenceEqual<CScanSourceSetup>(CScanSources, other.CScanSources))) &&
+                    Utils.AreListEquals(CScanSources, other.CScanSources) &&
                     Equals(this.GroupPositions, other.GroupPositions) &&
                     this.CurrentContextID == other.CurrentContextID &&
                     object.Equals(this.FormationSetup, other.FormationSetup) &&

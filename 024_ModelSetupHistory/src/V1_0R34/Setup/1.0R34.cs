@@ -308,7 +308,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
 			// through SetupSegment.Equals. A null Segments array or vector matches only null.
 			return BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Width, other.Width)
 				&& BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Thickness, other.Thickness)
-				&& (Segments == null ? other.Segments == null : other.Segments != null && System.Linq.Enumerable.SequenceEqual(Segments, other.Segments))
+				&& Utils.AreListEquals(Segments, other.Segments)
 				&& (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale))
 				&& (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation))
 				&& (Translation == null ? other.Translation == null : Translation.Equals(other.Translation))

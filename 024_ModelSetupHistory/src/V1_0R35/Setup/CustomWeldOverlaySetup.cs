@@ -108,7 +108,7 @@ namespace ModelSetupHistory.V1_0R35.Setup
             // vector matches only null.
             return Comparison.AreApproximatelyEqual(Width, other.Width) &&
                    Comparison.AreApproximatelyEqual(Thickness, other.Thickness) &&
-                   (Segments == null ? other.Segments == null : other.Segments != null && Segments.SequenceEqual(other.Segments)) &&
+                   Utils.AreListEquals(Segments, other.Segments) &&
                    (LocalScale == null ? other.LocalScale == null : LocalScale.Equals(other.LocalScale)) &&
                    (LocalTranslation == null ? other.LocalTranslation == null : LocalTranslation.Equals(other.LocalTranslation)) &&
                    (Translation == null ? other.Translation == null : Translation.Equals(other.Translation)) &&
