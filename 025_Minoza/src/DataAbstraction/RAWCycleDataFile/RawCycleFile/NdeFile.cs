@@ -45,6 +45,7 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile
         private const long MaximumGateCount = 3;
 
         private bool _isOpenForWriting;
+        private bool _deleteFileOnDiscard = true;
         private bool _isOpenForReading;
         private bool _isInitialized;
         private IRawCycleData _rawCycleData;
@@ -146,6 +147,7 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile
             UnifiedFileAccess.SetConfigCount(_h5DataDescriptorBuilder, GroupCount());
             SetPatchSize(capacity);
             _isOpenForWriting = true;
+            _deleteFileOnDiscard = true;
             _allGroupsBeamsCount = 0;
             _allTFMGroupsBeamsCount = 0;
         }
@@ -154,9 +156,9 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile
         {
             CloseH5File();
 
-            // A file opened for writing is deleted on discard. This includes a file that already
-            // existed and was opened with OpenForReadWrite.
-            if (_isOpenForWriting && File.Exists(Name))
+            // A file opened for writing is deleted on discard. A file that already existed and
+            // was opened with OpenForReadWrite is deleted only when deleteFileOnClose was set.
+            if (_isOpenForWriting && _deleteFileOnDiscard && File.Exists(Name))
                 File.Delete(Name);
 
             ResetToDefault();
@@ -198,7 +200,7 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile
                 if (size.Dimension == PositionDimension.OneDimension)
                     _positions = CreatePositionsOneLineScan((int)size[0]);
                 else
-                    _positions = CreatePositionsRasterStackedSlabs((int)size[0], (int)size[1], Groups[0].AscanCount);
+                    _positions = CreatePositionsRasterStackedSlabs((int)size[0], (int)size[1], Math.Max(Groups[0].AscanCount, Groups[0].TfmColumnCount));
                 _positionsAreDirty = false;
             }
             return _positions.ToList();
@@ -355,6 +357,7 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile
             Name = fullFilePathName;
             FileMode = fileMode;
             StreamMode = mode;
+            _deleteFileOnDiscard = deleteFileOnClose;
 
             if (!File.Exists(Name))
                 throw new FileNotFoundException();
@@ -372,6 +375,7 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile
             else
                 throw new Exception($"Invalid mode {mode}");
 
+            _descriptors.Clear();
             InitializeRawCycleDataFromFile();
             // _isOpenForReading is set in both modes, so IsOpen stays true for read-write files
             // after Open.
@@ -924,15 +928,16 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile
             HashSet<Position> tmpPositions = new HashSet<Position>();
             for (int scanCell = 0; scanCell < scanAxisCellCount; ++scanCell)
             {
-                // The index axis is stepped by contextPerCycle, which is the first group's A-scan
-                // count, because one cycle fills that many index cells. Example: 64 index cells
-                // with 16 A-scans probes cells 0, 16, 32 and 48. A value of 0 here would loop
-                // forever.
-                for (int indexCell = 0; indexCell < indexAxisCellCount; indexCell += contextPerCycle)
+                // Every index cell is probed, because a cycle may be written at any index cell. A
+                // found cycle fills contextPerCycle index cells, which are then skipped.
+                for (int indexCell = 0; indexCell < indexAxisCellCount; ++indexCell)
                 {
                     // if at least one of the positions is filled, we need to write it
                     if (PositionIsFilled(scanCell, indexCell) || TfmPositionIsFilled(scanCell, indexCell))
+                    {
                         tmpPositions.Add(new Position(scanCell, indexCell));
+                        indexCell += contextPerCycle - 1;
+                    }
                 }
             }
             return tmpPositions;
@@ -1459,6 +1464,9 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile
 
         private unsafe void WriteTfmStatus(long scanCell, long indexCell, IRawCycleData rawCycleData)
         {
+            if (_unifiedFileAccessWriteStatusTFM.Length == 0)
+                return;
+
             for (int i = 0; i < rawCycleData.TfmAmplitudeNormalized.AdjacentsMemoryZones.Count; ++i)
             {
                 fixed (byte* usage = &_unifiedFileAccessWriteStatusTFM[0])
@@ -1471,6 +1479,9 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile
 
         private unsafe void ClearTFMStatus()
         {
+            if (_unifiedFileAccessClearStatusTFM.Length == 0)
+                return;
+
             var positions = GetAllPositions();
             if (_patchSize.Dimension == PositionDimension.TwoDimension)
             {
