@@ -107,7 +107,7 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
         /// </summary>
         internal unsafe void WriteAScansData(IntPtr file, long scanCell, long indexCell, IRawCycleData rawCycleData, long? maxScanWrapAround)
         {
-            if (rawCycleData.AscanAmplitude16.AdjacentsMemoryZones.Count > 1)
+            if (rawCycleData.AscanData.AdjacentsMemoryZones.Count > 1)
             {
                 throw new NotImplementedException("Multiple memory zones are not supported yet");
             }
@@ -181,19 +181,23 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
         }
 
         /// <summary>
-        /// The return value of the read is not checked. Each memory zone is filled from the same
-        /// offset and size.
+        /// The return value of the read is not checked. Each memory zone is filled from the A-scans
+        /// after those of the zones before it.
         /// </summary>
         internal unsafe void ReadAScansData(IntPtr file, long scanCell, long indexCell, IRawCycleData rawCycleData)
         {
             _offset[0] = scanCell;
-            _offset[1] = indexCell;
+            long zoneOffset = 0;
 
             for (int memoryZoneIndex = 0; memoryZoneIndex < rawCycleData.AscanData.AdjacentsMemoryZones.Count; ++memoryZoneIndex)
             {
-                fixed (RawAScan* ascanDataPointer = &rawCycleData.AscanData.AdjacentsMemoryZones[memoryZoneIndex].Memory[0])
+                var ascanArray = rawCycleData.AscanData.AdjacentsMemoryZones[memoryZoneIndex].Memory;
+                _offset[1] = indexCell + zoneOffset;
+                var zoneDimensions = new long[2] { 1, Math.Min(ascanArray.Length, _dimensionsAScan[1] - zoneOffset) };
+                zoneOffset += zoneDimensions[1];
+                fixed (RawAScan* ascanDataPointer = &ascanArray[0])
                 {
-                    fixed (long* dimensions = &_dimensionsAScan[0])
+                    fixed (long* dimensions = &zoneDimensions[0])
                     {
                         fixed (long* offset = &(_offset[0]))
                         {
