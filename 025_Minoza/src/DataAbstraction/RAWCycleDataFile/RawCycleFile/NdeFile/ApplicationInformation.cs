@@ -187,21 +187,35 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
 
         public static void WriteGroupCount(IReadOnlyList<Group> groups, IntPtr file)
         {
-            // The dataset is created from the first group only: a mixed list writes the other kind
-            // of group into a dataset this method does not create.
+            // A dataset is created for each kind of group present in the list, so a mixed list
+            // gets both the beam count and the column count datasets.
             var dims = new long[] { groups.Count * sizeof(int) };
 
-            // create the data set for the beam counts or the column counts, depending on the first group
+            var hasPaGroup = false;
+            var hasOtherGroup = false;
+            foreach (var group in groups)
+            {
+                if (NdeUtilities.IsPaGroup(group))
+                {
+                    hasPaGroup = true;
+                }
+                else
+                {
+                    hasOtherGroup = true;
+                }
+            }
+
+            // create the data set for the beam counts and/or the column counts, depending on the groups present
             unsafe
             {
                 fixed (long* dimsPtr = &(dims[0]))
                 {
-                    if (NdeUtilities.IsPaGroup(groups[0]))
+                    if (hasPaGroup)
                     {
                         UnifiedFileAccess.CreateApplicationDataset(file, "MXU/GroupBeamCount", "GroupBeamCount", sizeof(byte), dims.Length, dimsPtr, null, 0,
                             UnifiedFileAccess.AllocationTime.Early);
                     }
-                    else
+                    if (hasOtherGroup)
                     {
                         UnifiedFileAccess.CreateApplicationDataset(file, "MXU/GroupColumnCount", "GroupColumnCount", sizeof(byte), dims.Length, dimsPtr, null, 0,
                             UnifiedFileAccess.AllocationTime.Early);
