@@ -52,12 +52,12 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
         }
 
         /// <summary>
-        /// The guard tests the A-scan count and not the C-scan count. With no A-scans, nothing is
+        /// The guard tests both the A-scan and the C-scan counts. With neither, nothing is
         /// set up, including the C-scan clear buffer.
         /// </summary>
         internal unsafe void InitializeCScanData(IntPtr file, IRawCycleData rawCycleData, bool createDataSet = true)
         {
-            if (rawCycleData.AscanData.TotalCount < 1)
+            if (rawCycleData.AscanData.TotalCount < 1 && rawCycleData.CscanData.TotalCount < 1)
             {
                 return;
             }
@@ -154,6 +154,10 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
         /// </summary>
         internal unsafe void ClearCScansData(IntPtr file, long scanCell, long indexCell)
         {
+            if (_clearCscanDataBuffer.Length == 0)
+            {
+                return;
+            }
             fixed (RawCScan* cscanDataPointer = &_clearCscanDataBuffer[0])
             {
                 _offset[0] = scanCell;
@@ -172,18 +176,21 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
         }
 
         /// <summary>
-        /// The read result is not checked. Every memory zone is filled from the same cell and block
-        /// size.
+        /// The read result is not checked. Every memory zone is filled from the C-scans after those
+        /// of the zones before it.
         /// </summary>
         internal unsafe void ReadCScans(IntPtr file, long scanCell, long indexCell, IRawCycleData rawCycleData)
         {
             _offset[0] = scanCell;
-            _offset[1] = indexCell;
-            long[] fileDimensions = _dimensionsCScan;
+            long zoneOffset = 0;
 
             for (int memoryZoneIndex = 0; memoryZoneIndex < rawCycleData.CscanData.AdjacentsMemoryZones.Count; ++memoryZoneIndex)
             {
-                fixed (RawCScan* cscanDataPointer = &rawCycleData.CscanData.AdjacentsMemoryZones[memoryZoneIndex].Memory[0])
+                var cscanArray = rawCycleData.CscanData.AdjacentsMemoryZones[memoryZoneIndex].Memory;
+                _offset[1] = indexCell + zoneOffset;
+                long[] fileDimensions = new long[2] { 1, Math.Min(cscanArray.Length, _dimensionsCScan[1] - zoneOffset) };
+                zoneOffset += fileDimensions[1];
+                fixed (RawCScan* cscanDataPointer = &cscanArray[0])
                 {
                     fixed (long* applicationDataSetSizesPointer = &fileDimensions[0])
                     {
