@@ -248,13 +248,13 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
         private bool ReadCache(long scanCell, long indexCell, IRawCycleData rawCycleData)
         {
             // The cache is built lazily on first cached read and kept until ClearCache drops it.
-            if ((_ascanCache == null && FirstGroupIsPhasedArray()) || (_tfmAmplitudeNormalizedCache == null && FirstGroupIsTotalFocusingMethod()))
+            if ((_ascanCache == null && FirstGroupIsPhasedArray()) || (_tfmAmplitudeNormalizedCache == null && !FirstGroupIsPhasedArray() && FirstGroupIsTotalFocusingMethod()))
             {
                 InitCache();
             }
 
-            // Phased array is the fallback, so group 0 with both counts reads from the TFM cache.
-            if (!FirstGroupIsTotalFocusingMethod())
+            // Phased array takes precedence, as in InitCache, so group 0 with both counts reads from the A-scan cache.
+            if (FirstGroupIsPhasedArray())
             {
                 GetAscanCycleFromCache(scanCell, indexCell, rawCycleData);
             }
