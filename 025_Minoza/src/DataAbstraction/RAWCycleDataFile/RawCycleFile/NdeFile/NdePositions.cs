@@ -442,6 +442,10 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
             for (var index = 0; index < _groups.Count; ++index)
             {
                 var status = _statusClearBuffers[index];
+                if (status.Length == 0)
+                {
+                    continue;
+                }
                 // All slots are written with the unwritten value 0. Groups with neither A-scans
                 // nor TFM columns are skipped.
                 fixed (byte* p = &status[0])
