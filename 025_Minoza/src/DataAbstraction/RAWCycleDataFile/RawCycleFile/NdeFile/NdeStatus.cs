@@ -340,6 +340,8 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
             // at each position.
             var allPositions = GetAllPossiblePositions(placement, h5File, patchSize, isRawCycleDataNull, _groups[0].AscanCount, _groups[0].TfmColumnCount);
 
+            ClearCache();
+
             foreach (Position position in allPositions)
             {
                 long indexCell = NdeUtilities.GetIndexCell(position);
@@ -528,6 +530,10 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
             for (int group = 0; group < _groups.Count; group++)
             {
                 var clearBuffer = _clearBuffers[group];
+                if (clearBuffer.Length == 0)
+                {
+                    continue;
+                }
 
                 fixed (byte* buffer = &clearBuffer[0])
                 {
