@@ -2,6 +2,7 @@ using Minoza.DataComponent;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5;
@@ -505,9 +506,9 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
             // Element size is 1, so the extent is 4 bytes per group, enough for one int each.
             long[] dimensionsGroup = { groups.Count * 4 };
 
-            // Only one of the two datasets is created, chosen by group 0, yet the loop below
-            // writes to whichever dataset matches each group.
-            if (NdeUtilities.IsPaGroup(groups[0]))
+            // Each dataset is created when at least one group of its kind is present, and the
+            // loop below writes to whichever dataset matches each group.
+            if (groups.Any(g => NdeUtilities.IsPaGroup(g)))
             {
                 fixed (long* hdf5Dimensions = &(dimensionsGroup[0]))
                 {
@@ -518,7 +519,7 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
                         dimensionsGroup.Length, hdf5Dimensions);
                 }
             }
-            else
+            if (groups.Any(g => !NdeUtilities.IsPaGroup(g)))
             {
                 fixed (long* hdf5Dimensions = &(dimensionsGroup[0]))
                 {
