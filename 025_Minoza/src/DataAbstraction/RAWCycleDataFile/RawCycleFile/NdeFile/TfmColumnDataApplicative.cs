@@ -105,20 +105,24 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
         /// <param name="rawCycleData">The raw cycle data as a pointer.</param>
         internal unsafe void WriteTfmData(IntPtr file, long scanCell, long indexCell, IRawCycleData rawCycleData)
         {
-            // Every memory zone is written at the same scan and index offset, so with more than
-            // one zone each later zone lands on the cell of the one before.
+            // Each memory zone is written at the same scan offset, after the columns of the zones
+            // before it.
+            long columnOffset = 0;
             for (int i = 0; i < rawCycleData.TFMColumnData.AdjacentsMemoryZones.Count; i++)
             {
                 var tfmColumnArray = rawCycleData.TFMColumnData.AdjacentsMemoryZones[i].Memory;
-                // A write covers one scan row by the full column extent set in InitializeTfmData.
+                // A write covers one scan row; each zone covers its share of the column extent set
+                // in InitializeTfmData.
                 _dimensionsTfm[0] = 1;
                 _offset[0] = scanCell;
-                _offset[1] = indexCell;
+                _offset[1] = indexCell + columnOffset;
+                var zoneDimensions = new long[2] { 1, Math.Min(tfmColumnArray.Length, _dimensionsTfm[1] - columnOffset) };
+                columnOffset += zoneDimensions[1];
 
                 // Indexing element 0 throws if a zone's memory array is empty.
                 fixed (TFMColumn* pInTFMColumnArray = &(tfmColumnArray[0]))
                 {
-                    fixed (long* pLongDimensions = &(_dimensionsTfm[0]))
+                    fixed (long* pLongDimensions = &(zoneDimensions[0]))
                     {
                         fixed (long* pLongOffsets = &(_offset[0]))
                         {
@@ -153,15 +157,19 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
             // This is the same array instance, not a copy, so a read uses whatever extents the
             // last initialize or write left.
             var tmpDim = _dimensionsTfm;
+            long columnOffset = 0;
 
             for (int i = 0; i < rawCycleData.TFMColumnData.AdjacentsMemoryZones.Count; i++)
             {
                 var tfmColumnArray = rawCycleData.TFMColumnData.AdjacentsMemoryZones[i].Memory;
+                _offset[1] = indexCell + columnOffset;
+                var zoneDimensions = new long[2] { tmpDim[0], Math.Min(tfmColumnArray.Length, tmpDim[1] - columnOffset) };
+                columnOffset += zoneDimensions[1];
 
                 // Retrieve all Applicative information composed as a TFMColumn array
                 fixed (TFMColumn* pOutTFMColumnArray = &(tfmColumnArray[0]))
                 {
-                    fixed (long* pLongDimensions = &(tmpDim[0]))
+                    fixed (long* pLongDimensions = &(zoneDimensions[0]))
                     {
                         fixed (long* pLongOffsets = &(_offset[0]))
                         {
