@@ -214,13 +214,14 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
             // The cache is built once per mode; after ClearCache it is rebuilt on the next cached
             // read.
             if ((_ascanCache == null && FirstGroupIsPhasedArray()) 
-                || (_tfmAmplitudeNormalizedCache == null && FirstGroupIsTotalFocusingMethod()))
+                || (_tfmAmplitudeNormalizedCache == null && !FirstGroupIsPhasedArray() && FirstGroupIsTotalFocusingMethod()))
             {
                 InitCache();
             }
 
-            // Anything that is not TFM, including a file with neither mode, is read as A-scans.
-            if (!FirstGroupIsTotalFocusingMethod())
+            // Phased array takes precedence; anything that is not TFM, including a file with
+            // neither mode, is read as A-scans.
+            if (FirstGroupIsPhasedArray() || !FirstGroupIsTotalFocusingMethod())
             {
                 GetAscanCycleFromCache(scanCell, indexCell, rawCycleData);
             }
