@@ -646,11 +646,14 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile
             var posList = new HashSet<Position>();
             for (var i = 0; i < scanAxisCellCount; i++)
             {
-                for (var j = 0; j < indexAxisCellCount; j += contextPerCycle)
+                // Every index cell is probed, because a cycle may be written at any index cell. A
+                // found cycle fills contextPerCycle index cells, which are then skipped.
+                for (var j = 0; j < indexAxisCellCount; j++)
                 {
                     if (PositionIsFilled(i, j))
                     {
                         posList.Add(new Position(i, j));
+                        j += contextPerCycle - 1;
                     }
                 }
             }
@@ -1055,6 +1058,7 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile
             _isOpenForWriting = false;
             _isOpenForReading = false;
             _rawCycleData = null;
+            _descriptors.Clear();
         }
 
         private IReadOnlyList<Position> CreatePositionsOneLineScan(int scanAxisCellCount)
@@ -1105,15 +1109,17 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile
             {
                 fixed (short* pBuffer = &rawCycleData.AscanAmplitude16.AdjacentsMemoryZones[i].Memory[0])
                 {
+                    long groupOffset = 0;
                     for (var j = 0; j < GroupCount(); j++)
                     {
                         var groupId = j;
                         var rc = UnifiedFileAccess.WriteAScanAt(_h5File, groupId, scanCell, indexCell,
-                            Groups[j].AscanCount, pBuffer);
+                            Groups[j].AscanCount, pBuffer + groupOffset);
                         if (!rc)
                         {
                             throw new InvalidOperationException("Could not write Ascan to UnifiedFileAccess");
                         } 
+                        groupOffset += (long)Groups[j].AscanCount * Groups[j].AscanPointCount;
                     }
                 }
             }
