@@ -55,7 +55,7 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile
             if (!useCache)
             {
                 // A first group with both A-scans and TFM columns gets both buffers filled here,
-                // while the cached path serves only TFM for it.
+                // while the cached path serves only A-scans for it.
                 if (FirstGroupIsPhasedArray())
                     ReadAscanFile(scanCell, indexCell, rawCycleData.AscanAmplitude16.AdjacentsMemoryZones[0].Memory, 0);
 
@@ -119,14 +119,14 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile
         private bool ReadCache(long scanCell, long indexCell, IRawCycleData rawCycleData)
         {
             // The cache is built lazily on first use and rebuilt after ClearCache.
-            if ((_ascanCache == null && FirstGroupIsPhasedArray()) || (_tfmAmplitudeNormalizedCache == null && FirstGroupIsTotalFocusingMethod()))
+            if (_ascanCache == null && _tfmAmplitudeNormalizedCache == null)
             {
                 InitCache();
             }
 
-            // Whenever the first group has TFM columns, the TFM cache is served, even if it also
-            // has A-scans.
-            if (!FirstGroupIsTotalFocusingMethod())
+            // Whenever the first group has A-scans, the A-scan cache is served, even if it also
+            // has TFM columns.
+            if (_ascanCache != null)
             {
                 GetAscanCycleFromCache(scanCell, indexCell, rawCycleData);
             }
@@ -143,8 +143,9 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile
             var result = rawCycleData.TfmAmplitudeNormalized.AdjacentsMemoryZones[0].Memory;
 
             // Only scanCell selects the cycle; indexCell does not affect the offset. The cycle
-            // stride here is one group's TFM size, taken from _currentGroup.
-            Array.Copy(_tfmAmplitudeNormalizedCache, scanCell * GetCycleSizeTfm(), result, 0, GetCycleSizeTfm());
+            // stride here is the cycle size summed over all groups; the copied length is one
+            // group's TFM size, taken from _currentGroup.
+            Array.Copy(_tfmAmplitudeNormalizedCache, scanCell * GetCycleSizePhasedArray(), result, 0, GetCycleSizeTfm());
         }
 
         private int GetCycleSizeTfm()
