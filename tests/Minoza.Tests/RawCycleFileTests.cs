@@ -157,6 +157,36 @@ namespace Minoza.Tests
         }
 
         [Fact]
+        public void OvdFile_KeepsTheAScanMetadataOfEachCycle()
+        {
+            string path = PathOf("metadata.ovd");
+            var cycle = new RawCycleDataBuilder(Groups).CreateRawCycle(0);
+            var written = new List<RawAScan[]>();
+            var ovd = new OvdFile();
+            ovd.Create(path, FileMode.Create, RawCycleDataPlacementType.Positional, new Size(CycleCount));
+            for (int i = 0; i < CycleCount; i++)
+            {
+                RawCycleDataBuilder.FillRawCycleData(cycle, (ulong)(i + 1));
+                var metadata = new RawAScan[cycle.AscanData.TotalCount];
+                cycle.AscanData.CopyTo(metadata);
+                written.Add(metadata);
+                ovd.WriteAt(new Position(i), cycle);
+            }
+            ovd.SaveAndClose();
+
+            var back = new OvdFile();
+            Assert.True(back.Open(path, RawCycleStreamMode.ReadOnly, FileMode.Open, false));
+            for (int i = 0; i < CycleCount; i++)
+            {
+                back.ReadAt(new Position(i), out var read);
+                var metadata = new RawAScan[read.AscanData.TotalCount];
+                read.AscanData.CopyTo(metadata);
+                Assert.Equal(written[i], metadata);
+            }
+            back.Dispose();
+        }
+
+        [Fact]
         public void OdatFile_HistoricalRingKeepsTheNewestCyclesOldestFirst()
         {
             string path = PathOf("ring.odat");

@@ -205,8 +205,7 @@ namespace Minoza.DataAbstraction.RawCycleFile
 
         public Position GetPositionMax()
         {
-            // This guard accepts only write mode, so GetPositionMin and GetPositionMax throw on a
-            // file that is open only for reading.
+            // This guard accepts a file open for reading or writing.
             RequireOpened();
 
             return GetAllPositions().Last();
@@ -447,7 +446,7 @@ namespace Minoza.DataAbstraction.RawCycleFile
         {
             // The first write initializes the file from the first cycle's descriptor, so later
             // cycles must use the same layout.
-            if (!_isInitialized)
+            if (!_isInitialized && _isOpenForWriting)
             {
                 Initialize(rawCycleData);
             }
@@ -469,9 +468,10 @@ namespace Minoza.DataAbstraction.RawCycleFile
                 return;
             }
 
-            // Only A-scan amplitudes are written here; metadata and C-scans are not written on
-            // this path.
+            // A-scan amplitudes, A-scan metadata and C-scans are all written on this path.
             WriteAScans(position.Index[0], indexCell, rawCycleData);
+            WriteAScanMetadata(position.Index[0], indexCell, rawCycleData);
+            WriteCScans(position.Index[0], indexCell, rawCycleData);
         }
 
         private unsafe void WriteAScanMetadata(long scanCell, long indexCell, IRawCycleData rawCycleData)
@@ -506,6 +506,8 @@ namespace Minoza.DataAbstraction.RawCycleFile
                 }
 
                 WriteSingleAScans(position.Index[0] + offset, indexCell, rawCycleData, contextId);
+                WriteSingleAScanMetadatas(position.Index[0] + offset, indexCell, rawCycleData, contextId);
+                WriteSingleCScans(position.Index[0] + offset, indexCell, rawCycleData, contextId);
 
                 ++contextId;
             }
@@ -855,7 +857,7 @@ namespace Minoza.DataAbstraction.RawCycleFile
         /// <exception cref="Exception"></exception>
         private void RequireOpened()
         {
-            if (!_isOpenForWriting)
+            if (!IsOpen)
             {
                 throw new Exception(@"File is closed and was expected to be opened.");
             }
