@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -113,6 +114,39 @@ namespace Minoza.Tests
                 Assert.Equal(0, h5dump.ExitCode);
                 Assert.Contains("DATASET \"Amplitude\"", header);
             }
+        }
+
+        [Fact]
+        public unsafe void NdeFile_OpenedForWriting_KeepsTheCScansOfAnOlder2DDatasetInTheirCells()
+        {
+            string path = PathOf("cscan2d.nde");
+            RecordNde(path);
+            // An older file stores C-scans 2-D, scan by (cells x gates), here for 32 of the 64 cells.
+            var old = new RawCScan[CycleCount * 32 * 3];
+            for (int i = 0; i < old.Length; i++)
+                old[i].Peak = i + 1;
+            var ufa = typeof(NdeFileFactory).Assembly.GetType("Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Hdf5.UnifiedFileAccess");
+            Func<string, MethodInfo> method = name => ufa.GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic);
+            var h5 = new object[] { method("Open").Invoke(null, new object[] { Encoding.UTF8.GetBytes(path), false }) };
+            long[] dims = { CycleCount, 32 * 3 }, offset = { 0, 0 };
+            fixed (long* pDims = dims) fixed (long* pOffset = offset) fixed (RawCScan* pOld = old)
+            {
+                method("CreateApplicationDataset").Invoke(null, new object[] { h5[0], "MXU/RawCScan", "RawCScan", (long)sizeof(RawCScan), 2L, (IntPtr)pDims, Type.Missing, Type.Missing, Type.Missing });
+                Assert.True((bool)method("WriteApplicationDataset").Invoke(null, new object[] { h5[0], "MXU/RawCScan", (IntPtr)pOffset, (IntPtr)pDims, (IntPtr)pOld }));
+            }
+            method("Close").Invoke(null, h5);
+
+            var nde = NdeFileFactory.Create(true);
+            Assert.True(nde.Open(path, RawCycleStreamMode.ReadWrite, FileMode.Open, false));
+            var cscans = new RawCScan[64 * 3];
+            for (int scan = 0; scan < CycleCount; scan++)
+            {
+                Assert.Equal(PositionStatus.PositionInUse, nde.ReadAt(new Position(scan), out var cycle));
+                cycle.CscanData.CopyTo(cscans);
+                var expected = Enumerable.Range(0, 64 * 3).Select(i => i < 32 * 3 ? scan * 32 * 3 + i + 1 : 0);
+                Assert.Equal(expected, cscans.Select(c => c.Peak));
+            }
+            nde.Dispose();
         }
 
         [Fact]

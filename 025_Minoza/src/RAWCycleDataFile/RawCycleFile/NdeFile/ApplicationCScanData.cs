@@ -64,13 +64,12 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
                     base.Initialize(file, rawCycleData, true);
 
                     // Finally, write the data back to dataset, so now its rows are up to date under the current scan patches, and they don't need fix afterwards
-                    GetDatasetDimensionSizes(file, out var dims2);
                     // Forced on because WriteApplicationDataset is skipped while _writeToFile is
                     // false.
                     _writeToFile = true;
-                    // The old contents are written back from offset zero using the new dataset
-                    // extents.
-                    WriteApplicationDataset(file, cscanData, dims2, 0);
+                    // The old contents are written back from offset zero using the old dataset
+                    // extents, its index axis (cells times gates) split into cells and gates.
+                    WriteApplicationDataset(file, cscanData, new long[] { dims[0], dims[1] / _gateCount, _gateCount }, 0);
                     return;
                 }
             }
