@@ -150,6 +150,26 @@ namespace Minoza.Tests
         }
 
         [Fact]
+        public void NdeFile_StoresTheCountsOfAGroupListMixingPhasedArrayAndTfmGroups()
+        {
+            string path = PathOf("mixed.nde");
+            var groups = new[] { new Group { AscanCount = 4, AscanPointCount = 16, CscanCountPerAscan = 3 }, new Group { TfmColumnCount = 2, TfmPointCountPerColumn = 8 } };
+            var nde = NdeFileFactory.Create(true);
+            nde.Create(path, FileMode.Create, RawCycleDataPlacementType.Positional, new Size(CycleCount), NdeVersion.Current);
+            nde.Initialize(new RawCycleDataBuilder(groups).CreateRawCycle(0), groups, group => null);
+            nde.SaveAndClose();
+
+            // Group 1 stores its column count at byte 4; group 0 has none.
+            using (var h5dump = Process.Start(new ProcessStartInfo("h5dump", $"-d MXU/GroupColumnCount \"{path}\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                string dump = h5dump.StandardOutput.ReadToEnd();
+                h5dump.WaitForExit();
+                Assert.Equal(0, h5dump.ExitCode);
+                Assert.Contains("0x00, 0x00, 0x00, 0x00, 0x02, 0x00, 0x00, 0x00", dump);
+            }
+        }
+
+        [Fact]
         public void OdatFile_RecordsAndReadsBackCyclesAndSetup()
         {
             string path = PathOf("record.odat");

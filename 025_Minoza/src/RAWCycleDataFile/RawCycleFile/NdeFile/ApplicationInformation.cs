@@ -2,6 +2,7 @@ using Minoza.DataComponent;
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics;
 using System.Reflection;
 using System.Text;
@@ -170,22 +171,21 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
         }
 
         /// <summary>
-        /// groups must be non-empty, since groups[0] is read. Only one dataset is created, chosen
-        /// by whether the first group is phased array, yet each group is then written to the beam
-        /// or column dataset by its own type.
+        /// The beam dataset is created when any group is phased array, and the column dataset when
+        /// any group is not; each group is then written to the beam or column dataset by its own type.
         /// </summary>
         public static unsafe void WriteGroupCount(IReadOnlyList<Group> groups, IntPtr file)
         {
             // One int slot per group, so 3 groups give a dataset of 12 bytes.
             var dataLength = new long[] { groups.Count * sizeof(int) };
-            if (NdeUtilities.IsPaGroup(groups[0]))
+            if (groups.Any(g => NdeUtilities.IsPaGroup(g)))
             {
                 fixed (long* lengthPtr = &dataLength[0])
                 {
                     UnifiedFileAccess.CreateApplicationDataset(file, "MXU/GroupBeamCount", "GroupBeamCount", 1, dataLength.Length, lengthPtr);
                 }
             }
-            else
+            if (groups.Any(g => !NdeUtilities.IsPaGroup(g)))
             {
                 fixed (long* lengthPtr = &dataLength[0])
                 {
