@@ -367,6 +367,20 @@ namespace Minoza.Tests
         }
 
         [Fact]
+        public void NdeCache_KeepsOneColumnPerSegmentWhenAColumnExceedsTheSegmentLimit()
+        {
+            // A column of 10 x 4 shorts is 80 bytes, more than the 50 one segment may hold.
+            var type = typeof(NdeFileFactory).Assembly.GetType("Minoza.RAWCycleDataFile.RawCycleFile.NdeFile.Cache`1").MakeGenericType(typeof(short));
+            var build = Task.Run(() => Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { 3L, 10L, 4L, 50 }, null));
+            Assert.True(build.Wait(TimeSpan.FromSeconds(5)));
+            var written = Enumerable.Range(0, 40).Select(i => (short)i).ToArray();
+            var read = new short[40];
+            type.GetMethod("Write").Invoke(build.Result, new object[] { 2L, 0L, written, 10L, 0L });
+            type.GetMethod("Read").Invoke(build.Result, new object[] { 2L, 0L, read, 10L, 0L });
+            Assert.Equal(written, read);
+        }
+
+        [Fact]
         public void Files_RefuseAMissingFileAndOneThatIsNotADataFile()
         {
             string missing = PathOf("missing.nde");

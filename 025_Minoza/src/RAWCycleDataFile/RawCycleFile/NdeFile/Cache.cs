@@ -243,8 +243,8 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             {
                 return remainingWidth;
             }
-            //  A memory segment or buffer of less than 2GB avoids this issue
-            return MaxBufferCount / (int)byteLengthOfOneY;
+            //  A memory segment or buffer of less than 2GB avoids this issue; a segment always holds at least one whole column
+            return Math.Max(1, (int)(MaxBufferCount / byteLengthOfOneY));
         }
 
         /// <summary>
