@@ -354,6 +354,38 @@ namespace Minoza.Tests
             odat.Dispose();
         }
 
+        /// <summary>
+        /// Writes one cycle of two groups with different point counts at index cell -2 of a 2 x 8
+        /// raster, so beams 2 and 3 of each group land on index cells 0 and 1.
+        /// </summary>
+        private static NdeFile WriteRasterCycleBeforeIndexZero(string path, out short[] written)
+        {
+            var groups = new[] { new Group { AscanCount = 4, AscanPointCount = 8, CscanCountPerAscan = 1 }, new Group { AscanCount = 4, AscanPointCount = 16, CscanCountPerAscan = 1 } };
+            var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
+            var nde = NdeFileFactory.Create(true);
+            nde.Create(path, FileMode.Create, RawCycleDataPlacementType.Positional, new Size(2, 8), NdeVersion.Current);
+            nde.Initialize(cycle, groups, group => null);
+            RawCycleDataBuilder.FillRawCycleData(cycle, 1);
+            written = Samples(cycle);
+            Assert.Equal(PositionStatus.PositionInUse, nde.WriteAt(new Position(0, -2, PositionUnitType.PositionIndex), cycle));
+            return nde;
+        }
+
+        [Fact]
+        public void NdeFile_RasterCycleStartingBeforeIndexZero_KeepsEachGroupsSamples()
+        {
+            string path = PathOf("raster.nde");
+            WriteRasterCycleBeforeIndexZero(path, out var written).SaveAndClose();
+
+            var back = NdeFileFactory.Create(true);
+            Assert.True(back.Open(path, RawCycleStreamMode.ReadOnly, FileMode.Open, false));
+            Assert.Equal(PositionStatus.PositionInUse, back.ReadAt(new Position(0, 0, PositionUnitType.PositionIndex), out var read));
+            var samples = Samples(read);
+            Assert.Equal(written.Skip(2 * 8).Take(2 * 8), samples.Take(2 * 8));
+            Assert.Equal(written.Skip(4 * 8 + 2 * 16).Take(2 * 16), samples.Skip(4 * 8).Take(2 * 16));
+            back.Dispose();
+        }
+
         [Fact]
         public void X3FileDiskSpace_SizeForCyclesAndCyclesForSize_Agree()
         {

@@ -165,11 +165,10 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             // with the offset moved ahead by 2 gates.
             if (indexCell < 0)
             {
-                Group g = _getGroups()[0];
+                Group g = _getGroups()[groupId];
                 // We only need dataOffset to cache to be modified
                 int gateCount = GetGroupScanPointCount(g);
-                // The offset moves by the gate count of the first group, whatever group is being
-                // written.
+                // The offset moves by the gate count of the group being written.
                 dataOffset += -indexCell * gateCount;
                 cycleScanCount += indexCell;
                 indexCell = 0;
