@@ -387,6 +387,14 @@ namespace Minoza.Tests
         }
 
         [Fact]
+        public void NdeFile_RasterCycleStartingBeforeIndexZero_IsListedAtIndexCellZeroOnly()
+        {
+            var nde = WriteRasterCycleBeforeIndexZero(PathOf("raster.nde"), out _);
+            Assert.Equal(new[] { new Position(0, 0, PositionUnitType.PositionIndex) }, nde.GetAllPositions());
+            nde.Dispose();
+        }
+
+        [Fact]
         public void X3FileDiskSpace_SizeForCyclesAndCyclesForSize_Agree()
         {
             foreach (bool useNde in new[] { false, true })
