@@ -1037,11 +1037,14 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             _isInitialized = true;
             // Initialize all Domain Positions
             GetAllPositions();
-            // The domain data objects are recreated here and are not initialized again after this
-            // point.
+            // The domain data objects are recreated here, so they are initialized again and
+            // receive the beam-scan offsets.
             _domainAscanData =
                 new DomainAscanData(GetH5File, GetMaxScanWrapAround, GetGroups, GetPatchSize);
             _domainTfmData = new DomainTfmData(GetH5File, GetGroups, GetPatchSize);
+            _domainAscanData.Initialize();
+            _domainTfmData.Initialize();
+            SetAllSubClassBeamScanOffsets();
             InitializeUseCache();
         }
 
@@ -1481,7 +1484,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
                 else
                 {                   
                     _beamScanOffsets.Add(offsets.Select(offset => (long)offset).ToArray());
-                    _maxBeamScanOffset = offsets.Max();
+                    _maxBeamScanOffset = _beamScanOffsets.Count(o => o != null) > 1 ? Math.Max(_maxBeamScanOffset, offsets.Max()) : offsets.Max();
                 }
             }
 
