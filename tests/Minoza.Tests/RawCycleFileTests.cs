@@ -12,6 +12,7 @@ using Minoza.DataComponent;
 using Minoza.DataComponent.RawCycleStream;
 using Minoza.DataComponent.RawData;
 using Minoza.DataLayerToolbox.RawCycleData;
+using Minoza.DataLayerToolbox.RAWCycleData.File;
 using Minoza.Foundation.ExtensibleFile;
 using Minoza.RAWCycleDataFile.RawCycleFile;
 using Minoza.RAWCycleDataFile.RawCycleFile.NdeFile;
@@ -237,6 +238,37 @@ namespace Minoza.Tests
                 read.AscanData.CopyTo(metadata);
                 Assert.Equal(written[i], metadata);
             }
+        }
+
+        [Fact]
+        public void OdatFile_OverwritesTheCscansOfACycleWhoseAscansAreNotFull()
+        {
+            // The first A-scan holds no sample and the last one half of its capacity.
+            var descriptor = new RawCycleDataBuilder(Groups).GetDescriptor();
+            var ascans = descriptor.AscanDescriptors.DiscreteMemoryZones;
+            foreach (int i in new[] { 0, ascans.Count - 1 })
+            {
+                var ascan = ascans[i][0];
+                ascan.SampleQuantity = i == 0 ? 0u : ascan.SampleCapacity / 2;
+                ascans[i][0] = ascan;
+            }
+            var cycle = new RawCycleDataImpl(descriptor);
+            var cscans = new RawCycleDataImpl(descriptor);
+            RawCycleDataBuilder.FillRawCycleData(cycle, 1);
+            RawCycleDataBuilder.FillRawCycleData(cscans, 2);
+            string path = PathOf("cscans.odat");
+            var odat = new OdatFile();
+            odat.Create(path, FileMode.Create, RawCycleDataPlacementType.Positional, new Size(1));
+            Assert.Equal(PositionStatus.PositionInUse, odat.WriteAt(new Position(0), cycle));
+            Assert.Equal(PositionStatus.PositionInUse, odat.OverwriteRawCscanAt(new Position(0), cscans));
+            odat.SaveAndClose();
+
+            var back = new OdatFile();
+            back.Open(path, RawCycleStreamMode.ReadOnly, FileMode.Open, false);
+            Assert.Equal(PositionStatus.PositionInUse, back.ReadAt(new Position(0), out var read));
+            Assert.Equal(cycle.AscanAmplitude16.DiscreteMemoryZones.SelectMany(z => Enumerable.Range(0, z.Count).Select(k => z[k])),
+                read.AscanAmplitude16.DiscreteMemoryZones.SelectMany(z => Enumerable.Range(0, z.Count).Select(k => z[k])));
+            Assert.Equal(cscans.CscanData.DiscreteMemoryZones.Select(z => z[0]), read.CscanData.DiscreteMemoryZones.Select(z => z[0]));
             back.Dispose();
         }
 

@@ -494,25 +494,22 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1
         private static uint SerializeDataOffset<T>(MemoryZoneExtension.ConsecutiveCount[] subZoneInfo) where T : struct
         {
             // Offset rule: the reserved length field comes first, then the sub-zone count field,
-            // then the payload of every non-empty sub-zone. For Capacity 4, Repeat 3 and T = short
-            // (2 bytes), one entry adds 4 * 2 * 3 = 24 bytes on top of the two markers.
+            // then the payload, which the writer stores as one block from the first sub-zone to the
+            // last used item of the last non-empty one, empty sub-zones before it included. For
+            // Capacity 4, Count 4, Repeat 3 and T = short (2 bytes), one entry adds 4 * 2 * 3 = 24
+            // bytes on top of the two markers.
             var size = Constants.DefaultDataStreamMarkerSize; // <=> this.SerializedSize field
 
             size += Constants.DefaultDataStreamMarkerSize; // <=> subzoneInfo.Length field
 
+            uint itemsBefore = 0, itemsWritten = 0;
             foreach (var i in subZoneInfo)
             {
-                // An entry whose Count is 0 adds no payload bytes, whatever its Capacity or
-                // Repeat. This matches CollectionSize<T>, which also drops the payload of an empty
-                // collection.
                 if (i.Count != 0)
-                {
-                    // The product is computed as int before the cast to uint. A very large
-                    // Capacity * size * Repeat would wrap before it is added.
-                    var byteSize = i.Capacity * Unsafe.SizeOf<T>() * i.Repeat;
-                    size += (uint)byteSize;
-                }
+                    itemsWritten = itemsBefore + (i.Repeat - 1) * i.Capacity + i.Count;
+                itemsBefore += i.Capacity * i.Repeat;
             }
+            size += itemsWritten * (uint)Unsafe.SizeOf<T>();
 
             return size;
         }
