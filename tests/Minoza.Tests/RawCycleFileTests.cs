@@ -452,6 +452,22 @@ namespace Minoza.Tests
             Assert.Equal(written, read);
         }
 
+        private sealed class Disk : X3FileDiskSpace.IHardDiskSpaceReporter
+        {
+            public long GetAvailableSpaceOnDisk(string filePathName) => 1L << 40;
+        }
+
+        [Fact]
+        public void X3FileDiskSpace_SizesATwoDimensionalOdatPatchForEveryCycleOfALine()
+        {
+            var space = new X3FileDiskSpace(new Disk());
+            new X3FileDiskSpace(new Disk(), useNde: true);
+            // 100 channels with 64 A-scans per cycle need 2 cycles per line, so 10 lines need 20.
+            space.Compute(new OdatFile(), Groups, new Size(10, 100));
+            Assert.Null(space.AdjustedPatchSize);
+            Assert.Equal(X3FileDiskSpace.DataSectionSizeInBytesFor(20, Groups, false), space.DataSectionSizeInBytes);
+        }
+
         [Fact]
         public void Files_RefuseAMissingFileAndOneThatIsNotADataFile()
         {

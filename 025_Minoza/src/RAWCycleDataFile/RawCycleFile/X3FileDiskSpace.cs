@@ -36,9 +36,9 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile
         Size _requestedSize;
         long _contextCountForOneCycle;
         /// <summary>
-        /// Static, so the last constructed instance sets the format for all instances.
+        /// Set per instance by the constructor.
         /// </summary>
-        static bool _useNde;
+        bool _useNde;
         IReadOnlyList<Group> _groups;
 
         public long DataSectionSizeInBytes { get; private set; }
@@ -186,11 +186,11 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile
             var totalCounter = Minoza.DataLayerToolbox.RawCycleData.RawCycleDataBuilder.CountEverything(groups);
             const int domainSize = 1; // For the Spr. 
             
-            // Bitwise OR, not a sum, of the two counts; 1 value for the main domain and 2 for the
+            // Sum of the two counts; 1 value for the main domain and 2 for the
             // contour per counted item.
-            var domainDataSizeInfoForMain = (totalCounter.AscanCount | totalCounter.TfmCount) * domainSize;
+            var domainDataSizeInfoForMain = (totalCounter.AscanCount + totalCounter.TfmCount) * domainSize;
             const int domainSizeContour = 2; // For the Spr contour.
-            var domainDataSizeInfoForContour = (totalCounter.AscanCount | totalCounter.TfmCount) * domainSizeContour;
+            var domainDataSizeInfoForContour = (totalCounter.AscanCount + totalCounter.TfmCount) * domainSizeContour;
 
             var totalSize = domainDataSizeInfoForMain + domainDataSizeInfoForContour;
 
@@ -282,9 +282,9 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile
                 return 0;
             }
 
-            // Rounds down here but up in GetRecommendedPatchSizeFor, with at least one cycle per
+            // Rounds up here as in GetRecommendedPatchSizeFor, with at least one cycle per
             // patch.
-            var cyclePerPatch = Math.Max(channelCount / _contextCountForOneCycle, 1);
+            var cyclePerPatch = Math.Max((channelCount + _contextCountForOneCycle - 1) / _contextCountForOneCycle, 1);
             return cyclePerPatch * patchCount;
         }
 
