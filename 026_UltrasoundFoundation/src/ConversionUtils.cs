@@ -255,7 +255,7 @@ namespace UltrasoundFoundation
             }
 
             // Dynamics are needed for multiplication because we aren't sure which types we'll be referencing until runtime
-            dynamic conversionFactor = GetConversionFactor(from, pathCorrectionFrom, angleCorrectionFrom, to, pathCorrectionTo, angleCorrectionTo, velocity, velocityUnit, angle, angleUnit);
+            dynamic conversionFactor = GetConversionFactor<double>(from, pathCorrectionFrom, angleCorrectionFrom, to, pathCorrectionTo, angleCorrectionTo, System.Convert.ToDouble(velocity), velocityUnit, System.Convert.ToDouble(angle), angleUnit);
             // Multiplying T by the factor through dynamic means that for integral T the result is
             // truncated toward zero.
             return (T)(value * conversionFactor);
@@ -280,7 +280,7 @@ namespace UltrasoundFoundation
                 return value;
             }
 
-            dynamic conversionFactor = GetPathCorrectionFactor<T>(pathCorrectionFrom, pathCorrectionTo);
+            dynamic conversionFactor = GetPathCorrectionFactor<double>(pathCorrectionFrom, pathCorrectionTo);
             // For integral T, halving rounds down, so 7 full gives 3 single.
             return (T)(value * conversionFactor);
         }
@@ -309,7 +309,7 @@ namespace UltrasoundFoundation
                 return value;
             }
 
-            dynamic conversionFactor = GetAngleCorrectionFactor(angleCorrectionFrom, angleCorrectionTo, angle, angleUnit);
+            dynamic conversionFactor = GetAngleCorrectionFactor<double>(angleCorrectionFrom, angleCorrectionTo, System.Convert.ToDouble(angle), angleUnit);
             // For integral T, the product is cast back and truncated, so a result such as 10 × 0.5
             // = 5 is exact but 7 × 0.5 gives 3.
             return (T)(value * conversionFactor);
@@ -340,8 +340,8 @@ namespace UltrasoundFoundation
             }
 
             // Dynamics are needed for multiplication because we aren't sure which types we'll be referencing until runtime
-            dynamic conversionFactor = GetUnitConversionFactor<T>(unitFrom, unitTo, velocity, velocityUnit);
-            // For integral T, a factor between 0 and 1 can truncate the result to zero.
+            dynamic conversionFactor = GetUnitConversionFactor<double>(unitFrom, unitTo, System.Convert.ToDouble(velocity), velocityUnit);
+            // For integral T, the product is cast back and truncated, so 1500 mm gives 1 m.
             return (T)(value * conversionFactor);
         }
 

@@ -25,5 +25,15 @@ namespace UltrasoundFoundation.Tests
             Assert.False(ConversionUtils.IsConversionPossible(UnitType.Millimeter, UnitType.Decibel));
             Assert.Throws<NotSupportedException>(() => FullTimeTo(UnitType.Decibel, AngleCorrectionType.None));
         }
+
+        [Fact]
+        public void IntegralValuesAreConvertedWithTheWholeFactor()
+        {
+            Assert.Equal(3, ConversionUtils.Convert(7, PathCorrectionType.Full, PathCorrectionType.Half));
+            Assert.Equal(5, ConversionUtils.Convert(10, AngleCorrectionType.None, AngleCorrectionType.TrueDepth, 60, UnitType.Degree));
+            Assert.Equal(5, ConversionUtils.Convert(10, UnitType.Millimeter, PathCorrectionType.Full, AngleCorrectionType.None,
+                UnitType.Millimeter, PathCorrectionType.Half, AngleCorrectionType.None, 6, UnitType.MillimeterPerMicrosecond, 0, UnitType.Degree));
+            Assert.Equal(1, ConversionUtils.Convert(1500, UnitType.Millimeter, UnitType.Meter, 6, UnitType.MillimeterPerMicrosecond));
+        }
     }
 }
