@@ -121,7 +121,7 @@ namespace UltrasoundFoundation.Data
 
         public virtual void CopyTo(BunchedCScanPointCollectionByContext<TAmplitude, TPosition> destination)
         {
-            if (Count == 0)
+            if (Count == 0 || _pointArray == null)
             {
                 return;
             }
@@ -135,7 +135,7 @@ namespace UltrasoundFoundation.Data
         {
             // A non-empty collection whose shared memory was never built still has a null
             // _pointArray here.
-            if (Count == 0)
+            if (Count == 0 || _pointArray == null)
             {
                 return;
             }
