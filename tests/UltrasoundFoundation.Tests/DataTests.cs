@@ -29,5 +29,20 @@ namespace UltrasoundFoundation.Tests
             context.CopyTo(points, 0);
             context.CopyTo(new BunchedCScanPointCollectionByContext<float, float>(source));
         }
+
+        [Fact]
+        public void MemoryZoneCopiesIntoAllocatedZoneUpToItsCapacity()
+        {
+            var allocator = new MemoryAllocator<int>(9);
+            var source = allocator.Allocate(3, 3);
+            source[0] = 1; source[1] = 2; source[2] = 3;
+            var destination = allocator.Allocate(3);
+            var copy = allocator.Allocate(3);
+
+            Assert.Equal(3, source.CopyTo(destination));
+            Assert.Equal(new[] { 1, 2, 3 }, new[] { destination[0], destination[1], destination[2] });
+            Assert.Equal(3, copy.CopyFrom(source));
+            Assert.Equal(3, copy.Count);
+        }
     }
 }

@@ -219,10 +219,9 @@ namespace UltrasoundFoundation.Data
             if (!destination.HasCapacity)
                 return 0;
 
-            // Bounded by the destination's current Count, not its Capacity. For example, a source
-            // of 10 items and a destination holding 4 copies 4, then the destination Count stays
-            // 4.
-            var countToTransfer = Math.Min(Count, destination.Count);
+            // Bounded by the destination's Capacity. For example, a source of 10 items and a
+            // destination with capacity 4 copies 4, then the destination Count becomes 4.
+            var countToTransfer = Math.Min(Count, destination.Capacity);
             // Both offsets are global indexes into the two backing arrays.
             _memory.CopyTo(MemoryFirstGlobalIndex, destination._memory, destination.MemoryFirstGlobalIndex, countToTransfer, SizeOfItem);
             destination.Count = countToTransfer;
@@ -270,9 +269,9 @@ namespace UltrasoundFoundation.Data
             if (!HasCapacity)
                 return 0;
 
-            // Limited by this zone's current Count, so a zone cleared to zero takes nothing even
-            // if it has room.
-            var countToTransfer = Math.Min(Count, source.Count);
+            // Limited by this zone's Capacity, so a zone cleared to zero still takes items up to
+            // its room.
+            var countToTransfer = Math.Min(Capacity, source.Count);
             for (int i = 0; i < countToTransfer; i++)
                 this[i] = source[i];
             Count = countToTransfer;
@@ -347,9 +346,9 @@ namespace UltrasoundFoundation.Data
         #region IEquatable<IReadOnlyMemoryZone<T>> implementation
 
         /// <summary>
-        /// The hash uses only the range, while equality compares the contents of the items.
+        /// The hash uses only the item count, while equality compares the contents of the items.
         /// </summary>
-        public override int GetHashCode() => _range.GetHashCode();
+        public override int GetHashCode() => _range.Count.GetHashCode();
 
         public override bool Equals(object obj) => Equals(obj as MemoryZone<T>);
 
