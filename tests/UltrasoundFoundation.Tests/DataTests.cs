@@ -44,5 +44,11 @@ namespace UltrasoundFoundation.Tests
             Assert.Equal(3, copy.CopyFrom(source));
             Assert.Equal(3, copy.Count);
         }
+
+        [Fact]
+        public void MemoryZoneCollectionCanBeBuilt()
+        {
+            new MemoryZonecollection<int>().Clear();
+        }
     }
 }

@@ -13,11 +13,11 @@ namespace UltrasoundFoundation.Data
         where T : struct
     {
         /// <summary>
-        /// Each field creates another MemoryZonecollection&lt;T&gt;, so constructing one instance
-        /// recurses until the stack overflows.
+        /// Each field holds another MemoryZonecollection&lt;T&gt;; both start unset and are
+        /// only used when assigned.
         /// </summary>
-        private MemoryZonecollection<T> _discreteMemoryZones = new MemoryZonecollection<T>();
-        private MemoryZonecollection<T> _adjacentsMemoryZones = new MemoryZonecollection<T>();
+        private MemoryZonecollection<T> _discreteMemoryZones = null;
+        private MemoryZonecollection<T> _adjacentsMemoryZones = null;
         private bool _isDirty = false;
 
         #region Properties
@@ -49,8 +49,8 @@ namespace UltrasoundFoundation.Data
             // The dirty flag is set before the zones are emptied and is cleared again by the
             // refresh call below.
             _isDirty = true;
-            _discreteMemoryZones.Clear();
-            _adjacentsMemoryZones.Clear();
+            _discreteMemoryZones?.Clear();
+            _adjacentsMemoryZones?.Clear();
             UpdateAdjacentsMemoryZones();
         }
 
