@@ -50,5 +50,14 @@ namespace UltrasoundFoundation.Tests
         {
             new MemoryZonecollection<int>().Clear();
         }
+
+        [Fact]
+        public void OverlappingRangesAreKeptWhenMergeThrows()
+        {
+            var ranges = new IndexRangeCollection { new IndexRange(5, 6), new IndexRange(0, 3), new IndexRange(2, 4) };
+
+            Assert.Throws<ArgumentException>(() => ranges.MergeAdjacents());
+            Assert.Equal(3, ranges.Count);
+        }
     }
 }

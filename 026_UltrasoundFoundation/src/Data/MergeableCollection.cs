@@ -40,8 +40,10 @@ namespace UltrasoundFoundation.Data
                     var previousItem = this[last];
                     if (item.IsOverlapping(previousItem))
                     {
-                        // Overlapping items are rejected rather than merged, and the list has
-                        // already been cleared at this point.
+                        // Overlapping items are rejected rather than merged, and the sorted
+                        // items are put back before throwing.
+                        Clear();
+                        AddRange(reconstructedCollection);
                         throw new ArgumentException("Overlaping index range found.");
                     }
                     else if (item.IsAdjacent(previousItem))
