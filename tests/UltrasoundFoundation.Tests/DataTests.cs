@@ -59,5 +59,21 @@ namespace UltrasoundFoundation.Tests
             Assert.Throws<ArgumentException>(() => ranges.MergeAdjacents());
             Assert.Equal(3, ranges.Count);
         }
+
+        [Fact]
+        public void MergedTimeStampsKeepTheirOwnStamps()
+        {
+            var source = new TimeStamps();
+            source.Set("b", 20);
+            source.Set("c", 30);
+            source.GetOldest();
+            var stamps = new TimeStamps();
+            stamps.Set("a", 10);
+
+            stamps.Set(source);
+
+            Assert.Equal(10, stamps.GetOldest());
+            Assert.Equal(20, stamps.TotalSpan());
+        }
     }
 }

@@ -41,7 +41,7 @@ namespace UltrasoundFoundation.Data
             }
 
             // The cache is copied after the loop, because each Set inside the loop clears it.
-            if (stamps._sortedTimeStamps != null)
+            if (stamps._sortedTimeStamps != null && _stamps.Count == stamps._stamps.Count)
             {
                 _sortedTimeStamps = new List<KeyValuePair<string, int>>(stamps._sortedTimeStamps);
             }
@@ -123,8 +123,8 @@ namespace UltrasoundFoundation.Data
 
         public override int GetHashCode()
         {
-            // The hash uses the key collection's reference, while Equals compares contents.
-            return _stamps.Keys.GetHashCode();
+            // The hash uses only the stamp count, which Equals also compares.
+            return _stamps.Count.GetHashCode();
         }
 
         public override bool Equals(object obj)
