@@ -28,6 +28,7 @@ namespace UltrasoundFoundation.Tests
             var points = new CScanPoint<float, float>[1];
             context.CopyTo(points, 0);
             context.CopyTo(new BunchedCScanPointCollectionByContext<float, float>(source));
+            gate.CopyTo(points, 0);
         }
 
         [Fact]

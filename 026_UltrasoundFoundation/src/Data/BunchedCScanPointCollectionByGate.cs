@@ -96,7 +96,7 @@ namespace UltrasoundFoundation.Data
         public void CopyTo(CScanPoint<TAmplitude, TPosition>[] destination, int destinationOffset)
         {
             // With no members _sourceArray is null, so returning early avoids a null dereference.
-            if (Count == 0)
+            if (Count == 0 || _sourceArray == null)
             {
                 return;
             }
