@@ -29,6 +29,10 @@ namespace UltrasoundFoundation.Tests
             context.CopyTo(points, 0);
             context.CopyTo(new BunchedCScanPointCollectionByContext<float, float>(source));
             gate.CopyTo(points, 0);
+            var references = new BunchedCScanPointReferences<float, float>(context);
+            references.Add(0, gate);
+            references.UpdateSharedMemory();
+            references.CopyTo(points, 0);
         }
 
         [Fact]

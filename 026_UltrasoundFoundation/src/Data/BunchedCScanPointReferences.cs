@@ -60,7 +60,7 @@ namespace UltrasoundFoundation.Data
         public override void CopyTo(BunchedCScanPointCollectionByContext<TAmplitude, TPosition> destination)
         {
             // With no collections nothing is copied and the destination is left as it was.
-            if (Count == 0)
+            if (Count == 0 || _sourceCollection.Points == null)
             {
                 return;
             }
@@ -72,7 +72,7 @@ namespace UltrasoundFoundation.Data
 
         public override void CopyTo(CScanPoint<TAmplitude, TPosition>[] destination, int destinationOffset)
         {
-            if (Count == 0)
+            if (Count == 0 || _sourceCollection.Points == null)
             {
                 return;
             }
