@@ -46,9 +46,13 @@ namespace BaseUtil.Net.MemoryZone
                     var lastZoneIndex = Count - 1;
                     var lastZone = this[lastZoneIndex];
 
-                    //We can not have overlapping
+                    //We can not have overlapping; the sorted ranges are put back before throwing
                     if (range.IsOverlapping(lastZone))
+                    {
+                        Clear();
+                        AddRange(oldIndexRangeCollection);
                         throw new ArgumentException("Overlaping index range found.");
+                    }
 
                     if (range.IsAdjacent(lastZone))
                     {
