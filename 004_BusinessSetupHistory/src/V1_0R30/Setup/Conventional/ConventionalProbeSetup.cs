@@ -28,8 +28,8 @@ namespace BusinessSetupHistory.V1_0R30.Setup.Conventional
 
             // Pulser and Wedge may be null on either instance, so a null on one side only
             // matches a null on the other.
-            return (Pulser == null ? other.Pulser == null : Pulser.Equals(other.Pulser))
-                   && (Wedge == null ? other.Wedge == null : Wedge.Equals(other.Wedge))
+            return object.Equals(Pulser, other.Pulser)
+                   && object.Equals(Wedge, other.Wedge)
                    && ProbeConfigurationType == other.ProbeConfigurationType
                    && IsIntegratedWedge == other.IsIntegratedWedge;
         }
