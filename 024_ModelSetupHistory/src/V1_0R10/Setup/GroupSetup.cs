@@ -130,11 +130,7 @@ namespace ModelSetupHistory.V1_0R10.Setup
         {
             // Each C-scan source is cloned, so the copy's list holds no instance of the original.
             // A null CScanSources stays null.
-            var cscanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
-            foreach (var cscanSource in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
-            {
-                cscanSources.Add(cscanSource.Clone());
-            }
+            var cscanSources = CScanSources?.Select(item => item.Clone()).ToList();
 
             // ReadingSetup and ThicknessSettings are cloned, so the copy and the original share no
             // object.

@@ -87,12 +87,7 @@ namespace ModelSetupHistory.V1_0R12.Setup
         /// </summary>
         public GroupSetup Clone()
         {
-            List<CScanSourceSetup> cscanSource = CScanSources == null ? null : new List<CScanSourceSetup>();
-
-            foreach (CScanSourceSetup item in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
-            {
-                cscanSource.Add(item.Clone());
-            }
+            List<CScanSourceSetup> cscanSource = CScanSources?.Select(item => item.Clone()).ToList();
 
             return new GroupSetup
             {

@@ -75,11 +75,7 @@ namespace ModelSetupHistory.V1_0R13.Setup
         {
             // A fresh list of cloned sources, so adding or removing sources on the clone leaves
             // the original's list alone. A null CScanSources stays null.
-            var cScanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
-            foreach (var cScanSource in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
-            {
-                cScanSources.Add(cScanSource.Clone());
-            }
+            var cScanSources = CScanSources?.Select(item => item.Clone()).ToList();
 
             return new GroupSetup()
             {

@@ -94,12 +94,7 @@ namespace ModelSetupHistory.V1_0R14.Setup
         public GroupSetup Clone()
         {
             // Each C-scan source is cloned, so the copy gets its own list and its own entries.
-            var cloneCscanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
-
-            foreach (var cscanSource in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
-            {
-                cloneCscanSources.Add(cscanSource.Clone());
-            }
+            var cloneCscanSources = CScanSources?.Select(item => item.Clone()).ToList();
 
             // GroupPositions, ReadingSetup, ThicknessSettings and FormationSetup are cloned, so the
             // clone and this group share none of them.

@@ -118,13 +118,9 @@ namespace ModelSetupHistory.V1_0R15.Setup
 
         public GroupSetup Clone()
         {
-            List<CScanSourceSetup> cScanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
             // A null CScanSources stays null. Each source is cloned, so the copy's list and
             // its entries are independent of this instance.
-            foreach (CScanSourceSetup CC in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
-            {
-                cScanSources.Add(CC.Clone());
-            }
+            List<CScanSourceSetup> cScanSources = CScanSources?.Select(item => item.Clone()).ToList();
             return new GroupSetup
             {
                 ID = ID,

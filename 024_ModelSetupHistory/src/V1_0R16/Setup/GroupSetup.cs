@@ -94,11 +94,7 @@ namespace ModelSetupHistory.V1_0R16.Setup
         /// </summary>
         public GroupSetup Clone()
         {
-            List<CScanSourceSetup> cScanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
-            foreach (CScanSourceSetup item in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
-            {
-                cScanSources.Add(item.Clone());
-            }
+            List<CScanSourceSetup> cScanSources = CScanSources?.Select(item => item.Clone()).ToList();
 
             return new GroupSetup
             {

@@ -93,10 +93,7 @@ namespace ModelSetupHistory.V1_0R17.Setup {
         public GroupSetup Clone() {
             // Each C-scan source is cloned into a new list, so editing a source in the copy leaves
             // the original unchanged. A null CScanSources stays null in the copy.
-            var cscanSources = CScanSources == null ? null : new List <CScanSourceSetup>();
-            foreach (var source in CScanSources ?? Enumerable.Empty<CScanSourceSetup>()) {
-                cscanSources.Add(source.Clone());
-            }
+            var cscanSources = CScanSources?.Select(item => item.Clone()).ToList();
             // Palette zooms are cloned one by one for the same reason. PaletteZoomSetups must be
             // non-null.
             var paletteZooms = new List<PaletteZoomSetup>();

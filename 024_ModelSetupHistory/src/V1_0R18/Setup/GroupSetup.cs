@@ -69,11 +69,7 @@ namespace ModelSetupHistory.V1_0R18.Setup
         {
             // New lists with cloned items, so adding or removing sources on the clone leaves the
             // original's lists alone.
-            var csCopy = CScanSources == null ? null : new List<CScanSourceSetup>();
-            foreach (var item in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
-            {
-                csCopy.Add(item.Clone());
-            }
+            var csCopy = CScanSources?.Select(item => item.Clone()).ToList();
 
             var pzCopy = new List<PaletteZoomSetup>();
             foreach (var item in PaletteZoomSetups)

@@ -69,11 +69,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
 		/// </summary>
 		public GroupSetup Clone()
 		{
-            List<CScanSourceSetup> cScanSources = this.CScanSources == null ? null : new List<CScanSourceSetup>();
-            foreach(CScanSourceSetup item in this.CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
-            {
-                cScanSources.Add(item.Clone());
-            }
+            List<CScanSourceSetup> cScanSources = this.CScanSources?.Select(item => item.Clone()).ToList();
             
             List<PaletteZoomSetup> paletteZoomSetups = new List<PaletteZoomSetup>();
             foreach (PaletteZoomSetup item in this.PaletteZoomSetups)

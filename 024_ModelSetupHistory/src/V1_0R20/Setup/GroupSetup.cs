@@ -69,11 +69,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
         {
             // Cloned element by element, keeping the order that the sequence comparison in Equals
             // relies on. A null list stays null.
-            List<CScanSourceSetup> sources = CScanSources == null ? null : new List<CScanSourceSetup>();
-            foreach (var source in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
-            {
-                sources.Add(source.Clone());
-            }
+            List<CScanSourceSetup> sources = CScanSources?.Select(item => item.Clone()).ToList();
 
             // The same per-element cloning applies to palette zooms, and the order is kept.
             List<PaletteZoomSetup> paletteZooms = new List<PaletteZoomSetup>();

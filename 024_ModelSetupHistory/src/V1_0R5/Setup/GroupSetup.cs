@@ -74,12 +74,7 @@ namespace ModelSetupHistory.V1_0R5.Setup
         {
             // The C-scan sources are cloned one by one into a new list, and ReadingSetup,
             // ThicknessSettings and GroupPositions are cloned too, so the clone shares none of them.
-            var cScanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
-
-            foreach (var cScanSource in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
-            {
-                cScanSources.Add(cScanSource.Clone());
-            }
+            var cScanSources = CScanSources?.Select(item => item.Clone()).ToList();
 
             return new GroupSetup
                        {

@@ -79,11 +79,7 @@ namespace ModelSetupHistory.V1_0R6.Setup
         /// </summary>
         public GroupSetup Clone()
         {
-            var cloned = CScanSources == null ? null : new List<CScanSourceSetup>();
-            foreach (var item in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
-            {
-                cloned.Add(item.Clone());
-            }
+            var cloned = CScanSources?.Select(item => item.Clone()).ToList();
             return new GroupSetup
             {
                 ID = ID,

@@ -70,11 +70,7 @@ namespace ModelSetupHistory.V1_0R8.Setup
         {
             // Each C-scan source is cloned, so the copy's list holds new instances. A null
             // CScanSources stays null.
-            List<CScanSourceSetup> newCScanSources = CScanSources == null ? null : new List<CScanSourceSetup>();
-            foreach (CScanSourceSetup cScanSource in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
-            {
-                newCScanSources.Add(cScanSource.Clone());
-            }
+            List<CScanSourceSetup> newCScanSources = CScanSources?.Select(item => item.Clone()).ToList();
 
             var groupSetup = new GroupSetup()
             {

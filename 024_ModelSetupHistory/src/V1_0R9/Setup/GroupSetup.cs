@@ -74,11 +74,7 @@ namespace ModelSetupHistory.V1_0R9.Setup
 		/// </summary>
 		public GroupSetup Clone()
 		{
-			List<CScanSourceSetup> list = CScanSources == null ? null : new List<CScanSourceSetup>();
-			foreach (CScanSourceSetup cScanSource in CScanSources ?? Enumerable.Empty<CScanSourceSetup>())
-			{
-				list.Add(cScanSource.Clone());
-			}
+			List<CScanSourceSetup> list = CScanSources?.Select(item => item.Clone()).ToList();
 			return new GroupSetup
 			{
 				ID = ID,
