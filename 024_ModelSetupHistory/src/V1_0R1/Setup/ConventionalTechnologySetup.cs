@@ -51,7 +51,7 @@ namespace ModelSetupHistory.V1_0R1.Setup
         /// </summary>
         public override int GetHashCode()
         {
-            return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
+            return SingleElementConnectorSetup?.GetHashCode() ?? 0;
         }
         #pragma warning restore RS1024
         #endregion

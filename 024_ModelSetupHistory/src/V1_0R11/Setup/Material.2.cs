@@ -25,7 +25,7 @@ namespace ModelSetupHistory.V1_0R11.Setup
 			return Equals(SingleElementConnectorSetup, other.SingleElementConnectorSetup);
 		}
 		public override bool Equals(object other) { return this.Equals(other as ConventionalTechnologySetup); }
-		public override int GetHashCode() { return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0; }
+		public override int GetHashCode() { return SingleElementConnectorSetup?.GetHashCode() ?? 0; }
 		#endregion IEquatable
 
 		/// <summary>

@@ -34,7 +34,7 @@ namespace ModelSetupHistory.V1_0R12.Setup
 
         public override int GetHashCode()
         {
-            return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
+            return SingleElementConnectorSetup?.GetHashCode() ?? 0;
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace ModelSetupHistory.V1_0R14.Setup
 
         public override int GetHashCode()
         {
-            return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
+            return SingleElementConnectorSetup?.GetHashCode() ?? 0;
         }
 
         #endregion

@@ -35,7 +35,7 @@ namespace ModelSetupHistory.V1_0R16.Setup
         {
             unchecked
             {
-                return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
+                return SingleElementConnectorSetup?.GetHashCode() ?? 0;
             }
         }
 

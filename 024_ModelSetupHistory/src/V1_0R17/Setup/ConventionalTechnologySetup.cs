@@ -23,7 +23,7 @@ namespace ModelSetupHistory.V1_0R17.Setup {
 
         public override bool Equals(object other) => Equals(other as ConventionalTechnologySetup);
 
-        public override int GetHashCode() => SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
+        public override int GetHashCode() => SingleElementConnectorSetup?.GetHashCode() ?? 0;
 
         ///<summary>Clone SE Technology setup</summary>
         public ConventionalTechnologySetup Clone()

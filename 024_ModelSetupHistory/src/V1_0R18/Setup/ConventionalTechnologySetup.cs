@@ -28,7 +28,7 @@ namespace ModelSetupHistory.V1_0R18.Setup
 
     public override int GetHashCode()
     {
-      return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
+      return SingleElementConnectorSetup?.GetHashCode() ?? 0;
     }
 
     #region Members

@@ -31,7 +31,7 @@ namespace ModelSetupHistory.V1_0R4.Setup
 
         public override int GetHashCode()
         {
-            return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
+            return SingleElementConnectorSetup?.GetHashCode() ?? 0;
         }
 
         public ConventionalTechnologySetup Clone()

@@ -33,7 +33,7 @@ namespace ModelSetupHistory.V1_0R5.Setup
 
         public override int GetHashCode()
         {
-            return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
+            return SingleElementConnectorSetup?.GetHashCode() ?? 0;
         }
 
         public ConventionalTechnologySetup Clone()

@@ -26,7 +26,7 @@ namespace ModelSetupHistory.V1_0R7.Setup
 
         public override int GetHashCode()
         {
-            return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
+            return SingleElementConnectorSetup?.GetHashCode() ?? 0;
         }
 
         public ConventionalTechnologySetup Clone()

@@ -30,7 +30,7 @@ namespace ModelSetupHistory.V1_0R9.Setup
 
 		public override int GetHashCode()
 		{
-			return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
+			return SingleElementConnectorSetup?.GetHashCode() ?? 0;
 		}
 
 		public ConventionalTechnologySetup Clone()
