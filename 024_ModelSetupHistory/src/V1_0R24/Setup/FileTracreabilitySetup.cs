@@ -70,10 +70,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
 
         public override int GetHashCode()
         {
-            unchecked
-            {
-                return Checksum == null ? 0 : Checksum.GetHashCode();
-            }
+            return Checksum == null ? 0 : Checksum.GetHashCode();
         }
 
         #endregion Methods
