@@ -300,7 +300,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
                 positionHigh = null;
                 return;
             }
-            long lowIndexCell = indexCell - ((indexCell % cycleCount + cycleCount) % cycleCount);
+            long lowIndexCell = indexCell - NdeUtilities.PositiveModulo(indexCell, cycleCount);
             positionLow = new Position(position.Index[0], lowIndexCell, position.Unit);
             positionHigh = new Position(position.Index[0], lowIndexCell + cycleCount, position.Unit);
         }
