@@ -1044,7 +1044,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             _domainTfmData = new DomainTfmData(GetH5File, GetGroups, GetPatchSize);
             _domainAscanData.Initialize();
             _domainTfmData.Initialize();
-            SetAllSubClassBeamScanOffsets();
+            _domainAscanData.SetBeamScanOffsets(_beamScanOffsets);
             InitializeUseCache();
         }
 
