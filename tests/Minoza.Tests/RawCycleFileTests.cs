@@ -238,6 +238,7 @@ namespace Minoza.Tests
                 read.AscanData.CopyTo(metadata);
                 Assert.Equal(written[i], metadata);
             }
+            back.Dispose();
         }
 
         [Fact]
