@@ -50,15 +50,11 @@ namespace Minoza.Model.Layout.Axes
         #region Events
 
         /// <inheritdoc />
-        public event Action IsZoomableChanged
-        {
-            // Stored here and raised from HandleIsZoomableChanged, so a handler follows the current
-            // reference after UpdateReferenceZoomPan.
-            add { _isZoomableChanged += value; }
-            remove { _isZoomableChanged -= value; }
-        }
-
-        private Action _isZoomableChanged;
+        /// <remarks>
+        /// Raised from HandleIsZoomableChanged, so a handler follows the current reference after
+        /// UpdateReferenceZoomPan.
+        /// </remarks>
+        public event Action IsZoomableChanged;
 
         /// <inheritdoc />
         public event Action ZoomFactorChanged;
@@ -615,7 +611,7 @@ namespace Minoza.Model.Layout.Axes
             _zoomStart.NotifyIsReadonlyPropertyChanged();
             _zoomEnd.NotifyIsReadonlyPropertyChanged();
             _zoomCenter.NotifyIsReadonlyPropertyChanged();
-            _isZoomableChanged?.Invoke();
+            IsZoomableChanged?.Invoke();
         }
 
         protected void RaiseZoomFactorChanged()
