@@ -36,9 +36,8 @@ namespace Minoza.Model.Tool
             get => _converter.ConvertBack(_getValue());
             set
             {
-                // The write check allows a null isReadonly. IsReadOnly below applies the same
-                // check.
-                if (_isReadonly != null && _isReadonly())
+                // The write check goes through IsReadOnly, which allows a null isReadonly.
+                if (IsReadOnly)
                 {
                     throw new InvalidOperationException("Cannot modify read-only value.");
                 }
