@@ -536,8 +536,7 @@ namespace Minoza.Model
 
             // Property-changed notifications stay off until the whole setup is applied. If a step
             // throws, the scope is still disposed.
-            IDisposable disablePropertyChangedScope = NotificationLockProvider.Instance.GetDisablePropertyChangedScope();
-            try
+            using (NotificationLockProvider.Instance.GetDisablePropertyChangedScope())
             {
 
             // In the scan-plan app the devices are first adjusted to match the setup's device
@@ -572,10 +571,6 @@ namespace Minoza.Model
 
             _specimen.ApplyCustomOverlay(setup.CustomOverlaySetup);
 
-            }
-            finally
-            {
-                disablePropertyChangedScope.Dispose();
             }
 
             return adjustments;

@@ -318,8 +318,7 @@ namespace Minoza.FileAccess.FreedomFile
                     // the working file is recreated. They are released before StartAcquisition so
                     // that acquisition state changes are still published, and also if an exception
                     // is thrown.
-                    var disablePropertyChangedSubscriptions = NotificationLockProvider.Instance.GetDisablePropertyChangedScope();
-                    try
+                    using (NotificationLockProvider.Instance.GetDisablePropertyChangedScope())
                     {
 
                     // The pipeline must be deactivated before it is disposed. Both are skipped
@@ -331,10 +330,6 @@ namespace Minoza.FileAccess.FreedomFile
                     // After a setup load, recorded data starts again from an empty working file.
                     // Any previous data in the working copy is discarded.
                     CreateWorkingDataFile();
-                    }
-                    finally
-                    {
-                        disablePropertyChangedSubscriptions.Dispose();
                     }
 
                     _freedomStackHelper.StartAcquisition();
@@ -522,8 +517,7 @@ namespace Minoza.FileAccess.FreedomFile
 
                 using (new BigUglyMessyDeactivatorScope(this))
                 {
-                    var disablePropertyChangedSubscriptions = NotificationLockProvider.Instance.GetDisablePropertyChangedScope();
-                    try
+                    using (NotificationLockProvider.Instance.GetDisablePropertyChangedScope())
                     {
 
                     _freedomStackHelper.DataPipeline?.Deactivate();
@@ -553,10 +547,6 @@ namespace Minoza.FileAccess.FreedomFile
                     ApplySetup(setup, currentResults, File.IsLegacyDataFile(fileName));
                     if (_x3File != null && setup.Model.FileTraceability != null)
                         _ultrasoundController.FileTraceability.DataCrc = _x3File.ComputeChecksumOnData();
-                    }
-                    finally
-                    {
-                        disablePropertyChangedSubscriptions.Dispose();
                     }
                 }
 
