@@ -101,7 +101,7 @@ namespace BaseUtil.Net.Math
 			if (a - b == int.MinValue) 
 				return false;
 
-			var diff = System.Math.Abs((Int32)(a - b));
+			var diff = System.Math.Abs(a - b);
 			return diff <= maxUlps;
 		}
 
