@@ -118,7 +118,7 @@ namespace Minoza.Foundation.ExtensibleFile
       // SectionCapacity; swapping these throws on any non-empty section.
       SectionCapacity = reader.ReadInt64();
       DataSize = dataSize;
-      Version = Version.Create(reader.ReadBytes(6));
+      Version = Version.Create(reader.ReadBytes(Version.Sizeof));
       // Reads the rest of the fixed header after the fields, so the stream ends up just before the
       // checksum.
       Padding = reader.ReadBytes(StaticSizeOf - InternalSizeOf);
@@ -140,8 +140,8 @@ namespace Minoza.Foundation.ExtensibleFile
       Buffer.BlockCopy(BitConverter.GetBytes(SectionCapacity), 0, LocalBuffer, offset, 8);
       offset += 8;
 
-      Buffer.BlockCopy(Version.ToByteArray(), 0, LocalBuffer, offset, 6);
-      offset += 6;
+      Buffer.BlockCopy(Version.ToByteArray(), 0, LocalBuffer, offset, Version.Sizeof);
+      offset += Version.Sizeof;
 
       Buffer.BlockCopy(Padding, 0, LocalBuffer, offset, Padding.Length);
     }
