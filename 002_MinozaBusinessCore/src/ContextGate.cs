@@ -8,9 +8,6 @@ using Minoza.BusinessCore.Programming;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.Outputs;
 using Minoza.Model.UltrasoundTechnology.Gate;
-using ModelGateConfigurationType = Minoza.Model.UltrasoundTechnology.Gate.GateConfigurationType;
-using ModelGateEventType = Minoza.Model.UltrasoundTechnology.Gate.GateEventType;
-using ModelGatePeakType = Minoza.Model.UltrasoundTechnology.Gate.GatePeakType;
 
 namespace Minoza.BusinessCore
 {
@@ -91,7 +88,7 @@ namespace Minoza.BusinessCore
 
             _peakType = new ChoiceValueBuilder<GatePeakType>(".ctor")
                 .SetAvailableItemsLocal(Enum.GetValues(typeof(GatePeakType)).Cast<GatePeakType>())
-                .SetValue(() => (GatePeakType)CScanGate.GetGatePeakType(_groupId, _contextId, ID), SetPeakType)
+                .SetValue(() => CScanGate.GetGatePeakType(_groupId, _contextId, ID), SetPeakType)
                 .BuildResult(nameof(PeakType));
 
             // The polarity shown to the user is kept by the gate; the programmed one follows the
@@ -104,7 +101,7 @@ namespace Minoza.BusinessCore
 
             _configurationType = new ChoiceValueBuilder<GateConfigurationType>(".ctor")
                 .SetAvailableItemsLocal(Enum.GetValues(typeof(GateConfigurationType)).Cast<GateConfigurationType>())
-                .SetValue(() => (GateConfigurationType)CScanGate.GetGateConfiguration(_groupId, ID), SetConfigurationType)
+                .SetValue(() => CScanGate.GetGateConfiguration(_groupId, ID), SetConfigurationType)
                 .SetReadOnly(() => _isConfigurationTypeReadOnly)
                 .BuildResult(nameof(ConfigurationType));
 
@@ -132,7 +129,7 @@ namespace Minoza.BusinessCore
         /// <inheritdoc />
         public GateEventType EventType
         {
-            get => (GateEventType)CScanGate.GetGateEventType(_groupId, ID);
+            get => CScanGate.GetGateEventType(_groupId, ID);
             set
             {
                 if (value == EventType)
@@ -140,7 +137,7 @@ namespace Minoza.BusinessCore
                     return;
                 }
 
-                CScanGate.SetGateEventType(_groupId, ID, (ModelGateEventType)value);
+                CScanGate.SetGateEventType(_groupId, ID, value);
                 RaiseSetupChanged();
                 EventTypeChanged?.Invoke();
             }
@@ -254,7 +251,7 @@ namespace Minoza.BusinessCore
                     continue;
                 }
 
-                GateEventType eventType = gateId == GateId.I ? GateEventType.Crossing : (GateEventType)CScanGate.GetGateEventType(_groupId, gateId);
+                GateEventType eventType = gateId == GateId.I ? GateEventType.Crossing : CScanGate.GetGateEventType(_groupId, gateId);
                 sources.Add(Minoza.BusinessCore.SynchronizationSource.CreateGate(gateId, eventType));
             }
 
@@ -271,9 +268,9 @@ namespace Minoza.BusinessCore
                 Start = (long)CscanWindow.StartInTime.Value,
                 Width = (long)CscanWindow.RangeInTime.Value,
                 Threshold = Threshold.Value,
-                EventType = SetupEnumsConverter.Convert((ModelGateEventType)EventType),
-                PeakType = SetupEnumsConverter.Convert((ModelGatePeakType)PeakType.Value),
-                ConfigurationType = SetupEnumsConverter.Convert((ModelGateConfigurationType)ConfigurationType.Value),
+                EventType = SetupEnumsConverter.Convert(EventType),
+                PeakType = SetupEnumsConverter.Convert(PeakType.Value),
+                ConfigurationType = SetupEnumsConverter.Convert(ConfigurationType.Value),
                 SynchronizationSourceGateId = synchronizationSource == null || synchronizationSource.IsMainBang ? null : synchronizationSource.GateId,
             };
         }
@@ -431,7 +428,7 @@ namespace Minoza.BusinessCore
                 return Minoza.BusinessCore.SynchronizationSource.CreateMainBang();
             }
 
-            GateEventType eventType = gateId.Value == GateId.I ? GateEventType.Crossing : (GateEventType)CScanGate.GetGateEventType(_groupId, gateId.Value);
+            GateEventType eventType = gateId.Value == GateId.I ? GateEventType.Crossing : CScanGate.GetGateEventType(_groupId, gateId.Value);
             return Minoza.BusinessCore.SynchronizationSource.CreateGate(gateId.Value, eventType);
         }
 
@@ -457,13 +454,13 @@ namespace Minoza.BusinessCore
 
         protected virtual void SetPeakType(GatePeakType value)
         {
-            CScanGate.SetGatePeakType(_groupId, _contextId, ID, (ModelGatePeakType)value);
+            CScanGate.SetGatePeakType(_groupId, _contextId, ID, value);
             RaiseSetupChanged();
         }
 
         protected virtual void SetConfigurationType(GateConfigurationType value)
         {
-            CScanGate.SetGateConfiguration(_groupId, ID, (ModelGateConfigurationType)value);
+            CScanGate.SetGateConfiguration(_groupId, ID, value);
             RaiseSetupChanged();
         }
 
