@@ -128,7 +128,7 @@ namespace Minoza.BusinessCore
         {
             foreach (uint contextId in ContextIds())
             {
-                CScanGate.SetGatePeakType(_groupId, contextId, ID, (Minoza.Model.UltrasoundTechnology.Gate.GatePeakType)value);
+                CScanGate.SetGatePeakType(_groupId, contextId, ID, value);
             }
 
             RaiseSetupChanged();
