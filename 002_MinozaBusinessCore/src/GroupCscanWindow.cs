@@ -160,7 +160,7 @@ namespace Minoza.BusinessCore
             {
                 // A non-main-bang source is expected to carry a reference gate id; .Value throws
                 // if it does not.
-                uint refGateId = (uint)gateSynchronization.GateId.Value;
+                uint refGateId = gateSynchronization.GateId.Value;
 
                 double refStart = CScanConfiguration.GetGateStart(GroupId, (uint)contextId, refGateId);
                 double refRange = CScanConfiguration.GetGateWidth(GroupId, (uint)contextId, refGateId);
@@ -194,7 +194,7 @@ namespace Minoza.BusinessCore
             }
             else
             {
-                uint refGateId = (uint)gateSynchronization.GateId.Value;
+                uint refGateId = gateSynchronization.GateId.Value;
 
                 double refStart = CScanConfiguration.GetGateStart(GroupId, (uint)contextId, refGateId);
                 double refRange = CScanConfiguration.GetGateWidth(GroupId, (uint)contextId, refGateId);
