@@ -646,7 +646,7 @@ namespace Minoza.BusinessCore
         return CreateEmptyContour();
       }
 
-      var m_sign = 0.5 * (double)measure.Width;
+      var m_sign = 0.5 * measure.Width;
       var roofAngleInRad = AngleConversion.ConvertDegreesToRadians(measure.RoofAngle);
       var wedgeALength = new Vector(0.0, measure.Width, 0.0);
       if (!TryComputeSidePointsForWedge(-m_sign, measure, offsets, out var sidePoint1, curvature))
