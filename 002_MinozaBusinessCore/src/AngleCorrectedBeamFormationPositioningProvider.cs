@@ -79,7 +79,7 @@ namespace Minoza.BusinessCore
         public IPositionAccessor<AngleCorrectedPosition> GetContextGatePosition(int contextId, int gateId)
         {
             var context = _beamCollections.Contexts[(uint)contextId];
-            var gate = context.Gates[gateId] as ContextGate;
+            var gate = context.Gates[gateId];
 
             var depthStart = gate.CscanWindow.StartInDepth.Value;
             var depthEnd = depthStart + gate.CscanWindow.RangeInDepth.Value;
