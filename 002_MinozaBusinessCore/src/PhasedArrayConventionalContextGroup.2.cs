@@ -247,7 +247,7 @@ namespace Minoza.BusinessCore
             // connector technology, always using the first entry.
             ITimeCorrectedGainCapabilities tcgCapabilities = (connectorTechnology != Technology.ConventionalUltrasound) ?
                  DeviceCapabilities.PhasedArrayCapabilities.TimeCorrectedGainCapabilities[0] :
-                 (ITimeCorrectedGainCapabilities)DeviceCapabilities.ConventionalCapabilities.TimeCorrectedGainCapabilities[0];
+                 DeviceCapabilities.ConventionalCapabilities.TimeCorrectedGainCapabilities[0];
             _sizing = new Sizing(groupTechnology, _beamsCollections.Contexts.Values, CalibrationStateInternal, _rectificationType.Value, OnSizingTypeChanged, ReferenceAmplitude, tcgCapabilities, _beamFormationType.Value);
 
             // The handler is attached to the shared data area, so this group stays referenced by

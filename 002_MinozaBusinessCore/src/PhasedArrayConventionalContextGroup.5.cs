@@ -179,7 +179,7 @@ namespace Minoza.BusinessCore
             }
 
             var contextCount = this.Contexts.Count;
-            var aScanSize = (int)this.AScanWindow.PointsQuantity.Value;
+            var aScanSize = this.AScanWindow.PointsQuantity.Value;
             var expectedSize = contextCount * aScanSize;
             if (factors.Length != expectedSize)
             {
@@ -289,7 +289,7 @@ namespace Minoza.BusinessCore
         private float[] GetSscanFactors()
         {
             var contextCount = this.Contexts.Count;
-            var aScanSize = (int)this.AScanWindow.PointsQuantity.Value;
+            var aScanSize = this.AScanWindow.PointsQuantity.Value;
             var factors = new float[contextCount * aScanSize];
             
             for (var contextNumber = 0; contextNumber < contextCount; contextNumber++)
@@ -577,7 +577,7 @@ namespace Minoza.BusinessCore
 
             this.Configure(configurationFromSetup, true);
             // Contexts per cycle follows the number of context setups in the saved group.
-            this._globalDataArea.SetContextsPerCycle((int)groupSetup.ContextSetups.Count);
+            this._globalDataArea.SetContextsPerCycle(groupSetup.ContextSetups.Count);
         }
 
         internal void ConfigurePhasedArrayBeamWithSetup(ContextGroupSetup groupSetup, IDataLayerCapabilities caps)

@@ -385,7 +385,7 @@ namespace Minoza.BusinessCore
             // to pulse-echo leaves no stale limit or scaling from an earlier pitch-catch setup.
             _beamsCollections.SetAScanRangeScalingForLegsDisplay(1);
 
-            var rayTracingAccessor = (RayTracingAccessor)_beamsCollections.RayTracingAccessor;
+            var rayTracingAccessor = _beamsCollections.RayTracingAccessor;
             rayTracingAccessor.SetIndexPositionLimitForPitchCatch(null);
 
             if (IsPitchCatch(transceiverMode))
