@@ -62,8 +62,7 @@ namespace Minoza.BusinessCore
         public IDacCalibration CreateDacCalibration(ICalibrationEnvelopeGrabber envelopeGrabber, IUnitConverter<double> timeToPositionConverter, IUnitConverter<double> amplitudeRatioToAmplitudeConverter, double percentageMode, UnitSystem unitSystem)
         {
             ITimeCorrectedGainCapabilities capabilities = (this.ConnectorTechnology != Technology.ConventionalUltrasound) ? this.DeviceCapabilities.PhasedArrayCapabilities.TimeCorrectedGainCapabilities[0] : this.DeviceCapabilities.ConventionalCapabilities.TimeCorrectedGainCapabilities[0];
-            DacCalibration dacCalibration = new DacCalibration(this, envelopeGrabber, timeToPositionConverter, amplitudeRatioToAmplitudeConverter, this._setupChangedEventRaiser, capabilities, percentageMode, unitSystem);
-            return dacCalibration;
+            return new DacCalibration(this, envelopeGrabber, timeToPositionConverter, amplitudeRatioToAmplitudeConverter, this._setupChangedEventRaiser, capabilities, percentageMode, unitSystem);
         }
         #endregion
 
@@ -191,8 +190,7 @@ namespace Minoza.BusinessCore
 
         public IWedgeProfilerCalibration CreateWedgeProfilerCalibration(WedgeProfilerCalibrationInput input)
         {
-            var wedgeProfilerCalibration = new WedgeProfilerCalibration(input);
-            return wedgeProfilerCalibration;
+            return new WedgeProfilerCalibration(input);
         }
 
         #endregion
