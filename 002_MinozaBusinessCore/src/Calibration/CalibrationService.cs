@@ -257,8 +257,7 @@ namespace Minoza.BusinessCore.Calibration
 				beamDelayInM + input.TargetGroup.WedgeDelay.ValueIn(UnitType.Second), startAmplitudeTime * timeToSecondFactor * materialVelocity / 2, stopAmplitudeTime * timeToSecondFactor * materialVelocity / 2, 0);
 
 			var dgsResult = GetDgsResult(input, dgsInput, foundConventionalProbe, foundPhasedArrayProbe, updateGain, isUt, (int)contextIndex, GetElementQuantity(input.TargetGroup));
-			var output = new ModifiedDistanceGainSizingOutput(contextIndex, input, dgsResult, updateGain) { };
-			return output;
+			return new ModifiedDistanceGainSizingOutput(contextIndex, input, dgsResult, updateGain) { };
 		}
 
 		private static DGSResult GetDgsResult(DistanceGainSizingInput input, DGSInput dgsInput,
