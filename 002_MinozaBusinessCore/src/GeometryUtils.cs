@@ -607,9 +607,9 @@ namespace Minoza.BusinessCore
         return CreateEmptyContour();
       }
 
-      var m_sign = 0.5 * measure.Width;
+      var halfWidth = 0.5 * measure.Width;
       var wedgeALength = new Vector(0.0, measure.Width, 0.0);
-      if (!TryComputeSidePointsForWedge(-m_sign, measure, offsets, out var sidePoint1, curvature))
+      if (!TryComputeSidePointsForWedge(-halfWidth, measure, offsets, out var sidePoint1, curvature))
       {
         return CreateEmptyContour();
       }
@@ -646,10 +646,10 @@ namespace Minoza.BusinessCore
         return CreateEmptyContour();
       }
 
-      var m_sign = 0.5 * measure.Width;
+      var halfWidth = 0.5 * measure.Width;
       var roofAngleInRad = AngleConversion.ConvertDegreesToRadians(measure.RoofAngle);
       var wedgeALength = new Vector(0.0, measure.Width, 0.0);
-      if (!TryComputeSidePointsForWedge(-m_sign, measure, offsets, out var sidePoint1, curvature))
+      if (!TryComputeSidePointsForWedge(-halfWidth, measure, offsets, out var sidePoint1, curvature))
       {
         return CreateEmptyContour();
       }
