@@ -612,15 +612,15 @@ namespace Minoza.BusinessCore
 
             // Gates 0, 1 and 2 must exist; gate 0 detects peaks, the others sync, and only gate 1
             // starts enabled.
-            uint[] gateIds = {0, 1, 2};
+            uint[] gateIds = {GateId.I, GateId.A, GateId.B};
 
             foreach (uint gateId in gateIds)
             {
                 var gate = Gates[gateId];
                 gate.Threshold.Value = 12.5;
-                gate.EventType = gateId == 0 ? GateEventType.Crossing : GateEventType.Peak;
+                gate.EventType = gateId == GateId.I ? GateEventType.Crossing : GateEventType.Peak;
                 gate.CscanWindow.SetInDepth(0, 29.980);
-                gate.IsEnabled.Value = gateId == 1;
+                gate.IsEnabled.Value = gateId == GateId.A;
                 gate.UpdateSignalPolarity();
             }
 
