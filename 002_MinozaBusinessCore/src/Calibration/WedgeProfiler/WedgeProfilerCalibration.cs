@@ -398,7 +398,7 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
         private void InitializeGate()
         {
             // Gate A is the gate with ID 1. First throws if the group has no such gate.
-            IGate gateA = _profilerGroup.Gates.Values.First(g => g.ID == 1);
+            IGate gateA = _profilerGroup.Gates.Values.First(g => g.ID == GateId.A);
             gateA.IsEnabled.Value = true;
 
             gateA.Threshold.Value = GateThreshold;
