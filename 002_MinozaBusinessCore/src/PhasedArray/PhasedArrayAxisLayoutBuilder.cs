@@ -164,19 +164,19 @@ namespace Minoza.BusinessCore.PhasedArray
 				_referencePointValue = 0.0;
 				// Outside dual configurations the secondary gap, quantity and reference point are
 				// fixed and read-only.
-				bool flag = !probeConfigurationType.IsDual();
+				bool isReadOnly = !probeConfigurationType.IsDual();
 				_elementGap = boundedValueBuilder.Reset().SetDelegatedBoundary(() => 0.0, () => GetElementGapMaximum()).SetValue(() => _elementGapValue, SetSecondaryElementGap).SetFixedResolution(PhasedArrayAxisLayoutBuilder.DistanceResolution)
-					.SetReadOnly(flag)
+					.SetReadOnly(isReadOnly)
 					.SetUnitType(UnitType.Meter)
 					.BuildResult("ElementGap");
 				_elementLength = boundedValueBuilder.Reset().SetDelegatedBoundary(() => MinimumElementLength, () => GetElementLengthMaximum()).SetValue(() => _elementLengthValue, SetSecondaryElementLength).SetFixedResolution(PhasedArrayAxisLayoutBuilder.DistanceResolution)
 					.SetUnitType(UnitType.Meter)
 					.BuildResult("ElementLength");
 				_elementQuantity = new BoundedValueBuilder<int>().SetDelegatedBoundary(() => 1, () => _maximumElementQuantity).SetValue(() => _elementQuantityValue, SetSecondaryElementQuantity).SetFixedResolution(1)
-					.SetReadOnly(flag)
+					.SetReadOnly(isReadOnly)
 					.BuildResult("ElementQuantity");
 				_referencePoint = boundedValueBuilder.Reset().SetFullBoundary(-10.0, 10.0).SetValue(() => _referencePointValue, SetSecondaryReferencePoint)
-					.SetReadOnly(flag)
+					.SetReadOnly(isReadOnly)
 					.SetFixedResolution(PhasedArrayAxisLayoutBuilder.DistanceResolution)
 					.SetUnitType(UnitType.Meter)
 					.BuildResult("ReferencePoint");
@@ -282,9 +282,9 @@ namespace Minoza.BusinessCore.PhasedArray
 			}
 			// For one element the gap must be exactly zero; otherwise any non-negative gap is
 			// accepted.
-			double num = ((axisLayout.ElementQuantity != 1) ? 0.0 : 0.0);
-			double num2 = ((axisLayout.ElementQuantity != 1) ? double.MaxValue : 0.0);
-			return axisLayout.ElementGap >= num && axisLayout.ElementGap <= num2;
+			double minimumGap = ((axisLayout.ElementQuantity != 1) ? 0.0 : 0.0);
+			double maximumGap = ((axisLayout.ElementQuantity != 1) ? double.MaxValue : 0.0);
+			return axisLayout.ElementGap >= minimumGap && axisLayout.ElementGap <= maximumGap;
 		}
 
 		private static bool IsSecondaryAxisValid(IPhasedArrayAxisLayout axisLayout)
@@ -298,15 +298,15 @@ namespace Minoza.BusinessCore.PhasedArray
 			int value = _elementQuantity.Value;
 			// Reads through the bounded values rather than the backing fields, so the result
 			// matches what the editors currently expose.
-			double num = _elementGap.Value * (double)(value - 1) + _elementLength.Value * (double)value;
+			double aperture = _elementGap.Value * (double)(value - 1) + _elementLength.Value * (double)value;
 			// Zero is the Primary layout type; every other type uses the aperture alone.
 			if (_axisType != 0)
 			{
-				return num;
+				return aperture;
 			}
 			// On the primary axis the casing must also reach the reference point, so a reference
 			// of -0.03 m with an aperture of 0.02 m gives a minimum of 0.03 m.
-			return Math.Max(Math.Abs(_referencePoint.Value), num);
+			return Math.Max(Math.Abs(_referencePoint.Value), aperture);
 		}
 
 		private void SetPrimaryElementGap(double value)
@@ -391,18 +391,18 @@ namespace Minoza.BusinessCore.PhasedArray
 		{
 			if (_isCasingLengthAutoCalculated)
 			{
-				double num = CalculateMinimumCasingLength();
+				double minimumCasingLength = CalculateMinimumCasingLength();
 				// Auto-shrink only when the casing sits at its old minimum and the new minimum is
 				// smaller; a casing the user lengthened past the minimum is kept. Growth needs no
 				// SetValue here, since raising Minimum is expected to push the value up through
 				// the bounded value's own limits.
-				bool num2 = Comparison.AreApproximatelyEqual(_casingLength.Value, _casingLength.Minimum) && Comparison.IsSmallerThan(num, _casingLength.Minimum);
+				bool shrinkToMinimum = Comparison.AreApproximatelyEqual(_casingLength.Value, _casingLength.Minimum) && Comparison.IsSmallerThan(minimumCasingLength, _casingLength.Minimum);
 				// Minimum is raised before any SetValue so the new length is validated against the
 				// new lower bound.
-				_casingLength.Minimum = num;
-				if (num2)
+				_casingLength.Minimum = minimumCasingLength;
+				if (shrinkToMinimum)
 				{
-					_casingLength.SetValue(num);
+					_casingLength.SetValue(minimumCasingLength);
 				}
 			}
 		}
@@ -411,14 +411,14 @@ namespace Minoza.BusinessCore.PhasedArray
 		{
 			// Gap and length together may not exceed the largest legacy pitch of 65 mm, so a 60 mm
 			// element leaves at most 5 mm of gap.
-			double a = MaximumLegacyElementPitch - _elementLengthValue;
-			return Math.Min(double.MaxValue, a);
+			double maximumGap = MaximumLegacyElementPitch - _elementLengthValue;
+			return Math.Min(double.MaxValue, maximumGap);
 		}
 
 		private double GetElementLengthMaximum()
 		{
-			double a = MaximumLegacyElementPitch - _elementGapValue;
-			return Math.Min(double.MaxValue, a);
+			double maximumLength = MaximumLegacyElementPitch - _elementGapValue;
+			return Math.Min(double.MaxValue, maximumLength);
 		}
 
 		private void RaiseChanged(bool shapeChanged)
