@@ -276,7 +276,7 @@ namespace Minoza.BusinessCore.PhasedArray
 
 		private static bool IsPrimaryAxisValid(IPhasedArrayAxisLayout axisLayout)
 		{
-			if (axisLayout == null || axisLayout.Type != 0 || axisLayout.ElementLength < MinimumElementLength || axisLayout.ElementLength > double.MaxValue || axisLayout.ElementQuantity < 1)
+			if (axisLayout == null || axisLayout.Type != PhasedArrayAxisLayoutType.Primary || axisLayout.ElementLength < MinimumElementLength || axisLayout.ElementLength > double.MaxValue || axisLayout.ElementQuantity < 1)
 			{
 				return false;
 			}
@@ -300,7 +300,7 @@ namespace Minoza.BusinessCore.PhasedArray
 			// matches what the editors currently expose.
 			double aperture = _elementGap.Value * (double)(value - 1) + _elementLength.Value * (double)value;
 			// Zero is the Primary layout type; every other type uses the aperture alone.
-			if (_axisType != 0)
+			if (_axisType != PhasedArrayAxisLayoutType.Primary)
 			{
 				return aperture;
 			}
