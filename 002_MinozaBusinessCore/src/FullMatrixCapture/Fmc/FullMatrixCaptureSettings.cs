@@ -99,7 +99,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
 
             // Start from the zero enum value. MatrixCaptureType set at the end of the constructor
             // then picks the optimal sparsity.
-            _matrixSparsityValue = (TxMatrixSparsityType)0;
+            _matrixSparsityValue = TxMatrixSparsityType.Full_Matrix;
             _isConfiguringProbe = false;
             _matrixSparsity = new ChoiceValueBuilder<TxMatrixSparsityType>()
                 .SetAvailableItemsLocal(GetMatrixSparsityAvailableItems())
