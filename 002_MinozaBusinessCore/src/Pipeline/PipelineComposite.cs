@@ -266,14 +266,14 @@ namespace Minoza.BusinessCore.Pipeline
 				Volatile.Write(ref _activating, true);
 
 				// Activate sub-pipelines then the main pipeline
-				var go0 = ActivateSubPipelines();
+				var activated = ActivateSubPipelines();
 
-				if (go0)
+				if (activated)
 				{
-					go0 = ActivateMainPipeline();
+					activated = ActivateMainPipeline();
 				}
 
-				if (go0)
+				if (activated)
 				{
 					// Subscriptions are only made after a full successful start, so a failed start
 					// leaves no handlers to remove.
