@@ -520,7 +520,7 @@ namespace Minoza.BusinessCore.Mechanical
             // Saves and restores the flag rather than clearing it, because ApplySetup may already
             // hold it set. Clearing it here would end ApplySetup's silence while it is still
             // running.
-            var flag = _isInternalAdjusting;
+            var wasInternalAdjusting = _isInternalAdjusting;
             _isInternalAdjusting = true;
             try
             {
@@ -528,7 +528,7 @@ namespace Minoza.BusinessCore.Mechanical
             }
             finally
             {
-                _isInternalAdjusting = flag;
+                _isInternalAdjusting = wasInternalAdjusting;
             }
         }
 
