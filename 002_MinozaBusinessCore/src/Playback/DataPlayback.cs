@@ -294,7 +294,7 @@ namespace Minoza.BusinessCore.Playback
 			Check(playbackFilters.MinimumThicknessReadingsPlaybackFilter, PipelineFlowSwitches.BranchDataType.MinimumThicknessReadings);
 			// A single TFM buffer-scan branch serves both top and side views, so it is enabled if
 			// either filter is enabled.
-			Check2(playbackFilters.TFMTopPlaybackFilter, playbackFilters.TFMSidePlaybackFilter, PipelineFlowSwitches.BranchDataType.TFMBufferScan);
+			CheckEither(playbackFilters.TFMTopPlaybackFilter, playbackFilters.TFMSidePlaybackFilter, PipelineFlowSwitches.BranchDataType.TFMBufferScan);
 
 			void Check(IReadOnlyPlaybackFilter playbackFilter, PipelineFlowSwitches.BranchDataType dataType)
 			{
@@ -304,7 +304,7 @@ namespace Minoza.BusinessCore.Playback
 				}
 			}
 
-			void Check2(IReadOnlyPlaybackFilter firstFilter, IReadOnlyPlaybackFilter secondFilter, PipelineFlowSwitches.BranchDataType dataType)
+			void CheckEither(IReadOnlyPlaybackFilter firstFilter, IReadOnlyPlaybackFilter secondFilter, PipelineFlowSwitches.BranchDataType dataType)
 			{
 				if (firstFilter.IsEnabledForGroup((int)modelGroupId) || secondFilter.IsEnabledForGroup((int)modelGroupId))
 				{
