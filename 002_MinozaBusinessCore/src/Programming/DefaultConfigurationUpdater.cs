@@ -141,7 +141,7 @@ namespace Minoza.BusinessCore.Programming
 
             // Group Id Count may be greater than the number of groups (under architectures especially). Group Id range
             // is related to the number of receiver elements. It must be synchronized, as un-coherent values would case
-            // an acquisition error (e.g. CR 4296) If a too short range is observed, the AScan serializer throws an 
+            // an acquisition error. If a too short range is observed, the AScan serializer throws an 
             // Assert that protects the I/O buffer integrity and the acquisition is stopped.
             ConfigureAScanLength(sourceBusinessCore, destConfiguration.AScan, destConfiguration.AScan, listGroupIds);
         }

@@ -422,7 +422,7 @@ namespace Minoza.BusinessCore.Programming.Online
         /// For 1562.6 ns range,  legacy set time interval @800 ps. The A-Scan range is then 1562.4 ns setting. Therefore the max range has no longer echo because the range is not covering the received signal.
         ///
         /// start range limitation this is TOSCA issue
-        /// BP 1049314. We fixed DSL also due to the tests in open registered for this bug.
+        /// We fixed DSL also due to the tests in open registered for this bug.
         ///     ascan start value = -7 us
         ///     ascan range value = 10 us
         /// Ascan offset received value from DSL = -6997 ns
@@ -431,7 +431,6 @@ namespace Minoza.BusinessCore.Programming.Online
         ///
         /// - From PA128-FI-OMNI :
         /// ASR Value at MXU is always AScanrange - 2 sampling time on A Scan
-        /// //BP 17966748
         /// When A Scan range is programmed in continuous mode to impl, it is rounded to the next multiple of 50 ns
         /// ASR = 17000 us (179950ns-2*800)
         /// Aquilon.UltrasoundDataProducer solving *****::ConfigureImpl *****::[AcquisitionManager, configureGroupGeometry] ScanTime: 180000 SamplingTime: 800 RefScanDuration: 4.99444e-006 AveragingFactor: 1 PA128-FI-OMNI-C
