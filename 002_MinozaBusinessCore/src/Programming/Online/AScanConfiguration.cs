@@ -185,11 +185,10 @@ namespace Minoza.BusinessCore.Programming.Online
 
         public double GetProgrammedAScanRange(GroupIdentifier groupId)
         {
-            var aScanRangeInMicroSecond = _ascanLengthConfiguration.GetAScanRange(groupId);
-            // The variable names do not match the units. The helper returns nanoseconds and the
-            // result is in microseconds.
-            var aScanRangeInSecond = UnitUtils.Convert(aScanRangeInMicroSecond, UnitType.Nanosecond, UnitType.Microsecond);
-            return aScanRangeInSecond;
+            var aScanRangeInNanosecond = _ascanLengthConfiguration.GetAScanRange(groupId);
+            // The helper returns nanoseconds and the result is in microseconds.
+            var aScanRangeInMicrosecond = UnitUtils.Convert(aScanRangeInNanosecond, UnitType.Nanosecond, UnitType.Microsecond);
+            return aScanRangeInMicrosecond;
         }
 
         public void SetRequestedAScanRange(GroupIdentifier groupId, double ascanRange)
@@ -252,9 +251,9 @@ namespace Minoza.BusinessCore.Programming.Online
             if (cachedContext == null)
             {
                 var dataLayerContextid = _programmingInterfaceProvider.GetDataLayerContextIdOfGroup(groupId, contextId);
-                var aScanRangeInMicroSecond = _ascanLengthConfiguration.GetAScanRange(groupId, (ushort)dataLayerContextid);
-                var aScanRangeInSecond = UnitUtils.Convert(aScanRangeInMicroSecond, UnitType.Nanosecond, UnitType.Microsecond);
-                return aScanRangeInSecond;
+                var aScanRangeInNanosecond = _ascanLengthConfiguration.GetAScanRange(groupId, (ushort)dataLayerContextid);
+                var aScanRangeInMicrosecond = UnitUtils.Convert(aScanRangeInNanosecond, UnitType.Nanosecond, UnitType.Microsecond);
+                return aScanRangeInMicrosecond;
             }
             if (DeferUpdate)
             {
@@ -266,9 +265,9 @@ namespace Minoza.BusinessCore.Programming.Online
         public double GetProgrammedAScanRange(GroupIdentifier groupId, uint contextId)
         {
             var dataLayerContextid = _programmingInterfaceProvider.GetDataLayerContextIdOfGroup(groupId, contextId);
-            var aScanRangeInMicroSecond = _ascanLengthConfiguration.GetAScanRange(groupId, (ushort)dataLayerContextid);
-            var aScanRangeInSecond = UnitUtils.Convert(aScanRangeInMicroSecond, UnitType.Nanosecond, UnitType.Microsecond);
-            return aScanRangeInSecond;
+            var aScanRangeInNanosecond = _ascanLengthConfiguration.GetAScanRange(groupId, (ushort)dataLayerContextid);
+            var aScanRangeInMicrosecond = UnitUtils.Convert(aScanRangeInNanosecond, UnitType.Nanosecond, UnitType.Microsecond);
+            return aScanRangeInMicrosecond;
         }
 
         public void SetRequestedAScanRange(GroupIdentifier groupId, uint contextId, double ascanRange)
