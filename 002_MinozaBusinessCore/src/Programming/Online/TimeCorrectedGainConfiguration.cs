@@ -135,14 +135,14 @@ internal class TimeCorrectedGainConfiguration
     else
       timeStepForFactor = _phasedArrayConnectorCapabilities.MinimumTimeStep * 2;
 
-    // Despite its name, this factor converts seconds to nanoseconds, which is what the device Time
+    // This factor converts seconds to nanoseconds, which is what the device Time
     // field needs.
-    double nanosecondToSecondConversionFactor = UnitUtils.GetConversionFactor(UnitType.Second, UnitType.Nanosecond);
+    double secondToNanosecondConversionFactor = UnitUtils.GetConversionFactor(UnitType.Second, UnitType.Nanosecond);
 
     var latestPoint = hsgPoints.Points.Last();
     hsgPoints.Points.Add(new HALServiceGatewayBridge.TCGPoint
     {
-      Time = (int)(latestPoint.Time + timeStepForFactor * nanosecondToSecondConversionFactor),
+      Time = (int)(latestPoint.Time + timeStepForFactor * secondToNanosecondConversionFactor),
       Gain = latestPoint.Gain
     });
   }
