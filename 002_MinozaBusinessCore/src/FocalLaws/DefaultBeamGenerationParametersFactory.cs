@@ -302,8 +302,7 @@ namespace Minoza.BusinessCore.FocalLaws
 
         internal BeamSpreadUpdater CreateBeamSpreadUpdater()
         {
-            var updater = new BeamSpreadUpdater(_conventionalProbeBuilder.PulserTransducerBuilder);
-            return updater;
+            return new BeamSpreadUpdater(_conventionalProbeBuilder.PulserTransducerBuilder);
         }
 
         /// <summary>

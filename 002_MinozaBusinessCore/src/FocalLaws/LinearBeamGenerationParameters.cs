@@ -242,8 +242,7 @@ namespace Minoza.BusinessCore.FocalLaws
                 return Velocity.TotalVelocity.Minimum;
             }
             double refractedAngle = BeamRefractedAngle.Value;
-            double v = SnellLaw.GetMinimumVelocityAccordingToSnellLaw(Probe.Wedge.Velocity, refractedAngle);
-            return v;
+            return SnellLaw.GetMinimumVelocityAccordingToSnellLaw(Probe.Wedge.Velocity, refractedAngle);
         }
 
         protected override void RealCopyFromSourceParameters(ICommonBeamGenerationParameters sourceParameters)
