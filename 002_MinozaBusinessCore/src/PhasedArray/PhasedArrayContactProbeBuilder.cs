@@ -72,8 +72,7 @@ namespace Minoza.BusinessCore.PhasedArray
         /// </summary>
         public static PhasedArrayContactProbeBuilder CreateDefault(PhasedArrayConnectorCapabilities connectorCapabilities)
         {
-            PhasedArrayContactProbeBuilder builder = new PhasedArrayContactProbeBuilder(connectorCapabilities);
-            return builder;
+            return new PhasedArrayContactProbeBuilder(connectorCapabilities);
         }
 
         public void Reset()

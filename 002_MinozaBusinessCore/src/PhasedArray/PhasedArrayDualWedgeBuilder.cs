@@ -105,8 +105,7 @@ namespace Minoza.BusinessCore.PhasedArray
 
         public static PhasedArrayDualWedgeBuilder Create()
         {
-            PhasedArrayDualWedgeBuilder builder = new PhasedArrayDualWedgeBuilder();
-            return builder;
+            return new PhasedArrayDualWedgeBuilder();
         }
 
         #endregion
