@@ -146,8 +146,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.GpuNode
                 // Gate bounds are recomputed relative to the group's computation zone before being
                 // stored.
                 ZoneParams calculatedZoneParams = helper.CalculateCursorsZoneParams(tfmGroup.ComputationZone, indexDepthZoneParameters);
-                TfmGateDefinition def = new TfmGateDefinition(GateIdToTfmGateId(gate.Id), gate.Enabled, calculatedZoneParams.IndexStart, calculatedZoneParams.IndexEnd, calculatedZoneParams.DepthStart, calculatedZoneParams.DepthEnd);
-                yield return def;
+                yield return new TfmGateDefinition(GateIdToTfmGateId(gate.Id), gate.Enabled, calculatedZoneParams.IndexStart, calculatedZoneParams.IndexEnd, calculatedZoneParams.DepthStart, calculatedZoneParams.DepthEnd);
             }
         }
 
