@@ -27,7 +27,7 @@ namespace Minoza.BusinessCore.RayTracing
     internal sealed class RayTracingAccessor : IRayTracingAccessor, IDisposable
     {
         private int _legQuantity;
-        private readonly BaseUtil.Net.Collections.LocalObservableList<VolumePosition> _focalPoints = new BaseUtil.Net.Collections.LocalObservableList<VolumePosition>((BaseUtil.Net.Lock.INotificationLock) null);
+        private readonly BaseUtil.Net.Collections.LocalObservableList<VolumePosition> _focalPoints = new BaseUtil.Net.Collections.LocalObservableList<VolumePosition>(null);
         private double? _indexPositionLimitForPitchCatch;
         private ISpecimen _specimen;
         private IEnumerable<IReadOnlyList<IAScanLeg>> _cachedLegs;
@@ -36,13 +36,13 @@ namespace Minoza.BusinessCore.RayTracing
         private readonly BoundedValue<int> _legQuantityValue;
         private readonly ObservableValue<IBeamSpread> _beamSpread;
 
-        IBoundedValue<int> IRayTracingAccessor.LegQuantity => (IBoundedValue<int>) this._legQuantityValue;
+        IBoundedValue<int> IRayTracingAccessor.LegQuantity => this._legQuantityValue;
 
-        public IObservableReadOnlyList<IReadOnlyList<IAScanLeg>> Lines => (IObservableReadOnlyList<IReadOnlyList<IAScanLeg>>) this._linesObservable;
+        public IObservableReadOnlyList<IReadOnlyList<IAScanLeg>> Lines => this._linesObservable;
 
-        public IObservableReadOnlyList<VolumePosition> FocalPoints => (IObservableReadOnlyList<VolumePosition>) this._focalPoints;
+        public IObservableReadOnlyList<VolumePosition> FocalPoints => this._focalPoints;
 
-        public IObservableValue<IBeamSpread> BeamSpread => (IObservableValue<IBeamSpread>) this._beamSpread;
+        public IObservableValue<IBeamSpread> BeamSpread => this._beamSpread;
 
         public bool IgnoreReboundFromPipeOuterSurface { get; set; }
 
@@ -74,12 +74,12 @@ namespace Minoza.BusinessCore.RayTracing
             Action<string> setValueAction = new Action<string>(DiagnosticSingleton.HandlePropertyLogging);
             // The leg quantity is bounded to 1..int.MaxValue - 1 until Update narrows the maximum.
             // Setting it rebuilds the lines.
-            this._legQuantityValue = instance.GetBoundedValueBuilderInstance<int>(setValueAction, ".ctor").SetFullBoundary(1, int.MaxValue - 1).SetValue((Func<int>) (() => this._legQuantity), new Action<int>(this.SetLegQuantityAndUpdateLines)).BuildResult("LegQuantity");
+            this._legQuantityValue = instance.GetBoundedValueBuilderInstance<int>(setValueAction, ".ctor").SetFullBoundary(1, int.MaxValue - 1).SetValue(() => this._legQuantity, new Action<int>(this.SetLegQuantityAndUpdateLines)).BuildResult("LegQuantity");
             // The value is read-only and reads through to the current updater's spread, so it is
             // null when no updater is set.
-            this._beamSpread = instance.GetObservableValueBuilderInstance<IBeamSpread>(setValueAction, ".ctor").SetValue((Func<IBeamSpread>) (() => this.GetBeamSpread()), false).SetReadOnly(true).BuildResult("BeamSpread");
-            this._cachedLegs = (IEnumerable<IReadOnlyList<IAScanLeg>>) new List<IReadOnlyList<IAScanLeg>>();
-            this._linesObservable = new LocalObservableList<IReadOnlyList<IAScanLeg>>((BaseUtil.Net.Lock.INotificationLock) null);
+            this._beamSpread = instance.GetObservableValueBuilderInstance<IBeamSpread>(setValueAction, ".ctor").SetValue(() => this.GetBeamSpread(), false).SetReadOnly(true).BuildResult("BeamSpread");
+            this._cachedLegs = new List<IReadOnlyList<IAScanLeg>>();
+            this._linesObservable = new LocalObservableList<IReadOnlyList<IAScanLeg>>(null);
         }
 
         public void Update(BeamFormation beamFormation, FormationType formationType, ISpecimen specimen, IEnumerable<double> focusingDepthsInTrueDepthMeter, IEnumerable<Point> focalizationPoints, IProbePositioning probePositioning)
@@ -91,9 +91,9 @@ namespace Minoza.BusinessCore.RayTracing
                 throw new ArgumentException("Beam formation is empty!");
             // Legs alternate direction, starting downward: even indexes go down and odd ones go
             // up.
-            this._cachedLegs = beamFormation.Beams.Select<Beam, List<AScanLeg>>((Func<Beam, List<AScanLeg>>) (beam => beam.Legs.Select<LineSegment, AScanLeg>((Func<LineSegment, int, AScanLeg>) ((leg, index) => new AScanLeg((AScanLeg.IAScanAccessor) new RayTracingAccessor.SimpleLegAccessor(leg, beam.RefractedAngle, beam.SkewAngle, index % 2 == 0)))).ToList<AScanLeg>()));
-            double probeIndexOffset = ((IObservableValue<double>) probePositioning.IndexOffset).Value;
-            double probeScanOffset = ((IObservableValue<double>) probePositioning.ScanOffset).Value;
+            this._cachedLegs = beamFormation.Beams.Select<Beam, List<AScanLeg>>(beam => beam.Legs.Select<LineSegment, AScanLeg>((leg, index) => new AScanLeg(new RayTracingAccessor.SimpleLegAccessor(leg, beam.RefractedAngle, beam.SkewAngle, index % 2 == 0))).ToList<AScanLeg>());
+            double probeIndexOffset = probePositioning.IndexOffset.Value;
+            double probeScanOffset = probePositioning.ScanOffset.Value;
             ProbeAssemblyIdentifier probeAssemblyIdentifier = probePositioning.ProbeAssemblyIdentifier;
             double indexOriginOffset = specimen.GetOriginIndexOffsetInMeter();
             double scanOriginOffset = specimen.GetOriginScanOffsetInMeter();
@@ -101,11 +101,11 @@ namespace Minoza.BusinessCore.RayTracing
             double indexOffset = probeIndexOffset + indexOriginOffset;
             double scanOffset = probeScanOffset + scanOriginOffset;
             List<VolumePosition> focalPoints = this.GetFocalPoints(formationType, focusingDepthsInTrueDepthMeter, focalizationPoints, indexOffset, scanOffset, probeAssemblyIdentifier);
-            ((ObservableList<VolumePosition>) this._focalPoints).Swap((IEnumerable<VolumePosition>) focalPoints);
+            this._focalPoints.Swap(focalPoints);
             // The maximum leg quantity follows the first beam's leg count. Beams are assumed to
             // have at least that many legs, otherwise Take simply returns fewer.
             this.LegQuantity.Maximum = beamFormation.Beams.First<Beam>().Legs.Count;
-            this.UpdateAllLinesFromCache(((ObservableValue<int>) this.LegQuantity).Value);
+            this.UpdateAllLinesFromCache(this.LegQuantity.Value);
         }
 
         public void SetIndexPositionLimitForPitchCatch(double? value)
@@ -115,9 +115,9 @@ namespace Minoza.BusinessCore.RayTracing
 
         public void Dispose()
         {
-            ((ObservableValue<int>) this._legQuantityValue).Dispose();
+            this._legQuantityValue.Dispose();
             this._linesObservable.Dispose();
-            ((ObservableList<VolumePosition>) this._focalPoints).Dispose();
+            this._focalPoints.Dispose();
             // Unsubscribing from the updater keeps it from holding this instance alive through its
             // event.
             this.UnregisterSpreadUpdater();
@@ -143,13 +143,13 @@ namespace Minoza.BusinessCore.RayTracing
             // Explicit focalization points take precedence; the depth-based path is used only when
             // none are given.
             if (focalizationPoints != null && focalizationPoints.Any<Point>())
-                this.AddFocalPointsNewCalculator(focalizationPoints, scanOffset, indexOffset, probeId, (ICollection<VolumePosition>) volumePositionList);
+                this.AddFocalPointsNewCalculator(focalizationPoints, scanOffset, indexOffset, probeId, volumePositionList);
             else
-                this.AddFocalPointsOldFocalLawCalculator(formationType, this._cachedLegs.Zip<IReadOnlyList<IAScanLeg>, double, RayTracingAccessor.BeamsZip>(focusingDepthsInTrueDepthMeter, (Func<IReadOnlyList<IAScanLeg>, double, RayTracingAccessor.BeamsZip>) ((legs, focusDepth) => new RayTracingAccessor.BeamsZip()
+                this.AddFocalPointsOldFocalLawCalculator(formationType, this._cachedLegs.Zip<IReadOnlyList<IAScanLeg>, double, RayTracingAccessor.BeamsZip>(focusingDepthsInTrueDepthMeter, (legs, focusDepth) => new RayTracingAccessor.BeamsZip()
                 {
                     Legs = legs,
                     FocusDepth = focusDepth
-                })), (ICollection<VolumePosition>) volumePositionList);
+                }), volumePositionList);
             return volumePositionList;
         }
 
@@ -158,8 +158,8 @@ namespace Minoza.BusinessCore.RayTracing
             // Pipe and welded pipe use cylindrical placement; every other part type uses planar
             // placement.
             bool isAod = this._specimen.PartType.Value == PartType.Pipe || this._specimen.PartType.Value == PartType.CurvedPlate;
-            bool isAxial = isAod && ((IObservableValue<ScanOrientation>) this._specimen.Pipe.ScanOrientation).Value == ScanOrientation.Axial;
-            double pipeOuterRadius = isAod ? UnitUtils.Convert(((IObservableValue<double>) this._specimen.Pipe.OuterRadius).Value, ((IObservableValue<double>) this._specimen.Pipe.OuterRadius).Unit, UnitType.Millimeter) : 0.0;
+            bool isAxial = isAod && this._specimen.Pipe.ScanOrientation.Value == ScanOrientation.Axial;
+            double pipeOuterRadius = isAod ? UnitUtils.Convert(this._specimen.Pipe.OuterRadius.Value, this._specimen.Pipe.OuterRadius.Unit, UnitType.Millimeter) : 0.0;
             foreach (Point focusPoint in focalizationPoints)
             {
                 if (RayTracingAccessor.IsPointOnAnyLeg(focusPoint))
@@ -177,7 +177,7 @@ namespace Minoza.BusinessCore.RayTracing
             PartType partType = this._specimen.PartType.Value;
             // For radial pipes in c-plane or f-plane formations, and for radial bars, no focal
             // points are placed from depths.
-            if ((formationType == FormationType.Compound || formationType == FormationType.Linear) && (partType == PartType.Pipe || partType == PartType.CurvedPlate) && ((IObservableValue<ScanOrientation>) this._specimen.Pipe.ScanOrientation).Value == ScanOrientation.Axial || partType == PartType.Bar && ((IObservableValue<ScanOrientation>) this._specimen.Bar.ScanOrientation).Value == ScanOrientation.Axial)
+            if ((formationType == FormationType.Compound || formationType == FormationType.Linear) && (partType == PartType.Pipe || partType == PartType.CurvedPlate) && this._specimen.Pipe.ScanOrientation.Value == ScanOrientation.Axial || partType == PartType.Bar && this._specimen.Bar.ScanOrientation.Value == ScanOrientation.Axial)
                 return;
             foreach (RayTracingAccessor.BeamsZip beam in beams)
             {
@@ -224,12 +224,12 @@ namespace Minoza.BusinessCore.RayTracing
         private void SetLegQuantityAndUpdateLines(int quantity)
         {
             this.SetLegQuantity(quantity);
-            this.UpdateAllLinesFromCache(((ObservableValue<int>) this.LegQuantity).Value);
+            this.UpdateAllLinesFromCache(this.LegQuantity.Value);
         }
 
         private void UpdateAllLinesFromCache(int legCount)
         {
-            this._linesObservable.Swap(this._cachedLegs.Select<IReadOnlyList<IAScanLeg>, List<IAScanLeg>>((Func<IReadOnlyList<IAScanLeg>, List<IAScanLeg>>) (line => this.TruncateLegs((IEnumerable<IAScanLeg>) line, legCount).ToList<IAScanLeg>())));
+            this._linesObservable.Swap(this._cachedLegs.Select<IReadOnlyList<IAScanLeg>, List<IAScanLeg>>(line => this.TruncateLegs(line, legCount).ToList<IAScanLeg>()));
             // Runs after the swap so the spread updater sees the newly truncated first beam.
             this.UpdateBeamSpread();
         }
@@ -245,15 +245,15 @@ namespace Minoza.BusinessCore.RayTracing
                 // where the path ends.
                 if (!this._indexPositionLimitForPitchCatch.HasValue)
                 {
-                    double radius = ((IObservableValue<double>) this._specimen.Pipe.OuterRadius).Value;
-                    ScanOrientation scanOrientation = ((IObservableValue<ScanOrientation>) this._specimen.Pipe.ScanOrientation).Value;
-                    double unitFactor = UnitUtils.GetConversionFactor(UnitType.Millimeter, ((IObservableValue<double>) this._specimen.Pipe.OuterRadius).Unit);
+                    double radius = this._specimen.Pipe.OuterRadius.Value;
+                    ScanOrientation scanOrientation = this._specimen.Pipe.ScanOrientation.Value;
+                    double unitFactor = UnitUtils.GetConversionFactor(UnitType.Millimeter, this._specimen.Pipe.OuterRadius.Unit);
                     Point firstAxisPoint = new Point(0.0, 0.0, radius);
                     // The axis runs along scan for radial orientation and along index otherwise,
                     // at depth equal to the radius. The 100.0 offset only sets the direction,
                     // since the distance is divided by the axis length.
                     Point secondAxisPoint = scanOrientation == ScanOrientation.Axial ? new Point(100.0, 0.0, radius) : new Point(0.0, 100.0, radius);
-                    legs = legs.TakeUntil<IAScanLeg>((Func<IAScanLeg, bool>) (leg =>
+                    legs = legs.TakeUntil<IAScanLeg>(leg =>
                     {
                         // Leg ends are scaled into the unit of OuterRadius so the distance is
                         // compared with the radius in the same unit.
@@ -263,7 +263,7 @@ namespace Minoza.BusinessCore.RayTracing
                         // through the two points equals the outer radius within 1E-06. Later legs,
                         // which would rebound from that surface, are dropped.
                         return MathUtils.FuzzyEquals((firstAxisPoint - conversion).CrossProductWith(secondAxisPoint - conversion).Length / (firstAxisPoint - secondAxisPoint).Length, radius, 1E-06);
-                    }));
+                    });
                 }
             }
             return legs;
@@ -280,7 +280,7 @@ namespace Minoza.BusinessCore.RayTracing
                 if (RayTracingAccessor.LegGoesUp(leg) && this.LegExceedsIndexPositionLimit(leg))
                     break;
             }
-            return (IEnumerable<IAScanLeg>) scanLegList;
+            return scanLegList;
         }
 
         private static bool LegGoesUp(IAScanLeg leg) => leg.End.Depth < leg.Start.Depth;
