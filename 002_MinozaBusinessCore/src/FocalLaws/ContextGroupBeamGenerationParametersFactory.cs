@@ -92,7 +92,7 @@ internal class ContextGroupBeamGenerationParametersFactory : IContextGroupBeamGe
         // Anything that is not phased array, including null parameters, is rebuilt as
         // conventional.
         return _contextGroup.BeamGenerationParameters is IPhasedArrayBeamGenerationParameters
-               ? (ICommonBeamGenerationParameters)InternalRecreatePhasedArrayBeamGenerationParameters()
+               ? InternalRecreatePhasedArrayBeamGenerationParameters()
                : InternalCreateConventionalBeamGenerationParameters();
     }
 
@@ -102,15 +102,15 @@ internal class ContextGroupBeamGenerationParametersFactory : IContextGroupBeamGe
         switch (formationType)
         {
             case FormationType.Compound:
-                return (ICommonBeamGenerationParameters)CreateCompoundBeamGenerationParameters();
+                return CreateCompoundBeamGenerationParameters();
             case FormationType.Linear:
             case FormationType.LinearAtZero:
             case FormationType.CouplingCheck:
-                return (ICommonBeamGenerationParameters)CreateLinearBeamGenerationParameters(formationType);
+                return CreateLinearBeamGenerationParameters(formationType);
             case FormationType.Sectorial:
-                return (ICommonBeamGenerationParameters)CreateSectorialBeamGenerationParameters();
+                return CreateSectorialBeamGenerationParameters();
             case FormationType.LateralSectorial:
-                return (ICommonBeamGenerationParameters)CreateLateralSectorialBeamGenerationParameters();
+                return CreateLateralSectorialBeamGenerationParameters();
             default:
                 throw new NotSupportedException($"Invalid configuration type: {formationType}");
         }

@@ -152,7 +152,7 @@ namespace Minoza.BusinessCore.FocalLaws
       // A probe resolution near 0 means no step, so the beam offset gets unlimited resolution
       // rather than a zero-size fixed step.
       Resolution<double> resolutionStrategy = Comparison.AreApproximatelyEqual(ProbePositioning.ScanOffset.Resolution, 0)
-        ? (Resolution<double>)new UnlimitedResolution<double>()
+        ? new UnlimitedResolution<double>()
         : new FixedResolution<double>(ProbePositioning.ScanOffset.Resolution);
 
       _beamScanOffset = valueBuilder.Reset()
@@ -164,7 +164,7 @@ namespace Minoza.BusinessCore.FocalLaws
         .BuildResult("BeamScanOffset");
 
       resolutionStrategy = Comparison.AreApproximatelyEqual(ProbePositioning.IndexOffset.Resolution, 0)
-        ? (Resolution<double>)new UnlimitedResolution<double>()
+        ? new UnlimitedResolution<double>()
         : new FixedResolution<double>(ProbePositioning.IndexOffset.Resolution);
 
       _beamIndexOffset = valueBuilder.Reset()
