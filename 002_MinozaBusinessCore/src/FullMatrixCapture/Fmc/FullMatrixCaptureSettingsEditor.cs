@@ -146,7 +146,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
             // notified after each toggle.
             _currentGroup.PciWhiteNoiseFilter.IsEnabled = value;
 
-            ((SimpleValueProperty<double>)_whiteNoiseFilterQuantile).NotifyIsReadonlyPropertyChanged();
+            _whiteNoiseFilterQuantile.NotifyIsReadonlyPropertyChanged();
         }
 
         private double GetQuantile()

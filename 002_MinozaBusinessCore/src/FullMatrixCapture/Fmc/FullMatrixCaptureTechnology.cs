@@ -1091,7 +1091,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Fmc
         {
             foreach (IInternalTotalFocusingMethodContextGroup contextGroup in _contextGroupList.FilterByType<IInternalTotalFocusingMethodContextGroup>())
             {
-                ((ITotalFocusingMethodContextGroup)contextGroup).ProgramGain();
+                contextGroup.ProgramGain();
                 contextGroup.ProgramTcg();
             }
         }

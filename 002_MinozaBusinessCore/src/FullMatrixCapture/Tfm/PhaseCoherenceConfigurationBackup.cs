@@ -38,7 +38,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
 
         public void ApplySetup(PhaseCoherenceConfigurationBackupSetup setup)
         {
-            if ((object)setup == null)
+            if (setup == null)
             {
                 return;
             }

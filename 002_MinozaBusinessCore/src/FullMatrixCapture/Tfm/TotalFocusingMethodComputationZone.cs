@@ -273,7 +273,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
 
             // TFM specific
             InternalDepthOffsetMinimumValue = DefaultDepthOffsetMinimumValue;
-            _depthOffsetMinimum = builder.SetFullBoundary((double)DefaultResolution, 100)
+            _depthOffsetMinimum = builder.SetFullBoundary(DefaultResolution, 100)
                 .SetValue(
                     () => Rounding.RoundToResolution(InternalDepthOffsetMinimumValue, DefaultResolution),
                     SetDepthOffsetMinimum)
@@ -284,7 +284,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             StateConstraintUtility.SetReadOnlyFor(stateConstraints, _depthOffsetMinimum, ConstraintField.GroupComputationZone);
 
             InternalDepthOffsetMaximumValue = Math.Min(Rounding.RoundToResolution(depthHeight, DefaultResolution), fullIndexMinMax);
-            _depthOffsetMaximum = builder.SetFullBoundary((double)DefaultResolution, 100)
+            _depthOffsetMaximum = builder.SetFullBoundary(DefaultResolution, 100)
                 .SetValue(
                     () => Rounding.RoundToResolution(InternalDepthOffsetMaximumValue, DefaultResolution),
                     SetDepthOffsetMaximum)
@@ -294,7 +294,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
                 .BuildResult(nameof(TotalFocusingMethodComputationZone) + "." + nameof(_depthOffsetMaximum));
             StateConstraintUtility.SetReadOnlyFor(stateConstraints, _depthOffsetMaximum, ConstraintField.GroupComputationZone);
 
-            _volumetricDepthOffsetMinimum = builder.SetFullBoundary((double)DefaultResolution, 100)
+            _volumetricDepthOffsetMinimum = builder.SetFullBoundary(DefaultResolution, 100)
                 .SetValue(GetInternalVolumetricDepthOffsetMinimumValue, (value) => { InternalVolumetricDepthOffsetMinimumValue = value; })
                 .SetFixedResolution(DefaultResolution)
                 .SetUnitType(UnitType.Meter)
@@ -302,7 +302,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
                 .BuildResult(nameof(TotalFocusingMethodComputationZone) + "." + nameof(_depthOffsetMinimum));
             StateConstraintUtility.SetReadOnlyFor(stateConstraints, _depthOffsetMinimum, ConstraintField.GroupComputationZone);
 
-            _volumetricDepthOffsetMaximum = builder.SetFullBoundary((double)DefaultResolution, 100)
+            _volumetricDepthOffsetMaximum = builder.SetFullBoundary(DefaultResolution, 100)
                 .SetValue(GetInternalVolumetricDepthOffsetMaximumValue, (value) => { InternalVolumetricDepthOffsetMaximumValue = value; })
                 .SetFixedResolution(DefaultResolution)
                 .SetUnitType(UnitType.Meter)

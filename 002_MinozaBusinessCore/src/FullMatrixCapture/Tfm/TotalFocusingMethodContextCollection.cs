@@ -29,7 +29,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
         public uint LastContextId    { get { return Keys.Max(); } }
 
         public TotalFocusingMethodContextCollection(DeviceCapabilities deviceCapabilities)
-            : base((INotificationLock)null)
+            : base(null)
         {
             if (deviceCapabilities == null) throw new ArgumentNullException("deviceCapabilities");
 

@@ -82,7 +82,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
             var zoneMin = Math.Max(firstStatus.PartialZoneMinIndex.Value, secondStatus.PartialZoneMinIndex.Value);
             var zoneMax = Math.Min(firstStatus.PartialZoneMaxIndex.Value, secondStatus.PartialZoneMaxIndex.Value);
             return zoneMin >= zoneMax
-                ? (IComputationZoneStatus) new ComputationZoneStatus(ZoneStatusType.TotallyInvalid, ZoneInvalidMessage)
+                ? new ComputationZoneStatus(ZoneStatusType.TotallyInvalid, ZoneInvalidMessage)
                 : new ComputationZoneStatus(ZoneStatusType.PartiallyInvalid, ZoneInvalidMessage, zoneMin, zoneMax);
         }
     }

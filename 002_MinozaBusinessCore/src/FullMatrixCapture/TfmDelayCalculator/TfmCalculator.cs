@@ -456,7 +456,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator
         {
             internal static ITFMDelayCalculatorFacade Create( TfmCalculatorParametersBase param, out CalculatorType type )
             {
-                type = ( CalculatorType )( param?.CalculatorType ?? CalculatorType.Parallel );
+                type = param?.CalculatorType ?? CalculatorType.Parallel;
                 // Null parameters give Parallel with the flag false. Cod and Aod set the flag, so
                 // they share one facade variant.
                 return new TFMDelayCalculatorFacade( param != null && ( param.CalculatorType == CalculatorType.Cod || param.CalculatorType == CalculatorType.Aod ) );
