@@ -50,10 +50,10 @@ namespace Minoza.BusinessCore.PhasedArray
             this.WedgeBuilder.OffsetBuilder.Tertiary.IsReadOnly = true;
 
             // Register event handler
-            ((INotifyPropertyChanged)this.TransducerBuilder.PrimaryAxisBuilder.CasingLength).PropertyChanged += this.OnTransducerChanged;
-            ((INotifyPropertyChanged)this.TransducerBuilder.SecondaryAxisBuilder.CasingLength).PropertyChanged += this.OnTransducerChanged;
-            ((INotifyPropertyChanged)this.TransducerBuilder.PrimaryAxisBuilder.ReferencePoint).PropertyChanged += this.OnTransducerChanged;
-            ((INotifyPropertyChanged)this.TransducerBuilder.SecondaryAxisBuilder.ReferencePoint).PropertyChanged += this.OnTransducerChanged;
+            this.TransducerBuilder.PrimaryAxisBuilder.CasingLength.PropertyChanged += this.OnTransducerChanged;
+            this.TransducerBuilder.SecondaryAxisBuilder.CasingLength.PropertyChanged += this.OnTransducerChanged;
+            this.TransducerBuilder.PrimaryAxisBuilder.ReferencePoint.PropertyChanged += this.OnTransducerChanged;
+            this.TransducerBuilder.SecondaryAxisBuilder.ReferencePoint.PropertyChanged += this.OnTransducerChanged;
 
             // Set default values
             DefaultWedgeValues();

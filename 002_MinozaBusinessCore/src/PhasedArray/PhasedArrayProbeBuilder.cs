@@ -286,7 +286,7 @@ namespace Minoza.BusinessCore.PhasedArray
                 Orientation = Orientation.Value,
                 Pulser = transducer,
                 Receiver = receiver,
-                Wedge = _isDualWedge ? (PhasedArrayWedgeBase)dualWedge : wedge,
+                Wedge = _isDualWedge ? dualWedge : wedge,
                 ProbeType = Type.Value,
                 IsIntegratedWedge = IsIntegratedWedge.Value
             };
