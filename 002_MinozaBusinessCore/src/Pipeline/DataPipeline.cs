@@ -316,7 +316,7 @@ namespace Minoza.BusinessCore.Pipeline
             // The timed state machine is only chosen when statistics are enabled at construction;
             // toggling statistics later has no effect on this instance.
             _dataPipelineStateMachine = Statistics.IsEnabled
-                ? (DataPipelineStateMachine)new TimedDataPipelineStateMachine(this, hddSpaceReporter)
+                ? new TimedDataPipelineStateMachine(this, hddSpaceReporter)
                 : new DataPipelineStateMachine(this, hddSpaceReporter);
 
             _dataPipelineStateMachine.StatusChanged += OnStatusChanged;

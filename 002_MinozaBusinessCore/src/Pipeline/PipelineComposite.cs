@@ -426,11 +426,11 @@ namespace Minoza.BusinessCore.Pipeline
 
 			// Each pipeline is cleared even if an earlier one failed; all failures are collected
 			// and thrown together at the end, keeping the original stack trace.
-			SafeAction(() => ((IClearable)_acquisitionPipeline).ClearData());
+			SafeAction(() => _acquisitionPipeline.ClearData());
 
 			foreach (var pipeline in _childPipelines)
 			{
-				SafeAction(() => ((IClearable)pipeline).ClearData());
+				SafeAction(() => pipeline.ClearData());
 			}
 
 			if (!_exceptions.IsEmpty)

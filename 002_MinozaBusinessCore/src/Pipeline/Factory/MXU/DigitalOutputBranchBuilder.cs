@@ -114,7 +114,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU
         {
           // Every context of every coupling group contributes one data-component ID, so the list
           // has one entry per context.
-          configurationIds.Add(_contextIdConverter.ToDataComponent(((IContextGroup)group).ID, context.ID));
+          configurationIds.Add(_contextIdConverter.ToDataComponent(group.ID, context.ID));
         }
       }
 
