@@ -438,7 +438,7 @@ namespace Minoza.BusinessCore.Playback
 				IPositionCollection boxPositions = this._dataPlaybackPositions.GetClampedBoxPositionsForGroups(scanStart, scanEnd, indexStart, indexEnd, groupIds);
 				// A missing collection (null) is not reported as empty. Only the first group id is
 				// reported, even when several groups are requested.
-				if (boxPositions != null && ((IReadOnlyCollection<Position>)boxPositions).Count == 0 && noDataReporter != null)
+				if (boxPositions != null && boxPositions.Count == 0 && noDataReporter != null)
 				{
 					noDataReporter.ReportNoDataInBox(groupIds.FirstOrDefault<uint>());
 				}

@@ -53,7 +53,7 @@ namespace Minoza.BusinessCore.Playback
 
             foreach (var groupId in modelGroupIds)
             {
-                var group = (uint) groupId;
+                var group = groupId;
                 var groupedScanStart = _pipelineController.GroupOffsetProvider.GetIndexOnFileScanAxis(group, scanStart);
                 var groupedScanEnd = _pipelineController.GroupOffsetProvider.GetIndexOnFileScanAxis(group, scanEnd);
                 // The index start is snapped down to its row base like play positions, while the

@@ -11,16 +11,16 @@ namespace Minoza.BusinessCore.Playback
 		/// PlaybackFilter is expected to implement both, so a different implementation would throw
 		/// here.
 		/// </summary>
-		public IReadOnlyPlaybackFilter AScanPlaybackFilter { get { return (IReadOnlyPlaybackFilter)EditableAScanPlaybackFilter; } }
-		public IReadOnlyPlaybackFilter SScanPlaybackFilter { get { return (IReadOnlyPlaybackFilter)EditableSScanPlaybackFilter; } }
-		public IReadOnlyPlaybackFilter TFMEndScanPlaybackFilter { get { return (IReadOnlyPlaybackFilter)EditableTFMEndScanPlaybackFilter; } }
-		public IReadOnlyPlaybackFilter TFMTopPlaybackFilter { get { return (IReadOnlyPlaybackFilter)EditableTFMTopPlaybackFilter; } }
-		public IReadOnlyPlaybackFilter TFMSidePlaybackFilter { get { return (IReadOnlyPlaybackFilter)EditableTFMSidePlaybackFilter; } }
-		public IReadOnlyPlaybackFilter BscanPlaybackFilter { get { return (IReadOnlyPlaybackFilter)EditableBscanPlaybackFilter; } }
-		public IReadOnlyPlaybackFilter BscanMergedPlaybackFilter { get { return (IReadOnlyPlaybackFilter)EditableBscanMergedPlaybackFilter; } }
-		public IReadOnlyPlaybackFilter CscanPlaybackFilter { get { return (IReadOnlyPlaybackFilter)(EditableCscanPlaybackFilter); } }
-		public IReadOnlyPlaybackFilter ReadingsPlaybackFilter { get { return (IReadOnlyPlaybackFilter)EditableReadingsPlaybackFilter; } }
-		public IReadOnlyPlaybackFilter MinimumThicknessReadingsPlaybackFilter { get { return (IReadOnlyPlaybackFilter)(EditableMinimumThicknessReadingsPlaybackFilter); } }
+		public IReadOnlyPlaybackFilter AScanPlaybackFilter { get { return EditableAScanPlaybackFilter; } }
+		public IReadOnlyPlaybackFilter SScanPlaybackFilter { get { return EditableSScanPlaybackFilter; } }
+		public IReadOnlyPlaybackFilter TFMEndScanPlaybackFilter { get { return EditableTFMEndScanPlaybackFilter; } }
+		public IReadOnlyPlaybackFilter TFMTopPlaybackFilter { get { return EditableTFMTopPlaybackFilter; } }
+		public IReadOnlyPlaybackFilter TFMSidePlaybackFilter { get { return EditableTFMSidePlaybackFilter; } }
+		public IReadOnlyPlaybackFilter BscanPlaybackFilter { get { return EditableBscanPlaybackFilter; } }
+		public IReadOnlyPlaybackFilter BscanMergedPlaybackFilter { get { return EditableBscanMergedPlaybackFilter; } }
+		public IReadOnlyPlaybackFilter CscanPlaybackFilter { get { return EditableCscanPlaybackFilter; } }
+		public IReadOnlyPlaybackFilter ReadingsPlaybackFilter { get { return EditableReadingsPlaybackFilter; } }
+		public IReadOnlyPlaybackFilter MinimumThicknessReadingsPlaybackFilter { get { return EditableMinimumThicknessReadingsPlaybackFilter; } }
 
 		/// <summary>
 		/// No cast is needed here because the editable type converts to the read-only one directly.
