@@ -32,7 +32,7 @@ namespace Minoza.BusinessCore.Programming.Online
             _legacyFacade = legacyFacade;
             // With statistics enabled, a timed provider is used; it takes the same arguments.
             this._programmingInterfaceProvider = Diagnostic.Statistics.IsEnabled
-                ? (ProgrammingInterfaceProvider)new Diagnostic.TimedProgrammingInterfaceProvider(ultrasoundDataProducer, toDataLayerContextAdapter, getConnectorType, getGroupType)
+                ? new Diagnostic.TimedProgrammingInterfaceProvider(ultrasoundDataProducer, toDataLayerContextAdapter, getConnectorType, getGroupType)
                 : new ProgrammingInterfaceProvider(ultrasoundDataProducer, toDataLayerContextAdapter, getConnectorType, getGroupType);
         }
         

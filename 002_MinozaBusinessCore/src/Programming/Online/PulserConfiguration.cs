@@ -191,10 +191,10 @@ namespace Minoza.BusinessCore.Programming.Online
         {
             // Pulser1 and Pulser2 connectors map to their own identifier as the pulser index
             // without asking the legacy layer.
-            if (probeAssemblyIdentifier.Identifier == (uint)ConnectorIdentifier.Pulser1) // legacy special case
-                return (uint)ConnectorIdentifier.Pulser1;
-            if (probeAssemblyIdentifier.Identifier == (uint)ConnectorIdentifier.Pulser2) // legacy special case
-                return (uint)ConnectorIdentifier.Pulser2;
+            if (probeAssemblyIdentifier.Identifier == ConnectorIdentifier.Pulser1) // legacy special case
+                return ConnectorIdentifier.Pulser1;
+            if (probeAssemblyIdentifier.Identifier == ConnectorIdentifier.Pulser2) // legacy special case
+                return ConnectorIdentifier.Pulser2;
             return GetPulserIndexFromLegacy(probeAssemblyIdentifier);
         }
 

@@ -38,8 +38,8 @@ namespace Minoza.BusinessCore.Programming.Online
 
         public uint GetReceiverIndex(ProbeAssemblyIdentifier probeAssemblyIdentifier)
         {
-            if (probeAssemblyIdentifier.Identifier == (uint)ConnectorIdentifier.Pulser1 ||
-                probeAssemblyIdentifier.Identifier == (uint)ConnectorIdentifier.Pulser2) // this is a legacy special case
+            if (probeAssemblyIdentifier.Identifier == ConnectorIdentifier.Pulser1 ||
+                probeAssemblyIdentifier.Identifier == ConnectorIdentifier.Pulser2) // this is a legacy special case
                 return probeAssemblyIdentifier.Identifier; 
 
             // Unknown connectors report receiver index 0; no entry is created when reading.
