@@ -704,7 +704,7 @@ namespace Minoza.BusinessCore.RayTracing
         {
             IContour contour = legspread.Contour;
 
-            var centerSpreadSegment = (LineSegment)legspread.CenterSpread;
+            var centerSpreadSegment = legspread.CenterSpread;
 
             var translationPoint = centerSpreadSegment.SecondPoint;
 
@@ -712,9 +712,9 @@ namespace Minoza.BusinessCore.RayTracing
             // 180° about Z, and move back. Relative to that point this negates X and Y. Since the
             // sender outline keeps a constant X, only the Y side effectively flips.
             var result = contour.LineSegments
-                .Select(segment => TranslateSegment((ISegment)segment, -translationPoint.X, -translationPoint.Y, -translationPoint.Z)).ToList()
-                .Select(segment => RotateZ((ISegment)segment, 180)).ToList()
-                .Select(segment => TranslateSegment((ISegment)segment, translationPoint.X, translationPoint.Y, translationPoint.Z)).ToList();
+                .Select(segment => TranslateSegment(segment, -translationPoint.X, -translationPoint.Y, -translationPoint.Z)).ToList()
+                .Select(segment => RotateZ(segment, 180)).ToList()
+                .Select(segment => TranslateSegment(segment, translationPoint.X, translationPoint.Y, translationPoint.Z)).ToList();
 
             Log(name, result);
 
