@@ -44,7 +44,7 @@ namespace Minoza.BusinessCore.Setup.PhasedArray
 				Orientation = SetupEnumsConverter.Convert(newSetup.Orientation),
 				ProbeType = SetupEnumsConverter.Convert(newSetup.ProbeType),
 				Pulser = SetupablePhasedArrayTransducer.CreateFromSetup(newSetup.Pulser),
-                Wedge = newSetup.Wedge == null ? SetupablePhasedArrayDualWedge.CreateFromSetup(newSetup.DualWedge) : (PhasedArrayWedgeBase)SetupablePhasedArrayWedge.CreateFromSetup(newSetup.Wedge),
+                Wedge = newSetup.Wedge == null ? SetupablePhasedArrayDualWedge.CreateFromSetup(newSetup.DualWedge) : SetupablePhasedArrayWedge.CreateFromSetup(newSetup.Wedge),
                 IsIntegratedWedge = newSetup.IsIntegratedWedge,
 			    
 			};
