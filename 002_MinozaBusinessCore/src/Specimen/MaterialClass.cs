@@ -229,9 +229,9 @@ namespace Minoza.BusinessCore.Specimen
             string key = material.Key.Value;
             double density = material.Density.Value;
             double longitudinalVelocity = material.LongitudinalVelocity.Value;
-            double? shearWaveVelocity = material.HasShearVelocity.Value ? material.ShearWaveVelocity.Value : (double?)null;
+            double? shearWaveVelocity = material.HasShearVelocity.Value ? material.ShearWaveVelocity.Value : null;
             double longitudinalWaveAttenuationCoefficient = material.LongitudinalWaveAttenuationCoefficient.Value;
-            double? shearWaveAttenuationCoefficient = material.HasShearVelocity.Value ? material.ShearWaveAttenuationCoefficient.Value : (double?)null;
+            double? shearWaveAttenuationCoefficient = material.HasShearVelocity.Value ? material.ShearWaveAttenuationCoefficient.Value : null;
 
             SetAllValues(key, density, longitudinalVelocity, shearWaveVelocity,
                          longitudinalWaveAttenuationCoefficient, shearWaveAttenuationCoefficient);

@@ -17,7 +17,7 @@ namespace Minoza.BusinessCore.Specimen
             {
                 Key = material.Key.Value,
                 LongitudinalWaveVelocity = material.LongitudinalVelocity.Value,
-                ShearWaveVelocity = material.HasShearVelocity.Value ? material.ShearWaveVelocity.Value : (double?)null,
+                ShearWaveVelocity = material.HasShearVelocity.Value ? material.ShearWaveVelocity.Value : null,
                 Density = material.Density.Value,
                 LongitudinalWaveAttenuationCoefficient = material.LongitudinalWaveAttenuationCoefficient.Value,
                 ShearWaveAttenuationCoefficient = material.ShearWaveAttenuationCoefficient.Value

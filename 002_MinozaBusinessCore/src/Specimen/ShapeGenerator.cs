@@ -1169,7 +1169,7 @@ namespace Minoza.BusinessCore.Specimen
                     var center = Start + 0.5 * v;
                     var cylinderCenter = pipeCenter.Projected(new Plane(normal, center));
                     return opening == null
-                        ? (Surface) new CylindricalSurface(cylinderCenter, cylinderCenter.DistanceTo(center), Start.DistanceTo(End), normal)
+                        ? new CylindricalSurface(cylinderCenter, cylinderCenter.DistanceTo(center), Start.DistanceTo(End), normal)
                         : new CylindricalArcSurface(cylinderCenter, cylinderCenter.DistanceTo(center), Start.DistanceTo(End), normal,
                             opening.RadialDirection, opening.FirstAngle, opening.LastAngle);
                 }
@@ -1211,7 +1211,7 @@ namespace Minoza.BusinessCore.Specimen
 
             public ISegment ToGeometrySegment(bool reversed)
             {
-                return reversed ? new LineSegment(End, Start) : (ISegment)new LineSegment(Start, End);
+                return reversed ? new LineSegment(End, Start) : new LineSegment(Start, End);
             }
 
             public ISideSegment PrependToReach(ArcSegment circle)
