@@ -23,7 +23,7 @@ namespace Minoza.BusinessCore.Volumetry
             Angles = angles;
             // The legs are cloned so later changes to the caller's segments do not alter this
             // configuration.
-            Legs = legs.Select(item => (item as ISegment).Clone() as LineSegment).ToList();
+            Legs = legs.Select(item => item.Clone() as LineSegment).ToList();
         }
         
         public override string ToString()
@@ -31,7 +31,7 @@ namespace Minoza.BusinessCore.Volumetry
             var b = new StringBuilder();
             b.Append($"Delay: {Delay}; ");
             b.Append($"Angles: Refrac:{Angles.Refracted} Skew{Angles.Skew}; ");
-            var totLegLength = Legs.Sum(l => ((ISegment)l).Length);
+            var totLegLength = Legs.Sum(l => l.Length);
             b.Append($"Total leg length : {totLegLength}; ");
             return b.ToString();
         }

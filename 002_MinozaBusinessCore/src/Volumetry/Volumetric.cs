@@ -140,7 +140,7 @@ namespace Minoza.BusinessCore.Volumetry
 			// Example: first valid index 10 and last 14 give a span of 4, so 5 amplitudes are
 			// copied from source index 10 into destination index 0 onward.
 			int count = indexSpan == 0 ? 0 : indexSpan + 1;
-			((IAScanFastCopiable)ascanSource).CopyToAmplitudes(firstIndex, ascanDestination.Amplitudes, 0, count);
+			ascanSource.CopyToAmplitudes(firstIndex, ascanDestination.Amplitudes, 0, count);
 			ascanDestination.IsSaturated = ascanSource.Status.IsSaturated;
 			ascanDestination.CycleID = ascanSource.CycleID;
 			ascanDestination.IsNoData = ascanSource.Status.IsNoData;
@@ -152,7 +152,7 @@ namespace Minoza.BusinessCore.Volumetry
 			// legs and the leg index map are copied, so the clone can change them on its own.
 			VolumetricAScanGenerator clone = MemberwiseClone() as VolumetricAScanGenerator;
 			clone._ascan = _ascan.Clone();
-			clone._legs = _legs.Select(leg => ((ISegment)leg).Clone() as LineSegment).ToList();
+			clone._legs = _legs.Select(leg => leg.Clone() as LineSegment).ToList();
 			clone.LegsPointIndexes = new Dictionary<int, IndexRange>();
 			foreach (KeyValuePair<int, IndexRange> legPointIndexes in LegsPointIndexes)
 			{
@@ -291,10 +291,10 @@ namespace Minoza.BusinessCore.Volumetry
 			// The filter range starts at the summed length of the legs before the first leg and
 			// covers at most _maximumLegQuantity legs. Example: legs 20, 20, 20 with first leg 1
 			// and a maximum of 1 give a minimum of 20 and a maximum of 40.
-			distanceFilter.MinimumValue = (float)_legs.Take(firstLegIndex).Sum(leg => ((ISegment)leg).Length);
+			distanceFilter.MinimumValue = (float)_legs.Take(firstLegIndex).Sum(leg => leg.Length);
 			// With UnlimitedLegQuantity, Take(int.MaxValue) keeps every remaining leg, so the
 			// maximum becomes the total length of all legs.
-			distanceFilter.MaximumValue = distanceFilter.MinimumValue.GetValueOrDefault() + (float)_legs.Skip(firstLegIndex).Take(_maximumLegQuantity).Sum(leg => ((ISegment)leg).Length);
+			distanceFilter.MaximumValue = distanceFilter.MinimumValue.GetValueOrDefault() + (float)_legs.Skip(firstLegIndex).Take(_maximumLegQuantity).Sum(leg => leg.Length);
 		}
 
 		private void PreCalculateSamplePositionsFromConfiguration(HalfPathDistanceFilter distanceFilter)
