@@ -12,29 +12,29 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition.TestProxy
   internal class RawCycleDataSourceProxy : IRawCycleDataSource, IRawCycleFileDataSource
   {
     private readonly IRawCycleDataSource _next;
-    private readonly IRawCycleFileDataSource _uglyCast;
+    private readonly IRawCycleFileDataSource _nextFileDataSource;
 
     public RawCycleDataSourceProxy(IRawCycleDataSource source)
     {
       _next = source;
       // This is null when the wrapped source is not file-based, and any IRawCycleFileDataSource
       // member then throws NullReferenceException.
-      _uglyCast = _next as IRawCycleFileDataSource;
+      _nextFileDataSource = _next as IRawCycleFileDataSource;
     }
 
     #region IRawCycleFileDataSource
 
-    IFilePlayerAsync IRawCycleFileDataSource.FilePlayer { get { return _uglyCast.FilePlayer; } }
-    IRawCycleFile IRawCycleFileDataSource.RawCycleFile { get { return _uglyCast.RawCycleFile; } }
+    IFilePlayerAsync IRawCycleFileDataSource.FilePlayer { get { return _nextFileDataSource.FilePlayer; } }
+    IRawCycleFile IRawCycleFileDataSource.RawCycleFile { get { return _nextFileDataSource.RawCycleFile; } }
 
     IPositionCollection IRawCycleFileDataSource.CreateBoxPositionCollection(Position fromPosition, Position toPosition)
     {
-      return _uglyCast.CreateBoxPositionCollection(fromPosition, toPosition);
+      return _nextFileDataSource.CreateBoxPositionCollection(fromPosition, toPosition);
     }
 
     IPositionCollection IRawCycleFileDataSource.CreatePositionCollection(IReadOnlyList<Position> positions)
     {
-      return _uglyCast.CreatePositionCollection(positions);
+      return _nextFileDataSource.CreatePositionCollection(positions);
     }
 
     #endregion
