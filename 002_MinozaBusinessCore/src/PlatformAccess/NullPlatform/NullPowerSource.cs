@@ -64,12 +64,12 @@ namespace Minoza.BusinessCore.PlatformAccess.NullPlatform
 
             // Battery flag false and DC flag true; the two describe the same mains-powered state
             // and should stay opposite.
-            var observableBoolBoi = ValueBuilderPool.Instance.GetObservableValueBuilderInstance<bool>();
-            IsPowerByBatteries = observableBoolBoi
+            var boolBuilder = ValueBuilderPool.Instance.GetObservableValueBuilderInstance<bool>();
+            IsPowerByBatteries = boolBuilder
                 .SetValue(false)
                 .BuildResult();
 
-            IsPowerByDc = observableBoolBoi
+            IsPowerByDc = boolBuilder
                 .SetValue(true)
                 .BuildResult();
         }
