@@ -146,7 +146,7 @@ namespace Minoza.BusinessCore.PhasedArray
 			BoundedValueBuilder<double> boundedValueBuilder = new BoundedValueBuilder<double>();
 			if (_axisType == PhasedArrayAxisLayoutType.Primary)
 			{
-				_referencePointValue = -1E-06;
+				_referencePointValue = DefaultPrimaryReferencePoint;
 				_elementGap = boundedValueBuilder.Reset().SetDelegatedBoundary(() => 0.0, () => GetElementGapMaximum()).SetValue(() => _elementGapValue, SetPrimaryElementGap).SetFixedResolution(PhasedArrayAxisLayoutBuilder.DistanceResolution)
 					.SetUnitType(UnitType.Meter)
 					.BuildResult("ElementGap");
@@ -155,13 +155,13 @@ namespace Minoza.BusinessCore.PhasedArray
 					.BuildResult("ElementLength");
 				_elementQuantity = new BoundedValueBuilder<int>().SetDelegatedBoundary(() => 1, () => _maximumElementQuantity).SetValue(() => _elementQuantityValue, SetPrimaryElementQuantity).SetFixedResolution(1)
 					.BuildResult("ElementQuantity");
-				_referencePoint = boundedValueBuilder.Reset().SetDelegatedBoundary(() => -10.0, () => 10.0).SetValue(() => _referencePointValue, SetPrimaryReferencePoint).SetFixedResolution(PhasedArrayAxisLayoutBuilder.DistanceResolution)
+				_referencePoint = boundedValueBuilder.Reset().SetDelegatedBoundary(() => MinimumPrimaryReferencePointInMeter, () => MaximumPrimaryReferencePointInMeter).SetValue(() => _referencePointValue, SetPrimaryReferencePoint).SetFixedResolution(PhasedArrayAxisLayoutBuilder.DistanceResolution)
 					.SetUnitType(UnitType.Meter)
 					.BuildResult("ReferencePoint");
 			}
 			else
 			{
-				_referencePointValue = 0.0;
+				_referencePointValue = DefaultSecondaryReferencePoint;
 				// Outside dual configurations the secondary gap, quantity and reference point are
 				// fixed and read-only.
 				bool isReadOnly = !probeConfigurationType.IsDual();
@@ -175,7 +175,7 @@ namespace Minoza.BusinessCore.PhasedArray
 				_elementQuantity = new BoundedValueBuilder<int>().SetDelegatedBoundary(() => 1, () => _maximumElementQuantity).SetValue(() => _elementQuantityValue, SetSecondaryElementQuantity).SetFixedResolution(1)
 					.SetReadOnly(isReadOnly)
 					.BuildResult("ElementQuantity");
-				_referencePoint = boundedValueBuilder.Reset().SetFullBoundary(-10.0, 10.0).SetValue(() => _referencePointValue, SetSecondaryReferencePoint)
+				_referencePoint = boundedValueBuilder.Reset().SetFullBoundary(MinimumSecondaryReferencePointInMeter, MaximumSecondaryReferencePointInMeter).SetValue(() => _referencePointValue, SetSecondaryReferencePoint)
 					.SetReadOnly(isReadOnly)
 					.SetFixedResolution(PhasedArrayAxisLayoutBuilder.DistanceResolution)
 					.SetUnitType(UnitType.Meter)
@@ -258,7 +258,7 @@ namespace Minoza.BusinessCore.PhasedArray
 			_elementQuantity.SetValue(1);
 			_elementGap.SetValue(0.0);
 			_elementLength.SetValue(MinimumElementLength);
-			_referencePoint.SetValue((_axisType == PhasedArrayAxisLayoutType.Primary) ? (-1E-06) : 0.0);
+			_referencePoint.SetValue((_axisType == PhasedArrayAxisLayoutType.Primary) ? DefaultPrimaryReferencePoint : DefaultSecondaryReferencePoint);
 			_casingLength.Minimum = CalculateMinimumCasingLength();
 			_casingLength.SetValue(_casingLength.Minimum);
 			_wiringDirection.SetValue(Minoza.Model.Probe.WiringDirection.Normal);
