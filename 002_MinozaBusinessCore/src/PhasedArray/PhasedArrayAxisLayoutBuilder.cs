@@ -147,13 +147,13 @@ namespace Minoza.BusinessCore.PhasedArray
 			if (_axisType == PhasedArrayAxisLayoutType.Primary)
 			{
 				_referencePointValue = DefaultPrimaryReferencePoint;
-				_elementGap = boundedValueBuilder.Reset().SetDelegatedBoundary(() => 0.0, () => GetElementGapMaximum()).SetValue(() => _elementGapValue, SetPrimaryElementGap).SetFixedResolution(PhasedArrayAxisLayoutBuilder.DistanceResolution)
+				_elementGap = boundedValueBuilder.Reset().SetDelegatedBoundary(() => MinimumElementGap, () => GetElementGapMaximum()).SetValue(() => _elementGapValue, SetPrimaryElementGap).SetFixedResolution(PhasedArrayAxisLayoutBuilder.DistanceResolution)
 					.SetUnitType(UnitType.Meter)
 					.BuildResult("ElementGap");
 				_elementLength = boundedValueBuilder.Reset().SetDelegatedBoundary(() => MinimumElementLength, () => GetElementLengthMaximum()).SetValue(() => _elementLengthValue, SetPrimaryElementLength).SetFixedResolution(PhasedArrayAxisLayoutBuilder.DistanceResolution)
 					.SetUnitType(UnitType.Meter)
 					.BuildResult("ElementLength");
-				_elementQuantity = new BoundedValueBuilder<int>().SetDelegatedBoundary(() => 1, () => _maximumElementQuantity).SetValue(() => _elementQuantityValue, SetPrimaryElementQuantity).SetFixedResolution(1)
+				_elementQuantity = new BoundedValueBuilder<int>().SetDelegatedBoundary(() => MinimumElementQuantity, () => _maximumElementQuantity).SetValue(() => _elementQuantityValue, SetPrimaryElementQuantity).SetFixedResolution(1)
 					.BuildResult("ElementQuantity");
 				_referencePoint = boundedValueBuilder.Reset().SetDelegatedBoundary(() => MinimumPrimaryReferencePointInMeter, () => MaximumPrimaryReferencePointInMeter).SetValue(() => _referencePointValue, SetPrimaryReferencePoint).SetFixedResolution(PhasedArrayAxisLayoutBuilder.DistanceResolution)
 					.SetUnitType(UnitType.Meter)
@@ -165,14 +165,14 @@ namespace Minoza.BusinessCore.PhasedArray
 				// Outside dual configurations the secondary gap, quantity and reference point are
 				// fixed and read-only.
 				bool isReadOnly = !probeConfigurationType.IsDual();
-				_elementGap = boundedValueBuilder.Reset().SetDelegatedBoundary(() => 0.0, () => GetElementGapMaximum()).SetValue(() => _elementGapValue, SetSecondaryElementGap).SetFixedResolution(PhasedArrayAxisLayoutBuilder.DistanceResolution)
+				_elementGap = boundedValueBuilder.Reset().SetDelegatedBoundary(() => MinimumElementGap, () => GetElementGapMaximum()).SetValue(() => _elementGapValue, SetSecondaryElementGap).SetFixedResolution(PhasedArrayAxisLayoutBuilder.DistanceResolution)
 					.SetReadOnly(isReadOnly)
 					.SetUnitType(UnitType.Meter)
 					.BuildResult("ElementGap");
 				_elementLength = boundedValueBuilder.Reset().SetDelegatedBoundary(() => MinimumElementLength, () => GetElementLengthMaximum()).SetValue(() => _elementLengthValue, SetSecondaryElementLength).SetFixedResolution(PhasedArrayAxisLayoutBuilder.DistanceResolution)
 					.SetUnitType(UnitType.Meter)
 					.BuildResult("ElementLength");
-				_elementQuantity = new BoundedValueBuilder<int>().SetDelegatedBoundary(() => 1, () => _maximumElementQuantity).SetValue(() => _elementQuantityValue, SetSecondaryElementQuantity).SetFixedResolution(1)
+				_elementQuantity = new BoundedValueBuilder<int>().SetDelegatedBoundary(() => MinimumElementQuantity, () => _maximumElementQuantity).SetValue(() => _elementQuantityValue, SetSecondaryElementQuantity).SetFixedResolution(1)
 					.SetReadOnly(isReadOnly)
 					.BuildResult("ElementQuantity");
 				_referencePoint = boundedValueBuilder.Reset().SetFullBoundary(MinimumSecondaryReferencePointInMeter, MaximumSecondaryReferencePointInMeter).SetValue(() => _referencePointValue, SetSecondaryReferencePoint)
@@ -276,7 +276,7 @@ namespace Minoza.BusinessCore.PhasedArray
 
 		private static bool IsPrimaryAxisValid(IPhasedArrayAxisLayout axisLayout)
 		{
-			if (axisLayout == null || axisLayout.Type != PhasedArrayAxisLayoutType.Primary || axisLayout.ElementLength < MinimumElementLength || axisLayout.ElementLength > double.MaxValue || axisLayout.ElementQuantity < 1)
+			if (axisLayout == null || axisLayout.Type != PhasedArrayAxisLayoutType.Primary || axisLayout.ElementLength < MinimumElementLength || axisLayout.ElementLength > double.MaxValue || axisLayout.ElementQuantity < MinimumElementQuantity)
 			{
 				return false;
 			}
@@ -290,7 +290,7 @@ namespace Minoza.BusinessCore.PhasedArray
 		private static bool IsSecondaryAxisValid(IPhasedArrayAxisLayout axisLayout)
 		{
 			// A saved secondary axis is only valid with a gap of about zero.
-			return axisLayout != null && axisLayout.Type == PhasedArrayAxisLayoutType.Secondary && Comparison.AreApproximatelyEqual(axisLayout.ElementGap, 0.0) && axisLayout.ElementLength >= MinimumElementLength && axisLayout.ElementLength <= double.MaxValue && axisLayout.ElementQuantity >= 1;
+			return axisLayout != null && axisLayout.Type == PhasedArrayAxisLayoutType.Secondary && Comparison.AreApproximatelyEqual(axisLayout.ElementGap, 0.0) && axisLayout.ElementLength >= MinimumElementLength && axisLayout.ElementLength <= double.MaxValue && axisLayout.ElementQuantity >= MinimumElementQuantity;
 		}
 
 		private double CalculateMinimumCasingLength()
