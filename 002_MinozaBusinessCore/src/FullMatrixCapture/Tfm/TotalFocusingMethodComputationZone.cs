@@ -196,7 +196,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             };
             // The tolerance is half the 1e-05 resolution, so values that round to the same step
             // compare equal.
-            var doubleValueComparer = new DoubleValueComparer(1e-05 / 2);
+            var doubleValueComparer = new DoubleValueComparer(DefaultResolution / 2);
             var intBuilder = new BoundedValueBuilder<int>
             {
                 NotificationLock = notificationLock
@@ -263,7 +263,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             double minimumIndexOffsetStep = GetMinimumIndexOffsetStep();
             double maximumIndexOffsetStep = GetMaximumIndexOffsetStep();
             _indexOffsetStep = builder.SetFullBoundary(minimumIndexOffsetStep, maximumIndexOffsetStep)
-                .SetValue(() => Math.Max(Rounding.RoundToResolution(InternalIndexOffsetStepValue, 1e-05), 1e-05),
+                .SetValue(() => Math.Max(Rounding.RoundToResolution(InternalIndexOffsetStepValue, DefaultResolution), DefaultResolution),
                     value => { InternalIndexOffsetStepValue = value; })
                 .SetFixedResolution(DefaultResolution)
                 .SetUnitType(UnitType.Meter)
@@ -320,7 +320,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             InternalDepthOffsetStepValue =
                 (InternalDepthOffsetMaximumValue - InternalDepthOffsetMinimumValue) / (_depthOffsetCountValue - 1);
             _depthOffsetStep = builder.SetFullBoundary(GetMinimumDepthOffsetStep(), GetMaximumDepthOffsetStep())
-                .SetValue(() => Math.Max(Rounding.RoundToResolution(InternalDepthOffsetStepValue, 1e-05), 1e-05),
+                .SetValue(() => Math.Max(Rounding.RoundToResolution(InternalDepthOffsetStepValue, DefaultResolution), DefaultResolution),
                     value => { InternalDepthOffsetStepValue = value; })
                 .SetFixedResolution(DefaultResolution)
                 .SetUnitType(UnitType.Meter)
@@ -332,7 +332,7 @@ namespace Minoza.BusinessCore.FullMatrixCapture.Tfm
             // whereas _indexOffsetStep is read-only.
             _step = builder
                 .SetFullBoundary(GetMinimumIndexOffsetStep(), GetMaximumIndexOffsetStep())
-                .SetValue(() => Rounding.RoundToResolution(InternalIndexOffsetStepValue, 1e-05), SetIndexOffsetStep)
+                .SetValue(() => Rounding.RoundToResolution(InternalIndexOffsetStepValue, DefaultResolution), SetIndexOffsetStep)
                 .SetFixedResolution(DefaultResolution)
                 .SetUnitType(UnitType.Meter)
                 .SetValueComparer(doubleValueComparer)
