@@ -25,7 +25,7 @@ namespace Minoza.BusinessCore.Specimen
             InnerRadius = 140,
             OuterRadius = 150,
             Length = 300,
-            AngularOpening = 360,
+            AngularOpening = MaximumAngularOpening,
             ScanOrientation = Minoza.BusinessCore.Setup.Enums.ScanOrientation.Circumferential,
             Weld = null,
         };
