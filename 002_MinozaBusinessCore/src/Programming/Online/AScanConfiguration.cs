@@ -219,22 +219,22 @@ namespace Minoza.BusinessCore.Programming.Online
 
         public double GetProgrammedAScanStart(GroupIdentifier groupId, uint contextId)
         {
-            var toSecond = new UnitConverter<double>(UnitType.Microsecond, UnitType.Nanosecond);
+            var toMicrosecond = new UnitConverter<double>(UnitType.Microsecond, UnitType.Nanosecond);
             // The hardware addresses contexts by its own id, so the business context id is
             // translated first and then narrowed to ushort.
             var dataLayerContextid = _programmingInterfaceProvider.GetDataLayerContextIdOfGroup(groupId, contextId);
-            double ascanStartInSecond = toSecond.Convert(_aScanStartConfiguration.GetAscanStart(groupId, (ushort)dataLayerContextid));
+            double ascanStartInMicrosecond = toMicrosecond.Convert(_aScanStartConfiguration.GetAscanStart(groupId, (ushort)dataLayerContextid));
 
-            double beamDelayInSecond = _legacyFacade.GetBeamDelay(groupId.ProgrammingIndex, contextId);
-            double wedgeDelayInSecond = _legacyFacade.GetWedgeDelay(groupId.ProgrammingIndex);
-            double delayInSecond = beamDelayInSecond + wedgeDelayInSecond;
+            double beamDelayInMicrosecond = _legacyFacade.GetBeamDelay(groupId.ProgrammingIndex, contextId);
+            double wedgeDelayInMicrosecond = _legacyFacade.GetWedgeDelay(groupId.ProgrammingIndex);
+            double delayInMicrosecond = beamDelayInMicrosecond + wedgeDelayInMicrosecond;
 
             // The combined beam and wedge delay is rounded before it is subtracted, so the start
             // matches the time resolution the hardware applies. For example, a 5 µs hardware start
             // with a 1.2 µs total delay gives 3.8 µs.
-            delayInSecond = Rounding.RoundToResolutionLikeMXU42(delayInSecond, _capabilities.AscanTimeResolution);
+            delayInMicrosecond = Rounding.RoundToResolutionLikeMXU42(delayInMicrosecond, _capabilities.AscanTimeResolution);
 
-            return (ascanStartInSecond - delayInSecond);
+            return (ascanStartInMicrosecond - delayInMicrosecond);
         }
 
         public void SetRequestedAScanStart(GroupIdentifier groupId, uint contextId, double ascanStart)
