@@ -239,7 +239,7 @@ namespace Minoza.BusinessCore.PhasedArray
 							return 1;
 						}
 
-						// Validate the setting discovered on MINOZA-24744 for DUAL probes with more than 32 elements
+						// Validate the setting for DUAL probes with more than 32 elements
 						return TotalElementQuantity.Value + 1;
 					},
 					() =>
@@ -275,7 +275,7 @@ namespace Minoza.BusinessCore.PhasedArray
 				return 1;
 			}
 
-			// Validate the setting discovered on MINOZA-24744 for DUAL probes with more than 32 elements
+			// Validate the setting for DUAL probes with more than 32 elements
 			var totalElementQuantity = _primaryAxisBuilder.ElementQuantity.Value
 				* _secondaryAxisBuilder.ElementQuantity.Value;
 			// Rounds the element count up to the next multiple of 32 and places the first element
