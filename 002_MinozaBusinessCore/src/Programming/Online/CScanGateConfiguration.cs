@@ -106,7 +106,7 @@ namespace Minoza.BusinessCore.Programming.Online
             // Gate 0 is answered without asking the facade, so its stored synchronization is never
             // read.
             if (gateId == 0)
-            {   // gate A is always MainBang (ref MXU-42111)
+            {   // gate A is always MainBang
                 return SynchronizationSource.CreateMainBang();
             }
 
@@ -243,7 +243,7 @@ namespace Minoza.BusinessCore.Programming.Online
                 // Setting MainBang on gate 0 is a silent no-op, matching the getter that always
                 // reports MainBang for it.
                 if (gateId == 0)
-                {   // gate A cannot have its synchronization changed, always MainBang (ref MXU-42111)
+                {   // gate A cannot have its synchronization changed, always MainBang
                     return;
                 }
                 _legacyFacade.SetGateSynchronization(groupId.ProgrammingIndex, contextId, (Gate)gateId, GateSynchronization.MainBang);
