@@ -132,15 +132,14 @@ namespace Minoza.BusinessCore.FullMatrixCapture.AmplitudeFidelity
 
         private static double CalculateGridResolutionFromAmplitudeValue(double amplitudeValue, double scaleParameter, TFMAmplitudeFidelityParams afParams)
         {
-            // The names are swapped: the method named WithoutCosine is the one that includes the
-            // cosine. Without the cosine the Lorentzian has an exact inverse, and with amplitude
+            // Without the cosine the Lorentzian has an exact inverse, and with amplitude
             // 0.5 it gives twice the scale parameter.
             return UseCosine(afParams)
-                ? CalculateGridResolutionFromAmplitudeValueWithoutCosine(amplitudeValue, scaleParameter, afParams)
+                ? CalculateGridResolutionFromAmplitudeValueWithCosine(amplitudeValue, scaleParameter, afParams)
                 : 2 * scaleParameter * Math.Sqrt((1 - amplitudeValue) / amplitudeValue);
         }
 
-        private static double CalculateGridResolutionFromAmplitudeValueWithoutCosine(double amplitudeValue, double scaleParameter, TFMAmplitudeFidelityParams afParams)
+        private static double CalculateGridResolutionFromAmplitudeValueWithCosine(double amplitudeValue, double scaleParameter, TFMAmplitudeFidelityParams afParams)
         {
             // The search starts from the diagonal of the current grid. If that diagonal is 0, the
             // widening loop below never grows it, and it never ends unless the target amplitude is
