@@ -380,9 +380,9 @@ internal class AScanConfiguration : IDataLayerAScanConfiguration
            // input is read as nanoseconds despite the variable name. The starts come with the
            // wedge and beam delays (microseconds) added; the programmed start is kept without
            // them, as the hardware path reads it back.
-           double resultInNs = ascanStart[(int)contextOutputSetup.ID] * _nanosecToMicrosec
+           double resultInMicrosecond = ascanStart[(int)contextOutputSetup.ID] * _nanosecToMicrosec
                                - _cachedConfiguration.Groups[groupId].WedgeDelay - contextOutputSetup.BeamDelay;
-           SetProgrammedAScanStart(groupId, contextOutputSetup.ID, resultInNs);
+           SetProgrammedAScanStart(groupId, contextOutputSetup.ID, resultInMicrosecond);
        }
     }
 
