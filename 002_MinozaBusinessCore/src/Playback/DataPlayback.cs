@@ -743,7 +743,7 @@ namespace Minoza.BusinessCore.Playback
 
 		private void ReactivateCycleBranchAndFlow()
 		{
-			this._pipelineController.PipelineFlowSwitches.ActivateAllCycleBranches();
+			this._pipelineController.PipelineFlowSwitches.ActivateAllBranches();
 		}
 
 		private void OnAnyExit(IPlaybackCommand adapter)

@@ -156,10 +156,8 @@ namespace Minoza.BusinessCore.Pipeline.Factory
         /// <summary>
         /// Activates all <see cref="IActivatable"/> that we have.
         /// </summary>
-        public virtual void ActivateAllCycleBranches()
+        public virtual void ActivateAllBranches()
         {
-            // Despite covering cycle branches in the name, this also activates every buffer
-            // branch.
             foreach (var branchDict in _groupCycleFlowSwitches.Values.Concat(_groupBufferFlowSwitches.Values))
             {
                 foreach (var flowSwitchActivatable in branchDict.Values)
