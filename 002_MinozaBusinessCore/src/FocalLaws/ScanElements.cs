@@ -351,9 +351,9 @@ namespace Minoza.BusinessCore.FocalLaws
         }
 
 
-        public void ChangeAdditionalScanElementStepReadOnlyFlag(bool b)
+        public void ChangeAdditionalScanElementStepReadOnlyFlag(bool isReadOnly)
         {
-            _additionalScanElementStepReadOnlyFlag = b;
+            _additionalScanElementStepReadOnlyFlag = isReadOnly;
             ElementStep.NotifyReadOnlyPropertyChanged();
         }
 
