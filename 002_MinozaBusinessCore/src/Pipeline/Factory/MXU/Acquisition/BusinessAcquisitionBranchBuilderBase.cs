@@ -784,12 +784,12 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
             return (uint)(contextQuantity + totalFocusingMethodContextAndColumnQuantity);
         }
 
-        private PipelineConnectionQueueConfiguration CreatePacedQueue(PipelineConnectionQueueConfiguration.DequeueFrequency f, string optionalAdditionalNameInfo = null)
+        private PipelineConnectionQueueConfiguration CreatePacedQueue(PipelineConnectionQueueConfiguration.DequeueFrequency dequeueFrequency, string optionalAdditionalNameInfo = null)
         {
             // Paced queues size themselves and are drained at OutputRate. OutputRate must
             // therefore be set before any queue is created, which CreateBranch does before
             // building branches.
-            return new PipelineConnectionQueueConfiguration(optionalAdditionalNameInfo.IsNullOrEmpty() ? _derivedName : _derivedName + " " + optionalAdditionalNameInfo, f)
+            return new PipelineConnectionQueueConfiguration(optionalAdditionalNameInfo.IsNullOrEmpty() ? _derivedName : _derivedName + " " + optionalAdditionalNameInfo, dequeueFrequency)
             {
                 IsAutoCapacity = true,
                 DequeueRatePerSecond = OutputRate
