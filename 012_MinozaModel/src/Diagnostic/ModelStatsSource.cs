@@ -60,16 +60,16 @@ namespace Minoza.Model.Diagnostic
 			Statistics.ModelStatsValue stats = Statistics.Instance.GetStats();
 			// Rows must stay in the same order as Statistics.Titles: headers at indexes 0 and 4,
 			// counters under them.
-			Int32 num = 0;
+			Int32 rowIndex = 0;
 			StatsDataRow[] rows = new StatsDataRow[7]
 			{
-				new StatsDataRow(TestRows[num], EmptyRow),
-				new StatsDataRow(TestRows[++num], stats.OverflowWarning.GetStrings("N2")),
-				new StatsDataRow(TestRows[++num], stats.OverflowCritical.GetStrings("N2")),
-				new StatsDataRow(TestRows[++num], stats.OverflowTolerance.GetStrings("N2")),
-				new StatsDataRow(TestRows[++num], EmptyRow),
-				new StatsDataRow(TestRows[++num], stats.DialogLowDiskSpace.GetStrings("N2")),
-				new StatsDataRow(TestRows[++num], stats.DialogOutOfDiskSpace.GetStrings("N2"))
+				new StatsDataRow(TestRows[rowIndex], EmptyRow),
+				new StatsDataRow(TestRows[++rowIndex], stats.OverflowWarning.GetStrings("N2")),
+				new StatsDataRow(TestRows[++rowIndex], stats.OverflowCritical.GetStrings("N2")),
+				new StatsDataRow(TestRows[++rowIndex], stats.OverflowTolerance.GetStrings("N2")),
+				new StatsDataRow(TestRows[++rowIndex], EmptyRow),
+				new StatsDataRow(TestRows[++rowIndex], stats.DialogLowDiskSpace.GetStrings("N2")),
+				new StatsDataRow(TestRows[++rowIndex], stats.DialogOutOfDiskSpace.GetStrings("N2"))
 			};
 			return new StatsData(TabName, rows);
 		}
