@@ -128,12 +128,12 @@ internal sealed class PalettesState : IPalettesState, IDisposable
 		_amplitudePaletteStartValue = ClipToAllowedAmplitudeStart(_amplitudePaletteStartValue);
 		return new SimpleNumericProperty<double>(() => _amplitudePaletteStartValue, delegate(double value)
 		{
-			double num = ClipToAllowedAmplitudeStart(value);
+			double clippedValue = ClipToAllowedAmplitudeStart(value);
 			// Skipping near-equal values keeps repeated sets from raising a range change
 			// notification.
-			if (!Comparison.AreApproximatelyEqual(_amplitudePaletteStartValue, num))
+			if (!Comparison.AreApproximatelyEqual(_amplitudePaletteStartValue, clippedValue))
 			{
-				_amplitudePaletteStartValue = num;
+				_amplitudePaletteStartValue = clippedValue;
 				// Only the range is notified, because its getter reads both the start and the end
 				// fields.
 				_amplitudePaletteRange.NotifyValuePropertyChanged();
@@ -146,10 +146,10 @@ internal sealed class PalettesState : IPalettesState, IDisposable
 		_amplitudePaletteEndValue = ClipToAllowedAmplitudeEnd(_amplitudePaletteEndValue);
 		return new SimpleNumericProperty<double>(() => _amplitudePaletteEndValue, delegate(double value)
 		{
-			double num = ClipToAllowedAmplitudeEnd(value);
-			if (!Comparison.AreApproximatelyEqual(_amplitudePaletteEndValue, num))
+			double clippedValue = ClipToAllowedAmplitudeEnd(value);
+			if (!Comparison.AreApproximatelyEqual(_amplitudePaletteEndValue, clippedValue))
 			{
-				_amplitudePaletteEndValue = num;
+				_amplitudePaletteEndValue = clippedValue;
 				_amplitudePaletteRange.NotifyValuePropertyChanged();
 			}
 		}, _getMinimumPalette, _getMaximumPalette, () => false, unitParameters);
@@ -178,11 +178,11 @@ internal sealed class PalettesState : IPalettesState, IDisposable
 		{
 			// The start is kept between the converted thickness minimum and the current end, then
 			// snapped to 1E-05.
-			double num = Clipping.Clip(value, GetThicknessMinimum(), _distancePaletteEndValue);
-			num = Rounding.RoundToResolution(num, 1E-05);
-			if (!Comparison.AreApproximatelyEqual(_distancePaletteStartValue, num))
+			double clippedValue = Clipping.Clip(value, GetThicknessMinimum(), _distancePaletteEndValue);
+			clippedValue = Rounding.RoundToResolution(clippedValue, 1E-05);
+			if (!Comparison.AreApproximatelyEqual(_distancePaletteStartValue, clippedValue))
 			{
-				_distancePaletteStartValue = num;
+				_distancePaletteStartValue = clippedValue;
 				_distancePaletteRange.NotifyValuePropertyChanged();
 			}
 		}, GetThicknessMinimum, GetThicknessMaximum, () => false, unitParameters);
@@ -226,11 +226,11 @@ internal sealed class PalettesState : IPalettesState, IDisposable
 	/// </summary>
 	private void SetDistancePaletteEnd(double value, bool raiseRangeChanged)
 	{
-		double num = Clipping.Clip(value, _distancePaletteStartValue, GetThicknessMaximum());
-		num = Rounding.RoundToResolution(num, 1E-05);
-		if (!Comparison.AreApproximatelyEqual(_distancePaletteEndValue, num))
+		double clippedValue = Clipping.Clip(value, _distancePaletteStartValue, GetThicknessMaximum());
+		clippedValue = Rounding.RoundToResolution(clippedValue, 1E-05);
+		if (!Comparison.AreApproximatelyEqual(_distancePaletteEndValue, clippedValue))
 		{
-			_distancePaletteEndValue = num;
+			_distancePaletteEndValue = clippedValue;
 			if (raiseRangeChanged)
 			{
 				_distancePaletteRange.NotifyValuePropertyChanged();
