@@ -395,10 +395,10 @@ namespace Minoza.Model.Layout.Scans
 		private void InitializeHorizontalAxis()
 		{
 			IInternalDisplayAxis displayAxis = this.CreateHorizontalAxis();
-			AxisType temporaryAxisType = GetAxisTypeForCursors(Orientation.Horizontal, this._isScanAxisHorizontal);
+			AxisType cursorAxisType = GetAxisTypeForCursors(Orientation.Horizontal, this._isScanAxisHorizontal);
 			// The cursor position pair is chosen by orientation and skew, not by the axis type.
 			// The pair is owned by the configuration-bound disposables and released on unbind.
-			IPositionPairWithDelta positionPair = this._currentScanConfiguration.CreateCursorPositionPair(temporaryAxisType);
+			IPositionPairWithDelta positionPair = this._currentScanConfiguration.CreateCursorPositionPair(cursorAxisType);
 			this._configurationBoundDisposables.Add(positionPair);
 			this.CreateAndAddCursor(displayAxis, CursorUsage.Measure, positionPair.Measure);
 			this.CreateAndAddCursor(displayAxis, CursorUsage.Reference, positionPair.Reference);
@@ -446,8 +446,8 @@ namespace Minoza.Model.Layout.Scans
 				return;
 			}
 
-			AxisType temporaryAxisType = GetAxisTypeForCursors(Orientation.Vertical, this._isScanAxisHorizontal);
-			IPositionPairWithDelta positionPair = this._currentScanConfiguration.CreateCursorPositionPair(temporaryAxisType);
+			AxisType cursorAxisType = GetAxisTypeForCursors(Orientation.Vertical, this._isScanAxisHorizontal);
+			IPositionPairWithDelta positionPair = this._currentScanConfiguration.CreateCursorPositionPair(cursorAxisType);
 			this._configurationBoundDisposables.Add(positionPair);
 			this.CreateAndAddCursor(displayAxis, CursorUsage.Measure, positionPair.Measure);
 			this.CreateAndAddCursor(displayAxis, CursorUsage.Reference, positionPair.Reference);
@@ -463,14 +463,14 @@ namespace Minoza.Model.Layout.Scans
 				return this.CreateScanAxis(this._horizontalAxisType, Orientation.Horizontal, Direction.LeftToRight);
 			}
 
-			Direction temp = this.IsCScanReversed() && DebugOptions.EnableNewSystemAxis ? Direction.RightToLeft : Direction.LeftToRight;
+			Direction direction = this.IsCScanReversed() && DebugOptions.EnableNewSystemAxis ? Direction.RightToLeft : Direction.LeftToRight;
 
 			if (this._isScanAxisHorizontal)
 			{
-				return this.CreateScanAxis(this._horizontalAxisType, Orientation.Horizontal, temp);
+				return this.CreateScanAxis(this._horizontalAxisType, Orientation.Horizontal, direction);
 			}
 
-			return this.CreateIndexAxis(this._horizontalAxisType, Orientation.Horizontal, temp);
+			return this.CreateIndexAxis(this._horizontalAxisType, Orientation.Horizontal, direction);
 		}
 
 		private IInternalDisplayAxis CreateScanAxis(AxisType axisType, Orientation orientation, Direction direction)
