@@ -527,10 +527,10 @@ namespace Minoza.Model.Layout.Axes
 
         private void UpdateUnitParameters()
         {
-            var y = GetUnitParameters();
-            _zoomStart.UpdateUnitParameters(y);
-            _zoomEnd.UpdateUnitParameters(y);
-            _zoomCenter.UpdateUnitParameters(y);
+            var unitParameters = GetUnitParameters();
+            _zoomStart.UpdateUnitParameters(unitParameters);
+            _zoomEnd.UpdateUnitParameters(unitParameters);
+            _zoomCenter.UpdateUnitParameters(unitParameters);
         }
 
         private UnitParameters<double> GetUnitParameters()
