@@ -456,15 +456,15 @@ namespace Minoza.Model.Layout.Scans
 
                 // Each probe gets its own box, so the margin of 10 is relative to that probe's
                 // size before the boxes are merged.
-                var box2 = new BoundingBox();
+                var probeBox = new BoundingBox();
 
-                CalculateElementsBoundingBox(probe.PulserElementSolids, box2);
-                CalculateElementsBoundingBox(probe.ReceiverElementSolids, box2);
-                CalculateWedgeBoundingBox(probe.PulserWedgeSolid, box2);
-                CalculateWedgeBoundingBox(probe.ReceiverWedgeSolid, box2);
+                CalculateElementsBoundingBox(probe.PulserElementSolids, probeBox);
+                CalculateElementsBoundingBox(probe.ReceiverElementSolids, probeBox);
+                CalculateWedgeBoundingBox(probe.PulserWedgeSolid, probeBox);
+                CalculateWedgeBoundingBox(probe.ReceiverWedgeSolid, probeBox);
 
-                box2.AddMargin(10);
-                box.AddBox(box2);
+                probeBox.AddMargin(10);
+                box.AddBox(probeBox);
             }
         }
 
