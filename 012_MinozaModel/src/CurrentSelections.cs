@@ -35,7 +35,7 @@ namespace Minoza.Model
         internal CurrentSelections()
         {
             //IsCursorSelected
-            var tempObservableValue = ValueBuilderPool.Instance
+            var isCursorSelectedValue = ValueBuilderPool.Instance
                 .GetObservableValueBuilderInstance<bool>(DiagnosticSingleton.HandlePropertyLogging)
                 .Reset()
                 .SetValue(false)
@@ -45,11 +45,11 @@ namespace Minoza.Model
             IsCursorSelected = PropertyBuilderPool.Instance
                 .GetValuePropertyBuilderInstance<bool>(DiagnosticSingleton.HandlePropertyLogging)
                 .Reset()
-                .SetSourceValue(tempObservableValue)
+                .SetSourceValue(isCursorSelectedValue)
                 .BuildResult("IsCursorSelected_Property");
 
             //CurrentCursorAxis
-            var tempChoiceValue1 = ValueBuilderPool.Instance
+            var currentCursorAxisValue = ValueBuilderPool.Instance
                 .GetChoiceValueBuilderInstance<AxisType>(DiagnosticSingleton.HandlePropertyLogging)
                 .Reset()
                 .SetValue(AxisType.Amplitude)
@@ -59,11 +59,11 @@ namespace Minoza.Model
             CurrentCursorAxis = PropertyBuilderPool.Instance
                 .GetChoicePropertyBuilderInstance<AxisType>(DiagnosticSingleton.HandlePropertyLogging)
                 .Reset()
-                .SetSourceValue(tempChoiceValue1)
+                .SetSourceValue(currentCursorAxisValue)
                 .BuildResult("CurrentCursorAxis_Property");
 
             //CurrentCursorUsage
-            var tempChoiceValue = ValueBuilderPool.Instance
+            var currentCursorUsageValue = ValueBuilderPool.Instance
                 .GetChoiceValueBuilderInstance<CursorUsage>(DiagnosticSingleton.HandlePropertyLogging)
                 .Reset()
                 .SetValue(CursorUsage.Measure)
@@ -73,7 +73,7 @@ namespace Minoza.Model
             CurrentCursorUsage = PropertyBuilderPool.Instance
                 .GetChoicePropertyBuilderInstance<CursorUsage>(DiagnosticSingleton.HandlePropertyLogging)
                 .Reset()
-                .SetSourceValue(tempChoiceValue)
+                .SetSourceValue(currentCursorUsageValue)
                 .BuildResult("CurrentCursorUsage_Property");
         }
     }
