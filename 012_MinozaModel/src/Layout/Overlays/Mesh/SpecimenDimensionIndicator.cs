@@ -19,7 +19,7 @@ namespace Minoza.Model.Layout.Overlays.Mesh
         /// Opening angle in degrees, used for tubes instead of Pipe.AngularOpening. The conversion
         /// to radians halves it, so 60 gives π/6 ≈ 0.524.
         /// </summary>
-        private const double PipeOffsetAngle2 = 60;
+        private const double CurvedPlateAngularOpening = 60;
         /// <summary>
         /// Minimum box extent on every axis, scaled by the unit factor so a thin or zero dimension
         /// still draws a 1.5-unit box.
@@ -203,7 +203,7 @@ namespace Minoza.Model.Layout.Overlays.Mesh
                 double radius = _specimen.Pipe.OuterDiameter.Value / 2;
 
                 // Degrees × π/360 is half the opening in radians, e.g. 60 gives π/6 ≈ 0.524.
-                double angle = (_specimen.PartType.Value == PartType.CurvedPlate ? PipeOffsetAngle2 : _specimen.Pipe.AngularOpening.Value) * Math.PI / 360;
+                double angle = (_specimen.PartType.Value == PartType.CurvedPlate ? CurvedPlateAngularOpening : _specimen.Pipe.AngularOpening.Value) * Math.PI / 360;
                 matrix *= GetCurvedTranslationMatrix(radius, angle, orientation, isThickness);
             }
             else
