@@ -486,9 +486,9 @@ namespace Minoza.Model.Layout.Scans
             DataSourceIndexChanged?.Invoke(DataSourceIndex);
         }
 
-        private void OnShowCursorsChanged(bool obj)
+        private void OnShowCursorsChanged(bool showCursors)
         {
-            UpdateCursorsVisibility(obj);
+            UpdateCursorsVisibility(showCursors);
             UpdateHyperbolicCursorsVisibility();
         }
 
