@@ -152,8 +152,8 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
         {
             if (_probe != null)
             {
-                ((INotifyPropertyChanged)_probe.ConfiguredTransducer).PropertyChanged += OnProbeChanged;
-                ((INotifyPropertyChanged)_probe.ConfiguredWedge).PropertyChanged += OnProbeChanged;
+                _probe.ConfiguredTransducer.PropertyChanged += OnProbeChanged;
+                _probe.ConfiguredWedge.PropertyChanged += OnProbeChanged;
             }
 
             // These subscriptions do not depend on _probe. UnsubscribeFromEvents must detach
@@ -167,8 +167,8 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
         {
             if (_probe != null)
             {
-                ((INotifyPropertyChanged)_probe.ConfiguredTransducer).PropertyChanged -= OnProbeChanged;
-                ((INotifyPropertyChanged)_probe.ConfiguredWedge).PropertyChanged -= OnProbeChanged;
+                _probe.ConfiguredTransducer.PropertyChanged -= OnProbeChanged;
+                _probe.ConfiguredWedge.PropertyChanged -= OnProbeChanged;
             }
 
             _probeAssembly.MechanicalSettings.ScanOffsetChanged -= OnProbeChanged;
