@@ -589,7 +589,7 @@ namespace Minoza.Model.Layout.Scans
             var scanNumericAxisProperty = new NumericPropertyAxis(
                 (IReadOnlyAxis)scanAxis.Limits,
                 Tool.Units.Instance.DistanceUnitType.ChoiceValue,
-                ((IInternalPatch)CurrentScanConfiguration.Inspection.InternalPatch).BusinessDataArea.ScanResolution);
+                CurrentScanConfiguration.Inspection.InternalPatch.BusinessDataArea.ScanResolution);
             _configurationBoundDisposables.Add(scanNumericAxisProperty);
 
             // The scan data is registered under AxisType.Side, so the horizontal display axis is
