@@ -161,8 +161,7 @@ namespace Minoza.Model.Alarm
 		private GroupsMultiChoice InitializeGroupsMultiChoice()
 		{
 			bool isReadonly = AreParametersReadonly();
-			GroupsMultiChoice result = new GroupsMultiChoice(_groups, _alarm.SelectedGroups, isReadonly, OnGroupSelectionChanged);
-			return result;
+			return new GroupsMultiChoice(_groups, _alarm.SelectedGroups, isReadonly, OnGroupSelectionChanged);
 		}
 
 		private SimpleChoiceProperty<AlarmConditionType> InitializeFirstCondition()
