@@ -107,9 +107,7 @@ namespace Minoza.Model.Display
                 };
             // The default is always false, so resetting a group hides its beam spread.
             Func<bool> getDefault = () => false;
-            var result = new SimpleValueProperty<bool>(get, set, getDefault);
-
-            return result;
+            return new SimpleValueProperty<bool>(get, set, getDefault);
         }
 
         private void OnGroupCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
