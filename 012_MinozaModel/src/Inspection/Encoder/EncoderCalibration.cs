@@ -212,8 +212,7 @@ namespace Minoza.Model.Inspection.Encoder
         {
             // The target is passed in millimetres as stored, and the current tick is the last
             // value set through SetBusinessEncoderData.
-            var result = _businessEncoder.Calibrate(_currentEncoderTick, _targetPosition);
-            return result;
+            return _businessEncoder.Calibrate(_currentEncoderTick, _targetPosition);
         }
 
         private bool GetCanCalibrate()
