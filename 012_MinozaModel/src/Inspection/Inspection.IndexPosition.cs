@@ -121,7 +121,7 @@ namespace Minoza.Model.Inspection
 
             bool hasLinearAtZero = HasLinearAtZero( );
 
-            if ( hasLinearAtZero && _type.Value == InspectionType.OneLineScan ) // MXU-3704
+            if ( hasLinearAtZero && _type.Value == InspectionType.OneLineScan )
             {
                 return false;
             }
