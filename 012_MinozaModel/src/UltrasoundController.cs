@@ -1039,7 +1039,7 @@ namespace Minoza.Model
             // The playback manager and its GPU clear configuration are bound to the first business
             // device's context groups.
             var contextGroups = _businessCore.Devices.Items[0].ContextGroups;
-            PlaybackCommandManager result = new PlaybackCommandManager(
+            return new PlaybackCommandManager(
                 _businessCore.DataArea,
                 GetCurrentLayout,
                 _emptyCyclePublisher,
@@ -1048,7 +1048,6 @@ namespace Minoza.Model
                 _businessCore.ApplicationSequencesHelper,
                 new GpuClearConfiguration(contextGroups),
                 contextGroups);
-            return result;
         }
 
         private DigitalOutput.DigitalOutputObserver CreateDigitalOutputObserver()
