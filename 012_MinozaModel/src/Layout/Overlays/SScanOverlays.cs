@@ -223,7 +223,7 @@ namespace Minoza.Model.Layout.Overlays
             var py4 = _yAxis.ConvertValueToRatio(sPoint2.Y);
 
             // The sign of this orientation test picks the arc's sweep direction.
-            var clockwise = TriangleSignedArea(new System.Windows.Point((ePoint1.X + sPoint1.X) / 2.0, (ePoint1.Y + sPoint1.Y) / 2.0), new System.Windows.Point(ePoint2.X, ePoint2.Y), new System.Windows.Point(sPoint2.X, sPoint2.Y));
+            var clockwise = IsTriangleSignedAreaNegative(new System.Windows.Point((ePoint1.X + sPoint1.X) / 2.0, (ePoint1.Y + sPoint1.Y) / 2.0), new System.Windows.Point(ePoint2.X, ePoint2.Y), new System.Windows.Point(sPoint2.X, sPoint2.Y));
             var center = CalculateRadius(px1, py1, px4, py4, px3, py3);
 
             polygon.AddLinePoint(new Point(px1, py1));
@@ -273,7 +273,7 @@ namespace Minoza.Model.Layout.Overlays
         /// <summary>
         /// True when the triangle a, b, c has negative signed area.
         /// </summary>
-        private static bool TriangleSignedArea(System.Windows.Point a, System.Windows.Point b, System.Windows.Point c)
+        private static bool IsTriangleSignedAreaNegative(System.Windows.Point a, System.Windows.Point b, System.Windows.Point c)
         {
             return 0.5 * ((a.X-c.X)*(b.Y-a.Y)-(a.X-b.X)*(c.Y-a.Y)) < 0;
         }
