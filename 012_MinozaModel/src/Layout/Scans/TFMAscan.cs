@@ -333,9 +333,9 @@ namespace Minoza.Model.Layout.Scans
                 _modelConfiguration.ShowGates, OnShowGatesChanged));
         }
 
-        private void OnZoomingModeStatusChanged(bool b)
+        private void OnZoomingModeStatusChanged(bool zoomingModeStatus)
         {
-            Zoom.IsZoomingModeEnabled.Value = b;
+            Zoom.IsZoomingModeEnabled.Value = zoomingModeStatus;
         }
 
         private void OnShowGatesChanged(bool showGates)
