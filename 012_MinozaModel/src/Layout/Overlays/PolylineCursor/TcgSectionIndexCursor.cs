@@ -66,7 +66,7 @@ namespace Minoza.Model.Layout.Overlays.PolylineCursor
       UnsubscribeFromEvents();
     }
 
-    private void OnGateAConfigurationTypeChanged(object a, System.ComponentModel.PropertyChangedEventArgs e)
+    private void OnGateAConfigurationTypeChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
       UpdatePoints();
     }
