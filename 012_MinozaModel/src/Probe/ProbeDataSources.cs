@@ -95,7 +95,7 @@ namespace Minoza.Model.Probe
                 {
                     // Only a changed serial number makes the copy the result, so an already
                     // matching unknown probe returns the original instance.
-                    returnProbe = validatedProbe; // Fix #1085 : this is a modification, returns the changed entity
+                    returnProbe = validatedProbe; // this is a modification, returns the changed entity
                     validatedProbe.Pulser.UserDefinedIdentifier = groupName;
                 }
             }
@@ -122,7 +122,7 @@ namespace Minoza.Model.Probe
                 {
                     if(validatedProbe.Wedge.UserDefinedIdentifier != groupName)
                     {
-                        returnProbe = validatedProbe; // Fix #1085 : this is a modification, returns the changed entity
+                        returnProbe = validatedProbe; // this is a modification, returns the changed entity
                         validatedProbe.Wedge.UserDefinedIdentifier = groupName;
                     }
                 }
