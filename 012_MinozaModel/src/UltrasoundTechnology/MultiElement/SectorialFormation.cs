@@ -243,7 +243,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
 
         /// <summary>
         /// Adjust first and last beam refracted angles of the group if they are not in min/max delays
-        /// SDK-3963: do not change anything if no instrument limit is active for delays
+        /// Do not change anything if no instrument limit is active for delays
         /// </summary>
         /// <param name="businessGroup">The business group to build the model</param>
         /// <param name="pulserProbe">The pulser probe</param>
