@@ -214,10 +214,10 @@ namespace Minoza.Model.UltrasoundTechnology
             // group's reference amplitude as a side effect.
             double oldReferenceAmplitude = _currentGroup.AmplitudeSettings.ReferenceAmplitude.Value;
 
-            // Story #7037468: Only update the percentage mode on transition from TFM to not TFM 
+            // Only update the percentage mode on transition from TFM to not TFM 
             Set(LastPhasedArrayConventionalPercentageMode);
             
-            // Story #7104191: The group reference amplitude is read only in case 200 or 800, and would
+            // The group reference amplitude is read only in case 200 or 800, and would
             // change arbitrarily according to business logic to make TFM calculations work
             // (the relationship doesn't have to be 1:1).
             // Don't let the group amplitude reference percentage mode be the driver and instead
