@@ -350,7 +350,7 @@ namespace Minoza.Model.Probe
                 AddUnitParameters(UnitType.Inch, inchPresets, 0.125, 3).
                 SetUnit(Units.Instance.DistanceUnitType.ChoiceValue).
                 SetDelegatedSetter(setValueAction);
-            return numericPropertyBuilder.BuildResult() as NumericProperty<double>;
+            return numericPropertyBuilder.BuildResult();
         }
 
         private static void UpdateAvailableProbeSkewSelection(ICollection<ProbeSkewAngle> availableProbeSkewSelection,
