@@ -46,7 +46,7 @@ namespace Minoza.Model.UltrasoundTechnology.Gate
         {
             // Keeps the previously selected gate across refreshes and defaults to gate Two when
             // nothing is selected yet.
-            var currentValueId = (uint) (_gatesByGroup.Selector.Value?.ID ?? (uint) GateID.A);
+            var currentValueId = _gatesByGroup.Selector.Value?.ID ?? (uint) GateID.A;
             var newContents = _modelGroupGates.Select(gate => new KeyValuePair<GateID, IGate>((GateID)gate.ID, gate));
             _gatesByGroup.SetContents(newContents, (GateID) currentValueId);
         }
