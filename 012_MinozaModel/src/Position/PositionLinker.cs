@@ -85,8 +85,7 @@ namespace Minoza.Model.Position
 
         private double GetPositionValue()
         {
-            var val = FirstPosition.Value;
-            return val;
+            return FirstPosition.Value;
         }
 
         /// <summary>
