@@ -3,7 +3,7 @@ namespace Minoza.Model.Specimen
     /// <summary>
     /// Internal marker for the specimen; it adds no members.
     /// </summary>
-    interface IInternalSpecimen : ISpecimen
+    partial interface IInternalSpecimen : ISpecimen
     {
     }
 }

@@ -9,7 +9,7 @@ namespace Minoza.Model.Specimen
     /// Internal specimen contract, adding setup transfer, unit handling and geometry conversion to
     /// ISpecimen.
     /// </summary>
-    public interface IInternalSpecimen : ISpecimen
+    public partial interface IInternalSpecimen : ISpecimen
     {
         IInternalPlate InternalPlate { get; }
 
