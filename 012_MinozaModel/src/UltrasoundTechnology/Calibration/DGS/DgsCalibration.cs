@@ -340,7 +340,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
 
             // Key 5 is the same single-context C-scan entry that ConfigurePipeline reuses and
             // retargets to the selected context.
-            var configurator = businessPipelineConfigurator.SingleContextCScanData[5, _targetGroup.ID];
+            var configurator = businessPipelineConfigurator.SingleContextCScanData[PipelineId.GateIEnvelopeCscanView, _targetGroup.ID];
             // The position is taken as the full-path time in seconds that the UT calculation
             // takes; it subtracts the beam delay from it.
             _dataIdPosition = configurator.RegisterPositionGate(GateID.A, _gateA.EventType.Value, UltrasoundCorrectionType.FullPath, AngleCorrectionType.None);
@@ -418,7 +418,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             var contextIds = GetContextIds();
 
             var gateIi = PipelineConfigurationKey.Create(
-                20,
+                PipelineId.MultiContextGateEnvelopeCscanView,
                 _targetGroup.ID,
                 (uint)GateID.A);
 
@@ -433,7 +433,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             var dataAccessorSecond = gateSingle.RegisterCycleDataHandler(_calibrationAcquisitionController.WriteData);
             _calibrationAcquisitionController.SetSecondEnvelopeGroupDataAccessor(dataAccessorSecond);
 
-            var configuratorCScan = _businessPipelineConfigurator.SingleContextCScanData[5, _targetGroup.ID];
+            var configuratorCScan = _businessPipelineConfigurator.SingleContextCScanData[PipelineId.GateIEnvelopeCscanView, _targetGroup.ID];
             // The C-scan follows the user-selected context; in manual mode the normal source is
             // also pinned to the group's current context.
             configuratorCScan.SetContextSource(_contextSelector.Contexts.Value.ID);
@@ -449,7 +449,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                 configuratorCScan.SetAmplitudeContextTracking(GateID.A, SourceContextConfiguration.SourceCondition.Maximum);
 
                 var gateI = PipelineConfigurationKey.Create(
-                    20,
+                    PipelineId.MultiContextGateEnvelopeCscanView,
                     _targetGroup.ID);
 
                 var configurator = _businessPipelineConfigurator.MultiContextEnvelopeCScanData[gateI];
@@ -486,7 +486,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
                 _businessPipelineConfigurator.ClearReadOnlyFlags();
             }
 
-            var configurator = _businessPipelineConfigurator.GateWindows[5, _targetGroup.ID];
+            var configurator = _businessPipelineConfigurator.GateWindows[PipelineId.GateIEnvelopeCscanView, _targetGroup.ID];
             configurator.SwapGateIds(new ushort[] { (ushort)GateID.A });
             configurator.SetUltrasoundCorrectionType(UltrasoundPositionCorrectionType.None);
 
@@ -514,7 +514,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             }
 
             var entry = PipelineConfigurationKey.Create(
-                5,
+                PipelineId.GateIEnvelopeCscanView,
                 _targetGroup.ID);
 
             _businessPipelineConfigurator.GateWindows.Remove(entry);
@@ -867,15 +867,15 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.DGS
             var singleConfigurators = _businessPipelineConfigurator.SingleContextAScan;
             // Each configurator is cleared only if registered, because keys 60 and 20 may be
             // absent depending on mode.
-            if (singleConfigurators.ContainsKey(60, _targetGroup.ID))
+            if (singleConfigurators.ContainsKey(PipelineId.SecondPass, _targetGroup.ID))
             {
-                singleConfigurators[60, _targetGroup.ID].ClearEnvelope();
+                singleConfigurators[PipelineId.SecondPass, _targetGroup.ID].ClearEnvelope();
             }
 
             var multiConfigurators = _businessPipelineConfigurator.MultiContextEnvelopeCScanData;
-            if (multiConfigurators.ContainsKey(20, _targetGroup.ID))
+            if (multiConfigurators.ContainsKey(PipelineId.MultiContextGateEnvelopeCscanView, _targetGroup.ID))
             {
-                multiConfigurators[20, _targetGroup.ID].ClearEnvelope();
+                multiConfigurators[PipelineId.MultiContextGateEnvelopeCscanView, _targetGroup.ID].ClearEnvelope();
             }
         }
 
