@@ -924,7 +924,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             var groupChannels = _groupSelection.Value.FormationSettings.Contexts.Value.ContextSelector
                 .Contexts.AvailableValues.Select(ctx => ctx.ID).ToArray();
 
-            var sourceKey = PipelineConfigurationKey.Create(20u, groupId, (uint)GateID.A);
+            var sourceKey = PipelineConfigurationKey.Create(PipelineId.MultiContextGateEnvelopeCscanView, groupId, (uint)GateID.A);
             var firstEnvelopeConfigurator = _calibrationBusinessPipelineConfigurator.MultiContextEnvelopeCScanData[sourceKey];
 
             firstEnvelopeConfigurator.SetDataType(DataType.Amplitude);
@@ -934,7 +934,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             var firstEnvelopeDataAccessor = firstEnvelopeConfigurator.RegisterCycleDataHandler(_calibrationAcquisitionController.WriteData);
             _calibrationAcquisitionController.SetFirstEnvelopeGroupDataAccessor(firstEnvelopeDataAccessor);
 
-            var sourceKey2 = PipelineConfigurationKey.Create(20u, groupId, (uint)GateID.B);
+            var sourceKey2 = PipelineConfigurationKey.Create(PipelineId.MultiContextGateEnvelopeCscanView, groupId, (uint)GateID.B);
             var secondEnvelopeConfigurator = _calibrationBusinessPipelineConfigurator.MultiContextEnvelopeCScanData[sourceKey2];
 
             secondEnvelopeConfigurator.SetDataType(DataType.Position, EchoType.Radius);
@@ -1130,7 +1130,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             //we need the dataAccessor to get the csan data, since the measurement won't stop even if the TCG calibration is
             // stopped. when the layout is crushed the dataAccessor will be unregistered.
             var dataAccessor = _calibrationBusinessPipelineConfigurator
-                .BoxGateData[5u, _groupSelection.Value.ID]
+                .BoxGateData[MergedDataAcquisitionType.InspectionCalibration_UTSetup, _groupSelection.Value.ID]
                 .RegisterCycleDataHandler(_calibrationAcquisitionController.WriteData);
 
             _calibrationAcquisitionController.SetCScanGroupDataAccessor(dataAccessor);
@@ -1143,7 +1143,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
                 .Select(column => column.ID).ToArray();
 
             // Configure first envelope
-            var sourceKey = PipelineConfigurationKey.Create(20u, group.ID);
+            var sourceKey = PipelineConfigurationKey.Create(PipelineFrequency.CalibrationEnvelope, group.ID);
             var firstEnvelopeConfigurator =
                 _calibrationBusinessPipelineConfigurator.MultiContextEnvelopeCScanData[sourceKey];
             firstEnvelopeConfigurator.SetDataType(DataType.Amplitude);
@@ -1153,7 +1153,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
             _calibrationAcquisitionController.SetFirstEnvelopeGroupDataAccessor(firstEnvelopeDataAccessor);
 
             // Configure second envelope
-            var sourceKey2 = PipelineConfigurationKey.Create(20u, group.ID, 1);
+            var sourceKey2 = PipelineConfigurationKey.Create(PipelineFrequency.CalibrationEnvelope, group.ID, 1);
             var secondEnvelopeConfigurator =
                 _calibrationBusinessPipelineConfigurator.MultiContextEnvelopeCScanData[sourceKey2];
             secondEnvelopeConfigurator.SetDataType(DataType.Position, EchoType.Radius);
