@@ -63,7 +63,7 @@ namespace Minoza.Model.Reading.Accessor
             if (yIndex < 0) return -1;
             // 14 is one past the last DGS row, meaning the ratio reaches the top curve, so the
             // size saturates at the full diameter.
-            if (yIndex == 14)
+            if (yIndex == NoOfYPoints)
             {
                 isSaturated = true;
                 return (float)probeEffectiveDiameterInInch;
@@ -81,12 +81,12 @@ namespace Minoza.Model.Reading.Accessor
         {
             // The DGS table is flattened row-major with 35 depth columns per size row; x+1 and y+1
             // must stay within 35 and 14.
-            var a1 = ArrX[x]; var v11 = (float)ArrUniversalDgSptr1D[y * 35 + x];
-            var a2 = ArrX[x + 1]; var v21 = (float)ArrUniversalDgSptr1D[y * 35 + x + 1];
+            var a1 = ArrX[x]; var v11 = (float)ArrUniversalDgSptr1D[y * NoOfXPoints + x];
+            var a2 = ArrX[x + 1]; var v21 = (float)ArrUniversalDgSptr1D[y * NoOfXPoints + x + 1];
 
             var v1 = StraightLineFit(a1, a2, v11, v21, a);
-            var v12 = (float)ArrUniversalDgSptr1D[(y + 1) * 35 + x];
-            var v22 = (float)ArrUniversalDgSptr1D[(y + 1) * 35 + x + 1];
+            var v12 = (float)ArrUniversalDgSptr1D[(y + 1) * NoOfXPoints + x];
+            var v22 = (float)ArrUniversalDgSptr1D[(y + 1) * NoOfXPoints + x + 1];
             var v2 = StraightLineFit(a1, a2, v12, v22, a);
 
             var a3 = ArrY[y]; float a4 = ArrY[y + 1];
@@ -105,7 +105,7 @@ namespace Minoza.Model.Reading.Accessor
             // Returns the lower index of the bracketing interval; values below the first or above
             // the last depth give -1.
             if (a < ArrX[0]) return -1;
-            for (var i = 1; i < 35; i++)
+            for (var i = 1; i < NoOfXPoints; i++)
             {
                 if (a <= ArrX[i]) return (i - 1);
             }
@@ -118,13 +118,13 @@ namespace Minoza.Model.Reading.Accessor
             // relative to the table.
             v = db - DgsCalculateI(ArrX[x], currentReg);
             // Row 13 is the largest size; at or above it the caller saturates.
-            if (v >= ArrUniversalDgSptr1D[35 * 13 + x]) return 14;
+            if (v >= ArrUniversalDgSptr1D[NoOfXPoints * 13 + x]) return NoOfYPoints;
 
             for (var i = 13; i >= 0; i--)
             {
                 // Scans from the largest size downward for the first row whose gain v reaches;
                 // below row 0 gives -1.
-                if (v >= ArrUniversalDgSptr1D[i * 35 + x]) return i;
+                if (v >= ArrUniversalDgSptr1D[i * NoOfXPoints + x]) return i;
             }
             return -1;
         }
