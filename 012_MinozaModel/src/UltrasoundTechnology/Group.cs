@@ -638,12 +638,12 @@ namespace Minoza.Model.UltrasoundTechnology
                 return;
             }
 
-            if (!(InternalGates.FirstOrDefault(x => x.ID == 0) is IInternalGate gate1))
+            if (!(InternalGates.FirstOrDefault(x => x.ID == 0) is IInternalGate gateI))
             {
                 return;
             }
 
-            gate1.AScanSynchronizationReadOnly.Value = AScanSynchronization.Value == AScanSynchronizationType.GateICrossing;
+            gateI.AScanSynchronizationReadOnly.Value = AScanSynchronization.Value == AScanSynchronizationType.GateICrossing;
         }
 
         /// <summary>
