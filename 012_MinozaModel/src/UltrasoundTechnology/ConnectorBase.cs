@@ -603,13 +603,13 @@ namespace Minoza.Model.UltrasoundTechnology
         /// The group check runs first, so a connector that cannot add a group always reports that
         /// reason, even when it is also full.
         /// </summary>
-        private void ValidateProbeAssemblyCanBeAdded(ProbeAssemblyIdentifier c)
+        private void ValidateProbeAssemblyCanBeAdded(ProbeAssemblyIdentifier probeAssemblyIdentifier)
         {
             if (!RaiseCanAddGroup())
             {
                 throw new NotSupportedException("This connector cannot add probe because it cannot add group.");
             }
-            if (!CanAddProbeAssemblyWithoutGroupConsideration(c))
+            if (!CanAddProbeAssemblyWithoutGroupConsideration(probeAssemblyIdentifier))
             {
                 throw new NotSupportedException(string.Format("This connector does not support more than {0} probe(s).", BusinessConnectors.Count));
             }
