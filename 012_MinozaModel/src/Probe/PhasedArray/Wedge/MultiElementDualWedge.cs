@@ -115,16 +115,16 @@ namespace Minoza.Model.Probe.PhasedArray.Wedge
 		private SimpleValueProperty<bool> InitializeIsWedgeInvalid()
 		{
 			Func<bool> getter = this.GetIsWedgeInvalid;
-			Func<bool> isNoNumeric = () => false;
-			return new SimpleValueProperty<bool>(getter, null, isNoNumeric);
+			Func<bool> isReadonly = () => false;
+			return new SimpleValueProperty<bool>(getter, null, isReadonly);
 		}
 
 		private SimpleValueProperty<bool> InitializeDamping()
 		{
 			Func<bool> getter = () => this._phasedArrayDualWedgeBuilder.Damping.Value;
 			Action<bool> setter = value => this._phasedArrayDualWedgeBuilder.Damping.Value = value;
-			Func<bool> isNoNumeric = () => true;
-			var result = new SimpleValueProperty<bool>(getter, setter, isNoNumeric);
+			Func<bool> isReadonly = () => true;
+			var result = new SimpleValueProperty<bool>(getter, setter, isReadonly);
 
 			return result;
 		}
