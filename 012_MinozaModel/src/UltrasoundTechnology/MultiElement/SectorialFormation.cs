@@ -314,8 +314,8 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
             Func<double> getLowerBound = () => _sectorialBeamGenerationParameters.MinimumSkewAngle;
             // Live bound: it follows LastBeamSkewAngle each time it is read.
             Func<double> getUpperBound = () => _sectorialBeamGenerationParameters.LastBeamSkewAngle;
-            Func<bool> isValid = () => true;
-            return new SimpleNumericProperty<double>(getter, setter, getLowerBound, getUpperBound, isValid, DefaultUnitParameters.GetStandardDegreeParameters());
+            Func<bool> isReadonly = () => true;
+            return new SimpleNumericProperty<double>(getter, setter, getLowerBound, getUpperBound, isReadonly, DefaultUnitParameters.GetStandardDegreeParameters());
         }
 
         #endregion
@@ -332,8 +332,8 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
             Action<double> setter = (double value) => _sectorialBeamGenerationParameters.LastBeamSkewAngle = value;
             Func<double> getLowerBound = () => _sectorialBeamGenerationParameters.FirstBeamSkewAngle;
             Func<double> getUpperBound = () => _sectorialBeamGenerationParameters.MaximumSkewAngle;
-            Func<bool> isValid = () => true;
-            return new SimpleNumericProperty<double>(getter, setter, getLowerBound, getUpperBound, isValid, DefaultUnitParameters.GetStandardDegreeParameters());
+            Func<bool> isReadonly = () => true;
+            return new SimpleNumericProperty<double>(getter, setter, getLowerBound, getUpperBound, isReadonly, DefaultUnitParameters.GetStandardDegreeParameters());
         }
 
         #endregion
@@ -349,8 +349,8 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
             Action<double> setter = (double value) => _sectorialBeamGenerationParameters.BeamSkewAngleStep = value;
             Func<double> getLowerBound = () => _sectorialBeamGenerationParameters.MinimumSkewAngleStep;
             Func<double> getUpperBound = () => _sectorialBeamGenerationParameters.MaximumSkewAngleStep;
-            Func<bool> isValid = () => true;
-            return new SimpleNumericProperty<double>(getter, setter, getLowerBound, getUpperBound, isValid, DefaultUnitParameters.GetStandardDegreeParameters());
+            Func<bool> isReadonly = () => true;
+            return new SimpleNumericProperty<double>(getter, setter, getLowerBound, getUpperBound, isReadonly, DefaultUnitParameters.GetStandardDegreeParameters());
         }
 
         #endregion
