@@ -162,8 +162,8 @@ namespace Minoza.Model.Reading
         {
             Func<Color> valueGetter = () => _backgroundColorValue;
             Action<Color> valueSetter = SetBackgroundColor;
-            Func<bool> isEditable = () => true;
-            return new SimpleValueProperty<Color>(valueGetter, valueSetter, isEditable, UnitType.None);
+            Func<bool> isReadonly = () => true;
+            return new SimpleValueProperty<Color>(valueGetter, valueSetter, isReadonly, UnitType.None);
         }
 
         private void SetStatus(ReadingStatus status)
@@ -190,8 +190,8 @@ namespace Minoza.Model.Reading
         {
             Func<ReadingStatus> valueGetter = () => _statusValue;
             Action<ReadingStatus> valueSetter = SetStatus;
-            Func<bool> isEditable = () => true;
-            return new SimpleValueProperty<ReadingStatus>(valueGetter, valueSetter, isEditable, UnitType.None);
+            Func<bool> isReadonly = () => true;
+            return new SimpleValueProperty<ReadingStatus>(valueGetter, valueSetter, isReadonly, UnitType.None);
         }
 
         private void UpdateValue()
