@@ -65,9 +65,9 @@ namespace Minoza.Model.Probe.PhasedArray.Transducer
             Func<double> getMinimum = () => _axisLayoutBuilder.TotalAperture.Minimum;
             Func<double> getMaximum = () => _axisLayoutBuilder.TotalAperture.Maximum;
             // Always enabled, even when the axis is read-only, since nothing here can write to it.
-            Func<bool> isEnabled = () => true;
+            Func<bool> isReadOnly = () => true;
 
-            return new SimpleNumericProperty<double>(getConversion, null, getMinimum, getMaximum, isEnabled, unitParameters);
+            return new SimpleNumericProperty<double>(getConversion, null, getMinimum, getMaximum, isReadOnly, unitParameters);
         }
 
         private SimpleNumericProperty<double> InitializeReferencePoint(UnitParameters<double> unitParameters)
