@@ -61,13 +61,13 @@ namespace Minoza.Model.Probe.PhasedArray.Transducer
         {
             // Aperture is derived by the builder and has no setter; it only changes when element
             // quantity or length change, which is why those setters raise its change notification.
-            Func<double> getConversion = () => _axisLayoutBuilder.TotalAperture.Value;
+            Func<double> getTotalAperture = () => _axisLayoutBuilder.TotalAperture.Value;
             Func<double> getMinimum = () => _axisLayoutBuilder.TotalAperture.Minimum;
             Func<double> getMaximum = () => _axisLayoutBuilder.TotalAperture.Maximum;
             // Always enabled, even when the axis is read-only, since nothing here can write to it.
             Func<bool> isReadOnly = () => true;
 
-            return new SimpleNumericProperty<double>(getConversion, null, getMinimum, getMaximum, isReadOnly, unitParameters);
+            return new SimpleNumericProperty<double>(getTotalAperture, null, getMinimum, getMaximum, isReadOnly, unitParameters);
         }
 
         private SimpleNumericProperty<double> InitializeReferencePoint(UnitParameters<double> unitParameters)
