@@ -83,9 +83,9 @@ namespace Minoza.Model.Probe.PhasedArray.Transducer
         private SimpleNumericProperty<double> InitializeElementLength(UnitParameters<double> unitParameters)
         {
             Func<double> getElementLength = () => _axisLayoutBuilder.ElementLength.Value;
-            Action<double> setElementLength = totalAperture =>
+            Action<double> setElementLength = elementLength =>
             {
-                _axisLayoutBuilder.ElementLength.Value = totalAperture;
+                _axisLayoutBuilder.ElementLength.Value = elementLength;
                 // Changing element length can move the reference point and its limits inside the
                 // builder, so bound views are told to re-read both derived values.
                 _referencePoint.NotifyValuePropertyChanged();
