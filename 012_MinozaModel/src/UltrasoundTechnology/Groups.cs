@@ -662,8 +662,7 @@ namespace Minoza.Model.UltrasoundTechnology
                 // source, including the user name, so any later name-uniqueness check has to be
                 // done by the caller.
                 var groupId = _groupCollection.GetNextGroupId();
-                var id = groupId;
-                var businessGroup = _businessGroups.CreateContextGroup(id, probeAssemblyIdentifier,
+                var businessGroup = _businessGroups.CreateContextGroup(groupId, probeAssemblyIdentifier,
                     sourceGroup.BusinessGroup);
 
                 var groupSetup = GetCopiedGroupSetup(sourceGroup, groupId);
