@@ -1406,9 +1406,7 @@ namespace Minoza.Model.UltrasoundTechnology
         /// </summary>
         public IGate GetGate(int contextId, Gate.GateID gateId)
         {
-            var gates = InternalGates;
-
-            return gates?.FirstOrDefault(g => g.ID == (uint)gateId);
+            return InternalGates?.FirstOrDefault(g => g.ID == (uint)gateId);
         }
 
         /// <summary>
