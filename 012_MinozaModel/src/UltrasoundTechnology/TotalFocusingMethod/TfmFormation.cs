@@ -785,8 +785,7 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
                 if (InspectionTechnique.Value == Inspection.InspectionTechnique.PulseEcho &&
                     !PwiWaveSets.Contains(_waveTypeSetsValue.Value))
                 {
-                    var waveTypeSets = PwiWaveSets;
-                    _waveTypeSetsList.Swap(waveTypeSets);
+                    _waveTypeSetsList.Swap(PwiWaveSets);
                     // If the current set is not allowed, the fallback is the
                     // longitudinal–longitudinal set, which every list contains.
                     UpdateWaveTypeSets(WaveTypeSets.LL);
