@@ -618,14 +618,14 @@ namespace Minoza.FileAccess.FreedomFile
             var firstGroupSetup = contextGroupSetups[0];
             var beamForm = firstGroupSetup.BeamFormationType;
 
-            var test737 = beamForm == BeamFormationType.Linear &&
+            var isBadRevisionLinearSetup = beamForm == BeamFormationType.Linear &&
                      firstGroupSetup.LinearBeamSetup != null &&
                      firstGroupSetup.LinearBeamSetup.ElementAperture == 1 &&
              setup.Model.SoftwareInformation.MajorVersion == 5 &&
              setup.Model.SoftwareInformation.MinorVersion == 7 &&
              badRevisionVersions.Contains(setup.Model.SoftwareInformation.RevisionVersion);
 
-            if (test737)
+            if (isBadRevisionLinearSetup)
                 if (contextGroupSetups.SelectMany(cgs => cgs.ContextSetups).Any(cs => cs.ScanOffset != 0))
                     validations.Add(ValidationType.UnsupportedMultiUtVersion);
 
