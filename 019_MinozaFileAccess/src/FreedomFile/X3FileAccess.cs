@@ -1200,9 +1200,9 @@ namespace Minoza.FileAccess.FreedomFile
         /// </summary>
         private static int EstimateDomainSetup(Setup setup, string customOverlayFile)
         {
-            const string fileVersionNormalWubbaLubbaDubDub = "3.3.0";
+            const string fileVersionNormal = "3.3.0";
             var domainSetup = DomainSetupConverter.Convert(setup, 
-                                                           fileVersionNormalWubbaLubbaDubDub, 
+                                                           fileVersionNormal, 
                                                            false,
                                                            default(long?),
                                                            default(long?),
