@@ -479,9 +479,8 @@ namespace Minoza.FileAccess.FreedomFile
                 var sourceFile = Path.Combine(source.FullPath, fileName);
                 var isValidSourceFile = ValidateSourceFile(sourceFile, currentResults, false);
                 // The space check runs before the extension check, so even an unsupported file can
-                // produce a disk-space error. The helper returns true when space is insufficient,
-                // despite its name.
-                if (IsEnoughSpaceAvailable(sourceFile))
+                // produce a disk-space error. The helper returns true when space is insufficient.
+                if (IsNotEnoughSpaceAvailable(sourceFile))
                     throw new CopyDataFileException(new IOException("There is not enough space on the disk."));
                 if (!isValidSourceFile)
                     return currentResults;
@@ -593,7 +592,7 @@ namespace Minoza.FileAccess.FreedomFile
         /// smaller than the source. For example, with capacity 100 MB, a 30 MB working file and a
         /// 150 MB source, 130 &lt; 150 gives true.
         /// </summary>
-        private bool IsEnoughSpaceAvailable(string sourceFile)
+        private bool IsNotEnoughSpaceAvailable(string sourceFile)
         {
             var workingFileSize = 0L;
             if (_workingFileFullPath != null && _file.Exists(_workingFileFullPath))
