@@ -983,11 +983,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             // The area is cloned so the shared DataAreaSetup of the business setup is not shifted
             // for the other groups that read it.
             DataAreaSetup area = dataArea.Clone();
-            // Despite the name, this value is in micrometres, matching the data-area fields, which
+            // This value is in micrometres, matching the data-area fields, which
             // are converted to millimetres only in GetUVDimensions.
-            double scanOffsetMeters = UnitUtils.Convert(scanOffset, UnitType.Millimeter, UnitType.Micrometer);
-            area.ScanStart = area.ScanStart + scanOffsetMeters;
-            area.ScanEnd = area.ScanEnd + scanOffsetMeters;
+            double scanOffsetMicrometers = UnitUtils.Convert(scanOffset, UnitType.Millimeter, UnitType.Micrometer);
+            area.ScanStart = area.ScanStart + scanOffsetMicrometers;
+            area.ScanEnd = area.ScanEnd + scanOffsetMicrometers;
             area.IndexStart = dataArea.IndexStart + UnitUtils.Convert(beamOffsets.Item1, UnitType.Millimeter, UnitType.Micrometer);
             if (inspectionType == InspectionType.Raster)
             {
