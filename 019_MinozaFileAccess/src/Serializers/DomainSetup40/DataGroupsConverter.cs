@@ -1310,9 +1310,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
             var dataAreaClone = dataArea.Clone();
 
             // Adjust dimensions in terms of group offset
-            var scanOffsetMeter = UnitUtils.Convert(scanOffset, UnitType.Millimeter, UnitType.Micrometer);
-            dataAreaClone.ScanStart += scanOffsetMeter;
-            dataAreaClone.ScanEnd += scanOffsetMeter;
+            var scanOffsetMicrometer = UnitUtils.Convert(scanOffset, UnitType.Millimeter, UnitType.Micrometer);
+            dataAreaClone.ScanStart += scanOffsetMicrometer;
+            dataAreaClone.ScanEnd += scanOffsetMicrometer;
 
             // only override the v coordinate for specialized inspection
             dataAreaClone.IndexStart = UnitUtils.Convert(beamOffsets.Item1, UnitType.Millimeter, UnitType.Micrometer);
