@@ -915,10 +915,10 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         {
             ContextSetup context = businessGroup.ContextSetups[0];
 
-            // Despite its name, this flag is true for every full-storage group with a normal beam
+            // This flag is true for every full-storage group with a normal beam
             // formation. Velocity and angles are written per dataset only when it is false,
             // meaning sparse storage or one of the three special formations.
-            bool oneGateMode = storageMode == StorageMode.Full &&
+            bool isFullStorageNormalFormation = storageMode == StorageMode.Full &&
                                businessGroup.BeamFormationType != BeamFormationType.LinearAtZero &&
                                businessGroup.BeamFormationType != BeamFormationType.CouplingCheck &&
                                businessGroup.BeamFormationType != BeamFormationType.LateralSectorial;
@@ -927,9 +927,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
             {
                 amplitude = ConvertAScanAmplitude(id, businessGroup, percentageMode, dataArea, storageMode, historicalDataHead, deviceSetup, encodingSetup),
                 status = ConvertStatus(id, businessGroup, dataArea, storageMode, historicalDataHead, deviceSetup, encodingSetup),
-                velocity = !oneGateMode ? (double?)businessGroup.SoundVelocity : null,
-                skewAngle = !oneGateMode ? (double?)context.SkewAngle : null,
-                refractedAngle = !oneGateMode ? (double?)context.RefractedAngle : null
+                velocity = !isFullStorageNormalFormation ? (double?)businessGroup.SoundVelocity : null,
+                skewAngle = !isFullStorageNormalFormation ? (double?)context.SkewAngle : null,
+                refractedAngle = !isFullStorageNormalFormation ? (double?)context.RefractedAngle : null
             };
         }
 
