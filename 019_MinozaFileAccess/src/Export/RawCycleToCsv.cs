@@ -57,13 +57,13 @@ namespace Minoza.FileAccess.Export
         /// The parameter holds the output directory, not a file name. Each writer is opened with
         /// append set to false, so existing files are overwritten.
         /// </summary>
-        private static void ExportDescriptors(string destinationFileName, IRawCycleData typicalCycle)
+        private static void ExportDescriptors(string outputDirectory, IRawCycleData typicalCycle)
         {
-            using (StreamWriter cscanDescriptionFile = new StreamWriter(CscanDescriptorFilename(destinationFileName), false))
-            using (StreamWriter ascanDescriptionFile = new StreamWriter(AscanDescriptorFilename(destinationFileName), false))
-            using (StreamWriter tfmDescriptionFile = new StreamWriter(TfmDescriptorFilename(destinationFileName), false))
-            using (StreamWriter digitalInputDescriptorFile = new StreamWriter(DigitalInputDescriptorFilename(destinationFileName), false))
-            using (StreamWriter encoderDescriptorFile = new StreamWriter(EncoderDescriptorFilename(destinationFileName), false))
+            using (StreamWriter cscanDescriptionFile = new StreamWriter(CscanDescriptorFilename(outputDirectory), false))
+            using (StreamWriter ascanDescriptionFile = new StreamWriter(AscanDescriptorFilename(outputDirectory), false))
+            using (StreamWriter tfmDescriptionFile = new StreamWriter(TfmDescriptorFilename(outputDirectory), false))
+            using (StreamWriter digitalInputDescriptorFile = new StreamWriter(DigitalInputDescriptorFilename(outputDirectory), false))
+            using (StreamWriter encoderDescriptorFile = new StreamWriter(EncoderDescriptorFilename(outputDirectory), false))
             {
                 IRawCycleDescriptor descriptors = typicalCycle.Descriptor;
                 ExportCscanDescriptors(cscanDescriptionFile, descriptors.RawCscanDescriptorPerContext());
