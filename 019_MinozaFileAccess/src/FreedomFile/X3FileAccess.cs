@@ -1044,7 +1044,7 @@ namespace Minoza.FileAccess.FreedomFile
                 }
             }
 
-            var appliedSetup = ((ISetupApplier)_ultrasoundController).ExtractFullSetup();
+            var appliedSetup = _ultrasoundController.ExtractFullSetup();
             OutputSetupToFile(openedSetup.Business, openedSetup.Model, "setup_opened.xml");
             OutputSetupToFile(appliedSetup.Business, appliedSetup.Model, "setup_applied.xml");
         }
@@ -1090,7 +1090,7 @@ namespace Minoza.FileAccess.FreedomFile
 
         private Setup ExtractSetup()
         {
-            return ((ISetupApplier)_ultrasoundController).ExtractFullSetup();
+            return _ultrasoundController.ExtractFullSetup();
         }
 
         private void ExportCScanDataToFile(ExportCScanDataSettings settings)
