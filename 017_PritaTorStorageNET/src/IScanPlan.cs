@@ -55,7 +55,7 @@ public class IScanPlan : System.IDisposable {
     // The type query gets a HandleRef with no managed wrapper, because no wrapper exists yet for
     // cPtr.
     SpecimenType specimenType = (SpecimenType)StorageSWIGPINVOKE.GetSpecimenType
-			 (new global::System.Runtime.InteropServices.HandleRef((object)null, cPtr));
+			 (new global::System.Runtime.InteropServices.HandleRef(null, cPtr));
     // Any type other than weldedSpecimen gets the plain ISpecimen wrapper.
     switch (specimenType) {
 			 case SpecimenType.weldedSpecimen:
@@ -82,7 +82,7 @@ public class IScanPlan : System.IDisposable {
     if (cPtr == global::System.IntPtr.Zero)
 		  return null; 
     SpecimenType specimenType = (SpecimenType)StorageSWIGPINVOKE.GetSpecimenType
-			 (new global::System.Runtime.InteropServices.HandleRef((object)null, cPtr));
+			 (new global::System.Runtime.InteropServices.HandleRef(null, cPtr));
 		switch (specimenType)
 		{
 			 case SpecimenType.weldedSpecimen:
@@ -99,7 +99,7 @@ public class IScanPlan : System.IDisposable {
     if (cPtr == global::System.IntPtr.Zero)
 		  return null;
     SpecimenType specimenType = (SpecimenType)StorageSWIGPINVOKE.GetSpecimenType
-			 (new global::System.Runtime.InteropServices.HandleRef((object)null, cPtr));
+			 (new global::System.Runtime.InteropServices.HandleRef(null, cPtr));
     switch (specimenType) {
 			 case SpecimenType.weldedSpecimen:
 				 return new IWeldedSpecimen(cPtr, false);
@@ -118,7 +118,7 @@ public class IScanPlan : System.IDisposable {
     if (cPtr == global::System.IntPtr.Zero)
 		  return null;
     SpecimenType specimenType = (SpecimenType)StorageSWIGPINVOKE.GetSpecimenType
-			 (new global::System.Runtime.InteropServices.HandleRef((object)null, cPtr));
+			 (new global::System.Runtime.InteropServices.HandleRef(null, cPtr));
     switch (specimenType) {
 			 case SpecimenType.weldedSpecimen:
 				 return new IWeldedSpecimen(cPtr, false);
@@ -136,7 +136,7 @@ public class IScanPlan : System.IDisposable {
     if (cPtr == global::System.IntPtr.Zero)
 		  return null;
     SpecimenType specimenType = (SpecimenType)StorageSWIGPINVOKE.GetSpecimenType
-			 (new global::System.Runtime.InteropServices.HandleRef((object)null, cPtr));
+			 (new global::System.Runtime.InteropServices.HandleRef(null, cPtr));
     switch (specimenType) {
 			 case SpecimenType.weldedSpecimen:
 				 return new IWeldedSpecimen(cPtr, false);
@@ -151,7 +151,7 @@ public class IScanPlan : System.IDisposable {
     if (cPtr == global::System.IntPtr.Zero)
 		  return null;
     SpecimenType specimenType = (SpecimenType)StorageSWIGPINVOKE.GetSpecimenType
-			 (new global::System.Runtime.InteropServices.HandleRef((object)null, cPtr));
+			 (new global::System.Runtime.InteropServices.HandleRef(null, cPtr));
     switch (specimenType) {
 			 case SpecimenType.weldedSpecimen:
 				 return new IWeldedSpecimen(cPtr, false);
