@@ -19,8 +19,7 @@ namespace LegacyFileAdapter
 
         public LegacyFileOpenResult OpenSetup(string fileName)
         {
-            var result = LegacyFile.OpenSetup(fileName);
-            return result;
+            return LegacyFile.OpenSetup(fileName);
         }
 
         /// <summary>
@@ -29,8 +28,7 @@ namespace LegacyFileAdapter
         /// </summary>
         public LegacyFileOpenResult OpenData(string sourceFileName, string temporaryFileName)
         {
-            var result = LegacyFile.ConvertDataFile(sourceFileName, temporaryFileName);
-            return result;
+            return LegacyFile.ConvertDataFile(sourceFileName, temporaryFileName);
         }
     }
 }
