@@ -43,8 +43,7 @@ namespace LegacyFileAdapter
             }
             catch (ConversionException exception)
             {
-                var errorCode = exception.GetErrorCode();
-                openResult.ErrorCode = errorCode;
+                openResult.ErrorCode = exception.GetErrorCode();
             }
 
             return openResult;
