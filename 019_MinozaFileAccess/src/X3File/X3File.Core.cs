@@ -398,8 +398,7 @@ namespace Minoza.FileAccess.X3File
                 return null;
             }
 
-            var deserialized = PreviewInfoSerializer.Deserialize(previewBuffer, version);
-            return deserialized;
+            return PreviewInfoSerializer.Deserialize(previewBuffer, version);
         }
 
         private BusinessSetup ReadAndDeserializeBusinessSetup(out List<string> conversions)
@@ -507,8 +506,7 @@ namespace Minoza.FileAccess.X3File
             // bytes.
             var dxfFileName = RawCycleFile.ReadCustomOverlayFileName();
             var dxfFileBytes = RawCycleFile.ReadCustomOverlayFile();
-            var setup = new CustomOverlaySetup(dxfFileName, dxfFileBytes);
-            return setup;
+            return new CustomOverlaySetup(dxfFileName, dxfFileBytes);
         }
 
         private void LogReadError(Exception e)
