@@ -46,8 +46,7 @@ namespace Minoza.Model.Tool.GlobalWrapper
             disposableManagementEventWatcher.Start();
             // The same delegate instance is kept so that it can be removed from EventArrived
             // later.
-            var result = new DisposableManagementEventWatcher(disposableManagementEventWatcher, OnEventArrived);
-            return result;
+            return new DisposableManagementEventWatcher(disposableManagementEventWatcher, OnEventArrived);
         }
     }
 }
