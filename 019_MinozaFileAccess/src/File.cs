@@ -165,12 +165,11 @@ namespace Minoza.FileAccess
 
             try
             {
-                string setupPath2 = DeserializeSetupInformation(setupInformationPath);
                 // Assigned before the existence check so callers can still see which setup path
                 // went missing.
-                setupPath = setupPath2;
+                setupPath = DeserializeSetupInformation(setupInformationPath);
 
-                if (!System.IO.File.Exists(setupPath2))
+                if (!System.IO.File.Exists(setupPath))
                     return false;
 
                 return true;
