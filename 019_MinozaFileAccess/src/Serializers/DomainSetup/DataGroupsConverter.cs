@@ -637,9 +637,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         private static List<double> ConvertGateStarts(IReadOnlyList<ContextSetup> contextSetups, int gateIndex)
         {
             List<double> starts = new List<double>();
-            for (int myIndex = 0; myIndex < contextSetups.Count; myIndex++)
+            for (int contextIndex = 0; contextIndex < contextSetups.Count; contextIndex++)
             {
-                starts.Add(UnitUtils.Convert((double)contextSetups[myIndex].GateSetups[gateIndex].Start, UnitType.TenthOfNanosecond, UnitType.Second));
+                starts.Add(UnitUtils.Convert((double)contextSetups[contextIndex].GateSetups[gateIndex].Start, UnitType.TenthOfNanosecond, UnitType.Second));
             }
             return starts;
         }
@@ -647,9 +647,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
         private static List<double> ConvertGateLengths(IReadOnlyList<ContextSetup> contextSetups, int gateIndex)
         {
             List<double> lengths = new List<double>();
-            for (int myIndex = 0; myIndex < contextSetups.Count; myIndex++)
+            for (int contextIndex = 0; contextIndex < contextSetups.Count; contextIndex++)
             {
-                lengths.Add(UnitUtils.Convert((double)contextSetups[myIndex].GateSetups[gateIndex].Width, UnitType.TenthOfNanosecond, UnitType.Second));
+                lengths.Add(UnitUtils.Convert((double)contextSetups[contextIndex].GateSetups[gateIndex].Width, UnitType.TenthOfNanosecond, UnitType.Second));
             }
             return lengths;
         }
