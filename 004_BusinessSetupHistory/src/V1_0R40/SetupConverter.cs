@@ -53,7 +53,7 @@ namespace BusinessSetupHistory.V1_0R40
 				                                                                                                                        typeof(Setup.PhasedArray.PhasedArrayTechnologySetup)),
 			};
 
-			//Hack because of the initializer bug (cf bug #30242)
+			//Hack because of the initializer bug
 			businessSetup.FullMatrixCaptureTechnology = new Setup.TotalFocusingMethod.FullMatrixCaptureTechnologySetup();
 			// This loop and the next fill the full matrix capture lists one item at a time, so
 			// their order and length match the source. A null source technology or list throws
