@@ -25,7 +25,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
                 return true;
             }
 
-            // Ignore Datalog Thickness CScan Threshold capability introduced within V13.2 (see PM #71084)
+            // Ignore Datalog Thickness CScan Threshold capability introduced within V13.2
             if (ThicknessSource == null && other.ThicknessSource != null)
             {
                 return false;
