@@ -62,7 +62,7 @@ namespace ModelSetupHistory.V1_0R31
                 Header = setup.Header,
             };
 
-            return converted as ModelSetupHistory.V1_0R31.Setup.GeneralDisplaySetup;
+            return converted;
         }
         
         /// <summary>

@@ -24,7 +24,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
             {
                 return false;
             }
-            if ((object)this == (object)other)
+            if (this == other)
             {
                 return true;
             }
@@ -51,7 +51,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
             {
                 return false;
             }
-            if ((object)this == obj)
+            if (this == obj)
             {
                 return true;
             }
@@ -123,7 +123,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
                 // Conditions are compared in order, so the same conditions in another order are
                 // unequal. A null AlarmConditions on either side makes SequenceEqual throw
                 // ArgumentNullException.
-                if (Comparison.IsContentEqual<uint>(selectedGroupIDs, collection) && AlarmConditions.SequenceEqual((IEnumerable<ModelSetupHistory.V1_0R24.Setup.AlarmConditionSetup>)other.AlarmConditions) && Operator == other.Operator && CountToRaise == other.CountToRaise && Delay.Equals(other.Delay))
+                if (Comparison.IsContentEqual<uint>(selectedGroupIDs, collection) && AlarmConditions.SequenceEqual(other.AlarmConditions) && Operator == other.Operator && CountToRaise == other.CountToRaise && Delay.Equals(other.Delay))
                 {
                     // Delay and HoldTime use double.Equals, which needs an exact match but treats
                     // NaN as equal to NaN.
@@ -140,7 +140,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
             {
                 return false;
             }
-            if ((object)this == obj)
+            if (this == obj)
             {
                 return true;
             }

@@ -31,7 +31,7 @@ namespace ModelSetupHistory.V1_0R24.Setup
             {
                 return false;
             }
-            if ((object)this == (object)other)
+            if (this == other)
             {
                 return true;
             }

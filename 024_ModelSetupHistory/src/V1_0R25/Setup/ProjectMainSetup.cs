@@ -27,7 +27,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
             {
                 return false;
             }
-            if ((object)this == (object)other)
+            if (this == other)
             {
                 return true;
             }
@@ -145,7 +145,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
             {
                 return false;
             }
-            if ((object)this == obj)
+            if (this == obj)
             {
                 return true;
             }

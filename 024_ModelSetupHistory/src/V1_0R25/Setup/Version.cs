@@ -49,7 +49,7 @@ namespace ModelSetupHistory.V1_0R25.Setup
             {
                 return false;
             }
-            if ((object)this == (object)version)
+            if (this == version)
             {
                 return true;
             }

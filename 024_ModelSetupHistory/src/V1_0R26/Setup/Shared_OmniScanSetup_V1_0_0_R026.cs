@@ -259,7 +259,7 @@ namespace ModelSetupHistory.V1_0R26.Setup
             return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
                    (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
                    (Center == null || Center.Equals(other.Center)) &&
-                   (!Radius.HasValue || Comparison.AreApproximatelyEqual((object)Radius, (object)other.Radius)) &&
+                   (!Radius.HasValue || Comparison.AreApproximatelyEqual(Radius, other.Radius)) &&
                    (!IsCircle.HasValue || IsCircle == other.IsCircle);
         }
     }

@@ -267,7 +267,7 @@ namespace ModelSetupHistory.V1_0R28.Setup
             return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint)) &&
                    (SecondPoint == null || SecondPoint.Equals(other.SecondPoint)) &&
                    (Center == null || Center.Equals(other.Center)) &&
-                   (Radius == null || BaseUtil.Net.Math.Comparison.AreApproximatelyEqual((object)Radius, (object)other.Radius)) &&
+                   (Radius == null || BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Radius, other.Radius)) &&
                    IsCircle == other.IsCircle;
         }
     }

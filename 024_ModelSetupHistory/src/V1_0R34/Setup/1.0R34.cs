@@ -284,7 +284,7 @@ namespace ModelSetupHistory.V1_0R34.Setup
 			return (FirstPoint == null || FirstPoint.Equals(other.FirstPoint))
 				&& (SecondPoint == null || SecondPoint.Equals(other.SecondPoint))
 				&& (Center == null || Center.Equals(other.Center))
-				&& (!Radius.HasValue || BaseUtil.Net.Math.Comparison.AreApproximatelyEqual((object)Radius, (object)other.Radius))
+				&& (!Radius.HasValue || BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Radius, other.Radius))
 				&& IsCircle == other.IsCircle;
 		}
 	}

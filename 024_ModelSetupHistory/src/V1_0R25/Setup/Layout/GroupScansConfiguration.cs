@@ -17,7 +17,7 @@ namespace ModelSetupHistory.V1_0R25.Setup.Layout
             {
                 return false;
             }
-            if ((object)this == (object)other)
+            if (this == other)
             {
                 return true;
             }
