@@ -25,7 +25,7 @@ namespace BusinessSetupHistory.V1_0R38.Setup
                 return false;
             // The cast to object forces a reference comparison, so the field checks are skipped
             // when both sides are the same instance.
-            if ((object)this == other)
+            if (this == other)
                 return true;
 
             return BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Height, other.Height, BusinessSetup.DoublePrecision)

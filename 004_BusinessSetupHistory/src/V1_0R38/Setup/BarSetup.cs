@@ -36,7 +36,7 @@ namespace BusinessSetupHistory.V1_0R38.Setup
         public bool Equals(BarSetup other)
         {
             if (other is null) return false;
-            if ((object)this == other) return true;
+            if (this == other) return true;
 
             return Equals(Material, other.Material)
                 && BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(Radius, other.Radius, BusinessSetup.DoublePrecision)

@@ -80,7 +80,7 @@ namespace BusinessSetupHistory.V1_0R38.Setup
             // Both Version and CreationVersion are left out of the comparison below. Two setups
             // that differ only in the version they were saved with still compare equal.
             if (other is null) return false;
-            if ((object)this == other) return true;
+            if (this == other) return true;
 
             // Each sub-setup is dereferenced on this side, so this instance must have them all
             // non-null. ContextGroupSetups are compared in list order.
