@@ -27,7 +27,7 @@ namespace BusinessSetupHistory.V1_0R10.Setup.Outputs
             // The new ID is one past the last context's ID, or 0 for an empty list; IDs 0, 1, 5
             // give 6. Only the last entry is read, so reordering or removing contexts can yield
             // repeated IDs.
-            newContext.ID = (uint)((ContextOutputSetups.LastOrDefault() == null) ? 0 : ContextOutputSetups.LastOrDefault().ID +1);
+            newContext.ID = (ContextOutputSetups.LastOrDefault() == null) ? 0 : ContextOutputSetups.LastOrDefault().ID +1;
 
             ContextOutputSetups.Add(newContext);
         }
@@ -35,7 +35,7 @@ namespace BusinessSetupHistory.V1_0R10.Setup.Outputs
         public void AddCopyOf(ContextOutputSetup contextSetup)
         {
             ContextOutputSetup newContext = CreateCopyContextOutputSetup(contextSetup);
-            newContext.ID = (uint)((ContextOutputSetups.LastOrDefault() == null) ? 0 : ContextOutputSetups.LastOrDefault().ID + 1);
+            newContext.ID = (ContextOutputSetups.LastOrDefault() == null) ? 0 : ContextOutputSetups.LastOrDefault().ID + 1;
 
             ContextOutputSetups.Add(newContext);
         }

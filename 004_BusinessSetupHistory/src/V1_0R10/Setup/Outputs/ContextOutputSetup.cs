@@ -110,7 +110,7 @@ namespace BusinessSetupHistory.V1_0R10.Setup.Outputs
         {
             GateOutputSetup newGate = NewGateOutputSetup();
             // One past the last gate's ID, or 0 when there are no gates; gates 0 and 3 give 4.
-            newGate.ID = (uint)((GateOutputSetups.LastOrDefault() == null) ? 0 : GateOutputSetups.LastOrDefault().ID + 1);
+            newGate.ID = (GateOutputSetups.LastOrDefault() == null) ? 0 : GateOutputSetups.LastOrDefault().ID + 1;
 
             GateOutputSetups.Add(newGate);
         }
@@ -118,7 +118,7 @@ namespace BusinessSetupHistory.V1_0R10.Setup.Outputs
         public void AddCopyOf(GateOutputSetup gateSetup)
         {
             GateOutputSetup newGate = CreateCopyGateOutputSetup(gateSetup);
-            newGate.ID = (uint)((GateOutputSetups.LastOrDefault() == null) ? 0 : GateOutputSetups.LastOrDefault().ID + 1);
+            newGate.ID = (GateOutputSetups.LastOrDefault() == null) ? 0 : GateOutputSetups.LastOrDefault().ID + 1;
 
             GateOutputSetups.Add(newGate);
         }

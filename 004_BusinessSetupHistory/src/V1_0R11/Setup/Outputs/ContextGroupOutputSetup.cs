@@ -22,14 +22,14 @@ namespace BusinessSetupHistory.V1_0R11.Setup.Outputs
 		public void AddDefaultContext()
 		{
 			var context = NewContextOutputSetup();
-			context.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+			context.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 			ContextOutputSetups.Add(context);
 		}
 
 		public void AddCopyOf(ContextOutputSetup contextSetup)
 		{
 			var context = CreateCopyContextOutputSetup(contextSetup);
-			context.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+			context.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 			ContextOutputSetups.Add(context);
 		}
 

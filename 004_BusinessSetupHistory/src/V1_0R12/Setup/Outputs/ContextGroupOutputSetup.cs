@@ -24,7 +24,7 @@ namespace BusinessSetupHistory.V1_0R12.Setup.Outputs
             // The new ID is the last entry's ID plus one, or 0 when the list is empty. For
             // example, with last ID 4 the new one is 5. It follows the last entry, not the largest
             // ID, so IDs stay distinct only while the list is kept in ascending order.
-            contextSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             ContextOutputSetups.Add(contextSetup);
         }
@@ -32,7 +32,7 @@ namespace BusinessSetupHistory.V1_0R12.Setup.Outputs
         public void AddCopyOf(ContextOutputSetup contextSetup)
         {
             ContextOutputSetup newSetup = CreateCopyContextOutputSetup(contextSetup);
-            newSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             
             ContextOutputSetups.Add(newSetup);
         }

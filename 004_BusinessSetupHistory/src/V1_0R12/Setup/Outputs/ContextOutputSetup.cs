@@ -59,14 +59,14 @@ namespace BusinessSetupHistory.V1_0R12.Setup.Outputs
 		public void AddDefaultGate()
 		{
 			var gate = NewGateOutputSetup();
-			gate.ID = (uint) (GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+			gate.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 			GateOutputSetups.Add(gate);
 		}
 
 		public void AddCopyOf(GateOutputSetup gateSetup)
 		{
 			var gate = CreateCopyGateOutputSetup(gateSetup);
-			gate.ID = (uint) (GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+			gate.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 			GateOutputSetups.Add(gate);
 		}
 

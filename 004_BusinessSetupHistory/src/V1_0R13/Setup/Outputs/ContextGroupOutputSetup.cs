@@ -36,7 +36,7 @@ namespace BusinessSetupHistory.V1_0R13.Setup.Outputs
             // give 5. It follows the last entry, not the largest, so IDs stay unique only while
             // the list stays in ascending order. In an unchecked build, uint.MaxValue wraps to 0.
             contextOutputSetup.ID =
-                    (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+                    ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(contextOutputSetup);
         }
 
@@ -49,7 +49,7 @@ namespace BusinessSetupHistory.V1_0R13.Setup.Outputs
             var contextOutputSetup = CreateCopyContextOutputSetup(contextSetup);
             // The source's ID never carries over; the copy gets the next ID after the last entry.
             contextOutputSetup.ID =
-                (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+                ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(contextOutputSetup);
         }
 

@@ -119,7 +119,7 @@ namespace BusinessSetupHistory.V1_0R13.Setup.Outputs
             var gateOutputSetup = NewGateOutputSetup();
             // Same ID rule as for contexts: the last entry's ID plus one, or 0 for an empty list.
             gateOutputSetup.ID =
-                    (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+                    GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gateOutputSetup);
         }
 
@@ -132,7 +132,7 @@ namespace BusinessSetupHistory.V1_0R13.Setup.Outputs
             var gateOutputSetup = CreateCopyGateOutputSetup(gateSetup);
             // The source gate keeps its own ID; the copy gets the next one after the last entry.
             gateOutputSetup.ID =
-                    (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+                    GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gateOutputSetup);
         }
 

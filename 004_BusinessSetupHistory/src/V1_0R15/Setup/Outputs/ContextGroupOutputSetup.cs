@@ -24,7 +24,7 @@ namespace BusinessSetupHistory.V1_0R15.Setup.Outputs
             // The next ID follows the last entry, not the largest. An empty list gives 0, and a
             // last ID of 4 gives 5.
             newContextOutputSetup.ID =
-                (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+                ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newContextOutputSetup);
         }
 
@@ -35,7 +35,7 @@ namespace BusinessSetupHistory.V1_0R15.Setup.Outputs
         {
             // The copy always gets the next free ID here, never the source's ID.
             var newContextOutputSetup = CreateCopyContextOutputSetup(contextSetup);
-            newContextOutputSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContextOutputSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newContextOutputSetup);
         }
 

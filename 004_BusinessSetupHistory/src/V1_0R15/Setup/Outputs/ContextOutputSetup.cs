@@ -84,7 +84,7 @@ namespace BusinessSetupHistory.V1_0R15.Setup.Outputs
             var newGateOutputSetup = NewGateOutputSetup();
             // The next ID follows the last gate, not the largest. An empty list gives 0, and a
             // last ID of 2 gives 3.
-            newGateOutputSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGateOutputSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGateOutputSetup);
         }
 
@@ -95,7 +95,7 @@ namespace BusinessSetupHistory.V1_0R15.Setup.Outputs
         {
             // Whatever ID the copy carries is replaced by the next one here.
             var newGateSetup = CreateCopyGateOutputSetup(gateSetup);
-            newGateSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGateSetup);
         }
 

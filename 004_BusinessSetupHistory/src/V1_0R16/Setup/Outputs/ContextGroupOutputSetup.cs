@@ -22,7 +22,7 @@ namespace BusinessSetupHistory.V1_0R16.Setup.Outputs
 			// The next ID is the last context's ID plus 1, or 0 when the list is empty. For
 			// example, if the last ID is 4, the new one is 5. The ID is based on the last entry,
 			// not on the highest one.
-			contextOutputSetup.ID  = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+			contextOutputSetup.ID  = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 			ContextOutputSetups.Add(contextOutputSetup);
 		}
 
@@ -31,7 +31,7 @@ namespace BusinessSetupHistory.V1_0R16.Setup.Outputs
 			// The copy keeps the source's values but is given a fresh ID here, so IDs stay
 			// increasing within the list.
 			var contextOutputSetup = CreateCopyContextOutputSetup(contextSetup);
-			contextOutputSetup.ID  = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+			contextOutputSetup.ID  = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 			ContextOutputSetups.Add(contextOutputSetup);
 		}
 

@@ -71,7 +71,7 @@ namespace BusinessSetupHistory.V1_0R16.Setup.Outputs
 			var gateSetup = NewGateOutputSetup();
 			// The new gate ID is the last gate's ID plus 1, or 0 for the first gate. For example,
 			// with gates 0 and 1, the new gate is 2.
-			gateSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+			gateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 			GateOutputSetups.Add(gateSetup);
 		}
 
@@ -79,7 +79,7 @@ namespace BusinessSetupHistory.V1_0R16.Setup.Outputs
 		{
 			// The copy takes a fresh ID, not the source gate's ID.
 			var contextGateSetup = CreateCopyGateOutputSetup(gateSetup);
-			contextGateSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+			contextGateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 			GateOutputSetups.Add(contextGateSetup);
 		}
 	

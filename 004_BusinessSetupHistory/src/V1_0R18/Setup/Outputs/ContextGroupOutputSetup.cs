@@ -21,7 +21,7 @@ namespace BusinessSetupHistory.V1_0R18.Setup.Outputs
             var setup = NewContextOutputSetup();
             // The next ID is the last entry's ID plus one, or 0 when the list is empty. It follows
             // the last entry, not the largest ID: IDs 5 then 2 give 3.
-            setup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            setup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(setup);
         }
 
@@ -29,7 +29,7 @@ namespace BusinessSetupHistory.V1_0R18.Setup.Outputs
         {
             // The copy gets a new ID from the same rule and does not keep the source's ID.
             var copyContext = CreateCopyContextOutputSetup(contextSetup);
-            copyContext.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            copyContext.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(copyContext);
         }
 

@@ -73,14 +73,14 @@ namespace BusinessSetupHistory.V1_0R18.Setup.Outputs
 	        var setup = NewGateOutputSetup();
 	        // Same rule as for contexts: the last gate's ID plus one, or 0 when there are no
 	        // gates.
-	        setup.ID = (uint) (GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+	        setup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(setup);
         }
 
         public void AddCopyOf(GateOutputSetup gateSetup)
         {
             var copyGate = CreateCopyGateOutputSetup(gateSetup);
-            copyGate.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            copyGate.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(copyGate);
         }
 

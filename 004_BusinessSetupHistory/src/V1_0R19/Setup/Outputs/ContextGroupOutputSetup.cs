@@ -23,7 +23,7 @@ namespace BusinessSetupHistory.V1_0R19.Setup.Outputs
             // The ID is the last context's ID plus one, or 0 for an empty list. It is taken from
             // the last entry, not the largest: IDs 0, 1, 5 give 6. A last ID of uint.MaxValue
             // wraps to 0 unless overflow checking is on.
-            newcontext.ID = (uint)(this.ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newcontext.ID = this.ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             this.ContextOutputSetups.Add(newcontext);
         }
 
@@ -34,7 +34,7 @@ namespace BusinessSetupHistory.V1_0R19.Setup.Outputs
         public void AddCopyOf(ContextOutputSetup contextSetup)
         {
             var newcontext = CreateCopyContextOutputSetup(contextSetup);
-            newcontext.ID = (uint)(this.ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newcontext.ID = this.ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             this.ContextOutputSetups.Add(newcontext);
         }
 

@@ -73,14 +73,14 @@ namespace BusinessSetupHistory.V1_0R19.Setup.Outputs
             var newgate = NewGateOutputSetup();
             // The next gate ID follows the last gate, or is 0 when there are no gates. It wraps
             // the same way as the context IDs.
-            newgate.ID = (uint)(this.GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newgate.ID = this.GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             this.GateOutputSetups.Add(newgate);
         }
 
         public void AddCopyOf(GateOutputSetup gateSetup)
         {
             var newgate = CreateCopyGateOutputSetup(gateSetup);
-            newgate.ID = (uint)(this.GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newgate.ID = this.GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             this.GateOutputSetups.Add(newgate);
         }
         #endregion

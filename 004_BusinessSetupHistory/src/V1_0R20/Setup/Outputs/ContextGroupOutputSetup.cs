@@ -18,7 +18,7 @@ namespace BusinessSetupHistory.V1_0R20.Setup.Outputs
             // The next ID is one past the last entry's ID, not the largest one. An empty list
             // gives 0, and a last ID of 4 gives 5. If the list is not kept ascending, IDs can
             // repeat, and uint.MaxValue wraps to 0 in unchecked arithmetic.
-            contextOutputSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextOutputSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             ContextOutputSetups.Add(contextOutputSetup);
         }
@@ -28,7 +28,7 @@ namespace BusinessSetupHistory.V1_0R20.Setup.Outputs
             // The copy carries no ID of its own and is numbered the same way as a default context.
             var contextOutputSetup = CreateCopyContextOutputSetup(contextSetup);
 
-            contextOutputSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextOutputSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             ContextOutputSetups.Add(contextOutputSetup);
         }

@@ -25,7 +25,7 @@ namespace BusinessSetupHistory.V1_0R21.Setup.Outputs
             ContextOutputSetup contextOutputSetup = NewContextOutputSetup();
 
             //Ajouter une identifiation pour notre context
-            contextOutputSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextOutputSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             ContextOutputSetups.Add(contextOutputSetup);
         }
@@ -40,7 +40,7 @@ namespace BusinessSetupHistory.V1_0R21.Setup.Outputs
             ContextOutputSetup contextOutputSetup = CreateCopyContextOutputSetup(contextSetup);
 
             // Ajouter une identifiation pour notre context
-            contextOutputSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextOutputSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             ContextOutputSetups.Add(contextOutputSetup);
         }

@@ -73,7 +73,7 @@ namespace BusinessSetupHistory.V1_0R21.Setup.Outputs
 
             // Numbering works as for contexts: an empty list gives 0, and a last gate ID of 2
             // gives 3.
-            gateOutputSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateOutputSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             GateOutputSetups.Add(gateOutputSetup);
         }
@@ -83,7 +83,7 @@ namespace BusinessSetupHistory.V1_0R21.Setup.Outputs
             // The copy arrives without an ID and gets the next one here.
             var gateOutputSetup = CreateCopyGateOutputSetup(gateSetup);
 
-            gateOutputSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateOutputSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             
             GateOutputSetups.Add(gateOutputSetup);
         }

@@ -19,7 +19,7 @@ namespace BusinessSetupHistory.V1_0R22.Setup.Outputs
             // The new ID is the last context's ID plus one, or 0 for an empty list. It follows
             // list order, not the maximum, so IDs 0, 5, 2 give 3. A last ID of uint.MaxValue wraps
             // to 0 in unchecked arithmetic.
-            newContextOutputSetup.ID = ((uint?)ContextOutputSetups.LastOrDefault()?.ID + 1) ?? 0U;
+            newContextOutputSetup.ID = ((ContextOutputSetups.LastOrDefault()?.ID) + 1) ?? 0U;
             ContextOutputSetups.Add(newContextOutputSetup);
         }
 
@@ -27,7 +27,7 @@ namespace BusinessSetupHistory.V1_0R22.Setup.Outputs
         {
             var newContextOutputSetup = CreateCopyContextOutputSetup(contextSetup);
             // Same ID rule as AddDefaultContext, so the source's ID is always replaced.
-            newContextOutputSetup.ID = ((uint?)ContextOutputSetups.LastOrDefault()?.ID + 1) ?? 0U;
+            newContextOutputSetup.ID = ((ContextOutputSetups.LastOrDefault()?.ID) + 1) ?? 0U;
             ContextOutputSetups.Add(newContextOutputSetup);
         }
 

@@ -72,7 +72,7 @@ namespace BusinessSetupHistory.V1_0R22.Setup.Outputs
             var newGateOutputSetup = NewGateOutputSetup();
             // The new gate ID is the last gate's ID plus one, or 0 when there are none. Removing
             // the middle gate from 0, 1, 2 still yields 3.
-            newGateOutputSetup.ID = ((uint?)GateOutputSetups.LastOrDefault()?.ID + 1) ?? 0U;
+            newGateOutputSetup.ID = ((GateOutputSetups.LastOrDefault()?.ID) + 1) ?? 0U;
             GateOutputSetups.Add(newGateOutputSetup);
         }
 
@@ -81,7 +81,7 @@ namespace BusinessSetupHistory.V1_0R22.Setup.Outputs
             var newGateOutputSetup = CreateCopyGateOutputSetup(gateSetup);
             // Same ID rule. Because ID takes part in Equals, the copy is unequal to its source
             // whenever their IDs differ.
-            newGateOutputSetup.ID = ((uint?)GateOutputSetups.LastOrDefault()?.ID + 1) ?? 0U;
+            newGateOutputSetup.ID = ((GateOutputSetups.LastOrDefault()?.ID) + 1) ?? 0U;
             GateOutputSetups.Add(newGateOutputSetup);
         }
 

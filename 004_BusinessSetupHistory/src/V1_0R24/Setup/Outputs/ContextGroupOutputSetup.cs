@@ -19,7 +19,7 @@ namespace BusinessSetupHistory.V1_0R24.Setup.Outputs
         public uint AddDefaultContext()
         {
             var newContext = NewContextOutputSetup();
-            newContext.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContext.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newContext);
             return newContext.ID;
         }
@@ -27,7 +27,7 @@ namespace BusinessSetupHistory.V1_0R24.Setup.Outputs
         public void AddCopyOf(ContextOutputSetup contextSetup)
         {
             var newContext = CreateCopyContextOutputSetup(contextSetup);
-            newContext.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContext.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newContext);
         }
 

@@ -77,14 +77,14 @@ namespace BusinessSetupHistory.V1_0R24.Setup.Outputs
             var newGate = NewGateOutputSetup();
             // Same numbering rule as contexts: the last gate's ID plus one, or 0 when there are no
             // gates. A single gate with ID 2 leads to 3.
-            newGate.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGate.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGate);
         }
 
         public void AddCopyOf(GateOutputSetup gateSetup)
         {
             var newGate = CreateCopyGateOutputSetup(gateSetup);
-            newGate.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGate.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGate);
         }
 

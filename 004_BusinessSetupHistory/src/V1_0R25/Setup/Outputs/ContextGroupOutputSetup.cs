@@ -22,7 +22,7 @@ namespace BusinessSetupHistory.V1_0R25.Setup.Outputs
             // The new id is the last entry's id plus one, or 0 when the list is empty. With ids 0,
             // 1, 5 the next is 6. It follows the last entry, not the largest id. After
             // uint.MaxValue the cast wraps to 0 in an unchecked context.
-            contextSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(contextSetup);
             return contextSetup.ID;
         }
@@ -33,7 +33,7 @@ namespace BusinessSetupHistory.V1_0R25.Setup.Outputs
             // The copy gets a new id from the same last-plus-one rule instead of keeping the
             // source's id.
             var contextSetupCopy = CreateCopyContextOutputSetup(contextSetup);   
-            contextSetupCopy.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextSetupCopy.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             ContextOutputSetups.Add(contextSetupCopy);
         }

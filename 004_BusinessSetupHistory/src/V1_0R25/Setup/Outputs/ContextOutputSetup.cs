@@ -76,7 +76,7 @@ namespace BusinessSetupHistory.V1_0R25.Setup.Outputs
             var gateSetup = NewGateOutputSetup();
             // Same rule as for contexts: last gate id plus one, or 0 for the first gate. With ids
             // 2 and 3, the new gate gets 4.
-            gateSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gateSetup);
         }
 
@@ -84,7 +84,7 @@ namespace BusinessSetupHistory.V1_0R25.Setup.Outputs
         {
             var gateSetupCopy = CreateCopyGateOutputSetup(gateSetup);
             // The copied gate never keeps the source's id. It gets the next id in this list.
-            gateSetupCopy.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateSetupCopy.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             GateOutputSetups.Add(gateSetupCopy);
         }

@@ -21,7 +21,7 @@ namespace BusinessSetupHistory.V1_0R26.Setup.Outputs
             // The new ID is the last entry's ID plus one, or 0 when the list is empty; IDs 0, 1, 4
             // give 5. It follows the last entry, not the largest ID, so IDs stay unique only while
             // the list stays in ascending ID order.
-            output.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            output.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(output);
             return output.ID;
         }
@@ -29,7 +29,7 @@ namespace BusinessSetupHistory.V1_0R26.Setup.Outputs
         public void AddCopyOf(ContextOutputSetup contextSetup)
         {
             var output = CreateCopyContextOutputSetup(contextSetup);
-            output.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            output.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(output);
         }
 

@@ -30,7 +30,7 @@ namespace BusinessSetupHistory.V1_0R27.Setup.Outputs
             // gives 0, and a last ID of 4 gives 5. The sum is computed as long, so a last ID of
             // uint.MaxValue casts back to 0 in an unchecked context. IDs repeat if the list is not
             // kept in ascending order.
-            newBeamContextSetup.ID = (uint) (ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newBeamContextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newBeamContextSetup);
             return newBeamContextSetup.ID;
         }
@@ -41,7 +41,7 @@ namespace BusinessSetupHistory.V1_0R27.Setup.Outputs
             // The copy gets a fresh ID by the same rule. The copy constructor does not carry over
             // the ID or the gate and element lists.
             var newBeamContextSetup = CreateCopyContextOutputSetup(contextSetup);
-            newBeamContextSetup.ID = (uint) (ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newBeamContextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newBeamContextSetup);
         }
 

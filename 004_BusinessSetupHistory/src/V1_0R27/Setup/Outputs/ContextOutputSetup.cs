@@ -89,7 +89,7 @@ namespace BusinessSetupHistory.V1_0R27.Setup.Outputs
             var gateSetup = NewGateOutputSetup();
             // Gate IDs follow the context rule: one past the last gate's ID, or 0 for an empty
             // list. A default gate added after gates 0 and 1 gets 2.
-            gateSetup.ID = (uint) (GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gateSetup);
         }
 
@@ -99,7 +99,7 @@ namespace BusinessSetupHistory.V1_0R27.Setup.Outputs
             var gateOutput = CreateCopyGateOutputSetup(gateSetup);
             // The copied gate keeps its settings but never its source ID, because it is renumbered
             // here.
-            gateOutput.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateOutput.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gateOutput);
         }
 

@@ -19,7 +19,7 @@ namespace BusinessSetupHistory.V1_0R28.Setup.Outputs
         {
             var created = NewContextOutputSetup();
 
-            created.ID = ContextOutputSetups.LastOrDefault() == null ? 0 : (uint)(ContextOutputSetups.LastOrDefault().ID + 1);
+            created.ID = ContextOutputSetups.LastOrDefault() == null ? 0 : ContextOutputSetups.LastOrDefault().ID + 1;
 
             ContextOutputSetups.Add(created);
 
@@ -31,7 +31,7 @@ namespace BusinessSetupHistory.V1_0R28.Setup.Outputs
             var created = CreateCopyContextOutputSetup(contextSetup);
 
             // Same ID rule as AddDefaultContext. Any ID the copy carried is replaced.
-            created.ID = ContextOutputSetups.LastOrDefault() == null ? 0 : (uint)(ContextOutputSetups.LastOrDefault().ID + 1);
+            created.ID = ContextOutputSetups.LastOrDefault() == null ? 0 : ContextOutputSetups.LastOrDefault().ID + 1;
 
             ContextOutputSetups.Add(created);
         }

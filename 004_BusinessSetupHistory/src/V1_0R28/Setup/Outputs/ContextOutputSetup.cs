@@ -77,7 +77,7 @@ namespace BusinessSetupHistory.V1_0R28.Setup.Outputs
 
             // One past the last gate's ID, or 0 when there are none. The uint addition wraps to 0
             // at uint.MaxValue unless compiled checked.
-            created.ID = GateOutputSetups.LastOrDefault() == null ? 0 : (uint)(GateOutputSetups.LastOrDefault().ID + 1);
+            created.ID = GateOutputSetups.LastOrDefault() == null ? 0 : GateOutputSetups.LastOrDefault().ID + 1;
 
             GateOutputSetups.Add(created);
         }
@@ -86,7 +86,7 @@ namespace BusinessSetupHistory.V1_0R28.Setup.Outputs
         {
             var created = CreateCopyGateOutputSetup(gateSetup);
 
-            created.ID = GateOutputSetups.LastOrDefault() == null ? 0 : (uint)(GateOutputSetups.LastOrDefault().ID + 1);
+            created.ID = GateOutputSetups.LastOrDefault() == null ? 0 : GateOutputSetups.LastOrDefault().ID + 1;
 
             GateOutputSetups.Add(created);
         }

@@ -24,7 +24,7 @@ namespace BusinessSetupHistory.V1_0R29.Setup.Outputs
             // The new ID is the last entry's ID plus one, or 0 for an empty list: IDs 0, 1, 2 give
             // 3. It follows the last entry, not the largest. uint plus int is computed as long,
             // hence the cast; uint.MaxValue + 1 = 4294967296 casts back to 0.
-            contextOutput.ID = (uint) (ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextOutput.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(contextOutput);
 
             return contextOutput.ID;
@@ -34,7 +34,7 @@ namespace BusinessSetupHistory.V1_0R29.Setup.Outputs
         {
             var contextSetupCopy = CreateCopyContextOutputSetup(contextSetup);
             // Same ID rule as AddDefaultContext, so the copy never keeps the source ID.
-            contextSetupCopy.ID = (uint) (ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextSetupCopy.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(contextSetupCopy);
         }
 

@@ -72,7 +72,7 @@ namespace BusinessSetupHistory.V1_0R29.Setup.Outputs
         {
             var gateOutput = NewGateOutputSetup();
             // IDs follow the last gate: gates 0 and 1 give 2, and an empty list gives 0.
-            gateOutput.ID = (uint) (GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateOutput.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gateOutput);
         }
 
@@ -80,7 +80,7 @@ namespace BusinessSetupHistory.V1_0R29.Setup.Outputs
         {
             var gateSetupCopy = CreateCopyGateOutputSetup(gateSetup);
             // The copy always gets a new ID after the last gate, never the source's.
-            gateSetupCopy.ID = (uint) (GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateSetupCopy.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gateSetupCopy);
         }
 

@@ -18,7 +18,7 @@ namespace BusinessSetupHistory.V1_0R3.Setup.Outputs
             ContextOutputSetup contextOutputSetup = NewContextOutputSetup();
             // The new ID is one past the last item's ID, or 0 for an empty list. With IDs 0, 1, 4
             // the next is 5. It follows the last item, not the highest.
-            contextOutputSetup.ID = (uint)(ContextOutputSetups.LastOrDefault() == null ? 0 : ContextOutputSetups.LastOrDefault().ID + 1);
+            contextOutputSetup.ID = ContextOutputSetups.LastOrDefault() == null ? 0 : ContextOutputSetups.LastOrDefault().ID + 1;
             ContextOutputSetups.Add(contextOutputSetup);
 
         }
@@ -27,7 +27,7 @@ namespace BusinessSetupHistory.V1_0R3.Setup.Outputs
         {
             // The source's ID is replaced by one derived from the last item, by the same rule.
             ContextOutputSetup contextOutputSetup = CreateCopyContextOutputSetup(contextSetup);
-            contextOutputSetup.ID = (uint)(ContextOutputSetups.LastOrDefault() == null ? 0 : ContextOutputSetups.LastOrDefault().ID + 1);
+            contextOutputSetup.ID = ContextOutputSetups.LastOrDefault() == null ? 0 : ContextOutputSetups.LastOrDefault().ID + 1;
             ContextOutputSetups.Add(contextOutputSetup);
         }
 

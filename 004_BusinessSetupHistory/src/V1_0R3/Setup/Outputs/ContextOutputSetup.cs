@@ -58,7 +58,7 @@ namespace BusinessSetupHistory.V1_0R3.Setup.Outputs
             GateOutputSetup gateOutputSetup = NewGateOutputSetup();
             // Same ID rule as for contexts: the last gate's ID plus one, or 0 when there are none.
             // At uint.MaxValue the sum wraps to 0.
-            gateOutputSetup.ID = (uint)(GateOutputSetups.LastOrDefault() == null ? 0 : GateOutputSetups.LastOrDefault().ID + 1);
+            gateOutputSetup.ID = GateOutputSetups.LastOrDefault() == null ? 0 : GateOutputSetups.LastOrDefault().ID + 1;
             GateOutputSetups.Add(gateOutputSetup);
 
         }
@@ -66,7 +66,7 @@ namespace BusinessSetupHistory.V1_0R3.Setup.Outputs
         public void AddCopyOf(GateOutputSetup gateSetup)
         {
             GateOutputSetup gateOutputSetup = CreateCopyGateOutputSetup(gateSetup);
-            gateOutputSetup.ID = (uint)(GateOutputSetups.LastOrDefault() == null ? 0 : GateOutputSetups.LastOrDefault().ID + 1);
+            gateOutputSetup.ID = GateOutputSetups.LastOrDefault() == null ? 0 : GateOutputSetups.LastOrDefault().ID + 1;
             GateOutputSetups.Add(gateOutputSetup);
         }
 

@@ -27,7 +27,7 @@ namespace BusinessSetupHistory.V1_0R30.Setup.Outputs
             // The new ID is the last context's ID plus one, or 0 for an empty list, so IDs 0, 1, 2
             // give 3. It follows the last entry, not the largest, so [0, 5, 2] gives 3. In
             // unchecked arithmetic, uint.MaxValue wraps to 0.
-            context.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            context.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(context);
             return context.ID;
         }
@@ -35,7 +35,7 @@ namespace BusinessSetupHistory.V1_0R30.Setup.Outputs
         public void AddCopyOf(ContextOutputSetup contextSetup)
         {
             ContextOutputSetup context = CreateCopyContextOutputSetup(contextSetup);
-            context.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            context.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(context);
         }
 

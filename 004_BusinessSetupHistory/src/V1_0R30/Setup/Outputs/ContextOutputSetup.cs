@@ -87,7 +87,7 @@ namespace BusinessSetupHistory.V1_0R30.Setup.Outputs
             GateOutputSetup gate = NewGateOutputSetup();
             // Numbering is the same as for contexts: the last gate's ID plus one, or 0 for an
             // empty list, so gates 0 and 1 give 2.
-            gate.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gate.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gate);
         }
 
@@ -95,7 +95,7 @@ namespace BusinessSetupHistory.V1_0R30.Setup.Outputs
         {
             // The copy always gets a fresh ID. The source's ID is not kept.
             GateOutputSetup gate = CreateCopyGateOutputSetup(gateSetup);
-            gate.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gate.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gate);
         }
         #endregion

@@ -22,7 +22,7 @@ namespace BusinessSetupHistory.V1_0R31.Setup.Outputs
             // Next ID is the last context's ID plus one, or 0 on an empty list, so a last ID of 4
             // gives 5. The sum is a long, and a last ID of uint.MaxValue becomes 0 through the
             // cast in an unchecked context.
-            newContextOutputSetup.ID = (uint)((ContextOutputSetups.LastOrDefault()?.ID + 1) ?? 0);
+            newContextOutputSetup.ID = (ContextOutputSetups.LastOrDefault()?.ID + 1) ?? 0;
 
             ContextOutputSetups.Add(newContextOutputSetup);
 
@@ -32,7 +32,7 @@ namespace BusinessSetupHistory.V1_0R31.Setup.Outputs
         public void AddCopyOf(ContextOutputSetup contextSetup)
         {
             ContextOutputSetup newContextOutputSetup = CreateCopyContextOutputSetup(contextSetup);
-            newContextOutputSetup.ID = (uint)((ContextOutputSetups.LastOrDefault()?.ID + 1) ?? 0);
+            newContextOutputSetup.ID = (ContextOutputSetups.LastOrDefault()?.ID + 1) ?? 0;
 
             ContextOutputSetups.Add(newContextOutputSetup);
         }

@@ -86,7 +86,7 @@ namespace BusinessSetupHistory.V1_0R33.Setup.Outputs
             var newGateOutputSetup = NewGateOutputSetup();
             // Next gate ID is the last gate's ID plus one, or 0 on an empty list, so gates 0, 1, 2
             // give 3.
-            newGateOutputSetup.ID = (uint)((GateOutputSetups.LastOrDefault()?.ID + 1) ?? 0);
+            newGateOutputSetup.ID = (GateOutputSetups.LastOrDefault()?.ID + 1) ?? 0;
 
             GateOutputSetups.Add(newGateOutputSetup);
         }
@@ -98,7 +98,7 @@ namespace BusinessSetupHistory.V1_0R33.Setup.Outputs
         public void AddCopyOf(GateOutputSetup gateSetup)
         {
             GateOutputSetup newGateOutputSetup = CreateCopyGateOutputSetup(gateSetup);
-            newGateOutputSetup.ID = (uint)((GateOutputSetups.LastOrDefault()?.ID + 1) ?? 0);
+            newGateOutputSetup.ID = (GateOutputSetups.LastOrDefault()?.ID + 1) ?? 0;
 
             GateOutputSetups.Add(newGateOutputSetup);
         }

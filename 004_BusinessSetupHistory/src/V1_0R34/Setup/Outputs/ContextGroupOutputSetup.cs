@@ -19,7 +19,7 @@ namespace BusinessSetupHistory.V1_0R34.Setup.Outputs
 			// The new ID is the last entry's ID plus one, or 0 when the list is empty. It follows
 			// the last entry, not the largest: IDs 0, 5, 2 give 3. A last ID of uint.MaxValue
 			// wraps to 0 unless the build uses checked arithmetic.
-			contextSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+			contextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 			ContextOutputSetups.Add(contextSetup);
 
 			return contextSetup.ID;
@@ -30,7 +30,7 @@ namespace BusinessSetupHistory.V1_0R34.Setup.Outputs
 		{
 			var contextSetupCopy = CreateCopyContextOutputSetup(contextSetup);
 			// Any ID the copy carries is replaced by the same last-plus-one rule.
-			contextSetupCopy.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+			contextSetupCopy.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 			ContextOutputSetups.Add(contextSetupCopy);
 		}
 

@@ -24,7 +24,7 @@ namespace BusinessSetupHistory.V1_0R35.Setup.Outputs
             // The new ID is the last item's ID plus one, or 0 when the list is empty. Example: if
             // the last ID is 4, the new one is 5. IDs come from the last item, not the largest. At
             // uint.MaxValue the sum wraps to 0 unless checked arithmetic is on.
-            item.ID = (uint)(this.ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            item.ID = this.ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             
             this.ContextOutputSetups.Add(item);
 
@@ -36,7 +36,7 @@ namespace BusinessSetupHistory.V1_0R35.Setup.Outputs
             var item = CreateCopyContextOutputSetup(contextSetup);
 
             // The copy gets a fresh ID, and the source's ID is not kept.
-            item.ID = (uint)(this.ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            item.ID = this.ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             this.ContextOutputSetups.Add(item);
         }

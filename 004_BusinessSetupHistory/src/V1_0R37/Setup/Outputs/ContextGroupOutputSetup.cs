@@ -20,7 +20,7 @@ namespace BusinessSetupHistory.V1_0R37.Setup.Outputs
             // The next ID is one past the last entry's ID, not the highest: IDs 0, 1, 2 give 3,
             // and an empty list gives 0. A last ID of uint.MaxValue wraps to 0 in the default
             // unchecked context.
-            newContext.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContext.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newContext);
             return newContext.ID;
         }
@@ -29,7 +29,7 @@ namespace BusinessSetupHistory.V1_0R37.Setup.Outputs
         {
             // The virtual factory lets a derived group create derived context copies.
             var newContext = CreateCopyContextOutputSetup(contextSetup);
-            newContext.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContext.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newContext);
         }
 

@@ -63,14 +63,14 @@ namespace BusinessSetupHistory.V1_0R37.Setup.Outputs
             var newGate = NewGateOutputSetup();
             // Same numbering as contexts: one past the last gate's ID, or 0 when the list is
             // empty.
-            newGate.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGate.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGate);
         }
 
         public void AddCopyOf(GateOutputSetup gateSetup)
         {
             var newGate = CreateCopyGateOutputSetup(gateSetup);
-            newGate.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGate.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGate);
         }
 

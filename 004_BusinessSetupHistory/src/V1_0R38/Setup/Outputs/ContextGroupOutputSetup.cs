@@ -21,7 +21,7 @@ namespace BusinessSetupHistory.V1_0R38.Setup.Outputs
             // The next ID is the last context's ID plus one, not the largest ID: an empty list
             // gives 0, and a last ID of 4 gives 5. The sum is widened to long, so uint.MaxValue
             // plus one wraps to 0 on the cast in an unchecked context.
-            newContextSetup.ID = (UInt32) (ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             ContextOutputSetups.Add(newContextSetup);
             return newContextSetup.ID;
@@ -30,7 +30,7 @@ namespace BusinessSetupHistory.V1_0R38.Setup.Outputs
         public void AddCopyOf(ContextOutputSetup contextSetup)
         {
             var newContextSetup = CreateCopyContextOutputSetup(contextSetup);
-            newContextSetup.ID = (UInt32) (ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newContextSetup);
         }
 

@@ -66,14 +66,14 @@ namespace BusinessSetupHistory.V1_0R38.Setup.Outputs
         {
             var newGateSetup = NewGateOutputSetup();
             // Same numbering as for contexts: the last gate's ID plus one, or 0 for an empty list.
-            newGateSetup.ID = (UInt32)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGateSetup);
         }
 
         public void AddCopyOf(GateOutputSetup gateSetup)
         {
             var newGateSetup = CreateCopyGateOutputSetup(gateSetup);
-            newGateSetup.ID = (UInt32)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGateSetup);
         }
 

@@ -21,7 +21,7 @@ namespace BusinessSetupHistory.V1_0R39.Setup.Outputs
             // The ID is the last entry's ID + 1, or 0 when the list is empty. For example,
             // existing IDs 0, 1, 4 give 5. It follows the last entry, not the largest, and
             // uint.MaxValue + 1 wraps to 0.
-            contextOutputSetup.ID = (uint) (ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextOutputSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(contextOutputSetup);
 
             return contextOutputSetup.ID;
@@ -31,7 +31,7 @@ namespace BusinessSetupHistory.V1_0R39.Setup.Outputs
         {
             ContextOutputSetup contextOutputSetup = CreateCopyContextOutputSetup(contextSetup);
             // The copy always gets a fresh ID, whatever ID the source had.
-            contextOutputSetup.ID = (uint) (ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextOutputSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(contextOutputSetup);
         }
 

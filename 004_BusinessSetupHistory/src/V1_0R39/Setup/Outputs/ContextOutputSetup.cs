@@ -58,7 +58,7 @@ namespace BusinessSetupHistory.V1_0R39.Setup.Outputs
             GateOutputSetup gateOutputSetup = NewGateOutputSetup();
             // The ID is the last gate's ID + 1, or 0 when there are no gates. Existing gates 0 and
             // 1 give 2.
-            gateOutputSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateOutputSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gateOutputSetup);
         }
 
@@ -66,7 +66,7 @@ namespace BusinessSetupHistory.V1_0R39.Setup.Outputs
         {
             GateOutputSetup gateOutputSetup = CreateCopyGateOutputSetup(gateSetup);
             // The copy gets a new ID here, replacing the 0 left by the copy constructor.
-            gateOutputSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateOutputSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gateOutputSetup);
         }
 

@@ -20,7 +20,7 @@ namespace BusinessSetupHistory.V1_0R4.Setup.Outputs
             // The next ID is the last entry's ID plus one, or 0 for an empty list: after IDs 0, 1,
             // 4 the new one is 5. It follows the last entry rather than the largest, and
             // uint.MaxValue wraps to 0.
-            contextSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             ContextOutputSetups.Add(contextSetup);
         }
@@ -30,7 +30,7 @@ namespace BusinessSetupHistory.V1_0R4.Setup.Outputs
             var newContextOutputSetup = CreateCopyContextOutputSetup(contextSetup);
             // Uses the same numbering as AddDefaultContext, so the copy never keeps the source's
             // ID.
-            newContextOutputSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContextOutputSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             ContextOutputSetups.Add(newContextOutputSetup);
         }

@@ -64,7 +64,7 @@ namespace BusinessSetupHistory.V1_0R4.Setup.Outputs
             var gateSetup = NewGateOutputSetup();
             // The next gate ID is the last gate's ID plus one, or 0 when there are no gates. For
             // example, gates 0, 1, 2 give 3.
-            gateSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             GateOutputSetups.Add(gateSetup);
         }
@@ -73,7 +73,7 @@ namespace BusinessSetupHistory.V1_0R4.Setup.Outputs
         {
             var newGateOutputSetup = CreateCopyGateOutputSetup(gateSetup);
             // The copied gate gets a fresh ID by the same rule, not the source's ID.
-            newGateOutputSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGateOutputSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             GateOutputSetups.Add(newGateOutputSetup);
         }

@@ -22,7 +22,7 @@ namespace BusinessSetupHistory.V1_0R40.Setup.Outputs
             // The next ID follows the last entry, not the largest: an empty list gives 0, and a
             // last ID of 4 gives 5. The sum is widened to long, so in an unchecked build a last ID
             // of uint.MaxValue wraps to 0 on the cast.
-            contextSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(contextSetup);
 
             return contextSetup.ID;
@@ -33,7 +33,7 @@ namespace BusinessSetupHistory.V1_0R40.Setup.Outputs
             var copySetup = CreateCopyContextOutputSetup(contextSetup);
 
             // The copy always gets a fresh ID from the same rule; the source's ID is dropped.
-            copySetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            copySetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(copySetup);
         }
 

@@ -73,7 +73,7 @@ namespace BusinessSetupHistory.V1_0R40.Setup.Outputs
 
             // Same ID rule as the group: an empty gate list gives 0, and a last gate ID of 2 gives
             // 3.
-            gateSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gateSetup);
         }
 
@@ -82,7 +82,7 @@ namespace BusinessSetupHistory.V1_0R40.Setup.Outputs
             var copySetup = CreateCopyGateOutputSetup(gateSetup);
 
             // The copy is renumbered; the source gate's ID is not kept.
-            copySetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            copySetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(copySetup);
         }
 

@@ -27,7 +27,7 @@ namespace BusinessSetupHistory.V1_0R41.Setup.Outputs
             var newContext = NewContextOutputSetup();
             // The new ID follows the last context, not the largest. An empty list gives 0, and a
             // last ID of 5 gives 6. A last ID of uint.MaxValue wraps to 0.
-            newContext.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContext.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newContext);
             return newContext.ID;//we return it as a convenience
         }
@@ -36,7 +36,7 @@ namespace BusinessSetupHistory.V1_0R41.Setup.Outputs
 
             // The copy takes the ID the group hands out, never the source's ID.
             var newContext = CreateCopyContextOutputSetup(contextSetup);
-            newContext.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContext.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newContext);
         }
 

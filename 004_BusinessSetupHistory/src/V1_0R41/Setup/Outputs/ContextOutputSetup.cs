@@ -64,7 +64,7 @@ namespace BusinessSetupHistory.V1_0R41.Setup.Outputs
             var newGateOutput = NewGateOutputSetup();
             // Same numbering as contexts. An empty list gives 0, otherwise the last gate ID plus
             // 1, wrapping to 0 after uint.MaxValue.
-            newGateOutput.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGateOutput.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGateOutput);
         }
         public void AddCopyOf(GateOutputSetup gateSetup)
@@ -72,7 +72,7 @@ namespace BusinessSetupHistory.V1_0R41.Setup.Outputs
             var newGateOuput = CreateCopyGateOutputSetup(gateSetup);
             // The gate copy constructor does not carry the source ID, so the new gate takes the
             // next free one here.
-            newGateOuput.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGateOuput.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             GateOutputSetups.Add(newGateOuput);
         }

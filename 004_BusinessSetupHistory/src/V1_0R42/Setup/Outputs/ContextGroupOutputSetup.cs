@@ -22,7 +22,7 @@ namespace BusinessSetupHistory.V1_0R42.Setup.Outputs
         public uint AddDefaultContext()
         {
             var newContextSetup = NewContextOutputSetup();
-            newContextSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newContextSetup);
             return newContextSetup.ID;
         }
@@ -32,7 +32,7 @@ namespace BusinessSetupHistory.V1_0R42.Setup.Outputs
             ContextOutputSetup newContext = CreateCopyContextOutputSetup(contextSetup);
             // The ID is assigned here, so the copy never keeps the source's ID. It is numbered
             // after the current last entry.
-            newContext.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContext.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newContext);
         }
         /// <summary>

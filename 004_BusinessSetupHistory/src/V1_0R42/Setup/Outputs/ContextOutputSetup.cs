@@ -66,14 +66,14 @@ namespace BusinessSetupHistory.V1_0R42.Setup.Outputs
             var newGateSetup = NewGateOutputSetup();
             // Same numbering rule as for contexts: an empty list gives 0, otherwise the last
             // gate's ID plus one. The sum is long, hence the uint cast.
-            newGateSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGateSetup);
         }
 
         public void AddCopyOf(GateOutputSetup gateSetup)
         {
             GateOutputSetup newGate = CreateCopyGateOutputSetup(gateSetup);
-            newGate.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGate.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGate);
         }
 

@@ -17,7 +17,7 @@ namespace BusinessSetupHistory.V1_0R43.Setup.Outputs
             // The new ID is one past the last entry's ID, not the largest one, and an empty list
             // gives 0. Example: IDs 0, 1, 4 give 5. In an unchecked context, uint.MaxValue + 1
             // wraps to 0.
-            contextSetup.ID = (uint) (ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(contextSetup);
 
             return contextSetup.ID;
@@ -27,7 +27,7 @@ namespace BusinessSetupHistory.V1_0R43.Setup.Outputs
         {
             var contextCopy = CreateCopyContextOutputSetup(contextSetup);
             // The source's ID is not kept; the copy is numbered the same way as AddDefaultContext.
-            contextCopy.ID = (uint) (ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextCopy.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(contextCopy);
         }
 

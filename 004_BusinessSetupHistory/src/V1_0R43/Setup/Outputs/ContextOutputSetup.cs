@@ -61,14 +61,14 @@ namespace BusinessSetupHistory.V1_0R43.Setup.Outputs
             var gateSetup = NewGateOutputSetup();
             // The new ID is one past the last gate's ID, and an empty list gives 0. Example: IDs
             // 2, 5 give 6.
-            gateSetup.ID = (uint) (GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gateSetup);
         }
 
         public void AddCopyOf(GateOutputSetup gateSetup)
         {
             var gateCopy = CreateCopyGateOutputSetup(gateSetup);
-            gateCopy.ID = (uint) (GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateCopy.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gateCopy);
         }
 

@@ -46,7 +46,7 @@ namespace BusinessSetupHistory.V1_0R44.Setup.Outputs
 			// The new ID is the last entry's ID plus one, not the largest ID plus one, and it is 0
 			// when the list is empty. For example, [0, 1, 2] gives 3 and [4, 1] gives 2. A last ID
 			// of uint.MaxValue wraps to 0 when unchecked.
-			newContextSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+			newContextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 			ContextOutputSetups.Add(newContextSetup);
 			return newContextSetup.ID;
 		}
@@ -55,7 +55,7 @@ namespace BusinessSetupHistory.V1_0R44.Setup.Outputs
 		{
 			// The copy gets a fresh ID under the same rule, so the ID of contextSetup is not kept.
 			var newContextSetup = CreateCopyContextOutputSetup(contextSetup);
-			newContextSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+			newContextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 			ContextOutputSetups.Add(newContextSetup);
 		}
 

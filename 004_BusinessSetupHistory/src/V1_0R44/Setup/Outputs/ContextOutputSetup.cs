@@ -120,14 +120,14 @@ namespace BusinessSetupHistory.V1_0R44.Setup.Outputs
 			var newGateSetup = NewGateOutputSetup();
 			// The ID rule matches the one for contexts: the last gate's ID plus one, or 0 for an
 			// empty list.
-			newGateSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+			newGateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 			GateOutputSetups.Add(newGateSetup);
 		}
 
 		public void AddCopyOf(GateOutputSetup gateSetup)
 		{
 			var newGateSetup = CreateCopyGateOutputSetup(gateSetup);
-			newGateSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+			newGateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 			GateOutputSetups.Add(newGateSetup);
 		}
 

@@ -18,7 +18,7 @@ namespace BusinessSetupHistory.V1_0R45.Setup.Outputs
             var contextOutput = NewContextOutputSetup();
             // Same numbering as gates: the last context's ID plus one, or 0 when the list is
             // empty.
-            contextOutput.ID = (uint)(this.ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextOutput.ID = this.ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             this.ContextOutputSetups.Add(contextOutput);
             return contextOutput.ID;
         }
@@ -26,7 +26,7 @@ namespace BusinessSetupHistory.V1_0R45.Setup.Outputs
         public void AddCopyOf(ContextOutputSetup contextSetup)
         {
             var contextOutput = CreateCopyContextOutputSetup(contextSetup);
-            contextOutput.ID = (uint)(this.ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextOutput.ID = this.ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             this.ContextOutputSetups.Add(contextOutput);
         }
 

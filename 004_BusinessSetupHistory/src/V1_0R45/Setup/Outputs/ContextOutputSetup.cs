@@ -67,14 +67,14 @@ namespace BusinessSetupHistory.V1_0R45.Setup.Outputs
             var gateSetup = NewGateOutputSetup();
             // The next ID is the last gate's ID plus one, or 0 for an empty list. For example, IDs
             // 0, 1, 4 give 5, because the last entry is used, not the largest ID.
-            gateSetup.ID = (uint)(this.GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateSetup.ID = this.GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             this.GateOutputSetups.Add(gateSetup);
         }
 
         public void AddCopyOf(GateOutputSetup gateSetup)
         {
             var gate = CreateCopyGateOutputSetup(gateSetup);
-            gate.ID = (uint)(this.GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gate.ID = this.GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             this.GateOutputSetups.Add(gate);
         }
         public bool Equals(ContextOutputSetup other)

@@ -20,7 +20,7 @@ namespace BusinessSetupHistory.V1_0R46.Setup.Outputs
             var contextSetup = NewContextOutputSetup();
             // New ID is one past the last entry's ID, or 0 on an empty list; e.g. last ID 4 gives
             // 5. Removing entries can therefore reuse a freed ID.
-            contextSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(contextSetup);
             return contextSetup.ID;
         }
@@ -30,7 +30,7 @@ namespace BusinessSetupHistory.V1_0R46.Setup.Outputs
             var copy = CreateCopyContextOutputSetup(contextSetup);
             // The copy gets a fresh ID rather than keeping the source's, so copies within one
             // group never collide with the last entry.
-            copy.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            copy.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(copy);
         }
 

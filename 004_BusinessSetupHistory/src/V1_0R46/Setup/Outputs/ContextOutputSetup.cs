@@ -72,7 +72,7 @@ namespace BusinessSetupHistory.V1_0R46.Setup.Outputs
             var gateSetup = NewGateOutputSetup();
             // Gate ID is one past the last gate's ID, or 0 when there are none; e.g. gates 0 and 2
             // give 3.
-            gateSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gateSetup);
         }
 
@@ -80,7 +80,7 @@ namespace BusinessSetupHistory.V1_0R46.Setup.Outputs
         {
             // The copied gate gets a fresh ID in this context.
             var copy = CreateCopyGateOutputSetup(gateSetup); 
-            copy.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            copy.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(copy);
         }
 

@@ -35,7 +35,7 @@ namespace BusinessSetupHistory.V1_0R47.Setup.Outputs
             // The new ID is the last item's ID plus one, or 0 when the list is empty: IDs 0, 1, 4
             // give 5. It follows the last entry, not the largest, and wraps to 0 after
             // uint.MaxValue in an unchecked context.
-            newContextOutputSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContextOutputSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newContextOutputSetup);
 
             return newContextOutputSetup.ID;
@@ -50,7 +50,7 @@ namespace BusinessSetupHistory.V1_0R47.Setup.Outputs
             ContextOutputSetup newContextOutputSetup = CreateCopyContextOutputSetup(contextSetup);
             // Any ID on the copy is overwritten, so copies are numbered by their position in this
             // list and not by their source.
-            newContextOutputSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContextOutputSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newContextOutputSetup);
         }
 

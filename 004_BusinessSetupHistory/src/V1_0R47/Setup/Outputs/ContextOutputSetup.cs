@@ -112,7 +112,7 @@ namespace BusinessSetupHistory.V1_0R47.Setup.Outputs
             GateOutputSetup newGateOutputSetup = NewGateOutputSetup();
             // Same numbering as for contexts: the last gate ID plus one, or 0 for an empty list.
             // Gates 0 and 3 give 4.
-            newGateOutputSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGateOutputSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGateOutputSetup);
         }
 
@@ -124,7 +124,7 @@ namespace BusinessSetupHistory.V1_0R47.Setup.Outputs
         {
             GateOutputSetup newGateOutputSetup = CreateCopyGateOutputSetup(gateSetup);
             // The copy's ID is always replaced by the next number in this list.
-            newGateOutputSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGateOutputSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGateOutputSetup);
         }
 

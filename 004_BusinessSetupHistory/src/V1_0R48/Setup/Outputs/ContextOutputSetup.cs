@@ -70,7 +70,7 @@ namespace BusinessSetupHistory.V1_0R48.Setup.Outputs
             var e = NewGateOutputSetup();
             // Gates are numbered the same way as contexts in a group: the last gate's ID plus one,
             // or 0 when the list is empty. IDs 0 and 4 give 5.
-            e.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            e.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(e);
         }
 
@@ -79,7 +79,7 @@ namespace BusinessSetupHistory.V1_0R48.Setup.Outputs
             var e = CreateCopyGateOutputSetup(gateSetup);
             // The copy gets a fresh ID here, because the gate copy constructor does not carry one
             // over.
-            e.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            e.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(e);
         }
 

@@ -20,7 +20,7 @@ namespace BusinessSetupHistory.V1_0R49.Setup.Outputs
             var newOutputSetup = NewContextOutputSetup();
             // The next ID is the last context's ID plus one, or 0 for an empty list. After IDs 0,
             // 1, 4 it gives 5. In an unchecked context a last ID of uint.MaxValue wraps to 0.
-            newOutputSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newOutputSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newOutputSetup);
 
             return newOutputSetup.ID;
@@ -29,7 +29,7 @@ namespace BusinessSetupHistory.V1_0R49.Setup.Outputs
         public void AddCopyOf(ContextOutputSetup contextSetup)
         {
             var newOutputSetup = CreateCopyContextOutputSetup(contextSetup);
-            newOutputSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newOutputSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newOutputSetup);
         }
 

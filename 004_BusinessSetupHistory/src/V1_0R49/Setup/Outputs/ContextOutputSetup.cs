@@ -70,14 +70,14 @@ namespace BusinessSetupHistory.V1_0R49.Setup.Outputs
             var newGateOutputSetup = this.NewGateOutputSetup();
             // Same rule as for contexts: the last gate's ID plus one, or 0 when there are no
             // gates.
-            newGateOutputSetup.ID = (uint)(this.GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGateOutputSetup.ID = this.GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             this.GateOutputSetups.Add(newGateOutputSetup);
         }
 
         public void AddCopyOf(GateOutputSetup gateSetup)
         {
             var newGateOutputSetup = this.CreateCopyGateOutputSetup(gateSetup);
-            newGateOutputSetup.ID = (uint)(this.GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGateOutputSetup.ID = this.GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             this.GateOutputSetups.Add(newGateOutputSetup);
         }
 

@@ -24,7 +24,7 @@ namespace BusinessSetupHistory.V1_0R5.Setup.Outputs
         public void AddDefaultContext()
         {
             ContextOutputSetup contextSetup = NewContextOutputSetup();
-            contextSetup.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(contextSetup);
         }
 
@@ -34,7 +34,7 @@ namespace BusinessSetupHistory.V1_0R5.Setup.Outputs
         public void AddCopyOf(ContextOutputSetup contextSetup)
         {
             ContextOutputSetup contextSetupCopy = CreateCopyContextOutputSetup(contextSetup);
-            contextSetupCopy.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            contextSetupCopy.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(contextSetupCopy);
         }
 

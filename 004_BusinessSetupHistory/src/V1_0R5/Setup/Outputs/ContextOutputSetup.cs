@@ -96,7 +96,7 @@ namespace BusinessSetupHistory.V1_0R5.Setup.Outputs
         public void AddDefaultGate()
         {
             GateOutputSetup gateSetup = NewGateOutputSetup();
-            gateSetup.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gateSetup);
         }
 
@@ -107,7 +107,7 @@ namespace BusinessSetupHistory.V1_0R5.Setup.Outputs
         public void AddCopyOf(GateOutputSetup gateSetup)
         {
             GateOutputSetup gateSetupCopy = CreateCopyGateOutputSetup(gateSetup);
-            gateSetupCopy.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            gateSetupCopy.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(gateSetupCopy);
         }
 

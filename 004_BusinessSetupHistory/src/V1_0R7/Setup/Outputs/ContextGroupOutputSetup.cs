@@ -26,7 +26,7 @@ namespace BusinessSetupHistory.V1_0R7.Setup.Outputs
             // The next ID is the last entry's ID plus one, or 0 when the list is empty: IDs 0, 1,
             // 4 give 5. It reads the last entry, not the largest, so IDs stay unique only while
             // the list is in ascending order.
-            contextSetup.ID = (uint)((ContextOutputSetups.LastOrDefault()?.ID + 1) ?? 0);
+            contextSetup.ID = (ContextOutputSetups.LastOrDefault()?.ID + 1) ?? 0;
             ContextOutputSetups.Add(contextSetup);
         }
 
@@ -40,7 +40,7 @@ namespace BusinessSetupHistory.V1_0R7.Setup.Outputs
         {
             // Goes through the virtual factory so a subclass can return its own context type.
             ContextOutputSetup contextCopy = CreateCopyContextOutputSetup(contextSetup);
-            contextCopy.ID = (uint)((ContextOutputSetups.LastOrDefault()?.ID + 1) ?? 0);
+            contextCopy.ID = (ContextOutputSetups.LastOrDefault()?.ID + 1) ?? 0;
             ContextOutputSetups.Add(contextCopy);
         }
 

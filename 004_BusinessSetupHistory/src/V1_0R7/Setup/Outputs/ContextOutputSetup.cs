@@ -77,7 +77,7 @@ namespace BusinessSetupHistory.V1_0R7.Setup.Outputs
             // Uses the same numbering rule as contexts: the last gate ID plus one, or 0 on an
             // empty list. The sum is computed as long and cast back to uint, so uint.MaxValue plus
             // one wraps to 0 unless checked arithmetic is on.
-            gateSetup.ID = (uint)((GateOutputSetups.LastOrDefault()?.ID + 1) ?? 0);
+            gateSetup.ID = (GateOutputSetups.LastOrDefault()?.ID + 1) ?? 0;
             GateOutputSetups.Add(gateSetup);
         }
 
@@ -91,7 +91,7 @@ namespace BusinessSetupHistory.V1_0R7.Setup.Outputs
         {
             // The copy takes its settings from the source gate; only the ID is new.
             GateOutputSetup gateCopy = CreateCopyGateOutputSetup(gateSetup);
-            gateCopy.ID = (uint)((GateOutputSetups.LastOrDefault()?.ID + 1) ?? 0);
+            gateCopy.ID = (GateOutputSetups.LastOrDefault()?.ID + 1) ?? 0;
             GateOutputSetups.Add(gateCopy);
         }
 

@@ -19,7 +19,7 @@ public class ContextGroupOutputSetup : IEquatable<ContextGroupOutputSetup>
         var context = NewContextOutputSetup();
         // The next ID is the last entry's ID plus one, or 0 when the list is empty. It follows the
         // last entry, not the largest, so IDs 0, 5, 2 give 3.
-        context.ID = (uint?)ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
+        context.ID = (ContextOutputSetups.LastOrDefault()?.ID) + 1 ?? 0;
         ContextOutputSetups.Add(context);
     }
 
@@ -27,7 +27,7 @@ public class ContextGroupOutputSetup : IEquatable<ContextGroupOutputSetup>
     {
         var context = CreateCopyContextOutputSetup(contextSetup);
         // The copy gets a fresh ID by the same rule, since the copy constructor leaves ID at 0.
-        context.ID = (uint?)ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
+        context.ID = (ContextOutputSetups.LastOrDefault()?.ID) + 1 ?? 0;
         ContextOutputSetups.Add(context);
     }
 

@@ -81,14 +81,14 @@ public class ContextOutputSetup : IEquatable<ContextOutputSetup>
     {
         var gate = NewGateOutputSetup();
         // Same rule as for contexts: the last gate's ID plus one, or 0 when there are no gates.
-        gate.ID = (uint?)GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
+        gate.ID = (GateOutputSetups.LastOrDefault()?.ID) + 1 ?? 0;
         GateOutputSetups.Add(gate);
     }
 
     public void AddCopyOf(GateOutputSetup gateSetup)
     {
         var gate = CreateCopyGateOutputSetup(gateSetup);
-        gate.ID = (uint?)GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
+        gate.ID = (GateOutputSetups.LastOrDefault()?.ID) + 1 ?? 0;
         GateOutputSetups.Add(gate);
     }
 

@@ -19,7 +19,7 @@ namespace BusinessSetupHistory.V1_0R9.Setup.Outputs
             var newContext = NewContextOutputSetup();
             // The new ID is one past the last context's ID, or 0 when the list is empty; a last ID
             // of 4 gives 5. It follows the last item, not the largest ID.
-            newContext.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContext.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newContext);
         }
 
@@ -27,7 +27,7 @@ namespace BusinessSetupHistory.V1_0R9.Setup.Outputs
         {
             // Any ID the copy carried is replaced here.
             var newContext = CreateCopyContextOutputSetup(contextSetup);
-            newContext.ID = (uint)(ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newContext.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(newContext);
         }
 

@@ -69,14 +69,14 @@ namespace BusinessSetupHistory.V1_0R9.Setup.Outputs
             var newGate = NewGateOutputSetup();
             // This follows the same rule as contexts: one past the last gate's ID, or 0 for the
             // first gate.
-            newGate.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGate.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGate);
         }
 
         public void AddCopyOf(GateOutputSetup gateSetup)
         {
             var newGate = CreateCopyGateOutputSetup(gateSetup);
-            newGate.ID = (uint)(GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0);
+            newGate.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGate);
         }
 
