@@ -39,7 +39,7 @@ namespace ModelSetupHistory.V1_0R31
                 return null;
             }
 
-            //FakeLayoutScreenMode is added to fix bug 80-76, when layout line or chart was created in phasedarray, layout mode was incorrectly setted to conventional. 
+            //FakeLayoutScreenMode is added because, when layout line or chart was created in phasedarray, layout mode was incorrectly setted to conventional. 
             var fakeChooseLayoutScreenMode = ModelSetupHistory.V1_0R31.Setup.Enums.LayoutScreenMode.NormalScreen;
             
             // LayoutScreenMode is never read from the R30 setup. It is always NormalScreen, and
