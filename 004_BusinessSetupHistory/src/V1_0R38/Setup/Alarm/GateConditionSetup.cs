@@ -52,11 +52,11 @@ namespace BusinessSetupHistory.V1_0R38.Setup.Alarm
     /// </summary>
     public override int GetHashCode()
     {
-      int num = (int)GateID;
+      int gateId = (int)GateID;
       int signalState = (int)SignalState;
-      int num2 = (num * 397) ^ signalState;
+      int hashUpToSignalState = (gateId * 397) ^ signalState;
       int limitType = (int)LimitType;
-      return (num2 * 397) ^ limitType;
+      return (hashUpToSignalState * 397) ^ limitType;
     }
   }
 }

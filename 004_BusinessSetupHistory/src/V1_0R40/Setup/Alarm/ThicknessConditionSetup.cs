@@ -29,16 +29,16 @@ namespace BusinessSetupHistory.V1_0R40.Setup.Alarm
       }
       if (FirstGateID == other.FirstGateID && FirstEventType == other.FirstEventType)
       {
-        uint? num = SecondGateID;
-        uint? num2 = other.SecondGateID;
+        uint? secondGateId = SecondGateID;
+        uint? otherSecondGateId = other.SecondGateID;
         // Both HasValue and the value are compared. Two nulls are equal, and null never equals 0.
-        if (num.GetValueOrDefault() == num2.GetValueOrDefault() & num.HasValue == num2.HasValue)
+        if (secondGateId.GetValueOrDefault() == otherSecondGateId.GetValueOrDefault() & secondGateId.HasValue == otherSecondGateId.HasValue)
         {
-          GateEventType? num3 = SecondEventType;
-          GateEventType? num4 = other.SecondEventType;
+          GateEventType? secondEventType = SecondEventType;
+          GateEventType? otherSecondEventType = other.SecondEventType;
           // Limit uses exact double equality with no tolerance, unlike the setups that compare
           // with BusinessSetup.DoublePrecision.
-          if (num3.GetValueOrDefault() == num4.GetValueOrDefault() & num3.HasValue == num4.HasValue && Limit.Equals(other.Limit))
+          if (secondEventType.GetValueOrDefault() == otherSecondEventType.GetValueOrDefault() & secondEventType.HasValue == otherSecondEventType.HasValue && Limit.Equals(other.Limit))
           {
             return LimitType == other.LimitType;
           }
@@ -70,17 +70,17 @@ namespace BusinessSetupHistory.V1_0R40.Setup.Alarm
     /// </summary>
     public override int GetHashCode()
     {
-      int num = (int)FirstGateID;
+      int firstGateId = (int)FirstGateID;
       int firstEventType = (int)FirstEventType;
-      int num2 = (num * 397) ^ firstEventType;
+      int hashUpToFirstEventType = (firstGateId * 397) ^ firstEventType;
       int hashCode = SecondGateID.GetHashCode();
-      int num3 = (num2 * 397) ^ hashCode;
+      int hashUpToSecondGateId = (hashUpToFirstEventType * 397) ^ hashCode;
       hashCode = SecondEventType.GetHashCode();
-      int num4 = (num3 * 397) ^ hashCode;
+      int hashUpToSecondEventType = (hashUpToSecondGateId * 397) ^ hashCode;
       hashCode = Limit.GetHashCode();
-      int num5 = (num4 * 397) ^ hashCode;
+      int hashUpToLimit = (hashUpToSecondEventType * 397) ^ hashCode;
       int limitType = (int)LimitType;
-      return (num5 * 397) ^ limitType;
+      return (hashUpToLimit * 397) ^ limitType;
     }
   }
 }
