@@ -272,15 +272,15 @@ namespace BusinessSetupHistory.V1_0R48.Setup
 
             // For each optional member, a null here matches only a null on the other side.
             // Otherwise that member's own Equals decides, including against a null.
-            bool easEquals = ConventionalBeamSetup?.Equals(other.ConventionalBeamSetup) ?? other.ConventionalBeamSetup == null;
-            bool ssrEquals = SectorialBeamSetup?.Equals(other.SectorialBeamSetup) ?? other.SectorialBeamSetup == null;
-            bool elrEquals = LinearBeamSetup?.Equals(other.LinearBeamSetup) ?? other.LinearBeamSetup == null;
-            bool calrEquals = CompoundBeamSetup?.Equals(other.CompoundBeamSetup) ?? other.CompoundBeamSetup == null;
-            bool clafEquals = CustomBeamSetup?.Equals(other.CustomBeamSetup) ?? other.CustomBeamSetup == null;
+            bool conventionalBeamEquals = ConventionalBeamSetup?.Equals(other.ConventionalBeamSetup) ?? other.ConventionalBeamSetup == null;
+            bool sectorialBeamEquals = SectorialBeamSetup?.Equals(other.SectorialBeamSetup) ?? other.SectorialBeamSetup == null;
+            bool linearBeamEquals = LinearBeamSetup?.Equals(other.LinearBeamSetup) ?? other.LinearBeamSetup == null;
+            bool compoundBeamEquals = CompoundBeamSetup?.Equals(other.CompoundBeamSetup) ?? other.CompoundBeamSetup == null;
+            bool customBeamEquals = CustomBeamSetup?.Equals(other.CustomBeamSetup) ?? other.CustomBeamSetup == null;
             bool asiEquals = AscanSampleInformation?.Equals(other.AscanSampleInformation) ?? other.AscanSampleInformation == null;
             bool mbwEquals = MergedBScanWindow?.Equals(other.MergedBScanWindow) ?? other.MergedBScanWindow  == null;
 
-            return equals && easEquals && ssrEquals && elrEquals && calrEquals && clafEquals && asiEquals && mbwEquals;
+            return equals && conventionalBeamEquals && sectorialBeamEquals && linearBeamEquals && compoundBeamEquals && customBeamEquals && asiEquals && mbwEquals;
         }
 
         /// <summary>
