@@ -138,8 +138,7 @@ namespace ModelSetupHistory.V1_0R32.Setup
         {
             unchecked
             {
-                int hashCode = 0;
-                return hashCode;
+                return 0;
             }
         }
 
