@@ -291,7 +291,7 @@ namespace BusinessSetupHistory.V1_0R37
             // Null entries are kept as null so gate positions line up with the source list.
             if (gate == null) return null;
 
-            var cf = new GateSetup
+            return new GateSetup
             {
                 ID = gate.ID,
                 Start = gate.Start,
@@ -306,7 +306,6 @@ namespace BusinessSetupHistory.V1_0R37
                     typeof(V1_0R36.Setup.Enums.GatePeakType), typeof(GatePeakType)),
                 SynchronizationSourceGateId = gate.SynchronizationSourceGateId
             };
-            return cf;
         }
         #endregion
     }

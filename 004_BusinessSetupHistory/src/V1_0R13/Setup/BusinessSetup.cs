@@ -106,8 +106,7 @@ namespace BusinessSetupHistory.V1_0R13.Setup
             StringWriter writer = new StringWriter();
             XmlSerializer ser = new XmlSerializer(typeof(BusinessSetup));
             ser.Serialize(writer, this);
-            BusinessSetup returnValue = ser.Deserialize(new StringReader(writer.ToString())) as BusinessSetup;
-            return returnValue;
+            return ser.Deserialize(new StringReader(writer.ToString())) as BusinessSetup;
         }
         #endregion
 

@@ -36,8 +36,7 @@ namespace BusinessSetupHistory.V1_0R36.Setup
         {
             unchecked
             {
-                var hashCode = ((int)Axis * 397) ^ (int)EncoderIdentifier;
-                return hashCode;
+                return ((int)Axis * 397) ^ (int)EncoderIdentifier;
             }
         }
     }

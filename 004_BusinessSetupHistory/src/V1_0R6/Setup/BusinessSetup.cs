@@ -116,8 +116,7 @@ namespace BusinessSetupHistory.V1_0R6.Setup
             var stringWriter = new StringWriter();
             var serializer = new XmlSerializer(typeof(BusinessSetup));
             serializer.Serialize(stringWriter, this);
-            var result = (BusinessSetup)serializer.Deserialize(new StringReader(stringWriter.ToString()));
-            return result;
+            return (BusinessSetup)serializer.Deserialize(new StringReader(stringWriter.ToString()));
         }
     }
 }

@@ -167,8 +167,7 @@ namespace BusinessSetupHistory.V1_0R19.Setup.TotalFocusingMethod
         {
             unchecked
             {
-                var hashCode = this.Identifier;
-                return hashCode;
+                return this.Identifier;
             }
         }
 

@@ -107,8 +107,7 @@ namespace BusinessSetupHistory.V1_0R21.Setup.TotalFocusingMethod
             {
                 // Only Identifier is hashed. Equal groups always share it, so the hash stays
                 // consistent with the tolerant Equals.
-                var hashCode = Identifier;
-                return hashCode;
+                return Identifier;
             }
         }
 
