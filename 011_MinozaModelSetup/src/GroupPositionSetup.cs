@@ -45,14 +45,14 @@ namespace Minoza.Model.Setup
         /// </summary>
         public GroupPositionSetup Clone()
         {
-            var temp = new List<PositionSetup>();
+            var clonedPositions = new List<PositionSetup>();
 
             foreach (PositionSetup posSetup in Positions)
             {
-                temp.Add(posSetup.Clone());
+                clonedPositions.Add(posSetup.Clone());
             }
 
-            return new GroupPositionSetup {Positions = temp};
+            return new GroupPositionSetup {Positions = clonedPositions};
         }
 
     }
