@@ -31,8 +31,7 @@ namespace Minoza.Model.Setup
                 return false;
             }
 
-            PaletteZoomSetup tmp = obj as PaletteZoomSetup;
-            return Equals(tmp);
+            return Equals(obj as PaletteZoomSetup);
         }
 
         /// <summary>
