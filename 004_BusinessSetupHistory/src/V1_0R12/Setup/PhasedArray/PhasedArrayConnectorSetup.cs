@@ -46,8 +46,8 @@ namespace BusinessSetupHistory.V1_0R12.Setup.PhasedArray
 
         public override bool Equals(object other)
         {
-            var equator = other as PhasedArrayConnectorSetup;
-            return equator != null && Equals(equator);
+            var otherSetup = other as PhasedArrayConnectorSetup;
+            return otherSetup != null && Equals(otherSetup);
         }
 
         public override int GetHashCode()

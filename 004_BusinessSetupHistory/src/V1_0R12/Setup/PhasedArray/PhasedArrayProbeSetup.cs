@@ -49,8 +49,8 @@ namespace BusinessSetupHistory.V1_0R12.Setup.PhasedArray
 
         public override bool Equals(object obj)
         {
-            var equator = obj as PhasedArrayProbeSetup;
-            return equator != null && Equals(equator);
+            var otherSetup = obj as PhasedArrayProbeSetup;
+            return otherSetup != null && Equals(otherSetup);
         }
 
         public override int GetHashCode()
