@@ -77,11 +77,11 @@ namespace BusinessSetupHistory.V1_0R47.Setup
             var orderedEncoders = from enc in EncoderSetups
                                     orderby enc.Identifier
                                     select enc;
-            var testandEncoders = from enc in other.EncoderSetups
+            var otherOrderedEncoders = from enc in other.EncoderSetups
                                     orderby enc.Identifier
                                     select enc;
 
-            if (!orderedEncoders.SequenceEqual(testandEncoders))
+            if (!orderedEncoders.SequenceEqual(otherOrderedEncoders))
             {
                 return false;
             }
