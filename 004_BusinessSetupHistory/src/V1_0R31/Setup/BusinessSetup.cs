@@ -97,8 +97,8 @@ namespace BusinessSetupHistory.V1_0R31.Setup
     public override string ToString()
     {
       var writer = new StringWriter();
-      var xmla = new XmlSerializer(typeof(BusinessSetup));
-      xmla.Serialize(writer, this);
+      var serializer = new XmlSerializer(typeof(BusinessSetup));
+      serializer.Serialize(writer, this);
       return writer.ToString();
     }
 
@@ -109,9 +109,9 @@ namespace BusinessSetupHistory.V1_0R31.Setup
     public BusinessSetup Clone()
     {
       var writer = new StringWriter();
-      var xmla = new XmlSerializer(typeof(BusinessSetup));
-      xmla.Serialize(writer, this);
-      return (BusinessSetup)xmla.Deserialize(new StringReader(writer.ToString()));
+      var serializer = new XmlSerializer(typeof(BusinessSetup));
+      serializer.Serialize(writer, this);
+      return (BusinessSetup)serializer.Deserialize(new StringReader(writer.ToString()));
     }
     #endregion
   }
