@@ -25,10 +25,10 @@ namespace BusinessSetupHistory.V1_0R21.Setup
 
             // Sort by connector, then with the transmitter (IsReceiver false) before the receiver,
             // so entries for the same connector line up on both sides.
-            var r = ProbePositioningSetups.OrderBy(p => p.ConnectorIdentifier).ThenBy(p => p.IsReceiver);
-            var c = other.ProbePositioningSetups.OrderBy(p => p.ConnectorIdentifier).ThenBy(p => p.IsReceiver);
+            var ordered = ProbePositioningSetups.OrderBy(p => p.ConnectorIdentifier).ThenBy(p => p.IsReceiver);
+            var otherOrdered = other.ProbePositioningSetups.OrderBy(p => p.ConnectorIdentifier).ThenBy(p => p.IsReceiver);
 
-            if (!r.SequenceEqual(c))
+            if (!ordered.SequenceEqual(otherOrdered))
             {
                 return false;
             }
