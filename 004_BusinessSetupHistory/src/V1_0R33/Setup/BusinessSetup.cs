@@ -134,8 +134,8 @@ namespace BusinessSetupHistory.V1_0R33.Setup
             // XmlSerializer writes public fields and properties only. A StringWriter reports
             // UTF-16, so the XML declaration names that encoding.
             var writer = new StringWriter();
-            var x = new XmlSerializer(typeof(BusinessSetup));
-            x.Serialize(writer, this);
+            var serializer = new XmlSerializer(typeof(BusinessSetup));
+            serializer.Serialize(writer, this);
             return writer.ToString();
         }
 
@@ -145,12 +145,12 @@ namespace BusinessSetupHistory.V1_0R33.Setup
         public BusinessSetup Clone()
         {
             var writer = new StringWriter();
-            var x = new XmlSerializer(typeof(BusinessSetup));
-            x.Serialize(writer, this);
+            var serializer = new XmlSerializer(typeof(BusinessSetup));
+            serializer.Serialize(writer, this);
             // The XML round trip rebuilds every serialized member, so the copy shares no
             // serialized references with this instance. Anything not serialized comes back as its
             // constructor default.
-            return (BusinessSetup)x.Deserialize(new StringReader(writer.ToString()));
+            return (BusinessSetup)serializer.Deserialize(new StringReader(writer.ToString()));
         }
         #endregion
     }
