@@ -3,16 +3,19 @@ namespace Minoza.DataComponent.ProcessConfiguration.Shared
     using System;
 
     /// <summary>
-    /// A Shared Action.
+    /// Represents a shared action.
     /// </summary>
-    /// <typeparam name="TValue">Generic parameter</typeparam>
-    public class SharedAction<TValue>
+    public class SharedAction
     {
-        private Action<TValue> _action;
+        private Action _action;
+        /// <summary>
+        /// This flag only ever goes from false to true.
+        /// </summary>
+        private bool _invokedSinceCreation;
         private readonly object _lock;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="SharedAction{TValue}"/> class.
+        /// Initializes a new instance of the <see cref="SharedAction"/> class.
         /// </summary>
         public SharedAction()
         {
@@ -20,14 +23,12 @@ namespace Minoza.DataComponent.ProcessConfiguration.Shared
         }
 
         /// <summary>
-        /// Action invoked.
+        /// Action.
         /// </summary>
-        public event Action<TValue> Action
+        public event Action Action
         {
             add
             {
-                // Subscriptions and Invoke share one lock, so nobody can subscribe or unsubscribe
-                // while handlers run.
                 lock (_lock)
                 {
                     _action += value;
@@ -47,60 +48,24 @@ namespace Minoza.DataComponent.ProcessConfiguration.Shared
         }
 
         /// <summary>
-        /// Invokes the action.
+        /// Gets a value indicating whether the action has been invoked since the creation of
+        /// this object.
         /// </summary>
-        /// <param name="value">The param of the action</param>
-        public void Invoke(TValue value)
+        public bool InvokedSinceCreation
         {
-            // Handlers run while the lock is held; a handler that blocks on another thread which
-            // is subscribing here will deadlock.
-            lock (_lock)
+            get
             {
-                _action?.Invoke(value);
-            }
-        }
-    }
-
-    /// <summary>
-    /// A Shared Action.
-    /// </summary>
-    /// <typeparam name="TValue1">Generic parameter 1</typeparam>
-    /// <typeparam name="TValue2">Generic parameter 2</typeparam>
-    public class SharedAction<TValue1, TValue2>
-    {
-        private Action<TValue1, TValue2> _action;
-        private readonly object _lock;
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="SharedAction{TValue1, TValue2}"/> class.
-        /// </summary>
-        public SharedAction()
-        {
-            _lock = new object();
-        }
-
-        /// <summary>
-        /// Action invoked.
-        /// </summary>
-        public event Action<TValue1, TValue2> Action
-        {
-            add
-            {
-                // Same locking rules as the one-argument version.
                 lock (_lock)
                 {
-                    _action += value;
+                    return _invokedSinceCreation;
                 }
             }
 
-            remove
+            private set
             {
                 lock (_lock)
                 {
-                    if (_action != null)
-                    {
-                        _action -= value;
-                    }
+                    _invokedSinceCreation = value;
                 }
             }
         }
@@ -108,15 +73,15 @@ namespace Minoza.DataComponent.ProcessConfiguration.Shared
         /// <summary>
         /// Invokes the action.
         /// </summary>
-        /// <param name="value1">The params 1 of the action</param>
-        /// <param name="value2">The params 2 of the action</param>
-        public void Invoke(TValue1 value1, TValue2 value2)
+        public void Invoke()
         {
+            // The flag is set even when there are no subscribers or a handler throws before it; a
+            // throwing handler leaves it unset.
             lock (_lock)
             {
-                // Handlers run inside the lock, so subscriptions made during a call apply only to
-                // the next one.
-                _action?.Invoke(value1, value2);
+                _action?.Invoke();
+                // The lock is re-entrant, so taking it again in the setter does not deadlock.
+                InvokedSinceCreation = true;
             }
         }
     }
