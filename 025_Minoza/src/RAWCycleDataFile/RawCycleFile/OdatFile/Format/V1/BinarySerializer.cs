@@ -94,7 +94,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1
             if (sizeInfo == null) { return 0; }
                         
             double sizeInByes = DescriptorSectionCustomHeader.StaticSizeOf + (double)descriptorQuantity * sizeInfo.DescriptorTotalSizeInBytesOnFile;
-            if (sizeInByes > (long)long.MaxValue) { throw new InvalidOperationException($"Space needed is bigger than long.MaxValue bytes ({(long)long.MaxValue})"); }
+            if (sizeInByes > long.MaxValue) { throw new InvalidOperationException($"Space needed is bigger than long.MaxValue bytes ({long.MaxValue})"); }
 
             return (long)sizeInByes;
         }
@@ -113,7 +113,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1
             if (!useNde) { remainingSpace -= DataSectionCustomHeader.StaticSizeOf; }
             double count = remainingSpace / totalSizeInBytesOnFile.Value;
 
-            return count <= (long)long.MaxValue ? (long)count : long.MaxValue;
+            return count <= long.MaxValue ? (long)count : long.MaxValue;
         }
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1
             double sizeInBytes = (double)rawCycleQuantity * sizeInfo.TotalSizeInBytesOnFile;
             if (!useNde) { sizeInBytes += DataSectionCustomHeader.StaticSizeOf; }
 
-            if (sizeInBytes > (long)long.MaxValue) { throw new InvalidOperationException($"Space needed is bigger than long.MaxValue bytes ({(long)long.MaxValue})"); }
+            if (sizeInBytes > long.MaxValue) { throw new InvalidOperationException($"Space needed is bigger than long.MaxValue bytes ({long.MaxValue})"); }
 
             return (long)sizeInBytes;
         }
