@@ -366,7 +366,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.OdatFile.Format.V1
                 // ComputeRawCscanOffsetFromCycleInfo only after the total size is known.
                 RawCscanOffsetFromCycleInfo = 0; //Set terminal value cause computed with that value trought process
 
-                var totalSize = (uint)ThisStructSizeOnFile;
+                var totalSize = ThisStructSizeOnFile;
 
                 // The inter-data custom header is only part of the stored size when useNde is
                 // false.
