@@ -1129,7 +1129,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
                 UnifiedFileAccess.SetAllocationTime(_h5DataDescriptorBuilder, iGroup,
                     UnifiedFileAccess.AllocationTime.Incremental);
 
-                var chunks = new[] { (long)patchDim1, (long)patchDim2, pointCount };
+                var chunks = new[] { patchDim1, patchDim2, pointCount };
                 // NdeUtilities.GetChunkSize returns the chunk shape as a three-element array. It
                 // is pinned only for the duration of the native call.
                 fixed (long* block = &NdeUtilities.GetChunkSize(dataChannels, count, chunks)[0])
@@ -1187,7 +1187,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             for (int i = 0; i < Groups.Count(); ++i)
             {
                 chunkCacheSize +=
-                    (ulong)(H5File == IntPtr.Zero ? 0 : UnifiedFileAccess.GetChunkCacheSize(H5File, i));
+                    H5File == IntPtr.Zero ? 0 : UnifiedFileAccess.GetChunkCacheSize(H5File, i);
             }
             return chunkCacheSize;
         }
