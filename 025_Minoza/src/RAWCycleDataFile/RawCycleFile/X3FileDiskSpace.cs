@@ -134,8 +134,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile
 
             var rawCycleInfo = BuildRawCycleDataSection(groups, useNde);
 
-            uint? dataSectionRawCycleSizeInBytes = rawCycleInfo.RawCycleSizeInfo?.TotalSizeInBytesOnFile
-                                                 ?? null as uint?;
+            uint? dataSectionRawCycleSizeInBytes = rawCycleInfo.RawCycleSizeInfo?.TotalSizeInBytesOnFile;
 
             // Nde adds a per-cycle domain payload to the serialized cycle size.
             uint domainDataSize = useNde ? (uint)DomainDataSizeInfo(groups)
