@@ -13,110 +13,92 @@ internal partial class Module1
     /// </summary>
     internal static unsafe Element* PassElementPointer(Element* _Ptr)
     {
-        Element* argument = _Ptr;
-        return argument;
+        return _Ptr;
     }
 
     internal static unsafe Position* PassPositionPointer(Position* _Arg)
     {
-        Position* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe TFMDescriptor* PassTfmDescriptorPointer(TFMDescriptor* _Arg)
     {
-        TFMDescriptor* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe DataBuffer* PassBufferPointer(DataBuffer* _Arg)
     {
-        DataBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe CscanDescriptor* PassCscanDescriptorPointer(CscanDescriptor* _Arg)
     {
-        CscanDescriptor* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe AscanDescriptor* PassAscanDescriptorPointer(AscanDescriptor* _Arg)
     {
-        AscanDescriptor* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe Palette* PassPalettePointer(Palette* _Arg)
     {
-        Palette* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe GroupSetup* PassGroupSetupPointer(GroupSetup* _Arg)
     {
-        GroupSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe ByteStream* PassStreamPointer(ByteStream* _Arg)
     {
-        ByteStream* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe StreamIterator* PassIteratorPointer(StreamIterator* _Arg)
     {
-        StreamIterator* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe FMCSettingSetup* PassFmcSettingPointer(FMCSettingSetup* _Arg)
     {
-        FMCSettingSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe TFMContextGroupSetup* PassTfmGroupSetupPointer(TFMContextGroupSetup* _Arg)
     {
-        TFMContextGroupSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe ContextGroupSetup* PassContextGroupSetupPointer(ContextGroupSetup* _Arg)
     {
-        ContextGroupSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe SoundVelocitySetup* PassSoundVelocityPointer(SoundVelocitySetup* _Arg)
     {
-        SoundVelocitySetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe TFMContextSetup* PassTfmContextSetupPointer(TFMContextSetup* _Arg)
     {
-        TFMContextSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe ContextSetup* PassContextSetupPointer(ContextSetup* _Arg)
     {
-        ContextSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe ElementOutputSetup* PassElementOutputPointer(ElementOutputSetup* _Arg)
     {
-        ElementOutputSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe GateSetup* PassGateSetupPointer(GateSetup* _Arg)
     {
-        GateSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void CopyCharsNoOp(CharBuffer* buffer, char* chars, uint count)
@@ -125,8 +107,7 @@ internal partial class Module1
 
     internal static unsafe ExactArgsTag* ForwardExactArgs(ExactArgsTag* target, _Exact_args_t tag)
     {
-        ExactArgsTag* argument = target;
-        return argument;
+        return target;
     }
 
     /// <summary>
@@ -247,38 +228,32 @@ internal partial class Module1
     /// </summary>
     internal static unsafe _Trivially_copyable_ptr_iterator_tag* PassPhasedArrayIteratorTag(_Trivially_copyable_ptr_iterator_tag* tag, PhasedArrayElementSetup** first, PhasedArrayElementSetup** last)
     {
-        _Trivially_copyable_ptr_iterator_tag* argument = tag;
-        return argument;
+        return tag;
     }
 
     internal static unsafe _Trivially_copyable_ptr_iterator_tag* PassInspectionEncoderIteratorTag(_Trivially_copyable_ptr_iterator_tag* tag, Minoza.InspectionEncoderSetup** first, Minoza.InspectionEncoderSetup** last)
     {
-        _Trivially_copyable_ptr_iterator_tag* argument = tag;
-        return argument;
+        return tag;
     }
 
     internal static unsafe _Trivially_copyable_ptr_iterator_tag* PassEncoderIteratorTag(_Trivially_copyable_ptr_iterator_tag* tag, Minoza.EncoderSetup** first, Minoza.EncoderSetup** last)
     {
-        _Trivially_copyable_ptr_iterator_tag* argument = tag;
-        return argument;
+        return tag;
     }
 
     internal static unsafe _Trivially_copyable_ptr_iterator_tag* PassProbePositioningIteratorTag(_Trivially_copyable_ptr_iterator_tag* tag, ProbePositioningSetup** first, ProbePositioningSetup** last)
     {
-        _Trivially_copyable_ptr_iterator_tag* argument = tag;
-        return argument;
+        return tag;
     }
 
     internal static unsafe _Trivially_copyable_ptr_iterator_tag* PassTimeGainIteratorTag(_Trivially_copyable_ptr_iterator_tag* tag, TimeCorrectedGainPointSetup** first, TimeCorrectedGainPointSetup** last)
     {
-        _Trivially_copyable_ptr_iterator_tag* argument = tag;
-        return argument;
+        return tag;
     }
 
     internal static unsafe ValueBufferA* PassUfValue(ValueBufferA* _Arg)
     {
-        ValueBufferA* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     /// <summary>
@@ -296,8 +271,7 @@ internal partial class Module1
 
     internal static unsafe PjBuffer* PassPjValue(PjBuffer* _Arg)
     {
-        PjBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     /// <summary>
@@ -314,8 +288,7 @@ internal partial class Module1
 
     internal static unsafe SoundVelocityBuffer* PassUlValue(SoundVelocityBuffer* _Arg)
     {
-        SoundVelocityBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     /// <summary>
@@ -332,8 +305,7 @@ internal partial class Module1
 
     internal static unsafe uo* PassUoValue(uo* _Arg)
     {
-        uo* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     /// <summary>
@@ -349,8 +321,7 @@ internal partial class Module1
 
     internal static unsafe TfmContextBuffer* PassUrValue(TfmContextBuffer* _Arg)
     {
-        TfmContextBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     /// <summary>
@@ -366,8 +337,7 @@ internal partial class Module1
 
     internal static unsafe uu* PassUuValue(uu* _Arg)
     {
-        uu* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     /// <summary>
@@ -383,8 +353,7 @@ internal partial class Module1
 
     internal static unsafe ContextBuffer* PassUxValue(ContextBuffer* _Arg)
     {
-        ContextBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     /// <summary>
@@ -400,8 +369,7 @@ internal partial class Module1
 
     internal static unsafe ElementOutputBuffer* PassVuValue(ElementOutputBuffer* _Arg)
     {
-        ElementOutputBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     /// <summary>
@@ -417,8 +385,7 @@ internal partial class Module1
 
     internal static unsafe GateBuffer* PassVxValue(GateBuffer* _Arg)
     {
-        GateBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     /// <summary>
@@ -434,8 +401,7 @@ internal partial class Module1
 
     internal static unsafe TimeGainBuffer* PassWaValue(TimeGainBuffer* _Arg)
     {
-        TimeGainBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     /// <summary>
@@ -451,92 +417,77 @@ internal partial class Module1
 
     internal static unsafe CscanBuffer* PassVaPointer(CscanBuffer* _Arg)
     {
-        CscanBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe QtBuffer* PassQtPointer(QtBuffer* _Arg)
     {
-        QtBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe RbBuffer* PassRbPointer(RbBuffer* _Arg)
     {
-        RbBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe SoundVelocityAllocator* PassVcPointer(SoundVelocityAllocator* _Arg)
     {
-        SoundVelocityAllocator* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe VdBuffer* PassVdPointer(VdBuffer* _Arg)
     {
-        VdBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe TfmContextAllocator* PassVePointer(TfmContextAllocator* _Arg)
     {
-        TfmContextAllocator* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe VfBuffer* PassVfPointer(VfBuffer* _Arg)
     {
-        VfBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe ContextAllocator* PassVgPointer(ContextAllocator* _Arg)
     {
-        ContextAllocator* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe ElementOutputAllocator* PassWdPointer(ElementOutputAllocator* _Arg)
     {
-        ElementOutputAllocator* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe GateAllocator* PassWePointer(GateAllocator* _Arg)
     {
-        GateAllocator* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe TimeGainAllocator* PassWfPointer(TimeGainAllocator* _Arg)
     {
-        TimeGainAllocator* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe PnBuffer* PassPnPointer(PnBuffer* _Arg)
     {
-        PnBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe IaBuffer* PassIaPointer(IaBuffer* _Arg)
     {
-        IaBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe PqBuffer* PassPqPointer(PqBuffer* _Arg)
     {
-        PqBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe IbBuffer* PassIbPointer(IbBuffer* _Arg)
     {
-        IbBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     /// <summary>
@@ -622,50 +573,42 @@ internal partial class Module1
 
     internal static unsafe Minoza.Ultrasound.PhasedArrayElementSetup* PassPhasedArrayElementSetup(Minoza.Ultrasound.PhasedArrayElementSetup* _Arg)
     {
-        Minoza.Ultrasound.PhasedArrayElementSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe Minoza.Ultrasound.PhasedArrayConnectorSetup* PassPhasedArrayConnectorSetup(Minoza.Ultrasound.PhasedArrayConnectorSetup* _Arg)
     {
-        Minoza.Ultrasound.PhasedArrayConnectorSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe Minoza.Ultrasound.ConventionalConnectorSetup* PassConventionalConnectorSetup(Minoza.Ultrasound.ConventionalConnectorSetup* _Arg)
     {
-        Minoza.Ultrasound.ConventionalConnectorSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe Minoza.InspectionEncoderSetup* PassInspectionEncoderSetup(Minoza.InspectionEncoderSetup* _Arg)
     {
-        Minoza.InspectionEncoderSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe Minoza.EncoderSetup* PassEncoderSetup(Minoza.EncoderSetup* _Arg)
     {
-        Minoza.EncoderSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe Minoza.Ultrasound.ProbePositioningSetup* PassProbePositioningSetup(Minoza.Ultrasound.ProbePositioningSetup* _Arg)
     {
-        Minoza.Ultrasound.ProbePositioningSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe Minoza.Ultrasound.TimeCorrectedGainPointSetup* PassTimeGainPointSetup(Minoza.Ultrasound.TimeCorrectedGainPointSetup* _Arg)
     {
-        Minoza.Ultrasound.TimeCorrectedGainPointSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe Element* PassElementValue(Element* _Arg)
     {
-        Element* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     /// <summary>
@@ -678,8 +621,7 @@ internal partial class Module1
 
     internal static unsafe Position* PassPositionValue(Position* _Arg)
     {
-        Position* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void ConstructPositionIntoAllocator(PositionAllocator* _Al, Position* _Ptr, Position* value)
@@ -689,8 +631,7 @@ internal partial class Module1
 
     internal static unsafe TFMDescriptor* PassTfmDescriptorValue(TFMDescriptor* _Arg)
     {
-        TFMDescriptor* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void ConstructTfmDescriptorIntoAllocator(TfmDescriptorAllocator* _Al, TFMDescriptor* _Ptr, TFMDescriptor* value)
@@ -700,8 +641,7 @@ internal partial class Module1
 
     internal static unsafe DataBuffer* PassBufferValue(DataBuffer* _Arg)
     {
-        DataBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void ConstructBufferIntoAllocator(BufferAllocator* _Al, DataBuffer* _Ptr, DataBuffer* value)
@@ -711,8 +651,7 @@ internal partial class Module1
 
     internal static unsafe CscanDescriptor* PassCscanDescriptorValue(CscanDescriptor* _Arg)
     {
-        CscanDescriptor* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void ConstructCscanDescriptorIntoAllocator(CscanBuffer* _Al, CscanDescriptor* _Ptr, CscanDescriptor* value)
@@ -722,8 +661,7 @@ internal partial class Module1
 
     internal static unsafe AscanDescriptor* PassAscanDescriptorValue(AscanDescriptor* _Arg)
     {
-        AscanDescriptor* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void ConstructAscanDescriptorIntoAllocator(AscanAllocator* _Al, AscanDescriptor* _Ptr, AscanDescriptor* value)
@@ -733,8 +671,7 @@ internal partial class Module1
 
     internal static unsafe Palette* PassPaletteValue(Palette* _Arg)
     {
-        Palette* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void ConstructPaletteIntoAllocator(PaletteAllocator* _Al, Palette* _Ptr, Palette* value)
@@ -744,8 +681,7 @@ internal partial class Module1
 
     internal static unsafe GroupSetup* PassGroupSetupValue(GroupSetup* _Arg)
     {
-        GroupSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void ConstructGroupSetupIntoAllocator(GroupSetupAllocator* _Al, GroupSetup* _Ptr, GroupSetup* value)
@@ -755,8 +691,7 @@ internal partial class Module1
 
     internal static unsafe FMCSettingSetup* PassFmcSettingValue(FMCSettingSetup* _Arg)
     {
-        FMCSettingSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void ConstructFmcSettingIntoAllocator(FmcSettingAllocator* _Al, FMCSettingSetup* _Ptr, FMCSettingSetup* value)
@@ -766,8 +701,7 @@ internal partial class Module1
 
     internal static unsafe TFMContextGroupSetup* PassTfmGroupSetupValue(TFMContextGroupSetup* _Arg)
     {
-        TFMContextGroupSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void ConstructTfmGroupSetupIntoAllocator(TfmGroupAllocator* _Al, TFMContextGroupSetup* _Ptr, TFMContextGroupSetup* value)
@@ -777,8 +711,7 @@ internal partial class Module1
 
     internal static unsafe ContextGroupSetup* PassContextGroupSetupValue(ContextGroupSetup* _Arg)
     {
-        ContextGroupSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void ConstructContextGroupSetupIntoAllocator(ContextGroupAllocator* _Al, ContextGroupSetup* _Ptr, ContextGroupSetup* value)
@@ -788,8 +721,7 @@ internal partial class Module1
 
     internal static unsafe SoundVelocitySetup* PassSoundVelocityValue(SoundVelocitySetup* _Arg)
     {
-        SoundVelocitySetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void ConstructSoundVelocityIntoAllocator(SoundVelocityAllocator* _Al, SoundVelocitySetup* _Ptr, SoundVelocitySetup* value)
@@ -799,8 +731,7 @@ internal partial class Module1
 
     internal static unsafe TFMContextSetup* PassTfmContextSetupValue(TFMContextSetup* _Arg)
     {
-        TFMContextSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void ConstructTfmContextSetupIntoAllocator(TfmContextAllocator* _Al, TFMContextSetup* _Ptr, TFMContextSetup* value)
@@ -810,8 +741,7 @@ internal partial class Module1
 
     internal static unsafe ContextSetup* PassContextSetupValue(ContextSetup* _Arg)
     {
-        ContextSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void ConstructContextSetupIntoAllocator(ContextAllocator* _Al, ContextSetup* _Ptr, ContextSetup* value)
@@ -821,8 +751,7 @@ internal partial class Module1
 
     internal static unsafe ElementOutputSetup* PassElementOutputValue(ElementOutputSetup* _Arg)
     {
-        ElementOutputSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void ConstructElementOutputIntoAllocator(ElementOutputAllocator* _Al, ElementOutputSetup* _Ptr, ElementOutputSetup* value)
@@ -832,8 +761,7 @@ internal partial class Module1
 
     internal static unsafe GateSetup* PassGateSetupValue(GateSetup* _Arg)
     {
-        GateSetup* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe void ConstructGateSetupIntoAllocator(GateAllocator* _Al, GateSetup* _Ptr, GateSetup* value)
@@ -852,8 +780,7 @@ internal partial class Module1
 
     internal static unsafe PnBuffer* PassPnValue(PnBuffer* _Arg)
     {
-        PnBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     /// <summary>
@@ -869,8 +796,7 @@ internal partial class Module1
 
     internal static unsafe PqBuffer* PassPqValue(PqBuffer* _Arg)
     {
-        PqBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     /// <summary>
@@ -894,62 +820,52 @@ internal partial class Module1
     /// </summary>
     internal static unsafe ValueBufferA* PassUfValueCopy(ValueBufferA* _Arg)
     {
-        ValueBufferA* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe PjBuffer* PassPjValueCopy(PjBuffer* _Arg)
     {
-        PjBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe SoundVelocityBuffer* PassUlValueCopy(SoundVelocityBuffer* _Arg)
     {
-        SoundVelocityBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe uo* PassUoValueCopy(uo* _Arg)
     {
-        uo* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe TfmContextBuffer* PassUrValueCopy(TfmContextBuffer* _Arg)
     {
-        TfmContextBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe uu* PassUuValueCopy(uu* _Arg)
     {
-        uu* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe ContextBuffer* PassUxValueCopy(ContextBuffer* _Arg)
     {
-        ContextBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe ElementOutputBuffer* PassVuValueCopy(ElementOutputBuffer* _Arg)
     {
-        ElementOutputBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe GateBuffer* PassVxValueCopy(GateBuffer* _Arg)
     {
-        GateBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     internal static unsafe TimeGainBuffer* PassWaValueCopy(TimeGainBuffer* _Arg)
     {
-        TimeGainBuffer* argument = _Arg;
-        return argument;
+        return _Arg;
     }
 
     /// <summary>
