@@ -218,8 +218,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void CopyMatrixData(MatrixBase* dst, MatrixBase* src, MatrixFunctor* func)
     {
-        MatrixBase* dst2 = dst;
-        CopyMatrixWithFunction(dst2, src, func);
+        CopyMatrixWithFunction(dst, src, func);
     }
 
     /// <summary>
