@@ -1030,7 +1030,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void CopyDoubleValue(MatrixFunctor* functor, double* dst, double* src)
     {
-        *(double*)dst = *(double*)src;
+        *dst = *src;
     }
 
     /// <summary>
