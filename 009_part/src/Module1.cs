@@ -959,13 +959,13 @@ internal partial class Module1
     [SpecialName]
     internal static unsafe RcBase* AssignRc(RcBase* target, RcBase* other)
     {
-        return (RcBase*)(void*)target;
+        return target;
     }
 
     [SpecialName]
     internal static unsafe RdBase* AssignRd(RdBase* target, RdBase* other)
     {
-        return (RdBase*)(void*)target;
+        return target;
     }
 
     /// <summary>
