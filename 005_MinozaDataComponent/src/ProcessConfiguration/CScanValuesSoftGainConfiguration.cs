@@ -76,8 +76,7 @@ namespace Minoza.DataComponent.ProcessConfiguration
             ValidateThread();
             // This is a shallow copy, so the id collections and the shared gain are the same
             // objects in the clone.
-            var result = MemberwiseClone() as CScanValuesSoftGainConfiguration;
-            return result;
+            return MemberwiseClone() as CScanValuesSoftGainConfiguration;
         }
 
         /// <summary>
