@@ -74,8 +74,7 @@ namespace Minoza.DataComponent.ProcessConfiguration.DigitalOutput
         public CouplingCheckParam Clone()
         {
             // Shallow copy, so the clone shares the same ContextIds collection.
-            var cloned = MemberwiseClone() as CouplingCheckParam;
-            return cloned;
+            return MemberwiseClone() as CouplingCheckParam;
         }
 
         /// <inheritdoc />

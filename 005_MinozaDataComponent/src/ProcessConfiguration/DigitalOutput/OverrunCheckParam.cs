@@ -65,8 +65,7 @@ namespace Minoza.DataComponent.ProcessConfiguration.DigitalOutput
         /// <returns>The clone.</returns>
         public OverrunCheckParam Clone()
         {
-            var cloned = MemberwiseClone() as OverrunCheckParam;
-            return cloned;
+            return MemberwiseClone() as OverrunCheckParam;
         }
 
         /// <inheritdoc />

@@ -25,8 +25,7 @@ namespace Minoza.DataComponent.ProcessConfiguration.DigitalOutput
         public SmartIndexingParam Clone()
         {
             // Both members are floats, so a shallow copy is independent.
-            var cloned = MemberwiseClone() as SmartIndexingParam;
-            return cloned;
+            return MemberwiseClone() as SmartIndexingParam;
         }
 
         /// <inheritdoc />
