@@ -73,16 +73,14 @@ namespace DxEngine.Direct3D {
 
         public static System.Guid GetWicDecoderIdFromFileName(string fileName) {
             var fileType = GetFileExtensionFromFileName(fileName);
-            var id = GetWicDecoderIdFromFileType(fileType);
-            return id;
+            return GetWicDecoderIdFromFileType(fileType);
         }
 
         public static string GetFileExtensionFromFileName(string fileName) {
             // With no dot, LastIndexOf gives -1 and startIdx 0, so the whole lower-cased name is
             // treated as the extension and normally ends in NotSupportedException.
             var startIdx = fileName.LastIndexOf('.') + 1;
-            string result = fileName.Substring(startIdx, fileName.Length - startIdx).ToLower();
-            return result;
+            return fileName.Substring(startIdx, fileName.Length - startIdx).ToLower();
         }
 
         public static System.Guid GetWicDecoderIdFromFileType(string fileType) {
