@@ -176,8 +176,7 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile
         long ComputeDataSectionSize(Size patchSize, IReadOnlyList<Group> groups)
         {
             var c = GetCycleCountForSize(patchSize);
-            var d = DataSectionSizeInBytesFor(c, groups, _useNde);
-            return d;
+            return DataSectionSizeInBytesFor(c, groups, _useNde);
         }
 
         static long DomainDataSizeInfo(IReadOnlyList<Group> groups)
