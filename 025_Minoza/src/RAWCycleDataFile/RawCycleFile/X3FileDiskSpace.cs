@@ -175,8 +175,8 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile
 
         long ComputeDataSectionSize(Size patchSize, IReadOnlyList<Group> groups)
         {
-            var c = GetCycleCountForSize(patchSize);
-            return DataSectionSizeInBytesFor(c, groups, _useNde);
+            var cycleCount = GetCycleCountForSize(patchSize);
+            return DataSectionSizeInBytesFor(cycleCount, groups, _useNde);
         }
 
         static long DomainDataSizeInfo(IReadOnlyList<Group> groups)
