@@ -206,25 +206,25 @@ namespace DelayCalculatorCLI
         public double[,] CalculateZoneOfInfluence(GridInformation grid, PairRayInformation pairRayInformation, PairActiveElements pairActiveElements,
             bool isScattererDirectional, out double sensitivityIndex)
         {
-            throw new NotSupportedException("computed by issue 20");
+            throw new NotSupportedException("The TFM zone of influence is not computed by this stand-in.");
         }
 
         public double[,] CalculateZoneOfInfluence(GridInformation grid, PairRayInformation pairRayInformation, PairActiveElements pairActiveElements,
             bool isScattererDirectional, Angle scattererAngle, out double sensitivityIndex)
         {
-            throw new NotSupportedException("computed by issue 20");
+            throw new NotSupportedException("The TFM zone of influence is not computed by this stand-in.");
         }
 
         public double[,] CalculateZoneOfInfluence(GridInformation grid, PairRayInformation pairRayInformation, PairActiveElements pairActiveElements,
             VirtualSourceApertureSetup vsaSetup, out double sensitivityIndex)
         {
-            throw new NotSupportedException("computed by issue 20");
+            throw new NotSupportedException("The TFM zone of influence is not computed by this stand-in.");
         }
 
         public double[,] CalculateZoneOfInfluence(GridInformation grid, PairRayInformation pairRayInformation, PairActiveElements pairActiveElements,
             VirtualSourceApertureSetup vsaSetup, Angle scattererAngle, out double sensitivityIndex)
         {
-            throw new NotSupportedException("computed by issue 20");
+            throw new NotSupportedException("The TFM zone of influence is not computed by this stand-in.");
         }
     }
 
