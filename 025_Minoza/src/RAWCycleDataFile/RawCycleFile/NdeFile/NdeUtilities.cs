@@ -69,11 +69,11 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
             long indexCount = scanDimensions[1];
             long depthCount = (hasThirdDimension ? scanDimensions[2] : 1);
             long rowSize = indexCount * depthCount * dataSize;
-            if (rowSize < 10240)
+            if (rowSize < MinimumTotalChunkSize)
             {
                 // Small rows are grouped so a chunk reaches about 10 KiB. Example: a 1000-byte row
                 // gives a chunk of 11 rows, capped at the scan count.
-                long scanChunk = (long)Math.Ceiling(10240.0 / (double)rowSize);
+                long scanChunk = (long)Math.Ceiling(MinimumTotalChunkSize / (double)rowSize);
                 scanChunk = Math.Min(scanChunk, scanCount);
                 if (!hasThirdDimension)
                 {
@@ -81,12 +81,12 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
                 }
                 return new long[3] { scanChunk, indexCount, depthCount };
             }
-            if (rowSize > 1048576)
+            if (rowSize > MaximumTotalChunkSize)
             {
                 long cycleSize = cycleDataCount * depthCount * dataSize;
                 // A large row is split into whole cycles of about 1 MiB. Example: a 300,000-byte
                 // cycle gives 4 cycles per chunk.
-                long cyclesPerChunk = (long)Math.Ceiling(1048576.0 / (double)cycleSize);
+                long cyclesPerChunk = (long)Math.Ceiling(MaximumTotalChunkSize / (double)cycleSize);
                 if (!hasThirdDimension)
                 {
                     return new long[2] { 1L, cyclesPerChunk * cycleDataCount };
