@@ -450,9 +450,9 @@ namespace Minoza.RAWCycleDataFile.Diagnostic
     {
       _watchLocal.Restart();
       base.Push(parameters, rawCycle);
-      TimeSpan readTime = _watchLocal.Elapsed;
-      _bunchPushTime += readTime;
-      _totalPushTime += readTime;
+      TimeSpan pushTime = _watchLocal.Elapsed;
+      _bunchPushTime += pushTime;
+      _totalPushTime += pushTime;
     }
 
     /// <summary>
