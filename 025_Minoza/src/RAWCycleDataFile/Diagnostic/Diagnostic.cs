@@ -487,10 +487,10 @@ namespace Minoza.RAWCycleDataFile.Diagnostic
   public sealed class TimedNdeFile : MemoryNdeFile
   {
     readonly Stopwatch _watch;
-    readonly Stopwatch _watch2;
+    readonly Stopwatch _watchInitializeStep;
     /// <summary>
     /// Initialize and InitializeRawCycleDataFromFile use their own stopwatch, and the "-Init"
-    /// sub-steps use _watch2. The sub-steps can run inside an initialization, and restarting a
+    /// sub-steps use _watchInitializeStep. The sub-steps can run inside an initialization, and restarting a
     /// shared stopwatch there would cut short the outer measurement.
     /// </summary>
     readonly Stopwatch _watchInitialize;
@@ -498,7 +498,7 @@ namespace Minoza.RAWCycleDataFile.Diagnostic
     public TimedNdeFile(IDeviceMemoryFetcher deviceMemoryFetcher, bool forceDisableCache) : base(deviceMemoryFetcher, forceDisableCache)
     {
       _watch = new Stopwatch();
-      _watch2 = new Stopwatch();
+      _watchInitializeStep = new Stopwatch();
       _watchInitialize = new Stopwatch();
     }
 
@@ -605,37 +605,37 @@ namespace Minoza.RAWCycleDataFile.Diagnostic
 
     protected override void InitializeBuilderGroupInfo(IRawCycleDescriptor descriptor)
     {
-      _watch2.Restart();
+      _watchInitializeStep.Restart();
       base.InitializeBuilderGroupInfo(descriptor);
-      Statistics.Instance?.AddNdeStat(Statistics.NdeStat.InitializeBuilderGroupInfo, _watch2.Elapsed);
+      Statistics.Instance?.AddNdeStat(Statistics.NdeStat.InitializeBuilderGroupInfo, _watchInitializeStep.Elapsed);
     }
 
     protected override void InitializeWithDataDescriptors()
     {
-      _watch2.Restart();
+      _watchInitializeStep.Restart();
       base.InitializeWithDataDescriptors();
-      Statistics.Instance?.AddNdeStat(Statistics.NdeStat.InitializeWithDataDescriptors, _watch2.Elapsed);
+      Statistics.Instance?.AddNdeStat(Statistics.NdeStat.InitializeWithDataDescriptors, _watchInitializeStep.Elapsed);
     }
 
     protected override void ApplicationInformationWriteGroupCount(IReadOnlyList<Group> groups, IntPtr file)
     {
-      _watch2.Restart();
+      _watchInitializeStep.Restart();
       base.ApplicationInformationWriteGroupCount(groups, file);
-      Statistics.Instance?.AddNdeStat(Statistics.NdeStat.WriteGroupCount, _watch2.Elapsed);
+      Statistics.Instance?.AddNdeStat(Statistics.NdeStat.WriteGroupCount, _watchInitializeStep.Elapsed);
     }
 
     protected override void InitializeApplicationInformationFromRawCycleData()
     {
-      _watch2.Restart();
+      _watchInitializeStep.Restart();
       base.InitializeApplicationInformationFromRawCycleData();
-      Statistics.Instance?.AddNdeStat(Statistics.NdeStat.InitializeApplicationInformationFromRawCycleData, _watch2.Elapsed);
+      Statistics.Instance?.AddNdeStat(Statistics.NdeStat.InitializeApplicationInformationFromRawCycleData, _watchInitializeStep.Elapsed);
     }
 
     protected override void InvokeFileInitialized()
     {
-      _watch2.Restart();
+      _watchInitializeStep.Restart();
       base.InvokeFileInitialized();
-      Statistics.Instance?.AddNdeStat(Statistics.NdeStat.InvokeFileInitialized, _watch2.Elapsed);
+      Statistics.Instance?.AddNdeStat(Statistics.NdeStat.InvokeFileInitialized, _watchInitializeStep.Elapsed);
     }
 
     protected override void ReadAbsolute(long scanCell, long indexCell)
