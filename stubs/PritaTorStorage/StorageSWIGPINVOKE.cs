@@ -52,14 +52,14 @@ internal class StorageSWIGPINVOKE {
       ((OdatFile)file).Dispose();
   }
 
-  public static IntPtr OpenDataFile(string p0) {
+  public static IntPtr OpenDataFile(string path) {
     IRawCycleFile file = null;
     try {
       // An HDF5 file that holds an .nde's layout is read as an .nde; anything else is tried as an
       // extensible (.odat) file, which refuses a missing path or another content.
-      file = PreviewNdeFile.IsValidHdf5(p0) ? (IRawCycleFile)NdeFileFactory.Create(false) : new OdatFile();
-      if (!file.Open(p0, RawCycleStreamMode.ReadOnly, FileMode.Open, false, FileShare.Read))
-        throw new InvalidDataException(p0 + " is not a data file");
+      file = PreviewNdeFile.IsValidHdf5(path) ? (IRawCycleFile)NdeFileFactory.Create(false) : new OdatFile();
+      if (!file.Open(path, RawCycleStreamMode.ReadOnly, FileMode.Open, false, FileShare.Read))
+        throw new InvalidDataException(path + " is not a data file");
       return GCHandle.ToIntPtr(GCHandle.Alloc(file));
     } catch (Exception e) {
       if (file != null)
@@ -71,9 +71,9 @@ internal class StorageSWIGPINVOKE {
 
   // Writes the .ovd: the source's placement and patch size, every position's cycle, then its
   // business and model setups.
-  public static void SaveDataFile__SWIG_2(string p0, HandleRef p1) {
+  public static void SaveDataFile__SWIG_2(string path, HandleRef dataFile) {
     try {
-      IRawCycleFile source = DataFileOf(p1);
+      IRawCycleFile source = DataFileOf(dataFile);
       // An .ovd holds one configuration of one A-scan length (025's OvdFile): a source with
       // lengths that differ, or with no A-scan (TFM), is refused before anything is written.
       var lengths = source.GetDescriptors().SelectMany(d => d.AscanDescriptors.DiscreteMemoryZones)
@@ -82,7 +82,7 @@ internal class StorageSWIGPINVOKE {
         throw new NotSupportedException("An .ovd file holds A-scans of one length; the source has " +
           (lengths.Count == 0 ? "no A-scan" : "A-scans of " + string.Join(", ", lengths) + " samples") + ". Nothing was written.");
       var ovd = new OvdFile();
-      ovd.Create(p0, FileMode.Create, source.DataPlacement, source.GetPatchSize());
+      ovd.Create(path, FileMode.Create, source.DataPlacement, source.GetPatchSize());
       foreach (Position position in source.GetAllPositions()) {
         if (source.ReadAt(position, out IRawCycleData cycle) == PositionStatus.PositionInUse)
           ovd.WriteAt(position, cycle);
@@ -99,8 +99,8 @@ internal class StorageSWIGPINVOKE {
     }
   }
 
-  public static void delete_IDataFile(HandleRef p0) {
-    GCHandle handle = GCHandle.FromIntPtr(p0.Handle);
+  public static void delete_IDataFile(HandleRef dataFile) {
+    GCHandle handle = GCHandle.FromIntPtr(dataFile.Handle);
     Close((IRawCycleFile)handle.Target);
     handle.Free();
   }
