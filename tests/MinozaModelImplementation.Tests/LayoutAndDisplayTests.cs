@@ -339,10 +339,10 @@ namespace MinozaModelImplementation.Tests
                 device.Groups.Remove(device.Groups[1]);
                 device.Groups[0].FormationSettings.Type.Value = FormationType.TotalFocusingMethod;
                 var probeAssembly = device.Groups[0].SourceProbeAssembly.Value;
-                var t2 = device.PhasedArrayTechnology.CreateGroup(Minoza.Model.UltrasoundTechnology.Technology.FullMatrixCaptureUltrasound, probeAssembly);
-                var (first, second) = (device.Groups[0].FormationSettings.TotalFocusingMethod.Value, t2.FormationSettings.TotalFocusingMethod.Value);
+                var secondTfmGroup = device.PhasedArrayTechnology.CreateGroup(Minoza.Model.UltrasoundTechnology.Technology.FullMatrixCaptureUltrasound, probeAssembly);
+                var (first, second) = (device.Groups[0].FormationSettings.TotalFocusingMethod.Value, secondTfmGroup.FormationSettings.TotalFocusingMethod.Value);
                 (first.FirstPulser.Value, first.PulserAperture.Value, second.PulserAperture.Value, second.FirstPulser.Value) = (0, 16, 16, 16);
-                device.Groups.Remove(device.PhasedArrayTechnology.CloneGroup(t2, probeAssembly));
+                device.Groups.Remove(device.PhasedArrayTechnology.CloneGroup(secondTfmGroup, probeAssembly));
                 Func<string> captures = () => string.Join(" ", core.FullMatrixCaptureTechnology.Settings.Values.Select(fmc => fmc.Pulsers.Min() + ".." + fmc.Pulsers.Max()))
                     + "; " + string.Join(" ", core.ContextGroups.Cast<Minoza.BusinessCore.FullMatrixCapture.ITotalFocusingMethodContextGroup>().Select(g => g.FirstPulser.Value + ".." + g.LastPulser.Value));
                 Assert.Equal("0..31; 0..15 16..31", captures());
