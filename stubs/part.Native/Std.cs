@@ -1,6 +1,6 @@
 // Stand-in for the C++ standard library types (namespace std) that 009's <Module> glue names: the
 // tag types and the allocator, buffer and assignment instantiations. Their layout is native C++
-// and cannot be had in C#; empty structs let Module1.cs compile.
+// and cannot be had in C#; empty structs let NativeGlue.cs compile.
 namespace std
 {
     internal struct _One_then_variadic_args_t { }

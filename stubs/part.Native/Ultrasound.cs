@@ -1,6 +1,6 @@
 // Stand-in for the native mirror structs (namespaces Minoza, Minoza.Ultrasound and
 // Minoza.Ultrasound.Data) that 009's <Module> glue names. Their fields live in native C++ memory and
-// are never read by the glue; empty structs let Module1.cs compile.
+// are never read by the glue; empty structs let NativeGlue.cs compile.
 namespace Minoza
 {
     internal struct InspectionEncoderSetup { }

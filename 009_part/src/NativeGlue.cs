@@ -5,7 +5,7 @@ using Eigen;
 using Eigen.@internal;
 using System.Runtime.CompilerServices;
 
-internal partial class Module1
+internal partial class NativeGlue
 {
     /// <summary>
     /// Returns its argument unchanged. The Pass and PassValue helpers below follow the same pattern

@@ -7,7 +7,7 @@ using Eigen.@internal;
 using Minoza.Ultrasound;
 using Minoza.Ultrasound.Data;
 
-internal partial class Module1
+internal partial class NativeGlue
 {
     internal static unsafe double* lif(double* arg) => throw new NotSupportedException();
     internal static unsafe TimeCorrectedGainPointSetup* nen(TimeCorrectedGainPointSetup* arg) => throw new NotSupportedException();
