@@ -742,7 +742,6 @@ namespace Minoza.RAWCycleDataFile.RawCycleFile.NdeFile
         /// <param name="position"></param>
         private void ClearForHistoricalBeamScanOffset(Position position)
         {
-            // For MXU-26325
             // For a Historical way of recording, when we write the start at position 0 we must clear the ones that may be in the negative protection zone.
             if (DataPlacement == RawCycleDataPlacementType.Historical && _hasBeamScanOffsets)
             {
