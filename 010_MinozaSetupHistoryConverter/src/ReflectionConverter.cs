@@ -291,12 +291,12 @@ namespace Minoza.SetupHistoryConverter
         private static Converter GetNextConverter(ConvertersByDestinationVersion converters, uint fromVersion, uint toVersion, Converter previousConverter)
         {
             Converter converter = null;
-            uint currentDelta = CurrentVersion;
+            uint lowestToVersion = CurrentVersion;
             foreach (var c in converters.Values)
             {
-                if (c != previousConverter && c.ToVersion <= toVersion && c.FromVersion >= fromVersion && c.ToVersion < currentDelta)
+                if (c != previousConverter && c.ToVersion <= toVersion && c.FromVersion >= fromVersion && c.ToVersion < lowestToVersion)
                 {
-                    currentDelta = c.ToVersion;
+                    lowestToVersion = c.ToVersion;
                     converter = c;
                 }
             }
