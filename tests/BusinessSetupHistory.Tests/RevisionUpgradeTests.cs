@@ -8,7 +8,7 @@ namespace BusinessSetupHistory.Tests
     /// Slips in the frozen revisions that stopped a saved setup from upgrading, or upgraded it
     /// wrongly.
     /// </summary>
-    public class MendedSlipTests
+    public class RevisionUpgradeTests
     {
         [Fact]
         public void R45SetupWithAnOptionalGateSourceCanBeSavedAndUpgraded()
