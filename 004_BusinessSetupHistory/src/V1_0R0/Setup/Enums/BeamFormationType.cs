@@ -1,39 +1,17 @@
 #nullable disable
+
 namespace BusinessSetupHistory.V1_0R0.Setup.Enums
 {
     /// <summary>
-    /// Members take implicit values from 0 in declaration order, so PulseEcho is 0 and Tandem is 1.
-    /// Reordering changes the number behind each name.
+    /// Custom is 0, so an unset field of this type reads as Custom, not Conventional.
     /// </summary>
-    public enum TotalFocusingMethodInspectionTechnique
+    public enum BeamFormationType
     {
-        PulseEcho,
-        Tandem
-    }
-
-    public enum TransceiverMode
-    {
-        PulseEcho,
-        PitchCatch,
-        ThroughTransmission
-    }
-
-    public enum WaveType
-    {
-        Shear,
-        Longitudinal
-    }
-
-    public enum WeldSymmetry
-    {
-        Symmetric,
-        StraightLeft,
-        StraightRight
-    }
-
-    public enum WeldType
-    {
-        VShape,
-        UShape
+        Custom,
+        Conventional,
+        Linear,
+        Sectorial,
+        Compound,
+        TotalFocusingMethod
     }
 }
