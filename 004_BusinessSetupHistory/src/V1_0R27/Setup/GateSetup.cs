@@ -41,6 +41,19 @@ namespace BusinessSetupHistory.V1_0R27.Setup
 
 		public override bool Equals(object other) => Equals(other as GateSetup);
 
-		public override int GetHashCode() => unchecked((((((((((((ID.GetHashCode() * 397) ^ IsEnabled.GetHashCode()) * 397) ^ EventType.GetHashCode()) * 397) ^ PeakType.GetHashCode()) * 397) ^ SignalPolarity.GetHashCode()) * 397) ^ ConfigurationType.GetHashCode()) * 397) ^ SynchronizationSourceGateId.GetHashCode());
+		public override int GetHashCode()
+		{
+			unchecked
+			{
+				var hash = ID.GetHashCode();
+				hash = (hash * 397) ^ IsEnabled.GetHashCode();
+				hash = (hash * 397) ^ EventType.GetHashCode();
+				hash = (hash * 397) ^ PeakType.GetHashCode();
+				hash = (hash * 397) ^ SignalPolarity.GetHashCode();
+				hash = (hash * 397) ^ ConfigurationType.GetHashCode();
+				hash = (hash * 397) ^ SynchronizationSourceGateId.GetHashCode();
+				return hash;
+			}
+		}
 	}
 }
