@@ -77,10 +77,7 @@ namespace BusinessSetupHistory.V1_0R32.Setup.TotalFocusingMethod
                             Comparison.AreApproximatelyEqual(ScattererAngle, other.ScattererAngle) &&
                             IsScattererDirectional == other.IsScattererDirectional &&
                             TCGAIMEnabled == other.TCGAIMEnabled &&
-                            (ReferenceEquals(TCGAIMGainMap, other.TCGAIMGainMap) ||
-                             (TCGAIMGainMap != null && other.TCGAIMGainMap != null &&
-                              TCGAIMGainMap.Count == other.TCGAIMGainMap.Count &&
-                              TCGAIMGainMap.Zip(other.TCGAIMGainMap, (a, b) => ReferenceEquals(a, b) || (a != null && b != null && a.Length == b.Length && a.Zip(b, (x, y) => Comparison.AreApproximatelyEqual(x, y)).All(x => x))).All(x => x)));
+                            AreSameGainMaps(TCGAIMGainMap, other.TCGAIMGainMap);
             // ReferenceGain only counts when both sides have one, so a stale value behind a false
             // flag does not break equality. It uses a fixed 1e-14 tolerance, while the other gains
             // use the default tolerance of Comparison.
@@ -101,6 +98,49 @@ namespace BusinessSetupHistory.V1_0R32.Setup.TotalFocusingMethod
             }
 
             return first.SequenceEqual(second);
+        }
+
+        /// <summary>
+        /// Two null maps are equal, but one null map is not. Rows are compared in order, must have
+        /// the same length, and use the default tolerance; two null rows are equal.
+        /// </summary>
+        private static bool AreSameGainMaps(IReadOnlyList<double[]> gainMap1, IReadOnlyList<double[]> gainMap2)
+        {
+            if (ReferenceEquals(gainMap1, gainMap2))
+            {
+                return true;
+            }
+
+            if (gainMap1 == null || gainMap2 == null || gainMap1.Count != gainMap2.Count)
+            {
+                return false;
+            }
+
+            for (int i = 0; i < gainMap1.Count; i++)
+            {
+                double[] row1 = gainMap1[i];
+                double[] row2 = gainMap2[i];
+
+                if (ReferenceEquals(row1, row2))
+                {
+                    continue;
+                }
+
+                if (row1 == null || row2 == null || row1.Length != row2.Length)
+                {
+                    return false;
+                }
+
+                for (int j = 0; j < row1.Length; j++)
+                {
+                    if (!Comparison.AreApproximatelyEqual(row1[j], row2[j]))
+                    {
+                        return false;
+                    }
+                }
+            }
+
+            return true;
         }
 
         /// <summary>
