@@ -29,16 +29,12 @@ namespace BusinessSetupHistory.V1_0R39.Setup.Alarm
       }
       if (FirstGateID == other.FirstGateID && FirstEventType == other.FirstEventType)
       {
-        uint? secondGateId = SecondGateID;
-        uint? otherSecondGateId = other.SecondGateID;
         // Both HasValue and the value are compared. Two nulls are equal, and null never equals 0.
-        if (secondGateId.GetValueOrDefault() == otherSecondGateId.GetValueOrDefault() & secondGateId.HasValue == otherSecondGateId.HasValue)
+        if (SecondGateID == other.SecondGateID)
         {
-          GateEventType? secondEventType = SecondEventType;
-          GateEventType? otherSecondEventType = other.SecondEventType;
           // Limit uses exact double equality with no tolerance, unlike the setups that compare
           // with BusinessSetup.DoublePrecision.
-          if (secondEventType.GetValueOrDefault() == otherSecondEventType.GetValueOrDefault() & secondEventType.HasValue == otherSecondEventType.HasValue && Limit.Equals(other.Limit))
+          if (SecondEventType == other.SecondEventType && Limit.Equals(other.Limit))
           {
             return LimitType == other.LimitType;
           }
