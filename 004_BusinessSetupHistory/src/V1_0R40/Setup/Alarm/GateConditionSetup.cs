@@ -52,11 +52,9 @@ namespace BusinessSetupHistory.V1_0R40.Setup.Alarm
     /// </summary>
     public override int GetHashCode()
     {
-      int gateId = (int)GateID;
-      int signalState = (int)SignalState;
-      int hashUpToSignalState = (gateId * 397) ^ signalState;
-      int limitType = (int)LimitType;
-      return (hashUpToSignalState * 397) ^ limitType;
+      int hash = (int)GateID;
+      hash = (hash * 397) ^ (int)SignalState;
+      return (hash * 397) ^ (int)LimitType;
     }
   }
 }

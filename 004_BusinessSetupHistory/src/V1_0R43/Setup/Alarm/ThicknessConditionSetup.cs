@@ -66,17 +66,12 @@ namespace BusinessSetupHistory.V1_0R43.Setup.Alarm
     /// </summary>
     public override int GetHashCode()
     {
-      int firstGateId = (int)FirstGateID;
-      int firstEventType = (int)FirstEventType;
-      int hashUpToFirstEventType = (firstGateId * 397) ^ firstEventType;
-      int hashCode = SecondGateID.GetHashCode();
-      int hashUpToSecondGateId = (hashUpToFirstEventType * 397) ^ hashCode;
-      hashCode = SecondEventType.GetHashCode();
-      int hashUpToSecondEventType = (hashUpToSecondGateId * 397) ^ hashCode;
-      hashCode = Limit.GetHashCode();
-      int hashUpToLimit = (hashUpToSecondEventType * 397) ^ hashCode;
-      int limitType = (int)LimitType;
-      return (hashUpToLimit * 397) ^ limitType;
+      int hash = (int)FirstGateID;
+      hash = (hash * 397) ^ (int)FirstEventType;
+      hash = (hash * 397) ^ SecondGateID.GetHashCode();
+      hash = (hash * 397) ^ SecondEventType.GetHashCode();
+      hash = (hash * 397) ^ Limit.GetHashCode();
+      return (hash * 397) ^ (int)LimitType;
     }
   }
 }
