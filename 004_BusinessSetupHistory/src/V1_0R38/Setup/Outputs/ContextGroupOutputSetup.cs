@@ -19,8 +19,8 @@ namespace BusinessSetupHistory.V1_0R38.Setup.Outputs
         {
             var newContextSetup = NewContextOutputSetup();
             // The next ID is the last context's ID plus one, not the largest ID: an empty list
-            // gives 0, and a last ID of 4 gives 5. The sum is widened to long, so uint.MaxValue
-            // plus one wraps to 0 on the cast in an unchecked context.
+            // gives 0, and a last ID of 4 gives 5. The sum is a uint, so uint.MaxValue plus one
+            // wraps to 0 in an unchecked context.
             newContextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
 
             ContextOutputSetups.Add(newContextSetup);

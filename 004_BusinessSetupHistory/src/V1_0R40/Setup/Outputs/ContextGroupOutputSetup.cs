@@ -20,8 +20,8 @@ namespace BusinessSetupHistory.V1_0R40.Setup.Outputs
             var contextSetup = NewContextOutputSetup();
 
             // The next ID follows the last entry, not the largest: an empty list gives 0, and a
-            // last ID of 4 gives 5. The sum is widened to long, so in an unchecked build a last ID
-            // of uint.MaxValue wraps to 0 on the cast.
+            // last ID of 4 gives 5. The sum is a uint, so in an unchecked build a last ID of
+            // uint.MaxValue wraps to 0.
             contextSetup.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(contextSetup);
 

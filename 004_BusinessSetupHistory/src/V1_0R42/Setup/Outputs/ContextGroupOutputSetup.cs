@@ -16,8 +16,7 @@ namespace BusinessSetupHistory.V1_0R42.Setup.Outputs
 
         /// <summary>
         /// Returns the new ID. An empty list gives 0; if the last context has ID 4, the new one
-        /// gets 5. The sum is computed as long, so the uint cast is required, and uint.MaxValue + 1
-        /// wraps to 0.
+        /// gets 5. The sum is a uint, so uint.MaxValue + 1 wraps to 0.
         /// </summary>
         public uint AddDefaultContext()
         {

@@ -65,7 +65,7 @@ namespace BusinessSetupHistory.V1_0R42.Setup.Outputs
         {
             var newGateSetup = NewGateOutputSetup();
             // Same numbering rule as for contexts: an empty list gives 0, otherwise the last
-            // gate's ID plus one. The sum is long, hence the uint cast.
+            // gate's ID plus one.
             newGateSetup.ID = GateOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             GateOutputSetups.Add(newGateSetup);
         }

@@ -19,7 +19,7 @@ namespace BusinessSetupHistory.V1_0R48.Setup.Outputs
             var e = NewContextOutputSetup();
             // The new ID is the last item's ID plus one, or 0 for an empty list. It follows the
             // last entry, not the largest: with IDs 0, 1 and 7 the next one is 8. The sum is a
-            // long, so after 4294967295 the cast wraps to 0 in an unchecked context.
+            // uint, so after 4294967295 it wraps to 0 in an unchecked context.
             e.ID = ContextOutputSetups.LastOrDefault()?.ID + 1 ?? 0;
             ContextOutputSetups.Add(e);
             return e.ID;
