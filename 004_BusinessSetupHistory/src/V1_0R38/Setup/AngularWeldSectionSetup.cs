@@ -23,8 +23,8 @@ namespace BusinessSetupHistory.V1_0R38.Setup
         {
             if (other is null)
                 return false;
-            // The cast to object forces a reference comparison, so the field checks are skipped
-            // when both sides are the same instance.
+            // The class defines no operator ==, so this is a reference comparison: the field
+            // checks are skipped when both sides are the same instance.
             if (this == other)
                 return true;
 
