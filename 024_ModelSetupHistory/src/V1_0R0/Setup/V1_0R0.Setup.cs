@@ -285,7 +285,7 @@ namespace ModelSetupHistory.V1_0R0.Setup
 		// ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
 		public override int GetHashCode()
 		{
-			return SingleElementConnectorSetup?.ProbeAssembliesSetup?.Count ?? 0;
+			return SingleElementConnectorSetup?.GetHashCode() ?? 0;
 		}
 
 		#region Public members
