@@ -212,7 +212,6 @@ namespace ModelSetupHistory.V1_0R0.Setup
 			return Equals(other as AscanSetup);
 		}
 
-		// ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
 		public override int GetHashCode()
 		{
 			unchecked
@@ -282,7 +281,6 @@ namespace ModelSetupHistory.V1_0R0.Setup
 			return Equals(other as ConventionalTechnologySetup);
 		}
 
-		// ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
 		public override int GetHashCode()
 		{
 			return SingleElementConnectorSetup?.GetHashCode() ?? 0;
@@ -356,7 +354,6 @@ namespace ModelSetupHistory.V1_0R0.Setup
 			return Equals(other as CursorsSetup);
 		}
 
-		// ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
 		public override int GetHashCode()
 		{
 			unchecked
@@ -418,7 +415,6 @@ namespace ModelSetupHistory.V1_0R0.Setup
 			return Equals(other as DeviceSetup);
 		}
 
-		// ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
 		public override int GetHashCode()
 		{
 			return (EnableTouchscreen.GetHashCode() * 397) ^ Brightness;
@@ -903,7 +899,6 @@ namespace ModelSetupHistory.V1_0R0.Setup
 			return Equals(other as MultiElementConnectorSetup);
 		}
 
-		// ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
 		public override int GetHashCode()
 		{
 			return ProbeAssembliesSetup == null ? 0 : ProbeAssembliesSetup.Count;
@@ -955,7 +950,6 @@ namespace ModelSetupHistory.V1_0R0.Setup
 			return Equals(other as PaletteSetup);
 		}
 
-		// ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
 		public override int GetHashCode()
 		{
 			return MainColors.Count * 397 ^ SpecialColors.Count;

@@ -38,7 +38,6 @@ namespace ModelSetupHistory.V1_0R12.Setup
 
         public override int GetHashCode()
         {
-            // ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
             return unchecked(((MovingMode.GetHashCode() * 397) ^ ShowCursor.GetHashCode()) * 397 ^ ShowCursorValues.GetHashCode());
         }
 

@@ -36,7 +36,6 @@ namespace ModelSetupHistory.V1_0R12.Setup
 
         public override int GetHashCode()
         {
-            // ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
             return (EnableTouchscreen.GetHashCode() * 397) ^ Brightness;
         }
 

@@ -25,7 +25,6 @@ namespace ModelSetupHistory.V1_0R12.Setup
 
         public override int GetHashCode()
         {
-            // ReSharper disable once BaseObjectGetHashCodeCallInGetHashCode
             return Positions.Count;
         }
 

@@ -105,7 +105,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
 
         public override int GetHashCode()
         {
-            return MainColors.Count * 397 ^ SpecialColors.Count; //To disable "Overrides Add GetHashCode" warning
+            return MainColors.Count * 397 ^ SpecialColors.Count;
         }
 
         /// <summary>
