@@ -58,7 +58,7 @@ namespace ModelSetupHistory.V1_0R21.Setup
                    && (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources)))
                    && Equals(GroupPositions, other.GroupPositions)
                    && CurrentContextID == other.CurrentContextID
-                   && Equals(FormationSetup, other.FormationSetup)
+                   && (FormationSetup == null ? other.FormationSetup == null : FormationSetup.Equals(other.FormationSetup))
                    && PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups)
                 ;
         }

@@ -285,7 +285,8 @@ namespace ModelSetupHistory.V1_0R22.Setup
 			}
 
 			// PaletteZoomSetups must be non-null, because SequenceEqual throws on a null source. Two
-			// null CScanSources match, and the nested setups go through the static Equals.
+			// null CScanSources match, and the nested setups go through the static Equals, except
+			// FormationSetup: it has no Equals(object) override, so its typed Equals is called when set.
 			return ID == other.ID &&
 				   UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
 				   UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -300,7 +301,7 @@ namespace ModelSetupHistory.V1_0R22.Setup
 				   (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
 				   Equals(GroupPositions, other.GroupPositions) &&
 				   CurrentContextID == other.CurrentContextID &&
-				   Equals(FormationSetup, other.FormationSetup) &&
+				   (FormationSetup == null ? other.FormationSetup == null : FormationSetup.Equals(other.FormationSetup)) &&
 				   PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
 		}
 
