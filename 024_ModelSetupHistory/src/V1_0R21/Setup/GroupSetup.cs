@@ -6,9 +6,9 @@ using System.Linq;
 namespace ModelSetupHistory.V1_0R21.Setup
 {
     /// <summary>
-    /// No reference-type member has an initializer. Equals and Clone dereference ReadingSetup,
-    /// ThicknessSettings, GroupPositions, FormationSetup and both lists, so all of them must be set
-    /// first.
+    /// No reference-type member has an initializer. Clone dereferences FormationSetup and
+    /// PaletteZoomSetups, and Equals PaletteZoomSetups, so those must be set first; the other
+    /// members may be null.
     /// </summary>
     public class GroupSetup : IEquatable<GroupSetup>
     {
