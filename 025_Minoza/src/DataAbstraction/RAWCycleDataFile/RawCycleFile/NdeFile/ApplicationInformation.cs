@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Runtime.ExceptionServices;
 using System.Reflection;
@@ -191,31 +192,17 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
             // gets both the beam count and the column count datasets.
             var dims = new long[] { groups.Count * sizeof(int) };
 
-            var hasPaGroup = false;
-            var hasOtherGroup = false;
-            foreach (var group in groups)
-            {
-                if (NdeUtilities.IsPaGroup(group))
-                {
-                    hasPaGroup = true;
-                }
-                else
-                {
-                    hasOtherGroup = true;
-                }
-            }
-
             // create the data set for the beam counts and/or the column counts, depending on the groups present
             unsafe
             {
                 fixed (long* dimsPtr = &(dims[0]))
                 {
-                    if (hasPaGroup)
+                    if (groups.Any(g => NdeUtilities.IsPaGroup(g)))
                     {
                         UnifiedFileAccess.CreateApplicationDataset(file, "MXU/GroupBeamCount", "GroupBeamCount", sizeof(byte), dims.Length, dimsPtr, null, 0,
                             UnifiedFileAccess.AllocationTime.Early);
                     }
-                    if (hasOtherGroup)
+                    if (groups.Any(g => !NdeUtilities.IsPaGroup(g)))
                     {
                         UnifiedFileAccess.CreateApplicationDataset(file, "MXU/GroupColumnCount", "GroupColumnCount", sizeof(byte), dims.Length, dimsPtr, null, 0,
                             UnifiedFileAccess.AllocationTime.Early);
