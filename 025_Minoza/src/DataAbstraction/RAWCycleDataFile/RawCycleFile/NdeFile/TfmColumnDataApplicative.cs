@@ -153,7 +153,6 @@ namespace Minoza.DataAbstraction.RAWCycleDataFile.RawCycleFile.NdeFile
         internal unsafe void ReadTfmData(IntPtr file, long scanCell, long indexCell, IRawCycleData rawCycleData)
         {
             _offset[0] = scanCell;
-            _offset[1] = indexCell;
             // This is the same array instance, not a copy, so a read uses whatever extents the
             // last initialize or write left.
             var tmpDim = _dimensionsTfm;
