@@ -28,7 +28,7 @@ namespace LegacyFileAdapter
             if (merlinDataType == MinozaConstants.BusinessMerlinDataTypes.eFORMAT_BLADE_4)
             {
                 var index = scan.IndexEnd - scan.IndexStart;
-                // Same inclusive count as the scan axis, but rounded rather than truncated.
+                // Same inclusive count as the scan axis, here rounded after the one is added.
                 index = index / scan.IndexResolution + 1;
                 var indexSize = (long)Math.Round(index);
                 destinationX3File.SetPatchSize(new Size(scanSize, indexSize));
