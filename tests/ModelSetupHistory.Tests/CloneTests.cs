@@ -9,6 +9,18 @@ namespace ModelSetupHistory.Tests
     public class CloneTests
     {
         [Fact]
+        public void R12SetupWithAGroupClonesToAnEqualCopy()
+        {
+            var setup = new V1_0R12.Setup.ModelSetup();
+            setup.GroupSetups.GroupSetupList.Add(new V1_0R12.Setup.GroupSetup
+            {
+                FormationSetup = new V1_0R12.Setup.FormationSetup { TofdTargetEntryPointDistance = 1 }
+            });
+
+            Assert.Equal(setup, setup.Clone());
+        }
+
+        [Fact]
         public void R21SetupWithAGroupClonesToAnEqualCopy()
         {
             var setup = new V1_0R21.Setup.ModelSetup();

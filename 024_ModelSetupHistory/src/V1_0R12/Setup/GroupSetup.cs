@@ -53,6 +53,7 @@ namespace ModelSetupHistory.V1_0R12.Setup
 
             // The nested setups go through the static Equals, which accepts null on either side,
             // and two null CScanSources match. C-scan sources must appear in the same order.
+            // FormationSetup has no Equals(object) override, so its typed Equals is called when set.
             return ID == other.ID &&
                    UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -67,7 +68,7 @@ namespace ModelSetupHistory.V1_0R12.Setup
                    (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
                    Equals(GroupPositions, other.GroupPositions) &&
                    CurrentContextID == other.CurrentContextID &&
-                   Equals(FormationSetup, other.FormationSetup);
+                   (FormationSetup == null ? other.FormationSetup == null : FormationSetup.Equals(other.FormationSetup));
         }
 
         public override bool Equals(Object other)

@@ -43,6 +43,7 @@ namespace ModelSetupHistory.V1_0R13.Setup
                 return true;
             }
 
+            // FormationSetup has no Equals(object) override, so its typed Equals is called when set.
             return
                 ID == other.ID &&
                 UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
@@ -58,7 +59,7 @@ namespace ModelSetupHistory.V1_0R13.Setup
                 (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
                 Equals(GroupPositions, other.GroupPositions) &&
                 CurrentContextID == other.CurrentContextID &&
-                Equals(FormationSetup, other.FormationSetup);
+                (FormationSetup == null ? other.FormationSetup == null : FormationSetup.Equals(other.FormationSetup));
         }
 
         public override bool Equals(object? other)

@@ -60,6 +60,7 @@ namespace ModelSetupHistory.V1_0R14.Setup
 
             // Nested setups compare through their own Equals, and C-scan sources compare in list
             // order.
+            // FormationSetup has no Equals(object) override, so its typed Equals is called when set.
             return ID == other.ID &&
                    UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -74,7 +75,7 @@ namespace ModelSetupHistory.V1_0R14.Setup
                    (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
                    Equals(GroupPositions, other.GroupPositions) &&
                    CurrentContextID == other.CurrentContextID &&
-                   Equals(FormationSetup, other.FormationSetup);
+                   (FormationSetup == null ? other.FormationSetup == null : FormationSetup.Equals(other.FormationSetup));
         }
 
         public override bool Equals(object other)

@@ -87,6 +87,7 @@ namespace ModelSetupHistory.V1_0R15.Setup
             // unequal. CScanSources are compared in order, and two null lists match. FormationSetup
             // distances are compared within
             // ModelSetup.DoublePrecision.
+            // FormationSetup has no Equals(object) override, so its typed Equals is called when set.
             return ID == other.ID &&
                    UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -101,7 +102,7 @@ namespace ModelSetupHistory.V1_0R15.Setup
                    (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
                    Equals(GroupPositions, other.GroupPositions) &&
                    CurrentContextID == other.CurrentContextID &&
-                   Equals(FormationSetup, other.FormationSetup);
+                   (FormationSetup == null ? other.FormationSetup == null : FormationSetup.Equals(other.FormationSetup));
         }
 
         public override bool Equals(object other)

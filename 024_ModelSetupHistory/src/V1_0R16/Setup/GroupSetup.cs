@@ -55,9 +55,10 @@ namespace ModelSetupHistory.V1_0R16.Setup
                 return true;
             }
 
-            // ReadingSetup, ThicknessSettings, GroupPositions and FormationSetup go through the
+            // ReadingSetup, ThicknessSettings and GroupPositions go through the
             // static Equals, so two nulls match. CScanSources matches in order, and two null lists
             // match.
+            // FormationSetup has no Equals(object) override, so its typed Equals is called when set.
             return ID == other.ID
                 && UltrasoundCorrectionType == other.UltrasoundCorrectionType
                 && UltrasoundUnitType == other.UltrasoundUnitType
@@ -72,7 +73,7 @@ namespace ModelSetupHistory.V1_0R16.Setup
                 && (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources)))
                 && Equals(GroupPositions, other.GroupPositions)
                 && CurrentContextID == other.CurrentContextID
-                && Equals(FormationSetup, other.FormationSetup);
+                && (FormationSetup == null ? other.FormationSetup == null : FormationSetup.Equals(other.FormationSetup));
         }
 
         public override bool Equals(object other)

@@ -66,11 +66,12 @@ namespace ModelSetupHistory.V1_0R17.Setup {
                 return true;
             }
             // Nested setups are compared through their own Equals, and lists must match item by
-            // item in the same order. ReadingSetup, ThicknessSettings, GroupPositions and
-            // FormationSetup go through the static Equals, and two null CScanSources match, while
+            // item in the same order. ReadingSetup, ThicknessSettings and GroupPositions
+            // go through the static Equals, and two null CScanSources match, while
             // PaletteZoomSetups must be non-null on both sides, or SequenceEqual throws
             // ArgumentNullException.
             // FormationSetup distances are compared within DoublePrecision.
+            // FormationSetup has no Equals(object) override, so its typed Equals is called when set.
             return ID == other.ID && UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    UltrasoundUnitType == other.UltrasoundUnitType && UserName == other.UserName &&
                    AutoName == other.AutoName &&
@@ -81,7 +82,7 @@ namespace ModelSetupHistory.V1_0R17.Setup {
                    Equals(ThicknessSettings, other.ThicknessSettings) &&
                    (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
                    (Equals(GroupPositions, other.GroupPositions)) && CurrentContextID == other.CurrentContextID &&
-                   Equals(FormationSetup, other.FormationSetup) &&
+                   (FormationSetup == null ? other.FormationSetup == null : FormationSetup.Equals(other.FormationSetup)) &&
                    PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
         }
 

@@ -44,6 +44,7 @@ namespace ModelSetupHistory.V1_0R18.Setup
             // CurrentGateID takes no part in equality. CScanSources and PaletteZoomSetups are
             // compared in order. PaletteZoomSetup has no IEquatable, so its Equals(object)
             // override decides.
+            // FormationSetup has no Equals(object) override, so its typed Equals is called when set.
             return ID == other.ID && UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    UltrasoundUnitType == other.UltrasoundUnitType && UserName == other.UserName &&
                    AutoName == other.AutoName &&
@@ -51,7 +52,7 @@ namespace ModelSetupHistory.V1_0R18.Setup
                    DataSource == other.DataSource && GatesByContext == other.GatesByContext &&
                    Equals(ReadingSetup, other.ReadingSetup) && Equals(ThicknessSettings, other.ThicknessSettings) &&
                    (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) && Equals(GroupPositions, other.GroupPositions) &&
-                   CurrentContextID == other.CurrentContextID && Equals(FormationSetup, other.FormationSetup) &&
+                   CurrentContextID == other.CurrentContextID && (FormationSetup == null ? other.FormationSetup == null : FormationSetup.Equals(other.FormationSetup)) &&
                    PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
         }
 

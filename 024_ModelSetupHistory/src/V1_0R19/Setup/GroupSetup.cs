@@ -35,6 +35,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
 
 			// The nested setups go through the static Equals and two null CScanSources match, while
 			// PaletteZoomSetups must be non-null, or the compare throws. The lists compare in order.
+			// FormationSetup has no Equals(object) override, so its typed Equals is called when set.
 			return ID == other.ID &&
 			       UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
 			       UltrasoundUnitType == other.UltrasoundUnitType &&
@@ -49,7 +50,7 @@ namespace ModelSetupHistory.V1_0R19.Setup
 			       (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
 			       Equals(GroupPositions, other.GroupPositions) &&
 			       CurrentContextID == other.CurrentContextID &&
-			       Equals(this.FormationSetup, other.FormationSetup) &&
+			       (this.FormationSetup == null ? other.FormationSetup == null : this.FormationSetup.Equals(other.FormationSetup)) &&
 			       this.PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
 		}
 

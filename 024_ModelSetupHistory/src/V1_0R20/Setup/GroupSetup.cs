@@ -41,8 +41,9 @@ namespace ModelSetupHistory.V1_0R20.Setup
             }
 
             // CScanSources and PaletteZoomSetups must match element by element in the same order.
-            // Two null CScanSources match. ReadingSetup, ThicknessSettings, GroupPositions and
-            // FormationSetup go through the static Equals, so two nulls match.
+            // Two null CScanSources match. ReadingSetup, ThicknessSettings and GroupPositions
+            // go through the static Equals, so two nulls match.
+            // FormationSetup has no Equals(object) override, so its typed Equals is called when set.
             return ID == other.ID && UltrasoundCorrectionType == other.UltrasoundCorrectionType &&
                    UltrasoundUnitType == other.UltrasoundUnitType && UserName == other.UserName &&
                    AutoName == other.AutoName &&
@@ -52,7 +53,7 @@ namespace ModelSetupHistory.V1_0R20.Setup
                    Equals(ReadingSetup, other.ReadingSetup) && Equals(ThicknessSettings, other.ThicknessSettings) &&
                    (CScanSources == other.CScanSources || (CScanSources != null && other.CScanSources != null && CScanSources.SequenceEqual(other.CScanSources))) &&
                    Equals(GroupPositions, other.GroupPositions) && CurrentContextID == other.CurrentContextID &&
-                   Equals(FormationSetup, other.FormationSetup) && PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
+                   (FormationSetup == null ? other.FormationSetup == null : FormationSetup.Equals(other.FormationSetup)) && PaletteZoomSetups.SequenceEqual(other.PaletteZoomSetups);
         }
 
         public override bool Equals(object other)
