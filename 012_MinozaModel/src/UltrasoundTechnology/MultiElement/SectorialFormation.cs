@@ -108,15 +108,15 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
             _lastBeamAngle.UpdateDebugInformation(GetType().FullName);
             _lastBeamAngle.IncrementsChoice.Value = 1.0;
 
-            _firstBeamSkewAngle = InitializeFirstBeamSkewAngle(sectorialBeamGenerationParameters);
-            _lastBeamSkewAngle = InitializeLastBeamSkewAngle(sectorialBeamGenerationParameters);
+            _firstBeamSkewAngle = InitializeFirstBeamSkewAngle();
+            _lastBeamSkewAngle = InitializeLastBeamSkewAngle();
 
             _beamAngleStep = PropertyBuilderPool.Instance.GetNumericPropertyBuilderInstance<double>().SetSourceValue(sectorialBeamGenerationParameters.BeamRefractedAngleStep)
                 .SetIncrementPreDefined(DefaultIncrements.AngleIncrements).SetDecimalDigits(1).BuildResult($"BeamAngleSte_Group{businessGroup.ID}");
             _beamAngleStep.UpdateDebugInformation(GetType().FullName);
             _beamAngleStep.IncrementsChoice.Value = 1.0;
 
-            _beamSkewAngleStep = InitializeBeamSkewAngleStep(sectorialBeamGenerationParameters);
+            _beamSkewAngleStep = InitializeBeamSkewAngleStep();
 
             // Each unit has its own increment list, default step and decimal places: metres use
             // 1.0 with 2 digits, inches use the finer list with 0.1 and 3 digits.
@@ -305,7 +305,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
         /// between. The first skew angle's upper bound is the current last skew angle, so first can
         /// never pass last.
         /// </summary>
-        private SimpleNumericProperty<double> InitializeFirstBeamSkewAngle(ISectorialBeamGenerationParameters sectorialBeamGenerationParameters)
+        private SimpleNumericProperty<double> InitializeFirstBeamSkewAngle()
         {
             // These closures read the field, so they follow the parameters object that
             // UpdateParameters swaps in.
@@ -326,7 +326,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
         /// Mirrors the first skew angle: the lower bound is the current first skew angle, so the
         /// range stays ordered.
         /// </summary>
-        private SimpleNumericProperty<double> InitializeLastBeamSkewAngle(ISectorialBeamGenerationParameters sectorialBeamGenerationParameters)
+        private SimpleNumericProperty<double> InitializeLastBeamSkewAngle()
         {
             Func<double> getter = () => _sectorialBeamGenerationParameters.LastBeamSkewAngle;
             Action<double> setter = (double value) => _sectorialBeamGenerationParameters.LastBeamSkewAngle = value;
@@ -343,7 +343,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
         /// <summary>
         /// Step bounds come from the parameters object's minimum and maximum skew step.
         /// </summary>
-        private SimpleNumericProperty<double> InitializeBeamSkewAngleStep(ISectorialBeamGenerationParameters sectorialBeamGenerationParameters)
+        private SimpleNumericProperty<double> InitializeBeamSkewAngleStep()
         {
             Func<double> getter = () => _sectorialBeamGenerationParameters.BeamSkewAngleStep;
             Action<double> setter = (double value) => _sectorialBeamGenerationParameters.BeamSkewAngleStep = value;
