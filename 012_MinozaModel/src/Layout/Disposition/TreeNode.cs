@@ -49,10 +49,10 @@ namespace Minoza.Model.Layout.Disposition
             {
                 if (((ISplitNode)node).Orientation != Orientation.Horizontal)
                 {
-                    return ((ISplitNode)node).Children.Sum((childNode) => childNode?.GetMinimumWidthPixels() ?? 0);
+                    return ((ISplitNode)node).Children.Sum((childNode) => GetMinimumWidthPixelsRecursive(childNode));
                 }
 
-                return ((ISplitNode)node).Children.Max((childNode) => childNode?.GetMinimumWidthPixels() ?? 0);
+                return ((ISplitNode)node).Children.Max((childNode) => GetMinimumWidthPixelsRecursive(childNode));
             }
 
             // Null slots and leaves without a width count as 0.
@@ -72,10 +72,10 @@ namespace Minoza.Model.Layout.Disposition
                 // take the tallest child, and Horizontal splits add the heights up.
                 if (((ISplitNode)node).Orientation != Orientation.Horizontal)
                 {
-                    return ((ISplitNode)node).Children.Max((childNode) => childNode?.GetMinimumHeightPixels() ?? 0);
+                    return ((ISplitNode)node).Children.Max((childNode) => GetMinimumHeightPixelsRecursive(childNode));
                 }
 
-                return ((ISplitNode)node).Children.Sum((childNode) => childNode?.GetMinimumHeightPixels() ?? 0);
+                return ((ISplitNode)node).Children.Sum((childNode) => GetMinimumHeightPixelsRecursive(childNode));
             }
 
             return node.Height?.MinimumPixels ?? 0;
