@@ -104,14 +104,12 @@ namespace Minoza.Model.Layout.Scans
         }
 
         /// <summary>
-        /// The unit parameters are rebuilt so that the presented unit follows the distance unit,
-        /// then a refresh is raised.
+        /// The unit parameters are rebuilt so that the presented unit follows the distance unit;
+        /// UpdateUnitParameters reassigns each property's converter, which raises the refresh.
         /// </summary>
         private void OnModelDistanceUnitChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             UpdateUnitParameters();
-            _uncorrectedAScanStart.NotifyValuePropertyChanged();
-            _uncorrectedAScanRange.NotifyValuePropertyChanged();
         }
 
         private void UnregisterFromModelDistanceUnitChanges()
