@@ -149,13 +149,12 @@ namespace Minoza.Model.Probe
             _skewAngle = InitializeSkewAngle();
             _scanOffset = InitializeScanOffset();
             _indexOffset = InitializeIndexOffset();
-            // The flag is read-only; it is computed from the initial skew below and recomputed
-            // when the skew value changes.
-            _isProbeIndexAxisOriented = CreateIsProbeIndexAxisOrientedProperty(true);
+            // The flag is read-only; it starts from the initial skew and is recomputed when the
+            // skew value changes.
+            _isProbeIndexAxisOriented = CreateIsProbeIndexAxisOrientedProperty(IsProbeIndexAxisOrientedForSkew(_skewAngle.Value));
             // The handler is attached after construction of the orientation flag, which it
             // updates, and it is detached first in Dispose.
             _skewAngle.PropertyChanged += OnSkewAngleChanged;
-            OnSkewAngleChanged(_skewAngle, new PropertyChangedEventArgs("Value"));
             InitializeProbeSkewSelection(out _availableProbeSkewSelection);
         }
         #endregion
@@ -319,13 +318,18 @@ namespace Minoza.Model.Probe
             {
                 return;
             }
-            var newValue = _skewAngle.Value;
-            // The probe index axis counts as oriented when skew falls in [45, 135) or [225, 315),
-            // i.e. nearer 90 or 270 than 0 or 180. For example 90 and 260 give true, while 30, 135
-            // and 315 give false.
-            var isProbeIndexAxisOriented = ((newValue >= 45) && (newValue < 135)) || ((newValue >= 225) && (newValue < 315));
-            _isProbeIndexAxisOriented.SetValue(isProbeIndexAxisOriented);
+            _isProbeIndexAxisOriented.SetValue(IsProbeIndexAxisOrientedForSkew(_skewAngle.Value));
             SkewAngleChanged?.Invoke();
+        }
+
+        /// <summary>
+        /// The probe index axis counts as oriented when skew falls in [45, 135) or [225, 315),
+        /// i.e. nearer 90 or 270 than 0 or 180. For example 90 and 260 give true, while 30, 135
+        /// and 315 give false.
+        /// </summary>
+        private static bool IsProbeIndexAxisOrientedForSkew(double skewAngle)
+        {
+            return ((skewAngle >= 45) && (skewAngle < 135)) || ((skewAngle >= 225) && (skewAngle < 315));
         }
 
         private static NumericProperty<double> CreateSkewAngleProperty(IBoundedValue<double> sourceValue, Action<double> setValueAction)
