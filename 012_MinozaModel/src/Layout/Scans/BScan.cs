@@ -401,13 +401,7 @@ namespace Minoza.Model.Layout.Scans
                 return;
             }
 
-            UnLinkAndRemoveAxisThenRemoveCursors(_horizontalAxisType);
-            _gatesOverlay.UnbindConfiguration();
-            InitializeHorizontalAxis();
-            InitializeDataCursor();
-            InitializeHyperbolicCursors();
-            UpdateCursorsVisibility(_modelConfiguration.ShowCursors.Value);
-            InitializeGatesOverlay();
+            RecreateAxis(_horizontalAxisType, InitializeHorizontalAxis);
         }
 
         private AxisType GetHorizontalAxisType()
@@ -556,10 +550,20 @@ namespace Minoza.Model.Layout.Scans
         /// </summary>
         private void RecreateUltrasoundAxis()
         {
-            UnLinkAndRemoveAxisThenRemoveCursors(_ultrasoundAxisType);
+            RecreateAxis(_ultrasoundAxisType, InitializeUltrasoundAxis);
+        }
+
+        /// <summary>
+        /// Tears down the axis of the given type, its cursors and the gate overlay, builds the axis
+        /// again with initializeAxis, then the data and hyperbolic cursors, which use both axes,
+        /// and rebinds the gate overlay last, on the new axes.
+        /// </summary>
+        private void RecreateAxis(AxisType axisType, Action initializeAxis)
+        {
+            UnLinkAndRemoveAxisThenRemoveCursors(axisType);
             _gatesOverlay.UnbindConfiguration();
 
-            InitializeUltrasoundAxis();
+            initializeAxis();
             InitializeDataCursor();
             InitializeHyperbolicCursors();
 
