@@ -250,10 +250,7 @@ namespace Minoza.BusinessCore.Programming.Online
             // That read is done even when DeferUpdate is set.
             if (cachedContext == null)
             {
-                var dataLayerContextid = _programmingInterfaceProvider.GetDataLayerContextIdOfGroup(groupId, contextId);
-                var aScanRangeInNanosecond = _ascanLengthConfiguration.GetAScanRange(groupId, (ushort)dataLayerContextid);
-                var aScanRangeInMicrosecond = UnitUtils.Convert(aScanRangeInNanosecond, UnitType.Nanosecond, UnitType.Microsecond);
-                return aScanRangeInMicrosecond;
+                return GetProgrammedAScanRange(groupId, contextId);
             }
             if (DeferUpdate)
             {
