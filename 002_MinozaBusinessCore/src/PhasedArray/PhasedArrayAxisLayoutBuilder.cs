@@ -255,8 +255,8 @@ namespace Minoza.BusinessCore.PhasedArray
 		{
 			// Quantity is set through its bounded value so the quantity callbacks and their
 			// events run; the following setters still refresh the casing from it.
-			_elementQuantity.SetValue(1);
-			_elementGap.SetValue(0.0);
+			_elementQuantity.SetValue(MinimumElementQuantity);
+			_elementGap.SetValue(MinimumElementGap);
 			_elementLength.SetValue(MinimumElementLength);
 			_referencePoint.SetValue((_axisType == PhasedArrayAxisLayoutType.Primary) ? DefaultPrimaryReferencePoint : DefaultSecondaryReferencePoint);
 			_casingLength.Minimum = CalculateMinimumCasingLength();
@@ -267,7 +267,7 @@ namespace Minoza.BusinessCore.PhasedArray
 		public static bool IsValid(IPhasedArrayAxisLayout axisLayout, PhasedArrayAxisLayoutType type)
 		{
 			// Zero is the Primary type; any other value is checked by the secondary rules.
-			if (type != 0)
+			if (type != PhasedArrayAxisLayoutType.Primary)
 			{
 				return IsSecondaryAxisValid(axisLayout);
 			}
@@ -276,21 +276,21 @@ namespace Minoza.BusinessCore.PhasedArray
 
 		private static bool IsPrimaryAxisValid(IPhasedArrayAxisLayout axisLayout)
 		{
-			if (axisLayout == null || axisLayout.Type != PhasedArrayAxisLayoutType.Primary || axisLayout.ElementLength < MinimumElementLength || axisLayout.ElementLength > double.MaxValue || axisLayout.ElementQuantity < MinimumElementQuantity)
+			if (axisLayout == null || axisLayout.Type != PhasedArrayAxisLayoutType.Primary || axisLayout.ElementLength < MinimumElementLength || axisLayout.ElementLength > MaximumElementLength || axisLayout.ElementQuantity < MinimumElementQuantity)
 			{
 				return false;
 			}
 			// For one element the gap must be exactly zero; otherwise any non-negative gap is
 			// accepted.
-			double minimumGap = ((axisLayout.ElementQuantity != 1) ? 0.0 : 0.0);
-			double maximumGap = ((axisLayout.ElementQuantity != 1) ? double.MaxValue : 0.0);
+			double minimumGap = ((axisLayout.ElementQuantity != 1) ? MinimumElementGap : 0.0);
+			double maximumGap = ((axisLayout.ElementQuantity != 1) ? MaximumElementGap : 0.0);
 			return axisLayout.ElementGap >= minimumGap && axisLayout.ElementGap <= maximumGap;
 		}
 
 		private static bool IsSecondaryAxisValid(IPhasedArrayAxisLayout axisLayout)
 		{
 			// A saved secondary axis is only valid with a gap of about zero.
-			return axisLayout != null && axisLayout.Type == PhasedArrayAxisLayoutType.Secondary && Comparison.AreApproximatelyEqual(axisLayout.ElementGap, 0.0) && axisLayout.ElementLength >= MinimumElementLength && axisLayout.ElementLength <= double.MaxValue && axisLayout.ElementQuantity >= MinimumElementQuantity;
+			return axisLayout != null && axisLayout.Type == PhasedArrayAxisLayoutType.Secondary && Comparison.AreApproximatelyEqual(axisLayout.ElementGap, 0.0) && axisLayout.ElementLength >= MinimumElementLength && axisLayout.ElementLength <= MaximumElementLength && axisLayout.ElementQuantity >= MinimumElementQuantity;
 		}
 
 		private double CalculateMinimumCasingLength()
@@ -412,13 +412,13 @@ namespace Minoza.BusinessCore.PhasedArray
 			// Gap and length together may not exceed the largest legacy pitch of 65 mm, so a 60 mm
 			// element leaves at most 5 mm of gap.
 			double maximumGap = MaximumLegacyElementPitch - _elementLengthValue;
-			return Math.Min(double.MaxValue, maximumGap);
+			return Math.Min(MaximumElementGap, maximumGap);
 		}
 
 		private double GetElementLengthMaximum()
 		{
 			double maximumLength = MaximumLegacyElementPitch - _elementGapValue;
-			return Math.Min(double.MaxValue, maximumLength);
+			return Math.Min(MaximumElementLength, maximumLength);
 		}
 
 		private void RaiseChanged(bool shapeChanged)
