@@ -7,9 +7,8 @@ namespace Minoza.BusinessCore.Playback
 	public class PlaybackFilters : IEditablePlaybackFilters, IReadOnlyPlaybackFilters
 	{
 		/// <summary>
-		/// The cast only succeeds if the editable filter also implements the read-only interface.
-		/// PlaybackFilter is expected to implement both, so a different implementation would throw
-		/// here.
+		/// Each read-only filter is the editable filter itself: IEditablePlaybackFilter extends
+		/// IReadOnlyPlaybackFilter, so no cast is made and none can fail.
 		/// </summary>
 		public IReadOnlyPlaybackFilter AScanPlaybackFilter { get { return EditableAScanPlaybackFilter; } }
 		public IReadOnlyPlaybackFilter SScanPlaybackFilter { get { return EditableSScanPlaybackFilter; } }
