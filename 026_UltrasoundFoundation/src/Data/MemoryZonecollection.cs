@@ -12,12 +12,6 @@ namespace UltrasoundFoundation.Data
     public class MemoryZonecollection<T> : IMemoryZoneCollection<T>
         where T : struct
     {
-        /// <summary>
-        /// Each field holds another MemoryZonecollection&lt;T&gt;; both start unset and are
-        /// only used when assigned.
-        /// </summary>
-        private MemoryZonecollection<T> _discreteMemoryZones = null;
-        private MemoryZonecollection<T> _adjacentsMemoryZones = null;
         private bool _isDirty = false;
 
         #region Properties
@@ -46,11 +40,9 @@ namespace UltrasoundFoundation.Data
         #region Methods
         public void Clear()
         {
-            // The dirty flag is set before the zones are emptied and is cleared again by the
-            // refresh call below.
+            // The shim holds no zones to empty: the dirty flag is set and is cleared again by
+            // the refresh call below.
             _isDirty = true;
-            _discreteMemoryZones?.Clear();
-            _adjacentsMemoryZones?.Clear();
             UpdateAdjacentsMemoryZones();
         }
 
