@@ -53,13 +53,12 @@ namespace Minoza.BusinessCore.Playback
 
             foreach (var groupId in modelGroupIds)
             {
-                var group = groupId;
-                var groupedScanStart = _pipelineController.GroupOffsetProvider.GetIndexOnFileScanAxis(group, scanStart);
-                var groupedScanEnd = _pipelineController.GroupOffsetProvider.GetIndexOnFileScanAxis(group, scanEnd);
+                var groupedScanStart = _pipelineController.GroupOffsetProvider.GetIndexOnFileScanAxis(groupId, scanStart);
+                var groupedScanEnd = _pipelineController.GroupOffsetProvider.GetIndexOnFileScanAxis(groupId, scanEnd);
                 // The index start is snapped down to its row base like play positions, while the
                 // index end is taken unsnapped, so the box covers whole rows.
-                var groupedIndexStart = GetRowCycleIndexFromPositionInMillimeter(group, indexStart);
-                var groupedIndexEnd = IsInspectionRaster() && HasTfm() ? _pipelineController.GroupOffsetProvider.GetIndexSectionTfmRasterOnFileIndexAxis(group, indexEnd) : _pipelineController.GroupOffsetProvider.GetIndexOnFileIndexAxis(group, indexEnd);
+                var groupedIndexStart = GetRowCycleIndexFromPositionInMillimeter(groupId, indexStart);
+                var groupedIndexEnd = IsInspectionRaster() && HasTfm() ? _pipelineController.GroupOffsetProvider.GetIndexSectionTfmRasterOnFileIndexAxis(groupId, indexEnd) : _pipelineController.GroupOffsetProvider.GetIndexOnFileIndexAxis(groupId, indexEnd);
 
                 clampedScanStart = Math.Min(groupedScanStart, clampedScanStart);
                 clampedScanEnd = Math.Max(groupedScanEnd, clampedScanEnd);
