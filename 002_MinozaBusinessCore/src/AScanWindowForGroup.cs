@@ -692,9 +692,8 @@ namespace Minoza.BusinessCore
                 }
 
                 // Upper bound so that start + range + offset stays within the device maximum range
-                // for each context. The smallest offset is used here, as the expression is
-                // written.
-                var maximumDelay = contextsNumbers.Min(contextId => beamDelays[(int)contextId] + gateIStarts[(int)contextId] + cscanConfig.GetGateWidth(_groupId, contextId, 0));
+                // for each context, so the largest offset is used, as under main bang.
+                var maximumDelay = contextsNumbers.Max(contextId => beamDelays[(int)contextId] + gateIStarts[(int)contextId] + cscanConfig.GetGateWidth(_groupId, contextId, 0));
                 firstPart = deviceCapabilitiesMaximumRange - range - maximumDelay;
             }
             else

@@ -415,6 +415,31 @@ namespace MinozaBusinessCore.Tests
         }
 
         [Fact]
+        public void AnAScanOnGateIStartsNoLaterThanTheLatestBeamAllows()
+        {
+            using (var core = CreateBusinessCore())
+            {
+                var device = core.Devices.Items[0];
+                var group = ConfigureProbe(device, onWedge: false, out _);
+                var parameters = (ILinearBeamGenerationParameters)CreateParameters(device, group, FormationType.LinearAtZero);
+                parameters.FirstElement.Value = 1;
+                parameters.LastElement.Value = 16;
+                parameters.ElementAperture.Value = 8;
+                parameters.ElementStep.Value = 1;
+                group.CalculateAndConfigureBeams(parameters, true);
+
+                group.AScanSynchronization.Value = AScanSynchronization.GateICrossing;
+                group.Gates[0].CscanWindow.SetInTime(0, 200000); // gate I: 0 and 20 us
+                group.AScanWindow.SetInTime(0, 400000, group.AScanWindow.ScaleFactor); // 40 us
+                group.SetMultipleBeamDelays(group.Contexts.ToDictionary(c => c.ID, c => c.ID == 0 ? 1.0 : 5.0), BaseUtil.Net.Unit.UnitType.Microsecond);
+
+                // 1000 us of maximal range - 40 us of range - the latest gate I end, 5 us of beam delay
+                // + 5 us of gate I start (its delay) + 20 us = 930 us (938 us with the first beam's).
+                Assert.Equal(9300000, group.AScanWindow.StartInTime.Maximum, 3);
+            }
+        }
+
+        [Fact]
         public void ATotalFocusingMethodGroupGetsTheTimeOfFlightOfEveryElementToEveryPixel()
         {
             using (var core = CreateBusinessCore())
