@@ -142,17 +142,17 @@ namespace Minoza.BusinessCore
             using (new NotifyIfObservableValueChanged<double>(_rangeInDepth))
             using (new NotifyIfObservableValueChanged<double>(_startInDepth))
             {
-                // Start is clamped before it is written. Its maximum subtracts the current stored
-                // width, so it still reflects the old range here.
-                startInTenthOfns = Math.Max(startInTenthOfns, _startInTime.Minimum);
-                startInTenthOfns = Math.Min(startInTenthOfns, _startInTime.Maximum);
-                SetGateStartInTime(startInTenthOfns);
-
-                // Range is clamped after the new start has been stored. Its limits come from
-                // capabilities only and do not depend on the start.
+                // Range is clamped and stored first. Its limits come from capabilities only and do
+                // not depend on the start.
                 rangeInTenthOfns = Math.Max(rangeInTenthOfns, _rangeInTime.Minimum);
                 rangeInTenthOfns = Math.Min(rangeInTenthOfns, _rangeInTime.Maximum);
                 SetGateRangeInTime(rangeInTenthOfns);
+
+                // Start is clamped after the new range has been stored: its maximum subtracts the
+                // stored width, so start plus the new width stays within the maximal start.
+                startInTenthOfns = Math.Max(startInTenthOfns, _startInTime.Minimum);
+                startInTenthOfns = Math.Min(startInTenthOfns, _startInTime.Maximum);
+                SetGateStartInTime(startInTenthOfns);
             }
         }
 
@@ -175,14 +175,15 @@ namespace Minoza.BusinessCore
             using (new NotifyIfObservableValueChanged<double>(_startInDepth))
             {
                 // Clamp in millimetres against limits converted with the current velocity and
-                // refracted angle, so a velocity change moves these bounds.
-                startInDepthmm = Math.Max(startInDepthmm, _startInDepth.Minimum);
-                startInDepthmm = Math.Min(startInDepthmm, _startInDepth.Maximum);
-                SetGateStartInDepth(startInDepthmm);
-
+                // refracted angle, so a velocity change moves these bounds. As in SetInTime, the
+                // range is stored first, so the start's maximum leaves room for the new width.
                 rangeInDepthmm = Math.Max(rangeInDepthmm, _rangeInDepth.Minimum);
                 rangeInDepthmm = Math.Min(rangeInDepthmm, _rangeInDepth.Maximum);
                 SetGateRangeInDepth(rangeInDepthmm);
+
+                startInDepthmm = Math.Max(startInDepthmm, _startInDepth.Minimum);
+                startInDepthmm = Math.Min(startInDepthmm, _startInDepth.Maximum);
+                SetGateStartInDepth(startInDepthmm);
             }
         }
 

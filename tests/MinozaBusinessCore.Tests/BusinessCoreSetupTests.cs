@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Minoza.BusinessCore;
@@ -87,6 +88,24 @@ namespace MinozaBusinessCore.Tests
                 var group = Assert.Single(Assert.Single(core.ExtractSetup().DeviceSetups).ContextGroupSetups);
                 Assert.Equal(32, group.Gain, 6);
                 Assert.False(group.CalibrationState.IsDacCalibrated);
+            }
+        }
+
+        [Fact]
+        public void AGateWidenedAndMovedLateInOneCallIsProgrammedWithinTheMaximalStart()
+        {
+            using (var core = CreateBusinessCore())
+            {
+                core.ApplySetup(CreateSetup(core, thickness: 12.5, frequency: 5e6, gain: 32));
+                var group = (IPhasedArrayConventionalContextGroup)core.Devices.Items.Single().ContextGroups.First();
+                var window = group.Contexts[0].Gates.Single(gate => gate.ID == 1).CscanWindow;
+
+                // Gate A (1 us, 5 us wide) asked to start at 990 us, 100 us wide: with no delay it may
+                // start at most at the 1000 us maximal start - 100 = 900 us, which it shows and is programmed with (990 before).
+                window.SetInTime(9900000, 1000000);
+                var programmed = core.ExtractSetup().DeviceSetups[0].OutputSetup.ContextGroupOutputSetups[0].ContextOutputSetups[0].GateOutputSetups[1];
+                Assert.Equal(9000000, window.StartInTime.Value, 3);
+                Assert.Equal((900.0, 100.0), (Math.Round(programmed.GateStart, 6), Math.Round(programmed.GateRange, 6)));
             }
         }
 
