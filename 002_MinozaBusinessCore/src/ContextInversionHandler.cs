@@ -36,11 +36,11 @@ namespace Minoza.BusinessCore
 
 			public int ScaleFactor { get; }
 
-			public AScanWindowParameters(double startInDepth, double rangeInDepth, int pointQuantity, int scaleFactor)
+			public AScanWindowParameters(double startInDepth, double rangeInDepth, double refractedAngle, int pointQuantity, int scaleFactor)
 			{
 				StartInDepth = startInDepth;
 				RangeInDepth = rangeInDepth;
-				RefractedAngle = 0.0;
+				RefractedAngle = refractedAngle;
 				PointQuantity = pointQuantity;
 				ScaleFactor = scaleFactor;
 			}
@@ -139,8 +139,9 @@ namespace Minoza.BusinessCore
 			_backupSelectedContextId = _selectedContextId.Value;
 			_backupGainOffsets = initialContexts.Select((Context c) => c.GainOffset.Value).ToList();
 			_backupBeamDelays = initialContexts.Select((Context c) => c.BeamDelay).ToList();
-			// RefractedAngle is not captured here and stays 0.0 in the backup.
-			_backupAScanWindowParameters = new AScanWindowParameters(_ascanWindow.StartInDepth, _ascanWindow.RangeInDepth, _ascanWindow.PointsQuantity.Value, _ascanWindow.ScaleFactor);
+			// The window's depths are read at the first beam's refracted angle, which is kept to turn
+			// them back into the same times.
+			_backupAScanWindowParameters = new AScanWindowParameters(_ascanWindow.StartInDepth, _ascanWindow.RangeInDepth, initialContexts.FirstOrDefault()?.BeamPositioning.RefractedAngle ?? 0.0, _ascanWindow.PointsQuantity.Value, _ascanWindow.ScaleFactor);
 			if (!calibrationType.HasValue)
 			{
 				return;

@@ -99,8 +99,9 @@ namespace Minoza.BusinessCore
 		{
 			_backupGainOffsets = initialContexts.Select(c => c.GainOffset.Value).ToList();
 			_backupBeamDelays = initialContexts.Select(c => c.BeamDelay).ToList();
-			// RefractedAngle is not captured here and stays 0.
-			_backupAScanWindowParameters = new AScanWindowParameters(_ascanWindow.StartInDepth, _ascanWindow.RangeInDepth, _ascanWindow.PointsQuantity.Value);
+			// The window's depths are read at the first beam's refracted angle, which is kept to turn
+			// them back into the same times.
+			_backupAScanWindowParameters = new AScanWindowParameters(_ascanWindow.StartInDepth, _ascanWindow.RangeInDepth, initialContexts.FirstOrDefault()?.BeamPositioning.RefractedAngle ?? 0, _ascanWindow.PointsQuantity.Value);
 
 			switch (calibrationType)
 			{
@@ -144,7 +145,7 @@ namespace Minoza.BusinessCore
 				_invertCalibrationCurve(modifiedContext, contextCount, i);
 			}
 
-			// The saved depth values and a refracted angle of 0 are passed to SetInTime.
+			// The saved depth values and their refracted angle are passed to SetInTime.
 			_ascanWindow.SetInTime(_backupAScanWindowParameters.StartInDepth, _backupAScanWindowParameters.RangeInDepth, _backupAScanWindowParameters.RefractedAngle, _backupAScanWindowParameters.PointQuantity);
 
 			_notificationLock.AreNotificationsEnabled = areNotificationEnabled;
@@ -223,11 +224,11 @@ namespace Minoza.BusinessCore
 
 			public int PointQuantity { get; set; }
 
-			public AScanWindowParameters(double startInDepth, double rangeInDepth, int pointQuantity)
+			public AScanWindowParameters(double startInDepth, double rangeInDepth, double refractedAngle, int pointQuantity)
 			{
 				StartInDepth = startInDepth;
 				RangeInDepth = rangeInDepth;
-				RefractedAngle = 0;
+				RefractedAngle = refractedAngle;
 				PointQuantity = pointQuantity;
 			}
 		}

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BaseUtil.Net.Value.Builder;
+using BaseUtil.Net.Value.Presentation.Builder;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Capabilities;
+using Minoza.BusinessCore.Conventional;
 using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.Calibration;
@@ -106,6 +109,31 @@ namespace MinozaBusinessCore.Tests
                 var programmed = core.ExtractSetup().DeviceSetups[0].OutputSetup.ContextGroupOutputSetups[0].ContextOutputSetups[0].GateOutputSetups[1];
                 Assert.Equal(9000000, window.StartInTime.Value, 3);
                 Assert.Equal((900.0, 100.0), (Math.Round(programmed.GateStart, 6), Math.Round(programmed.GateRange, 6)));
+            }
+        }
+
+        [Fact]
+        public void TurningTheProbeOfAnAngledBeamKeepsItsAScanWindow()
+        {
+            using (var core = CreateBusinessCore())
+            {
+                var setup = CreateSetup(core, thickness: 12.5, frequency: 5e6, gain: 32);
+                setup.DeviceSetups[0].ContextGroupSetups[0].ConventionalBeamSetup.RefractedAngle = 60; // degrees
+                setup.DeviceSetups[0].ContextGroupSetups[0].AScanStart = 100000; // 10 us
+                setup.EncodingSetup.InspectionType = InspectionType.Raster;
+                core.ApplySetup(setup);
+                var device = core.Devices.Items[0];
+                var group = (IPhasedArrayConventionalContextGroup)device.ContextGroups[0];
+                Assert.True(device.TryGetProbeAssembly(group, out IConventionalProbeAssembly assembly));
+                // The selected context, which the program's context selector hands in.
+                group.SetSelectedContextIdGetter(new ValuePropertyBuilder<int>().SetSourceValue(new ObservableValueBuilder<int>().SetValue(0).BuildResult()).BuildResult());
+
+                assembly.ProbePositioningPulser.SetSkewAngle(270);
+
+                // The window goes back to its 10 us and 20 us: its depths, taken at 60 degrees, turned
+                // back to time at 0 degrees would give cos 60 of them, 5 us and 10 us.
+                Assert.Equal(100000, group.AScanWindow.StartInTime.Value, 0);
+                Assert.Equal(200000, group.AScanWindow.RangeInTime.Value, 0);
             }
         }
 
