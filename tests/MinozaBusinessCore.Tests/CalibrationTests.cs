@@ -649,5 +649,38 @@ namespace MinozaBusinessCore.Tests
             Assert.Equal(25.8, onPipe.Angle.Value, 3);
             Assert.Equal(25.8, Profiled().Angle, 6);
         }
+
+        [Fact]
+        public void WedgeProfiler_ANegativeAngleFallsBackToTheNominalOne_TheWedgeHeightAndLengthFollowIt()
+        {
+            var group = _core.Apply(_core.DefaultSetup);
+            _core.Device.TryGetProbeAssembly(group, out Minoza.BusinessCore.PhasedArray.IPhasedArrayProbeAssembly assembly);
+            var probe = new Minoza.BusinessCore.PhasedArray.PhasedArrayProbe(assembly.ConfiguredProbePulser.Value);
+            probe.ProbeType = Minoza.BusinessCore.PhasedArray.ProbeType.AngleBeam1;
+            var wedge = (Minoza.BusinessCore.PhasedArray.PhasedArrayWedge)probe.Wedge;
+            // A named wedge keeps the height and length it is given (an unknown one is held to the casing).
+            wedge.Model = "W36";
+            wedge.Velocity = 2330;
+            wedge.Angle = 36;
+            wedge.Length = 0.05;
+            wedge.Height = 0.04;
+            wedge.Offset.Primary = -0.01;
+            wedge.Offset.Tertiary = 0.01;
+            assembly.ConfigurePulserOnly(probe);
+            var profiler = group.CreateWedgeProfilerCalibration(new Minoza.BusinessCore.Calibration.WedgeProfiler.WedgeProfilerCalibrationInput(assembly,
+                new ProfilerGroup(group), new Grabber(), Minoza.Model.Display.UnitSystem.Metric, new Minoza.BusinessCore.Specimen.SpecimenFactory().CreateDefaultPlate(),
+                Fake<Minoza.Model.Layout.Scans.IFormationScan>.Create(), Fake<Minoza.Model.IStateMachine>.Create(),
+                Fake<BaseUtil.Net.Value.Presentation.IValueProperty<bool>>.Create(), Fake<BaseUtil.Net.Value.Presentation.IValueProperty<bool>>.Create()));
+
+            // An angle of -5° is applied as the nominal 36°; with h1 10 mm, primary offset -10 mm and no
+            // pocket, the wedge is then h1 + 10 mm · tan 36° high and 10 mm + h1 / tan 36° long.
+            profiler.Angle.Value = -5;
+            profiler.Adjust();
+            var profiled = (Minoza.BusinessCore.PhasedArray.IPhasedArraySingleWedge)assembly.ConfiguredProbePulser.Value.Wedge;
+            double tan36 = Math.Tan(36 * Math.PI / 180);
+            Assert.Equal(36, profiled.Angle, 6);
+            Assert.Equal(0.01 + 0.01 * tan36, profiled.Height, 6);
+            Assert.Equal(0.01 + 0.01 / tan36, profiled.Length, 6);
+        }
     }
 }

@@ -755,9 +755,10 @@ namespace Minoza.BusinessCore.Calibration.WedgeProfiler
             UpdateHasUnappliedAdjustments();
 
             // Height and length use the unrounded edited angle, while wedge.Angle gets the rounded
-            // one.
-            double height = WedgeProfilerCalculator.GetProfiledWedgeHeight(_nominalValues, _angleValue, _firstElementHeightValue);
-            double length = WedgeProfilerCalculator.GetProfiledWedgeLength(_nominalValues, _angleValue, _firstElementHeightValue);
+            // one; a negative angle replaced by the nominal one gives them the nominal angle too.
+            double geometryAngle = IsProfiledAngleAdjusted ? _profiledAngleValue : _angleValue;
+            double height = WedgeProfilerCalculator.GetProfiledWedgeHeight(_nominalValues, geometryAngle, _firstElementHeightValue);
+            double length = WedgeProfilerCalculator.GetProfiledWedgeLength(_nominalValues, geometryAngle, _firstElementHeightValue);
 
             // A copy of the configured probe is modified and then applied, so the live probe is
             // replaced in one call.
