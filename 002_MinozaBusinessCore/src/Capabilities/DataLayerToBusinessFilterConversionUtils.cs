@@ -81,7 +81,7 @@ namespace Minoza.BusinessCore.Capabilities
             switch (type)
             {
                 case FmcFilterType.NO_FILTER: return FilterType.HIGH_PASS;
-                case FmcFilterType.HIGH_PASS: return FilterType.LOW_PASS;
+                case FmcFilterType.HIGH_PASS: return FilterType.HIGH_PASS;
                 case FmcFilterType.RF_PASS: return FilterType.RF;
                 case FmcFilterType.BAND_PASS: return FilterType.BAND_PASS;
                 default: throw new NotSupportedException(string.Format("The Fmc filter type {0} is not supported.", type));
