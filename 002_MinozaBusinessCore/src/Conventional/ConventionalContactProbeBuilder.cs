@@ -17,7 +17,7 @@ namespace Minoza.BusinessCore.Conventional
         public ConventionalWedgeBuilder WedgeBuilder { get; }
 
         /// <summary>
-        /// Stays DualContact unless a probe passed to Initialize carries another type.
+        /// Stays SingleElement unless a probe passed to Initialize carries another type.
         /// </summary>
         private ProbeConfigurationType _probeConfigurationType = ProbeConfigurationType.SingleElement;
 
