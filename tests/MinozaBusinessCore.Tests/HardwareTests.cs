@@ -364,6 +364,15 @@ namespace MinozaBusinessCore.Tests
             }
         }
 
+        [Fact]
+        public void AClonedCycleKeepsTheGroupOfEachAScan()
+        {
+            // Group 2's A-scan: the copy of the cycle must still be found under group 2.
+            var cycle = new Minoza.BusinessCore.Data.BusinessCycleData();
+            cycle.AScanSamples.Add(new Minoza.BusinessCore.Data.AScanSamples { GroupDataID = 2 });
+            Assert.Equal(2, cycle.Clone().AScanSamples[0].GroupDataID);
+        }
+
         /// <summary>
         /// Every millimetre position falls on the file's first cell.
         /// </summary>

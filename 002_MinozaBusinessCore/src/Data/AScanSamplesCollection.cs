@@ -19,6 +19,7 @@ namespace Minoza.BusinessCore.Data
 					SignalPoints = Clone(sample.SignalPoints),
 					LowerEnvelopePoints = Clone(sample.LowerEnvelopePoints),
 					UpperEnvelopePoints = Clone(sample.UpperEnvelopePoints),
+					GroupDataID = sample.GroupDataID,
 				};
 
 				clonedCollection.Add(clone);
