@@ -373,6 +373,28 @@ namespace MinozaBusinessCore.Tests
             Assert.Equal(2, cycle.Clone().AScanSamples[0].GroupDataID);
         }
 
+        [Fact]
+        public void ASetupChangeOfTheIndexStartReferencedToZeroShowsTheNewFlag()
+        {
+            // The flag starts off; once it is turned on, what listens to the setup change reads it on.
+            var listener = new SetupChangeReader();
+            var axis = new Minoza.BusinessCore.DataArea.PatchAxis(0, 1, 10, 1, 100, 1, 0.1, 10, listener, true);
+            listener.Read = () => axis.IsIndexStartReferencedToZero;
+            axis.SetIsIndexStartReferencedToZero(true);
+            Assert.Equal(new[] { true }, listener.Readings);
+        }
+
+        /// <summary>
+        /// Reads a value each time the setup is said to have changed.
+        /// </summary>
+        private sealed class SetupChangeReader : ISetupChangedEventRaiser
+        {
+            public Func<bool> Read;
+            public List<bool> Readings { get; } = new List<bool>();
+
+            public void RaiseSetupChangedEvent() => Readings.Add(Read());
+        }
+
         /// <summary>
         /// Every millimetre position falls on the file's first cell.
         /// </summary>

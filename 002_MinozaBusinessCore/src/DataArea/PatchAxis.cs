@@ -289,10 +289,9 @@ namespace Minoza.BusinessCore.DataArea
     {
       if (isIndexStartReferencedToZero != _isIndexStartReferencedToZero)
       {
+        _isIndexStartReferencedToZero = isIndexStartReferencedToZero;
         _setupChangedEventRaiser?.RaiseSetupChangedEvent();
       }
-
-      _isIndexStartReferencedToZero = isIndexStartReferencedToZero;
     }
 
     public void SetAdjustCellQuantity(bool adjustCellQuantity)
