@@ -378,7 +378,7 @@ namespace Minoza.BusinessCore
                 && isSide1EqualWithTolerance
                 && isSide2EqualWithTolerance
                 && probe1.Frequency.Equals(probe2.Frequency)
-                && probe1.Model[0].Equals(probe2.Model[0])
+                && Equals(probe1.Model.FirstOrDefault(), probe2.Model.FirstOrDefault())
                 && probe1.ProbeType == probe2.ProbeType
                 && Comparison.AreApproximatelyEqual(probe1.ReferencePoint, probe2.ReferencePoint);
         }
@@ -389,11 +389,11 @@ namespace Minoza.BusinessCore
         /// <returns>True if both wedges are equal. False otherwise.</returns>
         public static bool AreWedgesEqual(DefaultWedge wedge1, DefaultWedge wedge2)
         {
-                // Null wedges are not handled here and throw; Model[0] throws on an empty list.
+                // Null wedges are not handled here and throw; an empty model list compares as a null model.
                 return
                     Comparison.AreApproximatelyEqual(wedge1.Delay, wedge2.Delay,1.0E-07)
                     && Comparison.AreApproximatelyEqual(wedge1.IncidentAngle, wedge2.IncidentAngle, 0.1)
-                    && StringLeft(wedge1.Model[0], 19).Equals(StringLeft(wedge2.Model[0], 19))
+                    && Equals(StringLeft(wedge1.Model.FirstOrDefault(), 19), StringLeft(wedge2.Model.FirstOrDefault(), 19))
                     && Comparison.AreApproximatelyEqual(wedge1.ProbeHeightOffset, wedge2.ProbeHeightOffset,0.0000015)
                     && wedge1.ProbeOrientation == wedge2.ProbeOrientation
                     && Comparison.AreApproximatelyEqual(wedge1.ProbePrimaryOffset, wedge2.ProbePrimaryOffset,0.0000015)
@@ -404,8 +404,8 @@ namespace Minoza.BusinessCore
 
         private static string StringLeft(string value, int length)
         {
-            // Null or empty input is returned unchanged, so a null first model makes the Equals
-            // call above throw.
+            // Null or empty input is returned unchanged, so two null first models compare equal
+            // above.
             if (string.IsNullOrEmpty(value))
             {
                 return value;

@@ -176,6 +176,14 @@ namespace MinozaBusinessCore.Tests
             Assert.All(pulser.Contour.Segments, segment => Assert.InRange(segment.SecondPoint.Z, 0, 0.025 + 1e-9));
         }
 
+        [Fact]
+        public void DefaultProbeHelper_TwoProbesAndTwoWedgesWithNoModelAreEqual()
+        {
+            // New ones have an empty model list and all other values alike, so each pair is equal.
+            Assert.True(DefaultProbeHelper.AreProbesEqual(Technology.ConventionalUltrasound, new DefaultProbeHelper.DefaultProbe(), new DefaultProbeHelper.DefaultProbe()));
+            Assert.True(DefaultProbeHelper.AreWedgesEqual(new DefaultProbeHelper.DefaultWedge(), new DefaultProbeHelper.DefaultWedge()));
+        }
+
         private static VolumetricPlateCScanGenerator CreateCScanGenerator(IReadOnlyList<LineSegment> legs, Velocities velocities, UltrasoundPositionCorrectionType correctionType)
         {
             return new VolumetricPlateCScanGenerator(45, 90, legs, velocities, 0, new Point(), false, correctionType);
