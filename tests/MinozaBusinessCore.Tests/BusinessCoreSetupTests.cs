@@ -226,6 +226,16 @@ namespace MinozaBusinessCore.Tests
             return setup;
         }
 
+        [Fact]
+        public void TwoDeveloperSettingsWithTheSameContentsAreEqual()
+        {
+            // Two defaults hold the same values in every nested setting: equal, with the same hash code.
+            var settings = new Minoza.BusinessCore.DeveloperSettings.DeveloperSettings();
+            var other = new Minoza.BusinessCore.DeveloperSettings.DeveloperSettings();
+            Assert.True(settings.Equals(other));
+            Assert.Equal(settings.GetHashCode(), other.GetHashCode());
+        }
+
         private static ContextSetup CreateContext()
         {
             var context = new ContextSetup { ID = 0 };
