@@ -122,9 +122,8 @@ namespace Minoza.BusinessCore
     /// <summary>
     /// Builds the five corners of one wedge side face in the XZ plane at Y = distanceInY. A and B
     /// lie on the contact face (Z = 0), E and D on the top face (Z = -Height), and C closes the
-    /// back end. When the Roof part is requested, curvature must be supplied, because
-    /// curvature.Value throws InvalidOperationException on a null Nullable. The method currently
-    /// always returns true.
+    /// back end. For the Roof part on a plate (no curvature), the contact face is flat and there
+    /// is no sagitta. The method currently always returns true.
     /// </summary>
     private static bool TryComputeSidePointsForWedge(double distanceInY, WedgeMeasure measure,
       WedgeOffsets offsets, out WedgeSidePoints wedgeSidePoints, PipeCurvature? curvature = null)
@@ -174,7 +173,7 @@ namespace Minoza.BusinessCore
       // For example, with Width 20 and OuterRadius 50, asin(0.2) = 0.2014 rad and extr = -(50 -
       // 48.99) = -1.01.
       var extr = 0d;
-      if (measure.WedgePart == WedgePartType.CircumferentialOutsideDiameter)
+      if (measure.WedgePart == WedgePartType.CircumferentialOutsideDiameter && curvature.HasValue)
       {
         var radians = Math.Asin(.5 * measure.Width / curvature.Value.OuterRadius);
         extr = -(curvature.Value.OuterRadius - Math.Cos(radians) * curvature.Value.OuterRadius);

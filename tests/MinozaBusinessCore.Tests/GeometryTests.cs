@@ -184,6 +184,23 @@ namespace MinozaBusinessCore.Tests
             Assert.True(DefaultProbeHelper.AreWedgesEqual(new DefaultProbeHelper.DefaultWedge(), new DefaultProbeHelper.DefaultWedge()));
         }
 
+        [Fact]
+        public void Wedge_ARoofWedgeWiderThanThePipeIsBuiltAsOnAPlate()
+        {
+            // A 20 mm wide roof-type wedge on a 10 mm pipe falls back to the plate, where its
+            // contact face is flat.
+            var measure = new GeometryUtils.WedgeMeasure { Angle = 45, Width = 0.02, Height = 0.02, Length = 0.04, WedgePart = Minoza.Model.Probe.WedgePartType.CircumferentialOutsideDiameter, IsDual = true };
+            var offsets = new GeometryUtils.WedgeOffsets { Primary = 0.035, Tertiary = 0.01 };
+            ISolid solid = GeometryUtils.CreateWedgeGeometry(measure, offsets, new GeometryUtils.PipeCurvature { OuterRadius = 0.005 });
+
+            // At 45° from the exit point (35, -10) mm: D at 35 - (20 - 10) = 25 mm back on the top,
+            // C at 10 - (40 - 35) = 5 mm up on the back end.
+            Assert.Equal(2, solid.Polygons.Count);
+            IReadOnlyList<Point> side = solid.Polygons[0].Corners;
+            AssertPoint(-0.04, -0.01, -0.005, side[2]);
+            AssertPoint(-0.025, -0.01, -0.02, side[3]);
+        }
+
         private static VolumetricPlateCScanGenerator CreateCScanGenerator(IReadOnlyList<LineSegment> legs, Velocities velocities, UltrasoundPositionCorrectionType correctionType)
         {
             return new VolumetricPlateCScanGenerator(45, 90, legs, velocities, 0, new Point(), false, correctionType);
