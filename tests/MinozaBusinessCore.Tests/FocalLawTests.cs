@@ -440,6 +440,23 @@ namespace MinozaBusinessCore.Tests
         }
 
         [Fact]
+        public void ADualReceiverResetFromASingleProbeStartsAfterTheTransmittersElements()
+        {
+            using (var core = CreateBusinessCore())
+            {
+                var group = core.Devices.Items[0].ContextGroups.OfType<IPhasedArrayConventionalContextGroup>().First();
+                Assert.True(core.Devices.Items[0].TryGetProbeAssembly(group, out IPhasedArrayProbeAssembly assembly));
+                var receiver = (PhasedArrayTransducerBuilder)assembly.EquipmentBuilderFactory.CreateProbeBuilder(ProbeConfigurationType.DualLinearArray, true).ReceiverBuilder;
+                receiver.Reset(ProbeConfigurationType.SingleLinearArray);
+                receiver.Reset(ProbeConfigurationType.DualLinearArray);
+
+                // The 128-element connector gives each side 64; the transmitter takes 1 to 64.
+                Assert.Equal(64, receiver.TotalElementQuantity.Value);
+                Assert.Equal(65, receiver.FirstElementNumber.Value);
+            }
+        }
+
+        [Fact]
         public void ATotalFocusingMethodGroupGetsTheTimeOfFlightOfEveryElementToEveryPixel()
         {
             using (var core = CreateBusinessCore())

@@ -431,8 +431,10 @@ namespace Minoza.BusinessCore.PhasedArray
 			_primaryAxisBuilder.ElementQuantity.Value = _maximumElementQuantity;
 
 			// Assigned after the primary quantity is set, so the change callbacks fired by that
-			// assignment still see the previous configuration type.
+			// assignment still see the previous configuration type; the first element number is
+			// then adjusted again to the bounds of the new one.
 			_probeConfigurationType = probeConfigurationType;
+			AdjustFirstElementNumber();
 		}
 
 		public static double DefaultElevationValue()
