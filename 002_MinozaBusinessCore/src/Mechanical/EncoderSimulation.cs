@@ -105,8 +105,8 @@ namespace Minoza.BusinessCore.Mechanical
                 return;
             }
 
-            // Neither result is checked against InvalidEncoderValue here, so a missing encoder
-            // writes int.MinValue into the stored position.
+            // A missing encoder gives InvalidEncoderValue, and its slot keeps its last position,
+            // as the single-encoder overload does.
             int firstTickPosition = MmToEncoderTicks(FirstEncoderIdentifier, firstPositionInMillimeter);
             int secondTickPosition = MmToEncoderTicks(SecondEncoderIdentifier, secondPositionInMillimeter);
             // The index is resized to the number of mapped axes before writing, so both slots 0
@@ -116,8 +116,15 @@ namespace Minoza.BusinessCore.Mechanical
             {
                 // The first encoder always goes to slot 0 and the second to slot 1, whatever axis
                 // each encoder is mapped to.
-                scopedAccess.Index[0] = firstTickPosition;
-                scopedAccess.Index[1] = secondTickPosition;
+                if (firstTickPosition != InvalidEncoderValue)
+                {
+                    scopedAccess.Index[0] = firstTickPosition;
+                }
+
+                if (secondTickPosition != InvalidEncoderValue)
+                {
+                    scopedAccess.Index[1] = secondTickPosition;
+                }
             }
 
             encoderConfiguration.ManualPatchPosition = LastKnownManualTickPosition;
