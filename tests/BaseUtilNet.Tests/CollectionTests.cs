@@ -91,6 +91,16 @@ namespace BaseUtilNet.Tests
 		}
 
 		[Fact]
+		public void NonGenericAddReturnsTheIndexOfTheItem()
+		{
+			// Two items before the add, so the new item goes in at index 2.
+			var list = new LocalObservableList<int>(new[] { 1, 2 });
+			int index = ((System.Collections.IList)list).Add(3);
+			Assert.Equal(2, index);
+			Assert.Equal(3, list[index]);
+		}
+
+		[Fact]
 		public void CompositeAndProxyListsRelaySourceEvents()
 		{
 			var first = new LocalObservableList<int>(new[] { 1 });

@@ -158,15 +158,15 @@ namespace BaseUtil.Net.Collections
 		#region IObservableList Implementation
 
 		/// <summary>
-		/// Returns -1 when the add left Count unchanged; otherwise it returns the new Count, which
-		/// is one past the inserted index.
+		/// Returns -1 when the add left Count unchanged; otherwise it returns the index where the
+		/// item was inserted, the Count before the add.
 		/// </summary>
 		public int Add(object value)
 		{
 			var lastCount = Count;
 			Add((T)value);
 
-			return Count == lastCount ? -1 : Count;
+			return Count == lastCount ? -1 : lastCount;
 		}
 
 		/// <summary>
