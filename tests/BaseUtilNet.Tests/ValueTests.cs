@@ -38,6 +38,15 @@ namespace BaseUtilNet.Tests
 		}
 
 		[Fact]
+		public void AValueThatIsNoNumberIsNotGreaterThanZero()
+		{
+			// A bool or a string is no number, so neither is greater than zero; 2.5 is.
+			Assert.False(NumericHelper.ValidateValueIsGreaterThanZero(true));
+			Assert.False(NumericHelper.ValidateValueIsGreaterThanZero("5"));
+			Assert.True(NumericHelper.ValidateValueIsGreaterThanZero(2.5));
+		}
+
+		[Fact]
 		public void ChoiceValueKeepsItsValueAmongTheChoices()
 		{
 			var choice = new ChoiceValueBuilder<string>().SetAvailableItemsLocal(new[] { "a", "b", "c" }).SetValue("b").BuildResult();

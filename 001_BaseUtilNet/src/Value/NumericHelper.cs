@@ -208,8 +208,22 @@ namespace BaseUtil.Net.Value
         {
             // With a dynamic argument, the overload is chosen at run time from all overloads of
             // this name, including the private typed ones. The value's numeric type selects the
-            // matching comparison against zero.
+            // matching comparison against zero. A value that no typed overload takes (null, a bool,
+            // a string, an enum) would select this method again without end; it is no positive
+            // number, so it gives false.
+            if (!IsNumberOrChar((object)value))
+                return false;
             return ValidateValueIsGreaterThanZero(value);
+        }
+
+        /// <summary>
+        /// True for a value of a built-in numeric type or char, the types that typed overloads
+        /// take; false for null, a bool, a string, an enum or any other object.
+        /// </summary>
+        internal static bool IsNumberOrChar(object value)
+        {
+            var typeCode = Type.GetTypeCode(value?.GetType());
+            return !(value is Enum) && typeCode >= TypeCode.Char && typeCode <= TypeCode.Decimal;
         }
 
         #region IsFloatingPointTypedDynamic
