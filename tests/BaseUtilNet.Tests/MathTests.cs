@@ -25,6 +25,15 @@ namespace BaseUtilNet.Tests
 		}
 
 		[Fact]
+		public void ObjectComparisonRefusesAValueThatIsNoNumber()
+		{
+			// A string and null have no typed overload, so the comparison is refused; boxed 1 and 1.0 still compare equal.
+			Assert.Throws<NotSupportedException>(() => BaseUtil.Net.Math.Comparison.AreApproximatelyEqual((object)"1", (object)"1", (object)0));
+			Assert.Throws<NotSupportedException>(() => BaseUtil.Net.Math.Comparison.IsSmallerThan(null, (object)1.0));
+			Assert.True(BaseUtil.Net.Math.Comparison.AreApproximatelyEqual((object)1, (object)1.0));
+		}
+
+		[Fact]
 		public void RoundsAndConvertsAnglesCoordinatesAndVectors()
 		{
 			Assert.Equal(3.5, Rounding.RoundToResolution(3.3, 0.5), 12);

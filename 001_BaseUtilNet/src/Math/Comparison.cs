@@ -1,4 +1,5 @@
 using System;
+using BaseUtil.Net.Value;
 
 namespace BaseUtil.Net.Math {
     /// <summary>
@@ -23,7 +24,9 @@ namespace BaseUtil.Net.Math {
             // The casts to dynamic make overload resolution happen at run time on the boxed
             // values' actual types. Boxed int, int, int binds the int overload. Boxed int, int,
             // double binds the double overload through implicit widening, so mixed types still
-            // compare. Types with no matching overload fail at run time, not at compile time.
+            // compare. A value that no typed overload takes (null, a string, a bool) would bind
+            // this overload again and recurse, so it is refused at run time first.
+            ThrowIfNotNumeric(firstValue, secondValue, epsilon);
             return AreApproximatelyEqual((dynamic) firstValue, (dynamic) secondValue, (dynamic) epsilon);
         }
 
@@ -160,6 +163,7 @@ namespace BaseUtil.Net.Math {
             // With no epsilon supplied, this binds at run time to the typed two-argument overload.
             // Integer types compare exactly there, while double, float and decimal use their
             // default epsilons.
+            ThrowIfNotNumeric(firstValue, secondValue);
             return AreApproximatelyEqual((dynamic) firstValue, (dynamic) secondValue);
         }
 
@@ -290,6 +294,7 @@ namespace BaseUtil.Net.Math {
         public static bool AreNotEqual(object firstValue, object secondValue, object epsilon) {
             // This dispatches at run time like the equality overload. For any given inputs it
             // returns the exact negation of AreApproximatelyEqual with the same epsilon.
+            ThrowIfNotNumeric(firstValue, secondValue, epsilon);
             return AreNotEqual((dynamic) firstValue, (dynamic) secondValue, (dynamic) epsilon);
         }
 
@@ -423,6 +428,7 @@ namespace BaseUtil.Net.Math {
         /// epsilon are not smaller, so they fall to the equality check instead.
         /// </summary>
         public static bool IsSmallerThan(object a, object b, object epsilon) {
+            ThrowIfNotNumeric(a, b, epsilon);
             return IsSmallerThan((dynamic) a, (dynamic) b, (dynamic) epsilon);
         }
 
@@ -486,6 +492,7 @@ namespace BaseUtil.Net.Math {
         public static bool IsSmallerThan(object a, object b) {
             // This binds at run time to the typed two-argument overload. Floating and decimal
             // types apply their default epsilons, and integer and char types compare strictly.
+            ThrowIfNotNumeric(a, b);
             return IsSmallerThan((dynamic) a, (dynamic) b);
         }
 
@@ -611,6 +618,7 @@ namespace BaseUtil.Net.Math {
             // The "greater" result requires a to exceed b by more than epsilon. This mirrors
             // IsSmallerThan, so exactly one of smaller, equal or greater holds for ordinary
             // values.
+            ThrowIfNotNumeric(a, b, epsilon);
             return IsGreaterThan((dynamic) a, (dynamic) b, (dynamic) epsilon);
         }
 
@@ -665,6 +673,7 @@ namespace BaseUtil.Net.Math {
         /// Gets whether firstValue is greater than secondValue for the object type.
         /// </summary>
         public static bool IsGreaterThan(object a, object b) {
+            ThrowIfNotNumeric(a, b);
             return IsGreaterThan((dynamic) a, (dynamic) b);
         }
 
@@ -820,6 +829,18 @@ namespace BaseUtil.Net.Math {
             bool remainderEpsilonCheck = System.Math.Abs(modValue - 0) <= epsilon ||
                                          System.Math.Abs(modValue - divisor) <= epsilon;
             return remainderEpsilonCheck;
+        }
+
+        /// <summary>
+        /// The object overloads' dynamic calls bind a typed overload only for numbers and chars;
+        /// any other value (null, a string, a bool, an enum) would bind the object overload again
+        /// and recurse until the stack overflows, so it throws NotSupportedException instead.
+        /// </summary>
+        private static void ThrowIfNotNumeric(params object[] values) {
+            foreach (var value in values) {
+                if (!NumericHelper.IsNumberOrChar(value))
+                    throw new NotSupportedException(string.Format("Cannot compare a value of type \"{0}\".", value?.GetType().FullName ?? "null"));
+            }
         }
     }
 }
