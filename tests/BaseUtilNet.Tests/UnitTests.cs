@@ -20,6 +20,14 @@ namespace BaseUtilNet.Tests
 		}
 
 		[Fact]
+		public void ConvertsGainPerTimeBetweenSecondsAndMicroseconds()
+		{
+			// A second holds a million microseconds: 2,000,000 dB per second is 2 dB per microsecond.
+			Assert.Equal(2.0, UnitUtils.Convert(2000000.0, UnitType.DecibelPerSecond, UnitType.DecibelPerMicrosecond), 9);
+			Assert.Equal(2000000.0, UnitUtils.Convert(2.0, UnitType.DecibelPerMicrosecond, UnitType.DecibelPerSecond), 3);
+		}
+
+		[Fact]
 		public void EveryUnitTypeHasACategoryAndNoneIsTheDefault()
 		{
 			foreach (UnitType unit in Enum.GetValues(typeof(UnitType)))

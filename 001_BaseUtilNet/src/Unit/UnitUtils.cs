@@ -246,7 +246,7 @@ namespace BaseUtil.Net.Unit
 						case UnitType.DecibelPerSecond:
 							return 1;
 						case UnitType.DecibelPerMicrosecond:
-							return 1000000;
+							return 0.000001;
 					}
 					break;
 				case UnitType.DecibelPerMicrosecond:
@@ -255,7 +255,7 @@ namespace BaseUtil.Net.Unit
 						case UnitType.DecibelPerMicrosecond:
 							return 1;
 						case UnitType.DecibelPerSecond:
-							return 0.000001;
+							return 1000000;
 					}
 					break;
 				#endregion
