@@ -38,6 +38,16 @@ namespace BaseUtilNet.Tests
 		}
 
 		[Fact]
+		public void BoundedValueWithOnlyAGetterIsReadOnly()
+		{
+			// No setter and no read-only set: the value reads 7 through the getter and refuses a set.
+			int stored = 7;
+			var value = new BoundedValueBuilder<int>().SetFullBoundary(0, 10).SetValue(() => stored).BuildResult();
+			Assert.Equal(7, value.Value);
+			Assert.Throws<InvalidOperationException>(() => value.Value = 5);
+		}
+
+		[Fact]
 		public void AValueThatIsNoNumberIsNotGreaterThanZero()
 		{
 			// A bool or a string is no number, so neither is greater than zero; 2.5 is.

@@ -435,14 +435,14 @@ namespace BaseUtil.Net.Value.Builder
 		/// <returns>The BoundedValueBuilder instance to allow chain setting.</returns>
 		public BoundedValueBuilder<T> SetValue(Func<T> valueGetter)
 		{
-			return SetValue(valueGetter, false);
+			return SetValue(valueGetter, true);
 		}
 
 		/// <summary>
 		/// Sets the delegated value getter and force built value to be read-only or not with the provided flag.
 		/// </summary>
 		/// <param name="valueGetter">The getter method.</param>
-		/// <param name="forceReadOnly">If false (default) value will be read-only. If read-write forced and setter is not set an exception will be thrown.</param>
+		/// <param name="forceReadOnly">If true (as SetValue(valueGetter) passes) value will be read-only. If false, the read-only setting is kept, and an exception will be thrown at build if it is read-write, as no setter is set.</param>
 		/// <returns>The BoundedValueBuilder instance to allow chain setting.</returns>
 		public BoundedValueBuilder<T> SetValue(Func<T> valueGetter, bool forceReadOnly)
 		{
