@@ -242,6 +242,31 @@ namespace MinozaBusinessCore.Tests
             Assert.All(pipelines, p => Assert.False(p.IsActivated));
         }
 
+        [Fact]
+        public void APositionSourcesCorrectionScalesEachBeamByTheCosineOfItsRefractedAngleInDegrees()
+        {
+            var phasedArray = _core.Core.ExtractSetup().DeviceSetups[0].ContextGroupSetups[0];
+            var setup = BusinessCoreSetupTests.CreateSetup(_core.Core, thickness: 20, frequency: 5e6, gain: 32);
+            phasedArray.ID = 1;
+            setup.DeviceSetups[0].ContextGroupSetups.Add(phasedArray);
+            _core.Core.ApplySetup(setup);
+            var group = _core.Device.ContextGroups.Cast<IPhasedArrayConventionalContextGroup>().Single(g => g.GroupIdentifier.Identifier == 1);
+            var source = new SourceContextConfiguration();
+            source.SetPositionSource(0, Minoza.Model.UltrasoundTechnology.Gate.GateEventType.Peak, SourceContextConfiguration.SourceCondition.Minimum);
+
+            var node = FilterNodeCreator.CreateContextFilter(source, group, _core.Core.ContextIdConverter, null, 1000, true, true, true,
+                PipelineConnectionQueueConfiguration.DequeueFrequency.Acquisition, out _, out _);
+            while (!(node.Configuration is PositionCorrectionConfiguration))
+            {
+                node = node[0];
+            }
+
+            var angles = group.ContextCollection.Values.Select(c => c.BeamPositioning.RefractedAngle).ToList();
+            Assert.Contains(angles, a => Math.Abs(a) > 1);
+            var coefficients = ((PositionCorrectionConfiguration)node.Configuration).CorrectionInfos.Values.OrderBy(i => i.DestinationId).Select(i => i.MultiplicationCoefficient);
+            Assert.Equal(angles.Select(a => (float)Math.Cos(a * Math.PI / 180)), coefficients);
+        }
+
         // Job 3: playback.
 
         [Fact]

@@ -395,7 +395,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
 
             // The factor converts degrees to radians on the refracted angle before it goes to
             // Math.Cos.
-            double angleUnitConversionFactor = BaseUtil.Net.Unit.UnitUtils.GetConversionFactor(BaseUtil.Net.Unit.UnitType.Radian, BaseUtil.Net.Unit.UnitType.Degree);
+            double angleUnitConversionFactor = BaseUtil.Net.Unit.UnitUtils.GetConversionFactor(BaseUtil.Net.Unit.UnitType.Degree, BaseUtil.Net.Unit.UnitType.Radian);
             double timeConversionFactor = UnitUtils.GetConversionFactor(UnitType.Second, UnitType.Microsecond);
 
             // wedge delay
