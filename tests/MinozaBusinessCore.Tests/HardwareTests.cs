@@ -245,26 +245,53 @@ namespace MinozaBusinessCore.Tests
         [Fact]
         public void APositionSourcesCorrectionScalesEachBeamByTheCosineOfItsRefractedAngleInDegrees()
         {
-            var phasedArray = _core.Core.ExtractSetup().DeviceSetups[0].ContextGroupSetups[0];
-            var setup = BusinessCoreSetupTests.CreateSetup(_core.Core, thickness: 20, frequency: 5e6, gain: 32);
+            using (var core = new HardwareCore())
+            {
+                var correction = CreatePositionCorrection(core, 0, out var group);
+
+                var angles = group.ContextCollection.Values.Select(c => c.BeamPositioning.RefractedAngle).ToList();
+                Assert.Contains(angles, a => Math.Abs(a) > 1);
+                var coefficients = correction.CorrectionInfos.Values.OrderBy(i => i.DestinationId).Select(i => i.MultiplicationCoefficient);
+                Assert.Equal(angles.Select(a => (float)Math.Cos(a * Math.PI / 180)), coefficients);
+            }
+        }
+
+        [Fact]
+        public void APositionSourcesCorrectionShiftsEachBeamBackByItsBeamAndWedgeDelaysInMicroseconds()
+        {
+            using (var core = new HardwareCore())
+            {
+                var correction = CreatePositionCorrection(core, 10, out var group);
+
+                Assert.Equal(10, group.WedgeDelay.Value, 6);
+                var offsets = correction.CorrectionInfos.Values.OrderBy(i => i.DestinationId).Select(i => i.TranslationOffset);
+                Assert.Equal(group.ContextCollection.Values.Select(c => (float)(-c.BeamDelay - 10)), offsets);
+            }
+        }
+
+        /// <summary>
+        /// The position correction that a minimum-position source builds for the default phased-array
+        /// group, applied beside a conventional one with this wedge delay (µs).
+        /// </summary>
+        private static PositionCorrectionConfiguration CreatePositionCorrection(HardwareCore core, double wedgeDelay, out IPhasedArrayConventionalContextGroup group)
+        {
+            var phasedArray = core.Core.ExtractSetup().DeviceSetups[0].ContextGroupSetups[0];
+            var setup = BusinessCoreSetupTests.CreateSetup(core.Core, thickness: 20, frequency: 5e6, gain: 32);
             phasedArray.ID = 1;
+            phasedArray.WedgeDelay = wedgeDelay;
             setup.DeviceSetups[0].ContextGroupSetups.Add(phasedArray);
-            _core.Core.ApplySetup(setup);
-            var group = _core.Device.ContextGroups.Cast<IPhasedArrayConventionalContextGroup>().Single(g => g.GroupIdentifier.Identifier == 1);
+            core.Core.ApplySetup(setup);
+            group = core.Device.ContextGroups.Cast<IPhasedArrayConventionalContextGroup>().Single(g => g.GroupIdentifier.Identifier == 1);
             var source = new SourceContextConfiguration();
             source.SetPositionSource(0, Minoza.Model.UltrasoundTechnology.Gate.GateEventType.Peak, SourceContextConfiguration.SourceCondition.Minimum);
 
-            var node = FilterNodeCreator.CreateContextFilter(source, group, _core.Core.ContextIdConverter, null, 1000, true, true, true,
+            var node = FilterNodeCreator.CreateContextFilter(source, group, core.Core.ContextIdConverter, null, 1000, true, true, true,
                 PipelineConnectionQueueConfiguration.DequeueFrequency.Acquisition, out _, out _);
             while (!(node.Configuration is PositionCorrectionConfiguration))
             {
                 node = node[0];
             }
-
-            var angles = group.ContextCollection.Values.Select(c => c.BeamPositioning.RefractedAngle).ToList();
-            Assert.Contains(angles, a => Math.Abs(a) > 1);
-            var coefficients = ((PositionCorrectionConfiguration)node.Configuration).CorrectionInfos.Values.OrderBy(i => i.DestinationId).Select(i => i.MultiplicationCoefficient);
-            Assert.Equal(angles.Select(a => (float)Math.Cos(a * Math.PI / 180)), coefficients);
+            return (PositionCorrectionConfiguration)node.Configuration;
         }
 
         // Job 3: playback.

@@ -362,7 +362,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
             idSet.AddRange(newContextKeys.First(), newContextKeys.Last());
             ids = idSet.CreateSwappableIdCollection();
             // The wedge delay is passed in seconds and converted to microseconds inside.
-            return new ConfigurationNode(GenerateCoefficientsForPositionCorrection(phasedArrayConventionalContextGroup.ContextCollection, contextIdConverter, phasedArrayConventionalContextGroup.WedgeDelay.Value, newContextKeys, type));
+            return new ConfigurationNode(GenerateCoefficientsForPositionCorrection(phasedArrayConventionalContextGroup.ContextCollection, contextIdConverter, phasedArrayConventionalContextGroup.WedgeDelay.ValueIn(UnitType.Second), newContextKeys, type));
         }
 
         /// <summary>
@@ -420,7 +420,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
                     {
                         DestinationId = newContextKeys[contextIndex++],
                         MultiplicationCoefficient = (float)Math.Cos(context.BeamPositioning.RefractedAngle * angleUnitConversionFactor),
-                        TranslationOffset = (float)(-context.BeamDelay * timeConversionFactor - wedgeDelayInMicroseconds)
+                        TranslationOffset = (float)(-context.BeamDelay - wedgeDelayInMicroseconds)
                     });
             }
 
