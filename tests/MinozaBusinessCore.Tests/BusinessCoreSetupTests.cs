@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BaseUtil.Net.Id;
 using BaseUtil.Net.Value.Builder;
 using BaseUtil.Net.Value.Presentation.Builder;
 using Minoza.BusinessCore;
 using Minoza.BusinessCore.Capabilities;
 using Minoza.BusinessCore.Conventional;
+using Minoza.BusinessCore.Pipeline;
+using Minoza.BusinessCore.Pipeline.Factory;
+using Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition;
 using Minoza.BusinessCore.FullMatrixCapture.TfmDelayCalculator;
 using Minoza.BusinessCore.Setup;
 using Minoza.BusinessCore.Setup.Calibration;
@@ -134,6 +138,32 @@ namespace MinozaBusinessCore.Tests
                 // back to time at 0 degrees would give cos 60 of them, 5 us and 10 us.
                 Assert.Equal(100000, group.AScanWindow.StartInTime.Value, 0);
                 Assert.Equal(200000, group.AScanWindow.RangeInTime.Value, 0);
+            }
+        }
+
+        [Fact]
+        public void AOneGroupTwentyHertzBranchGivesEachOfItsTwoOutputsOnlyItsOwnData()
+        {
+            using (var core = CreateBusinessCore())
+            {
+                var device = core.InternalDevices[0];
+                var group = device.ContextGroups.First();
+                var configuration = new DataConfiguration { CycleFrequencyInHertz = 20, CycleHandler = data => { } };
+                configuration.AScanFormations.Add(new AScanFormationConfiguration { GroupDataID = group.ID });
+                configuration.MultiContextEnvelopeCScanDatas.Add(MultiContextCScanEnvelopeConfiguration.Factory.CreateForAmplitude(new[] { group.ID }, new uint[] { 0 }, 1, false));
+                var builder = new BusinessCycleBranchBuilder20Hz(device.ContextGroups, null, device.ContextIdConverter, new AcquisitionConfigurationStandIn(), null,
+                    device.DeviceCapabilities, FactoryUtilities.CreateDataLayerGroups(device.ContextGroups), CreationMode.Acquisition)
+                {
+                    SoftIdGenerator = new IdGenerator<uint>(4096, uint.MaxValue, IdGenerator<uint>.UintIncrementHandler),
+                };
+                var outputs = new List<IWritableDataDestination>();
+
+                // One group with an A-scan formation and an envelope C-scan gets two branches: the
+                // formation's output and the envelope's, each with one output of its own.
+                builder.CreateBranch(20, configuration, outputs);
+
+                Assert.Equal(2, outputs.Count);
+                Assert.All(outputs, output => Assert.Single(((BusinessCycleOutputs)output).GetTreeStructure().Edges));
             }
         }
 

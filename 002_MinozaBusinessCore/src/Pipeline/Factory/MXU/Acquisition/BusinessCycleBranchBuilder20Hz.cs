@@ -460,6 +460,11 @@ namespace Minoza.BusinessCore.Pipeline.Factory.MXU.Acquisition
                 }
             }
 
+            // These records now have their outputs: a later branch of the same build (a group's
+            // envelope branch) starts its records afresh and gets only its own outputs.
+            _preFifoInfos.Clear();
+            _postFifoInfos.Clear();
+
             // Outputs are initialized only if there is an A-scan or an envelope output. Gate
             // synchronization parameters alone do not create an output.
             if (aScanFormationConstructorParameters.Count > 0 || multiContextCScanEnvelopeConstructorParameters.Count > 0)
