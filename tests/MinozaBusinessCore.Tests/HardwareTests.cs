@@ -194,6 +194,13 @@ namespace MinozaBusinessCore.Tests
             Assert.Equal(80, _core.Device.PhasedArrayTechnology.PulserVoltage.Value, 6);
         }
 
+        [Fact]
+        public void AShearWedgeGoesToTheLegacyInterfaceAsShear()
+        {
+            Assert.Equal(LegacyFacadeCLI.LegacyFacadeEnums.WaveType.Shear,
+                Minoza.BusinessCore.Programming.Online.LegacyEnumConverter.GetLegacyWaveType(Minoza.Model.UltrasoundTechnology.WaveType.Shear));
+        }
+
         // Job 2: pipeline.
 
         [Fact]

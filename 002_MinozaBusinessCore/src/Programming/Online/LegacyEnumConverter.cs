@@ -215,13 +215,13 @@ namespace Minoza.BusinessCore.Programming.Online
         public static LegacyFacadeEnums.WaveType GetLegacyWaveType(Minoza.Model.UltrasoundTechnology.WaveType businessWaveType)
         {
             // Only the business-to-legacy direction exists for wave types, so no round trip has to
-            // hold. SHEAR is sent as CREEPING, and no business value is sent as LONGITUDINAL.
+            // hold. No business value is sent as LONGITUDINAL or CREEPING.
             switch (businessWaveType)
             {
                 case Minoza.Model.UltrasoundTechnology.WaveType.Longitudinal:
                     return LegacyFacadeEnums.WaveType.COMPRESSION;
                 case Minoza.Model.UltrasoundTechnology.WaveType.Shear:
-                    return LegacyFacadeEnums.WaveType.CREEPING;
+                    return LegacyFacadeEnums.WaveType.Shear;
                 default:
                     throw new NotSupportedException();
             }
