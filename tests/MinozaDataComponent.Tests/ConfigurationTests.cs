@@ -82,6 +82,12 @@ namespace Minoza.DataComponent.Tests
         }
 
         [Fact]
+        public void HardnessDepthContextIdMayEqualItsPositionUserId()
+        {
+            new FindHardnessDepthInBoxGateConfiguration(101, 101, default(ZoneParams)).Validate();
+        }
+
+        [Fact]
         public void TreeFindsEachMergedNodeOnceAndWritesXml()
         {
             var queue = new PipelineConnectionQueueConfiguration("queue", PipelineConnectionQueueConfiguration.DequeueFrequency.Live) { Capacity = 4 };

@@ -6,8 +6,8 @@ using WinUtil.Net.Threading;
 namespace Minoza.DataComponent.ProcessConfiguration
 {
     /// <summary>
-    /// Configuration for the hardness-depth search inside a box gate. Validate rejects only a
-    /// context id equal to the user id. Clone works only on the thread that built the instance.
+    /// Configuration for the hardness-depth search inside a box gate. Validate accepts any ids.
+    /// Clone works only on the thread that built the instance.
     /// </summary>
     public class FindHardnessDepthInBoxGateConfiguration : IConfiguration<FindHardnessDepthInBoxGateConfiguration>
     {
@@ -66,12 +66,8 @@ namespace Minoza.DataComponent.ProcessConfiguration
 
         public void Validate()
         {
-            // The destination context id and the position user id must differ. For example, 3 and
-            // 3 throw, while 3 and 4 pass.
-            if (DestinationContextId == DestinationUserIdPosition)
-            {
-                throw new ArgumentException("UserIds provided must each be unique");
-            }
+            // One user id only, so none can repeat; the context id is another kind of id and may
+            // have the same number.
         }
 
         /// <inheritdoc />
