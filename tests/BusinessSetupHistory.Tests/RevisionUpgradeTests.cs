@@ -77,5 +77,14 @@ namespace BusinessSetupHistory.Tests
 
             Assert.True(Assert.Single(technology.ContextGroupSetups).IsEnvelopeEnabled);
         }
+
+        [Fact]
+        public void R36ConventionalConnectorsOnDifferentSlotsAreNotEqual()
+        {
+            var first = new V1_0R36.Setup.Conventional.ConventionalConnectorSetup { Identifier = 1, PulserVoltage = 100 };
+            var second = new V1_0R36.Setup.Conventional.ConventionalConnectorSetup { Identifier = 2, PulserVoltage = 100 };
+
+            Assert.False(first.Equals(second));
+        }
     }
 }

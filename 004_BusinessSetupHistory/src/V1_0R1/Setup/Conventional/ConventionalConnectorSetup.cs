@@ -30,7 +30,8 @@ namespace BusinessSetupHistory.V1_0R1.Setup.Conventional
 
             // PulserVoltage uses a 1E-14 tolerance. A probe that is null on both sides matches.
             // The indexes must be identical.
-            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1E-14) &&
+            return Identifier == other.Identifier &&
+                Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1E-14) &&
                 Equals(ProbePulser, other.ProbePulser) &&
                 Equals(ProbeReceiver, other.ProbeReceiver) &&
                    PulserIndex == other.PulserIndex &&

@@ -30,7 +30,8 @@ namespace BusinessSetupHistory.V1_0R10.Setup.Conventional
             if (other == null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            return  Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
+            return  Identifier == other.Identifier &&
+                    Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                     Equals(ProbePulser, other.ProbePulser) && 
                     Equals(ProbeReceiver, other.ProbeReceiver) && 
                     PulserIndex == other.PulserIndex &&

@@ -32,7 +32,8 @@ namespace BusinessSetupHistory.V1_0R12.Setup.Conventional
       }
 
       return (
-        Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
+        Identifier == other.Identifier
+        && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
         && object.Equals(ProbePulser, other.ProbePulser)
         && object.Equals(ProbeReceiver, other.ProbeReceiver)
         && (PulserIndex == other.PulserIndex)

@@ -55,8 +55,10 @@ namespace BusinessSetupHistory.V1_0R13.Setup.Conventional
       if (ReferenceEquals(this, other))
         return true;
 
-      // Voltage is compared within the helper's tolerance, and the indices exactly. Identifier is
-      // not compared, so connectors that differ only in Identifier are equal.
+      if (Identifier != other.Identifier)
+        return false;
+
+      // Voltage is compared within the helper's tolerance, and the indices exactly.
       if (!Math.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage))
         return false;
 

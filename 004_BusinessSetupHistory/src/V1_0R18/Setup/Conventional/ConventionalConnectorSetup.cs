@@ -32,7 +32,7 @@ namespace BusinessSetupHistory.V1_0R18.Setup.Conventional
 			}
 
 			// The voltage is checked first. The probe setups are compared null-tolerantly.
-			return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
+			return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) && Identifier == other.Identifier &&
 			       Equals(ProbePulser, other.ProbePulser) &&
 			       Equals(ProbeReceiver, other.ProbeReceiver) &&
 			       PulserIndex == other.PulserIndex &&

@@ -17,9 +17,9 @@ namespace BusinessSetupHistory.V1_0R2.Setup.Conventional
             if (other is null) return false;
             if (ReferenceEquals(this, other)) return true;
 
-            // Identifier is not compared, so connectors that differ only in Identifier are equal.
             // The pulser and receiver probes may be null on either side.
-            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
+            return Identifier == other.Identifier &&
+                   Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                    Equals(ProbePulser, other.ProbePulser) &&
                    Equals(ProbeReceiver, other.ProbeReceiver) &&
                    PulserIndex == other.PulserIndex &&

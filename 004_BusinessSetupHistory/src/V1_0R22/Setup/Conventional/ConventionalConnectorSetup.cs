@@ -29,9 +29,9 @@ namespace BusinessSetupHistory.V1_0R22.Setup.Conventional
                 return true;
             }
 
-            // Identifier is not compared, so connectors differing only in Identifier are equal.
             // Either probe may be null on both sides.
-            return PulserVoltage.AreApproximatelyEqual(other.PulserVoltage, 1e-14)
+            return Identifier == other.Identifier
+                   && PulserVoltage.AreApproximatelyEqual(other.PulserVoltage, 1e-14)
                    && Equals(ProbePulser, other.ProbePulser)
                    && Equals(ProbeReceiver, other.ProbeReceiver)
                    && PulserIndex.Equals(other.PulserIndex)

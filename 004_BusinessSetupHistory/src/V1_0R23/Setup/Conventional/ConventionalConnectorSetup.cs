@@ -19,7 +19,8 @@ namespace BusinessSetupHistory.V1_0R23.Setup.Conventional
 
 			// Either probe may be null on either side. Static Equals gives true for two nulls or
 			// for probes equal by value. Voltage is compared within tolerance.
-			return (Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage)
+			return (Identifier == other.Identifier
+				&& Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage)
 				&& Equals(ProbePulser, other.ProbePulser)
 				&& Equals(ProbeReceiver, other.ProbeReceiver)
 				&& PulserIndex.Equals(other.PulserIndex)

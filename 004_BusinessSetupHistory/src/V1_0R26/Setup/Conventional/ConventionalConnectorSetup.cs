@@ -11,7 +11,7 @@ namespace BusinessSetupHistory.V1_0R26.Setup.Conventional
     public class ConventionalConnectorSetup : IEquatable<ConventionalConnectorSetup>
     {
         /// <summary>
-        /// Identifier is not compared in Equals, so connectors that differ only here compare equal.
+        /// Connector identifier, compared in Equals.
         /// </summary>
         public uint Identifier;
 
@@ -31,7 +31,8 @@ namespace BusinessSetupHistory.V1_0R26.Setup.Conventional
 
             // PulserVoltage may differ by the 1e-14 tolerance. The probes use static equality, so
             // a null probe matches only another null probe. Both indices must match exactly.
-            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
+            return Identifier == other.Identifier
+                   && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                    && Equals(ProbePulser, other.ProbePulser)
                    && Equals(ProbeReceiver, other.ProbeReceiver)
                    && PulserIndex == other.PulserIndex

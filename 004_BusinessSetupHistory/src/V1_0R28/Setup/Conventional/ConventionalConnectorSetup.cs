@@ -30,9 +30,8 @@ namespace BusinessSetupHistory.V1_0R28.Setup.Conventional
                 return true;
             }
 
-            // Identifier is not compared, so connectors that differ only in it are equal. Either
-            // probe may be null, and two nulls are equal.
-            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage) && Equals(ProbePulser, other.ProbePulser) && Equals(ProbeReceiver, other.ProbeReceiver) && PulserIndex == other.PulserIndex && ReceiverIndex == other.ReceiverIndex;
+            // Either probe may be null, and two nulls are equal.
+            return Identifier == other.Identifier && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage) && Equals(ProbePulser, other.ProbePulser) && Equals(ProbeReceiver, other.ProbeReceiver) && PulserIndex == other.PulserIndex && ReceiverIndex == other.ReceiverIndex;
         }
 
 		public override bool Equals(object other)

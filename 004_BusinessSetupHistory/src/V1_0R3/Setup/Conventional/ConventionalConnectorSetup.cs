@@ -23,9 +23,8 @@ namespace BusinessSetupHistory.V1_0R3.Setup.Conventional
                 return true;
             }
 
-            // Identifier is not part of the comparison, so connectors that differ only there
-            // compare equal. The probes may be null on both sides.
-            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage) && Equals(ProbePulser, other.ProbePulser)
+            // The probes may be null on both sides.
+            return Identifier == other.Identifier && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage) && Equals(ProbePulser, other.ProbePulser)
                 && Equals(ProbeReceiver, other.ProbeReceiver) && PulserIndex == other.PulserIndex && ReceiverIndex == other.ReceiverIndex;
         }
 

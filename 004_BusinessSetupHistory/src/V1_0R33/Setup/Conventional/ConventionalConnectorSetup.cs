@@ -29,7 +29,8 @@ namespace BusinessSetupHistory.V1_0R33.Setup.Conventional
 
             // Voltage uses the shared tolerance. The probes go through static Equals, so a null
             // probe matches only another null. Both indexes compare exactly.
-            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage) &&
+            return Identifier == other.Identifier &&
+                   Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage) &&
                    Equals(ProbePulser, other.ProbePulser) &&
                    Equals(ProbeReceiver, other.ProbeReceiver) &&
                    PulserIndex == other.PulserIndex &&

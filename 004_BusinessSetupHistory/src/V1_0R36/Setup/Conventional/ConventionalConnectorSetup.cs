@@ -23,9 +23,9 @@ namespace BusinessSetupHistory.V1_0R36.Setup.Conventional
 			if (this == other)
 				return true;
 
-			// Identifier takes no part in equality, so connectors that differ only by it compare
-			// equal. The probe setups may be null on either side.
-			return (Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
+			// The probe setups may be null on either side.
+			return (Identifier == other.Identifier &&
+			        Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
 			        Equals(ProbePulser, other.ProbePulser) &&
 			        Equals(ProbeReceiver, other.ProbeReceiver) &&
 			        PulserIndex == other.PulserIndex &&

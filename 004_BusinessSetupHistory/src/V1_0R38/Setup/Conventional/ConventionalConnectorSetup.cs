@@ -24,10 +24,10 @@ namespace BusinessSetupHistory.V1_0R38.Setup.Conventional
                 return true;
             }
 
-            // Identifier takes no part in the comparison. Probes are compared null-safely through
-            // static object.Equals. Voltage must agree within 1e-14, and both indices must match
-            // exactly.
-            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
+            // Probes are compared null-safely through static object.Equals. Voltage must agree
+            // within 1e-14, and the identifier and both indices must match exactly.
+            return Identifier == other.Identifier &&
+                   Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                    Equals(ProbePulser, other.ProbePulser) && Equals(ProbeReceiver, other.ProbeReceiver) &&
                    PulserIndex == other.PulserIndex && ReceiverIndex == other.ReceiverIndex;
         }

@@ -28,10 +28,10 @@ namespace BusinessSetupHistory.V1_0R39.Setup.Conventional
                 return true;
             }
 
-            // Equality covers voltage, both probes and both indices. Identifier is not compared,
-            // so connectors with different identifiers can be equal. The probes are compared
-            // null-safely.
-            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
+            // Equality covers the identifier, voltage, both probes and both indices. The probes
+            // are compared null-safely.
+            return Identifier == other.Identifier
+                   && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                    && Equals(ProbePulser, other.ProbePulser)
                    && Equals(ProbeReceiver, other.ProbeReceiver)
                    &&  PulserIndex == other.PulserIndex

@@ -29,10 +29,10 @@ namespace BusinessSetupHistory.V1_0R4.Setup.Conventional
             }
             
       
-            // Identifier is not compared, so connectors that differ only by Identifier are equal.
             // Probes compare null-safely through static object.Equals. Voltage uses a 1e-14
             // tolerance, and the indices compare exactly.
-            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
+            return Identifier == other.Identifier
+                   && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                    && Equals(ProbePulser, other.ProbePulser)
                    && Equals(ProbeReceiver, other.ProbeReceiver)
                    && PulserIndex == other.PulserIndex

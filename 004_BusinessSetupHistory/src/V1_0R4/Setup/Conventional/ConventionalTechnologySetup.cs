@@ -32,8 +32,7 @@ namespace BusinessSetupHistory.V1_0R4.Setup.Conventional
                 return true;
             }
 
-            // Connectors compare in order, each by its own Equals, which ignores Identifier. Both
-            // lists must be non-null.
+            // Connectors compare in order, each by its own Equals. Both lists must be non-null.
             return Connectors.SequenceEqual(other.Connectors);
         }
 

@@ -31,9 +31,9 @@ namespace BusinessSetupHistory.V1_0R41.Setup.Conventional
                 return true;
             }
 
-            // Identifier is left out, so connectors that differ only in Identifier compare equal.
             // Probes go through static Equals, so two null probes match.
-            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
+            return Identifier == other.Identifier
+                    && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                     && Equals(ProbePulser, other.ProbePulser)
                     && Equals(ProbeReceiver, other.ProbeReceiver)
                     && PulserIndex == other.PulserIndex

@@ -16,9 +16,10 @@ namespace BusinessSetupHistory.V1_0R42.Setup.Conventional
             if (other == null) { return false; }
             if (this == other) { return true; }
 
-            // Identifier is not part of equality. The static object.Equals treats two null probes
-            // as equal and one null probe as unequal.
-            return PulserVoltage.AreApproximatelyEqual(other.PulserVoltage) &&
+            // The static object.Equals treats two null probes as equal and one null probe as
+            // unequal.
+            return Identifier == other.Identifier &&
+                PulserVoltage.AreApproximatelyEqual(other.PulserVoltage) &&
                 Equals(ProbePulser, other.ProbePulser) &&
                 Equals(ProbeReceiver, other.ProbeReceiver) &&
                 PulserIndex == other.PulserIndex &&

@@ -18,9 +18,9 @@ namespace BusinessSetupHistory.V1_0R43.Setup.Conventional
 
             if (ReferenceEquals(this, other)) return true;
 
-            // Identifier is not compared. ProbePulser and ProbeReceiver go through object.Equals,
-            // so nulls on both sides match.
-            return BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
+            // ProbePulser and ProbeReceiver go through object.Equals, so nulls on both sides match.
+            return Identifier == other.Identifier
+                && BaseUtil.Net.Math.Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                 && Equals(ProbePulser, other.ProbePulser)
                 && Equals(ProbeReceiver, other.ProbeReceiver)
                 && PulserIndex == other.PulserIndex

@@ -55,10 +55,10 @@ namespace BusinessSetupHistory.V1_0R44.Setup.Conventional
 			if (other == null) return false;
 			if (ReferenceEquals(this, other)) return true;
 
-			// Identifier is not compared, so connectors with the same settings under different
-			// identifiers are equal. PulserVoltage allows 1e-14. The probe setups go through
-			// object.Equals, so two nulls count as equal.
-			return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) 
+			// PulserVoltage allows 1e-14. The probe setups go through object.Equals, so two nulls
+			// count as equal.
+			return Identifier == other.Identifier
+				&& Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) 
 				&& Equals(ProbePulser, other.ProbePulser) 
 				&& Equals(ProbeReceiver, other.ProbeReceiver)
 				&& PulserIndex == other.PulserIndex 

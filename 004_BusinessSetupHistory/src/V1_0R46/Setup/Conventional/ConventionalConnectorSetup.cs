@@ -21,9 +21,8 @@ namespace BusinessSetupHistory.V1_0R46.Setup.Conventional
             if (this == other)
                 return true;
 
-            // Identifier is left out, so connectors with different identifiers but equal probes
-            // and indexes compare equal.
-            return Equals(ProbePulser, other.ProbePulser) &&
+            return Identifier == other.Identifier &&
+                   Equals(ProbePulser, other.ProbePulser) &&
                    Equals(ProbeReceiver, other.ProbeReceiver) &&
                    PulserIndex == other.PulserIndex &&
                    ReceiverIndex == other.ReceiverIndex;

@@ -38,6 +38,7 @@ namespace BusinessSetupHistory.V1_0R5.Setup.Conventional
             }
 
             return
+                Identifier == other.Identifier &&
                 Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) &&
                 Equals(ProbePulser, other.ProbePulser) &&
                 Equals(ProbeReceiver, other.ProbeReceiver) &&

@@ -4,8 +4,8 @@ using BaseUtil.Net.Math;
 namespace BusinessSetupHistory.V1_0R6.Setup.Conventional
 {
     /// <summary>
-    /// Identifier takes no part in equality. Two connectors with different Identifier values but
-    /// the same probes, voltage and indices compare equal.
+    /// Conventional connector. Equality compares the Identifier, the probes, the voltage and the
+    /// indices.
     /// </summary>
     public class ConventionalConnectorSetup : IEquatable<ConventionalConnectorSetup>
     {
@@ -31,7 +31,8 @@ namespace BusinessSetupHistory.V1_0R6.Setup.Conventional
 
             // A null probe matches only a null on the other side. PulserVoltage compares within
             // tolerance, and the indices compare exactly.
-            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage)
+            return Identifier == other.Identifier
+                   && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage)
                    && Object.Equals(ProbePulser, other.ProbePulser)
                    && Object.Equals(ProbeReceiver, other.ProbeReceiver)
                    && PulserIndex == other.PulserIndex

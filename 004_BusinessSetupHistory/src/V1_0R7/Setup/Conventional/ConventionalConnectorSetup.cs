@@ -28,9 +28,8 @@ namespace BusinessSetupHistory.V1_0R7.Setup.Conventional
                 return true;
             }
 
-            // Identifier is not compared, so connectors that differ only by Identifier are equal.
             // Either probe may be null on both sides.
-            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) && Equals(ProbePulser, other.ProbePulser)
+            return Identifier == other.Identifier && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14) && Equals(ProbePulser, other.ProbePulser)
                    && Equals(ProbeReceiver, other.ProbeReceiver) && PulserIndex == other.PulserIndex
                    && ReceiverIndex == other.ReceiverIndex;
         }

@@ -33,7 +33,8 @@ public class ConventionalConnectorSetup : IEquatable<ConventionalConnectorSetup>
 
         // Probes go through static Equals, so a connector with no receiver probe matches another
         // with none. Voltage uses the 1e-14 tolerance, and both indices must match exactly.
-        return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
+        return Identifier == other.Identifier
+               && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage, 1e-14)
                && Equals(ProbePulser, other.ProbePulser)
                && Equals(ProbeReceiver, other.ProbeReceiver)
                && PulserIndex == other.PulserIndex

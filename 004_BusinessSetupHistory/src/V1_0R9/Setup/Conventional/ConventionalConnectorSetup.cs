@@ -23,9 +23,9 @@ namespace BusinessSetupHistory.V1_0R9.Setup.Conventional
                 return true;
             }
 
-            // Identifier is not compared, so connectors that differ only in it are equal. Static
-            // Equals lets either probe be null on both sides.
-            return Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage)
+            // Static Equals lets either probe be null on both sides.
+            return Identifier == other.Identifier
+                   && Comparison.AreApproximatelyEqual(PulserVoltage, other.PulserVoltage)
                    && Equals(ProbePulser, other.ProbePulser)
                    && Equals(ProbeReceiver, other.ProbeReceiver)
                    && PulserIndex == other.PulserIndex

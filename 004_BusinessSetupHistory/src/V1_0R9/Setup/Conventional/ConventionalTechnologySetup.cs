@@ -25,8 +25,7 @@ namespace BusinessSetupHistory.V1_0R9.Setup.Conventional
                 return true;
             }
 
-            // Connectors must match in count and order. Each one is compared without its
-            // Identifier.
+            // Connectors must match in count and order.
             return Connectors.SequenceEqual(other.Connectors);
         }
 
