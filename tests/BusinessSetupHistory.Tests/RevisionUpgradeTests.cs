@@ -5,8 +5,8 @@ using static BusinessSetupHistory.Tests.SetupUpgradeTests;
 namespace BusinessSetupHistory.Tests
 {
     /// <summary>
-    /// Slips in the frozen revisions that stopped a saved setup from upgrading, or upgraded it
-    /// wrongly.
+    /// Slips in the frozen revisions that stopped a saved setup from upgrading, upgraded it
+    /// wrongly, or compared it wrongly.
     /// </summary>
     public class RevisionUpgradeTests
     {
@@ -85,6 +85,16 @@ namespace BusinessSetupHistory.Tests
             var second = new V1_0R36.Setup.Conventional.ConventionalConnectorSetup { Identifier = 2, PulserVoltage = 100 };
 
             Assert.False(first.Equals(second));
+        }
+
+        [Fact]
+        public void R30ComputationZonesEqualWithinToleranceShareAHashSetEntry()
+        {
+            var zone = new V1_0R30.Setup.TotalFocusingMethod.TotalFocusingMethodComputationZoneSetup { DepthOffsetIntervalMax = 0.1 + 0.2 };
+            var same = new V1_0R30.Setup.TotalFocusingMethod.TotalFocusingMethodComputationZoneSetup { DepthOffsetIntervalMax = 0.3 };
+
+            Assert.True(zone.Equals(same));
+            Assert.Contains(same, new HashSet<V1_0R30.Setup.TotalFocusingMethod.TotalFocusingMethodComputationZoneSetup> { zone });
         }
     }
 }

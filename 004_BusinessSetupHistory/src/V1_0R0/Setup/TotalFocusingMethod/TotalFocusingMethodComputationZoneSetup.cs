@@ -53,23 +53,8 @@ namespace BusinessSetupHistory.V1_0R0.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // Lets the multiply by 397 wrap around, even in a checked build, instead of throwing
-            // OverflowException.
-            unchecked
-            {
-                // Folds fields in declaration order, h = (h * 397) ^ next, so swapping two fields'
-                // values changes the result.
-                var hashCode = ScanOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

@@ -58,23 +58,8 @@ namespace BusinessSetupHistory.V1_0R10.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // unchecked lets the repeated multiply by 397 wrap on overflow instead of throwing in
-            // a checked build.
-            unchecked
-            {
-                // Fields are folded in declaration order: multiply the running hash by 397, then
-                // XOR the next field's hash.
-                var hashCode = ScanOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

@@ -35,8 +35,8 @@ namespace BusinessSetupHistory.V1_0R11.Setup.TotalFocusingMethod
                 return true;
             }
 
-            // All nine values use the default tolerance of AreApproximatelyEqual. The hash below
-            // uses the exact doubles instead.
+            // All nine values use the default tolerance of AreApproximatelyEqual, so the hash
+            // below is a constant.
             bool isEqual = Comparison.AreApproximatelyEqual(ScanOffsetIntervalMin, other.ScanOffsetIntervalMin) &&
                            Comparison.AreApproximatelyEqual(ScanOffsetIntervalStep, other.ScanOffsetIntervalStep) &&
                            Comparison.AreApproximatelyEqual(ScanoffsetIntervalMax, other.ScanoffsetIntervalMax) &&
@@ -72,24 +72,8 @@ namespace BusinessSetupHistory.V1_0R11.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // unchecked lets the multiply-by-397 wrap around instead of throwing when the project
-            // builds in checked mode.
-            unchecked
-            {
-                // Each step multiplies the running hash by 397 and XORs in the next field, so
-                // swapping two values usually changes the hash.
-                var hashCode = ScanOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
         #endregion
 

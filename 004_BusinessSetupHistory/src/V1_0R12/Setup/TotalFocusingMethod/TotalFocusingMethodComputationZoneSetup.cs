@@ -82,23 +82,10 @@ namespace BusinessSetupHistory.V1_0R12.Setup.TotalFocusingMethod
             return Equals((TotalFocusingMethodComputationZoneSetup) obj);
         }
 
-        /// <summary>
-        /// The nine field hashes are folded in declaration order, multiplying by 397 before each
-        /// XOR, so swapping two values changes the result.
-        /// </summary>
         public override int GetHashCode()
         {
-            // ReSharper disable NonReadonlyMemberInGetHashCode
-            return (((((((ScanOffsetIntervalMin.GetHashCode() * 397
-                           ^ ScanOffsetIntervalStep.GetHashCode()) * 397
-                          ^ ScanoffsetIntervalMax.GetHashCode()) * 397
-                         ^ IndexOffsetIntervalMin.GetHashCode()) * 397
-                        ^ IndexOffsetIntervalStep.GetHashCode()) * 397
-                       ^ IndexOffsetIntervalMax.GetHashCode()) * 397
-                      ^ DepthOffsetIntervalMin.GetHashCode()) * 397
-                     ^ DepthOffsetIntervalStep.GetHashCode()) * 397
-                    ^ DepthOffsetIntervalMax.GetHashCode();
-            // ReSharper restore NonReadonlyMemberInGetHashCode
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
     }
 }

@@ -63,22 +63,8 @@ namespace BusinessSetupHistory.V1_0R13.Setup.TotalFocusingMethod
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            // Unchecked lets the multiply by 397 overflow and wrap instead of throwing. Each field
-            // is folded in a fixed order, so swapping the values of two fields changes the hash. A
-            // field added to Equals needs a matching line here.
-            unchecked
-            {
-                var hashCode = ScanOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

@@ -66,22 +66,8 @@ namespace BusinessSetupHistory.V1_0R14.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            unchecked
-            {
-                // Mixes the exact bits of all nine doubles with a multiply-by-397-then-XOR chain.
-                // The unchecked block lets products wrap instead of throwing in a checked build.
-                return (((((((ScanOffsetIntervalMin.GetHashCode() * 397 ^
-                        ScanOffsetIntervalStep.GetHashCode()) * 397 ^
-                        ScanoffsetIntervalMax.GetHashCode()) * 397 ^
-
-                        IndexOffsetIntervalMin.GetHashCode()) * 397 ^
-                        IndexOffsetIntervalStep.GetHashCode()) * 397 ^
-                        IndexOffsetIntervalMax.GetHashCode()) * 397 ^
-
-                        DepthOffsetIntervalMin.GetHashCode()) * 397 ^
-                        DepthOffsetIntervalStep.GetHashCode()) * 397 ^
-                        DepthOffsetIntervalMax.GetHashCode();
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

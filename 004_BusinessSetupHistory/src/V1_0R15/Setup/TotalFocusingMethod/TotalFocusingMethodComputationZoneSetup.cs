@@ -5,8 +5,8 @@ namespace BusinessSetupHistory.V1_0R15.Setup.TotalFocusingMethod
 {
     /// <summary>
     /// Minimum, step and maximum of the scan, index and depth offsets for the TFM computation zone.
-    /// ScanoffsetIntervalMax keeps its lowercase o, and Equals, GetHashCode and any code using the
-    /// member name all depend on that exact spelling.
+    /// ScanoffsetIntervalMax keeps its lowercase o, and Equals and any code using the member name
+    /// depend on that exact spelling.
     /// </summary>
     public class TotalFocusingMethodComputationZoneSetup : IEquatable<TotalFocusingMethodComputationZoneSetup>
     {
@@ -68,26 +68,10 @@ namespace BusinessSetupHistory.V1_0R15.Setup.TotalFocusingMethod
             return obj.GetType() == this.GetType() && Equals((TotalFocusingMethodComputationZoneSetup)obj);
         }
 
-        /// <summary>
-        /// The nine double hash codes are folded in with the multiply-by-397-and-xor pattern, in
-        /// field order. Unchecked lets the multiplication wrap instead of throwing when it
-        /// overflows.
-        /// </summary>
         public override int GetHashCode()
         {
-            unchecked
-            {
-                var hashCode = ScanOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

@@ -63,23 +63,8 @@ namespace BusinessSetupHistory.V1_0R17.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // unchecked lets the multiplication by 397 wrap on overflow instead of throwing when
-            // the build checks arithmetic.
-            unchecked
-            {
-                var hashCode = ScanOffsetIntervalMin.GetHashCode();
-                // Each step multiplies the running hash by 397 and XORs the next field, so the
-                // order of fields changes the result.
-                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         public TotalFocusingMethodComputationZoneSetup Clone()

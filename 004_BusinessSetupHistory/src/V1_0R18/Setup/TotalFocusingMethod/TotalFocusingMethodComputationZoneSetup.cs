@@ -65,18 +65,8 @@ namespace BusinessSetupHistory.V1_0R18.Setup.TotalFocusingMethod
 
 		public override int GetHashCode()
 		{
-			// Multiply-by-397 then XOR combines the fields in order. Swapping two values changes
-			// the hash.
-			var hashCode = ScanOffsetIntervalMin.GetHashCode();
-			hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-			hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-			hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-			hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-			hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-			hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-			hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-			hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-			return hashCode;
+			// Equality is approximate, so a constant keeps hash codes equal for equal objects.
+			return 0;
 		}
 		
 		/// <summary>

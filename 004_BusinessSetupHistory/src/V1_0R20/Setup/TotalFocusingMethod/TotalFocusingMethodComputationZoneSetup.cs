@@ -69,10 +69,8 @@ namespace BusinessSetupHistory.V1_0R20.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // Folds the nine fields in declaration order, multiplying by 397 before each XOR.
-            return (((((((((((ScanOffsetIntervalMin.GetHashCode() * 397) ^ ScanOffsetIntervalStep.GetHashCode()) * 397) ^ ScanoffsetIntervalMax.GetHashCode()) * 397) ^ IndexOffsetIntervalMin.GetHashCode()) * 397) ^
-                      IndexOffsetIntervalStep.GetHashCode()) * 397 ^ IndexOffsetIntervalMax.GetHashCode()) * 397 ^
-                   DepthOffsetIntervalMin.GetHashCode()) * 397 ^ DepthOffsetIntervalStep.GetHashCode()) * 397 ^ DepthOffsetIntervalMax.GetHashCode();
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         public TotalFocusingMethodComputationZoneSetup Clone()

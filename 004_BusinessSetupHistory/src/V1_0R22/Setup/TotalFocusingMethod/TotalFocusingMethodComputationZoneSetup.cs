@@ -66,23 +66,8 @@ namespace BusinessSetupHistory.V1_0R22.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // unchecked lets the multiplications wrap on overflow instead of throwing when the
-            // build checks arithmetic.
-            unchecked
-            {
-                // Each step is hash = hash * 397 ^ next. This makes the result depend on field
-                // order, so swapping two fields' values changes the hash.
-                var hashCode = ScanOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

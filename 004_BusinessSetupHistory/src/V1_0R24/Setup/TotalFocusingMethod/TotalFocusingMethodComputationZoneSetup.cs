@@ -62,26 +62,10 @@ namespace BusinessSetupHistory.V1_0R24.Setup.TotalFocusingMethod
             return Equals((TotalFocusingMethodComputationZoneSetup)obj);
         }
 
-        /// <summary>
-        /// Combines the nine fields in declaration order, each step computing hash * 397 XOR next.
-        /// Swapping two values, such as a minimum and a maximum, therefore gives a different hash.
-        /// Unchecked lets the multiply wrap.
-        /// </summary>
         public override int GetHashCode()
         {
-            unchecked
-            {
-                var hashCode = ScanOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

@@ -52,22 +52,8 @@ namespace BusinessSetupHistory.V1_0R3.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // Folds the exact double hashes, multiplying the running value by 397 before each XOR.
-            // Unchecked lets the multiplication wrap instead of throwing in a checked build. Two
-            // equal zones with identical bits always get the same hash.
-            unchecked
-            {
-                var hashCode = ScanOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         public TotalFocusingMethodComputationZoneSetup Clone()

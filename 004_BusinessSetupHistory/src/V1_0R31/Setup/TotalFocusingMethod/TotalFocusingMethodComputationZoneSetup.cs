@@ -62,25 +62,10 @@ namespace BusinessSetupHistory.V1_0R31.Setup.TotalFocusingMethod
             return Equals((TotalFocusingMethodComputationZoneSetup)obj);
         }
 
-        /// <summary>
-        /// Each field is folded in by multiplying by 397 and XORing. unchecked lets overflow wrap,
-        /// and the field order changes the result.
-        /// </summary>
         public override int GetHashCode()
         {
-            unchecked
-            {
-                var hashCode = ScanOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

@@ -64,24 +64,8 @@ namespace BusinessSetupHistory.V1_0R32.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // Each step multiplies the running hash by 397 before XOR-ing in the next field. The
-            // field order therefore matters, and swapping two values generally changes the hash.
-            // Unchecked lets the multiplications wrap instead of throwing.
-            unchecked
-            {
-                // Any edit to this chain must keep all nine fields. A field left out here would no
-                // longer influence the hash, although Equals still compares it.
-                var hashCode = ScanOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

@@ -72,26 +72,10 @@ namespace BusinessSetupHistory.V1_0R33.Setup.TotalFocusingMethod
             return Equals((TotalFocusingMethodComputationZoneSetup)obj);
         }
 
-        /// <summary>
-        /// Combines all nine fields by multiplying by 397 and XOR-ing; unchecked lets the products
-        /// wrap. Each step multiplies the previous result, so field order matters: swapping two
-        /// fields' values usually changes the hash.
-        /// </summary>
         public override int GetHashCode()
         {
-            int hash = ScanOffsetIntervalMin.GetHashCode();
-            unchecked
-            {
-                hash = (hash * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hash = (hash * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hash = (hash * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hash = (hash * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hash = (hash * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hash = (hash * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hash = (hash * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hash = (hash * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-            }
-            return hash;
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

@@ -79,18 +79,8 @@ namespace BusinessSetupHistory.V1_0R35.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // Folds the fields in declaration order with the 397 multiply-xor. Overflow wraps
-            // unless the project enables checked arithmetic.
-            int hashCode = ScanOffsetIntervalMin.GetHashCode();
-            hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-            hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-            hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-            hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-            hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-            hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-            hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-            hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-            return hashCode;
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         public TotalFocusingMethodComputationZoneSetup Clone()

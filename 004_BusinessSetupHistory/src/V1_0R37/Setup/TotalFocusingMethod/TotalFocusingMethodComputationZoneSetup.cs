@@ -65,14 +65,8 @@ namespace BusinessSetupHistory.V1_0R37.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // Each step multiplies by 397 and XORs in the next field's hash, and overflow wraps
-            // unless checked arithmetic is enabled. Field order matters: swapping two values
-            // changes the hash.
-            return (((((((ScanOffsetIntervalMin.GetHashCode() * 397 ^ ScanOffsetIntervalStep.GetHashCode()) * 397 ^
-                   ScanoffsetIntervalMax.GetHashCode()) * 397 ^ IndexOffsetIntervalMin.GetHashCode()) * 397 ^
-                   IndexOffsetIntervalStep.GetHashCode()) * 397 ^ IndexOffsetIntervalMax.GetHashCode()) * 397 ^
-                   DepthOffsetIntervalMin.GetHashCode()) * 397 ^ DepthOffsetIntervalStep.GetHashCode()) * 397 ^
-                   DepthOffsetIntervalMax.GetHashCode();
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

@@ -89,22 +89,8 @@ namespace BusinessSetupHistory.V1_0R40.Setup.TotalFocusingMethod
         /// </returns>
         public override int GetHashCode()
         {
-            // Fields are mixed in the same order as Equals. Multiplying by 397 before each XOR
-            // makes field order matter, and unchecked lets the product wrap rather than throw in a
-            // checked build.
-            unchecked
-            {
-                var result = ScanOffsetIntervalMin.GetHashCode();
-                result = (result * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                result = (result * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                result = (result * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                result = (result * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                result = (result * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                result = (result * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                result = (result * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                result = (result * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                return result;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

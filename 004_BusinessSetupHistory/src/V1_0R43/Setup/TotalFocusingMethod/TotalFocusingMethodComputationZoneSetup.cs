@@ -57,26 +57,10 @@ namespace BusinessSetupHistory.V1_0R43.Setup.TotalFocusingMethod
             return Equals((TotalFocusingMethodComputationZoneSetup) obj);
         }
 
-        /// <summary>
-        /// Uses the usual multiply-by-397-then-XOR fold. For example, if the first two field hashes
-        /// were 1 and 2, the running value becomes 397 ^ 2 = 399.
-        /// </summary>
         public override int GetHashCode()
         {
-            // Unchecked lets the product wrap on overflow instead of throwing in a checked build.
-            unchecked
-            {
-                var hashCode = ScanOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

@@ -57,24 +57,8 @@ namespace BusinessSetupHistory.V1_0R44.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // unchecked lets the multiply wrap on overflow instead of throwing OverflowException,
-            // even when the project enables checked arithmetic.
-            unchecked
-            {
-                int hashCode = ScanOffsetIntervalMin.GetHashCode();
-                // Each step multiplies the running hash by 397 and XORs in the next field, so
-                // field order changes the result. For example, hashes 1 then 2 give 1 * 397 ^ 2 =
-                // 399.
-                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

@@ -103,24 +103,8 @@ namespace BusinessSetupHistory.V1_0R45.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // Each step multiplies the running hash by 397 and XORs in the next field. In an
-            // unchecked context the multiplication wraps around instead of throwing
-            // OverflowException.
-            unchecked
-            {
-                // Hashes the exact bit pattern of each double in the fixed field order. Reordering
-                // these lines changes every hash value.
-                var hashCode = this.ScanOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

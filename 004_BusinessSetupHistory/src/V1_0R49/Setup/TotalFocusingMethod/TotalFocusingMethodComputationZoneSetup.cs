@@ -68,23 +68,8 @@ namespace BusinessSetupHistory.V1_0R49.Setup.TotalFocusingMethod
 
         public override int GetHashCode()
         {
-            // unchecked makes the multiplication by 397 wrap on overflow instead of throwing under
-            // a checked build.
-            unchecked
-            {
-                // Each step folds in the next field in a fixed order. For example, field hashes 1
-                // then 2 give (1 * 397) ^ 2 = 399, so swapping two values changes the result.
-                var hashCode = ScanOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         public TotalFocusingMethodComputationZoneSetup Clone()

@@ -59,25 +59,10 @@ namespace BusinessSetupHistory.V1_0R5.Setup.TotalFocusingMethod
             return Equals((TotalFocusingMethodComputationZoneSetup)obj);
         }
 
-        /// <summary>
-        /// Mixes all nine doubles using the multiply-by-397-and-XOR pattern. The unchecked block
-        /// lets the product wrap instead of throwing in a checked build.
-        /// </summary>
         public override int GetHashCode()
         {
-            unchecked
-            {
-                var hashCode = ScanOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode*397) ^ ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode*397) ^ ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode*397) ^ IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

@@ -104,24 +104,8 @@ namespace BusinessSetupHistory.V1_0R6.Setup.TotalFocusingMethod
         /// <returns>A hash code for the current <see cref="TotalFocusingMethodComputationZoneSetup"/>.</returns>
         public override int GetHashCode()
         {
-            // unchecked lets the multiply-and-XOR wrap to 32 bits instead of throwing
-            // OverflowException when overflow checking is on. The order of the fields fixes the
-            // hash, so reordering these lines changes the values produced but not equality.
-            unchecked
-            {
-                // Each step multiplies by 397 and XORs in the next field. With every field at 0.0,
-                // every step gives 0, so the hash is 0.
-                int hashCode = this.ScanOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.ScanOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.ScanoffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.IndexOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.IndexOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.IndexOffsetIntervalMax.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.DepthOffsetIntervalMin.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.DepthOffsetIntervalStep.GetHashCode();
-                hashCode = (hashCode * 397) ^ this.DepthOffsetIntervalMax.GetHashCode();
-                return hashCode;
-            }
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>

@@ -116,19 +116,8 @@ namespace BusinessSetupHistory.V1_0R7.Setup.TotalFocusingMethod
         /// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.</returns>
         public override int GetHashCode()
         {
-            // Each step multiplies the running hash by the prime 397 and XORs in the next field,
-            // in declaration order, so swapping two field values changes the result. Products wrap
-            // on overflow in the default unchecked context instead of throwing.
-            return
-                (((((((ScanOffsetIntervalMin.GetHashCode() * 397 ^
-                       ScanOffsetIntervalStep.GetHashCode()) * 397 ^
-                      ScanoffsetIntervalMax.GetHashCode()) * 397 ^
-                     IndexOffsetIntervalMin.GetHashCode()) * 397 ^
-                    IndexOffsetIntervalStep.GetHashCode()) * 397 ^
-                   IndexOffsetIntervalMax.GetHashCode()) * 397 ^
-                  DepthOffsetIntervalMin.GetHashCode()) * 397 ^
-                 DepthOffsetIntervalStep.GetHashCode()) * 397 ^
-                DepthOffsetIntervalMax.GetHashCode();
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
 
         /// <summary>
