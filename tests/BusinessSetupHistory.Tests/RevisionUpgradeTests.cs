@@ -96,5 +96,15 @@ namespace BusinessSetupHistory.Tests
             Assert.True(zone.Equals(same));
             Assert.Contains(same, new HashSet<V1_0R30.Setup.TotalFocusingMethod.TotalFocusingMethodComputationZoneSetup> { zone });
         }
+
+        [Fact]
+        public void R50ComputationZonesEqualWithinToleranceShareAHashSetEntry()
+        {
+            var zone = new V1_0R50.Setup.TotalFocusingMethod.TotalFocusingMethodComputationZoneSetup { DepthOffsetIntervalMax = 0.1 + 0.2 };
+            var same = new V1_0R50.Setup.TotalFocusingMethod.TotalFocusingMethodComputationZoneSetup { DepthOffsetIntervalMax = 0.3 };
+
+            Assert.True(zone.Equals(same));
+            Assert.Contains(same, new HashSet<V1_0R50.Setup.TotalFocusingMethod.TotalFocusingMethodComputationZoneSetup> { zone });
+        }
     }
 }

@@ -67,19 +67,8 @@ namespace Minoza.BusinessCore.Setup.TotalFocusingMethod
         /// </summary>
         public override int GetHashCode()
         {
-            // Multiplying by 397 before each XOR makes the result depend on field order, so
-            // swapping two values changes the hash. The multiplication wraps on overflow under
-            // C#'s default unchecked context. Each term is the hash of the exact double value.
-            var hashCode = ScanOffsetIntervalMin.GetHashCode();
-            hashCode = (hashCode * 397) ^ ScanOffsetIntervalStep.GetHashCode();
-            hashCode = (hashCode * 397) ^ ScanoffsetIntervalMax.GetHashCode();
-            hashCode = (hashCode * 397) ^ IndexOffsetIntervalMin.GetHashCode();
-            hashCode = (hashCode * 397) ^ IndexOffsetIntervalStep.GetHashCode();
-            hashCode = (hashCode * 397) ^ IndexOffsetIntervalMax.GetHashCode();
-            hashCode = (hashCode * 397) ^ DepthOffsetIntervalMin.GetHashCode();
-            hashCode = (hashCode * 397) ^ DepthOffsetIntervalStep.GetHashCode();
-            hashCode = (hashCode * 397) ^ DepthOffsetIntervalMax.GetHashCode();
-            return hashCode;
+            // Equality is approximate, so a constant keeps hash codes equal for equal objects.
+            return 0;
         }
         #endregion
 
