@@ -6,7 +6,7 @@ namespace BusinessSetupHistory.Tests
 {
     /// <summary>
     /// Slips in the frozen revisions that stopped a saved setup from upgrading, upgraded it
-    /// wrongly, or compared it wrongly.
+    /// wrongly, or compared or copied it wrongly.
     /// </summary>
     public class RevisionUpgradeTests
     {
@@ -105,6 +105,16 @@ namespace BusinessSetupHistory.Tests
 
             Assert.True(zone.Equals(same));
             Assert.Contains(same, new HashSet<V1_0R50.Setup.TotalFocusingMethod.TotalFocusingMethodComputationZoneSetup> { zone });
+        }
+
+        [Fact]
+        public void R46ContextCloneHasItsOwnSizingCurve()
+        {
+            var context = new V1_0R46.Setup.TotalFocusingMethod.TotalFocusingMethodContextSetup();
+
+            context.Clone().SizingCurve.SectionIndex = 2;
+
+            Assert.Equal(0, context.SizingCurve.SectionIndex);
         }
     }
 }

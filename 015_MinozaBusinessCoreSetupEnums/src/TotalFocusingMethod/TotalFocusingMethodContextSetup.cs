@@ -118,9 +118,11 @@ namespace Minoza.BusinessCore.Setup.TotalFocusingMethod
         /// <returns>TfmHistoryContextSetup.</returns>
         public TotalFocusingMethodContextSetup Clone()
         {
-            // Value fields are copied, but the SizingCurve reference is shared, so editing the
-            // clone's curve also changes the source's curve.
-            return this.MemberwiseClone() as TotalFocusingMethodContextSetup;
+            // Value fields are copied, and the clone gets its own copy of the SizingCurve, so
+            // editing the clone's curve leaves the source's curve as it is.
+            var clone = this.MemberwiseClone() as TotalFocusingMethodContextSetup;
+            clone.SizingCurve = this.SizingCurve?.Clone();
+            return clone;
         }
     }
 }

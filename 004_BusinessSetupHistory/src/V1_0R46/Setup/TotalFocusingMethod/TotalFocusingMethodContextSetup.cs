@@ -104,9 +104,11 @@ namespace BusinessSetupHistory.V1_0R46.Setup.TotalFocusingMethod
 		/// <returns></returns>
 		public TotalFocusingMethodContextSetup Clone()
 		{
-			// MemberwiseClone copies SizingCurve by reference, so the clone and the original share
-			// one sizing curve.
-			return MemberwiseClone() as TotalFocusingMethodContextSetup;
+			// MemberwiseClone copies SizingCurve by reference, so the clone gets its own copy of
+			// the sizing curve here.
+			var clone = MemberwiseClone() as TotalFocusingMethodContextSetup;
+			clone.SizingCurve = SizingCurve?.Clone();
+			return clone;
 		}
 	}
 }

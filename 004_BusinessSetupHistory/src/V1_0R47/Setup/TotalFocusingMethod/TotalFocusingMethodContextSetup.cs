@@ -70,12 +70,13 @@ namespace BusinessSetupHistory.V1_0R47.Setup.TotalFocusingMethod
         #region Clone
 
         /// <summary>
-        /// Value fields are copied; the clone refers to the same SizingCurve instance as the
-        /// source.
+        /// Value fields are copied; the clone gets its own copy of the SizingCurve.
         /// </summary>
         public TotalFocusingMethodContextSetup Clone()
         {
-            return (TotalFocusingMethodContextSetup)MemberwiseClone();
+            var clone = (TotalFocusingMethodContextSetup)MemberwiseClone();
+            clone.SizingCurve = SizingCurve?.Clone();
+            return clone;
         }
 
         #endregion

@@ -293,8 +293,7 @@ namespace BusinessSetupHistory.V1_0R48.Setup.TotalFocusingMethod
 
                 foreach (var tfmContextSetup in ContextSetups)
                 {
-                    // Each context is a member-wise copy, so its SizingCurve object is still
-                    // shared with the source.
+                    // Each context is a member-wise copy with its own SizingCurve.
                     var clonedTfmContextSetup = tfmContextSetup.Clone();
                     other.ContextSetups.Add(clonedTfmContextSetup);
                 }

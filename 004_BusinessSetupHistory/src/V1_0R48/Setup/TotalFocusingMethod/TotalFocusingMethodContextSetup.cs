@@ -92,11 +92,13 @@ namespace BusinessSetupHistory.V1_0R48.Setup.TotalFocusingMethod
         }
 
         /// <summary>
-        /// Member-wise copy, so the SizingCurve instance is shared with the source.
+        /// Member-wise copy, with its own copy of the SizingCurve.
         /// </summary>
         public TotalFocusingMethodContextSetup Clone()
         {
-            return MemberwiseClone() as TotalFocusingMethodContextSetup;
+            var clone = MemberwiseClone() as TotalFocusingMethodContextSetup;
+            clone.SizingCurve = SizingCurve?.Clone();
+            return clone;
         }
     }
 }

@@ -71,11 +71,13 @@ namespace BusinessSetupHistory.V1_0R49.Setup.TotalFocusingMethod
         #endregion
 
         /// <summary>
-        /// This is a shallow copy, so the clone shares the SizingCurve instance with the original.
+        /// This is a shallow copy, except that the clone gets its own copy of the SizingCurve.
         /// </summary>
         public TotalFocusingMethodContextSetup Clone()
         {
-            return MemberwiseClone() as TotalFocusingMethodContextSetup;
+            var clone = MemberwiseClone() as TotalFocusingMethodContextSetup;
+            clone.SizingCurve = SizingCurve?.Clone();
+            return clone;
         }
     }
 }
