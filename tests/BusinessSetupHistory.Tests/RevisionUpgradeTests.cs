@@ -116,5 +116,18 @@ namespace BusinessSetupHistory.Tests
 
             Assert.Equal(0, context.SizingCurve.SectionIndex);
         }
+
+        [Fact]
+        public void R47GroupCloneHasItsOwnGates()
+        {
+            var group = new V1_0R47.Setup.TotalFocusingMethod.TotalFocusingMethodContextGroupSetups();
+            group.GateSetups.Add(new V1_0R47.Setup.TotalFocusingMethod.BoxGateSetup { Id = 1, Threshold = 50 });
+
+            var clone = group.Clone();
+            clone.GateSetups[0].Threshold = 80;
+            clone.GateSetups.Add(new V1_0R47.Setup.TotalFocusingMethod.BoxGateSetup { Id = 2 });
+
+            Assert.Equal(50, Assert.Single(group.GateSetups).Threshold);
+        }
     }
 }

@@ -315,9 +315,8 @@ namespace Minoza.BusinessCore.Setup.TotalFocusingMethod
         {
             // MemberwiseClone returns the same runtime type, so the cast never yields null. Value
             // fields are copied, and reference fields still point to the source's objects until
-            // they are replaced below. UncalibratedArea, GateSetups, ComplianceSetup and both
-            // phase coherence backups are never replaced, so the clone shares them with the
-            // source.
+            // they are replaced below. UncalibratedArea, ComplianceSetup and both phase coherence
+            // backups are never replaced, so the clone shares them with the source.
             TotalFocusingMethodContextGroupSetups setup = this.MemberwiseClone() as TotalFocusingMethodContextGroupSetups;
 
             // Without an identifier, the clone keeps the source Identifier.
@@ -356,6 +355,8 @@ namespace Minoza.BusinessCore.Setup.TotalFocusingMethod
                 // removing entries is independent, but editing an entry affects both setups.
                 setup.SoundVelocities = new List<SoundVelocitySetup>(SoundVelocities);
             }
+
+            setup.GateSetups = GateSetups?.Select(g => new BoxGateSetup { Id = g.Id, Enabled = g.Enabled, Threshold = g.Threshold, DepthStart = g.DepthStart, DepthEnd = g.DepthEnd, IndexStart = g.IndexStart, IndexEnd = g.IndexEnd }).ToList();
 
             setup.VsaFiringLaw = VsaFiringLaw?.Clone();
 

@@ -168,8 +168,7 @@ namespace BusinessSetupHistory.V1_0R43.Setup.TotalFocusingMethod
         public TotalFocusingMethodContextGroupSetups Clone(int? identifier = null)
         {
             // The memberwise copy shares every reference with the original. Only the members
-            // replaced below get new instances. ComplianceSetup, UncalibratedArea and GateSetups
-            // stay shared.
+            // replaced below get new instances. ComplianceSetup and UncalibratedArea stay shared.
             var clone = MemberwiseClone() as TotalFocusingMethodContextGroupSetups;
 
             // Passing null keeps the original Identifier.
@@ -199,6 +198,8 @@ namespace BusinessSetupHistory.V1_0R43.Setup.TotalFocusingMethod
 
             if (SoundVelocities != null)
                 clone.SoundVelocities = new List<SoundVelocitySetup>(SoundVelocities);
+
+            clone.GateSetups = GateSetups?.Select(g => new BoxGateSetup { Id = g.Id, Enabled = g.Enabled, Threshold = g.Threshold, DepthStart = g.DepthStart, DepthEnd = g.DepthEnd, IndexStart = g.IndexStart, IndexEnd = g.IndexEnd }).ToList();
 
             return clone;
         }

@@ -178,12 +178,14 @@ namespace BusinessSetupHistory.V1_0R44.Setup.TotalFocusingMethod
                 clone.WaveTypesInReception = new List<WaveType>(WaveTypesInReception);
             }
 
-            // Only the list is new. The SoundVelocitySetup items, ComplianceSetup,
-            // UncalibratedArea and GateSetups stay shared with the source.
+            // Only the list is new. The SoundVelocitySetup items, ComplianceSetup and
+            // UncalibratedArea stay shared with the source.
             if (SoundVelocities != null)
             {
                 clone.SoundVelocities = new List<SoundVelocitySetup>(SoundVelocities);
             }
+
+            clone.GateSetups = GateSetups?.Select(g => new BoxGateSetup { Id = g.Id, Enabled = g.Enabled, Threshold = g.Threshold, DepthStart = g.DepthStart, DepthEnd = g.DepthEnd, IndexStart = g.IndexStart, IndexEnd = g.IndexEnd }).ToList();
 
             return clone;
         }

@@ -257,8 +257,8 @@ namespace BusinessSetupHistory.V1_0R45.Setup.TotalFocusingMethod
 
         /// <summary>
         /// Memberwise copy, then the context list, computation zone and the three lists are
-        /// replaced with new ones, so edits to them stay out of the original. The gates,
-        /// uncalibrated area, compliance setup, phase coherence backup and the velocity objects
+        /// replaced with new ones, so edits to them stay out of the original; the gates are copied.
+        /// The uncalibrated area, compliance setup, phase coherence backup and the velocity objects
         /// themselves remain shared.
         /// </summary>
         public TotalFocusingMethodContextGroupSetups Clone(int? identifier = null)
@@ -301,6 +301,8 @@ namespace BusinessSetupHistory.V1_0R45.Setup.TotalFocusingMethod
             {
                 clone.SoundVelocities = new List<SoundVelocitySetup>(this.SoundVelocities);
             }
+
+            clone.GateSetups = this.GateSetups?.Select(g => new BoxGateSetup { Id = g.Id, Enabled = g.Enabled, Threshold = g.Threshold, DepthStart = g.DepthStart, DepthEnd = g.DepthEnd, IndexStart = g.IndexStart, IndexEnd = g.IndexEnd }).ToList();
 
             return clone;
         }

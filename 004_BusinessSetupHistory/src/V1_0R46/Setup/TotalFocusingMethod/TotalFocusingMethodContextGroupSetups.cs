@@ -304,7 +304,7 @@ namespace BusinessSetupHistory.V1_0R46.Setup.TotalFocusingMethod
 		public TotalFocusingMethodContextGroupSetups Clone( int? identifier = null )
 		{
 			// MemberwiseClone first copies every field by reference, and the steps below replace
-			// the parts that must not be shared. UncalibratedArea, GateSetups, ComplianceSetup and
+			// the parts that must not be shared. UncalibratedArea, ComplianceSetup and
 			// PhaseCoherenceBackup are not replaced, so the clone shares those instances with this
 			// one.
 			var clone = MemberwiseClone() as TotalFocusingMethodContextGroupSetups;
@@ -346,6 +346,8 @@ namespace BusinessSetupHistory.V1_0R46.Setup.TotalFocusingMethod
 				// this setup.
 				clone!.SoundVelocities = new List<SoundVelocitySetup>( SoundVelocities );
 			}
+
+			clone!.GateSetups = GateSetups?.Select( g => new BoxGateSetup { Id = g.Id, Enabled = g.Enabled, Threshold = g.Threshold, DepthStart = g.DepthStart, DepthEnd = g.DepthEnd, IndexStart = g.IndexStart, IndexEnd = g.IndexEnd } ).ToList();
 
 			clone!.VsaFiringLaw = VsaFiringLaw?.Clone();
 

@@ -187,6 +187,10 @@ namespace BusinessSetupHistory.V1_0R47.Setup.TotalFocusingMethod
             if (SoundVelocities != null)
 	            clone.SoundVelocities = new List<SoundVelocitySetup>(SoundVelocities);
 
+			// Each gate is copied, so adding, removing or editing gates on the clone leaves the
+			// source's gates as they are.
+			clone.GateSetups = GateSetups?.Select(g => new BoxGateSetup { Id = g.Id, Enabled = g.Enabled, Threshold = g.Threshold, DepthStart = g.DepthStart, DepthEnd = g.DepthEnd, IndexStart = g.IndexStart, IndexEnd = g.IndexEnd }).ToList();
+
 			if (VsaFiringLaw != null)
 				clone.VsaFiringLaw = VsaFiringLaw.Clone();
 

@@ -273,8 +273,8 @@ namespace BusinessSetupHistory.V1_0R48.Setup.TotalFocusingMethod
         }
 
         /// <summary>
-        /// Copies with an optional new Identifier. Context setups, the zone, the firing law and the
-        /// VSA laws are cloned. UncalibratedArea, GateSetups, ComplianceSetup and
+        /// Copies with an optional new Identifier. Context setups, the zone, the gates, the firing
+        /// law and the VSA laws are cloned. UncalibratedArea, ComplianceSetup and
         /// PhaseCoherenceBackup stay the same instances as the source's.
         /// </summary>
         public TotalFocusingMethodContextGroupSetups Clone(int? identifier = null)
@@ -318,6 +318,8 @@ namespace BusinessSetupHistory.V1_0R48.Setup.TotalFocusingMethod
                 // the clone also changes it in the source.
                 other.SoundVelocities = new List<SoundVelocitySetup>(SoundVelocities);
             }
+
+            other.GateSetups = GateSetups?.Select(g => new BoxGateSetup { Id = g.Id, Enabled = g.Enabled, Threshold = g.Threshold, DepthStart = g.DepthStart, DepthEnd = g.DepthEnd, IndexStart = g.IndexStart, IndexEnd = g.IndexEnd }).ToList();
 
             other.VsaFiringLaw = VsaFiringLaw?.Clone();
 

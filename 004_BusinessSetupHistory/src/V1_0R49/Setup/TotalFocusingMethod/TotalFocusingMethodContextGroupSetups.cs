@@ -164,8 +164,8 @@ namespace BusinessSetupHistory.V1_0R49.Setup.TotalFocusingMethod
 
         /// <summary>
         /// This is a shallow copy first, then the collections below get fresh lists and clones.
-        /// ComplianceSetup, UncalibratedArea, GateSetups and both phase coherence backups stay
-        /// shared with the original. A non-null identifier gives the copy a new Identifier; null
+        /// ComplianceSetup, UncalibratedArea and both phase coherence backups stay shared with
+        /// the original. A non-null identifier gives the copy a new Identifier; null
         /// keeps the current one.
         /// </summary>
         public TotalFocusingMethodContextGroupSetups Clone(int? identifier = null)
@@ -205,6 +205,8 @@ namespace BusinessSetupHistory.V1_0R49.Setup.TotalFocusingMethod
                 // in the original.
                 baseSetup.SoundVelocities = new List<SoundVelocitySetup>(SoundVelocities);
             }
+
+            baseSetup.GateSetups = GateSetups?.Select(g => new BoxGateSetup { Id = g.Id, Enabled = g.Enabled, Threshold = g.Threshold, DepthStart = g.DepthStart, DepthEnd = g.DepthEnd, IndexStart = g.IndexStart, IndexEnd = g.IndexEnd }).ToList();
 
             baseSetup.VsaFiringLaw = VsaFiringLaw?.Clone();
 
