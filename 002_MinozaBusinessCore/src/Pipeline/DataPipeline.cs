@@ -324,7 +324,7 @@ namespace Minoza.BusinessCore.Pipeline
             StopStartScopeFactory = new DefaultStopStartScopeFactory(this);
             Outputs = new List<IWritableDataDestination>();
 
-            // Defaults to ClearAll; only these three modes can be selected.
+            // Defaults to All; only these three modes can be selected.
             _restartModeChoice = new ChoiceValueBuilder<RestartMode>()
                 .SetValue(InspectionRestartMode.All)
                 .SetReadOnly(()=>!_isRestartable)
@@ -452,14 +452,13 @@ namespace Minoza.BusinessCore.Pipeline
 
             using (GetScopePauseUnpause())
             {
-                // ClearAll and ClearAllAndEncodersOnly clear acquired data.
+                // All and Data clear acquired data.
                 if (_restartModeChoice.Value == InspectionRestartMode.All ||
                     _restartModeChoice.Value == InspectionRestartMode.Data)
                 {
                     InternalClearData();
                 }
-                // ClearAll and KeepAll clear encoder data, so ClearAllAndEncodersOnly leaves the
-                // encoder data untouched despite its name; each branch is tested separately.
+                // All and Encoder clear encoder data; each branch is tested separately.
                 if (_restartModeChoice.Value == InspectionRestartMode.All ||
                     _restartModeChoice.Value == InspectionRestartMode.Encoder)
                 {

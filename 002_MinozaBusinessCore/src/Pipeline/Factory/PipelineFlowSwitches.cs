@@ -115,11 +115,11 @@ namespace Minoza.BusinessCore.Pipeline.Factory
         /// <summary>
         /// Deactivates all the created historical branch's <see cref="IActivatable"/>.
         ///
-        /// This enables the data to flow and potentially to be treated.
+        /// This stops the data from flowing.
         /// </summary>
         public virtual void DeactivateAllBufferBranches()
         {
-            // Deactivating a switch lets data through, so this opens every buffer branch of every
+            // Deactivating a switch stops its data, so this closes every buffer branch of every
             // group.
             foreach (var activatable in _groupBufferFlowSwitches.Values.SelectMany(kvp => kvp.Values))
             {
@@ -130,7 +130,7 @@ namespace Minoza.BusinessCore.Pipeline.Factory
         /// <summary>
         /// Deactivates all the created cycle branch's <see cref="IActivatable"/>.
         ///
-        /// This enables the data to flow and potentially to be treated.
+        /// This stops the data from flowing.
         /// </summary>
         public virtual void DeactivateAllCycleBranches()
         {
