@@ -50,13 +50,13 @@ namespace Minoza.BusinessCore
         }
 
         /// <summary>
-        /// Notifies first and clears the cache after, so the merge is redone on the next read of
-        /// the value.
+        /// Clears the cache first and notifies after, so the merge is redone on the next read of
+        /// the value, listeners' included.
         /// </summary>
         private void SolidValueChanged(object sender, EventArgs e)
         {
-            Solid.NotifyValuePropertyChanged();
             _solidValue = null;
+            Solid.NotifyValuePropertyChanged();
         }
 
         /// <summary>

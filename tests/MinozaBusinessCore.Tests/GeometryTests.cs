@@ -201,6 +201,22 @@ namespace MinozaBusinessCore.Tests
             AssertPoint(-0.025, -0.01, -0.02, side[3]);
         }
 
+        [Fact]
+        public void MergedSolid_AListenerOfASubSolidChangeReadsTheNewMerge()
+        {
+            // The wedge's solid is set after the first merge (of nothing): the merged solid read in
+            // the change notification holds the wedge's surfaces.
+            var wedge = new BaseUtil.Net.Value.Builder.ObservableValueBuilder<ISolid>().SetValue(GeometryUtils.CreateEmptySolid()).BuildResult("Wedge");
+            var merged = new TransformableSolidMerged(new[] { wedge }, () => null);
+            Assert.Empty(merged.Solid.Value.Surfaces);
+            ISolid read = null;
+            merged.Solid.ValueChanged += (sender, e) => read = merged.Solid.Value;
+
+            var measure = new GeometryUtils.WedgeMeasure { Angle = 45, Width = 0.02, Height = 0.02, Length = 0.04 };
+            wedge.SetValue(GeometryUtils.CreateWedgeGeometry(measure, new GeometryUtils.WedgeOffsets { Primary = 0.035, Tertiary = 0.01 }, null));
+            Assert.NotEmpty(read.Surfaces);
+        }
+
         private static VolumetricPlateCScanGenerator CreateCScanGenerator(IReadOnlyList<LineSegment> legs, Velocities velocities, UltrasoundPositionCorrectionType correctionType)
         {
             return new VolumetricPlateCScanGenerator(45, 90, legs, velocities, 0, new Point(), false, correctionType);
