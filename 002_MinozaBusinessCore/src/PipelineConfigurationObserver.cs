@@ -57,13 +57,18 @@ namespace Minoza.BusinessCore
         }
 
         /// <summary>
-        /// After a change, history is reset so only the new configuration and its id remain.
+        /// After a change, the new configuration is recorded from its id; the earlier ones keep
+        /// their ranges for the acquisitions still in process. Only when a recorded range still
+        /// holds that id (no change bounded it below) is history reset to the new configuration.
         /// </summary>
         private void OnPipelineConfigurationChanged(
             ConfigurationBase configuration,
             ulong configurationId)
         {
-            Configurations.Clear();
+            if (Configurations.TryGet(configurationId, out _))
+            {
+                Configurations.Clear();
+            }
             Configurations.Add(configuration, configurationId);
         }
     }

@@ -379,6 +379,45 @@ namespace MinozaBusinessCore.Tests
         }
 
         [Fact]
+        public void AnAcquisitionOfTheConfigurationBeforeAChangeStillFindsThatConfiguration()
+        {
+            // Acquisitions up to 5 ran under the first configuration; the change starts the next at 6.
+            var group = new ObservableConfiguration();
+            var first = group.CurrentConfiguration;
+            using (var observer = new PipelineConfigurationObserver(group))
+            {
+                group.Change(5, 6);
+                Assert.True(observer.Configurations.TryGet(3, out var configuration));
+                Assert.Same(first, configuration);
+                Assert.True(observer.Configurations.TryGet(6, out configuration));
+                Assert.Same(group.CurrentConfiguration, configuration);
+            }
+        }
+
+        /// <summary>
+        /// A group whose pipeline configuration changes between two acquisition ids.
+        /// </summary>
+        private sealed class ObservableConfiguration : Minoza.BusinessCore.Pipeline.Configuration.IObservablePipelineConfiguration
+        {
+            public event Minoza.BusinessCore.Pipeline.Configuration.ConfigurationChangeHandler PipelineConfigurationChanging;
+            public event Minoza.BusinessCore.Pipeline.Configuration.ConfigurationChangeHandler PipelineConfigurationChanged;
+            public Minoza.BusinessCore.Pipeline.Configuration.ConfigurationBase CurrentConfiguration { get; private set; } = new PlainConfiguration();
+            public ulong CurrentStoppingAcquisitionId => 0;
+            public ulong CurrentNotStoppingAcquisitionId => 0;
+
+            public void Change(ulong lastId, ulong nextId)
+            {
+                PipelineConfigurationChanging?.Invoke(CurrentConfiguration, lastId);
+                CurrentConfiguration = new PlainConfiguration();
+                PipelineConfigurationChanged?.Invoke(CurrentConfiguration, nextId);
+            }
+
+            private sealed class PlainConfiguration : Minoza.BusinessCore.Pipeline.Configuration.ConfigurationBase
+            {
+            }
+        }
+
+        [Fact]
         public void ABatteryAlreadyCriticalWhenThePlatformStartsWarnsTheHandlerAttachedAfterwards()
         {
             using (var powerSource = new Minoza.BusinessCore.PlatformAccess.PowerSource(new CriticalBattery()))
