@@ -67,8 +67,8 @@ namespace Minoza.BusinessCore.PlatformAccess
         public Platform(global::HALServiceGatewayBridge.IPlatform hsgPlatform, global::HALServiceGatewayBridge.IPhysicalPinConfig pinConfig)
         {
             // PowerSource and Temperature subscribe to hardware signals in their constructors and
-            // may raise a warning at once. Handlers attached below miss any warning raised during
-            // construction.
+            // may raise a warning at once. Handlers attached below still receive a critical level
+            // reported during construction.
             _hsgPlatform = hsgPlatform;
             _powerSource = new PowerSource(_hsgPlatform.GetPowerSource());
             _deviceTemperature = new Temperature(_hsgPlatform.GetDeviceTemperature());
