@@ -89,10 +89,10 @@ namespace Minoza.DataLayerToolbox.GpuBufferAllocator
                 }
             }
 
-            _available.Enqueue(sameBuffer);
-            // Ownership goes back to the allocator's type name, which makes IsValid false until
-            // the next Acquire on the pool.
+            // Ownership goes back to the allocator's type name before the buffer is queued, because
+            // once queued another thread can acquire it; IsValid is false until that Acquire.
             sameBuffer?.Acquire(nameof(GpuBufferAllocator));
+            _available.Enqueue(sameBuffer);
         }
 
         /// <summary>
