@@ -1,10 +1,13 @@
 using System;
 using System.Linq;
 using Minoza.BusinessCore.Pipeline;
+using Minoza.BusinessCore.Setup;
 using Minoza.DataComponent.IoDevice;
 using Minoza.DataComponent.ProcessConfiguration;
 using Minoza.DataComponent.ProcessConfiguration.DigitalOutput.AlarmAndOutput;
 using Minoza.Model.Alarm;
+using Minoza.Model.Layout.Configuration.Configurators;
+using Minoza.Model.Setup;
 using Xunit;
 
 namespace MinozaModelImplementation.Tests
@@ -36,6 +39,23 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(AlarmDigitalOutputType.Dout2, alarm.DigitalOutput);
                 Assert.Equal(OutputType.Dout2, business[0].Output);
                 Assert.Equal(Minoza.Model.Setup.Enums.AlarmDigitalOutputType.Dout2, environment.Controller.ExtractFullSetup().Model.DeviceSetups[0].Alarms[0].DigitalOutput);
+            }
+        }
+
+        [Fact]
+        public void AnAlarmsOutputsHandTheirHoldTimeToThePipelineAsTheHoldTimeAndKeepTheDelay()
+        {
+            var configurator = new AlarmsConfigurator(forceApply => { });
+            var outputs = new AlarmOutputs(new AlarmSetup { Delay = 200, HoldTime = 300 }, configurator, new SetupChangeSink());
+            outputs.HoldTime = 800;
+            Assert.Equal((TimeSpan.FromMilliseconds(200), TimeSpan.FromMilliseconds(800)),
+                (configurator.BusinessConfigurations[0].Delay, configurator.BusinessConfigurations[0].HoldTime));
+        }
+
+        private sealed class SetupChangeSink : ISetupChangedEventRaiser
+        {
+            public void RaiseSetupChangedEvent()
+            {
             }
         }
     }

@@ -120,7 +120,7 @@ namespace Minoza.Model.Alarm
                     return;
 
                 _holdTime = rounded;
-                _alarmsPipelineConfigurator.SetDelay(_alarmIndex, TimeSpan.FromMilliseconds(_holdTime));
+                _alarmsPipelineConfigurator.SetHoldTime(_alarmIndex, TimeSpan.FromMilliseconds(_holdTime));
                 _notifyModelSetupChanged.RaiseSetupChangedEvent();
             }
         }
