@@ -75,6 +75,10 @@ namespace Minoza.Model.Inspection.Encoder
             _disposables = new DisposableComposite();
             _identifierConverter = new EncoderIdentifierConverter();
 
+            // Captured on the constructing thread, before the pipeline is activated, so the instance
+            // must be built on the UI thread for the data-thread handler to marshal readings there.
+            _mainThreadDispatcher = Dispatcher.CurrentDispatcher;
+
             // The order matters here. The model encoders must exist before the calibrations are
             // built from them, and the handler is registered before the data dictionary exists.
             // The handler's null check covers readings that arrive in between.
@@ -86,10 +90,6 @@ namespace Minoza.Model.Inspection.Encoder
             ConfigurePipeline();
             _encoderCalibrationDatas = CreateEncoderCalibrationData(businessEncoders);
             AddDisposablesToComposite();
-
-            // Captured on the constructing thread, so the instance must be built on the UI thread
-            // for the data-thread handler to marshal readings there.
-            _mainThreadDispatcher = Dispatcher.CurrentDispatcher;
 
             CanLeave = true;
         }
