@@ -15,8 +15,8 @@ namespace Minoza.Model.Data
 {
     /// <summary>
     /// Tracks one GPS fix at a time: each start creates a watcher that is stopped and disposed
-    /// after the first position or on any status other than Ready, so a new fix needs another
-    /// start.
+    /// after the first position or on any status other than Initializing or Ready, so a new fix
+    /// needs another start.
     /// </summary>
     public sealed class GeoLocation : IGeoLocation, IDisposable
     {
@@ -153,7 +153,7 @@ namespace Minoza.Model.Data
         }
 
         /// <summary>
-        /// Blocks the caller until the watcher reports a position or a non-Ready status, then
+        /// Blocks the caller until the watcher reports a position or a NoData or Disabled status, then
         /// returns Location.Value, which is null when no fix was obtained. There is no timeout, so
         /// it waits as long as neither event fires.
         /// </summary>
@@ -221,14 +221,14 @@ namespace Minoza.Model.Data
         {
             Status.Value = e.Status;
             Console.WriteLine($"GeoLocation Status : {e.Status}");
-            // Ready means a fix is coming through PositionChanged, so nothing is cleared here.
-            if (e.Status == GeoPositionStatus.Ready)
+            // Initializing and Ready mean a fix is coming through PositionChanged, so nothing is
+            // cleared here.
+            if (e.Status == GeoPositionStatus.Ready || e.Status == GeoPositionStatus.Initializing)
             {
                 return;
             }
 
-            // Every other status, including Initializing and NoData, clears the location and
-            // reports an error.
+            // Every other status, NoData or Disabled, clears the location and reports an error.
             Location.Value = null;
             ConnectionStatus.Value = GeoLocationConnectionStatus.Disabled;
             _signal?.Set();
