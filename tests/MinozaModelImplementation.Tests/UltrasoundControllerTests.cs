@@ -322,6 +322,30 @@ namespace MinozaModelImplementation.Tests
             }
         }
 
+        private sealed class Clearable : Minoza.Model.Data.IClearableData
+        {
+            public int Clears;
+            public void ClearData() => Clears++;
+        }
+
+        [Fact]
+        public void DataRegisteredBeforeTheConfigurationIsAppliedIsClearedWithThePipelinesData()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                environment.StateMachine.StartAcquisition(true);
+                using (var configurator = new Minoza.Model.Layout.Configuration.BusinessPipelineConfigurator(environment.Core, null, false))
+                {
+                    // Registered while configuring, then applied: the pipeline's clear reaches it (was dropped by the apply).
+                    var clearable = new Clearable();
+                    configurator.AddClearable(clearable);
+                    configurator.ApplyConfiguration();
+                    environment.Core.DataPipeline.ClearData();
+                    Assert.Equal(1, clearable.Clears);
+                }
+            }
+        }
+
         [Fact]
         public void TheModelStateMachineGoesThroughAcquisitionAnalysisWithItsSoftGainCalibrationAndSetup()
         {

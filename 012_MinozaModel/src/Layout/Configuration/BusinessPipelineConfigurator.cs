@@ -282,10 +282,8 @@ namespace Minoza.Model.Layout.Configuration {
         AddAllEncodersReadings(dataConfigurationCollection);
       }
 
-      // The clearable list is emptied here but its data is not cleared, so objects registered for
-      // the previous configuration stop receiving DataCleared notifications. Owners must call
-      // AddClearable again after each apply.
-      _clearableData.Clear();
+      // The clearable list is kept, so objects registered while configuring keep receiving
+      // DataCleared notifications until ClearConfiguration clears and drops them.
       // The new collection replaces the one in the business core in a single call. Everything
       // before this line only fills a local collection, so an exception above leaves the pipeline
       // on its previous configuration.
@@ -661,8 +659,8 @@ namespace Minoza.Model.Layout.Configuration {
     }
 
     /// <summary>
-    /// Raised by the pipeline. It clears the data of objects registered since the last apply, but
-    /// keeps them registered.
+    /// Raised by the pipeline. It clears the data of objects registered since the last
+    /// ClearConfiguration, but keeps them registered.
     /// </summary>
     private void HandleBusinessPipelineDataCleared(Object sender, EventArgs e) {
       _clearableData.ClearData();
