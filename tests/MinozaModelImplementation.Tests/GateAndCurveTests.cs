@@ -157,6 +157,34 @@ namespace MinozaModelImplementation.Tests
             }
         }
 
+        private sealed class GateWindow : Minoza.BusinessCore.Data.IGateWindow
+        {
+            public ushort GateId { get; set; }
+            public int GroupDataId { get; set; }
+            public float GateStart { get; set; }
+            public float GateRange { get; set; }
+            public float GateEnd { get; set; }
+            public float AbsoluteGateStart { get; set; }
+            public float AbsoluteGateRange { get; set; }
+        }
+
+        [Fact]
+        public void AnAScanCyclesGatesFirstBuiltOnGateICrossingAreSynchronizedOnIt()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                environment.StateMachine.StartAcquisition(true);
+                var display = environment.Controller.DisplaySettings;
+                display.LayoutId.Value = Minoza.Model.Display.LayoutType.ABCS;
+                Minoza.Model.Layout.Utils.LayoutUtils.ShowLayout(display.Layout.Selected.Value);
+                var gates = display.Layout.Selected.Value.GetScansOfType<Minoza.Model.Layout.Scans.IAscan>().Single().LayoutGateCollection;
+                // Gate A's window on a new cycle asked for gate I's crossing: gate A follows it (was the pulse).
+                var cycle = new Minoza.Model.Layout.Data.AScanCycleNormal(1);
+                cycle.InitializeGates(gates, new[] { new GateWindow { GateId = (ushort)GateID.A } }, true);
+                Assert.Equal(AScanSynchronizationType.GateICrossing, cycle.Gates[(int)GateID.A].AscanSynchronizationType);
+            }
+        }
+
         [Fact]
         public void AGateSwitchedOffTakesItsMarkersOffTheAScanAxes()
         {

@@ -92,9 +92,7 @@ namespace Minoza.Model.Layout.Data
 
             foreach (IGateWindow gateWindow in enabledGateWindows)
             {
-                // The synchronisation type comes from the field set by the previous
-                // gate-synchronisation update, not from the argument.
-                AddGate(allLayoutGates, (GateID) gateWindow.GateId, _isSourceSynchronizationOnICrossing ? AScanSynchronizationType.GateICrossing : AScanSynchronizationType.Pulse);
+                AddGate(allLayoutGates, (GateID) gateWindow.GateId, sourceSynchronizationOnICrossing ? AScanSynchronizationType.GateICrossing : AScanSynchronizationType.Pulse);
             }
 
             if (sourceSynchronizationOnICrossing)
