@@ -159,15 +159,11 @@ namespace Minoza.Model.Layout.Data
                 volumetricPolylineDataCollection = matchingVolumetricPolylineDataCollection;
             }
 
-            // Cache is updated outside of the data access lock. Assuming that updating the cache
-            // will be faster than updating the drawings, this will help preventing deadlocks.
-            UpdateCycle(volumetricPolylineDataCollection);
-
-            // Old handlers updated inside the data access lock, to ensure coherency on the data.
+            // Cache and old handlers updated inside the data access lock, to ensure coherency on
+            // the data.
             lock (_dataAccessLock)
             {
-                // The cycle reference is read again under the lock, so handlers receive whatever
-                // _cycle holds now, which may differ from the collection found above.
+                UpdateCycle(volumetricPolylineDataCollection);
                 CallOldTfmHandlers(_cycle);
             }
         }
