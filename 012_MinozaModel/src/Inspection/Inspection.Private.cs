@@ -256,11 +256,9 @@ namespace Minoza.Model.Inspection
                 .SetValue( false )
                 .BuildResult( debugName + "_Value" );
 
-            // This reads the field and not the out parameter, so the field must already be
-            // assigned at this point.
             outOfPathProperty = BaseUtil.Net.Utilities.PropertyBuilderPool.Instance.GetValuePropertyBuilderInstance<bool>( null, nameof( InitializeIsEncoderOutOfPatch ) )
                 .Reset( )
-                .SetSourceValue( _isScanEncoderOutOfPatch )
+                .SetSourceValue( outOfPathValue )
                 .BuildResult( debugName + "_Property" );
         }
 

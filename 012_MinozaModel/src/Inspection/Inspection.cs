@@ -457,9 +457,8 @@ namespace Minoza.Model.Inspection
                                              .SetSourceValue( isPauseEnabled )
                                              .BuildResult( "IsPauseEnabled_Property" );
 
-            // The order matters: InitializeScanPosition reads both scan properties, and
-            // InitializeIsEncoderOutOfPatch reads _isScanEncoderOutOfPatch, so those fields must
-            // be assigned first.
+            // The order matters: InitializeScanPosition reads both scan properties, so those
+            // fields must be assigned first.
             InitializeScanPositionDistance
                 (
                     out _scanPositionDistanceValue, out _scanPositionDistanceProperty,
@@ -482,8 +481,7 @@ namespace Minoza.Model.Inspection
                     _dataArea.IndexCellResolution
                 );
 
-            // The value and property are created in one call, but the property builder reads the
-            // field _isScanEncoderOutOfPatch, which is still unassigned inside this call.
+            // The value and property are created in one call, the property bound to that value.
             InitializeIsEncoderOutOfPatch
                 (
                     out _isScanEncoderOutOfPatch, out _isScanEncoderOutOfPatchProperty,
