@@ -472,6 +472,31 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void AnOpenedScanShownByALayoutNotYetActivatedIsReplayedWhole()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // Five cells recorded, saved and opened: the layout, not activated, is shown and its
+                // pipeline gets the five cells replayed, then the cell at the data cursor.
+                environment.StateMachine.StartAcquisition(true);
+                var groups = FactoryUtilities.CreateDataLayerGroups(environment.Core.InternalDevices[0].ContextGroups);
+                var cycle = new RawCycleDataBuilder(groups).CreateRawCycle(0);
+                var file = (OdatFile)environment.FileAccess.RawCycleFile;
+                file.Initialize(cycle, groups, null);
+                for (int position = 0; position < 5; position++)
+                    file.WriteAt(new Minoza.DataComponent.Position(position), cycle);
+                var data = new StorageLocation(new StorageDevice(environment.Folder), "Data", AccessRights.ReadOnly, nameof(LocationTypes.File));
+                environment.Controller.FileController.SaveData(data, "Five.odat");
+                environment.Controller.FileController.LoadData(data, "Five.odat", false);
+                var layout = environment.Controller.DisplaySettings.Layout.Selected.Value;
+                Assert.False(layout.IsActivated);
+                layout.Show();
+                var pipeline = ((Minoza.DataComponent.DataComponentStandIn)((IInternalDataPipeline)environment.Core.DataPipeline).DataComponent).Pipelines.Cast<Minoza.DataComponent.PipelineStandIn>().Single();
+                Assert.Equal(6, pipeline.PushedCycles.Count);
+            }
+        }
+
+        [Fact]
         public void ALinearRastersIndexAndLawMeetInAnalysis()
         {
             using (var environment = new ModelEnvironment())

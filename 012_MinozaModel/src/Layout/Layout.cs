@@ -276,15 +276,15 @@ namespace Minoza.Model.Layout
                 return;
             }
 
-            // Set before the nested Activate, so Activate's own PlaybackData already replays data,
-            // and Activate is told not to show, which prevents a second Show.
-            IsVisible = true;
             if (!IsActivated)
             {
                 // We never have to unbind the configuration, because it uses the previous layout config
                 Activate(clearConfiguration: false, show: false);
             }
 
+            // Set after the nested Activate, so Activate's own PlaybackData does nothing and the
+            // data is replayed once, below, to the activated pipeline.
+            IsVisible = true;
             BusinessPipelineConfigurator?.ActivatePipeline();
             PlaybackData();
         }
