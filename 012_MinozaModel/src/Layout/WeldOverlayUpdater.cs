@@ -102,7 +102,7 @@ namespace Minoza.Model.Layout
             // Axis, unit and angle-step changes rebuild both the weld outline and the custom
             // outline, because the leg count and the unit factor depend on them.
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_overlay.AxisYRange, _ => { Update(); }));
-            _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_overlay.AxisXStart, _ => { Update(); }));
+            _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(_overlay.AxisYStart, _ => { Update(); }));
             _observers.Add(PropertyChangeActionTriggerFactory.CreateValueActionTrigger(Units.Instance.DistanceUnitType, _ => { Update(); }));
 
             if (_beamAngleStep != null)
