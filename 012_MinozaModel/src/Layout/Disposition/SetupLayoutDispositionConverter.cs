@@ -482,7 +482,7 @@ namespace Minoza.Model.Layout.Disposition
         }
 
         /// <summary>
-        /// Amplitude, variable path range and time corrected gain axes get their own units. Every
+        /// Amplitude, virtual probe aperture and refracted angle axes get their own units. Every
         /// other axis type is a length in millimetres.
         /// </summary>
         private static UnitType ChooseRightAxisUnitFromConfiguration
