@@ -5,8 +5,11 @@ using BaseUtil.Net.Utilities;
 using BaseUtil.Net.Value.Builder;
 using FoundationCLI.Geometry3D;
 using Minoza.DataLayerToolbox.Tools;
+using Minoza.Model.Data;
 using Minoza.Model.Display;
 using Minoza.Model.Inspection;
+using Minoza.Model.Layout.Scans;
+using Minoza.Model.Layout.Utils;
 using Minoza.Model.Tool;
 using Minoza.Model.Tool.Converter;
 using Minoza.Model.Tool.Property;
@@ -102,6 +105,26 @@ namespace MinozaModelImplementation.Tests
             Assert.Equal(1.0, value.GlobalMin, 6);
             Assert.Equal(7.0, value.GlobalMax, 6);
             Assert.Equal(4.0, value.GlobalMean, 6);
+        }
+
+        /// <summary>
+        /// A sectorial group's C-scan (scan and angle axes) whose group turns linear shows the
+        /// volumetric scan and index axes, as a linear group's C-scan does.
+        /// </summary>
+        [Fact]
+        public void ACScanWhoseGroupTurnsLinearRebuildsItsAxesAsVolumetricScanAndIndex()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                environment.StateMachine.StartAcquisition(true);
+                var display = environment.Controller.DisplaySettings;
+                display.LayoutId.Value = LayoutType.ABCS;
+                LayoutUtils.ShowLayout(display.Layout.Selected.Value);
+                var axes = display.Layout.Selected.Value.GetScansOfType<ICScan>().Single().DisplayAxes.DataAxes;
+                Assert.Equal(new[] { AxisType.Scan, AxisType.Angle }.OrderBy(type => type), axes.Keys.OrderBy(type => type));
+                environment.Controller.Devices.Items[0].Groups[0].FormationSettings.Type.Value = Minoza.Model.UltrasoundTechnology.FormationType.Linear;
+                Assert.Equal(new[] { AxisType.VolumetricScan, AxisType.VolumetricIndex }.OrderBy(type => type), axes.Keys.OrderBy(type => type));
+            }
         }
     }
 }

@@ -624,14 +624,14 @@ namespace Minoza.Model.Layout.Scans
 
 		private void HandleContextCollectionChange(object sender, NotifyCollectionChangedEventArgs e)
 		{
-			// The vertical axis is removed only when a context count change alters its type, for
-			// example from angle to index. An unchanged type keeps the axis and its cursors.
+			// The axes are rebuilt only when a context change alters the vertical axis type, for
+			// example from angle to index. An unchanged type keeps the axes and their cursors.
 			if (this.GetVerticalAxisType() == this._verticalAxisType)
 			{
 				return;
 			}
 
-			this.UnLinkAndRemoveAxisThenRemoveCursors(this._verticalAxisType);
+			this.RebuildAxis();
 		}
 
 		private Color GetIndexAxisColor()
