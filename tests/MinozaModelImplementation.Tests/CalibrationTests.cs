@@ -827,5 +827,17 @@ namespace MinozaModelImplementation.Tests
                 Assert.Contains(SizingType.TimeCorrectedGain, environment.Controller.CalibrationModel.AvailableSizingCalibrations);
             }
         }
+
+        [Fact]
+        public void ACalibrationScanConfigurationForAutomaticTcgReportsTcg()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var configuration = new CalibrationScanConfiguration(null, environment.Controller.Devices.Items[0].Groups.CurrentSelection,
+                    new BaseUtil.Net.Value.Presentation.INumericProperty<double>[0], environment.Controller.DisplaySettings, null, false,
+                    environment.Controller.Palettes, new Minoza.Model.Layout.Data.EmptyCyclePublisher(), null, isAutoTcg: true);
+                Assert.True(configuration.IsTCG);
+            }
+        }
     }
 }

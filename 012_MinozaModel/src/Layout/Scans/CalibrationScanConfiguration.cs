@@ -270,6 +270,7 @@ namespace Minoza.Model.Layout.Scans
 				WeldSolid = specimen.WeldGeometry;
 				CustomWeldOverlay = specimen.CustomWeldOverlay;
 			}
+			IsTCG = isAutoTcg;
 			TcgSection = tcgSection;
 		}
 
