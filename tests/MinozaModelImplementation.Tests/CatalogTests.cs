@@ -183,5 +183,22 @@ namespace MinozaModelImplementation.Tests
             Assert.True(defectTypes.TryGet("Slag_Inclusion", out var slag, out _));
             Assert.Equal("Slag inclusion", slag.Item2);
         }
+
+        [Fact]
+        public void AnAssemblyBuiltWithoutAReceiverProbeTakesItsSetup()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var device = environment.Controller.Devices.Items[0];
+                var assembly = (ProbeAssembly)device.ConventionalTechnology.Connector.AddProbeAssembly();
+                var business = environment.Core.Devices.Items[0];
+                var setup = ProbeAssembly.ExtractSetup(assembly);
+                var single = new ProbeAssembly("Single", (IInternalDevice)device, business.ConventionalTechnology.ProbeAssemblies.Keys.Last(), setup,
+                    assembly.InternalPulser, null, business.Mechanical, _ => { }, environment.Controller.Specimen);
+
+                single.ApplySetup(setup);
+                Assert.False(single.HasReceiver);
+            }
+        }
     }
 }

@@ -578,7 +578,7 @@ namespace Minoza.Model.Probe
         private void SetProbeAssemblyStates()
         {
             var isCentered = _isCenteredProperty?.Value ?? false;
-            InternalReceiver.InternalMechanicalSettings.SetProbeAssemblyState(_hasReceiver, isCentered);
+            InternalReceiver?.InternalMechanicalSettings.SetProbeAssemblyState(_hasReceiver, isCentered);
             InternalPulser.InternalMechanicalSettings.SetProbeAssemblyState(_hasReceiver, isCentered);
         }
 
