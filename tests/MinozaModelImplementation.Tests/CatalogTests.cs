@@ -200,5 +200,30 @@ namespace MinozaModelImplementation.Tests
                 Assert.False(single.HasReceiver);
             }
         }
+
+        [Fact]
+        public void TheCatalogListsAPhasedArrayProbeWhoseElementsFitTheInstrumentAndNotOneWithMore()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "Instrument-" + Guid.NewGuid().ToString("N"));
+            string Probe(string model, int elements) => "<PhasedArrayProbe><Type>Linear</Type><Transducer><Model>" + model + "</Model><Serie>PA</Serie><SerialNumber>1</SerialNumber><Frequency>5</Frequency><ElementQuantity>" + elements + "</ElementQuantity><Elements>"
+                + string.Concat(Enumerable.Range(1, elements).Select(n => "<Element><Number>" + n + "</Number><PrimaryIndex>" + (n - 1) + "</PrimaryIndex><Enabled>true</Enabled></Element>")) + "</Elements></Transducer></PhasedArrayProbe>";
+            Directory.CreateDirectory(Path.Combine(folder, "Factory", "PA"));
+            System.IO.File.WriteAllText(Path.Combine(folder, "Factory", "PA", "PA;L128;;;1.xpp"), Probe("L128", 128));
+            System.IO.File.WriteAllText(Path.Combine(folder, "Factory", "PA", "PA;L160;;;1.xpp"), Probe("L160", 160));
+            try
+            {
+                // The start's instrument has 128 elements.
+                using (var instrument = new Instrument(folder, null))
+                {
+                    var models = instrument.Controller.ProbeSources.FactorySource.Keys.Select(key => key.Model).ToList();
+                    Assert.Contains("L128", models);
+                    Assert.DoesNotContain("L160", models);
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }

@@ -272,7 +272,7 @@ namespace Minoza.Model.Probe.Collection
 
         /// <summary>
         /// Conventional identifiers that map to an unknown key are dropped. Phased-array
-        /// transducers are limited to those with fewer than _maxElementQuantity elements. A null
+        /// transducers are limited to those whose elements fit in _maxElementQuantity. A null
         /// serie means all series.
         /// </summary>
         private HashSet<ProbeKey> GetKeysFromDataSource(string serie = null)

@@ -9,7 +9,7 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
     public interface IPhasedArrayTransducerRepository : IProbeSource<PhasedArrayProbe>
     {
         /// <summary>
-        /// retrieves phased array probes where their number of elements is less than the given number of elements.
+        /// retrieves phased array probes whose elements all fit in the given number of elements (each 0-based element number is less than it).
         /// </summary>
         /// <param name="elementCount">number of elements</param>
         /// <param name="serie">the serie to filter the data if any</param>

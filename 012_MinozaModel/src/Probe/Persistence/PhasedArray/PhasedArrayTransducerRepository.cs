@@ -145,12 +145,12 @@ namespace Minoza.Model.Probe.Persistence.PhasedArray
                 string error;
                 BusinessCore.PhasedArray.PhasedArrayProbe probe;
 
-                // Only the first element number of the pulser and of the receiver is compared.
-                // Each probe is loaded through TryGet, which fills the cache, and probes that fail
-                // to load are skipped.
+                // The highest (0-based) element number of the pulser and of the receiver is compared,
+                // so a probe whose elements all fit in elementCount is kept. Each probe is loaded
+                // through TryGet, which fills the cache, and probes that fail to load are skipped.
                 if (this.TryGet(probeIdentifier, out probe, out error) &&
-                    probe.Pulser.Elements.First().Number < elementCount &&
-                    probe.Receiver.Elements.First().Number < elementCount)
+                    probe.Pulser.Elements.Max(e => e.Number) < elementCount &&
+                    probe.Receiver.Elements.Max(e => e.Number) < elementCount)
                 {
                     identifiers.Add(probeIdentifier);
                 }
