@@ -126,5 +126,20 @@ namespace MinozaModelImplementation.Tests
                 Assert.Equal(new[] { AxisType.VolumetricScan, AxisType.VolumetricIndex }.OrderBy(type => type), axes.Keys.OrderBy(type => type));
             }
         }
+
+        /// <summary>
+        /// A decorator built without a set transform shows the wrapped 10 doubled as 20; the 20
+        /// written back, as a binding does, leaves the wrapped 10 unchanged.
+        /// </summary>
+        [Fact]
+        public void ADecoratorWithoutASetTransformLeavesTheWrappedValueUnchangedWhenItsValueIsWrittenBack()
+        {
+            double value = 10;
+            var property = new SimpleNumericProperty<double>(() => value, v => value = v, () => -1000, () => 1000, () => false, new UnitParameters<double>());
+            var decorator = new TransformingNumericPropertyDecorator<double>(property, v => 2 * v);
+            Assert.Equal(20, decorator.Value, 6);
+            decorator.Value = decorator.Value;
+            Assert.Equal(10, property.Value, 6);
+        }
     }
 }

@@ -42,7 +42,7 @@ namespace Minoza.Model.Tool
     public T Value
     {
       get => _getTransform(_internalNumericProperty.Value);
-      set => _internalNumericProperty.Value = _setTransform(value);
+      set { if (_setTransform != null) _internalNumericProperty.Value = _setTransform(value); }
     }
 
     /// <inheritdoc />
@@ -161,9 +161,8 @@ namespace Minoza.Model.Tool
       _lockable = new PropertyChangedLockable(this, notificationLock);
       _internalNumericProperty = internalNumericProperty;
       _getTransform = getTransform;
-      // Without a set transform the get transform is reused for writes, so a one-way transform is
-      // applied again on the way in rather than reversed.
-      _setTransform = setTransform ?? getTransform;
+      // Without a set transform writes are not supported and leave the wrapped value unchanged.
+      _setTransform = setTransform;
 
       // Every change of the wrapped property is re-raised with the same event arguments, so
       // listeners on this decorator see Value, Minimum and the others change whenever the source
