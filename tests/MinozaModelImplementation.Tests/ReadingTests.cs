@@ -10,6 +10,7 @@ using Minoza.Model.Indication;
 using Minoza.Model.Layout.Utils;
 using Minoza.Model.Position;
 using Minoza.Model.Reading;
+using Minoza.Model.Reading.Accessor;
 using Minoza.Model.UltrasoundTechnology;
 using Xunit;
 using DataType = Minoza.Model.Data.DataType;
@@ -196,6 +197,21 @@ namespace MinozaModelImplementation.Tests
             }
         }
 
+        [Fact]
+        public void TheAwsDReadingIsNotNormalWhileItsAmplitudeHasNoData()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // Reference gain on (as a DGS calibration leaves it), a cycle with C's position
+                // (3.5 in) but no amplitude for A: D = A - B - C rests on no amplitude.
+                ChooseReadingsInAcquisition(environment);
+                ((IInternalGroup)environment.Controller.Devices.Items[0].Groups[0]).InternalAmplitudeSettings.SetIsReferenceGainActivated(true);
+                var awsD = CreateReadingAccessor(environment, ReadingType.Gd);
+                WriteCScanCycle(environment, ReadingType.C, 0.0889f);
+                Assert.Equal(ReadingStatus.NotApplicable, awsD.GetReadingValue().Status);
+            }
+        }
+
         /// <summary>
         /// Goes into acquisition, shows the layout as the display does (which configures the
         /// readings of the current group) and chooses the readings.
@@ -228,6 +244,28 @@ namespace MinozaModelImplementation.Tests
                 .Single(c => c.SingleContextCScanDatas.Any(d => d.Configurations.ContainsKey(new CScanDataIdentifier(ReadingType.Thickness))));
             int groupDataId = configuration.SingleContextCScanDatas.First(d => d.Configurations.ContainsKey(new CScanDataIdentifier(ReadingType.Thickness))).GroupDataID;
             WriteCScanCycle(configuration, groupDataId, values);
+        }
+
+        /// <summary>
+        /// The current group's accessor of one reading, as the readings' factory makes it over the
+        /// acquisition's C-scan samples.
+        /// </summary>
+        private static ReadingAccessor CreateReadingAccessor(ModelEnvironment environment, ReadingType reading)
+        {
+            var acquisition = (AcquisitionController)environment.Controller.AcquisitionController;
+            var group = (IInternalGroup)environment.Controller.Devices.Items[0].Groups[0];
+            return new ReadingAccessorFactory(acquisition, acquisition, group, null, null, null, null, environment.Controller.DisplaySettings.PercentageMode).CreateReadingAccessor(reading);
+        }
+
+        /// <summary>
+        /// Hands the readings' C-scan configuration a cycle with one value only.
+        /// </summary>
+        private static void WriteCScanCycle(ModelEnvironment environment, ReadingType reading, float value)
+        {
+            var configuration = environment.Core.DataPipeline.DataConfigurationCollection
+                .Single(c => c.SingleContextCScanDatas.Any(d => d.Configurations.ContainsKey(new CScanDataIdentifier(ReadingType.Thickness))));
+            int groupDataId = configuration.SingleContextCScanDatas.First(d => d.Configurations.ContainsKey(new CScanDataIdentifier(ReadingType.Thickness))).GroupDataID;
+            WriteCScanCycle(configuration, groupDataId, new Dictionary<ReadingType, float> { { reading, value } });
         }
 
         private static void WriteCScanCycle(DataConfiguration configuration, int groupDataId, Dictionary<ReadingType, float> values)

@@ -64,9 +64,10 @@ namespace Minoza.Model.Reading.Accessor.Aws
             var readingA = _readingA.GetReadingValue();
             var readingB = _readingB.GetReadingValue();
             var readingC = _readingC.GetReadingValue();
-            // Only C's status is carried over, so an invalid A or B does not mark the difference
-            // invalid unless C is invalid too.
-            return new ReadingValue{Status = readingC.Status,
+            // The first of A, B and C whose status is not Normal gives the difference its status, so
+            // the difference is Normal only when all three are.
+            return new ReadingValue{Status = readingA.Status != ReadingStatus.Normal ? readingA.Status
+                                           : readingB.Status != ReadingStatus.Normal ? readingB.Status : readingC.Status,
                                     Value = readingA.Value - readingB.Value - readingC.Value,
                                     BackgroundColor = UltrasoundColors.Transparent};
         }
