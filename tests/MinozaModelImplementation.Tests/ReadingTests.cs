@@ -212,6 +212,19 @@ namespace MinozaModelImplementation.Tests
             }
         }
 
+        [Fact]
+        public void AHardnessDepthWithNoOutputParameterIsNotShownAsNormal()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // A cycle without the C-scan's first output parameter: no value, not a normal 0.
+                ChooseReadingsInAcquisition(environment);
+                var hardness = CreateReadingAccessor(environment, ReadingType.ReferenceHardness);
+                WriteCScanCycle(environment);
+                Assert.Equal(ReadingStatus.NotApplicable, hardness.GetReadingValue().Status);
+            }
+        }
+
         /// <summary>
         /// Goes into acquisition, shows the layout as the display does (which configures the
         /// readings of the current group) and chooses the readings.

@@ -14,7 +14,7 @@ namespace Minoza.Model.Reading.Accessor
         {
             return new ReadingValue
             {
-                Status = CScan.Status == ReadingStatus.NotApplicable ? ReadingStatus.Normal : CScan.Status,
+                Status = CScan.Status,
                 Value = CScan.Value,
                 BackgroundColor = UltrasoundColors.Transparent
             };
