@@ -225,6 +225,19 @@ namespace MinozaModelImplementation.Tests
             }
         }
 
+        [Fact]
+        public void TheErsReadingOfAPhasedArrayGroupIsMadeAndNotApplicableUntilDgsIsCalibrated()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // Its half path in metres to millimetres takes the velocity in m/s and the
+                // refracted angle in degrees.
+                ChooseReadingsInAcquisition(environment);
+                var ers = CreateReadingAccessor(environment, ReadingType.ERS);
+                Assert.Equal(ReadingStatus.NotApplicable, ers.GetReadingValue().Status);
+            }
+        }
+
         /// <summary>
         /// Goes into acquisition, shows the layout as the display does (which configures the
         /// readings of the current group) and chooses the readings.

@@ -284,7 +284,7 @@ namespace Minoza.Model.Reading.Accessor
         void UpdateConversionFactor()
         {
             _cscanPositionToSizingPositionFactor = ConversionUtils.GetConversionFactor<double>(UnitType.Meter, PathCorrectionType.Half, AngleCorrectionType.None, UnitType.Millimeter,
-                PathCorrectionType.Half, AngleCorrectionType.None, _velocity.Value, UnitType.Degree, _businessContext.BeamPositioning.RefractedAngle, UnitType.MeterPerSecond);
+                PathCorrectionType.Half, AngleCorrectionType.None, _velocity.Value, UnitType.MeterPerSecond, _businessContext.BeamPositioning.RefractedAngle, UnitType.Degree);
         }
 
         #endregion
