@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using BaseUtil.Net.Unit;
 using Minoza.BusinessCore.Data;
 using Minoza.BusinessCore.Pipeline;
@@ -9,6 +10,7 @@ using Minoza.Model.Data;
 using Minoza.Model.Indication;
 using Minoza.Model.Layout.Utils;
 using Minoza.Model.Position;
+using Minoza.Model.Probe;
 using Minoza.Model.Reading;
 using Minoza.Model.Reading.Accessor;
 using Minoza.Model.UltrasoundTechnology;
@@ -235,6 +237,21 @@ namespace MinozaModelImplementation.Tests
                 ChooseReadingsInAcquisition(environment);
                 var ers = CreateReadingAccessor(environment, ReadingType.ERS);
                 Assert.Equal(ReadingStatus.NotApplicable, ers.GetReadingValue().Status);
+            }
+        }
+
+        [Fact]
+        public void TheErsOfASingleMatrixArrayProbeIsNotSizedAsADualProbe()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // A single probe goes through the flat-bottom-hole calculation, not the dual
+                // probes' square root of the amplitude ratio.
+                var group = (IInternalGroup)environment.Controller.Devices.Items[0].Groups[0];
+                group.InternalProbeAssembly.InternalPulser.ProbeConfiguration = ProbeConfigurationType.SingleMatrixArray;
+                ChooseReadingsInAcquisition(environment);
+                var ers = CreateReadingAccessor(environment, ReadingType.ERS);
+                Assert.False((bool)typeof(ErsReadingAccessor).GetMethod("ProbeIsDual", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ers, null));
             }
         }
 

@@ -132,13 +132,15 @@ namespace Minoza.Model.Reading.Accessor
         }
 
         /// <summary>
-        /// This returns true for every configuration except DualSeparated and C_None. ComputeErs
-        /// takes the square-root branch in exactly those cases.
+        /// This returns false for the single element, single linear array and single matrix array
+        /// probes, which ComputeErs sizes by the flat-bottom-hole calculation, and true for the
+        /// dual probes (and None), which take the square-root branch.
         /// </summary>
         protected virtual bool ProbeIsDual()
         {
             return _group.InternalProbeAssembly.InternalPulser.ProbeConfiguration != ProbeConfigurationType.SingleElement
-                    && _group.InternalProbeAssembly.InternalPulser.ProbeConfiguration != ProbeConfigurationType.SingleLinearArray;
+                    && _group.InternalProbeAssembly.InternalPulser.ProbeConfiguration != ProbeConfigurationType.SingleLinearArray
+                    && _group.InternalProbeAssembly.InternalPulser.ProbeConfiguration != ProbeConfigurationType.SingleMatrixArray;
         }
 
         /// <summary>
