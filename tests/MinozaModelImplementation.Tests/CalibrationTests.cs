@@ -755,6 +755,38 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void TofdWedgeDelayCalibrationTakesTheLateralWaveOnTheReferenceCursorNotTheBackWall()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var device = environment.Controller.Devices.Items[0];
+                var probeAssembly = device.ConventionalTechnology.Connector.AddProbeAssembly();
+                probeAssembly.HasReceiver = true;
+                var group = device.Groups.Last();
+                var formation = group.FormationSettings.Conventional.Value;
+                formation.InspectionTechnique.Value = InspectionTechnique.Tofd;
+                probeAssembly.ProbeSeparation.Value = UnitUtils.Convert(0.06, UnitType.Meter, probeAssembly.ProbeSeparation.Unit);
+                environment.StateMachine.StartAcquisition(true);
+                environment.StateMachine.GoToCalibration();
+                double velocity = ((IInternalGroup)group).BusinessPhasedArrayConventionalGroup.Velocity.TotalVelocity.Value;
+                formation.TofdTargetEntryPointDistance.Value = 0;
+
+                // Probes 60 mm apart on a 30 mm plate, 0.45 µs more wedge: the lateral wave (reference
+                // cursor) after 60 mm of path, the back wall (measure cursor) after 2·√(30² + 30²) mm.
+                using (var cursors = device.CursorPositions.CreateAccessorPair(AxisType.Ultrasound, group.ID))
+                {
+                    cursors.Reference.Value = UnitUtils.Convert(0.06 / velocity + 0.45e-6, UnitType.Second, cursors.Reference.Unit);
+                    cursors.Measure.Value = UnitUtils.Convert(2 * Math.Sqrt(2 * 0.03 * 0.03) / velocity + 0.45e-6, UnitType.Second, cursors.Measure.Unit);
+                }
+                var reporter = new TofdReporter();
+                environment.Controller.CalibrationModel.CreateTofdCalibrations(group, reporter).CalibrateWedgeDelay();
+
+                Assert.Equal("delay", reporter.Report);
+                Assert.Equal(0.45, UnitUtils.Convert(reporter.DelayDifference, Minoza.Model.Tool.Units.Instance.TimeUnitType.Value, UnitType.Microsecond), 6);
+            }
+        }
+
+        [Fact]
         public void SensitivityCalibrationBringsEveryBeamToTheReferenceAmplitude()
         {
             using (var environment = new ModelEnvironment())

@@ -261,7 +261,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration.Tofd
 
         private double GetReferencePosition()
         {
-            return GetUltrasoundPositionInMicrosecond(PositionType.Measure);
+            return GetUltrasoundPositionInMicrosecond(PositionType.Reference);
         }
 
         /// <summary>
