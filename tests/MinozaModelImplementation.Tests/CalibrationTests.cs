@@ -75,6 +75,20 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void VelocityCalibrationOfALongitudinalWaveGroupShowsTheMaterialsLongitudinalVelocity()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var velocity = environment.Controller.Devices.Items[0].Groups.First().Velocity;
+                velocity.WaveType.Value = WaveType.Longitudinal;
+                environment.StateMachine.StartAcquisition(true);
+                environment.StateMachine.GoToCalibration();
+                var calibration = environment.Controller.CalibrationModel.StartVelocity();
+                Assert.Equal(velocity.WaveTypeVelocities[WaveType.Longitudinal].SourceMaterialVelocity.Value, calibration.MaterialVelocity.Value, 1);
+            }
+        }
+
+        [Fact]
         public void EncoderCalibrationOn7300CountsOver146MillimetresGives50StepsPerMillimetreAndBackwardsCountsAnInversePolarity()
         {
             using (var environment = new ModelEnvironment())

@@ -1719,7 +1719,7 @@ namespace Minoza.Model.UltrasoundTechnology.Calibration
         private IBoundedValue<double> GetSourceMaterialVelocity(IPart part)
         {
             IMaterialClass materialClass = part.MaterialClass;
-            return _targetGroup.Velocity.WaveType.Value != WaveType.Shear
+            return _targetGroup.Velocity.WaveType.Value == WaveType.Shear
                 ? materialClass.ShearWaveVelocity
                 : materialClass.LongitudinalVelocity;
         }
