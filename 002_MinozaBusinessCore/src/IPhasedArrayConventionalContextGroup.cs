@@ -337,10 +337,10 @@ namespace Minoza.BusinessCore
         bool ApplySscanDgsCorrection { get; set; }
 
         /// <summary>
-        /// Calculates and configures beams from explicit parameters; the flag says whether beam
-        /// triggering generation is turned on.
+        /// Calculates and configures beams from explicit parameters; the flag says whether the
+        /// delays are calculated.
         /// </summary>
-        void CalculateAndConfigureBeams(ICommonBeamGenerationParameters beamGenerationParameters, bool isBeamTriggeringGenerationActivated);
+        void CalculateAndConfigureBeams(ICommonBeamGenerationParameters beamGenerationParameters, bool calculateDelays);
 
         /// <summary>
         /// Calculates the law, formation and delays of this context group's beams. When new law is available, configure the current context group

@@ -158,7 +158,7 @@ namespace Minoza.Model.UltrasoundTechnology.MultiElement
 
                 try
                 {
-                    _businessGroup.CalculateAndConfigureBeams(currentBeamGenerationParameter, IsBeamTriggeringGenerationActivated);
+                    _businessGroup.CalculateAndConfigureBeams(currentBeamGenerationParameter, IsDelayCalculationActivated);
                 }
                 catch (TooMuchLawsException)
                 {
