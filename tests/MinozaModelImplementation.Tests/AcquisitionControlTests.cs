@@ -133,6 +133,37 @@ namespace MinozaModelImplementation.Tests
         }
 
         [Fact]
+        public void AGateAChangeReachesATfmFormationBeforeItHasAnIndexPosition()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                // Until its index position is set, a TFM formation's current index position is 0,
+                // which gate A, enabled from index 1 mm, does not hold: no gain auto-adjustment.
+                var device = environment.Controller.Devices.Items[0];
+                var group = (Group)device.Groups[0];
+                group.FormationSettings.Type.Value = FormationType.TotalFocusingMethod;
+                var gateA = ((Minoza.BusinessCore.FullMatrixCapture.IInternalTotalFocusingMethodContextGroup)group.BusinessTotalFocusingMethodGroup).EditableBoxGateA;
+                gateA.Enabled = false;
+                using (var configurator = new Minoza.Model.Layout.Configuration.BusinessPipelineConfigurator(environment.Core, null, false))
+                using (var settings = new Minoza.Model.UltrasoundTechnology.TotalFocusingMethod.FormationSettings(group.BusinessTotalFocusingMethodGroup, configurator,
+                           group.InternalProbeAssembly.InternalPulser, (Minoza.Model.Playback.IPlaybackCommandManager)device.DebugMenuPlaybackCommand))
+                {
+                    var updater = new GainUpdater();
+                    settings.Formation.SetTfmCanAutoAdjustGainUpdater(updater);
+                    gateA.Enabled = true;
+                    Assert.Equal(0.001, gateA.IndexStart, 6);
+                    Assert.False(updater.Value);
+                }
+            }
+        }
+
+        private sealed class GainUpdater : ITfmCanAutoAdjustGainUpdater
+        {
+            public bool? Value;
+            public void UpdateCanAutoAdjustGain(bool value) => Value = value;
+        }
+
+        [Fact]
         public void AnInspectionTypeChangedInAcquisitionSetsThePatchAsInSetup()
         {
             using (var environment = new ModelEnvironment())

@@ -954,7 +954,7 @@ namespace Minoza.Model.UltrasoundTechnology.TotalFocusingMethod
 
         private bool IsTfmGateAVisible()
         {
-            return _businessGroup.Gates.Count > 0 && _businessGroup.Gates[0].Enabled && IsDataCursorInsideBoxGate(_businessGroup.Gates[0], _tfmColumnObserver.CurrentIndexPosition);
+            return _businessGroup.Gates.Count > 0 && _businessGroup.Gates[0].Enabled && IsDataCursorInsideBoxGate(_businessGroup.Gates[0], CurrentIndexPosition);
         }
 
         /// <summary>
