@@ -50,17 +50,17 @@ namespace Minoza.DiagnosticFoundation
         {
             if (!File.Exists(file))
                 return Default;
-            using (var reader = new StreamReader(file))
+            try
             {
-                try
+                using (var reader = new StreamReader(file))
                 {
                     var serializer = new XmlSerializer(typeof(DiagnosticSettings));
                     return Adjust((DiagnosticSettings)serializer.Deserialize(reader));
                 }
-                catch (Exception)
-                {
-                    return Default;
-                }
+            }
+            catch (Exception)
+            {
+                return Default;
             }
         }
 

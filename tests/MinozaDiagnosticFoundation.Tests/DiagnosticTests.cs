@@ -72,6 +72,16 @@ namespace MinozaDiagnosticFoundation.Tests
         }
 
         [Fact]
+        public void Settings_LockedFile_GivesDefaults()
+        {
+            var path = Path.GetTempFileName();
+            DiagnosticSettings.Save(path, new DiagnosticSettings { Diagnostic = true });
+            using (new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                Assert.False(DiagnosticSettings.LoadOrDefault(path).Diagnostic);
+            File.Delete(path);
+        }
+
+        [Fact]
         public void PerformanceMonitor_WithoutMonitorProgram_StartsNothing()
         {
             var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
