@@ -61,5 +61,25 @@ namespace MinozaFileAccess.Tests
                 Assert.Equal(5e-6, (double)domain40.SelectTokens("$..gates[?(@.name == 'Gate A')].starts[0]").First(), 15);
             }
         }
+
+        [Fact]
+        public void AConventionalAssemblyReportingAReceiverButHoldingNoReceiverProbeGivesItsPulserProbe()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                environment.Controller.Devices.Items[0].ConventionalTechnology.Connector.AddProbeAssembly();
+                var setup = environment.Controller.ExtractFullSetup();
+                var assembly = setup.Business.DeviceSetups[0].ConventionalTechnology.ProbeAssemblies.Single();
+                assembly.ProbeReceiver = null;
+                setup.Model.DeviceSetups[0].ConventionalTechnologySetup.SingleElementConnectorSetup.ProbeAssembliesSetup.Single().ProbeAssemblyHasReceiver = true;
+
+                var domain = DomainSetupConverter.Convert(setup, "3.3.0", false, null, null, null);
+
+                // The phased-array probe and the conventional pulser; no receiver probe.
+                Assert.Equal(2, domain.probes.Count);
+                var pulser = domain.probes.Single(probe => probe.id == domain.groups.Last().ut.pulseEcho.probeId);
+                Assert.Equal(assembly.ProbePulser.Pulser.ModelName, pulser.model);
+            }
+        }
     }
 }

@@ -432,8 +432,8 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                 }
 
                 // Convert Conventional Probe Mono Conventional Connector (he have a receiver).
-                if (conventionalProbeAssemblySetup.ProbeReceiver != null && conventionalProbeAssemblySetup.ProbeReceiver.ProbeConfigurationType !=
-                    ProbeConfigurationType.None || probeAssemblySetup.ProbeAssemblyHasReceiver)
+                if (conventionalProbeAssemblySetup.ProbeReceiver != null && (conventionalProbeAssemblySetup.ProbeReceiver.ProbeConfigurationType !=
+                    ProbeConfigurationType.None || probeAssemblySetup.ProbeAssemblyHasReceiver))
                 {
                     var connector = isOnPaConnector
                         ? "PA"
