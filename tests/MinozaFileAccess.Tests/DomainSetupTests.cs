@@ -81,5 +81,22 @@ namespace MinozaFileAccess.Tests
                 Assert.Equal(assembly.ProbePulser.Pulser.ModelName, pulser.model);
             }
         }
+
+        [Fact]
+        public void TheGroupsOfTwoDevicesWriteTheirDatasetsUnderTheirOwnGroupIds()
+        {
+            using (var environment = new ModelEnvironment())
+            {
+                var setup = environment.Controller.ExtractFullSetup();
+                setup.Business.DeviceSetups.Add(setup.Business.DeviceSetups[0]);
+                setup.Model.DeviceSetups.Add(setup.Model.DeviceSetups[0]);
+
+                var group = DomainSetupConverter.Convert(setup, "3.3.0", false, null, null, null).groups[1];
+                Assert.Equal(1u, group.id);
+                Assert.Equal("/Domain/DataGroups/1/Datasets/0/Amplitude", group.dataset.ascan.amplitude.path);
+                var group40 = Minoza.FileAccess.Serializers.DomainSetup40.DomainSetupConverter.Convert(setup, "4.0.0", "4.0.0").groups[1];
+                Assert.Equal("Domain/DataGroups/1/Datasets/0/Amplitude", group40.datasets[0].path);
+            }
+        }
     }
 }

@@ -73,9 +73,9 @@ namespace Minoza.FileAccess.Serializers.DomainSetup
                     id = groupId,
                     name = modelGroup.UserName ?? modelGroup.AutoName,
                     ut = ConvertUltrasoundConventional(businessGroup, modelGroup, businessDeviceSetup, setup.Model.GeneralDisplay, setup.Business.SpecimenSetup, storeAttachedConnectorIdProbeId, deviceIndex),
-                    paut = ConvertUltrasoundPhasedArray((uint)groupIndex, businessGroup, modelGroup, businessDeviceSetup, setup.Model.GeneralDisplay, storeAttachedConnectorIdProbeId, setup.Model.GeneralDisplay.PercentageMode, deviceIndex),
+                    paut = ConvertUltrasoundPhasedArray(groupId, businessGroup, modelGroup, businessDeviceSetup, setup.Model.GeneralDisplay, storeAttachedConnectorIdProbeId, setup.Model.GeneralDisplay.PercentageMode, deviceIndex),
                     usage = businessGroup.BeamFormationType == BeamFormationType.CouplingCheck ? "CouplingCheck" : null,
-                    dataset = ConvertData((uint)groupIndex, businessGroup, setup.Business, businessDeviceSetup, setup.Model.GeneralDisplay.PercentageMode, historicalDataHead),
+                    dataset = ConvertData(groupId, businessGroup, setup.Business, businessDeviceSetup, setup.Model.GeneralDisplay.PercentageMode, historicalDataHead),
                 };
 
                 groups.Add(group);

@@ -167,11 +167,11 @@ namespace Minoza.FileAccess.Serializers.DomainSetup40
                     name = msGroup.UserName ?? msGroup.AutoName,
                     ut = ConvertUltrasoundConventional(bsGroup, msGroup, businessDeviceSetup, setup.Model.GeneralDisplay,
                         setup.Business.SpecimenSetup, storeAttachedConnectorIdProbeId, deviceIndex),
-                    paut = ConvertUltrasoundPhasedArray((uint)i, bsGroup, msGroup, businessDeviceSetup,
+                    paut = ConvertUltrasoundPhasedArray(groupId, bsGroup, msGroup, businessDeviceSetup,
                         setup.Model.GeneralDisplay, storeAttachedConnectorIdProbeId,
                         setup.Model.GeneralDisplay.PercentageMode, deviceIndex),
                     usage = bsGroup.BeamFormationType == BeamFormationType.CouplingCheck ? "CouplingCheck" : null,
-                    datasets = ConvertData((uint)i, bsGroup, setup.Business, businessDeviceSetup,
+                    datasets = ConvertData(groupId, bsGroup, setup.Business, businessDeviceSetup,
                         setup.Model.GeneralDisplay.PercentageMode, historicalDataHead),
                     processes = ConvertSoftwareProcesses(bsGroup, msGroup)
                 };
