@@ -209,7 +209,7 @@ namespace MinozaModelImplementation.Tests
                 ChooseReadingsInAcquisition(environment);
                 ((IInternalGroup)environment.Controller.Devices.Items[0].Groups[0]).InternalAmplitudeSettings.SetIsReferenceGainActivated(true);
                 var awsD = CreateReadingAccessor(environment, ReadingType.Gd);
-                WriteCScanCycle(environment, ReadingType.C, 0.0889f);
+                WriteCScanCycle(environment, new Dictionary<ReadingType, float> { { ReadingType.C, 0.0889f } });
                 Assert.Equal(ReadingStatus.NotApplicable, awsD.GetReadingValue().Status);
             }
         }
@@ -283,10 +283,7 @@ namespace MinozaModelImplementation.Tests
                 { ReadingType.SoundPath, 0.020829f }, { ReadingType.Material_Path, 0.020829f },
                 { ReadingType.Depth, 0.015956f }, { ReadingType.CScanZ, 0.015956f }, { ReadingType.Thickness, 0.025f }, { ReadingType.IW, 0.0057f },
             };
-            var configuration = environment.Core.DataPipeline.DataConfigurationCollection
-                .Single(c => c.SingleContextCScanDatas.Any(d => d.Configurations.ContainsKey(new CScanDataIdentifier(ReadingType.Thickness))));
-            int groupDataId = configuration.SingleContextCScanDatas.First(d => d.Configurations.ContainsKey(new CScanDataIdentifier(ReadingType.Thickness))).GroupDataID;
-            WriteCScanCycle(configuration, groupDataId, values);
+            WriteCScanCycle(environment, values);
         }
 
         /// <summary>
@@ -301,14 +298,14 @@ namespace MinozaModelImplementation.Tests
         }
 
         /// <summary>
-        /// Hands the readings' C-scan configuration a cycle with one value only.
+        /// Hands the readings' C-scan configuration a cycle with these values only.
         /// </summary>
-        private static void WriteCScanCycle(ModelEnvironment environment, ReadingType reading, float value)
+        private static void WriteCScanCycle(ModelEnvironment environment, Dictionary<ReadingType, float> values)
         {
             var configuration = environment.Core.DataPipeline.DataConfigurationCollection
                 .Single(c => c.SingleContextCScanDatas.Any(d => d.Configurations.ContainsKey(new CScanDataIdentifier(ReadingType.Thickness))));
             int groupDataId = configuration.SingleContextCScanDatas.First(d => d.Configurations.ContainsKey(new CScanDataIdentifier(ReadingType.Thickness))).GroupDataID;
-            WriteCScanCycle(configuration, groupDataId, new Dictionary<ReadingType, float> { { reading, value } });
+            WriteCScanCycle(configuration, groupDataId, values);
         }
 
         private static void WriteCScanCycle(DataConfiguration configuration, int groupDataId, Dictionary<ReadingType, float> values)
